@@ -1,0 +1,17 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design.Serialization;
+
+#region DescriptorConverter
+
+internal class DescriptorConverter : ExpandableObjectConverter
+{
+	public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
+	{
+		if (destinationType == typeof(InstanceDescriptor))
+			return true;
+		return base.CanConvertTo(context, destinationType);
+	}
+}
+
+#endregion

@@ -1,0 +1,12 @@
+using System.Collections;
+
+/// <summary>
+/// Static tables shared across the process; each stays null until some code assigns it.
+/// </summary>
+internal class SchemaCache
+{
+	internal static Hashtable ClientCache;
+	internal static Hashtable SessionCache;
+	internal static Hashtable StatementCache;
+	internal static Hashtable ResultCache;
+}

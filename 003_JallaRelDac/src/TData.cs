@@ -1,0 +1,3253 @@
+using JallaRel.Dac.Units;
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Borland.Delphi;
+using Borland.Vcl;
+using Borland.Vcl.Units;
+
+namespace JallaRel.Dac
+{
+	[Borland.Delphi.TUnitName("JallaRel.Dac.MemData")]
+	public abstract partial class TData : System.IDisposable
+	{
+		internal enum MaskMatchResult : byte
+		{
+			mrFalse,
+			mrTrue,
+			mrEnd
+		}
+
+		public bool Active;
+
+		public bool Prepared;
+
+		public nint NewCacheRecBuf;
+
+		public nint OldCacheRecBuf;
+
+		internal int FRecordSize;
+
+		internal int FCalcRecordSize;
+
+		internal bool FCachedUpdates;
+
+		internal TOnModifyRecord FOnAppend;
+
+		internal TOnModifyRecord FOnDelete;
+
+		internal TOnModifyRecord FOnUpdate;
+
+		internal TOnApplyRecord FOnApplyRecord;
+
+		internal bool FAutoInitFields;
+
+		internal bool FTrimFixedChar;
+
+		internal bool FTrimVarChar;
+
+		internal TFilterFunc FFilterFunc;
+
+		internal TFilterFunc FFilterMDFunc;
+
+		internal string FFilterText;
+
+		internal bool FFilterCaseInsensitive;
+
+		internal bool FFilterNoPartialCompare;
+
+		internal TItemTypes FFilterItemTypes;
+
+		internal TBoolParser Parser;
+
+		internal int Code;
+
+		internal string StrLexem;
+
+		internal TExpressionNode FilterExpression;
+
+		internal TExpressionNode FirstAlloc;
+
+		internal nint FilterRecBuf;
+
+		internal bool FEnableEmptyStrings;
+
+		internal bool FHasComplexFields;
+
+		internal bool FSparseArrays;
+
+		internal TOnGetCachedFields FOnGetCachedFields;
+
+		internal TOnGetCachedBuffer FOnGetCachedBuffer;
+
+		protected internal int FRecordNoOffset;
+
+		protected internal int FRecordCount;
+
+		protected internal bool FBOF;
+
+		protected internal bool FEOF;
+
+		protected internal int DataSize;
+
+		protected internal int CalcDataSize;
+
+		protected internal TFieldDescs FFields;
+
+		protected internal TStringHeap StringHeap;
+
+		protected internal bool Disposed_;
+
+		public abstract void GetRecord(nint RecBuf);
+
+		public abstract void GetNextRecord(nint RecBuf);
+
+		public abstract void GetPriorRecord(nint RecBuf);
+
+		public abstract void PutRecord(nint RecBuf);
+
+		public abstract void AppendRecord(nint RecBuf);
+
+		public abstract void InsertRecord(nint RecBuf);
+
+		public abstract void UpdateRecord(nint RecBuf);
+
+		public abstract void DeleteRecord();
+
+		internal void FilterError()
+		{
+			throw new System.Exception(DAConsts.SIllegalFilter);
+		}
+
+		/// <summary>
+		/// Every node is linked into the FirstAlloc chain, so FreeFilterExpression can release the
+		/// whole tree, including partial trees left by a parse error.
+		/// </summary>
+		internal TExpressionNode AllocNode()
+		{
+			TExpressionNode TExpressionNode = new TExpressionNode();
+			TExpressionNode.NextAlloc = FirstAlloc;
+			FirstAlloc = TExpressionNode;
+			TExpressionNode.LeftOperand = null;
+			TExpressionNode.RightOperand = null;
+			TExpressionNode.NextOperand = null;
+			return TExpressionNode;
+		}
+
+		/// <summary>
+		/// Grammar: Or binds loosest, then And, then Condition. Repeated ORs build a left-nested
+		/// tree, so a OR b OR c becomes ((a OR b) OR c).
+		/// </summary>
+		internal TExpressionNode OrExpr()
+		{
+			TExpressionNode TExpressionNode;
+			TExpressionNode TExpressionNode2 = AndExpr();
+			while (Code == 19)
+			{
+				Code = Parser.GetNext(out StrLexem);
+				TExpressionNode = AllocNode();
+				TExpressionNode.NodeType = TExpressionType.ntOr;
+				TExpressionNode.LeftOperand = TExpressionNode2;
+				TExpressionNode.RightOperand = AndExpr();
+				TExpressionNode2 = TExpressionNode;
+			}
+			return TExpressionNode2;
+		}
+
+		internal TExpressionNode AndExpr()
+		{
+			TExpressionNode TExpressionNode;
+			TExpressionNode TExpressionNode2 = Condition();
+			while (Code == 13)
+			{
+				Code = Parser.GetNext(out StrLexem);
+				TExpressionNode = AllocNode();
+				TExpressionNode.NodeType = TExpressionType.ntAnd;
+				TExpressionNode.LeftOperand = TExpressionNode2;
+				TExpressionNode.RightOperand = Condition();
+				TExpressionNode2 = TExpressionNode;
+			}
+			return TExpressionNode2;
+		}
+
+		internal TExpressionNode Condition()
+		{
+			TExpressionNode TExpressionNode = null;
+			// A comparison starts with an argument token. The operator code picks the node type.
+			// Code 15 must be followed by 18, optionally with 17 in between, which turns the node
+			// into not-equal. Code 17 must be followed by 16 and gives not-like.
+			if (((Code >= 9 && Code < 13) || Code == -103) || Code == -105 || Code == -106)
+			{
+				TExpressionNode = AllocNode();
+				TExpressionNode.LeftOperand = Argument();
+				int result = Code;
+				switch (Code)
+				{
+					case 1:
+					case 15:
+						TExpressionNode.NodeType = TExpressionType.ntEqual;
+						break;
+					case 2:
+						TExpressionNode.NodeType = TExpressionType.ntMore;
+						break;
+					case 3:
+						TExpressionNode.NodeType = TExpressionType.ntLess;
+						break;
+					case 4:
+						TExpressionNode.NodeType = TExpressionType.ntMoreEqual;
+						break;
+					case 5:
+						TExpressionNode.NodeType = TExpressionType.ntLessEqual;
+						break;
+					case 6:
+						TExpressionNode.NodeType = TExpressionType.ntNoEqual;
+						break;
+					case 16:
+						TExpressionNode.NodeType = TExpressionType.ntLike;
+						break;
+					case 17:
+						TExpressionNode.NodeType = TExpressionType.ntNot;
+						break;
+					default:
+						FilterError();
+						break;
+				}
+				Code = Parser.GetNext(out StrLexem);
+				// The operator token was consumed above. For these two operators, the next tokens
+				// are checked and consumed before the right operand is parsed.
+				if (result == 15)
+				{
+					if (Code == 17)
+					{
+						Code = Parser.GetNext(out StrLexem);
+						if (Code != 18)
+						{
+							FilterError();
+						}
+						TExpressionNode.NodeType = TExpressionType.ntNoEqual;
+					}
+					else if (Code != 18)
+					{
+						FilterError();
+					}
+				}
+				else if (result == 17)
+				{
+					if (Code == 16)
+					{
+						Code = Parser.GetNext(out StrLexem);
+						TExpressionNode.NodeType = TExpressionType.ntNotLike;
+					}
+					else
+					{
+						FilterError();
+					}
+				}
+				TExpressionNode.RightOperand = Argument();
+			}
+			else if (Code == 17)
+			{
+				Code = Parser.GetNext(out StrLexem);
+				TExpressionNode = AllocNode();
+				TExpressionNode.NodeType = TExpressionType.ntNot;
+				TExpressionNode.LeftOperand = Condition();
+			}
+			else if (Code == 20)
+			{
+				Code = Parser.GetNext(out StrLexem);
+				TExpressionNode = AllocNode();
+				TExpressionNode.NodeType = TExpressionType.ntTrue;
+			}
+			else if (Code == 14)
+			{
+				Code = Parser.GetNext(out StrLexem);
+				TExpressionNode = AllocNode();
+				TExpressionNode.NodeType = TExpressionType.ntFalse;
+			}
+			else if (Code == 7)
+			{
+				Code = Parser.GetNext(out StrLexem);
+				TExpressionNode = OrExpr();
+				if (Code == 8)
+				{
+					Code = Parser.GetNext(out StrLexem);
+				}
+				else
+				{
+					FilterError();
+				}
+			}
+			else
+			{
+				FilterError();
+			}
+			return TExpressionNode;
+		}
+
+		internal TExpressionNode Argument()
+		{
+			TFieldDesc TFieldDesc2;
+			string StrValue3;
+			long value;
+			string source;
+			TExpressionNode TExpressionNode = AllocNode();
+			switch (Code)
+			{
+				case -103:
+				{
+					string StrValue = ReadDottedName(this, StrLexem);
+					TFieldDesc2 = FindField(StrValue);
+					if (TFieldDesc2 == null)
+					{
+						string format = DAConsts.SFieldNotFound;
+						object[] value2 = new object[1];
+						StrValue3 = StrValue;
+						value2[0] = (object)StrValue3;
+						throw new System.Exception(SysUtils.Format(format, value2));
+					}
+					TExpressionNode.NodeType = TExpressionType.ntField;
+					TExpressionNode.FieldDesc = TFieldDesc2;
+					TExpressionNode.Value = StrLexem;
+					return TExpressionNode;
+				}
+				// Text between codes 11 and 12 is gathered raw, with blanks kept, so the name may
+				// contain spaces. OmitBlank is restored before the field lookup.
+				case 11:
+				{
+					string StrValue = "";
+					Parser.OmitBlank = false;
+					Code = Parser.GetNext(out StrLexem);
+					while (Code != 12 && Code != 0)
+					{
+						StrValue = StrValue + StrLexem;
+						Code = Parser.GetNext(out StrLexem);
+					}
+					Parser.OmitBlank = true;
+					TFieldDesc2 = FindField(StrValue);
+					if (TFieldDesc2 == null)
+					{
+						string format2 = DAConsts.SFieldNotFound;
+						object[] value3 = new object[1];
+						StrValue3 = StrValue;
+						value3[0] = (object)StrValue3;
+						throw new System.Exception(SysUtils.Format(format2, value3));
+					}
+					TExpressionNode.NodeType = TExpressionType.ntField;
+					TExpressionNode.FieldDesc = TFieldDesc2;
+					TExpressionNode.Value = StrValue;
+					break;
+				}
+				case -106:
+					TExpressionNode.NodeType = TExpressionType.ntValue;
+					TExpressionNode.Value = SysUtils.AnsiDequotedStr("'" + StrLexem + "'", '\'');
+					break;
+				case -105:
+					TExpressionNode.NodeType = TExpressionType.ntValue;
+					// Whole numbers stay long. Anything else is parsed as a float.
+					if (long.TryParse(StrLexem, out value))
+					{
+						TExpressionNode.Value = value;
+					}
+					else
+					{
+						TExpressionNode.Value = (System.Double)(SysUtils.StrToFloat(StrLexem));
+					}
+					break;
+				// A sign token must be directly followed by a number. The two are joined and
+				// parsed as a float.
+				case 9:
+				case 10:
+					TExpressionNode.NodeType = TExpressionType.ntValue;
+					source = StrLexem;
+					Code = Parser.GetNext(out StrLexem);
+					if (Code == -105)
+					{
+						TExpressionNode.Value = (System.Double)(SysUtils.StrToFloat(source + StrLexem));
+						break;
+					}
+					FilterError();
+					break;
+				case 18:
+					TExpressionNode.NodeType = TExpressionType.ntValue;
+					TExpressionNode.Value = Variants.Null();
+					break;
+				case 20:
+					TExpressionNode.NodeType = TExpressionType.ntValue;
+					TExpressionNode.Value = true;
+					break;
+				case 14:
+					TExpressionNode.NodeType = TExpressionType.ntValue;
+					TExpressionNode.Value = false;
+					break;
+				default:
+					FilterError();
+					break;
+			}
+			// Every argument consumes one more token before returning. The -103 case returns
+			// early, because ReadDottedName has already advanced past the name.
+			Code = Parser.GetNext(out StrLexem);
+			return TExpressionNode;
+		}
+
+		internal void CreateFilterExpression(string Text)
+		{
+			// Frees any earlier expression. Empty or whitespace-only text leaves no filter.
+			FreeFilterExpression();
+			if (!string.IsNullOrEmpty(SysUtils.Trim(Text)))
+			{
+				Parser = new TBoolParser(Text);
+				try
+				{
+					Parser.ToBegin();
+					Code = Parser.GetNext(out StrLexem);
+					FilterExpression = OrExpr();
+					// Any token left after a full expression is a syntax error.
+					if (Code != 0)
+					{
+						FilterError();
+					}
+				}
+				catch (System.Exception)
+				{
+					// On any parse failure the partial tree is freed before rethrowing, so
+					// FilterExpression never holds a half-built tree.
+					FreeFilterExpression();
+					throw;
+				}
+				finally
+				{
+					Parser.Free();
+				}
+			}
+		}
+
+		internal void FreeFilterExpression()
+		{
+			while (FirstAlloc != null)
+			{
+				TExpressionNode firstAlloc = FirstAlloc;
+				FirstAlloc = FirstAlloc.NextAlloc;
+				firstAlloc.Free();
+			}
+			FilterExpression = null;
+		}
+
+		internal ushort GetFieldCount()
+		{
+			return (ushort)FFields.Count;
+		}
+
+		internal void SetCachedUpdates(bool Value)
+		{
+			if (Value != FCachedUpdates)
+			{
+				// Leaving cached mode cancels pending updates first. Entering it resets the
+				// item-type filter.
+				if (FCachedUpdates)
+				{
+					CancelUpdates();
+				}
+				FCachedUpdates = Value;
+				if (FCachedUpdates)
+				{
+					FFilterItemTypes = (TItemTypes.isUnmodified | TItemTypes.isUpdated | TItemTypes.isAppended);
+				}
+			}
+		}
+
+		protected internal virtual void InternalPrepare()
+		{
+		}
+
+		protected internal virtual void InternalUnPrepare()
+		{
+		}
+
+		protected internal virtual void InternalOpen()
+		{
+		}
+
+		protected internal virtual void InternalClose()
+		{
+		}
+
+		protected internal virtual void InitData()
+		{
+			FBOF = true;
+			FEOF = true;
+			FRecordCount = 0;
+			FRecordNoOffset = 0;
+		}
+
+		protected internal virtual void FreeData()
+		{
+			InitData();
+		}
+
+		protected internal virtual void InternalInitFields()
+		{
+		}
+
+		protected internal unsafe TSharedObject InternalGetObject(ushort FieldNo, nint RecBuf)
+		{
+			TSharedObject result;
+			bool blank = default(bool);
+			// A pointer-sized scratch slot receives the GC handle stored in the field. The slot is
+			// freed on every path.
+			nint pointer = Marshal.AllocHGlobal((int)sizeof(nint));
+			try
+			{
+				GetField(FieldNo, RecBuf, pointer, ref blank);
+				result = (MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(pointer)) as TSharedObject);
+			}
+			finally
+			{
+				Marshal.FreeHGlobal(pointer);
+			}
+			return result;
+		}
+
+		protected internal virtual string GetArrayFieldName(TObjectType ObjectType, int ItemIndex)
+		{
+			string text = "[" + SysUtils.IntToStr(ItemIndex);
+			text = text + "]";
+			return text;
+		}
+
+		protected internal virtual ushort GetIndicatorSize()
+		{
+			return FieldCount;
+		}
+
+		protected internal void GetChildFieldInfo(TFieldDesc Field, ref TFieldDesc RootField, ref string AttrName)
+		{
+			// Walks up from the child to the root and builds the attribute path. Type 17 parents
+			// are joined without a dot, and others with '.'. Example: child c in b in root a gives
+			// "b.c". The loop stops at the first field that has no parent, which becomes
+			// RootField.
+			AttrName = "";
+			do
+			{
+				if (string.IsNullOrEmpty(AttrName))
+				{
+					AttrName = Field.Name;
+				}
+				else if (Field.DataType == 17)
+				{
+					AttrName = Field.Name + AttrName;
+				}
+				else
+				{
+					AttrName = Field.Name + "." + AttrName;
+				}
+				Field = Field.ParentField;
+			}
+			while (Field.HasParent());
+			RootField = Field;
+		}
+
+		protected internal void GetChildField(TFieldDesc Field, nint RecBuf, nint Dest, ref bool IsBlank)
+		{
+			string AttrName = default(string);
+			GetChildFieldInfo(Field, ref Field, ref AttrName);
+			// A zero handle in the root slot means no object, so the child reads as blank.
+			nint gCHandle = Marshal.ReadIntPtr(RecBuf, Field.Offset);
+			if (gCHandle != System.IntPtr.Zero)
+			{
+				(MemUtils.GetGCHandleTarget(gCHandle) as TDBObject).GetAttributeValue(AttrName, Dest, ref IsBlank);
+			}
+			else
+			{
+				IsBlank = true;
+			}
+		}
+
+		protected internal void PutChildField(TFieldDesc Field, nint RecBuf, nint Source)
+		{
+			string AttrName = default(string);
+			GetChildFieldInfo(Field, ref Field, ref AttrName);
+			nint gCHandle = Marshal.ReadIntPtr(RecBuf, Field.Offset);
+			if (gCHandle != System.IntPtr.Zero)
+			{
+				(MemUtils.GetGCHandleTarget(gCHandle) as TDBObject).SetAttributeValue(AttrName, Source);
+			}
+		}
+
+		protected internal virtual bool NeedConvertEOL()
+		{
+			bool result = false;
+			return result;
+		}
+
+		protected internal virtual bool GetEOF()
+		{
+			return FEOF;
+		}
+
+		protected internal virtual bool GetBOF()
+		{
+			return FBOF;
+		}
+
+		protected internal virtual int GetRecordCount()
+		{
+			return (int)(-1);
+		}
+
+		protected internal virtual int GetRecordNo()
+		{
+			return (int)(-1);
+		}
+
+		protected internal virtual void SetRecordNo(int Value)
+		{
+		}
+
+		protected internal virtual void InternalAppend(nint RecBuf)
+		{
+			if (FOnAppend != null)
+			{
+				FOnAppend();
+			}
+		}
+
+		protected internal virtual void InternalDelete()
+		{
+			if (FOnDelete != null)
+			{
+				FOnDelete();
+			}
+		}
+
+		protected internal virtual void InternalUpdate(nint RecBuf)
+		{
+			if (FOnUpdate != null)
+			{
+				FOnUpdate();
+			}
+		}
+
+		protected internal ushort IndicatorSize
+		{
+			get
+			{
+				ushort result = GetIndicatorSize();
+				return result;
+			}
+		}
+
+		protected internal bool Filtered()
+		{
+			int result;
+			// Filtering is active when any of the two callbacks or a parsed expression is set.
+			if ((FFilterFunc == null && FilterExpression == null) && FFilterMDFunc == null)
+			{
+				result = 0;
+			}
+			else
+			{
+				result = 1;
+			}
+			bool result2 = (byte)result != 0;
+			return result2;
+		}
+
+		protected internal virtual void SetFilterText(string Value)
+		{
+			if (Value != FFilterText)
+			{
+				// The text is parsed immediately only while active. Otherwise Open parses it, so
+				// errors in filter text surface at Open.
+				if (Active)
+				{
+					CreateFilterExpression(Value);
+				}
+				FFilterText = Value;
+			}
+		}
+
+		protected internal virtual bool GetUpdatesPending()
+		{
+			bool result = false;
+			return result;
+		}
+
+		protected internal virtual void SetFilterItemTypes(TItemTypes Value)
+		{
+			FFilterItemTypes = Value;
+		}
+
+		[Browsable(false)]
+		public ushort FieldCount
+		{
+			get
+			{
+				ushort result = GetFieldCount();
+				return result;
+			}
+		}
+
+		[Browsable(false)]
+		public TFieldDescs Fields
+		{
+			get
+			{
+				TFieldDescs result = FFields;
+				return result;
+			}
+		}
+
+		[Browsable(false)]
+		public bool Bof
+		{
+			get
+			{
+				bool result = GetBOF();
+				return result;
+			}
+		}
+
+		[Browsable(false)]
+		public bool Eof
+		{
+			get
+			{
+				bool result = GetEOF();
+				return result;
+			}
+		}
+
+		public TData()
+		{
+			FEOF = true;
+			FBOF = true;
+			FFields = new TFieldDescs();
+			FAutoInitFields = true;
+			FEnableEmptyStrings = false;
+			StringHeap = new TStringHeap();
+		}
+
+		public virtual void Dispose()
+		{
+			// Guarded so that repeated calls do nothing.
+			if (!Disposed_)
+			{
+				Close();
+				ClearFields();
+				FFields.Free();
+				StringHeap.Free();
+				Disposed_ = true;
+			}
+		}
+
+		public virtual void Open()
+		{
+			if (!Active)
+			{
+				InitData();
+				try
+				{
+					// If filter parsing fails after the data was opened, the data is closed again.
+					// The outer handler then frees the data and the expression, and Active stays
+					// false.
+					InternalOpen();
+					try
+					{
+						CreateFilterExpression(FFilterText);
+					}
+					catch (System.Exception)
+					{
+						InternalClose();
+						throw;
+					}
+				}
+				catch (System.Exception)
+				{
+					FreeData();
+					FreeFilterExpression();
+					throw;
+				}
+				Active = true;
+			}
+		}
+
+		public virtual void Close()
+		{
+			try
+			{
+				if (Active)
+				{
+					InternalClose();
+				}
+			}
+			finally
+			{
+				// Runs even if InternalClose throws, so the state always ends up inactive and
+				// freed. Fields are kept while prepared or when auto-init is off.
+				Active = false;
+				FreeData();
+				if (FAutoInitFields && !Prepared)
+				{
+					ClearFields();
+				}
+				FreeFilterExpression();
+			}
+		}
+
+		public virtual void Prepare()
+		{
+			InternalPrepare();
+			Prepared = true;
+		}
+
+		public virtual void UnPrepare()
+		{
+			if (Prepared)
+			{
+				// The flag is cleared before fields are cleared and before the internal unprepare
+				// step.
+				Prepared = false;
+				if (FAutoInitFields)
+				{
+					ClearFields();
+				}
+				InternalUnPrepare();
+			}
+		}
+
+		public virtual bool IsFullReopen()
+		{
+			bool result = true;
+			return result;
+		}
+
+		public virtual void Reopen()
+		{
+			Close();
+			Open();
+		}
+
+		public virtual TFieldDesc.bb GetFieldDescType()
+		{
+			TFieldDesc.bb result = TFieldDesc.bb.jk;
+			return result;
+		}
+
+		/// <summary>
+		/// Rebuilds field descriptors when auto-init is on, then recomputes offsets and sizes. Call
+		/// this before allocating record buffers, because RecordSize is derived here.
+		/// </summary>
+		public virtual void InitFields()
+		{
+			if (FAutoInitFields)
+			{
+				ClearFields();
+				InternalInitFields();
+				if (FOnGetCachedFields != null)
+				{
+					FOnGetCachedFields();
+				}
+				MakeUniqueFieldNames(this);
+			}
+			DataSize = 0;
+			CalcDataSize = 0;
+			for (int num = 0; num < FieldCount; num++)
+			{
+				if (Fields[num].FieldDescKind != TFieldDescKind.fdkCalculated)
+				{
+					TFieldDesc TFieldDesc2 = Fields[num];
+					TFieldDesc2.Offset = DataSize;
+					int result;
+					// Fields of type 25 are placed at even offsets. An odd running offset is
+					// bumped by one, and that padding byte is added to DataSize. Example: with an
+					// offset of 5, the padding is 1, the offset becomes 6, and DataSize grows by
+					// Size+1.
+					if (TFieldDesc2.DataType == 25)
+					{
+						int offset = TFieldDesc2.Offset;
+						result = offset & 1;
+						TFieldDesc2.Offset = offset + result;
+					}
+					else
+					{
+						result = 0;
+					}
+					DataSize = DataSize + TFieldDesc2.Size + result;
+				}
+			}
+			FRecordSize = DataSize + IndicatorSize;
+			// Rounds the record size up to an even byte count. Example: 13 data bytes plus 4
+			// indicator bytes gives 17, and (17+1)%2 = 0, so it becomes 18. If the sum is already
+			// even, (even+1)%2 = 1, so it grows by one more byte.
+			FRecordSize += (FRecordSize + 1) % 2;
+			for (int num2 = 0; num2 < FieldCount; num2++)
+			{
+				if (Fields[num2].FieldDescKind == TFieldDescKind.fdkCalculated)
+				{
+					TFieldDesc TFieldDesc2 = Fields[num2];
+					// Calculated fields are laid out after the whole record, data plus indicators,
+					// so their offsets start at FRecordSize. They get the same even alignment for
+					// type 25.
+					TFieldDesc2.Offset = FRecordSize + CalcDataSize;
+					int result;
+					if (TFieldDesc2.DataType == 25)
+					{
+						int offset2 = TFieldDesc2.Offset;
+						result = offset2 & 1;
+						TFieldDesc2.Offset = offset2 + result;
+					}
+					else
+					{
+						result = 0;
+					}
+					CalcDataSize = CalcDataSize + TFieldDesc2.Size + result;
+				}
+			}
+			FCalcRecordSize = CalcDataSize;
+			// The calculated area is rounded up to an even size only when it has at least one
+			// byte. An empty calculated area stays at 0.
+			if (FCalcRecordSize > 0)
+			{
+				FCalcRecordSize += (FCalcRecordSize + 1) % 2;
+			}
+			CheckHasComplexFields();
+		}
+
+		public virtual void ExplicitInitFields()
+		{
+			InitFields();
+		}
+
+		public virtual void ClearFields()
+		{
+			FFields.Clear();
+		}
+
+		public void GetField(ushort FieldNo, nint RecBuf, nint Dest, ref bool IsBlank)
+		{
+			// FieldNo is 1-based, and the valid range is 1 to FieldCount.
+			if (FieldNo > FieldCount || FieldNo <= 0)
+			{
+				Debug.Assert(false, "Assertion failure");
+			}
+			IsBlank = GetNull(FieldNo, RecBuf);
+			TFieldDesc TFieldDesc2 = Fields[FieldNo - 1];
+			ushort dataType = TFieldDesc2.DataType;
+			// Copies data even for a blank field when it is a complex type that keeps an object
+			// handle, such as a blob or variant. The caller can then reach the object. Heap
+			// strings (20, 26, 23) are excluded, because their pointer may be zero.
+			if (!(Dest == System.IntPtr.Zero) && ((!IsBlank) || (IsComplexFieldType(dataType) && dataType != 20 && dataType != 26 && dataType != 23)))
+			{
+				if (TFieldDesc2.HasParent())
+				{
+					GetChildField(TFieldDesc2, RecBuf, Dest, ref IsBlank);
+				}
+				else
+				{
+					GetFieldData(TFieldDesc2, RecBuf, Dest);
+				}
+				if (!IsBlank)
+				{
+					ushort dataType2 = TFieldDesc2.DataType;
+					if (dataType2 == 1 || dataType2 == 25)
+					{
+						bool trimFixedChar;
+						int pointerSize;
+						if (TFieldDesc2.Fixed)
+						{
+							trimFixedChar = FTrimFixedChar;
+							pointerSize = TFieldDesc2.Length;
+						}
+						else
+						{
+							trimFixedChar = FTrimVarChar;
+							pointerSize = -1;
+						}
+						// Trimming applies only to non-blank character fields. Fixed fields are
+						// trimmed to their declared length, and variable fields use -1, meaning up
+						// to the terminator.
+						if (trimFixedChar)
+						{
+							if (TFieldDesc2.DataType == 1)
+							{
+								MemUtils.StrTrim(Dest, pointerSize);
+							}
+							else
+							{
+								MemUtils.StrTrimW(Dest, pointerSize);
+							}
+						}
+					}
+				}
+			}
+		}
+
+		public virtual void GetFieldData(TFieldDesc Field, nint RecBuf, nint Dest)
+		{
+			switch (Field.DataType)
+			{
+				case 24:
+					// The 32-bit stored value is zero-extended into 64 bits, so it is read as
+					// unsigned.
+					Marshal.WriteInt64(Dest, (long)(ulong)(uint)Marshal.ReadInt32(RecBuf, Field.Offset));
+					break;
+				case 8:
+					GetDateFromBuf(RecBuf, Field.Offset, Dest, TDateFormat.dfMSecs);
+					break;
+				case 6:
+					GetDateFromBuf(RecBuf, Field.Offset, Dest, TDateFormat.dfDate);
+					break;
+				case 7:
+					GetDateFromBuf(RecBuf, Field.Offset, Dest, TDateFormat.dfTime);
+					break;
+				case 19:
+					Debug.Assert(false, "Assertion failure");
+					break;
+				case 28:
+					MemUtils.CopyBuffer((System.IntPtr)((long)RecBuf + (long)Field.Offset), Dest, 34u);
+					break;
+				case 20:
+					Debug.Assert(Marshal.ReadIntPtr(RecBuf, Field.Offset) != System.IntPtr.Zero);
+					if (NeedConvertEOL())
+					{
+						MemData.AddCRString(Marshal.ReadIntPtr(RecBuf, Field.Offset), Dest, 1073741823);
+					}
+					else
+					{
+						MemUtils.StrCopy(Dest, Marshal.ReadIntPtr(RecBuf, Field.Offset));
+					}
+					break;
+				case 26:
+					Debug.Assert(Marshal.ReadIntPtr(RecBuf, Field.Offset) != System.IntPtr.Zero);
+					if (NeedConvertEOL())
+					{
+						MemData.AddCRUnicode(Marshal.ReadIntPtr(RecBuf, Field.Offset), Dest, 536870911);
+					}
+					else
+					{
+						MemUtils.StrCopyW(Dest, Marshal.ReadIntPtr(RecBuf, Field.Offset));
+					}
+					break;
+				case 23:
+				{
+					nint intPtr = Marshal.ReadIntPtr(RecBuf, Field.Offset);
+					// The buffer starts with a 16-bit length prefix. The copy covers the prefix
+					// plus that many bytes. Example: a length of 5 copies 7 bytes.
+					MemUtils.CopyBuffer(intPtr, Dest, (uint)(Marshal.ReadInt16(intPtr) + 2));
+					break;
+				}
+				case 1:
+					if (NeedConvertEOL())
+					{
+						MemData.AddCRString(RecBuf + Field.Offset, Dest, Field.Size);
+					}
+					else
+					{
+						MemUtils.StrLCopy(Dest, RecBuf + Field.Offset, Field.Size);
+					}
+					break;
+				case 25:
+					if (NeedConvertEOL())
+					{
+						MemData.AddCRUnicode(RecBuf + Field.Offset, Dest, Field.Size);
+					}
+					else
+					{
+						MemUtils.StrLCopyW(Dest, RecBuf + Field.Offset, Field.Size);
+					}
+					break;
+				case 21:
+					MemUtils.CopyBuffer((System.IntPtr)((long)RecBuf + (long)Field.Offset), Dest, Field.Length);
+					break;
+				default:
+					MemUtils.CopyBuffer((System.IntPtr)((long)RecBuf + (long)Field.Offset), Dest, Field.Size);
+					break;
+			}
+		}
+
+		public nint GetFieldBuf(nint RecBuf, TFieldDesc FieldDesc, ref int DataType, ref bool IsBlank, ref bool NativeBuffer)
+		{
+			NativeBuffer = true;
+			int num;
+			nint intPtr3;
+			nint intPtr = System.IntPtr.Zero;
+			nint intPtr2 = System.IntPtr.Zero;
+			try
+			{
+				if (FieldDesc.ParentField == null)
+				{
+					intPtr3 = RecBuf + FieldDesc.Offset;
+					IsBlank = GetNull(FieldDesc.FieldNo, RecBuf);
+				}
+				else
+				{
+					// A child field's value is fetched from its parent object into this 4001-byte
+					// scratch buffer.
+					intPtr = Marshal.AllocHGlobal(4001);
+					intPtr3 = intPtr;
+					GetField(FieldDesc.FieldNo, RecBuf, intPtr3, ref IsBlank);
+				}
+				if (!IsBlank)
+				{
+					DataType = FieldDesc.DataType;
+					switch (DataType)
+					{
+						case 6:
+						case 7:
+						case 8:
+							intPtr2 = Marshal.AllocHGlobal(8);
+							GetDateFromBuf(RecBuf, FieldDesc.Offset, intPtr2, TDateFormat.dfDateTime);
+							intPtr3 = intPtr2;
+							break;
+						case 20:
+							intPtr3 = Marshal.ReadIntPtr(intPtr3);
+							DataType = 1;
+							break;
+						case 21:
+							intPtr2 = Marshal.AllocHGlobal(FieldDesc.Length + 2);
+							Marshal.WriteInt16(intPtr2, (short)FieldDesc.Length);
+							MemUtils.CopyBuffer(intPtr3, intPtr2 + 2, FieldDesc.Length);
+							intPtr3 = intPtr2;
+							break;
+						case 23:
+							intPtr3 = Marshal.ReadIntPtr(intPtr3);
+							break;
+						case 26:
+							intPtr3 = Marshal.ReadIntPtr(intPtr3);
+							DataType = 25;
+							break;
+						case 27:
+							intPtr2 = Marshal.AllocHGlobal(8);
+							// Values of type 27 are stored as an integer scaled by 10000. Example:
+							// a stored 123456 becomes the double 12.3456.
+							Marshal.WriteInt64(intPtr2, BitConverter.DoubleToInt64Bits((double)Marshal.ReadInt64(intPtr3) / 10000.0));
+							intPtr3 = intPtr2;
+							break;
+						default:
+							if (IsBlobFieldType((ushort)DataType))
+							{
+								// Blob contents are copied into a new buffer with a zero
+								// terminator and reported as type 1.
+								num = GetBlobSize(FieldDesc.FieldNo, RecBuf, false, false);
+								intPtr2 = Marshal.AllocHGlobal(num + 1);
+								ReadBlob(FieldDesc.FieldNo, RecBuf, 0, num, intPtr2, false, false);
+								Marshal.WriteByte(intPtr2, num, 0);
+								DataType = 1;
+								intPtr3 = intPtr2;
+							}
+							break;
+					}
+				}
+			}
+			finally
+			{
+				// Frees the 4001-byte child scratch buffer only when a second buffer replaced it
+				// as the result. If only the scratch buffer was used, it is returned to the
+				// caller. NativeBuffer is then false and the caller owns the buffer.
+				if (intPtr != System.IntPtr.Zero && intPtr2 != System.IntPtr.Zero)
+				{
+					Marshal.FreeHGlobal(intPtr);
+				}
+				// NativeBuffer is true only when the returned pointer points into RecBuf or into
+				// heap storage the record already owns. Otherwise the caller must free the result.
+				NativeBuffer = (intPtr == System.IntPtr.Zero && intPtr2 == System.IntPtr.Zero);
+			}
+			return intPtr3;
+		}
+
+		public void PutField(ushort FieldNo, nint RecBuf, nint Source)
+		{
+			// A zero Source pointer is treated as a request to set the field to null. The data
+			// bytes are left untouched.
+			if (Source == System.IntPtr.Zero)
+			{
+				SetNull(FieldNo, RecBuf, true);
+				return;
+			}
+			TFieldDesc TFieldDesc2 = Fields[FieldNo - 1];
+			if (!TFieldDesc2.HasParent())
+			{
+				if (!FEnableEmptyStrings)
+				{
+					ushort dataType = TFieldDesc2.DataType;
+					ushort dataType2 = TFieldDesc2.DataType;
+					// When empty strings are disabled, an empty string is stored as null. For
+					// types 1 and 20 this means a zero first byte, and for types 25 and 26 a zero
+					// first UTF-16 char.
+					if (((dataType == 1 || dataType == 20) && Marshal.ReadByte(Source) == 0) || (dataType2 >= 25 && dataType2 < 27 && Marshal.ReadInt16(Source) == 0))
+					{
+						SetNull(FieldNo, RecBuf, true);
+						return;
+					}
+				}
+				PutFieldData(TFieldDesc2, RecBuf, Source);
+				// The null flag is cleared only after the data write succeeds.
+				SetNull(FieldNo, RecBuf, false);
+			}
+			else
+			{
+				PutChildField(TFieldDesc2, RecBuf, Source);
+			}
+		}
+
+		public virtual void PutFieldData(TFieldDesc Field, nint RecBuf, nint Source)
+		{
+			switch (Field.DataType)
+			{
+				case 5:
+				{
+					double value2 = BitConverter.Int64BitsToDouble(Marshal.ReadInt64(Source));
+					value2 = MemData.SetScale(value2, Field.Scale);
+					Marshal.WriteInt64(RecBuf, Field.Offset, BitConverter.DoubleToInt64Bits(value2));
+					break;
+				}
+				case 8:
+					PutDateToBuf(RecBuf, Field.Offset, Source, TDateFormat.dfMSecs);
+					break;
+				case 6:
+					PutDateToBuf(RecBuf, Field.Offset, Source, TDateFormat.dfDate);
+					break;
+				case 7:
+					PutDateToBuf(RecBuf, Field.Offset, Source, TDateFormat.dfTime);
+					break;
+				case 19:
+					Debug.Assert(false, "Assertion failure");
+					break;
+				case 1:
+					MemUtils.StrLCopy(RecBuf + Field.Offset, Source, Field.Size);
+					break;
+				case 25:
+				{
+					nint source = Source;
+					MemUtils.StrLCopyW(RecBuf + Field.Offset, source, Field.Length);
+					break;
+				}
+				case 20:
+					// Releases the old heap string before the new one is stored, so overwriting a
+					// value does not leak it.
+					StringHeap.DisposeBuf(Marshal.ReadIntPtr(RecBuf, Field.Offset));
+					Marshal.WriteIntPtr(RecBuf, Field.Offset, StringHeap.AllocStr(Source, false, -1));
+					break;
+				case 26:
+					StringHeap.DisposeBuf(Marshal.ReadIntPtr(RecBuf, Field.Offset));
+					nint source2;
+					if (Source == System.IntPtr.Zero)
+					{
+						source2 = System.IntPtr.Zero;
+					}
+					else
+					{
+						source2 = Source;
+					}
+					Marshal.WriteIntPtr(RecBuf, Field.Offset, StringHeap.AllocWideStr(source2, false, -1));
+					break;
+				case 23:
+				{
+					StringHeap.DisposeBuf(Marshal.ReadIntPtr(RecBuf, Field.Offset));
+					if (Source != System.IntPtr.Zero)
+					{
+						// Copies the length prefix and the payload into a new heap buffer. The
+						// previous buffer is released first so the record never holds two.
+						int num = Marshal.ReadInt16(Source) + 2;
+						nint intPtr = StringHeap.NewBuf(num);
+						MemUtils.CopyBuffer(Source, intPtr, (uint)num);
+						Marshal.WriteIntPtr(RecBuf, Field.Offset, intPtr);
+					}
+					else
+					{
+						Marshal.WriteIntPtr(RecBuf, Field.Offset, System.IntPtr.Zero);
+					}
+					break;
+				}
+				case 21:
+					MemUtils.CopyBuffer(Source, (System.IntPtr)((long)RecBuf + (long)Field.Offset), Field.Length);
+					break;
+				default:
+					MemUtils.CopyBuffer(Source, (System.IntPtr)((long)RecBuf + (long)Field.Offset), Field.Size);
+					break;
+			}
+		}
+
+		public virtual bool GetNull(ushort FieldNo, nint RecBuf)
+		{
+			TFieldDesc TFieldDesc2 = Fields[FieldNo - 1];
+			bool result = default(bool);
+			if (!TFieldDesc2.HasParent())
+			{
+				// The null indicator bytes sit right after the data area, one byte per field, at
+				// DataSize + FieldNo - 1. A value of 1 means null. For a child field the null
+				// state comes from the parent object instead.
+				result = (Marshal.ReadByte(RecBuf, DataSize + FieldNo - 1) == 1);
+			}
+			else
+			{
+				GetChildField(TFieldDesc2, RecBuf, System.IntPtr.Zero, ref result);
+			}
+			return result;
+		}
+
+		public virtual void SetNull(ushort FieldNo, nint RecBuf, bool Value)
+		{
+			TFieldDesc TFieldDesc2 = Fields[FieldNo - 1];
+			if (!TFieldDesc2.HasParent())
+			{
+				// Writes the indicator byte for this field. When a blob field is set to null, its
+				// blob is also cleared so that its contents do not survive the null flag.
+				Marshal.WriteByte(RecBuf, DataSize + FieldNo - 1, (byte)(Value ? 1 : 0));
+				if (Value && IsBlobFieldType(TFieldDesc2.DataType))
+				{
+					TBlob tBlob = MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(RecBuf, TFieldDesc2.Offset)) as TBlob;
+					if (tBlob != null)
+					{
+						tBlob.Clear();
+					}
+				}
+			}
+			else
+			{
+				PutChildField(TFieldDesc2, RecBuf, System.IntPtr.Zero);
+			}
+		}
+
+		public unsafe bool GetNullByBlob(ushort FieldNo, nint RecBuf)
+		{
+			TBlob tBlob = null;
+			bool result = true;
+			if (IsBlobFieldType(Fields[FieldNo - 1].DataType))
+			{
+				nint pointer = Marshal.AllocHGlobal(sizeof(nint));
+				try
+				{
+					if (Fields[FieldNo - 1].HasParent())
+					{
+						GetChildField(Fields[FieldNo - 1], RecBuf, pointer, ref result);
+					}
+					else
+					{
+						GetFieldData(Fields[FieldNo - 1], RecBuf, pointer);
+					}
+					tBlob = (MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(pointer)) as TBlob);
+				}
+				finally
+				{
+					Marshal.FreeHGlobal(pointer);
+				}
+				if (tBlob != null && tBlob.Size != 0)
+				{
+					result = false;
+					SetNull(FieldNo, RecBuf, false);
+				}
+			}
+			return result;
+		}
+
+		public virtual unsafe void GetFieldAsVariant(ushort FieldNo, nint RecBuf, [Variant] ref object Value)
+		{
+			long num2 = default(long);
+			byte[] array = default(byte[]);
+			bool flag = default(bool);
+			TBcd TBcd2 = default(TBcd);
+			TSQLTimeStamp TSQLTimeStamp2 = default(TSQLTimeStamp);
+			if (GetNull(FieldNo, RecBuf))
+			{
+				Value = Variants.Null();
+				return;
+			}
+			Value = Variants.Unassigned();
+			TFieldDesc TFieldDesc2 = Fields[FieldNo - 1];
+			nint intPtr;
+			if (!TFieldDesc2.HasParent())
+			{
+				intPtr = System.IntPtr.Zero;
+			}
+			else
+			{
+				intPtr = Marshal.AllocHGlobal(4000);
+			}
+			try
+			{
+				nint dest;
+				if (!TFieldDesc2.HasParent())
+				{
+					dest = RecBuf + TFieldDesc2.Offset;
+				}
+				else
+				{
+					dest = intPtr;
+					GetChildField(TFieldDesc2, RecBuf, dest, ref flag);
+				}
+				TDateTime TDateTime2;
+				switch (TFieldDesc2.DataType)
+				{
+					case 1:
+					{
+						bool trimFixedChar;
+						if (TFieldDesc2.Fixed)
+						{
+							trimFixedChar = FTrimFixedChar;
+						}
+						else
+						{
+							trimFixedChar = FTrimVarChar;
+						}
+						if (trimFixedChar)
+						{
+							Value = (SysUtils.TrimRight(Marshal.PtrToStringAnsi(dest)));
+						}
+						else
+						{
+							Value = (Marshal.PtrToStringAnsi(dest));
+						}
+						break;
+					}
+					case 2:
+						Value = (sbyte)Marshal.ReadByte(dest);
+						break;
+					case 3:
+						Value = Marshal.ReadInt16(dest);
+						break;
+					case 4:
+						Value = Marshal.ReadInt32(dest);
+						break;
+					case 5:
+					case 12:
+						Value = BitConverter.Int64BitsToDouble(Marshal.ReadInt64(dest));
+						break;
+					case 6:
+					case 7:
+					case 8:
+					{
+						if (TFieldDesc2.HasParent())
+						{
+							TDateTime2 = MemUtils.TimeStampToDateTime(SysUtils.MSecsToTimeStamp((long)System.Math.Round(BitConverter.Int64BitsToDouble(Marshal.ReadInt64(dest)))));
+						}
+						else
+						{
+							long ordinal = 0;
+							nint ptr = MemUtils.OrdinalToPtr(ref ordinal);
+							try
+							{
+								GetDateFromBuf(dest, 0, ptr, TDateFormat.dfDateTime);
+							}
+							finally
+							{
+								MemUtils.PtrToOrdinal(ptr, ref ordinal);
+							}
+							TDateTime2 = (TDateTime)BitConverter.Int64BitsToDouble(ordinal);
+						}
+						Value = (TDateTime2);
+						break;
+					}
+					case 9:
+						Value = ((ushort)Marshal.ReadInt16(dest));
+						break;
+					case 10:
+						Value = (Marshal.ReadInt16(dest) != 0);
+						break;
+					case 11:
+						Value = Marshal.ReadInt64(dest);
+						break;
+					case 14:
+						Value = (MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(dest)) as TBlob).AsString;
+						break;
+					case 19:
+						Value = (MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(dest)) as TVariantObject).Value;
+						break;
+					case 20:
+						Value = (Marshal.PtrToStringAnsi(Marshal.ReadIntPtr(dest)));
+						break;
+					case 21:
+					{
+						// Byte lengths are clamped at 0 so a negative length never sizes an array.
+						array = new byte[System.Math.Max((int)TFieldDesc2.Length, 0)];
+						Marshal.Copy(dest, array, 0, (int)TFieldDesc2.Length);
+						Value = (array);
+						break;
+					}
+					case 22:
+					{
+						int num8 = Marshal.ReadInt16(dest);
+						array = new byte[System.Math.Max(num8, 0)];
+						Marshal.Copy(dest + 2, array, 0, array.Length);
+						Value = (array);
+						break;
+					}
+					case 23:
+					{
+						nint source = Marshal.ReadIntPtr(dest);
+						int num12 = Marshal.ReadInt16(source);
+						array = new byte[System.Math.Max(num12, 0)];
+						Marshal.Copy(source + 2, array, 0, array.Length);
+						Value = (array);
+						break;
+					}
+					case 24:
+						Value = ((uint)Marshal.ReadInt32(dest));
+						break;
+					case 25:
+					{
+						bool trimFixedChar;
+						if (TFieldDesc2.Fixed)
+						{
+							trimFixedChar = FTrimFixedChar;
+						}
+						else
+						{
+							trimFixedChar = FTrimVarChar;
+						}
+						if (trimFixedChar)
+						{
+							Value = SysUtils.TrimRight(Marshal.PtrToStringUni(dest));
+						}
+						else
+						{
+							Value = Marshal.PtrToStringUni(dest);
+						}
+						break;
+					}
+					case 26:
+						Value = (Marshal.PtrToStringUni(Marshal.ReadIntPtr(dest)));
+						break;
+					case 27:
+					{
+						num2 = Marshal.ReadInt64(dest);
+						Value = Convert.ToDouble(Convert.ToDouble(num2) / 10000.0);
+						break;
+					}
+					case 28:
+					{
+						array = new byte[34];
+						Marshal.Copy(dest, array, 0, 34);
+						TBcd2 = TBcd.FromBytes(array);
+						TBcd2.Normalize();
+						Value = FMTBcd.VarFMTBcdCreate(TBcd2);
+						break;
+					}
+					case 29:
+						Value = (Marshal.PtrToStringAnsi(dest));
+						break;
+					case 30:
+						Value = (MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(dest)) as TBlob).AsWideString;
+						break;
+					case 31:
+					{
+						array = new byte[sizeof(TSQLTimeStamp)];
+						Marshal.Copy(dest, array, 0, sizeof(TSQLTimeStamp));
+						TSQLTimeStamp2 = TSQLTimeStamp.FromBytes(array);
+						Value = SqlTimSt.VarSQLTimeStampCreate(TSQLTimeStamp2);
+						break;
+					}
+					default:
+						throw new EConvertError(DAConsts.SCannotConvertType + " " + SysUtils.IntToStr((int)TFieldDesc2.DataType));
+				}
+			}
+			finally
+			{
+				if (intPtr != System.IntPtr.Zero)
+				{
+					Marshal.FreeHGlobal(intPtr);
+				}
+			}
+		}
+
+		public virtual unsafe void PutFieldAsVariant(ushort FieldNo, nint RecBuf, [Variant][param: In] object Value)
+		{
+			byte[] array = default(byte[]);
+			TBcd TBcd2 = default(TBcd);
+			// Null and unassigned variants both store null.
+			if (Variants.VarIsNull(Value) || Variants.VarIsEmpty(Value))
+			{
+				SetNull(FieldNo, RecBuf, true);
+				return;
+			}
+			nint destination = RecBuf + Fields[FieldNo - 1].Offset;
+			switch (Fields[FieldNo - 1].DataType)
+			{
+				case 1:
+				{
+					string text2 = Convert.ToString(Value);
+					// Truncates to Size characters, and the terminator is written at the byte
+					// length. The encoded byte count can differ from the character count for
+					// multi-byte code pages.
+					int size1 = Fields[FieldNo - 1].Size;
+					if (text2.Length > size1)
+					{
+						text2 = text2.Substring(0, size1);
+					}
+					array = System.Text.Encoding.Default.GetBytes(text2);
+					Marshal.Copy(array, 0, destination, array.Length);
+					Marshal.WriteByte(destination, (int)array.Length, 0);
+					break;
+				}
+				case 2:
+				{
+					int num = Convert.ToInt32(Value);
+					ushort size = Fields[FieldNo - 1].Size;
+					if (size == 1)
+					{
+						Marshal.WriteByte(destination, (byte)num);
+					}
+					else if (size == 2)
+					{
+						Marshal.WriteInt16(destination, (short)num);
+					}
+					else
+					{
+						Debug.Assert(false, "Assertion failure");
+					}
+					break;
+				}
+				case 3:
+				{
+					int varType = Variants.VarType(Value);
+					if (varType == 2 || varType == 3 || (varType >= 16 && varType <= 20))
+					{
+						Marshal.WriteInt16(destination, Convert.ToInt16(Value));
+						break;
+					}
+					throw new EConvertError(DAConsts.SCannotConvertType);
+				}
+				case 4:
+				{
+					int varType2 = Variants.VarType(Value);
+					if ((varType2 >= 2 && varType2 <= 5) || (varType2 >= 16 && varType2 <= 20))
+					{
+						Marshal.WriteInt32(destination, Convert.ToInt32(Value));
+					}
+					else if (varType2 == 8 || varType2 == 22)
+					{
+						Marshal.WriteInt32(destination, (SysUtils.StrToInt(Convert.ToString(Value))));
+					}
+					else
+					{
+						throw new EConvertError(DAConsts.SCannotConvertType);
+					}
+					break;
+				}
+				case 5:
+				case 12:
+				{
+					int varType3 = Variants.VarType(Value);
+					switch (varType3)
+					{
+						case 2:
+						case 3:
+						case 16:
+						case 17:
+						case 18:
+						case 19:
+						case 20:
+							Marshal.WriteInt64(destination, BitConverter.DoubleToInt64Bits(Convert.ToDouble(Value)));
+							break;
+						case 4:
+						case 5:
+							Marshal.WriteInt64(destination, BitConverter.DoubleToInt64Bits(MemData.SetScale(Convert.ToDouble(Value), Fields[FieldNo - 1].Scale)));
+							break;
+						case 8:
+						case 22:
+							Marshal.WriteInt64(destination, BitConverter.DoubleToInt64Bits(MemData.SetScale(SysUtils.StrToFloat(Convert.ToString(Value)), Fields[FieldNo - 1].Scale)));
+							break;
+						default:
+							throw new EConvertError(DAConsts.SCannotConvertType);
+					}
+					break;
+				}
+				case 6:
+				case 7:
+				case 8:
+				{
+					long value = BitConverter.DoubleToInt64Bits(Convert.ToDouble(Value));
+					nint ptr = MemUtils.OrdinalToPtr(ref value);
+					try
+					{
+						PutDateToBuf(destination, 0, ptr, TDateFormat.dfDateTime);
+					}
+					finally
+					{
+						MemUtils.FreeOrdinal(ptr);
+					}
+					break;
+				}
+				case 9:
+				{
+					int varType4 = Variants.VarType(Value);
+					if (varType4 == 2 || varType4 == 3 || (varType4 >= 16 && varType4 <= 20))
+					{
+						int num2 = Convert.ToInt32(Value);
+						Marshal.WriteInt16(destination, (short)num2);
+						break;
+					}
+					// Accepts only integer-kind variant types. Others throw a conversion error.
+					throw new EConvertError(DAConsts.SCannotConvertType);
+				}
+				case 10:
+				{
+					int varType5 = Variants.VarType(Value);
+					if (varType5 != 11)
+					{
+						throw new EConvertError(DAConsts.SCannotConvertType);
+					}
+					Marshal.WriteInt16(destination, Convert.ToBoolean(Value) ? ((short)1) : ((short)0));
+					break;
+				}
+				case 11:
+				{
+					int varType6 = Variants.VarType(Value);
+					if (varType6 != 20)
+					{
+						throw new EConvertError(DAConsts.SCannotConvertType);
+					}
+					long value2 = Convert.ToInt64(Value);
+					Marshal.WriteInt64(destination, value2);
+					break;
+				}
+				case 13:
+				case 14:
+					(MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(destination)) as TBlob).AsString = Variants.VarToStr(Value);
+					break;
+				case 19:
+					(MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(destination)) as TVariantObject).Value = Value;
+					break;
+				case 20:
+				{
+					StringHeap.DisposeBuf(Marshal.ReadIntPtr(destination));
+					string obj2 = Convert.ToString(Value);
+					nint intPtr2 = Marshal.StringToHGlobalAnsi(obj2);
+					try
+					{
+						Marshal.WriteIntPtr(destination, StringHeap.AllocStr(intPtr2, false, -1));
+					}
+					finally
+					{
+						Marshal.FreeHGlobal(intPtr2);
+					}
+					break;
+				}
+				case 21:
+				{
+					Debug.Assert(Variants.VarType(Value) == 8209, "Invalid VType");
+					// Assumes a zero-based array. The count is the high bound plus one.
+					int num3 = Variants.VarArrayHighBound(Value, 1) + 1;
+					array = new byte[System.Math.Max(num3, 0)];
+					for (int num = 0; num < array.Length; num++)
+					{
+						array[num] = Convert.ToByte(Variants.VarArrayGet(Value, new int[1] { num }));
+					}
+					Marshal.Copy(array, 0, destination, array.Length);
+					break;
+				}
+				case 22:
+				{
+					Debug.Assert(Variants.VarType(Value) == 8209, "Invalid VType");
+					int num8 = Variants.VarArrayHighBound(Value, 1) + 1;
+					array = new byte[System.Math.Max(num8, 0)];
+					for (int num = 0; num < array.Length; num++)
+					{
+						array[num] = Convert.ToByte(Variants.VarArrayGet(Value, new int[1] { num }));
+					}
+					Marshal.WriteInt16(destination, (short)array.Length);
+					Marshal.Copy(array, 0, destination + 2, array.Length);
+					break;
+				}
+				case 23:
+				{
+					Debug.Assert(Variants.VarType(Value) == 8209, "Invalid VType");
+					StringHeap.DisposeBuf(Marshal.ReadIntPtr(destination));
+					// Element count is high bound minus low bound plus one. Bytes are written
+					// after the two-byte length prefix, indexed from the low bound.
+					ushort num13 = (ushort)(Variants.VarArrayHighBound(Value, 1) - Variants.VarArrayLowBound(Value, 1) + 1);
+					Marshal.WriteIntPtr(destination, StringHeap.NewBuf(num13 + 2));
+					Marshal.WriteInt16(Marshal.ReadIntPtr(destination), (short)num13);
+					int num = Variants.VarArrayLowBound(Value, 1);
+					int num14 = Variants.VarArrayHighBound(Value, 1);
+					int num2 = num;
+					if (num14 >= num2)
+					{
+						num14++;
+						do
+						{
+							Marshal.WriteByte(Marshal.ReadIntPtr(destination) + 2 + num2 - Variants.VarArrayLowBound(Value, 1), Convert.ToByte(Variants.VarArrayGet(Value, new int[1] { num2 })));
+							num2 = num2 + 1;
+						}
+						while (num2 != num14);
+					}
+					break;
+				}
+				case 24:
+				{
+					int varType7 = Variants.VarType(Value);
+					if (varType7 == 19)
+					{
+						long num15 = Convert.ToInt64(Value);
+						uint num16 = (uint)num15;
+						int value3 = (int)num16;
+						Marshal.WriteInt32(destination, value3);
+						break;
+					}
+					throw new EConvertError(DAConsts.SCannotConvertType);
+				}
+				case 25:
+				{
+					string text = Convert.ToString(Value);
+					// Field Size is in bytes. Halving it gives UTF-16 characters, and one
+					// character is reserved for the terminator. Example: Size 22 allows 10
+					// characters.
+					int num = (Fields[FieldNo - 1].Size >> 1) - 1;
+					int obj8;
+					if (text == null)
+					{
+						obj8 = 0;
+					}
+					else
+					{
+						obj8 = text.Length;
+					}
+					if (obj8 > num)
+					{
+						if (text == null)
+						{
+							text = string.Empty;
+						}
+						if (num > text.Length)
+						{
+							text = text.PadRight(num);
+						}
+						else
+						{
+							text = text.Substring(0, num);
+						}
+					}
+					array = System.Text.Encoding.Unicode.GetBytes(text);
+					Marshal.Copy(array, 0, destination, array?.Length ?? 0);
+					// Writes a two-byte zero terminator after the copied UTF-16 bytes.
+					Marshal.WriteInt16(destination, (array?.Length ?? 0), 0);
+					break;
+				}
+				case 26:
+				{
+					StringHeap.DisposeBuf(Marshal.ReadIntPtr(destination));
+					string value4 = Convert.ToString(Value);
+					nint intPtr3 = Marshal.StringToHGlobalUni(value4);
+					try
+					{
+						Marshal.WriteIntPtr(destination, StringHeap.AllocWideStr(intPtr3, false, -1));
+					}
+					finally
+					{
+						Marshal.FreeHGlobal(intPtr3);
+					}
+					break;
+				}
+				case 27:
+				{
+					double num17 = Convert.ToDouble(Value);
+					num17 = num17 * 10000.0;
+					// Scales by 10000 and rounds before storing. Example: 1.23456 becomes 12345.6,
+					// which rounds to 12346. The checked cast throws when the result does not fit
+					// in a long.
+					Marshal.WriteInt64(destination, checked((long)System.Math.Round(num17)));
+					break;
+				}
+				case 28:
+				{
+					TBcd2 = FMTBcd.VarToBcd(Value);
+					TBcd2.Normalize();
+					array = TBcd.ToBytes(TBcd2);
+					Marshal.Copy(array, 0, destination, 34);
+					break;
+				}
+				case 29:
+				{
+					string value5 = Variants.VarToStr(Value);
+					nint intPtr4 = Marshal.StringToHGlobalAnsi(value5);
+					try
+					{
+						MemUtils.StrLCopy(destination, intPtr4, Fields[FieldNo - 1].Size);
+					}
+					finally
+					{
+						Marshal.FreeHGlobal(intPtr4);
+					}
+					break;
+				}
+				case 30:
+					(MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(destination)) as TBlob).AsWideString = Variants.VarToWideStr(Value);
+					break;
+				case 31:
+				{
+					TSQLTimeStamp TSQLTimeStamp2 = SqlTimSt.VarToSQLTimeStamp(Value);
+					array = TSQLTimeStamp.ToBytes(TSQLTimeStamp2);
+					Marshal.Copy(array, 0, destination, sizeof(TSQLTimeStamp));
+					break;
+				}
+				default:
+					throw new EConvertError(DAConsts.SCannotConvertType);
+			}
+			// Reached only after a successful write, so a failed conversion leaves the null flag
+			// untouched.
+			SetNull(FieldNo, RecBuf, false);
+		}
+
+		public virtual void GetDateFromBuf(nint Buf, int Offset, nint Date, TDateFormat Format)
+		{
+			double num = BitConverter.Int64BitsToDouble(Marshal.ReadInt64(Buf, Offset));
+			switch (Format)
+			{
+				case TDateFormat.dfMSecs:
+					// Converts the stored date-time double into milliseconds, which the dfMSecs
+					// buffer expects.
+					num = (double)SysUtils.TimeStampToMSecs(SysUtils.DateTimeToTimeStamp((TDateTime)num));
+					Marshal.WriteInt64(Date, BitConverter.DoubleToInt64Bits((num)));
+					break;
+				case TDateFormat.dfDateTime:
+					Marshal.WriteInt64(Date, BitConverter.DoubleToInt64Bits((num)));
+					break;
+				case TDateFormat.dfTime:
+				{
+					nint intPtr = Date;
+					TTimeStamp TTimeStamp2 = SysUtils.DateTimeToTimeStamp((TDateTime)num);
+					Marshal.WriteInt32(intPtr, TTimeStamp2.Time);
+					break;
+				}
+				case TDateFormat.dfDate:
+				{
+					nint intPtr2 = Date;
+					TTimeStamp TTimeStamp3 = SysUtils.DateTimeToTimeStamp((TDateTime)num);
+					Marshal.WriteInt32(intPtr2, TTimeStamp3.Date);
+					break;
+				}
+			}
+		}
+
+		public virtual void PutDateToBuf(nint Buf, int Offset, nint Date, TDateFormat Format)
+		{
+			switch (Format)
+			{
+				case TDateFormat.dfMSecs:
+				{
+					TDateTime value = MemUtils.TimeStampToDateTime(SysUtils.MSecsToTimeStamp((long)System.Math.Round(BitConverter.Int64BitsToDouble(Marshal.ReadInt64(Date)))));
+					Marshal.WriteInt64(Buf, Offset, BitConverter.DoubleToInt64Bits((double)value));
+					break;
+				}
+				case TDateFormat.dfDateTime:
+					Marshal.WriteInt64(Buf, Offset, Marshal.ReadInt64(Date));
+					break;
+				case TDateFormat.dfDate:
+				{
+					TTimeStamp Stamp;
+					Stamp.Date = Marshal.ReadInt32(Date);
+					// A date-only value carries a zero time of day.
+					Stamp.Time = 0;
+					Marshal.WriteInt64(Buf, Offset, BitConverter.DoubleToInt64Bits((double)MemUtils.TimeStampToDateTime(Stamp)));
+					break;
+				}
+				case TDateFormat.dfTime:
+				{
+					TTimeStamp Stamp;
+					// Time-only values are anchored to this fixed day number so that the stored
+					// date part is constant.
+					Stamp.Date = 693594;
+					Stamp.Time = Marshal.ReadInt32(Date);
+					Marshal.WriteInt64(Buf, Offset, BitConverter.DoubleToInt64Bits((double)MemUtils.TimeStampToDateTime(Stamp)));
+					break;
+				}
+			}
+		}
+
+		public TFieldDesc FindField(string Name)
+		{
+			TFieldDesc result = FFields.FindField(Name);
+			return result;
+		}
+
+		public TFieldDesc FieldByName(string Name)
+		{
+			TFieldDesc result = FFields.FieldByName(Name);
+			return result;
+		}
+
+		public virtual bool IsBlobFieldType(ushort DataType)
+		{
+			int result;
+			if (DataType != 13 && DataType != 14 && DataType != 30)
+			{
+				result = 0;
+			}
+			else
+			{
+				result = 1;
+			}
+			bool result2 = (byte)result != 0;
+			return result2;
+		}
+
+		public virtual bool IsComplexFieldType(ushort DataType)
+		{
+			bool result;
+			if (DataType == 19 || DataType == 20 || DataType == 23 || DataType == 26)
+			{
+				result = true;
+			}
+			else
+			{
+				result = IsBlobFieldType(DataType);
+			}
+			return result;
+		}
+
+		public bool HasFields(byte[] FieldTypes)
+		{
+			int i;
+			for (i = 0; i < FieldCount; i++)
+			{
+				int dataType = Fields[i].DataType;
+				if ((dataType >> 3) < FieldTypes.Length && (FieldTypes[dataType >> 3] & (1 << (dataType & 7))) != 0)
+				{
+					break;
+				}
+			}
+			bool result = i < FieldCount;
+			return result;
+		}
+
+		public bool HasBlobFields()
+		{
+			int i;
+			for (i = 0; i < FieldCount && !IsBlobFieldType(Fields[i].DataType); i++)
+			{
+			}
+			bool result = i < FieldCount;
+			return result;
+		}
+
+		public bool CheckHasComplexFields()
+		{
+			int i;
+			for (i = 0; i < FieldCount && !IsComplexFieldType(Fields[i].DataType); i++)
+			{
+			}
+			bool result = i < FieldCount;
+			FHasComplexFields = result;
+			return result;
+		}
+
+		public nint AllocRecBuf(ref nint RecBuf)
+		{
+			RecBuf = Marshal.AllocHGlobal(RecordSize);
+			nint result = RecBuf;
+			return result;
+		}
+
+		public void FreeRecBuf(nint RecBuf)
+		{
+			Marshal.FreeHGlobal(RecBuf);
+		}
+
+		public void InitRecord(nint RecBuf)
+		{
+			if (HasComplexFields)
+			{
+				// Complex slots must start zeroed so later code does not read stale handles or
+				// pointers. Every field is then marked null.
+				MemUtils.FillChar(RecBuf, RecordSize, 0);
+			}
+			int num = 1;
+			int fieldCount = FieldCount;
+			if (num <= fieldCount)
+			{
+				fieldCount++;
+				do
+				{
+					SetNull((ushort)num, RecBuf, true);
+					num++;
+				}
+				while (num != fieldCount);
+			}
+		}
+
+		public void AppendBlankRecord()
+		{
+			nint RecBuf = default(nint);
+			AllocRecBuf(ref RecBuf);
+			try
+			{
+				InitRecord(RecBuf);
+				AppendRecord(RecBuf);
+			}
+			finally
+			{
+				FreeRecBuf(RecBuf);
+			}
+		}
+
+		public void EditRecord(nint RecBuf)
+		{
+			nint RecBuf2 = default(nint);
+			AllocRecBuf(ref RecBuf2);
+			try
+			{
+				GetRecord(RecBuf2);
+				// Creates complex fields in the scratch copy, then copies the caller's values into
+				// it. The string and variant slots of the copy are then owned separately before
+				// PutRecord.
+				CreateComplexFields(RecBuf2, false);
+				CopyComplexFields(RecBuf, RecBuf2, false);
+				PutRecord(RecBuf2);
+			}
+			finally
+			{
+				FreeRecBuf(RecBuf2);
+			}
+		}
+
+		public void PostRecord(nint RecBuf)
+		{
+			nint RecBuf2 = default(nint);
+			AllocRecBuf(ref RecBuf2);
+			try
+			{
+				// Reads the current stored record before updating, so that its complex fields can
+				// be freed after the new values are written.
+				GetRecord(RecBuf2);
+				UpdateRecord(RecBuf);
+				if (HasBlobFields())
+				{
+					for (int num = 0; num < FieldCount; num++)
+					{
+						if (IsBlobFieldType(Fields[num].DataType))
+						{
+							// After the update, each blob's pending changes are committed, making
+							// them the new rollback base.
+							TBlob tBlob = InternalGetObject(Fields[num].FieldNo, RecBuf) as TBlob;
+							if (tBlob != null)
+							{
+								tBlob.Commit();
+							}
+						}
+					}
+				}
+				FreeComplexFields(RecBuf2, false);
+			}
+			finally
+			{
+				FreeRecBuf(RecBuf2);
+			}
+		}
+
+		public virtual void CancelRecord(nint RecBuf)
+		{
+			if (HasBlobFields())
+			{
+				for (int num = 0; num < FieldCount; num++)
+				{
+					if (IsBlobFieldType(Fields[num].DataType))
+					{
+						// Discards uncommitted blob changes before the record's complex fields are
+						// released.
+						TBlob tBlob = InternalGetObject(Fields[num].FieldNo, RecBuf) as TBlob;
+						if (tBlob != null)
+						{
+							tBlob.Cancel();
+						}
+					}
+				}
+			}
+			FreeComplexFields(RecBuf, false);
+		}
+
+		public virtual void CreateComplexFields(nint RecBuf, bool WithBlob)
+		{
+			for (int num = 0; num < FieldCount; num++)
+			{
+				CreateComplexField(RecBuf, num, WithBlob);
+			}
+		}
+
+		public virtual void CreateComplexField(nint RecBuf, int FieldIndex, bool WithBlob)
+		{
+			TFieldDesc TFieldDesc2 = Fields[FieldIndex];
+			if (TFieldDesc2.FieldDescKind != TFieldDescKind.fdkCalculated)
+			{
+				TSharedObject tSharedObject;
+				switch (TFieldDesc2.DataType)
+				{
+					case 13:
+					case 14:
+					case 30:
+						if (WithBlob)
+						{
+							tSharedObject = new TCompressedBlob(false);
+							if (TFieldDesc2.DataType == 30)
+							{
+								(tSharedObject as TBlob).IsUnicode = true;
+							}
+							(tSharedObject as TBlob).EnableRollback();
+							SetObject((ushort)(FieldIndex + 1), RecBuf, tSharedObject);
+						}
+						break;
+					case 19:
+						tSharedObject = new TVariantObject();
+						Marshal.WriteIntPtr(RecBuf, TFieldDesc2.Offset, tSharedObject.GCHandle);
+						break;
+					case 20:
+					case 23:
+					case 26:
+						Marshal.WriteIntPtr(RecBuf, TFieldDesc2.Offset, System.IntPtr.Zero);
+						break;
+				}
+			}
+		}
+
+		public virtual void FreeComplexFields(nint RecBuf, bool WithBlob)
+		{
+			for (int num = 0; num < FieldCount; num++)
+			{
+				TFieldDesc TFieldDesc2 = Fields[num];
+				if (TFieldDesc2.FieldDescKind != TFieldDescKind.fdkCalculated)
+				{
+					nint intPtr;
+					switch (TFieldDesc2.DataType)
+					{
+						case 13:
+						case 14:
+						case 30:
+							if (WithBlob)
+							{
+								intPtr = Marshal.ReadIntPtr(RecBuf, TFieldDesc2.Offset);
+								TSharedObject tSharedObject = MemUtils.GetGCHandleTarget(intPtr) as TSharedObject;
+								int num2;
+								// Reads the reference count before Free. When this record held the
+								// last reference, the slot is zeroed. With shared references the
+								// slot is kept, because another buffer still points to the object.
+								if (tSharedObject?.RefCount != 1)
+								{
+									num2 = 0;
+								}
+								else
+								{
+									num2 = 1;
+								}
+								bool flag = (byte)num2 != 0;
+								tSharedObject.Free();
+								if (flag)
+								{
+									Marshal.WriteIntPtr(RecBuf, TFieldDesc2.Offset, System.IntPtr.Zero);
+								}
+							}
+							break;
+						case 19:
+							intPtr = Marshal.ReadIntPtr(RecBuf, TFieldDesc2.Offset);
+							(MemUtils.GetGCHandleTarget(intPtr) as TVariantObject).Free();
+							break;
+						case 20:
+						case 23:
+						case 26:
+							// Heap strings are only touched while the string heap still holds
+							// allocations.
+							if (!StringHeap.Empty)
+							{
+								intPtr = Marshal.ReadIntPtr(RecBuf, TFieldDesc2.Offset);
+								// A heap buffer whose 16-bit header before the data equals 101 is
+								// not kept after DisposeBuf. The slot is zeroed. Any other pointer
+								// is written back unchanged after disposal.
+								if (intPtr != System.IntPtr.Zero && Marshal.ReadInt16(intPtr - 2) == 101)
+								{
+									intPtr = System.IntPtr.Zero;
+								}
+								StringHeap.DisposeBuf(Marshal.ReadIntPtr(RecBuf, TFieldDesc2.Offset));
+								Marshal.WriteIntPtr(RecBuf, TFieldDesc2.Offset, intPtr);
+							}
+							break;
+					}
+				}
+			}
+		}
+
+		public virtual void CopyComplexFields(nint Source, nint Dest, bool WithBlob)
+		{
+			// Only supports copying without blobs. Blob objects are not duplicated here.
+			Debug.Assert(!WithBlob);
+			for (int num = 0; num < FieldCount; num++)
+			{
+				switch (Fields[num].DataType)
+				{
+					case 20:
+					{
+						nint gCHandle = Marshal.ReadIntPtr(Source, Fields[num].Offset);
+						Marshal.WriteIntPtr(Dest, Fields[num].Offset, StringHeap.AllocStr(gCHandle, false, -1));
+						break;
+					}
+					case 26:
+					{
+						nint gCHandle = Marshal.ReadIntPtr(Source, Fields[num].Offset);
+						Marshal.WriteIntPtr(Dest, Fields[num].Offset, StringHeap.AllocWideStr(gCHandle, false, -1));
+						break;
+					}
+					case 23:
+					{
+						nint gCHandle = Marshal.ReadIntPtr(Source, Fields[num].Offset);
+						nint intPtr = Dest + Fields[num].Offset;
+						if (gCHandle == System.IntPtr.Zero)
+						{
+							Marshal.WriteIntPtr(intPtr, System.IntPtr.Zero);
+							break;
+						}
+						int num2 = Marshal.ReadInt16(gCHandle) + 2;
+						Marshal.WriteIntPtr(intPtr, StringHeap.NewBuf(num2));
+						MemUtils.CopyBuffer(gCHandle, Marshal.ReadIntPtr(intPtr), (uint)num2);
+						break;
+					}
+					case 19:
+					{
+						(MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(Dest, Fields[num].Offset)) as TVariantObject).Value = (MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(Source, Fields[num].Offset)) as TVariantObject).Value;
+						break;
+					}
+				}
+			}
+		}
+
+		public virtual void AddRefComplexFields(nint RecBuf)
+		{
+			for (int num = 0; num < FieldCount; num++)
+			{
+				int dataType = Fields[num].DataType;
+				// Heap strings get a heap reference. Other complex types get their shared object's
+				// count bumped. Child fields are skipped, because their data lives in the parent
+				// object.
+				if (dataType != 20 && dataType != 23 && dataType != 26)
+				{
+					if (IsComplexFieldType(Fields[num].DataType) && !Fields[num].HasParent())
+					{
+						TSharedObject tSharedObject = MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(RecBuf, Fields[num].Offset)) as TSharedObject;
+						if (tSharedObject == null)
+						{
+							Debug.Assert(false, "Shared object for " + Fields[num].Name + "=nil");
+						}
+						tSharedObject.AddRef();
+					}
+				}
+				else
+				{
+					StringHeap.AddRef(Marshal.ReadIntPtr(RecBuf, Fields[num].Offset));
+				}
+			}
+		}
+
+		public virtual void SetToBegin()
+		{
+			FBOF = true;
+			FEOF = false;
+		}
+
+		public virtual void SetToEnd()
+		{
+			FEOF = true;
+			FBOF = false;
+		}
+
+		public virtual void GetBookmark(PRecBookmark Bookmark)
+		{
+			Bookmark.Order = RecordNo;
+		}
+
+		public virtual void SetToBookmark(PRecBookmark Bookmark)
+		{
+			// An Order of -1 marks a bookmark with no position, so the cursor is left where it is.
+			if (Bookmark.Order != -1)
+			{
+				SetRecordNo(Bookmark.Order);
+			}
+		}
+
+		public virtual bool BookmarkValid(PRecBookmark Bookmark)
+		{
+			bool result;
+			if ((nint)Bookmark != System.IntPtr.Zero)
+			{
+				result = !(Bookmark.Order == -1);
+			}
+			else
+			{
+				result = false;
+			}
+			return result;
+		}
+
+		public virtual int CompareBookmarks(PRecBookmark Bookmark1, PRecBookmark Bookmark2)
+		{
+			// A lookup table decides the result when either bookmark is zero. The value 2 means
+			// both are present, and the order is then compared to give -1, 0 or 1.
+			int num = l.RetCodes[((nint)Bookmark1 == System.IntPtr.Zero) ? 1 : 0, ((nint)Bookmark2 == System.IntPtr.Zero) ? 1 : 0];
+			if (num == 2)
+			{
+				if (Bookmark1.Order >= Bookmark2.Order)
+				{
+					if (Bookmark1.Order == Bookmark2.Order)
+					{
+						num = 0;
+					}
+					else
+					{
+						num = 1;
+					}
+				}
+				else
+				{
+					num = -1;
+				}
+			}
+			return num;
+		}
+
+		public virtual TItemStatus GetUpdateStatus()
+		{
+			TItemStatus result = TItemStatus.isUnmodified;
+			return result;
+		}
+
+		public virtual TUpdateRecAction GetUpdateResult()
+		{
+			TUpdateRecAction result = TUpdateRecAction.urNone;
+			return result;
+		}
+
+		public virtual void SetCacheRecBuf(nint NewBuf, nint OldBuf)
+		{
+		}
+
+		public virtual void ApplyUpdates()
+		{
+		}
+
+		public virtual void CommitUpdates()
+		{
+		}
+
+		public virtual void CancelUpdates()
+		{
+		}
+
+		public virtual void RestoreUpdates()
+		{
+		}
+
+		public virtual void RevertRecord()
+		{
+		}
+
+		public virtual void ApplyRecord(TUpdateRecKind UpdateKind, ref TUpdateRecAction Action, bool LastItem)
+		{
+			if (FOnApplyRecord != null)
+			{
+				FOnApplyRecord(UpdateKind, ref Action, LastItem);
+			}
+		}
+
+		public virtual void GetOldRecord(nint RecBuf)
+		{
+		}
+
+		public virtual void FilterUpdated()
+		{
+		}
+
+		public TSharedObject GetObject(ushort FieldNo, nint RecBuf)
+		{
+			if (!IsBlobFieldType(Fields[FieldNo - 1].DataType))
+			{
+				throw new System.Exception(DAConsts.SNeedBlobType);
+			}
+			TSharedObject tSharedObject = InternalGetObject(FieldNo, RecBuf);
+			if (tSharedObject == null)
+			{
+				Debug.Assert(false, "Object for field " + Fields[FieldNo - 1].Name + "(" + SysUtils.IntToStr(FieldNo) + ") = nil");
+			}
+			return tSharedObject;
+		}
+
+		public void SetObject(ushort FieldNo, nint RecBuf, TSharedObject Obj)
+		{
+			if (!IsBlobFieldType(Fields[FieldNo - 1].DataType))
+			{
+				throw new System.Exception(DAConsts.SNeedBlobType);
+			}
+			Marshal.WriteIntPtr(RecBuf, Fields[FieldNo - 1].Offset, Obj.GCHandle);
+		}
+
+		public int ReadBlob(ushort FieldNo, nint RecBuf, int Position, int Count, nint Dest, [DefaultParameterValue(false)][param: Optional] bool FromRollback, [DefaultParameterValue(false)][param: Optional] bool TrueUnicode)
+		{
+			TBlob tBlob = GetObject(FieldNo, RecBuf) as TBlob;
+			tBlob.UseRollback = FromRollback;
+			int result;
+			try
+			{
+				if (!tBlob.FIsUnicode || TrueUnicode)
+				{
+					result = (int)tBlob.Read((uint)Position, (uint)Count, Dest);
+				}
+				else
+				{
+					// For Unicode blobs read as ANSI, the position and count are translated into
+					// byte offsets inside the UTF-16 data. A Count of 0 reads to the end. The
+					// result is the number of ANSI characters copied.
+					int position = tBlob.TranslatePosition(Position);
+					int cnt;
+					if (Count == 0)
+					{
+						cnt = (int)tBlob.Size - position;
+					}
+					else
+					{
+						cnt = tBlob.TranslatePosition(Count);
+					}
+					nint intPtr = Marshal.AllocHGlobal(cnt);
+					nint intPtr2 = System.IntPtr.Zero;
+					try
+					{
+						result = (int)tBlob.Read((uint)position, (uint)cnt, intPtr);
+						string result2 = Marshal.PtrToStringUni(intPtr, result / 2);
+						result = result2?.Length ?? 0;
+						intPtr2 = Marshal.StringToHGlobalAnsi(result2);
+						MemUtils.CopyBuffer(intPtr2, Dest, (uint)result);
+					}
+					finally
+					{
+						Marshal.FreeHGlobal(intPtr);
+						if (intPtr2 != System.IntPtr.Zero)
+						{
+							Marshal.FreeHGlobal(intPtr2);
+						}
+					}
+				}
+			}
+			finally
+			{
+				tBlob.UseRollback = false;
+			}
+			return result;
+		}
+
+		public void WriteBlob(ushort FieldNo, nint RecBuf, int Position, int Count, nint Source, [DefaultParameterValue(false)][param: Optional] bool TrueUnicode)
+		{
+			TBlob tBlob = GetObject(FieldNo, RecBuf) as TBlob;
+			tBlob.EnableRollback();
+			if (!tBlob.FIsUnicode || TrueUnicode)
+			{
+				tBlob.Write((uint)Position, (uint)Count, Source);
+			}
+			else
+			{
+				// ANSI input is widened to UTF-16 before writing, so Count becomes twice the
+				// character count.
+				string text = Marshal.PtrToStringAnsi(Source, Count);
+				string text2 = text;
+				Count = (text2?.Length ?? 0) * 2;
+				Position = tBlob.TranslatePosition(Position);
+				nint intPtr = Marshal.StringToHGlobalUni(text2);
+				try
+				{
+					tBlob.Write((uint)Position, (uint)Count, intPtr);
+				}
+				finally
+				{
+					Marshal.FreeHGlobal(intPtr);
+				}
+			}
+			SetNull(FieldNo, RecBuf, false);
+		}
+
+		public void TruncateBlob(ushort FieldNo, nint RecBuf, int Size, [DefaultParameterValue(false)][param: Optional] bool TrueUnicode)
+		{
+			TBlob tBlob = GetObject(FieldNo, RecBuf) as TBlob;
+			tBlob.EnableRollback();
+			if (tBlob.FIsUnicode && !TrueUnicode)
+			{
+				Size = tBlob.TranslatePosition(Size);
+			}
+			tBlob.Truncate((uint)Size);
+			// Truncating to 0 also marks the field null.
+			if (Size == 0)
+			{
+				SetNull(FieldNo, RecBuf, true);
+			}
+		}
+
+		public int GetBlobSize(ushort FieldNo, nint RecBuf, [DefaultParameterValue(false)][param: Optional] bool FromRollback, [DefaultParameterValue(false)][param: Optional] bool TrueUnicode)
+		{
+			TBlob tBlob;
+			int result;
+			if (GetNull(FieldNo, RecBuf))
+			{
+				result = 0;
+				return result;
+			}
+			tBlob = (GetObject(FieldNo, RecBuf) as TBlob);
+			tBlob.UseRollback = FromRollback;
+			try
+			{
+				// Unicode blobs report their size in ANSI characters unless true Unicode is asked
+				// for.
+				result = (tBlob.FIsUnicode && !TrueUnicode) ? tBlob.GetSizeAnsi() : ((int)tBlob.Size);
+			}
+			finally
+			{
+				tBlob.UseRollback = false;
+			}
+			return result;
+		}
+
+		public void SetBlobSize(ushort FieldNo, nint RecBuf, int NewSize, [DefaultParameterValue(false)][param: Optional] bool FromRollback, [DefaultParameterValue(false)][param: Optional] bool TrueUnicode)
+		{
+			// The field is marked non-null before resizing, because GetBlobSize reports 0 for any
+			// null field.
+			SetNull(FieldNo, RecBuf, false);
+			TBlob tBlob = GetObject(FieldNo, RecBuf) as TBlob;
+			tBlob.UseRollback = FromRollback;
+			try
+			{
+				if (tBlob.FIsUnicode && !TrueUnicode)
+				{
+					int sizeAnsi = tBlob.GetSizeAnsi();
+					if (NewSize > sizeAnsi)
+					{
+						// Growing by N ANSI characters adds 2N bytes to the UTF-16 storage.
+						// Shrinking translates the ANSI size into a byte size.
+						tBlob.Size = (uint)((int)tBlob.Size + ((NewSize - sizeAnsi) << 1));
+					}
+					else
+					{
+						tBlob.Size = (uint)tBlob.TranslatePosition(NewSize);
+					}
+				}
+				else
+				{
+					tBlob.Size = (uint)NewSize;
+				}
+			}
+			finally
+			{
+				tBlob.UseRollback = false;
+			}
+		}
+
+		[Browsable(false)]
+		public int RecordSize
+		{
+			get
+			{
+				int result = FRecordSize;
+				return result;
+			}
+		}
+
+		[Browsable(false)]
+		public int CalcRecordSize
+		{
+			get
+			{
+				int result = FCalcRecordSize;
+				return result;
+			}
+		}
+
+		[Browsable(false)]
+		public int RecordCount
+		{
+			get
+			{
+				int result = GetRecordCount();
+				return result;
+			}
+		}
+
+		[Browsable(false)]
+		public int RecordNo
+		{
+			get
+			{
+				int result = GetRecordNo();
+				return result;
+			}
+			set
+			{
+				SetRecordNo(value);
+			}
+		}
+
+		[Browsable(false)]
+		public bool CachedUpdates
+		{
+			get
+			{
+				bool result = FCachedUpdates;
+				return result;
+			}
+			set
+			{
+				SetCachedUpdates(value);
+			}
+		}
+
+		[Browsable(false)]
+		public bool UpdatesPending
+		{
+			get
+			{
+				bool result = GetUpdatesPending();
+				return result;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public TFilterFunc get_FilterFunc()
+		{
+			TFilterFunc result = FFilterFunc;
+			return result;
+		}
+
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public void set_FilterFunc(TFilterFunc Value)
+		{
+			FFilterFunc = Value;
+		}
+
+		[Browsable(false)]
+		public event TFilterFunc FilterFunc
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				set_FilterFunc(value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				if (get_FilterFunc() == value)
+				{
+					set_FilterFunc(null);
+				}
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public TFilterFunc get_FilterMDFunc()
+		{
+			TFilterFunc result = FFilterMDFunc;
+			return result;
+		}
+
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public void set_FilterMDFunc(TFilterFunc Value)
+		{
+			FFilterMDFunc = Value;
+		}
+
+		[Browsable(false)]
+		public event TFilterFunc FilterMDFunc
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				set_FilterMDFunc(value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				if (get_FilterMDFunc() == value)
+				{
+					set_FilterMDFunc(null);
+				}
+			}
+		}
+
+		[Browsable(false)]
+		public string FilterText
+		{
+			get
+			{
+				string result = FFilterText;
+				return result;
+			}
+			set
+			{
+				SetFilterText(value);
+			}
+		}
+
+		[Browsable(false)]
+		public bool FilterCaseInsensitive
+		{
+			get
+			{
+				bool result = FFilterCaseInsensitive;
+				return result;
+			}
+			set
+			{
+				FFilterCaseInsensitive = value;
+			}
+		}
+
+		[Browsable(false)]
+		public bool FilterNoPartialCompare
+		{
+			get
+			{
+				bool result = FFilterNoPartialCompare;
+				return result;
+			}
+			set
+			{
+				FFilterNoPartialCompare = value;
+			}
+		}
+
+		[Browsable(false)]
+		public TItemTypes FilterItemTypes
+		{
+			get
+			{
+				TItemTypes result = FFilterItemTypes;
+				return result;
+			}
+			set
+			{
+				SetFilterItemTypes(value);
+			}
+		}
+
+		[Browsable(false)]
+		public bool AutoInitFields
+		{
+			get
+			{
+				bool result = FAutoInitFields;
+				return result;
+			}
+			set
+			{
+				FAutoInitFields = value;
+			}
+		}
+
+		[Browsable(false)]
+		public bool TrimFixedChar
+		{
+			get
+			{
+				bool result = FTrimFixedChar;
+				return result;
+			}
+			set
+			{
+				FTrimFixedChar = value;
+			}
+		}
+
+		[Browsable(false)]
+		public bool TrimVarChar
+		{
+			get
+			{
+				bool result = FTrimVarChar;
+				return result;
+			}
+			set
+			{
+				FTrimVarChar = value;
+			}
+		}
+
+		[Browsable(false)]
+		public bool EnableEmptyStrings
+		{
+			get
+			{
+				bool result = FEnableEmptyStrings;
+				return result;
+			}
+			set
+			{
+				FEnableEmptyStrings = value;
+			}
+		}
+
+		[Browsable(false)]
+		public bool SparseArrays
+		{
+			get
+			{
+				bool result = FSparseArrays;
+				return result;
+			}
+			set
+			{
+				FSparseArrays = value;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public TOnModifyRecord get_OnAppend()
+		{
+			TOnModifyRecord result = FOnAppend;
+			return result;
+		}
+
+		[MethodImpl(MethodImplOptions.Synchronized)]
+		public void set_OnAppend(TOnModifyRecord Value)
+		{
+			FOnAppend = Value;
+		}
+
+		[Browsable(false)]
+		public event TOnModifyRecord OnAppend
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				set_OnAppend(value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				if (get_OnAppend() == value)
+				{
+					set_OnAppend(null);
+				}
+			}
+		}
+
+		[Browsable(false)]
+		public TOnModifyRecord OnDelete
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			set
+			{
+				FOnDelete = value;
+			}
+		}
+
+		[Browsable(false)]
+		public TOnModifyRecord OnUpdate
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			set
+			{
+				FOnUpdate = value;
+			}
+		}
+
+		[Browsable(false)]
+		public TOnApplyRecord OnApplyRecord
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			set
+			{
+				FOnApplyRecord = value;
+			}
+		}
+
+		[Browsable(false)]
+		public TOnGetCachedFields OnGetCachedFields
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			set
+			{
+				FOnGetCachedFields = value;
+			}
+		}
+
+		[Browsable(false)]
+		public TOnGetCachedBuffer OnGetCachedBuffer
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			set
+			{
+				FOnGetCachedBuffer = value;
+			}
+		}
+
+		[Browsable(false)]
+		public bool HasComplexFields
+		{
+			get
+			{
+				bool result = FHasComplexFields;
+				return result;
+			}
+			set
+			{
+				FHasComplexFields = value;
+			}
+		}
+
+		public void Free()
+		{
+			TObjectHelper.Free(this);
+		}
+
+		[return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
+		public __na21253d601aa31a4612b438b ClassType()
+		{
+			__na21253d601aa31a4612b438b result = TObjectHelper.ClassType(this);
+			return result;
+		}
+
+		[TMethod(4u)]
+		public static string ClassName(TData.bk Self)
+		{
+			return TObjectHelper.ClassName(Self);
+		}
+
+		[TMethod(4u)]
+		public static bool ClassNameIs(TData.bk Self, [In] string Name)
+		{
+			return TObjectHelper.ClassNameIs(Self, Name);
+		}
+
+		[TMethod(4u)]
+		[return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
+		public static __na21253d601aa31a4612b438b ClassParent(TData.bk Self)
+		{
+			return TObjectHelper.ClassParent(Self);
+		}
+
+		[TMethod(4u)]
+		public static System.Type ClassInfo(TData.bk Self)
+		{
+			return TObjectHelper.ClassInfo(Self);
+		}
+
+		[TMethod(4u)]
+		public static bool InheritsFrom(TData.bk Self, __na21253d601aa31a4612b438b AClass)
+		{
+			return TObjectHelper.InheritsFrom(Self, AClass);
+		}
+
+		[TMethod(4u)]
+		public static MemberInfo MethodAddress(TData.bk Self, [In] string AName)
+		{
+			return TObjectHelper.MethodAddress(Self, AName);
+		}
+
+		[TMethod(4u)]
+		public static string MethodName(TData.bk Self, MemberInfo ACode)
+		{
+			return TObjectHelper.MethodName(Self, ACode);
+		}
+
+		public object FieldAddress([In] string AName)
+		{
+			object result = TObjectHelper.FieldAddress(this, AName);
+			return result;
+		}
+
+		public void Dispatch(ref object Message)
+		{
+			TObjectHelper.Dispatch(this, ref Message);
+		}
+
+		private static void MakeUniqueFieldNames([In] TData Self)
+		{
+			g Frame;
+			Frame.AFields = new TDAList();
+			try
+			{
+				Frame.AFields.Capacity = Self.FFields.Capacity;
+				for (int num = 0; num < Self.FFields.Count; num++)
+				{
+					if (Self.FFields[num] != null && Self.FFields[num].ParentField == null)
+					{
+						Frame.AFields.Add(Self.FFields[num]);
+					}
+				}
+				// Names are sorted so duplicates sit next to each other. Reserved or empty names
+				// get suffixes "_n", and RenameDuplicateNames then renames any later name that now
+				// collides.
+				Frame.AFields.Sort(new TListSortCompare(MemData.CompareAlias));
+				int num2 = 0;
+				for (int index = 0; index < Frame.AFields.Count; index++)
+				{
+					TFieldDesc fieldDesc = Frame.AFields[index] as TFieldDesc;
+					if (fieldDesc.FReserved || string.IsNullOrEmpty(fieldDesc.Name))
+					{
+						if (num2 > 1)
+						{
+							string text = (Frame.AFields[index - 1] as TFieldDesc).Name;
+							string text2 = SysUtils.IntToStr(num2 - 1);
+							// Strips the "_n" suffix from the previous name to see whether this
+							// one continues the same run. If not, the counter restarts.
+							int count = (text?.Length ?? 0) - (1 + (text2?.Length ?? 0));
+							if (text == null)
+							{
+								text = string.Empty;
+							}
+							if (count > text.Length)
+							{
+								text = text.PadRight(count);
+							}
+							else
+							{
+								text = text.Substring(0, count);
+							}
+							if (SysUtils.AnsiCompareText(text, fieldDesc.Name) != 0)
+							{
+								num2 = 0;
+							}
+						}
+						if (num2 != 0 || string.IsNullOrEmpty(fieldDesc.Name))
+						{
+							fieldDesc.Name = fieldDesc.Name + "_" + SysUtils.IntToStr(num2);
+							RenameDuplicateNames(ref Frame, fieldDesc.Name, index + 1);
+						}
+						num2++;
+					}
+					else
+					{
+						num2 = 0;
+					}
+				}
+			}
+			finally
+			{
+				Frame.AFields.Free();
+			}
+		}
+
+		private static void RenameDuplicateNames([In] ref g Frame, string StartName, int StartInd)
+		{
+			int num = 1;
+			for (int index = StartInd; index < Frame.AFields.Count; index++)
+			{
+				string name = (Frame.AFields[index] as TFieldDesc).Name;
+				int compare = MemUtils.AnsiCompareTextS(StartName, name);
+				// The list is sorted, so the scan stops at the first name that sorts after
+				// StartName.
+				if (compare < 0)
+				{
+					break;
+				}
+				if (compare == 0)
+				{
+					(Frame.AFields[index] as TFieldDesc).Name = name + "_" + SysUtils.IntToStr(num);
+					num++;
+					RenameDuplicateNames(ref Frame, (Frame.AFields[index] as TFieldDesc).Name, index + 1);
+				}
+			}
+		}
+
+		private static string ReadDottedName([In] TData Self, string FirstPart)
+		{
+			string text = FirstPart;
+			Self.Code = Self.Parser.GetNext(out Self.StrLexem);
+			// Joins identifier parts separated by '.'. Example: a.b.c gives "a.b.c". The first
+			// token that does not continue the chain is left in Code.
+			if (Self.StrLexem == ".")
+			{
+				do
+				{
+					Self.Code = Self.Parser.GetNext(out Self.StrLexem);
+					if (Self.Code != -103)
+					{
+						break;
+					}
+					text = text + "." + Self.StrLexem;
+					Self.Code = Self.Parser.GetNext(out Self.StrLexem);
+				}
+				while (Self.StrLexem == ".");
+			}
+			return text;
+		}
+
+		private static bool IsStringVariant([Variant][In] object V)
+		{
+			int result;
+			if (Variants.VarType(V) != 8 && Variants.VarType(V) != 22)
+			{
+				result = 0;
+			}
+			else
+			{
+				result = 1;
+			}
+			bool result2 = (byte)result != 0;
+			return result2;
+		}
+
+		private static bool MatchesMask(string St, string Mask)
+		{
+			f GStruc;
+			GStruc.Mask = Mask;
+			GStruc.St = St;
+			bool result = MatchMask(ref GStruc, 1, 1) == MaskMatchResult.mrTrue;
+			return result;
+		}
+
+		private static MaskMatchResult MatchMask([In] ref f GStruc, int StIndex, int MaskIndex)
+		{
+			while (true)
+			{
+				int maskLength = GStruc.Mask?.Length ?? 0;
+				int stLength = GStruc.St?.Length ?? 0;
+				// Mask syntax: '*' or '%' matches any run of characters, and '_' matches exactly
+				// one. Indexes are 1-based. mrEnd means the string ran out, which stops a wildcard
+				// from trying further positions.
+				if (MaskIndex <= maskLength && (StIndex <= stLength || GStruc.Mask[MaskIndex - 1] == '*' || GStruc.Mask[MaskIndex - 1] == '%'))
+				{
+					if (GStruc.Mask[MaskIndex - 1] == '*' || GStruc.Mask[MaskIndex - 1] == '%')
+					{
+						// A trailing wildcard matches the rest of the string, even when the rest
+						// is empty.
+						if (MaskIndex == maskLength)
+						{
+							return MaskMatchResult.mrTrue;
+						}
+						switch (MatchMask(ref GStruc, StIndex, MaskIndex + 1))
+						{
+							case MaskMatchResult.mrTrue:
+								return MaskMatchResult.mrTrue;
+							case MaskMatchResult.mrFalse:
+								if (StIndex > stLength)
+								{
+									return MaskMatchResult.mrEnd;
+								}
+								StIndex++;
+								break;
+							case MaskMatchResult.mrEnd:
+								return MaskMatchResult.mrEnd;
+						}
+					}
+					else if (GStruc.St[StIndex - 1] == GStruc.Mask[MaskIndex - 1] || GStruc.Mask[MaskIndex - 1] == '_')
+					{
+						StIndex++;
+						MaskIndex++;
+					}
+					else
+					{
+						return MaskMatchResult.mrFalse;
+					}
+				}
+				else if (StIndex > stLength)
+				{
+					// The string is used up. This is a match only if the mask is also used up.
+					return (MaskIndex > maskLength) ? MaskMatchResult.mrTrue : MaskMatchResult.mrEnd;
+				}
+				else
+				{
+					return MaskMatchResult.mrFalse;
+				}
+			}
+		}
+
+		private static void StringVariantToDateTime([Variant][In] ref object V)
+		{
+			if (IsStringVariant(V))
+			{
+				V = Variants.VarToDateTime(V);
+			}
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using Borland.Vcl;
+using Borland.Vcl.Design;
+
+namespace JallaRel.Dac.Design 
+{
+  /// <summary>
+  /// Shares the TCRColFrame base with the parameters frame.
+  /// </summary>
+  [Borland.Delphi.TUnitNameAttribute("JallaRel.Dac.Design.DAMacrosFrame")]
+  public class TDAMacrosFrame : TCRColFrame 
+  {
+  }
+}

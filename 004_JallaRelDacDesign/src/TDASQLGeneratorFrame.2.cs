@@ -1,0 +1,10 @@
+using Borland.Vcl;
+using Borland.Vcl.Design;
+
+namespace JallaRel.Dac.Design 
+{
+  [Borland.Delphi.TUnitNameAttribute("JallaRel.Dac.Design.DASQLGeneratorFrame")]
+  public class TDASQLGeneratorFrame : TCRFrame 
+  {
+  }
+}

@@ -1,0 +1,591 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Text;
+using System.Windows.Forms;
+using System.Runtime.InteropServices;
+using System.IO;
+using System.Reflection;
+
+using Microsoft.Win32;
+
+using DevExpress.XtraBars;
+using DevExpress.XtraEditors;
+
+using Borland.Studio.ToolsAPI;
+
+using JallaRel.Common;
+using JallaRel.DbTools;
+using JallaRel.DbTools.Controls;
+using JallaRel.DbTools.Data;
+using JallaRel.DbTools.TextEditor;
+
+using JallaRel.DbTools.Utils;
+using JallaRel.DbTools.CommonRes;
+using JallaRel.DbTools.Common;
+using JallaRel.DbTools.XObjects;
+
+namespace JallaRel.DbTools.Bds
+{
+    /// <summary>
+    /// COM entry point the IDE host drives: StartInitialize, then EndInitialize, then
+    /// FinalizeConnection on unload.
+    /// </summary>
+    [ComVisible(true)]
+    [ProgId("JallaRel.DbTools.Bds.Connect.7")]
+    [Guid("6CC717DC-060C-4d4c-A4D4-2D0BC19AD3F2")]
+    public class Connect : IBdsConnect
+    {
+        #region Private Fields
+
+        /// <summary>
+        /// Static so GetService works from anywhere; stays null before StartInitialize and after
+        /// FinalizeConnection.
+        /// </summary>
+        private static IBdsServices _bds;
+        private Hashtable _dragDropHelpers;
+        private ArrayList _dataSources = new ArrayList();
+
+        #endregion
+
+        #region Public Methods
+
+        /// <summary>
+        /// Returns null instead of throwing when called before StartInitialize or after
+        /// FinalizeConnection has released the host services.
+        /// </summary>
+        public static object GetService(Guid sid)
+        {
+            if (_bds == null)
+                return null;
+            else
+            {
+                object service = _bds.GetService(ref sid);
+                return service;
+            }
+            
+        }
+        #endregion
+
+        #region Public Constructors
+
+        public Connect()
+        {
+            Tracer.WriteStartLine();
+
+            _dragDropHelpers = new Hashtable();
+            // Keys are upper-cased because GetDragDropHelper upper-cases the incoming name, which
+            // makes the lookup case-insensitive. Several component classes share one provider
+            // GUID.
+            _dragDropHelpers.Add("TOraSession".ToUpper(), new Guid("{CF3D7701-0F82-41f6-A83E-A4E9A71BD3AB}"));
+            _dragDropHelpers.Add("TOraQuery".ToUpper(), new Guid("{CF3D7701-0F82-41f6-A83E-A4E9A71BD3AB}"));
+            _dragDropHelpers.Add("TOraStoredProc".ToUpper(), new Guid("{CF3D7701-0F82-41f6-A83E-A4E9A71BD3AB}"));
+            _dragDropHelpers.Add("TOraPackage".ToUpper(), new Guid("{CF3D7701-0F82-41f6-A83E-A4E9A71BD3AB}"));
+            _dragDropHelpers.Add("TMyConnection".ToUpper(), new Guid("{59F90733-4D68-4fdf-82A7-F0FCBF5460AA}"));
+            _dragDropHelpers.Add("TMyQuery".ToUpper(), new Guid("{59F90733-4D68-4fdf-82A7-F0FCBF5460AA}"));
+            _dragDropHelpers.Add("TMyStoredProc".ToUpper(), new Guid("{59F90733-4D68-4fdf-82A7-F0FCBF5460AA}"));
+			_dragDropHelpers.Add("TMyEmbConnection".ToUpper(), new Guid("{59F90733-4D68-4fdf-82A7-F0FCBF5460AA}"));
+
+            // Resolves assembly requests only against assemblies already loaded in the domain,
+            // matching on the exact full name; anything else stays unresolved.
+            AppDomain.CurrentDomain.AssemblyResolve += 
+                new ResolveEventHandler(this.CurrentDomain_AssemblyResolve);
+        }
+
+        #endregion
+
+        #region IBdsConnect Members
+
+        public bool IsDotNetIdeServicesInitialized()
+        {
+            return (BorlandIDE.GetService(typeof(IOTAMainMenuService)) != null);
+        }
+
+        /// <summary>
+        /// The host services must be stored before step1 runs, because step1 reads _bds for the
+        /// window, help and shortcut services.
+        /// </summary>
+        public void StartInitialize(IBdsServices bdsServices)
+        {
+            _bds = bdsServices;
+
+            try
+            {
+                step1();
+            }
+            catch (Exception ex)
+            {
+                UnhandledExceptionHelper.HandleException(this, ex);
+            }
+        }
+
+        public void EndInitialize()
+        {
+            try
+            {
+                step2();
+            }
+            catch (Exception ex)
+            {
+                UnhandledExceptionHelper.HandleException(this, ex);
+            }
+        }
+
+        /// <summary>
+        /// Order matters here: connections close while their services still exist, the controls are
+        /// taken from Globals before RemoveAllServices, and they are disposed only after it.
+        /// </summary>
+        public void FinalizeConnection()
+        {
+            int taskId = Tracer.Enter("FinalizeConnection");
+
+            try
+            {
+                if (_dataSources.Count > 0)
+                {
+                    _dataSources.Clear();
+                }
+
+                // close all connections
+                int taskId2 = Tracer.Begin("Closing connections");
+
+                foreach (IDataConnection conn in ServiceManager.Connections)
+                {
+                    conn.Close();
+                }
+
+                Tracer.End(taskId2);
+
+                // clean up
+                BarManager barManager = (BarManager)ServiceManager.Globals[ConfigRes.BarManager];
+                Control marshalControl = (Control)ServiceManager.Globals[ConfigRes.MarshalControl];
+
+                taskId2 = Tracer.Begin("Unloading all services");
+
+                ServiceManager.RemoveAllServices();
+
+                Tracer.End(taskId2);
+
+                // These were fetched before the services were removed, since Globals may be gone
+                // by now.
+                barManager.Dispose();
+                marshalControl.Dispose();
+
+                if (_bds != null)
+                {
+                    // Releases the COM reference to the host so the IDE can unload; _bds is nulled
+                    // so GetService returns null afterwards.
+                    Marshal.ReleaseComObject(_bds);
+                    _bds = null;
+                    GC.SuppressFinalize(this);
+                }
+
+                UnhandledExceptionHelper.Terminate();
+            }
+            catch (Exception exc)
+            {
+                UnhandledExceptionHelper.HandleException(this, exc);
+            }
+            finally
+            {
+                Tracer.Leave(taskId);
+                Tracer.WriteFinishLine();
+            }
+        }
+
+        public void DocumentDeactivated()
+        {
+            ((DocumentCollection)ServiceManager.Documents).ActiveDocument = null;
+            ((WindowManager)ServiceManager.Windows).ActiveWindow = null;
+            WindowManager.SetEditMenusVisible(true);
+            ((WindowManager)ServiceManager.Windows).ResetFocusTracking();
+        }
+
+        /// <summary>
+        /// Returns null for an empty name, an unknown component class or a provider failure, so the
+        /// caller has to handle null.
+        /// </summary>
+        public object GetDragDropHelper(string name)
+        {
+            
+            object retvalue = null;
+            
+
+            if (!MiscUtils.IsEmpty(name))
+            {
+                object provKey = _dragDropHelpers[name.ToUpper()];
+
+                if ((provKey is Guid))
+                {
+                    Guid provID = (Guid)provKey;
+
+                    if (provID != Guid.Empty)
+                    {
+                        try
+                        {
+                            // The provider indexer throws when no provider matches the GUID; the
+                            // catch turns that into a null result.
+                            IDatabaseProvider prov = ServiceManager.Providers[provID];
+                            retvalue = prov.CreateObject("ComponentBuilder");
+                        }
+                        catch (Exception ex)
+                        {
+                            ServiceManager.HandleException(this, ex);
+                        }
+                    }
+                }
+            }
+
+            
+            return retvalue;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Returning true means the message was translated and dispatched here and the IDE must
+        /// skip its own handling.
+        /// </summary>
+        public bool HandleMessage(ref NativeMethods.Message msg, ref bool callDefaultHandler)
+        {
+            // we're only interested in keyboard messages
+            if ((msg.message < 256) || (msg.message > 265))
+                return false;
+
+            bool isSqlEditorWindow = false;
+            bool isIdeWindow = false;
+
+
+            // When the dialog owner is the main window, keys go to our tool windows; otherwise a
+            // modal SQL editor frame may own the focus.
+            if (ServiceManager.Windows.DialogOwner.Handle == ServiceManager.MainWindow.Handle)
+            {
+                if (ServiceManager.Windows.ActiveWindow != null)
+                    isIdeWindow = true;
+            }
+            else
+            {
+                ITextEditor editor = ServiceManager.TextEditors.ActiveEditor;
+
+                if (editor != null)
+                {
+                    IntPtr hWindow = msg.hwnd;
+                    StringBuilder sb = new StringBuilder(32);
+
+                    // Walks up to 4 ancestors of the target window; the window itself (i = 0) is
+                    // skipped. The buffer holds 31 characters, enough for the frame class name.
+                    for (int i = 0; i < 5 && hWindow != IntPtr.Zero; hWindow = UnsafeNativeMethods.GetParent(hWindow), i++)
+                    {
+                        if (i > 0)
+                        {
+                            UnsafeNativeMethods.GetClassName(hWindow.ToInt32(), sb, 31);
+
+                            if (string.Compare(sb.ToString(),
+                                "TDACSqlEditorFrame", true) == 0)
+                            {
+                                isSqlEditorWindow = true;
+                                break;
+                            }
+                        }
+                    }
+                }
+            }
+
+            if (!isIdeWindow && !isSqlEditorWindow)
+                return false;                
+
+            Keys keyCode = (Keys)msg.wParam.ToInt32();
+            // keyData combines the key code with the modifier state read from the keyboard;
+            // keyCode stays as the plain key for the Tab test.
+            Keys keyData = keyCode;
+
+            bool isShitDown, isCtrlDown, isAltDown;
+            WinUtils.GetControlKeys(out isShitDown, out isCtrlDown, out isAltDown);
+
+            if (isShitDown) keyData |= Keys.Shift;
+            if (isCtrlDown) keyData |= Keys.Control;
+            if (isAltDown) keyData |= Keys.Alt;
+
+            // These chords are always left to the IDE, for example Ctrl+F4 to close a window.
+            if ((keyData == (Keys.Control | Keys.F4)) ||
+                (keyData == (Keys.Control | Keys.Back | Keys.LButton)) ||
+                (keyData == (Keys.Control | Keys.Shift | Keys.Back | Keys.LButton)))
+                return false;
+
+            // brute force handling these window shortcut keys within IDE window
+            if (isSqlEditorWindow)
+            {
+                // Escape and Tab must reach the dialog so it can close and move focus.
+                if ((keyData == Keys.Escape) || (keyCode == Keys.Tab))
+                    return false;
+            }
+            else
+            {
+
+                // Keys bound to IDE shortcuts are handed back so IDE commands keep working over
+                // our windows.
+                if (_bds.IsShortcut(keyData))
+                    return false;
+            }
+
+
+            // The W or A dispatch must match the window's character set, or characters from
+            // TranslateMessage get garbled.
+            bool unicodeWindow = UnsafeNativeMethods.IsWindowUnicode(msg.hwnd);
+
+            UnsafeNativeMethods.TranslateMessage(ref msg);
+
+            if (unicodeWindow)
+                UnsafeNativeMethods.DispatchMessageW(ref msg);
+            else
+                UnsafeNativeMethods.DispatchMessageA(ref msg);
+            
+            callDefaultHandler = false;
+
+            return true;
+        }
+
+        #region Private Methods
+
+        /// <summary>
+        /// Only returns assemblies already loaded in the domain; it never loads from disk.
+        /// </summary>
+        private Assembly CurrentDomain_AssemblyResolve(
+            object sender, ResolveEventArgs args)
+        {
+            Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+
+            foreach (Assembly assembly in assemblies)
+            {
+                if (assembly.FullName == args.Name)
+                {
+                    return assembly;
+                }
+            }
+
+            return null;
+        }
+        /// <summary>
+        /// Registration order matters: Globals comes first, since everything after reads it; the
+        /// image repository comes before the BarManager; the module manager comes before providers
+        /// register modules; providers load before modules, and modules before the explorer setup.
+        /// </summary>
+        private void step1()
+        {
+            Tracer.WriteLine("Common BDS package initializing started (step 1)...");
+            Tracer.WriteLine("Setup exception handler...");
+            UnhandledExceptionHelper.Initialize();
+           
+            Application.SafeTopLevelCaptionFormat = ConfigRes.ToolsProductName;
+            // Resets FPU state, which the native host can leave in a mode .NET code does not
+            // expect.
+            WinUtils.FixFPU();
+
+            Tracer.WriteLine("Initialize Global service and global constants...");
+
+            ServiceManager.AddService(typeof(IGlobalsService), new GlobalsService());
+            ServiceManager.Globals[ConfigRes.IdeType] = ConfigRes.IdeTypeBds;
+            ServiceManager.Globals[ConfigRes.IdeName] = "CodeGear RAD Studio 2010";
+            // Stored as uint; readers have to unbox it as uint.
+            ServiceManager.Globals[ConfigRes.IdeVersion] = 1792u;
+
+            ServiceManager.Globals[ConfigRes.ProvidersKey] =
+                ConfigRes.ToolsProductRootKey + @"DatabaseProviders\BDS7";
+
+            string productFilesPath = @"JallaRel\Database Developer Tools\BDS7\";
+
+            Tracer.WriteLine("Initialize Image Service...");
+
+            // Hidden control used as the thread-marshalling target and as the BarManager form; it
+            // is given a parent and a handle later in this method.
+            var marshalControl = new Control();
+            marshalControl.Visible = false;
+
+            ServiceManager.Globals[ConfigRes.MarshalControl] = marshalControl;
+            ServiceManager.AddService(typeof(IImageRepository), ImageRepositoryFactory.GetImageRepository());
+            ServiceManager.Globals[BdsConfigRes.BdsServices] = _bds;
+            ServiceManager.Globals[ConfigRes.ProductKey] = ConfigRes.ToolsProductRootKey;
+            ServiceManager.Globals[BdsConfigRes.DelphiClipboardFormat] =
+                UnsafeNativeMethods.RegisterClipboardFormat("Delphi Components");
+
+            var barManager = new BarManager();
+            barManager.Form = marshalControl;
+            barManager.Images = ServiceManager.ImageRepository.Images;
+
+       
+            ServiceManager.Globals[ConfigRes.BarManager] = barManager;
+
+            productFilesPath = Path.Combine(Environment
+                .GetFolderPath(Environment.SpecialFolder.ApplicationData), productFilesPath);
+
+            ServiceManager.Globals[ConfigRes.ConfigFolder] = productFilesPath;
+
+            if (!Directory.Exists(productFilesPath))
+            {
+                Directory.CreateDirectory(productFilesPath);
+            }
+
+            Tracer.WriteLine("Initialize Database Provider Service...");
+            DatabaseProviderCollection dbProviderService = new DatabaseProviderCollection();
+            ServiceManager.AddService(typeof(IDatabaseProviderService), dbProviderService);
+            Tracer.WriteLine("Initialize Command Service...");
+            ServiceManager.AddService(typeof(ICommandService), new CommandManager());
+            Tracer.WriteLine("Initilize Module Service...");
+            ServiceManager.AddService(typeof(IModuleManager), new ModuleManager());
+            Tracer.WriteLine("Initialize File Change Service...");
+            ServiceManager.AddService(typeof(IFileChangeService), new FileChangeService(marshalControl));
+            Tracer.WriteLine("Initialize Option Service...");
+            ServiceManager.AddService(typeof(IOptionService), new OptionsService());
+            Tracer.WriteLine("Initialize Message Service...");
+            ServiceManager.AddService(typeof(IMessageService), new MessageService());
+            Tracer.WriteLine("Initialize Wait Service...");
+            ServiceManager.AddService(typeof(IWaitService), new WaitService());
+            Tracer.WriteLine("Initialize Window Service...");
+            ServiceManager.AddService(typeof(IWindowService),
+                new WindowManager(VisualStyle.WindowsXP, _bds.BdsWindowsService));
+            Tracer.WriteLine("Initialize Command Bar Service...");
+            ServiceManager.AddService(typeof(ICommandBarService), new CommandBarManager());
+            Tracer.WriteLine("Initialize Document Service...");
+            ServiceManager.AddService(typeof(IDocumentService), new DocumentService());
+            Tracer.WriteLine("Initialize Explorer Service...");
+            ServiceManager.AddService(typeof(IExplorerService), new ExplorerService());
+            Tracer.WriteLine("Initialize Data Connection Service...");
+            ServiceManager.AddService(typeof(IDataConnectionService), new ConnectionAdapter());
+            Tracer.WriteLine("Initialize Data View Service...");
+            ServiceManager.AddService(typeof(IDataViewService), new DataViewService());
+            Tracer.WriteLine("Initilize Error List Service...");
+            ServiceManager.AddService(typeof(IErrorListService), new ErrorListService());
+            Tracer.WriteLine("Initialize Output Service...");
+            ServiceManager.AddService(typeof(IOutputService), new OutputService());
+            Tracer.WriteLine("Initialize Property Browser Service...");
+            ServiceManager.AddService(typeof(IPropertyBrowserService), new PropertyBrowserService());
+            Tracer.WriteLine("Initialize Status Bar Service...");
+            ServiceManager.AddService(typeof(IStatusBarService), new StatusBarService());
+            Tracer.WriteLine("Initialize Asynchronous Operation Service...");
+            ServiceManager.AddService(typeof(IAsyncOperationService), new AsyncOperationService());
+            Tracer.WriteLine("Initialize Project Service...");
+            ServiceManager.AddService(typeof(IProjectService), new ProjectManager2());
+            Tracer.WriteLine("Initialize Help Service...");
+            ServiceManager.AddService(typeof(IHelpService), new BdsHelpManager(_bds.BdsHelpService));
+            Tracer.WriteLine("Initialize Form Designer Service...");
+            ServiceManager.AddService(typeof(IFormDesignerService), new FormDesignerService());
+
+            Tracer.WriteLine("Register native modules...");
+
+            ((ModuleManager)ServiceManager.Modules).RegisterModule(EditorModule.GetModuleInfo(), null);
+            ((ModuleManager)ServiceManager.Modules).RegisterModule(ToolsModule.GetModuleInfo(), null);
+
+            Tracer.WriteLine("Loading providers...");
+
+            // load installed providers
+            dbProviderService.LoadProviders();
+
+            Tracer.WriteLine("Initialize Code Template Manager...");
+
+            ServiceManager.AddService(typeof(ICodeTemplateManager), new CodeTemplateManager());
+
+            Tracer.WriteLine("Setup UI...");
+
+            // setup command targets
+            CommandSetup.RegisterStandardCommands(CommandTargetHelper.Default);
+            EditorModule.SetupUI();
+            ToolsModule.SetupUI();
+
+            MenuBuilder.SetupCommands();
+            ToolbarBuilder.SetupUI();
+            StoredCodeCommandBar.SetupUI(CommandTargetHelper.Default);
+
+            ConnectionAdapter.SetupCommands(CommandTargetHelper.Default);
+            ContextMenuSetup.AddContextMenuHandler(CommandTargetHelper.Default);
+
+            ServiceManager.Windows.CreateToolWindow(new ControlCreatorCallback(
+                OutlineWindowFactory.CreateControl), ResourceStrings.StructureWindowCaption(),
+                ServiceManager.ImageRepository.GetImage(1713), ConfigRes.OutlineWindowId);
+
+            ServiceManager.Windows.CreateToolWindow(new ControlCreatorCallback(
+                ObjectViewControl.Create), ResourceStrings.ObjectViewWindowCaption(),
+                ServiceManager.ImageRepository.GetImage(137), ConfigRes.ObjectViewWindowId);
+
+            ServiceManager.Windows.CreateToolWindow(new ControlCreatorCallback(
+                FindResultsWindowFactory.CreateFindObjectResultsWindowControl), ResourceStrings.FindObjectResultsWindowCaption(),
+                ServiceManager.ImageRepository.GetImage(304), ConfigRes.FindObjectResultsWindowId);
+
+            ServiceManager.Windows.CreateToolWindow(new ControlCreatorCallback(
+                CodeTemplatesControl.CreateControl), ResourceStrings.CodeTemplatesWindowCaption(),
+                ServiceManager.ImageRepository.GetImage(138), ConfigRes.CodeTemplatesWindowId);
+
+            FindObjectWindowFactory.SetFindObjectWindowId(ServiceManager.Windows.CreateToolWindow(new ControlCreatorCallback(
+                FindObjectWindowFactory.CreateControl), ResourceStrings.FindObjectWindowCaption(),
+                ServiceManager.ImageRepository.GetImage(303), ConfigRes.FindObjectWindowId));
+
+            // loading modules
+            for (int i = ((ICollection)ServiceManager.Providers).Count - 1; i >= 0; i--)
+            {
+                IDatabaseProvider prov = ServiceManager.Providers[i];
+
+                try
+                {
+                   ServiceManager.Modules.LoadModule(prov.ModuleId);
+                }
+                catch (Exception ex)
+                {
+                    Tracer.WriteException(ex);
+
+                    try
+                    {
+                        ServiceManager.Modules.UnloadModule(prov.ModuleId);
+                    }
+                    catch { /* ignore it */ }
+                }
+            }
+
+            // setup objects explorer
+            ServiceManager.AddService(typeof(HierarchyService),
+                GetService(typeof(HierarchyService).GUID));
+            ((ExplorerWindow)ServiceManager.Explorer.Window).SetupControl();
+            // CreateControl forces the window handle so marshalling through this control works
+            // before it is ever shown.
+            marshalControl.Parent = (Control)
+              ServiceManager.Explorer.HierarchyWindow;
+            marshalControl.CreateControl();
+            ((HierarchyControl)ServiceManager.Explorer.HierarchyWindow).SetupUI();
+
+            // load custom shortcuts
+            ((DefaultShortcutManager)ServiceManager.CommandBars.ShortcutManager).LoadShortcuts();
+
+            Tracer.WriteLine("Common BDS package initializing finished (step 1).");
+        }
+
+        /// <summary>
+        /// Runs once the IDE UI exists: the main window handle and command bars are only available
+        /// at this point.
+        /// </summary>
+        private void step2()
+        {
+            try
+            {
+                Tracer.WriteLine("Common BDS package initializing started (step 2)...");
+
+                ServiceManager.MainWindow = BorlandIDE.UIService.GetDialogOwnerWindow();
+                ((CommandBarManager)ServiceManager.CommandBars).RefreshCommandBars();
+                ((OutputService)ServiceManager.Output).SetupUI();
+                ((WindowManager)ServiceManager.Windows).InitializeCommandBars();
+
+                Tracer.WriteLine("Loading connections...");
+
+                // load connections
+                ((ConnectionAdapter)ServiceManager.Connections).LoadConnections();
+
+                Tracer.WriteLine("Common BDS package initializing finished (step 2).");
+            }
+            catch (Exception ex)
+            {
+                UnhandledExceptionHelper.HandleException(this, ex);
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,19 @@
+using System.Collections;
+using System.Data;
+
+namespace JallaRel.DbTools.DbObjects
+{
+	/// <summary>
+	/// Event handler signatures and the object state enum shared by the object model.
+	/// </summary>
+	public delegate void CollectionChangeEventHandler(object sender, CollectionChangeEventArgs e);
+
+	/// <summary>
+	/// Fills list with objects read through command; used to populate a collection lazily.
+	/// </summary>
+	public delegate void CreateObjectsDelegate(IList list, IDbCommandWrapper command, SchemaType schemaType, IAsyncOperation asyncOperation);
+
+	public enum DbObjectState { Invalid, Current, Modified };
+
+	public delegate void DbObjectRenamedEventHandler(object sender, DbObjectRenamedEventArgs e);
+}

@@ -1,0 +1,3 @@
+namespace JallaRel.DbTools.Projects.MySql
+{
+}

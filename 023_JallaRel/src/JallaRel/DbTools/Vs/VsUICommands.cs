@@ -1,0 +1,16 @@
+using JallaRel.Common;
+using Microsoft.VisualStudio.Shell.Interop;
+using vsXToolbarItemStyle = JallaRel.Common.vsXToolbarItemStyle;
+
+namespace JallaRel.DbTools.Vs
+{
+	internal sealed class VsUICommands
+	{
+		/// <summary>
+		/// This is called while the UI is set up. At present it adds no commands.
+		/// </summary>
+		public static void SetupUI()
+		{
+		}
+	}
+}

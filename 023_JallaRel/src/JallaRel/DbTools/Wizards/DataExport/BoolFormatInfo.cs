@@ -1,0 +1,60 @@
+namespace JallaRel.DbTools.Wizards.DataExport
+{
+	using System;
+
+	/// <summary>
+	/// Formats a value as one of two texts given in the format string as "whenTrue;whenFalse".
+	/// </summary>
+	public class BoolFormatInfo : IFormatProvider, ICustomFormatter 
+	{
+		#region IFormatProvider Members
+
+		/// <summary>
+		/// Returns itself for every requested type, so it also serves as its own ICustomFormatter.
+		/// </summary>
+		public object GetFormat(System.Type formatType)
+		{
+			 return this;
+		}
+
+		#endregion
+		#region ICustomFormatter Members
+
+		public string Format(string format, object arg, IFormatProvider formatProvider)
+		{
+			// A format with no ';' bypasses the true/false choice and returns the argument's own
+			// text; a null format throws here.
+			int indexOfSeparator = format.IndexOf(';');
+			if (indexOfSeparator == -1)
+				return arg.ToString();
+
+			bool value;
+
+			// value is already bool
+			if (arg is System.Boolean)
+			{
+				value = (bool)arg;
+			}
+			else if (arg is String) // value string - convert to bool value
+			{
+				// Only the text "true", in any letter case, is true; every other string, including
+				// "1" and "yes", is false.
+				value = (String.Compare((string)arg, "true", true) == 0);
+			}
+			else // integer values, except 0 - true
+			{
+				// Compares against a boxed int 0, so only an int zero counts as false; a long or
+				// decimal zero, or null, yields true.
+				value = !Object.Equals(arg, 0);
+			}
+
+			// Example: format "Yes;No" gives "No" for false and "Yes" for true.
+			if (!value)	// if false show part after ';'
+				return format.Substring(indexOfSeparator+1);
+			else		// else part before
+				return format.Substring(0, indexOfSeparator);
+		}
+		#endregion
+
+	}
+}

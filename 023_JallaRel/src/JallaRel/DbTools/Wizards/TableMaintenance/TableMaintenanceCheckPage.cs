@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace JallaRel.DbTools.Wizards.TableMaintenance
+{
+    public partial class TableMaintenanceCheckPage 
+    {
+    }
+}

@@ -1,0 +1,5 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace JallaRel.DbTools.DbEditors
+{
+}

@@ -1,0 +1,7 @@
+namespace JallaRel.DbTools.Debugging
+{
+	/// <summary>
+	/// Callback that carries out one debugger step.
+	/// </summary>
+	internal delegate void DebugOperationDelegate();
+}

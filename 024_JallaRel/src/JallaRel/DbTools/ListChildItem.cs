@@ -1,0 +1,5 @@
+using System.ComponentModel.Design;
+
+namespace JallaRel.DbTools
+{
+}

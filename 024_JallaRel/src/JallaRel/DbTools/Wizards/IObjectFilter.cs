@@ -1,0 +1,5 @@
+using JallaRel.DbTools;
+
+namespace JallaRel.DbTools.Wizards
+{
+}

@@ -1,0 +1,6 @@
+using JallaRel.DbTools;
+using JallaRel.XBars;
+
+namespace JallaRel.DbTools.Wizards
+{
+}

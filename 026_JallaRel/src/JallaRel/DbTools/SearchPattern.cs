@@ -1,0 +1,12 @@
+namespace JallaRel.DbTools
+{
+	/// <summary>
+	/// How the search text is matched: regular expression, wildcard or plain text.
+	/// </summary>
+	internal enum SearchPattern
+	{
+		Regex,
+		Wildcard,
+		Simple
+	}
+}

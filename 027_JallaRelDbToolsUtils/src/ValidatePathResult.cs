@@ -1,0 +1,19 @@
+using System.Windows.Forms;
+
+namespace JallaRel.DbTools.Utils
+{
+    /// <summary>
+    /// Values are distinct bits, so results can be combined with bitwise OR.
+    /// </summary>
+    public enum ValidatePathResult 
+    {
+        Done				    = 0x00,
+        InvalidFileName			= 0x01,
+        FileAlreadyExist		= 0x02,
+        FolderNotExist		    = 0x04,
+        FileNotExist			= 0x08,
+        InvalidFolder			= 0x10,
+    }
+
+   
+}

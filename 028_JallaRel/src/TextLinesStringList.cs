@@ -1,0 +1,188 @@
+using System;
+using System.Collections;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.IO;
+using System.Text;
+using System.Runtime.CompilerServices;
+using Microsoft.VisualStudio.TextManager.Interop;
+using VelneNo.Syntax;
+
+internal class TextLinesStringList : IStringList, IDisposable
+{
+	private IVsTextLines textLines;
+	public TextLinesStringList(IVsTextLines textLines)
+	{
+		this.textLines = textLines;
+	}
+
+	~TextLinesStringList()
+	{
+		this.Dispose();
+	}
+
+	public IEnumerator GetEnumerator()
+	{
+		return null;
+	}
+
+	public int Count
+	{
+		get
+		{
+			int lineCount = 0;
+			// A failing HRESULT is ignored here.
+			this.textLines.GetLineCount(out lineCount);
+			return lineCount;
+		}
+	}
+
+	public bool IsSynchronized
+	{
+		get
+		{
+			return true;
+		}
+	}
+
+	public object SyncRoot
+	{
+		get
+		{
+			return null;
+		}
+	}
+
+	public void CopyTo(Array array, int index)
+	{
+
+	}
+
+	public string this[int index]
+	{
+		get
+		{
+			int num;
+			int length = 0;
+			string result = string.Empty;
+			num = this.textLines.GetLengthOfLine(index, out length);
+			// Zero is S_OK; on any failure the line reads as an empty string.
+			if (num == 0)
+			{
+				num = this.textLines.GetLineText(index, 0, index, length, out result);
+			}
+			return result;
+		}
+	}
+
+	public string Text
+	{
+		get
+		{
+			string result = string.Empty;
+			// Full text is read only through IVsTextStream; a buffer without it yields an empty
+			// string.
+			IVsTextStream vsTextStream = this.textLines as IVsTextStream;
+			if (vsTextStream != null)
+			{
+				int num;
+				int num2;
+				num = vsTextStream.GetSize(out num2);
+				if (num == 0)
+				{
+					// Two bytes per UTF-16 character plus one spare character, so a 10-character
+					// buffer takes 22 bytes.
+					IntPtr intPtr = Marshal.AllocHGlobal((num2 + 1) * 2);
+					try
+					{
+						if (intPtr != IntPtr.Zero)
+						{
+							num = vsTextStream.GetStream(0, num2, intPtr);
+							if (num == 0)
+							{
+								result = Marshal.PtrToStringUni(intPtr);
+							}
+						}
+					}
+					finally
+					{
+						// Runs even when GetStream throws, so the unmanaged block is always
+						// released.
+						Marshal.FreeHGlobal(intPtr);
+					}
+				}
+			}
+			return result;
+		}
+		set
+		{
+		}
+	}
+
+	public string LineTerminator
+	{
+		get
+		{
+			return "\r\n";
+		}
+		set
+		{
+		}
+	}
+
+	public bool LoadFile(string fileName)
+	{
+		return false;
+	}
+
+	public bool LoadFile(string fileName, Encoding encoding)
+	{
+		return false;
+	}
+
+	public bool LoadStream(TextReader reader)
+	{
+		return false;
+	}
+
+	public bool LoadStream(Stream stream)
+	{
+		return false;
+	}
+
+	public bool LoadStream(Stream stream, Encoding encoding)
+	{
+		return false;
+	}
+
+	public bool SaveFile(string fileName)
+	{
+		return false;
+	}
+
+	public bool SaveFile(string fileName, Encoding encoding)
+	{
+		return false;
+	}
+
+	public bool SaveStream(TextWriter writer)
+	{
+		return false;
+	}
+
+	public bool SaveStream(Stream stream)
+	{
+		return false;
+	}
+
+	public bool SaveStream(Stream stream, Encoding encoding)
+	{
+		return false;
+	}
+
+	public void Dispose()
+	{
+		// Only drops the reference; Count and the indexer throw NullReferenceException afterwards.
+		this.textLines = null;
+	}
+}

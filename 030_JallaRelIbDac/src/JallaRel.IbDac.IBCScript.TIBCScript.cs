@@ -1,0 +1,38 @@
+using Borland.Delphi;
+using Borland.Delphi.System;
+using Borland.Vcl;
+using JallaRel.Dac;
+using Borland.Vcl.SysUtils;
+using System;
+
+namespace JallaRel.IbDac
+{
+	[TUnitName("JallaRel.IbDac.IBCScript")]
+	public partial class TIBCScript : TDAScript
+	{
+		[System.Runtime.InteropServices.ComVisible(false)]
+		[System.CLSCompliant(false)]
+		public new partial class _Class : TDAScript._Class
+		{
+			public _Class()
+			{
+				// The script registers under the generic script metaclass.
+				FInstanceTypeHandle = typeof(TIBCScript).TypeHandle;
+				FClassParent = TDAScript._Class.fContainer;
+			}
+			static _Class()
+			{
+				// Assigns the singleton before running the script type's static constructor.
+				fContainer = new _Class();
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TIBCScript).TypeHandle);
+			}
+			/// <summary>
+			/// Creates a script owned by the given component.
+			/// </summary>
+			public override object Create(System.ComponentModel.Component Owner) {
+				var result = new TIBCScript(Owner);
+				return result;
+			}
+		}
+	}
+}

@@ -1,0 +1,42 @@
+using System;
+using Borland.Delphi;
+using Borland.Vcl;
+
+namespace JallaRel.IbDac
+{
+    [TUnitName("JallaRel.IbDac.IBC")]
+    public partial class TIBCSQL : Dac.TCustomDASQL
+    {
+        [CLSCompliant(false)]
+        [global::System.Runtime.InteropServices.ComVisible(false)]
+        public partial class MetaTIBCSQL : JallaRel.Dac.TCustomDASQL.__n7ddd0d0dea864927315cdf14
+        {
+            /// <summary>
+            /// Chains this class reference to the TCustomDASQL class reference.
+            /// </summary>
+            public MetaTIBCSQL() 
+            {
+                FInstanceTypeHandle = typeof(TIBCSQL).TypeHandle;
+                FClassParent = JallaRel.Dac.TCustomDASQL.__n7ddd0d0dea864927315cdf14.__nb235c1e93c71e7796b98d39c;
+            }
+
+            /// <summary>
+            /// Assigns Instance, then forces TIBCSQL's static constructor to run.
+            /// </summary>
+            static MetaTIBCSQL() 
+            {
+                Instance = new JallaRel.IbDac.TIBCSQL.MetaTIBCSQL();
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TIBCSQL).TypeHandle);
+            }
+            
+            /// <summary>
+            /// Creates a SQL component for the given owner component.
+            /// </summary>
+            public override System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner)
+            {
+                System.Object result = new TIBCSQL(Owner);
+                return result;
+            }
+        }
+    }
+}

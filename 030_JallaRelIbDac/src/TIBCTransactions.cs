@@ -1,0 +1,37 @@
+using System;
+using System.ComponentModel;
+using Borland.Delphi;
+using JallaRel.Dac;
+
+namespace JallaRel.IbDac
+{
+  /// <summary>
+  /// Typed view over the list: each entry is returned as a transaction.
+  /// </summary>
+  [TUnitName("JallaRel.IbDac.IBC")]
+  public class TIBCTransactions : TDAList
+  {
+    internal TIBCTransaction GetItems(int Index)
+    {
+      // An entry that is not a transaction yields null rather than an exception.
+      TIBCTransaction Result = base[Index] as TIBCTransaction;
+      return Result;
+    }
+    
+    static TIBCTransactions()
+    {
+      System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(JallaRel.IbDac.Units.IBC).TypeHandle);
+    }
+    
+    [Browsable(false)]
+    [System.Runtime.CompilerServices.IndexerName("Items")]
+    public TIBCTransaction this[int Index]
+    {
+      get
+      {
+        TIBCTransaction Result = GetItems(Index);
+        return Result;
+      }
+    }
+  }
+}

@@ -1,0 +1,12 @@
+namespace JallaRel.Odac
+{
+    using Borland.Vcl;
+
+    /// <summary>
+    /// Struct wrapping a single TFieldType value.
+    /// </summary>
+    internal struct FieldTypeInfo
+    {
+        public TFieldType DataType;
+    }
+}

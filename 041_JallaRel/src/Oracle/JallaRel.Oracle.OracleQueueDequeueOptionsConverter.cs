@@ -1,0 +1,67 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design.Serialization;
+using System.Globalization;
+
+#nullable disable
+namespace JallaRel.Oracle
+{
+  /// <summary>
+  /// Lets designers expand the options in a property grid and serialize them as a call to the
+  /// nine-argument constructor.
+  /// </summary>
+  internal class OracleQueueDequeueOptionsConverter : ExpandableObjectConverter
+  {
+    public OracleQueueDequeueOptionsConverter()
+    {
+    }
+
+    public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
+    {
+      // Adding InstanceDescriptor is what allows code serialization; every other target falls
+      // through to the base converter.
+      return destinationType == typeof (InstanceDescriptor) || base.CanConvertTo(context, destinationType);
+    }
+
+    public override object ConvertTo(
+      ITypeDescriptorContext context,
+      CultureInfo culture,
+      object value,
+      Type destinationType)
+    {
+      if (destinationType == null)
+        throw new ArgumentException("Invalid destination type");
+      // Only an OracleQueueDequeueOptions going to InstanceDescriptor is handled here; anything
+      // else keeps the base behaviour.
+      if (!(destinationType == typeof (InstanceDescriptor)) || !(value is OracleQueueDequeueOptions))
+        return base.ConvertTo(context, culture, value, destinationType);
+      OracleQueueDequeueOptions dequeueOptions = (OracleQueueDequeueOptions) value;
+      System.Reflection.ConstructorInfo constructor = typeof (OracleQueueDequeueOptions).GetConstructor(new Type[9]
+      {
+        typeof (string),
+        typeof (OracleQueueDequeueMode),
+        typeof (OracleQueueNavigation),
+        typeof (OracleQueueVisibility),
+        typeof (int),
+        typeof (string),
+        typeof (string),
+        typeof (string),
+        typeof (OracleQueueDeliveryMode)
+      });
+      // The argument order must match the constructor signature above; if that constructor is
+      // absent the base conversion is used instead.
+      return constructor == null ? base.ConvertTo(context, culture, value, destinationType) : new InstanceDescriptor((System.Reflection.MemberInfo) constructor, (System.Collections.ICollection) new object[9]
+      {
+        (object) dequeueOptions.ConsumerName,
+        (object) dequeueOptions.DequeueMode,
+        (object) dequeueOptions.Navigation,
+        (object) dequeueOptions.Visibility,
+        (object) dequeueOptions.WaitTimeout,
+        (object) dequeueOptions.Correlation,
+        (object) dequeueOptions.DequeueCondition,
+        (object) dequeueOptions.Transformation,
+        (object) dequeueOptions.DeliveryMode
+      });
+    }
+  }
+}

@@ -1,0 +1,1344 @@
+using System;
+using System.Net;
+using System.Text;
+using System.Collections;
+
+using JallaRel.Data;
+using JallaRel.Common;
+using JallaRel.PostgreSql;
+
+namespace JallaRel.PostgreSql
+{
+  internal class PgSqlCommandExecutor : IDisposable
+  {
+    private byte[] nullBitmap;
+    private int fieldCount;
+    public ArrayList RowData;
+    public bool ReleaseConnection;
+    public bool AtReadyState;
+    public string StatementName;
+    public string PortalName;
+
+    private ProtocolConnection connection;
+    private ColumnDescriptor[] fieldDescriptors;
+    private ColumnDescriptor[] parameterDescriptors;
+    private int recordsAffected;
+    private bool hasPendingDataRow;
+    private bool cancelling;
+    internal int PendingCommandId;
+    internal int LastCommandId;
+    private char lastMessageType;
+    private int timeout;
+
+    private long insertOid;
+    private int resultSetIndex;
+    private ArrayList fieldDescriptorSets;
+    private ArrayList parameterDescriptorSets;
+    private ArrayList rowDataSets;
+    private ArrayList fieldCounts;
+
+    private string statementId;
+    private string commandText;
+    private byte[][] parameterValues;
+    private bool portalOpen;
+    private bool allowsBuffering;
+    private bool compactRows;
+
+    private static readonly byte[] flushMessage;
+    private static readonly byte[] syncMessage;
+
+    static PgSqlCommandExecutor()
+    {
+      // <summary>
+      // Statics for various commands
+      // </summary>
+      flushMessage = new Byte[5];
+      // Flush and sync carry no body, so each is a type byte plus a big-endian length of 4 that
+      // counts only itself.
+      flushMessage[0] = (byte)'H';
+      Byte[] lo3 = BitConverter.GetBytes(IPAddress.HostToNetworkOrder((int)4));
+      System.Buffer.BlockCopy(lo3, 0, flushMessage, 1, 4);
+
+      syncMessage = new Byte[5];
+      syncMessage[0] = (byte)'S';
+      System.Buffer.BlockCopy(lo3, 0, syncMessage, 1, 4);
+    }
+
+    public PgSqlCommandExecutor(ProtocolConnection connection) : this(connection, (string) null, true) { }
+    public PgSqlCommandExecutor(ProtocolConnection connection, string sqlCommandText) : this(connection, sqlCommandText, true) { }
+    public PgSqlCommandExecutor(ProtocolConnection internalConnection, string sql, bool releaseConnection)
+    {
+      recordsAffected = -1;
+      ReleaseConnection = true;
+      AtReadyState = true;
+      PendingCommandId = -1;
+      LastCommandId = -1;
+      fieldDescriptorSets = new ArrayList();
+      parameterDescriptorSets = new ArrayList();
+      rowDataSets = new ArrayList();
+      fieldCounts = new ArrayList();
+      
+      allowsBuffering = true;
+      compactRows = true;
+
+      if (internalConnection == null)
+        throw new ArgumentNullException("internalConnection");
+
+      this.connection = internalConnection;
+      this.ReleaseConnection = releaseConnection;
+      this.commandText = sql;
+    }
+
+    public void Dispose()
+    {
+      this.Close(true);
+    }
+
+    public void Close(bool disposing)
+    {
+      // The first close only marks the portal closed. The server-side names are released on a
+      // later call.
+      if (this.portalOpen)
+      {
+        this.portalOpen = false;
+        return;
+      }
+
+      if (this.connection == null)
+        return;
+
+      // On version 3, when disposing a live connection, the portal and statement are closed on the
+      // server only if this executor releases the connection. Otherwise, and from the finalizer,
+      // open names are passed to the connection through a(this).
+      if (this.connection.ac() == ProtocolVersion.Ver30 &&
+        disposing && this.connection.m() != null && !this.connection.m().b())
+      {
+        if (!this.ReleaseConnection)
+          return;
+
+        try
+        {
+          this.SendClosePortal(this.PortalName);
+          this.SendCloseStatement(this.StatementName);
+        }
+        finally
+        {
+          this.PortalName = null;
+          this.StatementName = null;
+        }
+      } else
+      {
+        if ((this.PortalName != null || this.StatementName != null) && 
+            this.connection.ac() == ProtocolVersion.Ver30)
+          this.connection.a(this);
+      }
+    }
+
+    public PgSqlDataReader ExecuteReader()
+    {
+      PgSqlDataReader lo4 = new PgSqlDataReader(this.connection, this);
+      if (this.connection.ac() == ProtocolVersion.Ver30)
+        this.PrepareStatement();
+      this.SendBind();
+      lo4.h();
+      return lo4;
+    }
+
+    public void PrepareStatement()
+    {
+      if (this.connection.ac() == ProtocolVersion.Ver30)
+      {
+        // Statement and portal names come from the command text hash, the instance hash and the
+        // tick count. Only the portal name depends on SendBind running after PrepareStatement.
+        this.statementId = Math.Abs(this.commandText.GetHashCode()) + 
+                                 GetHashCode() +
+                                 Environment.TickCount.ToString();
+        StatementName = "PRSTMT" + statementId;
+        WriteParseMessage(StatementName, commandText);
+        DescribeStatement(StatementName);
+      }
+    }
+
+    ~PgSqlCommandExecutor()
+    {
+      this.Close(false);
+    }
+
+    public void SendCommandText(bool wait)
+    {
+      SendParseMessage(commandText, wait);
+    }
+
+    public void SendParseMessage(string stmt, bool wait)
+    {
+      SendExecuteRequest(stmt, wait, false);
+    }
+
+    public void SendExecuteRequest(string stmt, bool wait, bool hasToWait)
+    {
+      // When not waiting for completion, the executor is registered with the connection before the
+      // query is sent.
+      if (!wait)
+        connection.b(this);
+      connection.m().b(timeout * 1000);
+      ReleaseConnection = wait;
+      connection.m().a(!wait);
+      SendQuery(stmt);
+      ReadResponses(hasToWait);
+    }
+
+    public void SendUnnamedParse(string sql)
+    {
+      WriteParseMessage(string.Empty, sql);
+    }
+
+    public void WriteParseMessage(string stmt, string sql)
+    {
+      // The length counts itself (4), two null-terminated strings and the 2-byte parameter type
+      // count, which is written as 0.
+      int lo1 = 4 + connection.m().g().GetByteCount(stmt) + 1 + connection.m().g().GetByteCount(sql) + 1 + 2;
+      connection.m().a('P');
+      connection.m().c(lo1);
+      connection.m().a(stmt);
+      connection.m().a(sql);
+      connection.m().a((short)0);
+      connection.m().j();
+    }
+
+    private void DescribeStatement(string sql)
+    {
+      // 4 length bytes plus 1 kind byte ('S' = statement), then the null-terminated name.
+      int num = 5 +  connection.m().g().GetByteCount(sql) + 1;
+      connection.m().a('D');
+      connection.m().c(num);
+      connection.m().a('S');
+      connection.m().a(sql);
+      connection.m().j();
+      SendFlush();
+      this.AtReadyState = false;
+      ReadResponses(false);
+    } 
+
+    /// <summary>
+    /// Sets each descriptor's format code to 1 (binary) or 0 (text). Returns true only when every
+    /// descriptor uses binary, or when the array is null, so that a single shared code can be sent.
+    /// </summary>
+    internal bool ResolveFormatCodes(ColumnDescriptor[] l)
+    {
+      if (l == null)
+        return true;
+
+      bool rc = true;
+      for (int i = 0; i < l.Length; i++)
+      {
+        ColumnDescriptor lo3 = l[i];
+        if (PgSqlTypeMapper.NeedsStringConversion(lo3.d))
+        {
+          rc = false;
+          lo3.h = 0;
+        }
+        else
+          lo3.h = 1;
+      }
+      return rc;
+    }
+
+    public void SendBind()
+    {
+      if (this.portalOpen && GetProtocolVersion() == ProtocolVersion.Ver30)
+      {
+        try 
+        {
+          this.SendClosePortal(this.PortalName);
+        }
+        catch { }
+      }
+
+      this.PortalName = "PORTAL" + this.statementId;
+      this.portalOpen = true;
+
+
+      if (GetProtocolVersion() != ProtocolVersion.Ver30)
+        return;
+
+      int temp2 = 0;
+      int lo5 = (this.parameterValues == null) ? 0 : this.parameterValues.Length;
+      
+      bool ncPSet = ResolveFormatCodes(this.fieldDescriptors);
+      bool ncCSet = ResolveFormatCodes(this.parameterDescriptors);
+
+      int lo1;
+      for (lo1 = 0; lo1 < lo5; lo1++)
+      {
+        int lo3;
+        if (this.parameterValues[lo1] == null)
+        {
+          // A null parameter has only its 4-byte length, written as -1, with no data.
+          temp2 += 4;
+        }
+        else
+        {
+          lo3 = 0;
+          lo3 = this.parameterValues[lo1].Length;
+          temp2 += 4 + lo3; 
+        }
+      }
+      
+      int lo4 = 4 + connection.m().g().GetByteCount(this.PortalName) + 1 + 
+             connection.m().g().GetByteCount(this.StatementName) + 1 + 
+             2 + //parameter format codes count
+             2 + //parameter values count
+             temp2 + //all parameter values length
+             2; //result format codes count
+
+      // With uniform formats, one count plus one code (2 bytes) stands for the whole list.
+      // Otherwise there is one 2-byte code per entry.
+      lo4 += (ncCSet) ? 2 : lo5 * 2;
+      lo4 += (ncPSet) ? 2 : this.fieldDescriptors.Length * 2;
+      this.connection.m().a('B');
+      this.connection.m().c(lo4);
+      this.connection.m().a(this.PortalName);
+      this.connection.m().a(this.StatementName);
+      WriteFormatCodes(ncCSet, this.parameterDescriptors);
+      this.connection.m().a((short)lo5);
+      for (int lo2 = 0; lo2 < lo5; lo2++)
+      {
+        byte[] laData = this.parameterValues[lo2];
+        if (laData != null)
+        {
+          this.connection.m().c(laData.Length);
+          this.connection.m().a(laData);
+        } else
+          this.connection.m().c((int)-1);
+      }
+      WriteFormatCodes(ncPSet, this.fieldDescriptors);
+
+      SendFlush();
+    }
+
+    private void WriteFormatCodes(bool allSame, ColumnDescriptor[] l)
+    {
+      if (allSame)
+      {
+        // A count of 1 followed by code 1 applies binary format to every entry.
+        connection.m().a((short)1);
+        connection.m().a((short)1);
+      } else
+      {
+        if (l == null)
+          throw new PgSqlException("Error: SendFormatCodes");
+
+        this.connection.m().a((short)l.Length);
+        for (int i = 0; i < l.Length; i++)
+        {
+          this.connection.m().a(l[i].h);
+        }
+      }
+    }
+
+    public void SendExecute(bool sync, int batchSize)
+    {
+      this.connection.m().b(this.timeout * 1000);
+      int lo1 = 4 + this.connection.m().g().GetByteCount(this.PortalName) + 1 + 4;
+      connection.m().a('E');
+      connection.m().c(lo1);
+      connection.m().a(this.PortalName);
+      connection.m().c(batchSize);
+      SendFlush();
+      // A sync is sent unless the last reply was no-data or copy-in.
+      if (this.lastMessageType != 's' && this.lastMessageType != 'G')
+      {
+        SendSync(true, false);
+      }
+    }
+
+    public void SendFlush()
+    {
+      connection.m().a(flushMessage);
+      this.connection.m().j();
+      this.AtReadyState = false;
+      ReadResponses(false);
+    }
+
+    public void SendSync(bool sync, bool wait)
+    {
+      this.AtReadyState = false;
+      connection.m().a(syncMessage);
+      connection.m().j();
+      if (sync)
+        ReadResponses(wait);
+    }
+
+    public void SendCloseStatement(string sql)
+    {
+      if (sql == null)
+        return;
+
+      ProtocolStream lo1 = this.connection.m();
+      this.AtReadyState = false;
+      int num = 5 + lo1.g().GetByteCount(sql) + 1;
+      lo1.a('C');
+      lo1.c(num);
+      lo1.a('S');
+      lo1.a(sql);
+      SendFlush();
+    }
+
+    public void SendClosePortal(string sql)
+    {
+      if (sql == null)
+        return;
+
+      ProtocolStream lo1 = this.connection.m();
+      this.AtReadyState = false;
+      int num = 5 + lo1.g().GetByteCount(sql) + 1;
+      lo1.a('C');
+      lo1.c(num);
+      lo1.a('P');
+      lo1.a(sql);
+      SendFlush();
+    }
+
+    private void ReadNotification()
+    {
+      // Version 3 notifications carry a length prefix and a trailing payload string. Version 2 has
+      // neither, so the payload stays empty.
+      string rc = "";
+      if (GetProtocolVersion() != ProtocolVersion.Ver20)
+        connection.m().i();
+
+      int temp2 = connection.m().i();
+      string temp3 = connection.m().h();
+      if (GetProtocolVersion() != ProtocolVersion.Ver20)
+        rc = connection.m().h();
+
+      connection.a(temp2, temp3, rc);
+    }
+
+    public void ReadResponses(bool hasToWait)
+    {
+      this.connection.m().j();
+      bool lo2 = false;
+      PgSqlException lo3 = null;
+      ProtocolVersion lo4 = GetProtocolVersion();
+      PgSqlErrorCollection col = new PgSqlErrorCollection();
+      // Reads server messages until ready-for-query, or until a message that hands control back to
+      // the caller arrives. On version 3, a row description, command complete, empty query,
+      // parse/bind/close complete, no-data and copy-in all stop the loop early.
+      while (!this.AtReadyState && !lo2)
+      {
+        // A version 2 data row left pending by an earlier call has had its type byte consumed
+        // already, so it is processed without reading another.
+        if (!this.hasPendingDataRow)
+          lastMessageType = this.connection.m().f();
+        else
+          lastMessageType = 'D';
+
+        switch (lastMessageType)
+        {
+          case 'A':
+            ReadNotification();
+            break;
+          case 'E':
+            lo3 = new PgSqlException(ReadError(lastMessageType)); 
+            break;
+          case 'T':
+            this.ReadRowDescription();
+            if (lo4 == ProtocolVersion.Ver30)
+              lo2 = true;
+            break;
+          case 'D':
+            if (lo4 == ProtocolVersion.Ver20)
+            {
+              // When neither releasing nor forced to wait, the row is left unread for
+              // HasPendingRows to fetch later.
+              if (ReleaseConnection || hasToWait)
+              {
+                this.ReadDataRow(hasToWait);
+                this.hasPendingDataRow = false;
+              } else
+              {
+                hasPendingDataRow = true;
+                return;
+              }
+            }
+            else
+              this.ReadDataRow(hasToWait);
+            break;
+          case 'C':
+            this.ReadCommandComplete();
+            if (lo4 == ProtocolVersion.Ver30)
+              lo2 = true;
+            break;
+          case 'P':
+            connection.m().h();
+            break;
+          case 'I':
+            if (lo4 == ProtocolVersion.Ver30)
+            {
+              this.connection.m().i();
+            } else
+            {
+              this.connection.m().e();
+            }
+
+            lo2 = true;
+            break;
+          case 'N':
+            col.a(ReadError(lastMessageType));
+            break;
+          case 'B':
+            throw new PgSqlException(ErrorMessages.a("Bin_Fetch_Not_Supported"));
+          case 's':
+            connection.m().i();
+            lo2 = true;
+            break;
+          case 'S':
+            connection.m().i();
+            connection.m().h();
+            connection.m().h();
+            break;
+          case 'G':
+            ReadCopyInResponse();
+            lo2 = true;
+            break;
+          case '1':
+          case '2':
+          case '3':
+            connection.m().i();
+            // While cancelling, completion messages do not end the loop, so the sync drains
+            // everything up to ready-for-query.
+            if (this.cancelling)
+              break;
+            lo2 = true;
+            break;
+          case 'n':
+            connection.m().i();
+            lo2 = true;
+            break;
+          case 'Z':
+            if (lo4 == ProtocolVersion.Ver30)
+            {
+              connection.m().i(); //length
+              connection.m().f(); //command
+            }
+            
+            AtReadyState = true;
+            // When a batch produced several result sets, the current state is rewound to the first
+            // one, ready for AdvanceResultSet.
+            if (this.fieldDescriptorSets.Count > 1)
+            {
+              this.fieldDescriptors = (ColumnDescriptor[])this.fieldDescriptorSets[0];
+            }
+            if (this.parameterDescriptorSets.Count > 1)
+            {
+              this.parameterDescriptors = (ColumnDescriptor[])this.parameterDescriptorSets[0];
+            }
+            if (this.rowDataSets.Count > 1)
+            {
+              this.RowData = (ArrayList)rowDataSets[0];
+            }
+            if (this.fieldCounts.Count > 1)
+            {
+              this.fieldCount = (Int32)fieldCounts[0];
+            }
+            break;
+          case 't': // description of Parameters
+            ReadParameterDescription();
+            break;
+          default:
+            throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+        }
+
+        // On version 3 an error is raised at once, since ReadError has already consumed the
+        // follow-up ready message. On version 2, reading continues to ready-for-query, and the
+        // error is raised afterwards.
+        if (lo4 == ProtocolVersion.Ver30 && lo3 != null)
+        {
+          throw lo3;
+        }
+      } // loop while
+
+      // Notices are collected and handed to the connection in one batch, before any error is
+      // thrown.
+      if (col != null && col.Count > 0)
+      {
+        this.connection.a(col);
+      }
+
+      if (lo3 != null)
+      {
+        throw lo3;
+      }
+    }
+
+    public void CancelExecution()
+    {
+      if (connection.ac() == ProtocolVersion.Ver30)
+      {
+        try
+        {
+          this.cancelling = true;
+          SendSync(true, false);
+        }
+        catch
+        {
+          connection.aq();
+        }
+        finally
+        {
+          this.cancelling = false;
+        }
+      }
+    }
+
+    public byte[] GetFieldValueWithOffsets(int row, int col, out int ncBuf, out int len)
+    {
+      ncBuf = 0;
+      len = 0;
+      if (this.RowData == null)
+        return null;
+
+      // Compact layout: each row takes two RowData entries, an int[] of offsets and lengths
+      // followed by the shared value buffer. For example, row 3 is at entries 6 and 7.
+      if (this.compactRows)
+      {
+        int lo1 = row * 2;
+        int[] indexes = (int [])this.RowData[lo1];
+        byte[] lo2 = (byte[])this.RowData[lo1 + 1];
+        ncBuf = indexes[col];
+        // Lengths are stored after the offsets, fieldCount slots further on. With fieldCount = 4,
+        // column 1's length is at index 5.
+        len = indexes[col + this.fieldCount];
+        return lo2;
+      } else
+      {
+        // Flat layout: one entry per cell in row-major order, with null for SQL NULL. For example,
+        // row 2, column 1 with 3 columns is entry 7.
+        byte[] laData = (byte[])this.RowData[row * this.fieldCount + col];
+        if (laData == null)
+        {
+          len = 0;
+          return null;
+        }
+
+        len = laData.Length;
+        return laData;
+      }
+    }
+
+    public byte[] GetBinaryValue(int row, out int ncBuf, out int len)
+    {
+      ncBuf = 0;
+      len = 0;
+      if (this.RowData == null)
+        return null;
+
+      byte[] laData = (byte[])this.RowData[row];
+      if (laData == null)
+      {
+        len = 0;
+        return null;
+      }
+
+      len = laData.Length;
+      return laData;
+    }
+
+    public bool HasPendingRows()
+    {
+      bool rc;
+      if (GetProtocolVersion() == ProtocolVersion.Ver30)
+        rc = this.ReadProtocol3Response();
+      else
+        rc = ReadProtocol2Response();
+
+      return rc;
+    }
+
+    private PgSqlError ReadError(char messageType)
+    {
+      String lo1 = string.Empty;
+      Severity temp2 = Severity.Error;
+      PgSqlError temp3 = null;
+
+      if (GetProtocolVersion() == ProtocolVersion.Ver30)
+      {
+        int len = connection.m().i();
+        // This length value is the big-endian form of the bytes "FATA". It means an old-style
+        // plain-text error arrived, whose first four characters were taken as the length, so they
+        // are put back before the text is parsed.
+        if (len == 1178686529)
+        {
+          string[] temp = ("FATA" + connection.m().h()).Split(new char[] { ':' }, 2);
+          if (temp.Length == 2)
+          {
+            temp2 = PgSqlTypeConverter.j(temp[0].Trim());
+            lo1 = temp[1].Trim();
+          } else
+          {
+            lo1 = temp[0].Trim();
+          }
+
+          return new PgSqlError(temp2, lo1);
+        }
+        
+        string temp4 = string.Empty;
+        string temp5 = string.Empty;
+        string detail = string.Empty;
+        int col = 0;
+        string codeClass = string.Empty;
+        string fileName = string.Empty;
+        int sourceLine = 0;
+        string routine = string.Empty;
+
+        char Identifier;
+        while (true)
+        {
+          Identifier = this.connection.m().f();
+
+          if (Identifier == 0)
+            break;
+
+          string temp = connection.m().h();
+          switch ((char)Identifier)
+          {
+            case 'S':
+              temp2 = PgSqlTypeConverter.j(temp);
+              break;
+
+            case 'C':
+              temp4 = temp;
+              break;
+             
+            case 'M':
+              lo1 = temp;
+              break;
+
+            case 'D':
+              temp5 = temp;
+              break;
+             
+            case 'H':
+              detail = temp;
+              break;
+            case 'P':
+              col = Int32.Parse(temp);
+              break;
+ 
+            case 'W':
+              codeClass = temp;
+              break;
+            case 'F':
+              fileName = temp;
+              break;
+ 
+            case 'L':
+              sourceLine = Int32.Parse(temp);
+              break;
+             
+            case 'R':
+              routine = temp;
+              break;
+          }
+        }
+      
+        temp3 = new PgSqlError(temp2, temp4, lo1, temp5, detail, col, 
+                               codeClass, fileName, sourceLine, routine);
+        
+        // After an error, a sync is sent and the resulting ready-for-query (type, length, status)
+        // is consumed here. AtReadyState stays false.
+        if (messageType == 'E')
+        {
+          this.SendSync(false, false);
+          connection.m().f();
+          len = connection.m().i();
+          connection.m().f();
+          AtReadyState = false;
+        }
+      } else  //Version20
+      {
+        lo1 = this.connection.m().h();
+        string[] temp = lo1.Split(new char[] { ':' }, 2);
+      
+        if (temp.Length == 2)
+        {
+          temp2 = PgSqlTypeConverter.j(temp[0].Trim());
+          lo1 = temp[1].Trim();
+        } else
+        {
+          lo1 = temp[0].Trim();
+        }
+
+        return new PgSqlError(temp2, lo1);
+      }
+
+      return temp3;
+    }
+
+    public bool ReadProtocol2Response()
+    {
+      string message = null;
+      char lo2;
+      bool rc = false;
+
+      if (this.AtReadyState)
+        return false;
+
+      // The next message type is read only when rows are already buffered. Otherwise the pending
+      // data row already found by ReadResponses is handled.
+      if (HasRows())
+        lo2 = connection.m().f();
+      else
+        lo2 = 'D';
+
+      switch (lo2)
+      {
+        case 'E':
+          message = connection.m().h();
+          ReadResponses(true);
+          break;
+        case 'P':
+          connection.m().h();
+          lo2 = connection.m().f();
+          this.ReadRowDescription();
+          lo2 = connection.m().f();
+          if (lo2 == 'Z')
+            AtReadyState = true;
+          if (lo2 == 'C')
+          {
+            lo2 = connection.m().f();
+            rc = false;
+          }
+          break;
+        case 'D':
+          RowData.Clear();
+          this.ReadDataRow(false);
+          hasPendingDataRow = false;
+          rc = true;
+          break;
+        case 'C':
+          this.ReadCommandComplete();
+          // Reading continues after command complete so that the following message, usually
+          // ready-for-query, is consumed.
+          HasPendingRows();
+          rc = false;
+          break;
+        case 'Z':
+          AtReadyState = true;
+          break;
+        default:
+          throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+      }
+
+      if (message != null)
+      {
+        throw new PgSqlException(message);
+      }
+
+      return rc;
+    } 
+
+    public bool ReadProtocol3Response()
+    {
+      PgSqlException lo1 = null;
+
+      // After no-data, true is returned without reading, because nothing else is pending.
+      if (this.lastMessageType == 's')
+        return true; 
+      
+      if (this.AtReadyState)
+        return false;
+
+      do
+      {
+        this.lastMessageType = this.connection.m().f();
+        switch (this.lastMessageType)
+        {
+          case 'E':
+            lo1 = new PgSqlException(ReadError(this.lastMessageType)); 
+            break;
+          case 'Z':
+            connection.m().i();
+            connection.m().f();
+            this.AtReadyState = true;
+            break;
+          default:
+            throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+        }
+        
+        if (lo1 != null)
+        {
+          throw lo1;
+        }
+
+      } while (this.lastMessageType != 'Z');
+
+      bool rc = false;
+      if (this.lastMessageType == 'Z')
+      {
+        // The result reflects only whether rows were buffered before ready-for-query.
+        if (this.RowData.Count == 0)
+          rc = false;
+        else
+          rc = true;
+      } else
+      {
+        rc = true;
+      }
+
+      return rc;
+    }
+
+    public ColumnDescriptor[] GetFieldDescriptors()
+    {
+      return this.fieldDescriptors;
+    }
+
+    public ColumnDescriptor GetFieldDescriptor(int index)
+    {
+      return this.fieldDescriptors[index];
+    }
+
+    public ColumnDescriptor[] GetParameterDescriptors()
+    {
+      return this.parameterDescriptors;
+    }
+
+    public ColumnDescriptor GetParameterDescriptor(int index)
+    {
+      return this.parameterDescriptors[index];
+    }
+
+    public bool AdvanceResultSet()
+    {
+      // Returns false when there are no sets or the last set is current. Parameter descriptors may
+      // be fewer than result sets, in which case they become null.
+      if (this.fieldDescriptorSets.Count == 0 || 
+         this.resultSetIndex == this.fieldDescriptorSets.Count - 1)
+      {
+        return false;
+      }
+
+      this.resultSetIndex++;
+
+      this.fieldDescriptors = (ColumnDescriptor[])this.fieldDescriptorSets[resultSetIndex];
+      this.RowData = (ArrayList)this.rowDataSets[resultSetIndex];
+      this.fieldCount = (int)this.fieldCounts[resultSetIndex];
+      this.parameterDescriptors = (this.parameterDescriptorSets.Count <= this.resultSetIndex) ? null : (ColumnDescriptor[])this.parameterDescriptorSets[resultSetIndex];
+
+      return true;
+    }
+
+    public bool IsRowNull(int index)
+    {
+      return RowData[index] == null;
+    }
+
+    public bool IsValueNull(int x, int y)
+    {
+      if (this.compactRows)
+      {
+        int row = x * 2;
+        int[] lengths = (int [])this.RowData[row];
+        // A compact cell counts as null when its length slot is 0 (an empty value looks the same)
+        // as well as when it is negative. Only the flat layout tests for a null entry.
+        return lengths[y + this.fieldCount] == 0;
+      }
+
+      return this.RowData[x * this.fieldCount + y] == null;
+    }
+
+    private void SendQuery(string sql)
+    {
+      connection.m().a('Q');
+      connection.m().a(sql);
+      connection.m().j();
+      this.AtReadyState = false;
+    }
+
+    private void ReadCommandComplete()
+    {
+      if (GetProtocolVersion() == ProtocolVersion.Ver30)
+        connection.m().i(); //command length!
+
+      this.insertOid = 0;
+      
+      string text = connection.m().h();
+      
+      try
+      {
+        // Affected rows are the last word of the tag. For INSERT, the middle word is the OID. For
+        // example, "INSERT 0 5" gives 5 rows and OID 0.
+        if (text.StartsWith("INSERT") || 
+            text.StartsWith("UPDATE") || 
+            text.StartsWith("DELETE") ||
+            text.StartsWith("MOVE"))
+        {
+          recordsAffected = Int32.Parse(text.Substring(1 + text.LastIndexOf(' ')));
+        }
+       
+        if (text.StartsWith("INSERT"))
+        {
+          insertOid = Int64.Parse(text.Substring(1 + text.IndexOf(' '),
+                                    text.LastIndexOf(' ') - text.IndexOf(' ')));
+        }
+      }
+      catch (FormatException e)
+      {
+        throw new PgSqlException(String.Format(
+          ErrorMessages.a("Invald_Update_Status"), text), e);
+      }
+    }
+
+    private void ReadCopyInResponse()
+    {
+      if (this.GetProtocolVersion() == ProtocolVersion.Ver30)
+      {
+        connection.m().i(); //command length!
+        byte ba = (byte)connection.m().f(); //field format
+
+        if (ba == 1) //binary
+        {
+          throw new InvalidOperationException("Copying data in binary format dise not supported."); 
+        }
+
+        // nc fields and their format codes
+        int nc = connection.m().e();
+        Int16[] fields = new Int16[nc];
+        for (int i = 0; i < nc; i++)
+        {
+          fields[i] = connection.m().e();
+        }
+      }
+    }
+
+    private void ReadDataRow(bool skipData)
+    {
+      if (this.GetProtocolVersion() == ProtocolVersion.Ver30)
+      {
+        this.ReadProtocol3DataRow();
+      } else
+      {
+        ReadProtocol2DataRow(skipData);
+      }
+    }
+
+    private void ReadProtocol2DataRow(bool skipData)
+    {
+      this.connection.m().b(nullBitmap);
+      int nchrs = Convert.ToInt32(128);
+      int nindex = 0;
+
+      for (int i = 0; i < fieldCount; i++)
+      {
+        // A clear bit means null. Bits are read from the most significant end, moving to the next
+        // byte after 8 columns.
+        bool isNull = (Convert.ToInt32(nullBitmap[nindex]) & nchrs) == 0;
+        nchrs = nchrs >> 1; //divide by 2;
+        if (nchrs == 0)
+        {
+          nindex++;
+          nchrs = 128;
+        }
+
+        if (isNull)
+        {
+          RowData.Add(null);
+        } else
+        {
+          // Version 2 value lengths include their own 4 bytes. Negative results are clamped to 0.
+          int len = (int)(connection.m().i() - 4);
+          if (len < 0)
+            len = 0;
+
+          byte[] data = connection.m().d(len);
+          // When skipping, the bytes are still consumed so that the stream stays aligned, but they
+          // are not stored.
+          if (!skipData)
+          {
+            RowData.Add(data);
+          }
+        }
+      }
+    }
+
+    /// <summary>
+    /// Turns one raw data row into two entries appended to target: an int array and a byte buffer
+    /// holding only the value bytes. The int array has 2*columns slots, with offsets in [0,
+    /// columns) and lengths in [columns, 2*columns). For 3 columns whose values are 2, -1 and 5
+    /// bytes long, the 12 length prefixes are stripped, drBuf is 7 bytes long, offsets are {0, ?,
+    /// 2} and lengths are {2, -1, 5}.
+    /// </summary>
+    private void SplitRowData(byte[] record, int columns, ArrayList target)
+    {
+      // The row must cover every described column, and each column needs at least a 4-byte length
+      // prefix. Otherwise the row is rejected before anything is copied.
+      if (columns < fieldCount || record.Length < columns * 4)
+        throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+
+      int[] len = new int[columns * 2];
+      byte[] drBuf = new byte[record.Length - columns * 4];
+      int   recOffset = 0;
+      int   drOffset = 0;
+
+      for (int i = 0; i < fieldCount; i++)
+      {
+        if (record.Length - recOffset < 4)
+          throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+
+        int length = BigEndianReader.a(record, recOffset);
+        len[i + columns] = length;
+
+        recOffset += 4;
+
+        // A length of 0 or -1 (null) copies nothing and leaves the offset slot at 0. Readers must
+        // therefore test the length slot, not the offset slot, to find nulls.
+        if (length > 0)
+        {
+          // Both bounds are checked so that a corrupt length cannot read past the record or write
+          // past drBuf.
+          if (length > record.Length - recOffset || length > drBuf.Length - drOffset)
+            throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+          Buffer.BlockCopy(record, recOffset, drBuf, drOffset, length);
+          len[i] = drOffset;
+          recOffset += length;
+          drOffset += length;
+        }
+      }
+
+      target.Add(len);
+      target.Add(drBuf);
+    }
+
+    private void ReadProtocol3DataRow()
+    {
+      // The message length includes its own 4 bytes and the 2-byte column count, so the remainder
+      // is the row payload. For example, a length of 26 leaves 20 bytes.
+      int len = (int)(connection.m().i() - 6);
+      int nc = connection.m().e();
+
+      if (len < 0 || nc < 0)
+        throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+
+      // Rows with more than two columns are stored in the compact two-entry form. This must agree
+      // with compactRows, which is set in ReadRowDescription from the same fieldCount > 2 test. If
+      // the two disagree, row indexing breaks.
+      if (nc > 2) //do not perform any optimization for nc = 2
+      {
+        byte[] recBuf = connection.m().d(len);
+        SplitRowData(recBuf, nc, RowData);
+      } else
+      {
+        for (int i = 0; i < nc; i++)
+        {
+          int ncLen = connection.m().i();
+          byte[] data = null;
+          if (ncLen < -1)
+            throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+          if (ncLen == -1)
+          {
+            RowData.Add(data);
+          } else
+          {
+            data = connection.m().d(ncLen);
+            RowData.Add(data);
+          }
+        }
+      }
+    } 
+
+    private void ReadParameterDescription()
+    {
+      int len = connection.m().i();// read length
+      int nc = connection.m().e();
+
+      if (nc < 0)
+        throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+
+      parameterDescriptors = new ColumnDescriptor[nc];
+      for (int i = 0; i < nc; i++)
+      {
+        parameterDescriptors[i] = new ColumnDescriptor();
+        parameterDescriptors[i].d = (int)PgSqlTypeMapper.ResolveSqlType(connection.m().i(), true);
+      }
+
+      parameterDescriptorSets.Add(parameterDescriptors);
+    }
+
+    private void ReadRowDescription()
+    {
+      if (GetProtocolVersion() == ProtocolVersion.Ver30)
+        connection.m().i(); //skip rowdescription length
+
+      fieldCount = connection.m().e();
+      if (fieldCount < 0)
+        throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+      // This has to match the fieldCount test in ReadProtocol3DataRow. Otherwise GetRowCount,
+      // IsValueNull and GetFieldValueWithOffsets read the wrong layout.
+      compactRows = (GetProtocolVersion() == ProtocolVersion.Ver30 && fieldCount > 2);
+
+      fieldDescriptors = new ColumnDescriptor[fieldCount];
+      for (int i = 0; i < fieldCount; i++)
+      {
+        ColumnDescriptor lo1 = new ColumnDescriptor();
+        lo1.a = connection.m().h();
+        if (GetProtocolVersion() == ProtocolVersion.Ver30)
+        {
+          lo1.b = connection.m().i();
+          lo1.c = connection.m().e();
+        }
+
+        lo1.e = connection.m().i();
+        lo1.d = (int)PgSqlTypeMapper.ResolveSqlType(lo1.e, true);
+        lo1.f = connection.m().e();
+        lo1.g = connection.m().i();
+        if (GetProtocolVersion() == ProtocolVersion.Ver30)
+        {
+          lo1.h = connection.m().e();
+          // The format code the server sent is replaced right away by the locally chosen one.
+          // Binary (1) is used unless the type needs string conversion.
+          lo1.h = (short)((!PgSqlTypeMapper.NeedsStringConversion(lo1.d)) ? 1 : 0);
+        }
+        fieldDescriptors[i] = lo1;
+      }
+      // There is one null-bitmap bit per column, rounded up to whole bytes. For example, 9 columns
+      // need 2 bytes.
+      this.nullBitmap = new byte[(this.fieldCount + 7) / 8];
+
+      // Each row description starts a new result set. Its descriptors, rows and column count are
+      // appended in parallel so that AdvanceResultSet can index all of them by resultSetIndex.
+      RowData = new ArrayList();
+      fieldDescriptorSets.Add(fieldDescriptors);
+      rowDataSets.Add(RowData);
+      fieldCounts.Add(fieldCount);
+    }
+
+    /// <summary>
+    /// Only row sets are cleared. The descriptor sets and column counts remain.
+    /// </summary>
+    public void ClearResults()
+    {
+      if (RowData != null)
+        RowData.Clear();
+
+      recordsAffected = -1;
+      resultSetIndex = 0;
+      rowDataSets.Clear();
+    }
+
+    public ArrayList CopyRowValues()
+    {
+      ArrayList lo1 = new ArrayList();
+      string[] lo2 = new string[RowData.Count];
+
+      RowData.CopyTo(lo2, 0);
+      lo1.AddRange(lo2);
+      return lo1;
+    }
+
+    public ProtocolConnection GetConnection()
+    {
+      return this.connection;
+    }
+
+    public bool HasRows()
+    {
+      if (RowData == null)
+        return false;
+      if (RowData.Count == 0)
+        return false;
+      return true;
+    }
+
+    public int GetRecordsAffected()
+    {
+      return this.recordsAffected;
+    }
+
+    public int GetRowCount()
+    {
+      // In the compact layout each row uses two entries, so the count is halved.
+      if (compactRows)
+      {
+        if (this.fieldCount != 0 && RowData != null)
+          return RowData.Count / 2;
+        return 0;
+      }
+
+      if (this.fieldCount != 0 && RowData != null)
+        return RowData.Count / this.fieldCount;
+      return 0;
+    }
+
+    public int GetColumnCount()
+    {
+      return this.fieldCount;
+    }
+
+    public int GetTimeout()
+    {
+      return this.timeout;
+    }
+
+    public void SetTimeout(int value)
+    {
+      this.timeout = value;
+    }
+
+    public ArrayList GetRowData()
+    {
+      return this.RowData;
+    }
+
+    public void SetRowData(ArrayList value)
+    {
+      this.RowData = value;
+    }
+
+    public string GetCommandText()
+    {
+      return this.commandText;
+    }
+
+    public void SetCommandText(string value)
+    {
+      commandText = value;
+    }
+
+    public int GetResultSetPosition()
+    {
+      return resultSetIndex;
+    }
+
+    public long GetInsertOid()
+    {
+      return insertOid;
+    }
+
+    public byte[][] GetParameterValues()
+    {
+      return this.parameterValues;
+    }
+
+    public void SetParameterValues(byte[][] value)
+    {
+      this.parameterValues = value;
+    }
+
+    public ProtocolVersion GetProtocolVersion() 
+    {
+      return connection.ac();
+    }
+
+    public bool GetAllowsBuffering()
+    {
+      return allowsBuffering;
+    }
+
+    public void SetAllowsBuffering(bool value)
+    {
+      this.allowsBuffering = value;
+    }
+  }
+}

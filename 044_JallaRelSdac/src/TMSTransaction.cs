@@ -1,0 +1,104 @@
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using Borland.Delphi;
+using JallaRel.Dac;
+using JallaRel.Sdac.Units;
+
+namespace JallaRel.Sdac
+{
+  /// <summary>
+  /// Transaction component for SQL Server. It supplies the OLE DB transaction and SQL monitor
+  /// classes and republishes the base settings with their defaults.
+  /// </summary>
+  [TUnitName("JallaRel.Sdac.MSTransaction")]
+  public class TMSTransaction : TDATransaction
+  {
+    /// <summary>
+    /// SQL monitor class for this transaction's statements.
+    /// </summary>
+    [return: TAliasType(typeof(Borland.Delphi.TClass))]
+    protected internal override Borland.Delphi.TClass SQLMonitorClass()
+    {
+      Borland.Delphi.TClass result = TMSSQLMonitor.MetaTMSSQLMonitor.Instance;
+      return result;
+    }
+
+    /// <summary>
+    /// Class of the underlying transaction object that does the work.
+    /// </summary>
+    [return: TAliasType(typeof(TCRTransaction.MetaTCRTransaction))]
+    protected internal override TCRTransaction.MetaTCRTransaction GetITransactionClass()
+    {
+      TCRTransaction.MetaTCRTransaction result = TOLEDBTransaction.MetaTOLEDBTransaction.Instance;
+      return result;
+    }
+
+    /// <summary>
+    /// Defaults to read committed. The DefaultValue attribute only governs designer storage; the
+    /// value itself lives in the base.
+    /// </summary>
+    [DefaultValue(TCRIsolationLevel.ilCommitted)]
+    [Browsable(true)]
+    public new TCRIsolationLevel IsolationLevel
+    {
+      get
+      {
+        TCRIsolationLevel result = base.IsolationLevel;
+        return result;
+      }
+      set
+      {
+        base.IsolationLevel = value;
+      }
+    }
+
+    /// <summary>
+    /// The action taken on close defaults to commit, as the attribute declares.
+    /// </summary>
+    [Browsable(true)]
+    [DefaultValue(TCRTransactionAction.adCommit)]
+    public new TCRTransactionAction DefaultCloseAction
+    {
+      get
+      {
+        TCRTransactionAction result = base.DefaultCloseAction;
+        return result;
+      }
+      set
+      {
+        base.DefaultCloseAction = value;
+      }
+    }
+
+    /// <summary>
+    /// Access to the handler is synchronized on this instance, so reads and writes from different
+    /// threads do not interleave.
+    /// </summary>
+    public new TDATransactionErrorEvent OnError
+    {
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      get
+      {
+        TDATransactionErrorEvent result = base.OnError;
+        return result;
+      }
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      set
+      {
+        base.OnError = value;
+      }
+    }
+
+    static TMSTransaction()
+    {
+      RuntimeHelpers.RunClassConstructor(typeof(MSTransaction).TypeHandle);
+    }
+
+    /// <summary>
+    /// Adds nothing beyond the base constructor.
+    /// </summary>
+    public TMSTransaction(Component Owner) : base(Owner)
+    {
+    }
+  }
+}

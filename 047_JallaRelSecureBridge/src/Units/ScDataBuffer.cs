@@ -1,0 +1,14 @@
+namespace JallaRel.SecureBridge.Units
+{
+	public sealed class ScDataBuffer
+	{
+		static ScDataBuffer()
+		{
+			InitializeDataBuffer();
+		}
+
+		public static void InitializeDataBuffer()
+		{
+		}
+	}
+}

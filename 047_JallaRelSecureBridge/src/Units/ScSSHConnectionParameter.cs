@@ -1,0 +1,11 @@
+using Borland.Delphi;
+
+namespace JallaRel.SecureBridge.Units
+{
+    /// <summary>
+    /// Declared here with no members in this file.
+    /// </summary>
+    public sealed class ScSSHConnectionParameter
+    {
+    }
+}

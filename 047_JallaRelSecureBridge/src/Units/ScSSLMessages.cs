@@ -1,0 +1,14 @@
+namespace JallaRel.SecureBridge.Units
+{
+	public sealed class ScSSLMessages
+	{
+		static ScSSLMessages()
+		{
+			InitializeMessages();
+		}
+
+		public static void InitializeMessages()
+		{
+		}
+	}
+}

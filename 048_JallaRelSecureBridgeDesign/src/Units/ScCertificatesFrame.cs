@@ -1,0 +1,63 @@
+using System.Runtime.CompilerServices;
+using Borland.Delphi.Units;
+using Borland.Vcl.Units;
+using JallaRel.SecureBridge.Units;
+
+namespace JallaRel.SecureBridge.Design.Units
+{
+    public sealed class ScCertificatesFrame
+    {
+        /// <summary>
+        /// Runs the listed static constructors before Initialize. These include the runtime units
+        /// ScBridge, ScAlgorithmSupport, ScSSHUtil, ScUtils and ScConsts, and the design units
+        /// ScTabEditor, ScColFrame, ScKeysFrame, ScFrame and ScEditor, so all of them are set up
+        /// before this unit.
+        /// </summary>
+        static ScCertificatesFrame()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(ScCertificatesFrame).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(Borland.Delphi.Units.System).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(Windows).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(Messages).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(Graphics).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(Controls).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(Forms).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(Dialogs).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(StdCtrls).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(ExtCtrls).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(Classes).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(SysUtils).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(Buttons).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(ScBridge).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(ScTabEditor).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(ScColFrame).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(TypInfo).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(ScAlgorithmSupport).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(ScSSHUtil).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(ScUtils).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(ScConsts).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(ScKeysFrame).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(ScFrame).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(ScEditor).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(Types).TypeHandle);
+            Initialize();
+        }
+
+        /// <summary>
+        /// Has no body. Setup is done by the chain above.
+        /// </summary>
+        public static void Initialize()
+        {
+        }
+
+        /// <summary>
+        /// Holds private static fields of the two types tied to this unit, TScCertificateEdit and
+        /// TScCertificatesFrame.
+        /// </summary>
+        private static class UnitTypes
+        {
+            private static TScCertificateEdit TScCertificateEdit;
+            private static TScCertificatesFrame TScCertificatesFrame;
+        }
+    }
+}

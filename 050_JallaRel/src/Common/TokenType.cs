@@ -1,0 +1,20 @@
+namespace JallaRel.Common
+{
+  /// <summary>
+  /// No explicit values, so each member's number follows declaration order.
+  /// </summary>
+  internal enum TokenType
+  {
+    Char,
+    Symbol,
+    Keyword,
+    Identifier,
+    Number,
+    String,
+    Blank,
+    Comment,
+    Begin,
+    End,
+    Undefined
+  }
+}

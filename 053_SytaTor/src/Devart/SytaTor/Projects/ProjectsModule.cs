@@ -1,0 +1,111 @@
+using System;
+using System.Runtime.InteropServices;
+using Devart.SytaTor;
+using Devart.SytaTor.Utils;
+
+namespace Devart.SytaTor.Projects {
+
+	/// <summary>
+	/// This GUID also identifies the "Project" command group in SetupUI.
+	/// </summary>
+	[Guid("3A8B0E94-DF3A-4b19-9ED6-4C543155EFDB")]
+	public class ProjectsModule : CommandTargetHelper, IModule, IModuleServiceProvider, IOptionProvider {
+
+		private ProjectService projectService;
+		private ProjectUpdateManager updateManager;
+
+		public ProjectsModule() {
+		}
+
+		/// <summary>
+		/// Created lazily once, so command registration and GetService share one instance.
+		/// </summary>
+		private ProjectService ProjectService {
+			get {
+				if (projectService == null)
+					projectService = new ProjectService();
+				return projectService;
+			}
+		}
+
+		/// <summary>
+		/// Same lazy single instance, shared by RegisterCommands and GetService.
+		/// </summary>
+		private ProjectUpdateManager UpdateManager {
+			get {
+				if (updateManager == null)
+					updateManager = new ProjectUpdateManager();
+				return updateManager;
+			}
+		}
+
+        #region IModule Implementation
+
+		public void Attach() {
+			ProjectCommands.RegisterCommandHandlers(this);
+            this.ProjectService.RegisterProjectCommands(this);
+            UpdateManager.RegisterCommands(this);
+		}
+
+		public void Detach() {
+
+        }
+
+		public void SetupUI() {
+			ServiceManager.Commands.RegisterCommandGroup("Project", typeof(ProjectsModule).GUID);
+			ProjectCommands.RegisterProjectCommands();
+			ServiceManager.GetService(typeof(IProjectService));
+		}
+
+		/// <summary>
+		/// Unknown window ids return null.
+		/// </summary>
+		public IToolWindowControl CreateToolWindowControl(Guid id) {
+			if (id == ConfigRes.ProjectManagerWindowId)
+				return new ProjectManagerControl();
+            if (id == ConfigRes.ObjectViewWindowId)
+                return new ObjectViewControl();
+			return null;
+		}
+
+        /// <summary>
+        /// Services are matched by interface GUID. Any other id returns null.
+        /// </summary>
+        public object GetService(Guid serviceId)
+        {
+            if (serviceId == typeof(IProjectService).GUID)
+                return this.ProjectService;
+            if (serviceId == typeof(IProjectUpdateManager).GUID)
+                return UpdateManager;
+
+            return null;
+        }
+
+        public object GetService(Type serviceType)
+        {
+            // A null type returns null instead of throwing.
+            if (serviceType == null)
+                return null;
+            return this.GetService(serviceType.GUID);
+        }
+
+		#endregion
+
+        #region IOptionProvider Members
+
+        public IOptionGroup CreateOptionGroup(string id)
+        {
+            return null;
+        }
+
+        public IOptionPage CreateOptionPage(string id)
+        {
+            // Only the "EnvProject" page is provided, and the id is compared case-sensitively.
+            if (id == "EnvProject")
+                return new ProjectOptions();
+            return null;
+        }
+
+        #endregion
+    }
+}

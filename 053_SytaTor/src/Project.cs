@@ -1,0 +1,42 @@
+#region
+
+using Devart.SytaTor;
+
+#endregion
+
+/// <summary>
+/// One pending update. Result starts as Skipped and IsCompleted as false until a caller changes
+/// them.
+/// </summary>
+internal class ProjectUpdateTask
+{
+    #region ProjectUpdateTask members
+    public ProjectUpdateTask(IProject project, IProjectConfiguration configuration,
+            ProjectUpdateOperation operation, bool addingOperation)
+    {
+        this.Project = project;
+        this.Configuration = configuration;
+        this.Operation = operation;
+        this.Result = ProjectUpdateResult.Skipped;
+        // The addingOperation argument is stored as IsForced.
+        this.IsForced = addingOperation;
+        this.IsCompleted = false;
+    }
+
+    // member variables
+    public IProject Project;
+    public IProjectConfiguration Configuration;
+    public ProjectUpdateOperation Operation;
+    public ProjectUpdateResult Result;
+    public bool IsForced;
+    public bool IsCompleted;
+    #endregion
+}
+
+internal sealed class ProjectUpdateTaskComparer : System.Collections.Generic.IComparer<ProjectUpdateTask>
+{
+    public int Compare(ProjectUpdateTask x, ProjectUpdateTask y)
+    {
+        return 0;
+    }
+}

@@ -1,0 +1,4 @@
+namespace Devart.SytaTor
+{
+    public delegate object ObjectCreator();
+}

@@ -1,0 +1,13 @@
+internal sealed class MenuOpenButton : SubMenuCommandItem
+{
+	public MenuOpenButton(ICommandBarHost host, Devart.SytaTor.CommandBarControlType controlType, Devart.SytaTor.ICommand command, int index)
+		: base(host, controlType, command, index)
+	{
+	}
+
+	protected override void Button_CanOpenMenu(DevExpress.XtraBars.BarCustomContainerItem item, ref bool canOpen)
+	{
+		// Overrides the incoming value, so a disabled button never opens its submenu.
+		canOpen = BarItem.Enabled;
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace JallaRel.DbTools
+{
+	#region CacheItemState Enum
+
+	/// <summary>
+	/// Defines the state of a cached item.
+	/// </summary>
+	public enum CacheItemState
+	{
+		/// <summary>
+		/// Unknown is 0, so it is the default for an uninitialized field.
+		/// </summary>
+		Unknown,
+		Current,
+		New,
+		Changed
+	}
+	#endregion
+}

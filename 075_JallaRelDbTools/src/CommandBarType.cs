@@ -1,0 +1,20 @@
+using System;
+
+namespace JallaRel.DbTools
+{
+	#region CommandBarType Enum
+
+	/// <summary>
+	/// Specifies the type of command bar
+	/// </summary>
+	public enum CommandBarType
+	{
+		/// <summary>
+		/// Menu is 0, so it is the default for an uninitialized field.
+		/// </summary>
+		Menu,	// Command bar is for a menu.
+		Popup,	// Command bar is for a popup menu.
+		ToolBar	// Command bar is for a toolbar.
+	}
+	#endregion
+}

@@ -1,0 +1,23 @@
+using System;
+
+namespace JallaRel.DbTools
+{
+	#region CommandStatus Enum
+
+	/// <summary>
+	/// Defines possible operation status when the command was 
+	/// executed.
+	/// </summary>
+	public enum CommandStatus
+	{
+		/// <summary>
+		/// Handled is 0, so a status left at its default reads as handled.
+		/// </summary>
+		Handled,	// Command is completely handled 
+					// by the operation which was called.
+		Unhandled,	// Command was unhandled or was not 
+					// processed properly.
+		UnknownGroup	// Not used anymore.
+	}
+	#endregion
+}

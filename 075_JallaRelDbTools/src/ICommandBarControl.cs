@@ -1,0 +1,28 @@
+using System;
+
+namespace JallaRel.DbTools
+{
+	public interface ICommandBarControl
+	{
+		bool BeginGroup { get; set; }
+
+		string Caption { get; set; }
+
+        /// <summary>
+        /// Read-only: a control stays bound to the command it was created from.
+        /// </summary>
+        ICommand Command { get;}
+
+		bool Enabled { get; set; }
+
+		int Position { get; set; }
+
+		IShortcutTableEntry Shortcut { get; set; }
+
+		string ToolTip { get; set; }
+
+		CommandBarControlType Type { get; }
+
+		bool Visible { get;set; }
+	}
+}

@@ -1,0 +1,18 @@
+namespace JallaRel.DbTools
+{
+	/// <summary>
+	/// Members are numbered from zero in order, so adding one in the middle changes later values.
+	/// </summary>
+	public enum TextEditorProperty
+	{
+		AllowOutlining,
+		AllowUndo,
+		BackColor,
+		BorderStyle,
+		GutterVisible,
+		LinesCount,
+		NavigateOptions,
+		SelectionOptions,
+		WordWrap,
+	}
+}

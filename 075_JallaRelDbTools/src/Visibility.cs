@@ -1,0 +1,12 @@
+namespace JallaRel.DbTools
+{
+	/// <summary>
+	/// Auto is zero, so it is the default value.
+	/// </summary>
+	public enum Visibility
+	{
+		Auto,
+		Always,
+		Never,
+	}
+}

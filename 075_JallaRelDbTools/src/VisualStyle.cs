@@ -1,0 +1,12 @@
+namespace JallaRel.DbTools
+{
+	/// <summary>
+	/// OfficeXP is zero and the default, ahead of the older Office2000.
+	/// </summary>
+	public enum VisualStyle
+	{
+		OfficeXP,
+		Office2000,
+		Office2003,
+	}
+}

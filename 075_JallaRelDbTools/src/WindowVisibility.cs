@@ -1,0 +1,12 @@
+namespace JallaRel.DbTools
+{
+	/// <summary>
+	/// Always is zero here, unlike Visibility where the first member is Auto.
+	/// </summary>
+	public enum WindowVisibility
+	{
+		Always,
+		Layout,
+		Never,
+	}
+}
