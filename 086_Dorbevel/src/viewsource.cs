@@ -40,6 +40,16 @@ namespace Dorbevel
 		}
 
 		private LinkButton _b;
+		protected override void CreateChildControls()
+		{
+			// The link keeps no view state, so its text starts as "View Source" on every request.
+			_b = new LinkButton();
+			_b.Text = "View Source";
+			_b.EnableViewState = false;
+			_b.Click += new EventHandler(ToggledSourceView);
+			Controls.Add(_b);
+		}
+
 		protected void ToggledSourceView(Object Sender, EventArgs e) {
 			if (!SourceVisible) SourceVisible = true;
 			else SourceVisible = false;

@@ -14,6 +14,9 @@ namespace MyWebServices.MyASPX {
         
         public YourWebService() {
             this.Url = "http://localhost/yourwebservices/YourWebService.asmx";
+            // The appSettings key "YourWebService.Url" (web.config) points the proxy at another host.
+            string url = System.Configuration.ConfigurationManager.AppSettings["YourWebService.Url"];
+            if (url != null) this.Url = url;
         }
         
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/AccessDataSet", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]

@@ -1,0 +1,1 @@
+<%@ Application Inherits="MyWebService.Global" %>

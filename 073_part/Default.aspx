@@ -1,0 +1,4 @@
+<%@ Page Language="C#" %>
+<html>
+<body>Current time: <%= ((MyApplication)Context.ApplicationInstance).CurrentTime() %></body>
+</html>

@@ -1,0 +1,4 @@
+<%@ Page Language="C#" %>
+<html>
+<body>Path: <%= Server.HtmlEncode(Request.Path) %></body>
+</html>

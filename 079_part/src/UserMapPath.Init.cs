@@ -1,0 +1,9 @@
+using System;
+using System.Web;
+public partial class UserMapPath
+{
+    public void Init(HttpApplication app)
+    {
+        app.BeginRequest += new EventHandler(App_BeginRequest);
+    }
+}

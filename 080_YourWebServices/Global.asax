@@ -1,0 +1,1 @@
+<%@ Application Inherits="YourWebServices.Global" %>
