@@ -338,8 +338,8 @@ namespace JallaRel.Common
 				{
 					foreach (DataRow row in table.Rows)
 					{
-						string schemaName  = row[SchemaTableColumn.BaseSchemaName].ToString();
-						string tableName = row[SchemaTableColumn.BaseTableName].ToString();
+						string schemaName  = row[System.Data.Common.SchemaTableColumn.BaseSchemaName].ToString();
+						string tableName = row[System.Data.Common.SchemaTableColumn.BaseTableName].ToString();
 						// Columns without a base schema or table, such as computed expressions,
 						// are ignored.
 						if (schemaName.Length != 0 && tableName.Length != 0)

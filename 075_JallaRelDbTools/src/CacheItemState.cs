@@ -15,7 +15,11 @@ namespace JallaRel.DbTools
 		Unknown,
 		Current,
 		New,
-		Changed
+		Changed,
+		/// <summary>Same as Unknown: no state kept (the item is gone).</summary>
+		None = Unknown,
+		/// <summary>Same as Current.</summary>
+		Unchanged = Current
 	}
 	#endregion
 }

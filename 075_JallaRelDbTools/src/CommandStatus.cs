@@ -17,7 +17,11 @@ namespace JallaRel.DbTools
 					// by the operation which was called.
 		Unhandled,	// Command was unhandled or was not 
 					// processed properly.
-		UnknownGroup	// Not used anymore.
+		UnknownGroup,	// Not used anymore.
+		// Names that callers of other ages use for the same three values.
+		SUCCESS = Handled,
+		COMMAND_NOT_IMPLEMENTED = Unhandled,
+		ERROR = UnknownGroup
 	}
 	#endregion
 }

@@ -8,5 +8,14 @@ namespace JallaRel.DbTools
 		CurrentUser,
 		AllObjects,
 		CustomUser,
+		/// <summary>Not set by the connection: the object decides from its own owner.</summary>
+		Unknown,
+		/// <summary>The object lies outside the connection's database.</summary>
+		ExtraSchema,
+		CurrentDB,
+		Logical,
+		Catalog,
+		None,
+		FullNotValidated,
 	}
 }

@@ -368,6 +368,38 @@ namespace JallaRel.DbTools
 				throw exception;
 		}
 
+		/// <summary>
+		/// Hands the exception to HandleException on the thread of MarshalingControl; called from
+		/// worker threads.
+		/// </summary>
+		public static void HandleExceptionThreadSafe(object sender, Exception exception)
+		{
+			Control control = MarshalingControl;
+			if (control != null && control.InvokeRequired)
+				control.BeginInvoke(new ExceptionHandler(HandleException), new object[] { sender, exception });
+			else
+				HandleException(sender, exception);
+		}
+
+		/// <summary>
+		/// The ids of all registered services, loaded or not, in the order they were added.
+		/// </summary>
+		public static ICollection GetServiceList()
+		{
+			return (ICollection)loadSequenceList.Clone();
+		}
+
+		/// <summary>
+		/// A control created on the user-interface thread, through which other threads reach it.
+		/// </summary>
+		public static Control MarshalingControl
+		{
+			get { return marshalingControl; }
+			set { marshalingControl = value; }
+		}
+
+		private static Control marshalingControl;
+
 		public static void TraceException(object sender, Exception exception)
 		{
 			// With no handler the exception is silently dropped.
@@ -589,6 +621,28 @@ namespace JallaRel.DbTools
 			{
 				return (IImageRepository)GetService(typeof(IImageRepository));
 			}
+		}
+
+		/// <summary>The same service as ImageRepository.</summary>
+		public static IImageRepository Images
+		{
+			get { return ImageRepository; }
+		}
+
+		/// <summary>The same service as ProjectManager.</summary>
+		public static IProjectService Projects
+		{
+			get { return ProjectManager; }
+		}
+
+		public static IShellService Shell
+		{
+			get { return (IShellService)GetService(typeof(IShellService)); }
+		}
+
+		public static IUIShellService UIShell
+		{
+			get { return (IUIShellService)GetService(typeof(IUIShellService)); }
 		}
 
 		#endregion

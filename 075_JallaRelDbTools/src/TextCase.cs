@@ -9,5 +9,7 @@ namespace JallaRel.DbTools
 		Lower,
 		Pascal,
 		None,
+		UpperCase = Upper,
+		LowerCase = Lower,
 	}
 }

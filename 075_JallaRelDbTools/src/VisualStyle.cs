@@ -8,5 +8,6 @@ namespace JallaRel.DbTools
 		OfficeXP,
 		Office2000,
 		Office2003,
+		Default2005,
 	}
 }

@@ -1,0 +1,23 @@
+// Stands in for the namespaces of the Borland design-time assemblies that the callers import without naming a type of them.
+namespace Borland.Vcl.Design.DesignIntf { internal sealed class NamespaceMarker { } }
+namespace Borland.Vcl.Design.DesignEditors { internal sealed class NamespaceMarker { } }
+namespace Borland.Vcl.Design.VCLEditors { internal sealed class NamespaceMarker { } }
+namespace Borland.Vcl.Design.DesignWindows { internal sealed class NamespaceMarker { } }
+namespace Borland.Vcl.Design.VCLDesignerServices { internal sealed class NamespaceMarker { } }
+namespace Borland.Vcl.Design.ExptIntf { internal sealed class NamespaceMarker { } }
+namespace Borland.Vcl.Design.DesignConst { internal sealed class NamespaceMarker { } }
+namespace Borland.Vcl.Design.ColnEdit { internal sealed class NamespaceMarker { } }
+namespace Borland.Vcl.Design.FldLinks { internal sealed class NamespaceMarker { } }
+namespace Borland.Vcl.Design.FieldsEditor { internal sealed class NamespaceMarker { } }
+namespace Borland.Vcl.Design.IDEMessages { internal sealed class NamespaceMarker { } }
+namespace Borland.Vcl.Design.Expert { internal sealed class NamespaceMarker { } }
+namespace Borland.Vcl.Design.ImageListEditor { internal sealed class NamespaceMarker { } }
+namespace Borland.Vcl.Design.IDEImageList { internal sealed class NamespaceMarker { } }
+namespace Borland.Vcl.Design.DbRtl { internal sealed class NamespaceMarker { } }
+namespace Borland.VclDesignRtl { internal sealed class NamespaceMarker { } }
+namespace Borland.Design.DesignIntf { internal sealed class NamespaceMarker { } }
+namespace Borland.Design.DesignEditors { internal sealed class NamespaceMarker { } }
+namespace Borland.Design.DesignWindows { internal sealed class NamespaceMarker { } }
+namespace Borland.Studio.Vcl.Design { internal sealed class NamespaceMarker { } }
+namespace Borland.Studio.Vcl.Design.ColEditors { internal sealed class NamespaceMarker { } }
+namespace Borland.Studio.VCL.Design { internal sealed class NamespaceMarker { } }

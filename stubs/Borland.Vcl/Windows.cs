@@ -1,0 +1,302 @@
+// Stands in for the VCL for .NET Windows, Messages, Types, ActiveX, ComObj, ShellAPI, WinUtils, Registry, SyncObjs,
+// Contnrs and TypInfo units (Borland.Vcl.dll). Parts that carry their own Borland.Vcl.Units.Windows copy use that one
+// (it is internal to them and wins inside the part); this one serves the rest.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Threading;
+using Microsoft.Win32;
+using Borland.Delphi;
+
+namespace Borland.Vcl
+{
+    [StructLayout(LayoutKind.Sequential)] public struct TPoint { public int X, Y; public TPoint(int x, int y) { X = x; Y = y; } }
+    [StructLayout(LayoutKind.Sequential)] public struct TRect { public int Left, Top, Right, Bottom; public TRect(int l, int t, int r, int b) { Left = l; Top = t; Right = r; Bottom = b; } }
+    [StructLayout(LayoutKind.Sequential)] public struct tagMSG { public IntPtr hwnd; public uint message; public IntPtr wParam, lParam; public uint time; public TPoint pt; }
+    [StructLayout(LayoutKind.Sequential)] public struct TMessage { public uint Msg; public IntPtr WParam, LParam, Result; }
+    [StructLayout(LayoutKind.Sequential)] public struct _RTL_CRITICAL_SECTION { public IntPtr DebugInfo; public int LockCount, RecursionCount; public IntPtr OwningThread, LockSemaphore, SpinCount; }
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+    public struct tagWNDCLASS { public uint style; public IntPtr lpfnWndProc; public int cbClsExtra, cbWndExtra; public IntPtr hInstance, hIcon, hCursor, hbrBackground; public string lpszMenuName, lpszClassName; }
+    public delegate IntPtr TWndMethod(ref TMessage Message);
+
+    // ---- SyncObjs ----
+    public enum TWaitResult { wrSignaled, wrTimeout, wrAbandoned, wrError }
+    public class TSynchroObject : TPersistent { public virtual void Acquire() { } public virtual void Release() { } }
+    /// <summary>A re-entrant lock.</summary>
+    public class TCriticalSection : TSynchroObject
+    {
+        readonly object l = new object();
+        public override void Acquire() => Monitor.Enter(l);
+        public override void Release() => Monitor.Exit(l);
+        public void Enter() => Acquire();
+        public void Leave() => Release();
+        public bool TryEnter() => Monitor.TryEnter(l);
+    }
+    /// <summary>An event object: manual or automatic reset.</summary>
+    public class TEvent : TSynchroObject
+    {
+        readonly EventWaitHandle h;
+        public TEvent(IntPtr EventAttributes, bool ManualReset, bool InitialState, string Name, bool UseCOMWait = false)
+        { h = new EventWaitHandle(InitialState, ManualReset ? EventResetMode.ManualReset : EventResetMode.AutoReset); }
+        public TEvent() : this(IntPtr.Zero, true, false, "") { }
+        public void SetEvent() => h.Set();
+        public void ResetEvent() => h.Reset();
+        public TWaitResult WaitFor(uint Timeout) => h.WaitOne(Timeout == uint.MaxValue ? -1 : (int)Math.Min(Timeout, int.MaxValue)) ? TWaitResult.wrSignaled : TWaitResult.wrTimeout;
+        public WaitHandle Handle => h;
+        public override void Destroy() => h.Close();
+    }
+    public class TSimpleEvent : TEvent { }
+
+    // ---- Contnrs ----
+    /// <summary>A list that frees its objects when they leave it (when OwnsObjects).</summary>
+    public class TObjectList : TList
+    {
+        public TObjectList() { }
+        public TObjectList(bool AOwnsObjects) { OwnsObjects = AOwnsObjects; }
+        public bool OwnsObjects { get; set; } = true;
+        protected internal override void Notify(object Ptr, TListNotification Action) { if (OwnsObjects && Action == TListNotification.lnDeleted) (Ptr as IDisposable)?.Dispose(); }
+        public int FindInstanceOf(Type AClass, bool AExact = true, int AStartAt = 0)
+        {
+            for (int i = AStartAt; i < Count; i++) { var o = get_Items(i); if (o != null && (AExact ? o.GetType() == AClass : AClass.IsInstanceOfType(o))) return i; }
+            return -1;
+        }
+    }
+    /// <summary>A list of components that drops a component when it is freed.</summary>
+    public class TComponentList : TObjectList
+    {
+        readonly Nexus nexus;
+        public TComponentList() { nexus = new Nexus(this); }
+        public TComponentList(bool AOwnsObjects) : base(AOwnsObjects) { nexus = new Nexus(this); }
+        public new Component get_Items(int Index) => (Component)base.get_Items(Index);
+        protected internal override void Notify(object Ptr, TListNotification Action)
+        {
+            if (Ptr is Component c) { if (Action == TListNotification.lnAdded) TComponentHelper.FreeNotification(nexus, c); else TComponentHelper.RemoveFreeNotification(nexus, c); }
+            base.Notify(Ptr, Action);
+        }
+        sealed class Nexus : TComponent
+        {
+            readonly TComponentList list;
+            public Nexus(TComponentList l) { list = l; }
+            protected internal override void Notification(Component AComponent, TOperation Operation)
+            {
+                if (Operation == TOperation.opRemove) { var own = list.OwnsObjects; list.OwnsObjects = false; try { list.Remove(AComponent); } finally { list.OwnsObjects = own; } }
+            }
+        }
+    }
+
+    // ---- Registry ----
+    /// <summary>Registry access (current key, open/create, typed reads and writes).</summary>
+    public class TRegistry : TPersistent
+    {
+        RegistryKey root = Registry.CurrentUser, current; string currentPath = "";
+        public TRegistry() { }
+        public TRegistry(uint AAccess) { Access = AAccess; }
+        public uint Access { get; set; }
+        public bool LazyWrite { get; set; } = true;
+        public IntPtr RootKey
+        {
+            get => rootHandle;
+            set { rootHandle = value; CloseKey(); root = RootOf(value); }
+        }
+        IntPtr rootHandle = Units.Windows.HKEY_CURRENT_USER;
+        static RegistryKey RootOf(IntPtr h)
+        {
+            long v = h.ToInt64() & 0xFFFFFFFFL;
+            switch (v)
+            {
+                case 0x80000000L: return Registry.ClassesRoot; case 0x80000002L: return Registry.LocalMachine; case 0x80000003L: return Registry.Users;
+                default: return Registry.CurrentUser;
+            }
+        }
+        public string CurrentPath => currentPath;
+        public RegistryKey CurrentKey => current;
+        public bool OpenKey(string Key, bool CanCreate)
+        {
+            var path = Key.StartsWith("\\") ? Key.TrimStart('\\') : (currentPath.Length > 0 ? currentPath + "\\" + Key : Key);
+            var k = root.OpenSubKey(path, true) ?? (CanCreate ? root.CreateSubKey(path) : null);
+            if (k == null) return false;
+            CloseKey(); current = k; currentPath = path; return true;
+        }
+        public bool OpenKeyReadOnly(string Key)
+        {
+            var path = Key.TrimStart('\\'); var k = root.OpenSubKey(path, false);
+            if (k == null) return false;
+            CloseKey(); current = k; currentPath = path; return true;
+        }
+        public bool CreateKey(string Key) { using (var k = root.CreateSubKey(Key.TrimStart('\\'))) return k != null; }
+        public bool DeleteKey(string Key) { try { root.DeleteSubKeyTree(Key.TrimStart('\\')); return true; } catch (ArgumentException) { return false; } }
+        public bool KeyExists(string Key) { using (var k = root.OpenSubKey(Key.TrimStart('\\'))) return k != null; }
+        public void CloseKey() { current?.Close(); current = null; currentPath = ""; }
+        RegistryKey Cur => current ?? throw new ERegistryException("Registry key not open");
+        public bool ValueExists(string Name) => current != null && current.GetValue(Name) != null;
+        public bool DeleteValue(string Name) { if (!ValueExists(Name)) return false; current.DeleteValue(Name); return true; }
+        public string ReadString(string Name) => Convert.ToString(current?.GetValue(Name) ?? "");
+        public int ReadInteger(string Name) => Cur.GetValue(Name) is int i ? i : throw new ERegistryException($"Invalid data type for '{Name}'");
+        public bool ReadBool(string Name) => ReadInteger(Name) != 0;
+        public void WriteString(string Name, string Value) => Cur.SetValue(Name, Value ?? "", RegistryValueKind.String);
+        public void WriteExpandString(string Name, string Value) => Cur.SetValue(Name, Value ?? "", RegistryValueKind.ExpandString);
+        public void WriteInteger(string Name, int Value) => Cur.SetValue(Name, Value, RegistryValueKind.DWord);
+        public void WriteBool(string Name, bool Value) => WriteInteger(Name, Value ? 1 : 0);
+        public void GetValueNames(TStrings Strings) { Strings.Clear(); if (current != null) foreach (var n in current.GetValueNames()) Strings.Add(n); }
+        public void GetKeyNames(TStrings Strings) { Strings.Clear(); if (current != null) foreach (var n in current.GetSubKeyNames()) Strings.Add(n); }
+        public TRegDataType GetDataType(string ValueName)
+        {
+            if (!ValueExists(ValueName)) return TRegDataType.rdUnknown;
+            switch (current.GetValueKind(ValueName))
+            {
+                case RegistryValueKind.String: return TRegDataType.rdString; case RegistryValueKind.ExpandString: return TRegDataType.rdExpandString;
+                case RegistryValueKind.DWord: return TRegDataType.rdInteger; case RegistryValueKind.Binary: return TRegDataType.rdBinary; default: return TRegDataType.rdUnknown;
+            }
+        }
+        public override void Destroy() => CloseKey();
+    }
+    public enum TRegDataType { rdUnknown, rdString, rdExpandString, rdInteger, rdBinary }
+    public class ERegistryException : Exception { public ERegistryException(string m) : base(m) { } }
+    /// <summary>INI-style access to a registry key: sections are subkeys.</summary>
+    public class TRegIniFile : TRegistry
+    {
+        readonly string file;
+        public TRegIniFile(string FileName) { file = FileName ?? ""; OpenKey(file, true); }
+        public string FileName => file;
+        string Path(string Section) => file.Length > 0 ? file + "\\" + Section : Section;
+        T InSection<T>(string Section, Func<RegistryKey, T> f) { using (var k = Registry.CurrentUser.CreateSubKey(Path(Section))) return f(k); }
+        public string ReadString(string Section, string Ident, string Default) => InSection(Section, k => Convert.ToString(k.GetValue(Ident) ?? Default));
+        public int ReadInteger(string Section, string Ident, int Default) => InSection(Section, k => k.GetValue(Ident) is int i ? i : Default);
+        public bool ReadBool(string Section, string Ident, bool Default) => ReadInteger(Section, Ident, Default ? 1 : 0) != 0;
+        public void WriteString(string Section, string Ident, string Value) => InSection(Section, k => { k.SetValue(Ident, Value ?? ""); return 0; });
+        public void WriteInteger(string Section, string Ident, int Value) => InSection(Section, k => { k.SetValue(Ident, Value, RegistryValueKind.DWord); return 0; });
+        public void WriteBool(string Section, string Ident, bool Value) => WriteInteger(Section, Ident, Value ? 1 : 0);
+    }
+
+    /// <summary>Runtime type information over reflection (TypInfo records).</summary>
+    public static class TPropInfoHelper { public static string get_Name(MemberInfo P) => P.Name; public static Type get_PropType(MemberInfo P) => (P as PropertyInfo)?.PropertyType; }
+    /// <summary>Conversions of window/registry handles.</summary>
+    public static class THandleHelper { public static IntPtr op_Implicit(uint Value) => (IntPtr)(long)Value; public static IntPtr op_Implicit(int Value) => (IntPtr)Value; }
+    public static class TTypeInfoHelper { public static string get_Name(Type T) => T.Name; }
+    [Flags] public enum TTypeKinds { tkUnknown = 1, tkInteger = 2, tkChar = 4, tkEnumeration = 8, tkFloat = 16, tkString = 32, tkSet = 64, tkClass = 128, tkMethod = 256, tkWChar = 512, tkLString = 1024, tkWString = 2048, tkVariant = 4096, tkInt64 = 8192 }
+}
+
+namespace Borland.Vcl.Units
+{
+    /// <summary>Windows API pieces the parts use: managed where it can be, else the Win32 call.</summary>
+    public static class Windows
+    {
+        public static readonly IntPtr HKEY_CLASSES_ROOT = unchecked((IntPtr)(int)0x80000000), HKEY_CURRENT_USER = unchecked((IntPtr)(int)0x80000001), HKEY_LOCAL_MACHINE = unchecked((IntPtr)(int)0x80000002);
+        public const uint KEY_ALL_ACCESS = 0xF003F, KEY_READ = 0x20019, PM_REMOVE = 1, WM_QUIT = 0x12, INFINITE = 0xFFFFFFFF, WAIT_OBJECT_0 = 0, WAIT_TIMEOUT = 0x102;
+        public const int SW_SHOW = 5, SW_HIDE = 0, SW_SHOWNORMAL = 1;
+        [StructLayout(LayoutKind.Sequential)] public struct _SYSTEMTIME { public ushort wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds; }
+        public static uint GetTickCount() => (uint)Environment.TickCount;
+        public static uint GetLastError() => (uint)Marshal.GetLastWin32Error();
+        public static uint GetCurrentThreadId() => (uint)Thread.CurrentThread.ManagedThreadId;
+        static readonly Dictionary<string, ushort> atoms = new Dictionary<string, ushort>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>A process-local atom table (the parts use atoms as named flags).</summary>
+        public static ushort GlobalAddAtom(string lpString) { lock (atoms) { if (!atoms.TryGetValue(lpString, out var a)) atoms[lpString] = a = (ushort)(0xC000 + atoms.Count); return a; } }
+        public static ushort GlobalFindAtom(string lpString) { lock (atoms) return atoms.TryGetValue(lpString, out var a) ? a : (ushort)0; }
+        public static ushort GlobalDeleteAtom(ushort nAtom) { lock (atoms) { foreach (var k in atoms) if (k.Value == nAtom) { atoms.Remove(k.Key); break; } } return 0; }
+        public static void InitializeCriticalSection(ref _RTL_CRITICAL_SECTION cs) { cs = default; }
+        public static void DeleteCriticalSection(ref _RTL_CRITICAL_SECTION cs) { }
+        /// <summary>All critical sections share one process lock here (the structure holds no lock of its own).</summary>
+        public static void EnterCriticalSection(ref _RTL_CRITICAL_SECTION cs) => Monitor.Enter(csLock);
+        public static void LeaveCriticalSection(ref _RTL_CRITICAL_SECTION cs) => Monitor.Exit(csLock);
+        static readonly object csLock = new object();
+        [DllImport("kernel32.dll", SetLastError = true)] public static extern uint WaitForSingleObject(IntPtr hHandle, uint dwMilliseconds);
+        [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Auto)] public static extern IntPtr LoadLibrary(string lpLibFileName);
+        [DllImport("kernel32.dll", SetLastError = true)] public static extern bool FreeLibrary(IntPtr hLibModule);
+        [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Ansi)] public static extern IntPtr GetProcAddress(IntPtr hModule, string lpProcName);
+        public static int GetModuleFileName(IntPtr hModule, System.Text.StringBuilder lpFilename, int nSize)
+        { var p = Assembly.GetEntryAssembly()?.Location ?? ""; lpFilename.Clear().Append(p.Length > nSize ? p.Substring(0, nSize) : p); return lpFilename.Length; }
+        [DllImport("user32.dll")] public static extern bool PeekMessage(out tagMSG lpMsg, IntPtr hWnd, uint wMsgFilterMin, uint wMsgFilterMax, uint wRemoveMsg);
+        [DllImport("user32.dll")] public static extern bool TranslateMessage(ref tagMSG lpMsg);
+        [DllImport("user32.dll")] public static extern IntPtr DispatchMessage(ref tagMSG lpMsg);
+        [DllImport("user32.dll")] public static extern IntPtr DefWindowProc(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
+        [DllImport("user32.dll")] public static extern bool PostMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
+        [DllImport("user32.dll")] public static extern IntPtr SetTimer(IntPtr hWnd, IntPtr nIDEvent, uint uElapse, IntPtr lpTimerFunc);
+        [DllImport("user32.dll")] public static extern bool KillTimer(IntPtr hWnd, IntPtr uIDEvent);
+        [DllImport("user32.dll")] public static extern short GetKeyState(int nVirtKey);
+    }
+    public static class Messages { public const uint WM_ACTIVATE = 6, WM_WININICHANGE = 0x1A, WM_USER = 0x400, WM_TIMER = 0x113; }
+    public static class Types { }
+    /// <summary>COM activation (ActiveX and ComObj units).</summary>
+    public static class ActiveX
+    {
+        public const int COINIT_MULTITHREADED = 0, COINIT_APARTMENTTHREADED = 2;
+        public static bool Succeeded(int Res) => Res >= 0;
+        public static int CoInitialize(IntPtr pvReserved) => 0;
+        public static int CoInitializeEx(IntPtr pvReserved, int coInit) => 0;
+        public static void CoUninitialize() { }
+        public static int CoCreateInstance(ref Guid clsid, object unkOuter, int dwClsContext, ref Guid iid, out object pv)
+        {
+            pv = null;
+            var t = Type.GetTypeFromCLSID(clsid, false);
+            if (t == null) return unchecked((int)0x80040154);
+            try { pv = Activator.CreateInstance(t); return 0; } catch (COMException e) { return e.ErrorCode; }
+        }
+    }
+    public static class ComObj
+    {
+        public static void OleCheck(int Result) { if (Result < 0) throw new EOleSysError($"OLE error {Result:X8}", Result); }
+        public static object CreateComObject(Guid ClassID) => Activator.CreateInstance(Type.GetTypeFromCLSID(ClassID, true));
+    }
+    public class EOleSysError : Exception { public EOleSysError(string m, int code) : base(m) { HResult = code; } }
+    public static class ShellAPI
+    {
+        public const int SW_SHOW = 5;
+        /// <summary>Opens a file or program with the system's handler.</summary>
+        public static IntPtr ShellExecute(IntPtr hWnd, string Operation, string FileName, string Parameters, string Directory, int ShowCmd)
+        {
+            try { System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(FileName, Parameters ?? "") { UseShellExecute = true, WorkingDirectory = Directory ?? "" }); return (IntPtr)33; }
+            catch (Exception) { return (IntPtr)2; }
+        }
+    }
+    /// <summary>Window handles for message-only windows (WinUtils): a hidden Windows Forms window that calls the method.</summary>
+    public static class WinUtils
+    {
+        public static IntPtr HInstance => Marshal.GetHINSTANCE(typeof(WinUtils).Module);
+        static readonly Dictionary<IntPtr, MsgWindow> windows = new Dictionary<IntPtr, MsgWindow>();
+        public static IntPtr AllocateHWnd(TWndMethod Method) { var w = new MsgWindow(Method); lock (windows) windows[w.Handle] = w; return w.Handle; }
+        public static void DeallocateHWnd(IntPtr Wnd) { MsgWindow w; lock (windows) { if (!windows.TryGetValue(Wnd, out w)) return; windows.Remove(Wnd); } w.DestroyHandle(); }
+        sealed class MsgWindow : System.Windows.Forms.NativeWindow
+        {
+            readonly TWndMethod method;
+            public MsgWindow(TWndMethod m) { method = m; CreateHandle(new System.Windows.Forms.CreateParams()); }
+            protected override void WndProc(ref System.Windows.Forms.Message m)
+            {
+                var msg = new TMessage { Msg = (uint)m.Msg, WParam = m.WParam, LParam = m.LParam };
+                m.Result = method(ref msg); if (msg.Result != IntPtr.Zero) m.Result = msg.Result;
+            }
+        }
+    }
+    /// <summary>The TypInfo unit over reflection (a property's info is its PropertyInfo).</summary>
+    public static class TypInfo
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase;
+        public static PropertyInfo GetPropInfo(object Instance, string PropName) => GetPropInfo(Instance?.GetType(), PropName);
+        public static PropertyInfo GetPropInfo(Type T, string PropName) => T?.GetProperty(PropName, All);
+        public static PropertyInfo[] GetPropList(object Instance) => Instance.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public);
+        public static Type GetTypeData(Type T) => T;
+        public static object GetPropValue(object Instance, string PropName, bool PreferStrings = true) => GetPropInfo(Instance, PropName)?.GetValue(Instance);
+        public static void SetPropValue(object Instance, string PropName, object Value)
+        {
+            var p = GetPropInfo(Instance, PropName) ?? throw new EPropertyError($"Property {PropName} does not exist");
+            var t = p.PropertyType; p.SetValue(Instance, Value == null || t.IsInstanceOfType(Value) ? Value : t.IsEnum ? Enum.Parse(t, Convert.ToString(Value), true) : Convert.ChangeType(Value, t));
+        }
+        public static object GetObjectProp(object Instance, string PropName, TClass MinClass = null) => GetPropValue(Instance, PropName);
+        public static object GetObjectProp(object Instance, MemberInfo PropInfo, TClass MinClass = null) => (PropInfo as PropertyInfo)?.GetValue(Instance);
+        public static void SetObjectProp(object Instance, string PropName, object Value) => SetPropValue(Instance, PropName, Value);
+        public static void SetObjectProp(object Instance, MemberInfo PropInfo, object Value) => ((PropertyInfo)PropInfo).SetValue(Instance, Value);
+        public static string GetStrProp(object Instance, string PropName) => Convert.ToString(GetPropValue(Instance, PropName));
+        public static string GetStrProp(object Instance, MemberInfo PropInfo) => Convert.ToString(((PropertyInfo)PropInfo).GetValue(Instance));
+        public static long GetOrdProp(object Instance, string PropName) => Convert.ToInt64(GetPropValue(Instance, PropName));
+        public static long GetOrdProp(object Instance, MemberInfo PropInfo) => Convert.ToInt64(((PropertyInfo)PropInfo).GetValue(Instance));
+        public static void SetOrdProp(object Instance, string PropName, long Value) { var p = GetPropInfo(Instance, PropName); p.SetValue(Instance, p.PropertyType.IsEnum ? Enum.ToObject(p.PropertyType, Value) : Convert.ChangeType(Value, p.PropertyType)); }
+        public static Delegate GetMethodProp(object Instance, string PropName) => GetPropValue(Instance, PropName) as Delegate ?? Instance.GetType().GetField(PropName, All)?.GetValue(Instance) as Delegate;
+        public static void SetMethodProp(object Instance, string PropName, Delegate Value)
+        { var p = GetPropInfo(Instance, PropName); if (p != null) p.SetValue(Instance, Value); else Instance.GetType().GetField(PropName, All)?.SetValue(Instance, Value); }
+        public static bool IsStoredProp(object Instance, string PropName) => GetPropInfo(Instance, PropName) != null;
+        public static string GetEnumName(Type TypeInfo, int Value) => Enum.GetName(TypeInfo, Enum.ToObject(TypeInfo, Value)) ?? Value.ToString();
+        public static int GetEnumValue(Type TypeInfo, string Name) { try { return Convert.ToInt32(Enum.Parse(TypeInfo, Name, true)); } catch (ArgumentException) { return -1; } }
+    }
+    public class EPropertyError : Exception { public EPropertyError(string m) : base(m) { } }
+}
