@@ -458,5 +458,17 @@ namespace JallaRel.DbTools {
                 return ResourceManager.GetString("UnableToExtractColumns", resourceCulture);
             }
         }
+        
+        public static string ConflictingFileModifications {
+            get {
+                return ResourceManager.GetString("ConflictingFileModifications", resourceCulture);
+            }
+        }
+        
+        public static string FileCouldNotBeOpenedAsProject {
+            get {
+                return ResourceManager.GetString("FileCouldNotBeOpenedAsProject", resourceCulture);
+            }
+        }
     }
 }

@@ -505,5 +505,95 @@ namespace JallaRel.DbTools {
                 return ResourceManager.GetString("ViewCreated", resourceCulture);
             }
         }
+        
+        public static string ButtonCancel {
+            get {
+                return ResourceManager.GetString("ButtonCancel", resourceCulture);
+            }
+        }
+        
+        public static string ButtonHelp {
+            get {
+                return ResourceManager.GetString("ButtonHelp", resourceCulture);
+            }
+        }
+        
+        public static string ButtonNo {
+            get {
+                return ResourceManager.GetString("ButtonNo", resourceCulture);
+            }
+        }
+        
+        public static string ButtonYes {
+            get {
+                return ResourceManager.GetString("ButtonYes", resourceCulture);
+            }
+        }
+        
+        public static string DataConnectionSupport_CommitOnClose {
+            get {
+                return ResourceManager.GetString("DataConnectionSupport_CommitOnClose", resourceCulture);
+            }
+        }
+        
+        public static string DateExportFileFilter {
+            get {
+                return ResourceManager.GetString("DateExportFileFilter", resourceCulture);
+            }
+        }
+        
+        public static string NewColumnCmdText {
+            get {
+                return ResourceManager.GetString("NewColumnCmdText", resourceCulture);
+            }
+        }
+        
+        public static string NewForeignKeyCmdText {
+            get {
+                return ResourceManager.GetString("NewForeignKeyCmdText", resourceCulture);
+            }
+        }
+        
+        public static string NewIndexCmdText {
+            get {
+                return ResourceManager.GetString("NewIndexCmdText", resourceCulture);
+            }
+        }
+        
+        public static string NewPrimaryKeyCmdText {
+            get {
+                return ResourceManager.GetString("NewPrimaryKeyCmdText", resourceCulture);
+            }
+        }
+        
+        public static string OpenCmdText {
+            get {
+                return ResourceManager.GetString("OpenCmdText", resourceCulture);
+            }
+        }
+        
+        public static string OpenCmdTooltip {
+            get {
+                return ResourceManager.GetString("OpenCmdTooltip", resourceCulture);
+            }
+        }
+        
+        public static string SavePrompt {
+            get {
+                return ResourceManager.GetString("SavePrompt", resourceCulture);
+            }
+        }
+        
+        public static string SaveReadOnlyFileCaption {
+            get {
+                return ResourceManager.GetString("SaveReadOnlyFileCaption", resourceCulture);
+            }
+        }
+        
+        public static string SaveReadOnlyFileText {
+            get {
+                return ResourceManager.GetString("SaveReadOnlyFileText", resourceCulture);
+            }
+        }
     }
 }
