@@ -8,7 +8,7 @@ using Borland.Data.Common;
 /// Base for provider commands. Subclasses supply the cursor type for a data reader, and they set
 /// the SQL translation and parameter-marker options.
 /// </summary>
-public abstract class CommandBase : ISQLCommand
+public abstract partial class CommandBase : ISQLCommand
 {
     internal IDbCommand command;
 

@@ -27,7 +27,7 @@ public abstract class CommandBuilderBase : DbCommandBuilderBase
 	*	a flag indicating whether use column mapping.
 	* </param>
 	*/
-	protected abstract void ApplyRowUpdate( DbParameter dbParameter,
+	protected abstract void ApplyParameterInfo( DbParameter dbParameter,
 		DataRow row, StatementType statementType, bool columnsMapping );
 		
 	/**
@@ -56,7 +56,7 @@ public abstract class CommandBuilderBase : DbCommandBuilderBase
 		// Casting to DbParameter routes the call to the abstract overload that derived classes
 		// implement; without it, the call would resolve to this method and recurse. A parameter
 		// that is not a DbParameter throws InvalidCastException here.
-		this.ApplyRowUpdate((DbParameter)dbParameter, row, statementType,
+		this.ApplyParameterInfo((DbParameter)dbParameter, row, statementType,
 			columnsMapping );
 	}
 

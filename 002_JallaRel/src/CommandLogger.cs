@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 
 [Designer("JallaRel.Common.Design.DbMonitorDesigner, JallaRel.MySql.Design")]
-public class CommandLogger : MonitorBase
+public partial class CommandLogger : MonitorBase
 {
     private static WeakReference currentReference;
 

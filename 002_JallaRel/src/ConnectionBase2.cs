@@ -12,7 +12,7 @@ using Borland.Data.Schema;
 /// elsewhere. Each call returns 0 on success or a non-zero status, and a caught failure's message
 /// is kept for GetErrorMessage.
 /// </summary>
-public abstract class ConnectionBase2
+public abstract partial class ConnectionBase2
 {
     internal IDbConnection Connection;
 

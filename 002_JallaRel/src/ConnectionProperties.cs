@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 /// Getters never return null, because an unset option reads as an empty string.
 /// </summary>
 [global::System.ComponentModel.TypeConverter(typeof(DescriptorConverter))]
-public sealed class ConnectionProperties
+public sealed partial class SslOptions
 {
     private string sslCipherList;
     private string sslCaCert;

@@ -21,21 +21,26 @@ public abstract class DbTransactionBase : MarshalByRefObject, IDbTransaction
 
 	public ConnectionBase DbConnection 
 	{
-		get { return GetConnection; }
+		get { return GetConnection(); }
 	}
 
 	/// <summary>
-	/// The interface member and DbConnection both read the same abstract getter, so both return the
+	/// The interface member and DbConnection both read the same abstract method, so both return the
 	/// same connection.
 	/// </summary>
 	IDbConnection IDbTransaction.Connection 
 	{
-		get { return GetConnection; }
+		get { return GetConnection(); }
 	}
 	
-	protected abstract ConnectionBase GetConnection {get;}
+	protected abstract ConnectionBase GetConnection();
 
-	public abstract IsolationLevel IsolationLevel {get;}
+	public IsolationLevel IsolationLevel
+	{
+		get { return IsolationLevel2(); }
+	}
+
+	public abstract IsolationLevel IsolationLevel2();
 
 	/// <summary>
 	/// Commits the database transaction

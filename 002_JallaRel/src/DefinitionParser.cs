@@ -4,7 +4,7 @@ using System.Collections;
 /// Symbol codes run 1001 to 1009 and keyword codes run 2001 to 2021, so a single int tells both
 /// which token it is and what kind of token it is.
 /// </summary>
-internal class DefinitionParser
+internal partial class DefinitionParser
 {
     public const int Asterisk = 1001;
 

@@ -68,6 +68,9 @@ internal enum TokenKind
 	Text = 8,
 	Binary = 9,
 	Date = 10,
+	// The token kinds of the tokenizer; the end of the text is the Binary kind.
+	EndOfText = 9, BeginOfText = 100, Comment = 101, Identifier = 102, Keyword = 103, Literal = 104,
+	Number = 105, NumericWord = 106, Other = 107, String = 108, Symbol = 109, Whitespace = 110,
 }
 
 internal enum SwitchState
@@ -165,6 +168,9 @@ internal enum OptionCode
 	Reconnecting = 8,
 	Idle = 9,
 	Disposed = 10,
+	// The client library's option codes, as the native connections pass them.
+	MYSQL_OPT_CONNECT_TIMEOUT = 0, ConnectTimeout = 0, MYSQL_OPT_COMPRESS = 1, Compress = 1,
+	Protocol = 9, MYSQL_OPT_USE_REMOTE_CONNECTION = 14,
 }
 
 internal enum TransferMode
@@ -219,6 +225,13 @@ internal enum FieldType
 	CodePage1252 = 1252,
 	CodePage1254 = 1254,
 	CodePage1253 = 1253,
+	// The server's own names for the same codes, as the type helpers spell them.
+	Decimal = 0, Tiny = 1, Short = 2, Long = 3, Float = 4, Double = 5, Null = 6, Timestamp = 7, LongLong = 8,
+	Int24 = 9, Date = 10, Time = 11, DateTime = 12, Year = 13, NewDate = 14, VarChar = 15, Bit = 16,
+	NewDecimal = 246, Enum = 247, Set = 248, TinyBlob = 249, MediumBlob = 250, LongBlob = 251, Blob = 252,
+	VarString = 253, String = 254, Geometry = 255, TextBlob = 1252, VarBinary = 1253, Binary = 1254,
+	TinyUnsigned = 32769, UnsignedTiny = 32769, ShortUnsigned = 32770, LongUnsigned = 32771,
+	LongLongUnsigned = 32776, Int24Unsigned = 32777,
 }
 
 internal enum ProviderError

@@ -1,4 +1,5 @@
 using System;
+using JallaRel.MySql;
 
 /// <summary>
 /// Prepared statement run through the client library rather than the embedded one.
@@ -39,7 +40,7 @@ internal class ModernStatement : StatementBase
             NativeConnection.ThrowLastError(connectionHandle);
         try
         {
-            return new PreparedResultReader(MySqlNative.ClientApi.GetResultMetadata(statementHandle, bindings), (DbConnectionBase) connection, statementHandle, ((DbConnectionBase) connection).FetchFlags());
+            return new PreparedResultReader(MySqlNative.ClientApi.GetResultMetadata(statementHandle, bindings), (DbConnectionBase) connection, statementHandle, bindings);
         }
         catch (NotSupportedException e)
         {

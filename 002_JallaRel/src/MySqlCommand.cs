@@ -86,7 +86,7 @@ public class MySqlCommand : CloseTarget, ICloneable
     {
         recordsAffected = 0;
         CommandText = commandText;
-        Connection = transaction.DbConnection;
+        Connection = transaction.DbConnection();
         Transaction = transaction;
     }
 
@@ -95,37 +95,37 @@ public class MySqlCommand : CloseTarget, ICloneable
     #region Public Methods
 
     /// <summary>
-    /// Sends the <see cref="CommandText"/> to the <see cref="Connection"/>, and builds a <see cref="DataReader"/>.
+    /// Sends the <see cref="CommandText"/> to the <see cref="Connection"/>, and builds a <see cref="MySqlDataReader"/>.
     /// </summary>
-    /// <returns>A <see cref="DataReader"/> object.</returns>
-    public new DataReader ExecuteReader()
+    /// <returns>A <see cref="MySqlDataReader"/> object.</returns>
+    public new MySqlDataReader ExecuteReader()
     {
-        return (DataReader)base.ExecuteReader(CommandBehavior.Default);
+        return (MySqlDataReader)base.ExecuteReader(CommandBehavior.Default);
     }
 
     /// <summary> 
-    /// Sends the <see cref="CommandText"/> to the <see cref="Connection"/>, and builds a <see cref="DataReader"/> using one of the <see cref="CommandBehavior"/> values.
+    /// Sends the <see cref="CommandText"/> to the <see cref="Connection"/>, and builds a <see cref="MySqlDataReader"/> using one of the <see cref="CommandBehavior"/> values.
     /// </summary>
     /// <param name="behavior">One of the <see cref="CommandBehavior"/> values.</param>
-    /// <returns>A <see cref="DataReader"/> object.</returns>
-    public new DataReader ExecuteReader(CommandBehavior behavior)
+    /// <returns>A <see cref="MySqlDataReader"/> object.</returns>
+    public new MySqlDataReader ExecuteReader(CommandBehavior behavior)
     {
-        return (DataReader)base.ExecuteReader(behavior);
+        return (MySqlDataReader)base.ExecuteReader(behavior);
     }
 
     /// <summary>
-    /// Sends the CommandText to the connection, and builds a <see cref="DataReader"/> using one of the <see cref="CommandBehavior"/> values. Plus 
+    /// Sends the CommandText to the connection, and builds a <see cref="MySqlDataReader"/> using one of the <see cref="CommandBehavior"/> values. Plus 
     /// indicates a skip rows count and a buffer read size.
     /// </summary>
     /// <param name="behavior">One of the <see cref="CommandBehavior"/> values.</param>
     /// <param name="rowsToSkip">Indicate how many rows will be skipped on the server.</param>
     /// <param name="bufferReadSize">Indicate how many rows will be read on the server.</param>
-    /// <returns>A <see cref="DataReader"/> object.</returns>
-    public new DataReader ExecuteReader(CommandBehavior behavior, int rowsToSkip, int bufferReadSize)
+    /// <returns>A <see cref="MySqlDataReader"/> object.</returns>
+    public new MySqlDataReader ExecuteReader(CommandBehavior behavior, int rowsToSkip, int bufferReadSize)
     {
         // With SingleResult the buffer size is forced to -1, the same value the single-result path
         // in InternalExecute passes.
-        return (DataReader)base.ExecuteReader(behavior, rowsToSkip, behavior == CommandBehavior.SingleResult ? -1 : bufferReadSize);
+        return (MySqlDataReader)base.ExecuteReader(behavior, rowsToSkip, behavior == CommandBehavior.SingleResult ? -1 : bufferReadSize);
     }
 
     /// <summary>
@@ -160,11 +160,11 @@ public class MySqlCommand : CloseTarget, ICloneable
     }
 
     /// <summary>
-    /// Finishes an asynchronous execution of a reader and returns the <see cref="DataReader"/>.
+    /// Finishes an asynchronous execution of a reader and returns the <see cref="MySqlDataReader"/>.
     /// </summary>
     /// <param name="result">The result of the asynchronous execution.</param>
-    /// <returns>A <see cref="DataReader"/> object.</returns>
-    public DataReader EndExecuteReader(IAsyncResult result)
+    /// <returns>A <see cref="MySqlDataReader"/> object.</returns>
+    public MySqlDataReader EndExecuteReader(IAsyncResult result)
     {
         ArgumentChecker.CheckNull(result, "result");
 
@@ -176,7 +176,7 @@ public class MySqlCommand : CloseTarget, ICloneable
             throw new ArgumentException(ResourceText.GetString("MySqlCommand_EndExecuteParameter"), "result");
         }
 
-        return (DataReader)base.EndExecute(result);
+        return (MySqlDataReader)base.EndExecute(result);
     }
 
     #endregion
@@ -565,7 +565,7 @@ public class MySqlCommand : CloseTarget, ICloneable
         CommandLogger.Execute(CommandEvent.NotificationCommandExecute, this, AllTracingAttribute, -1);
         ConnectionDriver driver = connection.GetOpenDriver();
         driver.Protocol.SetTimeout(CommandTimeout);
-        DataReader reader = null;
+        MySqlDataReader reader = null;
 
         try
         {
@@ -627,7 +627,7 @@ public class MySqlCommand : CloseTarget, ICloneable
 
                 if (hasOutParameters)
                 {
-                    DataReader deriveParametersResult = new DataReader(this, commandWork, behavior);
+                    MySqlDataReader deriveParametersResult = new MySqlDataReader(this, commandWork, behavior);
                     try
                     {
                         deriveParametersResult.PerformMakeWork();
@@ -715,7 +715,7 @@ public class MySqlCommand : CloseTarget, ICloneable
                     commandWork.Seek(0);
                 }
 
-                reader = new DataReader(this, commandWork, behavior);
+                reader = new MySqlDataReader(this, commandWork, behavior);
                 reader.PerformMakeWork();
                 CommandLogger.Execute(CommandEvent.NotificationCommandExecuted, this, AllTracingAttribute, reader.RecordsAffected);
 

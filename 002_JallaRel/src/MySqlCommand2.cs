@@ -24,7 +24,7 @@ public class MySqlCommand2: CommandBase, ISQLCommand
 		((MySqlCommand)cmd_).Connection = (MySqlConnection)con.conn_;
 		multiQueryMode_ = true;
 	}
-	override protected DataReaderCursor CreateReader(IDataReader conn)
+	override protected DataReaderCursor CreateCursor(IDataReader conn)
 	{
 		return new ReadOnlyCursor(conn);
 	}
@@ -33,7 +33,7 @@ public class MySqlCommand2: CommandBase, ISQLCommand
 	/// Any text set here runs as a stored procedure name; parameters_count is not read, and the
 	/// result is always 0.
 	/// </summary>
-	override public int SetCommandText(String SQLTEXT,short parameters_count) 
+	override public int PrepareProc(String SQLTEXT,short parameters_count) 
 	{
 
 		cmd_.CommandType = System.Data.CommandType.StoredProcedure;
@@ -45,7 +45,7 @@ public class MySqlCommand2: CommandBase, ISQLCommand
 	/// Builds the creation SQL on a temporary command that shares cmd_'s connection; the using
 	/// block disposes it. Always returns 0.
 	/// </summary>
-	override public int BuildCommand(System.Text.StringBuilder stBuilder, System.Collections.ArrayList propList) 
+	override public int GetStoredProcedureSQL(System.Text.StringBuilder stBuilder, System.Collections.ArrayList propList) 
 	{
 		using (MySqlCommand byMySQLConnectionCommand = new MySqlCommand())
 		{

@@ -13,8 +13,8 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
 {
   private string connectionName;
   private bool usingUnicode;
-  private ConnectionOptions sshConnectionInfo;
-  private ConnectionProperties sslConnectionInfo;
+  private SshOptions sshConnectionInfo;
+  private SslOptions sslConnectionInfo;
 
   /// <summary>
   /// Constructs a new MySqlConnection object and initializes it with the <paramref>connectionString</paramref>
@@ -239,16 +239,16 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     /// </summary>
     private void SetOption(string key, object val)
     {
-        ConnectionStringOptions cs;
+        MySqlConnectionOptions cs;
         if (ConnectionStringObject == null)
         {
-            cs = new ConnectionStringOptions("");
+            cs = new MySqlConnectionOptions("");
         }
         else
         {
-            cs = new ConnectionStringOptions((ConnectionStringOptions)ConnectionStringObject);
+            cs = new MySqlConnectionOptions((MySqlConnectionOptions)ConnectionStringObject);
         }
-        cs.SetValue(key, val);
+        cs.SetOption(key, val);
         ConnectionStringObject = cs;
     }
 
@@ -280,9 +280,9 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     {
       get 
       {
-        ConnectionStringOptions cs = (MySqlConnectionStringObject as ConnectionStringOptions);
+        MySqlConnectionOptions cs = (MySqlConnectionStringObject as MySqlConnectionOptions);
         if (cs == null) return "";
-        return cs.UserName; 
+        return cs.UserId(); 
       }
 
       set 
@@ -314,9 +314,9 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     {
       get 
       {
-        ConnectionStringOptions cs = (MySqlConnectionStringObject as ConnectionStringOptions);
+        MySqlConnectionOptions cs = (MySqlConnectionStringObject as MySqlConnectionOptions);
         if (cs == null) return "";
-        return cs.Password;
+        return cs.Password();
       }
 
       set 
@@ -336,9 +336,9 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     {
       get 
       {
-        ConnectionStringOptions cs = (MySqlConnectionStringObject as ConnectionStringOptions);
+        MySqlConnectionOptions cs = (MySqlConnectionStringObject as MySqlConnectionOptions);
         if (cs == null) return "";
-        return cs.Host; 
+        return cs.Host(); 
       }
 
       set 
@@ -392,9 +392,9 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     {
       get
       {
-        ConnectionStringOptions cs = (MySqlConnectionStringObject as ConnectionStringOptions);
+        MySqlConnectionOptions cs = (MySqlConnectionStringObject as MySqlConnectionOptions);
         if (cs == null) return false;
-        return cs.Embedded;
+        return cs.Embedded();
       }
 
       set
@@ -411,11 +411,11 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     {
       get
       {
-        ConnectionStringOptions cs = (MySqlConnectionStringObject as ConnectionStringOptions);
+        MySqlConnectionOptions cs = (MySqlConnectionStringObject as MySqlConnectionOptions);
         // Without an options object, Direct defaults to true, unlike the other flags, which
         // default to false.
         if (cs == null) return true;
-        return cs.Direct;
+        return cs.Direct();
       }
 
       set
@@ -432,9 +432,9 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     { 
       get 
       {
-        ConnectionStringOptions cs = (MySqlConnectionStringObject as ConnectionStringOptions);
+        MySqlConnectionOptions cs = (MySqlConnectionStringObject as MySqlConnectionOptions);
         if (cs == null) return false;
-        return cs.Compress;
+        return cs.Compress();
       } 
       set
       { 
@@ -450,9 +450,9 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     {
       get
       {
-        ConnectionStringOptions cs = (MySqlConnectionStringObject as ConnectionStringOptions);
+        MySqlConnectionOptions cs = (MySqlConnectionStringObject as MySqlConnectionOptions);
         if (cs == null) return MySqlProtocol.Tcp;
-        return cs.Protocol;
+        return cs.Protocol();
 
       }
 
@@ -470,10 +470,10 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
 	  {
 		  get
 		  {
-			  ConnectionStringOptions cs = (MySqlConnectionStringObject as ConnectionStringOptions);
+			  MySqlConnectionOptions cs = (MySqlConnectionStringObject as MySqlConnectionOptions);
 			  // Without an options object, the port defaults to 3306.
 			  if (cs == null) return 3306;
-			  return cs.Port;
+			  return cs.Port();
 
 		  }
 
@@ -491,9 +491,9 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     {
       get 
       {
-        ConnectionStringOptions cs = (MySqlConnectionStringObject as ConnectionStringOptions);
+        MySqlConnectionOptions cs = (MySqlConnectionStringObject as MySqlConnectionOptions);
         if (cs == null) return false;
-        return cs.UseUnicode;
+        return cs.Unicode();
       }
 
       set
@@ -639,13 +639,13 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
   {
     get 
     {
-      ConnectionStringOptions cs = (MySqlConnectionStringObject as ConnectionStringOptions);
+      MySqlConnectionOptions cs = (MySqlConnectionStringObject as MySqlConnectionOptions);
 
       // Without an options object, the timeout defaults to 15.
       if (cs == null) 
         return 15;
 
-      return cs.ConnectTimeout;
+      return cs.ConnectionTimeout();
     }
   }
 
@@ -670,10 +670,10 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
       ConnectionDriver cImpl = (Impl as ConnectionDriver);
       if (cImpl != null) return cImpl.DataBase;
       
-      ConnectionStringOptions cs = (MySqlConnectionStringObject as ConnectionStringOptions);
+      MySqlConnectionOptions cs = (MySqlConnectionStringObject as MySqlConnectionOptions);
       if (cs == null) return "";
 
-      return cs.Database;
+      return cs.Database();
     }
 
     set
@@ -740,23 +740,23 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     /// <summary>
     /// Gets or sets the SSH options for the connection object.
     /// </summary>
-    public ConnectionOptions SshOptions
+    public SshOptions SshOptions
     {
         get
         {
             if (sshConnectionInfo == null)
             {
-                ConnectionStringOptions cs = (MySqlConnectionStringObject as ConnectionStringOptions);
+                MySqlConnectionOptions cs = (MySqlConnectionStringObject as MySqlConnectionOptions);
                 if (cs == null)
                 {
-                    sshConnectionInfo = new ConnectionOptions();
+                    sshConnectionInfo = new SshOptions();
                 }
                 else
                 {
-                    sshConnectionInfo = new ConnectionOptions(cs.SshHost,
-                                                              cs.SshUser,
-                                                              cs.SshPort,
-                                                              cs.SshPassword);
+                    sshConnectionInfo = new SshOptions(cs.SshHost(),
+                                                              cs.SshPort(),
+                                                              cs.SshUser(),
+                                                              cs.SshPassword());
                 }
                 // The lazily built object reports its edits back, so changing one SSH property
                 // updates the connection string.
@@ -790,7 +790,7 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
         // Closes first so the new SSH settings apply on the next open rather than to a live
         // session.
         Close();
-        ConnectionOptions ci = sshConnectionInfo;
+        SshOptions ci = sshConnectionInfo;
         SetOption("SSH Host", ci == null ? string.Empty : ci.Host);
         SetOption("SSH User", ci == null ? string.Empty : ci.User);
         // With no SSH options, the port falls back to 22 while the text values become empty
@@ -806,7 +806,7 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     private void OnSubObjectPropertyChanged(string name, object val)
     {
         Close();
-        ConnectionOptions ci = sshConnectionInfo;
+        SshOptions ci = sshConnectionInfo;
         SetOption(name, val);
         // Restores the cached object after SetOption, so a sub-property edit keeps the same
         // SshOptions instance that raised it.
@@ -828,23 +828,23 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     /// <summary>
     /// Gets or sets the SSL options for the connection object.
     /// </summary>
-    public ConnectionProperties SslOptions
+    public SslOptions SslOptions
     {
         get
         {
             if (sslConnectionInfo == null)
             {
-                ConnectionStringOptions cs = (MySqlConnectionStringObject as ConnectionStringOptions);
+                MySqlConnectionOptions cs = (MySqlConnectionStringObject as MySqlConnectionOptions);
                 if (cs == null)
                 {
-                    sslConnectionInfo = new ConnectionProperties();
+                    sslConnectionInfo = new SslOptions();
                 }
                 else
                 {
-                    sslConnectionInfo = new ConnectionProperties(cs.SslCipherList,
-                                                                 cs.SslCACert,
-                                                                 cs.SslCert,
-                                                                 cs.SslKey);
+                    sslConnectionInfo = new SslOptions(cs.SslCipherList(),
+                                                                 cs.SslCaCert(),
+                                                                 cs.SslCert(),
+                                                                 cs.SslKey());
                 }
                 // The lazily built object reports its edits back, so changing one SSL property
                 // updates the connection string.
@@ -874,7 +874,7 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     private void OnSslConnectionInfoChanged()
     {
         Close();
-        ConnectionProperties ci = sslConnectionInfo;
+        SslOptions ci = sslConnectionInfo;
         SetOption("SSL Cipher List", ci == null ? string.Empty : ci.CipherList);
         SetOption("SSL CA Cert", ci == null ? string.Empty : ci.CACert);
         SetOption("SSL Cert", ci == null ? string.Empty : ci.Cert);
@@ -887,7 +887,7 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     private void OnSslSubObjectPropertyChanged(string name, object val)
     {
         Close();
-        ConnectionProperties ci = sslConnectionInfo;
+        SslOptions ci = sslConnectionInfo;
         SetOption(name, val);
         // Restores the cached object after SetOption, so a sub-property edit keeps the same
         // SslOptions instance that raised it.

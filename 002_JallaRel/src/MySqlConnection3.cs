@@ -72,12 +72,12 @@ public class MySqlConnection3 : ConnectionBase2, ISQLConnection
 	{
 		return new MySqlCommand2(this);
 	}
-	override public ISQLMetaData CreateMetaData()
+	override public ISQLMetaData GetMetaData()
 	{
 		return new JallaRel.Bdp.MySql.MySqlBdpMetaData(this);
 	}
 
-	override public ISQLResolver CreateResolver()
+	override public ISQLResolver GetResolver()
 	{
 		return new SqlResolver(this);
 	}

@@ -131,7 +131,7 @@ internal struct ColumnDefinition
     if ((this.Flags & 32) != 0)
       MySqlTypeHelper.ToUnsignedFieldType(ref DataType);
 
-    // Bit 128, the same bit IsAutoIncrement reads, is passed to the type adjustment.
+    // Bit 128 (the binary flag, which IsBinary reads) is passed to the type adjustment.
     MySqlTypeHelper.AdjustFieldType(ref DataType, ((Flags & 128) != 0));
 
     this.Position = position;
@@ -150,37 +150,37 @@ internal struct ColumnDefinition
 
   public bool IsKey()
   {
-    return (Flags & 1) != 0;
+    return (Flags & 2) != 0;
   }
 
   public bool IsUnique()
   {
-    return (Flags & 2) != 0;
+    return (Flags & 4) != 0;
   }
 
   public bool IsIndexed()
   {
-    return (Flags & 4) != 0;
+    return (Flags & 8) != 0;
   }
 
   public bool IsNullable()
   {
-    return (Flags & 8) != 0;
+    return (Flags & 1) == 0;
   }
 
   public bool IsBinary()
   {
-    return (Flags & 32) != 0;
+    return (Flags & 128) != 0;
   }
 
   public bool IsUnsigned()
   {
-    return (Flags & 64) != 0;
+    return (Flags & 32) != 0;
   }
 
   public bool IsAutoIncrement()
   {
-    return (Flags & 128) != 0;
+    return (Flags & 512) != 0;
   }
 
   public bool IsComputed()

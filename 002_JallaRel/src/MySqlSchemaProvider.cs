@@ -1062,7 +1062,7 @@ internal class MySqlSchemaProvider : DataTableProvider
                 }
             }
         }
-        DataAdapterBase adapter = new DataAdapterBase(string.Format(query, arguments), (MySqlConnection)connection);
+        DataAdapterBase adapter = new JallaRel.MySql.MySqlDataAdapter(string.Format(query, arguments), (MySqlConnection)connection);
         System.Data.DataTable dataTable = new System.Data.DataTable(tableName);
         adapter.Fill(dataTable);
         return dataTable;

@@ -67,7 +67,7 @@ public class MySqlScript : DbScript
 
   protected override bool TryReadChunk(out SqlStatement statement)
   {
-    if (ScriptReader.SourceReader != null)
+    if (ScriptReader.SourceReader() != null)
       ScriptReader.MarkStart();
 
     Token lookbackToken = ScriptReader.PeekToken();
@@ -88,10 +88,10 @@ public class MySqlScript : DbScript
         // past them.
         if (lookbackToken.End < currentToken.End)
         {
-          string s = ScriptReader.SourceReader != null ? ScriptReader.TextSince(currentToken) : null;
+          string s = ScriptReader.SourceReader() != null ? ScriptReader.TextSince(currentToken) : null;
           // A lookback End of 10 and a current End of 25 give offset 10 and length 15.
           statement = new SqlStatement(this, lookbackToken.End,
-            currentToken.End - lookbackToken.End, lookbackToken.Line, lookbackToken.Length, s);
+            currentToken.End - lookbackToken.End, lookbackToken.Line, currentToken.Line, s);
           return true;
         }
         lookbackToken = ScriptReader.PeekToken();

@@ -1,6 +1,7 @@
 using System;
 using System.Net.Sockets;
 using System.Data.Common;
+using JallaRel.MySql;
 
 
   internal class NativeConnection : DbConnectionBase
@@ -18,13 +19,13 @@ using System.Data.Common;
       }
     }
 
-    public override void Open(string host, string user, string passwd, string db, int port, string unix_socket, int client_flag, ConnectionOptions PropertySet, ConnectionProperties sslInformation)
+    public override void Open(string host, string user, string passwd, string db, int port, string unix_socket, int client_flag, SshOptions PropertySet, SslOptions sslInformation)
     {
       // SSL settings must be applied before mysql_real_connect or the connection opens without
       // them.
       if (sslInformation != null)
       {
-        MySqlNative.Api.mysql_ssl_set(_handle, sslInformation.ClientKey, sslInformation.ClientCert, sslInformation.CACert, null, null);
+        MySqlNative.Api.mysql_ssl_set(_handle, sslInformation.ClientKey, sslInformation.ClientCert, sslInformation.CACert, null, sslInformation.CipherList);
       }
       
       if (MySqlNative.Api.mysql_real_connect(_handle, host, user, passwd, db, port, unix_socket, client_flag) == IntPtr.Zero)

@@ -50,7 +50,7 @@ public partial class ParameterCollection : ParameterCollectionBase, IList
   /// <summary>
   /// Only notifies the owning command; it does not remove items itself.
   /// </summary>
-  protected override void Clear()
+  protected override void OnClear()
   {
     if (_that != null)
       _that.OnParameterChange();

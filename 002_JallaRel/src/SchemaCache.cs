@@ -3,7 +3,7 @@ using System.Collections;
 /// <summary>
 /// Static tables shared across the process; each stays null until some code assigns it.
 /// </summary>
-internal class SchemaCache
+internal partial class SchemaCache
 {
 	internal static Hashtable ClientCache;
 	internal static Hashtable SessionCache;

@@ -5,7 +5,7 @@ using System.Data;
 /// A statement taken from a DbScript. It stays usable only while scriptVersion equals the script's
 /// ahg. Every public member checks this first and throws InvalidOperationException otherwise.
 /// </summary>
-public class SqlStatement
+public partial class SqlStatement
 {
     private readonly DbScript script;
 

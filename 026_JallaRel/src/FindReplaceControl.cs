@@ -184,7 +184,7 @@ internal class FindReplaceControl : ToolWindowControl
 				return false;
 			}
 
-			if(m.Msg == Win32Msgs.WM_KEYDOWN)
+			if(m.Msg == Win32Constants.WM_KEYDOWN)
 			{
 				// If key pressed is ESC, the form must be closed
 				if(FindReplaceHelper.FindReplaceWindow.IsFloating && (int)m.WParam == (int)Keys.Escape)

@@ -858,7 +858,7 @@ internal class SqlSyntaxEdit : EditorBase {
     for (int i = 0; i < ((ICollection)lt.TextMarkers).Count; i++) {
       TextMarker marker = (TextMarker)lt.TextMarkers[i];
       range = marker.TextSpan;
-      if ((marker.b() == TextMarkerKind.c && range.Y == dpt.Y) && range.Right >= dpt.X) {
+      if ((marker.VelneNoMarkerType == VelneNoMarkerType.WaveLine && range.Y == dpt.Y) && range.Right >= dpt.X) {
         if ( (range.X <= dpt.X) || (range.X < dpt.X + info.Text.Length)) {
           Rectangle waveRect = e.Rect;
           // The marker span is cut to the chunk being drawn, so the wave's offset and width are

@@ -3,7 +3,7 @@ using JallaRel.DbTools.Data;
 
 namespace JallaRel.DbTools.Utils
 {
-   public delegate void CreateChildrenDelegate(INode node, bool recursive);
+   public delegate System.Collections.IList CreateChildrenDelegate(INode node, bool recursive);
 
    /// <summary>
    /// Represents a database specific asynchronous operation.

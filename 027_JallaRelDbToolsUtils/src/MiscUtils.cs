@@ -633,14 +633,14 @@ namespace JallaRel.DbTools.Utils
 			if (dbObject != null)
 			{
 				output += string.Format(StringsRes.DbObjectDocument_SavingObject, dbObject.FullName);
-				Connection.QueryHelper.OutputTextToSqlLog(SqlType.SchemaObjectEditor, output);
+				QueryHelper.OutputTextToSqlLog(SqlType.SchemaObjectEditor, output);
 				output = sql.Trim();
 			}
 			else
 			{
 				output += sql.Trim();
 			}
-			Connection.QueryHelper.OutputTextToSqlLog(SqlType.SchemaObjectEditor, output);
+			QueryHelper.OutputTextToSqlLog(SqlType.SchemaObjectEditor, output);
 		}
 
 		/// <summary>

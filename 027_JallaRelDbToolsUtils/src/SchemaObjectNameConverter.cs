@@ -3,6 +3,45 @@ using System.Collections;
 
 namespace JallaRel.DbTools.Utils
 {
+	public enum SchemaObjectNameFormat
+	{
+		Raw = 0, 
+		Quoted = 1,
+		Validated = 2
+	}
+
+	/// <summary>
+	/// None is 1 rather than 0, so tests against None alone are always nonzero; flags are checked
+	/// with "&gt; 0". Several names stand for one flag (they come from callers of different
+	/// ages). The flags from RemoveQuotes on are read by the providers' converters; the base
+	/// Validate quotes every part that needs it whatever they say.
+	/// </summary>
+	[Flags]
+	public enum ValidateOptions
+	{		
+		None					= 1, 
+		IgnoreCase				= 2, // 00000010
+		NoSplit					= 4, // 00000100
+		ConvertToDefaultCase	= 8, // 00001000
+		ConvertToDefaultCaseByDefault	= 16, // 00010000
+		/// <summary>
+		/// SimpleName combines NoSplit and ConvertToDefaultCaseByDefault, 4 + 16 = 20.
+		/// </summary>
+		SimpleName				= 4 + 16, // 00010100
+		SingleElement			= NoSplit,
+		AddDelimiterAlways		= ConvertToDefaultCase,
+		AddDelimiterIfNotValid	= ConvertToDefaultCaseByDefault,
+		QuoteIfNeeded			= None,
+		ValidateKeywords		= None,
+		KeepCase				= None,
+		RemoveQuotes			= 32,
+		ApplyBrackets			= 64,
+		StringValue				= 128,
+		SchemeName				= 256,
+		BeginNonAlpha			= 512,
+		QuoteNonML				= 1024
+	}
+
 	/// <summary>
 	/// Splits, quotes and joins separator-delimited object names. Subclasses decide which
 	/// characters are valid and what the default case is.

@@ -20,7 +20,13 @@ namespace JallaRel.DbTools
 		UnknownGroup,	// Not used anymore.
 		// Names that callers of other ages use for the same three values.
 		SUCCESS = Handled,
+		Supported = Handled,
+		Completed = Handled,
+		Default = Handled,
+		Ok = Handled,
 		COMMAND_NOT_IMPLEMENTED = Unhandled,
+		Unsupported = Unhandled,
+		Unavailable = Unhandled,
 		ERROR = UnknownGroup
 	}
 	#endregion

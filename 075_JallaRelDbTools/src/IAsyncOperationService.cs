@@ -11,6 +11,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// Defines a collection of asynchronous operations.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("51A4E3A8-4A80-4FC2-AB3B-6B0AE9684C68")]
 	public interface IAsyncOperationService : IService
 	{
 		/// <summary>

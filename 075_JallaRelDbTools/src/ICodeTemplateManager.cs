@@ -9,6 +9,7 @@ namespace JallaRel.DbTools
 	/// validating and organizing template-based code
 	/// snippets for reuse in the integrated environment.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("68ADCB28-BE71-4512-89C7-EF76524B57C5")]
 	public interface ICodeTemplateManager
 	{
 		/// <summary>

@@ -3,6 +3,7 @@ using System.Collections;
 
 namespace JallaRel.DbTools
 {
+	[System.Runtime.InteropServices.Guid("093D28EC-4C8A-4926-90E4-9A573B9DF063")]
 	public interface ICommandBarService : IService, System.Collections.ICollection
 	{
 		IShortcutManager ShortcutManager { get; }

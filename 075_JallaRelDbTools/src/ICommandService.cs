@@ -5,6 +5,7 @@ using System.ComponentModel.Design;
 
 namespace JallaRel.DbTools
 {
+	[System.Runtime.InteropServices.Guid("36567EE1-EE3B-4F59-B0C1-6E987A74BCD5")]
 	public interface ICommandService
     {
         ICommandBarContextCollection Contexts

@@ -9,6 +9,7 @@ namespace JallaRel.DbTools
 	/// implements the data connection management service for a given
 	/// IOsUDB module.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("54A9B287-F9C9-4760-BCC2-8DC2C608B167")]
 	public interface IDataConnectionService : IService, ICollection, IHierarchy
 	{
 		IDataConnection this[int index] { get; }

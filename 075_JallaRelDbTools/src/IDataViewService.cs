@@ -5,6 +5,7 @@ namespace JallaRel.DbTools
 	/// that provides data view services to IOsUDB and the
 	/// integrated providers.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("F0DA2B23-BF54-4FF1-ABA0-F3A6AA99FFBD")]
 	public interface IDataViewService
 	{
 		/// <summary>

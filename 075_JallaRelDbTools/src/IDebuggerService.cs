@@ -6,6 +6,7 @@ namespace JallaRel.DbTools
 	/// Defines the methods and properties exposed
 	/// by a debugging service.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("B2942589-7D0B-41ED-B245-BFD7B0447940")]
 	public interface IDebuggerService
 	{
 		/// <summary>Gets a boolean value indicating if there is a debug session active in the environment.</summary>

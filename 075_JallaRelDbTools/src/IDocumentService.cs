@@ -11,6 +11,7 @@ namespace JallaRel.DbTools
 	/// hierarchy is exposed in the editor UI as the list of open
 	/// documents.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("57188934-23D9-464F-8D70-AC1B4F58617B")]
 	public interface IDocumentService : IService, ICollection
 	{
 		IDocument this[int index] { get; }

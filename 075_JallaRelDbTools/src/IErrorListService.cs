@@ -6,6 +6,7 @@ namespace JallaRel.DbTools
 	/// or its VSErrorItems may add or remove errors individually to this collection
 	/// and respond to the ErrorAdded and ErrorRemoved events on the entire collection.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("F3286139-82A1-4540-A2AC-1FFBA613CC26")]
 	public interface IErrorListService : IService
 	{
 		/// <summary>

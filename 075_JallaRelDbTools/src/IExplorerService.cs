@@ -4,6 +4,7 @@ namespace JallaRel.DbTools
 	/// Defines the properties and methods that must be implemented by an explorer
 	/// service object that allows the IDbTools engine to navigate database objects.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("66396480-0B58-419F-A4C1-ED4D6322D506")]
 	public interface IExplorerService
 	{
 	    /// <summary>Gets a reference to the IWindow object that will be displayed when activating the explorer.</summary>

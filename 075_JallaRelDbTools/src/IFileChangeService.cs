@@ -6,6 +6,7 @@ namespace JallaRel.DbTools
 	/// Defines the methods that the IOsUDB screipting environment exposes to
 	/// track changes to the files being monitored inside it.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("BF76653C-E7A2-422E-896C-BDC00382C1EB")]
 	public interface IFileChangeService
 	{
 		/// <summary>Gets or sets a boolean value indicating whether this service instance is raising or monitoring change events.</summary>

@@ -44,6 +44,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// Keeps the registered modules and loads them on demand.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("6F175181-CB55-4E4A-9308-2C87DD1DE700")]
 	public interface IModuleManager
 	{
 		IModule this[Guid moduleId] { get; }

@@ -42,6 +42,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// Holds the registered option groups and pages, and the values of the settings.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("BEC0B7FB-7193-4EB4-8506-60C40FD59F39")]
 	public interface IOptionService : IService
 	{
 		void RegisterOptionGroup(Guid moduleId, string id);

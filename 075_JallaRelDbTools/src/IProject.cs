@@ -58,6 +58,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// Opens, saves and closes projects.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("50361753-6461-4050-AE26-CFAB68874BAA")]
 	public interface IProjectService : IService
 	{
 		IProject CurrentProject { get; }

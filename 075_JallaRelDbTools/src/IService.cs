@@ -19,6 +19,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// Named values shared by the whole shell (the marshalling control, the bar manager, ...).
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("953CE458-DA9E-469D-908E-B67FC974B17C")]
 	public interface IGlobalsService : IService
 	{
 		/// <summary>The value of a variable; null when it is not set.</summary>
@@ -32,6 +33,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// The output window and its named panes.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("496B2CE9-9D0A-4924-A0A1-CA9B615CB6B8")]
 	public interface IOutputService : IService
 	{
 		/// <summary>Name of the pane shown in the output window.</summary>
@@ -49,6 +51,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// The status bar of the shell.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("E502128B-92B7-40AE-916D-E62789662678")]
 	public interface IStatusBarService : IService
 	{
 		Bitmap Animation { get; set; }
@@ -63,6 +66,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// Shows the wait cursor; Start and Stop calls nest.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("D8465C3A-92E5-4DEE-BFE1-005B6678CE34")]
 	public interface IWaitService : IService
 	{
 		Cursor DefaultWaitCursor { get; set; }
@@ -75,6 +79,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// Message boxes of the shell, all with the product's caption.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("E52F68EA-5D1E-4A01-BF75-E30AF969805E")]
 	public interface IMessageService : IService
 	{
 		string DefaultCaption { get; set; }
@@ -100,6 +105,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// The help system.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("B4A7B237-B2A9-4EF7-84CC-D5EEE74380F8")]
 	public interface IHelpService : IService
 	{
 		bool IsAvailable { get; }
@@ -112,6 +118,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// The property browser, which shows the SelectedObject of the active window.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("492FFCBF-B92B-4D3F-A89D-1A8E1D2EBB98")]
 	public interface IPropertyBrowserService : IService
 	{
 		IWindow Window { get; }
@@ -122,6 +129,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// Links form designers to the shell.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("E653E0A5-47B2-4FEE-A96F-66C1296B8AFA")]
 	public interface IFormDesignerService : IService
 	{
 		bool CanSerialize { get; }
@@ -140,6 +148,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// The shared image list; image strips of modules are added to it under an id.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("F5E18A05-566B-4A70-9924-C870FEF208C7")]
 	public interface IImageRepository
 	{
 		ImageList Images { get; }
@@ -155,6 +164,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// The shell's web browser window.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("36657E33-E89E-498A-8C18-29CE005C8538")]
 	public interface IWebBrowserService
 	{
 		void Navigate(string url);

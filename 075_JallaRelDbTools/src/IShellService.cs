@@ -5,6 +5,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// The program that hosts the tools: where its settings live and which product it is.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("CE7E37D5-60D4-4363-AA0F-7E33D2B0C7C4")]
 	public interface IShellService
 	{
 		/// <summary>Registry path of the product's settings, ending with a backslash.</summary>
@@ -53,6 +54,7 @@ namespace JallaRel.DbTools
 	/// The user-interface actions of the shell that other parts start: opening editors and
 	/// projects, saving and closing projects.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("4A733FE1-8561-49F9-8403-ADC8DBE2CE96")]
 	public interface IUIShellService
 	{
 		/// <summary>Opens (or activates) the document at moniker in the given view.</summary>

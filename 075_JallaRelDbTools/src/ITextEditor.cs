@@ -85,6 +85,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// Creates text editors and tracks the active one.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("E4931BC7-4B7E-41B5-9508-0E51CCF4CD78")]
 	public interface ITextEditorService : IService
 	{
 		ITextEditor ActiveEditor { get; set; }

@@ -10,7 +10,7 @@ namespace JallaRel.DbTools
 	public interface IWindow
 	{
 		string Caption { get; }
-		bool Visible { get; }
+		bool Visible { get; set; }
 		/// <summary>The object the property browser shows while this window is active.</summary>
 		object SelectedObject { get; set; }
 
@@ -50,6 +50,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// Creates, finds and tracks the windows of the shell.
 	/// </summary>
+	[System.Runtime.InteropServices.Guid("82F48B20-2860-478A-94E6-6D947AC5B8DF")]
 	public interface IWindowService : IService, System.Collections.ICollection
 	{
 		IWindow this[int index] { get; }

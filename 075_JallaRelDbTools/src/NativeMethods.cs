@@ -26,8 +26,11 @@ namespace JallaRel.Common
 		public static extern IntPtr GetModuleHandle(string moduleName);
 		[DllImport("kernel32.dll")]
 		public static extern IntPtr GetCurrentProcess();
-		[DllImport("kernel32.dll")]
-		public static extern int GetCurrentThreadId();
+		/// <summary>The system id of the calling thread, as the hook functions take it.</summary>
+		public static int GetCurrentThreadId()
+		{
+			return AppDomain.GetCurrentThreadId();
+		}
 		[DllImport("kernel32.dll")]
 		public static extern bool TerminateProcess(IntPtr process, uint exitCode);
 		[DllImport("kernel32.dll")]
@@ -40,13 +43,34 @@ namespace JallaRel.Common
 		public static extern void GlobalMemoryStatus(ref NativeMethods.MEMORYSTATUS buffer);
 		[DllImport("kernel32.dll")]
 		public static extern bool GlobalMemoryStatusEx(ref NativeMethods.MEMORYSTATUSEX buffer);
+		[DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)]
+		public static extern void _fpreset();
 		[DllImport("psapi.dll", SetLastError = true)]
 		public static extern bool EnumProcesses([MarshalAs(UnmanagedType.LPArray)] uint[] processIds, int size, out uint needed);
 
-		[DllImport("user32.dll")]
-		public static extern IntPtr SetWindowsHookEx(int hookType, Hook hook, int module, int threadId);
-		[DllImport("user32.dll")]
-		public static extern bool UnhookWindowsHookEx(IntPtr hook);
+		/// <summary>
+		/// Installs a Windows hook. Other systems have no window hooks (their Windows Forms run
+		/// without the Windows message loop), so there no hook is installed and zero comes back.
+		/// </summary>
+		public static IntPtr SetWindowsHookEx(int hookType, Hook hook, int module, int threadId)
+		{
+			return IsWindows ? NativeSetWindowsHookEx(hookType, hook, module, threadId) : IntPtr.Zero;
+		}
+
+		public static bool UnhookWindowsHookEx(IntPtr hook)
+		{
+			return hook != IntPtr.Zero && NativeUnhookWindowsHookEx(hook);
+		}
+
+		private static bool IsWindows
+		{
+			get { return Environment.OSVersion.Platform == PlatformID.Win32NT; }
+		}
+
+		[DllImport("user32.dll", EntryPoint = "SetWindowsHookEx")]
+		private static extern IntPtr NativeSetWindowsHookEx(int hookType, Hook hook, int module, int threadId);
+		[DllImport("user32.dll", EntryPoint = "UnhookWindowsHookEx")]
+		private static extern bool NativeUnhookWindowsHookEx(IntPtr hook);
 		[DllImport("user32.dll")]
 		public static extern int CallNextHookEx(IntPtr hook, int nCode, IntPtr wParam, IntPtr lParam);
 		[DllImport("user32.dll")]
@@ -54,13 +78,29 @@ namespace JallaRel.Common
 		[DllImport("user32.dll")]
 		public static extern int IsWindowVisible(IntPtr hWnd);
 		[DllImport("user32.dll")]
+		public static extern bool IsWindowEnabled(IntPtr hWnd);
+		[DllImport("user32.dll")]
 		public static extern IntPtr GetAncestor(IntPtr hWnd, int flags);
 		[DllImport("user32.dll")]
 		public static extern ushort GetKeyState(int virtualKey);
 		[DllImport("user32.dll")]
 		public static extern IntPtr SetFocus(IntPtr hWnd);
+		[DllImport("user32.dll")]
+		public static extern bool GetWindowRect(IntPtr hWnd, out NativeMethods.RECT rect);
+		[DllImport("user32.dll")]
+		public static extern IntPtr GetDC(IntPtr hWnd);
+		[DllImport("user32.dll")]
+		public static extern int ReleaseDC(IntPtr hWnd, IntPtr dc);
+		[DllImport("gdi32.dll")]
+		public static extern int GetDeviceCaps(IntPtr dc, int index);
+		[DllImport("user32.dll")]
+		public static extern IntPtr GetSystemMenu(IntPtr hWnd, bool revert);
+		[DllImport("user32.dll")]
+		public static extern int EnableMenuItem(IntPtr menu, int item, int enable);
 		[DllImport("user32.dll", CharSet = CharSet.Auto)]
 		public static extern int SendMessage(IntPtr hWnd, int msg, int wParam, int lParam);
+		[DllImport("user32.dll", CharSet = CharSet.Auto)]
+		public static extern int SendMessage(IntPtr hWnd, int msg, uint wParam, uint lParam);
 		[DllImport("user32.dll", CharSet = CharSet.Auto)]
 		public static extern int GetClassName(int hWnd, StringBuilder className, int maxCount);
 		[DllImport("user32.dll")]
@@ -115,6 +155,15 @@ namespace JallaRel.Common
 		{
 			public int x;
 			public int y;
+		}
+
+		[StructLayout(LayoutKind.Sequential)]
+		public struct RECT
+		{
+			public int left;
+			public int top;
+			public int right;
+			public int bottom;
 		}
 
 		[StructLayout(LayoutKind.Sequential)]

@@ -14,5 +14,11 @@ namespace JallaRel.DbTools
 		NavigateOptions,
 		SelectionOptions,
 		WordWrap,
+		ShowLineNumbers,
+		AutoSynchronizeSchema,
+		// Names other callers use for the values above.
+		AllowCollapsing = AllowOutlining,
+		BackgroundColor = BackColor,
+		TotalLines = LinesCount,
 	}
 }

@@ -17,5 +17,20 @@ namespace JallaRel.DbTools
 		SyntaxError,
 		Warning,
 		SelectedLine,
+		// Kinds the text editor's markers and line styles name.
+		Error,
+		BookmarkDisabled,
+		DisabledBreakpoint,
+		InvalidBreakpoint,
+		LongBreakpoint,
+		LongBookmark,
+		ExecutionPointer,
+		BreakpointExecutionPointer,
+		WaveErrorLine,
+		WaveWarningLine,
+		WaveInformationLine,
+		IPC,
+		ActiveLine,
+		Break,
 	}
 }

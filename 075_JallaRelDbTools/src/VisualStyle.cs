@@ -9,5 +9,8 @@ namespace JallaRel.DbTools
 		Office2000,
 		Office2003,
 		Default2005,
+		Office2007,
+		IDE,
+		VisualStudio,
 	}
 }

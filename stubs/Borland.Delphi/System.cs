@@ -15,14 +15,18 @@ namespace Borland.Delphi
         protected internal TClass FClassParent;
         public TClass() { }
         public TClass(Type t) { FInstanceTypeHandle = t.TypeHandle; }
-        public Type InstanceType => FInstanceTypeHandle.Value == IntPtr.Zero ? null : Type.GetTypeFromHandle(FInstanceTypeHandle);
-        public override string ToString() => InstanceType?.Name;
+        public Type InstanceType() => FInstanceTypeHandle.Value == IntPtr.Zero ? null : Type.GetTypeFromHandle(FInstanceTypeHandle);
+        public override string ToString() => InstanceType()?.Name;
+        /// <summary>A .NET type stands for its class reference.</summary>
+        public static implicit operator TClass(Type t) => t == null ? null : Units.System.MetaOf(t);
+        public static implicit operator Type(TClass c) => c?.InstanceType();
     }
     public class _TClass : TClass { public _TClass() { } public _TClass(Type t) : base(t) { } }
     public class TAliasTypeBase : _TClass { public TAliasTypeBase() { } public TAliasTypeBase(Type t) : base(t) { } }
     public class ClassReference : TAliasTypeBase { public ClassReference() { } public ClassReference(Type t) : base(t) { } }
     public class DelphiClassType : ClassReference { public DelphiClassType() { } public DelphiClassType(Type t) : base(t) { } }
-    public class __ClassMetadata : DelphiClassType { public __ClassMetadata() { } public __ClassMetadata(Type t) : base(t) { } }
+    public class TClassType : DelphiClassType { public TClassType() { } public TClassType(Type t) : base(t) { } }
+    public class __ClassMetadata : TClassType { public __ClassMetadata() { } public __ClassMetadata(Type t) : base(t) { } }
     /// <summary>The name most parts give TClass; the most derived, so it stands for every other name.</summary>
     public class __na21253d601aa31a4612b438b : __ClassMetadata
     {
@@ -36,20 +40,26 @@ namespace Borland.Delphi
         public static void Free(object Self) { (Self as IDisposable)?.Dispose(); }
         public static __na21253d601aa31a4612b438b ClassType(object Self) =>
             Units.System.GetMetaFromObject(Self) as __na21253d601aa31a4612b438b ?? new __na21253d601aa31a4612b438b(Self.GetType());
-        public static string ClassName(TClass Self) => Self?.InstanceType?.Name;
+        public static string ClassName(TClass Self) => Self?.InstanceType()?.Name;
         public static string ClassName(object Self) => Self is TClass c ? ClassName(c) : Self?.GetType().Name;
+        public static bool ClassNameIs(object Self, string Name) => ClassNameIs(Units.System.GetMetaFromObject(Self), Name);
+        public static __na21253d601aa31a4612b438b ClassParent(object Self) => ClassParent(Units.System.GetMetaFromObject(Self));
+        public static Type ClassInfo(object Self) => Self?.GetType();
+        public static bool InheritsFrom(object Self, TClass AClass) => InheritsFrom(Units.System.GetMetaFromObject(Self), AClass);
+        public static MemberInfo MethodAddress(object Self, string AName) => MethodAddress(Units.System.GetMetaFromObject(Self), AName);
+        public static string MethodName(object Self, MemberInfo ACode) => ACode?.Name;
         public static bool ClassNameIs(TClass Self, string Name) => string.Equals(ClassName(Self), Name, StringComparison.OrdinalIgnoreCase);
         public static __na21253d601aa31a4612b438b ClassParent(TClass Self)
         {
             if (Self?.FClassParent is __na21253d601aa31a4612b438b p) return p;
-            var b = Self?.InstanceType?.BaseType;
+            var b = Self?.InstanceType()?.BaseType;
             return b == null ? null : Units.System.MetaOf(b) as __na21253d601aa31a4612b438b ?? new __na21253d601aa31a4612b438b(b);
         }
-        public static Type ClassInfo(TClass Self) => Self?.InstanceType;
+        public static Type ClassInfo(TClass Self) => Self?.InstanceType();
         public static bool InheritsFrom(TClass Self, TClass AClass) =>
-            Self != null && AClass != null && AClass.InstanceType != null && AClass.InstanceType.IsAssignableFrom(Self.InstanceType);
+            Self != null && AClass != null && AClass.InstanceType() != null && AClass.InstanceType().IsAssignableFrom(Self.InstanceType());
         public static MemberInfo MethodAddress(TClass Self, string AName) =>
-            Self?.InstanceType?.GetMethod(AName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase);
+            Self?.InstanceType()?.GetMethod(AName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase);
         public static string MethodName(TClass Self, MemberInfo ACode) => ACode?.Name;
         public static object FieldAddress(object Self, string AName) =>
             Self?.GetType().GetField(AName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase)?.GetValue(Self);
@@ -108,7 +118,7 @@ namespace Borland.Delphi
         public static implicit operator TDateTime(double d) => new TDateTime(d);
         public static implicit operator DateTime(TDateTime d) => DateTime.FromOADate(d.Value);
         public static implicit operator TDateTime(DateTime d) => new TDateTime(d.ToOADate());
-        public static double op_Trunc(TDateTime d) => Math.Truncate(d.Value);
+        public static double op_Trunc(TDateTime d) => global::System.Math.Truncate(d.Value);
         public int CompareTo(object o) => Value.CompareTo(o is TDateTime t ? t.Value : Convert.ToDouble(o));
         public override string ToString() => ((DateTime)this).ToString();
     }
@@ -116,12 +126,14 @@ namespace Borland.Delphi
     public struct Currency
     {
         public decimal Value;
-        public Currency(decimal v) { Value = Math.Round(v, 4); }
+        public Currency(decimal v) { Value = global::System.Math.Round(v, 4); }
         public static explicit operator Currency(double d) => new Currency((decimal)d);
         public static implicit operator Currency(decimal d) => new Currency(d);
         public static implicit operator Currency(long d) => new Currency(d);
         public static implicit operator decimal(Currency c) => c.Value;
         public static implicit operator double(Currency c) => (double)c.Value;
+        public static Currency FromOACurrency(long cy) => new Currency(decimal.FromOACurrency(cy));
+        public long ToOACurrency() => decimal.ToOACurrency(Value);
         public override string ToString() => Value.ToString();
     }
     /// <summary>Win32 BOOL (4 bytes): zero is false.</summary>
@@ -134,6 +146,7 @@ namespace Borland.Delphi
         public static implicit operator LongBool(bool b) => new LongBool(b ? -1 : 0);
         public static explicit operator LongBool(int v) => new LongBool(v);
         public static explicit operator int(LongBool b) => b.Value;
+        public static explicit operator uint(LongBool b) => (uint)b.Value;
         public static bool operator ==(LongBool a, LongBool b) => (a.Value != 0) == (b.Value != 0);
         public static bool operator !=(LongBool a, LongBool b) => !(a == b);
         public override bool Equals(object o) => o is LongBool b && b == this;
@@ -148,10 +161,22 @@ namespace Borland.Delphi
         public static implicit operator bool(WordBool b) => b.Value != 0;
         public static implicit operator WordBool(bool b) => new WordBool((short)(b ? -1 : 0));
         public static explicit operator WordBool(int v) => new WordBool((short)v);
+        public static explicit operator int(WordBool b) => b.Value;
         public static bool operator ==(WordBool a, WordBool b) => (a.Value != 0) == (b.Value != 0);
         public static bool operator !=(WordBool a, WordBool b) => !(a == b);
         public override bool Equals(object o) => o is WordBool b && b == this;
         public override int GetHashCode() => Value != 0 ? 1 : 0;
+    }
+
+    /// <summary>An 8-bit string: its bytes in the system ANSI code page.</summary>
+    public struct AnsiString
+    {
+        public byte[] Data;
+        public AnsiString(byte[] data) { Data = data; }
+        public static implicit operator AnsiString(string s) => new AnsiString(s == null ? null : global::System.Text.Encoding.Default.GetBytes(s));
+        public static implicit operator string(AnsiString a) => a.Data == null ? "" : global::System.Text.Encoding.Default.GetString(a.Data);
+        public int Length => Data?.Length ?? 0;
+        public override string ToString() => this;
     }
 
     public class EConvertError : Exception { public EConvertError(string msg) : base(msg) { } public EConvertError(string msg, Exception inner) : base(msg, inner) { } }
@@ -160,6 +185,15 @@ namespace Borland.Delphi
     public static class Utils
     {
         public static void Assert(string Message, string FileName, int LineNumber) => Units.System.Assert(Message, FileName, LineNumber);
+    }
+}
+
+namespace Borland.Delphi.Runtime
+{
+    /// <summary>Delphi set operations.</summary>
+    public static class Sets
+    {
+        public static bool In<T>(T Element, global::System.Collections.Generic.ICollection<T> Set) => Set != null && Set.Contains(Element);
     }
 }
 
@@ -179,6 +213,7 @@ namespace Borland.Delphi.Units
         public static object LastException { get => _exceptObject; set => _exceptObject = value; }
         public static object ExceptObject { get => _exceptObject; set => _exceptObject = value; }
         public static object CurrentExceptObject { get => _exceptObject; set => _exceptObject = value; }
+        public static object ExceptionObject { get => _exceptObject; set => _exceptObject = value; }
 
         /// <summary>Reads a resource string "Unit:Name" from the resources of the caller's assembly; the name itself when absent.</summary>
         public static string LoadResString(Type unit, string key)
@@ -208,6 +243,7 @@ namespace Borland.Delphi.Units
         public static void AssertFailed(string m, string f, int l) => Assert(m, f, l);
         public static void AssertionFailed(string m, string f, int l) => Assert(m, f, l);
         public static void AssertError(string m, string f, int l) => Assert(m, f, l);
+        public static void AssertFailure(string m, string f, int l) => Assert(m, f, l);
 
         public static int WStrCmp(string a, string b) => string.CompareOrdinal(a ?? "", b ?? "");
         public static int __n5c13c701d68c16d38d30a747(string a, string b) => WStrCmp(a, b);
@@ -225,7 +261,7 @@ namespace Borland.Delphi.Units
             if (s == null) return "";
             if (index < 1) index = 1;
             if (index > s.Length || count <= 0) return "";
-            return s.Substring(index - 1, Math.Min(count, s.Length - index + 1));
+            return s.Substring(index - 1, global::System.Math.Min(count, s.Length - index + 1));
         }
         public static string __n96faef23f3f411bd0cf79c45(string s, int index, int count) => Copy(s, index, count);
         public static string CopyString(string s, int index, int count) => Copy(s, index, count);
@@ -234,7 +270,7 @@ namespace Borland.Delphi.Units
         {
             var t = Type.GetTypeFromHandle(elem);
             if (src == null) return Array.CreateInstance(t, 0);
-            count = Math.Max(0, Math.Min(count, src.Length - start));
+            count = global::System.Math.Max(0, global::System.Math.Min(count, src.Length - start));
             var r = Array.CreateInstance(t, count);
             if (count > 0) Array.Copy(src, start, r, 0, count);
             return r;
@@ -244,13 +280,13 @@ namespace Borland.Delphi.Units
         public static void __n69a0037439630d3c9fbaef53(ref string s, int index, int count)
         {
             if (s == null || index < 1 || index > s.Length || count <= 0) return;
-            s = s.Remove(index - 1, Math.Min(count, s.Length - index + 1));
+            s = s.Remove(index - 1, global::System.Math.Min(count, s.Length - index + 1));
         }
         /// <summary>Insert(Source, S, Index), 1-based.</summary>
         public static void __n82cadd7a30a501b551c24b94(string Source, ref string s, int index)
         {
             s = s ?? "";
-            index = Math.Max(1, Math.Min(index, s.Length + 1));
+            index = global::System.Math.Max(1, global::System.Math.Min(index, s.Length + 1));
             s = s.Insert(index - 1, Source ?? "");
         }
         /// <summary>S[Index] := C, with a 0-based index.</summary>
@@ -263,8 +299,25 @@ namespace Borland.Delphi.Units
         public static string __n52585a4b315c98648166f32b(char c) => c.ToString();
         public static int Pos(string sub, string s) => string.IsNullOrEmpty(sub) || s == null ? 0 : s.IndexOf(sub, StringComparison.Ordinal) + 1;
         /// <summary>Round: to the nearest integer, halves to even.</summary>
-        public static long __nc995c433d07adee8dfab3c3e(double d) => (long)Math.Round(d);
-        public static double Int(double d) => Math.Truncate(d);
+        public static long __nc995c433d07adee8dfab3c3e(double d) => (long)global::System.Math.Round(d);
+        public static double Int(double d) => global::System.Math.Truncate(d);
+        public static int Length(string s) => s?.Length ?? 0;
+        public static int Length(Array a) => a?.Length ?? 0;
+        public static string ParamStr(int Index) { var a = Environment.GetCommandLineArgs(); return Index >= 0 && Index < a.Length ? a[Index] : ""; }
+        public static AnsiString UTF8Encode(string s) => new AnsiString(global::System.Text.Encoding.UTF8.GetBytes(s ?? ""));
+        public static string UTF8Decode(AnsiString s) => s.Data == null ? "" : global::System.Text.Encoding.UTF8.GetString(s.Data);
+        public static AnsiString AnsiToUtf8(AnsiString s) => UTF8Encode(s);
+        public static string Utf8ToAnsi(AnsiString s) => UTF8Decode(s);
+        public static double Frac(double d) => d - global::System.Math.Truncate(d);
+        /// <summary>Val for an integer: Code is 0 on success, else the 1-based position of the bad character.</summary>
+        public static long ValLong(string s, ref int Code)
+        {
+            s = s ?? ""; int i = 0; while (i < s.Length && s[i] == ' ') i++;
+            int st = i; if (i < s.Length && (s[i] == '-' || s[i] == '+')) i++;
+            while (i < s.Length && char.IsDigit(s[i])) i++;
+            if (i == s.Length && i > st && long.TryParse(s.Substring(st), out var v)) { Code = 0; return v; }
+            Code = global::System.Math.Max(i, st) + 1; return 0;
+        }
         public static object __n9fc26ddb90bb0e00129ae1f8(object o, Type helper) => o;
 
         static readonly Dictionary<Type, TClass> metas = new Dictionary<Type, TClass>();
@@ -279,9 +332,9 @@ namespace Borland.Delphi.Units
                 {
                     if (!typeof(TClass).IsAssignableFrom(n) || n.IsAbstract || n.ContainsGenericParameters) continue;
                     foreach (var f in n.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                        if (f.FieldType.IsAssignableFrom(n) && f.GetValue(null) is TClass v && v.InstanceType == t) { m = v; break; }
+                        if (f.FieldType.IsAssignableFrom(n) && f.GetValue(null) is TClass v && v.InstanceType() == t) { m = v; break; }
                     if (m == null && n.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
-                        try { var v = (TClass)Activator.CreateInstance(n, true); if (v.InstanceType == t) m = v; } catch (TargetInvocationException) { }
+                        try { var v = (TClass)Activator.CreateInstance(n, true); if (v.InstanceType() == t) m = v; } catch (TargetInvocationException) { }
                     if (m != null) break;
                 }
                 m = m ?? new __na21253d601aa31a4612b438b(t);
@@ -293,11 +346,19 @@ namespace Borland.Delphi.Units
         public static TClass GetMetaFromObject(object o) => o == null ? null : o as TClass ?? MetaOf(o.GetType());
         public static TClass __nef0726f7190bd53527b35cfc(object o) => GetMetaFromObject(o);
         public static TClass ClassOf(object o) => GetMetaFromObject(o);
+        public static TClass ClassTypeOf(object o) => GetMetaFromObject(o);
+        public static int GetLastError() => global::System.Runtime.InteropServices.Marshal.GetLastWin32Error();
         public static TClass ClassOf(RuntimeTypeHandle h) => MetaOf(Type.GetTypeFromHandle(h));
         public static TClass __nd4cd7ea24a2e75b168225417(RuntimeTypeHandle h) => ClassOf(h);
+        public static TClass GetMetaFromHandle(RuntimeTypeHandle h) => ClassOf(h);
 
         /// <summary>Registers a unit's finalization section; run when the process exits.</summary>
         public static void AddFinalization(_FinalizeHandler h) { AppDomain.CurrentDomain.ProcessExit += (s, e) => h(); }
         public static void __na72c6c8fc57917a5275fac75(_FinalizeHandler h) => AddFinalization(h);
+        public static void AddFinalizeHandler(_FinalizeHandler h) => AddFinalization(h);
+        public static void RegisterModuleFinalize(_FinalizeHandler h) => AddFinalization(h);
+        public static void _AddExitProc(_FinalizeHandler h) => AddFinalization(h);
+        /// <summary>The finalization sections as an event: handlers run when the process exits.</summary>
+        public static event _FinalizeHandler Finalization { add => AddFinalization(value); remove { } }
     }
 }

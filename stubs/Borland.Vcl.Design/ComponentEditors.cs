@@ -16,7 +16,7 @@ namespace Borland.Vcl.Design
             public static __nfce92e2b12d353066a465689 __nb235c1e93c71e7796b98d39c => FInstance;
             public __nfce92e2b12d353066a465689() { FInstanceTypeHandle = typeof(TComponentEditor).TypeHandle; }
             public virtual object __n44d8890f883820620ec58307(Component AComponent, IDesigner ADesigner) =>
-                Activator.CreateInstance(InstanceType, AComponent, ADesigner);
+                Activator.CreateInstance(TObjectHelper.ClassInfo(this), AComponent, ADesigner);
         }
 
         readonly Component FComponent;

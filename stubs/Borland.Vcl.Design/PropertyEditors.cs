@@ -19,7 +19,7 @@ namespace Borland.Vcl.Design
             public static __n669fd21aba9707c2e809415d __nb235c1e93c71e7796b98d39c => FInstance;
             public __n669fd21aba9707c2e809415d() { FInstanceTypeHandle = typeof(TPropertyEditor).TypeHandle; }
             public virtual object __n44d8890f883820620ec58307(IDesigner ADesigner, int APropCount) =>
-                Activator.CreateInstance(InstanceType, ADesigner, APropCount);
+                Activator.CreateInstance(TObjectHelper.ClassInfo(this), ADesigner, APropCount);
         }
 
         readonly IDesigner FDesigner;

@@ -1,5 +1,5 @@
 // Stands in for the unit classes of the Borland VCL for .NET design-time assembly: DesignIntf (the editor and
-// notification registry the IDE reads), ComponentDesigner and DSDesign (the dataset fields editor).
+// notification registry the IDE reads) and the units whose initialization the parts run.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,12 +1,36 @@
-// Stand-in assembly attributes: the Delphi-built parts override the runtime's protected (Delphi "protected" =
-// C# protected internal) methods, so they are friends of this assembly.
+// Stand-in assembly attributes: the Delphi-built parts override the runtime's protected methods (Delphi "protected"
+// compiles to C# protected internal), which C# allows only to friend assemblies. Listed: the stand-ins built on this one,
+// the test project, and the Delphi-built parts under the assembly names their projects give (dotted, folder and short forms).
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("Borland.Vcl.Design")]
 [assembly: InternalsVisibleTo("Borland.Studio.ToolsAPI")]
 [assembly: InternalsVisibleTo("Borland.Data.Common")]
 [assembly: InternalsVisibleTo("Borland.Tests")]
-// The Delphi-built parts (by folder-derived assembly name, and by folder name).
+[assembly: InternalsVisibleTo("JallaRel.Dac")]
+[assembly: InternalsVisibleTo("JallaRel.IbDac")]
+[assembly: InternalsVisibleTo("JallaRel.MyDac")]
+[assembly: InternalsVisibleTo("JallaRel.MyDac.DataAdapter")]
+[assembly: InternalsVisibleTo("JallaRel.Odac.DataAdapter")]
+[assembly: InternalsVisibleTo("JallaRel.Odac.Design")]
+[assembly: InternalsVisibleTo("JallaRel.Sdac")]
+[assembly: InternalsVisibleTo("JallaRel.Sdac.UDTProxy")]
+[assembly: InternalsVisibleTo("JallaRel.Vcl")]
+[assembly: InternalsVisibleTo("JallaRel.DbxIda.DriverLoader")]
+[assembly: InternalsVisibleTo("JallaRel.Sdac.DataAdapter")]
+[assembly: InternalsVisibleTo("JallaRel.Dac.DataAdapter")]
+[assembly: InternalsVisibleTo("JallaRel.IbDac.DataAdapter")]
+[assembly: InternalsVisibleTo("JallaRel.Dac.Design")]
+[assembly: InternalsVisibleTo("JallaRel.Dac.DsManager")]
+[assembly: InternalsVisibleTo("JallaRel.Data.Bds")]
+[assembly: InternalsVisibleTo("JallaRel.IbDac.Design")]
+[assembly: InternalsVisibleTo("JallaRel.MyDac.Design")]
+[assembly: InternalsVisibleTo("JallaRel.Odac")]
+[assembly: InternalsVisibleTo("JallaRel.Sdac.Design")]
+[assembly: InternalsVisibleTo("JallaRel.SecureBridge")]
+[assembly: InternalsVisibleTo("JallaRel.SecureBridge.Design")]
+[assembly: InternalsVisibleTo("ScIndy")]
+[assembly: InternalsVisibleTo("JallaRel")]
 [assembly: InternalsVisibleTo("JallaRelDac")]
 [assembly: InternalsVisibleTo("JallaRelDacDesign")]
 [assembly: InternalsVisibleTo("JallaRelDacDsManager")]
@@ -15,12 +39,10 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("JallaRelIbDacDesign")]
 [assembly: InternalsVisibleTo("JallaRelMyDac")]
 [assembly: InternalsVisibleTo("JallaRelMyDacDesign")]
-[assembly: InternalsVisibleTo("JallaRel")]
 [assembly: InternalsVisibleTo("JallaRelOdac")]
 [assembly: InternalsVisibleTo("JallaRelSdac")]
 [assembly: InternalsVisibleTo("JallaRelSecureBridge")]
 [assembly: InternalsVisibleTo("JallaRelSecureBridgeDesign")]
-[assembly: InternalsVisibleTo("ScIndy")]
 [assembly: InternalsVisibleTo("JallaRelVcl")]
 [assembly: InternalsVisibleTo("Borland")]
 [assembly: InternalsVisibleTo("003_JallaRelDac")]

@@ -15,6 +15,16 @@ namespace Borland.Vcl
 {
     public enum TOperation { opInsert, opRemove }
     [Flags] public enum TComponentState { csLoading = 1, csReading = 2, csWriting = 4, csDestroying = 8, csDesigning = 16, csAncestor = 32, csUpdating = 64, csFixups = 128, csFreeNotification = 256, csInline = 512, csDesignInstance = 1024 }
+    /// <summary>The component states as bit positions (1 &lt;&lt; value is the TComponentState flag).</summary>
+    public enum TComponentStateType { csLoading, csReading, csWriting, csDestroying, csDesigning, csAncestor, csUpdating, csFixups, csFreeNotification, csInline, csDesignInstance }
+    /// <summary>The TComponentState values under the other name the parts use.</summary>
+    public static class TComponentStateValues
+    {
+        public const TComponentState csLoading = TComponentState.csLoading, csReading = TComponentState.csReading, csWriting = TComponentState.csWriting,
+            csDestroying = TComponentState.csDestroying, csDesigning = TComponentState.csDesigning, csAncestor = TComponentState.csAncestor,
+            csUpdating = TComponentState.csUpdating, csFixups = TComponentState.csFixups, csFreeNotification = TComponentState.csFreeNotification,
+            csInline = TComponentState.csInline, csDesignInstance = TComponentState.csDesignInstance;
+    }
     [Flags] public enum TComponentStyle { csInheritable = 1, csCheckPropAvail = 2, csSubComponent = 4, csTransient = 8 }
     public enum TSeekOrigin { soBeginning, soCurrent, soEnd }
     public enum TDuplicates { dupIgnore, dupAccept, dupError }
@@ -42,17 +52,71 @@ namespace Borland.Vcl
         void Updating(); void Updated(); void ValidateRename(Component AComponent, string CurName, string NewName);
         void ValidateContainer(Component AComponent); void ValidateInsert(Component AComponent); void WriteState(TWriter Writer);
     }
-    public interface IComponent : __n540d45434920155a96117943 { }
-    public interface IVclComponent : __n540d45434920155a96117943 { }
-    public interface IComponentLifecycle : __n540d45434920155a96117943 { }
-    public interface IComponentProtected : __n540d45434920155a96117943 { }
-    public interface IComponentMethods : __n540d45434920155a96117943 { }
+    // The same component methods under the other names the parts implement (the runtime calls the component's own methods).
+    public interface IComponent
+    {
+        void Loaded(); void SetName(string NewName); void GetChildren(TGetChildProc Proc, Component Root);
+        Component GetChildOwner(); Component GetChildParent(); void Notification(Component AComponent, TOperation Operation);
+        void PaletteCreated(); void ReadState(TReader Reader); void SetChildOrder(Component Child, int Order);
+        void Updating(); void Updated(); void ValidateRename(Component AComponent, string CurName, string NewName);
+        void ValidateContainer(Component AComponent); void ValidateInsert(Component AComponent); void WriteState(TWriter Writer);
+    }
+    public interface IVclComponent
+    {
+        void Loaded(); void SetName(string NewName); void GetChildren(TGetChildProc Proc, Component Root);
+        Component GetChildOwner(); Component GetChildParent(); void Notification(Component AComponent, TOperation Operation);
+        void PaletteCreated(); void ReadState(TReader Reader); void SetChildOrder(Component Child, int Order);
+        void Updating(); void Updated(); void ValidateRename(Component AComponent, string CurName, string NewName);
+        void ValidateContainer(Component AComponent); void ValidateInsert(Component AComponent); void WriteState(TWriter Writer);
+    }
+    public interface IComponentLifecycle
+    {
+        void Loaded(); void SetName(string NewName); void GetChildren(TGetChildProc Proc, Component Root);
+        Component GetChildOwner(); Component GetChildParent(); void Notification(Component AComponent, TOperation Operation);
+        void PaletteCreated(); void ReadState(TReader Reader); void SetChildOrder(Component Child, int Order);
+        void Updating(); void Updated(); void ValidateRename(Component AComponent, string CurName, string NewName);
+        void ValidateContainer(Component AComponent); void ValidateInsert(Component AComponent); void WriteState(TWriter Writer);
+    }
+    public interface IComponentProtected
+    {
+        void Loaded(); void SetName(string NewName); void GetChildren(TGetChildProc Proc, Component Root);
+        Component GetChildOwner(); Component GetChildParent(); void Notification(Component AComponent, TOperation Operation);
+        void PaletteCreated(); void ReadState(TReader Reader); void SetChildOrder(Component Child, int Order);
+        void Updating(); void Updated(); void ValidateRename(Component AComponent, string CurName, string NewName);
+        void ValidateContainer(Component AComponent); void ValidateInsert(Component AComponent); void WriteState(TWriter Writer);
+    }
+    public interface IComponentMethods
+    {
+        void Loaded(); void SetName(string NewName); void GetChildren(TGetChildProc Proc, Component Root);
+        Component GetChildOwner(); Component GetChildParent(); void Notification(Component AComponent, TOperation Operation);
+        void PaletteCreated(); void ReadState(TReader Reader); void SetChildOrder(Component Child, int Order);
+        void Updating(); void Updated(); void ValidateRename(Component AComponent, string CurName, string NewName);
+        void ValidateContainer(Component AComponent); void ValidateInsert(Component AComponent); void WriteState(TWriter Writer);
+    }
+    public interface IComponentIDesignerNotify
+    {
+        void Loaded(); void SetName(string NewName); void GetChildren(TGetChildProc Proc, Component Root);
+        Component GetChildOwner(); Component GetChildParent(); void Notification(Component AComponent, TOperation Operation);
+        void PaletteCreated(); void ReadState(TReader Reader); void SetChildOrder(Component Child, int Order);
+        void Updating(); void Updated(); void ValidateRename(Component AComponent, string CurName, string NewName);
+        void ValidateContainer(Component AComponent); void ValidateInsert(Component AComponent); void WriteState(TWriter Writer);
+    }
+    public interface IComponentVirtuals
+    {
+        void Loaded(); void SetName(string NewName); void GetChildren(TGetChildProc Proc, Component Root);
+        Component GetChildOwner(); Component GetChildParent(); void Notification(Component AComponent, TOperation Operation);
+        void PaletteCreated(); void ReadState(TReader Reader); void SetChildOrder(Component Child, int Order);
+        void Updating(); void Updated(); void ValidateRename(Component AComponent, string CurName, string NewName);
+        void ValidateContainer(Component AComponent); void ValidateInsert(Component AComponent); void WriteState(TWriter Writer);
+    }
     /// <summary>The protected virtual methods of a persistent object.</summary>
     public interface __n55dcf512b8b3d981086a5e3e { void AssignTo(MarshalByRefObject Dest); void DefineProperties(TFiler Filer); MarshalByRefObject GetOwner(); }
-    public interface IPersistentProtected : __n55dcf512b8b3d981086a5e3e { }
-    public interface IPersistentComponent : __n55dcf512b8b3d981086a5e3e { }
-    public interface IPersistentMethods : __n55dcf512b8b3d981086a5e3e { }
-    public interface IPersistent : __n55dcf512b8b3d981086a5e3e { }
+    public interface IPersistentProtected { void AssignTo(MarshalByRefObject Dest); void DefineProperties(TFiler Filer); MarshalByRefObject GetOwner(); }
+    public interface IPersistentComponent { void AssignTo(MarshalByRefObject Dest); void DefineProperties(TFiler Filer); MarshalByRefObject GetOwner(); }
+    public interface IPersistentMethods { void AssignTo(MarshalByRefObject Dest); void DefineProperties(TFiler Filer); MarshalByRefObject GetOwner(); }
+    public interface IPersistentVirtuals { void AssignTo(MarshalByRefObject Dest); void DefineProperties(TFiler Filer); MarshalByRefObject GetOwner(); }
+    public interface IPersistentDesignerNotify { void AssignTo(MarshalByRefObject Dest); void DefineProperties(TFiler Filer); MarshalByRefObject GetOwner(); }
+    public interface IPersistent { void AssignTo(MarshalByRefObject Dest); void DefineProperties(TFiler Filer); MarshalByRefObject GetOwner(); }
     public interface IDesignerNotify { void Modified(); void Notification(MarshalByRefObject AnObject, TOperation Operation); }
     public interface IStreamPersist { void LoadFromStream(TStream Stream); void SaveToStream(TStream Stream); }
 
@@ -84,12 +148,12 @@ namespace Borland.Vcl
         {
             public Component Owner; public string Name = ""; public object Tag; public int DesignInfo;
             public TComponentState State; public TComponentStyle Style = TComponentStyle.csInheritable;
-            public List<Component> Components; public List<Component> FreeNotifies; public bool Hooked;
+            public List<Component> Components; public List<Component> FreeNotifies; public bool Hooked; public object Designer;
         }
         static readonly ConditionalWeakTable<Component, Data> table = new ConditionalWeakTable<Component, Data>();
         internal static Data D(Component c) => table.GetValue(c, _ => new Data());
 
-        static readonly string[] compIntf = { "__n540d45434920155a96117943", "IComponent", "IVclComponent", "IComponentLifecycle", "IComponentProtected", "IComponentMethods" };
+        static readonly string[] compIntf = { "__n540d45434920155a96117943", "IComponent", "IVclComponent", "IComponentLifecycle", "IComponentProtected", "IComponentMethods", "IComponentIDesignerNotify", "IComponentVirtuals" };
         /// <summary>Calls the component's override of a TComponent virtual: its own method first, else the default here.</summary>
         internal static object Virtual(object c, string name, object[] args, Func<object> dflt)
         {
@@ -108,7 +172,7 @@ namespace Borland.Vcl
                         if (m.Name == name && m.GetParameters().Length == argc && !m.IsAbstract) { mi = m; break; }
                 if (mi == null)
                     foreach (var i in t.GetInterfaces())
-                        if ((i.Namespace == "Borland.Vcl" && Array.IndexOf(compIntf, i.Name) >= 0 || i == typeof(__n55dcf512b8b3d981086a5e3e)) && i.GetMethod(name) is MethodInfo im)
+                        if (i.Namespace == "Borland.Vcl" && (Array.IndexOf(compIntf, i.Name) >= 0 || i.Name.StartsWith("IPersistent") || i == typeof(__n55dcf512b8b3d981086a5e3e)) && i.GetMethod(name) is MethodInfo im)
                         { mi = im; break; }
                 cache[(t, name)] = mi;
                 return mi;
@@ -137,6 +201,8 @@ namespace Borland.Vcl
         public static int get_DesignInfo(Component Self) => D(Self).DesignInfo;
         public static void set_DesignInfo(Component Self, int Value) { D(Self).DesignInfo = Value; }
         public static string GetName(Component Self) => D(Self).Name;
+        /// <summary>The designer a host attaches to a root component (form, data module).</summary>
+        public static void SetDesigner(Component Self, IDesignerNotify Designer) { D(Self).Designer = Designer; }
         public static object GetTag(Component Self) => D(Self).Tag;
         public static void SetTag(Component Self, object Value) { D(Self).Tag = Value; }
         public static bool stored_Name(Component Self) => !string.IsNullOrEmpty(D(Self).Name);
@@ -180,7 +246,7 @@ namespace Borland.Vcl
             var cd = D(AComponent);
             Virtual(AComponent, "ValidateContainer", new object[] { Self }, () => { ValidateContainer(AComponent, Self); return null; });
             if (!string.IsNullOrEmpty(cd.Name)) ValidateRename(Self, AComponent, null, cd.Name);
-            cd.Owner?.Let(o => RemoveComponent(o, AComponent));
+            if (cd.Owner != null) RemoveComponent(cd.Owner, AComponent);
             var d = D(Self);
             (d.Components ??= new List<Component>()).Add(AComponent);
             cd.Owner = Self;
@@ -297,7 +363,6 @@ namespace Borland.Vcl
         }
         /// <summary>COM registration of a component class: nothing is registered here.</summary>
         public static void UpdateRegistry(TClass Self, bool Register, string ClassID, string ProgID) { }
-        static void Let<T>(this T o, Action<T> a) => a(o);
     }
 
     /// <summary>TPersistent's methods for objects that do not derive from TPersistent (components).</summary>
@@ -402,6 +467,8 @@ namespace Borland.Vcl
             base.Dispose(disposing);
         }
         public __na21253d601aa31a4612b438b ClassType() => TObjectHelper.ClassType(this);
+        public static string ClassName(object Self) => TObjectHelper.ClassName(Self);
+        public static TClass Class => typeof(TComponent);
         void __n540d45434920155a96117943.Loaded() => Loaded();
         void __n540d45434920155a96117943.SetName(string NewName) => SetName(NewName);
         void __n540d45434920155a96117943.GetChildren(TGetChildProc Proc, Component Root) => GetChildren(Proc, Root);
@@ -430,6 +497,7 @@ namespace Borland.Vcl
         public virtual bool ExecuteTarget(object Target) => false;
         public virtual bool UpdateTarget(object Target) => false;
         public virtual bool Execute() { if (OnExecute == null) return false; OnExecute(this); return true; }
+        public virtual bool Update() => false;
     }
 
     // ---- streaming ----
@@ -568,7 +636,7 @@ namespace Borland.Vcl
         {
             propPos = new Dictionary<string, long>();
             while (!EndOfList()) { var n = ReadString(); propPos[n] = FStream.Position; SkipValue(); }
-            var end = FStream.Position; ReadListEnd(); pending["\0end"] = FStream.Position;
+            ReadListEnd(); pending["\0end"] = FStream.Position;
         }
         void SkipValue()
         {
@@ -606,6 +674,7 @@ namespace Borland.Vcl
     /// <summary>Delphi stream: a System.IO.Stream with the Delphi names (Size, Seek with TSeekOrigin, Read/WriteBuffer, CopyFrom).</summary>
     public abstract class TStream : Stream
     {
+        protected TStream() { }
         public override bool CanRead => true;
         public override bool CanSeek => true;
         public override bool CanWrite => true;
@@ -625,6 +694,19 @@ namespace Borland.Vcl
         public int Write(byte[] Buffer, int Count) { Write(Buffer, 0, Count); return Count; }
         public void ReadBuffer(byte[] Buffer, int Count) { if (Read(Buffer, 0, Count) != Count) throw new EReadError("Stream read error"); }
         public void ReadBuffer(byte[] Buffer, int Offset, int Count) { if (Read(Buffer, Offset, Count) != Count) throw new EReadError("Stream read error"); }
+        /// <summary>Reads Count bytes (little-endian) into a value; Count may be smaller than the value's size.</summary>
+        ulong ReadRawValue(int Count) { var b = new byte[8]; ReadBuffer(b, Math.Min(Count, 8)); if (Count > 8) Seek(Count - 8, SeekOrigin.Current); return BitConverter.ToUInt64(b, 0); }
+        public void ReadBuffer(ref byte Buffer, int Count) => Buffer = (byte)ReadRawValue(Count);
+        public void ReadBuffer(ref bool Buffer, int Count) => Buffer = ReadRawValue(Count) != 0;
+        public void ReadBuffer(ref char Buffer, int Count) => Buffer = (char)ReadRawValue(Count);
+        public void ReadBuffer(ref short Buffer, int Count) => Buffer = (short)ReadRawValue(Count);
+        public void ReadBuffer(ref ushort Buffer, int Count) => Buffer = (ushort)ReadRawValue(Count);
+        public void ReadBuffer(ref int Buffer, int Count) => Buffer = (int)ReadRawValue(Count);
+        public void ReadBuffer(ref uint Buffer, int Count) => Buffer = (uint)ReadRawValue(Count);
+        public void ReadBuffer(ref long Buffer, int Count) => Buffer = (long)ReadRawValue(Count);
+        public void ReadBuffer(ref double Buffer, int Count) => Buffer = BitConverter.Int64BitsToDouble((long)ReadRawValue(Count));
+        public void ReadBuffer(ref byte[] Buffer, int Count) => ReadBuffer(Buffer, Count);
+        public int Read(ref byte[] Buffer, int Count) => Read(Buffer, 0, Count);
         public void WriteBuffer(byte[] Buffer, int Count) => Write(Buffer, 0, Count);
         public void WriteBuffer(byte[] Buffer, int Offset, int Count) => Write(Buffer, Offset, Count);
         /// <summary>Copies Count bytes from Source (all of it from the start when Count is 0).</summary>
@@ -781,7 +863,14 @@ namespace Borland.Vcl
             public static __n60825413b35711fca7359582 __nb235c1e93c71e7796b98d39c = new __n60825413b35711fca7359582();
             public __n60825413b35711fca7359582() : base(typeof(TCollectionItem)) { }
             public __n60825413b35711fca7359582(Type t) : base(t) { }
-            public virtual object __n44d8890f883820620ec58307(TCollection Collection) => Activator.CreateInstance(InstanceType, Collection);
+            public virtual object __n44d8890f883820620ec58307(TCollection Collection) => Activator.CreateInstance(InstanceType(), Collection);
+        }
+        /// <summary>The collection item class reference under its other name.</summary>
+        public class CollectionItemClass : __n60825413b35711fca7359582
+        {
+            public static CollectionItemClass Prototype = new CollectionItemClass();
+            public CollectionItemClass() : base(typeof(TCollectionItem)) { }
+            public CollectionItemClass(Type t) : base(t) { }
         }
     }
     /// <summary>An owned, ordered list of items of one class.</summary>
@@ -789,7 +878,13 @@ namespace Borland.Vcl
     {
         protected internal readonly List<TCollectionItem> FItems = new List<TCollectionItem>();
         readonly Type itemType; int nextId; protected internal int UpdateCount;
-        public TCollection(TClass ItemClass) : this(ItemClass?.InstanceType) { }
+        public TCollection(TClass ItemClass) : this(ItemClass?.InstanceType()) { }
+        public class CollectionClass : __na21253d601aa31a4612b438b
+        {
+            public static CollectionClass Prototype = new CollectionClass();
+            public CollectionClass() : base(typeof(TCollection)) { }
+            public CollectionClass(Type t) : base(t) { }
+        }
         public TCollection(Type ItemClass) { itemType = ItemClass ?? typeof(TCollectionItem); }
         public Type ItemClass => itemType;
         public int Count => FItems.Count;
@@ -857,6 +952,12 @@ namespace Borland.Vcl
         public TOwnedCollection(MarshalByRefObject AOwner, TClass ItemClass) : base(ItemClass) { owner = AOwner; }
         public TOwnedCollection(MarshalByRefObject AOwner, Type ItemClass) : base(ItemClass) { owner = AOwner; }
         protected internal override MarshalByRefObject GetOwner() => owner;
+        public class OwnedCollectionClass : TCollection.CollectionClass
+        {
+            public static new OwnedCollectionClass Prototype = new OwnedCollectionClass();
+            public OwnedCollectionClass() : base(typeof(TOwnedCollection)) { }
+            public OwnedCollectionClass(Type t) : base(t) { }
+        }
         public class __n8a68af197ef94bce945cea73 : __na21253d601aa31a4612b438b
         {
             public static __n8a68af197ef94bce945cea73 __nb235c1e93c71e7796b98d39c = new __n8a68af197ef94bce945cea73();
@@ -873,6 +974,8 @@ namespace Borland.Vcl
         public bool FreeOnTerminate { get; set; }
         public int ReturnValue { get; set; }
         public TNotifyEvent OnTerminate;
+        /// <summary>A thread object that starts suspended.</summary>
+        public TThread() : this(true) { }
         public TThread(bool CreateSuspended)
         {
             thread = new Thread(Run) { IsBackground = true };
@@ -898,6 +1001,7 @@ namespace Borland.Vcl
         public virtual void Terminate() => terminated = true;
         public int WaitFor() { if (started) done.WaitOne(); return ReturnValue; }
         public uint ThreadID => (uint)thread.ManagedThreadId;
+        public Thread Handle => thread;
         public System.Threading.ThreadPriority Priority { get => thread.Priority; set => thread.Priority = value; }
         /// <summary>Runs Method on the main thread's synchronization context when there is one, else directly.</summary>
         public void Synchronize(TThreadMethod Method) => Synchronize(this, Method);
@@ -944,14 +1048,33 @@ namespace Borland.Vcl.Units
         public static THandleExceptionProc ApplicationHandleException = s => Forms.Application.HandleException(s);
         internal static SynchronizationContext MainContext;
         static readonly Dictionary<string, TClass> registered = new Dictionary<string, TClass>(StringComparer.OrdinalIgnoreCase);
-        public static void RegisterClass(TClass AClass) { lock (registered) registered[AClass.InstanceType.Name] = AClass; }
+        public static void RegisterClass(TClass AClass) { lock (registered) registered[AClass.InstanceType().Name] = AClass; }
+        public static void RegisterClass(Type AClass) => RegisterClass((TClass)AClass);
         public static void RegisterClasses(TClass[] AClasses) { foreach (var c in AClasses) RegisterClass(c); }
-        public static void UnRegisterClass(TClass AClass) { lock (registered) registered.Remove(AClass.InstanceType.Name); }
+        public static void UnRegisterClass(TClass AClass) { lock (registered) registered.Remove(AClass.InstanceType().Name); }
+        /// <summary>The component palette: page name to the component classes registered on it.</summary>
+        public static readonly Dictionary<string, List<TClass>> Palette = new Dictionary<string, List<TClass>>(StringComparer.OrdinalIgnoreCase);
+        public static void RegisterComponents(string Page, TClass[] ComponentClasses)
+        {
+            lock (Palette)
+            {
+                if (!Palette.TryGetValue(Page ?? "", out var l)) Palette[Page ?? ""] = l = new List<TClass>();
+                foreach (var c in ComponentClasses) if (c != null) { l.Add(c); RegisterClass(c); }
+            }
+        }
+        public static void RegisterComponents(string Page, Type[] ComponentClasses) => RegisterComponents(Page, Array.ConvertAll(ComponentClasses, t => (TClass)t));
         public static TClass GetClass(string AClassName) { lock (registered) return registered.TryGetValue(AClassName ?? "", out var c) ? c : null; }
         public static TClass FindClass(string ClassName) => GetClass(ClassName) ?? throw new EClassNotFound($"Class {ClassName} not found");
         /// <summary>Marks the calling thread as the main thread: TThread.Synchronize then runs there.</summary>
         public static void SetMainThread() { MainContext = SynchronizationContext.Current; }
         public static TPoint Point(int X, int Y) => new TPoint(X, Y);
+        /// <summary>The designer of the form or data module that (through its owners) holds Obj, if any.</summary>
+        public static IDesignerNotify FindRootDesigner(object Obj)
+        {
+            for (var c = Obj as Component; c != null; c = TComponentHelper.get_Owner(c))
+                if (TComponentHelper.D(c).Designer is IDesignerNotify d) return d;
+            return null;
+        }
         public static TRect Rect(int Left, int Top, int Right, int Bottom) => new TRect(Left, Top, Right, Bottom);
     }
 }

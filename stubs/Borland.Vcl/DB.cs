@@ -165,6 +165,7 @@ namespace Borland.Vcl
     {
         public TIndexDefs(TDataSet ADataSet) : base(ADataSet, ADataSet, typeof(TIndexDef)) { }
         public new TIndexDef get_Items(int Index) => (TIndexDef)base.get_Items(Index);
+        public new TIndexDef this[int Index] => get_Items(Index);
         public TIndexDef AddIndexDef() => (TIndexDef)Add();
         public void Add(string Name, string Fields, TIndexOptions Options) => new TIndexDef(this, Name, Fields, Options);
         public void Update() { }

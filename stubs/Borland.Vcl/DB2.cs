@@ -76,6 +76,24 @@ namespace Borland.Vcl
                 default: return AsBlob?.Length ?? 0;
             }
         }
+        /// <summary>Sets the value from a buffer holding it in the native layout of DataType.</summary>
+        public void SetData(IntPtr Buffer)
+        {
+            if (Buffer == IntPtr.Zero) { Clear(); return; }
+            switch (dataType)
+            {
+                case TFieldType.ftString: case TFieldType.ftFixedChar: case TFieldType.ftMemo: Value = Marshal.PtrToStringAnsi(Buffer); break;
+                case TFieldType.ftWideString: case TFieldType.ftFixedWideChar: case TFieldType.ftWideMemo: Value = Marshal.PtrToStringUni(Buffer); break;
+                case TFieldType.ftSmallint: Value = Marshal.ReadInt16(Buffer); break;
+                case TFieldType.ftWord: Value = (ushort)Marshal.ReadInt16(Buffer); break;
+                case TFieldType.ftBoolean: Value = Marshal.ReadInt16(Buffer) != 0; break;
+                case TFieldType.ftInteger: case TFieldType.ftAutoInc: Value = Marshal.ReadInt32(Buffer); break;
+                case TFieldType.ftLargeint: Value = Marshal.ReadInt64(Buffer); break;
+                case TFieldType.ftFloat: case TFieldType.ftCurrency: Value = BitConverter.Int64BitsToDouble(Marshal.ReadInt64(Buffer)); break;
+                case TFieldType.ftDate: case TFieldType.ftTime: case TFieldType.ftDateTime: Value = DateTime.FromOADate(BitConverter.Int64BitsToDouble(Marshal.ReadInt64(Buffer))); break;
+                default: var b = new byte[Math.Max(Size, 0)]; Marshal.Copy(Buffer, b, 0, b.Length); Value = b; break;
+            }
+        }
         public void AssignField(TField Field) { if (Field == null) return; DataType = Field.DataType; Name = Field.FieldName; Value = Field.Value; }
         public void AssignFieldValue(TField Field, object Value) { if (Field == null) return; DataType = Field.DataType; this.Value = Value; }
         public override void Assign(MarshalByRefObject Source)
@@ -172,6 +190,7 @@ namespace Borland.Vcl
     {
         TDataSet dataSet; bool enabled = true; TDataSetState state;
         internal readonly List<TDataLink> links = new List<TDataLink>();
+        public TDataSource() : this(null) { }
         public TDataSource(Component AOwner) : base(AOwner) { }
         public bool AutoEdit { get; set; } = true;
         public TNotifyEvent OnStateChange, OnUpdateData;
@@ -212,12 +231,14 @@ namespace Borland.Vcl
             base.Notification(AComponent, Operation);
             if (Operation == TOperation.opRemove && AComponent == dataSet) { dataSet = null; UpdateState(); }
         }
+        public static new TClass Class => __n7012d6909ba91cf464bbdab9.__nb235c1e93c71e7796b98d39c;
+        public class MetaTDataSource : __n7012d6909ba91cf464bbdab9 { public static MetaTDataSource Instance = new MetaTDataSource(); public MetaTDataSource() : base(typeof(TDataSource)) { } }
         public class __n7012d6909ba91cf464bbdab9 : __na21253d601aa31a4612b438b
         {
             public static __n7012d6909ba91cf464bbdab9 __nb235c1e93c71e7796b98d39c = new __n7012d6909ba91cf464bbdab9();
             public __n7012d6909ba91cf464bbdab9() : base(typeof(TDataSource)) { }
             public __n7012d6909ba91cf464bbdab9(Type t) : base(t) { }
-            public virtual object __n44d8890f883820620ec58307(Component AOwner) => Activator.CreateInstance(InstanceType, AOwner);
+            public virtual object __n44d8890f883820620ec58307(Component AOwner) => Activator.CreateInstance(InstanceType(), AOwner);
         }
     }
 
@@ -321,6 +342,7 @@ namespace Borland.Vcl
         protected internal readonly List<TConnectChangeEvent> FConnectEvents = new List<TConnectChangeEvent>();
         protected internal readonly List<TDataSet> FDataSets = new List<TDataSet>();
         protected internal bool FStreamedConnected;
+        public TCustomConnection() : this(null) { }
         public TCustomConnection(Component AOwner) : base(AOwner) { }
         public bool LoginPrompt { get; set; }
         public TNotifyEvent AfterConnect, AfterDisconnect, BeforeConnect, BeforeDisconnect;
@@ -386,28 +408,61 @@ namespace Borland.Vcl
             catch (Exception) { if ((ComponentState & TComponentState.csDesigning) == 0) throw; }
         }
         public override void Destroy() { { try { Connected = false; } catch (Exception) { } } base.Destroy(); }
+        public static new TClass Class => __n74278777c85babf43a4772c2.__nb235c1e93c71e7796b98d39c;
+        public class MetaTCustomConnection : __n74278777c85babf43a4772c2 { public static MetaTCustomConnection Instance = new MetaTCustomConnection(); public MetaTCustomConnection() : base(typeof(TCustomConnection)) { } }
         public class __n74278777c85babf43a4772c2 : __na21253d601aa31a4612b438b
         {
             public static __n74278777c85babf43a4772c2 __nb235c1e93c71e7796b98d39c = new __n74278777c85babf43a4772c2();
             public __n74278777c85babf43a4772c2() : base(typeof(TCustomConnection)) { }
             public __n74278777c85babf43a4772c2(Type t) : base(t) { }
-            public virtual object __n44d8890f883820620ec58307(Component AOwner) => Activator.CreateInstance(InstanceType, AOwner);
+            public virtual object __n44d8890f883820620ec58307(Component AOwner) => Activator.CreateInstance(InstanceType(), AOwner);
         }
     }
 
-    /// <summary>A binary-coded decimal value (FMTBcd), kept as a decimal with its precision and scale.</summary>
+    /// <summary>A binary-coded decimal (FMTBcd): precision, sign and scale, then the digits packed two per byte (34 bytes in all).</summary>
     [StructLayout(LayoutKind.Sequential)]
     public struct TBcd
     {
         public const int SizeOf = 34;
-        public decimal Value;
         public byte Precision, SignSpecialPlaces;
-        public TBcd(decimal v) { Value = v; Precision = (byte)Math.Min(64, v.ToString(CultureInfo.InvariantCulture).TrimStart('-').Replace(".", "").Length); SignSpecialPlaces = (byte)((v < 0 ? 0x80 : 0) | (decimal.GetBits(v)[3] >> 16 & 0x3F)); }
+        public byte[] Fraction;
+        public TBcd(decimal v)
+        {
+            var t = Math.Abs(v).ToString(CultureInfo.InvariantCulture).Split('.');
+            string ip = t[0].TrimStart('0'), fp = t.Length > 1 ? t[1] : "", d = ip + fp;
+            if (d.Length == 0) d = "0";
+            if (d.Length > 64) { d = d.Substring(0, 64); fp = fp.Substring(0, Math.Max(0, fp.Length - (ip.Length + fp.Length - 64))); }
+            Precision = (byte)d.Length; SignSpecialPlaces = (byte)((v < 0 ? 0x80 : 0) | fp.Length);
+            Fraction = new byte[32];
+            for (int i = 0; i < d.Length; i++) Fraction[i / 2] |= (byte)((d[i] - '0') << (i % 2 == 0 ? 4 : 0));
+        }
         public int Scale => SignSpecialPlaces & 0x3F;
+        public byte get_Fraction(int Index) => Fraction == null ? (byte)0 : Fraction[Index];
+        public void set_Fraction(int Index, byte Value) { __Initialize__(); Fraction[Index] = Value; }
+        /// <summary>The value as a decimal (digits beyond decimal's range are rounded off).</summary>
+        public decimal Value
+        {
+            get
+            {
+                if (Fraction == null) return 0;
+                var b = new System.Text.StringBuilder();
+                for (int i = 0; i < Precision; i++) b.Append((char)('0' + ((Fraction[i / 2] >> (i % 2 == 0 ? 4 : 0)) & 15)));
+                var d = b.ToString(); int sc = Math.Min(Scale, d.Length);
+                var str = (d.Length - sc > 0 ? d.Substring(0, d.Length - sc) : "0") + (sc > 0 ? "." + d.Substring(d.Length - sc) : "");
+                var r = decimal.Parse(str.Length > 30 ? str.Substring(0, 30) : str, CultureInfo.InvariantCulture);
+                return (SignSpecialPlaces & 0x80) != 0 ? -r : r;
+            }
+        }
         public static implicit operator decimal(TBcd b) => b.Value;
         public static implicit operator TBcd(decimal d) => new TBcd(d);
-        public byte[] ToBytes() { var b = new byte[SizeOf]; var bits = decimal.GetBits(Value); for (int i = 0; i < 4; i++) BitConverter.GetBytes(bits[i]).CopyTo(b, i * 4); b[16] = Precision; b[17] = SignSpecialPlaces; return b; }
-        public static TBcd FromBytes(byte[] b) => new TBcd(new decimal(new[] { BitConverter.ToInt32(b, 0), BitConverter.ToInt32(b, 4), BitConverter.ToInt32(b, 8), BitConverter.ToInt32(b, 12) }));
+        /// <summary>Gives the record its digit array (a record's initialization).</summary>
+        public void __Initialize__() { if (Fraction == null) Fraction = new byte[32]; }
+        /// <summary>Makes the record own a copy of its digit array (record value semantics).</summary>
+        public void __nc8d204cec111633a37a5c28c() { Fraction = Fraction == null ? new byte[32] : (byte[])Fraction.Clone(); }
+        /// <summary>Drops trailing zero decimals.</summary>
+        public void Normalize() { this = new TBcd(Value / 1.000000000000000000000000000000000m); }
+        public static byte[] ToBytes(TBcd Value) { var b = new byte[SizeOf]; b[0] = Value.Precision; b[1] = Value.SignSpecialPlaces; if (Value.Fraction != null) Array.Copy(Value.Fraction, 0, b, 2, 32); return b; }
+        public static TBcd FromBytes(byte[] b) { var r = new TBcd { Precision = b[0], SignSpecialPlaces = b[1], Fraction = new byte[32] }; Array.Copy(b, 2, r.Fraction, 0, Math.Min(32, b.Length - 2)); return r; }
         public override string ToString() => Value.ToString(CultureInfo.CurrentCulture);
     }
     /// <summary>An SQL timestamp (SqlTimSt).</summary>
@@ -473,7 +528,7 @@ namespace Borland.Vcl.Units
         public static object VarFMTBcdCreate(TBcd ABcd) => ABcd.Value;
         public static object VarFMTBcdCreate(string AValue, ushort Precision, ushort Scale) => SysUtils.StrToCurr(AValue);
         public static TBcd VarToBcd(object AValue) => AValue is TBcd b ? b : new TBcd(Convert.ToDecimal(AValue));
-        public static bool NormalizeBcd(TBcd InBcd, out TBcd OutBcd, int Prec, int Scale) { OutBcd = new TBcd(System.Math.Round(InBcd.Value, Scale)); return true; }
+        public static bool NormalizeBcd(TBcd InBcd, out TBcd OutBcd, int Prec, int Scale) { OutBcd = new TBcd(System.Math.Round(InBcd.Value, Scale)); return OutBcd.Precision <= Prec; }
         public static int BcdScale(TBcd Bcd) => Bcd.Scale;
     }
     /// <summary>The SqlTimSt unit.</summary>

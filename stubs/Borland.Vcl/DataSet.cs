@@ -19,12 +19,15 @@ namespace Borland.Vcl
         protected internal int FRecordSize, FCalcFieldsSize;
         int disableCount; TDataSetState disableState; bool streamedActive, designActive;
         readonly List<TDataSource> dataSources = new List<TDataSource>();
+        public TDataSet() : this(null) { }
         public TDataSet(Component AOwner) : base(AOwner)
         {
             Fields = new TFields(this); AggFields = new TFields(this); FieldDefs = new TFieldDefs(this); IndexDefs = new TIndexDefs(this);
             FieldDefList = new TFields(this); FieldList = new TFieldList(this);
         }
         public TFields Fields { get; }
+        /// <summary>The design-time designer attached to the dataset (its fields editor), if any.</summary>
+        public TDataSetDesigner Designer { get; internal set; }
         public TFields AggFields { get; }
         public TFieldList FieldList { get; }
         public TFields FieldDefList { get; }
@@ -209,7 +212,7 @@ namespace Borland.Vcl
         protected internal virtual TField CreateFieldOfType(TFieldType t, Component Owner)
         {
             var cls = GetFieldClass(t);
-            var type = cls?.InstanceType ?? throw new EDatabaseError($"Field type {t} is not supported");
+            var type = cls?.InstanceType() ?? throw new EDatabaseError($"Field type {t} is not supported");
             return (TField)Activator.CreateInstance(type, Owner);
         }
         protected internal virtual TField.__n0a334d9a714ffb93c2afa89e GetFieldClass(TFieldType FieldType) => TField.ClassFor(FieldType);
@@ -258,6 +261,7 @@ namespace Borland.Vcl
         /// <summary>Tells the data sources (and through them the data links) about a change.</summary>
         protected internal virtual void DataEvent(TDataEvent Event, object Info)
         {
+            Designer?.DataEvent(Event, Info);
             if (Event == TDataEvent.deFieldChange && Info is TField f) { FModified = true; if (f.FieldKind == TFieldKind.fkData && FCalcFieldsSize > 0 && AutoCalcFields) GetCalcFields(ActiveBuffer()); }
             if (disableCount > 0 && Event != TDataEvent.deUpdateState) return;
             foreach (var ds in dataSources.ToArray()) ds.DataEvent(Event, Info);
@@ -491,12 +495,29 @@ namespace Borland.Vcl
             Fields.Clear(); FieldDefs.Dispose();
             base.Destroy();
         }
+        public static new TClass Class => __n43478d742292de702d139db6.__nb235c1e93c71e7796b98d39c;
+        public class MetaTDataSet : __n43478d742292de702d139db6 { public static MetaTDataSet Instance = new MetaTDataSet(); public MetaTDataSet() : base(typeof(TDataSet)) { } }
         public class __n43478d742292de702d139db6 : __na21253d601aa31a4612b438b
         {
             public static __n43478d742292de702d139db6 __nb235c1e93c71e7796b98d39c = new __n43478d742292de702d139db6();
             public __n43478d742292de702d139db6() : base(typeof(TDataSet)) { }
             public __n43478d742292de702d139db6(Type t) : base(t) { }
-            public virtual object __n44d8890f883820620ec58307(Component AOwner) => Activator.CreateInstance(InstanceType, AOwner);
+            public virtual object __n44d8890f883820620ec58307(Component AOwner) => Activator.CreateInstance(InstanceType(), AOwner);
         }
+    }
+
+    /// <summary>A designer attached to a dataset; it hears the dataset's data events.</summary>
+    public class TDataSetDesigner : TPersistent
+    {
+        public TDataSetDesigner(TDataSet DataSet)
+        {
+            if (DataSet.Designer != null) throw new EDatabaseError($"{DataSet.Name}: dataset already has a designer");
+            this.DataSet = DataSet; DataSet.Designer = this;
+        }
+        public TDataSet DataSet { get; }
+        public virtual void BeginDesign() { }
+        public virtual void EndDesign() { }
+        public virtual void DataEvent(TDataEvent Event, object Info) { }
+        public override void Destroy() { if (DataSet.Designer == this) DataSet.Designer = null; base.Destroy(); }
     }
 }

@@ -46,6 +46,7 @@ namespace Borland.Vcl
         public string DisplayName => DisplayLabel;
         public int DisplayWidth { get; set; } = 10;
         public TAlignment Alignment { get; set; }
+        public TAutoRefreshFlag AutoGenerateValue { get; set; }
         public TProviderFlags ProviderFlags { get; set; } = TProviderFlags.pfInUpdate | TProviderFlags.pfInWhere;
         public int Index { get => dataSet?.Fields.IndexOf(this) ?? -1; set { } }
         public string KeyFields { get; set; } = "";
@@ -55,7 +56,8 @@ namespace Borland.Vcl
         public TFieldNotifyEvent OnChange, OnValidate;
         public TFieldGetTextEvent OnGetText;
         public TFieldSetTextEvent OnSetText;
-        public virtual bool CanModify => !ReadOnly && dataSet != null && dataSet.CanModify;
+        public virtual bool CanModify => GetCanModify();
+        protected internal virtual bool GetCanModify() => !ReadOnly && dataSet != null && dataSet.CanModify;
         public virtual bool IsBlob() => false;
         protected internal virtual void FreeBuffers() { }
         public void FocusControl() => dataSet?.DataEvent(TDataEvent.deFocusControl, this);
@@ -100,6 +102,7 @@ namespace Borland.Vcl
         protected internal virtual bool GetIsNull() => !ReadRaw(out _);
         public virtual void Clear() { CheckCanModify(); SetData(IntPtr.Zero); DataChanged(); }
         public object Value { get => GetAsVariant(); set => SetAsVariant(value); }
+        public object AsVariant { get => GetAsVariant(); set => SetAsVariant(value); }
         protected internal virtual object GetAsVariant() => IsNull ? DBNull.Value : (object)GetAsString();
         protected internal virtual void SetAsVariant(object Value)
         {
@@ -192,7 +195,16 @@ namespace Borland.Vcl
             public static __n0a334d9a714ffb93c2afa89e __nb235c1e93c71e7796b98d39c = new __n0a334d9a714ffb93c2afa89e(typeof(TField));
             public __n0a334d9a714ffb93c2afa89e() : base(typeof(TField)) { }
             public __n0a334d9a714ffb93c2afa89e(Type t) : base(t) { }
-            public virtual object __n44d8890f883820620ec58307(Component AOwner) => Activator.CreateInstance(InstanceType, AOwner);
+            public virtual object __n44d8890f883820620ec58307(Component AOwner) => Activator.CreateInstance(InstanceType(), AOwner);
+        }
+        public class MetaTField : __n0a334d9a714ffb93c2afa89e { public static MetaTField Instance = new MetaTField(); public MetaTField() : base(typeof(TField)) { } public MetaTField(Type t) : base(t) { } }
+        /// <summary>The field class reference under its other name (singleton fContainer, Create).</summary>
+        public class _Class : __n0a334d9a714ffb93c2afa89e
+        {
+            public static _Class fContainer = new _Class();
+            public _Class() : base(typeof(TField)) { }
+            public _Class(Type t) : base(t) { }
+            public virtual object Create(Component AOwner) => __n44d8890f883820620ec58307(AOwner);
         }
     }
 
@@ -310,7 +322,7 @@ namespace Borland.Vcl
         protected internal override int GetDataSize() => TBcd.SizeOf;
         protected internal override bool GetIsNull() => !ReadRaw(out _);
         protected internal override decimal GetAsCurrency() => ReadRaw(out var b) ? TBcd.FromBytes(b).Value : 0;
-        protected internal override void SetAsCurrency(decimal Value) { CheckCanModify(); WriteRaw(new TBcd(Value).ToBytes()); DataChanged(); }
+        protected internal override void SetAsCurrency(decimal Value) { CheckCanModify(); WriteRaw(TBcd.ToBytes(new TBcd(Value))); DataChanged(); }
         protected internal override TBcd GetAsBCD() => ReadRaw(out var b) ? TBcd.FromBytes(b) : default;
         protected internal override void SetAsBCD(TBcd Value) => SetAsCurrency(Value.Value);
         protected internal override object GetAsVariant() => IsNull ? DBNull.Value : (object)GetAsCurrency();
@@ -380,6 +392,7 @@ namespace Borland.Vcl
     public class TBytesField : TBinaryField
     {
         public TBytesField(Component AOwner) : base(AOwner) { FDataType = TFieldType.ftBytes; Size = 16; }
+        public new class _Class : TField._Class { public static new _Class fContainer = new _Class(); public _Class() : base(typeof(TBytesField)) { } }
         protected internal override int GetDataSize() => Size;
     }
     public class TVarBytesField : TBytesField
@@ -399,6 +412,11 @@ namespace Borland.Vcl
     {
         public TBlobField(Component AOwner) : base(AOwner) { FDataType = TFieldType.ftBlob; }
         public TBlobType BlobType { get => FDataType; set => FDataType = value; }
+        public class __n637a8b8d7df93ea0319a9172 : __n0a334d9a714ffb93c2afa89e
+        {
+            public static new __n637a8b8d7df93ea0319a9172 __nb235c1e93c71e7796b98d39c = new __n637a8b8d7df93ea0319a9172();
+            public __n637a8b8d7df93ea0319a9172() : base(typeof(TBlobField)) { }
+        }
         public override bool IsBlob() => true;
         public bool Modified { get; set; }
         protected internal virtual byte[] ReadBlob()
@@ -431,6 +449,12 @@ namespace Borland.Vcl
     public class TMemoField : TBlobField
     {
         public TMemoField(Component AOwner) : base(AOwner) { FDataType = TFieldType.ftMemo; }
+        /// <summary>The memo field class reference (singleton Instance).</summary>
+        public class MemoFieldFactoryBase : __n0a334d9a714ffb93c2afa89e
+        {
+            public static MemoFieldFactoryBase Instance = new MemoFieldFactoryBase();
+            public MemoFieldFactoryBase() : base(typeof(TMemoField)) { }
+        }
         protected internal override object GetAsVariant() { var b = ReadBlob(); return b == null || b.Length == 0 ? DBNull.Value : (object)Encoding.Default.GetString(b); }
     }
     public class TWideMemoField : TBlobField

@@ -10,9 +10,21 @@ using Borland.Delphi;
 namespace Borland.Vcl
 {
     public enum TAlign { alNone, alTop, alBottom, alLeft, alRight, alClient, alCustom }
-    public enum TModalResult { mrNone, mrOk, mrCancel, mrAbort, mrRetry, mrIgnore, mrYes, mrNo, mrAll, mrNoToAll, mrYesToAll }
+    /// <summary>A modal result: an integer with the mr* names (0 means none).</summary>
+    public struct TModalResult
+    {
+        public readonly int Value;
+        public TModalResult(int v) { Value = v; }
+        public static readonly TModalResult mrNone = 0, mrOk = 1, mrCancel = 2, mrAbort = 3, mrRetry = 4, mrIgnore = 5, mrYes = 6, mrNo = 7, mrAll = 8, mrNoToAll = 9, mrYesToAll = 10;
+        public static implicit operator int(TModalResult m) => m.Value;
+        public static implicit operator TModalResult(int v) => new TModalResult(v);
+        public static bool operator ==(TModalResult a, TModalResult b) => a.Value == b.Value;
+        public static bool operator !=(TModalResult a, TModalResult b) => a.Value != b.Value;
+        public override bool Equals(object o) => o is TModalResult m && m.Value == Value;
+        public override int GetHashCode() => Value;
+    }
     public enum TCursor : short { crDefault = 0, crArrow = -2, crIBeam = -4, crHourGlass = -11, crSQLWait = -17, crHandPoint = -21 }
-    public enum TColor { clBlack = 0, clMaroon = 0x80, clGreen = 0x8000, clNavy = 0x800000, clGray = 0x808080, clRed = 0xFF, clBlue = 0xFF0000, clWhite = 0xFFFFFF,
+    public enum TColor { clBlack = 0, clMaroon = 0x80, clGreen = 0x8000, clNavy = 0x800000, clGray = 0x808080, clRed = 0xFF, clBlue = 0xFF0000, clYellow = 0xFFFF, clLime = 0xFF00, clSilver = 0xC0C0C0, clWhite = 0xFFFFFF,
         clBtnFace = unchecked((int)0xFF00000F), clWindow = unchecked((int)0xFF000005), clWindowText = unchecked((int)0xFF000008), clNone = 0x1FFFFFFF }
     [Flags] public enum TFontStyles { fsBold = 1, fsItalic = 2, fsUnderline = 4, fsStrikeOut = 8 }
     public enum TFontStyle { fsBold, fsItalic, fsUnderline, fsStrikeOut }
@@ -25,7 +37,13 @@ namespace Borland.Vcl
     public enum TMsgDlgType { mtWarning, mtError, mtInformation, mtConfirmation, mtCustom }
     [Flags] public enum TMsgDlgButtons { mbYes = 1, mbNo = 2, mbOK = 4, mbCancel = 8, mbAbort = 16, mbRetry = 32, mbIgnore = 64, mbAll = 128, mbNoToAll = 256, mbYesToAll = 512, mbHelp = 1024 }
     public delegate void TKeyEvent(object Sender, ref ushort Key, TShiftState Shift);
+    public delegate void TKeyPressEvent(object Sender, ref char Key);
     public delegate void TCloseEvent(object Sender, ref TCloseAction Action);
+    public enum TWindowState { wsNormal, wsMinimized, wsMaximized }
+    [Flags] public enum TAnchors { akLeft = 1, akTop = 2, akRight = 4, akBottom = 8 }
+    public enum TBrushStyle { bsSolid, bsClear, bsHorizontal, bsVertical, bsFDiagonal, bsBDiagonal, bsCross, bsDiagCross }
+    public class TBrush : TPersistent { public TColor Color { get; set; } = TColor.clWhite; public TBrushStyle Style { get; set; } }
+    public class TPen : TPersistent { public TColor Color { get; set; } = TColor.clBlack; public int Width { get; set; } = 1; }
     public enum TCloseAction { caNone, caHide, caFree, caMinimize }
 
     public class TFont : TPersistent
@@ -50,6 +68,8 @@ namespace Borland.Vcl
         public int Width => Image?.Width ?? 0;
         public int Height => Image?.Height ?? 0;
         public void LoadFromFile(string FileName) => Image = new System.Drawing.Bitmap(FileName);
+        public IntPtr Handle { get => Image?.GetHbitmap() ?? IntPtr.Zero; set => Image = value == IntPtr.Zero ? null : System.Drawing.Image.FromHbitmap(value); }
+        public IntPtr ReleaseHandle() { var h = Handle; Image = null; return h; }
         public override void Destroy() => Image?.Dispose();
     }
     public class TCanvas : TPersistent
@@ -57,6 +77,17 @@ namespace Borland.Vcl
         public TFont Font { get; } = new TFont();
         /// <summary>Width of a text in pixels, in the canvas font.</summary>
         public int TextWidth(string Text) { using (var f = Font.ToFont()) return WF.TextRenderer.MeasureText(Text ?? "", f).Width; }
+        /// <summary>Draws text clipped to a rectangle, when the canvas has a surface to draw on.</summary>
+        public void TextRect(TRect Rect, int X, int Y, string Text)
+        {
+            if (Graphics == null) return;
+            using (var f = Font.ToFont()) WF.TextRenderer.DrawText(Graphics, Text ?? "", f, new System.Drawing.Rectangle(X, Y, Rect.Right - X, Rect.Bottom - Y), System.Drawing.Color.Black);
+        }
+        public System.Drawing.Graphics Graphics { get; set; }
+        public TBrush Brush { get; } = new TBrush();
+        public TPen Pen { get; } = new TPen();
+        public void TextOut(int X, int Y, string Text) { if (Graphics == null) return; using (var f = Font.ToFont()) WF.TextRenderer.DrawText(Graphics, Text ?? "", f, new System.Drawing.Point(X, Y), System.Drawing.Color.Black); }
+        public void FillRect(TRect Rect) { if (Graphics == null) return; using (var b = new System.Drawing.SolidBrush(System.Drawing.ColorTranslator.FromWin32((int)Brush.Color & 0xFFFFFF))) Graphics.FillRectangle(b, Rect.Left, Rect.Top, Rect.Right - Rect.Left, Rect.Bottom - Rect.Top); }
         public int TextHeight(string Text) { using (var f = Font.ToFont()) return WF.TextRenderer.MeasureText(Text ?? "", f).Height; }
     }
 
@@ -66,7 +97,7 @@ namespace Borland.Vcl
         protected internal WF.Control FControl;
         TWinControl parent; TFont font; TAlign align;
         internal static readonly System.Runtime.CompilerServices.ConditionalWeakTable<WF.Control, TControl> Owners = new System.Runtime.CompilerServices.ConditionalWeakTable<WF.Control, TControl>();
-        public TControl(Component AOwner) : base(AOwner) { FControl = CreateNative(); Owners.Add(FControl, this); FControl.Click += (s, e) => Click(); }
+        public TControl(Component AOwner) : base(AOwner) { FControl = CreateNative(); Owners.Add(FControl, this); FControl.Click += (s, e) => Click(); FControl.DoubleClick += (s, e) => OnDblClick?.Invoke(this); }
         protected internal virtual WF.Control CreateNative() => new WF.Control();
         public WF.Control NativeControl => FControl;
         protected internal override void SetName(string NewName) { base.SetName(NewName); FControl.Name = NewName ?? ""; }
@@ -92,8 +123,16 @@ namespace Borland.Vcl
             get => align;
             set { align = value; FControl.Dock = value == TAlign.alTop ? WF.DockStyle.Top : value == TAlign.alBottom ? WF.DockStyle.Bottom : value == TAlign.alLeft ? WF.DockStyle.Left : value == TAlign.alRight ? WF.DockStyle.Right : value == TAlign.alClient ? WF.DockStyle.Fill : WF.DockStyle.None; }
         }
-        public TNotifyEvent OnClick;
+        public TNotifyEvent OnClick, OnDblClick;
         protected internal virtual void Click() => OnClick?.Invoke(this);
+        public int HelpContext { get; set; }
+        public TAnchors Anchors { get; set; } = TAnchors.akLeft | TAnchors.akTop;
+        public TRect BoundsRect { get => new TRect(Left, Top, Left + Width, Top + Height); set => FControl.SetBounds(value.Left, value.Top, value.Right - value.Left, value.Bottom - value.Top); }
+        public TPoint ClientToScreen(TPoint Point) { var p = FControl.PointToScreen(new System.Drawing.Point(Point.X, Point.Y)); return new TPoint(p.X, p.Y); }
+        public TPoint ScreenToClient(TPoint Point) { var p = FControl.PointToClient(new System.Drawing.Point(Point.X, Point.Y)); return new TPoint(p.X, p.Y); }
+        public virtual void Update() => FControl.Update();
+        public void Repaint() => FControl.Refresh();
+        public void Invalidate() => FControl.Invalidate();
         public void Show() => Visible = true;
         public void Hide() => Visible = false;
         public void Refresh() => FControl.Refresh();
@@ -109,22 +148,36 @@ namespace Borland.Vcl
             public static __n4ca8c4fc9c8d6b046098b255 __nb235c1e93c71e7796b98d39c = new __n4ca8c4fc9c8d6b046098b255();
             public __n4ca8c4fc9c8d6b046098b255() : base(typeof(TControl)) { }
             public __n4ca8c4fc9c8d6b046098b255(Type t) : base(t) { }
-            public virtual object __n44d8890f883820620ec58307(Component AOwner) => Activator.CreateInstance(InstanceType, AOwner);
+            public virtual object __n44d8890f883820620ec58307(Component AOwner) => Activator.CreateInstance(InstanceType(), AOwner);
         }
     }
     public class TGraphicControl : TControl { public TGraphicControl(Component AOwner) : base(AOwner) { } public TCanvas Canvas { get; } = new TCanvas(); }
     public class TWinControl : TControl
     {
-        public TWinControl(Component AOwner) : base(AOwner) { }
+        public TWinControl(Component AOwner) : base(AOwner)
+        {
+            FControl.KeyPress += (s, e) => { var k = e.KeyChar; KeyPress(ref k); if (k == '\0') e.Handled = true; else e.KeyChar = k; };
+            FControl.KeyDown += (s, e) => { var k = (ushort)e.KeyCode; KeyDown(ref k, (e.Shift ? TShiftState.ssShift : 0) | (e.Alt ? TShiftState.ssAlt : 0) | (e.Control ? TShiftState.ssCtrl : 0)); if (k == 0) e.Handled = true; };
+        }
+        public TKeyPressEvent OnKeyPress;
+        protected internal virtual void KeyDown(ref ushort Key, TShiftState Shift) { if (OnKeyDown != null) OnKeyDown(this, ref Key, Shift); }
+        protected internal virtual void KeyPress(ref char Key) { if (OnKeyPress != null) OnKeyPress(this, ref Key); }
         public IntPtr Handle => FControl.Handle;
         public bool HandleAllocated() => FControl.IsHandleCreated;
         public int ControlCount => FControl.Controls.Count;
+        public TControl get_Controls(int Index) => TControl.Owners.TryGetValue(FControl.Controls[Index], out var c) ? c : null;
         public bool TabStop { get => FControl.TabStop; set => FControl.TabStop = value; }
         public int TabOrder { get => FControl.TabIndex; set => FControl.TabIndex = value; }
         public bool Focused() => FControl.Focused;
         public bool CanFocus() => FControl.CanFocus;
         public virtual void SetFocus() => FControl.Focus();
         public TBevelCut BevelInner { get; set; }
+        public class __n5ba6374a88a2a02f3be7817a : TControl.__n4ca8c4fc9c8d6b046098b255
+        {
+            public static new __n5ba6374a88a2a02f3be7817a __nb235c1e93c71e7796b98d39c = new __n5ba6374a88a2a02f3be7817a();
+            public __n5ba6374a88a2a02f3be7817a() : base(typeof(TWinControl)) { }
+            public __n5ba6374a88a2a02f3be7817a(Type t) : base(t) { }
+        }
         public TBevelCut BevelOuter { get; set; }
         public TNotifyEvent OnEnter, OnExit;
         public TKeyEvent OnKeyDown;
@@ -134,19 +187,33 @@ namespace Borland.Vcl
     /// <summary>A form: a Windows Forms Form shown modeless or modal.</summary>
     public class TCustomForm : TWinControl
     {
-        public enum __n0be0df517a220723ab663310 { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop }
-        public enum __n42ae3995bb5a27f8201ec102 { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop }
-        public enum FormStyleKind { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop }
-        public enum CreateMode { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop }
-        public enum TBorderStyle { bsNone, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
+        // The form-creation mode / border style argument of the (owner, dummy, mode) constructor, under each name the parts give it.
+        public enum __n0be0df517a220723ab663310 { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
+        public enum __n42ae3995bb5a27f8201ec102 { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
+        public enum FormStyleKind { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
+        public enum CreateMode { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
+        public enum TBorderStyle { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
+        public enum __BorderStyleDefault { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
+        public enum TCreateNew { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
+        public enum TCreateMode { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
+        public enum TFormStyle { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
+        public enum TCreateNewKind { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
+        public enum TCreateNewMarker { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
         TModalResult modalResult;
+        public TCustomForm() : this(null) { }
         public TCustomForm(Component AOwner) : base(AOwner) { Form.FormClosing += (s, e) => DoClosing(e); Form.Shown += (s, e) => OnShow?.Invoke(this); }
         public TCustomForm(Component AOwner, int Dummy) : this(AOwner) { }
-        public TCustomForm(Component AOwner, int Dummy, __n0be0df517a220723ab663310 Style) : this(AOwner) { }
-        public TCustomForm(Component AOwner, int Dummy, __n42ae3995bb5a27f8201ec102 Style) : this(AOwner) { }
-        public TCustomForm(Component AOwner, int Dummy, FormStyleKind Style) : this(AOwner) { }
-        public TCustomForm(Component AOwner, int Dummy, CreateMode Style) : this(AOwner) { }
-        public TCustomForm(Component AOwner, int Dummy, TBorderStyle ABorderStyle) : this(AOwner) { BorderStyle = (TFormBorderStyle)(int)ABorderStyle; }
+        public TCustomForm(Component AOwner, int Dummy, __n0be0df517a220723ab663310 Mode) : this(AOwner) { }
+        public TCustomForm(Component AOwner, int Dummy, __n42ae3995bb5a27f8201ec102 Mode) : this(AOwner) { }
+        public TCustomForm(Component AOwner, int Dummy, FormStyleKind Mode) : this(AOwner) { }
+        public TCustomForm(Component AOwner, int Dummy, CreateMode Mode) : this(AOwner) { }
+        public TCustomForm(Component AOwner, int Dummy, TBorderStyle Mode) : this(AOwner) { }
+        public TCustomForm(Component AOwner, int Dummy, __BorderStyleDefault Mode) : this(AOwner) { }
+        public TCustomForm(Component AOwner, int Dummy, TCreateNew Mode) : this(AOwner) { }
+        public TCustomForm(Component AOwner, int Dummy, TCreateMode Mode) : this(AOwner) { }
+        public TCustomForm(Component AOwner, int Dummy, TFormStyle Mode) : this(AOwner) { }
+        public TCustomForm(Component AOwner, int Dummy, TCreateNewKind Mode) : this(AOwner) { }
+        public TCustomForm(Component AOwner, int Dummy, TCreateNewMarker Mode) : this(AOwner) { }
         protected internal override WF.Control CreateNative() => new WF.Form { StartPosition = WF.FormStartPosition.CenterScreen };
         protected internal WF.Form Form => (WF.Form)FControl;
         public TNotifyEvent OnShow, OnCreate, OnDestroy, OnActivate;
@@ -165,6 +232,11 @@ namespace Borland.Vcl
             get => modalResult;
             set { modalResult = value; if (value != TModalResult.mrNone && Form.Modal) Form.DialogResult = value == TModalResult.mrCancel ? WF.DialogResult.Cancel : WF.DialogResult.OK; }
         }
+        public TWindowState WindowState { get => (TWindowState)(int)Form.WindowState; set => Form.WindowState = (WF.FormWindowState)(int)value; }
+        protected internal virtual void WMActivate(ref TMessage Message) { }
+        protected internal virtual void ActiveChanged() { }
+        public void InsertControl(TControl AControl) => AControl.Parent = this;
+        public void RemoveControl(TControl AControl) { if (AControl.Parent == this) AControl.Parent = null; }
         /// <summary>Shows the form modally and returns its ModalResult.</summary>
         public virtual TModalResult ShowModal()
         {
@@ -187,6 +259,8 @@ namespace Borland.Vcl
             public static new __n26bf162959209fe75a5608a7 __nb235c1e93c71e7796b98d39c = new __n26bf162959209fe75a5608a7();
             public __n26bf162959209fe75a5608a7() : base(typeof(TCustomForm)) { }
             public __n26bf162959209fe75a5608a7(Type t) : base(t) { }
+            public virtual object __n031d950c2947446590b0e203(Component AOwner, int Dummy = 0, __n0be0df517a220723ab663310 AFormClass = default) =>
+                Activator.CreateInstance(InstanceType(), AOwner, Dummy, AFormClass);
         }
     }
     /// <summary>Class of TForm: creates a form of the class it stands for.</summary>
@@ -200,32 +274,47 @@ namespace Borland.Vcl
     {
         public TForm(Component AOwner) : base(AOwner) { }
         public TForm(Component AOwner, int Dummy) : base(AOwner) { }
-        public TForm(Component AOwner, int Dummy, __n0be0df517a220723ab663310 Style) : base(AOwner) { }
-        public TForm(Component AOwner, int Dummy, __n42ae3995bb5a27f8201ec102 Style) : base(AOwner) { }
-        public TForm(Component AOwner, int Dummy, FormStyleKind Style) : base(AOwner) { }
-        public TForm(Component AOwner, int Dummy, CreateMode Style) : base(AOwner) { }
-        public TForm(Component AOwner, int Dummy, TBorderStyle ABorderStyle) : base(AOwner, Dummy, ABorderStyle) { }
+        public TForm(Component AOwner, int Dummy, __n0be0df517a220723ab663310 Mode) : base(AOwner, Dummy, Mode) { }
+        public TForm(Component AOwner, int Dummy, __n42ae3995bb5a27f8201ec102 Mode) : base(AOwner, Dummy, Mode) { }
+        public TForm(Component AOwner, int Dummy, FormStyleKind Mode) : base(AOwner, Dummy, Mode) { }
+        public TForm(Component AOwner, int Dummy, CreateMode Mode) : base(AOwner, Dummy, Mode) { }
+        public TForm(Component AOwner, int Dummy, TBorderStyle Mode) : base(AOwner, Dummy, Mode) { }
+        public TForm(Component AOwner, int Dummy, __BorderStyleDefault Mode) : base(AOwner, Dummy, Mode) { }
+        public TForm(Component AOwner, int Dummy, TCreateNew Mode) : base(AOwner, Dummy, Mode) { }
+        public TForm(Component AOwner, int Dummy, TCreateMode Mode) : base(AOwner, Dummy, Mode) { }
+        public TForm(Component AOwner, int Dummy, TFormStyle Mode) : base(AOwner, Dummy, Mode) { }
+        public TForm(Component AOwner, int Dummy, TCreateNewKind Mode) : base(AOwner, Dummy, Mode) { }
+        public TForm(Component AOwner, int Dummy, TCreateNewMarker Mode) : base(AOwner, Dummy, Mode) { }
         /// <summary>The form class reference: creates the form through its (owner) or (owner, dummy, style) constructor.</summary>
         public class __n5b1e0a34e8ae09a62a0eb5a3 : TFormClass
         {
             public static new __n5b1e0a34e8ae09a62a0eb5a3 __nb235c1e93c71e7796b98d39c = new __n5b1e0a34e8ae09a62a0eb5a3();
             public __n5b1e0a34e8ae09a62a0eb5a3() : base(typeof(TForm)) { }
             public __n5b1e0a34e8ae09a62a0eb5a3(Type t) : base(t) { }
-            public virtual object __n031d950c2947446590b0e203(Component AOwner, int Dummy = 0, __n0be0df517a220723ab663310 AFormClass = default) =>
-                Activator.CreateInstance(InstanceType, AOwner, Dummy, AFormClass);
         }
         public class _Class : __n5b1e0a34e8ae09a62a0eb5a3
         {
             public static _Class fContainer = new _Class();
             public _Class() : base(typeof(TForm)) { }
-            public virtual object Create(Component AOwner, int Dummy, TBorderStyle _BorderStyle) => Activator.CreateInstance(InstanceType, AOwner, Dummy, _BorderStyle);
+            public virtual object Create(Component AOwner, int Dummy, TBorderStyle _BorderStyle) => Activator.CreateInstance(InstanceType(), AOwner, Dummy, _BorderStyle);
         }
     }
     public class TFrame : TWinControl { public TFrame(Component AOwner) : base(AOwner) { } protected internal override WF.Control CreateNative() => new WF.UserControl(); }
     public class TScrollBox : TWinControl { public TScrollBox(Component AOwner) : base(AOwner) { } protected internal override WF.Control CreateNative() => new WF.Panel { AutoScroll = true }; }
 
     // ---- standard controls ----
-    public class TCustomStaticText : TWinControl { public TCustomStaticText(Component AOwner) : base(AOwner) { } protected internal override WF.Control CreateNative() => new WF.Label { AutoSize = true }; public TAlignment Alignment { get; set; } }
+    public class TCustomStaticText : TWinControl
+    {
+        public TCustomStaticText() : this(null) { }
+        public TCustomStaticText(Component AOwner) : base(AOwner) { }
+        protected internal override WF.Control CreateNative() => new WF.Label { AutoSize = true };
+        public TAlignment Alignment { get; set; }
+        public class __n099ba22332f3e4659fffb8bf : TControl.__n4ca8c4fc9c8d6b046098b255
+        {
+            public static new __n099ba22332f3e4659fffb8bf __nb235c1e93c71e7796b98d39c = new __n099ba22332f3e4659fffb8bf();
+            public __n099ba22332f3e4659fffb8bf() : base(typeof(TCustomStaticText)) { }
+        }
+    }
     public class TStaticText : TCustomStaticText { public TStaticText(Component AOwner) : base(AOwner) { } }
     public class TLabel : TGraphicControl
     {
@@ -238,12 +327,24 @@ namespace Borland.Vcl
         public TAlignment Alignment { get; set; }
     }
     public class TBevel : TGraphicControl { public TBevel(Component AOwner) : base(AOwner) { } protected internal override WF.Control CreateNative() => new WF.Label { BorderStyle = WF.BorderStyle.Fixed3D }; }
-    public class TShape : TGraphicControl { public TShape(Component AOwner) : base(AOwner) { } }
+    public class TShape : TGraphicControl { public TShape(Component AOwner) : base(AOwner) { } public TBrush Brush { get; } = new TBrush(); public TPen Pen { get; } = new TPen(); }
+    public class TIcon : TPersistent
+    {
+        public System.Drawing.Icon Icon { get; set; }
+        public IntPtr Handle { get => Icon?.Handle ?? IntPtr.Zero; set => Icon = value == IntPtr.Zero ? null : System.Drawing.Icon.FromHandle(value); }
+    }
+    /// <summary>A picture: a bitmap or an icon.</summary>
+    public class TPicture : TPersistent
+    {
+        public TBitmap Bitmap { get; } = new TBitmap();
+        public TIcon Icon { get; } = new TIcon();
+        public void LoadFromFile(string FileName) => Bitmap.LoadFromFile(FileName);
+    }
     public class TImage : TGraphicControl
     {
         public TImage(Component AOwner) : base(AOwner) { }
         protected internal override WF.Control CreateNative() => new WF.PictureBox();
-        public TBitmap Picture { get; } = new TBitmap();
+        public TPicture Picture { get; } = new TPicture();
     }
     public class TCustomEdit : TWinControl
     {
@@ -339,6 +440,8 @@ namespace Borland.Vcl
         public TCustomComboBox(Component AOwner) : base(AOwner) { Items = new TListStrings(((WF.ComboBox)FControl).Items); FControl.TextChanged += (s, e) => OnChange?.Invoke(this); }
         protected internal override WF.Control CreateNative() => new WF.ComboBox();
         public TStrings Items { get; }
+        public void Clear() { Items.Clear(); FControl.Text = ""; }
+        public bool DroppedDown { get => ((WF.ComboBox)FControl).DroppedDown; set => ((WF.ComboBox)FControl).DroppedDown = value; }
         public TNotifyEvent OnChange, OnDropDown;
         public int ItemIndex { get => ((WF.ComboBox)FControl).SelectedIndex; set => ((WF.ComboBox)FControl).SelectedIndex = value; }
         public int DropDownCount { get => ((WF.ComboBox)FControl).MaxDropDownItems; set => ((WF.ComboBox)FControl).MaxDropDownItems = Math.Max(1, value); }
@@ -356,6 +459,8 @@ namespace Borland.Vcl
         public bool get_Selected(int Index) => ((WF.ListBox)FControl).GetSelected(Index);
         public void set_Selected(int Index, bool Value) => ((WF.ListBox)FControl).SetSelected(Index, Value);
         public int SelCount => ((WF.ListBox)FControl).SelectedIndices.Count;
+        public bool Sorted { get => ((WF.ListBox)FControl).Sorted; set => ((WF.ListBox)FControl).Sorted = value; }
+        public TCanvas Canvas { get; } = new TCanvas();
     }
     public class TCustomPanel : TCustomControl { public TCustomPanel(Component AOwner) : base(AOwner) { } protected internal override WF.Control CreateNative() => new WF.Panel(); }
     public class TPanel : TCustomPanel { public TPanel(Component AOwner) : base(AOwner) { } }
@@ -406,8 +511,80 @@ namespace Borland.Vcl
         public int get_ColWidths(int Index) => widths.TryGetValue(Index, out var w) ? w : 64;
         public void set_ColWidths(int Index, int Value) => widths[Index] = Value;
         public int DefaultRowHeight { get; set; } = 24;
+        /// <summary>The screen rectangle of a cell (from the column widths and the row height).</summary>
+        public TRect CellRect(int ACol, int ARow) { int x = 0; for (int i = 0; i < ACol; i++) x += get_ColWidths(i) + 1; int y = ARow * (DefaultRowHeight + 1); return new TRect(x, y, x + get_ColWidths(ACol), y + DefaultRowHeight); }
     }
-    public class TListView : TWinControl { public TListView(Component AOwner) : base(AOwner) { } protected internal override WF.Control CreateNative() => new WF.ListView(); }
+    public enum TItemChange { ctText, ctImage, ctState }
+    [Flags] public enum TGridDrawState { gdSelected = 1, gdFocused = 2, gdFixed = 4 }
+    public delegate void TLVChangeEvent(object Sender, TListItem Item, TItemChange Change);
+    public class TListItem : TPersistent
+    {
+        public string Caption { get; set; } = "";
+        public TStrings SubItems { get; } = new TStringList();
+        public object Data { get; set; }
+        public bool Selected { get; set; }
+        public bool Checked { get; set; }
+        public int Index { get; internal set; }
+    }
+    public class TListView : TWinControl
+    {
+        public TListView(Component AOwner) : base(AOwner) { }
+        protected internal override WF.Control CreateNative() => new WF.ListView { View = WF.View.Details };
+        public TLVChangeEvent OnChange;
+    }
+
+    [Flags] public enum TOpenOptions { ofReadOnly = 1, ofOverwritePrompt = 2, ofHideReadOnly = 4, ofNoChangeDir = 8, ofShowHelp = 16, ofNoValidate = 32, ofAllowMultiSelect = 64, ofExtensionDifferent = 128, ofPathMustExist = 256, ofFileMustExist = 512, ofCreatePrompt = 1024, ofShareAware = 2048, ofNoReadOnlyReturn = 4096, ofNoTestFileCreate = 8192, ofEnableSizing = 16384 }
+    public enum TOpenOption { ofReadOnly, ofOverwritePrompt, ofHideReadOnly, ofNoChangeDir, ofShowHelp, ofNoValidate, ofAllowMultiSelect, ofExtensionDifferent, ofPathMustExist, ofFileMustExist, ofCreatePrompt, ofShareAware, ofNoReadOnlyReturn, ofNoTestFileCreate, ofEnableSizing }
+    /// <summary>A file-open dialog over the Windows Forms one.</summary>
+    public class TOpenDialog : TComponent
+    {
+        public TOpenDialog(Component AOwner) : base(AOwner) { }
+        public string FileName { get; set; } = "";
+        public string Filter { get; set; } = "";
+        public int FilterIndex { get; set; } = 1;
+        public string DefaultExt { get; set; } = "";
+        public string InitialDir { get; set; } = "";
+        public string Title { get; set; } = "";
+        public TOpenOptions Options { get; set; } = TOpenOptions.ofHideReadOnly | TOpenOptions.ofEnableSizing;
+        public TStrings Files { get; } = new TStringList();
+        protected internal virtual WF.FileDialog CreateDialog() => new WF.OpenFileDialog { Multiselect = (Options & TOpenOptions.ofAllowMultiSelect) != 0, CheckFileExists = (Options & TOpenOptions.ofFileMustExist) != 0 };
+        /// <summary>Shows the dialog; true when the user chose a file (FileName and Files then hold it).</summary>
+        public virtual bool Execute()
+        {
+            using (var d = CreateDialog())
+            {
+                d.FileName = FileName; d.Filter = Filter; d.FilterIndex = FilterIndex; d.DefaultExt = DefaultExt; d.InitialDirectory = InitialDir; d.Title = Title;
+                if (d.ShowDialog() != WF.DialogResult.OK) return false;
+                FileName = d.FileName; FilterIndex = d.FilterIndex; Files.Clear(); foreach (var f in d.FileNames) Files.Add(f);
+                return true;
+            }
+        }
+    }
+    public class TSaveDialog : TOpenDialog
+    {
+        public TSaveDialog(Component AOwner) : base(AOwner) { }
+        protected internal override WF.FileDialog CreateDialog() => new WF.SaveFileDialog { OverwritePrompt = (Options & TOpenOptions.ofOverwritePrompt) != 0 };
+    }
+    public class TBitBtn : TButton { public TBitBtn(Component AOwner) : base(AOwner) { } public TBitmap Glyph { get; } = new TBitmap(); }
+    /// <summary>A container of non-visual components.</summary>
+    public class TDataModule : TComponent { public TDataModule(Component AOwner) : base(AOwner) { } public TNotifyEvent OnCreate, OnDestroy; }
+    /// <summary>An action: a named command with its enabled/checked state.</summary>
+    public class TAction : TBasicAction
+    {
+        public TAction(Component AOwner) : base(AOwner) { }
+        public string Caption { get; set; } = "";
+        public string Category { get; set; } = "";
+        public string Hint { get; set; } = "";
+        public bool Enabled { get; set; } = true;
+        public bool Checked { get; set; }
+        public bool Visible { get; set; } = true;
+        public int ShortCut { get; set; }
+        public int ImageIndex { get; set; } = -1;
+        public TNotifyEvent OnUpdate;
+        public override bool Update() { if (OnUpdate == null) return false; OnUpdate(this); return true; }
+    }
+    public class TActionList : TComponent { public TActionList(Component AOwner) : base(AOwner) { } }
+    public class TActionManager : TActionList { public TActionManager(Component AOwner) : base(AOwner) { } }
 
     /// <summary>A timer component: OnTimer every Interval milliseconds while Enabled.</summary>
     public class TTimer : TComponent
@@ -462,7 +639,7 @@ namespace Borland.Vcl.Units
     public static class Controls
     {
         public const TCursor crDefault = TCursor.crDefault, crHourGlass = TCursor.crHourGlass, crSQLWait = TCursor.crSQLWait, crArrow = TCursor.crArrow;
-        public const TModalResult mrNone = TModalResult.mrNone, mrOk = TModalResult.mrOk, mrCancel = TModalResult.mrCancel, mrYes = TModalResult.mrYes, mrNo = TModalResult.mrNo, mrAbort = TModalResult.mrAbort, mrRetry = TModalResult.mrRetry, mrIgnore = TModalResult.mrIgnore, mrAll = TModalResult.mrAll;
+        public const int mrNone = 0, mrOk = 1, mrCancel = 2, mrAbort = 3, mrRetry = 4, mrIgnore = 5, mrYes = 6, mrNo = 7, mrAll = 8, mrNoToAll = 9, mrYesToAll = 10;
         /// <summary>The VCL control whose window handle this is.</summary>
         public static TWinControl FindControl(IntPtr Handle) => WF.Control.FromHandle(Handle) is WF.Control c && TControl.Owners.TryGetValue(c, out var v) ? v as TWinControl : null;
     }

@@ -14,3 +14,12 @@ namespace Borland.Vcl.Controls { public static class NamespaceMarker { } }
 namespace Borland.Vcl.Consts { public static class NamespaceMarker { } }
 namespace Borland.Vcl.Classes { public static class NamespaceMarker { } }
 namespace Borland.Vcl.Buttons { public static class NamespaceMarker { } }
+namespace Borland.Vcl.Windows { public static class NamespaceMarker { } }
+namespace Borland.Vcl.WinUtils { public static class NamespaceMarker { } }
+namespace Borland.Vcl.SyncObjs { public static class NamespaceMarker { } }
+namespace Borland.Vcl.StrUtils { public static class NamespaceMarker { } }
+namespace Borland.Vcl.Db { public static class NamespaceMarker { } }
+namespace Borland.Vcl.DB { public static class NamespaceMarker { } }
+namespace Borland.Vcl.Registry { public static class NamespaceMarker { } }
+namespace Borland.Vcl.ComCtrls { public static class NamespaceMarker { } }
+namespace Borland.Vcl.DBCtrls { public static class NamespaceMarker { } }

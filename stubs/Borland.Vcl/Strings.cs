@@ -28,6 +28,8 @@ namespace Borland.Vcl
         public virtual int Capacity { get => Count; set { } }
 
         public string this[int Index] { get => Get(Index); set => Put(Index, value); }
+        /// <summary>Values[Name]: the value part of the Name=Value line.</summary>
+        public TStringsValues Values => new TStringsValues(this);
         public string get_Strings(int Index) => Get(Index);
         public void set_Strings(int Index, string Value) => Put(Index, Value);
         public object get_Objects(int Index) => GetObject(Index);
@@ -169,6 +171,13 @@ namespace Borland.Vcl
         public virtual void SaveToFile(string FileName) => File.WriteAllText(FileName, Text, Encoding.Default);
         public IEnumerator GetEnumerator() { for (int i = 0; i < Count; i++) yield return Get(i); }
         public override string ToString() => Text;
+    }
+
+    public struct TStringsValues
+    {
+        readonly TStrings owner;
+        public TStringsValues(TStrings Owner) { owner = Owner; }
+        public string this[string Name] { get => owner.get_Values(Name); set => owner.set_Values(Name, value); }
     }
 
     /// <summary>A TStrings that stores its strings, optionally sorted, with duplicate control and OnChange/OnChanging.</summary>

@@ -12,6 +12,8 @@ namespace Borland.Vcl
 {
     /// <summary>Marks a method result or parameter as a COM HRESULT.</summary>
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class HRESULTAttribute : Attribute { }
+    /// <summary>Marks a method result or parameter as a bitmap handle.</summary>
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class HBITMAPAttribute : Attribute { }
     public enum TFloatFormat { ffGeneral, ffExponent, ffFixed, ffNumber, ffCurrency }
     [Flags] public enum TReplaceFlags { rfReplaceAll = 1, rfIgnoreCase = 2 }
     public enum TReplaceFlag { rfReplaceAll, rfIgnoreCase }
@@ -30,7 +32,7 @@ namespace Borland.Vcl
     {
         static Exception Make(TClass cls, string msg)
         {
-            var t = cls?.InstanceType ?? typeof(Exception);
+            var t = cls?.InstanceType() ?? typeof(Exception);
             try { return (Exception)Activator.CreateInstance(t, msg); }
             catch (MissingMethodException) { return new Exception(msg); }
         }
@@ -80,7 +82,7 @@ namespace Borland.Vcl.Units
         public static string FloatToStrF(double Value, TFloatFormat Format, int Precision, int Digits) =>
             Format == TFloatFormat.ffFixed ? Value.ToString("F" + Digits, Nfi()) : Format == TFloatFormat.ffNumber ? Value.ToString("N" + Digits, Nfi()) :
             Format == TFloatFormat.ffExponent ? Value.ToString("E" + Math.Max(0, Precision - 1), Nfi()) : Value.ToString("G" + Precision, Nfi());
-        public static string FormatFloat(string Format, double Value) => Value.ToString(Format.Replace(",", ","), Nfi());
+        public static string FormatFloat(string Format, double Value) => Value.ToString(Format, Nfi());
         public static string BoolToStr(bool B, bool UseBoolStrs = false) => UseBoolStrs ? (B ? "True" : "False") : (B ? "-1" : "0");
         public static bool TryStrToBool(string S, out bool Value)
         {
@@ -208,14 +210,16 @@ namespace Borland.Vcl.Units
             if (Year < 1 || Year > 9999 || Month < 1 || Month > 12 || Day < 1 || Day > DateTime.DaysInMonth(Year, Month)) return false;
             Date = new DateTime(Year, Month, Day); return true;
         }
-        public static DateTime EncodeDate(int Year, int Month, int Day) => TryEncodeDate(Year, Month, Day, out var d) ? d : throw new EConvertError("Invalid argument to date encode");
+        public static bool TryEncodeDate(int Year, int Month, int Day, out TDateTime Date) { var r = TryEncodeDate(Year, Month, Day, out DateTime d); Date = d; return r; }
+        public static bool TryEncodeTime(int Hour, int Min, int Sec, int MSec, out TDateTime Time) { var r = TryEncodeTime(Hour, Min, Sec, MSec, out DateTime d); Time = d; return r; }
+        public static DateTime EncodeDate(int Year, int Month, int Day) => TryEncodeDate(Year, Month, Day, out DateTime d) ? d : throw new EConvertError("Invalid argument to date encode");
         public static bool TryEncodeTime(int Hour, int Min, int Sec, int MSec, out DateTime Time)
         {
             Time = default;
             if (Hour < 0 || Hour > 23 || Min < 0 || Min > 59 || Sec < 0 || Sec > 59 || MSec < 0 || MSec > 999) return false;
             Time = DateTime.FromOADate(0).Add(new TimeSpan(0, Hour, Min, Sec, MSec)); return true;
         }
-        public static DateTime EncodeTime(int Hour, int Min, int Sec, int MSec) => TryEncodeTime(Hour, Min, Sec, MSec, out var t) ? t : throw new EConvertError("Invalid argument to time encode");
+        public static DateTime EncodeTime(int Hour, int Min, int Sec, int MSec) => TryEncodeTime(Hour, Min, Sec, MSec, out DateTime t) ? t : throw new EConvertError("Invalid argument to time encode");
         public static void DecodeDate(DateTime Date, out ushort Year, out ushort Month, out ushort Day) { Year = (ushort)Date.Year; Month = (ushort)Date.Month; Day = (ushort)Date.Day; }
         public static void DecodeTime(DateTime Time, out ushort Hour, out ushort Min, out ushort Sec, out ushort MSec) { Hour = (ushort)Time.Hour; Min = (ushort)Time.Minute; Sec = (ushort)Time.Second; MSec = (ushort)Time.Millisecond; }
         public static string DateTimeToStr(DateTime DateTime) => DateTime.ToString(DateTime.TimeOfDay == TimeSpan.Zero ? ShortDateFormat : ShortDateFormat + " " + LongTimeFormat);
@@ -249,8 +253,10 @@ namespace Borland.Vcl.Units
         public static string ExpandFileName(string FileName) => Path.GetFullPath(FileName);
         public static string IncludeTrailingPathDelimiter(string S) => string.IsNullOrEmpty(S) || S.EndsWith("\\") || S.EndsWith("/") ? S ?? "" : S + Path.DirectorySeparatorChar;
         public static string IncludeTrailingBackslash(string S) => IncludeTrailingPathDelimiter(S);
-        public static IntPtr FileCreate(string FileName) => new FileStream(FileName, FileMode.Create).SafeFileHandle.DangerousGetHandle();
-        public static void FileClose(IntPtr Handle) { }
+        static readonly Dictionary<IntPtr, FileStream> files = new Dictionary<IntPtr, FileStream>();
+        /// <summary>Creates (or empties) a file and returns its handle; FileClose closes it.</summary>
+        public static IntPtr FileCreate(string FileName) { var f = new FileStream(FileName, FileMode.Create); var h = f.SafeFileHandle.DangerousGetHandle(); lock (files) files[h] = f; return h; }
+        public static void FileClose(IntPtr Handle) { FileStream f; lock (files) { if (!files.TryGetValue(Handle, out f)) return; files.Remove(Handle); } f.Dispose(); }
         public static int FindFirst(string Path, int Attr, out TSearchRec F)
         {
             F = new TSearchRec { Mask = Attr };
@@ -309,11 +315,13 @@ namespace Borland.Vcl.Units
         public static bool TryEncodeDateTime(ushort AYear, ushort AMonth, ushort ADay, ushort AHour, ushort AMinute, ushort ASecond, ushort AMilliSecond, out DateTime AValue)
         {
             AValue = default;
-            if (!SysUtils.TryEncodeDate(AYear, AMonth, ADay, out var d) || !SysUtils.TryEncodeTime(AHour, AMinute, ASecond, AMilliSecond, out var t)) return false;
+            if (!SysUtils.TryEncodeDate(AYear, AMonth, ADay, out DateTime d) || !SysUtils.TryEncodeTime(AHour, AMinute, ASecond, AMilliSecond, out DateTime t)) return false;
             AValue = d + t.TimeOfDay; return true;
         }
+        public static bool TryEncodeDateTime(ushort AYear, ushort AMonth, ushort ADay, ushort AHour, ushort AMinute, ushort ASecond, ushort AMilliSecond, out TDateTime AValue)
+        { var r = TryEncodeDateTime(AYear, AMonth, ADay, AHour, AMinute, ASecond, AMilliSecond, out DateTime d); AValue = d; return r; }
         public static DateTime EncodeDateTime(ushort AYear, ushort AMonth, ushort ADay, ushort AHour, ushort AMinute, ushort ASecond, ushort AMilliSecond) =>
-            TryEncodeDateTime(AYear, AMonth, ADay, AHour, AMinute, ASecond, AMilliSecond, out var v) ? v : throw new EConvertError("Invalid argument to date encode");
+            TryEncodeDateTime(AYear, AMonth, ADay, AHour, AMinute, ASecond, AMilliSecond, out DateTime v) ? v : throw new EConvertError("Invalid argument to date encode");
     }
 
     /// <summary>Message texts of the SysConst, RTLConsts and DBConsts units.</summary>

@@ -19,4 +19,6 @@ namespace Borland.Vcl.Units
     public static class Grids { }
     public static class ImgList { }
     public static class Consts { }
+    public static class SvcMgr { }
+    public static class ActnList { }
 }

@@ -5,6 +5,8 @@ using Borland.Delphi;
 
 namespace Borland.Vcl
 {
+    /// <summary>Operators of the OleVariant type, called by name.</summary>
+    public static class OleVariantHelper { public static object op_Implicit(object Value) => Value; }
     /// <summary>Operators of the Variant type, called by name.</summary>
     public static class VariantHelper
     {
@@ -24,12 +26,12 @@ namespace Borland.Vcl.Units
             varOleStr = 8, varDispatch = 9, varError = 10, varBoolean = 11, varVariant = 12, varUnknown = 13, varDecimal = 14, varShortInt = 16,
             varByte = 17, varWord = 18, varLongWord = 19, varInt64 = 20, varUInt64 = 21, varChar = 22, varObject = 0x49, varString = 0x100,
             varTypeMask = 0xFFF, varArray = 0x2000, varByRef = 0x4000, varByteArray = varArray | varByte;
-        public static readonly object Null = DBNull.Value;
-        public static readonly object Unassigned = null;
+        public static object Null() => DBNull.Value;
+        public static object Unassigned() => null;
         public static bool VarIsNull(object V) => V is DBNull;
         public static bool VarIsEmpty(object V) => V == null;
         public static bool VarIsClear(object V) => V == null;
-        public static bool VarIsArray(object V) => V is Array && !(V is byte[] b && b.Rank == 1 && false);
+        public static bool VarIsArray(object V) => V is Array;
         /// <summary>The VarType code of a value.</summary>
         public static int VarType(object V)
         {

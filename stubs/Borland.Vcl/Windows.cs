@@ -18,8 +18,13 @@ namespace Borland.Vcl
     [StructLayout(LayoutKind.Sequential)] public struct TMessage { public uint Msg; public IntPtr WParam, LParam, Result; }
     [StructLayout(LayoutKind.Sequential)] public struct _RTL_CRITICAL_SECTION { public IntPtr DebugInfo; public int LockCount, RecursionCount; public IntPtr OwningThread, LockSemaphore, SpinCount; }
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
-    public struct tagWNDCLASS { public uint style; public IntPtr lpfnWndProc; public int cbClsExtra, cbWndExtra; public IntPtr hInstance, hIcon, hCursor, hbrBackground; public string lpszMenuName, lpszClassName; }
+    public struct tagWNDCLASS { public uint style; public TFNWndProc lpfnWndProc; public int cbClsExtra, cbWndExtra; public IntPtr hInstance, hIcon, hCursor, hbrBackground; public string lpszMenuName, lpszClassName; }
+    /// <summary>A registered window class as GetClassInfo reads it back.</summary>
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+    public struct TWndClassInfo { public uint style; public IntPtr lpfnWndProc; public int cbClsExtra, cbWndExtra; public IntPtr hInstance, hIcon, hCursor, hbrBackground; public string lpszMenuName, lpszClassName; }
     public delegate IntPtr TWndMethod(ref TMessage Message);
+    public delegate IntPtr TFNWndProc(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
+    public delegate void TFNTimerProc(IntPtr hwnd, uint uMsg, IntPtr idEvent, uint dwTime);
 
     // ---- SyncObjs ----
     public enum TWaitResult { wrSignaled, wrTimeout, wrAbandoned, wrError }
@@ -90,7 +95,7 @@ namespace Borland.Vcl
     /// <summary>Registry access (current key, open/create, typed reads and writes).</summary>
     public class TRegistry : TPersistent
     {
-        RegistryKey root = Registry.CurrentUser, current; string currentPath = "";
+        RegistryKey root = Microsoft.Win32.Registry.CurrentUser, current; string currentPath = "";
         public TRegistry() { }
         public TRegistry(uint AAccess) { Access = AAccess; }
         public uint Access { get; set; }
@@ -106,8 +111,8 @@ namespace Borland.Vcl
             long v = h.ToInt64() & 0xFFFFFFFFL;
             switch (v)
             {
-                case 0x80000000L: return Registry.ClassesRoot; case 0x80000002L: return Registry.LocalMachine; case 0x80000003L: return Registry.Users;
-                default: return Registry.CurrentUser;
+                case 0x80000000L: return Microsoft.Win32.Registry.ClassesRoot; case 0x80000002L: return Microsoft.Win32.Registry.LocalMachine; case 0x80000003L: return Microsoft.Win32.Registry.Users;
+                default: return Microsoft.Win32.Registry.CurrentUser;
             }
         }
         public string CurrentPath => currentPath;
@@ -127,6 +132,18 @@ namespace Borland.Vcl
         }
         public bool CreateKey(string Key) { using (var k = root.CreateSubKey(Key.TrimStart('\\'))) return k != null; }
         public bool DeleteKey(string Key) { try { root.DeleteSubKeyTree(Key.TrimStart('\\')); return true; } catch (ArgumentException) { return false; } }
+        /// <summary>Copies a key with its values and subkeys to a new name; Delete removes the old one.</summary>
+        public void MoveKey(string OldName, string NewName, bool Delete)
+        {
+            using (var src = root.OpenSubKey(Abs(OldName))) { if (src == null) return; using (var dst = root.CreateSubKey(Abs(NewName))) Copy(src, dst); }
+            if (Delete) root.DeleteSubKeyTree(Abs(OldName), false);
+        }
+        string Abs(string Key) => Key.StartsWith("\\") ? Key.TrimStart('\\') : (currentPath.Length > 0 ? currentPath + "\\" + Key : Key);
+        static void Copy(RegistryKey src, RegistryKey dst)
+        {
+            foreach (var n in src.GetValueNames()) dst.SetValue(n, src.GetValue(n), src.GetValueKind(n));
+            foreach (var k in src.GetSubKeyNames()) using (var s = src.OpenSubKey(k)) using (var d = dst.CreateSubKey(k)) Copy(s, d);
+        }
         public bool KeyExists(string Key) { using (var k = root.OpenSubKey(Key.TrimStart('\\'))) return k != null; }
         public void CloseKey() { current?.Close(); current = null; currentPath = ""; }
         RegistryKey Cur => current ?? throw new ERegistryException("Registry key not open");
@@ -161,7 +178,7 @@ namespace Borland.Vcl
         public TRegIniFile(string FileName) { file = FileName ?? ""; OpenKey(file, true); }
         public string FileName => file;
         string Path(string Section) => file.Length > 0 ? file + "\\" + Section : Section;
-        T InSection<T>(string Section, Func<RegistryKey, T> f) { using (var k = Registry.CurrentUser.CreateSubKey(Path(Section))) return f(k); }
+        T InSection<T>(string Section, Func<RegistryKey, T> f) { using (var k = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Path(Section))) return f(k); }
         public string ReadString(string Section, string Ident, string Default) => InSection(Section, k => Convert.ToString(k.GetValue(Ident) ?? Default));
         public int ReadInteger(string Section, string Ident, int Default) => InSection(Section, k => k.GetValue(Ident) is int i ? i : Default);
         public bool ReadBool(string Section, string Ident, bool Default) => ReadInteger(Section, Ident, Default ? 1 : 0) != 0;
@@ -186,6 +203,8 @@ namespace Borland.Vcl.Units
         public static readonly IntPtr HKEY_CLASSES_ROOT = unchecked((IntPtr)(int)0x80000000), HKEY_CURRENT_USER = unchecked((IntPtr)(int)0x80000001), HKEY_LOCAL_MACHINE = unchecked((IntPtr)(int)0x80000002);
         public const uint KEY_ALL_ACCESS = 0xF003F, KEY_READ = 0x20019, PM_REMOVE = 1, WM_QUIT = 0x12, INFINITE = 0xFFFFFFFF, WAIT_OBJECT_0 = 0, WAIT_TIMEOUT = 0x102;
         public const int SW_SHOW = 5, SW_HIDE = 0, SW_SHOWNORMAL = 1;
+        public const uint DUPLICATE_SAME_ACCESS = 2, STILL_ACTIVE = 0x103, NORMAL_PRIORITY_CLASS = 0x20, CREATE_NEW_CONSOLE = 0x10, CREATE_UNICODE_ENVIRONMENT = 0x400,
+            STARTF_USESHOWWINDOW = 1, STARTF_USESIZE = 2, STARTF_USECOUNTCHARS = 8, STARTF_USESTDHANDLES = 0x100, LOCALE_USER_DEFAULT = 0x400;
         [StructLayout(LayoutKind.Sequential)] public struct _SYSTEMTIME { public ushort wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds; }
         public static uint GetTickCount() => (uint)Environment.TickCount;
         public static uint GetLastError() => (uint)Marshal.GetLastWin32Error();
@@ -195,7 +214,7 @@ namespace Borland.Vcl.Units
         public static ushort GlobalAddAtom(string lpString) { lock (atoms) { if (!atoms.TryGetValue(lpString, out var a)) atoms[lpString] = a = (ushort)(0xC000 + atoms.Count); return a; } }
         public static ushort GlobalFindAtom(string lpString) { lock (atoms) return atoms.TryGetValue(lpString, out var a) ? a : (ushort)0; }
         public static ushort GlobalDeleteAtom(ushort nAtom) { lock (atoms) { foreach (var k in atoms) if (k.Value == nAtom) { atoms.Remove(k.Key); break; } } return 0; }
-        public static void InitializeCriticalSection(ref _RTL_CRITICAL_SECTION cs) { cs = default; }
+        public static void InitializeCriticalSection(out _RTL_CRITICAL_SECTION cs) { cs = default; }
         public static void DeleteCriticalSection(ref _RTL_CRITICAL_SECTION cs) { }
         /// <summary>All critical sections share one process lock here (the structure holds no lock of its own).</summary>
         public static void EnterCriticalSection(ref _RTL_CRITICAL_SECTION cs) => Monitor.Enter(csLock);
@@ -215,6 +234,29 @@ namespace Borland.Vcl.Units
         [DllImport("user32.dll")] public static extern IntPtr SetTimer(IntPtr hWnd, IntPtr nIDEvent, uint uElapse, IntPtr lpTimerFunc);
         [DllImport("user32.dll")] public static extern bool KillTimer(IntPtr hWnd, IntPtr uIDEvent);
         [DllImport("user32.dll")] public static extern short GetKeyState(int nVirtKey);
+        [DllImport("user32.dll")] public static extern IntPtr GetParent(IntPtr hWnd);
+        [DllImport("user32.dll", CharSet = CharSet.Auto)] public static extern ushort RegisterClass(ref tagWNDCLASS lpWndClass);
+        [DllImport("user32.dll", CharSet = CharSet.Auto)] public static extern bool UnregisterClass(string lpClassName, IntPtr hInstance);
+        [DllImport("user32.dll", CharSet = CharSet.Auto)] public static extern int GetClassInfo(IntPtr hInstance, string lpClassName, out TWndClassInfo lpWndClass);
+        [DllImport("user32.dll", CharSet = CharSet.Auto)] public static extern int SetWindowLong(IntPtr hWnd, int nIndex, int dwNewLong);
+        [DllImport("user32.dll", CharSet = CharSet.Auto)] public static extern IntPtr CreateWindowEx(uint dwExStyle, string lpClassName, string lpWindowName, uint dwStyle, int X, int Y, int nWidth, int nHeight, IntPtr hWndParent, IntPtr hMenu, IntPtr hInstance, IntPtr lpParam);
+        [DllImport("user32.dll")] public static extern bool DestroyWindow(IntPtr hWnd);
+        /// <summary>A process-local named mutex object (the handle indexes a table here).</summary>
+        public static IntPtr CreateMutex(IntPtr lpMutexAttributes, bool bInitialOwner, string lpName)
+        {
+            var m = new Mutex(bInitialOwner);
+            lock (mutexes) { mutexes.Add(m); return (IntPtr)mutexes.Count; }
+        }
+        public static bool ReleaseMutex(IntPtr hMutex) { Mutex m; lock (mutexes) { int i = (int)hMutex - 1; if (i < 0 || i >= mutexes.Count) return false; m = mutexes[i]; } try { m.ReleaseMutex(); return true; } catch (ApplicationException) { return false; } }
+        static readonly List<Mutex> mutexes = new List<Mutex>();
+        [DllImport("user32.dll", CharSet = CharSet.Auto)] public static extern int GetClassName(IntPtr hWnd, System.Text.StringBuilder lpClassName, int nMaxCount);
+        /// <summary>A stock icon (the standard ones by id); instance icons are not kept here.</summary>
+        public static IntPtr LoadIcon(IntPtr hInstance, int lpIconName)
+        {
+            var i = lpIconName == 32513 ? System.Drawing.SystemIcons.Hand : lpIconName == 32514 ? System.Drawing.SystemIcons.Question : lpIconName == 32515 ? System.Drawing.SystemIcons.Exclamation : lpIconName == 32516 ? System.Drawing.SystemIcons.Asterisk : System.Drawing.SystemIcons.Application;
+            return i.Handle;
+        }
+        public static IntPtr GetModuleHandle(string lpModuleName) => Marshal.GetHINSTANCE(typeof(Windows).Module);
     }
     public static class Messages { public const uint WM_ACTIVATE = 6, WM_WININICHANGE = 0x1A, WM_USER = 0x400, WM_TIMER = 0x113; }
     public static class Types { }
@@ -253,7 +295,7 @@ namespace Borland.Vcl.Units
     /// <summary>Window handles for message-only windows (WinUtils): a hidden Windows Forms window that calls the method.</summary>
     public static class WinUtils
     {
-        public static IntPtr HInstance => Marshal.GetHINSTANCE(typeof(WinUtils).Module);
+        public static IntPtr HInstance() => Marshal.GetHINSTANCE(typeof(WinUtils).Module);
         static readonly Dictionary<IntPtr, MsgWindow> windows = new Dictionary<IntPtr, MsgWindow>();
         public static IntPtr AllocateHWnd(TWndMethod Method) { var w = new MsgWindow(Method); lock (windows) windows[w.Handle] = w; return w.Handle; }
         public static void DeallocateHWnd(IntPtr Wnd) { MsgWindow w; lock (windows) { if (!windows.TryGetValue(Wnd, out w)) return; windows.Remove(Wnd); } w.DestroyHandle(); }
@@ -285,7 +327,7 @@ namespace Borland.Vcl.Units
         public static object GetObjectProp(object Instance, string PropName, TClass MinClass = null) => GetPropValue(Instance, PropName);
         public static object GetObjectProp(object Instance, MemberInfo PropInfo, TClass MinClass = null) => (PropInfo as PropertyInfo)?.GetValue(Instance);
         public static void SetObjectProp(object Instance, string PropName, object Value) => SetPropValue(Instance, PropName, Value);
-        public static void SetObjectProp(object Instance, MemberInfo PropInfo, object Value) => ((PropertyInfo)PropInfo).SetValue(Instance, Value);
+        public static void SetObjectProp(object Instance, MemberInfo PropInfo, object Value, bool ValidateClass = true) => ((PropertyInfo)PropInfo).SetValue(Instance, Value);
         public static string GetStrProp(object Instance, string PropName) => Convert.ToString(GetPropValue(Instance, PropName));
         public static string GetStrProp(object Instance, MemberInfo PropInfo) => Convert.ToString(((PropertyInfo)PropInfo).GetValue(Instance));
         public static long GetOrdProp(object Instance, string PropName) => Convert.ToInt64(GetPropValue(Instance, PropName));

@@ -185,6 +185,30 @@ namespace Crownwood.DotNetMagic.Controls
         protected void OnClosePressed() { ClosePressed?.Invoke(this, EventArgs.Empty); }
     }
 
+    /// <summary>A group of tab controls side by side; each leaf holds one tab control.</summary>
+    public class TabbedGroups : Panel
+    {
+        public TabbedGroups() { RootSequence = new ArrayList(); }
+        public ArrayList RootSequence { get; }
+        public TabGroupLeaf ActiveLeaf { get; set; }
+        public TabGroupLeaf AddLeaf()
+        {
+            TabGroupLeaf leaf = new TabGroupLeaf(this);
+            RootSequence.Add(leaf);
+            leaf.TabControl.Dock = RootSequence.Count == 1 ? DockStyle.Fill : DockStyle.Right;
+            Controls.Add(leaf.TabControl);
+            if (ActiveLeaf == null) ActiveLeaf = leaf;
+            return leaf;
+        }
+    }
+    public class TabGroupLeaf
+    {
+        public TabGroupLeaf(TabbedGroups owner) { Owner = owner; }
+        public TabbedGroups Owner { get; }
+        public TabControl TabControl { get; } = new TabControl();
+        public TabPageCollection TabPages { get { return TabControl.TabPages; } }
+    }
+
     /// <summary>A flat push button with a style and an image from an image list.</summary>
     public class ButtonWithStyle : Button
     {

@@ -125,6 +125,10 @@ namespace Crownwood.DotNetMagic.Controls
         public Common.VisualStyle VisualStyle { get; set; }
         public ImageList ImageList { get { return View.ImageList; } set { View.ImageList = value; } }
         public int Indent { get { return View.Indent; } set { View.Indent = value; } }
+        public bool AutoEdit { get; set; }
+        public bool IgnoreEnsureDisplayedH { get; set; }
+        public int ImageIndex { get { return View.ImageIndex; } set { View.ImageIndex = value; } }
+        public int SelectedImageIndex { get { return View.SelectedImageIndex; } set { View.SelectedImageIndex = value; } }
         public bool CheckBoxes { get { return View.CheckBoxes; } set { View.CheckBoxes = value; } }
         public bool HotTracking { get { return View.HotTracking; } set { View.HotTracking = value; } }
         public bool LabelEdit { get { return View.LabelEdit; } set { View.LabelEdit = value; } }

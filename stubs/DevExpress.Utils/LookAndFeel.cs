@@ -58,7 +58,7 @@ namespace DevExpress.Data
 
 namespace DevExpress.XtraExport
 {
-    public enum ExportPhase { Link, Export, Done }
+    public enum ExportPhase { Link, CachingData, Export, Done }
     public class ProgressEventArgs : EventArgs
     {
         public ProgressEventArgs(ExportPhase phase, int position) { Phase = phase; Position = position; }

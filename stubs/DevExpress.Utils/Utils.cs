@@ -223,4 +223,11 @@ namespace DevExpress.Utils.Menu
         public void OnClick() { Click?.Invoke(this, EventArgs.Empty); }
         public void GenerateClickEvent() { OnClick(); }
     }
+
+    public class DXMenuCheckItem : DXMenuItem
+    {
+        public DXMenuCheckItem() { }
+        public DXMenuCheckItem(string caption, bool check) : base(caption) { Checked = check; }
+        public bool Checked { get; set; }
+    }
 }

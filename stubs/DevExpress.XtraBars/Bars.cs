@@ -283,12 +283,13 @@ namespace DevExpress.XtraBars
         public PopupControl DropDownControl { get; set; }
         public bool DropDownEnabled { get; set; } = true;
         public bool ActAsDropDown { get; set; }
+        public event EventHandler BeforePopup;
         internal override ToolStripItem CreateStripItem(BarItemLink link, bool inMenu)
         {
             if (ButtonStyle != BarButtonStyle.DropDown || DropDownControl == null || inMenu) return base.CreateStripItem(link, inMenu);
             ToolStripSplitButton s = new ToolStripSplitButton();
             s.ButtonClick += delegate { PerformClick(link); };
-            s.DropDownOpening += delegate { DropDownControl.FillDropDown(s.DropDownItems); };
+            s.DropDownOpening += delegate { BeforePopup?.Invoke(this, EventArgs.Empty); DropDownControl.FillDropDown(s.DropDownItems); };
             s.DropDownItems.Add(new ToolStripMenuItem());
             return s;
         }
@@ -367,7 +368,7 @@ namespace DevExpress.XtraBars
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public LinksInfo LinksPersistInfo { get { return holder.LinksPersistInfo; } }
         public BarItemLink AddItem(BarItem item) { return holder.AddItem(item); }
-        public bool CanOpenMenu { get { return Enabled && ItemLinks.Count > 0; } }
+        public bool CanOpenMenu { get; set; } = true;
         public void AddItems(BarItem[] items) { holder.AddItems(items); }
         public void ClearLinks() { ItemLinks.Clear(); }
         public event EventHandler Popup;

@@ -131,6 +131,8 @@ namespace DevExpress.XtraEditors.ViewInfo
         public BaseEditViewInfo(RepositoryItem item) { Item = item; }
         public RepositoryItem Item { get; }
         public object EditValue { get; set; }
+        /// <summary>Whether the painter draws the error icon (the value is not valid for the editor).</summary>
+        public virtual bool ShowErrorIcon { get { return false; } }
         public AppearanceObject PaintAppearance { get { return Item.Appearance; } }
         public Rectangle ContentRect { get { return Bounds; } }
         public string DisplayText { get { return GetDisplayText(); } }

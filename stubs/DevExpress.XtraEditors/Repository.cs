@@ -136,7 +136,7 @@ namespace DevExpress.XtraEditors.Repository
     {
         public RepositoryItemButtonEdit() { Buttons.Add(new EditorButton()); }
         public EditorButtonCollection Buttons { get; } = new EditorButtonCollection();
-        public TextEditStyles TextEditStyle { get; set; }
+        public virtual TextEditStyles TextEditStyle { get; set; }
         public event ButtonPressedEventHandler ButtonClick;
         public event ButtonPressedEventHandler ButtonPressed;
         protected internal virtual void RaiseButtonClick(object sender, ButtonPressedEventArgs e) { ButtonClick?.Invoke(sender, e); }

@@ -28,15 +28,10 @@ namespace DevExpress.XtraGrid
     }
     public delegate void ViewOperationEventHandler(object sender, ViewOperationEventArgs e);
 
-    public class ViewCollection : CollectionBase
+    public class ViewCollection : Repository.ViewRepositoryCollection
     {
         readonly GridControl grid;
         internal ViewCollection(GridControl grid) { this.grid = grid; }
-        public BaseView this[int index] { get { return (BaseView)List[index]; } }
-        public int Add(BaseView view) { return List.Add(view); }
-        public void AddRange(BaseView[] views) { foreach (BaseView v in views) if (!List.Contains(v)) Add(v); }
-        public void Remove(BaseView view) { List.Remove(view); }
-        public bool Contains(BaseView view) { return List.Contains(view); }
         protected override void OnInsertComplete(int index, object value) { ((BaseView)value).SetGridControl(grid); grid.RaiseViewRegistered((BaseView)value); }
         protected override void OnRemoveComplete(int index, object value) { grid.RaiseViewRemoved((BaseView)value); }
     }
@@ -126,6 +121,7 @@ namespace DevExpress.XtraGrid
             }
         }
         public BaseView DefaultView { get { return mainView; } }
+        protected ColumnView NavView { get { return mainView as ColumnView; } }
         public BaseView FocusedView { get { return mainView; } set { } }
         [AttributeProvider(typeof(IListSource))]
         public object DataSource { get { return dataSource; } set { if (dataSource == value) return; dataSource = value; Rebind(); DataSourceChanged?.Invoke(this, EventArgs.Empty); } }
@@ -165,6 +161,20 @@ namespace DevExpress.XtraGrid
 
 namespace DevExpress.XtraGrid.Columns
 {
+    /// <summary>The filter of one column: a value and its display text (kept; rows are not filtered here).</summary>
+    public class ColumnFilterInfo
+    {
+        public static readonly ColumnFilterInfo Empty = new ColumnFilterInfo();
+        public ColumnFilterInfo() { }
+        public ColumnFilterInfo(string filterString) : this(filterString, filterString) { }
+        public ColumnFilterInfo(string filterString, string displayText) { FilterString = filterString; DisplayText = displayText; Type = ColumnFilterType.Custom; }
+        public ColumnFilterInfo(string filterString, string displayText, object value, ColumnFilterType type) : this(filterString, displayText) { Type = type; Value = value; }
+        public ColumnFilterType Type { get; }
+        public object Value { get; }
+        public string FilterString { get; } = "";
+        public string DisplayText { get; } = "";
+    }
+    public enum ColumnFilterType { None, Value, Custom, AutoFilter }
     [TypeConverter(typeof(ExpandableObjectConverter))]
     public class OptionsColumn
     {
@@ -214,7 +224,7 @@ namespace DevExpress.XtraGrid.Columns
         public ColumnSortMode SortMode { get; set; }
         public ColumnFilterMode FilterMode { get; set; }
         public int GroupIndex { get; set; } = -1;
-        public Views.Base.ColumnFilterInfo FilterInfo { get; set; } = Views.Base.ColumnFilterInfo.Empty;
+        public ColumnFilterInfo FilterInfo { get; set; } = ColumnFilterInfo.Empty;
         public Type ColumnType { get { DataColumn c = View?.DataColumn(FieldName); return c != null ? c.DataType : typeof(object); } }
         public bool UnboundType { get; set; }
         public int ImageIndex { get; set; } = -1;

@@ -14,6 +14,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 {
     public enum DrawFocusRectStyle { None, CellFocus, RowFocus, RowFullFocus }
     public enum NewItemRowPosition { None, Top, Bottom }
+    public enum GridState { Normal, Editing, MultiSelection, Selection, ColumnDragging, ColumnSizing, RowSizing, Scrolling }
 
     [TypeConverter(typeof(ExpandableObjectConverter))]
     public class GridOptionsView
@@ -147,7 +148,14 @@ namespace DevExpress.XtraGrid.Views.Grid
     {
         public GridViewMenu(GridView view) { View = view; }
         public GridView View { get; }
-        public System.Collections.ArrayList Items { get; } = new System.Collections.ArrayList();
+        public DXMenuItemCollection Items { get; } = new DXMenuItemCollection();
+    }
+    public class DXMenuItemCollection : System.Collections.CollectionBase
+    {
+        public Utils.Menu.DXMenuItem this[int index] { get { return (Utils.Menu.DXMenuItem)List[index]; } }
+        public int Add(Utils.Menu.DXMenuItem item) { return List.Add(item); }
+        public void Insert(int index, Utils.Menu.DXMenuItem item) { List.Insert(index, item); }
+        public void Remove(Utils.Menu.DXMenuItem item) { List.Remove(item); }
     }
 
     public class GridMenuEventArgs : EventArgs
@@ -199,8 +207,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int GroupRowHeight { get; set; } = -1;
         public string GroupPanelText { get; set; }
         public int HorzScrollStep { get; set; }
-        public ScrollVisibility HorzScrollVisibility { get; set; } = ScrollVisibility.Auto;
-        public ScrollVisibility VertScrollVisibility { get; set; } = ScrollVisibility.Auto;
         public event RowCellStyleEventHandler RowCellStyle;
         public event CustomRowCellEditEventHandler CustomRowCellEdit;
         public event MasterRowGetLevelDefaultViewEventHandler MasterRowGetLevelDefaultView;
@@ -260,7 +266,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 {
-    public enum GridHitTest { None, Column, ColumnEdge, ColumnButton, ColumnFilterButton, RowIndicator, Row, RowCell, RowEdge, RowDetail, RowGroupButton, GroupPanel, GroupPanelColumn, EmptyRow, EmptyArea, EmptyAreaAtTop, EmptyAreaAtBottom, EmptyAreaAtLeft, EmptyAreaAtRight, Footer, FilterPanel, VScrollBar, HScrollBar }
+    public enum GridHitTest { None, Column, ColumnEdge, ColumnButton, ColumnFilterButton, RowIndicator, Row, RowCell, RowEdge, RowDetail, RowGroupButton, RowDetailIndicator, GroupPanel, GroupPanelColumn, EmptyRow, EmptyArea, EmptyAreaAtTop, EmptyAreaAtBottom, EmptyAreaAtLeft, EmptyAreaAtRight, Footer, FilterPanel, FilterPanelCustomizeButton, VScrollBar, HScrollBar }
     public enum GridColumnInfoType { Column, Indicator, BehindColumn, EmptyColumn }
 
     public class GridHitInfo : BaseHitInfo
@@ -309,7 +315,15 @@ namespace DevExpress.XtraGrid.Views.Card
         public int MaximumCardColumns { get; set; } = -1;
         public int MaximumCardRows { get; set; } = -1;
         public string CardCaptionFormat { get; set; }
+        public void InvalidateCard(int rowHandle) { InvalidateRow(rowHandle); }
         protected virtual CardQuickCustomizationForm CreateCardQuickCustomizationForm() { return new CardQuickCustomizationForm(this); }
+        public new ViewInfo.CardHitInfo CalcHitInfo(Point pt)
+        {
+            Grid.ViewInfo.GridHitInfo h = base.CalcHitInfo(pt);
+            ViewInfo.CardHitTest t = h.HitTest == Grid.ViewInfo.GridHitTest.RowCell ? ViewInfo.CardHitTest.FieldValue : h.HitTest == Grid.ViewInfo.GridHitTest.Column ? ViewInfo.CardHitTest.FieldCaption
+                : h.InRow ? ViewInfo.CardHitTest.Card : ViewInfo.CardHitTest.None;
+            return new ViewInfo.CardHitInfo { HitPoint = h.HitPoint, View = this, RowHandle = h.RowHandle, Column = h.Column, HitTest = t };
+        }
     }
 }
 
@@ -350,9 +364,15 @@ namespace DevExpress.XtraGrid
 
 namespace DevExpress.XtraGrid.Repository
 {
-    public class ViewRepositoryCollection
+    /// <summary>The views a grid holds (its main view and the detail or alternative views).</summary>
+    public class ViewRepositoryCollection : System.Collections.CollectionBase
     {
-        public System.Collections.ArrayList Views { get; } = new System.Collections.ArrayList();
+        public System.Collections.IList Views { get { return List; } }
+        public BaseView this[int index] { get { return (BaseView)List[index]; } }
+        public virtual int Add(BaseView view) { return List.Add(view); }
+        public void AddRange(BaseView[] views) { foreach (BaseView v in views) if (!List.Contains(v)) Add(v); }
+        public void Remove(BaseView view) { List.Remove(view); }
+        public bool Contains(BaseView view) { return List.Contains(view); }
     }
 }
 
@@ -405,4 +425,22 @@ namespace DevExpress.XtraGrid.Export
             return true;
         }
     }
+}
+
+namespace DevExpress.XtraGrid.Views.Card.ViewInfo
+{
+    public enum CardHitTest { None, Card, CardCaption, CardCaptionButton, Field, FieldCaption, FieldValue, FieldPopupActionArea, CloseZoomButton, VScrollBar, HScrollBar }
+    public class CardHitInfo : BaseHitInfo
+    {
+        public CardHitTest HitTest { get; set; }
+        public int RowHandle { get; set; } = GridControl.InvalidRowHandle;
+        public GridColumn Column { get; set; }
+        public bool InCard { get { return HitTest != CardHitTest.None; } }
+        public bool InField { get { return HitTest == CardHitTest.Field || HitTest == CardHitTest.FieldCaption || HitTest == CardHitTest.FieldValue; } }
+    }
+}
+
+namespace DevExpress.XtraGrid.Localization
+{
+    public enum GridStringId { MenuColumnSortAscending, MenuColumnSortDescending, MenuColumnClearSorting, MenuColumnGroup, MenuColumnUnGroup, MenuColumnGroupByBox, MenuColumnBestFit, MenuColumnFilter, MenuColumnColumnCustomization }
 }

@@ -86,20 +86,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool Handled { get; set; }
     }
 
-    /// <summary>The filter of one column: a value and its display text (kept; rows are not filtered here).</summary>
-    public class ColumnFilterInfo
-    {
-        public static readonly ColumnFilterInfo Empty = new ColumnFilterInfo();
-        public ColumnFilterInfo() { }
-        public ColumnFilterInfo(string filterString) : this(filterString, filterString) { }
-        public ColumnFilterInfo(string filterString, string displayText) { FilterString = filterString; DisplayText = displayText; Type = ColumnFilterType.Custom; }
-        public ColumnFilterInfo(string filterString, string displayText, object value, ColumnFilterType type) : this(filterString, displayText) { Type = type; Value = value; }
-        public ColumnFilterType Type { get; }
-        public object Value { get; }
-        public string FilterString { get; } = "";
-        public string DisplayText { get; } = "";
-    }
-    public enum ColumnFilterType { None, Value, Custom, AutoFilter }
     public enum SynchronizationMode { Full, Data, Layout, Columns }
 
     public class ViewFilter : CollectionBase
@@ -130,7 +116,7 @@ namespace DevExpress.XtraGrid.Views.Base
         GridControl grid;
         public GridControl GridControl { get { return grid; } set { if (grid == value) return; grid = value; if (value != null && !value.Views.Contains(this)) value.Views.Add(this); } }
         public void SetGridControl(GridControl grid) { this.grid = grid; }
-        public BorderStyle BorderStyle { get { return grid != null ? grid.BorderStyle : BorderStyle.Fixed3D; } set { if (grid != null) grid.BorderStyle = value; } }
+        public XtraEditors.Controls.BorderStyles BorderStyle { get; set; }
         public virtual int RowCount { get { return 0; } }
         public virtual BaseEdit ActiveEditor { get { return null; } }
         public virtual bool UpdateCurrentRow() { return true; }
@@ -251,6 +237,10 @@ namespace DevExpress.XtraGrid.Views.Base
         protected virtual Filter.FilterCustomDialog CreateCustomFilterDialog(GridColumn column) { return new Filter.FilterCustomDialog(column); }
         public void ShowCustomFilterDialog(GridColumn column) { using (Filter.FilterCustomDialog d = CreateCustomFilterDialog(column)) d.ShowDialog(GridControl); }
         public int GroupCount { get { return 0; } }
+        /// <summary>What the view is doing now (editing, selecting several rows, or nothing).</summary>
+        public Grid.GridState State { get { return IsEditing ? Grid.GridState.Editing : SelectedRowsCount > 1 ? Grid.GridState.MultiSelection : Grid.GridState.Normal; } }
+        public ScrollVisibility VertScrollVisibility { get; set; } = ScrollVisibility.Auto;
+        public ScrollVisibility HorzScrollVisibility { get; set; } = ScrollVisibility.Auto;
         public event FocusedRowChangedEventHandler FocusedRowChanged;
         public event FocusedColumnChangedEventHandler FocusedColumnChanged;
         public event CellValueChangedEventHandler CellValueChanged;

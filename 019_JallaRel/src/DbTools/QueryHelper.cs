@@ -149,5 +149,18 @@ namespace JallaRel.DbTools
 		
 		}
 
+
+		/// <summary>
+		/// Writes text to the SQL log pane of the output window, while the option of its kind
+		/// ("SqlLog" + the kind's name) is on.
+		/// </summary>
+		public static void OutputTextToSqlLog(Utils.SqlType sqlType, string text)
+		{
+			if (ServiceManager.Output == null || ServiceManager.Options == null)
+				return;
+			object enabled = ServiceManager.Options.GetValue("SqlLog" + sqlType);
+			if (enabled is bool && (bool)enabled)
+				ServiceManager.Output.OutputString(Utils.ConfigRes.PaneSQLLog, text);
+		}
 	}
 }

@@ -8,8 +8,6 @@ using System.Reflection;
 
 using JallaRel;
 using JallaRel.Common;
-using JallaRel.Security;
-using JallaRel.Security.SSL;
 
 namespace JallaRel.MySql
 {
@@ -32,7 +30,7 @@ namespace JallaRel.MySql
 
 	#region SSHDriver
 	[ TypeConverter(typeof(SshOptionsConverter)) ]
-	public sealed class SshOptions
+	public sealed partial class SshOptions
 	{
 		internal const int DefaultPort = 22;
 

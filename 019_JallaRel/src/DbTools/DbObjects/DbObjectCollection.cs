@@ -300,7 +300,7 @@ namespace JallaRel.DbTools.DbObjects
 		{
 			base.OnRemove(index, value);
 			if(ItemRemoving != null && updateCount == 0)
-				ItemRemoving(this, new CollectionChangeEventArgs(CollectionChangeAction.Remove, value));
+				ItemRemoving(this, new CollectionChangeEventArgs(index, value));
 		}
 
 		protected override void OnRemoveComplete(int index, object value)

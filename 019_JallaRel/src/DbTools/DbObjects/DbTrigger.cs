@@ -181,7 +181,7 @@ namespace JallaRel.DbTools.DbObjects
 
     protected virtual bool IsTableTrigger()
     {
-      return ! Common.Utils.IsEmpty( TableName );
+      return ! Utils.MiscUtils.IsEmpty( TableName );
     }
 
     protected virtual string GetOwnerCollectionName()

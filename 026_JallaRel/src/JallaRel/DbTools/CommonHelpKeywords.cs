@@ -4,7 +4,7 @@ namespace JallaRel.DbTools
 	/// Holds context-help keywords for windows, option pages, dialogs and wizard pages; each value
 	/// is the shared prefix followed by a dotted name.
 	/// </summary>
-	internal class CommonHelpKeywords
+	public class CommonHelpKeywords
 	{
 		/// <summary>
 		/// Every keyword below except TopicNotFound starts with this prefix, so changing it changes

@@ -3,13 +3,13 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// Scope of a find or replace operation.
 	/// </summary>
-	internal enum LookInPlace
+	internal enum LookInScope
 	{	
 		None,
-		CurrentDocument,
-		CurrentWindow,
+		Document,
+		Window,
 		Selection,
-		AllOpenDocuments,
+		OpenDocuments,
 		CurrentProject
 	}
 }

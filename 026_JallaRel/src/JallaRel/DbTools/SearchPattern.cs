@@ -7,6 +7,10 @@ namespace JallaRel.DbTools
 	{
 		Regex,
 		Wildcard,
-		Simple
+		Simple,
+		// The names the Find and Replace window uses.
+		RegularExpressions = Regex,
+		Wildcards = Wildcard,
+		None = Simple
 	}
 }

@@ -50,6 +50,12 @@ namespace JallaRel.DbTools
         /// </summary>
         public const int Clause = 8;
 
+        public const int Statements = 9;
+
+        public const int SelectExpression = 10;
+
+        public const int SelectColumn = 11;
+
         /// <summary>
         /// 改变节点类型
         /// </summary>

@@ -454,7 +454,7 @@ namespace JallaRel.DbTools
 				provider.AddDatabase(ref db);
 			}else
 			{
-				if(node.Type != NodeCompletionType.LocalVariable)
+				if(node.Type != CompletionType.Variable)
 					provider.AddDatabase(ref db);
 			}
 			provider.AddCompletion(node.Type, node);

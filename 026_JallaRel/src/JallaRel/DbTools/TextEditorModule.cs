@@ -19,7 +19,7 @@ namespace JallaRel.DbTools
 			// The Id comes from the Guid attribute on this class.
 			info.Id = this.GetType().GUID;
 			info.Name = ConfigRes.ModuleTextEditor;
-			info.LoadBehaviour = M_LoadBehaviour.AfterCommandTargetRegistering;
+			info.LoadBehaviour = ModuleLoadBehaviour.AfterCommandTargetRegistering;
 		}
 		#endregion
 

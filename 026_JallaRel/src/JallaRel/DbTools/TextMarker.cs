@@ -9,7 +9,7 @@ namespace JallaRel.DbTools
 	/// </summary>
 	internal class TextMarker : ITextMarker
 	{
-		private CustomSyntaxEdit _textEditor;
+		private EditorBase _textEditor;
 		private TextMarkerType _markerType;
 		private VelneNoMarkerType _velneNoMarkerType;
 
@@ -19,7 +19,7 @@ namespace JallaRel.DbTools
 		private object _nativeObject;
 		private bool _valid;
 
-		public TextMarker(CustomSyntaxEdit textEditor, TextMarkerType markerType, Rectangle textSpan)
+		public TextMarker(EditorBase textEditor, TextMarkerType markerType, Rectangle textSpan)
 		{
 			_textEditor = textEditor;
 			_markerType = markerType;

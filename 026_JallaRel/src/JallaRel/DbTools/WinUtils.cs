@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
@@ -7,8 +8,30 @@ using DevExpress.XtraEditors;
 
 namespace JallaRel.DbTools
 {
-	internal class WinUtils
+	public class WinUtils
 	{
+		/// <summary>The dialog font of the tools (Tahoma 8.25 pt) and its bold form.</summary>
+		public static readonly Font FontTahoma = new Font("Tahoma", 8.25f);
+		public static readonly Font FontTahomaBold = new Font("Tahoma", 8.25f, FontStyle.Bold);
+		public static readonly Font FontCourier = new Font("Courier New", 9.75f);
+
+		/// <summary>
+		/// Resets the floating-point unit to the runtime's settings, which native components loaded
+		/// into the process may have changed.
+		/// </summary>
+		public static void FixFPU()
+		{
+			UnsafeNativeMethods._fpreset();
+		}
+
+		/// <summary>The window's rectangle in screen coordinates.</summary>
+		public static Rectangle GetWindowRect(IntPtr hWnd)
+		{
+			NativeMethods.RECT rect;
+			UnsafeNativeMethods.GetWindowRect(hWnd, out rect);
+			return Rectangle.FromLTRB(rect.left, rect.top, rect.right, rect.bottom);
+		}
+
 		public static bool SystemHasLargeFonts
 		{
 			get

@@ -461,8 +461,8 @@ public class UnexpectedError
 		if ((applicationName == null) || (applicationName == ""))
 			applicationName = productName;
 
-		ErrorReportContentsDialog errorText = new ErrorReportContentsDialog(message, UnexpectedError.rFileName);
-		ErrorReportDialog errForm = new ErrorReportDialog(applicationName, productName, errorText, isTerminating, adviseRestart, assembly);
+		ErrorReportContentsForm errorText = new ErrorReportContentsForm(message, UnexpectedError.rFileName);
+		ErrorReportForm errForm = new ErrorReportForm(applicationName, productName, errorText, isTerminating, adviseRestart, assembly);
 		DialogResult res = errForm.ShowDialog();
 
 		bool sendMainReport = false;
@@ -474,9 +474,9 @@ public class UnexpectedError
 		{
 			// Send the main report, too
 			sendAddMes = false;
-			ReproductionDialog ownForm = new ReproductionDialog();
+			AdditionalInfoForm ownForm = new AdditionalInfoForm();
 
-			if (errForm.IncludeAdditionalInfo)
+			if (errForm.ShowAdditional)
 			{
 				res = ownForm.ShowDialog();
 				if (res == DialogResult.Yes)
@@ -494,10 +494,10 @@ public class UnexpectedError
 			{
 				if (sendMainReport)
 				{
-					if (ownForm.StepsControlText.Length > 0)
-						noteToExtend = string.Format("Steps to reproduce the error:{0}{1}", Environment.NewLine, ownForm.StepsControlText);
-					if (ownForm.CommentControlText.Length > 0)
-						noteToExtend += string.Format("{0}{0}User comments:{0}{1}", Environment.NewLine, ownForm.CommentControlText);
+					if (ownForm.Steps.Length > 0)
+						noteToExtend = string.Format("Steps to reproduce the error:{0}{1}", Environment.NewLine, ownForm.Steps);
+					if (ownForm.Comments.Length > 0)
+						noteToExtend += string.Format("{0}{0}User comments:{0}{1}", Environment.NewLine, ownForm.Comments);
 				}
 			}
 		}
@@ -513,7 +513,7 @@ public class UnexpectedError
 		if (!sendAddMes)
 			SendMail.Send(emailName, "Devart Support", productName + " user", productName + " Error Report", message.ToString(), null, IntPtr.Zero);
 
-		if (errForm.ShouldRestart)
+		if (errForm.NeedRestart)
 		{
 			Tracer.Close();
 			// The new instance is started before this process ends. TerminateProcess is called

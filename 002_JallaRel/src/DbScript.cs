@@ -1,0 +1,120 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.IO;
+
+/// <summary>
+/// A SQL script run statement by statement on a connection. The text (ConnectionString, as the
+/// script classes name it) is cut into statements by the provider's TryReadChunk; Execute runs
+/// them in order.
+/// </summary>
+public abstract class DbScript : Component
+{
+  private IDbConnection connection;
+  private string text;
+  private readonly Tokenizer reader;
+  private SqlStatementCollection statements;
+  internal uint ahg;
+
+  internal DbScript(Tokenizer reader)
+  {
+    this.reader = reader;
+  }
+
+  public IDbConnection Connection
+  {
+    get { return connection; }
+    set { connection = value; }
+  }
+
+  /// <summary>The script's text.</summary>
+  public virtual string ConnectionString
+  {
+    get { return text; }
+    set
+    {
+      text = value;
+      ahg++;
+      statements = null;
+      reader.SetSourceText(value ?? string.Empty);
+    }
+  }
+
+  public string ScriptText
+  {
+    get { return ConnectionString; }
+    set { ConnectionString = value; }
+  }
+
+  internal Tokenizer ScriptReader
+  {
+    get { return reader; }
+  }
+
+  /// <summary>Reads the next statement; false at the end of the text.</summary>
+  protected abstract bool TryReadChunk(out SqlStatement statement);
+
+  /// <summary>The statements of the text, read once per text.</summary>
+  public SqlStatementCollection Statements
+  {
+    get
+    {
+      if (statements == null)
+      {
+        SqlStatementCollection read = new SqlStatementCollection();
+        reader.Reset();
+        SqlStatement statement;
+        while (TryReadChunk(out statement))
+          read.Add(statement);
+        statements = read;
+      }
+      return statements;
+    }
+  }
+
+  /// <summary>Runs every statement of the script in order.</summary>
+  public void Execute()
+  {
+    if (connection == null)
+      throw new InvalidOperationException(ResourceText.GetString("ConnectionNotInit"));
+    foreach (SqlStatement statement in Statements)
+    {
+      string sql = statement.CommandText.Trim();
+      if (sql.EndsWith(";"))
+        sql = sql.Substring(0, sql.Length - 1);
+      if (sql.Length == 0)
+        continue;
+      using (IDbCommand command = connection.CreateCommand())
+      {
+        command.CommandText = sql;
+        command.ExecuteNonQuery();
+      }
+    }
+  }
+
+  /// <summary>The connection the statements run on.</summary>
+  internal IDbConnection ᜀ()
+  {
+    return connection;
+  }
+
+  /// <summary>A statement's text, cut from the script.</summary>
+  internal string ᜁ(SqlStatement statement)
+  {
+    return text.Substring(statement.StartIndex, statement.EndIndex - statement.StartIndex);
+  }
+}
+
+public partial class SqlStatement
+{
+  internal SqlStatement(DbScript script, int start, int length, int startLine, int endLine, string text)
+  {
+    this.script = script;
+    startIndex = start;
+    endIndex = start + length;
+    this.startLine = startLine;
+    this.endLine = endLine;
+    this.text = text;
+    scriptVersion = script.ahg;
+  }
+}

@@ -1,0 +1,166 @@
+using System;
+using System.Collections;
+
+namespace JallaRel.Common
+{
+	/// <summary>
+	/// Kinds of tokens the Lexer returns; UnknownType marks the end of the text.
+	/// </summary>
+	public enum TokenType
+	{
+		UnknownType,
+		Identifier,
+		Keyword,
+		Symbol,
+		Number,
+		String
+	}
+
+	/// <summary>
+	/// How the Lexer treats the text.
+	/// </summary>
+	[Flags]
+	public enum LexerBehavior
+	{
+		None = 0,
+		/// <summary>Recognises "--" and "/* */" comments and skips them.</summary>
+		UseComments = 1,
+		/// <summary>Identifiers keep their text; this lexer never resolves aliases either way.</summary>
+		NoUseAlias = 2,
+		/// <summary>Identifiers keep their case instead of being upper-cased.</summary>
+		DoNotChangeUpCase = 4
+	}
+
+	/// <summary>
+	/// A token: its kind, its text and where it stands in the lexed text (EndPosition is the
+	/// index just after it).
+	/// </summary>
+	public class Token
+	{
+		private TokenType type;
+		private string text;
+		private int startPosition;
+		private int endPosition;
+
+		public Token(TokenType type, string text, int startPosition, int endPosition)
+		{
+			this.type = type;
+			this.text = text;
+			this.startPosition = startPosition;
+			this.endPosition = endPosition;
+		}
+
+		public TokenType Type { get { return type; } }
+		public int StartPosition { get { return startPosition; } }
+		public int EndPosition { get { return endPosition; } }
+
+		public override string ToString()
+		{
+			return text;
+		}
+	}
+
+	/// <summary>
+	/// Splits SQL text into tokens one at a time. Symbols are the keys of the symbols table
+	/// (longest match first); words found in the keywords table (upper-cased) are keywords,
+	/// other words and quoted names are identifiers.
+	/// </summary>
+	public class Lexer
+	{
+		private string text;
+		private Hashtable symbols;
+		private Hashtable keywords;
+		private LexerBehavior behavior;
+		private int position;
+
+		public Lexer(string text, Hashtable symbols, Hashtable keywords, LexerBehavior behavior)
+		{
+			this.text = text == null ? string.Empty : text;
+			this.symbols = symbols == null ? new Hashtable() : symbols;
+			this.keywords = keywords == null ? new Hashtable() : keywords;
+			this.behavior = behavior;
+		}
+
+		public Token GetNextToken()
+		{
+			SkipBlanks();
+			int start = position;
+			if (position >= text.Length)
+				return new Token(TokenType.UnknownType, string.Empty, start, start);
+
+			char c = text[position];
+			if (c == '\'')
+				return Quoted(TokenType.String, '\'');
+			if (c == '"' || c == '`')
+				return Quoted(TokenType.Identifier, c);
+			if (c == '[')
+				return Quoted(TokenType.Identifier, ']');
+			if (char.IsDigit(c))
+			{
+				while (position < text.Length && (char.IsDigit(text[position]) || text[position] == '.'))
+					position++;
+				return new Token(TokenType.Number, text.Substring(start, position - start), start, position);
+			}
+			if (char.IsLetter(c) || c == '_' || c == '$' || c == '#' || c == '@')
+			{
+				while (position < text.Length && (char.IsLetterOrDigit(text[position]) || "_$#@".IndexOf(text[position]) >= 0))
+					position++;
+				string word = text.Substring(start, position - start);
+				if (keywords.ContainsKey(word.ToUpper()))
+					return new Token(TokenType.Keyword, word, start, position);
+				if ((behavior & LexerBehavior.DoNotChangeUpCase) == 0)
+					word = word.ToUpper();
+				return new Token(TokenType.Identifier, word, start, position);
+			}
+			for (int length = Math.Min(3, text.Length - position); length > 1; length--)
+			{
+				if (symbols.ContainsKey(text.Substring(position, length)))
+				{
+					position += length;
+					return new Token(TokenType.Symbol, text.Substring(start, length), start, position);
+				}
+			}
+			position++;
+			return new Token(TokenType.Symbol, c.ToString(), start, position);
+		}
+
+		// A quoted string or name runs to its closing quote; a doubled quote stands for one.
+		private Token Quoted(TokenType type, char closing)
+		{
+			int start = position++;
+			while (position < text.Length)
+			{
+				if (text[position++] == closing)
+				{
+					if (position < text.Length && text[position] == closing && closing != ']')
+						position++;
+					else
+						break;
+				}
+			}
+			return new Token(type, text.Substring(start, position - start), start, position);
+		}
+
+		private void SkipBlanks()
+		{
+			bool comments = (behavior & LexerBehavior.UseComments) != 0;
+			while (position < text.Length)
+			{
+				if (char.IsWhiteSpace(text[position]))
+					position++;
+				else if (comments && string.CompareOrdinal(text, position, "--", 0, 2) == 0)
+				{
+					int end = text.IndexOf('\n', position);
+					position = end < 0 ? text.Length : end + 1;
+				}
+				else if (comments && string.CompareOrdinal(text, position, "/*", 0, 2) == 0)
+				{
+					int end = text.IndexOf("*/", position + 2);
+					position = end < 0 ? text.Length : end + 2;
+				}
+				else
+					break;
+			}
+		}
+	}
+}

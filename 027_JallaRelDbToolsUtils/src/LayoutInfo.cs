@@ -1,0 +1,19 @@
+using System;
+
+namespace JallaRel.DbTools.Utils
+{
+	/// <summary>
+	/// What RegUtils saves and restores of a window.
+	/// </summary>
+	[Flags]
+	public enum LayoutInfo
+	{
+		None = 0,
+		Position = 1,
+		Size = 2,
+		/// <summary>Whether the window is maximized.</summary>
+		WindowState = 4,
+		Maximized = Position | Size | WindowState,
+		LI_INCLUDES_FORMPOSSIZESTATE = Position | Size | WindowState
+	}
+}

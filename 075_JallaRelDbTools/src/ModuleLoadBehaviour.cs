@@ -1,0 +1,15 @@
+namespace JallaRel.DbTools
+{
+	/// <summary>
+	/// Values of ModuleInfo.LoadBehaviour.
+	/// </summary>
+	public sealed class ModuleLoadBehaviour
+	{
+		/// <summary>Loaded when first asked for.</summary>
+		public const int OnDemand = 0;
+		/// <summary>Loaded at startup, once the command targets are registered; the module manager
+		/// runs SetupUI and PublishServices on loading it.</summary>
+		public const int OnStartup = 1;
+		public const int AfterCommandTargetRegistering = OnStartup;
+	}
+}
