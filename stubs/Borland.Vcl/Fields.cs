@@ -222,15 +222,35 @@ namespace Borland.Vcl
         protected internal override void SetAsString(string Value) { if (string.IsNullOrEmpty(Value)) Clear(); else PutValue((T)Convert.ChangeType(Value, typeof(T))); }
         protected internal override void SetVarValue(object Value) => PutValue((T)Convert.ChangeType(Value, typeof(T)));
     }
-    public class TNumericField : TValueField<int>
+    /// <summary>Base of the number fields (display and edit formats).</summary>
+    public class TNumericField : TField
     {
-        public TNumericField(Component AOwner) : base(AOwner, TFieldType.ftInteger) { Alignment = TAlignment.taRightJustify; }
+        public TNumericField(Component AOwner) : base(AOwner) { Alignment = TAlignment.taRightJustify; }
         public string DisplayFormat { get; set; } = "";
         public string EditFormat { get; set; } = "";
+        public class __n2bf3990ccded6eebaa77257e : __n0a334d9a714ffb93c2afa89e
+        {
+            public static new __n2bf3990ccded6eebaa77257e __nb235c1e93c71e7796b98d39c = new __n2bf3990ccded6eebaa77257e();
+            public __n2bf3990ccded6eebaa77257e() : base(typeof(TNumericField)) { }
+        }
     }
-    public class TIntegerField : TNumericField
+    /// <summary>A number field whose value is a fixed-size .NET value in the record buffer.</summary>
+    public abstract class TNumericValueField<T> : TNumericField where T : struct
     {
-        public TIntegerField(Component AOwner) : base(AOwner) { FDataType = TFieldType.ftInteger; }
+        protected TNumericValueField(Component AOwner, TFieldType t) : base(AOwner) { FDataType = t; }
+        protected internal override int GetDataSize() => Marshal.SizeOf(typeof(T));
+        protected internal virtual T Decode(byte[] b) { var h = GCHandle.Alloc(b, GCHandleType.Pinned); try { return (T)Marshal.PtrToStructure(h.AddrOfPinnedObject(), typeof(T)); } finally { h.Free(); } }
+        protected internal virtual byte[] Encode(T v) { var b = new byte[GetDataSize()]; var h = GCHandle.Alloc(b, GCHandleType.Pinned); try { Marshal.StructureToPtr(v, h.AddrOfPinnedObject(), false); } finally { h.Free(); } return b; }
+        public bool GetValue(out T v) { if (ReadRaw(out var b)) { v = Decode(b); return true; } v = default; return false; }
+        protected internal void PutValue(T v) { CheckCanModify(); WriteRaw(Encode(v)); DataChanged(); }
+        protected internal override object GetAsVariant() => GetValue(out var v) ? (object)v : DBNull.Value;
+        protected internal override string GetAsString() => GetValue(out var v) ? Convert.ToString(v) : "";
+        protected internal override void SetAsString(string Value) { if (string.IsNullOrEmpty(Value)) Clear(); else PutValue((T)Convert.ChangeType(Value, typeof(T))); }
+        protected internal override void SetVarValue(object Value) => PutValue((T)Convert.ChangeType(Value, typeof(T)));
+    }
+    public class TIntegerField : TNumericValueField<int>
+    {
+        public TIntegerField(Component AOwner) : base(AOwner, TFieldType.ftInteger) { }
         public int MinValue { get; set; }
         public int MaxValue { get; set; }
         protected internal override int GetAsInteger() => GetValue(out var v) ? v : 0;
@@ -253,23 +273,21 @@ namespace Borland.Vcl
         protected internal override byte[] Encode(int v) => BitConverter.GetBytes((ushort)v);
     }
     public class TAutoIncField : TIntegerField { public TAutoIncField(Component AOwner) : base(AOwner) { FDataType = TFieldType.ftAutoInc; } }
-    public class TLargeintField : TValueField<long>
+    public class TLargeintField : TNumericValueField<long>
     {
-        public TLargeintField(Component AOwner) : base(AOwner, TFieldType.ftLargeint) { Alignment = TAlignment.taRightJustify; }
+        public TLargeintField(Component AOwner) : base(AOwner, TFieldType.ftLargeint) { }
         public long MinValue { get; set; }
         public long MaxValue { get; set; }
         protected internal override long GetAsLargeInt() => GetValue(out var v) ? v : 0;
         protected internal override void SetAsLargeInt(long Value) => PutValue(Value);
-        public string DisplayFormat { get; set; } = "";
     }
-    public class TFloatField : TValueField<double>
+    public class TFloatField : TNumericValueField<double>
     {
-        public TFloatField(Component AOwner) : base(AOwner, TFieldType.ftFloat) { Alignment = TAlignment.taRightJustify; }
+        public TFloatField(Component AOwner) : base(AOwner, TFieldType.ftFloat) { }
         public int Precision { get; set; } = 15;
         public bool Currency { get; set; }
         public double MinValue { get; set; }
         public double MaxValue { get; set; }
-        public string DisplayFormat { get; set; } = "";
         protected internal override double GetAsFloat() => GetValue(out var v) ? v : 0;
         protected internal override void SetAsFloat(double Value) => PutValue(Value);
         protected internal override string GetAsString() => GetValue(out var v) ? Units.SysUtils.FloatToStr(v) : "";
@@ -312,7 +330,7 @@ namespace Borland.Vcl
         protected internal override void SetVarValue(object Value) => SetAsDateTime(Units.Variants.VarToDateTime(Value));
     }
     /// <summary>BCD fields hold a TBcd; read and written as decimal.</summary>
-    public class TBCDField : TField
+    public class TBCDField : TNumericField
     {
         public TBCDField(Component AOwner) : base(AOwner) { FDataType = TFieldType.ftBCD; Size = 4; }
         public int Precision { get; set; }
