@@ -501,6 +501,31 @@ internal partial class RawValueConverter
   internal static RawValueConverter ForColumn(ColumnDefinition column, Encoding encoding)
   {
     DbType target = MySqlParameter.ToDbType(column.ProviderType);
+    if (target == DbType.Time)
+      return new TimeConverter(encoding);
     return new RawValueConverter(target, target == DbType.Binary ? DbType.Binary : DbType.AnsiString, encoding);
+  }
+
+  /// <summary>
+  /// Reads the server's TIME text, whose hours run past 24 ("-838:59:59", "100:00:00.5").
+  /// </summary>
+  private sealed class TimeConverter : RawValueConverter
+  {
+    internal TimeConverter(Encoding encoding) : base(DbType.Time, DbType.AnsiString, encoding)
+    {
+    }
+
+    public override TimeSpan GetTimeSpan(byte[] data, int offset, int length)
+    {
+      string text = ParseText(data, offset, length).Trim();
+      bool negative = text.StartsWith("-");
+      string[] parts = text.TrimStart('-').Split(':');
+      if (parts.Length != 3)
+        return base.GetTimeSpan(data, offset, length);
+      TimeSpan value = TimeSpan.FromHours(int.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture)) +
+        TimeSpan.FromMinutes(int.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)) +
+        TimeSpan.FromTicks((long)Math.Round(decimal.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture) * TimeSpan.TicksPerSecond));
+      return negative ? value.Negate() : value;
+    }
   }
 }

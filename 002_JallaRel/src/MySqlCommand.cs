@@ -332,12 +332,10 @@ public class MySqlCommand : CloseTarget, ICloneable
     /// </summary>
     protected internal override string GetCommandText(string storedProcedureSyntax)
     {
-        // Only the first character of Charset is compared as a string, so "5" and any higher digit
-        // pass. A two-digit major version such as "10" would compare below "5" and be rejected.
-        string ver = connection.Charset.Substring(0, 1);
-
-        if (string.Compare(ver, "5") < 0)
-            throw new NotSupportedException("Stored procedures are not supported in server " + connection.Charset);
+        // Stored procedures need server 5.0 or later; the version is compared as a number, so
+        // 10.x counts as later than 5.x.
+        if (MySqlTypeHelper.ParseVersionNumber(connection.ServerVersion) < 50000)
+            throw new NotSupportedException("Stored procedures are not supported in server " + connection.ServerVersion);
 
         // When parameters are derived, the user's parameters are held aside so that
         // DeriveParameters starts from an empty collection. They are then appended after the

@@ -137,11 +137,11 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
 	// Ends the use of the driver's current session
 	internal void ResetSession()
 	{
-		// GetOpenDriver throws rather than returning null, so on a closed connection this method
-		// throws instead of skipping.
-		if (GetOpenDriver() != null)
+		// On a closed connection there is no session to end, so nothing is done.
+		ConnectionDriver driver = Impl as ConnectionDriver;
+		if (driver != null)
 		{
-			GetOpenDriver().EndUsingConnection();
+			driver.EndUsingConnection();
 		}
 	}
 
@@ -157,9 +157,8 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     /// <returns>True if the driver is alive, false otherwise.</returns>
     public bool IsDriverAlive()
     {
-        // GetOpenDriver throws on a closed connection, so this method throws there instead of
-        // returning false.
-        ConnectionDriver cImpl = GetOpenDriver();
+        // A closed connection has no driver, so it reports false.
+        ConnectionDriver cImpl = Impl as ConnectionDriver;
         return cImpl != null && cImpl.IsAlive();
     }
 

@@ -492,8 +492,8 @@ internal class MySqlTypeHelper
 
 
 	/// <summary>
-	/// Types with no unsigned form, such as Decimal, Float, Double, Timestamp and Year, stay the
-	/// same. Every other type throws.
+	/// Types with no unsigned form, such as Decimal, Float, Double, Timestamp, Year, Bit or a binary
+	/// string (which the server may flag unsigned), stay the same.
 	/// </summary>
 	public static void ToUnsignedFieldType(ref FieldType type)
 	{
@@ -520,9 +520,8 @@ internal class MySqlTypeHelper
 		case FieldType.Timestamp:
 		case FieldType.Year:
 		case FieldType.NewDecimal:
-			break;
 		default:
-			throw new NotSupportedException("Not supported unsigned type.");
+			break;
 		}
 		return;
 	}

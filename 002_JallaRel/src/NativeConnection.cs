@@ -142,9 +142,8 @@ using JallaRel.MySql;
       }
       catch (NotSupportedException e)
       {
-        // On the geometry error the result and any pending result sets are dropped so the
-        // connection can run the next command; the exception is rethrown either way.
-        if (e.Message == ResourceText.GetLocalizedMessage("GeometryException"))
+        // On an unsupported column (such as geometry) the result and any pending result sets are
+        // dropped so the connection can run the next command; the exception is rethrown.
         {
           MySqlNative.Api.mysql_free_result(res);
           FlushResults();

@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using DotNetNuke;
 using DotNetNuke.Common;
 using DotNetNuke.Common.Utilities;
-using DotNetNuke.Entities.Modules;
 using DotNetNuke.Framework.Providers;
 
 using JallaRel.MySql;

@@ -1,0 +1,73 @@
+using System;
+using System.Data;
+using JallaRel.MySql;
+using Xunit;
+
+namespace MySql.Tests
+{
+    public class ConnectionTests
+    {
+        static string Scalar(MySqlConnection connection, string sql)
+        {
+            MySqlCommand command = new MySqlCommand(sql, connection);
+            using (MySqlDataReader reader = command.ExecuteReader())
+            {
+                Assert.True(reader.Read());
+                return reader.GetString(1);
+            }
+        }
+
+        [Fact]
+        public void CompressesWhenAsked()
+        {
+            using (MySqlConnection connection = Server.Open("Compress=true;Pooling=false"))
+                Assert.Equal("ON", Scalar(connection, "SHOW SESSION STATUS LIKE 'Compression'"));
+        }
+
+        [Fact]
+        public void UsesTls()
+        {
+            using (MySqlConnection connection = Server.Open("SSL Cipher List=ALL;Pooling=false"))
+                Assert.NotEqual("", Scalar(connection, "SHOW SESSION STATUS LIKE 'Ssl_cipher'"));
+        }
+
+        [Fact]
+        public void TunnelsThroughSsh()
+        {
+            string ssh = "SSH Host=127.0.0.1;SSH Port=" + (Environment.GetEnvironmentVariable("SSH_PORT") ?? "2222") +
+                ";SSH User=" + (Environment.GetEnvironmentVariable("SSH_USER") ?? "sshtest") +
+                ";SSH Password=" + (Environment.GetEnvironmentVariable("SSH_PASSWORD") ?? "sshtest") + ";Pooling=false";
+            using (MySqlConnection connection = Server.Open(ssh))
+                Assert.Equal(1, Convert.ToInt32(new MySqlCommand("SELECT 1", connection).ExecuteScalar()));
+        }
+
+        [Fact]
+        public void ReusesPooledSessions()
+        {
+            string pooled = "Pooling=true;Connection Lifetime=60;Min Pool Size=0";
+            long first;
+            using (MySqlConnection connection = Server.Open(pooled))
+                first = Convert.ToInt64(new MySqlCommand("SELECT CONNECTION_ID()", connection).ExecuteScalar());
+            using (MySqlConnection connection = Server.Open(pooled))
+                Assert.Equal(first, Convert.ToInt64(new MySqlCommand("SELECT CONNECTION_ID()", connection).ExecuteScalar()));
+            MySqlConnection.ClearAllPools();
+        }
+    }
+}
+
+namespace MySql.Tests
+{
+    public class ConnectionRuleTests
+    {
+        [Fact]
+        public void ClosedConnectionReportsNoLiveDriver()
+        {
+            MySqlConnection connection = new MySqlConnection(Server.ConnectionString("Pooling=false"));
+            Assert.False(connection.IsDriverAlive());
+            connection.Open();
+            Assert.True(connection.IsDriverAlive());
+            connection.Close();
+            Assert.False(connection.IsDriverAlive());
+        }
+    }
+}
