@@ -283,6 +283,12 @@ internal class TextEditorControl : ToolWindowControl, ITextEditor, IStatusBarUse
   public void ClearBookmarks() {
     this.syntaxEdit.Source.BookMarks.ClearAllBookMarks();
   }
+  /// <summary>
+  /// The number of lines of the text.
+  /// </summary>
+  public int LinesCount {
+    get { return this.syntaxEdit.Lines.Count; }
+  }
   public IList Bookmarks{
     get { 
       return this.syntaxEdit.Source.BookMarks;

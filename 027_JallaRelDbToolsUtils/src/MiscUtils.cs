@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using Microsoft.Win32;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -89,6 +90,28 @@ namespace JallaRel.DbTools.Utils
 				re.Append("$");
 
 			return re.ToString();
+		}
+
+		/// <summary>
+		/// One case-insensitive pattern per file mask of a list such as "*.sql;*.txt".
+		/// </summary>
+		public static Regex[] MakeFileMaskPatterns(string fileMasks)
+		{
+			string[] masks = (fileMasks ?? string.Empty).Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
+			Regex[] patterns = new Regex[masks.Length];
+			for (int i = 0; i < masks.Length; i++)
+				patterns[i] = new Regex(MakePattern(masks[i].Trim(), true), RegexOptions.IgnoreCase);
+			return patterns;
+		}
+
+		/// <summary>Whether the file's name matches one of the patterns.</summary>
+		public static bool IsMatchPattern(string fileName, Regex[] patterns)
+		{
+			string name = System.IO.Path.GetFileName(fileName);
+			foreach (Regex pattern in patterns)
+				if (pattern.IsMatch(name))
+					return true;
+			return false;
 		}
 
 		public static string GetShortCaption(string fullCaption, Control control)

@@ -19,7 +19,16 @@ namespace JallaRel.DbTools
 		/// <summary>
 		/// Popup here is a control kind; CommandBarType has its own Popup member.
 		/// </summary>
-		Popup	// Control is a sub-menu (using a popup command bar).
+		Popup,	// Control is a sub-menu (using a popup command bar).
+		// Kinds of the shell's controls over XtraBars.
+		MenuItem,
+		SplitMenu,
+		DropDownCombo,
+		MRUDropDownCombo,
+		EditableCombo,
+		ListCombo,
+		ListBox,
+		MruCombo = MruEdit
 	}
 	#endregion
 }

@@ -14,7 +14,14 @@ namespace JallaRel.DbTools
 		/// </summary>
 		Menu,	// Command bar is for a menu.
 		Popup,	// Command bar is for a popup menu.
-		ToolBar	// Command bar is for a toolbar.
+		ToolBar,	// Command bar is for a toolbar.
+		// Kinds of the shell's command bars over XtraBars: the main menu bar, a context menu, a
+		// drop-down list of a list command, and a bar of no kind of its own.
+		MenuBar,
+		PopupMenu,
+		ListBox,
+		Bar,
+		Toolbar = ToolBar
 	}
 	#endregion
 }

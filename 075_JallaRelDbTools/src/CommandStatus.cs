@@ -27,6 +27,8 @@ namespace JallaRel.DbTools
 		COMMAND_NOT_IMPLEMENTED = Unhandled,
 		Unsupported = Unhandled,
 		Unavailable = Unhandled,
+		NotSupported = Unhandled,
+		handled = Handled,
 		ERROR = UnknownGroup
 	}
 	#endregion

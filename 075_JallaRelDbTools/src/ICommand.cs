@@ -36,5 +36,10 @@ namespace JallaRel.DbTools
 
 		Hashtable Controls { get; }
 
+		/// <summary>The image of the command's bar controls (null: none).</summary>
+		System.Drawing.Image Icon { get; }
+
+		CommandFlags Flags { get; }
+
 	}
 }

@@ -28,6 +28,21 @@ namespace JallaRel.DbTools
             string category, string displayText, string toolTipText, int imageId,
             bool defaultVisible, bool defaultEnabled);
 
+        /// <summary>
+        /// Adds a command whose start state and scope the flags give.
+        /// </summary>
+        ICommand AddCommand(string commandName, string commandGroup,
+            string category, string displayText, string toolTipText, int imageId, CommandFlags flags);
+
+        /// <summary>
+        /// Invokes (updates) the command with an argument for its handler.
+        /// </summary>
+        CommandStatus InvokeCommand(string commandName, string commandGroup, object arg);
+
+        CommandStatus InvokeCommand(ICommand command, object arg);
+
+        CommandStatus UpdateCommand(ICommand command, object arg);
+
         CommandStatus InvokeCommand(string commandName, string commandGroup);
 
         CommandStatus InvokeCommand(ICommand command);

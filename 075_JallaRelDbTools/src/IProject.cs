@@ -26,6 +26,19 @@ namespace JallaRel.DbTools
 		void SaveOptions(XmlTextWriter writer);
 		bool LoadOptions(XmlTextReader reader);
 
+		/// <summary>Id of the factory that created the project.</summary>
+		Guid FactoryId { get; }
+		/// <summary>Whether the project may not change now (for example while it is being built).</summary>
+		bool IsLocked { get; }
+		IProjectConfigurationProvider Configurations { get; }
+
+		INode GetItemByMoniker(string moniker, bool useShortName);
+		/// <summary>Whether a document of another project may move into this one.</summary>
+		bool CanTransferItem(string moniker, IDocument document);
+		void TransferItem(string moniker, IDocument document);
+		void Save(string projectPath);
+		void Close();
+
 		/// <summary>Raised after the project's files were parsed again.</summary>
 		event EventHandler Reparsed;
 	}
@@ -62,7 +75,7 @@ namespace JallaRel.DbTools
 	public interface IProjectService : IService
 	{
 		IProject CurrentProject { get; }
-		IProject[] Projects { get; }
+		IProjectCollection Projects { get; }
 		IWindow Window { get; }
 
 		void RegisterProjectFactory(IProjectFactory factory);
@@ -72,8 +85,20 @@ namespace JallaRel.DbTools
 		void OpenProject(IProject project);
 		bool SaveProject(IProject project, ProjectSaveMode saveMode);
 
-		event EventHandler ProjectAdded;
-		event EventHandler ProjectRemoved;
+		/// <summary>Creates the project of the factory (Guid.Empty: the one that takes the file's extension) for path.</summary>
+		IProject CreateProject(Guid factoryId, string path, bool createNew);
+		bool AddProject(IProject project);
+		/// <summary>Closes the project (null: every project); false when the closing was cancelled.</summary>
+		bool RemoveProject(IProject project);
+		/// <summary>Asks for the file of a new project; newMoniker receives the path to save to.</summary>
+		bool PreSaveProject(IProject project, ref SaveOptions saveOptions, ref string newMoniker);
+		bool SaveProject(IProject project, ref SaveOptions saveOptions, ref string newMoniker);
+		void OnWorkspaceSaved();
+		/// <summary>Tells the service that an item of the project (null: the project itself) was renamed from prevMoniker.</summary>
+		void OnProjectItemChanged(IProject project, INode item, string prevMoniker);
+
+		event ProjectEventHandler ProjectAdded;
+		event ProjectEventHandler ProjectRemoved;
 		event ProjectEventHandler CurrentProjectChanged;
 		/// <summary>Raised before a project closes; a handler may cancel the closing.</summary>
 		event ProjectClosingEventHandler ProjectClosing;

@@ -21,7 +21,8 @@ namespace JallaRel.DbTools
 	public interface IProductInfo
 	{
 		string ProductName { get; }
-		string Language { get; }
+		/// <summary>The language of the product's texts, as a Windows language id (1033 English).</summary>
+		int Language { get; }
 		string WebAddress { get; }
 		string CompanyWebSite { get; }
 		string Email { get; }

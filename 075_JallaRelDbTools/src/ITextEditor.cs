@@ -26,6 +26,7 @@ namespace JallaRel.DbTools
 		string HelpKeyword { get; set; }
 		bool ShowNavigationBar { get; set; }
 		IList Bookmarks { get; }
+		int LinesCount { get; }
 		ITextMarkerCollection TextMarkers { get; }
 
 		void Append(string text);

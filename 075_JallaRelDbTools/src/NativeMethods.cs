@@ -1,11 +1,14 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Windows.Forms;
 
 namespace JallaRel.Common
 {
 	/// <summary>
-	/// The Win32 functions the parts call directly.
+	/// The Win32 functions the parts call directly. Off Windows (Mono) there is no user32: the
+	/// window functions then answer from the Windows Forms control of the handle, and window
+	/// messages and hooks have no effect.
 	/// </summary>
 	public static class UnsafeNativeMethods
 	{
@@ -18,10 +21,18 @@ namespace JallaRel.Common
 		public const int WM_SYSCOMMAND = 0x0112;
 		public const int SC_CONTEXTHELP = 0xF180;
 
-		[DllImport("kernel32.dll")]
-		public static extern int QueryPerformanceCounter(ref long performanceCount);
-		[DllImport("kernel32.dll")]
-		public static extern int QueryPerformanceFrequency(ref long frequency);
+		/// <summary>The high-resolution counter (the one Stopwatch reads); returns nonzero.</summary>
+		public static int QueryPerformanceCounter(ref long performanceCount)
+		{
+			performanceCount = System.Diagnostics.Stopwatch.GetTimestamp();
+			return 1;
+		}
+
+		public static int QueryPerformanceFrequency(ref long frequency)
+		{
+			frequency = System.Diagnostics.Stopwatch.Frequency;
+			return 1;
+		}
 		[DllImport("kernel32.dll", CharSet = CharSet.Auto)]
 		public static extern IntPtr GetModuleHandle(string moduleName);
 		[DllImport("kernel32.dll")]
@@ -67,6 +78,28 @@ namespace JallaRel.Common
 			get { return Environment.OSVersion.Platform == PlatformID.Win32NT; }
 		}
 
+		[DllImport("user32.dll", EntryPoint = "IsWindowVisible")]
+		private static extern int NativeIsWindowVisible(IntPtr hWnd);
+		[DllImport("user32.dll", EntryPoint = "IsWindowEnabled")]
+		private static extern bool NativeIsWindowEnabled(IntPtr hWnd);
+		[DllImport("user32.dll", EntryPoint = "GetAncestor")]
+		private static extern IntPtr NativeGetAncestor(IntPtr hWnd, int flags);
+		[DllImport("user32.dll", EntryPoint = "GetKeyState")]
+		private static extern ushort NativeGetKeyState(int virtualKey);
+		[DllImport("user32.dll", EntryPoint = "SetFocus")]
+		private static extern IntPtr NativeSetFocus(IntPtr hWnd);
+		[DllImport("user32.dll", EntryPoint = "GetWindowRect")]
+		private static extern bool NativeGetWindowRect(IntPtr hWnd, out NativeMethods.RECT rect);
+		[DllImport("user32.dll", EntryPoint = "GetDC")]
+		private static extern IntPtr NativeGetDC(IntPtr hWnd);
+		[DllImport("user32.dll", EntryPoint = "ReleaseDC")]
+		private static extern int NativeReleaseDC(IntPtr hWnd, IntPtr dc);
+		[DllImport("gdi32.dll", EntryPoint = "GetDeviceCaps")]
+		private static extern int NativeGetDeviceCaps(IntPtr dc, int index);
+		[DllImport("user32.dll", CharSet = CharSet.Auto, EntryPoint = "SendMessage")]
+		private static extern int NativeSendMessage(IntPtr hWnd, int msg, int wParam, int lParam);
+		[DllImport("user32.dll", CharSet = CharSet.Auto, EntryPoint = "SendMessage")]
+		private static extern int NativeSendMessage(IntPtr hWnd, int msg, uint wParam, uint lParam);
 		[DllImport("user32.dll", EntryPoint = "SetWindowsHookEx")]
 		private static extern IntPtr NativeSetWindowsHookEx(int hookType, Hook hook, int module, int threadId);
 		[DllImport("user32.dll", EntryPoint = "UnhookWindowsHookEx")]
@@ -75,32 +108,88 @@ namespace JallaRel.Common
 		public static extern int CallNextHookEx(IntPtr hook, int nCode, IntPtr wParam, IntPtr lParam);
 		[DllImport("user32.dll")]
 		public static extern bool IsWindowUnicode(IntPtr hWnd);
-		[DllImport("user32.dll")]
-		public static extern int IsWindowVisible(IntPtr hWnd);
-		[DllImport("user32.dll")]
-		public static extern bool IsWindowEnabled(IntPtr hWnd);
-		[DllImport("user32.dll")]
-		public static extern IntPtr GetAncestor(IntPtr hWnd, int flags);
-		[DllImport("user32.dll")]
-		public static extern ushort GetKeyState(int virtualKey);
-		[DllImport("user32.dll")]
-		public static extern IntPtr SetFocus(IntPtr hWnd);
-		[DllImport("user32.dll")]
-		public static extern bool GetWindowRect(IntPtr hWnd, out NativeMethods.RECT rect);
-		[DllImport("user32.dll")]
-		public static extern IntPtr GetDC(IntPtr hWnd);
-		[DllImport("user32.dll")]
-		public static extern int ReleaseDC(IntPtr hWnd, IntPtr dc);
-		[DllImport("gdi32.dll")]
-		public static extern int GetDeviceCaps(IntPtr dc, int index);
+		public static int IsWindowVisible(IntPtr hWnd)
+		{
+			if (IsWindows)
+				return NativeIsWindowVisible(hWnd);
+			Control c = Control.FromHandle(hWnd);
+			return c != null && c.Visible ? 1 : 0;
+		}
+		public static bool IsWindowEnabled(IntPtr hWnd)
+		{
+			if (IsWindows)
+				return NativeIsWindowEnabled(hWnd);
+			Control c = Control.FromHandle(hWnd);
+			return c != null && c.Enabled;
+		}
+		public static IntPtr GetAncestor(IntPtr hWnd, int flags)
+		{
+			if (IsWindows)
+				return NativeGetAncestor(hWnd, flags);
+			Control c = Control.FromHandle(hWnd);
+			return c != null && c.Parent != null ? c.Parent.Handle : IntPtr.Zero;
+		}
+		public static ushort GetKeyState(int virtualKey)
+		{
+			if (IsWindows)
+				return NativeGetKeyState(virtualKey);
+			Keys key = virtualKey == 16 ? Keys.Shift : virtualKey == 17 ? Keys.Control : virtualKey == 18 ? Keys.Alt : Keys.None;
+			return (ushort)(key != Keys.None && (Control.ModifierKeys & key) == key ? 0x8000 : 0);
+		}
+		public static IntPtr SetFocus(IntPtr hWnd)
+		{
+			if (IsWindows)
+				return NativeSetFocus(hWnd);
+			Control c = Control.FromHandle(hWnd);
+			if (c != null)
+				c.Focus();
+			return IntPtr.Zero;
+		}
+		public static bool GetWindowRect(IntPtr hWnd, out NativeMethods.RECT rect)
+		{
+			if (IsWindows)
+				return NativeGetWindowRect(hWnd, out rect);
+			Control c = Control.FromHandle(hWnd);
+			System.Drawing.Rectangle r = c == null ? System.Drawing.Rectangle.Empty : c.RectangleToScreen(c.ClientRectangle);
+			rect = new NativeMethods.RECT { left = r.Left, top = r.Top, right = r.Right, bottom = r.Bottom };
+			return c != null;
+		}
+		public static IntPtr GetDC(IntPtr hWnd)
+		{
+			if (IsWindows)
+				return NativeGetDC(hWnd);
+			return IntPtr.Zero;
+		}
+		public static int ReleaseDC(IntPtr hWnd, IntPtr dc)
+		{
+			if (IsWindows)
+				return NativeReleaseDC(hWnd, dc);
+			return 1;
+		}
+		public static int GetDeviceCaps(IntPtr dc, int index)
+		{
+			if (IsWindows)
+				return NativeGetDeviceCaps(dc, index);
+			// Only the screen resolution (LOGPIXELSX 88, LOGPIXELSY 90) is asked for.
+			using (System.Drawing.Graphics g = System.Drawing.Graphics.FromHwnd(IntPtr.Zero))
+				return index == 90 ? (int)g.DpiY : (int)g.DpiX;
+		}
 		[DllImport("user32.dll")]
 		public static extern IntPtr GetSystemMenu(IntPtr hWnd, bool revert);
 		[DllImport("user32.dll")]
 		public static extern int EnableMenuItem(IntPtr menu, int item, int enable);
-		[DllImport("user32.dll", CharSet = CharSet.Auto)]
-		public static extern int SendMessage(IntPtr hWnd, int msg, int wParam, int lParam);
-		[DllImport("user32.dll", CharSet = CharSet.Auto)]
-		public static extern int SendMessage(IntPtr hWnd, int msg, uint wParam, uint lParam);
+		public static int SendMessage(IntPtr hWnd, int msg, int wParam, int lParam)
+		{
+			if (IsWindows)
+				return NativeSendMessage(hWnd, msg, wParam, lParam);
+			return 0;
+		}
+		public static int SendMessage(IntPtr hWnd, int msg, uint wParam, uint lParam)
+		{
+			if (IsWindows)
+				return NativeSendMessage(hWnd, msg, wParam, lParam);
+			return 0;
+		}
 		[DllImport("user32.dll", CharSet = CharSet.Auto)]
 		public static extern int GetClassName(int hWnd, StringBuilder className, int maxCount);
 		[DllImport("user32.dll")]

@@ -412,8 +412,16 @@ namespace JallaRel.DbTools
 		/// </summary>
 		/// <param name="hWnd">Window handle</param>
 		/// <returns>Whether the handle points to a valid window</returns>
-		[DllImport("user32.dll")]
-		private static extern Boolean IsWindow(IntPtr hWnd);
+		private static Boolean IsWindow(IntPtr hWnd)
+		{
+			// Off Windows (Mono) there is no user32; a handle is then a window while a control has it.
+			if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+				return Control.FromHandle(hWnd) != null;
+			return NativeIsWindow(hWnd);
+		}
+
+		[DllImport("user32.dll", EntryPoint = "IsWindow")]
+		private static extern Boolean NativeIsWindow(IntPtr hWnd);
 		#endregion
 
 		#region Service Accesors

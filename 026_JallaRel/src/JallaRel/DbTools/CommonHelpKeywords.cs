@@ -74,6 +74,14 @@ namespace JallaRel.DbTools
 		/// </summary>
 		public static readonly string ExportFileFormatPage = Prefix + "ExportFileFormatPage";
 		public static readonly string ExportColumnsPage = Prefix + "ExportColumnsPage";		
+		public static readonly string ExportColumnsFormatStringsPage = Prefix + "ExportColumnsFormatStringsPage";
+		/// <summary>
+		/// SQL formatting wizard pages.
+		/// </summary>
+		public static readonly string ChooseSourcePage = Prefix + "ChooseSourcePage";
+		public static readonly string ChooseFilesPage = Prefix + "ChooseFilesPage";
+		public static readonly string ChooseDirectoriesPage = Prefix + "ChooseDirectoriesPage";
+		public static readonly string FormatterProgressPage = Prefix + "FormatterProgressPage";
 		public static readonly string ExportDataFormatPage = Prefix + "ExportDataFormatPage";
 		public static readonly string ExportHtmlOptionsPage = Prefix + "ExportHtmlOptionsPage";		
 		public static readonly string ExportXmlOptionsPage = Prefix + "ExportXmlOptionsPage";		

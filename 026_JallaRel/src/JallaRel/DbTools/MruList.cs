@@ -10,7 +10,7 @@ namespace JallaRel.DbTools
     /// <summary>
     /// Most-recently-used strings, newest first, persisted as numbered registry values.
     /// </summary>
-    internal class MruList
+    public class MruList
     {
         public delegate void MruListChangedEventHandler(object sender, EventArgs e);
         private int maxCount;
