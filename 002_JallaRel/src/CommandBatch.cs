@@ -110,7 +110,7 @@ internal class CommandBatch
   private static bool StartsRoutine(string text)
   {
     string upper = text.TrimStart().ToUpperInvariant();
-    return upper.StartsWith("CREATE") && (upper.IndexOf(" BEGIN") > 0) &&
+    return upper.StartsWith("CREATE") && System.Text.RegularExpressions.Regex.IsMatch(upper, @"\sBEGIN\b") &&
       (upper.IndexOf("PROCEDURE") > 0 || upper.IndexOf("FUNCTION") > 0 || upper.IndexOf("TRIGGER") > 0 || upper.IndexOf("EVENT") > 0);
   }
 

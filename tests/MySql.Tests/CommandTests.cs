@@ -13,7 +13,7 @@ namespace MySql.Tests
             using (MySqlConnection connection = Server.Open())
             {
                 Server.Run(connection, "DROP PROCEDURE IF EXISTS cmd_double");
-                Server.Run(connection, "CREATE PROCEDURE cmd_double(IN a INT, OUT b INT) BEGIN SET b = a * 2; END");
+                Server.Run(connection, "CREATE PROCEDURE cmd_double(IN a INT, OUT b INT)\nBEGIN\n  SET b = a * 2;\nEND");
                 MySqlCommand call = new MySqlCommand("cmd_double", connection);
                 call.CommandType = CommandType.StoredProcedure;
                 call.Parameters.Add("a", 21);
