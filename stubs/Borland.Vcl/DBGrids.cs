@@ -101,7 +101,7 @@ namespace Borland.Vcl
         {
             View.Columns.Clear();
             var ds = DataLink.DataSet;
-            if (Columns.Count > 0) { for (int i = 0; i < Columns.Count; i++) if (Columns[i].Visible) View.Columns.Add(Columns[i].FieldName, Columns[i].Title.Caption); }
+            if (Columns.Count > 0) { for (int i = 0; i < Columns.Count; i++) if (Columns[i].Visible) View.Columns.Add(Columns[i].FieldName, Columns[i].Title?.Caption ?? Columns[i].FieldName); }
             else if (ds != null) foreach (TField f in ds.Fields) if (f.Visible) View.Columns.Add(f.FieldName, f.DisplayLabel);
             Reload();
         }

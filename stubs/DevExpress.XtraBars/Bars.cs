@@ -287,6 +287,15 @@ namespace DevExpress.XtraBars
         internal override ToolStripItem CreateStripItem(BarItemLink link, bool inMenu)
         {
             if (ButtonStyle != BarButtonStyle.DropDown || DropDownControl == null || inMenu) return base.CreateStripItem(link, inMenu);
+            PopupControlContainer container = DropDownControl as PopupControlContainer;
+            if (container != null)
+            {
+                ToolStripSplitButton c = new ToolStripSplitButton();
+                c.ButtonClick += delegate { PerformClick(link); };
+                c.DropDownOpening += delegate { BeforePopup?.Invoke(this, EventArgs.Empty); c.HideDropDown(); container.ShowPopup(c.Owner.PointToScreen(new Point(c.Bounds.Left, c.Bounds.Bottom))); };
+                c.DropDownItems.Add(new ToolStripMenuItem());
+                return c;
+            }
             ToolStripSplitButton s = new ToolStripSplitButton();
             s.ButtonClick += delegate { PerformClick(link); };
             s.DropDownOpening += delegate { BeforePopup?.Invoke(this, EventArgs.Empty); DropDownControl.FillDropDown(s.DropDownItems); };
@@ -578,6 +587,7 @@ namespace DevExpress.XtraBars
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public string PaintStyleName { get; set; } = "Default";
         public BarManagerProperties PropertiesBar { get; } = new BarManagerProperties();
+        public Styles.BarManagerPaintStyleCollection PaintStyles { get; } = new Styles.BarManagerPaintStyleCollection();
         public object AppearancesBar { get; } = new Utils.AppearanceObject();
         public void BeginInit() { }
         public void EndInit() { }
@@ -733,7 +743,23 @@ namespace DevExpress.XtraBars
                 if (!q.Cancel) menu.ShowPopup(q.Position);
             };
         }
-                public void Customize() { IsCustomizing = true; StartCustomization?.Invoke(this, EventArgs.Empty); IsCustomizing = false; EndCustomization?.Invoke(this, EventArgs.Empty); }
+                /// <summary>Shows the customization dialog (the one CreateCustomizationForm supplies, else the default).</summary>
+        public void Customize()
+        {
+            IsCustomizing = true;
+            StartCustomization?.Invoke(this, EventArgs.Empty);
+            CreateCustomizationFormEventArgs e = new CreateCustomizationFormEventArgs();
+            CreateCustomizationForm?.Invoke(this, e);
+            using (Form f = e.CustomizationForm ?? new Customization.CustomizationForm())
+            {
+                Customization.CustomizationForm cf = f as Customization.CustomizationForm;
+                if (cf != null) cf.Manager = this;
+                f.ShowDialog(Form?.FindForm());
+            }
+            IsCustomizing = false;
+            EndCustomization?.Invoke(this, EventArgs.Empty);
+            Build();
+        }
         public void ForceInitialize() { Build(); }
         public void ForceLinkCreate() { Build(); }
         public void RestoreLayoutFromRegistry(string path) { }

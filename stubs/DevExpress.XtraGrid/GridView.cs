@@ -269,6 +269,18 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
     public enum GridHitTest { None, Column, ColumnEdge, ColumnButton, ColumnFilterButton, RowIndicator, Row, RowCell, RowEdge, RowDetail, RowGroupButton, RowDetailIndicator, GroupPanel, GroupPanelColumn, EmptyRow, EmptyArea, EmptyAreaAtTop, EmptyAreaAtBottom, EmptyAreaAtLeft, EmptyAreaAtRight, Footer, FilterPanel, FilterPanelCustomizeButton, VScrollBar, HScrollBar }
     public enum GridColumnInfoType { Column, Indicator, BehindColumn, EmptyColumn }
 
+    /// <summary>A painted cell: its bounds, the part that shows the value, its row, column and appearance.</summary>
+    public class GridCellInfo
+    {
+        public GridCellInfo(GridColumn column, int rowHandle, Rectangle bounds, AppearanceObject appearance) { Column = column; RowHandle = rowHandle; Bounds = bounds; CellValueRect = bounds; Appearance = appearance; }
+        public GridColumn Column { get; }
+        public int RowHandle { get; }
+        public Rectangle Bounds { get; }
+        public Rectangle CellValueRect { get; set; }
+        public AppearanceObject Appearance { get; }
+        public object CellValue { get; set; }
+    }
+
     public class GridHitInfo : BaseHitInfo
     {
         public GridHitTest HitTest { get; set; }

@@ -1,19 +1,6 @@
 // Stand-in for the namespaces of DevExpress.XtraGrid that the callers import without naming a type of them.
-namespace DevExpress.XtraGrid { internal sealed class NamespaceMarker { } }
-namespace DevExpress.XtraGrid.Columns { internal sealed class NamespaceMarker { } }
 namespace DevExpress.XtraGrid.Columns.Serializing { internal sealed class NamespaceMarker { } }
 namespace DevExpress.XtraGrid.Drawing { internal sealed class NamespaceMarker { } }
-namespace DevExpress.XtraGrid.Export { internal sealed class NamespaceMarker { } }
 namespace DevExpress.XtraGrid.Frames { internal sealed class NamespaceMarker { } }
-namespace DevExpress.XtraGrid.Localization { internal sealed class NamespaceMarker { } }
 namespace DevExpress.XtraGrid.Menu { internal sealed class NamespaceMarker { } }
-namespace DevExpress.XtraGrid.Repository { internal sealed class NamespaceMarker { } }
-namespace DevExpress.XtraGrid.Scrolling { internal sealed class NamespaceMarker { } }
-namespace DevExpress.XtraGrid.Views { internal sealed class NamespaceMarker { } }
-namespace DevExpress.XtraGrid.Views.Base { internal sealed class NamespaceMarker { } }
-namespace DevExpress.XtraGrid.Views.Base.ViewInfo { internal sealed class NamespaceMarker { } }
-namespace DevExpress.XtraGrid.Views.Card { internal sealed class NamespaceMarker { } }
-namespace DevExpress.XtraGrid.Views.Card.ViewInfo { internal sealed class NamespaceMarker { } }
-namespace DevExpress.XtraGrid.Views.Grid { internal sealed class NamespaceMarker { } }
-namespace DevExpress.XtraGrid.Views.Grid.ViewInfo { internal sealed class NamespaceMarker { } }
 namespace DevExpress.XtraGrid.Views.Layout { internal sealed class NamespaceMarker { } }

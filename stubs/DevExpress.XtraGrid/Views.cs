@@ -594,7 +594,15 @@ namespace DevExpress.XtraGrid.Views.Base
             GridColumn c = Table.Columns[e.ColumnIndex].Tag as GridColumn;
             AppearanceObject a = new AppearanceObject { BackColor = e.CellStyle.BackColor, ForeColor = e.CellStyle.ForeColor, Font = e.CellStyle.Font };
             RowCellCustomDrawEventArgs args = new RowCellCustomDrawEventArgs(new Utils.Drawing.GraphicsCache(e.Graphics), e.CellBounds, a, e.RowIndex, c, e.Value, Convert.ToString(e.FormattedValue));
+            args.Cell = new Grid.ViewInfo.GridCellInfo(c, e.RowIndex, e.CellBounds, a) { CellValue = e.Value };
+            string shown = args.DisplayText;
             CustomDrawCell(this, args);
+            if (!args.Handled && args.DisplayText != shown)
+            {
+                e.PaintBackground(e.ClipBounds, (e.State & DataGridViewElementStates.Selected) != 0);
+                TextRenderer.DrawText(e.Graphics, args.DisplayText, e.CellStyle.Font, e.CellBounds, (e.State & DataGridViewElementStates.Selected) != 0 ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+                args.Handled = true;
+            }
             e.Handled = args.Handled;
         }
         internal override void OnDataError(DataGridViewDataErrorEventArgs e)

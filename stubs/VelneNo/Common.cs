@@ -15,6 +15,7 @@ namespace VelneNo.Common
     {
         Point StartPoint { get; set; }
         Point EndPoint { get; set; }
+        Size Size { get; }
     }
 
     /// <summary>A span of text from StartPoint to EndPoint (X: column, Y: line).</summary>
@@ -26,6 +27,8 @@ namespace VelneNo.Common
         public Point StartPoint { get; set; }
         public Point EndPoint { get; set; }
         public bool IsEmpty { get { return StartPoint == EndPoint; } }
+        /// <summary>Columns and lines from StartPoint to EndPoint.</summary>
+        public Size Size { get { return new Size(EndPoint.X - StartPoint.X, EndPoint.Y - StartPoint.Y); } }
         public bool Contains(Point p) { return Compare(p, StartPoint) >= 0 && Compare(p, EndPoint) <= 0; }
         public static int Compare(Point a, Point b) { return a.Y != b.Y ? a.Y.CompareTo(b.Y) : a.X.CompareTo(b.X); }
         public virtual void Assign(IRange source) { StartPoint = source.StartPoint; EndPoint = source.EndPoint; }
@@ -176,6 +179,8 @@ namespace VelneNo.Syntax
     {
         readonly ArrayList items = new ArrayList();
         public StringList() { }
+        public StringList(string text) { Text = text; }
+        public StringList(TextReader reader) { LoadStream(reader); }
         public char[] Delimiters { get; set; } = Editor.EditConsts.DefaultDelimiters;
         public event EventHandler Changed;
         void OnChanged() { Changed?.Invoke(this, EventArgs.Empty); }

@@ -8,7 +8,9 @@ using VelneNo.Common;
 namespace VelneNo.Syntax
 {
     public enum UpdateReason { None, Other, Insert, Delete, Break, UnBreak, InsertBlock, DeleteBlock, Edit }
-    public enum CodeCompletionType { None, ListMembers, CompleteWord, ParameterInfo, QuickInfo, CodeSnippets, SpecialListMembers, SuggestMember }
+    public enum CodeCompletionType { None, ListMembers, CompleteWord, ParameterInfo, QuickInfo, CodeSnippets, SpecialListMembers, SuggestMember, Argument, Member, Global }
+    /// <summary>A lexer step for one lexer state: reads a token at the current position and returns its style.</summary>
+    public delegate int LexerProc();
     [Flags] public enum SyntaxOptions { None = 0, Outline = 1, CodeCompletion = 2, SmartIndent = 4, AllowProcedure = 8, SyntaxErrors = 16 }
     [Flags] public enum SyntaxNodeOptions { None = 0, NotCollapsable = 1, Collapsed = 2, Collapsible = 8 }
     public enum StaticScope { NotSet, None, Local, NoAuto }
@@ -41,6 +43,8 @@ namespace VelneNo.Syntax
         bool HasAttributes { get; }
         ISyntaxAttributes AttributeList { get; }
         ISyntaxAttribute FindAttribute(string name);
+        ISyntaxNode Root { get; }
+        ISyntaxNode FindNode(Point position, IComparer comparer);
         ISyntaxNode AddChild();
         int AddChild(ISyntaxNode node);
         void AddChildren(ISyntaxNodes nodes);
@@ -67,6 +71,7 @@ namespace VelneNo.Syntax
         public int Level { get { return Parent == null ? 0 : Parent.Level + 1; } }
         public ISyntaxNodes ChildList { get { return childs; } }
         public int ChildCount { get { return childs == null ? 0 : childs.Count; } }
+        public ISyntaxNode Root { get { ISyntaxNode n = this; while (n.Parent != null) n = n.Parent; return n; } }
         public bool HasChildren { get { return ChildCount > 0; } }
         protected SyntaxAttributes attributes;
         public ISyntaxAttributes AttributeList { get { return attributes ?? (attributes = new SyntaxAttributes()); } }
@@ -102,6 +107,8 @@ namespace VelneNo.Syntax
         protected readonly ArrayList stack = new ArrayList();
         public SyntaxTree() { root = new SyntaxNode(Point.Empty, "Root", 0, SyntaxNodeOptions.None); }
         public ISyntaxNode Root { get { return root; } }
+        public int Count { get { return Count2(root); } }
+        static int Count2(ISyntaxNode n) { int c = 1; foreach (ISyntaxNode x in n.Childs) c += Count2(x); return c; }
         public ISyntaxNode Current { get { return stack.Count > 0 ? (ISyntaxNode)stack[stack.Count - 1] : root; } }
         public virtual void Clear() { root.Childs = null; stack.Clear(); }
         public virtual void Push(ISyntaxNode node) { Current.AddChild(node); stack.Add(node); }
@@ -140,6 +147,7 @@ namespace VelneNo.Syntax
     {
         public SyntaxAttribute() { }
         public SyntaxAttribute(string name, object value) { Name = name; Value = value; }
+        public SyntaxAttribute(Point position, string name, object value) : this(name, value) { Position = position; }
         public string Name { get; set; }
         public object Value { get; set; }
         public Point Position { get; set; }
@@ -148,7 +156,7 @@ namespace VelneNo.Syntax
     public interface ISyntaxErrors : IList { new ISyntaxError this[int index] { get; set; } }
     public interface IOutlineRange : IRange { string Text { get; set; } string DisplayText { get; } bool Visible { get; set; } int Level { get; set; } }
 
-    public interface ILexStyle { string Name { get; set; } Color ForeColor { get; set; } Color BackColor { get; set; } FontStyle FontStyle { get; set; } }
+    public interface ILexStyle { string Name { get; set; } Color ForeColor { get; set; } Color BackColor { get; set; } FontStyle FontStyle { get; set; } bool PlainText { get; set; } }
     public interface ILexStyles : IList { new ILexStyle this[int index] { get; set; } }
     public class LexStyle : ILexStyle
     {
@@ -156,22 +164,29 @@ namespace VelneNo.Syntax
         public Color ForeColor { get; set; }
         public Color BackColor { get; set; }
         public FontStyle FontStyle { get; set; }
+        public bool PlainText { get; set; }
     }
     public class LexStyles : SortList, ILexStyles
     {
+        public LexStyles() { }
+        public LexStyles(LexScheme scheme) { foreach (ILexStyle s in scheme.LexStyles) Add(s); }
         public new ILexStyle this[int index] { get { return (ILexStyle)base[index]; } set { base[index] = value; } }
     }
     /// <summary>The lexer scheme of a parser: its styles.</summary>
     public class LexScheme
     {
-        public ILexStyle[] LexStyles { get; set; } = new ILexStyle[0];
+        public ILexStyles LexStyles { get; set; } = new LexStyles();
         /// <summary>Whether a style (an index into LexStyles) is plain text, not a keyword or other token.</summary>
-        public bool IsPlainText(int style) { return style < 0 || style >= LexStyles.Length || LexStyles[style].Name == null || LexStyles[style].Name.IndexOf("idents", StringComparison.OrdinalIgnoreCase) >= 0 || LexStyles[style].Name.IndexOf("text", StringComparison.OrdinalIgnoreCase) >= 0; }
+        public bool IsPlainText(int style) { return style < 0 || style >= LexStyles.Count || LexStyles[style].PlainText; }
     }
 
     public interface ICodeSnippetsProvider : IList { bool UseIndent { get; set; } ICodeSnippet FindByShortcut(string shortcut); }
     public class CodeSnippetsProvider : ArrayList, ICodeSnippetsProvider
     {
+        public CodeSnippetsProvider() { }
+        public CodeSnippetsProvider(string language, object source) { Language = language; Source = source; if (source is ICollection) AddRange((ICollection)source); }
+        public object Source { get; }
+        public string Language { get; set; }
         public bool UseIndent { get; set; } = true;
         public ICodeSnippet FindByShortcut(string shortcut) { foreach (ICodeSnippet s in this) if (string.Equals(s.Shortcut, shortcut, StringComparison.OrdinalIgnoreCase)) return s; return null; }
     }
@@ -223,9 +238,58 @@ namespace VelneNo.Syntax
     /// <summary>The parser base: reads words from the lines, keeps a syntax tree rebuilt when the text changes.</summary>
     public class Parser : ILexer, IParser
     {
+        /// <summary>The line being read, its index, the reading position on it and the start of the last token.</summary>
+        protected string source = "";
+        protected int lineIndex, currentPos, tokenPos;
+        /// <summary>The lexer state (for example inside a string or comment), kept from line to line.</summary>
+        public int State { get; set; }
         SyntaxTree tree;
-        public SyntaxTree SyntaxTree { get { return tree ?? (tree = CreateSyntaxTree()); } }
-        protected virtual SyntaxTree CreateSyntaxTree() { return new SyntaxTree(); }
+        ICodeCompletionRepository repository;
+        readonly Hashtable lexerProcs = new Hashtable();
+        readonly Stack states = new Stack();
+        public SyntaxTree SyntaxTree { get { if (tree == null) CreateSyntaxTree(); return tree; } set { tree = value; } }
+        protected virtual void CreateSyntaxTree() { tree = new SyntaxTree(); }
+        protected Stack Stack { get; } = new Stack();
+        protected bool IsStackEmpty() { return Stack.Count == 0; }
+        /// <summary>The id of the last token read (0: a word, -1: none).</summary>
+        public int Token { get; protected set; } = -1;
+        public Point CurrentTokenEndPoint { get { return new Point(TokenPosition.X + TokenString.Length, TokenPosition.Y); } }
+        public string FileName { get; private set; }
+        public void SetFileName(string fileName) { FileName = fileName; }
+        public ICodeCompletionRepository CompletionRepository { get { return repository ?? (repository = CreateRepository()); } set { repository = value; } }
+        public virtual ICodeCompletionRepository CreateRepository() { return new CodeCompletionRepository(); }
+        public void RegisterLexerProc(int state, LexerProc proc) { lexerProcs[state] = proc; }
+        public void RegisterLexerProc(int state, char[] chars, LexerProc proc) { foreach (char c in chars) lexerProcs[state + ":" + c] = proc; }
+        protected virtual void InitLexer() { }
+        protected virtual void InitStyles() { }
+        protected virtual int GetLexerStyle(int token) { return -1; }
+        protected virtual void LexSpace() { }
+        public virtual string GetSingleLineComment() { return "--"; }
+        public virtual int ParseText(int state, int line, string str, ref short[] colorData) { return state; }
+        /// <summary>Keeps the reading position (and the given tag) to come back to with RestoreState.</summary>
+        public void SaveState() { SaveState(null); }
+        public void SaveState(object tag) { states.Push(new object[] { CurrentPosition, tag }); }
+        public void RestoreState() { if (states.Count == 0) return; Point p = (Point)((object[])states.Pop())[0]; Reset(p.Y, p.X, 0); }
+        public virtual void Reset() { Reset(0, 0, 0); }
+        public virtual CodeCompletionType GetCompletionType(CodeCompletionArgs e) { return e.CompletionType; }
+        public virtual ISyntaxNode GetNodeForCodeCompletion(Point position) { return SyntaxTree.FindNode(position); }
+        public virtual bool ReparseBlock(Point position, out ISyntaxNode node, CodeCompletionType completionType) { node = GetNodeForCodeCompletion(position); return node != null; }
+        protected virtual IListMembers CreateListMembers() { return new ListMembers(); }
+        protected virtual IParameterInfo CreateParameterInfo() { return new ParameterInfo(); }
+        protected virtual bool FindMember(string name, IListMembers members, out int idx)
+        {
+            for (idx = 0; idx < members.Count; idx++) if (string.Equals(members[idx].Name, name, StringComparison.OrdinalIgnoreCase)) return true;
+            idx = -1;
+            return false;
+        }
+        protected virtual void SortMembers(IListMembers members) { members.Sort(); }
+        /// <summary>Adds an outline range for the node and its children; returns the count added.</summary>
+        protected virtual int Outline(IList ranges, ISyntaxNode node, int level)
+        {
+            int n = 0;
+            foreach (ISyntaxNode c in node.Childs) { if (c.Range.EndPoint.Y > c.Range.StartPoint.Y) { ranges.Add(new OutlineRange(c.Range.StartPoint, c.Range.EndPoint, level, SyntaxConsts.OutlineText)); n++; } n += Outline(ranges, c, level + 1); }
+            return n;
+        }
         public SyntaxOptions Options { get; set; } = SyntaxOptions.Outline | SyntaxOptions.CodeCompletion;
         public char[] CodeCompletionChars { get; set; } = new[] { '.' };
         public ICodeSnippetsProvider CodeSnippets { get; } = new CodeSnippetsProvider();
@@ -238,37 +302,57 @@ namespace VelneNo.Syntax
         public virtual void CodeCompletion(string text, Point position, CodeCompletionArgs e) { }
         public virtual void LoadScheme(System.IO.Stream stream) { }
         public virtual void LoadScheme(System.IO.TextReader reader) { }
-        int line, pos;
         public IStringList Strings { get; set; }
         public LexScheme Scheme { get; set; } = new LexScheme();
-        public int CurrentLine { get { return line; } }
-        public Point CurrentPosition { get { return new Point(pos, line); } }
+        public int CurrentLine { get { return lineIndex; } }
+        public Point CurrentPosition { get { return new Point(currentPos, lineIndex); } }
         public string TokenString { get; protected set; } = "";
         public Point TokenPosition { get; protected set; }
         public virtual int ParseText(int state, int line, string text, ref int pos, ref int length, ref int token) { pos = text.Length; length = 0; token = -1; return state; }
         public virtual void ResetDefaultState() { }
-        public virtual void Reset(int line, int pos, int state) { this.line = line; this.pos = pos; }
+        public virtual void Reset(int line, int pos, int state)
+        {
+            lineIndex = line; currentPos = pos; State = state;
+            source = Strings != null && line >= 0 && line < Strings.Count ? Strings[line] : "";
+        }
+        protected LexerProc GetLexerProc(int state) { return lexerProcs[state] as LexerProc; }
+        /// <summary>Reads a number at the reading position; returns its token id (1).</summary>
+        protected int LexNum()
+        {
+            tokenPos = currentPos;
+            while (currentPos < source.Length && (char.IsDigit(source[currentPos]) || source[currentPos] == '.')) currentPos++;
+            TokenString = source.Substring(tokenPos, currentPos - tokenPos); TokenPosition = new Point(tokenPos, lineIndex);
+            return Token = 1;
+        }
+        /// <summary>Reads an identifier at the reading position; returns its token id (0).</summary>
+        protected int LexIdent()
+        {
+            tokenPos = currentPos;
+            while (currentPos < source.Length && (char.IsLetterOrDigit(source[currentPos]) || source[currentPos] == '_' || source[currentPos] == '$' || source[currentPos] == '#')) currentPos++;
+            TokenString = source.Substring(tokenPos, currentPos - tokenPos); TokenPosition = new Point(tokenPos, lineIndex);
+            return Token = 0;
+        }
         /// <summary>Reads the next word (or one delimiter character) from the current position; -1 at the end.</summary>
         public virtual int NextToken()
         {
             if (Strings == null) return -1;
-            while (line < Strings.Count)
+            while (lineIndex < Strings.Count)
             {
-                string s = Strings[line];
+                source = Strings[lineIndex];
                 IWordBreak wb = Strings as IWordBreak;
-                while (pos < s.Length && char.IsWhiteSpace(s[pos])) pos++;
-                if (pos < s.Length)
+                while (currentPos < source.Length && char.IsWhiteSpace(source[currentPos])) currentPos++;
+                if (currentPos < source.Length)
                 {
-                    int start = pos;
-                    if (IsDelim(wb, s[pos])) pos++; else while (pos < s.Length && !IsDelim(wb, s[pos])) pos++;
-                    TokenString = s.Substring(start, pos - start);
-                    TokenPosition = new Point(start, line);
-                    return 0;
+                    tokenPos = currentPos;
+                    if (IsDelim(wb, source[currentPos])) currentPos++; else while (currentPos < source.Length && !IsDelim(wb, source[currentPos])) currentPos++;
+                    TokenString = source.Substring(tokenPos, currentPos - tokenPos);
+                    TokenPosition = new Point(tokenPos, lineIndex);
+                    return Token = 0;
                 }
-                line++; pos = 0;
+                lineIndex++; currentPos = 0;
             }
             TokenString = "";
-            return -1;
+            return Token = -1;
         }
         static bool IsDelim(IWordBreak wb, char c) { return wb != null ? wb.IsDelimiter(c) : char.IsWhiteSpace(c) || char.IsPunctuation(c) || char.IsSymbol(c); }
     }
@@ -292,15 +376,19 @@ namespace VelneNo.Syntax
         string Qualifier { get; set; }
         string ParamText { get; set; }
         string DisplayText { get; }
+        int CurrentParamIndex { get; set; }
         int ImageIndex { get; set; }
         object Data { get; set; }
     }
     public interface IListMembers : ICodeCompletionProvider, IList
     {
+        bool ShowHints { get; set; }
+        new int Count { get; }
+        void Sort();
         new IListMember this[int index] { get; }
         IListMember AddMember();
     }
-    public interface IParameterMember { string Name { get; set; } string Description { get; set; } }
+    public interface IParameterMember { string Name { get; set; } string Text { get; set; } string Description { get; set; } }
     public interface IParameterInfo : ICodeCompletionProvider { int CurrentParamIndex { get; set; } int ParamCount { get; } }
 
     /// <summary>What a completion window shows: items, the selected one, and the text to insert.</summary>
@@ -322,10 +410,17 @@ namespace VelneNo.Syntax
         public ListMember() { }
         public ListMember(string name) { Name = name; }
         public string Name { get; set; }
-        public string Description { get; set; }
+        public virtual string Description { get; set; }
         public string Qualifier { get; set; }
         public string ParamText { get; set; }
-        public virtual string DisplayText { get { return string.IsNullOrEmpty(ParamText) ? Name : Name + ParamText; } }
+        string displayText;
+        public virtual string DisplayText { get { return displayText ?? (string.IsNullOrEmpty(ParamText) ? Name : Name + ParamText); } set { displayText = value; } }
+        public IList Params { get; } = new ArrayList();
+        public int Overloads { get; set; }
+        public int CurrentParamIndex { get; set; }
+        public virtual string DataType { get; set; }
+        public virtual string GetParamText() { return GetParamText(false); }
+        public virtual string GetParamText(bool useFormatting) { return ParamText; }
         public int ImageIndex { get; set; } = -1;
         public object Data { get; set; }
         public override string ToString() { return Name; }
@@ -338,13 +433,14 @@ namespace VelneNo.Syntax
         public int SelIndex { get; set; } = -1;
         public object Images { get; set; }
         public bool ShowDescriptions { get; set; }
+        public bool ShowHints { get; set; } = true;
         public IListMember AddMember() { ListMember m = CreateMember(); Add(m); return m; }
         protected virtual ListMember CreateMember() { return new ListMember(); }
         public virtual string GetText(int index) { return this[index].Name; }
         public virtual string GetDescription(int index) { return this[index].Description; }
         public virtual int GetImageIndex(int index) { return this[index].ImageIndex; }
         public virtual bool ColumnVisible(int index) { return true; }
-        public string[] Strings { get { string[] a = new string[Count]; for (int i = 0; i < Count; i++) a[i] = GetText(i); return a; } }
+        public virtual string[] Strings { get { string[] a = new string[Count]; for (int i = 0; i < Count; i++) a[i] = GetText(i); return a; } }
         public void SortByName() { Sort(new NameComparer()); }
         sealed class NameComparer : IComparer { public int Compare(object x, object y) { return string.Compare(((IListMember)x).Name, ((IListMember)y).Name, StringComparison.OrdinalIgnoreCase); } }
         public event EventHandler ClosePopup;
@@ -393,6 +489,19 @@ namespace VelneNo.Syntax
     }
     public class CodeCompletionRepository : ICodeCompletionRepository
     {
+        public CodeCompletionRepository() { }
+        public CodeCompletionRepository(bool caseSensitive, ICodeSnippetsProvider snippets) { CaseSensitive = caseSensitive; Snippets = snippets; }
+        public bool CaseSensitive { get; set; }
+        public ICodeSnippetsProvider Snippets { get; set; }
+        public virtual ICodeSnippetsProvider GetCodeSnippets(string language) { return Snippets; }
+        /// <summary>The type of the member named at a position (null: unknown); name, position and end are moved to it.</summary>
+        public virtual object GetMemberType(string text, ISyntaxNode node, ref string name, ref Point position, ref Point endPos, out StaticScope scope) { scope = StaticScope.NotSet; return null; }
+        public virtual object GetSpecialMemberType(string text, ISyntaxNode node, ref string name, ref Point position, ref Point endPos, out StaticScope scope) { scope = StaticScope.NotSet; return null; }
+        public virtual object GetMethodType(string text, ISyntaxNode node, ref string name, ref Point position, ref Point endPos, out int paramIndex, out int paramCount, out StaticScope scope)
+        { paramIndex = paramCount = 0; scope = StaticScope.NotSet; return null; }
+        /// <summary>Adds the members of a type to a member list.</summary>
+        public virtual void FillMembers(ISyntaxNode node, Point position, IListMembers members, object member, string name, StaticScope scope, ref int selIndex) { }
+        public virtual void FillMember(IListMembers members, object member, string name, int paramIndex, StaticScope scope) { }
         public virtual ICodeCompletionProvider GetProvider(CodeCompletionType type, string text, Point position) { return null; }
     }
 
@@ -409,6 +518,7 @@ namespace VelneNo.Syntax
         public bool ToolTip { get; set; }
         public int Interval { get; set; } = SyntaxConsts.DefaultCompletionDelay;
         public bool Handled { get; set; }
+        public bool NeedReparse { get; set; }
         public void Init(CodeCompletionType type, Point position) { CompletionType = type; StartPosition = position; Provider = null; NeedShow = false; }
     }
     public delegate void CodeCompletionEvent(object sender, CodeCompletionArgs e);
@@ -417,7 +527,8 @@ namespace VelneNo.Syntax
     {
         public ClosingEventArgs(bool accepted, ICodeCompletionProvider provider, int index) { Accepted = accepted; Provider = provider; SelIndex = index; }
         public bool Accepted { get; set; }
-        public ICodeCompletionProvider Provider { get; }
+        public ICodeCompletionProvider Provider { get; set; }
+        public string Text { get; set; }
         public int SelIndex { get; set; }
         public bool Handled { get; set; }
     }
