@@ -8,7 +8,7 @@ using JallaRel.Dac;
 namespace JallaRel.IbDac
 {
   [TUnitName("JallaRel.IbDac.DataAdapter")]
-  public class IBCDataAdapter : DADataAdapter
+  public partial class IBCDataAdapter : DADataAdapter
   {
 
     static IBCDataAdapter() {
