@@ -123,7 +123,7 @@ internal partial class ReaderWrapper
 internal partial class SchemaCache
 {
 	/// <summary>GetSchema's collection names (lower case) with their numbers.</summary>
-	internal static Hashtable CollectionIndexes;
+	internal static Hashtable collectionIds;
 }
 
 internal partial class DefinitionParser

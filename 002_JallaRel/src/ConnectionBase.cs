@@ -200,10 +200,10 @@ public abstract class ConnectionBase : Component, IDbConnection
   {
     if (state != ConnectionState.Open)
       throw new InvalidOperationException(ResourceText.GetString("ConnMustOpen"));
-    return GetSchemaProvider().GetDataTable(this, new CollectionRequest(collectionName, restrictions), collectionName, restrictions);
+    return GetSchemaProvider().GetSchema(this, impl as ConnectionDriver, collectionName, restrictions);
   }
 
-  internal abstract DataTableProvider GetSchemaProvider();
+  internal abstract JallaRel.Common.DbMetaDataFactory GetSchemaProvider();
 
   protected virtual void Dispose2(bool disposing)
   {
@@ -255,7 +255,7 @@ public abstract class ConnectionBase : Component, IDbConnection
 /// </summary>
 public abstract class MySqlConnectionBase : ConnectionBase
 {
-  private DataTableProvider schemaProvider;
+  private JallaRel.Common.DbMetaDataFactory schemaProvider;
 
   protected MySqlConnectionBase()
   {
@@ -358,11 +358,11 @@ public abstract class MySqlConnectionBase : ConnectionBase
     return new MySqlCommand(null, (MySqlConnection)this);
   }
 
-  internal override DataTableProvider GetSchemaProvider()
+  internal override JallaRel.Common.DbMetaDataFactory GetSchemaProvider()
   {
     ConnectionDriver driver = (ConnectionDriver)Impl;
     if (schemaProvider == null || schemaProvider.Version != driver.ServerVersionText)
-      schemaProvider = new MySqlSchemaProvider(driver.ServerVersionText, DataSource);
+      schemaProvider = new ServerMetaDataFactory(driver.ServerVersionText, DataSource);
     return schemaProvider;
   }
 }

@@ -545,16 +545,25 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
   /// </summary>
   internal void OnInfoMessage(string message)
   {
-    InfoMessageEventArgs args = new InfoMessageEventArgs();
+    MySqlInfoMessageEventArgs args = new MySqlInfoMessageEventArgs();
     args.Code = 0;
     args.Message = message;
-    ((InfoMessageEventHandler)Events[EventMessage]).Invoke(this, args);
+    ((MySqlInfoMessageEventHandler)Events[EventMessage]).Invoke(this, args);
+  }
+
+  /// <summary>
+  /// Occurs when the server sends warnings or notes with a statement's result.
+  /// </summary>
+  public event MySqlInfoMessageEventHandler InfoMessage
+  {
+    add { AddInfoMessageHandler(value); }
+    remove { RemoveInfoMessageHandler(value); }
   }
 
   /// <summary>
   /// Adds a handler for messages sent from the server.
   /// </summary>
-  public void AddInfoMessageHandler(InfoMessageEventHandler value)
+  public void AddInfoMessageHandler(MySqlInfoMessageEventHandler value)
   {
     Events.AddHandler(EventMessage, value);
     // With no driver yet, only the handler is stored; Open2 registers the callback later.
@@ -568,7 +577,7 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
   /// <summary>
   /// Removes a handler for messages sent from the server.
   /// </summary>
-  public void RemoveInfoMessageHandler(InfoMessageEventHandler value)
+  public void RemoveInfoMessageHandler(MySqlInfoMessageEventHandler value)
   {
     Events.RemoveHandler(EventMessage, value);
     // The driver callback is removed only once the last handler is gone.

@@ -333,6 +333,34 @@ internal class MySqlTypeHelper
 	/// "5.0.45-log" gives 50045. Digits after the patch number are ignored, and any parse failure
 	/// returns 40000.
 	/// </summary>
+	public static int ParseServerVersion(string version)
+	{
+		return ParseVersionNumber(version);
+	}
+
+	public static string Unquote(string name)
+	{
+		return UnquoteIdentifier(name);
+	}
+
+	/// <summary>
+	/// The kind a routine-name restriction asks for: "PROCEDURE name" or "FUNCTION name" (any
+	/// case); a plain name asks for every routine.
+	/// </summary>
+	public static RoutineKind GetRoutineKind(string name)
+	{
+		string upper = name.TrimStart().ToUpperInvariant();
+		if (upper.StartsWith("PROCEDURE "))
+			return RoutineKind.Procedure;
+		return upper.StartsWith("FUNCTION ") ? RoutineKind.Function : RoutineKind.All;
+	}
+
+	/// <summary>The routine name of a restriction without its kind word.</summary>
+	public static string UnescapeRoutineName(string name)
+	{
+		return name.TrimStart().Substring(name.TrimStart().IndexOf(' ') + 1).Trim();
+	}
+
 	public static int ParseVersionNumber(string version)
 	{
 		try
@@ -898,4 +926,12 @@ internal class MySqlTypeHelper
 		}
 		return outBytes;
 	}
+}
+
+/// <summary>The routines a GetSchema("Arguments") routine-name restriction selects.</summary>
+internal enum RoutineKind
+{
+	All,
+	Procedure,
+	Function
 }

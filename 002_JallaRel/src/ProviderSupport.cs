@@ -191,13 +191,11 @@ internal enum DownloadState
 /// <summary>
 /// A message the server sent with a result (a warning or a note).
 /// </summary>
-public class InfoMessageEventArgs : EventArgs
+public class MySqlInfoMessageEventArgs : EventArgs
 {
   public int Code;
   public string Message;
 }
-
-public delegate void InfoMessageEventHandler(object sender, InfoMessageEventArgs e);
 
 /// <summary>
 /// Base of the SQL monitor: while one monitor is active, the provider's calls are traced to it;

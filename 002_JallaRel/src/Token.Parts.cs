@@ -18,6 +18,17 @@ internal partial class Token
 		Start = start;
 		Line = line;
 	}
+
+	/// <summary>The kind and id as the metadata factory's lexer names them.</summary>
+	public JallaRel.Common.TokenType Type
+	{
+		get { return (JallaRel.Common.TokenType)Kind; }
+	}
+
+	public int Id
+	{
+		get { return Column; }
+	}
 }
 
 /// <summary>

@@ -727,7 +727,7 @@ internal sealed partial class Tokenizer
 			while (c >= '0' && c <= '9');
 			// A decimal part is taken only when a digit follows the separator, so "1." is the
 			// number 1 followed by a separate symbol.
-			if (LookingAt(decimalSeparator))
+			if (decimalSeparator != null && LookingAt(decimalSeparator))
 			{
 				int length = decimalSeparator.Length;
 				char next = PeekChar(length);

@@ -175,6 +175,11 @@ namespace JallaRel.Common
 			return ignoreCase ? new Hashtable(StringComparer.OrdinalIgnoreCase) : new Hashtable();
 		}
 
+		public static bool IsEmpty(string value)
+		{
+			return value == null || value.Length == 0;
+		}
+
 		public static string ToLowerInvariant(string value)
 		{
 			return value == null ? null : value.ToLowerInvariant();
@@ -210,6 +215,11 @@ namespace JallaRel.Common
 		public static string GetString(string key)
 		{
 			return Res.GetString(key);
+		}
+
+		public static string GetString(string key, params object[] args)
+		{
+			return a(key, args);
 		}
 	}
 }

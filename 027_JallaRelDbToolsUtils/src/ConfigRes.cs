@@ -728,6 +728,13 @@ namespace JallaRel.DbTools.Utils
     public static readonly string WebBrowserWindowId = "{FB9DF662-4FB4-4596-A929-2DE2201106A1}";
 
     public static readonly string HelpContentsWindowId = "{10F71095-FCE4-4d58-B81A-F6C1EF1BEA50}";
+    public static readonly string SummaryWindowId = "{5D963D9A-83E3-4889-9FB2-AD32395BFB7A}";
+
+    // Ids of the shell's UI contexts (states that show or hide command bars).
+    public static readonly string UIContextIdProjectExists = "{4249DF37-2770-4780-B28C-942D8DFCE381}";
+    public static readonly string UIContextIdNoProject = "{B3C44A9C-58BF-4463-BAB7-48750AC53D2E}";
+    public static readonly string UIContextIdTable = "{8B569A83-45C0-4B05-8443-D6491FDA5051}";
+    public static readonly string UIContextIdData = "{8A364B66-4D6A-418F-84B4-678CC6AC5EAC}";
     public static readonly string HelpIndexResultsWindowId = "{9878DD7A-4FEB-419c-A84F-901953D153C4}";
     public static readonly string HelpIndexWindowId = "{6C5DCEA8-6EC3-4e7d-8D9E-BFC4FFFB5F86}";
     public static readonly string HelpSearchResultsWindowId = "{092553EE-C82B-40ae-BA54-1C645C53733E}";

@@ -14,6 +14,8 @@ namespace JallaRel.DbTools.Utils
 		/// <summary>Whether the window is maximized.</summary>
 		WindowState = 4,
 		Maximized = Position | Size | WindowState,
-		LI_INCLUDES_FORMPOSSIZESTATE = Position | Size | WindowState
+		LI_INCLUDES_FORMPOSSIZESTATE = Position | Size | WindowState,
+		/// <summary>A fixed-size dialog with its buttons in a footer: only its position is kept.</summary>
+		Footer = Position
 	}
 }

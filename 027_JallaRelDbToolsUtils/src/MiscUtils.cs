@@ -811,5 +811,21 @@ namespace JallaRel.DbTools.Utils
 			return IntPtr.Size == 8 || IsWow64();
 		}
 		#endregion	// 64-bit machine
+
+		/// <summary>
+		/// The path of a new project in folder: name with the first free number (NewProject1,
+		/// NewProject2 ...), in a folder of the same name when createSubdirectory.
+		/// </summary>
+		public static string GenerateProjectPath(string name, string extension, string folder, bool createSubdirectory)
+		{
+			for (int i = 1; ; i++)
+			{
+				string projectName = name + i;
+				string directory = createSubdirectory ? System.IO.Path.Combine(folder, projectName) : folder;
+				string path = System.IO.Path.Combine(directory, projectName + extension);
+				if (!System.IO.File.Exists(path) && !(createSubdirectory && System.IO.Directory.Exists(directory)))
+					return path;
+			}
+		}
 	}
 }

@@ -39,7 +39,34 @@ namespace JallaRel.DbTools.Utils
 		StringValue				= 128,
 		SchemeName				= 256,
 		BeginNonAlpha			= 512,
-		QuoteNonML				= 1024
+		QuoteNonML				= 1024,
+		// Read by the MySQL converter (020): quote every part, lower its case.
+		ForceQuote				= 2048,
+		LowerCase				= 4096,
+		ToUpperCase				= ConvertToDefaultCase,
+		Quote					= ForceQuote,
+		QuoteAll				= ForceQuote,
+		QuoteString				= ForceQuote,
+		SpaceQuote				= None,
+		ValidateSpaces			= None,
+		// One name that is not split at its dots (an owner, a global name).
+		LeaveSeparatorAsIs		= NoSplit,
+		Owner					= NoSplit,
+		NoOwner					= NoSplit,
+		NoParent				= NoSplit,
+		// Names 016's editors give; the base Validate quotes where needed whatever they say.
+		CheckEmpty				= None,
+		CheckReserved			= None,
+		CheckSpaces				= None,
+		CheckBlanks				= None,
+		NonBlank				= None,
+		ValidName				= None,
+		ValidIdent				= None,
+		Editing					= None,
+		PreventKeywords			= None,
+		PreventSpaces			= None,
+		PreventSpecialCharacters	= None,
+		QuotesOff				= RemoveQuotes
 	}
 
 	/// <summary>

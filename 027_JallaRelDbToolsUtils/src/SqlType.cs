@@ -8,6 +8,12 @@ namespace JallaRel.DbTools.Utils
 	{
 		SchemaObjectEditor,
 		SqlDocument,
-		InternalOperation
+		InternalOperation,
+		/// <summary>The MySQL model's catalog queries: logged as internal operations.</summary>
+		MySql = InternalOperation,
+		/// <summary>The object editors' scripts (016).</summary>
+		Current = SchemaObjectEditor,
+		/// <summary>The object editors' own queries, such as a view's columns (016).</summary>
+		Statement = InternalOperation
 	}
 }

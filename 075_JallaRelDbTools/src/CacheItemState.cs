@@ -19,7 +19,13 @@ namespace JallaRel.DbTools
 		/// <summary>Same as Unknown: no state kept (the item is gone).</summary>
 		None = Unknown,
 		/// <summary>Same as Current.</summary>
-		Unchanged = Current
+		Unchanged = Current,
+		/// <summary>Names the MySQL model (020) gives the same states: loaded, described, out of date.</summary>
+		Loaded = Current,
+		Cached = Current,
+		Described = Current,
+		Complete = Current,
+		OutOfDate = Changed
 	}
 	#endregion
 }

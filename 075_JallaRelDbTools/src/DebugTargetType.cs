@@ -16,7 +16,8 @@ namespace JallaRel.DbTools
 		/// </summary>
 		Script,		// Start debugging scriptlet
 		Document,	// Start debugging document name
-		File		// Start debugging the file name
+		File,		// Start debugging the file name
+		Process		// Start debugging a process
 	}
 	#endregion
 

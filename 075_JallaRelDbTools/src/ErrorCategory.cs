@@ -14,7 +14,10 @@ namespace JallaRel.DbTools
 		/// </summary>
 		Error,		// Category is an error
 		Warning,	// Category is a warning
-		Info		// Category is an info message
+		Info,		// Category is an info message
+		// An error inside the program itself, listed with the errors.
+		Internal,
+		Information = Info
 	}
 	#endregion
 }

@@ -171,6 +171,12 @@ namespace JallaRel.DbTools {
             }
         }
         
+        public static string DatabaseExplorer {
+            get {
+                return ResourceManager.GetString("DatabaseExplorer", resourceCulture);
+            }
+        }
+        
         public static string Database {
             get {
                 return ResourceManager.GetString("Database", resourceCulture);

@@ -33,7 +33,7 @@ namespace JallaRel.DbTools
         /// <summary>
         /// Here the caller chooses the control kind and its position within the bar.
         /// </summary>
-        object AddControl(ICommand command, CommandBarControlType type, int position);
+        ICommandBarControl AddControl(ICommand command, CommandBarControlType type, int position);
         void Delete();
         void RemoveControl(object control);
         void ShowPopup(System.Drawing.Point position, ICommandTarget priorCommandTarget);

@@ -4,8 +4,6 @@ namespace JallaRel.DbTools
 {
 	public interface ICommandBarControl
 	{
-		bool BeginGroup { get; set; }
-
 		string Caption { get; set; }
 
         /// <summary>
@@ -24,5 +22,8 @@ namespace JallaRel.DbTools
 		CommandBarControlType Type { get; }
 
 		bool Visible { get;set; }
+
+		/// <summary>The bar that holds the control.</summary>
+		ICommandBar ParentBar { get; }
 	}
 }

@@ -9,5 +9,8 @@ namespace JallaRel.DbTools
         /// </summary>
         ICommandBarControl this[int index]
         {get;}
+
+        /// <summary>Used by a bar to take in a control it made itself.</summary>
+        void Add(ICommandBarControl control);
     }
 }

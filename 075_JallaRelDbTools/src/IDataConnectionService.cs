@@ -25,6 +25,8 @@ namespace JallaRel.DbTools
 		IDataConnection AddConnection(IDataConnectionSupport connectionSupport);
 
 		IDataConnection PromptAndAddConnection();
+		/// <summary>The same, with the provider chosen first (Guid.Empty: none).</summary>
+		IDataConnection PromptAndAddConnection(Guid provider);
 
 		void ModifyConnection(IDataConnection connection);
 

@@ -15,6 +15,6 @@ namespace JallaRel.DbTools
 		Guid ProviderId { get; }
 
 		/// <summary>Occurs when the repository contents have been updated.</summary>
-		event RepositoryUpdatedHandler RepositoryUpdated;
+		event EventHandler RepositoryUpdated;
 	}
 }

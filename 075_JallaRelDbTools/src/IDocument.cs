@@ -24,7 +24,7 @@ namespace JallaRel.DbTools
 		INode Item { get; set; }
 
 		/// <summary>Gets a reference the IHierarchy interface that owns this document.</summary>
-		IHierarchy Hierarchy { get; }
+		IHierarchy Hierarchy { get; set; }
 
 		/// <summary>Gets the collection containing all views for this document.</summary>
 		IDocumentViewCollection Views { get; }
@@ -46,10 +46,12 @@ namespace JallaRel.DbTools
 		/// <summary>
 		/// Gets or sets a boolean value that indicates whether the document is dirty.
 		/// </summary>
-		bool Modified { get; set; }
+		bool Modified { get; }
 
 		/// <summary>Gets a boolean value that indicates whether an undo operation is available.</summary>
 		bool CanUndo { get; }
+		/// <summary>The document's undo manager (null: the document undoes by itself, Undo and Redo).</summary>
+		object UndoManager { get; }
 
 		/// <summary>Gets a boolean value that indicates whether a redo operation is available.</summary>
 		bool CanRedo { get; }
@@ -73,8 +75,8 @@ namespace JallaRel.DbTools
 		void OnClose();
 
 		/// <summary>Called by the IOsUDB engine before the document is about to be closed.</summary>
-		/// <param name="cancel">May be used to cancel the document closing operation.</param>
-		void OnClosing(ref bool cancel);
+		/// <param name="saveOptions">How the document is saved before it closes; may be changed (NoSave for an unmodified document).</param>
+		void OnClosing(ref SaveOptions saveOptions);
 
 		/// <summary>Called by the IOsUDB engine to open the specified view.</summary>
 		/// <param name="view">The view to be opened.</param>
@@ -85,14 +87,7 @@ namespace JallaRel.DbTools
 		/// in the fileName parameter.
 		/// </summary>
 		/// <param name="fileName">The full path of the document to be loaded.</param>
-		/// <returns>True if the document was successfully loaded; otherwise, false.</returns>
-		bool Load(string fileName);
-
-		/// <summary>
-		/// Saves the data stored to the document into the file specified by the fileName parameter.
-		/// </summary>
-		/// <param name="fileName">The full path of the file to which to save the document.</param>
-		void OnSave(string fileName);
+		void Load(string fileName);
 
 		/// <summary>Undoes the last undo operation.</summary>
 		void Redo();

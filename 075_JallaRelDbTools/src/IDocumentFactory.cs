@@ -8,12 +8,6 @@ namespace JallaRel.DbTools
 	/// </summary>
 	public interface IDocumentFactory
 	{
-		/// <summary>Gets a string containing the extension of the documents that this factory creates.</summary>
-		string Extension { get; }
-
-		/// <summary>Gets the unique identifier of the provider for which this factory is creating documents.</summary>
-		System.Guid Provider { get; }
-
 		/// <summary>
 		/// Creates a document to be shown in the DocumentWindow interface
 		/// either from the queue or directly. This method must be
@@ -21,11 +15,11 @@ namespace JallaRel.DbTools
 		/// provider's main entry point.
 		/// </summary>
 		/// <param name="moniker">Filename, URL or path to the document to be activated.</param>
-		/// <param name="view">Name of the view to be activated.</param>
+		/// <param name="view">Name of the view to be activated; the factory may change it to the view it opens.</param>
 		/// <param name="createNew">Whether to open a new document or activate a previously opened one.</param>
 		/// <param name="hierarchy">The hierarchy that groups these documents.</param>
 		/// <param name="item">The item in the hierarchy associated with this document.</param>
 		/// <returns>An instance of the newly created IDocument.</returns>
-		IDocument CreateDocument(string moniker, string view, bool createNew, IHierarchy hierarchy, INode item);
+		IDocument CreateDocument(string moniker, ref string view, bool createNew, IHierarchy hierarchy, INode item);
 	}
 }

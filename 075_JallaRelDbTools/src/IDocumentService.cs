@@ -24,6 +24,8 @@ namespace JallaRel.DbTools
 		/// </summary>
 		bool CloseDocument(IDocument document, SaveChanges saveChanges);
 		bool CloseDocuments(IList documents, SaveChanges saveChanges);
+		/// <summary>Closes the documents, saving them as the options say; false when the user cancels.</summary>
+		bool CloseDocuments(IList documents, SaveOptions options);
 		/// <summary>
 		/// Takes the same arguments as IDocumentFactory.CreateDocument, plus the provider id that
 		/// matches IDocumentFactory.Provider on a registered factory.
@@ -44,8 +46,15 @@ namespace JallaRel.DbTools
 		/// <param name="prompt">Indicates if FileDialog must be shown to prompt for new file name or not.</param>
 		/// <param name="newFileName">Destination file name; if null, prompt will be shown to get one.</param>
 		bool SaveDocument(IDocument document, bool prompt, string newFileName);
+
+		/// <summary>Saves the document as the options say (SaveAs: with a file dialog; Force: even if unmodified).</summary>
+		bool SaveDocument(IDocument document, SaveOptions options, string newFileName);
 		
 		bool SaveDocuments(IList documents);
+		bool SaveDocuments(IList documents, SaveOptions options);
+		/// <summary>The same as the other CreateDocument, with the view before the provider.</summary>
+		IDocument CreateDocument(string moniker, string view, Guid provider, bool createNew,
+			IHierarchy hierarchy, INode item);
 		void OnDocumentChanged(DocumentEventArgs e);
 		/// <summary>
 		/// Looks up a document by the moniker it was created with.

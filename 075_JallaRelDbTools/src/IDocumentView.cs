@@ -16,7 +16,8 @@ namespace JallaRel.DbTools
 		string Caption { get; }
 
 		/// <summary>Gets the command bar context associated with this view.</summary>
-		ICommandBarContext CommandBarContext { get; }
+		/// <summary>The name of the command bar context of the view.</summary>
+		string CommandBarContext { get; }
 
 		/// <summary>Gets the name of the keyboard shortcut context associated with this view.</summary>
 		string ShortcutContext { get; }

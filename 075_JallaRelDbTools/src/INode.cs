@@ -9,7 +9,7 @@ namespace JallaRel.DbTools
 	/// </summary>
 	public interface INode
 	{
-		object NodeObject { get; set; }
+		object NodeObject { get; }
 		INode ParentNode { get; set; }
 		IHierarchy ParentHierarchy { get; set; }
 		string Text { get; }
@@ -21,7 +21,7 @@ namespace JallaRel.DbTools
 		string EditText { get; set; }
 		bool HasDataObject { get; }
 		bool HasNestedHierarchy { get; }
-		bool IsAlwaysLeaf { get; set; }
+		bool IsAlwaysLeaf { get; }
 		bool HasReferences { get; }
 		bool IsExpanded { get; set; }
 

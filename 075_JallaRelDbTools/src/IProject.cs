@@ -38,6 +38,9 @@ namespace JallaRel.DbTools
 		void TransferItem(string moniker, IDocument document);
 		void Save(string projectPath);
 		void Close();
+		/// <summary>Keeps the project from changing (during a build) until Unlock.</summary>
+		void Lock();
+		void Unlock();
 
 		/// <summary>Raised after the project's files were parsed again.</summary>
 		event EventHandler Reparsed;
@@ -76,7 +79,7 @@ namespace JallaRel.DbTools
 	{
 		IProject CurrentProject { get; }
 		IProjectCollection Projects { get; }
-		IWindow Window { get; }
+		IToolWindow Window { get; }
 
 		void RegisterProjectFactory(IProjectFactory factory);
 		bool IsProjectTypeSupported(string extension);

@@ -20,8 +20,15 @@ namespace JallaRel.DbTools
 	/// </summary>
 	public interface IProjectConfiguration
 	{
-		string Name { get; }
+		string Name { get; set; }
 		IProject Project { get; }
+
+		/// <summary>Called before the operation runs; a configuration may cancel it.</summary>
+		void BeforePerformOperation(ProjectUpdateOperation operation, ProjectUpdateSettings settings, ref bool cancel);
+		/// <summary>Runs the operation (off the user-interface thread), reporting through feedback.</summary>
+		ProjectUpdateResult PerformOperation(ProjectUpdateOperation operation, IProjectUpdateFeedback feedback, ProjectUpdateSettings settings);
+		void AfterPerformOperation(ProjectUpdateOperation operation, ProjectUpdateSettings settings, ProjectUpdateResult result);
+		void CancelOperation();
 
 		/// <summary>Whether the configuration can run the operation; needToClean tells whether a clean must come first.</summary>
 		bool SupportsOperation(ProjectUpdateOperation operation, ref bool needToClean);

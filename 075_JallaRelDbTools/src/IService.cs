@@ -40,7 +40,6 @@ namespace JallaRel.DbTools
 		string ActivePane { get; set; }
 		IWindow Window { get; }
 
-		void AddPane(string paneName, string caption, int iconIndex, bool showTime);
 		object GetPane(string paneName);
 		void OutputString(string paneName, string text);
 		void OutputString(string paneName, string text, bool activatePane);
@@ -52,7 +51,7 @@ namespace JallaRel.DbTools
 	/// The status bar of the shell.
 	/// </summary>
 	[System.Runtime.InteropServices.Guid("E502128B-92B7-40AE-916D-E62789662678")]
-	public interface IStatusBarService : IService
+	public interface IStatusBarService
 	{
 		Bitmap Animation { get; set; }
 
@@ -69,7 +68,7 @@ namespace JallaRel.DbTools
 	[System.Runtime.InteropServices.Guid("D8465C3A-92E5-4DEE-BFE1-005B6678CE34")]
 	public interface IWaitService : IService
 	{
-		Cursor DefaultWaitCursor { get; set; }
+		Cursor DefaultWaitCursor { get; }
 
 		void Start();
 		void Start(Cursor waitCursor);
@@ -80,7 +79,7 @@ namespace JallaRel.DbTools
 	/// Message boxes of the shell, all with the product's caption.
 	/// </summary>
 	[System.Runtime.InteropServices.Guid("E52F68EA-5D1E-4A01-BF75-E30AF969805E")]
-	public interface IMessageService : IService
+	public interface IMessageService
 	{
 		string DefaultCaption { get; set; }
 

@@ -66,7 +66,7 @@ namespace JallaRel.DbTools
 	/// </summary>
 	public interface ITextMarker
 	{
-		TextMarkerType MarkerType { get; }
+		TextMarkerType MarkerType { get; set; }
 		Rectangle TextSpan { get; set; }
 		string ToolTip { get; set; }
 		bool IsValid { get; }

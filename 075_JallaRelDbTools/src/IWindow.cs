@@ -25,7 +25,7 @@ namespace JallaRel.DbTools
 	public interface IToolWindow : IWindow
 	{
 		string Id { get; }
-		string FullCaption { get; }
+		string FullCaption { get; set; }
 		bool AutoHides { get; }
 		bool IsFloating { get; }
 		bool Linkable { get; }

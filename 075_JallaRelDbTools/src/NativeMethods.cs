@@ -84,6 +84,10 @@ namespace JallaRel.Common
 		private static extern bool NativeIsWindowEnabled(IntPtr hWnd);
 		[DllImport("user32.dll", EntryPoint = "GetAncestor")]
 		private static extern IntPtr NativeGetAncestor(IntPtr hWnd, int flags);
+		[DllImport("user32.dll", EntryPoint = "GetParent")]
+		private static extern IntPtr NativeGetParent(IntPtr hWnd);
+		[DllImport("user32.dll", EntryPoint = "GetWindowLong")]
+		private static extern int NativeGetWindowLong(IntPtr hWnd, int index);
 		[DllImport("user32.dll", EntryPoint = "GetKeyState")]
 		private static extern ushort NativeGetKeyState(int virtualKey);
 		[DllImport("user32.dll", EntryPoint = "SetFocus")]
@@ -128,6 +132,24 @@ namespace JallaRel.Common
 				return NativeGetAncestor(hWnd, flags);
 			Control c = Control.FromHandle(hWnd);
 			return c != null && c.Parent != null ? c.Parent.Handle : IntPtr.Zero;
+		}
+		public static IntPtr GetParent(IntPtr hWnd)
+		{
+			if (IsWindows)
+				return NativeGetParent(hWnd);
+			Control c = Control.FromHandle(hWnd);
+			return c != null && c.Parent != null ? c.Parent.Handle : IntPtr.Zero;
+		}
+		/// <summary>Off Windows only GWL_STYLE (-16) answers: WS_SYSMENU for a form with a control box, WS_CHILD, WS_VISIBLE.</summary>
+		public static int GetWindowLong(IntPtr hWnd, int index)
+		{
+			if (IsWindows)
+				return NativeGetWindowLong(hWnd, index);
+			Control c = Control.FromHandle(hWnd);
+			if (c == null || index != -16)
+				return 0;
+			Form f = c as Form;
+			return (f != null && f.ControlBox ? 0x80000 : 0) | (c.Parent != null ? 0x40000000 : 0) | (c.Visible ? 0x10000000 : 0);
 		}
 		public static ushort GetKeyState(int virtualKey)
 		{
@@ -216,6 +238,89 @@ namespace JallaRel.Common
 		public static extern IntPtr SetWindowLongPtrA(IntPtr hWnd, int index, WndProc wndProc);
 		[DllImport("user32.dll")]
 		public static extern IntPtr SetWindowLongPtrA(IntPtr hWnd, int index, IntPtr value);
+
+		// Used by the shell (054). Off Windows: no scroll bar or paint calls (false, zero), no
+		// messages posted; focus, drop acceptance and edge sizes come from Windows Forms.
+		public static bool GetScrollInfo(IntPtr hWnd, int bar, ref NativeMethods.SCROLLINFO scrollInfo)
+		{
+			return IsWindows && NativeGetScrollInfo(hWnd, bar, ref scrollInfo);
+		}
+		public static bool ShowScrollBar(IntPtr hWnd, int bar, bool show)
+		{
+			return IsWindows && NativeShowScrollBar(hWnd, bar, show);
+		}
+		public static int GetUpdateRect(IntPtr hWnd, ref System.Drawing.Rectangle rect, int erase)
+		{
+			return IsWindows ? NativeGetUpdateRect(hWnd, ref rect, erase) : 0;
+		}
+		public static IntPtr BeginPaint(IntPtr hWnd, ref NativeMethods.PAINTSTRUCT paint)
+		{
+			return IsWindows ? NativeBeginPaint(hWnd, ref paint) : IntPtr.Zero;
+		}
+		public static bool EndPaint(IntPtr hWnd, ref NativeMethods.PAINTSTRUCT paint)
+		{
+			return IsWindows && NativeEndPaint(hWnd, ref paint);
+		}
+		public static bool PostMessage(IntPtr hWnd, int msg, int wParam, int lParam)
+		{
+			return IsWindows && NativePostMessage(hWnd, msg, wParam, lParam);
+		}
+		public static bool MessageBeep(int type)
+		{
+			if (IsWindows)
+				return NativeMessageBeep(type);
+			System.Media.SystemSounds.Beep.Play();
+			return true;
+		}
+		public static IntPtr GetCapture()
+		{
+			return IsWindows ? NativeGetCapture() : IntPtr.Zero;
+		}
+		public static IntPtr GetFocus()
+		{
+			if (IsWindows)
+				return NativeGetFocus();
+			Control c = Form.ActiveForm;
+			while (c is ContainerControl && ((ContainerControl)c).ActiveControl != null)
+				c = ((ContainerControl)c).ActiveControl;
+			return c != null && c.Focused ? c.Handle : IntPtr.Zero;
+		}
+		/// <summary>Off Windows only the edge sizes (SM_CXEDGE 45, SM_CYEDGE 46) answer.</summary>
+		public static int GetSystemMetrics(int index)
+		{
+			if (IsWindows)
+				return NativeGetSystemMetrics(index);
+			return index == 45 ? SystemInformation.Border3DSize.Width : index == 46 ? SystemInformation.Border3DSize.Height : 0;
+		}
+		public static void DragAcceptFiles(IntPtr hWnd, bool accept)
+		{
+			if (IsWindows)
+				NativeDragAcceptFiles(hWnd, accept);
+			else if (Control.FromHandle(hWnd) != null)
+				Control.FromHandle(hWnd).AllowDrop = accept;
+		}
+		[DllImport("user32.dll", EntryPoint = "GetScrollInfo")]
+		private static extern bool NativeGetScrollInfo(IntPtr hWnd, int bar, ref NativeMethods.SCROLLINFO scrollInfo);
+		[DllImport("user32.dll", EntryPoint = "ShowScrollBar")]
+		private static extern bool NativeShowScrollBar(IntPtr hWnd, int bar, bool show);
+		[DllImport("user32.dll", EntryPoint = "GetUpdateRect")]
+		private static extern int NativeGetUpdateRect(IntPtr hWnd, ref System.Drawing.Rectangle rect, int erase);
+		[DllImport("user32.dll", EntryPoint = "BeginPaint")]
+		private static extern IntPtr NativeBeginPaint(IntPtr hWnd, ref NativeMethods.PAINTSTRUCT paint);
+		[DllImport("user32.dll", EntryPoint = "EndPaint")]
+		private static extern bool NativeEndPaint(IntPtr hWnd, ref NativeMethods.PAINTSTRUCT paint);
+		[DllImport("user32.dll", EntryPoint = "PostMessage")]
+		private static extern bool NativePostMessage(IntPtr hWnd, int msg, int wParam, int lParam);
+		[DllImport("user32.dll", EntryPoint = "MessageBeep")]
+		private static extern bool NativeMessageBeep(int type);
+		[DllImport("user32.dll", EntryPoint = "GetCapture")]
+		private static extern IntPtr NativeGetCapture();
+		[DllImport("user32.dll", EntryPoint = "GetFocus")]
+		private static extern IntPtr NativeGetFocus();
+		[DllImport("user32.dll", EntryPoint = "GetSystemMetrics")]
+		private static extern int NativeGetSystemMetrics(int index);
+		[DllImport("shell32.dll", EntryPoint = "DragAcceptFiles")]
+		private static extern void NativeDragAcceptFiles(IntPtr hWnd, bool accept);
 	}
 
 	/// <summary>
@@ -237,6 +342,65 @@ namespace JallaRel.Common
 			public uint dwAllocationGranularity;
 			public ushort wProcessorLevel;
 			public ushort wProcessorRevision;
+		}
+
+		/// <summary>Which parts of SCROLLINFO are read or set.</summary>
+		[Flags]
+		public enum ScrollInfo
+		{
+			SIF_RANGE = 0x1,
+			SIF_PAGE = 0x2,
+			SIF_POS = 0x4,
+			SIF_TRACKPOS = 0x10
+		}
+
+		public enum ScrollBarDirection
+		{
+			SB_HORZ = 0,
+			SB_VERT = 1,
+			SB_CTL = 2,
+			SB_BOTH = 3
+		}
+
+		[StructLayout(LayoutKind.Sequential)]
+		public struct SCROLLINFO
+		{
+			public int cbSize;
+			public int fMask;
+			public int nMin;
+			public int nMax;
+			public int nPage;
+			public int nPos;
+			public int nTrackPos;
+
+			/// <summary>The argument is not used: the structure starts empty with its size set.</summary>
+			public SCROLLINFO(bool unused)
+			{
+				cbSize = Marshal.SizeOf(typeof(SCROLLINFO));
+				fMask = nMin = nMax = nPage = nPos = nTrackPos = 0;
+			}
+		}
+
+		[StructLayout(LayoutKind.Sequential)]
+		public struct MINMAXINFO
+		{
+			public System.Drawing.Point ptReserved;
+			public System.Drawing.Point ptMaxSize;
+			public System.Drawing.Point ptMaxPosition;
+			public System.Drawing.Point ptMinTrackSize;
+			public System.Drawing.Point ptMaxTrackSize;
+		}
+
+		[StructLayout(LayoutKind.Sequential)]
+		public struct PAINTSTRUCT
+		{
+			public IntPtr hdc;
+			public bool fErase;
+			public RECT rcPaint;
+			public bool fRestore;
+			public bool fIncUpdate;
+			[MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+			public byte[] rgbReserved;
 		}
 
 		[StructLayout(LayoutKind.Sequential)]

@@ -17,5 +17,7 @@ namespace JallaRel.DbTools
 		Catalog,
 		None,
 		FullNotValidated,
+		/// <summary>Names are given as the server writes them, with their owner (schema.name).</summary>
+		Native,
 	}
 }

@@ -33,7 +33,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// A command whose bar control is a list of strings (an undo list, a recent-items list).
 	/// </summary>
-	public interface IListCommand
+	public interface IListCommand : ICommand
 	{
 		IList<string> Items { get; }
 		int SelectedIndex { get; set; }
@@ -60,7 +60,10 @@ namespace JallaRel.DbTools
 	/// </summary>
 	public interface ICacheable
 	{
-		void ClearCache();
+		/// <summary>Drops the data, which LoadFromCache can give back.</summary>
+		void DiscardLoadedData();
+		void LoadFromCache(System.IO.Stream stream);
+		void SaveToCache(System.IO.Stream stream);
 	}
 
 	/// <summary>

@@ -8,5 +8,9 @@ namespace JallaRel.DbTools
 		Auto,
 		Always,
 		Never,
+		// States of a bar of the shell: shown, docked in its place, or hidden by the user.
+		Visible,
+		Docked,
+		Hidden,
 	}
 }

@@ -12,5 +12,9 @@ namespace JallaRel.DbTools
 		Office2007,
 		IDE,
 		VisualStudio,
+		// Later styles of the shell; Default is the one a window has when none is chosen.
+		Office2007Blue,
+		MaterialFlat,
+		Default = Default2005,
 	}
 }

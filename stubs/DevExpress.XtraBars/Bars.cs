@@ -369,6 +369,8 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>An item that holds links of its own (a sub-menu).</summary>
+    public delegate void CanOpenMenuEventHandler(BarCustomContainerItem item, ref bool canOpen);
+
     public class BarCustomContainerItem : BarItem
     {
         readonly SubLinks holder;
@@ -377,7 +379,8 @@ namespace DevExpress.XtraBars
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public LinksInfo LinksPersistInfo { get { return holder.LinksPersistInfo; } }
         public BarItemLink AddItem(BarItem item) { return holder.AddItem(item); }
-        public bool CanOpenMenu { get; set; } = true;
+        /// <summary>Asked before the menu opens; a handler that clears canOpen keeps it closed (empty).</summary>
+        public event CanOpenMenuEventHandler CanOpenMenu;
         public void AddItems(BarItem[] items) { holder.AddItems(items); }
         public void ClearLinks() { ItemLinks.Clear(); }
         public event EventHandler Popup;
@@ -385,7 +388,13 @@ namespace DevExpress.XtraBars
         internal override ToolStripItem CreateStripItem(BarItemLink link, bool inMenu)
         {
             ToolStripDropDownItem s = inMenu ? (ToolStripDropDownItem)new ToolStripMenuItem() : new ToolStripDropDownButton();
-            s.DropDownOpening += delegate { Popup?.Invoke(this, EventArgs.Empty); holder.Fill(s.DropDownItems, true); };
+            s.DropDownOpening += delegate
+            {
+                bool canOpen = true;
+                CanOpenMenu?.Invoke(this, ref canOpen);
+                if (!canOpen) { s.DropDownItems.Clear(); return; }
+                Popup?.Invoke(this, EventArgs.Empty); holder.Fill(s.DropDownItems, true);
+            };
             s.DropDownClosed += delegate { CloseUp?.Invoke(this, EventArgs.Empty); };
             holder.Fill(s.DropDownItems, true);
             return s;

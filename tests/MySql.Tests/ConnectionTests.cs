@@ -69,5 +69,17 @@ namespace MySql.Tests
             connection.Close();
             Assert.False(connection.IsDriverAlive());
         }
+
+        [Fact]
+        public void PassesServerNotesToInfoMessage()
+        {
+            using (MySqlConnection connection = Server.Open())
+            {
+                string message = null;
+                connection.InfoMessage += delegate(object sender, MySqlInfoMessageEventArgs e) { message = e.Message; };
+                Server.Run(connection, "DROP TABLE IF EXISTS con_no_such_table");
+                Assert.Contains("con_no_such_table", message);
+            }
+        }
     }
 }

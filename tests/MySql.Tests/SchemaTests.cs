@@ -20,5 +20,24 @@ namespace MySql.Tests
                 Assert.Equal(2, columns.Rows.Count);
             }
         }
+
+        [Fact]
+        public void ReadsForeignKeysFromTheCreateText()
+        {
+            using (MySqlConnection connection = Server.Open())
+            {
+                Server.Run(connection, "DROP TABLE IF EXISTS sch_child, sch_parent");
+                Server.Run(connection, "CREATE TABLE sch_parent (id INT PRIMARY KEY) ENGINE=InnoDB");
+                Server.Run(connection, "CREATE TABLE sch_child (id INT, pid INT, CONSTRAINT fk_sch_child FOREIGN KEY (pid) REFERENCES sch_parent (id)) ENGINE=InnoDB");
+                DataTable keys = connection.GetSchema("ForeignKeys", new string[] { Server.Database, "sch_child" });
+                Assert.Equal(1, keys.Rows.Count);
+                Assert.Equal("fk_sch_child", keys.Rows[0]["Name"]);
+                Assert.Equal("sch_parent", keys.Rows[0]["ReferencedTable"]);
+                Assert.Equal("PRIMARY", keys.Rows[0]["ReferencedKey"]);
+                DataTable columns = connection.GetSchema("ForeignKeyColumns", new string[] { Server.Database, "sch_child" });
+                Assert.Equal("fk_sch_child", columns.Rows[0]["ForeignKey"]);
+                Assert.Equal("pid", columns.Rows[0]["Name"]);
+            }
+        }
     }
 }

@@ -13,7 +13,12 @@ namespace JallaRel.Common
 		Keyword,
 		Symbol,
 		Number,
-		String
+		String,
+		// Names the MySQL model (020) gives the same kinds.
+		Ident = Identifier,
+		EOF = UnknownType,
+		EoF = UnknownType,
+		EndOfStream = UnknownType
 	}
 
 	/// <summary>
@@ -28,7 +33,16 @@ namespace JallaRel.Common
 		/// <summary>Identifiers keep their text; this lexer never resolves aliases either way.</summary>
 		NoUseAlias = 2,
 		/// <summary>Identifiers keep their case instead of being upper-cased.</summary>
-		DoNotChangeUpCase = 4
+		DoNotChangeUpCase = 4,
+		// Flags of the MySQL model (020): its lexer skips comments and keeps identifiers as written.
+		SkipComments = UseComments,
+		Comments = UseComments,
+		Defaults = DoNotChangeUpCase,
+		CaseInsensitive = DoNotChangeUpCase,
+		StringsSingleQuoted = DoNotChangeUpCase,
+		AddKeywords = DoNotChangeUpCase,
+		SpecialVarNames = DoNotChangeUpCase,
+		AllowDecimalsStartingWithDot = DoNotChangeUpCase
 	}
 
 	/// <summary>
@@ -53,6 +67,23 @@ namespace JallaRel.Common
 		public TokenType Type { get { return type; } }
 		public int StartPosition { get { return startPosition; } }
 		public int EndPosition { get { return endPosition; } }
+
+		/// <summary>The code the symbols or keywords table gives the token; 0 when it has none.</summary>
+		public int Id { get { return id; } }
+		internal int id;
+
+		/// <summary>The text, without its quotes for a quoted name; a keyword in upper case.</summary>
+		public object Value
+		{
+			get
+			{
+				if (type == TokenType.Keyword)
+					return text.ToUpper();
+				if (type == TokenType.Identifier && text.Length > 1 && "\"`[".IndexOf(text[0]) >= 0)
+					return text.Substring(1, text.Length - 2);
+				return text;
+			}
+		}
 
 		public override string ToString()
 		{
@@ -81,7 +112,20 @@ namespace JallaRel.Common
 			this.behavior = behavior;
 		}
 
+		/// <summary>The quote of names (kept for callers that set it; the lexer knows ", ` and [).</summary>
+		public string IdentQuote;
+
 		public Token GetNextToken()
+		{
+			Token token = NextToken();
+			string key = token.Type == TokenType.Keyword ? token.ToString().ToUpper() : token.ToString();
+			Hashtable table = token.Type == TokenType.Keyword ? keywords : token.Type == TokenType.Symbol ? symbols : null;
+			if (table != null && table[key] is int)
+				token.id = (int)table[key];
+			return token;
+		}
+
+		private Token NextToken()
 		{
 			SkipBlanks();
 			int start = position;

@@ -10,8 +10,15 @@ namespace JallaRel.DbTools
 	/// Runs queries through a shared connection that must be locked before use and unlocked
 	/// afterwards, passing on whether the failure was fatal.
 	/// </summary>
-	internal class QueryHelper
+	public class QueryHelper
 	{
+		/// <summary>Logs the query under its kind, then runs it as ExecuteReader(support, query, behavior).</summary>
+		public static IDataReader ExecuteReader(Utils.SqlType sqlType, IDataConnectionSupport support, string query, CommandBehavior behavior)
+		{
+			OutputTextToSqlLog(sqlType, query);
+			return ExecuteReader(support, query, behavior);
+		}
+
 		public static IDataReader ExecuteReader(IDataConnectionSupport support, string query)
 		{			
 			return ExecuteReader(support, query, CommandBehavior.Default);
@@ -161,6 +168,15 @@ namespace JallaRel.DbTools
 			object enabled = ServiceManager.Options.GetValue("SqlLog" + sqlType);
 			if (enabled is bool && (bool)enabled)
 				ServiceManager.Output.OutputString(Utils.ConfigRes.PaneSQLLog, text);
+		}
+
+		/// <summary>
+		/// Writes a script to the SQL log and runs it on the connection.
+		/// </summary>
+		public static void ExecuteScript(Utils.SqlType sqlType, IDataConnectionSupport support, string script)
+		{
+			OutputTextToSqlLog(sqlType, script);
+			support.ExecuteNonQuery(script);
 		}
 	}
 }

@@ -53,8 +53,10 @@ namespace JallaRel.MySql {
         Schema = 1,
         Data = 2,
     }
+#if MYSQL_ENGINE_035 // their event data (dump progress, fatal error) belongs to no joined class
     public delegate void MySqlDumpProgressEventHandler(object sender, MySqlDumpProgressEventArgs e);
     public delegate void MySqlErrorEventHandler(object sender, MySqlErrorEventArgs e);
+#endif
     public delegate void MySqlInfoMessageEventHandler(object sender, MySqlInfoMessageEventArgs e);
     /// <summary>
     /// Public enum values are compiled into callers, so renumbering breaks code built against them.
@@ -117,12 +119,17 @@ namespace JallaRel.MySql {
         Binary = 18,
         VarBinary = 19,
     }
+#if MYSQL_ENGINE_035 // their event data (table-change check) belongs to no joined class
     public delegate void OnChangeEventHandler(object A_0, MySqlTableChangeEventArgs A_1);
     public delegate bool OnCheckEventHandler(object A_0, OnCheckEventArgs A_1);
+#endif
 }
 
 namespace JallaRel.MySql {
     delegate void Invoke(string name, object value);
+// The 035 engines' enums, connection factory and result readers: left out of the build with those engines
+// (see the project file); 002's ConnectionDriver, ConnectionPoolManager and readers do their job.
+#if MYSQL_ENGINE_035
     internal enum FieldType : int {
         Decimal = 0,
         Tiny = 1,
@@ -816,4 +823,5 @@ namespace JallaRel.MySql {
         }
     }
 
+#endif
 }

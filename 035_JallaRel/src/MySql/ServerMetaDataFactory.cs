@@ -7,6 +7,12 @@ namespace JallaRel.MySql
 	using System.Collections;
 
 	using JallaRel.Common;
+	// 002's names for the connection, its command and driver, and the type helper.
+	using DbConnection = global::ConnectionBase;
+	using DbCommand = global::CommandBuilder;
+	using DbConnectionInternal = global::ConnectionDriver;
+	using TypeMapper = global::MySqlTypeHelper;
+	using CollectionIndexCache = global::SchemaCache;
 
 	/// <summary>
 	/// Answers schema requests for one server connection. Every collection is built from server
@@ -943,7 +949,8 @@ namespace JallaRel.MySql
 				object[] rowValues = new object[5];
 				DataRow newRow = null;
 
-				// Get the constraint name
+				// Get the constraint name, after the CONSTRAINT that starts the text
+				lexer.GetNextToken();
 				t = lexer.GetNextToken();
 
 				int currentToken = 0, previousToken = 0;
@@ -972,7 +979,7 @@ namespace JallaRel.MySql
 						// With includeColumns, each further referencing column clones the current
 						// row with Position one higher. A two-column key therefore yields rows at
 						// positions 0 and 1 that share the constraint name.
-						if (includeColumns && newRow != null && previousToken == (int) MySqlToken.REFERENCES && currentToken == (int) MySqlToken.KEY)
+						if (includeColumns && newRow != null && previousToken == (int) MySqlToken.FOREIGN && currentToken == (int) MySqlToken.KEY)
 						{
 							if (definingReferencingColumns)
 							{
@@ -990,7 +997,7 @@ namespace JallaRel.MySql
 							definingReferencingColumns = true;
 						}
 
-						if (newRow != null && currentToken == (int) MySqlToken.ON)
+						if (newRow != null && currentToken == (int) MySqlToken.REFERENCES)
 						{
 							if (definingReferenceColumns || definingOptions)
 							{

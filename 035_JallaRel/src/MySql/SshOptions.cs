@@ -2,10 +2,6 @@ using System;
 
 namespace JallaRel.MySql
 {
-	/// <summary>Receives a changed setting (its connection-string keyword and value).</summary>
-	delegate void Invoke(string name, object value);
-
-
 	/// <summary>
 	/// The change notification the connection listens to, in the handler type it passes, and
 	/// whether the settings turn the SSH tunnel on.

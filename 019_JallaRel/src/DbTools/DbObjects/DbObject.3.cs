@@ -13,7 +13,9 @@ namespace JallaRel.DbTools.DbObjects
 	/// </summary>
 	public delegate void CreateObjectsDelegate(IList list, IDbCommandWrapper command, SchemaType schemaType, IAsyncOperation asyncOperation);
 
-	public enum DbObjectState { Invalid, Current, Modified };
+	public enum DbObjectState { Invalid, Current, Modified,
+		// Names the MySQL model (020) gives the same states: gone from the server, or found unchanged.
+		Unknown = Invalid, Deleted = Invalid, Exists = Current, Existing = Current, NotModified = Current };
 
 	public delegate void DbObjectRenamedEventHandler(object sender, DbObjectRenamedEventArgs e);
 }

@@ -328,7 +328,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 
     private void ParseType(string aColumnType)
     {
-      Lexer lexer = new Lexer(aColumnType, SqlLexem.Symbols, SqlLexem.Keywords,
+      Lexer lexer = new Lexer(aColumnType, SqlLexem.Symbols, JallaRel.DbTools.MySql.MySqlLexem.keywords,
         LexerBehavior.Defaults | LexerBehavior.CaseInsensitive | LexerBehavior.StringsSingleQuoted |
         LexerBehavior.Comments);
 

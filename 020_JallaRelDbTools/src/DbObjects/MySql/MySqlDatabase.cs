@@ -323,7 +323,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			// the full identifier name otherwise. {1} and {2} come from AnalyzeCriteria.
 			string sql = MySqlMetaDataSql.GetTablesSqlText(ConnectionSupport.ServerVersionNumber);
 			string analyzedCriteria;
-			string buggyCriteria = AnalyzeCriteria(criteria, out analyzedCriteria);
+			string buggyCriteria = AnalyzeCriteria(criteria, out analyzedCriteria, MySqlNameConverter.Instance);
 			return string.Format(
 				sql,
 				supportsInformationSchema ? MySqlNameConverter.Instance.DoubleStringQuote(Name): FullName, 
@@ -337,7 +337,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 
 			string sql = MySqlMetaDataSql.GetViewsSqlText(ConnectionSupport.ServerVersionNumber);
 			string analyzedCriteria;
-			string buggyCriteria = AnalyzeCriteria(criteria, out analyzedCriteria);
+			string buggyCriteria = AnalyzeCriteria(criteria, out analyzedCriteria, MySqlNameConverter.Instance);
 			return string.Format(
 				sql,
 				supportsInformationSchema ? MySqlNameConverter.Instance.DoubleStringQuote(Name) : FullName, 
@@ -351,7 +351,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			// first value, so null criteria list every procedure.
 			string sql = @"SELECT * FROM mysql.proc WHERE type = 'PROCEDURE' AND LOWER(db) = LOWER('{0}') AND ('{1}' = '' OR name IN ({2})) ORDER BY name";
 			string analyzedCriteria;
-			string buggyCriteria = AnalyzeCriteria(criteria, out analyzedCriteria);
+			string buggyCriteria = AnalyzeCriteria(criteria, out analyzedCriteria, MySqlNameConverter.Instance);
 			return string.Format(
 				sql,
 				MySqlNameConverter.Instance.DoubleStringQuote(Name),
@@ -363,7 +363,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		{
 			string sql = @"SELECT * FROM mysql.proc WHERE type = 'FUNCTION' AND LOWER(db) = LOWER('{0}') AND ('{1}' = '' OR name IN ({2})) ORDER BY name";
 			string analyzedCriteria;
-			string buggyCriteria = AnalyzeCriteria(criteria, out analyzedCriteria);
+			string buggyCriteria = AnalyzeCriteria(criteria, out analyzedCriteria, MySqlNameConverter.Instance);
 			return string.Format(
 				sql,
 				MySqlNameConverter.Instance.DoubleStringQuote(Name),
@@ -375,7 +375,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		{
 			string sql = @"SELECT * FROM information_schema.triggers WHERE LOWER(trigger_schema) = LOWER('{0}') AND ('{1}' = '' OR trigger_name IN ({2})) ORDER BY trigger_name";
 			string analyzedCriteria;
-			string buggyCriteria = AnalyzeCriteria(criteria, out analyzedCriteria);
+			string buggyCriteria = AnalyzeCriteria(criteria, out analyzedCriteria, MySqlNameConverter.Instance);
 			return string.Format(
 				sql,
 				MySqlNameConverter.Instance.DoubleStringQuote(Name),
@@ -387,7 +387,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		{
 			string sql = @"SELECT * FROM information_schema.events WHERE LOWER(event_schema) = LOWER('{0}') AND ('{1}' = '' OR event_name IN ({2})) ORDER BY event_name";
 			string analyzedCriteria;
-			string buggyCriteria = AnalyzeCriteria(criteria, out analyzedCriteria);
+			string buggyCriteria = AnalyzeCriteria(criteria, out analyzedCriteria, MySqlNameConverter.Instance);
 			return string.Format(
 				sql,
 				MySqlNameConverter.Instance.DoubleStringQuote(Name),
@@ -401,7 +401,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			// server-wide set.
 			string sql = @"SELECT * FROM mysql.func WHERE '{0}' = '' OR name IN ({1}) ORDER BY name";
 			string analyzedCriteria;
-			string buggyCriteria = AnalyzeCriteria(criteria, out analyzedCriteria);
+			string buggyCriteria = AnalyzeCriteria(criteria, out analyzedCriteria, MySqlNameConverter.Instance);
 			return string.Format(
 				sql,
 				buggyCriteria,

@@ -124,6 +124,16 @@ namespace JallaRel.DbTools.DbObjects.MySql
       return string.Empty;
     }
 
+    // The columns come from the owner table's SHOW CREATE TABLE text; the index has no query of its own.
+    protected override string GetColumnsSql(SchemaType schemaType, object[] criteria)
+    {
+      return string.Empty;
+    }
+
+    protected override void InternalCreateColumns(IDataReader reader, IList list, IAsyncOperation asyncOperation)
+    {
+    }
+
     public override void CreateChildren(IList list, IDbCommandWrapper command, bool force,
       SchemaType schemaType, IAsyncOperation asyncOperation)
     {

@@ -148,6 +148,16 @@ namespace JallaRel.DbTools.DbObjects.MySql
       return string.Empty;
     }
 
+    // The columns come from the owner table's SHOW INDEX rows; the index has no query of its own.
+    protected override string GetColumnsSql(SchemaType schemaType, object[] criteria)
+    {
+      return string.Empty;
+    }
+
+    protected override void InternalCreateColumns(IDataReader reader, IList list, IAsyncOperation asyncOperation)
+    {
+    }
+
     private string GetSqlText(MySqlIndex originalObject, IOptionGroup options)
     {
       // An unchanged index that keeps its name produces no statement.

@@ -369,10 +369,10 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			if (token.ToString().ToUpper() == "DEFINER")
 			{
 				token = lexer.GetNextToken();
-				if (token.Type != TokenType.EqualOp)
+				if (token.ToString() != "=")
 					throw new DbToolsException(string.Format(ErrorsRes.DbObjectSource_InvalidSymbol, token, token.StartPosition));
 				token = lexer.GetNextToken();
-				// DEFINER = CURRENT_USER is one token; otherwise a user, a dot and a host are
+				// DEFINER = CURRENT_USER is one token; otherwise a user, an "@" and a host are
 				// expected.
 				if (token.ToString().ToUpper() == "CURRENT_USER")
 				{
@@ -382,7 +382,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				if (token.Type != TokenType.String && token.Type != TokenType.Ident)
 					throw new DbToolsException(string.Format(ErrorsRes.DbObjectSource_InvalidSymbol, token, token.StartPosition));
 				token = lexer.GetNextToken();
-				if (token.Type != TokenType.Dot)
+				if (token.ToString() != "@")
 					throw new DbToolsException(string.Format(ErrorsRes.DbObjectSource_InvalidSymbol, token, token.StartPosition));
 				token = lexer.GetNextToken();
 				if (token.Type != TokenType.String && token.Type != TokenType.Ident)

@@ -90,7 +90,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			string database = ConnectionSupport.Database;
 			// With no current database the first database name is used for the tree path, which
 			// requires at least one database to exist.
-			if (Common.Utils.IsEmpty(database))
+			if (JallaRel.DbTools.Utils.MiscUtils.IsEmpty(database))
 				database = ConnectionSupport.GetDatabaseNames(false)[0];
 
 			return String.Format("{1}{0}{2}{0}{3}",
@@ -120,7 +120,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			try
 			{
 				// Quotes in the name are doubled before it is embedded in the string literal.
-				reader = Utils.QueryHelper.ExecuteReader(ConnectionSupport, "SELECT * FROM mysql.func WHERE name = '" + MySqlNameConverter.Instance.DoubleStringQuote(Name) + "'");
+				reader = QueryHelper.ExecuteReader(ConnectionSupport, "SELECT * FROM mysql.func WHERE name = '" + MySqlNameConverter.Instance.DoubleStringQuote(Name) + "'");
 				if (reader.Read())
 					this.InitializeFromReader(reader);
 				else
@@ -157,7 +157,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			{
 				string sqlText = "SELECT * FROM mysql.func WHERE name = '" + MySqlNameConverter.Instance.DoubleStringQuote(Name) + "'";
 				
-				reader = Utils.QueryHelper.ExecuteReader(ConnectionSupport, sqlText);
+				reader = QueryHelper.ExecuteReader(ConnectionSupport, sqlText);
 				// Unlike the other objects, loaded is not cleared when the function is missing.
 				if (reader.Read())
 					return DbObjectState.Exists;

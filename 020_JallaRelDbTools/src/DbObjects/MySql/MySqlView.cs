@@ -262,6 +262,11 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			}
 		}
 
+		// Column comments come with SHOW FULL COLUMNS (MySqlColumn); no comment query is run.
+		protected override void InternalCreateComments(IDataReader reader, IList list, IAsyncOperation asyncOperation)
+		{
+		}
+
 		/// <summary>
 		/// Columns are still loaded when the view text is empty, and the cache is marked complete
 		/// before the empty-text error is raised.

@@ -1141,16 +1141,16 @@ namespace JallaRel.DbTools.Security.MySql
             {
                 if (ConnectionSupport.ServerVersionNumber >= 50000)
                 {
-                    MySqlUserHelper.a(stringBuilder, this, true, ObjectPrivileges, null);
+                    MySqlUserHelper.RevokeOrGrantPrivilege(stringBuilder, this, true, ObjectPrivileges, null);
                     var stringCollection = new StringCollection();
                     stringCollection.Add("Routines");
                     stringCollection.Add("Functions");
                     stringCollection.Add("Procedures");
-                    MySqlUserHelper.a(stringBuilder, this, ObjectPrivileges, null, stringCollection);
+                    MySqlUserHelper.SaveSecurityObjectPrivileges(stringBuilder, this, ObjectPrivileges, null, stringCollection);
                 }
                 else
                 {
-                    MySqlUserHelper.a(stringBuilder, this, ObjectPrivileges, null);
+                    MySqlUserHelper.SaveSecurityObjectPrivileges(stringBuilder, this, ObjectPrivileges, null);
                 }
             }
             else if (ObjectPrivileges.Filled)
@@ -1160,17 +1160,17 @@ namespace JallaRel.DbTools.Security.MySql
                     // Both calls pass the original set, so only differences are scripted.
                     // Routines, Functions and Procedures are handled in a separate call from
                     // 50000.
-                    MySqlUserHelper.a(stringBuilder, this, false, ObjectPrivileges, original.ObjectPrivileges);
-                    MySqlUserHelper.a(stringBuilder, this, true, ObjectPrivileges, original.ObjectPrivileges);
+                    MySqlUserHelper.RevokeOrGrantPrivilege(stringBuilder, this, false, ObjectPrivileges, original.ObjectPrivileges);
+                    MySqlUserHelper.RevokeOrGrantPrivilege(stringBuilder, this, true, ObjectPrivileges, original.ObjectPrivileges);
                     var stringCollection2 = new StringCollection();
                     stringCollection2.Add("Routines");
                     stringCollection2.Add("Functions");
                     stringCollection2.Add("Procedures");
-                    MySqlUserHelper.a(stringBuilder, this, ObjectPrivileges, original.ObjectPrivileges, stringCollection2);
+                    MySqlUserHelper.SaveSecurityObjectPrivileges(stringBuilder, this, ObjectPrivileges, original.ObjectPrivileges, stringCollection2);
                 }
                 else
                 {
-                    MySqlUserHelper.a(stringBuilder, this, ObjectPrivileges, original.ObjectPrivileges);
+                    MySqlUserHelper.SaveSecurityObjectPrivileges(stringBuilder, this, ObjectPrivileges, original.ObjectPrivileges);
                 }
             }
             // Grants are reloaded only when something was emitted. An unchanged alter returns an

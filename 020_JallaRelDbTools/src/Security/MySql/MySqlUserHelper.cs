@@ -354,7 +354,7 @@ namespace JallaRel.DbTools.Security.MySql
 
 		internal static void INSERTPrivilege(StringBuilder statement, MySqlUser user, Privilege privilege, StringCollection privileges)
 		{
-			if (JallaRel.Common.Utils.IsEmpty(privileges))
+			if (privileges == null || privileges.Count == 0)
 				return;
 			string host = MySqlNameConverter.Instance.DoubleStringQuote(user.Host);
 			string name = MySqlNameConverter.Instance.DoubleStringQuote(user.Name);
