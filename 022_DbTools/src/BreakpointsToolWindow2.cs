@@ -154,11 +154,11 @@ internal class BreakpointsToolWindow2 : ToolWindowControl
 
             switch (ServiceManager.Windows.Style)
             {
-                case VisualStyle.UltraFlat:
+                case VisualStyle.IDE:
                     gridView.BorderStyle = BorderStyles.NoBorder;
                     break;
 
-                case VisualStyle.Professional:
+                case VisualStyle.VisualStudio:
                     gridView.BorderStyle = BorderStyles.Default;
                     break;
             }
@@ -474,14 +474,14 @@ internal class BreakpointsToolWindow2 : ToolWindowControl
 
     private void InitText()
     {
-        miGotoSource.Caption = DebuggerUiStrings.BreakpointsControlMiGotoSourceCaption();
-        miDeleteBreakpoint.Caption = DebuggerUiStrings.BreakpointsControlMiDeleteBreakpointCaption();
-        position.Caption = DebuggerUiStrings.BreakpointsControlColLocationCaption();
-        engine.Caption = DebuggerUiStrings.BreakpointsControlColLanguageCaption();
+        miGotoSource.Caption = DebuggerUiStrings.BreakpointsControlMiGotoSourceCaption;
+        miDeleteBreakpoint.Caption = DebuggerUiStrings.BreakpointsControlMiDeleteBreakpointCaption;
+        position.Caption = DebuggerUiStrings.BreakpointsControlColLocationCaption;
+        engine.Caption = DebuggerUiStrings.BreakpointsControlColLanguageCaption;
 
-        miGotoSource.Hint = DebuggerUiStrings.BreakpointsControlMiGotoSourceHint();
-        miDeleteBreakpoint.Hint = DebuggerUiStrings.BreakpointsControlMiDeleteBreakpointHint();
-        miDeleteAllBreakpoints.Hint = DebuggerUiStrings.BreakpointsControlMiDeleteAllBreakpointsHint();
+        miGotoSource.Hint = DebuggerUiStrings.BreakpointsControlMiGotoSourceHint;
+        miDeleteBreakpoint.Hint = DebuggerUiStrings.BreakpointsControlMiDeleteBreakpointHint;
+        miDeleteAllBreakpoints.Hint = DebuggerUiStrings.BreakpointsControlMiDeleteAllBreakpointsHint;
     }
 
     private void UpdateButtons()
@@ -590,8 +590,7 @@ internal class BreakpointsToolWindow2 : ToolWindowControl
 
         Image img = null;
 
-        if (bp.Status == BreakpointStatus.Active ||
-            bp.Status == BreakpointStatus.Temporary)
+        if (bp.Status == BreakpointStatus.Bound)
         {
             img = bpActive;
         }

@@ -102,7 +102,7 @@ internal class WatchToolWindow : ToolWindowControl, IClipboardUser
 				gridControl.Width = Width;
 				gridControl.Height = Height - gridControl.Top;
 			}
-			else if (style == VisualStyle.VS2005)
+			else if (style == VisualStyle.VisualStudio)
 			{
 				gridView.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.Default;
 				gridControl.Top = 1;
@@ -594,15 +594,15 @@ internal class WatchToolWindow : ToolWindowControl, IClipboardUser
 
     private void InitLocale()
     {
-		dcExpression.Caption = DebuggerUiStrings.WatchesControlColExprCaption();
-		dcValue.Caption = DebuggerUiStrings.WatchesControlColValueCaption();
-		miCopy.Caption = DebuggerUiStrings.WatchesControlMiCopyCaption();
-		miPaste.Caption = DebuggerUiStrings.WatchesControlMiPasteCaption();
-		miAdd.Caption = DebuggerUiStrings.WatchesControlMiAddCaption();
-		miDelete.Caption = DebuggerUiStrings.WatchesControlMiDeleteCaption();
-		miClear.Caption = DebuggerUiStrings.WatchesControlMiClearCaption();
-		miSelectAll.Caption = DebuggerUiStrings.WatchesControlMiSelectAllCaption();
-		miEdit.Caption = DebuggerUiStrings.WatchesControlMiEditCaption();
+		dcExpression.Caption = DebuggerUiStrings.WatchesControlColExprCaption;
+		dcValue.Caption = DebuggerUiStrings.WatchesControlColValueCaption;
+		miCopy.Caption = DebuggerUiStrings.WatchesControlMiCopyCaption;
+		miPaste.Caption = DebuggerUiStrings.WatchesControlMiPasteCaption;
+		miAdd.Caption = DebuggerUiStrings.WatchesControlMiAddCaption;
+		miDelete.Caption = DebuggerUiStrings.WatchesControlMiDeleteCaption;
+		miClear.Caption = DebuggerUiStrings.WatchesControlMiClearCaption;
+		miSelectAll.Caption = DebuggerUiStrings.WatchesControlMiSelectAllCaption;
+		miEdit.Caption = DebuggerUiStrings.WatchesControlMiEditCaption;
 	}
 
     #endregion

@@ -813,6 +813,106 @@ namespace JallaRel.DbTools.Utils
 		#endregion	// 64-bit machine
 
 		/// <summary>
+		/// The text of a string resource of the assembly (by name): the first of its resource sets
+		/// that has resourceName; resourceName itself when none has.
+		/// </summary>
+		public static string GetStringResource(string assemblyName, string resourceName)
+		{
+			try
+			{
+				Assembly assembly = Assembly.Load(assemblyName);
+				foreach (string name in assembly.GetManifestResourceNames())
+					if (name.EndsWith(".resources"))
+					{
+						string text = new System.Resources.ResourceManager(name.Substring(0, name.Length - ".resources".Length), assembly).GetString(resourceName);
+						if (text != null)
+							return text;
+					}
+			}
+			catch (Exception exception)
+			{
+				Tracer.WriteException(exception);
+			}
+			return resourceName;
+		}
+
+		/// <summary>
+		/// A string value of the registry key (defaultValue when absent); a value "@assembly,resource"
+		/// names a string resource of an assembly.
+		/// </summary>
+		public static string GetStringResource(RegistryKey key, string valueName, string defaultValue)
+		{
+			string value = key == null ? null : key.GetValue(valueName) as string;
+			if (string.IsNullOrEmpty(value))
+				return defaultValue;
+			int comma = value.IndexOf(',');
+			if (value.StartsWith("@") && comma > 1)
+				return GetStringResource(value.Substring(1, comma - 1), value.Substring(comma + 1));
+			return value;
+		}
+
+		/// <summary>The data on the clipboard (null when the clipboard stays busy).</summary>
+		public static IDataObject GetDataFromClipboard()
+		{
+			for (int i = 0; ; i++)
+				try
+				{
+					return Clipboard.GetDataObject();
+				}
+				catch (ExternalException)
+				{
+					if (i == 9)
+						return null;
+					System.Threading.Thread.Sleep(50);
+				}
+		}
+
+		/// <summary>Puts data on the clipboard, trying again while another program holds it; copy keeps it after the program ends.</summary>
+		public static void SetDataToClipboard(object data, bool copy)
+		{
+			for (int i = 0; ; i++)
+				try
+				{
+					Clipboard.SetDataObject(data, copy);
+					return;
+				}
+				catch (ExternalException)
+				{
+					if (i == 9)
+						throw;
+					System.Threading.Thread.Sleep(50);
+				}
+		}
+
+		/// <summary>The message with its lines longer than charsPerLine broken at spaces.</summary>
+		public static string RebuildMessage(string message, int charsPerLine)
+		{
+			StringBuilder result = new StringBuilder();
+			foreach (string line in message.Replace("\r\n", "\n").Split('\n'))
+			{
+				string rest = line;
+				while (rest.Length > charsPerLine)
+				{
+					int cut = rest.LastIndexOf(' ', charsPerLine);
+					if (cut <= 0)
+						cut = charsPerLine;
+					result.Append(rest.Substring(0, cut).TrimEnd()).Append(Environment.NewLine);
+					rest = rest.Substring(cut).TrimStart();
+				}
+				result.Append(rest).Append(Environment.NewLine);
+			}
+			return result.ToString().TrimEnd('\r', '\n');
+		}
+
+		/// <summary>Opens the help topic of the F1 keyword, if the help system is there.</summary>
+		public static void ShowHelpFromF1Keyword(string keyword)
+		{
+			IHelpService help = ServiceManager.Help;
+			if (help != null && help.IsAvailable)
+				help.ShowHelpFromF1Keyword(keyword);
+		}
+
+		/// <summary>
 		/// The path of a new project in folder: name with the first free number (NewProject1,
 		/// NewProject2 ...), in a folder of the same name when createSubdirectory.
 		/// </summary>

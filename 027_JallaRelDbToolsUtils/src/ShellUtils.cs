@@ -151,6 +151,12 @@ namespace JallaRel.DbTools.Utils
 		{
 			return moniker == null || !moniker.EndsWith(")");
 		}
+
+		/// <summary>The file name of a new SQL document: the name made valid (GlossaryRes.Sql when empty) with ".sql".</summary>
+		public static string GenerateSqlMoniker(string documentName, string view)
+		{
+			return (string.IsNullOrEmpty(documentName) ? GlossaryRes.Sql : FileUtils.ValidateDocumentName(documentName)) + ".sql";
+		}
 	}
 }
 

@@ -1,4 +1,4 @@
-using Devart.SytaTor.Utils;
+using JallaRel.DbTools.Utils;
 
 internal sealed class AnimationOperation : AsyncUIOperation {
 	private ProjectUpdateManager updateManager;

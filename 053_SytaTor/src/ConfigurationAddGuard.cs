@@ -3,8 +3,8 @@ using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
 using Devart.SytaTor;
-using Devart.SytaTor.Utils;
-using Devart.SytaTor.Controls;
+using JallaRel.DbTools.Utils;
+using JallaRel.DbTools.Controls;
 
 internal class ConfigurationAddGuard : SizeableDialog
 {

@@ -30,6 +30,10 @@ internal class ProjectUpdateTask
     public ProjectUpdateResult Result;
     public bool IsForced;
     public bool IsCompleted;
+    /// <summary>Set while the update keeps the project locked.</summary>
+    public bool ProjectLockedByUpdate;
+    /// <summary>Whether the task runs in the calling thread instead of a worker thread.</summary>
+    public bool PerformOperation;
     #endregion
 }
 

@@ -1,5 +1,5 @@
 using Devart.SytaTor;
-using Devart.SytaTor.Utils;
+using JallaRel.DbTools.Utils;
 using System;
 using System.Globalization;
 

@@ -5,7 +5,7 @@ using System.Globalization;
 using System.IO;
 using Devart.SytaTor;
 using Devart.SytaTor.Projects;
-using Devart.SytaTor.Utils;
+using JallaRel.DbTools.Utils;
 
 // project update (build, deploy) processing
 internal sealed class ProjectUpdateManager : IProjectUpdateManager, IProjectUpdateFeedback

@@ -254,7 +254,7 @@ internal class ActionListBox : ListBox
 				MiscUtils.ShowHelpFromF1Keyword(hyperlink.Replace(helpKeyPrefix, string.Empty));
 			else
 			{
-				Devart.SytaTor.IWebBrowserService webBrowser = (Devart.SytaTor.IWebBrowserService)ServiceManager.GetService(typeof(Devart.SytaTor.IWebBrowserService));
+				JallaRel.DbTools.IWebBrowserService webBrowser = (JallaRel.DbTools.IWebBrowserService)ServiceManager.GetService(typeof(JallaRel.DbTools.IWebBrowserService));
 
 				if (webBrowser != null)
 					webBrowser.Navigate(hyperlink);

@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 using Devart.SytaTor;
-using Devart.SytaTor.Controls;
+using JallaRel.DbTools.Controls;
 using Devart.SytaTor.Utils;
 using Microsoft.Win32;
 using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
@@ -55,7 +55,7 @@ internal class ConnectionEditorForm : SizeableDialog, IDataConnectionEditorForm
 		InitializeComponent();
 		UpdateStrings();
 
-		tabControl.Style = ControlsHelper.GetDotNetMagicStyle(Devart.SytaTor.VisualStyle.Default);
+		tabControl.Style = ControlsHelper.GetDotNetMagicStyle(JallaRel.DbTools.VisualStyle.Default);
 		LayoutInfo = LayoutInfo.LI_INCLUDES_FORMPOSSIZESTATE;
 
 		if (WinUtils.SystemHasLargeFonts)

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Devart.SytaTor;
-using Devart.SytaTor.Controls;
+using JallaRel.DbTools.Controls;
 using Devart.SytaTor.Utils;
 
 /// <summary>

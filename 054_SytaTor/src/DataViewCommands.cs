@@ -61,7 +61,7 @@ internal class DataViewCommands
         // BestFit is registered with empty text and tooltip and is placed on no bar here.
         commands.AddCommand("BestFit", "DataView", "DataView", string.Empty, string.Empty, -1, CommandFlags.Default);
 
-        commandBars.RegisterUIContext("Data", Devart.SytaTor.Utils.ConfigRes.UIContextIdData);
+        commandBars.RegisterUIContext("Data", JallaRel.DbTools.Utils.ConfigRes.UIContextIdData);
         // Both the toolbar and the menu are tied to the "Data" context registered just above, so
         // they show only while that context is active.
         commandBars.SetCommandBarAutoVisibility("Data", "Data");

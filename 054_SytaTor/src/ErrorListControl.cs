@@ -9,7 +9,7 @@ using System.ComponentModel;
 
 using Devart.SytaTor;
 using Devart.SytaTor.Utils;
-using Devart.SytaTor.Controls;
+using JallaRel.DbTools.Controls;
 
 using DevExpress.Utils;
 using DevExpress.LookAndFeel;

@@ -15,7 +15,7 @@ internal class ErrorListService : IErrorListService
 	public ErrorListService()
 	{
 		toolWindow = ServiceManager.Windows.FindToolWindow(ConfigRes.ErrorListWindowId);
-		ServiceManager.Documents.DocumentSaved += new DocumentSavedEventHandler(OnDocumentSaved);
+		ServiceManager.Documents.DocumentSaved += delegate(object sender, DocumentSavedEventArgs e) { OnDocumentSaved(e.Document, e.OldMoniker); };
 	}
 
 	#endregion

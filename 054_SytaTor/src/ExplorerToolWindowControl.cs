@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using Devart.SytaTor;
-using Devart.SytaTor.Controls;
+using JallaRel.DbTools.Controls;
 using Devart.SytaTor.Utils;
 using Devart.SytaTor.Wizards;
 
@@ -16,7 +16,7 @@ using Devart.SytaTor.Wizards;
 internal class ExplorerToolWindowControl : ToolWindowControl, IClipboardUser
 {
 	private System.ComponentModel.IContainer components;
-	private Devart.SytaTor.Controls.HierarchyControl hierarchyControl;	
+	private JallaRel.DbTools.Controls.HierarchyControl hierarchyControl;	
 	private DevExpress.XtraBars.BarDockControl barDockControl1;
 	private DevExpress.XtraBars.BarDockControl barDockControl2;
 	private DevExpress.XtraBars.BarDockControl barDockControl3;
@@ -288,7 +288,7 @@ internal class ExplorerToolWindowControl : ToolWindowControl, IClipboardUser
     private void InitializeComponent()
 	{
 		this.components = new System.ComponentModel.Container();
-		this.hierarchyControl = new Devart.SytaTor.Controls.HierarchyControl();
+		this.hierarchyControl = new JallaRel.DbTools.Controls.HierarchyControl();
 		this.barManager = new DevExpress.XtraBars.BarManager();
 		this.bar1 = new DevExpress.XtraBars.Bar();
         this.btAddConnection = new DevExpress.XtraBars.BarButtonItem();
@@ -325,7 +325,7 @@ internal class ExplorerToolWindowControl : ToolWindowControl, IClipboardUser
 		this.hierarchyControl.HierarchyAdded += new System.EventHandler(this.OnHierarchyAdded);
 		this.hierarchyControl.HierarchyRemoved += new System.EventHandler(this.OnHierarchyRemoved);
 		this.hierarchyControl.CanNavigateChanged += new System.EventHandler(this.OnCanNavigateChanged);
-        this.hierarchyControl.HierarchyUnfolding += new System.EventHandler<Devart.SytaTor.Controls.HierarchyUnfoldingEventArgs>(this.OnHierarchyUnfolding);
+        this.hierarchyControl.HierarchyUnfolding += new System.EventHandler<JallaRel.DbTools.Controls.HierarchyUnfoldingEventArgs>(this.OnHierarchyUnfolding);
 		// 
 		// barManager
 		// 

@@ -11,7 +11,7 @@ internal sealed class FileDocumentFactory : IDocumentFactory
 	{
 	}
 
-	public IDocument CreateDocument(string moniker, ref string view, bool createNew, Devart.SytaTor.IHierarchy hierarchy, Devart.SytaTor.INode item)
+	public IDocument CreateDocument(string moniker, ref string view, bool createNew, JallaRel.DbTools.IHierarchy hierarchy, JallaRel.DbTools.INode item)
 	{
 		// Opening an existing document needs the file to exist. Returns null instead of throwing
 		// when it does not.

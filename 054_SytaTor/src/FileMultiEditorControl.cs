@@ -5,7 +5,7 @@ using System.Text;
 using System.Collections;
 using System.ComponentModel;
 using Devart.SytaTor;
-using Devart.SytaTor.Controls;
+using JallaRel.DbTools.Controls;
 using Devart.SytaTor.Utils;
 using JallaRel.Data;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Devart.XData;
+using JallaRel.DbTools;
 
 using Devart.SytaTor;
 using Devart.SytaTor.Utils;

@@ -17,7 +17,7 @@ using DevExpress.XtraBars;
 using JallaRel.Common;
 using Devart.SytaTor;
 using Devart.SytaTor.App;
-using Devart.SytaTor.Controls;
+using JallaRel.DbTools.Controls;
 using Devart.SytaTor.Utils;
 
 /// <summary>
@@ -42,7 +42,7 @@ internal sealed class MainForm : Form, Devart.SytaTor.IMainForm
 	private System.Windows.Forms.UserControl _backgroundControl;
 	private System.Windows.Forms.Panel _dockingOuterControl;
 	private System.Windows.Forms.Panel _dockingInnerControl;
-	private Devart.SytaTor.VisualStyle visualStyle;
+	private JallaRel.DbTools.VisualStyle visualStyle;
 	private WndProcHandler _processWindowMessage;
 	private System.ComponentModel.IContainer components = null;
 
@@ -385,7 +385,7 @@ internal sealed class MainForm : Form, Devart.SytaTor.IMainForm
 		get	{	return _toolTip;	}
 	}
 
-	public Devart.SytaTor.VisualStyle VisualStyle
+	public JallaRel.DbTools.VisualStyle VisualStyle
 	{
 		get	{	return this.visualStyle;	}
 	}

@@ -1,6 +1,6 @@
 internal sealed class MenuOpenButton : SubMenuCommandItem
 {
-	public MenuOpenButton(ICommandBarHost host, Devart.SytaTor.CommandBarControlType controlType, Devart.SytaTor.ICommand command, int index)
+	public MenuOpenButton(ICommandBarHost host, JallaRel.DbTools.CommandBarControlType controlType, JallaRel.DbTools.ICommand command, int index)
 		: base(host, controlType, command, index)
 	{
 	}

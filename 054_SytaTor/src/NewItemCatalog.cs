@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
 using Devart.SytaTor;
-using Devart.SytaTor.Nodes;
+using JallaRel.DbTools;
 using Devart.SytaTor.Utils;
 using File = System.IO.File;
 using Microsoft.Win32;

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using JallaRel.Common;
 using Devart.SytaTor;
-using Devart.SytaTor.Controls;
+using JallaRel.DbTools.Controls;
 using Devart.SytaTor.Utils;
 
 internal class OptionsDialog : SizeableDialog

@@ -8,7 +8,7 @@ using System.Drawing.Imaging;
 using Microsoft.Win32;
 using Microsoft.CSharp;
 using Devart.SytaTor;
-using Devart.SytaTor.Controls;
+using JallaRel.DbTools.Controls;
 using Devart.SytaTor.Utils;
 using JallaRel.Data;
 

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 using Devart.SytaTor;
 using Devart.SytaTor.Utils;
-using Devart.SytaTor.Nodes;
+using JallaRel.DbTools;
 
 /// <summary>
 /// A start-page section that lists links to the company site, the product page, the forum and
@@ -108,7 +108,7 @@ internal sealed class ResourceLinksControl : Control, IStartPageSection
 
     private void lbxResources_RetrieveItemText(int index, ref string text)
     {
-        text = ((ActionItem)_resourcesList.Items[index]).Key();
+        text = ((ActionItem)_resourcesList.Items[index]).Key;
     }
 
     /// <summary>

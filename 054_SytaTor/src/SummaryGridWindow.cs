@@ -9,7 +9,7 @@ using JallaRel.Data;
 using DevExpress.Data;
 using Devart.SytaTor;
 using Devart.SytaTor.Utils;
-using Devart.SytaTor.Controls;
+using JallaRel.DbTools.Controls;
 
 #region SummaryGridWindow
 

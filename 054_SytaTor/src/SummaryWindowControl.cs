@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Threading;
 using Devart.SytaTor.Utils;
 using Devart.SytaTor;
-using Devart.SytaTor.Controls;
+using JallaRel.DbTools.Controls;
 
     internal partial class SummaryWindowControl : ToolWindowControl
     {
@@ -26,7 +26,7 @@ using Devart.SytaTor.Controls;
         
         private System.Windows.Forms.Timer updateTimer;
         private EventHandler selectionChangedHandler;
-        private Devart.SytaTor.NodeEventHandler nodeChangedHandler;
+        private JallaRel.DbTools.NodeEventHandler nodeChangedHandler;
         
         private Devart.SytaTor.ISummaryObject summaryObject;
         private SummaryOperation summaryOperation;
@@ -43,7 +43,7 @@ using Devart.SytaTor.Controls;
             this.InitializeComponent();
             this.HelpKeyword = CommonHelpKeywords.SummaryWindow;
             this.selectionChangedHandler = new EventHandler(this.OnSelectionChanged);
-            this.nodeChangedHandler = new Devart.SytaTor.NodeEventHandler(this.OnNodeChanged);
+            this.nodeChangedHandler = new JallaRel.DbTools.NodeEventHandler(this.OnNodeChanged);
 
             MiscUtils.SetToolWindowControlLayout(this, this.summaryGrid);
             MiscUtils.SetToolWindowControlLayout(this, this.summaryEditor);
@@ -94,8 +94,8 @@ using Devart.SytaTor.Controls;
             base.CreateHandle();
             // Subscribed only once a handle exists, because handlers touch the UI. This relies on
             // the explorer and connection services already being present.
-            Devart.SytaTor.ServiceManager.Explorer.HierarchyWindow.SelectionChanged += this.selectionChangedHandler;
-            Devart.SytaTor.ServiceManager.Connections.NodeChanged += this.nodeChangedHandler;
+            JallaRel.DbTools.ServiceManager.Explorer.HierarchyWindow.SelectionChanged += this.selectionChangedHandler;
+            JallaRel.DbTools.ServiceManager.Connections.NodeChanged += this.nodeChangedHandler;
         }
         #endregion
         
@@ -233,12 +233,12 @@ using Devart.SytaTor.Controls;
             ResumeLayout(false);
         }
 
-        private void OnPrint(Devart.SytaTor.ICommand command, ref CommandStatus status, object parameter)
+        private void OnPrint(JallaRel.DbTools.ICommand command, ref CommandStatus status, object parameter)
         {
             this.summaryGrid.PrintPreview();
         }
 
-        private void OnPrintUpdate(Devart.SytaTor.ICommand command, ref CommandStatus status, object parameter)
+        private void OnPrintUpdate(JallaRel.DbTools.ICommand command, ref CommandStatus status, object parameter)
         {
             if (CanFocus && IsOnScreen)
                 command.Enabled = !(this == null);
@@ -256,7 +256,7 @@ using Devart.SytaTor.Controls;
                 this.pendingUpdate = true;
         }
 
-        private void OnNodeChanged(object sender, Devart.SytaTor.NodeEventArgs e)
+        private void OnNodeChanged(object sender, JallaRel.DbTools.NodeEventArgs e)
         {
             this.refreshRequired = true;
             this.ScheduleUpdate();
@@ -278,7 +278,7 @@ using Devart.SytaTor.Controls;
                 return;
 
             updateTimer.Enabled = false;
-            Devart.SytaTor.INode node = null;
+            JallaRel.DbTools.INode node = null;
 
             nodeText = null;
             bool flag = false;
@@ -328,7 +328,7 @@ using Devart.SytaTor.Controls;
             }
         }
 
-        private void StartSummaryOperation(IRecordContentsView view, Devart.SytaTor.IDataConnectionSupport connectionSupport)
+        private void StartSummaryOperation(IRecordContentsView view, JallaRel.DbTools.IDataConnectionSupport connectionSupport)
         {
             // The previous operation is detached before it is cancelled, so its late results or
             // failure cannot reach the new view.
@@ -337,21 +337,21 @@ using Devart.SytaTor.Controls;
                 // The removal builds a delegate from the new view. If the view has switched since
                 // the last operation, the old view's handler stays attached.
                 summaryOperation.RemoveSummaryUpdated(new ContentsUpdatedHandler(view.UpdateContentsHandler));
-                summaryOperation.Completed -= new Devart.SytaTor.AsyncOperationEventHandler(this.OnSummaryCompleted);
-                summaryOperation.Failed -= new Devart.SytaTor.AsyncExceptionEventHandler(this.OnSummaryFailed);
+                summaryOperation.Completed -= new JallaRel.DbTools.AsyncOperationEventHandler(this.OnSummaryCompleted);
+                summaryOperation.Failed -= new JallaRel.DbTools.AsyncExceptionEventHandler(this.OnSummaryFailed);
                 if (!summaryOperation.IsDone && !summaryOperation.CancelRequested)
                     summaryOperation.Cancel();
             }
             summaryOperation = new SummaryOperation(summaryObject, connectionSupport);
             summaryOperation.AddSummaryUpdated(new ContentsUpdatedHandler(view.UpdateContentsHandler));
-            summaryOperation.Completed += new Devart.SytaTor.AsyncOperationEventHandler(this.OnSummaryCompleted);
-            summaryOperation.Failed += new Devart.SytaTor.AsyncExceptionEventHandler(this.OnSummaryFailed);
+            summaryOperation.Completed += new JallaRel.DbTools.AsyncOperationEventHandler(this.OnSummaryCompleted);
+            summaryOperation.Failed += new JallaRel.DbTools.AsyncExceptionEventHandler(this.OnSummaryFailed);
             summaryOperation.StatusText = ShellSR.SummaryInfoLoading;
 
             summaryOperation.Start();
         }
 
-        private void OnSummaryCompleted(object sender, Devart.SytaTor.AsyncOperationEventArgs e)
+        private void OnSummaryCompleted(object sender, JallaRel.DbTools.AsyncOperationEventArgs e)
         {
             ServiceManager.StatusBar.SetText(GlossaryRes.Ready);
             int itemCount;
@@ -386,12 +386,12 @@ using Devart.SytaTor.Controls;
             ResumeLayout(false);
         }
 
-        private void OnSummaryFailed(object sender, Devart.SytaTor.AsyncExceptionEventArgs e)
+        private void OnSummaryFailed(object sender, JallaRel.DbTools.AsyncExceptionEventArgs e)
         {
             // A failure caused by cancellation is not reported. This checks the current operation,
             // not the sender.
             if (!summaryOperation.CancelRequested)
-                Devart.SytaTor.ServiceManager.HandleException(sender, e.Exception);
+                JallaRel.DbTools.ServiceManager.HandleException(sender, e.Exception);
         }
         #endregion
     }

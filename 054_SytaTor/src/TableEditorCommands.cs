@@ -35,7 +35,7 @@ internal sealed class TableEditorCommands
         // DeleteConstraint shares image 417 with DeleteIndex.
         commands.AddCommand("DeleteConstraint", "Document", "TableEditor", SR.DeleteConstraintCmdText, SR.DeleteConstraintCmdToolTip, 417, CommandFlags.Default);
 
-        commandBars.RegisterUIContext("Table", Devart.SytaTor.Utils.ConfigRes.UIContextIdTable);
+        commandBars.RegisterUIContext("Table", JallaRel.DbTools.Utils.ConfigRes.UIContextIdTable);
         // The table menu shows only while the "Table" context registered above is active.
         commandBars.SetCommandBarAutoVisibility("CRTableMenu", "Table");
         commandBars.AddCommandBar(CommandBarType.Menu, "CRTableMenu", GlossaryRes.TableMenu, mainMenu, menuPosition, false, null, null, Guid.Empty);

@@ -103,8 +103,8 @@ internal sealed class TopicListBox : ActionListBox, IStartPageSection
 
 		bool addPointsString;
 		SizeF sizeF = 
-			this.GetItemDescriptionSize(g, item.Text(), descriptionWidth, out addPointsString); 
-		SizeF detailsSize = g.MeasureString(item.Tag(), this.normalFont, descriptionWidth);
+			this.GetItemDescriptionSize(g, item.Text, descriptionWidth, out addPointsString); 
+		SizeF detailsSize = g.MeasureString(item.Tag, this.normalFont, descriptionWidth);
 
 		// description
 		RectangleF rectF = new RectangleF();
@@ -113,7 +113,7 @@ internal sealed class TopicListBox : ActionListBox, IStartPageSection
 		rectF.Width = sizeF.Width;
 		rectF.Height = sizeF.Height;
 
-		g.DrawString(item.Text(), this.boldFont, this.boldBrush, rectF);
+		g.DrawString(item.Text, this.boldFont, this.boldBrush, rectF);
 		if (addPointsString)
 		{
 			rectF.X = rectF.Right;
@@ -130,7 +130,7 @@ internal sealed class TopicListBox : ActionListBox, IStartPageSection
 		System.Drawing.Drawing2D.PixelOffsetMode pixelMode = g.PixelOffsetMode;
 		g.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighQuality;
 
-		g.DrawString(item.Tag(), this.normalFont, this.normalBrush, rectF);
+		g.DrawString(item.Tag, this.normalFont, this.normalBrush, rectF);
 
 		// The Graphics object is shared with later drawing, so the offset mode is restored.
 		g.PixelOffsetMode = pixelMode;
@@ -165,7 +165,7 @@ internal sealed class TopicListBox : ActionListBox, IStartPageSection
 			{
 				bool addPointsString;
 				SizeF descriptionSize = this.GetItemDescriptionSize(
-					g, ((ActionItem)this.Items[indexFromPoint]).Text(), 
+					g, ((ActionItem)this.Items[indexFromPoint]).Text, 
 					UInt16.MaxValue, out addPointsString);
 
 				if (addPointsString)
@@ -251,12 +251,12 @@ internal sealed class TopicListBox : ActionListBox, IStartPageSection
 		{
 			// description size
 			bool addPoints;
-			SizeF descriptionSize = this.GetItemDescriptionSize(g, item.Text(), width, out addPoints);
+			SizeF descriptionSize = this.GetItemDescriptionSize(g, item.Text, width, out addPoints);
 			if (addPoints)
 				descriptionSize.Width += this.pointsWidth; // we need it for measurements
 
 			// details size
-			SizeF detailsSize = g.MeasureString(item.Tag(), this.normalFont, width);
+			SizeF detailsSize = g.MeasureString(item.Tag, this.normalFont, width);
 
 			// For example, a title of 14, details of 28 and 10 of spacing give 52.
 			size.Height = (int)(descriptionSize.Height + detailsSize.Height + 10);

@@ -89,7 +89,7 @@ internal sealed class WorkspaceControl : System.Windows.Forms.Control, IStartPag
 		if (!canChangeValue)
 		{
 			SetCStartUpIndex();
-			ServiceManager.Options.OptionsChanged +=new OptionsChangedEventHandler(Options_OptionsChanged);
+			ServiceManager.Options.OptionsChanged += delegate { Options_OptionsChanged(string.Empty); };
 			canChangeValue = true;
 		}
 	}

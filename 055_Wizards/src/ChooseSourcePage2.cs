@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Devart.SytaTor;
-using Devart.SytaTor.Utils;
+using JallaRel.DbTools.Utils;
 using Devart.SytaTor.Wizards;
 
 /// <summary>

@@ -56,6 +56,8 @@ namespace JallaRel.DbTools
 		IDocument CreateDocument(string moniker, string view, Guid provider, bool createNew,
 			IHierarchy hierarchy, INode item);
 		void OnDocumentChanged(DocumentEventArgs e);
+		/// <summary>Tells the service that the document changed (saved: by being saved).</summary>
+		void NotifyDocumentChanged(IDocument document, bool saved);
 		/// <summary>
 		/// Looks up a document by the moniker it was created with.
 		/// </summary>

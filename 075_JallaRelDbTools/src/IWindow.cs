@@ -13,10 +13,20 @@ namespace JallaRel.DbTools
 		bool Visible { get; set; }
 		/// <summary>The object the property browser shows while this window is active.</summary>
 		object SelectedObject { get; set; }
+		/// <summary>The help keyword of what the window shows (null: none).</summary>
+		string HelpContext { get; set; }
 
 		void Activate();
 		void ShowNoActivate();
 		void Close();
+	}
+
+	/// <summary>
+	/// A control that names the help keyword of what it shows.
+	/// </summary>
+	public interface IHelpContextProvider
+	{
+		string HelpContext { get; }
 	}
 
 	/// <summary>

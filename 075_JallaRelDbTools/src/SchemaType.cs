@@ -19,5 +19,10 @@ namespace JallaRel.DbTools
 		FullNotValidated,
 		/// <summary>Names are given as the server writes them, with their owner (schema.name).</summary>
 		Native,
+		/// <summary>All schemas, each as a folder of its objects (the shell's explorer).</summary>
+		MultipleFolders,
+		/// <summary>All objects of all schemas, side by side.</summary>
+		MultipleLeaves = AllObjects,
+		Default = CurrentUser,
 	}
 }

@@ -31,13 +31,6 @@ namespace JallaRel.DbTools
 		ITextCompareEngine GetEngine(string id);
 	}
 
-	/// <summary>The text of an editor changed.</summary>
-	public class TextChangedEventArgs : EventArgs
-	{
-	}
-
-	public delegate void TextChangedEventHandler(ITextEditor sender, TextChangedEventArgs e);
-
 	/// <summary>A hierarchy made the data object of a node (a database object read for it).</summary>
 	public class DataObjectCreatedArgs : EventArgs
 	{

@@ -424,7 +424,7 @@ namespace DevExpress.XtraBars
     public class ShowPopupMenuEventArgs : EventArgs { }
 
     /// <summary>A context menu of bar items, shown with ShowPopup.</summary>
-    public class PopupMenu : PopupControl
+    public class PopupMenu : PopupControl, ISupportInitialize
     {
         ContextMenuStrip strip;
         public PopupMenu() { }

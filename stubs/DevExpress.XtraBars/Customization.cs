@@ -71,6 +71,8 @@ namespace DevExpress.XtraBars.Customization
         }
         public CustomizationControl LManager { get { return localizationManager; } }
         public BarManager Manager { get; set; }
+        /// <summary>Binds the form to the bar manager whose bars it customizes.</summary>
+        public virtual void Init(BarManager manager) { Manager = manager; }
         protected virtual void HandleEvents()
         {
             LManager.btDeleteBar.Click += new EventHandler(btDeleteBar_Click);

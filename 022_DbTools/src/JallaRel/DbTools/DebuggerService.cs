@@ -276,7 +276,7 @@ namespace JallaRel.DbTools
                     runToCursorBreakpoint.Bind();
                 // The program continues freely until it reaches the cursor breakpoint, another
                 // breakpoint or the end.
-                stepKind = StepKind.Continue;
+                stepKind = StepKind.Run;
                 Continue(debugProgram);
             }
         }
@@ -326,10 +326,10 @@ namespace JallaRel.DbTools
         {
             // A new current statement replaces both marker kinds in the document. A call-stack
             // entry replaces only the previous call-stack marker.
-            if (type == TextMarkerType.DebuggedStatement)
-                RemoveHightlights(document, TextMarkerType.DebuggedStatement, TextMarkerType.CallStackEntry);
+            if (type == TextMarkerType.IPC)
+                RemoveHightlights(document, TextMarkerType.IPC, TextMarkerType.ActiveLine);
             else
-                RemoveHightlights(document, TextMarkerType.CallStackEntry);
+                RemoveHightlights(document, TextMarkerType.ActiveLine);
 
             ITextMarker textMarker = ((ITextEditor)document.Views[ConfigRes.Text].Control).CreateTextMarker(type, range);
             if (textMarker == null)
@@ -342,7 +342,7 @@ namespace JallaRel.DbTools
         public static Control CallStackControlCreator()
         {
             callStackControl = new CallStackControl();
-            callStackControl.FrameSelected += new CallStackFrameEventHandler(OnCallStackControlSelect);
+            callStackControl.CurrentFrameChanged += new StackFrameEventHandler(OnCallStackControlSelect);
             return callStackControl;
         }
 
@@ -395,7 +395,7 @@ namespace JallaRel.DbTools
                 else
                     if (!(bool)options.GetValue("DebugContinueWithoutSaving"))
                     {
-                        SaveChangesDialog form = new SaveChangesDialog();
+                        CodeChangesForm form = new CodeChangesForm();
                         DialogResult res = form.ShowDialog(ServiceManager.MainWindow);
                         if (res == DialogResult.Cancel)
                             return;
@@ -428,7 +428,7 @@ namespace JallaRel.DbTools
                 IDebugDocument debugDocument = null;
                 debugDocument = (IDebugDocument)ServiceManager.Documents.FindDocument(frame.DocumentContext.Document);
                 if (debugDocument != null)
-                    RemoveHightlights(debugDocument, TextMarkerType.DebuggedStatement, TextMarkerType.CallStackEntry);
+                    RemoveHightlights(debugDocument, TextMarkerType.IPC, TextMarkerType.ActiveLine);
             }
             try
             {
@@ -449,8 +449,8 @@ namespace JallaRel.DbTools
             foreach (IBreakpoint breakpoint in breakpointManager)
             {
                 // Only breakpoints that belong to the engine of the running program and are
-                // already bound are re-bound. Breakpoints with status NotBound are left alone.
-                if (breakpoint.Status != BreakpointStatus.NotBound &&
+                // not invalid are bound. Breakpoints at invalid positions are left alone.
+                if (breakpoint.Status != BreakpointStatus.Invalid &&
                     debugProgram.DebugEngine == GetDebugEngine(breakpoint.BreakpointRequest.DebugEngineId))
                 {
                     breakpoint.Bind();
@@ -504,7 +504,7 @@ namespace JallaRel.DbTools
             callStack = e.DebugProgram.CallStack;
             
             if (callStackControl != null)
-                callStackControl.RefreshCallStack();
+                callStackControl.UpdateCallStack();
             
             // The call stack is assumed to hold at least one frame whenever a break is reported.
             currentStackFrame = (IStackFrame)callStack[0];
@@ -535,10 +535,10 @@ namespace JallaRel.DbTools
                 // The statement is highlighted only in documents registered in textMarkers, which
                 // are those activated with a text view since the service started.
                 if (textMarkers.Contains(debugDocument))
-                    HighlightDocument(TextMarkerType.DebuggedStatement, debugDocument, currentStackFrame.DocumentContext.StatementRange);
+                    HighlightDocument(TextMarkerType.IPC, debugDocument, currentStackFrame.DocumentContext.StatementRange);
                 debugDocument.Window.Activate();
 
-                if (e.BreakReason == BreakReasons.Error)
+                if (e.BreakReason == BreakReasons.Exception)
                 {
                     ServiceManager.Messages.ShowError(ServiceManager.MainWindow, e.Message, debugDocument.Moniker);
                     ServiceManager.Output.OutputString("Debug", e.Message, true);
@@ -618,15 +618,15 @@ namespace JallaRel.DbTools
             callStack.Clear();
             // The next session starts single-stepping unless StartDebugSession overrides it with
             // the target's InitialStepKind.
-            stepKind = StepKind.SingleStep;
+            stepKind = StepKind.StepInto;
             if (callStackControl != null)
-                callStackControl.RefreshCallStack();
+                callStackControl.UpdateCallStack();
 
-            // Breakpoints that are not Enabled at the end of a session are deleted, and listeners
-            // are told about each status change.
+            // Breakpoints that are not pending at the end of a session are deleted (unbound), and
+            // listeners are told about each status change.
             foreach (IBreakpoint breakpoint in breakpointManager)
             {
-                if (breakpoint.Status != BreakpointStatus.Enabled)
+                if (breakpoint.Status != BreakpointStatus.Pending)
                 {
                     breakpoint.Delete();
                     breakpointManager.OnBreakpointStatusChanged(this, new BreakpointEventArgs(breakpoint));
@@ -636,7 +636,7 @@ namespace JallaRel.DbTools
             foreach (IDocument document in ServiceManager.Documents)
             {
                 if (document is IDebugDocument)
-                    RemoveHightlights((IDebugDocument)document, TextMarkerType.DebuggedStatement, TextMarkerType.CallStackEntry);
+                    RemoveHightlights((IDebugDocument)document, TextMarkerType.IPC, TextMarkerType.ActiveLine);
             }
 
             ServiceManager.Output.OutputString("Debug", string.Format(StringsRes.DebugFinishedOutput, DateTime.Now));
@@ -645,7 +645,7 @@ namespace JallaRel.DbTools
             // left as they are, and OnDebugEngineProgramLaunched leaves them alone on relaunch.
             if (restartSessionStart)
             {
-                stepKind = StepKind.SingleStep;
+                stepKind = StepKind.StepInto;
                 restartTimer.Start();
             }
             else
@@ -759,11 +759,11 @@ namespace JallaRel.DbTools
             }
         }
 
-        private static void OnCallStackControlSelect(object sender, StackFrameWrapper e)
+        private static void OnCallStackControlSelect(object sender, StackFrameEventArgs e)
         {
             // Selecting a frame in the call stack window changes the frame used for evaluating and
             // modifying watches.
-            currentStackFrame = e.Frame();
+            currentStackFrame = e.Frame;
             watchManager.UpdateWatches(currentStackFrame);
         }
 
@@ -815,18 +815,18 @@ namespace JallaRel.DbTools
                         if (stackFrame.DocumentContext.Document == e.Document.Moniker)
                         {
                             if (callStackControl != null &&
-                                (callStackControl.GetSelectedFrame() == stackFrame))
+                                (callStackControl.SelectedItem == stackFrame))
                             {
                                 if (i == 0)
-                                    HighlightDocument(TextMarkerType.DebuggedStatement,
+                                    HighlightDocument(TextMarkerType.IPC,
                                         debugDocument, stackFrame.DocumentContext.StatementRange);
                                 else
-                                    HighlightDocument(TextMarkerType.CallStackEntry,
+                                    HighlightDocument(TextMarkerType.ActiveLine,
                                         debugDocument, stackFrame.DocumentContext.StatementRange);
                             }
                             else
                                 if ((callStackControl == null) && (i == 0))
-                                    HighlightDocument(TextMarkerType.DebuggedStatement,
+                                    HighlightDocument(TextMarkerType.IPC,
                                         debugDocument, stackFrame.DocumentContext.StatementRange);
                         }
                     }
@@ -915,10 +915,10 @@ namespace JallaRel.DbTools
 
             // Any command other than Run and Step Into is handled as Step Over here.
             if (cmd.Name == ConfigRes.CmdDebugRun)
-                stepKind = StepKind.Continue;
+                stepKind = StepKind.Run;
             else
                 if (cmd.Name == ConfigRes.CmdDebugStepInto)
-                    stepKind = StepKind.SingleStep;
+                    stepKind = StepKind.StepInto;
                 else
                     stepKind = StepKind.StepOver;
 
@@ -1069,7 +1069,7 @@ namespace JallaRel.DbTools
         private static Hashtable debugEngines = new Hashtable();
         private static ArrayList debugPrograms = new ArrayList();
 
-        private static StepKind stepKind = StepKind.SingleStep;
+        private static StepKind stepKind = StepKind.StepInto;
         private static IList callStack = new ArrayList();
         private static WatchManager watchManager = new WatchManager();
 

@@ -12,8 +12,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using Microsoft.Win32;
-using Devart.SytaTor.Utils;
-using Devart.SytaTor.Controls;
+using JallaRel.DbTools.Utils;
+using JallaRel.DbTools.Controls;
 using Crownwood.DotNetMagic.Controls;
 
 namespace Devart.SytaTor
@@ -45,7 +45,7 @@ namespace Devart.SytaTor
         private DevExpress.XtraBars.BarButtonItem btNavigateForward;
         private DevExpress.XtraBars.Bar bar1;
 
-        private Devart.SytaTor.Controls.HierarchyControl tvMainView;
+        private JallaRel.DbTools.Controls.HierarchyControl tvMainView;
         private BarAndDockingController barController;
 
 		private IProjectView _objView = null;
@@ -60,7 +60,7 @@ namespace Devart.SytaTor
         private EventHandler _repModifiedEventHandler = null;
         private readonly string _startSearchText;
         private readonly string _stopSearchText;
-        private Devart.SytaTor.Utils.MruList _searchMruList = new Devart.SytaTor.Utils.MruList();
+        private JallaRel.DbTools.MruList _searchMruList = new JallaRel.DbTools.MruList();
 
 		public static Control ObjectViewControlCreator()
 		{
@@ -69,7 +69,7 @@ namespace Devart.SytaTor
 
         public ObjectViewControl()
         {
-            int tid = Devart.SytaTor.Utils.Tracer.Enter("ObjectViewControl");
+            int tid = JallaRel.DbTools.Utils.Tracer.Enter("ObjectViewControl");
 
             // Must be set before InitializeComponent, which reads it into riSearch.NullText.
             _startSearchText = ProjectsSR.ObjectView_StartSearchItemText;
@@ -121,7 +121,7 @@ namespace Devart.SytaTor
 
             if ((ServiceManager.Shell.IdeType != "BDS") || (ServiceManager.Shell.IdeType != "VS"))
                 cbSearch.Edit.KeyUp += new KeyEventHandler(OnCBSearchKeyUp);
-            Devart.SytaTor.Utils.Tracer.Leave(tid);
+            JallaRel.DbTools.Utils.Tracer.Leave(tid);
         }
 
         protected override void Dispose(bool disposing)
@@ -484,7 +484,7 @@ namespace Devart.SytaTor
             this.barDockControlBottom = new DevExpress.XtraBars.BarDockControl();
             this.barDockControlLeft = new DevExpress.XtraBars.BarDockControl();
             this.barDockControlRight = new DevExpress.XtraBars.BarDockControl();
-            this.tvMainView = new Devart.SytaTor.Controls.HierarchyControl();
+            this.tvMainView = new JallaRel.DbTools.Controls.HierarchyControl();
             ((System.ComponentModel.ISupportInitialize)(this.barManager)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.riSearch)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.barController)).BeginInit();

@@ -9,7 +9,7 @@ using System.Text;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Devart.SytaTor.Utils;
-using JallaRel.DbTools.Data.Interfaces;
+using JallaRel.DbTools;
 using JallaRel.Data;
 
 namespace Devart.SytaTor
@@ -834,6 +834,14 @@ namespace Devart.SytaTor
         }
 
         /// <summary>
+        /// A connection adds no menu items of its own: its context menu is a command bar of the
+        /// shell.
+        /// </summary>
+        void INode.GetContextMenuItems(IList items)
+        {
+        }
+
+        /// <summary>
         /// Gets or sets a value indicating if node is expanded.
         /// </summary>
         /// <value><c>true</c> if node is expanded; otherwise, <c>false</c>.</value>
@@ -996,7 +1004,7 @@ namespace Devart.SytaTor
                 message += SR.DataConnection_ConfirmRemoveNote;
 
             bool result = false;
-            if (ServiceManager.Messages.AskQuestionFormatted(DbExplorerWindow, message, name) && ServiceManager.Documents.CloseDocuments(connectDocuments, Devart.SytaTor.SaveOptions.SaveIfDirty))
+            if (ServiceManager.Messages.AskQuestionFormatted(DbExplorerWindow, message, name) && ServiceManager.Documents.CloseDocuments(connectDocuments, JallaRel.DbTools.SaveOptions.SaveIfDirty))
             {
                 DataConnectionHelper.ReleaseConnection((IDataConnection)this, true);
                 result = true;

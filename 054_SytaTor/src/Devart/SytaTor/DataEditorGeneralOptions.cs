@@ -51,7 +51,7 @@ namespace Devart.SytaTor
 
         public override string HelpKeyword
         {
-            get { return Utils.CommonHelpKeywords.OptionsDataEditorGeneral; }
+            get { return CommonHelpKeywords.OptionsDataEditorGeneral; }
         }
 
         public override void LoadToControls()

@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Devart.SytaTor;
 using Devart.SytaTor.Utils;
-using Devart.SytaTor.Nodes;
+using JallaRel.DbTools;
 
 namespace Devart.SytaTor
 {
@@ -47,7 +47,7 @@ namespace Devart.SytaTor
 
         public override string HelpKeyword
         {
-            get { return Utils.CommonHelpKeywords.OptionsDbExplorerGeneral; }
+            get { return CommonHelpKeywords.OptionsDbExplorerGeneral; }
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace Devart.SytaTor
                 {
                     // The refresh happens only when the hierarchy window is a HierarchyControl.
                     // Otherwise the refresh step is skipped.
-                    Devart.SytaTor.Controls.HierarchyControl hierarchyControl = ServiceManager.Explorer.HierarchyWindow as Devart.SytaTor.Controls.HierarchyControl;
+                    JallaRel.DbTools.Controls.HierarchyControl hierarchyControl = ServiceManager.Explorer.HierarchyWindow as JallaRel.DbTools.Controls.HierarchyControl;
                     if (hierarchyControl != null)
                         hierarchyControl.UpdateNodesText();
                 }

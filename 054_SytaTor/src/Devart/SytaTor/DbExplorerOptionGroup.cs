@@ -1,4 +1,4 @@
-using Devart.SytaTor.Interfaces;
+using JallaRel.DbTools;
 using Devart.SytaTor;
 
 namespace Devart.SytaTor

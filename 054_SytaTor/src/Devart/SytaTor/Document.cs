@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.IO;
-using Devart.SytaTor.Nodes;
+using JallaRel.DbTools;
 
 namespace Devart.SytaTor
 {
@@ -255,6 +255,18 @@ namespace Devart.SytaTor
 			throw new NotSupportedException(SR.Document_LoadNotSupported);
 		}
 		public virtual void Save()
+		{
+		}
+
+		/// <summary>
+		/// Saves to the file in the format of the given index of GetFormatList; file documents
+		/// override it (IPersistFileFormat).
+		/// </summary>
+		public virtual void Save(string fileName, int formatIndex, bool saveCopy)
+		{
+		}
+
+		public virtual void GetFormatList(System.Collections.IList formatList, ref int currentFormatIndex)
 		{
 		}
 

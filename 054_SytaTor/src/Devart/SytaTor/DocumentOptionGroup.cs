@@ -1,5 +1,5 @@
 using Devart.SytaTor;
-using Devart.SytaTor.Interfaces;
+using JallaRel.DbTools;
 using Devart.SytaTor.Utils;
 
 namespace Devart.SytaTor

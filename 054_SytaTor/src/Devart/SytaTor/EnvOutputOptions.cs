@@ -3,9 +3,9 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Devart.SytaTor;
 using Devart.SytaTor.Utils;
-using Devart.SytaTor.Nodes;
-using Devart.SytaTor.Core.Errors;
-using Devart.SytaTor.Interfaces;
+using JallaRel.DbTools;
+using JallaRel.DbTools;
+using JallaRel.DbTools;
 
 namespace Devart.SytaTor
 {
@@ -49,7 +49,7 @@ namespace Devart.SytaTor
 
         public override string HelpKeyword
         {
-            get { return Utils.CommonHelpKeywords.OptionsEnvironmentOutput; }
+            get { return CommonHelpKeywords.OptionsEnvironmentOutput; }
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-using Devart.SytaTor.IO;
+using JallaRel.DbTools;
 
 namespace Devart.SytaTor
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-using JallaRel.DbTools.Data;
+using JallaRel.DbTools;
 
 namespace Devart.SytaTor
 {

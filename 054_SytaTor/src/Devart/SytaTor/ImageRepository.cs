@@ -164,7 +164,7 @@ namespace Devart.SytaTor
 {
     using System;
     using System.Windows.Forms;
-    using Devart.SytaTor.Controls;
+    using JallaRel.DbTools.Controls;
     using Devart.SytaTor.Utils;
     using Devart.SytaTor;
     using JallaRel.Common;

@@ -1,15 +1,15 @@
 namespace Devart.SytaTor
 {
-    using Devart.ORMRes;
+    using JallaRel.DbTools;
     using System;
     using System.ComponentModel;
     using System.Drawing;
     using System.IO;
     using System.Resources;
     using System.Windows.Forms;
-    using Devart.SytaTor.Common;
-    using Devart.SytaTor.Controls;
-    using Devart.Common;
+    using JallaRel.DbTools.Common;
+    using JallaRel.DbTools.Controls;
+    using JallaRel.Common;
     using JallaRel.Common;
 
     public class ModuleLoadingErrorForm : SizeableDialog
@@ -141,7 +141,7 @@ namespace Devart.SytaTor
 
 		private void InitializeComponent()
 		{
-			this.lbMessage = new Devart.SytaTor.Controls.TextLabel();
+			this.lbMessage = new JallaRel.DbTools.Controls.TextLabel();
 			this.btYes = new System.Windows.Forms.Button();
 			this.btNo = new System.Windows.Forms.Button();
 			this.btOK = new System.Windows.Forms.Button();
@@ -196,7 +196,7 @@ namespace Devart.SytaTor
 			this.btYes.Size = new System.Drawing.Size(76, 24);
 			this.btYes.TabIndex = 2;
 			this.btYes.TabStop = true;
-			this.btYes.Text = Devart.SytaTor.Common.GlossaryRes.YesButton;
+			this.btYes.Text = JallaRel.DbTools.GlossaryRes.YesButton;
 			// 
 			// btOK
 			// 
@@ -208,7 +208,7 @@ namespace Devart.SytaTor
 			this.btOK.Size = new System.Drawing.Size(76, 24);
 			this.btOK.TabIndex = 3;
 			this.btOK.TabStop = true;
-			this.btOK.Text = Devart.SytaTor.Common.GlossaryRes.OkButton;
+			this.btOK.Text = JallaRel.DbTools.GlossaryRes.OkButton;
 			// 
 			// lbDetails
 			// 

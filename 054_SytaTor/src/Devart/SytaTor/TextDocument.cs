@@ -8,7 +8,7 @@ using System.Text;
 using System.Windows.Forms;
 
 using Devart.SytaTor;
-using Devart.SytaTor.Controls;
+using JallaRel.DbTools.Controls;
 using Devart.SytaTor.Utils;
 
 namespace Devart.SytaTor
@@ -196,7 +196,7 @@ namespace Devart.SytaTor
 			if (view.Control == null)
 			{
 				textEditor = (ITextEditor)ServiceManager.TextEditors.CreateEditor(EditorType);
-				textEditor.TextChanged += new TextChangedEventHandler(textEditor_TextChanged);
+				textEditor.TextChanged += new EventHandler(textEditor_TextChanged);
 				((DocumentView)view).Control = (Control)textEditor;
 				textEditor.Document = this;
 				raisingtTextChanged = true;
@@ -216,7 +216,7 @@ namespace Devart.SytaTor
 
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing && textEditor != null) textEditor.TextChanged -= new TextChangedEventHandler(textEditor_TextChanged);
+			if (disposing && textEditor != null) textEditor.TextChanged -= new EventHandler(textEditor_TextChanged);
 			base.Dispose(disposing);
 		}
 
@@ -236,7 +236,7 @@ namespace Devart.SytaTor
 				((IWindow)Window).SelectedObject = null;
 		}
 
-		private void textEditor_TextChanged(ITextEditor sender, TextChangedEventArgs e)
+		private void textEditor_TextChanged(object sender, EventArgs e)
 		{
 			if (!raisingtTextChanged)
 			{

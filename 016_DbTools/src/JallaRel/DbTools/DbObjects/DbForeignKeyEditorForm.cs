@@ -53,7 +53,7 @@ public class DbForeignKeyEditorForm : DbObjectEditorForm
         InitializeComponent();
         InitLocalizedProperties();
         if(!ServiceManager.DesignMode)
-            tabControl.Style = WinUtils.GetDotNetMagicStyle(ServiceManager.Windows.Style);
+            tabControl.Style = (Crownwood.DotNetMagic.Common.VisualStyle)WinUtils.GetDotNetMagicStyle(ServiceManager.Windows.Style);
         // Images added in this order match tpGeneral.ImageIndex 0 and tpAdvanced.ImageIndex 1.
         imageList.Images.Add(ServiceManager.ImageRepository.GetImage(6));
         imageList.Images.Add(ServiceManager.ImageRepository.GetImage(119));

@@ -34,9 +34,9 @@ namespace JallaRel.DbTools.DbObjects
 			// The runtime visual style is skipped in the designer, which keeps the IDE style set
 			// in InitializeComponent.
 			if (!ServiceManager.DesignMode) 
-				tabControl.Style = (VisualStyle)WinUtils.GetDotNetMagicStyle(ServiceManager.Windows.Style);
+				tabControl.Style = (Crownwood.DotNetMagic.Common.VisualStyle)WinUtils.GetDotNetMagicStyle(ServiceManager.Windows.Style);
 			// Supplies image 0, which tpGeneral uses as its ImageIndex.
-			imageList.Images.Add(ServiceManager.ImageRepository.GetImage(SystemImages.DbIndex));
+			imageList.Images.Add(ServiceManager.ImageRepository.GetImage(Utils.ImageConsts.Index));
 		}
 
 		/// <summary> 

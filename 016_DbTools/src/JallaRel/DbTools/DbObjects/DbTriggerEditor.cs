@@ -21,8 +21,8 @@ namespace JallaRel.DbTools.DbObjects
 			InitializeComponent();
 			UpdateLanguage();
 			editorPages.Add(tpEvent, typeof(DbTriggerEventEditorPage));
-			tpGeneral.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(ServiceImage.DbTrigger);
-			tpEvent.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(ServiceImage.Events);
+			tpGeneral.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(Utils.ImageConsts.Trigger);
+			tpEvent.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(Utils.ImageConsts.TriggerIcon);
 			// The body box is replaced by an SQL text editor only when the window service is
 			// loaded; otherwise the plain TextBox stays, and code below that casts edBody to
 			// service interfaces relies on that replacement.

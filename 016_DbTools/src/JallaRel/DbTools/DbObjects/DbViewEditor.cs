@@ -6,6 +6,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using Crownwood.DotNetMagic.Controls;
+using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
+using TabControl = Crownwood.DotNetMagic.Controls.TabControl;
 
 using JallaRel.DbTools;
 using JallaRel.DbTools.Utils;
@@ -43,8 +45,8 @@ namespace JallaRel.DbTools.DbObjects
               te.TextChanged += new EventHandler(OntexteditorTextChanged);
               te.HelpKeyword = HelpKeyword;
           }		
-			tpGeneral.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(ImageRepository.StandardImageIndex.DbView);
-			tpColumns.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(ImageRepository.StandardImageIndex.DbColumns);
+			tpGeneral.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(Utils.ImageConsts.View);
+			tpColumns.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(Utils.ImageConsts.Column);
 			objectCreated = StringsRes.ViewCreated;
 			objectAltered = StringsRes.ViewAltered;
 		}

@@ -34,10 +34,10 @@ namespace JallaRel.DbTools.DbObjects
 
       // The repository image is cloned before MakeTransparent so that the shared bitmap is not
       // altered.
-      btAdd.Image = (Image)ServiceManager.ImageRepository.GetImage(DbImages.RightArrow).Clone();
+      btAdd.Image = (Image)ServiceManager.ImageRepository.GetImage(Utils.ImageConsts.RightArrow).Clone();
       ((Bitmap)btAdd.Image).MakeTransparent(Color.Fuchsia);
 
-      btRemove.Image = (Image)ServiceManager.ImageRepository.GetImage(DbImages.LeftArrow).Clone();
+      btRemove.Image = (Image)ServiceManager.ImageRepository.GetImage(Utils.ImageConsts.LeftArrow).Clone();
       ((Bitmap)btRemove.Image).MakeTransparent(Color.Fuchsia);
     }
 

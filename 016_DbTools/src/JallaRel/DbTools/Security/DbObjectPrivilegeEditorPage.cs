@@ -390,10 +390,10 @@ namespace JallaRel.DbTools.Security
 				SchemaType st = LocalObject.ConnectionSupport.SchemaType;
 				if (!chkShowAll.Checked)
 				{
-					return SchemaType.Current;
+					return SchemaType.CurrentUser;
 				}
 				else
-					return (st == SchemaType.CurrentDb ? SchemaType.CurrentDb : SchemaType.All);
+					return (st == SchemaType.CurrentDB ? SchemaType.CurrentDB : SchemaType.AllObjects);
 			}
 		}	
 
@@ -914,9 +914,9 @@ namespace JallaRel.DbTools.Security
 		private void ItemCheckHandler(object sender, DevExpress.XtraEditors.Controls.ItemCheckEventArgs e)
 		{
 			if (e.State == System.Windows.Forms.CheckState.Checked)
-				AddPrivilege((string)clbAvailablePrivileges.Items[e.Index].Value);
+				AddPrivilege((string)clbAvailablePrivileges.GetItemValue(e.Index));
 			else
-				DeletePrivilege((string)clbAvailablePrivileges.Items[e.Index].Value);
+				DeletePrivilege((string)clbAvailablePrivileges.GetItemValue(e.Index));
 		}
 
 		private void GridKeyDownHandler(object sender, KeyEventArgs e)
@@ -1019,7 +1019,7 @@ namespace JallaRel.DbTools.Security
 				connectionString = localObject.ConnectionSupport.ConnectionString;
 				// Setting Checked here raises ChangedChkShowAllHandler; that handler uses owners,
 				// which at this point still refers to the previous hierarchy or is null.
-				chkShowAll.Checked = (LocalObject.ConnectionSupport.SchemaType != SchemaType.Current);
+				chkShowAll.Checked = (LocalObject.ConnectionSupport.SchemaType != SchemaType.CurrentUser);
 				dataConnection = LocalObject.ConnectionSupport;
 				hierarchyControl.ClearHierarchies();
 				owners = (IHierarchy)Hierarchy.GetProperty("DbObjectPrivilegesHierarchy");

@@ -215,7 +215,7 @@ namespace JallaRel.DbTools.Debugging
 			foreach (IBreakpoint breakpoint in List) 
 			{
 				OnBreakpointDeleted(this,new BreakpointEventArgs(breakpoint));
-				if (breakpoint.Status == BreakpointStatus.Delete) 
+				if (breakpoint.Status == BreakpointStatus.Bound) 
 				{
 					breakpoint.Delete();
 				}
@@ -477,18 +477,18 @@ namespace JallaRel.DbTools.Debugging
 				marker.MarkerType = TextMarkerType.BreakpointDisabled;
 				return;
 			} 
-			else if (breakpoint.Status == BreakpointStatus.Unbound) 
+			else if (breakpoint.Status == BreakpointStatus.Invalid) 
 			{
-				marker.MarkerType = TextMarkerType.BreakpointNotBound;
+				marker.MarkerType = TextMarkerType.BreakpointInvalid;
 				return;
 			}			
-			else if (breakpoint.Status == BreakpointStatus.Delete || 
+			else if (breakpoint.Status == BreakpointStatus.Pending || 
 					 (breakpoint.Status == BreakpointStatus.Bound && !ServiceManager.Debugger.HasDebugSession)) {
 				marker.MarkerType = TextMarkerType.Breakpoint;
 				return;
 			}
 			else {
-				marker.MarkerType = TextMarkerType.BreakpointActive;
+				marker.MarkerType = TextMarkerType.Breakpoint;
 				return;
 			}
 		}
@@ -691,7 +691,7 @@ namespace JallaRel.DbTools.Debugging
 			}
 
 			// Check if the TextMarker is a maker for a breakpoint
-			if (e.TextMarker.MarkerType == TextMarkerType.Breakpoint || e.TextMarker.MarkerType == TextMarkerType.BreakpointActive) 
+			if (e.TextMarker.MarkerType == TextMarkerType.Breakpoint || e.TextMarker.MarkerType == TextMarkerType.Breakpoint) 
 			{
 				// Address TextMarker
 				IDebugDocument doc = (IDebugDocument)textMarkers[sender];

@@ -78,10 +78,10 @@ namespace JallaRel.DbTools.Debugging
 
                 switch (ServiceManager.Windows.Style)
                 {
-                    case VisualStyle.Classic:
+                    case VisualStyle.IDE:
                         gridView.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
                         break;
-                    case VisualStyle.Flat:
+                    case VisualStyle.VisualStudio:
                         gridView.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.Default;
                         break;
                 }
@@ -572,7 +572,7 @@ namespace JallaRel.DbTools.Debugging
                 return;
 
             Image image = null;
-            if ((breakpoint.Status == BreakpointStatus.Error) || (breakpoint.Status == BreakpointStatus.Warning))
+            if (breakpoint.Status == BreakpointStatus.Invalid)
                 image = imageBreakpointError;
             else
                 image = imageBreakpoint;

@@ -11,6 +11,7 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.LookAndFeel;
 using DevExpress.Utils;
 using DevExpress.XtraBars;
+using DevExpress.XtraEditors.Controls;
 
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.Utils;
@@ -62,7 +63,7 @@ namespace JallaRel.DbTools.Debugging
 			{
 				VisualStyle style = ServiceManager.Windows.Style;
 
-				if (style == VisualStyle.DotNet)
+				if (style == VisualStyle.IDE)
 				{
 					gridView.BorderStyle = BorderStyles.NoBorder;
 
@@ -71,7 +72,7 @@ namespace JallaRel.DbTools.Debugging
 					gridControl.Width = this.Width;
 					gridControl.Height = this.Height - gridControl.Top;
 				}
-				else if (style == VisualStyle.Office)
+				else if (style == VisualStyle.VisualStudio)
 				{
 					gridView.BorderStyle = BorderStyles.Default;
 
@@ -115,10 +116,10 @@ namespace JallaRel.DbTools.Debugging
 
 				// Breakpoint images are cloned because AddLocationBreakpoints draws on them; the
 				// current-frame image is not cloned and is only drawn from, never drawn on.
-				imgDisabledBreakpoint = (Image)ServiceManager.ImageRepository.GetImage(ImageIndices.breakpointDisabled).Clone();
-				imgBindingBreakpoint = (Image)ServiceManager.ImageRepository.GetImage(ImageIndices.breakpointBinding).Clone();
-				imgBreakpoint = (Image)ServiceManager.ImageRepository.GetImage(ImageIndices.breakpoint).Clone();
-				imgCurrentFrame = ServiceManager.ImageRepository.GetImage(ImageIndices.currentLine);
+				imgDisabledBreakpoint = (Image)ServiceManager.ImageRepository.GetImage(ImageConsts.DisabledBreakpoint).Clone();
+				imgBindingBreakpoint = (Image)ServiceManager.ImageRepository.GetImage(ImageConsts.UnboundBreakpoint).Clone();
+				imgBreakpoint = (Image)ServiceManager.ImageRepository.GetImage(ImageConsts.Breakpoint).Clone();
+				imgCurrentFrame = ServiceManager.ImageRepository.GetImage(ImageConsts.ExecutionPoint);
 			}
 
 			// create context menu
@@ -126,7 +127,7 @@ namespace JallaRel.DbTools.Debugging
 
 			contextMenu.Manager = manager;
 			miCopy.Manager = manager;
-			miCopy.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(ImageIndices.copy);
+			miCopy.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(ImageConsts.Copy);
 		
 			miGotoSource.Manager = manager;
 
@@ -458,7 +459,7 @@ namespace JallaRel.DbTools.Debugging
 						{
 							image = this.imgDisabledBreakpoint;
 						}
-						else if (breakpoint.Status == BreakpointStatus.Binding)
+						else if (breakpoint.Status == BreakpointStatus.Pending)
 						{
 							image = this.imgBindingBreakpoint;
 						}
@@ -522,20 +523,20 @@ namespace JallaRel.DbTools.Debugging
 					continue;
 				}
 
-				row[iIconIndex] = ServiceManager.ImageRepository.GetImage(ImageIndices.selectionArrow);
+				row[iIconIndex] = ServiceManager.ImageRepository.GetImage(ImageConsts.CallStackPoint);
 			}
 
 			DebuggerService debugger = (DebuggerService)ServiceManager.Debugger;
 
 			// The top frame gets the Current marker, while any other frame gets the CurrentFrame
 			// marker.
-			if (SelectedItem.DocumentContext == debugger.CallStack[0].DocumentContext)
+			if (SelectedItem.DocumentContext == ((IStackFrame)debugger.CallStack[0]).DocumentContext)
 			{
-				debugger.HighlightDocument(TextMarkerType.Current, doc, SelectedItem.DocumentContext.StatementRange);
+				debugger.HighlightDocument(TextMarkerType.IPC, doc, SelectedItem.DocumentContext.StatementRange);
 			}
 			else
 			{
-				debugger.HighlightDocument(TextMarkerType.CurrentFrame, doc, SelectedItem.DocumentContext.StatementRange);
+				debugger.HighlightDocument(TextMarkerType.ActiveLine, doc, SelectedItem.DocumentContext.StatementRange);
 			}
 		}
 

@@ -26,7 +26,7 @@ namespace JallaRel.DbTools.Debugging
 			miModule.Description    = GlossaryRes.Debug;
 			miModule.Id             = this.GetType().GUID;
 			miModule.Name           = ConfigRes.ModuleDebug;
-			miModule.LoadBehaviour = ModuleLoadBehaviour.MayRegisterServices;
+			miModule.LoadBehaviour = ModuleLoadBehaviour.OnStartup;
 		}
 
 		public ModuleInfo Info {get {return miModule;}}

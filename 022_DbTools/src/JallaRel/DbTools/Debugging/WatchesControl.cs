@@ -83,7 +83,7 @@ namespace JallaRel.DbTools.Debugging
 				VisualStyle style = ServiceManager.Windows.Style;
 
 				gridControl.EditImmediatelly = true;
-				if (style == VisualStyle.Blades)
+				if (style == VisualStyle.IDE)
 				{
 					watchesView.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
 					gridControl.Top = 0;
@@ -91,7 +91,7 @@ namespace JallaRel.DbTools.Debugging
 					gridControl.Width = this.Width;
 					gridControl.Height = this.Height - gridControl.Top;
 				}
-				else if (style == VisualStyle.DevExpress)
+				else if (style == VisualStyle.VisualStudio)
 				{
 					watchesView.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.Default;
 					gridControl.Top = 1;
@@ -137,16 +137,16 @@ namespace JallaRel.DbTools.Debugging
 				editor.NullText = "...";
 				editor.CustomHeight = 16;
 				editor.SizeMode = DevExpress.XtraEditors.Controls.PictureSizeMode.Clip;
-				imgWrong = ServiceManager.ImageRepository.GetImage((int)SharedImageIndex.WatchesWrongNew);
-				imgCorrect = ServiceManager.ImageRepository.GetImage((int)SharedImageIndex.TraceCursor);
+				imgWrong = ServiceManager.ImageRepository.GetImage(ImageConsts.Error);
+				imgCorrect = ServiceManager.ImageRepository.GetImage(ImageConsts.Watch);
 			}
 
 			barManager.Images = ServiceManager.ImageRepository.Images;
 
-			miCopy.ImageIndex = ServiceManager.ImageRepository.GetImageIndex((int)SharedImageIndex.Copy);
-			miPaste.ImageIndex = ServiceManager.ImageRepository.GetImageIndex((int)SharedImageIndex.Paste);
-			miAdd.ImageIndex = ServiceManager.ImageRepository.GetImageIndex((int)SharedImageIndex.TraceCursor);
-			miClear.ImageIndex = ServiceManager.ImageRepository.GetImageIndex((int)SharedImageIndex.DeleteAll);
+			miCopy.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(ImageConsts.Copy);
+			miPaste.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(ImageConsts.Paste);
+			miAdd.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(ImageConsts.Watch);
+			miClear.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(ImageConsts.ClearAll);
 
 			miCopy.Manager = barManager;
 			miPaste.Manager = barManager;
@@ -649,7 +649,7 @@ namespace JallaRel.DbTools.Debugging
 			if (!isSettingValue)
 			{
 				string paramVal = ea.Value.ToString();
-				JallaRel.DbTools.Debugging.Watch watch = null;
+				JallaRel.DbTools.Watch watch = null;
 				 
 				DataRow dr = watchesView.GetDataRow(ea.RowHandle);
 				watchesView.UpdateCurrentRow();
@@ -666,7 +666,7 @@ namespace JallaRel.DbTools.Debugging
 							return;
 						}
 
-						watch = new JallaRel.DbTools.Debugging.Watch(paramVal);
+						watch = new JallaRel.DbTools.Watch(paramVal);
 						dr[3] = watch;
 						// Column 5 marks the row as new, so the first value that arrives is not
 						// shown as changed.
@@ -675,7 +675,7 @@ namespace JallaRel.DbTools.Debugging
 					}
 					else 
 					{
-						watch = (JallaRel.DbTools.Debugging.Watch)dr[3];
+						watch = (JallaRel.DbTools.Watch)dr[3];
 						if (paramVal.Trim() == string.Empty)
 						{
 							watches.Remove(watch);
@@ -695,7 +695,7 @@ namespace JallaRel.DbTools.Debugging
 				}
 				else if (ea.Column == watchesView.Columns[2])
 				{
-					watch = (JallaRel.DbTools.Debugging.Watch)dr[3];
+					watch = (JallaRel.DbTools.Watch)dr[3];
 					if (watch.Value != ea.Value.ToString())
 					{
 						string oldValue = watch.Value;

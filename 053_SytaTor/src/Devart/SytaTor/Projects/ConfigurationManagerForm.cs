@@ -1,6 +1,6 @@
 using System;
-using Devart.SytaTor.Controls;
-using Devart.SytaTor.Utils;
+using JallaRel.DbTools.Controls;
+using JallaRel.DbTools.Utils;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
@@ -270,7 +270,7 @@ namespace Devart.SytaTor.Projects {
         }
 
         private void btAdd_Click(object sender, System.EventArgs e) {
-            if (ConfigurationAddGuard.AddConfiguration(configurations)) {
+            if (ConfigurationAddGuard.ConfirmNewConfiguration(configurations)) {
                 // Reads the new entry from the last index, matching the list's append.
                 lvConfigurations.Items.Add(configurations[configurations.ConfigurationCount - 1].Name);
                 updated = true;

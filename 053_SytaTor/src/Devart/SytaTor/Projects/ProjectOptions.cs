@@ -3,9 +3,9 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using Devart;
+using JallaRel.DbTools;
 using Devart.SytaTor;
-using Devart.SytaTor.Utils;
+using JallaRel.DbTools.Utils;
 
 namespace Devart.SytaTor.Projects
 {

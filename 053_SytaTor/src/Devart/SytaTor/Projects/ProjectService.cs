@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.Collections;
 using Microsoft.Win32;
 
-using Devart.SytaTor.Utils;
+using JallaRel.DbTools.Utils;
 
 namespace Devart.SytaTor.Projects
 {
@@ -522,7 +522,7 @@ namespace Devart.SytaTor.Projects
 				mruList.IgnoreCase = true;
 				mruList.MruListChanged += MruListChanged;
 				OptionsChanged(String.Empty);
-				ServiceManager.Options.OptionsChanged += OptionsChanged;
+				ServiceManager.Options.OptionsChanged += delegate { OptionsChanged(String.Empty); };
 
 				RegistryKey key = Registry.CurrentUser.OpenSubKey(ServiceManager.Shell.RegistryRoot + "MRU Lists" + "\\");
 				if(key != null)

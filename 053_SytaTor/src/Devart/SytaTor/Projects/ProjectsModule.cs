@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using Devart.SytaTor;
-using Devart.SytaTor.Utils;
+using JallaRel.DbTools.Utils;
 
 namespace Devart.SytaTor.Projects {
 
@@ -61,12 +61,26 @@ namespace Devart.SytaTor.Projects {
 		/// Unknown window ids return null.
 		/// </summary>
 		public IToolWindowControl CreateToolWindowControl(Guid id) {
-			if (id == ConfigRes.ProjectManagerWindowId)
+			if (id == new Guid(ConfigRes.ProjectManagerWindowId))
 				return new ProjectManagerControl();
-            if (id == ConfigRes.ObjectViewWindowId)
+            if (id == new Guid(ConfigRes.ObjectViewWindowId))
                 return new ObjectViewControl();
 			return null;
 		}
+
+        /// <summary>
+        /// The framework names tool windows by their id string.
+        /// </summary>
+        IToolWindowControl IModule.CreateToolWindowControl(string id) {
+            return CreateToolWindowControl(new Guid(id));
+        }
+
+        /// <summary>
+        /// Nothing to publish: the shell registers IProjectService and IProjectUpdateManager under
+        /// this module's id, and ServiceManager asks GetService for them.
+        /// </summary>
+        void IModuleServiceProvider.PublishServices() {
+        }
 
         /// <summary>
         /// Services are matched by interface GUID. Any other id returns null.

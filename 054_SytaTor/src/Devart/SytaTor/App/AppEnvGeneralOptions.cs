@@ -2,8 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Devart.Data;
-using Devart.SytaTor.Controls;
+using JallaRel.Data;
+using JallaRel.DbTools.Controls;
 using Devart.SytaTor.Wizards;
 
 namespace Devart.SytaTor.App

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Devart.SytaTor.Controls;
+using JallaRel.DbTools.Controls;
 using DevExpress.Data;
 using DevExpress.Utils;
 using DevExpress.XtraBars;

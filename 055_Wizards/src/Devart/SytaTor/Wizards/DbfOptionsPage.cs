@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Devart.Data.Export.Dbf;
-using Devart.SytaTor.ServiceManager;
+using static JallaRel.DbTools.ServiceManager;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Mask;

@@ -1,5 +1,5 @@
 using Crownwood.DotNetMagic.Controls;
-using Devart.SytaTor.Utils;
+using JallaRel.DbTools.Utils;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;

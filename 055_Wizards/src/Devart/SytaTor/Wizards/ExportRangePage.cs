@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using Devart.Data.Export;
 using DevExpress.XtraEditors;
 using Devart.SytaTor;
-using Devart.SytaTor.Utils;
+using JallaRel.DbTools.Utils;
 
 namespace Devart.SytaTor.Wizards
 {

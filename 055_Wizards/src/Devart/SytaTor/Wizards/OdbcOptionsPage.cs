@@ -2,7 +2,7 @@ using System;
 using System.Data.Odbc;
 using System.Windows.Forms;
 using Devart.Data.Export.Odbc;
-using Devart.SytaTor.ServiceManager;
+using static JallaRel.DbTools.ServiceManager;
 
 namespace Devart.SytaTor.Wizards
 {

@@ -144,9 +144,9 @@ namespace JallaRel.DbTools.Debugging.Sql
 		{
 			if (programLaunched != null)
 			{
-				// Listeners get BreakReasons.Entry here so they can tell a fresh load apart from a
+				// Listeners get BreakReasons.Enter here so they can tell a fresh load apart from a
 				// later break.
-				programLaunched(this, new DebugProgramEventArgs(debugProgram, BreakReasons.Entry));
+				programLaunched(this, new DebugProgramEventArgs(debugProgram, BreakReasons.Enter));
 			}
 		}
 
@@ -170,9 +170,9 @@ namespace JallaRel.DbTools.Debugging.Sql
 		{
 			if (programTerminated != null)
 			{
-				// Termination reuses BreakReasons.Entry because the event args need a reason even
+				// Termination reuses BreakReasons.Enter because the event args need a reason even
 				// though none applies here.
-				programTerminated(this, new DebugProgramEventArgs(debugProgram, BreakReasons.Entry));
+				programTerminated(this, new DebugProgramEventArgs(debugProgram, BreakReasons.Enter));
 			}
 		}
 

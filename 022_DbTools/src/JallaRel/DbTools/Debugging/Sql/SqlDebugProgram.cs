@@ -316,8 +316,8 @@ namespace JallaRel.DbTools.Debugging.Sql
 
         private void SqlTask_StatementExecuting(object sender, object obj) {
             IAsyncSqlOperation asyncSqlOp = (IAsyncSqlOperation)sender;
-            SqlStatement statement = obj as SqlStatement;
-            BreakReasons reason = BreakReasons.Entry;
+            JallaRel.Data.ISqlStatement statement = obj as JallaRel.Data.ISqlStatement;
+            BreakReasons reason = BreakReasons.Enter;
             SqlStackFrame newStack = null;
 
 			// A statement from another document either returns to a known frame or, when none
@@ -333,12 +333,12 @@ namespace JallaRel.DbTools.Debugging.Sql
 
             switch (stepKind) 
 			{
-                case StepKind.StepIn: // step into every statement
+                case StepKind.StepInto: // step into every statement
 
                     // stopExecution is never cleared here; only Continue() resets it, so once set
                     // every statement stops until resumed.
                     stopExecution = true;
-                    reason = BreakReasons.Step;
+                    reason = BreakReasons.Line;
                     break;
 
                 case StepKind.StepOut: // step out one function level if in one
@@ -351,7 +351,7 @@ namespace JallaRel.DbTools.Debugging.Sql
 					else
 					{
 						// same level (function call), wait for another step here
-						reason = BreakReasons.Step;
+						reason = BreakReasons.Line;
 						stopExecution = true;
 					}
                     break;

@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+
+using Devart.SytaTor;
+using Devart.SytaTor.App;
+
+/// <summary>
+/// Starts the shell: reads the command line, registers the services that the code reaches
+/// through ServiceManager, loads the modules registered in Modules.xml beside the program, sets
+/// up the commands and runs the main window.
+/// </summary>
+internal static class Program
+{
+	/// <summary>The projects module (053), which provides the project services.</summary>
+	internal static readonly Guid ProjectsModuleId = new Guid("3A8B0E94-DF3A-4b19-9ED6-4C543155EFDB");
+
+	[STAThread]
+	private static void Main()
+	{
+		CommandLineParser commandLine = new CommandLineParser();
+
+		Application.EnableVisualStyles();
+		Application.SetCompatibleTextRenderingDefault(false);
+		Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e)
+		{
+			ServiceManager.HandleException(sender, e.Exception);
+		};
+
+		MainForm mainForm = Start(commandLine);
+		Application.Run(mainForm);
+		ServiceManager.RemoveAllServices();
+	}
+
+	/// <summary>
+	/// Registers the services, creates the main window, loads the modules and sets up the
+	/// commands; the files named on the command line are opened once the window is shown.
+	/// </summary>
+	internal static MainForm Start(CommandLineParser commandLine)
+	{
+		RegisterServices(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Modules.xml"));
+
+		MainForm mainForm = new MainForm();
+		ServiceManager.MarshalingControl = mainForm;
+		ServiceManager.MainWindow = mainForm;
+		ServiceManager.AddService(typeof(IMainForm), mainForm);
+		CommandService commands = new CommandService();
+		ServiceManager.AddService(typeof(ICommandService), commands);
+		CommandBarBridge commandBars = new CommandBarBridge();
+		ServiceManager.AddService(typeof(ICommandBarService), commandBars);
+
+		ModuleManager modules = (ModuleManager)ServiceManager.Modules;
+		CommandSetup.AddCommands();
+		CommandSetup.BindHandlers(commands.Handlers);
+		AddStandardMenuItems(commandBars);
+		DataViewCommands.RegisterDataViewCommands();
+		TableEditorCommands.RegisterTableEditorCommands();
+		modules.LoadStartupModules();
+
+		foreach (Argument argument in commandLine.Arguments)
+			if (argument.Name.Length == 0 && argument.Values != null)
+				foreach (string file in argument.Values)
+				{
+					string path = file;
+					mainForm.Shown += delegate { ServiceManager.UIShell.OpenEditor(path, "Text", Guid.Empty, null, null); };
+				}
+		commandBars.LayoutMenuBars();
+		return mainForm;
+	}
+
+	/// <summary>
+	/// The items of the File, Tools and Help menus, whose commands CommandSetup registers without
+	/// placing them.
+	/// </summary>
+	private static void AddStandardMenuItems(ICommandBarService commandBars)
+	{
+		string[] file = { "New", "Open", "Close", "Save", "SaveAs", "SaveAll", "PageSetup", "Print", "Exit" };
+		int[] positions = { 110, 120, 130, 510, 520, 530, 1010, 1020, 2910 };
+		for (int i = 0; i < file.Length; i++)
+			commandBars.AddBarControl(CommandBarControlType.MenuItem, file[i], "Standard", "CRFileMenu", positions[i], null);
+		commandBars.AddBarControl(CommandBarControlType.MenuItem, "Options", "Standard", "CRToolsMenu", 1010, null);
+		commandBars.AddBarControl(CommandBarControlType.MenuItem, "F1Help", "Standard", "CRHelpMenu", 1010, null);
+	}
+
+	internal static void RegisterServices(string moduleRegistrations)
+	{
+		ServiceManager.HandleExceptionDelegate = delegate(object sender, Exception exception)
+		{
+			ServiceManager.Messages.ShowError(ServiceManager.MainWindow, exception);
+		};
+		ServiceManager.AddService(typeof(IShellService), new ShellService());
+		ServiceManager.AddService(typeof(IGlobalsService), new GlobalsService());
+		ServiceManager.AddService(typeof(IModuleManager), new ModuleManager(moduleRegistrations));
+		ServiceManager.AddService(typeof(IMessageService), new MessageService());
+		ServiceManager.AddService(typeof(IWaitService), new WaitService());
+		ServiceManager.AddService(typeof(IWindowService), new AppWindowService());
+		ServiceManager.AddService(typeof(IUIShellService), new UIShellService());
+		ServiceManager.AddService(typeof(IImageRepository), delegate(Guid id) { return ImageRepositoryLoader.GetRepository(); });
+		ServiceManager.AddService(typeof(IStatusBarService), delegate(Guid id) { return new AppStatusBarService(); });
+		ServiceManager.AddService(typeof(IOutputService), delegate(Guid id) { return new OutputService(); });
+		ServiceManager.AddService(typeof(IErrorListService), delegate(Guid id) { return new ErrorListService(); });
+		ServiceManager.AddService(typeof(IDataConnectionService), delegate(Guid id) { return new DataConnectionService(); });
+		ServiceManager.AddService(typeof(IExplorerService), delegate(Guid id)
+		{
+			ServiceManager.Windows.CreateToolWindow(delegate { return new ExplorerToolWindowControl(); }, GlossaryRes.DatabaseExplorer, null, ConfigRes.ExplorerWindowId);
+			return new ExplorerService();
+		});
+		ServiceManager.RegisterService(typeof(IProjectService), ProjectsModuleId);
+		ServiceManager.RegisterService(typeof(IProjectUpdateManager), ProjectsModuleId);
+	}
+}

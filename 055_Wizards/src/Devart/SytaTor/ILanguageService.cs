@@ -1,0 +1,19 @@
+namespace Devart.SytaTor
+{
+    /// <summary>
+    /// The language support a database provider gives (its factory creates it as
+    /// "LanguageService"); the SQL formatting wizard takes its formatter from it.
+    /// </summary>
+    public interface ILanguageService
+    {
+        ICodeFormatter CreateFormatter();
+    }
+
+    /// <summary>
+    /// Reformats source text of the provider's language.
+    /// </summary>
+    public interface ICodeFormatter
+    {
+        string FormatText(string text);
+    }
+}

@@ -1,0 +1,76 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+using Devart.SytaTor;
+using Devart.SytaTor.Wizards;
+using JallaRel.DbTools;
+using Xunit;
+
+namespace Shell.Tests
+{
+    public class WizardTests
+    {
+        private static DataTable Table()
+        {
+            DataTable table = new DataTable("People");
+            table.Columns.Add("Name", typeof(string));
+            table.Columns.Add("Age", typeof(int));
+            table.Rows.Add("Ann", 31);
+            table.Rows.Add("Bob, Jr.", 42);
+            table.Rows.Add("Cid", 53);
+            return table;
+        }
+
+        [Fact]
+        public void DataExportWritesTheChosenRangeAsCsv()
+        {
+            string file = Path.GetTempFileName();
+            using (DataExportWizard wizard = new DataExportWizard(null, Table(), ExportFormat.Csv, file))
+            {
+                wizard.RangeType = RangeType.Range;
+                wizard.ExportInstance.StartRecordIndex = 1;
+                wizard.ExportInstance.ExportRecordCount = 1;
+                wizard.Execute();
+                Assert.Null(wizard.Error);
+            }
+            Assert.Equal(new[] { "Name,Age", "\"Bob, Jr.\",42" }, File.ReadAllLines(file));
+        }
+
+        [Fact]
+        public void DataExportWritesDbfRecords()
+        {
+            string file = Path.GetTempFileName();
+            using (DataExportWizard wizard = new DataExportWizard(null, Table(), ExportFormat.Dbf, file))
+            {
+                wizard.Execute();
+                Assert.Null(wizard.Error);
+            }
+            byte[] dbf = File.ReadAllBytes(file);
+            Assert.Equal(3, BitConverter.ToInt32(dbf, 4));
+            Assert.Equal(0x1A, dbf[dbf.Length - 1]);
+        }
+
+        [Fact]
+        public void SqlFormattingWizardRewritesTheChosenFiles()
+        {
+            Services.Register();
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "select 1 from dual");
+            SqlFormattingWizard wizard = new SqlFormattingWizard(new UpperCaseLanguage());
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Services.Root + @"Dialogs\WizardsSqlFormattingWizard"))
+                key.SetValue("ShowMessage", 0);
+            wizard.SetProperty("WizardPropertySourceIsFiles", true);
+            wizard.SetProperty("WizardPropertySelectedItems", new[] { file });
+            wizard.Execute();
+            Assert.Null(wizard.Error);
+            Assert.Equal("SELECT 1 FROM DUAL", File.ReadAllText(file));
+        }
+
+        private class UpperCaseLanguage : ILanguageService, ICodeFormatter
+        {
+            public ICodeFormatter CreateFormatter() { return this; }
+            public string FormatText(string text) { return text.ToUpperInvariant(); }
+        }
+    }
+}

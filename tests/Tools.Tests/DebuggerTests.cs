@@ -1,0 +1,125 @@
+using System;
+using System.Drawing;
+using JallaRel.DbTools;
+using JallaRel.DbTools.Debugging;
+using JallaRel.DbTools.Debugging.Sql;
+using JallaRel.DbTools.Utils;
+using Moq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tools.Tests
+{
+    public class DebuggerTests
+    {
+        static readonly Guid SqlEngine = typeof(SqlDebugEngine).GUID;
+
+        static readonly Mock<IToolWindow> breakpointsWindow = new Mock<IToolWindow>();
+        static DebuggerModule module;
+
+        /// <summary>
+        /// Loads the debugger module once, the way the shell does: its services are registered to
+        /// its id and created by the module on first use. The shell's own services are mocks.
+        /// </summary>
+        internal static DebuggerModule LoadModule()
+        {
+            if (module != null)
+                return module;
+            var windows = new Mock<IWindowService>();
+            windows.Setup(w => w.FindToolWindow(ConfigRes.BreakpointsWindowId)).Returns(breakpointsWindow.Object);
+            module = new DebuggerModule();
+            var modules = new Mock<IModuleManager>();
+            modules.Setup(m => m.LoadModule(module.Info.Id)).Returns(module);
+            ServiceManager.AddService(typeof(IModuleManager), modules.Object);
+            ServiceManager.AddService(typeof(IWindowService), windows.Object);
+            ServiceManager.AddService(typeof(IDocumentService), new Mock<IDocumentService> { DefaultValue = DefaultValue.Mock }.Object);
+            ServiceManager.AddService(typeof(IDataConnectionService), new Mock<IDataConnectionService>().Object);
+            ServiceManager.AddService(typeof(IGlobalsService), new Mock<IGlobalsService>().Object);
+            ServiceManager.AddService(typeof(ITextEditorService), new Mock<ITextEditorService>().Object);
+            ServiceManager.AddService(typeof(ICommandService), new Mock<ICommandService> { DefaultValue = DefaultValue.Mock }.Object);
+            ServiceManager.RegisterService(typeof(IDebuggerService), module.Info.Id);
+            module.PublishServices();
+            module.Attach();
+            return module;
+        }
+
+        static ICommand Command(string name)
+        {
+            var command = new Mock<ICommand>();
+            command.SetupGet(c => c.Name).Returns(name);
+            command.SetupGet(c => c.Group).Returns(ConfigRes.GroupDebugger);
+            return command.Object;
+        }
+
+        [Fact]
+        public void ModuleServesDebuggerAndEngineAndHandlesItsCommands()
+        {
+            DebuggerModule module = LoadModule();
+
+            // One debugger service for the session; the engine it names is the published SQL engine.
+            IDebuggerService debugger = ServiceManager.Debugger;
+            Assert.Same(debugger, ServiceManager.Debugger);
+            Assert.IsType<SqlDebugEngine>(ServiceManager.GetService(typeof(SqlDebugEngine)));
+            Assert.IsType<SqlDebugEngine>(debugger.GetDebugEngine(SqlEngine));
+            Assert.Null(module.CreateToolWindowControl("NoSuchWindow"));
+
+            // The Breakpoints command brings up the breakpoints tool window.
+            Assert.Equal(CommandStatus.Handled, module.InvokeCommand(Command(ConfigRes.CmdDebugBreakpoints)));
+            breakpointsWindow.Verify(w => w.Activate());
+        }
+
+        [Fact]
+        public void BreakpointsAreAddedOncePerLineToggledAndRemoved()
+        {
+            LoadModule();
+            var breakpoints = (BreakpointManager)ServiceManager.Debugger.Breakpoints;
+            int added = 0;
+            breakpoints.BreakpointAdded += (s, e) => added++;
+
+            var request = new BreakpointRequest(SqlEngine, "script.sql", Guid.Empty, new Point(0, 3));
+            IBreakpoint breakpoint = breakpoints.Add(request, false);
+            Assert.IsType<SqlBreakpoint>(breakpoint);
+            // Outside a debug session a breakpoint waits to be bound.
+            Assert.Equal(BreakpointStatus.Pending, breakpoint.Status);
+            Assert.Same(breakpoint, breakpoints.Add(new BreakpointRequest(SqlEngine, "script.sql", Guid.Empty, new Point(0, 3)), false));
+            Assert.Equal(1, breakpoints.Count);
+            Assert.Equal(1, added);
+
+            breakpoint.Enabled = false;
+            Assert.False(breakpoints[0].Enabled);
+
+            breakpoints.Remove(breakpoint);
+            Assert.Equal(0, breakpoints.Count);
+        }
+
+        [Fact]
+        public void WatchesAreEvaluatedInTheStackFrame()
+        {
+            LoadModule();
+            var watches = (WatchManager)ServiceManager.Debugger.Watches;
+            watches.Clear();
+            watches.Add("@count");
+            watches.Add("@missing");
+            watches.Add("@empty");
+
+            var operation = new Mock<IAsyncSqlOperation>();
+            operation.Setup(o => o.GetValue("@count")).Returns(42);
+            operation.Setup(o => o.GetValue("@missing")).Throws(new DbToolsException("unknown variable"));
+            var program = new SqlDebugProgram(new SqlDebugEngine(), new DebugTarget());
+            var frame = new SqlStackFrame(new SqlDocumentContext("script.sql"), program, operation.Object);
+
+            int changed = 0;
+            watches.WatchValueChanged += (s, e) => changed++;
+            watches.UpdateWatches(frame);
+
+            Assert.Equal("42", watches[0].Value);
+            Assert.True(watches[0].IsCorrect);
+            // A failing expression shows its message and is marked wrong; a null value reads NULL.
+            Assert.Equal("unknown variable", watches[1].Value);
+            Assert.False(watches[1].IsCorrect);
+            Assert.Equal("NULL", watches[2].Value);
+            Assert.Equal(3, changed);
+        }
+    }
+}
