@@ -7,7 +7,6 @@ using JallaRel.DbTools.Utils;
 using Moq;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tools.Tests
 {
