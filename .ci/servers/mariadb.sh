@@ -2,7 +2,7 @@
 # MariaDB on 127.0.0.1:3306 (TLS on, self-signed) for the MySQL provider tests: user test / password test, database test.
 set -euo pipefail
 missing=""
-for p in mariadb-server libmariadb3 openssl; do dpkg -s "$p" >/dev/null 2>&1 || missing="$missing $p"; done
+for p in mariadb-server libmariadb3 libmariadbd19 openssl; do dpkg -s "$p" >/dev/null 2>&1 || missing="$missing $p"; done
 if [ -n "$missing" ]; then
   apt-get update -qq
   DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $missing >/dev/null

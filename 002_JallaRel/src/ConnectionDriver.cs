@@ -31,7 +31,8 @@ internal class ConnectionDriver
 
   /// <summary>
   /// Connects with the options: through the SSH tunnel when an SSH host is set, with compression
-  /// and SSL when asked, and with UTF-8 when Unicode is set.
+  /// and SSL when asked, and with UTF-8 when Unicode is set. With Embedded set, the server runs in
+  /// this process (MySqlConnection2), started with the Server Parameters as its arguments.
   /// </summary>
   internal static ConnectionDriver Create(MySqlConnectionOptions options)
   {
@@ -42,7 +43,14 @@ internal class ConnectionDriver
 
   private void Open()
   {
-    NativeConnection connection = new NativeConnection();
+    DbConnectionBase connection;
+    if (options.Embedded())
+    {
+      MySqlNative.LoadEmbedded();
+      connection = new MySqlConnection2(options.ServerParameterList());
+    }
+    else
+      connection = new NativeConnection();
     try
     {
       connection.SetConnectTimeout(options.ConnectionTimeout());
@@ -66,14 +74,14 @@ internal class ConnectionDriver
       connection.Opened();
       engine = connection;
       session = new ConnectionHandle(this, connection);
-      charset = MySqlNative.Api.mysql_character_set_name(connection.Handle);
+      charset = connection.Library.mysql_character_set_name(connection.Handle);
       if (options.Unicode())
       {
-        MySqlNative.Api.mysql_set_character_set(connection.Handle, "utf8");
+        connection.Library.mysql_set_character_set(connection.Handle, "utf8");
         charset = "utf8";
       }
       database = options.Database();
-      foreach (string parameter in options.ServerParameterList())
+      foreach (string parameter in options.Embedded() ? new string[0] : options.ServerParameterList())
         session.Execute("SET " + parameter);
     }
     catch

@@ -7,7 +7,7 @@ using JallaRel.MySql;
 /// <summary>
 /// A connection to the server through the client library: the handle, its cached identity, the
 /// prepared statements it owns, and the calls every engine answers (NativeConnection is the one
-/// over the client library).
+/// over the client library, MySqlConnection2 the one over the embedded server).
 /// </summary>
 internal abstract class DbConnectionBase : IDisposable
 {
@@ -24,6 +24,21 @@ internal abstract class DbConnectionBase : IDisposable
   {
     get { return status; }
   }
+
+  /// <summary>The library the shared code calls for this connection's results and statements.</summary>
+  internal MySqlNative.ClientCalls Library
+  {
+    get { return this is MySqlConnection2 ? MySqlNative.EmbeddedCalls.Instance : MySqlNative.ClientCalls.Client; }
+  }
+
+  // The names the embedded engine (MySqlConnection2) gives the handle, statement list and status.
+  protected IntPtr connectionHandle { get { return _handle; } set { _handle = value; } }
+  protected IntPtr[] statementHandles { get { return _preparedStatementHandles; } set { _preparedStatementHandles = value; } }
+  protected int statementCount { get { return _preparedStatementCount; } set { _preparedStatementCount = value; } }
+  protected void SetStatus(ConnectionStatus newStatus) { EndExecute(newStatus); }
+
+  /// <summary>True for servers before 4.1.2, which have no prepared statements.</summary>
+  protected bool PrepareFlags() { return _version < 40102; }
 
   internal IntPtr Handle
   {
@@ -111,7 +126,7 @@ internal abstract class DbConnectionBase : IDisposable
   /// <summary>True while the last statement has more results on the connection.</summary>
   public bool HasMoreResults()
   {
-    return _handle != IntPtr.Zero && MySqlNative.Api.mysql_more_results(_handle) != 0;
+    return _handle != IntPtr.Zero && Library.mysql_more_results(_handle) != 0;
   }
 
   /// <summary>
@@ -123,16 +138,17 @@ internal abstract class DbConnectionBase : IDisposable
     VerifyHandle();
     while (HasMoreResults())
     {
-      int rc = MySqlNative.Api.mysql_next_result(_handle);
+      MySqlNative.ClientCalls library = Library;
+      int rc = library.mysql_next_result(_handle);
       if (rc > 0)
-        NativeConnection.ThrowLastError(_handle);
+        throw library.Error(_handle);
       if (rc < 0)
         break;
-      IntPtr res = store ? MySqlNative.Api.mysql_store_result(_handle) : MySqlNative.Api.mysql_use_result(_handle);
+      IntPtr res = store ? library.mysql_store_result(_handle) : library.mysql_use_result(_handle);
       if (res != IntPtr.Zero)
-        return new MySqlClientNativeRecordSet(res, (NativeConnection)this);
-      if (MySqlNative.Api.mysql_field_count(_handle) != 0)
-        NativeConnection.ThrowLastError(_handle);
+        return new MySqlClientNativeRecordSet(res, this);
+      if (library.mysql_field_count(_handle) != 0)
+        throw library.Error(_handle);
     }
     return null;
   }
@@ -222,20 +238,22 @@ internal abstract class MySqlClientRecordSet : RowReader
 
 /// <summary>
 /// A text-query result held by the client library (MYSQL_RES): fields from mysql_fetch_fields, rows
-/// from mysql_fetch_row and mysql_fetch_lengths.
+/// from mysql_fetch_row and mysql_fetch_lengths (through the connection's library).
 /// </summary>
 internal sealed class MySqlClientNativeRecordSet : MySqlClientRecordSet
 {
   private IntPtr result;
-  private readonly NativeConnection connection;
+  private readonly DbConnectionBase connection;
+  private readonly MySqlNative.ClientCalls library;
   private readonly ColumnDefinition[] columns;
   private byte[][] row;
 
-  public MySqlClientNativeRecordSet(IntPtr result, NativeConnection connection)
+  public MySqlClientNativeRecordSet(IntPtr result, DbConnectionBase connection)
   {
     this.result = result;
     this.connection = connection;
-    columns = MySqlNative.ClientApi.ReadFields(MySqlNative.Api.mysql_fetch_fields(result), MySqlNative.Api.mysql_num_fields(result));
+    library = connection.Library;
+    columns = MySqlNative.ClientApi.ReadFields(library.mysql_fetch_fields(result), library.mysql_num_fields(result));
   }
 
   public override int FieldCount
@@ -250,7 +268,7 @@ internal sealed class MySqlClientNativeRecordSet : MySqlClientRecordSet
 
   public override long RowCount
   {
-    get { return result == IntPtr.Zero ? 0 : MySqlNative.Api.mysql_num_rows(result); }
+    get { return result == IntPtr.Zero ? 0 : library.mysql_num_rows(result); }
   }
 
   public override bool Read()
@@ -258,10 +276,10 @@ internal sealed class MySqlClientNativeRecordSet : MySqlClientRecordSet
     row = null;
     if (result == IntPtr.Zero)
       return false;
-    IntPtr values = MySqlNative.Api.mysql_fetch_row(result);
+    IntPtr values = library.mysql_fetch_row(result);
     if (values == IntPtr.Zero)
       return false;
-    IntPtr lengths = MySqlNative.Api.mysql_fetch_lengths(result);
+    IntPtr lengths = library.mysql_fetch_lengths(result);
     row = new byte[columns.Length][];
     for (int i = 0; i < columns.Length; i++)
     {
@@ -286,7 +304,7 @@ internal sealed class MySqlClientNativeRecordSet : MySqlClientRecordSet
   {
     if (result != IntPtr.Zero)
     {
-      MySqlNative.Api.mysql_free_result(result);
+      library.mysql_free_result(result);
       result = IntPtr.Zero;
     }
   }
@@ -348,7 +366,7 @@ internal sealed class PreparedResultReader : ReaderBase
   {
     if (statement != IntPtr.Zero)
     {
-      MySqlNative.ClientApi.mysql_stmt_free_result(statement);
+      bindings.Library.mysql_stmt_free_result(statement);
       statement = IntPtr.Zero;
     }
   }
@@ -387,7 +405,8 @@ internal abstract class Command
     this.statementHandle = handle;
     this.connectionHandle = connectionHandle;
     this.state = StatementState.Prepared;
-    this.parameterCount = MySqlNative.ClientApi.mysql_stmt_param_count(handle);
+    this.parameterCount = connection.Library.mysql_stmt_param_count(handle);
+    bindings.Library = connection.Library;
     connection.AddStatement(handle);
   }
 
@@ -464,11 +483,12 @@ internal abstract class Command
 }
 
 /// <summary>
-/// Base of the client-library statements; frees the unmanaged buffers a statement used.
+/// Base of the prepared statements (client library and embedded); frees the unmanaged buffers a
+/// statement used.
 /// </summary>
 internal abstract class StatementBase : Command
 {
-  protected StatementBase(NativeConnection connection, IntPtr handle) : base(connection, handle, connection.Handle)
+  protected StatementBase(DbConnectionBase connection, IntPtr handle) : base(connection, handle, connection.Handle)
   {
   }
 

@@ -1,4 +1,5 @@
 using System;
+using JallaRel.MySql;
 
 /// <summary>
 /// Prepared statement for the embedded server; mirrors the client version but reports errors
@@ -46,7 +47,7 @@ internal class LegacyStatement : StatementBase
             MySqlConnection2.ThrowError(connectionHandle);
         try
         {
-            return new ResultReader(MySqlNative.EmbeddedApi.GetResultMetadata(statementHandle, bindings), (DbConnectionBase) connection);
+            return new PreparedResultReader(MySqlNative.EmbeddedApi.GetResultMetadata(statementHandle, bindings), (DbConnectionBase) connection, statementHandle, bindings);
         }
         catch (NotSupportedException e)
         {

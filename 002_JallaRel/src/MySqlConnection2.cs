@@ -1,4 +1,5 @@
 using System;
+using JallaRel.MySql;
 
 /// <summary>
 /// Connection that drives the embedded server library in-process; every call goes through the
@@ -53,9 +54,9 @@ internal class MySqlConnection2 : DbConnectionBase
             throw new MySqlException(-1, "There was insufficient memory to allocate a new object.");
     }
 
-    public override void Connect(string host, string user, string password, string database, int port, string socket, int flags, ConnectionOptions sshOptions,
+    public override void Open(string host, string user, string password, string database, int port, string socket, int flags, SshOptions sshOptions,
 
-        ConnectionProperties sslOptions)
+        SslOptions sslOptions)
     {
         // A zero return means the connect failed; the error details are read from the same handle.
         if (MySqlNative.EmbeddedApi.mysql_real_connect(connectionHandle, host, user, password, database, port, socket, flags) == IntPtr.Zero)
@@ -87,12 +88,12 @@ internal class MySqlConnection2 : DbConnectionBase
         }
     }
 
-    public override bool IsConnected()
+    public override bool Ping()
     {
         return true;
     }
 
-    public override void ChangeDatabase(string database)
+    public override void SelectDatabase(string database)
     {
         CheckState();
         try
@@ -106,18 +107,18 @@ internal class MySqlConnection2 : DbConnectionBase
         }
     }
 
-    public override Command Prepare(byte[] text, int length)
+    public override Command PrepareStatement(byte[] text, int length)
     {
         return new LegacyStatement(MySqlNative.EmbeddedApi.PrepareStatement(connectionHandle, text, length, PrepareFlags()), this);
     }
 
-    public override ReaderBase ExecuteQuery(byte[] text, int length, bool storeResult)
+    public override MySqlClientRecordSet ExecuteQuery(byte[] text, int length, bool storeResult)
     {
         CheckState();
         if (MySqlNative.EmbeddedApi.mysql_real_query(connectionHandle, text, length) != 0)
             ThrowError(connectionHandle);
         // Warning counts are only read from servers at 4.1 or later, encoded as 40100.
-        if (ServerVersionNumber >= 40100)
+        if (ServerVersion >= 40100)
             SetWarningCount(MySqlNative.EmbeddedApi.mysql_warning_count(connectionHandle));
         // Store fetches the whole result to the client; use streams rows and keeps the connection
         // busy until they are read.
@@ -133,7 +134,7 @@ internal class MySqlConnection2 : DbConnectionBase
 
         try
         {
-            return new ResultReader(VarStore, this);
+            return new MySqlClientNativeRecordSet(VarStore, this);
         }
         catch (NotSupportedException e)
         {
@@ -142,20 +143,20 @@ internal class MySqlConnection2 : DbConnectionBase
             if (e.Message == ResourceText.GetString("GeometryException"))
             {
                 MySqlNative.EmbeddedApi.mysql_free_result(VarStore);
-                ClearResults();
+                FlushResults();
             }
 
             throw;
         }
     }
 
-    public override void ClearResults()
+    public override void FlushResults()
     {
         try
         {
             // Drains every remaining result set of a multi-statement query; each must be fetched
             // and freed before the next is reached.
-            while (MySqlNative.EmbeddedApi.mysql_next_result(connectionHandle) == 1)
+            while (MySqlNative.EmbeddedApi.mysql_next_result(connectionHandle) == 0)
             {
                 var Res = MySqlNative.EmbeddedApi.mysql_use_result(connectionHandle);
                 MySqlNative.EmbeddedApi.mysql_free_result(Res);
@@ -165,11 +166,11 @@ internal class MySqlConnection2 : DbConnectionBase
         }
         finally
         {
-            base.ClearResults();
+            base.FlushResults();
         }
     }
 
-    protected override void ReleaseStatements()
+    protected override void CloseStatements()
     {
         // Locks the handle array so statements are not added while the array is being closed and
         // reset.
@@ -225,11 +226,13 @@ internal class MySqlConnection2 : DbConnectionBase
     {
         ~ServerEndGuard()
         {
+            // The finalizer thread is not one the server knows: it is registered before the shutdown.
+            MySqlNative.EmbeddedApi.mysql_thread_init();
             MySqlNative.EmbeddedApi.mysql_server_end();
         }
     }
 
-    public override long AffectedRows()
+    public override long GetAffectedRows()
     {
         CheckState();
         try
@@ -242,7 +245,7 @@ internal class MySqlConnection2 : DbConnectionBase
         }
     }
 
-    public override long LastInsertId()
+    public override long GetInsertId()
     {
         CheckState();
         try
@@ -255,7 +258,7 @@ internal class MySqlConnection2 : DbConnectionBase
         }
     }
 
-    public override string Info()
+    public override string GetInfo()
     {
         CheckState();
         try
@@ -268,7 +271,7 @@ internal class MySqlConnection2 : DbConnectionBase
         }
     }
 
-    public override int ThreadId()
+    public override int GetThreadId()
     {
         CheckState();
         try
@@ -281,7 +284,7 @@ internal class MySqlConnection2 : DbConnectionBase
         }
     }
 
-    public override string ServerVersion()
+    public override string GetServerVersion()
     {
         CheckState();
         try
@@ -294,7 +297,7 @@ internal class MySqlConnection2 : DbConnectionBase
         }
     }
 
-    public override string ProtocolVersion()
+    public override string GetProtocolVersion()
     {
         CheckState();
         try
@@ -307,7 +310,7 @@ internal class MySqlConnection2 : DbConnectionBase
         }
     }
 
-    public override string ClientVersion()
+    public override string GetClientVersion()
     {
         CheckState();
         try
@@ -320,7 +323,7 @@ internal class MySqlConnection2 : DbConnectionBase
         }
     }
 
-    public override string Statistics()
+    public override string GetStat()
     {
         CheckState();
         try
@@ -333,7 +336,7 @@ internal class MySqlConnection2 : DbConnectionBase
         }
     }
 
-    public override string HostInfo()
+    public override string GetHostInfo()
     {
         CheckState();
         try
@@ -349,16 +352,16 @@ internal class MySqlConnection2 : DbConnectionBase
     /// <summary>
     /// Returns -1 here; the setter below ignores its value.
     /// </summary>
-    public override int ConnectionTimeout()
+    public override int GetFetchSize()
     {
         return -1;
     }
 
-    public override void SetConnectionTimeout(int timeout)
+    public override void SetFetchSize(int timeout)
     {
     }
 
-    public override void ApplyOption(ConnectionOption option)
+    public override void SetOption(ConnectionOption option)
     {
         try
         {
@@ -373,7 +376,7 @@ internal class MySqlConnection2 : DbConnectionBase
         }
     }
 
-    public override void ApplyFlagOption(bool enabled)
+    public override void SetOption(bool enabled)
     {
         try
         {
@@ -387,7 +390,7 @@ internal class MySqlConnection2 : DbConnectionBase
         }
     }
 
-    public override void ApplyIntOption(int value)
+    public override void SetConnectTimeout(int value)
     {
         try
         {

@@ -6,9 +6,10 @@ using JallaRel.MySql;
 /// <summary>
 /// Binding to the MySQL/MariaDB client library (libmariadb.so.3 on Debian, libmysql.dll on
 /// Windows through the same entry points). Api is the connection and query part; ClientApi is the
-/// prepared-statement part, with the buffers the statements bind.
+/// prepared-statement part, with the buffers the statements bind; EmbeddedApi (MySqlNative.Embedded.cs)
+/// is the embedded server library.
 /// </summary>
-internal static class MySqlNative
+internal static partial class MySqlNative
 {
   internal const string Library = "libmariadb.so.3";
 
@@ -81,21 +82,65 @@ internal static class MySqlNative
     /// <summary>Sets a text option (such as MYSQL_SET_CHARSET_NAME, 7).</summary>
     public static int mysql_options(IntPtr mysql, int option, string value) { return mysql_options_text(mysql, option, value); }
 
+    /// <summary>Creates a statement handle and prepares the text on it (ClientCalls.PrepareStatement).</summary>
+    public static IntPtr PrepareStatement(IntPtr mysql, byte[] statement, int length, bool legacy)
+    {
+      return ClientCalls.Client.PrepareStatement(mysql, statement, length, legacy);
+    }
+  }
+
+  /// <summary>
+  /// The calls the code shared by both engines makes (results, statements, their bindings), on the
+  /// library of the connection they belong to: this one calls the client library, EmbeddedCalls the
+  /// embedded server's. Each library is called from its own methods only: the runtime loads a
+  /// library when it compiles a method that calls it, and the embedded one must be loaded by
+  /// LoadEmbedded first.
+  /// </summary>
+  internal class ClientCalls
+  {
+    internal static readonly ClientCalls Client = new ClientCalls();
+
+    public virtual byte mysql_more_results(IntPtr mysql) { return Api.mysql_more_results(mysql); }
+    public virtual int mysql_next_result(IntPtr mysql) { return Api.mysql_next_result(mysql); }
+    public virtual IntPtr mysql_store_result(IntPtr mysql) { return Api.mysql_store_result(mysql); }
+    public virtual IntPtr mysql_use_result(IntPtr mysql) { return Api.mysql_use_result(mysql); }
+    public virtual int mysql_field_count(IntPtr mysql) { return Api.mysql_field_count(mysql); }
+    public virtual string mysql_character_set_name(IntPtr mysql) { return Api.mysql_character_set_name(mysql); }
+    public virtual int mysql_set_character_set(IntPtr mysql, string charset) { return Api.mysql_set_character_set(mysql, charset); }
+    public virtual MySqlException Error(IntPtr mysql) { return new MySqlException(Api.mysql_errno(mysql), Api.mysql_error(mysql), Api.mysql_sqlstate(mysql)); }
+    public virtual IntPtr mysql_fetch_fields(IntPtr result) { return Api.mysql_fetch_fields(result); }
+    public virtual int mysql_num_fields(IntPtr result) { return Api.mysql_num_fields(result); }
+    public virtual long mysql_num_rows(IntPtr result) { return Api.mysql_num_rows(result); }
+    public virtual IntPtr mysql_fetch_row(IntPtr result) { return Api.mysql_fetch_row(result); }
+    public virtual IntPtr mysql_fetch_lengths(IntPtr result) { return Api.mysql_fetch_lengths(result); }
+    public virtual void mysql_free_result(IntPtr result) { Api.mysql_free_result(result); }
+    public virtual IntPtr mysql_stmt_init(IntPtr mysql) { return ClientApi.mysql_stmt_init(mysql); }
+    public virtual int mysql_stmt_prepare(IntPtr stmt, byte[] query, int length) { return ClientApi.mysql_stmt_prepare(stmt, query, length); }
+    public virtual int mysql_stmt_close(IntPtr stmt) { return ClientApi.mysql_stmt_close(stmt); }
+    public virtual int mysql_stmt_param_count(IntPtr stmt) { return ClientApi.mysql_stmt_param_count(stmt); }
+    public virtual byte mysql_stmt_bind_param(IntPtr stmt, IntPtr bind) { return ClientApi.mysql_stmt_bind_param(stmt, bind); }
+    public virtual byte mysql_stmt_bind_result(IntPtr stmt, IntPtr bind) { return ClientApi.mysql_stmt_bind_result(stmt, bind); }
+    public virtual IntPtr mysql_stmt_result_metadata(IntPtr stmt) { return ClientApi.mysql_stmt_result_metadata(stmt); }
+    public virtual int mysql_stmt_fetch(IntPtr stmt) { return ClientApi.mysql_stmt_fetch(stmt); }
+    public virtual int mysql_stmt_fetch_column(IntPtr stmt, IntPtr bind, int column, long offset) { return ClientApi.mysql_stmt_fetch_column(stmt, bind, column, offset); }
+    public virtual byte mysql_stmt_free_result(IntPtr stmt) { return ClientApi.mysql_stmt_free_result(stmt); }
+    public virtual MySqlException StatementError(IntPtr stmt) { return ClientApi.StatementError(stmt); }
+
     /// <summary>
     /// Creates a statement handle and prepares the text on it; on failure the handle is closed and
     /// the connection's error is thrown. (Servers before 4.1.2 have no prepared statements at all.)
     /// </summary>
-    public static IntPtr PrepareStatement(IntPtr mysql, byte[] statement, int length, bool legacy)
+    public IntPtr PrepareStatement(IntPtr mysql, byte[] statement, int length, bool legacy)
     {
       if (legacy)
         throw new NotSupportedException("Prepared statements need server 4.1.2 or later.");
-      IntPtr stmt = ClientApi.mysql_stmt_init(mysql);
+      IntPtr stmt = mysql_stmt_init(mysql);
       if (stmt == IntPtr.Zero)
-        NativeConnection.ThrowLastError(mysql);
-      if (ClientApi.mysql_stmt_prepare(stmt, statement, length) != 0)
+        throw Error(mysql);
+      if (mysql_stmt_prepare(stmt, statement, length) != 0)
       {
-        MySqlException error = ClientApi.StatementError(stmt);
-        ClientApi.mysql_stmt_close(stmt);
+        MySqlException error = StatementError(stmt);
+        mysql_stmt_close(stmt);
         throw error;
       }
       return stmt;
@@ -167,7 +212,7 @@ internal static class MySqlNative
         Marshal.WriteInt64(slot, BindBufferLength, data.Length);
         Marshal.WriteInt32(slot, BindBufferType, value is byte[] ? TypeBlob : TypeString);
       }
-      return mysql_stmt_bind_param(stmt, bind);
+      return bindings.Library.mysql_stmt_bind_param(stmt, bind);
     }
 
     public static int ExecuteStatement(IntPtr stmt, NativeBindings bindings)
@@ -181,18 +226,19 @@ internal static class MySqlNative
     /// </summary>
     public static ColumnDefinition[] GetResultMetadata(IntPtr stmt, NativeBindings bindings)
     {
-      IntPtr meta = mysql_stmt_result_metadata(stmt);
+      ClientCalls library = bindings.Library;
+      IntPtr meta = library.mysql_stmt_result_metadata(stmt);
       if (meta == IntPtr.Zero)
         return null;
       try
       {
-        ColumnDefinition[] columns = ReadFields(Api.mysql_fetch_fields(meta), Api.mysql_num_fields(meta));
+        ColumnDefinition[] columns = ReadFields(library.mysql_fetch_fields(meta), library.mysql_num_fields(meta));
         bindings.BindResult(stmt, columns.Length);
         return columns;
       }
       finally
       {
-        Api.mysql_free_result(meta);
+        library.mysql_free_result(meta);
       }
     }
 
@@ -204,11 +250,11 @@ internal static class MySqlNative
     /// <summary>Fetches the next row into the bound buffers; false at the end.</summary>
     public static bool Fetch(IntPtr stmt, NativeBindings bindings)
     {
-      int rc = mysql_stmt_fetch(stmt);
+      int rc = bindings.Library.mysql_stmt_fetch(stmt);
       if (rc == 100)
         return false;
       if (rc == 1)
-        throw StatementError(stmt);
+        throw bindings.Library.StatementError(stmt);
       bindings.LoadRow(stmt);
       return true;
     }
@@ -265,6 +311,7 @@ internal sealed class NativeBindings : IDisposable
   private IntPtr lengths;
   private IntPtr nulls;
   internal object[] Row;
+  internal MySqlNative.ClientCalls Library = MySqlNative.ClientCalls.Client;
 
   internal IntPtr Keep(IntPtr memory)
   {
@@ -297,8 +344,8 @@ internal sealed class NativeBindings : IDisposable
       buffers[i] = Marshal.AllocHGlobal(sizes[i]);
       SetBind(resultBind + i * MySqlNative.ClientApi.BindSize, i);
     }
-    if (MySqlNative.ClientApi.mysql_stmt_bind_result(stmt, resultBind) != 0)
-      throw MySqlNative.ClientApi.StatementError(stmt);
+    if (Library.mysql_stmt_bind_result(stmt, resultBind) != 0)
+      throw Library.StatementError(stmt);
   }
 
   private void SetBind(IntPtr slot, int i)
@@ -326,7 +373,7 @@ internal sealed class NativeBindings : IDisposable
         buffers[i] = Marshal.AllocHGlobal(length);
         IntPtr slot = resultBind + i * MySqlNative.ClientApi.BindSize;
         SetBind(slot, i);
-        MySqlNative.ClientApi.mysql_stmt_fetch_column(stmt, slot, i, 0);
+        Library.mysql_stmt_fetch_column(stmt, slot, i, 0);
       }
       byte[] data = new byte[length];
       Marshal.Copy(buffers[i], data, 0, length);

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.IO;
 using JallaRel.MySql;
 using Xunit;
 
@@ -15,6 +16,22 @@ namespace MySql.Tests
                 Assert.True(reader.Read());
                 return reader.GetString(1);
             }
+        }
+
+        [Fact]
+        public void RunsEmbeddedServer()
+        {
+            string dataDir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dataDir);
+            using (MySqlConnection connection = new MySqlConnection("Embedded=true;Pooling=false;Server Parameters=--datadir=" + dataDir))
+            {
+                connection.Open();
+                Server.Run(connection, "CREATE DATABASE emb");
+                Server.Run(connection, "CREATE TABLE emb.t (id INT, name VARCHAR(20))");
+                Server.Run(connection, "INSERT INTO emb.t VALUES (1, 'one')");
+                Assert.Equal("one", new MySqlCommand("SELECT name FROM emb.t WHERE id = 1", connection).ExecuteScalar());
+            }
+            Directory.Delete(dataDir, true);
         }
 
         [Fact]
