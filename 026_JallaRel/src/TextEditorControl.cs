@@ -296,6 +296,14 @@ internal class TextEditorControl : ToolWindowControl, ITextEditor, IStatusBarUse
   }
   #endregion
   #region ITextEditor Members
+  public object Source {
+    get { return this.syntaxEdit.Source; }
+    set { this.syntaxEdit.Source = (TextSource)value; }
+  }
+  /// <summary>The editor keeps its own undo, so the document's undo commands call Undo and Redo.</summary>
+  public object UndoManager {
+    get { return null; }
+  }
   /// <summary>
   /// Gets a value indicating whether a command to Redo is available. 
   /// </summary>

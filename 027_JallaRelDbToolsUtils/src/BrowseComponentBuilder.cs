@@ -80,6 +80,22 @@ namespace JallaRel.DbTools.Utils
 			return c;
 		}
 
+		/// <summary>
+		/// With useCache false the browse type is built anew and not kept, so an additionalMembers
+		/// object of another shape than the cached type's is shown in full.
+		/// </summary>
+		public static IComponent GetBrowseComponent(string typeName, object sourceObject, string componentName, object additionalMembers, bool useCache)
+		{
+			if (useCache)
+				return GetBrowseComponent(typeName, sourceObject, componentName, additionalMembers);
+			if (instance == null)
+				instance = new BrowseComponentBuilder();
+			Component c = (Component)Activator.CreateInstance(instance.CreateType(typeName, sourceObject.GetType(), additionalMembers));
+			instance.CopyValues(sourceObject, c, additionalMembers);
+			c.Site = new Site(c, instance.container, componentName);
+			return c;
+		}
+
 		private Type CreateType(string typeName, Type type, object additionalMembers)
 		{
 			AssemblyBuilder ab = null;

@@ -66,7 +66,11 @@ namespace JallaRel.DbTools.Utils
 		PreventKeywords			= None,
 		PreventSpaces			= None,
 		PreventSpecialCharacters	= None,
-		QuotesOff				= RemoveQuotes
+		QuotesOff				= RemoveQuotes,
+		// Names 017's MySQL editors give: one name, quoted where needed.
+		SeparateBySpace			= NoSplit,
+		QuoteIfNeed				= None,
+		AutoQuote				= None
 	}
 
 	/// <summary>

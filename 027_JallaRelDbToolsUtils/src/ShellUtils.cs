@@ -157,6 +157,17 @@ namespace JallaRel.DbTools.Utils
 		{
 			return (string.IsNullOrEmpty(documentName) ? GlossaryRes.Sql : FileUtils.ValidateDocumentName(documentName)) + ".sql";
 		}
+
+		/// <summary>
+		/// Opens the editor of a database object; its moniker is "full name (connection)". A new
+		/// object (not on the server yet) is opened the same way.
+		/// </summary>
+		public static IDocumentWindow EditObject(INode node, IDbObject dbObject, bool newObject)
+		{
+			IDataConnection connection = dbObject.ConnectionSupport.DataConnection;
+			string moniker = dbObject.FullName + " (" + connection.Name + ")";
+			return ServiceManager.UIShell.OpenEditor(moniker, null, dbObject.ConnectionSupport.Provider, node == null ? null : node.ParentHierarchy, node);
+		}
 	}
 }
 

@@ -510,10 +510,16 @@ internal class CommandSetup
     IToolWindow toolWindow = window as IToolWindow;
 
     IDocument doc = ServiceManager.Documents.ActiveDocument;
+    // DataViewControl stands in 009 and 028, which are not built: its checks are compiled only with DATAVIEW.
+#if DATAVIEW
     bEnabled = ((doc != null) && (doc.Window != null) && (doc.Window == ServiceManager.Windows.ActiveWindow) &&
                  (doc.Window.ActiveView != null) && (doc.Window.ActiveView.Control is ITextEditor || doc.Window.ActiveView.Control is DataViewControl));
 
     bEnabled |= ((toolWindow != null) && (toolWindow.HostedControl is DataViewControl));
+#else
+    bEnabled = ((doc != null) && (doc.Window != null) && (doc.Window == ServiceManager.Windows.ActiveWindow) &&
+                 (doc.Window.ActiveView != null) && (doc.Window.ActiveView.Control is ITextEditor));
+#endif
     bEnabled |= ((toolWindow != null) && (toolWindow.HostedControl is DataGridHost));
 
     command.Enabled = bEnabled;
@@ -528,6 +534,7 @@ internal class CommandSetup
     IWindowService windows = ServiceManager.Windows;
 
     GridControl gridControl = null;
+#if DATAVIEW
     IToolWindow toolWindow = (windows.ActiveWindow != null) ? windows.ActiveWindow as IToolWindow : null;
     if (toolWindow != null && toolWindow.HostedControl != null)
     {
@@ -545,6 +552,7 @@ internal class CommandSetup
         gridControl = gridView.al();
       }
     }
+#endif
 
     if (gridControl != null)
       gridControl.ShowPrintPreview();

@@ -11,10 +11,10 @@ using JallaRel.DbTools.Utils;
 /// </summary>
 internal abstract class ListCommandAdapter
 {
-	private readonly Hashtable controls = new Hashtable();
+	private readonly CommandBarControlTable controls = new CommandBarControlTable();
 
 	/// <summary>Each control of the command, with the bar that holds it.</summary>
-	public Hashtable Controls
+	public CommandBarControlTable Controls
 	{
 		get { return controls; }
 	}

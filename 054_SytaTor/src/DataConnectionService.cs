@@ -117,6 +117,12 @@ internal sealed class DataConnectionService : IDataConnectionService
 	}
 
 	/// <summary>Reports the connection as changed, keeping or dropping its open and expanded state.</summary>
+	/// <summary>The explorer knows its connections as IDataConnection; each is a DataConnection.</summary>
+	public void SmartRefresh(IDataConnection connection, bool reopen, bool expand)
+	{
+		SmartRefresh((DataConnection)connection, reopen, expand);
+	}
+
 	public void SmartRefresh(DataConnection connection, bool reopen, bool expand)
 	{
 		FBlackNotifications = true;

@@ -53,7 +53,6 @@ internal static class Program
 		CommandSetup.AddCommands();
 		CommandSetup.BindHandlers(commands.Handlers);
 		AddStandardMenuItems(commandBars);
-		DataViewCommands.RegisterDataViewCommands();
 		TableEditorCommands.RegisterTableEditorCommands();
 		modules.LoadStartupModules();
 
@@ -92,6 +91,8 @@ internal static class Program
 		ServiceManager.AddService(typeof(IGlobalsService), new GlobalsService());
 		ServiceManager.AddService(typeof(IModuleManager), new ModuleManager(moduleRegistrations));
 		ServiceManager.AddService(typeof(IMessageService), new MessageService());
+		ServiceManager.AddService(typeof(IOptionService), new OptionsProvider());
+		ServiceManager.AddService(typeof(IFileChangeService), new FileChangeService());
 		ServiceManager.AddService(typeof(IWaitService), new WaitService());
 		ServiceManager.AddService(typeof(IWindowService), new AppWindowService());
 		ServiceManager.AddService(typeof(IUIShellService), new UIShellService());

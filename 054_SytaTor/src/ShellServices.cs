@@ -243,8 +243,7 @@ internal sealed class ModuleManager : IModuleManager
 		{
 			try
 			{
-				IModule module = LoadModule(moduleId);
-				module.SetupUI();
+				LoadModule(moduleId);
 			}
 			catch (Exception ex)
 			{
@@ -324,6 +323,9 @@ internal sealed class ModuleManager : IModuleManager
 			}
 		if (record.module == null)
 			throw new ApplicationException(string.Format(ContentRes.ModuleManager_ModuleLoadFailed, record.Name));
+		// SetupUI makes the commands and bars of a startup module, which Attach then binds its handlers to.
+		if (startup.Contains(moduleId))
+			record.module.SetupUI();
 		record.module.Attach();
 		record.isInitialized = true;
 		return record.module;

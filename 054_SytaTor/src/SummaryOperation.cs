@@ -37,7 +37,7 @@ internal class SummaryOperation : AsyncUIOperation
 	{
         this.summaryObject = summaryObject;
 	    this.connSupport = connSupport;
-	    this.extensionCommand = connSupport.CreateCommand(string.Empty);
+	    this.extensionCommand = (IDbCommandExtension)connSupport.CreateCommand(string.Empty);
 	}
 	
 	protected override void DoWork()

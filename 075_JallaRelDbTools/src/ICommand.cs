@@ -34,12 +34,24 @@ namespace JallaRel.DbTools
         int ImageId
         { get;}
 
-		Hashtable Controls { get; }
+		CommandBarControlTable Controls { get; }
 
 		/// <summary>The image of the command's bar controls (null: none).</summary>
 		System.Drawing.Image Icon { get; }
 
 		CommandFlags Flags { get; }
 
+	}
+	/// <summary>
+	/// The bar controls of a command, each with the bar that holds it; a foreach over the table
+	/// gives the controls.
+	/// </summary>
+	public class CommandBarControlTable : Hashtable, System.Collections.Generic.IEnumerable<ICommandBarControl>
+	{
+		public new System.Collections.Generic.IEnumerator<ICommandBarControl> GetEnumerator()
+		{
+			foreach (ICommandBarControl control in new ArrayList(Keys))
+				yield return control;
+		}
 	}
 }

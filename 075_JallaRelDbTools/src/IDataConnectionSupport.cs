@@ -117,6 +117,18 @@ namespace JallaRel.DbTools
 		/// <param name="fatalError">Boolean that indicates whether the connection object has entered an invalid state.</param>
 		void UnlockIDbConnection(IDbConnection connection, bool fatalError);
 
+		/// <summary>Gives back a connection taken by LockIDbConnection that met no fatal error.</summary>
+		void UnlockIDbConnection(IDbConnection connection);
+
+		/// <summary>When set, Open asks for the password instead of using the saved one.</summary>
+		bool PromptForPassword { get; set; }
+
+		/// <summary>Makes tree nodes and picks tree icons for the provider's database objects.</summary>
+		DbObjectNodeFactory DbObjectNodeFactory { get; }
+
+		/// <summary>The database (schema) object of that name, or null.</summary>
+		IDbObject FindDatabase(string name, IAsyncOperation asyncOperation);
+
 		/// <summary>
 		/// Factory for creating IDbConnection objects that can be used to do
 		/// connection-agnostic programming.

@@ -13,6 +13,9 @@ namespace JallaRel.DbTools
 		/// <summary>Gets a boolean value indicating whether this collection is virtual or not.</summary>
 		bool Virtual { get; }
 
+		/// <summary>The object type of the items, as IDbObject.ObjectType names it.</summary>
+		string ItemType { get; }
+
 		/// <summary>
 		/// Adds an object to the collection after checking sorting and uniqueness.
 		/// </summary>

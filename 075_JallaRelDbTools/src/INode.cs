@@ -75,6 +75,10 @@ namespace JallaRel.DbTools
 	{
 		void EditNodeText(INode node);
 		void DeleteNode(INode node);
+		void CollapseNode(INode node);
+		System.Collections.Generic.IList<INode> SelectedNodes { get; }
+		event System.EventHandler SelectionChanged;
+		event DataObjectCreatedEventHandler DataObjectCreated;
 	}
 
 	/// <summary>

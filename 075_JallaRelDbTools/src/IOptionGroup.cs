@@ -23,6 +23,7 @@ namespace JallaRel.DbTools
 	{
 		string Id { get; }
 		int Position { get; }
+		string HelpKeyword { get; }
 
 		void LoadToControls();
 		void ValidateControls();

@@ -28,6 +28,10 @@ namespace JallaRel.DbTools
 		IList Bookmarks { get; }
 		int LinesCount { get; }
 		ITextMarkerCollection TextMarkers { get; }
+		/// <summary>The editor's text source (the language source a provider's language service creates).</summary>
+		object Source { get; set; }
+		/// <summary>The undo manager shared with the document; null when the editor undoes by itself.</summary>
+		object UndoManager { get; }
 
 		void Append(string text);
 		void ChangeCase(bool makeUpper);

@@ -29,6 +29,33 @@ namespace Crownwood.DotNetMagic.Controls
     public enum LineBoxVisibility { Nowhere, Everywhere, Hidden, HasChildrenMinusExpanded, OnlyBelowRoot }
 
     public delegate void SelectTabHandler(TabControl sender, TabPage oldPage, TabPage newPage);
+    public delegate void CancelSelectTabHandler(TabControl sender, TabPage oldPage, TabPage newPage, ref bool cancel);
+
+    /// <summary>
+    /// The handlers of TabControl.SelectionChanging: callers add either the plain handler or the one
+    /// that can cancel the change (both are spelled with +=).
+    /// </summary>
+    public sealed class TabChangingHandlers
+    {
+        SelectTabHandler plain;
+        CancelSelectTabHandler cancelable;
+        static TabChangingHandlers With(TabChangingHandlers h, SelectTabHandler p, CancelSelectTabHandler c)
+        {
+            return new TabChangingHandlers { plain = p, cancelable = c };
+        }
+        public static TabChangingHandlers operator +(TabChangingHandlers h, SelectTabHandler d) { return With(h, h?.plain + d, h?.cancelable); }
+        public static TabChangingHandlers operator -(TabChangingHandlers h, SelectTabHandler d) { return With(h, h?.plain - d, h?.cancelable); }
+        public static TabChangingHandlers operator +(TabChangingHandlers h, CancelSelectTabHandler d) { return With(h, h?.plain, h?.cancelable + d); }
+        public static TabChangingHandlers operator -(TabChangingHandlers h, CancelSelectTabHandler d) { return With(h, h?.plain, h?.cancelable - d); }
+        /// <summary>Runs the handlers; true when one cancelled the change.</summary>
+        internal bool Invoke(TabControl sender, TabPage oldPage, TabPage newPage)
+        {
+            plain?.Invoke(sender, oldPage, newPage);
+            bool cancel = false;
+            cancelable?.Invoke(sender, oldPage, newPage, ref cancel);
+            return cancel;
+        }
+    }
 
     /// <summary>A page of a tab control: a panel with a title and an image.</summary>
     [ToolboxItem(false)]
@@ -125,7 +152,7 @@ namespace Crownwood.DotNetMagic.Controls
         public Color HotBackColor { get; set; }
         public Color ButtonColor { get; set; }
         public Color ButtonColorExtra { get; set; }
-        public event SelectTabHandler SelectionChanging;
+        public TabChangingHandlers SelectionChanging { get; set; }
         public event SelectTabHandler SelectionChanged;
         public event EventHandler ClosePressed;
         public event EventHandler PageGotFocus;
@@ -137,7 +164,7 @@ namespace Crownwood.DotNetMagic.Controls
             {
                 if (selected == value || (value != null && !TabPages.Contains(value))) return;
                 TabPage old = selected;
-                SelectionChanging?.Invoke(this, old, value);
+                if (SelectionChanging != null && SelectionChanging.Invoke(this, old, value)) return;
                 selected = value;
                 foreach (TabPage p in TabPages) p.Visible = p == selected;
                 UpdateStrip();

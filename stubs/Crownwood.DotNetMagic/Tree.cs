@@ -84,6 +84,17 @@ namespace Crownwood.DotNetMagic.Controls
         protected override void OnClear() { Native.Clear(); }
     }
 
+    /// <summary>Left and top space of a tree, applied as its padding; Reset puts a side back to 0.</summary>
+    public class Indents
+    {
+        readonly Control owner;
+        internal Indents(Control owner) { this.owner = owner; }
+        public int Left { get { return owner.Padding.Left; } set { Padding p = owner.Padding; p.Left = value; owner.Padding = p; } }
+        public int Top { get { return owner.Padding.Top; } set { Padding p = owner.Padding; p.Top = value; owner.Padding = p; } }
+        public void ResetLeft() { Left = 0; }
+        public void ResetTop() { Top = 0; }
+    }
+
     /// <summary>A tree of Nodes shown by a TreeView; selection and expansion raise the node events.</summary>
     public class TreeControl : UserControl
     {
@@ -122,6 +133,9 @@ namespace Crownwood.DotNetMagic.Controls
         public SelectMode SelectMode { get; set; } = SelectMode.Single;
         public LineBoxVisibility LineVisibility { get { return View.ShowLines ? LineBoxVisibility.Everywhere : LineBoxVisibility.Nowhere; } set { View.ShowLines = value != LineBoxVisibility.Nowhere && value != LineBoxVisibility.Hidden; } }
         public LineBoxVisibility BoxVisibility { get { return View.ShowPlusMinus ? LineBoxVisibility.Everywhere : LineBoxVisibility.Nowhere; } set { View.ShowPlusMinus = value != LineBoxVisibility.Nowhere && value != LineBoxVisibility.Hidden; } }
+        /// <summary>Space between the border and the nodes; shown as the control's padding.</summary>
+        public Indents BorderIndent => borderIndent ?? (borderIndent = new Indents(this));
+        Indents borderIndent;
         public Common.VisualStyle VisualStyle { get; set; }
         public ImageList ImageList { get { return View.ImageList; } set { View.ImageList = value; } }
         public int Indent { get { return View.Indent; } set { View.Indent = value; } }

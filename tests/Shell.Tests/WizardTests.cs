@@ -70,6 +70,7 @@ namespace Shell.Tests
         private class UpperCaseLanguage : ILanguageService, ICodeFormatter
         {
             public ICodeFormatter CreateFormatter() { return this; }
+            public object CreateSource() { return null; }
             public string FormatText(string text) { return text.ToUpperInvariant(); }
         }
     }

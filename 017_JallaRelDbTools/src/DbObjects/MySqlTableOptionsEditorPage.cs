@@ -244,7 +244,7 @@ namespace JallaRel.DbTools.DbObjects
 			base.OnHandleCreated (e);
 			// With large fonts the designer widths would clip the checkbox captions, so each
 			// checkbox is sized to its measured text plus 20 pixels for the box glyph.
-			if (JallaRel.DbTools.Utils.WinUtils.SystemHasLargeFonts)
+			if (JallaRel.DbTools.WinUtils.SystemHasLargeFonts)
 			{
 				using (Graphics g = Graphics.FromHwnd(this.Handle))
 				{

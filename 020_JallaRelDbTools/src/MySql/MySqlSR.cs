@@ -4,7 +4,7 @@ using System.Resources;
 namespace JallaRel.DbTools.MySql
 {
 	/// <summary>
-	/// The MySQL model's messages, read from MySqlSR.resx in the culture the tools run in.
+	/// The MySQL model's and editors' (017) messages, read from MySqlSR.resx in the culture the tools run in.
 	/// </summary>
 	public class MySqlSR
 	{
@@ -28,6 +28,151 @@ namespace JallaRel.DbTools.MySql
 		public static string ViewSqlIsEmpty
 		{
 			get { return GetString("ViewSqlIsEmpty"); }
+		}
+
+		public static string DatabaseCreateCaption
+		{
+			get { return GetString("DatabaseCreateCaption"); }
+		}
+
+		public static string DatabaseEditCaption
+		{
+			get { return GetString("DatabaseEditCaption"); }
+		}
+
+		public static string EngineNotSupportsFK
+		{
+			get { return GetString("EngineNotSupportsFK"); }
+		}
+
+		public static string EventAltered
+		{
+			get { return GetString("EventAltered"); }
+		}
+
+		public static string EventCreated
+		{
+			get { return GetString("EventCreated"); }
+		}
+
+		public static string FulltextIndexColumnError
+		{
+			get { return GetString("FulltextIndexColumnError"); }
+		}
+
+		public static string MonthJanuary
+		{
+			get { return GetString("MonthJanuary"); }
+		}
+
+		public static string MonthFebruary
+		{
+			get { return GetString("MonthFebruary"); }
+		}
+
+		public static string MonthMarch
+		{
+			get { return GetString("MonthMarch"); }
+		}
+
+		public static string MonthApril
+		{
+			get { return GetString("MonthApril"); }
+		}
+
+		public static string MonthMay
+		{
+			get { return GetString("MonthMay"); }
+		}
+
+		public static string MonthJune
+		{
+			get { return GetString("MonthJune"); }
+		}
+
+		public static string MonthJuly
+		{
+			get { return GetString("MonthJuly"); }
+		}
+
+		public static string MonthAugust
+		{
+			get { return GetString("MonthAugust"); }
+		}
+
+		public static string MonthSeptember
+		{
+			get { return GetString("MonthSeptember"); }
+		}
+
+		public static string MonthOctober
+		{
+			get { return GetString("MonthOctober"); }
+		}
+
+		public static string MonthNovember
+		{
+			get { return GetString("MonthNovember"); }
+		}
+
+		public static string MonthDecember
+		{
+			get { return GetString("MonthDecember"); }
+		}
+
+		public static string NoFunctionName
+		{
+			get { return GetString("NoFunctionName"); }
+		}
+
+		public static string NoLibraryName
+		{
+			get { return GetString("NoLibraryName"); }
+		}
+
+		public static string NoProcedureName
+		{
+			get { return GetString("NoProcedureName"); }
+		}
+
+		public static string SetCustomInterval
+		{
+			get { return GetString("SetCustomInterval"); }
+		}
+
+		public static string SetDailyPattern
+		{
+			get { return GetString("SetDailyPattern"); }
+		}
+
+		public static string SetMonthlyPattern
+		{
+			get { return GetString("SetMonthlyPattern"); }
+		}
+
+		public static string SetStartTime
+		{
+			get { return GetString("SetStartTime"); }
+		}
+
+		public static string SetWeeklyPattern
+		{
+			get { return GetString("SetWeeklyPattern"); }
+		}
+
+		public static string SetYearlyPattern
+		{
+			get { return GetString("SetYearlyPattern"); }
+		}
+
+		public static string TimeIncorrect
+		{
+			get { return GetString("TimeIncorrect"); }
+		}
+
+		public static string ValuesEmpty
+		{
+			get { return GetString("ValuesEmpty"); }
 		}
 	}
 }

@@ -40,6 +40,12 @@ namespace JallaRel.DbTools
       get { return this.position; }
     }
 
+    /// <summary>The help topic of the page; pages that have one override this.</summary>
+    public virtual string HelpKeyword
+    {
+      get { return null; }
+    }
+
     public virtual void LoadToControls()
     {
     }

@@ -13,7 +13,7 @@ using JallaRel.DbTools.MySql;
 namespace JallaRel.DbTools.DbObjects.MySql
 {
 	/// <summary>
-	/// Pairs a numeric amount with a unit chosen from SupportedFormats, e.g. "5" with Day. Raises
+	/// Pairs a numeric amount with a unit chosen from SupportedFormats, e.g. "5" with DAY. Raises
 	/// PatternChanged whenever either part changes through the UI.
 	/// </summary>
 	internal class MySqlCustomIntervalControl : ScalableControl
@@ -116,7 +116,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		}
 
 		/// <summary>
-		/// Amount and unit name joined by a space, e.g. " 5 " with Day gives "5 Day". With no unit
+		/// Amount and unit name joined by a space, e.g. " 5 " with DAY gives "5 DAY". With no unit
 		/// selected, only the trimmed amount is returned.
 		/// </summary>
 		public string DateTime
@@ -141,7 +141,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			// Runs without the updating flag. The selection change below may replace this "1" with
 			// the unit's default and raise PatternChanged.
 			edInterval.EditValue = "1";
-			cbFormat.SelectedItem = MySqlDateTimeFormats.Day;
+			cbFormat.SelectedItem = MySqlDateTimeFormats.DAY;
 		}
 		#endregion
 
@@ -209,65 +209,65 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			// update dateTimeFormats combo
 			cbFormat.Properties.Items.Clear();
 			// A unit is listed only when all of its bits are present in supportedFormats.
-			if((supportedFormats & MySqlDateTimeFormats.Microsecond) == MySqlDateTimeFormats.Microsecond)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.Microsecond);
+			if((supportedFormats & MySqlDateTimeFormats.MICROSECOND) == MySqlDateTimeFormats.MICROSECOND)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.MICROSECOND);
 
-			if((supportedFormats & MySqlDateTimeFormats.Second) == MySqlDateTimeFormats.Second)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.Second);
+			if((supportedFormats & MySqlDateTimeFormats.SECOND) == MySqlDateTimeFormats.SECOND)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.SECOND);
 
-			if((supportedFormats & MySqlDateTimeFormats.Minute) == MySqlDateTimeFormats.Minute)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.Minute);
+			if((supportedFormats & MySqlDateTimeFormats.MINUTE) == MySqlDateTimeFormats.MINUTE)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.MINUTE);
 
-			if((supportedFormats & MySqlDateTimeFormats.Hour) == MySqlDateTimeFormats.Hour)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.Hour);
+			if((supportedFormats & MySqlDateTimeFormats.HOUR) == MySqlDateTimeFormats.HOUR)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.HOUR);
 
-			if((supportedFormats & MySqlDateTimeFormats.Day) == MySqlDateTimeFormats.Day)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.Day);
+			if((supportedFormats & MySqlDateTimeFormats.DAY) == MySqlDateTimeFormats.DAY)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.DAY);
 
-			if((supportedFormats & MySqlDateTimeFormats.Week) == MySqlDateTimeFormats.Week)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.Week);
+			if((supportedFormats & MySqlDateTimeFormats.WEEK) == MySqlDateTimeFormats.WEEK)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.WEEK);
 
-			if((supportedFormats & MySqlDateTimeFormats.Month) == MySqlDateTimeFormats.Month)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.Month);
+			if((supportedFormats & MySqlDateTimeFormats.MONTH) == MySqlDateTimeFormats.MONTH)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.MONTH);
 
-			if((supportedFormats & MySqlDateTimeFormats.Quarter) == MySqlDateTimeFormats.Quarter)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.Quarter);
+			if((supportedFormats & MySqlDateTimeFormats.QUARTER) == MySqlDateTimeFormats.QUARTER)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.QUARTER);
 
-			if((supportedFormats & MySqlDateTimeFormats.Year) == MySqlDateTimeFormats.Year)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.Year);
+			if((supportedFormats & MySqlDateTimeFormats.YEAR) == MySqlDateTimeFormats.YEAR)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.YEAR);
 
-			if((supportedFormats & MySqlDateTimeFormats.SecondMicrosecond) == MySqlDateTimeFormats.SecondMicrosecond)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.SecondMicrosecond);
+			if((supportedFormats & MySqlDateTimeFormats.SECOND_MICROSECOND) == MySqlDateTimeFormats.SECOND_MICROSECOND)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.SECOND_MICROSECOND);
 
-			if((supportedFormats & MySqlDateTimeFormats.MinuteMicrosecond) == MySqlDateTimeFormats.MinuteMicrosecond)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.MinuteMicrosecond);
+			if((supportedFormats & MySqlDateTimeFormats.MINUTE_MICROSECOND) == MySqlDateTimeFormats.MINUTE_MICROSECOND)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.MINUTE_MICROSECOND);
 
-			if((supportedFormats & MySqlDateTimeFormats.MinuteSecond) == MySqlDateTimeFormats.MinuteSecond)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.MinuteSecond);
+			if((supportedFormats & MySqlDateTimeFormats.MINUTE_SECOND) == MySqlDateTimeFormats.MINUTE_SECOND)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.MINUTE_SECOND);
 
-			if((supportedFormats & MySqlDateTimeFormats.HourMicrosecond) == MySqlDateTimeFormats.HourMicrosecond)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.HourMicrosecond);
+			if((supportedFormats & MySqlDateTimeFormats.HOUR_MICROSECOND) == MySqlDateTimeFormats.HOUR_MICROSECOND)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.HOUR_MICROSECOND);
 
-			if((supportedFormats & MySqlDateTimeFormats.HourSecond) == MySqlDateTimeFormats.HourSecond)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.HourSecond);
+			if((supportedFormats & MySqlDateTimeFormats.HOUR_SECOND) == MySqlDateTimeFormats.HOUR_SECOND)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.HOUR_SECOND);
 
-			if((supportedFormats & MySqlDateTimeFormats.HourMinute) == MySqlDateTimeFormats.HourMinute)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.HourMinute);
+			if((supportedFormats & MySqlDateTimeFormats.HOUR_MINUTE) == MySqlDateTimeFormats.HOUR_MINUTE)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.HOUR_MINUTE);
 
-			if((supportedFormats & MySqlDateTimeFormats.DayMicrosecond) == MySqlDateTimeFormats.DayMicrosecond)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.DayMicrosecond);
+			if((supportedFormats & MySqlDateTimeFormats.DAY_MICROSECOND) == MySqlDateTimeFormats.DAY_MICROSECOND)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.DAY_MICROSECOND);
 
-			if((supportedFormats & MySqlDateTimeFormats.DaySecond) == MySqlDateTimeFormats.DaySecond)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.DaySecond);
+			if((supportedFormats & MySqlDateTimeFormats.DAY_SECOND) == MySqlDateTimeFormats.DAY_SECOND)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.DAY_SECOND);
 
-			if((supportedFormats & MySqlDateTimeFormats.DayMinute) == MySqlDateTimeFormats.DayMinute)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.DayMinute);
+			if((supportedFormats & MySqlDateTimeFormats.DAY_MINUTE) == MySqlDateTimeFormats.DAY_MINUTE)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.DAY_MINUTE);
 
-			if((supportedFormats & MySqlDateTimeFormats.DayHour) == MySqlDateTimeFormats.DayHour)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.DayHour);
+			if((supportedFormats & MySqlDateTimeFormats.DAY_HOUR) == MySqlDateTimeFormats.DAY_HOUR)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.DAY_HOUR);
 
-			if((supportedFormats & MySqlDateTimeFormats.YearMonth) == MySqlDateTimeFormats.YearMonth)
-				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.YearMonth);
+			if((supportedFormats & MySqlDateTimeFormats.YEAR_MONTH) == MySqlDateTimeFormats.YEAR_MONTH)
+				cbFormat.Properties.Items.Add(MySqlDateTimeFormats.YEAR_MONTH);
 
 			// Selecting the first item fires the selection handler, which sets the mask and
 			// default amount for that unit.
@@ -377,61 +377,61 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			{
 				switch((MySqlDateTimeFormats)cbFormat.SelectedItem)
 				{
-					case MySqlDateTimeFormats.Microsecond:
-					case MySqlDateTimeFormats.Second:
-					case MySqlDateTimeFormats.Minute:
-					case MySqlDateTimeFormats.Hour:
-					case MySqlDateTimeFormats.Day:
-					case MySqlDateTimeFormats.Week:
-					case MySqlDateTimeFormats.Month:
-					case MySqlDateTimeFormats.Quarter:
-					case MySqlDateTimeFormats.Year:
+					case MySqlDateTimeFormats.MICROSECOND:
+					case MySqlDateTimeFormats.SECOND:
+					case MySqlDateTimeFormats.MINUTE:
+					case MySqlDateTimeFormats.HOUR:
+					case MySqlDateTimeFormats.DAY:
+					case MySqlDateTimeFormats.WEEK:
+					case MySqlDateTimeFormats.MONTH:
+					case MySqlDateTimeFormats.QUARTER:
+					case MySqlDateTimeFormats.YEAR:
 					{
 						editMask = @"\d{1,16}";
 						defValue = "1";
 						break;
 					}
-					case MySqlDateTimeFormats.SecondMicrosecond:
-					case MySqlDateTimeFormats.MinuteMicrosecond:
-					case MySqlDateTimeFormats.HourMicrosecond:
-					case MySqlDateTimeFormats.DayMicrosecond:
+					case MySqlDateTimeFormats.SECOND_MICROSECOND:
+					case MySqlDateTimeFormats.MINUTE_MICROSECOND:
+					case MySqlDateTimeFormats.HOUR_MICROSECOND:
+					case MySqlDateTimeFormats.DAY_MICROSECOND:
 					{
 						editMask = @"\d{1,16}\.\d{1,16}";
 						defValue = "1.0";
 						break;
 					}
-					case MySqlDateTimeFormats.MinuteSecond:
-					case MySqlDateTimeFormats.HourMinute:
+					case MySqlDateTimeFormats.MINUTE_SECOND:
+					case MySqlDateTimeFormats.HOUR_MINUTE:
 					{
 						editMask = @"\d{1,16}\:\d{1,16}";
 						defValue = "1:0";
 						break;
 					}
-					case MySqlDateTimeFormats.HourSecond:
+					case MySqlDateTimeFormats.HOUR_SECOND:
 					{
 						editMask = @"\d{1,16}\:\d{1,16}\:\d{1,16}";
 						defValue = "1:0:0";
 						break;
 					}
-					case MySqlDateTimeFormats.DaySecond:
+					case MySqlDateTimeFormats.DAY_SECOND:
 					{
 						editMask = @"\d{1,16}\ \d{1,16}\:\d{1,16}\:\d{1,16}";
 						defValue = "1 1:0:0";
 						break;
 					}
-					case MySqlDateTimeFormats.DayMinute:
+					case MySqlDateTimeFormats.DAY_MINUTE:
 					{
 						editMask = @"\d{1,16}\ \d{1,16}\:\d{1,16}";
 						defValue = "1 1:0";
 						break;
 					}
-					case MySqlDateTimeFormats.DayHour:
+					case MySqlDateTimeFormats.DAY_HOUR:
 					{
 						editMask = @"\d{1,16}\ \d{1,16}";
 						defValue = "1 0";
 						break;
 					}
-					case MySqlDateTimeFormats.YearMonth:
+					case MySqlDateTimeFormats.YEAR_MONTH:
 					{
 						editMask = @"\d{1,16}\-\d{1,16}";
 						defValue = "1-0";

@@ -19,7 +19,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		#region Fields
 		private System.ComponentModel.Container components = null;
 		
-		private WhidbeyTabPage tpEvent;
+		private Crownwood.DotNetMagic.Controls.TabPage tpEvent;
 		private CheckBox chkEnable;
 		private CheckBox chkRecurrent;
 		private CheckBox chkDropOnCompletion;
@@ -262,7 +262,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		#region Private members
 		private void InitializeComponent()
 		{
-			this.tpEvent = new WhidbeyTabPage();
+			this.tpEvent = new Crownwood.DotNetMagic.Controls.TabPage();
 			this.lbBody = new System.Windows.Forms.Label();
 			this.edBody = new System.Windows.Forms.TextBox();
 			this.chkEnable = new System.Windows.Forms.CheckBox();
@@ -277,9 +277,9 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			// 
 			// tabControl
 			// 
-			this.tabControl.HideTabsMode = WhidbeyTabControl.HideTabsModes.ShowAlways;
+			this.tabControl.HideTabsMode = Crownwood.DotNetMagic.Controls.HideTabsModes.ShowAlways;
 			this.tabControl.Size = new System.Drawing.Size(328, 296);
-			this.tabControl.TabPages.AddRange(new WhidbeyTabPage[] { this.tpEvent});
+			this.tabControl.TabPages.AddRange(new Crownwood.DotNetMagic.Controls.TabPage[] { this.tpEvent});
 			// 
 			// tpGeneral
 			// 
@@ -298,12 +298,8 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			// 
 			this.tpEvent.ImageIndex = 1;
 			this.tpEvent.InactiveBackColor = System.Drawing.Color.Empty;
-			this.tpEvent.InactiveBorderColor = System.Drawing.Color.Empty;
-			this.tpEvent.InactiveForeColor = System.Drawing.Color.Empty;
 			this.tpEvent.Location = new System.Drawing.Point(1, 30);
 			this.tpEvent.Name = "tpEvent";
-			this.tpEvent.SelectedBackColor = System.Drawing.Color.Empty;
-			this.tpEvent.SelectedBorderColor = System.Drawing.Color.Empty;
 			this.tpEvent.SelectedForeColor = System.Drawing.Color.Empty;
 			this.tpEvent.Size = new System.Drawing.Size(326, 265);
 			this.tpEvent.TabIndex = 3;

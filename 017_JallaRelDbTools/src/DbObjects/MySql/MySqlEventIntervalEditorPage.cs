@@ -151,7 +151,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 
 				// The order of these checks matters. Intervals that are a whole number of weeks,
 				// such as 14 DAY or 168 HOUR, are caught here before the daily checks below.
-				if (myEvent.IntervalQuantity == MySqlDateTimeFormats.Week || 
+				if (myEvent.IntervalQuantity == MySqlDateTimeFormats.WEEK || 
 					CheckDelay_Weekly(myEvent.IntervalQuantity, intValue) ||
 					CheckDelay_7_Hourly(myEvent.IntervalQuantity, intValue) ||
 					CheckDelay_7_Monthly(myEvent.IntervalQuantity, intValue) ||
@@ -159,7 +159,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				{
 					recurrenceControl.rbWeekly.Checked = true;
 				}
-				else if (myEvent.IntervalQuantity == MySqlDateTimeFormats.Day ||
+				else if (myEvent.IntervalQuantity == MySqlDateTimeFormats.DAY ||
 					CheckDelay_Daily(myEvent.IntervalQuantity, intValue) ||
 					CheckDelay_Hourly(myEvent.IntervalQuantity, intValue) ||
 					CheckDelay_Minutely(myEvent.IntervalQuantity, intValue) ||
@@ -167,7 +167,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				{
 					recurrenceControl.rbDaily.Checked = true;
 				}
-				else if (myEvent.IntervalQuantity == MySqlDateTimeFormats.Year ||
+				else if (myEvent.IntervalQuantity == MySqlDateTimeFormats.YEAR ||
 					CheckDelay_Monthly(myEvent.IntervalQuantity, intValue) ||
 					CheckDelay_Yearly(myEvent.IntervalQuantity, intValue)
 					)
@@ -177,7 +177,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 					// never matches here.
 					recurrenceControl.rbYearly.Checked = true;
 				}
-				else if (myEvent.IntervalQuantity == MySqlDateTimeFormats.Month ||
+				else if (myEvent.IntervalQuantity == MySqlDateTimeFormats.MONTH ||
 					CheckDelay_QuarterlyAsMonthly(myEvent.IntervalQuantity, intValue) ||
 					CheckDelay_QuarterlyAsYear(myEvent.IntervalQuantity, intValue))
 				{
@@ -336,68 +336,68 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		private static bool CheckDelay_Secondly(MySqlDateTimeFormats intervalQuantity, int intervalValue)
 		{
 			// 86400 seconds make one day. For example, 172800 SECOND is shown as every 2 days.
-			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.Second && intervalValue % 86400 == 0;
+			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.SECOND && intervalValue % 86400 == 0;
 		}
 
 		private static bool CheckDelay_Minutely(MySqlDateTimeFormats intervalQuantity, int intervalValue)
 		{
-			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.Minute && intervalValue % 1440 == 0;
+			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.MINUTE && intervalValue % 1440 == 0;
 		}
 
 		private static bool CheckDelay_Hourly(MySqlDateTimeFormats intervalQuantity, int intervalValue)
 		{
-			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.Hour && intervalValue % 24 == 0;
+			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.HOUR && intervalValue % 24 == 0;
 		}
 		
 		private static bool CheckDelay_Daily(MySqlDateTimeFormats intervalQuantity, int intervalValue)
 		{
 			// The name says Daily, but this matches intervals given in weeks. In the daily
 			// pattern, N weeks is shown as N*7 days.
-			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.Week;
+			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.WEEK;
 		}
 
 		private static bool CheckDelay_Weekly(MySqlDateTimeFormats intervalQuantity, int intervalValue)
 		{
 			// 604800 seconds make one week. 10080 minutes, 168 hours and 7 days are the same week
 			// in other units.
-			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.Second && intervalValue % 604800 == 0;
+			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.SECOND && intervalValue % 604800 == 0;
 		}
 
 		private static bool CheckDelay_7_Hourly(MySqlDateTimeFormats intervalQuantity, int intervalValue)
 		{
-			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.Minute && intervalValue % 10080 == 0;
+			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.MINUTE && intervalValue % 10080 == 0;
 		}
 
 		private static bool CheckDelay_7_Monthly(MySqlDateTimeFormats intervalQuantity, int intervalValue)
 		{
-			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.Hour && intervalValue % 168 == 0;
+			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.HOUR && intervalValue % 168 == 0;
 		}
 
 		private static bool CheckDelay_7_Yearly(MySqlDateTimeFormats intervalQuantity, int intervalValue)
 		{
-			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.Day && intervalValue % 7 == 0;
+			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.DAY && intervalValue % 7 == 0;
 		}
 
 		private static bool CheckDelay_QuarterlyAsMonthly(MySqlDateTimeFormats intervalQuantity, int intervalValue)
 		{
-			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.Quarter;
+			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.QUARTER;
 		}
 
 		private static bool CheckDelay_QuarterlyAsYear(MySqlDateTimeFormats intervalQuantity, int intervalValue)
 		{
-			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.Year;
+			return intervalValue > 0 && intervalQuantity == MySqlDateTimeFormats.YEAR;
 		}
 
 		private static bool CheckDelay_Monthly(MySqlDateTimeFormats intervalQuantity, int intervalValue)
 		{
 			// Only exactly 12 months counts as yearly. Any other number of months goes to another
 			// branch.
-			return intervalQuantity == MySqlDateTimeFormats.Month && intervalValue == 12;
+			return intervalQuantity == MySqlDateTimeFormats.MONTH && intervalValue == 12;
 		}
 
 		private static bool CheckDelay_Yearly(MySqlDateTimeFormats intervalQuantity, int intervalValue)
 		{
-			return intervalQuantity == MySqlDateTimeFormats.Quarter && intervalValue == 4;
+			return intervalQuantity == MySqlDateTimeFormats.QUARTER && intervalValue == 4;
 		}
 
 
@@ -436,7 +436,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				}
 				else if (recurrenceControl.rbDaily.Checked)
 				{
-					if (curEvent.IntervalQuantity == MySqlDateTimeFormats.Day)
+					if (curEvent.IntervalQuantity == MySqlDateTimeFormats.DAY)
 					{
 						recurrenceControl.mySqlRecurrenceDaily.Interval = curEvent.Interval;
 					}
@@ -463,7 +463,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				}
 				else if (recurrenceControl.rbWeekly.Checked)
 				{
-					if (curEvent.IntervalQuantity == MySqlDateTimeFormats.Week)
+					if (curEvent.IntervalQuantity == MySqlDateTimeFormats.WEEK)
 					{
 						recurrenceControl.mySqlRecurrenceWeekly.Interval = curEvent.Interval;
 						recurrenceControl.mySqlRecurrenceWeekly.DayOfWeek = curEvent.Starts.DayOfWeek;
@@ -495,7 +495,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				}
 				else if (recurrenceControl.rbMonthly.Checked)
 				{
-					if (curEvent.IntervalQuantity == MySqlDateTimeFormats.Month)
+					if (curEvent.IntervalQuantity == MySqlDateTimeFormats.MONTH)
 					{
 						recurrenceControl.mySqlRecurrenceMonthly.Interval = curEvent.Interval;
 						recurrenceControl.mySqlRecurrenceMonthly.Day = curEvent.Starts.Day;
@@ -519,7 +519,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				{
 					// The yearly editor has no field for the count. Only a period of exactly one
 					// year is shown, and the month and day are taken from Starts.
-					if ((curEvent.IntervalQuantity == MySqlDateTimeFormats.Year && curEvent.Interval == "1") || 
+					if ((curEvent.IntervalQuantity == MySqlDateTimeFormats.YEAR && curEvent.Interval == "1") || 
 						CheckDelay_Monthly(curEvent.IntervalQuantity, intValue) || 
 						CheckDelay_Yearly(curEvent.IntervalQuantity, intValue))
 					{
@@ -549,19 +549,19 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		private void FilEventDaily(MySqlEvent curEvent)
 		{
 			curEvent.Interval = recurrenceControl.mySqlRecurrenceDaily.Interval;
-			curEvent.IntervalQuantity = MySqlDateTimeFormats.Day;
+			curEvent.IntervalQuantity = MySqlDateTimeFormats.DAY;
 		}
 
 		private void FillEventWeekly(MySqlEvent curEvent)
 		{
 			curEvent.Interval = recurrenceControl.mySqlRecurrenceWeekly.Interval;
-			curEvent.IntervalQuantity = MySqlDateTimeFormats.Week;
+			curEvent.IntervalQuantity = MySqlDateTimeFormats.WEEK;
 		}
 
 		private void FilEventlMonthly(MySqlEvent curEvent)
 		{
 			curEvent.Interval = recurrenceControl.mySqlRecurrenceMonthly.Interval;
-			curEvent.IntervalQuantity = MySqlDateTimeFormats.Month;
+			curEvent.IntervalQuantity = MySqlDateTimeFormats.MONTH;
 		}
 
 		private void FillEventYearly(MySqlEvent curEvent)
@@ -569,7 +569,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			// Yearly always saves "1 YEAR". Any other year count can only be set with the custom
 			// interval.
 			curEvent.Interval = "1";
-			curEvent.IntervalQuantity = MySqlDateTimeFormats.Year;
+			curEvent.IntervalQuantity = MySqlDateTimeFormats.YEAR;
 		}
 
 		private void InitializeComponent()

@@ -217,7 +217,7 @@ namespace JallaRel.DbTools.DbObjects.MySql {
 			// 
 			// edCustomInterval
 			// 
-			this.edCustomInterval.Format = MySqlDateTimeFormats.Time;
+			this.edCustomInterval.Format = MySqlDateTimeFormats.DAY;
 			this.edCustomInterval.Interval = "0";
 			this.edCustomInterval.Location = new System.Drawing.Point(48, 0);
 			this.edCustomInterval.Name = "edCustomInterval";

@@ -242,7 +242,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			// tpGeneral
 			// 
 			this.tpGeneral.Size = new System.Drawing.Size(352, 279);
-			this.tpGeneral.UseScrolling = true;
+			this.tpGeneral.AutoScroll = true;
 			this.tpGeneral.Controls.AddRange(new System.Windows.Forms.Control[] {
                                                                                     this.cbDatabase,
                                                                                     this.lbDatabase});

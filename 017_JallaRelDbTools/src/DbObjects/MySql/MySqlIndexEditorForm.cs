@@ -129,7 +129,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
                                                                                     this.rbHash,
                                                                                     this.rbBTree,
                                                                                     this.rbFullText});
-			this.tpGeneral.UseScrolling = true;
+			this.tpGeneral.AutoScroll = true;
 			// 
 			// chkUnique
 			// 

@@ -46,7 +46,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			}
 			else
 			{
-				this.edCustomInterval.Format = MySqlDateTimeFormats.Interval;
+				this.edCustomInterval.Format = MySqlDateTimeFormats.DAY;
 				this.edCustomInterval.Interval = "1";
 				this.ActiveControl = this.edCustomInterval;
 			}

@@ -60,7 +60,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
         {
  			// Only "User" has a security editor; every other type gets null.
  			if (objectType == "User")
-                return new Security.MySql.MySqlUserSecurityEditor(securityManager);
+                return new JallaRel.DbTools.Security.MySql.MySqlUserSecurityEditor(securityManager);
             return null;
         }
 

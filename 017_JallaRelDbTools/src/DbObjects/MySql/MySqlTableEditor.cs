@@ -16,9 +16,9 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		static MySqlTableEditor()
 		{
 			// Command handlers are registered once per type, against the module created by the
-			// MySQL provider's factory.
+			// MySQL provider's factory. IModule (075) names no Info; the provider modules carry it.
 			IModule module = (IModule)ServiceManager.Providers[ConfigRes.MySqlProviderGuid].CreateObject("Factory");
-			SetupUI(module, module.Info.CommandGroup);
+			SetupUI((ICommandTarget)module, (string)((dynamic)module).Info.CommandGroup);
 		}
 
 		public static void SetupUI(ICommandTarget commandTarget, string commandGroup)
@@ -97,7 +97,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			this.tabControl.Size = new System.Drawing.Size(392, 344);
 			this.tabControl.TabPages.AddRange(new Crownwood.DotNetMagic.Controls.TabPage[] {
 			this.tpOptions});
-			this.tabControl.SelectionChanged += new Crownwood.DotNetMagic.Controls.TabControl.TabHandler(this.OnTabControlSelectionChanged);
+			this.tabControl.SelectionChanged += new Crownwood.DotNetMagic.Controls.SelectTabHandler(this.OnTabControlSelectionChanged);
 			this.cbOwner.Size = new System.Drawing.Size(167, 21);
 			this.tpGeneral.Selected = false;
 			this.tpGeneral.Size = new System.Drawing.Size(392, 314);
@@ -108,7 +108,6 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			this.tpOptions.ButtonColorExtra2 = System.Drawing.Color.Empty;
 			this.tpOptions.Location = new System.Drawing.Point(0, 30);
 			this.tpOptions.Name = "tpOptions";
-			this.tpOptions.ParentColor = System.Drawing.Color.Empty;
 			this.tpOptions.SelectedForeColor = System.Drawing.Color.Empty;
 			this.tpOptions.Size = new System.Drawing.Size(392, 314);
 			this.tpOptions.SplitterColor = System.Drawing.Color.Empty;

@@ -23,7 +23,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
             cbTableName.Left = edName.Left;
             //usability
             tpGeneral.Tag = HelpKeywords.TriggerEditorGeneral;
-            edBody.HelpKeyword = HelpKeyword;
+            if (edBody is ITextEditor) ((ITextEditor)edBody).HelpKeyword = HelpKeyword;
             tpEvent.Tag = HelpKeywords.TriggerEditorEvent;
             // Replaces the base event page type with the MySQL one.
             editorPages[tpEvent] = typeof(MySqlTriggerEventEditorPage);

@@ -15,6 +15,7 @@ using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.Utils.MySql;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.Controls.Dialogs;
+using JallaRel.DbTools.MySql;
 
 namespace JallaRel.DbTools.DbObjects.MySql
 {
@@ -44,7 +45,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			tabControl.TabPages.Add(tpColumns);
 
 			tpGeneral.Tag = HelpKeywords.ViewEditorGeneral;
-			edQueryText.HelpKeyword = this.HelpKeyword;
+			if (edQueryText is ITextEditor) ((ITextEditor)edQueryText).HelpKeyword = this.HelpKeyword;
 
 			tpAdvanced.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(119);
 			tpAdvanced.Tag = HelpKeywords.ViewEditorAdvanced;
@@ -209,7 +210,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			//
 			this.tabControl.TabPages.AddRange(new Crownwood.DotNetMagic.Controls.TabPage[] {
 																					  this.tpAdvanced});
-			this.tabControl.SelectionChanged += new Crownwood.DotNetMagic.Controls.TabControl.SelectionHandler(this.tpGeneral_SelectionChanged);
+			this.tabControl.SelectionChanged += new Crownwood.DotNetMagic.Controls.SelectTabHandler(this.tpGeneral_SelectionChanged);
 			//
 			// lbName
 			//

@@ -7,6 +7,7 @@ using JallaRel.DbTools.Security;
 using JallaRel.DbTools.Controls.Grids;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.DbObjects.MySql;
+using JallaRel.DbTools.MySql;
 
 namespace JallaRel.DbTools.Security.MySql
 {

@@ -11,9 +11,9 @@ namespace JallaRel.DbTools.Security.MySql
 	internal class MySqlUserSecurityEditor : DbSecurityEditor 
 	{
 		private System.ComponentModel.IContainer	components = null;
-    private OtheUserTabPage tpSystem;
-    private OtheUserTabPage tpObject;
-    private OtheUserTabPage tpSSL;
+    private Crownwood.DotNetMagic.Controls.TabPage tpSystem;
+    private Crownwood.DotNetMagic.Controls.TabPage tpObject;
+    private Crownwood.DotNetMagic.Controls.TabPage tpSSL;
 
 		public MySqlUserSecurityEditor(ISecurityManager securityManager)
 			: base(securityManager)
@@ -70,9 +70,9 @@ namespace JallaRel.DbTools.Security.MySql
 		/// </summary>
 		private void InitializeComponent()
 		{
-      this.tpSystem = new JallaRel.DbTools.Security.OtheUserTabPage();
-      this.tpObject = new JallaRel.DbTools.Security.OtheUserTabPage();
-      this.tpSSL = new JallaRel.DbTools.Security.OtheUserTabPage();
+      this.tpSystem = new Crownwood.DotNetMagic.Controls.TabPage();
+      this.tpObject = new Crownwood.DotNetMagic.Controls.TabPage();
+      this.tpSSL = new Crownwood.DotNetMagic.Controls.TabPage();
       this.tpSystem.SuspendLayout();
       this.tpObject.SuspendLayout();
       this.tpSSL.SuspendLayout();
@@ -80,7 +80,7 @@ namespace JallaRel.DbTools.Security.MySql
       // 
       // tabControl.TabPages
       // 
-      this.tabControl.TabPages.AddRange(new JallaRel.DbTools.Security.OtheUserTabPage[] {
+      this.tabControl.TabPages.AddRange(new Crownwood.DotNetMagic.Controls.TabPage[] {
             this.tpSSL,
             this.tpSystem,
             this.tpObject});

@@ -52,6 +52,12 @@ namespace JallaRel.DbTools.DbObjects
 		}
 
 		[Browsable(false)]
+		/// <summary>The object type of the items; the same as DbObjectTypeName.</summary>
+		public string ItemType
+		{
+			get { return dbObjectTypeName; }
+		}
+
 		public string DbObjectTypeName
 		{
 			get

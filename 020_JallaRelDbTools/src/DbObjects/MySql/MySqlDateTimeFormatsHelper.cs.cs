@@ -88,7 +88,11 @@ namespace JallaRel.DbTools.DbObjects.MySql
         /// <summary>
         /// YEAR_MONTH
         /// </summary>
-        YEAR_MONTH = 0x080000
+        YEAR_MONTH = 0x080000,
+        /// <summary>
+        /// Every unit above: the units an interval editor offers unless told otherwise.
+        /// </summary>
+        All = 0x0FFFFF
     }
 
     /// <summary>

@@ -139,5 +139,12 @@ namespace JallaRel.DbTools
 		public static readonly string ProjectOptionsPage = Prefix + "ProjectOptionsPage";
 		public static readonly string ProjectProgressPage = Prefix + "ProjectProgressPage";
 		public static readonly string ProjectObjectsPage = Prefix + "ProjectObjectsPage";
+		public static readonly string ProjectNewConfigurationForm = Prefix + "ProjectNewConfigurationForm";
+		public static readonly string ProjectConfigurationManager = Prefix + "ProjectConfigurationManager";
+		public static readonly string SummaryWindow = Prefix + "SummaryWindow";
+		public static readonly string OptionsEnvironmentOutput = Prefix + "Options.Environment.Output";
+		public static readonly string OptionsTextEditorAdvanced = Prefix + "Options.TextEditor.Advanced";
+		public static readonly string OptionsDataEditorFormat = Prefix + "Options.DataEditor.Format";
+		public static readonly string OptionsSchemaComparer = Prefix + "Options.SchemaComparer";
 	}
 }

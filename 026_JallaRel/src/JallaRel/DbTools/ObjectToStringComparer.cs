@@ -3,7 +3,7 @@ using System.Collections;
 
 namespace JallaRel.DbTools
 {
-	internal sealed class ObjectToStringComparer : IStringComparer, IComparer
+	public sealed class ObjectToStringComparer : IStringComparer, IComparer
 	{
 		private bool ignoreCase = true;
 

@@ -5,18 +5,13 @@ namespace Devart.SytaTor
 {
 	/// <summary>
 	/// The shell's options page base: 009's BaseOptionsControl (built in 011) with what the later
-	/// pages add, the page's help keyword and AdjustControls, which lays the page out for the fixed
+	/// pages add: AdjustControls, which lays the page out for the fixed
 	/// page size of a hosting IDE when the page loads.
 	/// </summary>
 	public class BaseOptionsControl : JallaRel.DbTools.BaseOptionsControl
 	{
 		/// <summary>The size of an options page in a hosting IDE.</summary>
 		public static readonly Size DefaultPageSize = new Size(432, 271);
-
-		public virtual string HelpKeyword
-		{
-			get { return null; }
-		}
 
 		protected virtual void AdjustControls()
 		{

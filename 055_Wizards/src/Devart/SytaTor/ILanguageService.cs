@@ -7,6 +7,9 @@ namespace Devart.SytaTor
     public interface ILanguageService
     {
         ICodeFormatter CreateFormatter();
+
+        /// <summary>A text source that highlights the provider's language, for a text editor's Source.</summary>
+        object CreateSource();
     }
 
     /// <summary>

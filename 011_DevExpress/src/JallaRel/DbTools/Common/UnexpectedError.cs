@@ -308,7 +308,9 @@ public class UnexpectedError
 	private static void GetOSInformation(StringBuilder env)
 	{
 		env.AppendFormat("{1}System Information{2}{0}", Environment.NewLine, UnexpectedError.rHeaderSeparator, UnexpectedError.rEnvSeparator);
-		GetEnvironment(env);
+		// The processor and memory figures come from Windows calls that other systems lack.
+		if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+			GetEnvironment(env);
 		env.Append(Environment.NewLine);
 
 		RegistryKey key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion");
@@ -525,6 +527,38 @@ public class UnexpectedError
 		}
 	}
     #endregion Support
+
+	private readonly StringBuilder report;
+	private readonly string productName = Application.ProductName;
+
+	/// <summary>A report of one error, shown inside the owner's own window rather than in the error dialog.</summary>
+	public UnexpectedError(Exception error, Control owner, bool trial, bool isTerminating, bool adviseRestart)
+	{
+		report = CreateMessage(error, owner != null ? owner.Text : null, Assembly.GetEntryAssembly() ?? typeof(UnexpectedError).Assembly, trial);
+		SaveReport(UnexpectedError.rFileName, report);
+	}
+
+	/// <summary>When set, SendErrorReport first asks the user for the steps and comments to add.</summary>
+	public bool SpecifyAdditionalInfo { get; set; }
+
+	/// <summary>A read-only box showing the report.</summary>
+	public Control CreateErrorContentControl()
+	{
+		return new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false, Height = 200, Left = 8, Text = report.ToString() };
+	}
+
+	public void SendErrorReport()
+	{
+		string message = report.ToString();
+		if (SpecifyAdditionalInfo)
+		{
+			AdditionalInfoForm infoForm = new AdditionalInfoForm();
+			if (infoForm.ShowDialog() != DialogResult.Yes)
+				return;
+			message = string.Format("Steps to reproduce the error:{0}{1}{0}{0}User comments:{0}{2}{0}{0}{0}{3}", Environment.NewLine, infoForm.Steps, infoForm.Comments, message);
+		}
+		SendMail.Send(string.Empty, "Devart Support", productName + " user", productName + " Error Report", message, null, IntPtr.Zero);
+	}
 }
 
 #endregion UnexpectedError

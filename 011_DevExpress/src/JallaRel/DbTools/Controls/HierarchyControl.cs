@@ -14,16 +14,10 @@ namespace JallaRel.DbTools.Controls
 	public class HierarchyControl : CustomTreeView, IHierarchyWindow
 	{
 		/// <summary>The selected nodes, by index; Count and Length are the same number.</summary>
-		public class NodeList : ReadOnlyCollectionBase
+		public class NodeList : System.Collections.ObjectModel.ReadOnlyCollection<INode>
 		{
-			internal NodeList(IList nodes)
+			internal NodeList(IList nodes) : base(new System.Collections.Generic.List<INode>(System.Linq.Enumerable.Cast<INode>(nodes)))
 			{
-				InnerList.AddRange(nodes);
-			}
-
-			public INode this[int index]
-			{
-				get { return (INode)InnerList[index]; }
 			}
 
 			public int Length
@@ -58,6 +52,10 @@ namespace JallaRel.DbTools.Controls
 		public event EventHandler Lock;
 		public event EventHandler Unlock;
 		public event EventHandler RefreshInvoked;
+		/// <summary>Raised when a node's data is put on the clipboard or dragged.</summary>
+		public event DataObjectCreatedEventHandler DataObjectCreated;
+		/// <summary>Raised before the children of a node are first asked for.</summary>
+		public event EventHandler<HierarchyUnfoldingEventArgs> HierarchyUnfolding;
 
 		public bool HasHierarchies
 		{
@@ -114,6 +112,59 @@ namespace JallaRel.DbTools.Controls
 					selected.Add(node);
 				return new NodeList(selected);
 			}
+		}
+
+		System.Collections.Generic.IList<INode> IHierarchyWindow.SelectedNodes
+		{
+			get { return SelectedNodes; }
+		}
+
+		/// <summary>The tree stand-in selects one node at a time, so this only records the wish.</summary>
+		public bool MultipleSelect
+		{
+			get { return SelectMode == SelectMode.Multiple; }
+			set { SelectMode = value ? SelectMode.Multiple : SelectMode.Single; }
+		}
+
+		public void CollapseNode(INode node)
+		{
+			Node treeNode = FindTreeNode(node);
+			if (treeNode != null)
+				treeNode.Collapse();
+		}
+
+		/// <summary>Reads every shown node's text again from its node.</summary>
+		public void UpdateNodesText()
+		{
+			foreach (DictionaryEntry entry in treeNodes)
+				((Node)entry.Value).Text = ((INode)entry.Key).Text;
+		}
+
+		/// <summary>Puts the selected node's data (or its text) on the clipboard.</summary>
+		public void CopyNodes()
+		{
+			object data = CreateNodeData(GetSelectedNode());
+			if (data != null)
+				Clipboard.SetDataObject(data, true);
+		}
+
+		private object CreateNodeData(INode node)
+		{
+			if (node == null)
+				return null;
+			IHierarchyDropSource source = node as IHierarchyDropSource;
+			object data = source != null && source.HasDataObject ? (object)source.CreateDataObject() : node.Text;
+			if (data != null && DataObjectCreated != null)
+				DataObjectCreated(node.ParentHierarchy, new DataObjectCreatedArgs(node, data));
+			return data;
+		}
+
+		protected override void OnItemDrag(ItemDragEventArgs e)
+		{
+			base.OnItemDrag(e);
+			object data = CreateNodeData(GetSelectedNode());
+			if (data != null)
+				DoDragDrop(data, DragDropEffects.Copy | DragDropEffects.Move);
 		}
 
 		public bool CanNavigateBack
@@ -394,6 +445,8 @@ namespace JallaRel.DbTools.Controls
 		{
 			if (e.Node == null || e.Node.Tag == null)
 				return;
+			if (HierarchyUnfolding != null)
+				HierarchyUnfolding(this, new HierarchyUnfoldingEventArgs((INode)e.Node.Tag));
 			LoadChildren(e.Node);
 			((INode)e.Node.Tag).IsExpanded = true;
 		}

@@ -41,6 +41,8 @@ namespace JallaRel.DbTools.DbObjects
 		protected bool shouldDropBeforeAlter;
 		/// <summary>How many statements the last ApplyChanges ran before it ended or failed.</summary>
 		protected int executedStatementsCounter;
+		/// <summary>Set by editors whose objects may have an empty name (a MySQL account).</summary>
+		protected bool supportEmptyName;
 
 		private DbObject dbObject;
 		private string helpKeyword = string.Empty;
@@ -88,6 +90,10 @@ namespace JallaRel.DbTools.DbObjects
 		{
 			this.document = document;
 			Reload(dbObject);
+			// The page of the tab shown first (a security editor's general page) is created here;
+			// the others when their tab is selected.
+			if (tabControl.SelectedTab != null)
+				OnTabPageChanged(tabControl.SelectedTab);
 		}
 
 		/// <summary>
@@ -106,7 +112,7 @@ namespace JallaRel.DbTools.DbObjects
 
 		public virtual bool ConfirmApplyChanges()
 		{
-			if (localObject.Name == string.Empty)
+			if (localObject.Name == string.Empty && !supportEmptyName)
 			{
 				ServiceManager.Messages.ShowWarning(this, ErrorsRes.DbObjectEditor_EmptyName);
 				edName.Focus();

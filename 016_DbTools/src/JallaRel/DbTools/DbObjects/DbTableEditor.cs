@@ -260,6 +260,19 @@ namespace JallaRel.DbTools.DbObjects
 				&& currentInstance.editorPages[currentInstance.tpIndexes] is DbTableIndexesEditorPage;
 		}
 
+		/// <summary>
+		/// Brings up the constraints tab and adds a constraint of the type (as the table's
+		/// CreateConstraint names it) there.
+		/// </summary>
+		public void AddConstraint(string type)
+		{
+			tabControl.SelectedTab = tpConstraints;
+			LoadEditorPage(tpConstraints);
+			DbTableConstraintsEditorPage page = editorPages[tpConstraints] as DbTableConstraintsEditorPage;
+			if (page != null)
+				page.AddConstraint(type);
+		}
+
 		private bool readOnlyColumns
 		{
 			get { return localObject == null || !LocalTable.Editable; }

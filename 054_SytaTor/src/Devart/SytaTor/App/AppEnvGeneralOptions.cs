@@ -306,6 +306,12 @@ namespace Devart.SytaTor.App
     /// </summary>
     internal sealed class AppShellOptionGroup : OptionGroup
     {
+        /// <summary>The callers name this group "Shell".</summary>
+        public override string Id
+        {
+            get { return "Shell"; }
+        }
+
         [DefaultValue(true), Persistent]
         public bool ShowSplash = true;
         [DefaultValue(true), Persistent]
