@@ -89,7 +89,11 @@ namespace Crownwood.DotNetMagic.Controls
         public Color ButtonColor { get; set; }
         public Color ButtonColorExtra1 { get; set; }
         public Color ButtonColorExtra2 { get; set; }
-        public bool ParentColor { get; set; }
+        public Color ParentColor { get; set; }
+        public Color InactiveBorderColor { get; set; }
+        public Color InactiveForeColor { get; set; }
+        public Color SelectedBackColor { get; set; }
+        public Color SelectedBorderColor { get; set; }
     }
 
     public class TabPageCollection : CollectionBase

@@ -298,8 +298,12 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			// 
 			this.tpEvent.ImageIndex = 1;
 			this.tpEvent.InactiveBackColor = System.Drawing.Color.Empty;
+			this.tpEvent.InactiveBorderColor = System.Drawing.Color.Empty;
+			this.tpEvent.InactiveForeColor = System.Drawing.Color.Empty;
 			this.tpEvent.Location = new System.Drawing.Point(1, 30);
 			this.tpEvent.Name = "tpEvent";
+			this.tpEvent.SelectedBackColor = System.Drawing.Color.Empty;
+			this.tpEvent.SelectedBorderColor = System.Drawing.Color.Empty;
 			this.tpEvent.SelectedForeColor = System.Drawing.Color.Empty;
 			this.tpEvent.Size = new System.Drawing.Size(326, 265);
 			this.tpEvent.TabIndex = 3;

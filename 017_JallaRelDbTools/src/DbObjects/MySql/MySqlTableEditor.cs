@@ -108,6 +108,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			this.tpOptions.ButtonColorExtra2 = System.Drawing.Color.Empty;
 			this.tpOptions.Location = new System.Drawing.Point(0, 30);
 			this.tpOptions.Name = "tpOptions";
+			this.tpOptions.ParentColor = System.Drawing.Color.Empty;
 			this.tpOptions.SelectedForeColor = System.Drawing.Color.Empty;
 			this.tpOptions.Size = new System.Drawing.Size(392, 314);
 			this.tpOptions.SplitterColor = System.Drawing.Color.Empty;
