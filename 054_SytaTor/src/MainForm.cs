@@ -66,7 +66,7 @@ internal sealed class MainForm : Form, Devart.SytaTor.IMainForm
 		barManager.UseF10KeyForMenu = false;
 
 		// set up an icon for the main form
-		Icon = new Icon(Assembly.GetEntryAssembly().GetManifestResourceStream("App.ico"));
+		Icon = new Icon(typeof(MainForm).Assembly.GetManifestResourceStream("App.ico"));
 		// Starting size is 80% of the primary screen's working area, e.g. 1920x1040 gives
 		// 1536x832; CreateHandle may later replace it with the saved placement.
 		this.Width = Screen.PrimaryScreen.WorkingArea.Width * 80 / 100;

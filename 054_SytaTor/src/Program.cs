@@ -93,6 +93,7 @@ internal static class Program
 		ServiceManager.AddService(typeof(IMessageService), new MessageService());
 		ServiceManager.AddService(typeof(IOptionService), new OptionsProvider());
 		ServiceManager.AddService(typeof(IFileChangeService), new FileChangeService());
+		ServiceManager.AddService(typeof(IAsyncOperationService), new JallaRel.DbTools.AsyncOperationService());
 		ServiceManager.AddService(typeof(IWaitService), new WaitService());
 		ServiceManager.AddService(typeof(IWindowService), new AppWindowService());
 		ServiceManager.AddService(typeof(IUIShellService), new UIShellService());

@@ -112,6 +112,13 @@ namespace JallaRel.Common
 		public static extern int CallNextHookEx(IntPtr hook, int nCode, IntPtr wParam, IntPtr lParam);
 		[DllImport("user32.dll")]
 		public static extern bool IsWindowUnicode(IntPtr hWnd);
+		[DllImport("user32.dll", EntryPoint = "PeekMessage")]
+		private static extern bool NativePeekMessage(ref NativeMethods.Message msg, IntPtr hWnd, uint filterMin, uint filterMax, uint remove);
+		/// <summary>Takes a queued message; off Windows the queue is Mono's own, so none is found.</summary>
+		public static bool PeekMessage(ref NativeMethods.Message msg, IntPtr hWnd, uint filterMin, uint filterMax, uint remove)
+		{
+			return IsWindows && NativePeekMessage(ref msg, hWnd, filterMin, filterMax, remove);
+		}
 		public static int IsWindowVisible(IntPtr hWnd)
 		{
 			if (IsWindows)
@@ -328,6 +335,19 @@ namespace JallaRel.Common
 	/// </summary>
 	public static class NativeMethods
 	{
+		/// <summary>A queued window message (MSG).</summary>
+		[StructLayout(LayoutKind.Sequential)]
+		public struct Message
+		{
+			public IntPtr hWnd;
+			public int message;
+			public IntPtr wParam;
+			public IntPtr lParam;
+			public int time;
+			public int pt_x;
+			public int pt_y;
+		}
+
 		[StructLayout(LayoutKind.Sequential)]
 		public struct SYSTEMINFO
 		{

@@ -130,7 +130,7 @@ namespace DevExpress.XtraEditors
             try { EditValue = v; } finally { updating = false; }
             IsModified = true;
         }
-        public override string Text { get { return box.Text; } set { base.Text = value; } }
+        public override string Text { get { return box != null ? box.Text : base.Text; } set { base.Text = value; } }
         protected internal override void UpdateDisplay()
         {
             if (box == null) return;
