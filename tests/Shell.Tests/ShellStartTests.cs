@@ -11,6 +11,8 @@ namespace Shell.Tests
         [Fact]
         public void MainFormComesUpWithItsMenusAndTheProjectsModule()
         {
+            // The program starts with no services; other tests of the run may have added some.
+            ServiceManager.RemoveAllServices();
             Assembly shell = Assembly.Load("054_SytaTor");
             object commandLine = Activator.CreateInstance(shell.GetType("CommandLineParser"), '/');
             MethodInfo start = shell.GetType("Program").GetMethod("Start", BindingFlags.Static | BindingFlags.NonPublic);
