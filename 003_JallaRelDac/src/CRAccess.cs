@@ -650,7 +650,7 @@ namespace JallaRel.Dac
 	}
 	
 	[TUnitName("JallaRel.Dac.CRAccess")]
-	public class TParamDescs : TDAList 
+	public partial class TParamDescs : TDAList 
 	{
 		#region Consts
 		#endregion
@@ -734,7 +734,7 @@ namespace JallaRel.Dac
 	}
 	
 	[TUnitName("JallaRel.Dac.CRAccess")]
-	public class TParamDesc : System.IDisposable 
+	public partial class TParamDesc : System.IDisposable 
 	{
 		#region Delphi Approximation
 		protected internal string FName;
@@ -1076,7 +1076,7 @@ namespace JallaRel.Dac
 	}
 	
 	[TUnitName("JallaRel.Dac.CRAccess")]
-	public abstract class TCRCursor : TSharedObject 
+	public abstract partial class TCRCursor : TSharedObject 
 	{
 		#region Consts
 		#endregion

@@ -12,7 +12,7 @@ namespace JallaRel.Dac
   /// Abstract record set that runs its command and keeps fetched rows in a linked list walked by
   /// FirstItem, LastItem and CurrentItem. Subclasses supply the command through CreateCommand.
   /// </summary>
-  public abstract class TCRRecordSet : TMemData
+  public abstract partial class TCRRecordSet : TMemData
   {
     protected internal TCRCommand FCommand;
     protected internal bool FUniDirectional;
@@ -178,7 +178,7 @@ namespace JallaRel.Dac
       }
     }
 
-    public override TFieldDesc.FieldDescClass GetFieldDescType()
+    public override TFieldDesc.bb GetFieldDescType()
     {
       var Result = TCRFieldDesc.CRFieldDescClass.Instance;
       return Result;
@@ -711,7 +711,7 @@ namespace JallaRel.Dac
   /// <summary>
   /// Field description that caches its normalized column name, both unquoted and quoted.
   /// </summary>
-  public class TCRFieldDesc : TFieldDesc
+  public partial class TCRFieldDesc : TFieldDesc
   {
     protected internal TCRTableInfo FTableInfo;
     /// <summary>

@@ -15,7 +15,7 @@ namespace JallaRel.Dac
   /// FieldType, so the two always stay in step.
   /// </summary>
   [TUnitName("JallaRel.Dac.DALoader")]
-  public class TDAColumn : TCollectionItem
+  public partial class TDAColumn : TCollectionItem
   {
     internal string FName;
     internal TFieldType FFieldType = default(TFieldType);

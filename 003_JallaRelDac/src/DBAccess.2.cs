@@ -14,7 +14,7 @@ namespace JallaRel.Dac
   /// field's old value instead of the current one, and ParamIndex records the parameter's position.
   /// </summary>
   [TUnitName("JallaRel.Dac.DBAccess")]
-  public class TDAParamInfo : TCollectionItem
+  public partial class TDAParamInfo : TCollectionItem
   {
     protected internal TField FField = default(TField);
     protected internal bool FOld = false;

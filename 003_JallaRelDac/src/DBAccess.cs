@@ -5,7 +5,7 @@ namespace JallaRel.Dac
 {
 
 [Borland.Delphi.TUnitNameAttribute("JallaRel.Dac.DBAccess")]
-public class TDATransactions : TDAList
+public partial class TDATransactions : TDAList
 {
   internal TDATransaction GetItems(int Index)
   {
@@ -28,7 +28,7 @@ public class TDATransactions : TDAList
 }
 
 [Borland.Delphi.TUnitNameAttribute("JallaRel.Dac.DBAccess")]
-public class TDAConnections : TDAList
+public partial class TDAConnections : TDAList
 {
   internal TCustomDAConnection GetItems(int Index)
   {
@@ -50,7 +50,7 @@ public class TDAConnections : TDAList
 }
 
 [Borland.Delphi.TUnitNameAttribute("JallaRel.Dac.DBAccess")]
-public class EDAError : Borland.Vcl.EDatabaseError
+public partial class EDAError : Borland.Vcl.EDatabaseError
 {
   protected internal int FErrorCode;
   /// <summary>

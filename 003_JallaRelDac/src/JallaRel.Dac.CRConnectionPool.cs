@@ -161,7 +161,7 @@ namespace JallaRel.Dac
     /// connections.
     /// </summary>
     [TUnitName("JallaRel.Dac.CRConnectionPool")]
-    public class TValidateThread : TThread
+    public partial class TValidateThread : TThread
     {
         internal TCRConnectionPoolManager FManager;
         internal TEvent FEvent;

@@ -7,7 +7,7 @@ namespace JallaRel.Dac {
     using JallaRel.Dac.Units;
     
     [Borland.Delphi.TUnitNameAttribute("JallaRel.Dac.DBAccess")]
-    public class TDADataSetService : TDataSetService {
+    public partial class TDADataSetService : TDataSetService {
         protected internal TCustomDADataSet FDataSet;
         protected internal TDADataSetUpdater FUpdater;
         protected internal TDASQLGenerator FSQLGenerator;

@@ -26,7 +26,7 @@ namespace JallaRel.Dac {
 		public virtual void Dispose() {
 			if (!Disposed_) {
 				Clear();
-				FThreadSafetyCS.Free();
+				FThreadSafetyCS?.Free();
 				Disposed_ = true;
 			}
 		}
@@ -57,7 +57,7 @@ namespace JallaRel.Dac {
 						// A freed small buffer keeps the free-list link in its first data bytes,
 						// so popping it reads the next entry from there.
 						FSmallTab[divSize - 1] = Marshal.ReadIntPtr(result);
-						IntPtr temp = (IntPtr)((int)result - 2);
+						IntPtr temp = (IntPtr)((long)result - 2);
 						// Freed buffers hold a count of 100, so adding one brings the count back
 						// to the live value of 101.
 						Marshal.WriteInt16(temp, (short)(Marshal.ReadInt16(temp) + 1));
@@ -67,25 +67,25 @@ namespace JallaRel.Dac {
 					// Pool blocks are 16384 bytes with 16380 usable after the link to the previous
 					// block. FFree counts the unused bytes at the tail of the newest block.
 					if ((nint)FRoot == IntPtr.Zero) {
-						FRoot = (PBlock)Marshal.AllocHGlobal(16384);
+						FRoot = (PBlock)Marshal.AllocHGlobal(16380 + sizeof(PBlock));
 						FRoot.Next = (PBlock)IntPtr.Zero;
 						FFree = 16380;
 					} else if (FFree < Size + 4 + 2) {
-						IntPtr temp = (IntPtr)((int)(nint)FRoot + sizeof(PBlock) + 16380 - FFree);
+						IntPtr temp = (IntPtr)((long)(nint)FRoot + sizeof(PBlock) + 16380 - FFree);
 						divSize = (FFree - 4 - 2) / 8;
 						Marshal.WriteInt32(temp, divSize << 3);
-						temp = (IntPtr)((int)temp + 4);
+						temp = (IntPtr)((long)temp + 4);
 						Marshal.WriteInt16(temp, (short)101);
-						temp = (IntPtr)((int)temp + 2);
+						temp = (IntPtr)((long)temp + 2);
 						int zero_based = divSize;
 						Marshal.WriteIntPtr(temp, FSmallTab[zero_based - 1]);
 						FSmallTab[zero_based - 1] = temp;
 						PBlock tempRoot = FRoot;
-						FRoot = (PBlock)Marshal.AllocHGlobal(16384);
+						FRoot = (PBlock)Marshal.AllocHGlobal(16380 + sizeof(PBlock));
 						FRoot.Next = tempRoot;
 						FFree = 16380;
 					}
-					result = (IntPtr)((int)(nint)FRoot + sizeof(PBlock) + 16380 - FFree);
+					result = (IntPtr)((long)(nint)FRoot + sizeof(PBlock) + 16380 - FFree);
 					Marshal.WriteInt32(result, Size);
 					// Each small buffer takes its rounded size plus the 6 header bytes. A 16-byte
 					// class takes 22 bytes.
@@ -97,22 +97,22 @@ namespace JallaRel.Dac {
 					if (FFree < 14) {
 						Marshal.WriteInt32(result, Marshal.ReadInt32(result) + (FFree & -8));
 						PBlock tempRoot = FRoot;
-						FRoot = (PBlock)Marshal.AllocHGlobal(16384);
+						FRoot = (PBlock)Marshal.AllocHGlobal(16380 + sizeof(PBlock));
 						FRoot.Next = tempRoot;
 						FFree = 16380;
 					}
-					result = (IntPtr)((int)result + 4);
+					result = (IntPtr)((long)result + 4);
 				} else {
 					// Large buffers get their own allocation with the same 6-byte header, and
 					// DisposeBuf frees them from the header start. SysGetMem records that at least
 					// one such buffer was made.
 					result = Marshal.AllocHGlobal(Size + 2 + 4);
 					Marshal.WriteInt32(result, Size);
-					result = (IntPtr)((int)result + 4);
+					result = (IntPtr)((long)result + 4);
 					FSysGetMem = true;
 				}
 				Marshal.WriteInt16(result, (short)101);
-				result = (IntPtr)((int)result + 2);
+				result = (IntPtr)((long)result + 2);
 
 				return result;
 			} finally {
@@ -138,7 +138,7 @@ namespace JallaRel.Dac {
 			// Trim removes trailing spaces only, and it can shorten the string down to zero
 			// length.
 			if (Trim) {
-				for (IntPtr i = (IntPtr)((int)Str + Len - 1); Len > 0 && Marshal.ReadByte(i) == 32; i = (IntPtr)((int)i - 1), Len--) {}
+				for (IntPtr i = (IntPtr)((long)Str + Len - 1); Len > 0 && Marshal.ReadByte(i) == 32; i = (IntPtr)((long)i - 1), Len--) {}
 			}
 
 			IntPtr newStr = NewBuf(Len + 1);
@@ -161,7 +161,7 @@ namespace JallaRel.Dac {
 			}
 
 			if (Trim) {
-				for (IntPtr i = (IntPtr)((int)Str + ((Len - 1) << 1)); Len > 0 && Marshal.ReadInt16(i) == 32; i = (IntPtr)((int)i - 2), Len--) {}
+				for (IntPtr i = (IntPtr)((long)Str + ((Len - 1) << 1)); Len > 0 && Marshal.ReadInt16(i) == 32; i = (IntPtr)((long)i - 2), Len--) {}
 			}
 
 			IntPtr newStr = NewBuf((Len + 1) << 1);
@@ -196,7 +196,7 @@ namespace JallaRel.Dac {
 					FThreadSafetyCS.Acquire();
 				}
 				try {
-					IntPtr info = (IntPtr)((int)Buf - 2);
+					IntPtr info = (IntPtr)((long)Buf - 2);
 					var refCount = (ushort)(uint)Marshal.ReadInt16(info);
 					if (refCount < 101) {
 						DelphiSystem.Assert("DisposeBuf failed", "D:\\Projects\\Delphi\\Dac\\Source\\MemData.pas", 7619);
@@ -206,7 +206,7 @@ namespace JallaRel.Dac {
 						// The size comes from the buffer's own header. Small sizes are multiples
 						// of 8, so the class computed here matches the one used when the buffer
 						// was allocated.
-						int blockSize = Marshal.ReadInt32((IntPtr)((int)info - 4));
+						int blockSize = Marshal.ReadInt32((IntPtr)((long)info - 4));
 						int divSize = (blockSize + 8 - 1) / 8;
 						if (divSize == 0) {
 							DelphiSystem.Assert("SmallTab in DisposeBuf failed", "D:\\Projects\\Delphi\\Dac\\Source\\MemData.pas", 7624);
@@ -216,7 +216,7 @@ namespace JallaRel.Dac {
 							Marshal.WriteIntPtr(Buf, FSmallTab[zeroBasedDivSize - 1]);
 							FSmallTab[zeroBasedDivSize - 1] = Buf;
 						} else {
-							Marshal.FreeHGlobal((IntPtr)((int)info - 4));
+							Marshal.FreeHGlobal((IntPtr)((long)info - 4));
 						}
 					} else {
 						Marshal.WriteInt16(info, (short)(refCount - 1));
@@ -235,7 +235,7 @@ namespace JallaRel.Dac {
 		/// </summary>
 		public void AddRef(IntPtr Buf) {
 			if (Buf != IntPtr.Zero) {
-				IntPtr info = (IntPtr)((int)Buf - 2);
+				IntPtr info = (IntPtr)((long)Buf - 2);
 				var refCount = (ushort)(uint)Marshal.ReadInt16(info);
 				if (refCount < 101) {
 					DelphiSystem.Assert("AddRefStr failed", "D:\\Projects\\Delphi\\Dac\\Source\\MemData.pas", 7655);

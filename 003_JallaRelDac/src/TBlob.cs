@@ -391,7 +391,7 @@ namespace JallaRel.Dac
                 this.CheckValid();
                 this.Test = 0;
                 this.FData.Free();
-                this.FRollback.Free();
+                this.FRollback?.Free();
                 base.Dispose();
                 this.Disposed_ = true;
             }

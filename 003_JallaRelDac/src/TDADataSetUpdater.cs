@@ -17,7 +17,7 @@ using DBAccess = JallaRel.Dac.Units.DBAccess;
 namespace JallaRel.Dac
 {
 	[TUnitName("JallaRel.Dac.DBAccess")]
-	public class TDADataSetUpdater : TDataSetUpdater, IDisposable
+	public partial class TDADataSetUpdater : TDataSetUpdater, IDisposable
 	{
 		protected internal TCustomDADataSet FDataSet;
 		protected internal TDADataSetService FDataSetService;

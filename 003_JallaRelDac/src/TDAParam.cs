@@ -8,7 +8,7 @@ using Borland.Delphi;
 namespace JallaRel.Dac
 {
 	[Borland.Delphi.TUnitNameAttribute("JallaRel.Dac.DBAccess")]
-	public class TDAParam: Borland.Vcl.TParam
+	public partial class TDAParam: Borland.Vcl.TParam
 	{
 		
 		internal int FSize;

@@ -491,7 +491,7 @@ namespace JallaRel.Dac
         }
         protected internal virtual void DefineProperties(TFiler Filer)
         {
-            at local_1;
+            ObjectFilerHolder local_1;
             local_1.Filer = Filer;
             TComponentHelper.DefineProperties(this, local_1.Filer);
             local_1.Filer.DefineProperty("MacroData", new TReaderProc(this.ReadMacroData), new TWriterProc(this.WriteMacroData), IsMacroDataStored(this, ref local_1));
@@ -504,7 +504,7 @@ namespace JallaRel.Dac
         /// Macro data is stored when it differs from the inherited form, or when there is no
         /// ancestor and at least one macro exists.
         /// </summary>
-        private static bool IsMacroDataStored(TDAScript Self, ref at Frame)
+        private static bool IsMacroDataStored(TDAScript Self, ref ObjectFilerHolder Frame)
         {
             bool result;
             if (Frame.Filer.Ancestor != null)

@@ -2380,7 +2380,7 @@ namespace JallaRel.Dac
 		{
 			// A lookup table decides the result when either bookmark is zero. The value 2 means
 			// both are present, and the order is then compared to give -1, 0 or 1.
-			int num = l.RetCodes[((nint)Bookmark1 == System.IntPtr.Zero) ? 1 : 0, ((nint)Bookmark2 == System.IntPtr.Zero) ? 1 : 0];
+			int num = MemDataConsts.RetCodes[((nint)Bookmark1 == System.IntPtr.Zero) ? 1 : 0, ((nint)Bookmark2 == System.IntPtr.Zero) ? 1 : 0];
 			if (num == 2)
 			{
 				if (Bookmark1.Order >= Bookmark2.Order)
@@ -3177,7 +3177,7 @@ namespace JallaRel.Dac
 			return result2;
 		}
 
-		private static bool MatchesMask(string St, string Mask)
+		internal static bool MatchesMask(string St, string Mask)
 		{
 			f GStruc;
 			GStruc.Mask = Mask;

@@ -38,10 +38,10 @@ namespace JallaRel.Oracle
         static OracleLexem()
         {
             //add symbols
-            symbols = new Hashtable(SqlLexem.symbols);
+            symbols = new Hashtable(JallaRel.DbTools.Utils.SqlLexem.Symbols);
 
             //add keywords
-            keywords = new Hashtable(SqlLexem.keywords);
+            keywords = new Hashtable(JallaRel.DbTools.Utils.SqlLexem.Keywords);
             // Add throws on a key already present, so a word SqlLexem.keywords already holds would
             // make type initialization fail. The copy uses the default case-sensitive comparer, so
             // lookups must pass upper-case text.

@@ -137,7 +137,7 @@ internal class OracleColumnEditorForm : DbColumnEditorForm
       return base.CanPrecision() || ((!ReadOnly) && ((OracleColumnType)GetOracleColumn().DataType).IsInterval);
     }
 
-    protected override void OnPrecisionValueChanged()
+    protected virtual void OnPrecisionValueChanged()
     {
       base.OnPrecisionValueChanged ();
       // For FLOAT, a precision change can alter which inputs apply, so the controls are

@@ -10,7 +10,7 @@ using JallaRel.DbTools.Oracle;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools;
-using JallaRel.DbTools.ServiceManager;
+using ServiceManager = JallaRel.DbTools.ServiceManager;
 using JallaRel.DbTools.DbEditors;
 
 	/// <summary>

@@ -7,7 +7,7 @@ using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.DbObjects.Oracle;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.Controls;
-using JallaRel.DbTools.ServiceManager;
+using ServiceManager = JallaRel.DbTools.ServiceManager;
 using System.Data;
 
 	/// <summary>

@@ -1,3 +1,4 @@
+using JallaRel.DbTools;
 using JallaRel.DbTools.Utils;
 
 internal class OracleHelpKeywords: CommonHelpKeywords

@@ -9,7 +9,7 @@ using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.DbObjects.Oracle;
 using JallaRel.DbTools.Utils;
-using JallaRel.DbTools.ServiceManager;
+using ServiceManager = JallaRel.DbTools.ServiceManager;
 
 /// <summary>
 /// Editor for an index, either on a table or on a cluster. It adds storage options, partitioning,

@@ -4,7 +4,7 @@ using JallaRel.DbTools;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.DbObjects.Oracle;
 using JallaRel.DbTools.Security;
-using JallaRel.DbTools.ServiceManager;
+using ServiceManager = JallaRel.DbTools.ServiceManager;
 using JallaRel.DbTools.Security.Oracle;
 using JallaRel.DbTools.Utils;
 

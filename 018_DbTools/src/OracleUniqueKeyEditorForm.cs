@@ -4,7 +4,7 @@ using Crownwood.DotNetMagic.Controls;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.DbObjects;
-using JallaRel.DbTools.ServiceManager;
+using ServiceManager = JallaRel.DbTools.ServiceManager;
 using JallaRel.DbTools.DbObjects.Oracle;
 
 /// <summary>

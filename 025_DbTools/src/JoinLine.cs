@@ -1,4 +1,5 @@
 using System;
+using JallaRel.DbTools.QueryBuilder;
 
 /// <summary>
 /// Connector drawn between two table boxes for one join; it keeps the left side bound to the join's

@@ -46,6 +46,15 @@ internal static class FindReplaceHelper
 		searchTarget = provider == null ? null : provider.GetSearchTarget() as EditorBase;
 	}
 
+	/// <summary>Forgets the search target and closes the Find and Replace window, if it is open.</summary>
+	public static void Close()
+	{
+		searchTarget = null;
+		IToolWindow window = ServiceManager.IsServiceLoaded(typeof(IWindowService)) ? FindReplaceWindow : null;
+		if (window != null)
+			window.Close();
+	}
+
 	/// <summary>The document shown in the edit's editor; null for an edit without one.</summary>
 	public static IDocument GetDocument(EditorBase edit)
 	{

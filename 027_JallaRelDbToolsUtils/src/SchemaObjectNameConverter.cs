@@ -70,7 +70,27 @@ namespace JallaRel.DbTools.Utils
 		// Names 017's MySQL editors give: one name, quoted where needed.
 		SeparateBySpace			= NoSplit,
 		QuoteIfNeed				= None,
-		AutoQuote				= None
+		AutoQuote				= None,
+		// Names the Oracle model (021) gives: one name (not split at its dots), or a name quoted where needed.
+		NameWithoutSchema		= NoSplit,
+		NameOnly				= NoSplit,
+		PreserveComplexIdentifiers	= None,
+		AlwaysSafe				= None,
+		AddQuotes				= None,
+		OnlyIfNeeded			= None,
+		OnlyCase				= None,
+		ExceptionIfEmpty		= None,
+		AllowSystemIdentifiers	= None,
+		AllowNonuppercasedIdentifiers	= None,
+		NormalizeInvalidChars	= None,
+		ConvertIfContainsBadChars	= None,
+		RemoveReservedWordInvalidChars	= None,
+		CheckAllCapitals		= None,
+		CheckKeywords			= None,
+		Keyword					= None,
+		FullName				= None,
+		Trim					= None,
+		Default					= None
 	}
 
 	/// <summary>

@@ -3,7 +3,7 @@ using JallaRel.DbTools;
 /// <summary>
 /// Pairs a module's info with its instance. The instance stays null until the module is loaded.
 /// </summary>
-internal class ModuleEntry
+internal class ModuleEntry : IModuleInfo
 {
     #region Fields
     private ModuleInfo _moduleInfo;
@@ -36,5 +36,11 @@ internal class ModuleEntry
     {
         _module = value;
     }
+    #endregion
+    #region IModuleInfo
+    System.Guid IModuleInfo.Id { get { return _moduleInfo.Id; } }
+    string IModuleInfo.Name { get { return _moduleInfo.Name; } }
+    string IModuleInfo.Description { get { return _moduleInfo.Description; } }
+    string IModuleInfo.AssemblyName { get { return _moduleInfo.AssemblyFile; } }
     #endregion
 }

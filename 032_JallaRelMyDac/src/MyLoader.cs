@@ -7,6 +7,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using Borland.Delphi;
 using Borland.Vcl.Units;
+using Math = System.Math;
 using Borland.Vcl;
 using JallaRel.Dac;
 using JallaRel.MyDac;

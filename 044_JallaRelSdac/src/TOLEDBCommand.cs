@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using Borland.Delphi;
 using Borland.Vcl;
 using Borland.Vcl.Units;
+using Math = System.Math;
 using JallaRel.Dac;
 using JallaRel.Dac.Units;
 using JallaRel.Sdac.Units;

@@ -389,7 +389,7 @@ namespace JallaRel.SecureBridge
 	// =========================================================================
 
 	[TUnitName("JallaRel.SecureBridge.ScCipher")]
-	public abstract class TCipher_Blowfish : TSymmetricAlgorithm
+	public abstract partial class TCipher_Blowfish : TSymmetricAlgorithm
 	{
 		/// <summary>
 		/// Only the two words at Offset are processed. The S-box lookups use User indices 0 to 1023

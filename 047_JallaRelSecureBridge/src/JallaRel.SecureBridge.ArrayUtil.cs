@@ -22,6 +22,7 @@ namespace JallaRel.SecureBridge
 				this.FInstanceTypeHandle = typeof(ArrayUtil).TypeHandle;
 			}
 
+			public static ArrayUtilFactory Instance;
 			/// <summary>
 			/// Instance is assigned before ArrayUtil's static constructor runs, so code there can
 			/// use Instance.

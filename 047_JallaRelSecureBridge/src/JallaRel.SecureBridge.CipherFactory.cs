@@ -20,6 +20,7 @@ namespace JallaRel.SecureBridge
 				this.FInstanceTypeHandle = typeof(CipherFactory).TypeHandle;
 			}
 
+			public static CipherFactoryActivator Instance;
 			/// <summary>
 			/// Instance is assigned before CipherFactory's static constructor runs, so code there
 			/// can read Instance.

@@ -22,6 +22,7 @@ namespace JallaRel.SecureBridge
 				this.FInstanceTypeHandle = typeof(EScError).TypeHandle;
 			}
 
+			public static EScErrorFactory General;
 			/// <summary>
 			/// The shared reference is stored in General, not Instance, and is assigned before
 			/// EScError's static constructor runs.

@@ -22,6 +22,7 @@ namespace JallaRel.SecureBridge
 				this.FInstanceTypeHandle = typeof(HashTransformAdapter).TypeHandle;
 			}
 
+			public static HashTransformAdapterFactory Instance;
 			/// <summary>
 			/// Instance is assigned before the adapter's static constructor runs, so code there can
 			/// read Instance.

@@ -20,6 +20,7 @@ namespace JallaRel.SecureBridge
 				this.FInstanceTypeHandle = typeof(MACFactory).TypeHandle;
 			}
 
+			public static MacFactoryActivator Instance;
 			/// <summary>
 			/// Instance is assigned before MACFactory's static constructor runs, so code there can
 			/// read Instance.

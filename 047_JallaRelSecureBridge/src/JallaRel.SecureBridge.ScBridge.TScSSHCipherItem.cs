@@ -30,7 +30,7 @@ namespace JallaRel.SecureBridge
             FAlgorithm = CipherFactory.SSH2NameToAlgorithm(CipherFactory.CipherFactoryActivator.Default, SysUtils.LowerCase(SysUtils.Trim(Value)));
         }
 
-        protected override void AssignTo(MarshalByRefObject Dest)
+        protected internal override void AssignTo(MarshalByRefObject Dest)
         {
             // Only the algorithm is copied to another cipher item; any other destination falls
             // back to the base collection-item assignment.

@@ -30,7 +30,7 @@ namespace JallaRel.SecureBridge
             FAlgorithm = CipherFactory.SSH2NameToPublicKeyAlgorithm(CipherFactory.CipherFactoryActivator.Default, SysUtils.LowerCase(SysUtils.Trim(Value)));
         }
 
-        protected override void AssignTo(MarshalByRefObject Dest)
+        protected internal override void AssignTo(MarshalByRefObject Dest)
         {
             // Only the algorithm is copied to another host-key item; any other destination is
             // handed to the base assignment.

@@ -22,6 +22,7 @@ namespace JallaRel.SecureBridge
 				this.FInstanceTypeHandle = typeof(SocketException).TypeHandle;
 			}
 
+			public static SocketExceptionFactory Instance;
 			/// <summary>
 			/// Instance is set before SocketException's static constructor runs, so that
 			/// constructor can already read Instance.

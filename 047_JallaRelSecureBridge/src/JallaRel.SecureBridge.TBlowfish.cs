@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = TCipher_Blowfish.BlowfishCipherFactory.Instance;
 			}
 
+			public static BlowfishFactory Instance;
 			/// <summary>
 			/// Instance is assigned before TBlowfish's static constructor runs, so code there can
 			/// read Instance.

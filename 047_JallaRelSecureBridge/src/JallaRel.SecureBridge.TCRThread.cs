@@ -25,6 +25,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = __n91075248e8f09c5a3bfe1d5a.__nb235c1e93c71e7796b98d39c;
 			}
 
+			public static TCRThreadFactory Instance;
 			/// <summary>
 			/// Instance is set before the thread type's static constructor runs, so that code can
 			/// already read Instance.

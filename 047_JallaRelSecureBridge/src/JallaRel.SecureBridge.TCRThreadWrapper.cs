@@ -22,6 +22,7 @@ namespace JallaRel.SecureBridge
 				this.FInstanceTypeHandle = typeof(TCRThreadWrapper).TypeHandle;
 			}
 
+			public static TCRThreadWrapperFactory Instance;
 			/// <summary>
 			/// Instance is set before TCRThreadWrapper's static constructor runs, so code there can
 			/// read Instance.

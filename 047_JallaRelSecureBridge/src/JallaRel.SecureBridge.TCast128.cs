@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = TCipher_Cast128.Cast128CipherFactory.Instance;
 			}
 
+			public static Cast128Factory Instance;
 			/// <summary>
 			/// Instance is assigned before TCast128's static constructor runs, so code there can
 			/// read Instance.

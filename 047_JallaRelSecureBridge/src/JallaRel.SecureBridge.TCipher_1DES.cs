@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = TSymmetricAlgorithm.ClassInfo2.Instance;
 			}
 
+			public static SingleDesCipherFactory Instance;
 			static SingleDesCipherFactory()
 			{
 				SingleDesCipherFactory.Instance = new TCipher_1DES.SingleDesCipherFactory();

@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = TCipher_1DES.SingleDesCipherFactory.Instance;
 			}
 
+			public static TripleDesCipherFactory Instance;
 			static TripleDesCipherFactory()
 			{
 				TripleDesCipherFactory.Instance = new TCipher_3DES.TripleDesCipherFactory();

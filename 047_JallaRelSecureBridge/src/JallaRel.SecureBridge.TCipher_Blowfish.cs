@@ -25,6 +25,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = TSymmetricAlgorithm.ClassInfo2.Instance;
 			}
 
+			public static BlowfishCipherFactory Instance;
 			static BlowfishCipherFactory()
 			{
 				BlowfishCipherFactory.Instance = new TCipher_Blowfish.BlowfishCipherFactory();

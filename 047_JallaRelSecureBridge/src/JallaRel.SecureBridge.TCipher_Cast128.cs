@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = TSymmetricAlgorithm.ClassInfo2.Instance;
 			}
 
+			public static Cast128CipherFactory Instance;
 			static Cast128CipherFactory()
 			{
 				Cast128CipherFactory.Instance = new TCipher_Cast128.Cast128CipherFactory();

@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = TSymmetricAlgorithm.ClassInfo2.Instance;
 			}
 
+			public static Rc4CipherFactory Instance;
 			static Rc4CipherFactory()
 			{
 				Rc4CipherFactory.Instance = new TCipher_RC4.Rc4CipherFactory();

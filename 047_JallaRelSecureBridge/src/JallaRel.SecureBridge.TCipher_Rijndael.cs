@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = TSymmetricAlgorithm.ClassInfo2.Instance;
 			}
 
+			public static RijndaelCipherFactory Instance;
 			static RijndaelCipherFactory()
 			{
 				RijndaelCipherFactory.Instance = new TCipher_Rijndael.RijndaelCipherFactory();

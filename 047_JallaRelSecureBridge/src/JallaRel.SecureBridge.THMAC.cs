@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = TKeyedHashAlgorithm.KeyedHashAlgorithmFactory.Instance;
 			}
 
+			public static HmacFactory Instance;
 			/// <summary>
 			/// Instance is assigned before THMAC's static constructor runs, so code there can read
 			/// Instance.

@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = TProtection.ProtectionFactory.Instance;
 			}
 
+			public static HashAlgorithmFactory Instance;
 			static HashAlgorithmFactory()
 			{
 				HashAlgorithmFactory.Instance = new THashAlgorithm.HashAlgorithmFactory();

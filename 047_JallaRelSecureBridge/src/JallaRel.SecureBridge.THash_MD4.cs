@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = THashAlgorithm.HashAlgorithmFactory.Instance;
 			}
 
+			public static Md4HashFactory Instance;
 			static Md4HashFactory()
 			{
 				Md4HashFactory.Instance = new THash_MD4.Md4HashFactory();

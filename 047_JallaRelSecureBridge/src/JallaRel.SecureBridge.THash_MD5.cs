@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = THash_MD4.Md4HashFactory.Instance;
 			}
 
+			public static Md5HashFactory Instance;
 			/// <summary>
 			/// Instance is assigned before THash_MD5's static constructor runs, so code there can
 			/// read Instance.

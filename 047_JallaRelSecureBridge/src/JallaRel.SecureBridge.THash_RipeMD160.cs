@@ -23,6 +23,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = THash_MD4.Md4HashFactory.Instance;
 			}
 
+			public static RipeMd160HashFactory Instance;
 			static RipeMd160HashFactory()
 			{
 				RipeMd160HashFactory.Instance = new THash_RipeMD160.RipeMd160HashFactory();

@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = THash_RipeMD160.RipeMd160HashFactory.Instance;
 			}
 
+			public static ShaHashFactory Instance;
 			/// <summary>
 			/// Instance is assigned before THash_SHA's static constructor runs, so code there can
 			/// read Instance.

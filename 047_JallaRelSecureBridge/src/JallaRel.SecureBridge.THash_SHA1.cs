@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = THash_SHA.ShaHashFactory.Instance;
 			}
 
+			public static Sha1HashFactory Instance;
 			/// <summary>
 			/// Instance is assigned before THash_SHA1's static constructor runs, so code there can
 			/// read Instance.

@@ -22,6 +22,7 @@ namespace JallaRel.SecureBridge
 				this.FInstanceTypeHandle = typeof(TKeySizes).TypeHandle;
 			}
 
+			public static KeySizesFactory Instance;
 			/// <summary>
 			/// Instance is assigned before TKeySizes' static constructor runs, so code there can
 			/// use Instance.

@@ -23,6 +23,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = THashAlgorithm.HashAlgorithmFactory.Instance;
 			}
 
+			public static KeyedHashAlgorithmFactory Instance;
 			/// <summary>
 			/// Instance is assigned before TKeyedHashAlgorithm's static constructor runs, so code
 			/// there can read Instance.

@@ -23,6 +23,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = THash_MD5.Md5HashFactory.Instance;
 			}
 
+			public static Md5CryptoServiceProviderFactory Instance;
 			/// <summary>
 			/// Instance is assigned before the provider's static constructor runs, so code there
 			/// can read Instance.

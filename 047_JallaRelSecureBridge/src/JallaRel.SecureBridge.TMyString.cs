@@ -22,6 +22,7 @@ namespace JallaRel.SecureBridge
 				this.FInstanceTypeHandle = typeof(TMyString).TypeHandle;
 			}
 
+			public static MyStringFactory Instance;
 			/// <summary>
 			/// Instance is assigned before TMyString's static constructor runs, so code there can
 			/// use Instance.

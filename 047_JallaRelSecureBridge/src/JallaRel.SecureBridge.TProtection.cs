@@ -23,6 +23,7 @@ namespace JallaRel.SecureBridge
 				this.FInstanceTypeHandle = typeof(TProtection).TypeHandle;
 			}
 
+			public static ProtectionFactory Instance;
 			/// <summary>
 			/// Instance must be set here because the child references read it in their own
 			/// constructors.

@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = TCipher_Rijndael.RijndaelCipherFactory.Instance;
 			}
 
+			public static RijndaelManagedFactory Instance;
 			/// <summary>
 			/// Instance is assigned before TRijndaelManaged's static constructor runs, so code
 			/// there can read Instance.

@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = THash_SHA1.Sha1HashFactory.Instance;
 			}
 
+			public static Sha1CryptoServiceProviderFactory Instance;
 			/// <summary>
 			/// Instance is assigned before the provider's static constructor runs, so code there
 			/// can read Instance.

@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = TProtection.ProtectionFactory.Instance;
 			}
 
+			public static ScRandomFactory Instance;
 			/// <summary>
 			/// Instance must be set here because the LFSR reference reads it as its parent.
 			/// </summary>

@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = TScRandom.ScRandomFactory.Instance;
 			}
 
+			public static LfsrRandomFactory Instance;
 			/// <summary>
 			/// Instance is assigned before TScRandom_LFSR's static constructor runs, so code there
 			/// can read Instance.

@@ -22,6 +22,7 @@ namespace JallaRel.SecureBridge
 				this.FInstanceTypeHandle = typeof(TSshUtil).TypeHandle;
 			}
 
+			public static SshUtilFactory Instance;
 			/// <summary>
 			/// Instance is assigned before TSshUtil's static constructor runs, so code there can
 			/// use Instance.

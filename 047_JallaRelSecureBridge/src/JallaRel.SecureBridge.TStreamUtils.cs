@@ -22,6 +22,7 @@ namespace JallaRel.SecureBridge
 				this.FInstanceTypeHandle = typeof(TStreamUtils).TypeHandle;
 			}
 
+			public static StreamUtilsFactory PemIndent;
 			/// <summary>
 			/// The shared reference is stored in PemIndent and is assigned before TStreamUtils'
 			/// static constructor runs.

@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = TProtection.ProtectionFactory.Instance;
 			}
 
+			public static ClassInfo2 Instance;
 			static ClassInfo2()
 			{
 				ClassInfo2.Instance = new TSymmetricAlgorithm.ClassInfo2();

@@ -24,6 +24,7 @@ namespace JallaRel.SecureBridge
 				this.FClassParent = TCipher_3DES.TripleDesCipherFactory.Instance;
 			}
 
+			public static TripleDesCryptoServiceProviderFactory Instance;
 			/// <summary>
 			/// Instance is assigned before the provider's static constructor runs, so code there
 			/// can read Instance.

@@ -1,6 +1,7 @@
 using Borland.Delphi;
 using JallaRel.SecureBridge.Units;
 using Borland.Vcl.Units;
+using Math = System.Math;
 using System;
 using Borland.Vcl;
 using System.ComponentModel;

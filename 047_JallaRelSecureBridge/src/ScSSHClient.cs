@@ -9,6 +9,7 @@ using System.Net.Sockets;
 using Borland.Delphi;
 using Borland.Vcl;
 using Borland.Vcl.Units;
+using Math = System.Math;
 using JallaRel.SecureBridge.Units;
 
 namespace JallaRel.SecureBridge

@@ -71,6 +71,7 @@ namespace JallaRel.SecureBridge
                 FClassParent = TCRThreadWrapper.TCRThreadWrapperFactory.Instance;
             }
 
+            public static ThreadWrapperMetaclass Instance;
             /// <summary>
             /// Sets up the singleton metaclass instance before anything else, then forces the outer
             /// type's static setup.

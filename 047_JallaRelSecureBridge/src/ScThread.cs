@@ -13,7 +13,7 @@ using JallaRel.SecureBridge.Units;
 namespace JallaRel.SecureBridge
 {
 	[TUnitName("JallaRel.SecureBridge.ScThread")]
-	public class TCRThread : TThread
+	public partial class TCRThread : TThread
 	{
 		
 		protected internal TCRThreadWrapper FOwner;

@@ -55,6 +55,7 @@ namespace JallaRel.SecureBridge
                 FClassParent = TBaseTransform.TransformMetaclass.Instance;
             }
 
+            public static EncryptorMetaclass Instance;
             /// <summary>
             /// Creates this metaclass's instance when it is first used. The base metaclass instance
             /// must already exist because the constructor reads it.

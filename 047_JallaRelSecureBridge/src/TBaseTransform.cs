@@ -285,6 +285,7 @@ namespace JallaRel.SecureBridge
                 FInstanceTypeHandle = typeof(TBaseTransform).TypeHandle;
             }
 
+            public static TransformMetaclass Instance;
             /// <summary>
             /// Creates the shared metaclass instance before forcing the outer type's static setup.
             /// </summary>

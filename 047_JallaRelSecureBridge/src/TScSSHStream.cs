@@ -7,7 +7,7 @@ namespace JallaRel.SecureBridge {
         /// <summary>
         /// The stream has no length to change, so resizing is refused outright rather than ignored.
         /// </summary>
-        protected override void SetSize(long NewSize) {
+        protected internal override void SetSize(long NewSize) {
             throw new EScError("SetSize not implemented");
         }
         /// <summary>

@@ -137,6 +137,9 @@ internal class CommandSetup
     cmdTarget.RegisterCommandHandlers("NewObject", "Standard", CreateObject, UpdateCreateObject);
     cmdTarget.RegisterCommandHandlers("New", "Standard", NewItem, null);
     cmdTarget.RegisterCommandHandlers("NewSql", "Standard", NewSqlDocument, null);
+    cmdTarget.RegisterCommandHandlers("Open", "Standard", OpenFile, null);
+    cmdTarget.RegisterCommandHandlers("Close", "Standard", CloseActiveDocument, null);
+    cmdTarget.RegisterCommandHandlers("Exit", "Standard", Exit, null);
 
     cmdTarget.RegisterCommandHandlers("SaveAll", "Standard", SaveAll, UpdateSaveAll);
     cmdTarget.RegisterCommandHandlers("SaveAs", "Standard", SaveAs, UpdateSaveAs);
@@ -197,6 +200,35 @@ internal class CommandSetup
   private static void AddConnection(ICommand command, ref CommandStatus cmdStatus, object arg)
   {
     ServiceManager.Connections.PromptAndAddConnection(Guid.Empty);
+  }
+
+  /// <summary>
+  /// Opens the chosen file in the text editor.
+  /// </summary>
+  private static void OpenFile(ICommand command, ref CommandStatus cmdStatus, object arg)
+  {
+    using (OpenFileDialog dialog = new OpenFileDialog())
+    {
+      dialog.Filter = GlossaryRes.TextFileFilter + "|" + GlossaryRes.AnyFileFilter;
+      if (dialog.ShowDialog(ServiceManager.MainWindow) != DialogResult.OK)
+        return;
+      ServiceManager.UIShell.OpenEditor(dialog.FileName, "Text", Guid.Empty, null, null);
+    }
+  }
+
+  /// <summary>
+  /// Closes the active document, asking first whether to save it when it is modified.
+  /// </summary>
+  private static void CloseActiveDocument(ICommand command, ref CommandStatus cmdStatus, object arg)
+  {
+    IDocument doc = ServiceManager.Documents.ActiveDocument;
+    if (doc != null)
+      ServiceManager.Documents.CloseDocument(doc, SaveChanges.Prompt);
+  }
+
+  private static void Exit(ICommand command, ref CommandStatus cmdStatus, object arg)
+  {
+    ((Form)ServiceManager.MainWindow).Close();
   }
 
   /// <summary>

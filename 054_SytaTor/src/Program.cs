@@ -14,6 +14,8 @@ internal static class Program
 {
 	/// <summary>The projects module (053), which provides the project services.</summary>
 	internal static readonly Guid ProjectsModuleId = new Guid("3A8B0E94-DF3A-4b19-9ED6-4C543155EFDB");
+	/// <summary>The text editor module (026), which provides the text editor service.</summary>
+	internal static readonly Guid TextEditorModuleId = new Guid("A400785A-ABFC-4e69-AC95-047527AEF76A");
 
 	[STAThread]
 	private static void Main()
@@ -54,6 +56,7 @@ internal static class Program
 		CommandSetup.BindHandlers(commands.Handlers);
 		AddStandardMenuItems(commandBars);
 		TableEditorCommands.RegisterTableEditorCommands();
+		ShellOptionPages.Register();
 		modules.LoadStartupModules();
 
 		foreach (Argument argument in commandLine.Arguments)
@@ -90,6 +93,7 @@ internal static class Program
 		ServiceManager.AddService(typeof(IShellService), new ShellService());
 		ServiceManager.AddService(typeof(IGlobalsService), new GlobalsService());
 		ServiceManager.AddService(typeof(IModuleManager), new ModuleManager(moduleRegistrations));
+		ServiceManager.AddService(typeof(IDatabaseProviderService), new DatabaseProviderService(moduleRegistrations));
 		ServiceManager.AddService(typeof(IMessageService), new MessageService());
 		ServiceManager.AddService(typeof(IOptionService), new OptionsProvider());
 		ServiceManager.AddService(typeof(IFileChangeService), new FileChangeService());
@@ -97,6 +101,7 @@ internal static class Program
 		ServiceManager.AddService(typeof(IWaitService), new WaitService());
 		ServiceManager.AddService(typeof(IWindowService), new AppWindowService());
 		ServiceManager.AddService(typeof(IUIShellService), new UIShellService());
+		ServiceManager.AddService(typeof(IDocumentService), new DocumentService());
 		ServiceManager.AddService(typeof(IImageRepository), delegate(Guid id) { return ImageRepositoryLoader.GetRepository(); });
 		ServiceManager.AddService(typeof(IStatusBarService), delegate(Guid id) { return new AppStatusBarService(); });
 		ServiceManager.AddService(typeof(IOutputService), delegate(Guid id) { return new OutputService(); });
@@ -107,6 +112,7 @@ internal static class Program
 			ServiceManager.Windows.CreateToolWindow(delegate { return new ExplorerToolWindowControl(); }, GlossaryRes.DatabaseExplorer, null, ConfigRes.ExplorerWindowId);
 			return new ExplorerService();
 		});
+		ServiceManager.RegisterService(typeof(ITextEditorService), TextEditorModuleId);
 		ServiceManager.RegisterService(typeof(IProjectService), ProjectsModuleId);
 		ServiceManager.RegisterService(typeof(IProjectUpdateManager), ProjectsModuleId);
 	}

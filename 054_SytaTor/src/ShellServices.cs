@@ -42,7 +42,7 @@ internal sealed class ShellService : IShellService, IService
 /// </summary>
 internal sealed class ShellProductInfo : IProductInfo
 {
-	internal const string RegistryRoot = @"Software\SytaTor";
+	internal const string RegistryRoot = @"Software\SytaTor\";
 
 	public string ProductName
 	{
@@ -318,7 +318,11 @@ internal sealed class ModuleManager : IModuleManager
 		foreach (Type type in record.assembly.GetTypes())
 			if (type.GUID == moduleId && typeof(IModule).IsAssignableFrom(type) && !type.IsAbstract)
 			{
-				record.module = (IModule)Activator.CreateInstance(type);
+				// A public parameterless constructor, else the public static property that gives
+				// the module's single instance (e.g. a provider module's Instance).
+				ConstructorInfo constructor = type.GetConstructor(Type.EmptyTypes);
+				PropertyInfo instance = Array.Find(type.GetProperties(BindingFlags.Public | BindingFlags.Static), p => p.PropertyType == type);
+				record.module = (IModule)(constructor != null ? constructor.Invoke(null) : instance != null ? instance.GetValue(null, null) : null);
 				break;
 			}
 		if (record.module == null)

@@ -25,7 +25,15 @@ namespace JallaRel.DbTools
 		Cached = Current,
 		Described = Current,
 		Complete = Current,
-		OutOfDate = Changed
+		OutOfDate = Changed,
+		/// <summary>Names the Oracle model (021) gives them: described, or refreshed from a list and to be described again.</summary>
+		Lazyload = Current,
+		Filled = Current,
+		ValidWithChildren = Current,
+		Describing = Current,
+		NotInCollection = Changed,
+		NoneOrModified = Changed,
+		Update = Changed
 	}
 	#endregion
 }

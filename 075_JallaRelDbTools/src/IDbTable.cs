@@ -5,7 +5,7 @@ namespace JallaRel.DbTools
 	/// an object implementing basic behavior and properties for accessing
 	/// database tables.
 	/// </summary>
-	public interface IDbTable : IDbObject
+	public interface IDbTable : IDbObject, System.ICloneable
 	{
 		/// <summary>Gets a reference to the IDbColumnCollection object in which this table's columns are contained.</summary>
 		IDbColumnCollection Columns { get; }

@@ -9,6 +9,8 @@ namespace JallaRel.DbTools
 	/// </summary>
 	public interface IModule
 	{
+		/// <summary>The module's id, name and command group.</summary>
+		ModuleInfo Info { get; }
 		/// <summary>Called once after the module is created.</summary>
 		void Attach();
 		/// <summary>Called when the module is unloaded.</summary>

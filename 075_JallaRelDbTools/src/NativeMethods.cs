@@ -10,7 +10,7 @@ namespace JallaRel.Common
 	/// window functions then answer from the Windows Forms control of the handle, and window
 	/// messages and hooks have no effect.
 	/// </summary>
-	public static class UnsafeNativeMethods
+	public static partial class UnsafeNativeMethods
 	{
 		public delegate int Hook(int nCode, IntPtr wParam, IntPtr lParam);
 		public delegate int WndProc(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
@@ -54,8 +54,14 @@ namespace JallaRel.Common
 		public static extern void GlobalMemoryStatus(ref NativeMethods.MEMORYSTATUS buffer);
 		[DllImport("kernel32.dll")]
 		public static extern bool GlobalMemoryStatusEx(ref NativeMethods.MEMORYSTATUSEX buffer);
-		[DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)]
-		public static extern void _fpreset();
+		/// <summary>Resets the floating-point unit (the C runtime's _fpreset); other systems have no msvcrt, and nothing to reset.</summary>
+		public static void _fpreset()
+		{
+			if (IsWindows)
+				NativeFpreset();
+		}
+		[DllImport("msvcrt.dll", EntryPoint = "_fpreset", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void NativeFpreset();
 		[DllImport("psapi.dll", SetLastError = true)]
 		public static extern bool EnumProcesses([MarshalAs(UnmanagedType.LPArray)] uint[] processIds, int size, out uint needed);
 
@@ -333,7 +339,7 @@ namespace JallaRel.Common
 	/// <summary>
 	/// Structures of the Win32 functions above.
 	/// </summary>
-	public static class NativeMethods
+	public static partial class NativeMethods
 	{
 		/// <summary>A queued window message (MSG).</summary>
 		[StructLayout(LayoutKind.Sequential)]

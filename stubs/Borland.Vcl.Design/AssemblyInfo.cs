@@ -1,22 +1,13 @@
 // Stand-in assembly attributes: the design parts override the editors' protected (Delphi "protected" = C# protected
-// internal) methods, so they are friends of this assembly (by folder name and by folder-derived assembly name).
+// internal) methods, so they are friends of this assembly (by the AssemblyName of each part's project).
 using System.Runtime.CompilerServices;
 
-[assembly: InternalsVisibleTo("003_JallaRelDac")]
-[assembly: InternalsVisibleTo("004_JallaRelDacDesign")]
-[assembly: InternalsVisibleTo("005_JallaRelDacDsManager")]
-[assembly: InternalsVisibleTo("031_JallaRelIbDacDesign")]
-[assembly: InternalsVisibleTo("034_JallaRelMyDacDesign")]
-[assembly: InternalsVisibleTo("040_JallaRelOdac")]
-[assembly: InternalsVisibleTo("044_JallaRelSdac")]
-[assembly: InternalsVisibleTo("045_JallaRel")]
-[assembly: InternalsVisibleTo("048_JallaRelSecureBridgeDesign")]
-[assembly: InternalsVisibleTo("JallaRelDac")]
-[assembly: InternalsVisibleTo("JallaRelDacDesign")]
-[assembly: InternalsVisibleTo("JallaRelDacDsManager")]
-[assembly: InternalsVisibleTo("JallaRelIbDacDesign")]
-[assembly: InternalsVisibleTo("JallaRelMyDacDesign")]
-[assembly: InternalsVisibleTo("JallaRelOdac")]
-[assembly: InternalsVisibleTo("JallaRelSdac")]
-[assembly: InternalsVisibleTo("JallaRel")]
-[assembly: InternalsVisibleTo("JallaRelSecureBridgeDesign")]
+[assembly: InternalsVisibleTo("JallaRel.Dac")]
+[assembly: InternalsVisibleTo("JallaRel.Dac.Design")]
+[assembly: InternalsVisibleTo("JallaRel.Dac.DsManager")]
+[assembly: InternalsVisibleTo("JallaRel.IbDac.Design")]
+[assembly: InternalsVisibleTo("JallaRel.MyDac.Design")]
+[assembly: InternalsVisibleTo("JallaRel.Odac.Design")]
+[assembly: InternalsVisibleTo("JallaRel.Sdac")]
+[assembly: InternalsVisibleTo("JallaRel.Sdac.Design")]
+[assembly: InternalsVisibleTo("JallaRel.SecureBridge.Design")]

@@ -672,9 +672,21 @@ namespace Borland.Vcl
 
     // ---- streams ----
     /// <summary>Delphi stream: a System.IO.Stream with the Delphi names (Size, Seek with TSeekOrigin, Read/WriteBuffer, CopyFrom).</summary>
-    public abstract class TStream : Stream
+    /// <summary>Seals System.IO.Stream's void Write onto TStream's Write, which returns the count as the VCL's does.</summary>
+    public abstract class TStreamBase : Stream
+    {
+        public sealed override void Write(byte[] buffer, int offset, int count) => WriteCount(buffer, offset, count);
+        protected abstract int WriteCount(byte[] buffer, int offset, int count);
+    }
+    public abstract class TStream : TStreamBase
     {
         protected TStream() { }
+        public new abstract int Write(byte[] Buffer, int Offset, int Count);
+        protected sealed override int WriteCount(byte[] buffer, int offset, int count) => Write(buffer, offset, count);
+        /// <summary>The VCL's Read and Seek; a stream overrides these or System.IO.Stream's.</summary>
+        public virtual int Read(ref byte[] Buffer, int Offset, int Count) => Read(Buffer, Offset, Count);
+        public override int Read(byte[] buffer, int offset, int count) => Read(ref buffer, offset, count);
+        public override long Seek(long offset, SeekOrigin origin) => Seek(offset, (TSeekOrigin)(int)origin);
         public override bool CanRead => true;
         public override bool CanSeek => true;
         public override bool CanWrite => true;
@@ -688,7 +700,7 @@ namespace Borland.Vcl
         public override void SetLength(long value) => SetSize(value);
         protected internal virtual void SetSize(long NewSize) { }
         public override long Position { get => Seek(0, SeekOrigin.Current); set => Seek(value, SeekOrigin.Begin); }
-        public long Seek(long Offset, TSeekOrigin Origin) => Seek(Offset, (SeekOrigin)(int)Origin);
+        public virtual long Seek(long Offset, TSeekOrigin Origin) => Seek(Offset, (SeekOrigin)(int)Origin);
         public int Seek(int Offset, ushort Origin) => (int)Seek(Offset, (SeekOrigin)Origin);
         public int Read(byte[] Buffer, int Count) => Read(Buffer, 0, Count);
         public int Write(byte[] Buffer, int Count) { Write(Buffer, 0, Count); return Count; }
@@ -725,7 +737,7 @@ namespace Borland.Vcl
         protected Stream Inner;
         public THandleStream(Stream inner) { Inner = inner; }
         public override int Read(byte[] buffer, int offset, int count) => Inner.Read(buffer, offset, count);
-        public override void Write(byte[] buffer, int offset, int count) => Inner.Write(buffer, offset, count);
+        public override int Write(byte[] buffer, int offset, int count) { Inner.Write(buffer, offset, count); return count; }
         public override long Seek(long offset, SeekOrigin origin) => Inner.Seek(offset, origin);
         protected internal override void SetSize(long NewSize) => Inner.SetLength(NewSize);
         protected override void Dispose(bool disposing) { if (disposing) Inner.Dispose(); base.Dispose(disposing); }
@@ -748,7 +760,7 @@ namespace Borland.Vcl
         readonly MemoryStream ms = new MemoryStream();
         public byte[] Memory => ms.GetBuffer();
         public override int Read(byte[] buffer, int offset, int count) => ms.Read(buffer, offset, count);
-        public override void Write(byte[] buffer, int offset, int count) => ms.Write(buffer, offset, count);
+        public override int Write(byte[] buffer, int offset, int count) { ms.Write(buffer, offset, count); return count; }
         public override long Seek(long offset, SeekOrigin origin) => ms.Seek(offset, origin);
         public override long Size { get => ms.Length; set => ms.SetLength(value); }
         protected internal override void SetSize(long NewSize) => ms.SetLength(NewSize);

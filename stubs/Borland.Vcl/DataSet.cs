@@ -9,7 +9,7 @@ using Borland.Delphi;
 
 namespace Borland.Vcl
 {
-    public class TDataSet : TComponent
+    public partial class TDataSet : TComponent
     {
         protected internal TDataSetState FState = TDataSetState.dsInactive;
         protected internal readonly TDBBufferList FBuffers = new TDBBufferList();
@@ -207,7 +207,7 @@ namespace Borland.Vcl
             }
         }
         internal void InitFieldDefsInternal() { InternalInitFieldDefs(); }
-        public virtual void InitFieldDefs() { if (IsCursorOpen()) InternalInitFieldDefs(); else { SetState(TDataSetState.dsOpening); try { OpenCursor(true); } finally { CloseCursor(); SetState(TDataSetState.dsInactive); } } }
+        protected internal virtual void InitFieldDefs() { if (IsCursorOpen()) InternalInitFieldDefs(); else { SetState(TDataSetState.dsOpening); try { OpenCursor(true); } finally { CloseCursor(); SetState(TDataSetState.dsInactive); } } }
         public void FieldDefsUpdate() => FieldDefs.Update();
         protected internal virtual TField CreateFieldOfType(TFieldType t, Component Owner)
         {
@@ -226,7 +226,7 @@ namespace Borland.Vcl
             DataEvent(TDataEvent.deUpdateState, null);
         }
         public void CheckActive() { if (!Active) throw new EDatabaseError($"{Name}: Cannot perform this operation on a closed dataset"); }
-        public void CheckInactive()
+        protected internal virtual void CheckInactive()
         {
             if (!Active) return;
             if ((ComponentState & (TComponentState.csUpdating | TComponentState.csDesigning)) != 0) { Close(); return; }

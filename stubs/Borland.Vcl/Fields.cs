@@ -8,7 +8,7 @@ using Borland.Delphi;
 
 namespace Borland.Vcl
 {
-    public class TField : TComponent
+    public partial class TField : TComponent
     {
         TDataSet dataSet; string fieldName = "", displayLabel; int size;
         protected internal TFieldType FDataType;

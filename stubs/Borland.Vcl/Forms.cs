@@ -195,7 +195,7 @@ namespace Borland.Vcl
         public enum TBorderStyle { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
         public enum __BorderStyleDefault { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
         public enum TCreateNew { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
-        public enum TCreateMode { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
+        public enum TCreateMode { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin, cmNormal = 0 }
         public enum TFormStyle { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
         public enum TCreateNewKind { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
         public enum TCreateNewMarker { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }

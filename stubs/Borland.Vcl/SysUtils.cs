@@ -235,6 +235,8 @@ namespace Borland.Vcl.Units
         public static TTimeStamp MSecsToTimeStamp(double MSecs) => new TTimeStamp { Date = (int)(MSecs / MSecsPerDay), Time = (int)(MSecs % MSecsPerDay) };
         public static DateTime SystemTimeToDateTime(Windows._SYSTEMTIME SystemTime) =>
             new DateTime(SystemTime.wYear, SystemTime.wMonth, SystemTime.wDay, SystemTime.wHour, SystemTime.wMinute, SystemTime.wSecond, SystemTime.wMilliseconds);
+        public static DateTime SystemTimeToDateTime(_SYSTEMTIME SystemTime) =>
+            new DateTime(SystemTime.wYear, SystemTime.wMonth, SystemTime.wDay, SystemTime.wHour, SystemTime.wMinute, SystemTime.wSecond, SystemTime.wMilliseconds);
 
         // files
         public static bool FileExists(string FileName) => File.Exists(FileName);

@@ -230,7 +230,22 @@ namespace Borland.Vcl.Units
         [DllImport("user32.dll")] public static extern bool TranslateMessage(ref tagMSG lpMsg);
         [DllImport("user32.dll")] public static extern IntPtr DispatchMessage(ref tagMSG lpMsg);
         [DllImport("user32.dll")] public static extern IntPtr DefWindowProc(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
-        [DllImport("user32.dll")] public static extern bool PostMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
+        /// <summary>Queues the message for the VCL control behind the window: its [MessageMethod] handler runs on the UI thread.</summary>
+        public static bool PostMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam)
+        {
+            var c = System.Windows.Forms.Control.FromHandle(hWnd);
+            if (c == null || !TControl.Owners.TryGetValue(c, out var owner)) return false;
+            if (Msg == 0x10 && owner is TCustomForm form) { c.BeginInvoke((Action)form.Close); return true; }   // WM_CLOSE
+            foreach (var m in owner.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (m.GetCustomAttribute<MessageMethodAttribute>()?.Message == (int)Msg)
+                {
+                    var args = new object[] { new TMessage { Msg = Msg, WParam = wParam, LParam = lParam } };
+                    c.BeginInvoke((Action)(() => m.Invoke(owner, args)));
+                    break;
+                }
+            return true;
+        }
+        public static bool PostMessage(IntPtr hWnd, uint Msg, int wParam, int lParam) => PostMessage(hWnd, Msg, (IntPtr)wParam, (IntPtr)lParam);
         [DllImport("user32.dll")] public static extern IntPtr SetTimer(IntPtr hWnd, IntPtr nIDEvent, uint uElapse, IntPtr lpTimerFunc);
         [DllImport("user32.dll")] public static extern bool KillTimer(IntPtr hWnd, IntPtr uIDEvent);
         [DllImport("user32.dll")] public static extern short GetKeyState(int nVirtKey);

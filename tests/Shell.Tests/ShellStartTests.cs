@@ -1,5 +1,5 @@
 using System;
-using System.Reflection;
+using System.IO;
 using System.Windows.Forms;
 using JallaRel.DbTools;
 using Xunit;
@@ -11,27 +11,38 @@ namespace Shell.Tests
         [Fact]
         public void MainFormComesUpWithItsMenusAndTheProjectsModule()
         {
-            // The program starts with no services; other tests of the run may have added some.
-            ServiceManager.RemoveAllServices();
-            Assembly shell = Assembly.Load("054_SytaTor");
-            object commandLine = Activator.CreateInstance(shell.GetType("CommandLineParser"), '/');
-            MethodInfo start = shell.GetType("Program").GetMethod("Start", BindingFlags.Static | BindingFlags.NonPublic);
-            Form mainForm = (Form)start.Invoke(null, new[] { commandLine });
+            Shell.Start();
+            foreach (string menu in new[] { "CRFileMenu", "CRToolsMenu", "CRHelpMenu" })
+                Assert.True(ServiceManager.CommandBars[menu].Controls.Count > 0, menu);
+            // The projects module (053) was loaded from Modules.xml and gave its commands.
+            Assert.NotNull(ServiceManager.Commands.FindCommand("OpenProject", "Project"));
+            Assert.NotNull(ServiceManager.GetService(typeof(IProjectService)));
+        }
+
+        /// <summary>
+        /// What File > Open, typing and File > Save do after the file dialogs (and before the first
+        /// activation of a document, where the trial check stands).
+        /// </summary>
+        [Fact]
+        public void SqlFileIsOpenedInTheTextEditorEditedAndSaved()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".sql");
+            File.WriteAllText(file, "select 1");
+            Shell.Start();
             try
             {
-                mainForm.Show();
-                Application.DoEvents();
-
-                foreach (string menu in new[] { "CRFileMenu", "CRToolsMenu", "CRHelpMenu" })
-                    Assert.True(ServiceManager.CommandBars[menu].Controls.Count > 0, menu);
-                // The projects module (053) was loaded from Modules.xml and gave its commands.
-                Assert.NotNull(ServiceManager.Commands.FindCommand("OpenProject", "Project"));
-                Assert.NotNull(ServiceManager.GetService(typeof(IProjectService)));
+                IDocument document = ServiceManager.Documents.CreateDocument(file, Guid.Empty, "Text", false, null, null);
+                ITextEditor editor = (ITextEditor)document.Views["Text"].Control;
+                Assert.Equal("select 1", editor.Text);
+                editor.Text = "select 2";
+                Assert.True(document.Modified);
+                Assert.True(ServiceManager.Documents.SaveDocument(document, SaveOptions.Default, null));
+                Assert.False(document.Modified);
+                Assert.Equal("select 2", File.ReadAllText(file));
             }
             finally
             {
-                mainForm.Dispose();
-                ServiceManager.RemoveAllServices();
+                File.Delete(file);
             }
         }
     }

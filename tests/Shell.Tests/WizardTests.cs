@@ -38,6 +38,21 @@ namespace Shell.Tests
         }
 
         [Fact]
+        public void DataExportWritesAnHtmlTableWithAHeaderRow()
+        {
+            string file = Path.GetTempFileName();
+            using (DataExportWizard wizard = new DataExportWizard(null, Table(), ExportFormat.Html, file))
+            {
+                wizard.Execute();
+                Assert.Null(wizard.Error);
+            }
+            string html = File.ReadAllText(file);
+            Assert.Contains("<tr><th>Name</th><th>Age</th></tr>", html);
+            Assert.Contains("<tr><td>Bob, Jr.</td><td>42</td></tr>", html);
+            Assert.Equal(4, html.Split(new[] { "<tr>" }, StringSplitOptions.None).Length - 1);
+        }
+
+        [Fact]
         public void DataExportWritesDbfRecords()
         {
             string file = Path.GetTempFileName();
@@ -58,7 +73,7 @@ namespace Shell.Tests
             string file = Path.GetTempFileName();
             File.WriteAllText(file, "select 1 from dual");
             SqlFormattingWizard wizard = new SqlFormattingWizard(new UpperCaseLanguage());
-            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Services.Root + @"Dialogs\WizardsSqlFormattingWizard"))
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(ServiceManager.Shell.RegistryRoot + @"Dialogs\WizardsSqlFormattingWizard"))
                 key.SetValue("ShowMessage", 0);
             wizard.SetProperty("WizardPropertySourceIsFiles", true);
             wizard.SetProperty("WizardPropertySelectedItems", new[] { file });

@@ -51,7 +51,7 @@ namespace JallaRel.Dac.Units
 
 		[DllImport("advapi32.dll", EntryPoint = "QueryServiceStatus", CharSet = CharSet.Ansi, SetLastError = true)]
 		[SuppressUnmanagedCodeSecurity]
-		internal static extern Borland.Delphi.LongBool FnQueryServiceStatus([THandle] nint hService, out ServiceStatusInfo lpServiceStatus);
+		internal static extern Borland.Delphi.LongBool FnQueryServiceStatus([THandle] nint hService, out TServiceStatusInfo lpServiceStatus);
 
 		[DllImport("advapi32.dll", EntryPoint = "StartService", CharSet = CharSet.Auto, SetLastError = true)]
 		[SuppressUnmanagedCodeSecurity]
@@ -63,7 +63,7 @@ namespace JallaRel.Dac.Units
 
 		[DllImport("advapi32.dll", EntryPoint = "ControlService", CharSet = CharSet.Ansi, SetLastError = true)]
 		[SuppressUnmanagedCodeSecurity]
-		internal static extern Borland.Delphi.LongBool FnControlService([THandle] nint hService, uint dwControl, out ServiceStatusInfo lpServiceStatus);
+		internal static extern Borland.Delphi.LongBool FnControlService([THandle] nint hService, uint dwControl, out TServiceStatusInfo lpServiceStatus);
 
 		[DllImport("netapi32.dll", EntryPoint = "NetServerEnum", CharSet = CharSet.Auto, SetLastError = true)]
 		[SuppressUnmanagedCodeSecurity]

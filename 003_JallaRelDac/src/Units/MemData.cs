@@ -363,7 +363,7 @@ namespace JallaRel.Dac.Units {
         public unsafe static System.IntPtr PieceData(PPieceHeader Piece) {
             System.IntPtr Result;
             if (((System.IntPtr)(Piece) != System.IntPtr.Zero)) {
-                Result = ((System.IntPtr)((int)(Piece) + sizeof(TPieceHeader)));
+                Result = ((System.IntPtr)((long)(Piece) + sizeof(TPieceHeader)));
             }
             else {
                 Result = System.IntPtr.Zero;
@@ -378,7 +378,7 @@ namespace JallaRel.Dac.Units {
         public static System.IntPtr PieceUsedPtr(PPieceHeader Piece) {
             System.IntPtr Result;
             if (((System.IntPtr)(Piece) != System.IntPtr.Zero)) {
-                Result = ((System.IntPtr)((int)(Piece) + 8));
+                Result = ((System.IntPtr)((long)(Piece) + 8));
             }
             else {
                 Result = System.IntPtr.Zero;

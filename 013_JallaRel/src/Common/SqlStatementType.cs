@@ -19,6 +19,8 @@ namespace JallaRel.Common
         Commit,
         Rollback,
         With,
-        Extended
+        Extended,
+        // The PostgreSQL script's name for a statement it does not classify.
+        Unspecified = Unknown
     }
 }

@@ -18,7 +18,12 @@ namespace JallaRel.Common
 		Ident = Identifier,
 		EOF = UnknownType,
 		EoF = UnknownType,
-		EndOfStream = UnknownType
+		EndOfStream = UnknownType,
+		// Names of the LL(1) parser and its grammar (025): Eof ends the text, Preserved marks "no
+		// token read yet", Char a single character of no other kind.
+		Eof = UnknownType,
+		Preserved = 6,
+		Char = 7
 	}
 
 	/// <summary>
@@ -42,14 +47,31 @@ namespace JallaRel.Common
 		StringsSingleQuoted = DoNotChangeUpCase,
 		AddKeywords = DoNotChangeUpCase,
 		SpecialVarNames = DoNotChangeUpCase,
-		AllowDecimalsStartingWithDot = DoNotChangeUpCase
+		AllowDecimalsStartingWithDot = DoNotChangeUpCase,
+		/// <summary>Identifiers keep their case and quoted strings give their text without quotes
+		/// (how 025's Grammar reads its rules).</summary>
+		ExtractKeyword = 8 | DoNotChangeUpCase,
+		// Flags of 025's LL(1) parser: blanks are always skipped, strings are returned as scanned.
+		SkipWhitespaces = None,
+		ReturnStringTokensAsScanned = None,
+		UseCommentBlock = UseComments,
+		UseLineComments = UseComments,
+		CaseSensitive = DoNotChangeUpCase,
+		// Flags of the Oracle model (021): comments skipped, blanks always skipped, strings and symbols as scanned.
+		IgnoreComments = UseComments,
+		All = UseComments,
+		IgnoreSpace = None,
+		AllowNegativeNumbers = None,
+		Strings = None,
+		DbSymbols = None,
+		Case1 = None
 	}
 
 	/// <summary>
 	/// A token: its kind, its text and where it stands in the lexed text (EndPosition is the
 	/// index just after it).
 	/// </summary>
-	public class Token
+	public partial class Token
 	{
 		private TokenType type;
 		private string text;
@@ -79,7 +101,7 @@ namespace JallaRel.Common
 			{
 				if (type == TokenType.Keyword)
 					return text.ToUpper();
-				if (type == TokenType.Identifier && text.Length > 1 && "\"`[".IndexOf(text[0]) >= 0)
+				if ((type == TokenType.Identifier || unquote && type == TokenType.String) && text.Length > 1 && "\"`['".IndexOf(text[0]) >= 0)
 					return text.Substring(1, text.Length - 2);
 				return text;
 			}
@@ -96,7 +118,7 @@ namespace JallaRel.Common
 	/// (longest match first); words found in the keywords table (upper-cased) are keywords,
 	/// other words and quoted names are identifiers.
 	/// </summary>
-	public class Lexer
+	public partial class Lexer
 	{
 		private string text;
 		private Hashtable symbols;
@@ -117,7 +139,8 @@ namespace JallaRel.Common
 
 		public Token GetNextToken()
 		{
-			Token token = NextToken();
+			Token token = current = NextToken();
+			token.unquote = (behavior & LexerBehavior.ExtractKeyword) == LexerBehavior.ExtractKeyword;
 			string key = token.Type == TokenType.Keyword ? token.ToString().ToUpper() : token.ToString();
 			Hashtable table = token.Type == TokenType.Keyword ? keywords : token.Type == TokenType.Symbol ? symbols : null;
 			if (table != null && table[key] is int)
@@ -133,6 +156,8 @@ namespace JallaRel.Common
 				return new Token(TokenType.UnknownType, string.Empty, start, start);
 
 			char c = text[position];
+			if (StringQuote != null && StringQuote.IndexOf(c) >= 0)
+				return Quoted(TokenType.String, c);
 			if (c == '\'')
 				return Quoted(TokenType.String, '\'');
 			if (c == '"' || c == '`')
@@ -192,15 +217,15 @@ namespace JallaRel.Common
 			{
 				if (char.IsWhiteSpace(text[position]))
 					position++;
-				else if (comments && string.CompareOrdinal(text, position, "--", 0, 2) == 0)
+				else if (comments && IsLineComment())
 				{
 					int end = text.IndexOf('\n', position);
 					position = end < 0 ? text.Length : end + 1;
 				}
-				else if (comments && string.CompareOrdinal(text, position, "/*", 0, 2) == 0)
+				else if (comments && string.CompareOrdinal(text, position, CommentBegin, 0, CommentBegin.Length) == 0)
 				{
-					int end = text.IndexOf("*/", position + 2);
-					position = end < 0 ? text.Length : end + 2;
+					int end = text.IndexOf(CommentEnd, position + CommentBegin.Length);
+					position = end < 0 ? text.Length : end + CommentEnd.Length;
 				}
 				else
 					break;

@@ -138,23 +138,23 @@ namespace JallaRel.DbTools.Oracle
 		{
 			if (serverVersionNumber < 80000)
 			{
-				if (schemaType == SchemaType.All)
+				if (schemaType == SchemaType.AllObjects)
 					return TablesAll7;
-				if (schemaType == SchemaType.User)
+				if (schemaType == SchemaType.CurrentUser)
 					return TablesUser7;
 				return TablesCustom7;
 			}
 			if (serverVersionNumber < 100000)
 			{
-				if (schemaType == SchemaType.All)
+				if (schemaType == SchemaType.AllObjects)
 					return TablesAll8;
-				if (schemaType == SchemaType.User)
+				if (schemaType == SchemaType.CurrentUser)
 					return TablesUser8;
 				return TablesCustom8;
 			}
-			if (schemaType == SchemaType.All)
+			if (schemaType == SchemaType.AllObjects)
 				return TablesAll;
-			if (schemaType == SchemaType.User)
+			if (schemaType == SchemaType.CurrentUser)
 				return TablesUser;
 			return TablesCustom;
 		}
@@ -163,8 +163,8 @@ namespace JallaRel.DbTools.Oracle
 		{
 			switch (schemaType)
 			{
-				case SchemaType.All:
-				case SchemaType.Custom:
+				case SchemaType.AllObjects:
+				case SchemaType.CustomUser:
 					if (serverVersionNumber < 80000)
 						return TableCustomByName7;
 					if (serverVersionNumber < 100000)
@@ -600,15 +600,15 @@ namespace JallaRel.DbTools.Oracle
 		{
 			if (serverVersionNumber < 92000)
 			{
-				if (schemaType == SchemaType.All)
+				if (schemaType == SchemaType.AllObjects)
 					return MViewsAll8;
-				if (schemaType == SchemaType.User)
+				if (schemaType == SchemaType.CurrentUser)
 					return MViewsUser8;
 				return MViewsCustom8;
 			}
-			if (schemaType == SchemaType.All)
+			if (schemaType == SchemaType.AllObjects)
 				return MViewsAll;
-			if (schemaType == SchemaType.User)
+			if (schemaType == SchemaType.CurrentUser)
 				return MViewsUser;
 			return MViewsCustom;
 		}
@@ -618,15 +618,15 @@ namespace JallaRel.DbTools.Oracle
 			{
 				switch (schemaType)
 				{
-					case SchemaType.All: return MViewLogAll8;
-					case SchemaType.Custom: return MViewLogCustomUser8;
+					case SchemaType.AllObjects: return MViewLogAll8;
+					case SchemaType.CustomUser: return MViewLogCustomUser8;
 					default: return MViewLogUser8;
 				}
 			}
 			switch (schemaType)
 			{
-				case SchemaType.All: return MViewLogAll;
-				case SchemaType.Custom: return MViewLogCustomUser;
+				case SchemaType.AllObjects: return MViewLogAll;
+				case SchemaType.CustomUser: return MViewLogCustomUser;
 				default: return MViewLogUser;
 			}
 		}
@@ -638,12 +638,12 @@ namespace JallaRel.DbTools.Oracle
 		}
 		public static string GetClusters(IDataConnectionSupport support, SchemaType schemaType)
 		{
-			if (schemaType == SchemaType.User)
+			if (schemaType == SchemaType.CurrentUser)
 				return ClustersUser;
 
 			bool isDba = support != null && (JallaRel.Oracle.OracleConnectMode)support.GetProperty("ConnectMode") != default(JallaRel.Oracle.OracleConnectMode);
 			
-			if (schemaType == SchemaType.All)
+			if (schemaType == SchemaType.AllObjects)
 			{
 				if (isDba) return ClustersDbaAll;
 				return ClustersAll;

@@ -3,6 +3,7 @@ using System.Data;
 using System.Windows.Forms;
 using System.Drawing.Design;
 using System.ComponentModel.Design;
+using IDesigner = Borland.Vcl.Design.IDesigner;
 using JallaRel.Odac;
 using JallaRel.Dac;
 using Borland.Vcl;

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.Design;
+using IDesigner = Borland.Vcl.Design.IDesigner;
 using Borland.Vcl;
 using Borland.Vcl.Design;
 using JallaRel.Dac.Design;

@@ -168,6 +168,7 @@ namespace JallaRel.Common
 		f = 0x20
 	}
 
+#if DBCONNECTIONSTRINGBUILDER_041 // left out: half a class on DbConnectionOptions/Utils, which stand nowhere
     /// <summary>
     /// Creates a variable number of key / value pairs. 
     /// </summary>
@@ -714,4 +715,5 @@ namespace JallaRel.Common
         }
 
     }
+#endif
 }

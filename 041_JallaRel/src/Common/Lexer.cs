@@ -21,7 +21,7 @@ namespace JallaRel.Common
         /// 构造函数
         /// </summary>
         public Lexer(string query, FetchFlag flags)
-            : this(query, DefaultKeywords.Symbols, DefaultKeywords.Keywords, flags)
+            : this(query, SqlKeywords.Symbols, SqlKeywords.Keywords, flags)
         {
         }
 
@@ -248,6 +248,12 @@ namespace JallaRel.Common
                             else
                                 break;
                         }
+                        // A doubled quote stands for one quote inside the string, as in 'it''s'.
+                        if (query[pos] == q && pos + 1 < query.Length && query[pos + 1] == q)
+                        {
+                            pos++;
+                            continue;
+                        }
                         if (query[pos] == q)
                         {
                             pos++;
@@ -264,7 +270,10 @@ namespace JallaRel.Common
                     else
                         closed = 0;
 
-                    return new Symbol(TextType.QuotedString, query.Substring(start, pos - start - closed), 0, start, pos, lineStart, line);
+                    string text = query.Substring(start, pos - start - closed);
+                    if ((flags & FetchFlag.KeepQuotes) == 0)
+                        text = text.Replace(new string(q, 2), q.ToString());
+                    return new Symbol(TextType.QuotedString, text, 0, start, pos, lineStart, line);
                 }
             }
 

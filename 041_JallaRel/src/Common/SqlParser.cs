@@ -8,7 +8,7 @@ namespace JallaRel.Common
     /// <summary>
     /// 语法分析器
     /// </summary>
-    internal class SqlParser
+    internal partial class SqlParser
     {
         /// <summary>
         /// pendingSymbols gets one ColumnInfo per select item. tables gets one TableInfo per FROM

@@ -12,5 +12,9 @@ namespace JallaRel.Cryptography
             byte[] output, int outputOffset);
 
         byte[] a(byte[] input, int offset, int count);
+
+        bool CanReuseTransform { get; }
+        int InputBlockSize { get; }
+        int OutputBlockSize { get; }
     }
 }

@@ -240,7 +240,7 @@ namespace JallaRel.Cryptography
 			}
 			set
 			{
-				if (value < JallaRel1Oracleg.CBC || JallaRel1Oracleg.CFB < value)
+				if (value < JallaRel1Oracleg.a || JallaRel1Oracleg.b < value)
 				{
 					throw new System.ArgumentException("CipherMode value is invalid.");
 				}
@@ -256,7 +256,7 @@ namespace JallaRel.Cryptography
 			}
 			set
 			{
-				if (value < JallaRel1Oraclec.None || JallaRel1Oraclec.Zeros < value)
+				if (value < JallaRel1Oraclec.a || JallaRel1Oraclec.c < value)
 				{
 					throw new System.ArgumentException("PaddingMode value is invalid.");
 				}

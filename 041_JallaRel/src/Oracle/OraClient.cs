@@ -13,6 +13,9 @@ namespace JallaRel.Oracle
         Default = 0,
         SysDba = 2,
         SysOper = 4,
+        // Names the Oracle model (021) gives the same modes.
+        Normal = Default,
+        Sysdba = SysDba,
     };
 
     /// <summary>
@@ -51,6 +54,14 @@ namespace JallaRel.Oracle
         VarChar = 28,
         Xml = 29,
         AnyData = 30,
+        // Names the Oracle model (021) gives the same types, as the server spells them.
+        Varchar2 = VarChar,
+        NVarchar2 = NVarChar,
+        Int32 = Integer,
+        Int16 = 31, // a type of its own, shown as NUMBER as Int32 is
+        Rowid = RowId,
+        RefCursor = Cursor,
+        XmlType = Xml,
     };
 
     public enum OracleLobOpenMode

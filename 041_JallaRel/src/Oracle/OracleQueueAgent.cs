@@ -9,7 +9,7 @@ namespace JallaRel.Oracle
 	/// The type converter named here controls how an agent is shown and edited in a designer
 	/// property grid.
 	/// </summary>
-	[ TypeConverter(typeof(OracleQueueAgentConverter)) ]
+	[ TypeConverter(typeof(QueueAgentConverter)) ]
 
 	public class OracleQueueAgent 
 	{

@@ -15,7 +15,7 @@ namespace JallaRel.PostgreSql
   /// </summary>
   [ResourceDescription("DbCommandBuilder_Description")]
   [Designer("JallaRel.Common.Design.CommandBuilderDesigner, JallaRel.Data.Design")]
-  public class PgSqlCommandBuilder : DbCommandBuilder
+  public class PgSqlCommandBuilder : JallaRel.Common.DbCommandBuilder
   {
     /// <summary>
     /// Initializes a new instance of the <see cref="PgSqlCommandBuilder"/> class.

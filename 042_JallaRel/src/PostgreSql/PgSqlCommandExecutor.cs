@@ -9,7 +9,7 @@ using JallaRel.PostgreSql;
 
 namespace JallaRel.PostgreSql
 {
-  internal class PgSqlCommandExecutor : IDisposable
+  internal partial class PgSqlCommandExecutor : IDisposable
   {
     private byte[] nullBitmap;
     private int fieldCount;
@@ -941,9 +941,8 @@ namespace JallaRel.PostgreSql
       {
         int row = x * 2;
         int[] lengths = (int [])this.RowData[row];
-        // A compact cell counts as null when its length slot is 0 (an empty value looks the same)
-        // as well as when it is negative. Only the flat layout tests for a null entry.
-        return lengths[y + this.fieldCount] == 0;
+        // A compact cell is null when its length slot is negative (-1); an empty value has length 0.
+        return lengths[y + this.fieldCount] < 0;
       }
 
       return this.RowData[x * this.fieldCount + y] == null;
@@ -952,6 +951,9 @@ namespace JallaRel.PostgreSql
     private void SendQuery(string sql)
     {
       connection.m().a('Q');
+      // Protocol 3.0 gives the query message a length (itself, the text and its terminator).
+      if (GetProtocolVersion() == ProtocolVersion.Ver30)
+        connection.m().c(4 + connection.m().g().GetByteCount(sql) + 1);
       connection.m().a(sql);
       connection.m().j();
       this.AtReadyState = false;

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.ComponentModel.Design.Serialization;
 using System.Data;
 using System.Data.Common;
 using JallaRel.Common;
@@ -800,7 +801,7 @@ namespace JallaRel.PostgreSql
 		/// </summary>
 		internal PgSqlTransaction Transaction
     {
-      get {return base.DbTransaction;}
+      get {return (PgSqlTransaction)base.DbTransaction;}
       set {base.DbTransaction = value;}
 		}
 

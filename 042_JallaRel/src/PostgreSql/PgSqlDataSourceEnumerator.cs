@@ -7,7 +7,7 @@ namespace JallaRel.PostgreSql
   /// <summary>
   /// Provides a mechanism for enumerating all available PgSql database servers.
   /// </summary>
-  public class PgSqlDataSourceEnumerator : DbDataSourceEnumerator
+  public class PgSqlDataSourceEnumerator : JallaRel.Common.DbDataSourceEnumerator
   {
     /// <summary>
     /// Created on first read of Instance and reused after that.

@@ -6,6 +6,9 @@ using System.Data;
 using System.Data.Common;
 
 using JallaRel.Common;
+using DbConnectionStringBuilder = System.Data.Common.DbConnectionStringBuilder;
+using DbDataSourceEnumerator = System.Data.Common.DbDataSourceEnumerator;
+using DbCommandBuilder = System.Data.Common.DbCommandBuilder;
 
 #endregion
 

@@ -10,7 +10,7 @@ using JallaRel.Common;
 namespace JallaRel.PostgreSql
 {
 	[Serializable]
-	public sealed class PgSqlErrorCollection : ICollection
+	public sealed partial class PgSqlErrorCollection : ICollection
 	{
 		private ArrayList m_errors;
 

@@ -1349,7 +1349,7 @@ namespace JallaRel.PostgreSql
                             dr["Name"] = rdrKeys.GetString(0);
                             dr["Typename"] = rdrKeys.GetString(1);
                             dr["Length"] = rdrKeys.GetInt64(2);
-                            dr["Precision"] = rdrKeys.GetInt16(3);
+                            dr["Precision"] = rdrKeys.GetInt32(3);
                             dr["Nullable"] = rdrKeys.GetBoolean(4);
                             // Position comes from attnum, which is the table column number, not
                             // the column's place in the index.

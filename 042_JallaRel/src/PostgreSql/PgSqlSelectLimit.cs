@@ -225,10 +225,11 @@ namespace JallaRel.PostgreSql
                         return null;
                     }
                 }
-                else if ((token.Type == TokenType.Space) || ((token.Type == TokenType.Identifier) && (token.Id == TokenId.Offset || token.Id == TokenId.Fetch || token.Id == TokenId.For)))
+                else if ((token.Type == TokenType.Space) || (token.Type == TokenType.EOF) || ((token.Type == TokenType.Identifier) && (token.Id == TokenId.Offset || token.Id == TokenId.Fetch || token.Id == TokenId.For)))
                 {
-                    // The clause ends just before the next space or OFFSET/FETCH/FOR token.
-                    endPosition = (token.EndPosition - 1);
+                    // The clause ends with its value, just before the next space, OFFSET/FETCH/FOR
+                    // token or the end of the text.
+                    endPosition = (lexer.PeekPreviousToken().EndPosition - 1);
                 }
                 else
                 {

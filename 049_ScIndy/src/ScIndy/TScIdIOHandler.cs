@@ -2,6 +2,7 @@ using Borland.Delphi;
 using Borland.Vcl;
 using System;
 using Borland.Vcl.Units;
+using Math = System.Math;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using IdIOHandler = IdIOHandler.TIdIOHandler;

@@ -20,6 +20,10 @@ namespace JallaRel.Common
     UpperedIdent = 16,
     LoweredIdent = 32,
     HandleEscaping = 64,
-    OmitTokenValue = 128
+    OmitTokenValue = 128,
+    // The names the PostgreSQL provider's lexer (042) uses; KeepText keeps the text read from a reader.
+    SkipWhiteSpace = OmitBlank,
+    SkipComments = OmitComment,
+    KeepText = 256
   }
 }

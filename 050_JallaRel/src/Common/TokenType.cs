@@ -15,6 +15,12 @@ namespace JallaRel.Common
     Comment,
     Begin,
     End,
-    Undefined
+    Undefined,
+    // The names the PostgreSQL provider's lexer (042) gives its kinds.
+    EOF,
+    Special,
+    Delimiter,
+    Digit = Number,
+    Space = Blank
   }
 }

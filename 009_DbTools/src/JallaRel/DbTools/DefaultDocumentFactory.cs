@@ -33,10 +33,10 @@ namespace JallaRel.DbTools
 		#endregion
 		#region IDocumentFactory Members
 
-		public IDocument CreateDocument(string moniker, string view, bool createNew, 
+		public IDocument CreateDocument(string moniker, ref string view, bool createNew, 
 			IHierarchy hierarchy, INode item)
 		{
-			IDocument document = null;
+			Document document = null;
 
 			string extension = Utils.FileUtils.GetExtension(moniker);
 
@@ -44,7 +44,7 @@ namespace JallaRel.DbTools
 			{
 				case "xml":
 				case "snippet":
-					document = new XmlDocumentHandler(moniker, hierarchy, item);
+					document = new XmlTextDocument(moniker, hierarchy, item);
 					// Only existing files are loaded; if loading fails, null is returned instead
 					// of a half-filled document.
 					if(!createNew && !document.Load(moniker))

@@ -117,6 +117,7 @@ namespace JallaRel.DbTools
         public IHierarchy Hierarchy
         {
             get { return _hierarchy; }
+            set { _hierarchy = value; }
         }
 
         public IDocumentViewCollection Views
@@ -217,6 +218,20 @@ namespace JallaRel.DbTools
         {
         }
 
+        /// <summary>A document that cancels its closing is neither saved nor closed.</summary>
+        void IDocument.OnClosing(ref SaveOptions saveOptions)
+        {
+            bool cancel = false;
+            OnClosing(ref cancel);
+            if (cancel)
+                saveOptions = SaveOptions.NoSave;
+        }
+
+        public virtual object UndoManager
+        {
+            get { return null; }
+        }
+
         public virtual void OnActivate()
         {
         }
@@ -242,6 +257,11 @@ namespace JallaRel.DbTools
         public virtual bool Load(string fileName)
         {
             throw new NotSupportedException(SR.Document_LoadNotSupported);
+        }
+
+        void IDocument.Load(string fileName)
+        {
+            Load(fileName);
         }
 
         public virtual void OnSave(string fileName)
@@ -372,6 +392,11 @@ namespace JallaRel.DbTools
         public string Caption
         {
             get { return _caption; }
+        }
+
+        string IDocumentView.CommandBarContext
+        {
+            get { return _commandBarContext == null ? null : _commandBarContext.Name; }
         }
 
         public ICommandBarContext CommandBarContext

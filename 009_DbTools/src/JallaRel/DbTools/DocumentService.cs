@@ -72,7 +72,7 @@ namespace JallaRel.DbTools
         public ITextSearchProvider GetSearchTarget()
         {
             ITextSearchProvider target = ServiceManager.TextEditors.ActiveEditor as ITextSearchProvider;
-            lastFindDocument = FindReplaceHelper.GetDocument(target);
+            lastFindDocument = FindReplaceHelper.GetDocument(target as EditorBase);
             if (!closingAll && lastFindDocument == null && activeDocument != null && activeDocument.Window != null)
             {
                 target = GetDocumentTarget(activeDocument);
@@ -163,7 +163,7 @@ namespace JallaRel.DbTools
             if (saveChanges == SaveChanges.Prompt)
                 return CloseDocuments(new IDocument[] { document }, saveChanges, true);
 
-            if (saveChanges == SaveChanges.Save)
+            if (saveChanges == SaveChanges.Yes)
             {
                 if (!SaveDocument(document, false, null))
                     return false;
@@ -216,7 +216,7 @@ namespace JallaRel.DbTools
             // Saving a project item of the current project is refused while that project is
             // deploying.
             if (ServiceManager.ProjectManager.CurrentProject != null &&
-                ServiceManager.ProjectManager.CurrentProject.IsDeploying &&
+                ServiceManager.ProjectManager.CurrentProject.IsLocked &&
                 document.Hierarchy == ServiceManager.ProjectManager.CurrentProject &&
                 document.Item != null)
             {
@@ -335,7 +335,7 @@ namespace JallaRel.DbTools
                         // dialog.
                         if (filename != "")
                         {
-                            document.OnSave(filename);
+                            ((Document)document).OnSave(filename);
                         }
                         else // User cancelled save-as
                         {
@@ -346,11 +346,11 @@ namespace JallaRel.DbTools
                     }
                     else
                     {
-                        document.OnSave("");
+                        ((Document)document).OnSave("");
                     }
                 }
                 else
-                    document.OnSave("");
+                    ((Document)document).OnSave("");
 
                 // The watcher calls are paired with the ones above: a new file path is added after
                 // a save-as or a first save, and the ignore flag is cleared after a plain save.
@@ -382,7 +382,8 @@ namespace JallaRel.DbTools
         /// </summary>
         public override void RegisterDocumentFactory(IDocumentFactory factory)
         {
-            documentFactories.Add(new FactoryId(factory.Provider, factory.Extension), factory);
+            DefaultDocumentFactory defaultFactory = (DefaultDocumentFactory)factory;
+            documentFactories.Add(new FactoryId(defaultFactory.Provider, defaultFactory.Extension), factory);
         }
 
         /// <summary>
@@ -433,7 +434,7 @@ namespace JallaRel.DbTools
                 ResolveSource(moniker, ref hierarchy, ref item);
 
             // Create docmunet
-            doc = factory.CreateDocument(moniker, view, createNew, hierarchy, item);
+            doc = factory.CreateDocument(moniker, ref view, createNew, hierarchy, item);
             return doc;
         }
 
@@ -485,7 +486,7 @@ namespace JallaRel.DbTools
             dlg.OverwritePrompt = false;
             dlg.FileOk += new CancelEventHandler(SaveDialog_FileOk);
             dlg.Filter = SR.SqlFileFilter + "|" + SR.QueryFileFilter + "|" + SR.TextFileFilter
-                + "|" + SR.XmlFileFilter + "|" + JallaRel.DbTools.Data.GlossaryRes.AnyFileFilter;
+                + "|" + SR.XmlFileFilter + "|" + JallaRel.DbTools.GlossaryRes.AnyFileFilter;
             // Starting folder is chosen in this order: the document's own folder, then the project
             // item's folder, then the project folder, then the remembered documents folder from
             // the registry, then My Documents.
@@ -619,7 +620,7 @@ namespace JallaRel.DbTools
 
         public override bool SaveDocuments(IList documents)
         {
-            return CloseDocuments(documents, SaveChanges.Save, false);
+            return CloseDocuments(documents, SaveChanges.Yes, false);
         }
 
         /// <summary>
@@ -694,7 +695,7 @@ namespace JallaRel.DbTools
 
                 foreach (IDocument doc in documents)
                 {
-                    if (saveChanges == SaveChanges.Save && !SaveDocument(doc, false, null))
+                    if (saveChanges == SaveChanges.Yes && !SaveDocument(doc, false, null))
                         return false;
 
                     if (close)
@@ -732,9 +733,9 @@ namespace JallaRel.DbTools
             OnDocumentClosing(args);
             if (args.Cancel)
                 throw new OperationAbortedException();
-            bool cancel = false;
-            document.OnClosing(ref cancel);
-            if (cancel)
+            SaveOptions options = SaveOptions.None;
+            document.OnClosing(ref options);
+            if (options == SaveOptions.NoSave)
                 throw new OperationAbortedException();
             closingAll = true;
             try
@@ -742,7 +743,8 @@ namespace JallaRel.DbTools
                 document.OnClose();
                 document.Window.OnDocumentClosed();
                 Remove(document);
-                document.Dispose();
+                if (document is IDisposable)
+                    ((IDisposable)document).Dispose();
             }
             finally
             {

@@ -190,7 +190,7 @@ namespace JallaRel.DbTools
 			
 			// UI setup and service publishing run only for LoadAtStartup modules. Attach runs for
 			// every loaded module.
-			if (mi.LoadBehaviour == LoadBehaviour.LoadAtStartup)
+			if (mi.LoadBehaviour == ModuleLoadBehaviour.OnStartup)
 			{
 				module.SetupUI();
 				
@@ -222,6 +222,31 @@ namespace JallaRel.DbTools
 							
 				InnerList.Remove(r);
 			}
+		}
+
+		public bool IsModuleLoaded(Guid moduleId)
+		{
+			ModuleEntry r = FindRecord(moduleId);
+			return r != null && r.GetModule() != null;
+		}
+
+		public bool IsModuleRegistered(Guid moduleId)
+		{
+			return FindRecord(moduleId) != null;
+		}
+
+		public IModuleInfo GetModuleInfo(Guid moduleId)
+		{
+			ModuleEntry r = FindRecord(moduleId);
+			return r == null ? null : r;
+		}
+
+		public ICollection GetModuleList()
+		{
+			ArrayList ids = new ArrayList();
+			foreach (ModuleEntry r in InnerList)
+				ids.Add(r.GetInfo().Id);
+			return ids;
 		}
 
 		#endregion

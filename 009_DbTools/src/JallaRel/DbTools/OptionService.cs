@@ -389,6 +389,28 @@ namespace JallaRel.DbTools
 
 		#region methods
 
+		private Hashtable editedGroups = new Hashtable();
+
+		/// <summary>Pages that edit the same group share one copy.</summary>
+		public IOptionGroup StartEditGroup(string groupId)
+		{
+			IOptionGroup copy = (IOptionGroup)editedGroups[groupId];
+			if (copy == null)
+				editedGroups[groupId] = copy = (IOptionGroup)GetOptionGroup(groupId).Clone();
+			return copy;
+		}
+
+		public void FinishEditGroup(string groupId, bool commit)
+		{
+			IOptionGroup copy = (IOptionGroup)editedGroups[groupId];
+			editedGroups.Remove(groupId);
+			if (copy == null || !commit)
+				return;
+			idToOptionGroup[groupId] = copy;
+			copy.Save();
+			OnOptionsChanged(EventArgs.Empty);
+		}
+
 		/// <summary>
 		/// Writes only the data-view modes that can change outside the options dialog, then saves
 		/// groups that have been created. Groups still held as OptionGroupInfo were never loaded

@@ -16,9 +16,9 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		static MySqlTableEditor()
 		{
 			// Command handlers are registered once per type, against the module created by the
-			// MySQL provider's factory. IModule (075) names no Info; the provider modules carry it.
+			// MySQL provider's factory.
 			IModule module = (IModule)ServiceManager.Providers[ConfigRes.MySqlProviderGuid].CreateObject("Factory");
-			SetupUI((ICommandTarget)module, (string)((dynamic)module).Info.CommandGroup);
+			SetupUI((ICommandTarget)module, module.Info.CommandGroup);
 		}
 
 		public static void SetupUI(ICommandTarget commandTarget, string commandGroup)

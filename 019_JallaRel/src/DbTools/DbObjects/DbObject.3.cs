@@ -15,7 +15,12 @@ namespace JallaRel.DbTools.DbObjects
 
 	public enum DbObjectState { Invalid, Current, Modified,
 		// Names the MySQL model (020) gives the same states: gone from the server, or found unchanged.
-		Unknown = Invalid, Deleted = Invalid, Exists = Current, Existing = Current, NotModified = Current };
+		Unknown = Invalid, Deleted = Invalid, Exists = Current, Existing = Current, NotModified = Current,
+		// Names the Oracle model (021) gives them: not found, found as stored, found changed.
+		Nonexistent = Invalid, NotExisted = Invalid, NotExisting = Invalid, NonExist = Invalid, NotCached = Invalid, None = Invalid,
+		BrokenObject = Invalid, NotDefined = Invalid, Fresh = Current, Valid = Current, Actual = Current, Exist = Current,
+		Alive = Current, NotChanged = Current, ActiveObject = Current, Existed = Current, Defined = Current,
+		Expired = Modified, Changed = Modified, Dirty = Modified, Altered = Modified, Updated = Modified };
 
 	public delegate void DbObjectRenamedEventHandler(object sender, DbObjectRenamedEventArgs e);
 }

@@ -8,7 +8,7 @@ namespace JallaRel.DbTools.Data.MySql
 	/// The command the object model runs its catalog SQL through: the provider's MySqlCommand with
 	/// the tools' extras (parameter check, page reader) mapped onto the provider's own members.
 	/// </summary>
-	public class MySqlCommandWrapper : MySqlCommand, IDbCommandWrapper
+	public class MySqlCommandWrapper : MySqlCommand, IDbCommandWrapper, JallaRel.Data.IDbCommandExtension
 	{
 		private bool isExecuting;
 

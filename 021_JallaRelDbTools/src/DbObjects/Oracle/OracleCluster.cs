@@ -145,7 +145,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             {
                 if (dependencyObject == null)
                 {
-                    dependencyObject = new OracleClusterDependency(Name, Owner, ObjectType, ConnectionSupport);
+                    dependencyObject = new OracleClusterDependency(Name, Owner, ObjectType, ConnectionSupport, null);
                 }
                 return dependencyObject;
             }
@@ -159,7 +159,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
         {
             string name;
 
-            if (schemaType == SchemaType.Custom)
+            if (schemaType == SchemaType.CustomUser)
                 name = JallaRel.DbTools.OracleNameConverter.Instance.Build(Owner, Name);
             else
                 name = Name;
@@ -289,7 +289,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			describing++;
 			try
 			{
-				if (this.SchemaType == SchemaType.Basic)
+				if (this.SchemaType == SchemaType.CurrentUser)
 					reader = QueryHelper.ExecuteReader(ConnectionSupport, string.Format("SELECT hash_expression FROM user_cluster_hash_expressions WHERE cluster_name = '{0}'", OracleNameConverter.Instance.DoubleStringQuote(this.Name)));
 				else if (isDBA) 
 					reader = QueryHelper.ExecuteReader(ConnectionSupport, string.Format("SELECT hash_expression FROM dba_cluster_hash_expressions WHERE owner = '{0}' AND cluster_name = '{1}'", OracleNameConverter.Instance.DoubleStringQuote(this.Owner), OracleNameConverter.Instance.DoubleStringQuote(this.Name)));
@@ -404,7 +404,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 					expression = string.Empty;
 
 				// SINGLE_TABLE may be absent from the result set; a missing column reads as false.
-				ordinal = OracleColumn.FindOrdinal(reader, "SINGLE_TABLE");
+				ordinal = OracleColumn.GetIndex(reader, "SINGLE_TABLE");
                 singleTable = ordinal >= 0 && reader.GetString(ordinal).Trim() == "Y";
             }
 			else
@@ -450,7 +450,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             string qualifiedName = "'" + OracleNameConverter.Instance.DoubleStringQuote(Name) + "'";
             // Extended queries take owner, flag and name as format arguments; the others take only
             // flag and name.
-            if (SchemaType == SchemaType.Extended)
+            if (SchemaType == SchemaType.CustomUser)
                 return string.Format(query, OracleNameConverter.Instance.DoubleStringQuote(Owner), "Y", qualifiedName);
             else
                 return string.Format(query, "Y", qualifiedName);
@@ -472,7 +472,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             string customRestrictions = DbObject.AnalyzeCriteria(criteria, out queryRestrictions, JallaRel.DbTools.OracleNameConverter.Instance);
 
             bool isDBA = (OracleConnectMode)ConnectionSupport.GetProperty("ConnectMode") != OracleConnectMode.Default;
-            if (schemaType == SchemaType.Basic)
+            if (schemaType == SchemaType.CurrentUser)
             {
                 return string.Format(OracleMetaDataSql.ClusterColumnsUser, customRestrictions, queryRestrictions);
             }
@@ -496,12 +496,12 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
         protected override void CreateIndexes(IList list, IDbCommandWrapper command, SchemaType schemaType, IAsyncOperation asyncOperation)
         {
-            if (schemaType != SchemaType.Basic)
+            if (schemaType != SchemaType.CurrentUser)
             {
                 // When the owner is the connected schema, the Basic (user_ views) path is used for
                 // the indexes.
                 if (ConnectionSupport.Database == Owner)
-                    schemaType = SchemaType.Basic;
+                    schemaType = SchemaType.CurrentUser;
             }
             base.CreateIndexes(list, command, schemaType, asyncOperation);
         }

@@ -4,6 +4,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
     using System.Collections;
     using System.ComponentModel;
     using System.Data;
+    using SchemaType = JallaRel.DbTools.SchemaType;
     using System.Text;
     using JallaRel.DbTools;
     using JallaRel.DbTools.Oracle;
@@ -244,7 +245,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
         public override string GetPath(SchemaType schemaType)
         {
             string name;
-            if (schemaType == SchemaType.Schema)
+            if (schemaType == SchemaType.CustomUser)
             {
                 name = this.Owner + "." + this.Name;
             }

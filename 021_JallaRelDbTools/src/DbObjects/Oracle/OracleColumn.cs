@@ -324,7 +324,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                     // Types with no owner, or whose name is in DataType.GetNames(), use the plain
                     // type string. Other types are quoted and prefixed with their owner when the
                     // prefix option is on or the owner differs from the table owner.
-                    if (this.DataTypeOwner.IsEmpty() ||
+                    if (MiscUtils.IsEmpty(this.DataTypeOwner) ||
                                 Array.IndexOf(this.DataType.GetNames(), this.DataType.Name) != -1)
                     {
                         typeText.Append(GetColumnTypeString((OracleColumnType)this.DataType, this.Length, this.Precision, this.Scale));
@@ -346,13 +346,13 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			// A default is written for a new column only when it is set. For an existing column it
 			// is written whenever it changed, and a cleared default becomes "DEFAULT NULL".
 			if (
-				originalObject == null && !DefaultValue.IsEmpty()
+				originalObject == null && !MiscUtils.IsEmpty(DefaultValue)
 				|| 
 				originalObject != null && DefaultValue != origColumn.DefaultValue)
             {
                 bool excludeDefault = options != null && (bool)options.GetValue("ExcludeColumnDefaultValues");
                 if(!excludeDefault)
-				    typeText.Append(" DEFAULT " + (DefaultValue.IsEmpty() ? "NULL" : DefaultValue));
+				    typeText.Append(" DEFAULT " + (MiscUtils.IsEmpty(DefaultValue) ? "NULL" : DefaultValue));
             }
 
 			if (originalObject == null)
@@ -469,7 +469,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 				string typeMod = reader.GetString(reader.GetOrdinal(typeModificatorField));
 				// Reference is true only when the type modifier is exactly "REF".
-				Reference = !typeMod.IsEmpty() && typeMod == "REF";
+				Reference = !MiscUtils.IsEmpty(typeMod) && typeMod == "REF";
 			}
 
 			if (GetIndex(reader, "nullable") >= 0)

@@ -24,7 +24,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		private static string GetObjectsQuery(IDbTable owner, SchemaType schemaType, string filtered, string filter, bool commentMain, bool commentColumn)
 		{
 			string sql = null;
-			bool isUser = (schemaType == SchemaType.User);
+			bool isUser = (schemaType == SchemaType.CurrentUser);
 			// Materialized views use their own comment query only when the server supports it.
 			// Otherwise they fall through to the table query with type TABLE.
 			if (owner.ObjectType == "Materialized View" && owner.ConnectionSupport.IsSupported("SupportsMViewComment"))

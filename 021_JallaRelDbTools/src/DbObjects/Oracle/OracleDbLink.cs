@@ -3,6 +3,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
     using System;
     using System.ComponentModel;
     using System.Data;
+    using SchemaType = JallaRel.DbTools.SchemaType;
     using System.Text;
     using JallaRel.DbTools;
     using JallaRel.DbTools.Oracle;
@@ -212,7 +213,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
         public override string GetPath(SchemaType schemaType)
         {
             string name;
-            if (schemaType == SchemaType.Schema)
+            if (schemaType == SchemaType.CustomUser)
             {
                 name = this.Owner + "." + this.Name;
             }
@@ -287,7 +288,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             this.Created = (DateTime)dateValue;
             // A password column is present only in some result shapes, so it is read only when
             // found and only for fixed-user links.
-            int iOrdinal = OracleColumn.ColumnExisting(reader, "PASSWORD");
+            int iOrdinal = OracleColumn.GetIndex(reader, "PASSWORD");
             if (this.linkType == DbLinkType.Fixed_user && iOrdinal != -1)
             {
                 this.fixedUserPassword = reader.GetString(iOrdinal);
@@ -295,7 +296,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
             if (isSysdbaLogon)
             {
-                iOrdinal = OracleColumn.ColumnExisting(reader, "FLAG");
+                iOrdinal = OracleColumn.GetIndex(reader, "FLAG");
                 if (iOrdinal != -1)
                 {
                     this.isShared = (bool)reader.GetBoolean(iOrdinal);
@@ -304,13 +305,13 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                 //只有当DBLINK为 SHARED 时才总共存储以下两个共享灵活数据链属性
                 if (this.Shared)
                 {
-                    iOrdinal = OracleColumn.ColumnExisting(reader, "AUTHUSR");
+                    iOrdinal = OracleColumn.GetIndex(reader, "AUTHUSR");
                     if (iOrdinal != -1)
                     {
                         this.sharedUserName = reader.GetString(iOrdinal);
                     }
 
-                    iOrdinal = OracleColumn.ColumnExisting(reader, "AUTHPWD");
+                    iOrdinal = OracleColumn.GetIndex(reader, "AUTHPWD");
                     if (iOrdinal != -1)
                     {
                         this.sharedUserPassword = reader.GetString(iOrdinal);
@@ -442,7 +443,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                 {
                     sql = OracleMetaDataSql.GetDbLinksByNameDba;
                 }
-                else if (this.SchemaType == SchemaType.Instance && schema != "PUBLIC")
+                else if (this.SchemaType == SchemaType.CurrentUser && schema != "PUBLIC")
                 {
                     //从非数据库实例类型连接到一个实例的话只能取出当前用户的DbLink
                     sql = OracleMetaDataSql.GetDbLinksCurrentUserByName;

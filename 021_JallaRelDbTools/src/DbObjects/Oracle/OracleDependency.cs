@@ -8,6 +8,9 @@ using System.Collections;
 using System.ComponentModel;
 using System.Data;
 
+using SchemaType = JallaRel.DbTools.SchemaType;
+
+using OperationAbortedException = JallaRel.DbTools.OperationAbortedException;
 /// <summary>
 /// Dependency node for an Oracle object; objectId stays -1 until it is passed in, read from a row
 /// or looked up by name in FillDependencies.

@@ -231,7 +231,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
         protected override string GetColumnsSql(SchemaType schemaType, object[] criteria)
         {
-            if (schemaType == SchemaType.ShowSchema)
+            if (schemaType == SchemaType.CustomUser)
             {
                 return string.Format(OracleMetaDataSql.GetRefConstraintColumnsCurrentUser,
                                      OracleNameConverter.Instance.DoubleStringQuote(OwnerObject.Name),

@@ -582,7 +582,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			m_partitioned = ConnectionSupport.IsSupported("SupportsPartitioning");
 			if (m_partitioned)
 			{
-				int partitionedOrd = OracleColumn.GetReaderColumnOrdinal(reader, "partitioned");
+				int partitionedOrd = OracleColumn.GetIndex(reader, "partitioned");
 				if (partitionedOrd > -1)
 					m_partitioned = reader.GetString(partitionedOrd) == "YES";
 			}

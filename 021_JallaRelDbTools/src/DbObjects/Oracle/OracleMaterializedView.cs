@@ -302,7 +302,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
     {
       string name;
 
-      if (schemaType == SchemaType.QualifiedByOwner)
+      if (schemaType == SchemaType.CustomUser)
       {
         OracleNameConverter c = OracleNameConverter.Instance;
         name = c.Build(Owner, Name);
@@ -526,7 +526,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             ddlText.AppendFormat("{0}START WITH TO_DATE('{1}', 'dd-MM-yyyy HH24:mi:ss') ",
               Environment.NewLine, startW.ToString("dd-MM-yyyy HH:mm:ss"));
 
-          if (!Common.Utils.IsEmpty(next))
+          if (!JallaRel.Common.Utils.IsEmpty(next))
             ddlText.AppendFormat("NEXT {0}", next);
         }
 
@@ -605,7 +605,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
         {
           // A NEXT clause is written for a changed value, except when the old value is the text
           // NULL and the new one is empty.
-          if (m.next.ToUpper() != "NULL" || !Common.Utils.IsEmpty(next))
+          if (m.next.ToUpper() != "NULL" || !JallaRel.Common.Utils.IsEmpty(next))
             txt.AppendFormat("{0}NEXT {1} ", Environment.NewLine, next);
         }
       }
@@ -617,7 +617,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
       if (m.masterRollbackSeg != masterRollbackSeg)
       {
         txt.Append(Environment.NewLine);
-        if (Common.Utils.IsEmpty(masterRollbackSeg))
+        if (JallaRel.Common.Utils.IsEmpty(masterRollbackSeg))
           txt.Append("USING DEFAULT MASTER ROLLBACK SEGMENT");
         else
           txt.Append("USING MASTER ROLLBACK SEGMENT " + masterRollbackSeg);
@@ -726,7 +726,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
       // A database-qualified query takes the owner as its first argument; otherwise "Y" comes
       // first.
-      return (SchemaType == SchemaType.QualifiedByDatabase) ?
+      return (SchemaType == SchemaType.CustomUser) ?
         string.Format(sqlText, OracleNameConverter.Instance.DoubleStringQuote(Owner), "Y", objname) :
         string.Format(sqlText, "Y", objname);
 
@@ -744,7 +744,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
       // The format arguments depend on the schema type. An unqualified query takes filter and
       // constraint text only, and the others take the owner first.
-      if (schemaType == SchemaType.Unqualified)
+      if (schemaType == SchemaType.CurrentUser)
         return string.Format(sql, tableNameFilter, constQ);
 
       return string.Format(sql, OracleNameConverter.Instance.DoubleStringQuote(Owner), tableNameFilter, constQ);
@@ -806,13 +806,13 @@ namespace JallaRel.DbTools.DbObjects.Oracle
     /// </summary>
     static OracleMaterializedView()
     {
-      int tableGroupCount = OracleTable.tableSchemaInfoGroups.Length;
+      int tableGroupCount = OracleTable.supportedSchemaInfoGroups.Length;
 
       schemaInfoGroups = new string[tableGroupCount + 1];
 
       schemaInfoGroups[0] = "ViewOptions";
 
-      OracleTable.tableSchemaInfoGroups.CopyTo(schemaInfoGroups, 1);
+      OracleTable.supportedSchemaInfoGroups.CopyTo(schemaInfoGroups, 1);
     }
 
     public override string[] GetSchemaInfoGroups()

@@ -288,7 +288,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
         public override string GetPath(SchemaType schemaType)
         {
             String mstrName;
-            if (schemaType == SchemaType.FullName)
+            if (schemaType == SchemaType.CustomUser)
                 mstrName = FullMasterName;
             else
                 mstrName = Master;
@@ -708,7 +708,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
                 // The Custom query takes the quoted owner first, so its placeholders are shifted
                 // by one compared with the other form.
-                if (this.SchemaType == global::JallaRel.DbTools.SchemaType.Custom)
+                if (this.SchemaType == global::JallaRel.DbTools.SchemaType.CustomUser)
                 {
                     strQuery = string.Format(strQuery, OracleNameConverter.Instance.DoubleStringQuote(Owner),
                         "Y", masterName);
@@ -1119,7 +1119,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
             // This tests the instance's SchemaType, not the schemaType argument; the Custom query
             // takes the owner as an extra first format argument.
-            if (SchemaType == JallaRel.DbTools.SchemaType.Name)
+            if (SchemaType == JallaRel.DbTools.SchemaType.CurrentUser)
             {
                 return string.Format(OracleMetaDataSql.GetAllColumnNamesUser,
                     condition, actualLogName, tableName, "MLOG$_");

@@ -163,7 +163,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		public override string GetPath(SchemaType schemaType)
 		{
 			string objectName;
-			if (schemaType == SchemaType.Full)
+			if (schemaType == SchemaType.CustomUser)
 				objectName = Owner + "." + Name;
 			else
 				objectName = Name;

@@ -147,7 +147,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				if(dependencyObject == null)
 				{
 					dependencyObject = new OracleDependency(Name, Owner, ObjectType, 
-						ObjectId, ConnectionSupport);
+						ObjectId, ConnectionSupport, null);
 				}
 				return dependencyObject;
 			}
@@ -199,7 +199,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				}
 				try
 				{
-					rdr = ConnectionSupport.ExecuteReader(query);
+					rdr = QueryHelper.ExecuteReader(ConnectionSupport, query);
 					// Only the first row is used; an empty result means the package no longer
 					// exists under this owner and name.
 					if(rdr.Read())
@@ -245,7 +245,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			{
 				// The name is compared in lower case on both sides, so the match ignores case
 				// while the owner must match exactly.
-				rdr = ConnectionSupport.ExecuteReader(String.Format(
+				rdr = QueryHelper.ExecuteReader(ConnectionSupport, String.Format(
 					"SELECT o.object_name, o.last_ddl_time, o.status FROM sys.all_objects o \r\nWHERE o.owner = '{0}' AND o.object_type = '{1}' AND LOWER(o.object_name) = '{2}'", OracleNameConverter.Instance.DoubleStringQuote(Owner),
 					"PACKAGE", OracleNameConverter.Instance.DoubleStringQuote(Name.ToLower())));
 				// With no row the state stays NotCached; with several rows the last one decides.
@@ -314,7 +314,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 					query = string.Format(OracleMetaDataSql.GetPackageProcAndFunc
 						, OracleNameConverter.Instance.DoubleStringQuote(Owner), OracleNameConverter.Instance.DoubleStringQuote(Name));
 
-				reader = ConnectionSupport.ExecuteReader(command, query);
+				reader = QueryHelper.ExecuteReader(ConnectionSupport, command, query);
 						
 				// Cancellation is checked after the query returns and before each row, so an abort
 				// stops adding procedures partway through the list.
@@ -458,7 +458,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				this.Owner, ConnectionSupport);
 			DbObjectManager mng = ConnectionSupport.DbObjectManager as DbObjectManager;
 			IDbObject o = mng.GetObject(mng.GetObjectId(_bodyObject.GetType(),
-				_bodyObject.FullName));
+				_bodyObject.FullName, null));
 			if(o != null)
 			{
 				mng.RemoveObject(o);
@@ -521,7 +521,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             SchemaType schemaType = SchemaType;
             string typeName = TypeName;
             string owner = OracleNameConverter.Instance.DoubleStringQuote(Owner);
-			string sql = OracleSchema.GetSourceSql(conn, schemaType, typeName, owner, OracleNameConverter.Instance.DoubleStringQuote(Name));
+			string sql = OracleSchema.GetSourceSql(conn, schemaType, typeName, owner, new object[] { OracleNameConverter.Instance.DoubleStringQuote(Name) });
 			IDataReader reader = GetSchemaInfo(sql, null, null);
 			sourceText = OracleSourceObject.GetSourceFromDB(reader, this, typeLexems, false);
 		}

@@ -122,7 +122,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			IDataReader rdr = null;
 			try
 			{
-				rdr = ConnectionSupport.ExecuteReader(String.Format(OracleMetaDataSql.PackageBodyByName,
+				rdr = QueryHelper.ExecuteReader(ConnectionSupport, String.Format(OracleMetaDataSql.PackageBodyByName,
 					OracleNameConverter.Instance.DoubleStringQuote(Owner), OracleNameConverter.Instance.DoubleStringQuote(Name)));
 				if(rdr != null && rdr.Read())
 				{
@@ -159,7 +159,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 			try
 			{
-				rdr = ConnectionSupport.ExecuteReader(String.Format(
+				rdr = QueryHelper.ExecuteReader(ConnectionSupport, String.Format(
 					"SELECT o.object_name, o.last_ddl_time, o.status FROM sys.all_objects o \r\nWHERE o.owner = '{0}' AND o.object_type = '{1}' AND LOWER(o.object_name) = '{2}'", OracleNameConverter.Instance.DoubleStringQuote(Owner),
 					TypeName, OracleNameConverter.Instance.DoubleStringQuote(Name.ToLower())));
 				while (rdr.Read())
@@ -223,7 +223,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				if(dependencyObject == null)
 				{
 					dependencyObject = new OracleDependency(Name, Owner, ObjectType, 
-						ObjectId, ConnectionSupport);
+						ObjectId, ConnectionSupport, null);
 				}
 				return dependencyObject;
 			}
@@ -313,7 +313,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			SchemaType schemaType = SchemaType;
 			string typeName = TypeName;
 			string owner = OracleNameConverter.Instance.DoubleStringQuote(Owner);
-			string sql = OracleSchema.GetSourceSql(conn, schemaType, typeName, owner, OracleNameConverter.Instance.DoubleStringQuote(Name));
+			string sql = OracleSchema.GetSourceSql(conn, schemaType, typeName, owner, new object[] { OracleNameConverter.Instance.DoubleStringQuote(Name) });
 			IDataReader reader = GetSchemaInfo(sql, null, null);
 			sourceText = OracleSourceObject.GetSourceFromDB(reader, this, typeLexems, false);
 		}

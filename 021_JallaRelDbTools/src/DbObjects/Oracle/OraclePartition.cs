@@ -48,7 +48,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			ObjectType = "Partition";
 			m_partitionLevel = level;
 			m_ownerClause = ownerClause;
-			OwnerObject = ownerClause.OwnerTable;
+			OwnerObject = (DbObject)ownerClause.OwnerTable;
 			// A new list partition starts with DEFAULT and a new range partition with MAXVALUE, so
 			// the generated bounds are never empty. Hash partitions have no bounds.
 			if (PartitionType == PartitionType.List)
@@ -445,7 +445,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			string partitiontablespace = String.Empty;
 			// The TABLESPACE clause is left out when the partition uses the owner's own
 			// tablespace, because it would add nothing.
-			if (m_ownerClause.IsNotEmptyTablespace(Tablespace) && m_ownerClause.IsUserTablespaceEnabled(options))
+			if (m_ownerClause.IsValidTablespace(Tablespace) && m_ownerClause.IncludePartitionTablespace(options))
 				if (Tablespace != m_ownerClause.OwnerTablespace)
 					partitiontablespace = " TABLESPACE " + Tablespace;
 
@@ -468,12 +468,12 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				// means the subpartitions are listed one by one.
 				if (m_ownerClause.SubPartitionType == PartitionType.Hash)
 				{
-					if (m_ownerClause.IsUserTablespaceEnabled(options))
-						m_ownerClause.DoStoreIn(SubPartitions, ref useGlobStoreIn, ref useStoreIn, out tsList, Tablespace, true);
+					if (m_ownerClause.IncludePartitionTablespace(options))
+						m_ownerClause.GetPartitionTablespaces(SubPartitions, ref useGlobStoreIn, ref useStoreIn, out tsList, Tablespace, true);
 					nonCreateSubParts = SubPartitions.Count > 0;
 					if (nonCreateSubParts)
 					{
-						nonCreateSubParts = m_ownerClause.IsPartitionsEnabled(options);
+						nonCreateSubParts = m_ownerClause.ListIndividualHashPartitions(options);
 						if (!nonCreateSubParts)
 						{
 							if (m_ownerClause.Template.Count != SubPartitions.Count && m_ownerClause.SubPartitionHashQuantity != SubPartitions.Count)
@@ -499,7 +499,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				else if (!forceSubPartitions && m_ownerClause.Template.Count == 0 && (m_ownerClause.SubPartitionType == PartitionType.Hash && SubPartitions.Count > 0))
 				{
 					sb.AppendFormat("{0}SUBPARTITIONS {1}", System.Environment.NewLine, SubPartitions.Count);
-					if (m_ownerClause.IsUserTablespaceEnabled(options) && !useGlobStoreIn)
+					if (m_ownerClause.IncludePartitionTablespace(options) && !useGlobStoreIn)
 						m_ownerClause.MakeStoreIn(tsList, useStoreIn, sb);
 				}
 			}
@@ -517,7 +517,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				OraclePartition subPart = SubPartitions[i] as OraclePartition;
 				string subPartitionTablespace = String.Empty;
 				bool isLocal = m_ownerClause.IsLocal;
-				if (m_ownerClause.IsNotEmptyTablespace(subPart.Tablespace) && subPart.Tablespace != Tablespace && m_ownerClause.IsUserTablespaceEnabled(options))  
+				if (m_ownerClause.IsValidTablespace(subPart.Tablespace) && subPart.Tablespace != Tablespace && m_ownerClause.IncludePartitionTablespace(options))  
 					subPartitionTablespace = " TABLESPACE " + subPart.Tablespace;
 				sb.AppendFormat(StringFmt(m_ownerClause.SubPartitionType, isLocal), 
 					subPart.FullName, (isLocal ? String.Empty : subPart.CriteriaText),
@@ -608,7 +608,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			string tabName = AnalyzeCriteria(criteria, out sqlText, OracleNameConverter.Instance);
 			string query = "";
 			bool local = m_ownerClause.OwnerTable is OracleIndex;
-			if (schemaType == SchemaType.User)
+			if (schemaType == SchemaType.CurrentUser)
 			{
 				if (local)
 					query = OracleMetaDataSql.SubPartitionsIndexUser;

@@ -299,7 +299,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 						tablespace = " TABLESPACE " + template.Tablespace;
 					// Format arguments are name, criteria, an empty storage slot, the tablespace
 					// and the "SUB" prefix. The prefix turns each entry into a SUBPARTITION line.
-					sb.AppendFormat( template.GetDdlFormat( m_SubPartitionType, false ),
+					sb.AppendFormat( template.StringFmt( m_SubPartitionType, false ),
 						template.FullName, template.CriteriaText, string.Empty, tablespace, Environment.NewLine + "  SUB" );
 				}
 				// For ALTER the template closes with ";" to end the statement. For CREATE it is
@@ -531,7 +531,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				}
 			}
 			// Partition-level changes are always appended after any template statement.
-			sb.Append( OraclePartition.GetPartitionsAlterText( this, originalClause.Partitions, Partitions, options ) );
+			sb.Append( OraclePartition.GetAlterText( this, Partitions, originalClause.Partitions, options ) );
 			return sb.ToString();
 		}
 
@@ -792,7 +792,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			string filter;
 			string name = DbObject.AnalyzeCriteria( criteria, out filter, OracleNameConverter.Instance );
 			string sql = "";
-			if( schemaType == SchemaType.User )
+			if( schemaType == SchemaType.CurrentUser )
 			{
 				sql = isIndex ? JallaRel.DbTools.Oracle.OracleMetaDataSql.PartitionIndexUser : JallaRel.DbTools.Oracle.OracleMetaDataSql.PartitionTableUser;
 				return string.Format( sql, name, filter );
@@ -813,7 +813,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			string filter;
 			string name = DbObject.AnalyzeCriteria( criteria, out filter, OracleNameConverter.Instance );
 			string objectType = isIndex ? "INDEX" : "TABLE";
-			if( schemaType == SchemaType.User )
+			if( schemaType == SchemaType.CurrentUser )
 				return string.Format( JallaRel.DbTools.Oracle.OracleMetaDataSql.PartitionColumnsUser, name, filter, objectType );
 			string owner = isIndex ? ownerTable.OwnerObject.Owner : ownerTable.Owner;
 			return string.Format( JallaRel.DbTools.Oracle.OracleMetaDataSql.PartitionColumnsCustom,
@@ -825,7 +825,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			string filter;
 			string name = DbObject.AnalyzeCriteria( criteria, out filter, OracleNameConverter.Instance );
 			string objectType = isIndex ? "INDEX" : "TABLE";
-			if( schemaType == SchemaType.User )
+			if( schemaType == SchemaType.CurrentUser )
 				return string.Format( JallaRel.DbTools.Oracle.OracleMetaDataSql.SubPartitionColumnsUser, name, filter, objectType );
 			string owner = isIndex ? ownerTable.OwnerObject.Owner : ownerTable.Owner;
 			return string.Format( JallaRel.DbTools.Oracle.OracleMetaDataSql.SubPartitionColumnsCustom,
@@ -836,7 +836,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		{
 			string filter;
 			string name = DbObject.AnalyzeCriteria( criteria, out filter, OracleNameConverter.Instance );
-			if( schemaType == SchemaType.User )
+			if( schemaType == SchemaType.CurrentUser )
 				return string.Format( JallaRel.DbTools.Oracle.OracleMetaDataSql.SubPartitionTemplateUser, name, filter );
 			return string.Format( JallaRel.DbTools.Oracle.OracleMetaDataSql.SubPartitionTemplateCustom,
 				OracleNameConverter.Instance.DoubleStringQuote( ownerTable.Owner ), name, filter );
@@ -847,7 +847,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			string filter;
 			string name = DbObject.AnalyzeCriteria( criteria, out filter, OracleNameConverter.Instance );
 			string sql = "";
-			if( schemaType == SchemaType.User )
+			if( schemaType == SchemaType.CurrentUser )
 			{
 				sql = isIndex ? JallaRel.DbTools.Oracle.OracleMetaDataSql.PartitionsIndexUser : JallaRel.DbTools.Oracle.OracleMetaDataSql.PartitionsTableUser;
 				return string.Format( sql, name, filter );

@@ -8,6 +8,8 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Data;
+using SchemaType = JallaRel.DbTools.SchemaType;
+using OperationAbortedException = JallaRel.DbTools.OperationAbortedException;
 using System.Text;
 
 /// <summary>
@@ -31,7 +33,7 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 	public OracleProcedure(string name, string schema, bool isFunction, IDataConnectionSupport connectionSupport)
 		: base(name, schema, isFunction, connectionSupport)
 	{
-		this.noChangeOwnerMessage = e5.dx();
+		this.noChangeOwnerMessage = ErrorsRes.DbObjectSource_NoChangeDatabase;
 		this.symbols = OracleLexem.symbols;
 		this.keywords = OracleLexem.keywords;
 	}
@@ -126,8 +128,8 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 			string text = "";
 			switch (schemaType)
 			{
-				case SchemaType.Logical:
-				case SchemaType.Physical:
+				case SchemaType.AllObjects:
+				case SchemaType.CustomUser:
 					{
 						if (this.package == null)
 						{
@@ -162,7 +164,7 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 						}
 						break;
 					}
-				case SchemaType.Database:
+				case SchemaType.CurrentUser:
 					if (this.package == null)
 					{
 						if (base.IsFunction)
@@ -384,7 +386,7 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 			string cmdText = $"SELECT o.object_name, o.last_ddl_time, o.status FROM sys.all_objects o \r\nWHERE o.owner = '{OracleNameConverter.Instance.DoubleStringQuote(Owner)}' AND o.object_type = '{base.TypeName}' AND LOWER(o.object_name) = '{OracleNameConverter.Instance.DoubleStringQuote(Name.ToLower())}'";
 			// If several rows match, the last row read sets the result; with no rows it stays
 			// Unknown.
-			for (dataReader = QueryHelper.ExecuteReader(base.ConnectionSupport, cmdText); dataReader.Read(); result = ((!((DateTime)dataReader.GetValue(1)).Equals(Modified)) ? DbObjectState.NotActual : DbObjectState.Actual))
+			for (dataReader = QueryHelper.ExecuteReader(base.ConnectionSupport, cmdText); dataReader.Read(); result = ((!((DateTime)dataReader.GetValue(1)).Equals(Modified)) ? DbObjectState.Modified : DbObjectState.Actual))
 			{
 			}
 		}

@@ -117,7 +117,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             {
                 if (dependencyObject == null)
                 {
-                    dependencyObject = new OracleDependency(Name, Owner, ObjectType, ObjectId, ConnectionSupport);
+                    dependencyObject = new OracleDependency(Name, Owner, ObjectType, ObjectId, ConnectionSupport, null);
                 }
                 return dependencyObject;
             }
@@ -126,7 +126,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
         public override string GetPath(SchemaType schemaType)
         {
             string name;
-            if (schemaType == SchemaType.Custom)
+            if (schemaType == SchemaType.CustomUser)
                 name = Owner + "." + Name;
             else
                 name = Name;

@@ -118,7 +118,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		{
 			// Tables from the User schema type cannot be renamed; others need ALTER TABLE RENAME
 			// support or must belong to the connected user.
-			get { return SchemaType != SchemaType.User && 
+			get { return SchemaType != SchemaType.AllObjects && 
 					  (ConnectionSupport.IsSupported("SupportsAlterTableRename") || ConnectionSupport.Database == Owner); }
 		}
 
@@ -255,7 +255,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			{
 				// 50 is the highest allowed value; lower values are not checked here.
 				if (value > 50)
-					throw new ArgumentException(CommonRes.InvalidPercentPctthreshold);
+					throw new ArgumentException(CommonRes.CommonRes.InvalidPercentPctthreshold);
 				_threshold = value; 
 			}
 		}
@@ -650,7 +650,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             OracleColumn column;
             // table_name is optional: a reader for one table may lack it, and then every row is
             // taken as this table's column.
-            int tableNameIndex = OracleColumn.GetOrdinalIfExists(reader, "table_name");
+            int tableNameIndex = OracleColumn.GetIndex(reader, "table_name");
             SortedList cluColumnIndexes = new SortedList();
             do
             {
@@ -668,7 +668,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                 // cluster column queries are the only ones that return clu_column_id.
                 if (!(this is OracleObjectTable) && _tableMode == TableMode.CLUSTERED)
                 {
-                    int cluColumnIdIndex = OracleColumn.GetOrdinalIfExists(reader, "clu_column_id");
+                    int cluColumnIdIndex = OracleColumn.GetIndex(reader, "clu_column_id");
                     if (cluColumnIdIndex >= 0)
                     {
                         string cluColumnId = reader.GetString(cluColumnIdIndex);
@@ -915,7 +915,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
             // The user_ views are used when describing the current schema or when the owner is the
             // connected user.
-            if (schemaType == SchemaType.Current || ConnectionSupport.Database == Owner)
+            if (schemaType == SchemaType.CurrentUser || ConnectionSupport.Database == Owner)
             {
                 if (hasClustered)
                 {
@@ -989,7 +989,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
         {
             string names = "";
             string filter = DbObject.AnalyzeCriteria(criteria, out names, OracleNameConverter.Instance);
-            if (schemaType == SchemaType.Current)
+            if (schemaType == SchemaType.CurrentUser)
             {
                 return string.Format(
                     "SELECT a.*, b.table_name as r_table \r\n" +
@@ -1012,12 +1012,12 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             string sql;
             if ((JallaRel.Oracle.OracleConnectMode)ConnectionSupport.GetProperty("ConnectMode") != JallaRel.Oracle.OracleConnectMode.Default)
             {
-                if (schemaType == SchemaType.Current)
+                if (schemaType == SchemaType.CurrentUser)
                     sql = string.Format(OracleMetaDataSql.TableIndexesUser, filter, names);
                 else
                     sql = string.Format(OracleMetaDataSql.TableIndexesDba, OracleNameConverter.Instance.DoubleStringQuote(Owner), filter, names);
             }
-            else if (schemaType == SchemaType.Current)
+            else if (schemaType == SchemaType.CurrentUser)
                 sql = string.Format(OracleMetaDataSql.TableIndexesUser, filter, names);
             else
                 sql = string.Format(OracleMetaDataSql.TableIndexesAll, OracleNameConverter.Instance.DoubleStringQuote(Owner), filter, names);
@@ -1033,7 +1033,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             string sql = "";
             switch (schemaType)
             {
-                case SchemaType.Current:
+                case SchemaType.CurrentUser:
                     sql = string.Format(
                         "SELECT user, t.*, o.object_id, o.status as valid, o.created, o.last_ddl_time \r\n" +
                         "FROM sys.user_objects o, sys.user_triggers t \r\n" +
@@ -1041,7 +1041,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                         "AND o.object_name = t.trigger_name \r\n" +
                         "ORDER BY t.table_name, t.trigger_name", filter, names);
                     break;
-                case SchemaType.Other:
+                case SchemaType.CustomUser:
                     sql = string.Format(privileged
                         ? "SELECT t.*, o.object_id, o.status as valid, o.created, o.last_ddl_time \r\n" +
                           "FROM sys.all_objects o, sys.dba_triggers t \r\n" +
@@ -1055,7 +1055,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                           "ORDER BY t.table_name, t.trigger_name",
                         OracleNameConverter.Instance.DoubleStringQuote(Owner), filter, names);
                     break;
-                case SchemaType.User:
+                case SchemaType.AllObjects:
                     sql = string.Format(privileged
                         ? "SELECT t.*, o.object_id, o.status as valid, o.created, o.last_ddl_time \r\n" +
                           "FROM sys.all_objects o, sys.dba_triggers t \r\n" +
@@ -1077,7 +1077,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
         {
             string names = "";
             string filter = DbObject.AnalyzeCriteria(criteria, out names, OracleNameConverter.Instance);
-            if (schemaType == SchemaType.Current)
+            if (schemaType == SchemaType.CurrentUser)
                 return string.Format(OracleMetaDataSql.IOTableOptsUser, filter, names);
             return string.Format(OracleMetaDataSql.IOTableOptsAll, OracleNameConverter.Instance.DoubleStringQuote(Owner), filter, names);
         }
@@ -1086,7 +1086,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
         {
             string names = "";
             string filter = DbObject.AnalyzeCriteria(criteria, out names, OracleNameConverter.Instance);
-            if (schemaType == SchemaType.Current)
+            if (schemaType == SchemaType.CurrentUser)
                 return string.Format(OracleMetaDataSql.IOTPartStorageUser, filter, names);
             return string.Format(OracleMetaDataSql.IOTPartStorageCustom, OracleNameConverter.Instance.DoubleStringQuote(Owner), filter, names);
         }
@@ -1189,7 +1189,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
         protected virtual string GetCurrentObjectByNameSqlText()
         {
             string sql = OracleMetaDataSql.GetTableByNameSqlText(ConnectionSupport.ServerVersionNumber, SchemaType);
-            if (SchemaType == SchemaType.Current)
+            if (SchemaType == SchemaType.CurrentUser)
                 return string.Format(sql, OracleNameConverter.Instance.DoubleStringQuote(Name));
             return string.Format(sql, OracleNameConverter.Instance.DoubleStringQuote(Owner), OracleNameConverter.Instance.DoubleStringQuote(Name));
         }
@@ -1261,7 +1261,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                 // for.
                 if (ConnectionSupport.ServerVersionNumber >= minCacheMonitoringVersion)
                 {
-                    int loggingIndex = OracleColumn.GetOrdinalIfExists(reader, "logging");
+                    int loggingIndex = OracleColumn.GetIndex(reader, "logging");
                     if (loggingIndex >= 0)
                     {
                         value = reader.GetValue(loggingIndex);
@@ -1274,7 +1274,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                     // noMonitoring keeps its previous value.
                     if (ConnectionSupport.ServerVersionNumber < minMonitoringRemovedVersion)
                     {
-                        int monitoringIndex = OracleColumn.GetOrdinalIfExists(reader, "monitoring");
+                        int monitoringIndex = OracleColumn.GetIndex(reader, "monitoring");
                         if (monitoringIndex >= 0)
                         {
                             value = reader.GetValue(monitoringIndex);
@@ -1287,7 +1287,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
                 if (ConnectionSupport.ServerVersionNumber >= minCompressVersion)
                 {
-                    int compressionIndex = OracleColumn.GetOrdinalIfExists(reader, "compression");
+                    int compressionIndex = OracleColumn.GetIndex(reader, "compression");
                     if (compressionIndex >= 0)
                     {
                         value = reader.GetValue(compressionIndex);
@@ -1309,7 +1309,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
                 if (ConnectionSupport.IsSupported("SupportsPartitioning") && !isCluster)
                 {
-                    int partitionedIndex = OracleColumn.GetOrdinalIfExists(reader, "PARTITIONED");
+                    int partitionedIndex = OracleColumn.GetIndex(reader, "PARTITIONED");
                     if (partitionedIndex > -1)
                         _partitioned = reader.GetString(partitionedIndex) == "YES";
                 }

@@ -63,7 +63,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		{
 			get
 			{
-				return (SchemaType != SchemaType.All);
+				return (SchemaType != SchemaType.AllObjects);
 			}
 		}
 
@@ -377,7 +377,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 				Hashtable hash = new Hashtable();
 				bool forceDBAMode = ConnectionSupport != null && ((OracleConnectMode)ConnectionSupport.GetProperty("ConnectMode") != OracleConnectMode.Normal);
-				if (SchemaType == SchemaType.User)
+				if (SchemaType == SchemaType.CurrentUser)
 				{
 					query = OracleMetaDataSql.TriggerUser;
 				}
@@ -392,7 +392,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				IDataReader reader = null;
 				try
 				{
-					reader = QueryHelper.ExecuteReader(Utils.SqlType.Oracle, ConnectionSupport, query, hash);
+					reader = QueryHelper.ExecuteReader(ConnectionSupport, query, hash);
 					if (reader.Read())
 					{
 						InitializeFromReader(reader);

@@ -135,7 +135,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		public override string GetPath(SchemaType schemaType)
 		{
 			string objectName;
-			if (schemaType == SchemaType.Full)
+			if (schemaType == SchemaType.CustomUser)
 				objectName = typeField.Owner + "." + typeField.Name;
 			else
 				objectName = Name;

@@ -149,13 +149,13 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			// table's column list.
 			get
 			{
-				if (ownerObject is OracleObjectTable)
+				if (OwnerObject is OracleObjectTable)
 					if (Columns.Count == 0 || Columns[0].Name == "SYS_NC_OID$" ||
 						Columns[0].Name == "SYS_NC_ROWINFO$")
 						return true;
-				if (ownerObject != null)
+				if (OwnerObject != null)
 					foreach (DbColumn c in Columns)
-						if (((IDbTable)ownerObject).Columns.IndexOf(c.Name) == -1)
+						if (((IDbTable)OwnerObject).Columns.IndexOf(c.Name) == -1)
 							return true;
 				return false;
 			}
@@ -171,7 +171,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 		public override object Clone()
 		{
-			OracleUniqueKey clone = new OracleUniqueKey(Name, IsPrimary, (OracleTable) ownerObject);
+			OracleUniqueKey clone = new OracleUniqueKey(Name, IsPrimary, (OracleTable) OwnerObject);
 			CopyTo(clone);
             return clone;
 		}
@@ -261,11 +261,11 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				{
 					// A column that is not found and has a null name is treated as the object
 					// identifier column of an object table; XML tables are excluded.
-					if (ownerObject is OracleObjectTable && !(ownerObject is OracleXmlTable) && columnName == null)
+					if (OwnerObject is OracleObjectTable && !(OwnerObject is OracleXmlTable) && columnName == null)
 						columnName = "SYS_NC_OID$";
 					if (columnName != null)
 					{
-						c = new OracleColumn(columnName, ownerObject);
+						c = new OracleColumn(columnName, OwnerObject);
 						// Columns not found on the table are created as virtual columns so the key
 						// still lists them.
 						c.IsVirtual = true;

@@ -150,7 +150,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		{
 			// A rename is allowed only for views owned by the connected schema, and never while
 			// browsing all data.
-			get { return SchemaType != SchemaType.AllData && ConnectionSupport.Database == Owner; }
+			get { return SchemaType != SchemaType.AllObjects && ConnectionSupport.Database == Owner; }
 		}
 
 		/// <summary>
@@ -420,7 +420,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 			switch (st)
 			{
-				case SchemaType.OtherSchema:
+				case SchemaType.CustomUser:
 					query =
 						@"SELECT t.*, o.object_id, o.status as valid, o.created, o.last_ddl_time 
 FROM sys.all_objects o, sys.all_triggers t 
@@ -436,7 +436,7 @@ WHERE o.object_type = 'TRIGGER' AND ('" + triggerNameString + @"' IS NULL OR t.t
 AND o.object_name = t.trigger_name 
 ORDER BY t.table_name, t.trigger_name";
 					break;
-				case SchemaType.AllData:
+				case SchemaType.AllObjects:
 					query =
 						@"SELECT t.*, o.object_id, o.status as valid, o.created, o.last_ddl_time 
 FROM sys.all_objects o, sys.all_triggers t 
@@ -839,7 +839,7 @@ ORDER BY t.table_name, column_id";
 				InitializeFromReader(reader, true);
 				// FindOrdinal returns -1 when the result set has no constraint_name column, and in
 				// that case the constraint is left unchanged.
-				int constraintIndex = OracleColumn.FindOrdinal(reader, "constraint_name");
+				int constraintIndex = OracleColumn.GetIndex(reader, "constraint_name");
 				if (constraintIndex > -1)
 					constraint = reader.GetString(constraintIndex);
 				reader.Read();
@@ -1187,6 +1187,7 @@ ORDER BY t.table_name, column_id";
 
 		string IOracleObject.Status
 		{
+			get { return base.Status; }
 			set
 			{
 				base.Status = value;

@@ -183,7 +183,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
         public override string GetPath(SchemaType schemaType)
         {
             string nameStr;
-            if (schemaType == SchemaType.QualifiedName)
+            if (schemaType == SchemaType.CustomUser)
             {
                 nameStr = this.Owner + "." + this.Name;
             }

@@ -28,7 +28,7 @@ namespace JallaRel.DbTools.Security.Oracle
 			{
 				// Only privileges of the current session are listed, ordered by name, with the
 				// fixed debug and label privileges filtered out.
-				rdr = JallaRel.DbTools.Utils.QueryHelper.ExecuteReader(ConnectionSupport, 
+				rdr = JallaRel.DbTools.QueryHelper.ExecuteReader(ConnectionSupport, 
 					"SELECT privilege FROM session_privs \r\n" +
                     "WHERE privilege NOT IN (\r\n" +
 					"'DEBUG CONNECT ANY', \r\n" +

@@ -27,7 +27,7 @@ namespace JallaRel.DbTools.Security.Oracle
 			IDataReader rdr = null;
 			try
 			{
-				rdr = JallaRel.DbTools.Utils.QueryHelper.ExecuteReader(ConnectionSupport, 
+				rdr = JallaRel.DbTools.QueryHelper.ExecuteReader(ConnectionSupport, 
 					"SELECT tablespace_name FROM dba_tablespaces ORDER BY tablespace_name");
 				
 				while(rdr.Read())

@@ -525,7 +525,7 @@ namespace JallaRel.DbTools.Security.Oracle
       {
         // Error 942 here means a dba_ view could not be read, reported as lacking rights to manage
         // security objects.
-        if (caught.Number == 942)
+        if (caught.Code == 942)
         {
           throw new DbToolsException(ErrorsRes.NoPrivilegesToManageSecurityObjects, caught);
         }
@@ -573,7 +573,7 @@ namespace JallaRel.DbTools.Security.Oracle
       }
       catch (global::JallaRel.Oracle.OracleException caught)
       {
-        if (caught.Number == 942)
+        if (caught.Code == 942)
         {
           throw new DbToolsException(ErrorsRes.NoPrivilegesToManageSecurityObjects, caught);
         }
@@ -617,7 +617,7 @@ namespace JallaRel.DbTools.Security.Oracle
       }
       catch (global::JallaRel.Oracle.OracleException caught)
       {
-        if (caught.Number == 942)
+        if (caught.Code == 942)
         {
           throw new DbToolsException(ErrorsRes.NoPrivilegesToManageSecurityObjects, caught);
         }

@@ -627,7 +627,7 @@ namespace JallaRel.DbTools.Security.Oracle
             {
                 // With no command wrapper or async operation, this call runs the query
                 // synchronously.
-                doDescribeSystemPrivileges(null, SchemaType.Full, null);
+                doDescribeSystemPrivileges(null, SchemaType.CustomUser, null);
             }
             finally
             {
@@ -645,7 +645,7 @@ namespace JallaRel.DbTools.Security.Oracle
             ServiceManager.Wait.Start();
             try
             {
-                doDescribeObjectPrivileges(null, SchemaType.Full, null);
+                doDescribeObjectPrivileges(null, SchemaType.CustomUser, null);
             }
             finally
             {
@@ -663,7 +663,7 @@ namespace JallaRel.DbTools.Security.Oracle
             ServiceManager.Wait.Start();
             try
             {
-                doDescribeRolePrivileges(null, SchemaType.Full, null);
+                doDescribeRolePrivileges(null, SchemaType.CustomUser, null);
             }
             finally
             {
@@ -681,7 +681,7 @@ namespace JallaRel.DbTools.Security.Oracle
             ServiceManager.Wait.Start();
             try
             {
-                doDescribeTablespaceQuotas(null, SchemaType.Full, null);
+                doDescribeTablespaceQuotas(null, SchemaType.CustomUser, null);
             }
             finally
             {

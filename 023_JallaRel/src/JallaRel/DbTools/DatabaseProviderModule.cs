@@ -45,16 +45,18 @@ namespace JallaRel.DbTools
 		protected virtual void Initialize()
 		{   
 			// The feedback link is set before the trial check so the trial form can show it.
-			Forms.TrialForm.FeedBackLink = ((ProductInfo)CreateObject("ProductInfo")).Feedback;
+			TrialForm.FeedBackLink = ((ProductInfo)CreateObject("ProductInfo")).Feedback;
 			
 			TrialUtils.CheckTrialPeriod();
-			Forms.TrialForm.Show(0);
+			TrialForm.Show(0);
 		}
 		
 		public virtual void SetupUI()
 		{			
+#if PROVIDER_PARTS
 			// Setup UI for editors
 			SqlDocument.SetupUI(this);
+#endif
 
 			ICommand command;
 			ICommandService cs = ServiceManager.Commands;
@@ -165,7 +167,7 @@ namespace JallaRel.DbTools
 		protected void AddMenuButton(ICommandBar menu, string cmdName, string groupName, int position)
 		{	
 			menu.AddControl(GetCommand(cmdName, groupName), 
-				CommandBarControlType.PushButton, position);
+				CommandBarControlType.Button, position);
 		}
 		
 		void feedback_Exec(ICommand sender, ref CommandStatus status)
@@ -253,6 +255,7 @@ namespace JallaRel.DbTools
 		
         void OnDatabaseDdlExec(ICommand sender, ref CommandStatus state)
         {
+#if PROVIDER_PARTS
             try
             {
                 IDataConnection dataConnection = ServiceManager.Connections.CurrentConnection;
@@ -280,24 +283,31 @@ namespace JallaRel.DbTools
             {
                 ServiceManager.Messages.ShowError(null, ex);
             }
+#endif
         }				
         
         void OnSchemaExportExec(ICommand sender, ref CommandStatus state)
         {
+#if PROVIDER_PARTS
             var cs = (DataConnectionSupport)ServiceManager.Connections.CurrentConnection.ConnectionSupport;
             
             cs.ExportSchema();
+#endif
         }
         
         void OnSchemaImportExec(ICommand sender, ref CommandStatus state)
         {
+#if PROVIDER_PARTS
             var cs = (DataConnectionSupport)ServiceManager.Connections.CurrentConnection.ConnectionSupport;
             
             cs.ImportSchema();
+#endif
         }
 		void OnToolsSecurityManagerExec(ICommand sender, ref CommandStatus status)
 		{
+#if PROVIDER_PARTS
 			ShowToolWindow(Security.DbSecurityNode.SecurityManagerId, false);
+#endif
 		}
 		
 		void OnToolsSessionManagerExec(ICommand sender, ref CommandStatus status)
@@ -336,6 +346,7 @@ namespace JallaRel.DbTools
 		
 		void CmdNewBlankProject(ICommand sender, ref CommandStatus state)
 		{
+#if PROVIDER_PARTS
 		    try 
 		    {       
                 JallaRel.DbTools.Wizards.ProjectWizard.ProjectWizard wizard =  
@@ -354,6 +365,7 @@ namespace JallaRel.DbTools
 			{
                 ServiceManager.Messages.ShowError(null, ex);
 			}
+#endif
 		}
 		
 		void CmdNewProject(ICommand sender, ref CommandStatus state)
@@ -400,10 +412,12 @@ namespace JallaRel.DbTools
 
 		public virtual IOptionPage CreateOptionPage(string id)
 		{
+#if PROVIDER_PARTS
 			if (id == ConfigRes.OptionPageDynamicHelp)
 			{
 				return new EnvHelpOptions();
 			}
+#endif
 							
 			// Any id other than the dynamic help page throws, so derived modules must override to
 			// add pages.

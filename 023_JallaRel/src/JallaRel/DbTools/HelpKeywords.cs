@@ -3,7 +3,7 @@ namespace JallaRel.DbTools
   // <summary>
   // The HelpKeywords class provides all the help keywords for every dialog.
   // </summary>
-  internal class HelpKeywords : Utils.CommonHelpKeywords
+  internal class HelpKeywords : CommonHelpKeywords
   {
     /// <summary>
     /// Every MySQL-specific key below starts with this prefix, so a key reads as

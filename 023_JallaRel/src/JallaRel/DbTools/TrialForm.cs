@@ -338,16 +338,16 @@ namespace JallaRel.DbTools
 
 		private void SetResString()
 		{
-			btClose.Text = CommonRes.TrialForm_btCloseText;
-			lbProductName.Text = CommonRes.TrialForm_lbProductNameText;
-			lbOrder.Text = CommonRes.TrialForm_lbOrderText;
-			lbSeconds.Text = CommonRes.TrialForm_lbSecondsText;
-			lbFeedBack.Text = CommonRes.TrialForm_lbFeedBackText;
-			lbTrialLeft.Text = CommonRes.TrialForm_lbTrialLeftText;
-			lbTrialCenter.Text = CommonRes.TrialForm_lbTrialCenterText;
-			lbTrialRight.Text = CommonRes.TrialForm_lbTrialRightText;
-			lbTrialFinished.Text = CommonRes.TrialForm_lbTrialFinishedText;
-			this.Text = CommonRes.TrialForm_Text;
+			btClose.Text = CommonRes.CommonRes.TrialForm_btCloseText;
+			lbProductName.Text = CommonRes.CommonRes.TrialForm_lbProductNameText;
+			lbOrder.Text = CommonRes.CommonRes.TrialForm_lbOrderText;
+			lbSeconds.Text = CommonRes.CommonRes.TrialForm_lbSecondsText;
+			lbFeedBack.Text = CommonRes.CommonRes.TrialForm_lbFeedBackText;
+			lbTrialLeft.Text = CommonRes.CommonRes.TrialForm_lbTrialLeftText;
+			lbTrialCenter.Text = CommonRes.CommonRes.TrialForm_lbTrialCenterText;
+			lbTrialRight.Text = CommonRes.CommonRes.TrialForm_lbTrialRightText;
+			lbTrialFinished.Text = CommonRes.CommonRes.TrialForm_lbTrialFinishedText;
+			this.Text = CommonRes.CommonRes.TrialForm_Text;
 		}
 
 		private void btClose_Click(object sender, System.EventArgs e)

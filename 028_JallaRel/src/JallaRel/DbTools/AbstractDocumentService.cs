@@ -159,6 +159,42 @@ namespace JallaRel.DbTools
 		public abstract void RegisterDocumentFactory(IDocumentFactory factory);
 		#endregion
 		//---------------------------------------------------------------------
+		public bool CloseDocuments(IList documents, SaveOptions options)
+		{
+			if ((options & SaveOptions.NoSave) != 0 || (options & SaveOptions.DiscardChanges) != 0)
+				return CloseDocuments(documents, SaveChanges.No);
+			return CloseDocuments(documents, (options & SaveOptions.Force) != 0 ? SaveChanges.Yes : SaveChanges.Prompt);
+		}
+		//---------------------------------------------------------------------
+		public IDocument CreateDocument(string moniker, string view, Guid provider,
+			bool createNew, IHierarchy hierarchy, INode item)
+		{
+			return CreateDocument(moniker, provider, view, createNew, hierarchy, item);
+		}
+		//---------------------------------------------------------------------
+		public void NotifyDocumentChanged(IDocument document, bool saved)
+		{
+			if (saved)
+				OnDocumentSaved(new DocumentSavedEventArgs(document, document.Moniker, document.Moniker));
+			else
+				OnDocumentChanged(new DocumentEventArgs(document));
+		}
+		//---------------------------------------------------------------------
+		public bool SaveDocument(IDocument document, SaveOptions options, string newFileName)
+		{
+			if ((options & SaveOptions.NoSave) != 0 || (!document.Modified && (options & (SaveOptions.Force | SaveOptions.SaveAs)) == 0))
+				return true;
+			return SaveDocument(document, (options & SaveOptions.SaveAs) != 0, newFileName);
+		}
+		//---------------------------------------------------------------------
+		public bool SaveDocuments(IList documents, SaveOptions options)
+		{
+			foreach (IDocument document in documents)
+				if (!SaveDocument(document, options, null))
+					return false;
+			return true;
+		}
+		//---------------------------------------------------------------------
 		public virtual int Add(IDocument document)
 		{
 			return List.Add(document);
@@ -248,9 +284,8 @@ namespace JallaRel.DbTools
 			{
                 // Active document and window are cleared only after the last document goes. Closed
                 // handlers run before this reset and before the file watch is removed.
+                // The window service drops its active window itself when that window closes.
                 ActiveDocument = null;
-                if (ServiceManager.Windows.ActiveWindow == document.Window)
-                    ServiceManager.Windows.ActiveWindow = null;
 			}
 
 			ServiceManager.PropertyBrowser.UpdateSelectedObject();

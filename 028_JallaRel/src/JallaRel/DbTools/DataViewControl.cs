@@ -17,6 +17,9 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraGrid.Views.Card;
 using DevExpress.XtraGrid.Views.Card.ViewInfo;
+// The grid and card views of the data view are the shared controls' CustomGridView and CustomCardView.
+using DataGridView = JallaRel.DbTools.Controls.CustomGridView;
+using DataCardView = JallaRel.DbTools.Controls.CustomCardView;
 
 namespace JallaRel.DbTools
 {

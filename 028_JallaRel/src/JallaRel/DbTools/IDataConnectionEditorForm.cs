@@ -10,5 +10,5 @@ namespace JallaRel.DbTools
     bool ModifyConnection(ref IDataConnection connection);
   }
 
-  public delegate void NodeLabelEditEventHandler(object sender, NodeLabelEditEventArgs e);
+  // NodeLabelEditEventHandler stands with NodeLabelEditEventArgs in 009's TreeViewControl.cs.
 }

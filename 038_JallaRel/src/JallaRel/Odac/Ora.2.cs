@@ -17,7 +17,7 @@ namespace JallaRel.Odac
       /// null or empty leaves the formatting to that object.
       /// </summary>
       internal string FFormat;
-      protected override TDateTime GetAsDateTime()
+      protected internal override TDateTime GetAsDateTime()
       {
         TDateTime Result = default(TDateTime);
         if ((object) AsTimeStamp != null)
@@ -50,7 +50,7 @@ namespace JallaRel.Odac
         }
       }
 
-      protected override string GetAsString()
+      protected internal override string GetAsString()
       {
         string Result = default(string);
         if ((object) AsTimeStamp != null)
@@ -63,7 +63,7 @@ namespace JallaRel.Odac
         return Result;
       }
 
-      protected override void SetAsString(string Value)
+      protected internal override void SetAsString(string Value)
       {
         // Null or empty text clears the field instead of being parsed.
         if (string.IsNullOrEmpty(Value))
@@ -94,7 +94,7 @@ namespace JallaRel.Odac
       /// variant so precision beyond TDateTime is kept.
       /// </summary>
       [return: Variant]
-      protected override object GetAsVariant()
+      protected internal override object GetAsVariant()
       {
         object Result;
         if (IsNull)
@@ -104,7 +104,7 @@ namespace JallaRel.Odac
         return Result;
       }
 
-      protected override void SetVarValue([Variant] object Value)
+      protected internal override void SetVarValue([Variant] object Value)
       {
         // A SQL timestamp variant is checked first, because its type code is not among the fixed
         // cases below.
@@ -142,7 +142,7 @@ namespace JallaRel.Odac
         return Result;
       }
 
-      protected override void SetAsSQLTimeStamp(TSQLTimeStamp Value)
+      protected internal override void SetAsSQLTimeStamp(TSQLTimeStamp Value)
       {
         IntPtr Buffer = Marshal.AllocHGlobal(IntPtr.Size);
         try
@@ -182,7 +182,7 @@ namespace JallaRel.Odac
         return Result;
       }
 
-      protected override void DefineProperties(TFiler Filer)
+      protected internal override void DefineProperties(TFiler Filer)
       {
         base.DefineProperties(Filer);
         // DataType is streamed with the form so a field whose type was changed with SetFieldType
@@ -201,7 +201,7 @@ namespace JallaRel.Odac
         Writer.WriteInteger((int) DataType);
       }
 
-      protected override bool GetIsNull()
+      protected internal override bool GetIsNull()
       {
         bool Result;
         // A field with no underlying timestamp object counts as null.
@@ -277,7 +277,7 @@ namespace JallaRel.Odac
 
       internal int FLeadPrecision;
       internal int FFracPrecision;
-      protected override string GetAsString()
+      protected internal override string GetAsString()
       {
         string Result = default(string);
         if ((object) AsInterval != null)
@@ -290,7 +290,7 @@ namespace JallaRel.Odac
         return Result;
       }
 
-      protected override void SetAsString(string Value)
+      protected internal override void SetAsString(string Value)
       {
         if (string.IsNullOrEmpty(Value))
         {
@@ -319,7 +319,7 @@ namespace JallaRel.Odac
       }
 
       [return: Variant]
-      protected override object GetAsVariant()
+      protected internal override object GetAsVariant()
       {
         object Result;
         if (IsNull)
@@ -329,7 +329,7 @@ namespace JallaRel.Odac
         return Result;
       }
 
-      protected override void SetVarValue([Variant] object Value)
+      protected internal override void SetVarValue([Variant] object Value)
       {
         switch (Variants.VarType(Value))
         {
@@ -362,7 +362,7 @@ namespace JallaRel.Odac
         return Result;
       }
 
-      protected override void DefineProperties(TFiler Filer)
+      protected internal override void DefineProperties(TFiler Filer)
       {
         base.DefineProperties(Filer);
         Filer.DefineProperty("DataType", ReadDataType, WriteDataType, true);
@@ -378,7 +378,7 @@ namespace JallaRel.Odac
         Writer.WriteInteger((int) DataType);
       }
 
-      protected override bool GetIsNull()
+      protected internal override bool GetIsNull()
       {
         bool Result;
         if ((object) AsInterval != null)

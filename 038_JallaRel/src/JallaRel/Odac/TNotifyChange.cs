@@ -10,17 +10,17 @@ using Borland.Delphi;
 using System.Runtime.CompilerServices;
 using JallaRel.Odac.Units;
 using static JallaRel.Odac.Units.OraCall;
-using static Borland.Delphi.Classes;
-using static Borland.Delphi.Consts;
-using static Borland.Delphi.Data.Consts;
-using static Borland.Delphi.Data.DB;
-using static Borland.Delphi.DesignIntf;
-using static Borland.Delphi.Ole;
-using static Borland.Delphi.Variants;
+using Borland.Delphi.Classes;
+using Borland.Delphi.Consts;
+using Borland.Delphi.Data.Consts;
+using Borland.Delphi.Data.DB;
+using Borland.Delphi.DesignIntf;
+using Borland.Delphi.Ole;
+using Borland.Delphi.Variants;
 using static JallaRel.Odac.Units.OraClasses;
-using static Borland.Delphi.Types;
-using static Borland.Delphi.System;
-using static Borland.Delphi.SysInit;
+using Borland.Delphi.Types;
+using Borland.Delphi.System;
+using Borland.Delphi.SysInit;
 using static System.Math;
 namespace JallaRel.Odac
 {

@@ -6,6 +6,7 @@ using Borland.Delphi;
 using Borland.Delphi.Units;
 using Borland.Vcl;
 using Borland.Vcl.Units;
+using Math = System.Math;
 using JallaRel.Dac;
 using JallaRel.Dac.Units;
 using JallaRel.Odac.Units;

@@ -109,8 +109,8 @@ namespace Devart.SytaTor
 			try
 			{
 				// Reserves about four bytes per file byte before reading, since decoding into a
-				// .NET string can need several times the file size. An empty file still asks for
-				// 1, because MemoryFailPoint rejects 0. For example, a 10 MB file reserves 40 MB,
+				// .NET string can need several times the file size, in whole megabytes plus one,
+				// because MemoryFailPoint counts megabytes and rejects 0. For example, a 10 MB file reserves 40 MB,
 				// and if that cannot be reserved the load fails with FileSizeTooLarge instead of
 				// running out of memory midway.
 				int len = FileUtils.GetFileLength(fileName);
@@ -118,7 +118,7 @@ namespace Devart.SytaTor
 					len *= 4;
 				else
 					len = 1;
-				using (MemoryFailPoint mp = new MemoryFailPoint(len))
+				using (IDisposable mp = ReserveMemory(len / (1024 * 1024) + 1))
 				{
 					StreamReader reader = new StreamReader(fileName, Encoding.Default);
 					if (reader != null)
@@ -145,6 +145,19 @@ namespace Devart.SytaTor
 			catch (InsufficientMemoryException)
 			{
 				throw new DbToolsException(string.Format(CultureInfo.InvariantCulture, SR.FileSizeTooLarge, fileName));
+			}
+		}
+
+		/// <summary>A MemoryFailPoint of the size; none where the runtime has none (Mono).</summary>
+		private static IDisposable ReserveMemory(int megabytes)
+		{
+			try
+			{
+				return new MemoryFailPoint(megabytes);
+			}
+			catch (NotImplementedException)
+			{
+				return null;
 			}
 		}
 

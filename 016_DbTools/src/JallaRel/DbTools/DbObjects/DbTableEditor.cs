@@ -154,6 +154,12 @@ namespace JallaRel.DbTools.DbObjects
 			return !readOnlyColumns;
 		}
 
+		/// <summary>Whether a column may be added at the end (the Oracle editors narrow it).</summary>
+		protected virtual bool CanAddColumn()
+		{
+			return !readOnlyColumns;
+		}
+
 		protected virtual bool CanMoveColumn(bool down)
 		{
 			int row = dgColumnsView.FocusedRowHandle;

@@ -21,6 +21,8 @@ namespace JallaRel.DbTools.MySql
     using JallaRel.DbTools.Controls;
     using JallaRel.MySql;
     using JallaRel.DbTools.POCOGenerators;
+    // JallaRel.MySql has a ProductInfo of its own (the client library's).
+    using ProductInfo = JallaRel.DbTools.ProductInfo;
 
     [Guid("59F90733-4D68-4fdf-82A7-F0FCBF5460AA")]
     public class MySqlProviderModule : DatabaseProviderModule
@@ -60,6 +62,7 @@ namespace JallaRel.DbTools.MySql
 
             base.Initialize();
 
+#if PROVIDER_PARTS
             ServiceManager.Documents.RegisterDocumentFactory(new MySqlDocumentFactory(Guid, "sql"));
             ServiceManager.Documents.RegisterDocumentFactory(new MySqlDocumentFactory(Guid, "qry"));
             ServiceManager.Documents.RegisterDocumentFactory(new MySqlDocumentFactory(Guid, String.Empty));
@@ -68,6 +71,7 @@ namespace JallaRel.DbTools.MySql
             // is.
             if (ServiceManager.ProjectManager != null)
                 ServiceManager.ProjectManager.RegisterProjectFactory(new MySqlProjectFactory(Guid));
+#endif
         }
 
         override public void SetupUI()
@@ -76,7 +80,9 @@ namespace JallaRel.DbTools.MySql
 
             ServiceManager.ImageRepository.AddImageStrip(GetType().Assembly.FullName, "Images.ServiceManager.bmp", 80, Color.Fuchsia);
 
+#if PROVIDER_PARTS
             MySqlCommands.SetupUI(this, Info.CommandGroup);
+#endif
             RegisterCommandHandlers("Variables", Info.CommandGroup, OnShowHealth, null);
 
             // A space is added only when there is a prefix, so "MySQL" yields "MySQL " before the
@@ -90,8 +96,10 @@ namespace JallaRel.DbTools.MySql
             ServiceManager.Windows.CreateToolWindow(Info.Id, prefix + SR.SessionManager, ServiceManager.ImageRepository.GetImage(2000), "{8C83D246-9831-48ea-8E08-4DEC47EB33F5}");
             ServiceManager.Windows.CreateToolWindow(Info.Id, prefix + GlossaryRes.SecurityManager, ServiceManager.ImageRepository.GetImage(305), "{74861448-8EBF-4f36-964E-9D5C287B437F}");
             // The server health and service manager captions carry no context prefix.
+#if PROVIDER_PARTS
             ServiceManager.Windows.CreateToolWindow(Info.Id, MySqlSR.ServerHealthCaption, ServiceManager.ImageRepository.GetImage(8007), "{C80845AF-380C-490c-B53A-ADEDE5A6CEBD}");
             ServiceManager.Windows.CreateToolWindow(Info.Id, MySqlSR.MySqlServiceManagerCaption, ServiceManager.ImageRepository.GetImage(8000), "{60B6A4DA-B62B-4fc7-8D0D-3487C1DD2A55}");
+#endif
 
             ServiceManager.Windows.CreateToolWindow(Info.Id, SR.DynamicHelpWindowCaption, ServiceManager.ImageRepository.GetImage(915), ConfigRes.DynamicHelpWindowId);
 
@@ -114,12 +122,15 @@ namespace JallaRel.DbTools.MySql
                 case "SchemaObjectNameConverter":
                     return CreateSchemaObjectNameConverter();
 
+#if PROVIDER_PARTS
                 case "DataConnectionSupport":
                     return CreateDataConnectionSupport();
+#endif
 
                 case "ConnectionString":
                     return CreateConnectionString();
 
+#if PROVIDER_PARTS
                 case "DataConnectionEditor":
                     return new MySqlDataConnectionEditor();
 
@@ -145,6 +156,7 @@ namespace JallaRel.DbTools.MySql
                     MySqlParametersControl paramsControl = new MySqlParametersControl();
                     paramsControl.HelpKeyword = HelpKeywords.ParametersEditor;
                     return paramsControl;
+#endif
 
                 case "ObjectEditorFactory":
                     return MySqlObjectEditorFactory.Instance;
@@ -162,6 +174,8 @@ namespace JallaRel.DbTools.MySql
                     pi.WebAddress = "http://www.vendor.example/mysqldevtools";
                     pi.EmailName = "support@vendor.example";
                     pi.Email = "mailto:support@vendor.example";
+                    pi.SupportName = pi.EmailName;
+                    pi.Support = pi.Email;
                     pi.Forum = "http://forum.vendor.example/viewforum.php?f=23";
                     pi.OrderName = "www.vendor.example/mysqldevtools/ordering.html";
                     pi.Order = "http://www.vendor.example/mysqldevtools/ordering.html";
@@ -175,10 +189,13 @@ namespace JallaRel.DbTools.MySql
                     pi.Beta = false;
                     pi.Trial = true;
 
+#if PROVIDER_PARTS
                     if (objectType == "AboutForm")
                         return new AboutForm(pi);
                     else
+#endif
                         return pi;
+#if PROVIDER_PARTS
                 case "DdlGenerator":
                     return new MySqlDdlGenerator();
 
@@ -220,6 +237,7 @@ namespace JallaRel.DbTools.MySql
 
                 case "DbToolsService":
                     return MySqlDbToolsService.Instance;
+#endif
 
                 case "SqlEditor":
                     return ServiceManager.Documents.CreateDocument(DocumentUtils.GenerateSqlMoniker(string.Empty, ConfigRes.Text),
@@ -240,6 +258,7 @@ namespace JallaRel.DbTools.MySql
         {
             // These ids must match the ones given to CreateToolWindow in SetupUI. An unmatched id
             // is passed to the base class.
+#if PROVIDER_PARTS
             if (id == "{74861448-8EBF-4f36-964E-9D5C287B437F}")
                 return new JallaRel.DbTools.Security.MySql.MySqlSecurityManager();
             else if (id == "{8C83D246-9831-48ea-8E08-4DEC47EB33F5}")
@@ -251,6 +270,7 @@ namespace JallaRel.DbTools.MySql
             else if (id == ConfigRes.DynamicHelpWindowId)
                 return new DatabaseHelpControl();
             else
+#endif
                 return base.CreateToolWindowControl(id);
         }
 
@@ -258,11 +278,13 @@ namespace JallaRel.DbTools.MySql
         {
             // The debug engine and its commands are set up only when a debugger service is already
             // registered. This happens before the base services are published.
+#if PROVIDER_PARTS
             if (ServiceManager.IsServiceRegistered(typeof(IDebuggerService)))
             {
                 ServiceManager.RegisterService(typeof(JallaRel.DbTools.Debugging.MySql.MySqlDebugEngine), Guid);
                 JallaRel.DbTools.Debugging.MySql.MySqlDebugEngine.SetupUI(this, Info.CommandGroup);
             }
+#endif
 
             base.PublishServices();
         }
@@ -270,9 +292,11 @@ namespace JallaRel.DbTools.MySql
         override public object GetService(Guid serviceId)
         {
             // Each request for the debug engine's GUID returns a new engine instance.
+#if PROVIDER_PARTS
             if (serviceId == typeof(JallaRel.DbTools.Debugging.MySql.MySqlDebugEngine).GUID)
                 return new JallaRel.DbTools.Debugging.MySql.MySqlDebugEngine();
             else
+#endif
             return base.GetService(serviceId);
         }
 
@@ -281,6 +305,7 @@ namespace JallaRel.DbTools.MySql
             return MySqlNameConverter.Instance;
         }
 
+#if PROVIDER_PARTS
         object CreateDataConnectionSupport()
         {
             return new MySqlDataConnectionSupport(this);
@@ -290,12 +315,14 @@ namespace JallaRel.DbTools.MySql
         {
             return new MySqlConnectForm();
         }
+#endif
 
         object CreateConnectionString()
         {
             return new MySqlConnectionStringBuilder();
         }
 
+#if PROVIDER_PARTS
         object CreateSelectParser()
         {
             return new JallaRel.DbTools.Parser.MySql.MySqlParser();
@@ -305,6 +332,7 @@ namespace JallaRel.DbTools.MySql
         {
             return new MySqlGenerator();
         }
+#endif
 
         void OnShowHealth(ICommand command, ref CommandStatus status)
         {
@@ -330,9 +358,11 @@ namespace JallaRel.DbTools.MySql
         /// </summary>
         override public IOptionPage CreateOptionPage(string id)
         {
+#if PROVIDER_PARTS
             if (id == "MySqlDatabaseProvider")
                 return new MySqlOptionsControl();
             else
+#endif
                 return base.CreateOptionPage(id);
         }
 
@@ -341,8 +371,10 @@ namespace JallaRel.DbTools.MySql
         /// </summary>
         override public IOptionGroup CreateOptionGroup(string id)
         {
+#if PROVIDER_PARTS
             if (id == "MySqlOptions")
                 return new MySqlOptionGroup(Info.Id, "MySqlOptions", Info.Name);
+#endif
 
             return base.CreateOptionGroup(id);
         }

@@ -338,7 +338,7 @@ public abstract class LL1Parser {
     if (savedPos< originalString.Length) {
       string leftstring=originalString.Substring(savedPos, originalString.Length-savedPos);
       JallaRel.Common.Lexer lexer = new JallaRel.Common.Lexer(leftstring, LexerBehavior.SkipComments | LexerBehavior.SkipWhitespaces);
-      Token token = Lexer.Current;
+      Token token = lexer.GetNextToken();
       if (token.Type != TokenType.Eof) {
         throw new ParserException(1, String.Format(ErrorsRes.LL1Parser_ErrorNear, leftstring));
       }

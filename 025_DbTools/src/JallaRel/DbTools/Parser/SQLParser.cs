@@ -352,6 +352,11 @@ namespace JallaRel.DbTools.Parser
                          {
                             select.Joins[i].Criteria.AddRange(c.Criteria);                            
                          }                         
+                         else
+                         {
+                            // An OR group cannot be split into join criteria; it goes to WHERE.
+                            select.Where.Criteria.AddAndCondition(c);
+                         }
                     }
                 }
             }

@@ -91,7 +91,7 @@ namespace JallaRel.DbTools.QueryBuilder
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
 			InitializeResources();
-			this.Font = JallaRel.DbTools.Utils.WinUtils.FontTahoma;
+			this.Font = JallaRel.DbTools.WinUtils.FontTahoma;
 			if (!DesignMode)
 			{
 				// The bar paint style follows the application-wide window style, replacing the

@@ -9,9 +9,6 @@ namespace JallaRel.DbTools.QueryBuilder
 	using JallaRel.Common;
 	using JallaRel.DbTools.Data;
 	
-	using Res = JallaRel.DbTools.CommonRes.Strings;
-	using ErrorCodes = JallaRel.DbTools.CommonRes.ErrorCodes;
-	using DbToolsException = JallaRel.DbTools.CommonRes.DbToolsException;
 
 
 	/// <summary>
@@ -58,7 +55,7 @@ namespace JallaRel.DbTools.QueryBuilder
 
 			m_dropDownButton.Width = 14;
 			m_dropDownButton.Height = 16;
-			if (DbTools.Utils.WinUtils.SystemHasLargeFonts)
+			if (DbTools.WinUtils.SystemHasLargeFonts)
 			{
 				m_dropDownButton.Height += 4;  // In Large Fonts, increases the height of the buttons by 4 more pixels
 			}
@@ -72,7 +69,7 @@ namespace JallaRel.DbTools.QueryBuilder
 			m_dropDownButton.Text = "";
 			m_dropDownButton.TabStop = false;
 
-            m_dropDownButton.Image = Utils.MiscUtils.GetBitmap(this.GetType().Assembly, "DropDownButton.bmp");
+            m_dropDownButton.Image = JallaRel.DbTools.Utils.MiscUtils.GetBitmap(this.GetType().Assembly, "DropDownButton.bmp");
 
 			m_dropDownButton.Parent = this;
 			m_dropDownButton.Click += new EventHandler(this.button_Click);
@@ -528,7 +525,7 @@ namespace JallaRel.DbTools.QueryBuilder
 					{
 						// Index 0 is the blank entry that Select always inserts first.
 						m_popupBox.SelectedIndex = 0;
-						if(!Utils.MiscUtils.IsEmpty(m_textBox.Text))
+						if(!JallaRel.DbTools.Utils.MiscUtils.IsEmpty(m_textBox.Text))
 						{
 							columnReferenceExpr = new Expression();
 							columnReferenceExpr.Text = m_textBox.Text;

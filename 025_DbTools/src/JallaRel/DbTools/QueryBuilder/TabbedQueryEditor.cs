@@ -278,7 +278,7 @@ namespace JallaRel.DbTools.QueryBuilder
             // tabControl
             // 
             this.tabControl.AllowDrop = false;
-            this.tabControl.Appearance = Crownwood.DotNetMagic.Common.VisualAppearance.MultiDocument;
+            this.tabControl.Appearance = Crownwood.DotNetMagic.Controls.VisualAppearance.MultiDocument;
             this.tabControl.BoldSelectedPage = false;
             this.tabControl.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabControl.Name = "tabControl";

@@ -84,6 +84,7 @@ namespace JallaRel.Odac.Design {
     using System.Diagnostics;
     using System.ComponentModel;
     using System.ComponentModel.Design;
+    using IDesigner = Borland.Vcl.Design.IDesigner;
     using System.IO;
     using System.Runtime.Versioning;
     using System.Runtime.CompilerServices;

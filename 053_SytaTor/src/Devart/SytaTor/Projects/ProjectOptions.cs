@@ -94,8 +94,8 @@ namespace Devart.SytaTor
             {
                 // Opened writable. The value is written only when the key already exists, because
                 // it is never created here.
-                RegistryKey key = Registry.CurrentUser.OpenSubKey(
-                    ServiceManager.Shell.RegistryRoot + @"Folders\", true);
+                RegistryKey key = Registry.CurrentUser.CreateSubKey(
+                    ServiceManager.Shell.RegistryRoot + @"Folders\");
                 try
                 {
                     if (key != null)

@@ -41,6 +41,19 @@ namespace Devart.SytaTor.Projects {
 
         #region IModule Implementation
 
+		/// <summary>The module's id is its Guid, which also names its "Project" command group.</summary>
+		public ModuleInfo Info {
+			get {
+				ModuleInfo info = new ModuleInfo();
+				info.Id = typeof(ProjectsModule).GUID;
+				info.Name = "Projects";
+				info.CommandGroup = "Project";
+				info.AssemblyFile = typeof(ProjectsModule).Assembly.GetName().Name;
+				info.ClassName = typeof(ProjectsModule).FullName;
+				return info;
+			}
+		}
+
 		public void Attach() {
 			ProjectCommands.RegisterCommandHandlers(this);
             this.ProjectService.RegisterProjectCommands(this);
@@ -54,6 +67,8 @@ namespace Devart.SytaTor.Projects {
 		public void SetupUI() {
 			ServiceManager.Commands.RegisterCommandGroup("Project", typeof(ProjectsModule).GUID);
 			ProjectCommands.RegisterProjectCommands();
+			ServiceManager.Options.RegisterOptionPage(typeof(ProjectsModule).GUID, ConfigRes.OptionId_EnvironmentFolder, "EnvProject",
+				GlossaryRes.Project, CommonHelpKeywords.OptionsProjects, 300);
 			ServiceManager.GetService(typeof(IProjectService));
 		}
 

@@ -4,6 +4,7 @@ using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.Oracle;
 using System.Windows.Forms;
 using JallaRel.DbTools;
+using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
 
 namespace JallaRel.DbTools.DbObjects.Oracle
 {
@@ -55,7 +56,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		/// Кластер можно добавить ключ только в случае, если он индексированный, а не
 		/// хэшированный, иначе - ниже
 		/// </summary>
-		protected override bool CanAddIndex
+		protected virtual bool CanAddIndex
 		{
 			get
 			{
@@ -69,7 +70,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		/// <summary>
 		/// Редактируем ключ только в случае, если он есть
 		/// </summary>
-		protected override bool CanEditIndex
+		protected virtual bool CanEditIndex
 		{
 			get
 			{
@@ -106,7 +107,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		/// <summary>
 		/// Переопределяется для вызова нужного метода страницы опций
 		/// </summary>
-		protected override void ModifyIndex()
+		protected virtual void ModifyIndex()
 		{
 			InternalIndexChange(false);
 		}
@@ -114,7 +115,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		/// <summary>
 		/// Переопределяется для вызова нужного метода страницы опций
 		/// </summary>
-		protected override void AddIndex()
+		protected virtual void AddIndex()
 		{
 			InternalIndexChange(true);
 		}

@@ -90,7 +90,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			base.Initialize(dbObject, document);
 			// A type that is not yet created starts out modified, so it can be saved without
 			// further edits.
-			document.Modified = ((dbObject as DbObject).IsNotCreated);
+			if ((dbObject as DbObject).IsNotCreated) OnDbObjectChanged(); // marks the document modified
 		}
 		protected override void BeforeApplyChanges()
 		{

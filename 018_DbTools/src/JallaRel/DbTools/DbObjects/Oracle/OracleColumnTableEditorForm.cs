@@ -119,7 +119,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
     /// Обработчик измения текущего типа колонки
     /// </summary>
     /// <param name="newColumnType">Текущий тип колонки</param>
-    protected override void OnColumnTypeChanged(DbColumnType newColumnType)
+    protected virtual void OnColumnTypeChanged(DbColumnType newColumnType)
     {
       base.OnColumnTypeChanged(newColumnType);
 
@@ -158,7 +158,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
     /// <summary>
     /// Обработчик изменения поля "Уникальная"
     /// </summary>
-    protected override void UpdateUnique()
+    protected virtual void UpdateUnique()
     {
       base.UpdateUnique();
 

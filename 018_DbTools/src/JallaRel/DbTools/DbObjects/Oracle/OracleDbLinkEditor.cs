@@ -346,7 +346,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
           edFixedPassword.Enabled = false;
           cbFixedUserName.Enabled = false;
           // A new link is marked modified so it can be applied without any edit.
-          document.Modified = true;
+          OnDbObjectChanged(); // marks the document modified
         }
         else
         {

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Oracle;
 using JallaRel.DbTools.Utils;
-using JallaRel.DbTools.ServiceManager;
+using ServiceManager = JallaRel.DbTools.ServiceManager;
 using System.Resources;
 
 namespace JallaRel.DbTools.DbObjects.Oracle

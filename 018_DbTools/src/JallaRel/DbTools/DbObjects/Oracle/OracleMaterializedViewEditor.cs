@@ -225,18 +225,18 @@ namespace JallaRel.DbTools.DbObjects.Oracle
     {
     }
     #region Clipboard
-    public override bool CanCopy
+    public virtual bool CanCopy
     {
       // Clipboard actions are offered only while the query editor has focus.
       get { return ActiveControl == edQueryText && ((IClipboardUser)edQueryText).CanCopy; }
     }
 
-    public override bool CanCut
+    public virtual bool CanCut
     {
       get { return ActiveControl == edQueryText && ((IClipboardUser)edQueryText).CanCut; }
     }
 
-    public override bool CanPaste
+    public virtual bool CanPaste
     {
       get { return ActiveControl == edQueryText && ((IClipboardUser)edQueryText).CanPaste; }
     }
@@ -246,12 +246,12 @@ namespace JallaRel.DbTools.DbObjects.Oracle
       ((IClipboardUser)edQueryText).Copy();
     }
 
-    public override void Paste()
+    public virtual void Paste()
     {
       ((IClipboardUser)edQueryText).Paste();
     }
 
-    public override void Cut()
+    public virtual void Cut()
     {
       ((IClipboardUser)edQueryText).Cut();
     }

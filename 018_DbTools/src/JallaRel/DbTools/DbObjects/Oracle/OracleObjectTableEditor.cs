@@ -7,7 +7,7 @@ using JallaRel.DbTools;
 using JallaRel.DbTools.Oracle;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.DbObjects;
-using JallaRel.DbTools.ServiceManager;
+using ServiceManager = JallaRel.DbTools.ServiceManager;
 using JallaRel.DbTools.Controls;
 using JallaRel.XEditors;
 using JallaRel.Data;

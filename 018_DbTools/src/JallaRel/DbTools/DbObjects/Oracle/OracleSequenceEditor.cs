@@ -344,7 +344,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		{
       InitializeComponent();
       InitializeControlsText();
-      tpGeneral.ImageIndex = ServiceManager.ImageRepository.GetImageIndex((int)ObjectBitmap.Sequence);
+      tpGeneral.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(21);
       tpGeneral.Tag = HelpKeywords.SequenceEditor;
       this.objectCreated = OracleSR.OracleSequenceEditor_SequenceCreated;
       this.objectAltered = OracleSR.OracleSequenceEditor_SequenceAltered;
@@ -360,7 +360,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		{
       base.Initialize (dbObject, document);
       // A new sequence starts as modified, so it can be applied without any edit.
-      document.Modified = (dbObject as DbObjects.DbObject).IsNotCreated;
+      if ((dbObject as DbObjects.DbObject).IsNotCreated) OnDbObjectChanged(); // marks the document modified
     }
 
     /// <summary>

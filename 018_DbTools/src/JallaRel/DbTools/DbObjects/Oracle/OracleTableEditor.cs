@@ -248,7 +248,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			UpdateStoragePageCaptionStr();
 		}
 
-		protected virtual void AddTab(JallaRel.XEditors.EditorPage page)
+		protected virtual void AddTab(Crownwood.DotNetMagic.Controls.TabPage page)
 		{
 			if (tabControl.TabPages.Contains(page))
 			{
@@ -565,7 +565,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			return document.IsNew && base.CanMoveColumn(down);
 		}
 
-		protected override void BeforeColumnChange()
+		protected virtual void BeforeColumnChange()
 		{
 			base.BeforeColumnChange();
 			switch (LocalTable.TableMode)
@@ -637,7 +637,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		}
 		#endregion
 
-		public override void Copy()
+		public virtual void Copy()
 		{
 			base.Copy();
 			OracleColumn column = (OracleColumn)clippedColumn;

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using JallaRel.DbTools.Oracle;
 using JallaRel.XBars;
 using JallaRel.XEditors;
+using TabPage = Crownwood.DotNetMagic.Controls.TabPage;
 
 namespace JallaRel.DbTools.Security.Oracle
 {

@@ -5,7 +5,7 @@ using JallaRel.DbTools;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.Interfaces;
 using JallaRel.DbTools.Oracle;
-using JallaRel.DbTools.ServiceManager;
+using ServiceManager = JallaRel.DbTools.ServiceManager;
 using JallaRel.DbTools.Utils;
 using XTabPage = Crownwood.DotNetMagic.Controls.TabPage;
 

@@ -4,7 +4,7 @@ using Crownwood.DotNetMagic.Common;
 using Crownwood.DotNetMagic.Controls;
 using JallaRel.DbTools;
 using JallaRel.DbTools.DbObjects;
-using JallaRel.DbTools.ServiceManager;
+using ServiceManager = JallaRel.DbTools.ServiceManager;
 using JallaRel.DbTools.Utils;
 using XTabPage = Crownwood.DotNetMagic.Controls.TabPage;
 

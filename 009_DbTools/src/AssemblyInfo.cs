@@ -1,0 +1,5 @@
+using System.Runtime.CompilerServices;
+
+// The Visual Studio host (028) builds on this assembly's services and controls; the tests drive them.
+[assembly: InternalsVisibleTo("028_JallaRel")]
+[assembly: InternalsVisibleTo("Hosts.Tests")]

@@ -1,0 +1,7 @@
+// Namespaces that files of this part import but whose types, if any, they do not use.
+namespace JallaRel.DbTools.Data { }
+namespace JallaRel.DbTools.Interfaces { }
+namespace JallaRel.DbTools.Localization { }
+namespace JallaRel.XGrid { }
+namespace JallaRel.XUtils { }
+namespace JallaRel.DbTools.Vs { }

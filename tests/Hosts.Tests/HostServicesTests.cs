@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using Moq;
+using Xunit;
+
+namespace Hosts.Tests
+{
+    /// <summary>
+    /// The host's module manager and document service, on mocks of the IDE services they call
+    /// and 026's real text editor module.
+    /// </summary>
+    public class HostServicesTests
+    {
+        static readonly Guid TextEditorId = typeof(TextEditorModule).GUID;
+
+        /// <summary>
+        /// Starts from an empty service manager with the host's module manager; the other IDE
+        /// services are mocks.
+        /// </summary>
+        static ModuleManager StartHost(Mock<ICommandService> commands)
+        {
+            ServiceManager.RemoveAllServices();
+            ModuleManager modules = new ModuleManager();
+            ServiceManager.AddService(typeof(IModuleManager), modules);
+            ServiceManager.AddService(typeof(ICommandService), commands.Object);
+            foreach (Type type in new[] { typeof(ICommandBarService), typeof(IOptionService), typeof(IImageRepository),
+                typeof(IFileChangeService), typeof(IProjectService), typeof(IMessageService), typeof(IPropertyBrowserService) })
+            {
+                Mock mock = (Mock)Activator.CreateInstance(typeof(Mock<>).MakeGenericType(type));
+                mock.DefaultValue = DefaultValue.Mock;
+                ServiceManager.AddService(type, mock.Object);
+            }
+            return modules;
+        }
+
+        static ModuleInfo TextEditorInfo()
+        {
+            ModuleInfo info = new ModuleInfo();
+            info.Id = TextEditorId;
+            info.Name = "Text editor";
+            info.AssemblyFile = "JallaRel.DbTools.TextEditor";
+            info.ClassName = typeof(TextEditorModule).FullName;
+            info.CommandGroup = "TextEditor";
+            info.LoadBehaviour = ModuleLoadBehaviour.OnStartup;
+            return info;
+        }
+
+        [Fact]
+        public void ModuleManagerLoadsTheTextEditorModuleFromItsAssemblyOnce()
+        {
+            var commands = new Mock<ICommandService> { DefaultValue = DefaultValue.Mock };
+            ModuleManager modules = StartHost(commands);
+
+            modules.RegisterModule(TextEditorInfo(), null);
+            Assert.False(modules.IsModuleLoaded(TextEditorId));
+
+            IModule module = modules.LoadModule(TextEditorId);
+
+            Assert.IsType<TextEditorModule>(module);
+            Assert.Same(module, modules.LoadModule(TextEditorId));
+            Assert.True(modules.IsModuleLoaded(TextEditorId));
+            commands.Verify(c => c.RegisterCommandGroup("TextEditor", TextEditorId));
+        }
+
+        [Fact]
+        public void DocumentServiceOpensATextFileInTheEditorAndSavesItsEdits()
+        {
+            // The editor module is loaded once a run (its commands are registered once); its
+            // editor service is used directly here.
+            StartHost(new Mock<ICommandService> { DefaultValue = DefaultValue.Mock });
+            ServiceManager.AddService(typeof(ITextEditorService), new TextEditorService());
+            var provider = new Mock<IDatabaseProvider>();
+            var providers = new Mock<IDatabaseProviderService>();
+            providers.SetupGet(p => p.Count).Returns(1);
+            providers.Setup(p => p.GetEnumerator()).Returns(() => new[] { provider.Object }.GetEnumerator());
+            ServiceManager.AddService(typeof(IDatabaseProviderService), providers.Object);
+            DocumentService documents = new DocumentService();
+            ServiceManager.AddService(typeof(IDocumentService), documents);
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+            File.WriteAllText(file, "select 1");
+            try
+            {
+                IDocument document = documents.CreateDocument(file, Guid.Empty, "Text", false, null, null);
+                ITextEditor editor = (ITextEditor)document.Views[0].Control;
+                Assert.Equal("select 1", editor.Text);
+                Assert.False(document.Modified);
+
+                editor.Text = "select 2";
+                Assert.True(document.Modified);
+                Assert.True(documents.SaveDocument(document, false, null));
+
+                Assert.Equal("select 2", File.ReadAllText(file));
+                Assert.False(document.Modified);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
+}

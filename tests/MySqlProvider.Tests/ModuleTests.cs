@@ -1,0 +1,59 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.MySql;
+using JallaRel.DbTools.Utils;
+using Xunit;
+
+namespace MySqlProvider.Tests
+{
+    public class ModuleTests
+    {
+        /// <summary>Starts the shell (054) the way its Main does, up to the loaded startup modules.</summary>
+        internal static Form StartShell()
+        {
+            ServiceManager.RemoveAllServices();
+            Assembly shell = Assembly.Load("054_SytaTor");
+            object commandLine = Activator.CreateInstance(shell.GetType("CommandLineParser"), '/');
+            MethodInfo start = shell.GetType("Program").GetMethod("Start", BindingFlags.Static | BindingFlags.NonPublic);
+            return (Form)start.Invoke(null, new[] { commandLine });
+        }
+
+        [Fact]
+        public void ModuleSetsUpItsCommandsAndItsStartStopsAtTheTrialCheck()
+        {
+            Form mainForm = StartShell();
+            try
+            {
+                MySqlProviderModule module = MySqlProviderModule.Instance;
+                Assert.Equal(new Guid("59F90733-4D68-4fdf-82A7-F0FCBF5460AA"), module.Info.Id);
+                ServiceManager.Modules.RegisterModule(module.Info, module);
+                module.SetupUI();
+                Assert.NotNull(ServiceManager.Commands.FindCommand("MySQL" + ConfigRes.CmdNewSqlEditor, module.Info.CommandGroup));
+
+                // No installer wrote trial data: the check finds the trial ended, shows the trial form (closed here
+                // with its own button) and aborts the start.
+                Timer closer = new Timer { Interval = 200 };
+                closer.Tick += delegate
+                {
+                    foreach (Form form in Application.OpenForms)
+                        if (form.GetType().Name == "TrialForm")
+                        {
+                            closer.Stop();
+                            ((Button)form.GetType().GetField("btClose", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).PerformClick();
+                            break;
+                        }
+                };
+                closer.Start();
+                Assert.Throws<OperationAbortedException>(() => module.Attach());
+                closer.Dispose();
+            }
+            finally
+            {
+                mainForm.Dispose();
+                ServiceManager.RemoveAllServices();
+            }
+        }
+    }
+}

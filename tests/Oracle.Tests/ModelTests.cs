@@ -1,0 +1,76 @@
+extern alias oracle;
+using System;
+using System.Collections.Generic;
+using JallaRel.DbTools;
+using JallaRel.DbTools.DbObjects;
+using JallaRel.DbTools.DbObjects.Oracle;
+using Moq;
+using Xunit;
+
+namespace Oracle.Tests
+{
+    /// <summary>Scripting objects of the Oracle model as DDL; no server is reached.</summary>
+    public class ModelTests
+    {
+        internal static IDataConnectionSupport Support()
+        {
+            var properties = new Dictionary<string, object> { { "ConnectMode", oracle::JallaRel.Oracle.OracleConnectMode.Default } };
+            var support = new Mock<IDataConnectionSupport>();
+            support.SetupGet(s => s.IsOpen).Returns(true);
+            support.SetupGet(s => s.Database).Returns("HR");
+            support.SetupGet(s => s.ServerVersionNumber).Returns(100000);
+            support.SetupGet(s => s.SchemaType).Returns(SchemaType.CurrentUser);
+            support.Setup(s => s.IsSupported(It.IsAny<string>())).Returns(true);
+            support.Setup(s => s.GetProperty(It.IsAny<string>())).Returns((string name) => properties[name]);
+            support.Setup(s => s.Factory.CreateObject("SchemaObjectNameConverter")).Returns(OracleNameConverter.Instance);
+            var manager = new DbObjectManager(support.Object);
+            support.SetupGet(s => s.DbObjectManager).Returns(manager);
+            return support.Object;
+        }
+
+        static string[] Lines(string ddl)
+        {
+            return ddl.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+        }
+
+        [Fact]
+        public void SequenceScriptsItsCreateStatement()
+        {
+            var sequence = new OracleSequence("ORDERS_SEQ", "HR", Support());
+            sequence.Initial = 100;
+            sequence.IncrementBy = 10;
+
+            Assert.Equal(new[] { "CREATE SEQUENCE HR.ORDERS_SEQ", "  START WITH 100", "  INCREMENT BY 10",
+                "  CACHE 20", "  NOCYCLE", "  NOORDER;" }, Lines(sequence.GetDdlText(null)));
+        }
+
+        [Fact]
+        public void DescendingSequenceKeepsItsStartWithinItsBounds()
+        {
+            var sequence = new OracleSequence("DOWN", "HR", Support());
+            sequence.Initial = 5;
+            sequence.IncrementBy = -1;
+            sequence.CacheSize = 0;
+
+            string ddl = sequence.GetDdlText(null);
+            Assert.Contains("  MAXVALUE 5", Lines(ddl));
+            Assert.DoesNotContain("MINVALUE", ddl);
+            Assert.Contains("  NOCACHE", Lines(ddl));
+        }
+
+        [Fact]
+        public void TableScriptsItsColumns()
+        {
+            var table = new OracleTable("Emp", "HR", Support());
+            var id = new OracleColumn("ID", table) { DataType = (OracleColumnType)"NUMBER", Precision = 6, Nullable = false };
+            var name = new OracleColumn("ENAME", table) { DataType = (OracleColumnType)"VARCHAR2", Length = 30, DefaultValue = "'x'" };
+            table.Columns.Add(id);
+            table.Columns.Add(name);
+
+            string ddl = table.GetDdlText(null);
+            Assert.StartsWith("CREATE TABLE HR.\"Emp\" (", ddl);
+            Assert.Contains("ID NUMBER(6) NOT NULL", ddl);
+            Assert.Contains("ENAME VARCHAR2(30) DEFAULT 'x'", ddl);
+        }
+    }
+}

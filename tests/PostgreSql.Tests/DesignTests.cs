@@ -1,0 +1,32 @@
+using System;
+using System.ComponentModel.Design;
+using JallaRel.PostgreSql;
+using JallaRel.PostgreSql.Design;
+using Xunit;
+
+namespace PostgreSql.Tests
+{
+    public class DesignTests
+    {
+        [Fact]
+        public void CommandDesignerExecutesTheCommandOnTheDesignSurface()
+        {
+            // The surface holds a form, as a designer does; it is not disposed (Mono's designers stop there).
+            DesignSurface surface = new DesignSurface();
+            surface.BeginLoad(typeof(System.Windows.Forms.Form));
+            using (PgSqlConnection connection = Server.Open())
+            {
+                Server.Run(connection, "drop table if exists ds_hits");
+                Server.Run(connection, "create table ds_hits (id int)");
+                IDesignerHost host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                PgSqlCommand command = (PgSqlCommand)host.CreateComponent(typeof(PgSqlCommand));
+                command.Connection = connection;
+                command.CommandText = "insert into ds_hits values (1)";
+                PgSqlCommandDesigner designer = Assert.IsType<PgSqlCommandDesigner>(host.GetDesigner(command));
+                Assert.Equal(3, designer.Verbs.Count);
+                designer.Verbs[2].Invoke();
+                Assert.Equal(1L, new PgSqlCommand("select count(*) from ds_hits", connection).ExecuteScalar());
+            }
+        }
+    }
+}

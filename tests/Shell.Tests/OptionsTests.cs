@@ -1,0 +1,60 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using Xunit;
+
+namespace Shell.Tests
+{
+    public class OptionsTests
+    {
+        private static Control Find(Control parent, string name)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                Control found = control.Name == name ? control : Find(control, name);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        private static TreeNode FindNode(TreeNodeCollection nodes, string text)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                TreeNode found = node.Text == text ? node : FindNode(node.Nodes, text);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Tools > Options > Environment > Documents: "stop on error" changed and OK pressed; after
+        /// a restart of the options service (which reads the registry) the option has the new value.
+        /// </summary>
+        [Fact]
+        public void OptionChangedInToolsOptionsIsKeptAfterRestart()
+        {
+            Shell.Start();
+            Assembly shell = Assembly.Load("054_SytaTor");
+            bool value;
+            using (Form dialog = (Form)Activator.CreateInstance(shell.GetType("OptionsDialog")))
+            {
+                dialog.Show();
+                TreeView tree = (TreeView)Find(dialog, "treeView");
+                TreeNode environment = FindNode(tree.Nodes, "Environment");
+                tree.SelectedNode = FindNode(environment.Nodes, "Documents");
+                Application.DoEvents();
+                CheckBox stopOnError = (CheckBox)Find(dialog, "chkStopOnError");
+                value = !stopOnError.Checked;
+                stopOnError.Checked = value;
+                ((Button)Find(dialog, "btOK")).PerformClick();
+            }
+            ServiceManager.RemoveService(typeof(IOptionService));
+            ServiceManager.AddService(typeof(IOptionService), Activator.CreateInstance(shell.GetType("OptionsProvider"), true));
+            Assert.Equal(value, ServiceManager.Options.GetValue("Document", "StopOnError"));
+        }
+    }
+}
