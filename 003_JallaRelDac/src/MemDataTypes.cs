@@ -13,6 +13,7 @@ namespace JallaRel.Dac
 	// The enums and event types below are the ones CLDAC.pas.cs declares (the same values and signatures);
 	// CLDAC.pas.cs cannot build before the DBAccess unit (it names TCustomDADataSet, EDAError, TDAParams), so
 	// they stand here until it does, and go when it joins the build.
+#if !DAC_CLDAC
 	[Flags]
 	public enum TItemTypes : byte { isUnmodified = 1, isUpdated = 2, isAppended = 4, isDeleted = 8 }
 	public enum TItemStatus : byte { isUnmodified, isUpdated, isAppended, isDeleted }
@@ -31,6 +32,7 @@ namespace JallaRel.Dac
 	public delegate void TOnGetCachedFields();
 	public delegate void TOnGetCachedBuffer(nint Buffer, nint Source);
 	public delegate bool TFilterFunc(nint RecBuf);
+#endif
 
 	public delegate void StartWaitProc();
 	public delegate void StopWaitProc();
@@ -212,7 +214,7 @@ namespace JallaRel.Dac
 	{
 		public class MetaTFieldDesc : __na21253d601aa31a4612b438b { public MetaTFieldDesc() : base(typeof(TFieldDesc)) { } }
 		/// <summary>Class reference of TFieldDesc that TData creates its field descriptors through.</summary>
-		public class bb : MetaTFieldDesc
+		public partial class bb : MetaTFieldDesc
 		{
 			public static bb jk = new bb();
 			public virtual TFieldDesc Create() => new TFieldDesc();

@@ -22,3 +22,21 @@ namespace JallaRel.XEditors
 		public bool IsPageCreated { get { return Controls.Count > 0; } }
 	}
 }
+
+namespace JallaRel.DbTools.Security.Oracle
+{
+	/// <summary>
+	/// The image ids of the security editors' tabs, as the older editors of this part give them by number
+	/// (user 1103, role privileges 1104, system privileges 1101, object privileges 1106); a role's own tab
+	/// shows the role image and the quota tab the next free id.
+	/// </summary>
+	internal static class ToolsIconIndex
+	{
+		public const int User = 1103;
+		public const int Role = 1104;
+		public const int RolePrivilege = 1104;
+		public const int SystemPrivilege = 1101;
+		public const int Tablespace = 1105;
+		public const int ObjectPrivilege = 1106;
+	}
+}

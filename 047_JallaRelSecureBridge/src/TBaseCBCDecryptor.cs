@@ -10,7 +10,7 @@ namespace JallaRel.SecureBridge
     /// <summary>
     /// Provides a CBC mode decryptor implementation using any cipher that derives from <see cref="TSymmetricAlgorithm"/>.
     /// </summary>
-    public class TBaseCBCDecryptor : TBaseTransform
+    public partial class TBaseCBCDecryptor : TBaseTransform
     {
         /// <summary>
         /// Computes the transform function for a region of the input byte array and copies the resulting transform to the specified region of the output byte array

@@ -7,7 +7,7 @@ namespace JallaRel.SecureBridge
     using System.Runtime.CompilerServices;
     using Borland.Vcl;
 
-    public class TBaseCBCEncryptor : TBaseTransform
+    public partial class TBaseCBCEncryptor : TBaseTransform
     {
         public override Int32 TransformBlock(Byte[] InputBuffer, Int32 InputOffset, Int32 InputCount, ref Byte[] outputBuffer, Int32 outputOffset)
         {

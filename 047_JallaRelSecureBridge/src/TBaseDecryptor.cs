@@ -8,7 +8,7 @@ namespace JallaRel.SecureBridge
     using Borland.Vcl;
 
     // Decryptors
-    public class TBaseDecryptor : TBaseTransform
+    public partial class TBaseDecryptor : TBaseTransform
     {
         public override Int32 TransformBlock(Byte[] InputBuffer, Int32 InputOffset, Int32 InputCount, ref Byte[] outputBuffer, Int32 outputOffset)
         {

@@ -6,7 +6,7 @@ using Borland.Delphi;
 using Borland.Vcl;
 namespace JallaRel.SecureBridge.Units
 {
-    public sealed class ScCryptoAPIStorage
+    public sealed partial class ScCryptoAPIStorage
     {
         public static string[] ListSystemStoreNames;
         internal static CryptoServiceContext CryptoProvider;

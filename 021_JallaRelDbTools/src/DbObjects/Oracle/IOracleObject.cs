@@ -40,8 +40,12 @@ namespace JallaRel.DbTools.DbObjects.Oracle {
     /// <summary>
     /// Table organized with clusters
     /// </summary>
-    CLUSTERED = 2
-
+    CLUSTERED = 2,
+    // Names the Oracle editors (018) give the same modes.
+    Normal = NORMAL,
+    IndexOrganized = IOT,
+    External = IOT,
+    Clustered = CLUSTERED
   }
 
   /// <summary>
@@ -70,7 +74,9 @@ namespace JallaRel.DbTools.DbObjects.Oracle {
     /// <summary>
     /// Hash Partitioned Table
     /// </summary>
-    Hash = 3
+    Hash = 3,
+    // The name the Oracle editors (018) give it.
+    NotPartitioned = None
   }
 
   /// <summary>
@@ -140,7 +146,11 @@ namespace JallaRel.DbTools.DbObjects.Oracle {
     /// <summary>
     /// Use a fixed user name and password when you create database link
     /// </summary>
-    Fixed_user = 0x0004
+    Fixed_user = 0x0004,
+    // Names the Oracle editors (018) give the same kinds.
+    lkCurrent = Current_user,
+    lkConnected = Connected_user,
+    lkFixed = Fixed_user
   }
 
   /// <summary>

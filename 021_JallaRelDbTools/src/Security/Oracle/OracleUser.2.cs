@@ -54,7 +54,10 @@ namespace JallaRel.DbTools.Security.Oracle {
     /// <summary>Tablespace quota set to UNLIMITED</summary>
     Unlimited = 1,
     /// <summary>Tablespace quota recived its value</summary>
-    Value     = 2
+    Value     = 2,
+    // Names the Oracle editors (018) give the same values.
+    Quota     = Value,
+    NoQuota   = None
   }
 
   /// <summary>
@@ -66,6 +69,9 @@ namespace JallaRel.DbTools.Security.Oracle {
     /// <summary>Tablespace value in Kilo Bytes</summary>
     K      = 1,
     /// <summary>Tablespace value in Mega Bytes</summary>
-    M      = 2
+    M      = 2,
+    // Names the Oracle editors (018) give the same units.
+    KBytes = K,
+    MBytes = M
   }
 }

@@ -6,6 +6,7 @@ using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.Interfaces;
 using JallaRel.DbTools.Oracle;
 using ServiceManager = JallaRel.DbTools.ServiceManager;
+using static JallaRel.DbTools.ServiceManager;
 using JallaRel.DbTools.Utils;
 using XTabPage = Crownwood.DotNetMagic.Controls.TabPage;
 

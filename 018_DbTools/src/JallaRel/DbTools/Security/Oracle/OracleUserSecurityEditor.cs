@@ -5,6 +5,7 @@ using Crownwood.DotNetMagic.Controls;
 using JallaRel.DbTools;
 using JallaRel.DbTools.DbObjects;
 using ServiceManager = JallaRel.DbTools.ServiceManager;
+using static JallaRel.DbTools.ServiceManager;
 using JallaRel.DbTools.Utils;
 using XTabPage = Crownwood.DotNetMagic.Controls.TabPage;
 
