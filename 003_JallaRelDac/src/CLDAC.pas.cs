@@ -212,12 +212,7 @@ namespace JallaRel.Dac
   public delegate bool TFilterFunc(nint RecBuf);
 
 
-  /// <summary>
-  /// The handler supplies Value for the given Column and Row, and sets IsEOF to signal that there
-  /// are no more rows.
-  /// </summary>
-  [Borland.Delphi.TUnitName("JallaRel.Dac.DALoader")]
-  public delegate void TGetColumnDataEvent(object Sender, JallaRel.Dac.TDAColumn Column, int Row, [Borland.Vcl.Variant()] ref object Value, ref bool IsEOF);
+  // TGetColumnDataEvent (DALoader) stands in DALoaderCore.cs: it names TDAColumn and builds with the DALoader unit.
 
 
   [Borland.Delphi.TUnitName("JallaRel.Dac.DALoader")]

@@ -141,7 +141,7 @@ namespace JallaRel.Dac
 		#endregion
 		#region Methods
 		[TMethod(MethodKind.Static)]
-		public static string Quote(TCRTableInfo.cn Self, [In] string Value, [In] char LeftQ, [In] char RightQ)
+		public static string Quote(TCRTableInfo.TCRTableInfoClass Self, [In] string Value, [In] char LeftQ, [In] char RightQ)
 		{
 			string __Result = default(string);
 			// A value that is already quoted is returned unchanged, so calling this twice does not
@@ -158,7 +158,7 @@ namespace JallaRel.Dac
 		}
 		
 		[TMethod(MethodKind.Static)]
-		public static string UnQuote(TCRTableInfo.cn Self, [In] string Value)
+		public static string UnQuote(TCRTableInfo.TCRTableInfoClass Self, [In] string Value)
 		{
 			string __Result = default(string);
 			if (Self.IsQuoted(Value))
@@ -188,44 +188,44 @@ namespace JallaRel.Dac
 		}
 		
 		[TMethod(MethodKind.Static)]
-		public static string ClassName(TCRTableInfo.cn Self)
+		public static string ClassName(TCRTableInfo.TCRTableInfoClass Self)
 		{
 			return TObjectHelper.ClassName((__na21253d601aa31a4612b438b)Self);
 		}
 		
 		[TMethod(MethodKind.Static)]
-		public static bool ClassNameIs(TCRTableInfo.cn Self, [In] string Name)
+		public static bool ClassNameIs(TCRTableInfo.TCRTableInfoClass Self, [In] string Name)
 		{
 			return TObjectHelper.ClassNameIs((__na21253d601aa31a4612b438b)Self, Name);
 		}
 		
 		[TMethod(MethodKind.Static)]
 		[return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
-		public static __na21253d601aa31a4612b438b ClassParent(TCRTableInfo.cn Self)
+		public static __na21253d601aa31a4612b438b ClassParent(TCRTableInfo.TCRTableInfoClass Self)
 		{
 			return TObjectHelper.ClassParent((__na21253d601aa31a4612b438b)Self);
 		}
 		
 		[TMethod(MethodKind.Static)]
-		public static Type ClassInfo(TCRTableInfo.cn Self)
+		public static Type ClassInfo(TCRTableInfo.TCRTableInfoClass Self)
 		{
 			return TObjectHelper.ClassInfo((__na21253d601aa31a4612b438b)Self);
 		}
 		
 		[TMethod(MethodKind.Static)]
-		public static bool InheritsFrom(TCRTableInfo.cn Self, __na21253d601aa31a4612b438b AClass)
+		public static bool InheritsFrom(TCRTableInfo.TCRTableInfoClass Self, __na21253d601aa31a4612b438b AClass)
 		{
 			return TObjectHelper.InheritsFrom((__na21253d601aa31a4612b438b)Self, AClass);
 		}
 		
 		[TMethod(MethodKind.Static)]
-		public static System.Reflection.MemberInfo MethodAddress(TCRTableInfo.cn Self, [In] string AName)
+		public static System.Reflection.MemberInfo MethodAddress(TCRTableInfo.TCRTableInfoClass Self, [In] string AName)
 		{
 			return TObjectHelper.MethodAddress((__na21253d601aa31a4612b438b)Self, AName);
 		}
 		
 		[TMethod(MethodKind.Static)]
-		public static string MethodName(TCRTableInfo.cn Self, System.Reflection.MemberInfo ACode)
+		public static string MethodName(TCRTableInfo.TCRTableInfoClass Self, System.Reflection.MemberInfo ACode)
 		{
 			return TObjectHelper.MethodName((__na21253d601aa31a4612b438b)Self, ACode);
 		}
@@ -340,7 +340,7 @@ namespace JallaRel.Dac
 		
 		#endregion
 		#region Host contructor
-		public TCRTablesInfo(TCRTableInfo.cn TableInfoClass )
+		public TCRTablesInfo(TCRTableInfo.TCRTableInfoClass TableInfoClass )
 		{
 			FTableInfoClass = TableInfoClass;
 			FTableNameList = new TStringList();
@@ -399,11 +399,11 @@ namespace JallaRel.Dac
 		}
 		
 		[Browsable(false)]
-		public TCRTableInfo.cn TableInfoClass
+		public TCRTableInfo.TCRTableInfoClass TableInfoClass
 		{
 			get
 			{
-				TCRTableInfo.cn __Result = default(TCRTableInfo.cn);
+				TCRTableInfo.TCRTableInfoClass __Result = default(TCRTableInfo.TCRTableInfoClass);
 				__Result = FTableInfoClass;
 				return __Result;
 			}

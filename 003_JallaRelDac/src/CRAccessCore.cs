@@ -54,7 +54,7 @@ namespace JallaRel.Dac
 
 	public abstract partial class TCRCommand
 	{
-		public class MetaClass : TCRCommandClass { public static new MetaClass Instance = new MetaClass(); }
+		public class MetaClass : CommandInfoProvider { public static new MetaClass Instance = new MetaClass(); }
 		public void Free() => Dispose();
 		public virtual void Dispose() { }
 	}
@@ -115,13 +115,20 @@ namespace JallaRel.Dac
 	}
 	public partial class TCRTableInfo
 	{
-		public class cn : __na21253d601aa31a4612b438b { public cn() : base(typeof(TCRTableInfo)) { } }
+		public partial class TCRTableInfoClass
+		{
+			public virtual TCRTableInfo Create(TCRTablesInfo Owner) => (TCRTableInfo)__n44d8890f883820620ec58307(Owner);
+		}
+		// The same class reference under the names other files spell.
+		public class cn : TCRTableInfoClass { }
 		/// <summary>The class reference through which table-info objects of a server family are made.</summary>
-		public class NameNormalizer : cn { public static NameNormalizer Instance = new NameNormalizer(); }
+		public class NameNormalizer : cn { public static NameNormalizer Instance = new NameNormalizer(); public static NameNormalizer kv => Instance; }
+		public class MetaClass : NameNormalizer { }
 	}
 	public partial class TCRTablesInfo
 	{
 		public class co : __na21253d601aa31a4612b438b { public co() : base(typeof(TCRTablesInfo)) { } }
+		protected internal TCRTableInfo.TCRTableInfoClass FTableInfoClass;
 	}
 	public partial class TParamDesc
 	{
@@ -129,7 +136,7 @@ namespace JallaRel.Dac
 	}
 	public partial class EFailOver
 	{
-		public class MetaClass : Borland.Vcl.EDatabaseError.__n39a486dc23cae4b577812dc3 { public MetaClass() : base(typeof(EFailOver)) { } }
+		public class MetaClass : Borland.Vcl.EDatabaseError.__n39a486dc23cae4b577812dc3 { public MetaClass() { FInstanceTypeHandle = typeof(EFailOver).TypeHandle; } }
 	}
 	public partial class TCRTransaction
 	{
@@ -162,12 +169,4 @@ namespace JallaRel.Dac
 		}
 	}
 
-	/// <summary>
-	/// The SQL generator's class shell in CRConnectionPool.pas.cs is IDisposable; its body (JallaRel.Dac.DBAccess.3.cs,
-	/// with its own Dispose) is not built yet, so the shell is disposable here until it is.
-	/// </summary>
-	public partial class TDASQLGenerator
-	{
-		public virtual void Dispose() { }
-	}
 }

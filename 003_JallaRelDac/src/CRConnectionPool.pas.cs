@@ -134,7 +134,7 @@ using Borland.Delphi;
     /// </summary>
     [System.CLSCompliantAttribute(false)]
     [System.Runtime.InteropServices.ComVisibleAttribute(false)]
-    public class TCRTableInfoClass : Borland.Delphi.__na21253d601aa31a4612b438b
+    public partial class TCRTableInfoClass : Borland.Delphi.__na21253d601aa31a4612b438b
     {static public TCRTableInfoClass Instance = new TCRTableInfoClass();
     public TCRTableInfoClass()
       {

@@ -8,9 +8,6 @@ namespace JallaRel.Dac
 	// Classes of the DBAccess, DALoader, DADump and DAScript units that the files use and no file declares, written
 	// from their callers, with the class references under the names the callers spell. Built with those units.
 
-	/// <summary>Called when the loader asks for the rows to load.</summary>
-	public delegate void TDAPutDataEvent(TDALoader Sender);
-
 	public partial class TDALoaderUtils { public class MetaClass : __na21253d601aa31a4612b438b { public static MetaClass Instance = new MetaClass(); } }
 	public partial class TCRServerEnumerator { public class MetaClass : __na21253d601aa31a4612b438b { public MetaClass() : base(typeof(TCRServerEnumerator)) { } } }
 	public partial class TDADataSetUtils { public class MetaClass : __na21253d601aa31a4612b438b { public static MetaClass Instance = new MetaClass(); } }
@@ -20,19 +17,8 @@ namespace JallaRel.Dac
 	public partial class TDAScriptUtils { public class en : __na21253d601aa31a4612b438b { public static en Instance = new en(); } }
 	public partial class TDAScriptProcessor { public class el : __na21253d601aa31a4612b438b { public el() : base(typeof(TDAScriptProcessor)) { } } }
 	public partial class TDADumpUtils { public class eq : __na21253d601aa31a4612b438b { public static eq Instance = new eq(); } }
-	public partial class TCustomDASQLMonitor { public class MonitorClass : Meta { } }
-	public partial class TDAColumn
-	{
-		public class ColumnClassKind : __na21253d601aa31a4612b438b
-		{
-			public static ColumnClassKind mm = new ColumnClassKind();
-			public ColumnClassKind() : base(typeof(TDAColumn)) { }
-			public virtual TDAColumn Create(TCollection Collection) => new TDAColumn(Collection);
-		}
-	}
 	/// <summary>The class references TDBAccessUtils hands out (the VCL class of a component's dataset, SQL and dialog).</summary>
 	public class TCustomDADataSetClass : TCustomDADataSet.TCustomDADataSetClass { public static new TCustomDADataSetClass Instance = new TCustomDADataSetClass(); }
-	public class TCustomDASQLClass : __na21253d601aa31a4612b438b { public static TCustomDASQLClass Instance = new TCustomDASQLClass(); public TCustomDASQLClass() : base(typeof(TCustomDASQL)) { } }
 	public class TCustomConnectDialogClass : __na21253d601aa31a4612b438b { public TCustomConnectDialogClass() : base(typeof(TCustomConnectDialog)) { } }
 
 	/// <summary>Description of a server-side service (name, display name, status) found by the server enumerator.</summary>
@@ -41,13 +27,6 @@ namespace JallaRel.Dac
 		public string ServiceName;
 		public string DisplayName;
 		public TCRServiceStatus Status;
-	}
-
-	/// <summary>The loader's columns.</summary>
-	public class TDAColumns : TOwnedCollection
-	{
-		public TDAColumns(TPersistent AOwner, TCollectionItem.__n60825413b35711fca7359582 ItemClass) : base(AOwner, ItemClass) { }
-		public new TDAColumn this[int Index] { get => (TDAColumn)get_Items(Index); set => set_Items(Index, value); }
 	}
 
 	public partial class TDAParamInfo
@@ -83,22 +62,6 @@ namespace JallaRel.Dac
 	{
 		protected internal TCustomDAConnection FOwner;
 		public TPoolingOptions(TCustomDAConnection Owner) { FOwner = Owner; }
-	}
-
-	/// <summary>The statements a script was split into (DAScript).</summary>
-	[TUnitName("JallaRel.Dac.DAScript")]
-	public partial class TDAStatements : TCollection
-	{
-		public TDAStatements(TClass ItemClass) : base(ItemClass) { }
-		public new TDAStatement this[int Index] { get => (TDAStatement)get_Items(Index); set => set_Items(Index, value); }
-	}
-
-	/// <summary>What a dump writes: which objects and how (DADump).</summary>
-	[TUnitName("JallaRel.Dac.DADump")]
-	public partial class TDADumpOptions : TPersistent
-	{
-		protected internal TDADump FOwner;
-		public TDADumpOptions(TDADump Owner) { FOwner = Owner; }
 	}
 
 }

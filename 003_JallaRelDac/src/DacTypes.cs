@@ -60,7 +60,7 @@ namespace JallaRel.Dac
 	{
 		void GetOptionsObject(out ICRTransactionOptionsSC ppOptions);
 		void BeginTransaction([MarshalAs(UnmanagedType.IUnknown)] object punkOuter, int isoLevel, uint isoFlags,
-			ICRTransactionOptionsSC pOptions, out ICRTransactionSC ppTransaction);
+			ref ICRTransactionOptions pOptions, out ICRTransaction ppTransaction);
 	}
 
 	/// <summary>SERVICE_STATUS of the Windows service manager (DBAccess asks it for the local servers).</summary>

@@ -10,29 +10,6 @@ namespace JallaRel.Dac
 	// the record-list and piece-header layouts, the filter expression tree, the update enums and the
 	// event signatures, plus the class references (metaclasses) the files spell.
 
-	// The enums and event types below are the ones CLDAC.pas.cs declares (the same values and signatures);
-	// CLDAC.pas.cs cannot build before the DBAccess unit (it names TCustomDADataSet, EDAError, TDAParams), so
-	// they stand here until it does, and go when it joins the build.
-#if !DAC_CLDAC
-	[Flags]
-	public enum TItemTypes : byte { isUnmodified = 1, isUpdated = 2, isAppended = 4, isDeleted = 8 }
-	public enum TItemStatus : byte { isUnmodified, isUpdated, isAppended, isDeleted }
-	public enum TUpdateRecKind : byte { ukUpdate, ukInsert, ukDelete }
-	public enum TUpdateRecAction : byte { urFail, urAbort, urSkip, urRetry, urApplied, urNone, urSuspended }
-	public enum TDateFormat : byte { dfMSecs, dfDateTime, dfTime, dfDate }
-	public enum TExpressionType : byte { ntEqual, ntMore, ntLess, ntMoreEqual, ntLessEqual, ntNoEqual, ntAnd, ntOr, ntNot, ntField, ntValue, ntTrue, ntFalse, ntLike, ntNotLike }
-	[Flags]
-	public enum TLocateExOptions : byte { lxCaseInsensitive = 1, lxPartialKey = 2, lxNearest = 4, lxNext = 8, lxUp = 16, lxPartialCompare = 32 }
-	[Flags]
-	public enum TCompareOptions : byte { coCaseInsensitive = 1, coPartialKey = 2, coPartialCompare = 4, coOrdinalCompare = 8 }
-	public enum TStatementType : byte { stQuery, stInsert, stUpdate, stDelete, stLock, stRefresh, stCustom, stRefreshQuick, stRefreshCheckDeleted, stBatchUpdate }
-	public enum TFieldDescKind : byte { fdkData, fdkCached, fdkCalculated }
-	public delegate void TOnModifyRecord();
-	public delegate void TOnApplyRecord(TUpdateRecKind UpdateKind, ref TUpdateRecAction Action, bool LastItem);
-	public delegate void TOnGetCachedFields();
-	public delegate void TOnGetCachedBuffer(nint Buffer, nint Source);
-	public delegate bool TFilterFunc(nint RecBuf);
-#endif
 
 	public delegate void StartWaitProc();
 	public delegate void StopWaitProc();
@@ -66,9 +43,9 @@ namespace JallaRel.Dac
 	}
 
 	/// <summary>The list the units keep their objects in (a TList that does not own its items).</summary>
-	public class TDAList : TList
+	public partial class TDAList : TList
 	{
-		public class ax : __na21253d601aa31a4612b438b { }
+		public partial class ax : __na21253d601aa31a4612b438b { }
 	}
 
 	/// <summary>The field descriptors of a TData, by index and by name.</summary>

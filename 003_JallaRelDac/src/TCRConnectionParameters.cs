@@ -183,7 +183,7 @@ namespace JallaRel.Dac
 
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public class MetaClass : __na21253d601aa31a4612b438b
+        public partial class MetaClass : __na21253d601aa31a4612b438b
         {
             public MetaClass()
             {

@@ -208,7 +208,7 @@ namespace JallaRel.Dac
 				Result = ((TBlob)FParamObject).AsWideString;
 			}
 			else
-				Result = Borland.Vcl.VariantHelper.op_Implicit(base.Value);
+				Result = (string)Borland.Vcl.VariantHelper.op_Implicit(base.Value);
 			
 			return Result;
 		}
@@ -334,7 +334,7 @@ namespace JallaRel.Dac
 		protected internal virtual void SetAsVariant([In] [Borland.Vcl.Variant()] object Value)
 		{
 			if (IsBlobDataType())
-				((TBlob)FParamObject).AsString = Borland.Vcl.VariantHelper.op_Implicit(Value);
+				((TBlob)FParamObject).AsString = (string)Borland.Vcl.VariantHelper.op_Implicit(Value);
 			else
 				base.Value = Value;
 			// Any value assignment, including a blob write, marks the param as bound.
@@ -349,7 +349,7 @@ namespace JallaRel.Dac
 			if (IsNull)
 				Result = 0;
 			else
-				Result = Borland.Vcl.VariantHelper.op_Implicit(Value);
+				Result = Convert.ToInt64(Borland.Vcl.VariantHelper.op_Implicit(Value));
 			
 			return Result;
 		}
@@ -602,7 +602,7 @@ namespace JallaRel.Dac
 			{
 				System.MarshalByRefObject Instance = Source;
 				object Intf = null;
-				bool Supported = Borland.Vcl.Units.SysUtils.Supports(Instance, typeof(Borland.Vcl.IStreamPersist).TypeHandle, out Intf);
+				bool Supported = Borland.Vcl.Units.SysUtils.Supports(Instance, typeof(Borland.Vcl.IStreamPersist), out Intf);
 				Borland.Vcl.IStreamPersist StreamPersist = Intf as Borland.Vcl.IStreamPersist;
 				if (Supported)
 					AssignStreamPersist(this, StreamPersist);

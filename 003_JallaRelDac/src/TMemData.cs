@@ -18,7 +18,45 @@ namespace JallaRel.Dac
 		/// <summary>Class reference of TMemData (the record sets' class references derive from it).</summary>
 		public partial class br : bk { public static br kb = new br(); }
 
-		sealed class Item { public nint Buf; public TItemStatus Status; }
+		/// <summary>
+		/// A record of the store. The items are also linked (Prev / Next) in their order, so that record sets can
+		/// walk them as the fetched item list; a zero pointer stands for no item.
+		/// </summary>
+		protected internal sealed class Item
+		{
+			public nint Buf; public TItemStatus Status;
+			public Item Prev, Next;
+			public static implicit operator Item(IntPtr P) => P == IntPtr.Zero ? null : throw new InvalidCastException();
+			public static bool operator ==(Item A, IntPtr P) => P == IntPtr.Zero ? A is null : false;
+			public static bool operator !=(Item A, IntPtr P) => !(A == P);
+			public override bool Equals(object Obj) => ReferenceEquals(this, Obj);
+			public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+		}
+
+		protected internal Item FirstItem => FItems.Count > 0 ? FItems[0] : null;
+		protected internal Item LastItem => FItems.Count > 0 ? FItems[FItems.Count - 1] : null;
+		/// <summary>The item under the cursor; none before the first record and after the last.</summary>
+		protected internal Item CurrentItem
+		{
+			get => FCurrent >= 0 && FCurrent < FItems.Count ? FItems[FCurrent] : null;
+			set => FCurrent = value is null ? -1 : FItems.IndexOf(value);
+		}
+		/// <summary>Reads the next rows into the store (backward with FetchBack); false when there are no more. The store alone has none.</summary>
+		protected internal virtual bool Fetch(bool FetchBack) => false;
+		/// <summary>True when the item does not pass the filters and the cursor passes over it.</summary>
+		protected internal bool OmitRecord(Item It) => !Accepted(FItems.IndexOf(It));
+		/// <summary>The sort columns of IndexFieldNames.</summary>
+		protected internal readonly List<TSortColumn> IndexFields = new List<TSortColumn>();
+		protected internal void SetIndexFieldNames(string Value) => IndexFieldNames = Value;
+
+		void Link(int Index)
+		{
+			var it = FItems[Index];
+			it.Prev = Index > 0 ? FItems[Index - 1] : null;
+			it.Next = Index + 1 < FItems.Count ? FItems[Index + 1] : null;
+			if (it.Prev != null) it.Prev.Next = it;
+			if (it.Next != null) it.Next.Prev = it;
+		}
 
 		readonly List<Item> FItems = new List<Item>();
 		int FCurrent = -1;
@@ -144,6 +182,7 @@ namespace JallaRel.Dac
 			AllocRecBuf(ref buf);
 			MemUtils.CopyBuffer(RecBuf, buf, RecordSize);
 			FItems.Insert(Index, new Item { Buf = buf, Status = TItemStatus.isAppended });
+			Link(Index);
 			FCurrent = Index;
 			FBOF = FEOF = false;
 			InternalAppend(buf);
@@ -167,7 +206,10 @@ namespace JallaRel.Dac
 			InternalDelete();
 			FreeComplexFields(FItems[FCurrent].Buf, true);
 			FreeRecBuf(FItems[FCurrent].Buf);
+			var gone = FItems[FCurrent];
 			FItems.RemoveAt(FCurrent);
+			if (gone.Prev != null) gone.Prev.Next = gone.Next;
+			if (gone.Next != null) gone.Next.Prev = gone.Prev;
 			if (FCurrent >= FItems.Count || !Accepted(FCurrent)) { int n = Step(FCurrent - 1, 1); FCurrent = n < 0 ? FItems.Count : n; }
 			FEOF = FCurrent >= FItems.Count;
 		}
@@ -197,17 +239,24 @@ namespace JallaRel.Dac
 		public string IndexFieldNames
 		{
 			get => FIndexFieldNames;
-			set { FIndexFieldNames = value ?? ""; SortItems(); }
+			set
+			{
+				FIndexFieldNames = value ?? "";
+				IndexFields.Clear();
+				foreach (var part in FIndexFieldNames.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					var words = SysUtils.Trim(part).Split(' ');
+					var col = new TSortColumn { FieldDesc = FieldByName(words[0]), DescendingOrder = words.Length > 1 && string.Equals(words[words.Length - 1], "DESC", StringComparison.OrdinalIgnoreCase) };
+					SetSortDefaults(col);
+					IndexFields.Add(col);
+				}
+				SortItems();
+			}
 		}
 
 		public virtual void SortItems()
 		{
-			var keys = new List<(TFieldDesc Field, bool Desc)>();
-			foreach (var part in FIndexFieldNames.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries))
-			{
-				var words = SysUtils.Trim(part).Split(' ');
-				keys.Add((FieldByName(words[0]), words.Length > 1 && string.Equals(words[words.Length - 1], "DESC", StringComparison.OrdinalIgnoreCase)));
-			}
+			var keys = IndexFields;
 			if (keys.Count == 0) return;
 			var cur = FCurrent >= 0 && FCurrent < FItems.Count ? FItems[FCurrent] : null;
 			var sorted = new List<Item>(FItems);
@@ -216,16 +265,17 @@ namespace JallaRel.Dac
 				foreach (var k in keys)
 				{
 					object x = null, y = null;
-					GetFieldAsVariant(k.Field.FieldNo, a.Buf, ref x);
-					GetFieldAsVariant(k.Field.FieldNo, b.Buf, ref y);
+					GetFieldAsVariant(k.FieldDesc.FieldNo, a.Buf, ref x);
+					GetFieldAsVariant(k.FieldDesc.FieldNo, b.Buf, ref y);
 					int c = Compare(x, y);
-					if (c != 0) return k.Desc ? -c : c;
+					if (c != 0) return k.DescendingOrder ? -c : c;
 				}
 				return FItems.IndexOf(a) - FItems.IndexOf(b);
 			}
 			sorted.Sort(Cmp);
 			FItems.Clear();
 			FItems.AddRange(sorted);
+			for (int i = 0; i < FItems.Count; i++) Link(i);
 			FCurrent = cur == null ? FCurrent : FItems.IndexOf(cur);
 		}
 	}

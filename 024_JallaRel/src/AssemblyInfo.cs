@@ -17,7 +17,6 @@ using Microsoft.VisualStudio.Shell;
 [assembly: AssemblyVersion("2.60.176.0")]
 
 [assembly: ComVisible(false)]
-[assembly: PackageRegistration(UseManagedResourcesOnly = true)]
 [assembly: AssemblyDelaySign(false)]
 [assembly: NeutralResourcesLanguage("en-US")]
 [assembly: InternalsVisibleTo("JallaRel.DbTools.Oracle.Install")]

@@ -90,7 +90,13 @@ namespace JallaRel.DbTools.Utils
 		Keyword					= None,
 		FullName				= None,
 		Trim					= None,
-		Default					= None
+		Default					= None,
+		// Names the Oracle editors (018) give.
+		ConvertCase				= ConvertToDefaultCase,
+		AllowPropertySet		= None,
+		AddDefaultSchema		= None,
+		TrimQuotes				= None,
+		QuoteAlways				= None
 	}
 
 	/// <summary>

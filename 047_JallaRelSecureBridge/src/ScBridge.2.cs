@@ -793,7 +793,7 @@ static TScCollection()
 }
 
 public TScCollection(MarshalByRefObject AOwner, [Borland.Delphi.TAliasTypeAttribute(typeof(Borland.Vcl.TCollectionItem.CollectionItemClass))]Borland.Vcl.TCollectionItem.CollectionItemClass ItemClass) : 
-		base(AOwner, ItemClass)
+		base(AOwner, (Borland.Delphi.TClass)ItemClass)
 {
 	
 }

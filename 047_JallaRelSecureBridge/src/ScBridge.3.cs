@@ -136,7 +136,7 @@ namespace JallaRel.SecureBridge
 				WildCard = Borland.Delphi.Units.System.Pos("*", FileExt) != 0;
 				try
 				{
-					if (SysUtils.FindFirst(SysUtils.ExpandFileName(SysUtils.IncludeTrailingBackslash(Path)) + Mask, SysUtils.faAnyFile, ref SearchRec) == 0)
+					if (SysUtils.FindFirst(SysUtils.ExpandFileName(SysUtils.IncludeTrailingBackslash(Path)) + Mask, SysUtils.faAnyFile, out SearchRec) == 0)
 					{
 						do
 						{

@@ -95,6 +95,8 @@ namespace JallaRel.SecureBridge
     public enum SSHProtocol : byte
     {
         pSSH1,
-        pSSH2
+        pSSH2,
+        sshUnknown,
+        SSH1 = pSSH1
     }
 }

@@ -9,6 +9,7 @@ namespace JallaRel.SecureBridge
 	{
 		internal TProtection FProtection;
 		internal TPActions FActions = TPActions.paEncode | TPActions.paDecode | TPActions.paScramble | TPActions.paCalc | TPActions.paWipe;
+		protected internal bool Disposed_;
 
 		public TProtection([DefaultParameterValue(null)] TProtection AProtection)
 		{
@@ -62,6 +63,16 @@ namespace JallaRel.SecureBridge
 		public virtual void Dispose()
 		{
 			FProtection = null;
+		}
+
+		public void Free()
+		{
+			Dispose();
+		}
+
+		public static string ClassName(Borland.Delphi.TClass Self)
+		{
+			return Borland.Delphi.TObjectHelper.ClassName(Self);
 		}
 	}
 

@@ -333,8 +333,8 @@ throw new EScError(Borland.Delphi.Units.System.LoadResourceString(typeof(JallaRe
 System.String Text = System.Text.Encoding.ASCII.GetString(Data, (int)Offset, (int)Count);
 // PEM armour is tried first with "CERTIFICATE" and then with "X509 CERTIFICATE". If neither is
 // found, the bytes are passed on unchanged as DER.
-System.String TextStr = GetCertString(TObjectHelper.ClassType(this) as CertificateClass, Text, "CERTIFICATE");
-if(System.String.Equals(TextStr,"")) TextStr = GetCertString(TObjectHelper.ClassType(this) as CertificateClass, Text, "X509 CERTIFICATE");
+System.String TextStr = GetCertString(Borland.Delphi.Units.System.GetMetaFromObject(this) as CertificateClass, Text, "CERTIFICATE");
+if(System.String.Equals(TextStr,"")) TextStr = GetCertString(Borland.Delphi.Units.System.GetMetaFromObject(this) as CertificateClass, Text, "X509 CERTIFICATE");
 if(!System.String.Equals(TextStr,""))
 {
 // After decoding, the whole decoded buffer is used, so Offset and Count are reset to match it.

@@ -12,7 +12,7 @@ namespace JallaRel.SecureBridge
 	/// A list of keys
 	/// </summary>
 	[Borland.Delphi.TUnitNameAttribute("JallaRel.SecureBridge.ScBridge")]
-	public class TScKeyList : TScObjList
+	public partial class TScKeyList : TScObjList
 	{
 		static TScKeyList()
 		{
@@ -80,7 +80,7 @@ namespace JallaRel.SecureBridge
 		
 		[System.CLSCompliant(false)]
 		[System.Runtime.InteropServices.ComVisible(false)]
-		public class KeyListFactory : TScObjList.ObjListFactory
+		public partial class KeyListFactory : TScObjList.ObjListFactory
 		{
 			static KeyListFactory()
 			{

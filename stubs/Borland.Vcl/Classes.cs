@@ -1006,6 +1006,7 @@ namespace Borland.Vcl
         }
         public void Start() { lock (done) { if (started) return; started = true; } thread.Start(); }
         public void Resume() => Start();
+        public void Suspend() { if (started) thread.Suspend(); }
         public bool Suspended { get => !started; set { if (!value) Start(); } }
         public bool Terminated => terminated;
         public bool Finished => done.WaitOne(0);

@@ -245,6 +245,7 @@ namespace Borland.Vcl.Units
         public static bool DeleteFile(string FileName) { if (!File.Exists(FileName)) return false; File.Delete(FileName); return true; }
         public static bool RenameFile(string OldName, string NewName) { try { File.Move(OldName, NewName); return true; } catch (IOException) { return false; } }
         public static bool RemoveDir(string Dir) { try { System.IO.Directory.Delete(Dir); return true; } catch (IOException) { return false; } }
+        public static bool RemoveDir(string Dir, bool Recursive) { try { System.IO.Directory.Delete(Dir, Recursive); return true; } catch (IOException) { return false; } }
         public static string GetCurrentDir() => System.IO.Directory.GetCurrentDirectory();
         public static bool SetCurrentDir(string Dir) { try { System.IO.Directory.SetCurrentDirectory(Dir); return true; } catch (IOException) { return false; } }
         public static string ExtractFileExt(string FileName) { int i = LastDelimiter(".\\/:", FileName); return i > 0 && FileName[i - 1] == '.' ? FileName.Substring(i - 1) : ""; }

@@ -22,7 +22,7 @@ namespace Borland.Vcl
     /// <summary>A registered window class as GetClassInfo reads it back.</summary>
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
     public struct TWndClassInfo { public uint style; public IntPtr lpfnWndProc; public int cbClsExtra, cbWndExtra; public IntPtr hInstance, hIcon, hCursor, hbrBackground; public string lpszMenuName, lpszClassName; }
-    public delegate IntPtr TWndMethod(ref TMessage Message);
+    public delegate void TWndMethod(ref TMessage Message);
     public delegate IntPtr TFNWndProc(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
     public delegate void TFNTimerProc(IntPtr hwnd, uint uMsg, IntPtr idEvent, uint dwTime);
 
@@ -156,6 +156,10 @@ namespace Borland.Vcl
         public void WriteExpandString(string Name, string Value) => Cur.SetValue(Name, Value ?? "", RegistryValueKind.ExpandString);
         public void WriteInteger(string Name, int Value) => Cur.SetValue(Name, Value, RegistryValueKind.DWord);
         public void WriteBool(string Name, bool Value) => WriteInteger(Name, Value ? 1 : 0);
+        public int GetDataSize(string ValueName) => Cur.GetValue(ValueName) is byte[] b ? b.Length : -1;
+        public int ReadBinaryData(string Name, byte[] Buffer, int BufSize) { var b = (byte[])Cur.GetValue(Name); int n = Math.Min(b.Length, BufSize); Array.Copy(b, Buffer, n); return n; }
+        public void WriteBinaryData(string Name, byte[] Buffer, int BufSize) { var b = new byte[BufSize]; Array.Copy(Buffer, b, BufSize); Cur.SetValue(Name, b, RegistryValueKind.Binary); }
+        public void RenameValue(string OldName, string NewName) { var v = Cur.GetValue(OldName); if (v == null) return; Cur.SetValue(NewName, v, Cur.GetValueKind(OldName)); Cur.DeleteValue(OldName); }
         public void GetValueNames(TStrings Strings) { Strings.Clear(); if (current != null) foreach (var n in current.GetValueNames()) Strings.Add(n); }
         public void GetKeyNames(TStrings Strings) { Strings.Clear(); if (current != null) foreach (var n in current.GetSubKeyNames()) Strings.Add(n); }
         public TRegDataType GetDataType(string ValueName)
@@ -321,7 +325,7 @@ namespace Borland.Vcl.Units
             protected override void WndProc(ref System.Windows.Forms.Message m)
             {
                 var msg = new TMessage { Msg = (uint)m.Msg, WParam = m.WParam, LParam = m.LParam };
-                m.Result = method(ref msg); if (msg.Result != IntPtr.Zero) m.Result = msg.Result;
+                method(ref msg); m.Result = msg.Result;
             }
         }
     }

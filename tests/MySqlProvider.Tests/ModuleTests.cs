@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using JallaRel.DbTools;
@@ -26,9 +27,17 @@ namespace MySqlProvider.Tests
             Form mainForm = StartShell();
             try
             {
+                // The shell's module manager, reading a registration of the provider module as Modules.xml gives it.
+                string registrations = Path.GetTempFileName();
+                File.WriteAllText(registrations, "<Modules><Module Id=\"59F90733-4D68-4fdf-82A7-F0FCBF5460AA\" Name=\"MySQL\" " +
+                    "Assembly=\"JallaRel.DbTools.MySql\" Provider=\"59F90733-4D68-4fdf-82A7-F0FCBF5460AA\" /></Modules>");
+                Type managerType = Assembly.Load("054_SytaTor").GetType("ModuleManager");
+                IModuleManager modules = (IModuleManager)Activator.CreateInstance(managerType, registrations);
+                File.Delete(registrations);
+                ServiceManager.RemoveService(typeof(IModuleManager));
+                ServiceManager.AddService(typeof(IModuleManager), modules);
+
                 MySqlProviderModule module = MySqlProviderModule.Instance;
-                Assert.Equal(new Guid("59F90733-4D68-4fdf-82A7-F0FCBF5460AA"), module.Info.Id);
-                ServiceManager.Modules.RegisterModule(module.Info, module);
                 module.SetupUI();
                 Assert.NotNull(ServiceManager.Commands.FindCommand("MySQL" + ConfigRes.CmdNewSqlEditor, module.Info.CommandGroup));
 
@@ -46,7 +55,7 @@ namespace MySqlProvider.Tests
                         }
                 };
                 closer.Start();
-                Assert.Throws<OperationAbortedException>(() => module.Attach());
+                Assert.Throws<OperationAbortedException>(() => ServiceManager.Modules.LoadModule(module.Info.Id));
                 closer.Dispose();
             }
             finally

@@ -59,6 +59,17 @@ namespace Oracle.Tests
         }
 
         [Fact]
+        public void TablesAreListedFromTheCatalogViewsOfTheSchemaType()
+        {
+            Assert.Equal(JallaRel.DbTools.Oracle.OracleMetaDataSql.TablesUser,
+                JallaRel.DbTools.Oracle.OracleMetaDataSql.GetTablesSqlText(100000, SchemaType.CurrentUser));
+            Assert.Equal(JallaRel.DbTools.Oracle.OracleMetaDataSql.TablesAll,
+                JallaRel.DbTools.Oracle.OracleMetaDataSql.GetTablesSqlText(100000, SchemaType.AllObjects));
+            Assert.Equal(JallaRel.DbTools.Oracle.OracleMetaDataSql.TablesCustom,
+                JallaRel.DbTools.Oracle.OracleMetaDataSql.GetTablesSqlText(100000, SchemaType.CustomUser));
+        }
+
+        [Fact]
         public void TableScriptsItsColumns()
         {
             var table = new OracleTable("Emp", "HR", Support());

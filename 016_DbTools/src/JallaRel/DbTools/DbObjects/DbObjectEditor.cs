@@ -31,6 +31,9 @@ namespace JallaRel.DbTools.DbObjects
 		protected EditorPage activeEditorPage;
 		protected DbObject localObject;
 		protected IDbObjectDocument document;
+
+		/// <summary>The document the editor shows its object in (the Oracle editors read whether it is new).</summary>
+		public IDbObjectDocument Document { get { return document; } }
 		protected bool loading = true;
 		protected bool saving;
 		protected string objectCreated = string.Empty;

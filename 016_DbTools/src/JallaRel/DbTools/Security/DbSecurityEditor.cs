@@ -13,6 +13,9 @@ namespace JallaRel.DbTools.Security
 	{
 		private ISecurityManager securityManager;
 
+		/// <summary>The editor's command target (the Oracle user and role editors create it).</summary>
+		protected CommandTargetHelper commandHelper;
+
 		public DbSecurityEditor(ISecurityManager securityManager)
 		{
 			this.securityManager = securityManager;

@@ -18,6 +18,7 @@ namespace JallaRel.DbTools.Oracle
 	[ProvideToolWindow(typeof (SessionManagerPane))]
 	[ProvideToolWindow(typeof (SecurityManagerPane))]
 	[ProvideToolWindow(typeof (EventMonitorPane))]
+	[PackageRegistration(UseManagedResourcesOnly = true)]
 	[Guid("7FA1F9F2-9CC3-48eb-90CE-E3A7CA71B18D")]
 	public sealed class DbToolsOraclePackage : VsDatabasePackage
 	{

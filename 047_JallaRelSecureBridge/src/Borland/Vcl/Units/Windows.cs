@@ -11,6 +11,13 @@ namespace Borland.Vcl.Units
 
     internal sealed class Windows
     {
+        internal const uint KEY_ALL_ACCESS = 0xF003F;
+
+        /// <summary>The wait on an event the Borland runtime stand-in holds as a managed wait handle.</summary>
+        internal static uint WaitForSingleObject(global::System.Threading.WaitHandle hHandle, uint dwMilliseconds)
+        {
+            return hHandle.WaitOne(dwMilliseconds == uint.MaxValue ? -1 : (int)dwMilliseconds) ? 0u : 0x102u;
+        }
         /// <summary>
         /// On success, the token must be released with CloseHandle. Auto charset picks the wide
         /// entry point on NT platforms, so the password string is sent as UTF-16.
@@ -117,7 +124,7 @@ namespace Borland.Vcl.Units
         /// </summary>
         [DllImport("user32.dll", EntryPoint="SetTimer", SetLastError=true, CharSet=CharSet.Ansi), SuppressUnmanagedCodeSecurity]
         [return: THandle]
-        internal static extern nint SetTimer([THandle] nint hWnd, [THandle] nint nIDEvent, uint uElapse, TFNTimerProc lpTimerFunc);
+        internal static extern IntPtr SetTimer([THandle] nint hWnd, [THandle] nint nIDEvent, uint uElapse, TFNTimerProc lpTimerFunc);
 
         /// <summary>
         /// Runs the class constructors of this unit's dependencies before any binding is used. This

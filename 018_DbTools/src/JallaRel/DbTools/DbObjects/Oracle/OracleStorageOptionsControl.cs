@@ -74,7 +74,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			if(WinUtils.SystemHasLargeFonts)
 				preferedWidth=Convert.ToInt32(preferedWidth*1.29f);
 			if(!ServiceManager.DesignMode)
-				JallaRel.DbTools.Utils.WinUtils.SetDevExpressControlsStyle(this,ServiceManager.Windows.Style);
+				JallaRel.DbTools.WinUtils.SetDevExpressControlsStyle(this,ServiceManager.Windows.Style);
 		}
 	  /// <summary> 
 	  /// Clean up any resources being used.

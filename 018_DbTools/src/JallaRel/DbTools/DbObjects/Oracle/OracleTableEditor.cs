@@ -248,6 +248,13 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			UpdateStoragePageCaptionStr();
 		}
 
+		/// <summary>Takes a page out of the tab control (the pages that don't apply to the object).</summary>
+		protected void RemoveTab(Crownwood.DotNetMagic.Controls.TabPage page)
+		{
+			if (tabControl.TabPages.Contains(page))
+				tabControl.TabPages.Remove(page);
+		}
+
 		protected virtual void AddTab(Crownwood.DotNetMagic.Controls.TabPage page)
 		{
 			if (tabControl.TabPages.Contains(page))

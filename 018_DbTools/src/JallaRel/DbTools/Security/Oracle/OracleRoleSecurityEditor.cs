@@ -89,7 +89,7 @@ namespace JallaRel.DbTools.Security.Oracle
 									   {this.tpRole, this.tpSystem, this.tpObject});
 			// Only the role editor subscribes to tab changes; the user editor does not refresh the
 			// selected object on a tab switch.
-			this.tabControl.SelectionChanged += new TabControl.SelectionChangedHandler(this.tabChanged);
+			this.tabControl.SelectionChanged += new SelectTabHandler(this.tabChanged);
 			// 
 			// tpRole
 			// 

@@ -1,0 +1,225 @@
+// Members the key, storage and certificate code calls on the part's helper classes and class references, but that
+// no file of the part declares: byte compares and integer packing, text lines of PEM files, SSH1-style numbers
+// (bit count, then the bytes) and the shared static names of class references. Written from the callers.
+using System;
+using System.Text;
+using Borland.Vcl;
+
+namespace JallaRel.SecureBridge
+{
+	public partial class ArrayUtil
+	{
+		/// <summary>0 when Count bytes of A from AOffset equal those of B from BOffset; else the first difference.</summary>
+		public static int memcmp(ArrayUtilFactory Self, byte[] A, int AOffset, byte[] B, int BOffset, int Count)
+		{
+			for (int i = 0; i < Count; i++)
+			{
+				int d = A[AOffset + i] - B[BOffset + i];
+				if (d != 0)
+					return d;
+			}
+			return 0;
+		}
+
+		/// <summary>0 when both arrays hold the same bytes.</summary>
+		public static int memcmp(ArrayUtilFactory Self, byte[] A, byte[] B)
+		{
+			int la = A == null ? 0 : A.Length, lb = B == null ? 0 : B.Length;
+			return la != lb ? la - lb : memcmp(Self, A, 0, B, 0, la);
+		}
+
+		/// <summary>Value as 4 little-endian bytes at Offset.</summary>
+		public static void PutIntLE(ArrayUtilFactory Self, uint Value, ref byte[] Data, int Offset)
+		{
+			for (int i = 0; i < 4; i++)
+				Data[Offset + i] = (byte)(Value >> (8 * i));
+		}
+	}
+
+	public partial class TSshUtil
+	{
+		/// <summary>Value as 4 big-endian bytes at Offset.</summary>
+		public static void Int2ByteArray(SshUtilFactory Self, ref byte[] Data, int Offset, int Value)
+		{
+			Data[Offset] = (byte)(Value >> 24);
+			Data[Offset + 1] = (byte)(Value >> 16);
+			Data[Offset + 2] = (byte)(Value >> 8);
+			Data[Offset + 3] = (byte)Value;
+		}
+	}
+
+	public partial class TStreamUtils
+	{
+		/// <summary>The next line without its CR/LF; empty at the end of the stream.</summary>
+		public static string ReadLine(StreamUtilsFactory Self, TStream Stream)
+		{
+			StringBuilder sb = new StringBuilder();
+			byte[] b = new byte[1];
+			while (Stream.Read(b, 0, 1) == 1)
+			{
+				if (b[0] == 10)
+					break;
+				if (b[0] != 13)
+					sb.Append((char)b[0]);
+			}
+			return sb.ToString();
+		}
+
+		public static void WriteLine(StreamUtilsFactory Self, TStream Stream, string Line)
+		{
+			byte[] b = Encoding.ASCII.GetBytes(Line + "\r\n");
+			Stream.Write(b, 0, b.Length);
+		}
+	}
+
+	public partial class TSSH2DataStream
+	{
+		public void WriteBigIntWithBits1(RBigInteger Value)
+		{
+			Write(TBigInteger.BitCount(TBigInteger.BigIntegerFactory.ReadOnlyMode, Value));
+			Write(TBigInteger.GetBytes(TBigInteger.BigIntegerFactory.ReadOnlyMode, Value));
+		}
+	}
+
+	public partial class TSSH2DataReader
+	{
+		public RBigInteger ReadBigIntWithBits()
+		{
+			RBigInteger result = default(RBigInteger);
+			TBigInteger.Create(TBigInteger.BigIntegerFactory.ReadOnlyMode, ref result, Read((ReadInt32() + 7) / 8));
+			return result;
+		}
+	}
+
+	public partial class TScKey
+	{
+		public partial class KeyMetaclass { public static KeyMetaclass Default2; }
+
+		/// <summary>DSA domain primes: Q of QBits bits, and P of Bits bits with Q dividing P - 1 (FIPS 186).</summary>
+		internal void FindRandomStrongPrime(uint Bits, int QBits, TScRandom Rand, ref RBigInteger P, ref RBigInteger Q)
+		{
+			Q = TBigInteger.GenPseudoPrime(TBigInteger.BigIntegerFactory.ReadOnlyMode, QBits, 64, Rand);
+			System.Numerics.BigInteger q2 = TBigInteger.ToBig(Q) * 2;
+			while (true)
+			{
+				System.Numerics.BigInteger x = TBigInteger.RandomBits((int)Bits, Rand);
+				System.Numerics.BigInteger p = x - System.Numerics.BigInteger.Remainder(x, q2) + 1;
+				if (p > (System.Numerics.BigInteger.One << ((int)Bits - 1)) && TBigInteger.IsProbablePrime(p, 64, Rand))
+				{
+					P = TBigInteger.FromBig(p);
+					return;
+				}
+			}
+		}
+	}
+
+	/// <summary>Resource texts by the key the unit consts name.</summary>
+	public static class RTTI
+	{
+		public static string GetResString(Type UnitClass, string Key)
+		{
+			return Borland.Delphi.Units.System.LoadResString(UnitClass, Key);
+		}
+	}
+
+	public partial class CipherFactory
+	{
+		public partial class CipherFactoryActivator
+		{
+			public static CipherFactoryActivator Prototype { get { return Instance; } }
+			public static CipherFactoryActivator Default { get { return Instance; } }
+		}
+	}
+
+	public partial class TScRegStorage
+	{
+		internal void SetRootKey(uint Value)
+		{
+			FRegistry.RootKey = (IntPtr)(int)Value;
+		}
+	}
+
+	public partial class TScCertificate
+	{
+		public partial class CertificateClass { public static CertificateClass CertificateClassRef; }
+	}
+
+	public abstract partial class TScStorage
+	{
+		public partial class StorageClass
+		{
+			public static StorageClass StorageClassRef;
+			public static StorageClass rz { get { return StorageClassRef; } }
+		}
+	}
+
+	public partial class TScFileStorage
+	{
+		public partial class FileStorageFactory { public static FileStorageFactory FileStorageInstance; }
+	}
+
+	public partial class TScRegStorage
+	{
+		public partial class RegStorageFactory { public static RegStorageFactory RegStorageInstance; }
+	}
+
+	public partial class TScKeyList
+	{
+		public partial class KeyListFactory { public static KeyListFactory sa; }
+	}
+
+	public partial class TScSSHCipherItem
+	{
+		public class CipherItemTypeInfo : TCollectionItem.CollectionItemClass
+		{
+			public static CipherItemTypeInfo Default = new CipherItemTypeInfo();
+			public static CipherItemTypeInfo st = Default, Instance = Default, ClassRef = Default;
+			public CipherItemTypeInfo() : base(typeof(TScSSHCipherItem)) { }
+		}
+	}
+
+	public partial class TScSSHHostKeyAlgorithmItem
+	{
+		public class HostKeyItemTypeInfo : TCollectionItem.CollectionItemClass
+		{
+			public static HostKeyItemTypeInfo Default = new HostKeyItemTypeInfo();
+			public static HostKeyItemTypeInfo st = Default, Instance = Default, ClassRef = Default;
+			public HostKeyItemTypeInfo() : base(typeof(TScSSHHostKeyAlgorithmItem)) { }
+		}
+	}
+
+	public abstract partial class TCipher_Cast128
+	{
+		public TCipher_Cast128([System.Runtime.InteropServices.DefaultParameterValue(null)] TProtection AProtection) : base(AProtection)
+		{
+		}
+	}
+
+	public abstract partial class TCipher_RC4
+	{
+		public TCipher_RC4([System.Runtime.InteropServices.DefaultParameterValue(null)] TProtection AProtection) : base(AProtection)
+		{
+		}
+	}
+}
+
+namespace JallaRel.SecureBridge
+{
+	public partial class TCRThread
+	{
+		protected internal bool Disposed_;
+	}
+
+	public partial class TBaseTransform
+	{
+		internal TSymmetricAlgorithm FCipher;
+		protected internal bool Disposed_;
+	}
+
+	public partial class TScKey
+	{
+		/// <summary>The header of a CryptoAPI key blob (wincrypt.h).</summary>
+		[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
+		internal struct PUBLICKEYSTRUC { public byte bType; public byte bVersion; public ushort reserved; public uint aiKeyAlg; }
+	}
+}
