@@ -140,7 +140,13 @@ namespace JallaRel.Dac
 	}
 	public partial class TCRTransaction
 	{
-		public class MetaClass : __na21253d601aa31a4612b438b { public MetaClass() : base(typeof(TCRTransaction)) { } }
+		public class MetaClass : __na21253d601aa31a4612b438b
+		{
+			public MetaClass() : base(typeof(TCRTransaction)) { }
+			public virtual TCRTransaction Create() => (TCRTransaction)Activator.CreateInstance(InstanceType());
+		}
+		/// <summary>The class reference under the name the client families' transactions return.</summary>
+		public class MetaTCRTransaction : MetaClass { public static MetaTCRTransaction Instance = new MetaTCRTransaction(); }
 	}
 	public partial class TCRConnectionPool
 	{

@@ -36,9 +36,9 @@ namespace JallaRel.Dac
 
 	/// <summary>The transaction component: starts, commits and rolls back on its connections (DBAccess).</summary>
 	[TUnitName("JallaRel.Dac.DBAccess")]
-	public abstract partial class TDATransaction : TComponent
+	public partial class TDATransaction : TComponent
 	{
-		protected TDATransaction(Component AOwner) : base(AOwner) { }
+		public TDATransaction(Component AOwner) : base(AOwner) { }
 	}
 
 	/// <summary>The SQL statements a dataset runs to apply its changes (DBAccess).</summary>

@@ -60,12 +60,45 @@ namespace JallaRel.Dac
 		protected internal bool FConvertEOL;
 		protected internal TSortType FDefaultSortType;
 		protected internal bool FConnected;
+		protected internal string FUsername = "", FPassword = "", FServer = "";
+		protected internal TErrorProc FOnError;
+		protected internal TReconnectProc FOnReconnectError, FOnReconnectSuccess;
+		readonly System.Collections.Generic.Dictionary<int, object> FProps = new System.Collections.Generic.Dictionary<int, object>();
+		/// <summary>The pool the connection came from (a TCRConnectionPool); none when it is not pooled.</summary>
+		public object Pool;
+		/// <summary>False once the connection was lost; a pool then drops it.</summary>
+		public bool IsValid = true;
+		/// <summary>The component (the DA connection) that owns the connection.</summary>
+		public object Component;
+		public void set_OnError(TErrorProc Value) => FOnError = Value;
+		public void set_OnReconnectError(TReconnectProc Value) => FOnReconnectError = Value;
+		public void set_OnReconnectSuccess(TReconnectProc Value) => FOnReconnectSuccess = Value;
+		public virtual void SetUsername(string Value) => FUsername = Value;
+		public virtual void SetPassword(string Value) => FPassword = Value;
+		public virtual void SetServer(string Value) => FServer = Value;
+		/// <summary>Opens the server session; the client families open theirs and call the base.</summary>
+		public virtual void Connect(string ConnectString) => FConnected = true;
+		public virtual void Disconnect() => FConnected = false;
+		public virtual bool CheckIsValid() => IsValid;
+		/// <summary>Gives the connection back to its pool.</summary>
+		public virtual void ReturnToPool() => (Pool as TCRConnectionPool)?.PutConnection(this);
+		/// <summary>Keeps a connection property (the client families handle the ones their servers know).</summary>
+		public virtual bool SetProp(int Prop, object Value) { FProps[Prop] = Value; return true; }
+		public virtual bool GetProp(int Prop, ref object Value)
+		{
+			if (!FProps.TryGetValue(Prop, out var v)) return false;
+			Value = v;
+			return true;
+		}
 		/// <summary>True while the server session is open; the client families set FConnected.</summary>
 		public virtual bool GetConnected() => FConnected;
 		/// <summary>Joins a distributed transaction; the client families that support one override it.</summary>
 		protected internal virtual void Enlist(TMTSTransaction Transaction) => throw new NotSupportedException();
 		protected internal virtual void UnEnlist(TMTSTransaction Transaction) => throw new NotSupportedException();
 	}
+
+	/// <summary>Called by a command after it ran (Result: the statement succeeded).</summary>
+	public delegate void TAfterExecProc(bool Result);
 
 	public partial class TDAList
 	{
@@ -164,6 +197,35 @@ namespace JallaRel.Dac
 		public virtual string GetSQL() => FSQL;
 		public virtual void Prepare() { }
 		public virtual void Unprepare() { }
+		public virtual bool GetPrepared() => false;
+
+		protected internal TParamDescs FParams = new TParamDescs();
+		readonly System.Collections.Generic.Dictionary<int, object> FProps = new System.Collections.Generic.Dictionary<int, object>();
+		protected internal TAfterExecProc FAfterExecute;
+		public void set_AfterExecute(TAfterExecProc Value) => FAfterExecute = Value;
+		public int GetParamCount() => FParams.Count;
+		public TParamDesc GetParam(int Index) => FParams[Index];
+		/// <summary>Adds a parameter description; the client families create their own kind.</summary>
+		public virtual TParamDesc AddParam()
+		{
+			var Result = new TParamDesc();
+			FParams.Add(Result);
+			return Result;
+		}
+		public virtual void DeleteParam(int Index)
+		{
+			var Param = FParams[Index];
+			FParams.Delete(Index);
+			Param.Free();
+		}
+		/// <summary>Keeps a command property (the client families handle the ones their servers know).</summary>
+		public virtual bool SetProp(int Prop, object Value) { FProps[Prop] = Value; return true; }
+		public virtual bool GetProp(int Prop, ref object Value)
+		{
+			if (!FProps.TryGetValue(Prop, out var v)) return false;
+			Value = v;
+			return true;
+		}
 		/// <summary>Runs the statement on the server (Iters times for array parameters).</summary>
 		public abstract void Execute(int Iters);
 

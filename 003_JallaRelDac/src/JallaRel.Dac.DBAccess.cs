@@ -442,7 +442,7 @@ namespace JallaRel.Dac
         protected internal override void DoConnect()
         {
             uint Socket = 0;
-            JallaRel.Dac.TCustomDASQLMonitor.DBConnect((object)SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.MetaClass, this, ref Socket, true);
+            JallaRel.Dac.TCustomDASQLMonitor.DBConnect((object)SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, ref Socket, true);
             CreateIConnection();
             PushOperation(JallaRel.Dac.TConnLostCause.clConnect, true);
             JallaRel.Dac.Units.MemData.StartWait();
@@ -459,7 +459,7 @@ namespace JallaRel.Dac
                 JallaRel.Dac.Units.MemData.StopWait();
                 PopOperation();
             }
-            JallaRel.Dac.TCustomDASQLMonitor.DBConnect((object)SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.MetaClass, this, ref Socket, false);
+            JallaRel.Dac.TCustomDASQLMonitor.DBConnect((object)SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, ref Socket, false);
         }
 
         /// <summary>
@@ -480,7 +480,7 @@ namespace JallaRel.Dac
                 {
                     if (Connected)
                     {
-                        JallaRel.Dac.TCustomDASQLMonitor.DBDisconnect((object)SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.MetaClass, this, ref Socket, true);
+                        JallaRel.Dac.TCustomDASQLMonitor.DBDisconnect((object)SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, ref Socket, true);
                         if ((FIConnection.Pool != null) && FIConnection.IsValid)
                         {
                             FIConnection.ReturnToPool();
@@ -488,7 +488,7 @@ namespace JallaRel.Dac
                         }
                         else
                             FIConnection.Disconnect();
-                        JallaRel.Dac.TCustomDASQLMonitor.DBDisconnect((object)SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.MetaClass, this, ref Socket, false);
+                        JallaRel.Dac.TCustomDASQLMonitor.DBDisconnect((object)SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, ref Socket, false);
                     }
                 }
             }
@@ -729,7 +729,7 @@ namespace JallaRel.Dac
         protected internal virtual void DoError(System.Exception E, ref bool Fail, ref bool Reconnect, ref bool Reexecute, int ReconnectAttempt, ref JallaRel.Dac.TConnLostCause ConnLostCause)
         {
             ConnLostCause = JallaRel.Dac.TConnLostCause.clUnknown;
-            JallaRel.Dac.TCustomDASQLMonitor.DBError((object)SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.MetaClass, E as JallaRel.Dac.EDAError);
+            JallaRel.Dac.TCustomDASQLMonitor.DBError((object)SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, E as JallaRel.Dac.EDAError);
             bool FatalError = (E as JallaRel.Dac.EDAError).IsFatalError();
             if (FatalError)
             {
@@ -1892,7 +1892,7 @@ namespace JallaRel.Dac
         public void MonitorMessage([In] string Msg)
         {
             uint Socket = 0;
-            JallaRel.Dac.TCustomDASQLMonitor.CustomMessage((object)SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.MetaClass, this, Msg, ref Socket);
+            JallaRel.Dac.TCustomDASQLMonitor.CustomMessage((object)SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, Msg, ref Socket);
         }
 
         /// <remarks>

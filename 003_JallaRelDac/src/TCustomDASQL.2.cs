@@ -1033,17 +1033,17 @@ namespace JallaRel.Dac
 				this.BeginConnection(true);
 				if (!this.FLockDebug)
 				{
-					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.df) || this.Debug)
+					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta) || this.Debug)
 					{
-						JallaRel.Dac.TCustomDASQLMonitor.SQLPrepare(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.df, this, this.FinalSQL, this.FParams, ref BeginTime, true);
+						JallaRel.Dac.TCustomDASQLMonitor.SQLPrepare(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, this.FinalSQL, this.FParams, ref BeginTime, true);
 					}
 				}
 				this.InternalPrepare();
 				if (!this.FLockDebug)
 				{
-					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.df) || this.Debug)
+					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta) || this.Debug)
 					{
-						JallaRel.Dac.TCustomDASQLMonitor.SQLPrepare(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.df, this, this.FinalSQL, this.FParams, ref BeginTime, false);
+						JallaRel.Dac.TCustomDASQLMonitor.SQLPrepare(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, this.FinalSQL, this.FParams, ref BeginTime, false);
 					}
 				}
 			}
@@ -1087,9 +1087,9 @@ namespace JallaRel.Dac
 				this.BeginConnection(true);
 				if (!this.FLockDebug)
 				{
-					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.df) || this.Debug)
+					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta) || this.Debug)
 					{
-						JallaRel.Dac.TCustomDASQLMonitor.SQLExecute(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.df, this, this.FinalSQL, this.FParams, "", ref BeginTime, true);
+						JallaRel.Dac.TCustomDASQLMonitor.SQLExecute(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, this.FinalSQL, this.FParams, "", ref BeginTime, true);
 					}
 				}
 				if (this.FChangeCursor)
@@ -1109,9 +1109,9 @@ namespace JallaRel.Dac
 				this.InternalExecute(Iters);
 				if (!this.FLockDebug)
 				{
-					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.df) || this.Debug)
+					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta) || this.Debug)
 					{
-						JallaRel.Dac.TCustomDASQLMonitor.SQLExecute(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.df, this, this.FinalSQL, this.FParams, "", ref BeginTime, false);
+						JallaRel.Dac.TCustomDASQLMonitor.SQLExecute(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, this.FinalSQL, this.FParams, "", ref BeginTime, false);
 					}
 				}
 			}

@@ -37,21 +37,6 @@ namespace JallaRel.SecureBridge
 
 namespace JallaRel.SecureBridge
 {
-	partial class TScKeyUtils
-	{
-		[CLSCompliant(false)]
-		[ComVisible(false)]
-		public partial class KeyUtilsFactory : ClassReference
-		{
-			public static KeyUtilsFactory Instance, th;
-			public KeyUtilsFactory() { this.FInstanceTypeHandle = typeof(TScKeyUtils).TypeHandle; }
-			static KeyUtilsFactory() { Instance = new KeyUtilsFactory(); th = Instance; RuntimeHelpers.RunClassConstructor(typeof(TScKeyUtils).TypeHandle); }
-		}
-	}
-}
-
-namespace JallaRel.SecureBridge
-{
 	partial class TCipherSuite
 	{
 		[CLSCompliant(false)]
@@ -106,21 +91,6 @@ namespace JallaRel.SecureBridge
 			public static AsyncResultClassRef Instance;
 			public AsyncResultClassRef() { this.FInstanceTypeHandle = typeof(TAsyncResult).TypeHandle; }
 			static AsyncResultClassRef() { Instance = new AsyncResultClassRef(); RuntimeHelpers.RunClassConstructor(typeof(TAsyncResult).TypeHandle); }
-		}
-	}
-}
-
-namespace JallaRel.SecureBridge
-{
-	partial class ObjectIdentifier
-	{
-		[CLSCompliant(false)]
-		[ComVisible(false)]
-		public partial class OidFactory : ClassReference
-		{
-			public static OidFactory Instance;
-			public OidFactory() { this.FInstanceTypeHandle = typeof(ObjectIdentifier).TypeHandle; }
-			static OidFactory() { Instance = new OidFactory(); RuntimeHelpers.RunClassConstructor(typeof(ObjectIdentifier).TypeHandle); }
 		}
 	}
 }
@@ -241,21 +211,6 @@ namespace JallaRel.SecureBridge
 			public static PacketHandlerFactory Instance;
 			public PacketHandlerFactory() { this.FInstanceTypeHandle = typeof(TSsh2PacketHandler).TypeHandle; }
 			static PacketHandlerFactory() { Instance = new PacketHandlerFactory(); RuntimeHelpers.RunClassConstructor(typeof(TSsh2PacketHandler).TypeHandle); }
-		}
-	}
-}
-
-namespace JallaRel.SecureBridge
-{
-	partial class TAbstractSSHSocket
-	{
-		[CLSCompliant(false)]
-		[ComVisible(false)]
-		public partial class AbstractSocketFactory : ClassReference
-		{
-			public static AbstractSocketFactory Instance;
-			public AbstractSocketFactory() { this.FInstanceTypeHandle = typeof(TAbstractSSHSocket).TypeHandle; }
-			static AbstractSocketFactory() { Instance = new AbstractSocketFactory(); RuntimeHelpers.RunClassConstructor(typeof(TAbstractSSHSocket).TypeHandle); }
 		}
 	}
 }

@@ -214,3 +214,48 @@ namespace JallaRel.SecureBridge
 		}
 	}
 }
+
+namespace JallaRel.SecureBridge
+{
+	partial class TScKeyUtils
+	{
+		[CLSCompliant(false)]
+		[ComVisible(false)]
+		public partial class KeyUtilsFactory : ClassReference
+		{
+			public static KeyUtilsFactory Instance, th;
+			public KeyUtilsFactory() { this.FInstanceTypeHandle = typeof(TScKeyUtils).TypeHandle; }
+			static KeyUtilsFactory() { Instance = new KeyUtilsFactory(); th = Instance; RuntimeHelpers.RunClassConstructor(typeof(TScKeyUtils).TypeHandle); }
+		}
+	}
+}
+
+namespace JallaRel.SecureBridge
+{
+	partial class TAbstractSSHSocket
+	{
+		[CLSCompliant(false)]
+		[ComVisible(false)]
+		public partial class AbstractSocketFactory : ClassReference
+		{
+			public static AbstractSocketFactory Instance;
+			public AbstractSocketFactory() { this.FInstanceTypeHandle = typeof(TAbstractSSHSocket).TypeHandle; }
+			static AbstractSocketFactory() { Instance = new AbstractSocketFactory(); RuntimeHelpers.RunClassConstructor(typeof(TAbstractSSHSocket).TypeHandle); }
+		}
+	}
+}
+
+namespace JallaRel.SecureBridge
+{
+	partial class ObjectIdentifier
+	{
+		[CLSCompliant(false)]
+		[ComVisible(false)]
+		public partial class OidFactory : ClassReference
+		{
+			public static OidFactory Instance;
+			public OidFactory() { this.FInstanceTypeHandle = typeof(ObjectIdentifier).TypeHandle; }
+			static OidFactory() { Instance = new OidFactory(); RuntimeHelpers.RunClassConstructor(typeof(ObjectIdentifier).TypeHandle); }
+		}
+	}
+}

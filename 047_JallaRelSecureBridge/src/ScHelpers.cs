@@ -192,6 +192,20 @@ namespace JallaRel.SecureBridge
 	{
 		public TCipher_Cast128([System.Runtime.InteropServices.DefaultParameterValue(null)] TProtection AProtection) : base(AProtection)
 		{
+			LegalBlockSizes[0] = new TKeySizes(BlockSize << 3, BlockSize << 3, 0);
+			LegalKeySizes[0] = new TKeySizes(40, 128, 8);
+		}
+
+		/// <summary>CAST-128's S-boxes (ScCipher.Cast128_Data) are published tables the tree does not hold; rather than
+		/// pass data through unciphered, coding fails.</summary>
+		protected internal override void Encode(uint[] Data, int Offset, [System.Runtime.InteropServices.DefaultParameterValue(0)] int DataSize)
+		{
+			throw new NotSupportedException("CAST-128 S-box tables are not in the tree");
+		}
+
+		protected internal override void Decode(uint[] Data, int Offset, [System.Runtime.InteropServices.DefaultParameterValue(0)] int DataSize)
+		{
+			throw new NotSupportedException("CAST-128 S-box tables are not in the tree");
 		}
 	}
 
@@ -199,6 +213,8 @@ namespace JallaRel.SecureBridge
 	{
 		public TCipher_RC4([System.Runtime.InteropServices.DefaultParameterValue(null)] TProtection AProtection) : base(AProtection)
 		{
+			LegalBlockSizes[0] = new TKeySizes(BlockSize << 3, BlockSize << 3, 0);
+			LegalKeySizes[0] = new TKeySizes(8, 2048, 8);
 		}
 	}
 }

@@ -13,6 +13,8 @@ namespace JallaRel.SecureBridge
 
 		public TCipher_1DES([DefaultParameterValue(null)] TProtection AProtection) : base(AProtection)
 		{
+			LegalBlockSizes[0] = new TKeySizes(BlockSize << 3, BlockSize << 3, 0);
+			LegalKeySizes[0] = new TKeySizes(64, 64, 0);
 		}
 
 		protected internal virtual SSC.SymmetricAlgorithm CreateSystemCipher()
@@ -47,6 +49,8 @@ namespace JallaRel.SecureBridge
 	{
 		public TCipher_3DES([DefaultParameterValue(null)] TProtection AProtection) : base(AProtection)
 		{
+			// Two-key (128-bit) and three-key (192-bit) triple DES.
+			LegalKeySizes[0] = new TKeySizes(128, 192, 64);
 		}
 
 		protected internal override SSC.SymmetricAlgorithm CreateSystemCipher()
@@ -61,6 +65,8 @@ namespace JallaRel.SecureBridge
 
 		public TCipher_Rijndael([DefaultParameterValue(null)] TProtection AProtection) : base(AProtection)
 		{
+			LegalBlockSizes[0] = new TKeySizes(BlockSize << 3, BlockSize << 3, 0);
+			LegalKeySizes[0] = new TKeySizes(128, 256, 64);
 		}
 
 		protected internal override void Init(byte[] Key, int Size, uint[] IVector)

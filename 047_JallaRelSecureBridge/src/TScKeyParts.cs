@@ -115,6 +115,15 @@ namespace JallaRel.SecureBridge
 	public struct CERT_NAME_INFO { public uint cRDN; public IntPtr rgRDN; }
 
 	[StructLayout(LayoutKind.Sequential)]
+	public struct CERT_BASIC_CONSTRAINTS_INFO { public CRYPT_BIT_BLOB SubjectType; public int fPathLenConstraint; public uint dwPathLenConstraint; public uint cSubtreesConstraint; public IntPtr rgSubtreesConstraint; }
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct CERT_BASIC_CONSTRAINTS2_INFO { public int fCA; public int fPathLenConstraint; public uint dwPathLenConstraint; }
+
+	[StructLayout(LayoutKind.Sequential)]
+	public struct CTL_USAGE { public uint cUsageIdentifier; public IntPtr rgpszUsageIdentifier; }
+
+	[StructLayout(LayoutKind.Sequential)]
 	public struct CERT_EXTENSION { public IntPtr pszObjId; public int fCritical; public CRYPTOAPI_BLOB Value; }
 }
 

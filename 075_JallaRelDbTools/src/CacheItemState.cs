@@ -33,7 +33,9 @@ namespace JallaRel.DbTools
 		Describing = Current,
 		NotInCollection = Changed,
 		NoneOrModified = Changed,
-		Update = Changed
+		Update = Changed,
+		/// <summary>The MySQL provider's (023) name: listed by the server, to be described.</summary>
+		Checked = Changed
 	}
 	#endregion
 }

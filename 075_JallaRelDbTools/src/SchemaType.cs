@@ -21,6 +21,8 @@ namespace JallaRel.DbTools
 		Native,
 		/// <summary>All schemas, each as a folder of its objects (the shell's explorer).</summary>
 		MultipleFolders,
+		/// <summary>The MySQL provider's (023) name for it.</summary>
+		ObjectBrowser = MultipleFolders,
 		/// <summary>All objects of all schemas, side by side.</summary>
 		MultipleLeaves = AllObjects,
 		Default = CurrentUser,

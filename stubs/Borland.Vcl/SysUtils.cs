@@ -193,6 +193,7 @@ namespace Borland.Vcl.Units
         public static bool Supports(object Instance, Type IID) => Instance != null && IID.IsInstanceOfType(Instance);
         public static bool Supports(object Instance, Type IID, out object Intf) { Intf = Supports(Instance, IID) ? Instance : null; return Intf != null; }
         public static void Sleep(int Milliseconds) => System.Threading.Thread.Sleep(Milliseconds);
+        public static void Sleep(uint Milliseconds) => System.Threading.Thread.Sleep((int)Milliseconds);
         public static void Beep() { }
         public static int InterlockedIncrement(ref int I) => System.Threading.Interlocked.Increment(ref I);
         public static int InterlockedDecrement(ref int I) => System.Threading.Interlocked.Decrement(ref I);

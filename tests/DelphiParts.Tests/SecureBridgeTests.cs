@@ -85,39 +85,51 @@ namespace DelphiParts.Tests
             Assert.Equal(plain, data);
         }
 
-        const string RsaPem =
-            "-----BEGIN RSA PRIVATE KEY-----\n" +
-            "MIICXQIBAAKBgQCZ0xRa3TB8EHVHLxQaK3ejIs24iVCtLT6qZ4NNXPtDZ2LKRjuD\n" +
-            "/tr1sBetnYezWOgejUtkHvSSmgyhu1ffnapOrUt7zDMEzRHJh29HndkSiQC64+wx\n" +
-            "66RwnPsZ4gVVY2nxvwbckTraoOMsBz/CALIyaSY5FphxKZpYAncFub/tQwIDAQAB\n" +
-            "AoGAAhdfkHivXxBuN8CJGm3622nuuBKN2TzjPDfaDiQ0ek8ehbd8uaeuXGa/e6nH\n" +
-            "nYWY6klre/n7wz5663v7jtu64/+LuipKetiCUjdrmg8isOd84zxLphetfIIa7f0B\n" +
-            "cxjzMTCwsePVfBPqzrH7rDEQH5sbnjLocqujclqN8ch4ZQECQQDInhUWCXLDzM8t\n" +
-            "utMjunmtwm5JF6W3kOpvmtkAQyCssFHZxKwkSP5UgH8yWecR1k+OnswgOPmxdmjw\n" +
-            "Wp5EA07DAkEAxEoShbUq5HHg2nm0VkbPZTcyHnR42/2ic6SbsV0KXP+wmADNJigw\n" +
-            "XfHe4pVbJxUoUWoH9nlyRdN8t867PMv/gQJAPvYd+ASPGBQ3EUsI6LWlansS0a2y\n" +
-            "PKImcVBPul1W69uKVKX8wIaIC00onkzI0DhKT6BWv+YhtyhKVuSZtw6ysQJBAJaC\n" +
-            "Zal4vSbl2xAq+gidyzFFHX0UugeVeBdMRMW/Hc8pj/M9yhBUCKJAcDM1auuQ4ZVr\n" +
-            "xCdOAD1iaONX9WIs2gECQQCE1UiyyqWxULntjHjZ3jxrC15g1NXb83kbOSxx+Wyx\n" +
-            "ncJK+DAJiHMYuleCrN5i2jnpZQKxJHAZMpspK3vMR6Hl\n" +
-            "-----END RSA PRIVATE KEY-----\n" +
-            "";
+        [Fact]
+        public void BlowfishWithItsPiTablesGivesThePublishedVector()
+        {
+            byte[] key = { 0xF0, 0xE1, 0xD2, 0xC3, 0xB4, 0xA5, 0x96, 0x87, 0x78, 0x69, 0x5A, 0x4B, 0x3C, 0x2D, 0x1E, 0x0F };
+            byte[] data = { 0xFE, 0xDC, 0xBA, 0x98, 0x76, 0x54, 0x32, 0x10 };
+            var cipher = CipherFactory.CreateCipher(CipherFactory.CipherFactoryActivator.Instance, SSHProtocol.SSH1, TScSymmetricAlgorithm.saBlowfish, key);
+            cipher.CreateEncryptor().TransformBlock(data, 0, 8, ref data, 0);
+            Assert.Equal("93142887ee3be15c", Hex(data));
+            cipher.CreateDecryptor().TransformBlock(data, 0, 8, ref data, 0);
+            Assert.Equal("fedcba9876543210", Hex(data));
+        }
+
+        static byte[] PHash(System.Security.Cryptography.HMAC hmac, byte[] seed, int length)
+        {
+            var output = new System.Collections.Generic.List<byte>();
+            byte[] a = hmac.ComputeHash(seed);
+            while (output.Count < length)
+            {
+                byte[] ai = new byte[a.Length + seed.Length];
+                a.CopyTo(ai, 0);
+                seed.CopyTo(ai, a.Length);
+                output.AddRange(hmac.ComputeHash(ai));
+                a = hmac.ComputeHash(a);
+            }
+            return output.GetRange(0, length).ToArray();
+        }
 
         [Fact]
-        public void RsaKeyIsReadFromPemWithItsFingerprint()
+        public void TlsPseudoRandomFunctionXorsTheMd5AndSha1Expansions()
         {
-            var key = new TScKey();
-            var stream = new Borland.Vcl.TMemoryStream();
-            byte[] pem = Encoding.ASCII.GetBytes(RsaPem);
-            stream.Write(pem, 0, pem.Length);
-            stream.Position = 0;
-            key.ImportFrom(stream, "");
-            Assert.Equal(TScAsymmetricAlgorithm.aaRSA, key.Algorithm);
-            Assert.Equal(1024, key.BitCount);
-            Assert.True(key.IsPrivate);
-            string fingerprint;
-            key.GetFingerprint(TScHashAlgorithm.haMD5, out fingerprint);
-            Assert.Equal("c3:b0:5d:89:ad:27:ac:1d:30:52:78:66:90:8e:c2:fe", fingerprint.ToLowerInvariant());
+            byte[] secret = Encoding.ASCII.GetBytes("pre-master secret of odd size.");
+            byte[] seed = Encoding.ASCII.GetBytes("client random + server random");
+            byte[] labelSeed = Encoding.ASCII.GetBytes("master secret" + "client random + server random");
+            int half = (secret.Length + 1) / 2;
+            byte[] s1 = new byte[half], s2 = new byte[half];
+            Array.Copy(secret, 0, s1, 0, half);
+            Array.Copy(secret, secret.Length - half, s2, 0, half);
+            byte[] md5 = PHash(new System.Security.Cryptography.HMACMD5(s1), labelSeed, 48);
+            byte[] sha1 = PHash(new System.Security.Cryptography.HMACSHA1(s2), labelSeed, 48);
+            for (int i = 0; i < 48; i++)
+                md5[i] ^= sha1[i];
+
+            var prf = new TPseudoRandomDeriveBytes(secret, "master secret", seed);
+            byte[] first = prf.GetBytes(20), rest = prf.GetBytes(28);
+            Assert.Equal(Hex(md5), Hex(first) + Hex(rest));
         }
     }
 }

@@ -13,7 +13,6 @@ namespace JallaRel.Common.Vs
   /// whether the controls go through a DataLink (e). Dropped as a toolbox item, it creates a grid for each table and
   /// a bound text box for each column.
   /// </summary>
-  [Serializable]
   internal class DragDataSource : ToolboxItem
   {
     private readonly object[] items;

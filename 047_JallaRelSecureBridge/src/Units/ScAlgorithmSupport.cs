@@ -9,4 +9,16 @@ namespace JallaRel.SecureBridge.Units
     public sealed class ScCryptoTransform
     {
     }
+
+    public sealed class ScHMAC
+    {
+    }
+
+    public sealed class ScSHA1
+    {
+    }
+
+    public sealed class ScMD5
+    {
+    }
 }

@@ -3,9 +3,9 @@ using System;
 namespace JallaRel.DbTools
 {
   /// <summary>
-  /// Names a property that the marked event, method or property can be merged with.
+  /// Names a property that the marked event, method, property or option field can be merged with.
   /// </summary>
-  [AttributeUsageAttribute (AttributeTargets.Event | AttributeTargets.Method | AttributeTargets.Property)]
+  [AttributeUsageAttribute (AttributeTargets.Event | AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field)]
   public class MergablePropertyAttribute : Attribute
   {
     private string propertyName;

@@ -19,6 +19,7 @@ using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.DbObjects.MySql;
 using JallaRel.DbTools.Wizards.TableMaintenance;
 using JallaRel.DbTools.Utils;
+using JallaRel.Data;
 using JallaRel.DbTools.PropertyPages;
 using JallaRel.DbTools.IntelliSense;
 using JallaRel.DbTools.IntelliSense.MySql;
@@ -59,6 +60,7 @@ namespace JallaRel.DbTools.MySql
 			get { return databases; }
 		}
 
+#if PROVIDER_PARTS
 		[Browsable(false)]
 		public string ClientVersion
 		{
@@ -72,6 +74,7 @@ namespace JallaRel.DbTools.MySql
 				return conn.ClientVersion;
 			}
 		}
+#endif
 
 		[Browsable(false)]
 		public override int ServerVersionNumber
@@ -96,6 +99,7 @@ namespace JallaRel.DbTools.MySql
 			}
 		}
 
+#if PROVIDER_PARTS
 		public override void InternalOpen()
 		{
 			try
@@ -114,7 +118,9 @@ namespace JallaRel.DbTools.MySql
 					throw;
 			}
 		}
+#endif
 
+#if PROVIDER_PARTS
 		public void Maintenance(INode chosen)
 		{
 			try
@@ -127,13 +133,17 @@ namespace JallaRel.DbTools.MySql
 				ServiceManager.Messages.ShowError(null, x);				
 			}
 		}
+#endif
 
+#if PROVIDER_PARTS
 		public void Flush()
 		{
 			MySqlFlushDialog dlg = new MySqlFlushDialog();
 			dlg.ShowDialog();
 		}
+#endif
 
+#if PROVIDER_PARTS
 		protected override IHierarchy CreateHierarchy()
 		{
 			DataConnectionHierarchy h = (DataConnectionHierarchy)base.CreateHierarchy();
@@ -141,6 +151,7 @@ namespace JallaRel.DbTools.MySql
 			h.ObjectFullNameComparer = new MySqlDatabaseNameComparer();
 			return h;
 		}
+#endif
 
 		protected override void ClearHierarchy()
 		{
@@ -190,11 +201,14 @@ namespace JallaRel.DbTools.MySql
 			e.Ignore = false;
 		}
 
+#if PROVIDER_PARTS
 		public override DataSet CreateDataSet()
 		{
 			return new MySqlDataSet();
 		}
+#endif
 
+#if PROVIDER_PARTS
 		public override IDbDataTableWrapper CreateDataTable()
 		{
 			MySqlDataTable dataTable = new MySqlDataTableWrapper();
@@ -207,12 +221,16 @@ namespace JallaRel.DbTools.MySql
 			dataTable.FillError += new FillErrorEventHandler(ProcessTableFillError);
 			return (IDbDataTableWrapper)dataTable;
 		}
+#endif
 
+#if PROVIDER_PARTS
 		protected override SecurityHierarchy CreateSecurityHierarchy()
 		{
 			return new MySqlSecurityHierarchy(this);
 		}
+#endif
 
+#if PROVIDER_PARTS
 		public void CreateDatabase()
 		{
 			ServiceManager.Wait.Start();
@@ -273,7 +291,9 @@ namespace JallaRel.DbTools.MySql
 				ServiceManager.Wait.Stop();
 			}
 		}
+#endif
 
+#if PROVIDER_PARTS
 		public override string GetDefaultName()
 		{
 			MySqlConnection l_connection = (MySqlConnection)aib.GetNonExclusiveConnection();
@@ -286,6 +306,7 @@ namespace JallaRel.DbTools.MySql
 				newName += "localhost";
 			return newName;
 		}
+#endif
 
 		public event MySqlInfoMessageEventHandler InfoMessage
 		{
@@ -293,6 +314,7 @@ namespace JallaRel.DbTools.MySql
 			remove {  MySqlInfoMessage -= value; }
 		}
 
+#if PROVIDER_PARTS
 		public override IDbObject CreateObjectByType(string fullName, bool describe, bool throwError, params string[] types)
 		{
 			IDbObject dbObject = null;
@@ -506,7 +528,9 @@ namespace JallaRel.DbTools.MySql
 			}
 			return dbObject;
 		}
+#endif
 
+#if PROVIDER_PARTS
 		private void DescribeObject(IDbObject dbObject)
 		{
 			CacheItemState state = DbObjectManager.GetObjectCacheState(dbObject);
@@ -515,6 +539,7 @@ namespace JallaRel.DbTools.MySql
 
 			dbObject.Describe(false);
 		}
+#endif
 
 		public override IDbObject DescribeDatabaseObject(string name, bool throwError, params string[] types)
 		{			
@@ -584,7 +609,9 @@ namespace JallaRel.DbTools.MySql
 			{
 				Open();
 				script = new MySqlScript(commandText, (MySqlConnection)aib.LockConnection());
+#if PROVIDER_PARTS
 				script.Error += new ScriptErrorEventHandler(Script_Error);
+#endif
 				script.Execute();
 			}
 			catch (Exception e)
@@ -621,17 +648,22 @@ namespace JallaRel.DbTools.MySql
 		public override IDbCommandBuilderWrapper CreateCommandBuilder()
 		{
 			MySqlCommandBuilderWrapper builder = new MySqlCommandBuilderWrapper();
+#if PROVIDER_PARTS
 			builder.Quoted = true;
+#endif
 			return builder;
 		}
 
+#if PROVIDER_PARTS
 		public override object CreateCompletionProvider()
 		{
 			MySqlCompletionProvider completionProvider = new MySqlCompletionProvider();
 			completionProvider.Rules = MySqlCompletionHelper.Rules;
 			return completionProvider;
 		}
+#endif
 
+#if PROVIDER_PARTS
 		public override void Ping()
 		{
 			bool isFatalError = false;
@@ -661,11 +693,12 @@ namespace JallaRel.DbTools.MySql
 					throw new DbToolsException(MySqlSR.ConnectionWasLost);
 			}
 		}
+#endif
 
 		public override bool IsFatalError(Exception e)
 		{
 			if (e is MySqlException)
-				return IsFatalCode(((MySqlException)e).Number);
+				return IsFatalCode(((MySqlException)e).Code);
 			return false;
 		}
 
@@ -689,10 +722,12 @@ namespace JallaRel.DbTools.MySql
 			return false;
 		}
 
+#if PROVIDER_PARTS
 		protected override DbObjectNodeFactory CreateObjectNodeFactory()
 		{
 			return new MySqlObjectNodeFactory(this);
 		} 
+#endif
 
 		public override IDbConnection CreateIDbConnection()
 		{
@@ -754,11 +789,13 @@ namespace JallaRel.DbTools.MySql
 				case "LowerCaseTableNames":
 					return ServerInfo.LowerCaseTableNames;
 
+#if PROVIDER_PARTS
 				case "SystemPrivileges":					
 					return ((MySqlSecurity)securityHierarchy.SecurityObject).SystemPrivileges;
 
 				case "DatabasePrivileges":					
 					return ((MySqlSecurity)securityHierarchy.SecurityObject).DatabasePrivileges;
+#endif
 
 				case "CanShowCurrentSchema":					
 					return !MiscUtils.IsEmpty(Database); 
@@ -816,6 +853,7 @@ namespace JallaRel.DbTools.MySql
 			return null;
 		}
 
+#if PROVIDER_PARTS
 		public MySqlDatabase NewDatabase(string databaseName)
 		{
 			MySqlDatabase database = new MySqlDatabase(databaseName, this);	
@@ -828,6 +866,7 @@ namespace JallaRel.DbTools.MySql
 			}
 			return database;
 		}
+#endif
 
 		private void CreateDbObjects(IList list, IDbCommandWrapper command, 
 			SchemaType schemaType, IAsyncOperation asyncOperation)
@@ -884,10 +923,13 @@ namespace JallaRel.DbTools.MySql
 			
 			base.OnConnectionStateChange();
 
+#if PROVIDER_PARTS
 			if (IsOpen)
 				((MySqlCompletionProvider)((CompletionProviderReference)CompletionProvider).Reference).ServerInformation = serverInfo;
+#endif
 		}
 
+#if PROVIDER_PARTS
 		public void OnDatabaseDelete(DbObject dbObject)
 		{
 			if (Database == dbObject.Name)
@@ -915,7 +957,9 @@ namespace JallaRel.DbTools.MySql
 				databasesNames = newNames;
 			}
 		}
+#endif
 
+#if PROVIDER_PARTS
 		public override bool LoginEquivalentTo(string connectionString)
 		{
 			MySqlConnectionStringBuilder thisBuilder = new MySqlConnectionStringBuilder(connectionString);
@@ -928,6 +972,7 @@ namespace JallaRel.DbTools.MySql
 				JallaRel.Common.Utils.Compare(theirBuilder.Database, thisBuilder.Database, true) &&
 				theirBuilder.Embedded == thisBuilder.Embedded;
 		}
+#endif
 
 		private void Connection_InfoMessage(object sender, MySqlInfoMessageEventArgs e)
 		{			
@@ -961,7 +1006,9 @@ namespace JallaRel.DbTools.MySql
 							command.ExecuteNonQuery();
 						}
 
+#if PROVIDER_PARTS
 						con.FatalError += new MySqlErrorEventHandler(Connection_FatalError);
+#endif
 					}
 					catch (Exception ex)
 					{
@@ -983,12 +1030,15 @@ namespace JallaRel.DbTools.MySql
 			}
 		}
 
+#if PROVIDER_PARTS
 		void Connection_FatalError(object sender, MySqlErrorEventArgs e)
 		{
 			if (IsFatalCode(e.ErrorCode))
 				SyncClose();
 		}
+#endif
 
+#if PROVIDER_PARTS
 		private static void MySqlDataTable_RowUpdated(object sender, MySqlRowUpdatedEventArgs e)
 		{
 			// Without cached updates, a connection is locked for each row in RowUpdating and
@@ -1005,7 +1055,9 @@ namespace JallaRel.DbTools.MySql
 				}
 			}
 		}
+#endif
 
+#if PROVIDER_PARTS
 		private static void MySqlDataTable_RowUpdating(object sender, MySqlRowUpdatingEventArgs e)
 		{
 			MySqlDataTable dbTable = (MySqlDataTable)e.Row.Table;
@@ -1022,11 +1074,14 @@ namespace JallaRel.DbTools.MySql
 				}
 			}
 		}
+#endif
 
+#if PROVIDER_PARTS
 		public override void CreateDatabaseObject()
 		{
 			NewMySqlObjectForm.CreateObject(this, "", null);
 		}
+#endif
 
 		public override void CreateChildren(IList list, IDbCommandWrapper command, bool force, 
 			SchemaType schemaType, IAsyncOperation asyncOperation)

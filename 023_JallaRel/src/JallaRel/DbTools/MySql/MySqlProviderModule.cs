@@ -122,10 +122,8 @@ namespace JallaRel.DbTools.MySql
                 case "SchemaObjectNameConverter":
                     return CreateSchemaObjectNameConverter();
 
-#if PROVIDER_PARTS
                 case "DataConnectionSupport":
                     return CreateDataConnectionSupport();
-#endif
 
                 case "ConnectionString":
                     return CreateConnectionString();
@@ -305,12 +303,12 @@ namespace JallaRel.DbTools.MySql
             return MySqlNameConverter.Instance;
         }
 
-#if PROVIDER_PARTS
         object CreateDataConnectionSupport()
         {
             return new MySqlDataConnectionSupport(this);
         }
 
+#if PROVIDER_PARTS
         object CreateDataConnectionPromptDialog()
         {
             return new MySqlConnectForm();

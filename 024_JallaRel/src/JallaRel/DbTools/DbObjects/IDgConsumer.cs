@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.VisualStudio.OLE.Interop;
+using FILETIME = Microsoft.VisualStudio.OLE.Interop.FILETIME;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Data;
 

@@ -5,7 +5,7 @@ namespace JallaRel.DbTools.Data.MySql
   /// <summary>
   /// Exposes the MySQL command builder through IDbCommandBuilderWrapper.
   /// </summary>
-  public class MySqlCommandBuilderWrapper : JallaRel.MySql.MySqlCommandBuilder, IDbCommandBuilderWrapper
+  public class MySqlCommandBuilderWrapper : global::MySqlCommandBuilder, IDbCommandBuilderWrapper
   {
     #region Constructors
 

@@ -16,7 +16,7 @@ namespace JallaRel.DbTools.Data.MySql
     {
     }
 
-    public MySqlDataAdapterWrapper(string selectCommandText, JallaRel.MySql.MySqlConnection selectConnection)
+    public MySqlDataAdapterWrapper(string selectCommandText, global::MySqlConnection selectConnection)
       : base()
     {
       // The select command is a MySqlCommandWrapper, so it is also reachable through the generic
@@ -71,7 +71,7 @@ namespace JallaRel.DbTools.Data.MySql
       {
         // A command that is not a MySqlCommand becomes null rather than throwing. The same holds
         // for the other command setters.
-        base.DeleteCommand = value as JallaRel.MySql.MySqlCommand;
+        base.DeleteCommand = value as global::MySqlCommand;
       }
     }
 
@@ -83,7 +83,7 @@ namespace JallaRel.DbTools.Data.MySql
       }
       set
       {
-        base.InsertCommand = value as JallaRel.MySql.MySqlCommand;
+        base.InsertCommand = value as global::MySqlCommand;
       }
     }
     IDbCommand IDbDataAdapter.SelectCommand
@@ -94,7 +94,7 @@ namespace JallaRel.DbTools.Data.MySql
       }
       set
       {
-        base.SelectCommand = value as JallaRel.MySql.MySqlCommand;
+        base.SelectCommand = value as global::MySqlCommand;
       }
     }
 
@@ -106,7 +106,7 @@ namespace JallaRel.DbTools.Data.MySql
       }
       set
       {
-        base.UpdateCommand = value as JallaRel.MySql.MySqlCommand;
+        base.UpdateCommand = value as global::MySqlCommand;
       }
     }
     #endregion
@@ -118,7 +118,7 @@ namespace JallaRel.DbTools.Data.MySql
       return base.Fill(dataSet);
     }
 
-    DataTable[] IDataAdapter.FillSchema(DataSet dataSet, SchemaType schemaType)
+    DataTable[] IDataAdapter.FillSchema(DataSet dataSet, System.Data.SchemaType schemaType)
     {
       return base.FillSchema(dataSet, schemaType);
     }

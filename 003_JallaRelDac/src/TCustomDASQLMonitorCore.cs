@@ -1,0 +1,18 @@
+using System;
+
+namespace JallaRel.Dac
+{
+	// The fields of TCustomDASQLMonitor (TCustomDASQLMonitor.cs holds its methods), which no copy declares:
+	// written from the methods that use them. Built with that file.
+	public partial class TCustomDASQLMonitor
+	{
+		protected internal bool FActive;
+		protected internal bool FStreamedActive;
+		protected internal TMonitorOptions FOptions;
+		protected internal TDATraceFlags FTraceFlags;
+		protected internal TOnSQLEvent FOnSQLEvent;
+		protected internal IDBMonitor FDBMonitor;
+		protected internal bool Disposed_;
+		public partial class Meta { public static Meta Instance; }
+	}
+}
