@@ -166,7 +166,7 @@ namespace JallaRel.Dac
         /// The owner receives change notifications and may be null. Parsing uses the default parser
         /// class until SetParserClass replaces it.
         /// </summary>
-        public TMacros(MarshalByRefObject Owner) : base(TMacro.MacroClass.Instance)
+        public TMacros(MarshalByRefObject Owner) : base(typeof(TMacro))
         {
             FOwner = Owner;
             FParserClass = TParser.ParserClass2.Instance;
@@ -536,7 +536,7 @@ namespace JallaRel.Dac
             }
             else
                 EndPos = (SaveValue == null) ? 0 : SaveValue.Length;
-            result = SysUtils.StrToDateTime(SaveValue.Substring(StartPos - 1, Math.Max(0, EndPos - StartPos + 1)));
+            result = SysUtils.StrToDateTime(SaveValue.Substring(StartPos - 1, System.Math.Max(0, EndPos - StartPos + 1)));
             return result;
         }
 
@@ -595,7 +595,7 @@ namespace JallaRel.Dac
             }
             else
                 EndPos = (SaveValue == null) ? 0 : SaveValue.Length;
-            result = SaveValue.Substring(StartPos - 1, Math.Max(0, EndPos - StartPos + 1));
+            result = SaveValue.Substring(StartPos - 1, System.Math.Max(0, EndPos - StartPos + 1));
             return result;
         }
 

@@ -372,12 +372,15 @@ namespace JallaRel.Dac
     clUnknown = 0,
     clExecute = 1,
     clOpen = 2,
-    clRefresh = 3,
-    clApply = 4,
-    clServiceQuery = 5,
-    clTransStart = 6,
-    clConnectionApply = 7,
-    clConnect = 8
+    clDataSet = 3,
+    clScript = 4,
+    clRefresh = 5,
+    clUpdate = 6,
+    clApply = 7,
+    clServiceQuery = 8,
+    clTransStart = 9,
+    clConnectionApply = 10,
+    clConnect = 11
   }
   
   /// <summary>
@@ -499,7 +502,8 @@ namespace JallaRel.Dac
     etExecute = 8,
     etBlob = 9,
     etError = 10,
-    etMisc = 11
+    etMisc = 11,
+    etCustom = 12
   }
   
   [Borland.Delphi.TUnitName("JallaRel.Dac.MemData")]

@@ -54,13 +54,13 @@ namespace JallaRel.Dac
 
 	public abstract partial class TCRCommand
 	{
-		public class MetaClass : CommandInfoProvider { public static new MetaClass Instance = new MetaClass(); }
+		public class MetaClass : CommandInfoProvider { public static new MetaClass Instance = new MetaClass(); public object Create() => Activator.CreateInstance(InstanceType()); }
 		public void Free() => Dispose();
 		public virtual void Dispose() { }
 	}
 	public abstract partial class TCRRecordSet
 	{
-		public class MetaClass : TCRRecordSetClass { public static new MetaClass Instance = new MetaClass(); }
+		public class MetaClass : TCRRecordSetClass { public static new MetaClass Instance = new MetaClass(); public object Create() => Activator.CreateInstance(InstanceType()); }
 	}
 	public abstract partial class TCRMetaData
 	{

@@ -144,14 +144,14 @@ namespace JallaRel.Dac
     /// </summary>
     public virtual bool SetProp(int Prop, [In, Variant] object Value)
     {
-      Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669(SysUtils.IntToStr(Prop), "D:\\Projects\\Delphi\\Dac\\Source\\DBAccess.pas", 12659);
+      Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669(Borland.Vcl.Units.SysUtils.IntToStr(Prop), "D:\\Projects\\Delphi\\Dac\\Source\\DBAccess.pas", 12659);
       bool result = false;
       return result;
     }
     
     public virtual bool GetProp(int Prop, [Variant] ref object Value)
     {
-      Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669(SysUtils.IntToStr(Prop), "D:\\Projects\\Delphi\\Dac\\Source\\DBAccess.pas", 12653);
+      Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669(Borland.Vcl.Units.SysUtils.IntToStr(Prop), "D:\\Projects\\Delphi\\Dac\\Source\\DBAccess.pas", 12653);
       bool result = false;
       return result;
     }

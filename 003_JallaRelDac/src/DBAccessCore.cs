@@ -9,7 +9,7 @@ namespace JallaRel.Dac
 	// from their callers, with the class references under the names the callers spell. Built with those units.
 
 	public partial class TDALoaderUtils { public class MetaClass : __na21253d601aa31a4612b438b { public static MetaClass Instance = new MetaClass(); } }
-	public partial class TCRServerEnumerator { public class MetaClass : __na21253d601aa31a4612b438b { public MetaClass() : base(typeof(TCRServerEnumerator)) { } } }
+	public partial class TCRServerEnumerator { public class MetaClass : __na21253d601aa31a4612b438b { public static MetaClass Instance = new MetaClass(); public MetaClass() : base(typeof(TCRServerEnumerator)) { } public object CreateInstance() => Activator.CreateInstance(InstanceType()); } }
 	public partial class TDADataSetUtils { public class MetaClass : __na21253d601aa31a4612b438b { public static MetaClass Instance = new MetaClass(); } }
 	public partial class TDASQLGenerator { public class MetaClass : __na21253d601aa31a4612b438b { public MetaClass() : base(typeof(TDASQLGenerator)) { } } }
 	public partial class TCustomDAConnection { public class MetaClass : TCustomDAConnectionClass { } }

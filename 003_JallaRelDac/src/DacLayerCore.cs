@@ -195,6 +195,8 @@ namespace JallaRel.Dac
 		public virtual void SetTransaction(TCRTransaction Value) => FTransaction = Value;
 		public virtual void SetSQL(string Value) => FSQL = Value;
 		public virtual string GetSQL() => FSQL;
+		/// <summary>Builds the SQL that calls a stored procedure; a server family's command overrides it.</summary>
+		public virtual string CreateProcCall(string Name, bool NeedDescribe, bool IsQuery) => throw new NotSupportedException(JallaRel.Dac.Units.DAConsts.SOperationNotSupported);
 		public virtual void Prepare() { }
 		public virtual void Unprepare() { }
 		public virtual bool GetPrepared() => false;

@@ -13,8 +13,8 @@ namespace JallaRel.Dac
 		public uint MessageID;
 		public byte EventType;
 		public byte TracePoint;
-		public int ObjectID;
-		public int OwnerID;
+		public uint ObjectID;
+		public uint OwnerID;
 		[MarshalAs(UnmanagedType.LPStr)] public string ObjectName;
 		[MarshalAs(UnmanagedType.LPStr)] public string OwnerName;
 		[MarshalAs(UnmanagedType.LPStr)] public string Description;

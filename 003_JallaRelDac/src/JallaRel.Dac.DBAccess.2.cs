@@ -118,7 +118,7 @@ namespace JallaRel.Dac {
                     Result = VTablesInfo.IndexByAlias(VName);
                 }
                 if (Result == -1) {
-                    string SBadUpdatingTable = Reflection.ReflectString(typeof(JallaRel.Dac.Units.DAConsts), "JallaRel.Dac.DAConsts:SBadUpdatingTable");
+                    string SBadUpdatingTable = DAConsts.SBadUpdatingTable;
                     object[] tmpArgs = new object[1];
                     tmpArgs[0] = VName;
                     Borland.Vcl.Units.Db.DatabaseErrorFmt(SBadUpdatingTable, tmpArgs, (Component)null);
@@ -159,7 +159,7 @@ namespace JallaRel.Dac {
             int ii = 0;
             int i;
             for (i = ii; (i <= FDataSet.Fields.Count - 1); i += 1) {
-                TCRFieldDesc VFieldDesc = ((TMemDataSet)FDataSet).GetFieldDesc(FDataSet.Fields.get_Fields(i)) as TCRFieldDesc;
+                TCRFieldDesc VFieldDesc = FDataSet.GetFieldDesc(FDataSet.Fields.get_Fields(i)) as TCRFieldDesc;
                 SetFieldOrigin(FDataSet.Fields.get_Fields(i), VFieldDesc);
             }
         }
@@ -188,7 +188,7 @@ namespace JallaRel.Dac {
                 int j;
                 ii = 0;
                 for (i = ii; (i <= FDataSet.Fields.Count - 1); i += 1) {
-                    AFieldDesc = ((TMemDataSet)FDataSet).GetFieldDesc(FDataSet.Fields.get_Fields(i));
+                    AFieldDesc = FDataSet.GetFieldDesc(FDataSet.Fields.get_Fields(i));
                     jj = 0;
                     for (j = jj; (j <= ((ADataFieldDescs == null) ? 0 : ADataFieldDescs.Length) - 1); j += 1) {
                         // Nested fields are compared through their outermost parent, so a child of
@@ -298,7 +298,7 @@ namespace JallaRel.Dac {
                         }
                         KeyFieldDescs = NewArray;
                         if (CheckKeyFields) {
-                            string SKeyFieldNotFound = Reflection.ReflectString(typeof(JallaRel.Dac.Units.DAConsts), "JallaRel.Dac.DAConsts:SKeyFieldNotFound");
+                            string SKeyFieldNotFound = DAConsts.SKeyFieldNotFound;
                             object[] tmpArgs = new object[2];
                             tmpArgs[0] = FDataSet.Name;
                             tmpArgs[1] = FieldName;
@@ -320,7 +320,7 @@ namespace JallaRel.Dac {
                 FillKeyFieldDescs(out KeyFieldDescs, GetKeyFields(), true);
             }
             else if (FIdentityField != null) {
-                TCRFieldDesc FieldDesc = ((TMemDataSet)FDataSet).GetFieldDesc(FIdentityField) as TCRFieldDesc;
+                TCRFieldDesc FieldDesc = FDataSet.GetFieldDesc(FIdentityField) as TCRFieldDesc;
                 if (FieldDesc != null) {
                     TCRFieldDesc[] Temp_1 = KeyFieldDescs;
                     TCRFieldDesc[] NewArray = new TCRFieldDesc[1];
@@ -368,13 +368,13 @@ namespace JallaRel.Dac {
         }
         
         protected internal string GetActualFieldName(TField Field) {
-            TFieldDesc FieldDesc = ((TMemDataSet)FDataSet).GetFieldDesc(Field);
+            TFieldDesc FieldDesc = FDataSet.GetFieldDesc(Field);
             string Result = GetActualFieldName(FieldDesc);
             return Result;
         }
         
         protected internal TCRRecordSet GetIRecordSet() {
-            TCRRecordSet Result = FDataSet.FIRecordSet;
+            TCRRecordSet Result = FDataSet.FIRecordSet as TCRRecordSet;
             return Result;
         }
         
@@ -635,7 +635,7 @@ namespace JallaRel.Dac {
         }
         
         public virtual bool OpenNext() {
-            throw new Exception(Reflection.ReflectString(typeof(JallaRel.Dac.Units.DAConsts), "JallaRel.Dac.DAConsts:SOperationNotSupported"));
+            throw new Exception(DAConsts.SOperationNotSupported);
         }
         
         public virtual bool NeedParamValuesOnPrepare() {

@@ -312,7 +312,7 @@ namespace JallaRel.Dac
                     do
                     {
                         if ((get_DataSets(ii) is JallaRel.Dac.TCustomDADataSet) && (get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet).FIRecordSet != null)
-                            (get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet).FIRecordSet.SetConnection(FIConnection);
+                            ((get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet).FIRecordSet as JallaRel.Dac.TCRRecordSet).SetConnection(FIConnection);
                         ii++;
                     } while (ii != iiend + 1);
             }
@@ -335,7 +335,7 @@ namespace JallaRel.Dac
                         do
                         {
                             if ((get_DataSets(ii) is JallaRel.Dac.TCustomDADataSet) && (get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet).FIRecordSet != null)
-                                (get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet).FIRecordSet.SetConnection(Value);
+                                ((get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet).FIRecordSet as JallaRel.Dac.TCRRecordSet).SetConnection(Value);
                             ii++;
                         } while (ii != iiend + 1);
                 }
@@ -424,7 +424,7 @@ namespace JallaRel.Dac
 
         protected internal virtual Borland.Delphi._TClass SQLMonitorClass()
         {
-            Borland.Delphi._TClass Result = JallaRel.Dac.TCustomDASQLMonitor.MetaClass.Instance;
+            Borland.Delphi._TClass Result = JallaRel.Dac.TCustomDASQLMonitor.Meta.Instance;
             return Result;
         }
 
@@ -752,7 +752,7 @@ namespace JallaRel.Dac
                             // vetoes the reconnect. The exception is the dataset that failed
                             // during its own refresh, which will simply refetch.
                             if (get_DataSets(ii) is JallaRel.Dac.TCustomDADataSet)
-                                if (((get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet)).Prepared || (get_DataSets(ii).Active && !((get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet)).FetchAll && !((get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet)).Fetched() && ((ConnLostCause != JallaRel.Dac.TConnLostCause.clRefresh) || !object.Equals(get_DataSets(ii), Error.Component))))
+                                if (((get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet)).Prepared || (get_DataSets(ii).Active && !((get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet)).FetchAll && !((get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet)).Fetched && ((ConnLostCause != JallaRel.Dac.TConnLostCause.clRefresh) || !object.Equals(get_DataSets(ii), Error.Component))))
                                 {
                                     Reconnect = false;
                                     break;

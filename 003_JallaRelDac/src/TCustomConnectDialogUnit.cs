@@ -429,7 +429,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				ushort ResultAsUInt16_1 = FRetries;
+				ushort ResultAsUInt16_1 = (ushort)FRetries;
 				return ResultAsUInt16_1;
 			}
 			set

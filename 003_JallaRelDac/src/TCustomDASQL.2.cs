@@ -47,7 +47,7 @@ namespace JallaRel.Dac
 
 		internal System.Boolean GetPrepared()
 		{
-			System.Boolean result = this.FICommand.GetPrepared();
+			System.Boolean result = this.FICommand != null && this.FICommand.GetPrepared();
 			return result;
 		}
 
@@ -128,7 +128,7 @@ namespace JallaRel.Dac
 			System.Int32 result;
 			System.Object I = null;
 			this.FICommand.GetProp(13, ref I);
-			result = Borland.Vcl.VariantHelper.op_Implicit(I);
+			result = (int)Borland.Vcl.VariantHelper.op_Implicit(I);
 			return result;
 		}
 
@@ -183,7 +183,7 @@ namespace JallaRel.Dac
 					this.FICommand.Component = this;
 				}
 				this.FICommand.GetProp(11, ref ParamCheckProp);
-				if (!Borland.Vcl.VariantHelper.op_Implicit(ParamCheckProp))
+				if (!(bool)Borland.Vcl.VariantHelper.op_Implicit(ParamCheckProp))
 				{
 					this.WriteParams(false);
 				}
@@ -723,7 +723,7 @@ namespace JallaRel.Dac
 				tmpParams = this.CreateParamsObject();
 				try
 				{
-					if (Borland.Vcl.VariantHelper.op_Implicit(ParamCheck))
+					if ((bool)Borland.Vcl.VariantHelper.op_Implicit(ParamCheck))
 					{
 						((Borland.Vcl.TCollection)tmpParams).Assign(this.FParams);
 						this.FICommand.SetSQL(this.FNativeSQL);
@@ -783,7 +783,7 @@ namespace JallaRel.Dac
 						Param = (JallaRel.Dac.TDAParam)(((Borland.Vcl.TCollection)this.FParams).Add());
 						Param.Name = ParamDesc.GetName();
 						Param.DataType = JallaRel.Dac.Units.MemDS.GetFieldType(ParamDesc.GetDataType());
-						Param.ParamType = ParamDesc.GetParamType();
+						Param.ParamType = (Borland.Vcl.TParamType)ParamDesc.GetParamType();
 						I++;
 					}
 					while (I != FN);
@@ -814,7 +814,7 @@ namespace JallaRel.Dac
 				FN++;
 				do
 				{
-					Param = this.Params[I];
+					Param = this.Params[I] as JallaRel.Dac.TDAParam;
 					// Existing descriptors are reused by index, so the order in Params must match
 					// the placeholder order.
 					if (I < this.FICommand.GetParamCount())
@@ -829,7 +829,7 @@ namespace JallaRel.Dac
 					Borland.Vcl.TFieldType FieldType = Param.DataType;
 					Dt = JallaRel.Dac.Units.MemDS.GetDataType(FieldType);
 					ParamDesc.SetDataType(Dt);
-					ParamDesc.SetParamType(Param.ParamType);
+					ParamDesc.SetParamType((JallaRel.Dac.TParamDirection)Param.ParamType);
 					if (WriteValue)
 					{
 						JallaRel.Dac.TCustomDASQL.WriteParamValue(
@@ -865,7 +865,7 @@ namespace JallaRel.Dac
 				FN++;
 				do
 				{
-					Param = this.Params[I];
+					Param = this.Params[I] as JallaRel.Dac.TDAParam;
 					ParamDesc = this.FICommand.GetParam(I);
 					if (ParamDesc != null)
 					{
@@ -1033,17 +1033,17 @@ namespace JallaRel.Dac
 				this.BeginConnection(true);
 				if (!this.FLockDebug)
 				{
-					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta) || this.Debug)
+					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor((object)this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta) || this.Debug)
 					{
-						JallaRel.Dac.TCustomDASQLMonitor.SQLPrepare(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, this.FinalSQL, this.FParams, ref BeginTime, true);
+						JallaRel.Dac.TCustomDASQLMonitor.SQLPrepare((object)this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, this.FinalSQL, this.FParams, ref BeginTime, true);
 					}
 				}
 				this.InternalPrepare();
 				if (!this.FLockDebug)
 				{
-					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta) || this.Debug)
+					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor((object)this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta) || this.Debug)
 					{
-						JallaRel.Dac.TCustomDASQLMonitor.SQLPrepare(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, this.FinalSQL, this.FParams, ref BeginTime, false);
+						JallaRel.Dac.TCustomDASQLMonitor.SQLPrepare((object)this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, this.FinalSQL, this.FParams, ref BeginTime, false);
 					}
 				}
 			}
@@ -1087,9 +1087,9 @@ namespace JallaRel.Dac
 				this.BeginConnection(true);
 				if (!this.FLockDebug)
 				{
-					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta) || this.Debug)
+					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor((object)this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta) || this.Debug)
 					{
-						JallaRel.Dac.TCustomDASQLMonitor.SQLExecute(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, this.FinalSQL, this.FParams, "", ref BeginTime, true);
+						JallaRel.Dac.TCustomDASQLMonitor.SQLExecute((object)this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, this.FinalSQL, this.FParams, "", ref BeginTime, true);
 					}
 				}
 				if (this.FChangeCursor)
@@ -1109,9 +1109,9 @@ namespace JallaRel.Dac
 				this.InternalExecute(Iters);
 				if (!this.FLockDebug)
 				{
-					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta) || this.Debug)
+					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor((object)this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta) || this.Debug)
 					{
-						JallaRel.Dac.TCustomDASQLMonitor.SQLExecute(this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, this.FinalSQL, this.FParams, "", ref BeginTime, false);
+						JallaRel.Dac.TCustomDASQLMonitor.SQLExecute((object)this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, this.FinalSQL, this.FParams, "", ref BeginTime, false);
 					}
 				}
 			}
@@ -1122,7 +1122,7 @@ namespace JallaRel.Dac
 			System.Boolean result;
 			System.Object v = null;
 			this.FICommand.GetProp(24, ref v);
-			result = Borland.Vcl.VariantHelper.op_Implicit(v);
+			result = (bool)Borland.Vcl.VariantHelper.op_Implicit(v);
 			return result;
 		}
 
@@ -1156,14 +1156,14 @@ namespace JallaRel.Dac
 		public JallaRel.Dac.TDAParam FindParam([System.Runtime.InteropServices.In] System.String Value)
 		{
 			JallaRel.Dac.TDAParam result;
-			result = this.FParams.FindParam(Value);
+			result = this.FParams.FindParam(Value) as JallaRel.Dac.TDAParam;
 			return result;
 		}
 
 		public JallaRel.Dac.TDAParam ParamByName([System.Runtime.InteropServices.In] System.String Value)
 		{
 			JallaRel.Dac.TDAParam result;
-			result = this.FParams.ParamByName(Value);
+			result = this.FParams.ParamByName(Value) as JallaRel.Dac.TDAParam;
 			return result;
 		}
 
@@ -1835,7 +1835,7 @@ namespace JallaRel.Dac
 						System.Int32 VarType = Borland.Vcl.Units.Variants.VarType(V);
 						if (VarType == 8 || VarType == 22)
 						{
-							B = System.Text.Encoding.Default.GetBytes(Borland.Vcl.VariantHelper.op_Implicit(V));
+							B = System.Text.Encoding.Default.GetBytes((string)Borland.Vcl.VariantHelper.op_Implicit(V));
 							V = Borland.Vcl.Units.Variants.Unassigned();
 							V = Borland.Vcl.VariantHelper.op_Implicit(B);
 						}
@@ -1878,6 +1878,79 @@ namespace JallaRel.Dac
 				result = Self.FMacros.Count > 0;
 			}
 			return result;
+		}
+
+		// Brought in from the repeat TCustomDASQL.cs, which this copy lacked.
+		/// <summary>
+		/// Builds the SQL text that calls stored procedure Name; an empty name raises an error.
+		/// With NeedDescribe the command describes the procedure and recreates FParams. Values
+		/// already set are copied over by name from a temporary copy, so existing values survive
+		/// the rebuild. Without it, the current parameters are written to the command first and the
+		/// call is built from them.
+		/// </summary>
+		protected internal virtual void InternalCreateProcCall(string Name, bool NeedDescribe, bool IsQuery)
+		{
+		    if ((((Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(Name, ""))) == (0)))
+		        Borland.Vcl.Units.Db.DatabaseError(Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.Dac.Units.DAConsts), "JallaRel.Dac.DAConsts:SStoredProcNotDefined"), null);
+		    BeginConnection(true);
+		    try
+		    {
+		        TDAParams ParamsTemp;
+		        string sa;
+		        if (NeedDescribe)
+		        {
+		            ParamsTemp = CreateParamsObject();
+		            try
+		            {
+		                ParamsTemp.Assign(FParams);
+		                sa = FICommand.CreateProcCall(Name, NeedDescribe, IsQuery);
+		                CreateParams();
+		                FParams.AssignValues(ParamsTemp);
+		            }
+		            finally
+		            {
+		                ParamsTemp.Free();
+		            }
+		        }
+		        else
+		        {
+		            WriteParams(false);
+		            sa = FICommand.CreateProcCall(Name, NeedDescribe, IsQuery);
+		        }
+		        // SQL.Text assignment fires SQLChanged, which would also reset the
+		        // stored-procedure name. The lock only stops the rebuild of SQL and parameters;
+		        // the name is set again after the finally block.
+		        FLockAssembleSQL = true;
+		        try
+		        {
+		            SQL.Text = sa;
+		        }
+		        finally
+		        {
+		            FLockAssembleSQL = false;
+		        }
+		    }
+		    finally
+		    {
+		        EndConnection();
+		    }
+		    // This must come after the SQL assignment, because SQLChanged clears the
+		    // stored-procedure name.
+		    FStoredProcIsQuery = IsQuery;
+		    SetStoredProcName(Name);
+		}
+
+		protected internal void SetStoredProcName(string StoredProcName)
+		{
+		    FStoredProcName = StoredProcName;
+		    if (FICommand != null)
+		        FICommand.SetProp(45, (((Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(StoredProcName, "")) != (0))));
+		}
+
+		protected internal virtual TDAParam FindResultParam()
+		{
+		    TDAParam _result = null;
+		    return _result;
 		}
 	}
 }

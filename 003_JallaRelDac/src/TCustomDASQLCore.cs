@@ -23,6 +23,8 @@ namespace JallaRel.Dac
 		protected internal bool FLockDebug;
 		protected internal bool FLockMacros;
 		protected internal bool FLockAssembleSQL;
+		protected internal string FStoredProcName;
+		protected internal bool FStoredProcIsQuery;
 		protected internal TAfterExecuteEvent FAfterExecute;
 		protected internal bool Disposed_;
 	}

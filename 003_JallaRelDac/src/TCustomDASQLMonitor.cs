@@ -17,7 +17,7 @@ namespace JallaRel.Dac
 
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public partial class Meta : Borland.Delphi.TClass
+        public partial class Meta : Borland.Delphi._TClass
         {
 
             static Meta()
@@ -531,7 +531,7 @@ namespace JallaRel.Dac
         {
             Component result;
             if (Component is TDATransaction)
-                result = TDBAccessUtils.GetConnection(TDBAccessUtils.Meta.Instance, (Component as TDATransaction), Index);
+                result = (Component as TDATransaction).get_Connections(Index);
             else if (Component is TCustomDASQL)
                 result = (Component as TCustomDASQL).Connection;
             else if (Component is TCustomDADataSet)
@@ -549,7 +549,7 @@ namespace JallaRel.Dac
         {
             int result;
             if (Component is TDATransaction)
-                result = TDBAccessUtils.GetConnectionCount(TDBAccessUtils.Meta.Instance, (Component as TDATransaction));
+                result = (Component as TDATransaction).ConnectionsCount;
             else
                 result = 1;
             return result;
@@ -1097,7 +1097,7 @@ namespace JallaRel.Dac
                     do
                     {
                         // Each parameter ends with " \r\n"; callers trim the trailing one.
-                        result = result + GetParam(Self, Params[i], ref  SQLParams[i]) + " \r\n";
+                        result = result + GetParam(Self, Params[i] as TDAParam, ref  SQLParams[i]) + " \r\n";
                         ++i;
                     }
                     while (!(i > loopMax));

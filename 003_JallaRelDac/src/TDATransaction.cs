@@ -16,6 +16,8 @@ namespace JallaRel.Dac
 		protected internal TCRTransaction FITransaction;
 		protected internal bool FShareTransaction;
 		protected internal TDAConnections FConnections = new TDAConnections();
+		public int ConnectionsCount => FConnections.Count;
+		public TCustomDAConnection get_Connections(int Index) => (TCustomDAConnection)FConnections[Index];
 		protected internal TCustomDAConnection FDefaultConnection;
 		protected internal TCRIsolationLevel FIsolationLevel;
 		protected internal TCRTransactionAction FDefaultCloseAction;

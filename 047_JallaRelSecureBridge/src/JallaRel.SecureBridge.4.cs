@@ -618,9 +618,9 @@ public partial class TKeyExchanger : System.IDisposable
 			result = false;
 			Borland.Delphi.Units.System.LastException = null;
 		}
-		if (!result && Self.FParam.OnServerKeyValidate != null)
+		if (!result && Self.FParam.get_OnServerKeyValidate() != null)
 		{
-			Self.FParam.OnServerKeyValidate.Invoke(Self, HostKey, ref result);
+			Self.FParam.get_OnServerKeyValidate().Invoke(Self, HostKey, ref result);
 		}
 		return result;
 	}

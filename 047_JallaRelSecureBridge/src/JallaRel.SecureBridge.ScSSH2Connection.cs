@@ -21,7 +21,7 @@ namespace JallaRel.SecureBridge
 	/// Provides an SSHv2 protocol implementation.
 	/// </summary>
 	[TUnitName("JallaRel.SecureBridge.ScSSH2Connection")]
-	public class TSsh2Connection 
+	public partial class TSsh2Connection 
 		: TSshConnection
 	{
 		internal int FSequence;
@@ -92,8 +92,8 @@ namespace JallaRel.SecureBridge
 					}
 					else if (PacketType == 53) {
 						Banner = Encoding.UTF8.GetString(Reader.ReadString());
-						if ((Param.OnBanner) != null) {
-							Param.OnBanner(this, Banner);
+						if ((Param.get_OnBanner()) != null) {
+							Param.get_OnBanner()(this, Banner);
 						}
 					}
 					else if (PacketType == 52) {
@@ -456,7 +456,7 @@ namespace JallaRel.SecureBridge
 				}
 
 				FEvCanClose.WaitOne();
-				FEvCanClose.Free();
+				TObjectHelper.Free(FEvCanClose);
 				object c = FAsyncKeyExchanger; SysUtils.FreeAndNil(ref c); FAsyncKeyExchanger = c as TKeyExchanger;
 				FMAC = null;
 

@@ -38,7 +38,7 @@ namespace JallaRel.SecureBridge
 
     [TUnitName("JallaRel.SecureBridge.ScChannel")]
     [Guid("20453DEA-60FB-4A25-A048-EC73031C8928")]
-    public interface ISSHConnectionEventReceiver
+    public partial interface ISSHConnectionEventReceiver
     {
         void OnDebugMessage(bool Always_Display, [In] byte[] msg);
         void OnIgnoreMessage([In] byte[] msg);

@@ -12,7 +12,10 @@ namespace JallaRel.SecureBridge
         Session,
         Shell,
         ForwardedLocalToRemote,
-        ForwardedRemoteToLocal
+        ForwardedRemoteToLocal,
+        ctSecsh = Session,
+        ctPortForwarding = ForwardedLocalToRemote,
+        ctForwardedRemoteToLocal = ForwardedRemoteToLocal
     }
 
     public enum ConnectionSide : byte

@@ -36,6 +36,13 @@ namespace JallaRel.SecureBridge
 		}
 	}
 
+	public partial class TBaseTransform
+	{
+		/// <summary>The block sizes the transform reports: the cipher's, unless a transform (RC4) overrides them.</summary>
+		protected internal virtual int Get_InputBlockSize() { return FCipher.BlockSize; }
+		protected internal virtual int Get_OutputBlockSize() { return FCipher.BlockSize; }
+	}
+
 	public partial class TSshUtil
 	{
 		/// <summary>Value as 4 big-endian bytes at Offset.</summary>
@@ -45,6 +52,32 @@ namespace JallaRel.SecureBridge
 			Data[Offset + 1] = (byte)(Value >> 16);
 			Data[Offset + 2] = (byte)(Value >> 8);
 			Data[Offset + 3] = (byte)Value;
+		}
+
+		/// <summary>Whether List holds S (exact, case-sensitive match).</summary>
+		public static bool ContainsString(SshUtilFactory Self, TStrings List, string S)
+		{
+			for (int i = 0; i < List.Count; i++)
+				if (string.CompareOrdinal(List.Get(i), S) == 0)
+					return true;
+			return false;
+		}
+
+		/// <summary>The identification line this side sends ("SSH-protoversion-softwareversion", RFC 4253 4.2).</summary>
+		public static string ClientVersionString(SshUtilFactory Self, SSHProtocol Protocol)
+		{
+			return (Protocol == SSHProtocol.pSSH1 ? "SSH-1.5-" : "SSH-2.0-") + typeof(TSshUtil).Assembly.GetName().Name;
+		}
+
+		public static string ServerVersionString(SshUtilFactory Self, SSHProtocol Protocol)
+		{
+			return ClientVersionString(Self, Protocol);
+		}
+
+		/// <summary>The 4 big-endian bytes at Offset as an integer.</summary>
+		public static int ReadInt32(SshUtilFactory Self, byte[] Data, int Offset)
+		{
+			return (Data[Offset] << 24) | (Data[Offset + 1] << 16) | (Data[Offset + 2] << 8) | Data[Offset + 3];
 		}
 	}
 
@@ -128,6 +161,9 @@ namespace JallaRel.SecureBridge
 		{
 			public static CipherFactoryActivator Prototype { get { return Instance; } }
 			public static CipherFactoryActivator Default { get { return Instance; } }
+			public static CipherFactoryActivator ClassRef { get { return Instance; } }
+			public static CipherFactoryActivator rj { get { return Instance; } }
+			public static CipherFactoryActivator SharedInstance { get { return Instance; } }
 		}
 	}
 
@@ -237,5 +273,38 @@ namespace JallaRel.SecureBridge
 		/// <summary>The header of a CryptoAPI key blob (wincrypt.h).</summary>
 		[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
 		internal struct PUBLICKEYSTRUC { public byte bType; public byte bVersion; public ushort reserved; public uint aiKeyAlg; }
+	}
+
+	public partial class TSshUtil
+	{
+		public partial class SshUtilFactory
+		{
+			public static SshUtilFactory pg { get { return Instance; } }
+			public static SshUtilFactory SharedInstance { get { return Instance; } }
+		}
+	}
+
+	public partial class MACFactory
+	{
+		public partial class MacFactoryActivator { public static MacFactoryActivator rk { get { return Instance; } } }
+	}
+
+	public partial class TBaseEncryptor
+	{
+		public partial class EncryptorMetaclass { public static EncryptorMetaclass py { get { return Instance; } } }
+	}
+
+	public partial class TMyString
+	{
+		public partial class MyStringFactory { public static MyStringFactory ph { get { return Instance; } } }
+
+		/// <summary>The parts of Text between the Separator's, in order (empty parts kept).</summary>
+		public static TStringList Split(MyStringFactory Self, string Separator, string Text)
+		{
+			TStringList Result = new TStringList();
+			foreach (string Part in (Text ?? "").Split(new string[] { Separator }, StringSplitOptions.None))
+				Result.Add(Part);
+			return Result;
+		}
 	}
 }

@@ -319,7 +319,7 @@ namespace JallaRel.SecureBridge
     }
 
     [Borland.Delphi.TUnitNameAttribute("JallaRel.SecureBridge.ScSSH2Packet")]
-    public class TProtocolNegotiationHandler : TSynchronizedHandlerBase, IByteArrayHandler, IHandlerBase
+    public partial class TProtocolNegotiationHandler : TSynchronizedHandlerBase, IByteArrayHandler, IHandlerBase
     {
         internal string FVersion;
         internal string FEndOfLine;
@@ -366,7 +366,7 @@ namespace JallaRel.SecureBridge
             // Major is "2" and Minor is "0".
             Major = Borland.Vcl.Units.SysUtils.StrToInt(Borland.Delphi.Units.System.CopyString(FVersion, (p0 + 1), (pl - 2)));
             Minor = Borland.Vcl.Units.SysUtils.StrToInt(Borland.Delphi.Units.System.CopyString(FVersion, (p0 + pl), ((pf - p0) - pl)));
-            if (FParam.Protocol == TScSSHProtocol.spSSH1)
+            if (FParam.Protocol == SSHProtocol.pSSH1)
             {
                 if ((Major != 1))
                 {

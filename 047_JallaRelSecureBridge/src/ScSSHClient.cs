@@ -767,7 +767,7 @@ namespace JallaRel.SecureBridge
     ///  Type TRC4Encryptor
     /// </summary>
     [TUnitNameAttribute("JallaRel.SecureBridge.ScRC4CryptoTransform")]
-    public class TRC4Encryptor : TBaseEncryptor
+    public partial class TRC4Encryptor : TBaseEncryptor
     {
         /// <summary>
         /// RC4 is a stream cipher, so data is processed one byte at a time.
@@ -817,7 +817,7 @@ namespace JallaRel.SecureBridge
     ///  Type TRC4Decryptor
     /// </summary>
     [TUnitNameAttribute("JallaRel.SecureBridge.ScRC4CryptoTransform")]
-    public class TRC4Decryptor : TBaseDecryptor
+    public partial class TRC4Decryptor : TBaseDecryptor
     {
         protected internal override int Get_InputBlockSize()
         {
@@ -864,7 +864,7 @@ namespace JallaRel.SecureBridge
     ///  Type TRC4CBCEncryptor
     /// </summary>
     [TUnitNameAttribute("JallaRel.SecureBridge.ScRC4CryptoTransform")]
-    public class TRC4CBCEncryptor : TBaseCBCEncryptor
+    public partial class TRC4CBCEncryptor : TBaseCBCEncryptor
     {
         protected internal override int Get_InputBlockSize()
         {
@@ -909,7 +909,7 @@ namespace JallaRel.SecureBridge
     ///  Type TRC4CBCDecryptor
     /// </summary>
     [TUnitNameAttribute("JallaRel.SecureBridge.ScRC4CryptoTransform")]
-    public class TRC4CBCDecryptor : TBaseCBCDecryptor
+    public partial class TRC4CBCDecryptor : TBaseCBCDecryptor
     {
         protected internal override int Get_InputBlockSize()
         {
@@ -954,7 +954,7 @@ namespace JallaRel.SecureBridge
     ///  Type TDESEncryptor
     /// </summary>
     [TUnitNameAttribute("JallaRel.SecureBridge.ScDESCryptoTransform")]
-    public class TDESEncryptor : TBaseCBCEncryptor
+    public partial class TDESEncryptor : TBaseCBCEncryptor
     {
         public TDESEncryptor(TDESCryptoServiceProvider @Cipher)
             : base(Cipher)
@@ -988,7 +988,7 @@ namespace JallaRel.SecureBridge
     ///  Type TDESDecryptor
     /// </summary>
     [TUnitNameAttribute("JallaRel.SecureBridge.ScDESCryptoTransform")]
-    public class TDESDecryptor : TBaseCBCDecryptor
+    public partial class TDESDecryptor : TBaseCBCDecryptor
     {
         public TDESDecryptor(TDESCryptoServiceProvider @Cipher)
             : base(Cipher)
@@ -1022,7 +1022,7 @@ namespace JallaRel.SecureBridge
     ///  Type TDESCBCEncryptor
     /// </summary>
     [TUnitNameAttribute("JallaRel.SecureBridge.ScDESCryptoTransform")]
-    public class TDESCBCEncryptor : TBaseCBCEncryptor
+    public partial class TDESCBCEncryptor : TBaseCBCEncryptor
     {
         public TDESCBCEncryptor(TDESCryptoServiceProvider @Cipher)
             : base(Cipher)

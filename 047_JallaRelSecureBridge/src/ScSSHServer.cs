@@ -82,7 +82,7 @@ namespace JallaRel.SecureBridge
         {
         }
     }
-    internal class ConnEventHandlerImpl : TConnEventHandler
+    internal partial class ConnEventHandlerImpl : TConnEventHandler
     {
         internal ForwarderClient FServerForwarder;
         internal Borland.Vcl.TThreadList FPortForwardingThreads;
@@ -102,23 +102,23 @@ namespace JallaRel.SecureBridge
         }
         public override void OnError(object Sender, Exception Error)
         {
-            if (FParam.OnClientError != null)
+            if (FParam.get_OnClientError() != null)
             {
-                FParam.OnClientError(Sender, FParam.ConnectionInfo, Error);
+                FParam.get_OnClientError()(Sender, FParam.ConnectionInfo, Error);
             }
         }
         public override void AfterConnect(object Sender)
         {
-            if (FParam.AfterClientConnect != null)
+            if (FParam.get_AfterClientConnect() != null)
             {
-                FParam.AfterClientConnect(Sender, FParam.ConnectionInfo);
+                FParam.get_AfterClientConnect()(Sender, FParam.ConnectionInfo);
             }
         }
         public override void AfterDisconnect(object Sender)
         {
-            if (FParam.AfterClientDisconnect != null)
+            if (FParam.get_AfterClientDisconnect() != null)
             {
-                FParam.AfterClientDisconnect(Sender, FParam.ConnectionInfo);
+                FParam.get_AfterClientDisconnect()(Sender, FParam.ConnectionInfo);
             }
         }
         public override void AfterChannelClosed(object Sender, object ChannelInfo)
@@ -126,16 +126,16 @@ namespace JallaRel.SecureBridge
             bool isSession = true;
             if (TScSSHChannelInfoUtils.GetSession(TScSSHChannelInfoUtils.ChannelInfoRef.tj, ChannelInfo as TScSSHChannelInfo) == isSession)
             {
-                if (FParam.AfterShellDisconnect != null)
+                if (FParam.get_AfterShellDisconnect() != null)
                 {
-                    FParam.AfterShellDisconnect(Sender, (ChannelInfo as TScSSHChannelInfo).Client);
+                    FParam.get_AfterShellDisconnect()(Sender, (ChannelInfo as TScSSHChannelInfo).Client);
                 }
             }
             else
             {
-                if (FParam.AfterChannelDisconnect != null)
+                if (FParam.get_AfterChannelDisconnect() != null)
                 {
-                    FParam.AfterChannelDisconnect(Sender, ChannelInfo as TScSSHChannelInfo);
+                    FParam.get_AfterChannelDisconnect()(Sender, ChannelInfo as TScSSHChannelInfo);
                 }
             }
         }
@@ -150,9 +150,9 @@ namespace JallaRel.SecureBridge
                 channelInfo = new TScSSHChannelInfo(FParam.ConnectionInfo, Remote_Host, Remote_Port);
                 TCustomStreamEventHandler handler;
                 bool direct = false;
-                if (FParam.BeforeChannelConnect != null)
+                if (FParam.get_BeforeChannelConnect() != null)
                 {
-                    FParam.BeforeChannelConnect.Invoke(this, channelInfo, ref direct);
+                    FParam.get_BeforeChannelConnect().Invoke(this, channelInfo, ref direct);
                 }
                 TScSSHChannelInfoUtils.SetRemote(TScSSHChannelInfoUtils.ChannelInfoRef.tj, channelInfo, false);
                 TScSSHChannelInfoUtils.SetDirect(TScSSHChannelInfoUtils.ChannelInfoRef.tj, channelInfo, direct);
@@ -194,9 +194,9 @@ namespace JallaRel.SecureBridge
             TScSSHChannel sshChannel = NewSSHChannel(Channel) as TScSSHChannel;
             try
             {
-                Channel.OnDataFromClient = FParam.OnDataFromClient;
-                Channel.OnDataToClient = FParam.OnDataToClient;
-                TScSSHChannelUtils.SetOnChannelError(TScSSHChannelUtils.SshChannelUtilsFactory.vf, sshChannel, FParam.OnChannelError);
+                Channel.set_OnDataFromClient(FParam.get_OnDataFromClient());
+                Channel.set_OnDataToClient(FParam.get_OnDataToClient());
+                TScSSHChannelUtils.SetOnChannelError(TScSSHChannelUtils.SshChannelUtilsFactory.vf, sshChannel, FParam.get_OnChannelError());
             }
             catch (Exception ex)
             {
@@ -222,8 +222,8 @@ namespace JallaRel.SecureBridge
             TScSSHChannel sshChannel = new TScSSHChannel(null);
             try
             {
-                sshChannel.OnError = new TScError(OnError);
-                TScSSHChannelUtils.SetOnChannelError(TScSSHChannelUtils.SshChannelUtilsFactory.vf, sshChannel, FParam.OnChannelError);
+                sshChannel.set_OnError(new TScError(OnError));
+                TScSSHChannelUtils.SetOnChannelError(TScSSHChannelUtils.SshChannelUtilsFactory.vf, sshChannel, FParam.get_OnChannelError());
                 sshChannel.DestHost = Listen_Host;
                 sshChannel.DestPort = Listen_Port;
                 if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(Listen_Host, "0.0.0.0") == 0)
@@ -284,14 +284,14 @@ namespace JallaRel.SecureBridge
         }
         public override void EstablishSession(TSshChannel Channel, TScTerminalInfo TerminalInfo, [System.Runtime.InteropServices.In] string Username, [System.Runtime.InteropServices.In] string Password, [System.Runtime.InteropServices.In] string Command)
         {
-            if (FParam.BeforeShellConnect != null)
+            if (FParam.get_BeforeShellConnect() != null)
             {
-                FParam.BeforeShellConnect(this, FParam.ConnectionInfo);
+                FParam.get_BeforeShellConnect()(this, FParam.ConnectionInfo);
             }
             TScSSHChannel sshChannel = NewSSHChannel(Channel) as TScSSHChannel;
             try
             {
-                TScSSHChannelUtils.SetOnChannelError(TScSSHChannelUtils.SshChannelUtilsFactory.vf, sshChannel, FParam.OnChannelError);
+                TScSSHChannelUtils.SetOnChannelError(TScSSHChannelUtils.SshChannelUtilsFactory.vf, sshChannel, FParam.get_OnChannelError());
             }
             catch (Exception ex)
             {

@@ -97,6 +97,7 @@ namespace JallaRel.SecureBridge
         pSSH1,
         pSSH2,
         sshUnknown,
-        SSH1 = pSSH1
+        SSH1 = pSSH1,
+        SSH2 = pSSH2
     }
 }

@@ -9,7 +9,7 @@ using Borland.Vcl;
 
 namespace JallaRel.SecureBridge
 {
-	internal class PollingThread : TCRThread
+	internal partial class PollingThread : TCRThread
 	{
 		protected internal override void InternalExecute()
 		{
@@ -71,7 +71,7 @@ namespace JallaRel.SecureBridge
 		}
 	}
 	
-	internal class ReceiveThread : TCRThread
+	internal partial class ReceiveThread : TCRThread
 	{
 		protected internal TListRWFlows FListThreads;
 		protected internal Socket FListenSocket;
@@ -128,7 +128,7 @@ namespace JallaRel.SecureBridge
 								LChannel.Client = FChannel.Client;
 								LChannel.FOnChannelError = FChannel.FOnChannelError;
 								LChannel.Connected = true;
-								LChannel.OnSocketDisconnect = FChannel.DoSocketDisconnect;
+								LChannel.set_OnSocketDisconnect(FChannel.DoSocketDisconnect);
 							}
 							catch (Exception LConnectException)
 							{
@@ -147,8 +147,8 @@ namespace JallaRel.SecureBridge
 						catch(Exception LException)
 						{
 							Borland.Delphi.Units.System.LastException = LException;
-							if (FChannel.OnError != null) {
-								FChannel.OnError(FChannel, LException);
+							if (FChannel.get_OnError() != null) {
+								FChannel.get_OnError()(FChannel, LException);
 							}
 							
 							Borland.Delphi.Units.System.LastException = null;
@@ -205,7 +205,7 @@ namespace JallaRel.SecureBridge
 		}
 	}
 	
-	internal class DerivedWorkerThread : ClientSocketThread
+	internal partial class DerivedWorkerThread : ClientSocketThread
 	{
 		protected internal TListRWFlows FOwnerList;
 		
@@ -282,7 +282,7 @@ namespace JallaRel.SecureBridge
 		}
 	}
 	
-	internal class ChildWorkerThread : ClientSocketThread
+	internal partial class ChildWorkerThread : ClientSocketThread
 	{
 		protected internal override void InternalExecute()
 		{
@@ -329,7 +329,7 @@ namespace JallaRel.SecureBridge
 		}
 	}
 	
-	internal class SenderThread : TCRThread
+	internal partial class SenderThread : TCRThread
 	{
 		protected internal override void InternalExecute()
 		{
@@ -374,7 +374,7 @@ namespace JallaRel.SecureBridge
 		}
 	}
 	
-	internal class ReaderThread : TCRThread
+	internal partial class ReaderThread : TCRThread
 	{
 		protected internal ProcessLauncher FShell;
 		

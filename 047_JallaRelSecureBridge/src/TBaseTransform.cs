@@ -35,14 +35,14 @@ namespace JallaRel.SecureBridge
         }
 
         /// <summary>
-        /// Input and output block sizes both come from the cipher, so a block keeps its length. For
-        /// example, a 16-byte block cipher gives 16 in and 16 out.
+        /// Input and output block sizes both come from the cipher unless a transform overrides them
+        /// (stream ciphers take one byte). For example, a 16-byte block cipher gives 16 in and 16 out.
         /// </summary>
         int ICryptoTransform.InputBlockSize
         {
             get
             {
-                int result = FCipher.BlockSize;
+                int result = Get_InputBlockSize();
 
                 return result;
             }
@@ -52,7 +52,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                int result = FCipher.BlockSize;
+                int result = Get_OutputBlockSize();
 
                 return result;
             }

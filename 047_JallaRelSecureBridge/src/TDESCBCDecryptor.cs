@@ -7,7 +7,7 @@ using Borland.Delphi.System;
 
 namespace JallaRel.SecureBridge {
 [TUnitName("JallaRel.SecureBridge.ScDESCryptoTransform")]
-public class TDESCBCDecryptor : TBaseCBCDecryptor 
+public partial class TDESCBCDecryptor : TBaseCBCDecryptor 
 {
     public TDESCBCDecryptor(TDESCryptoServiceProvider Cipher) : 
         base(Cipher)

@@ -7,7 +7,7 @@ namespace JallaRel.SecureBridge {
     
     
     [TUnitNameAttribute("JallaRel.SecureBridge.ScSSH2ServerConnection")]
-    public class TKeyExchangerServer : TKeyExchanger {
+    public partial class TKeyExchangerServer : TKeyExchanger {
         
         /// <summary>
         /// Builds and sends the DH reply (type 31). Picks a 32-byte random secret y, sends f = 2^y
@@ -108,7 +108,7 @@ namespace JallaRel.SecureBridge {
                 reply.WriteAsString(signatureStream.ToByteArray());
                 // The state moves to waiting for NEWKEYS before the reply is sent, so a NEWKEYS
                 // that arrives at once meets the right state.
-                this.FStatus = TKeyExchangerServer.Status.sWAIT_NEWKEYS;
+                this.FStatus = Status.sWAIT_NEWKEYS;
                 this.FCon.TransmitPacket(reply.Data, 0, reply.DataLength);
                 // Only the first exchange sets the session ID; re-exchanges keep it, since it is
                 // signed in public key authentication.
@@ -207,20 +207,20 @@ namespace JallaRel.SecureBridge {
             switch (this.FStatus) {
                 // The client started the exchange, so our KEXINIT is sent only after theirs is
                 // processed.
-                case TKeyExchangerServer.Status.sINITIAL:
+                case Status.sINITIAL:
                     this.ProcessKEXINIT(Packet);
                     this.SendKEXINIT();
-                    this.FStatus = TKeyExchangerServer.Status.sWAIT_KEXDH_REPLY;
+                    this.FStatus = Status.sWAIT_KEXDH_REPLY;
                     break;
-                case TKeyExchangerServer.Status.sWAIT_KEXINIT:
+                case Status.sWAIT_KEXINIT:
                     this.ProcessKEXINIT(Packet);
-                    this.FStatus = TKeyExchangerServer.Status.sWAIT_KEXDH_REPLY;
+                    this.FStatus = Status.sWAIT_KEXDH_REPLY;
                     break;
-                case TKeyExchangerServer.Status.sWAIT_KEXDH_REPLY:
+                case Status.sWAIT_KEXDH_REPLY:
                     this.ProcessKEXDHINIT(Packet);
                     this.SendKEXDHREPLY();
                     break;
-                case TKeyExchangerServer.Status.sWAIT_NEWKEYS:
+                case Status.sWAIT_NEWKEYS:
                     // NEWKEYS is sent before the client's is processed, switching our outgoing
                     // keys first.
                     this.SendNEWKEYS();

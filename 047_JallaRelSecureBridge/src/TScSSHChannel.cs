@@ -15,7 +15,7 @@ namespace JallaRel.SecureBridge
     /// The channel component which acts as the channel of your SSH application. 
     /// </summary>
     [Borland.Delphi.TUnitNameAttribute("JallaRel.SecureBridge.ScSSHChannel")]
-    public class TScSSHChannel : TScSSHCustomChannel
+    public partial class TScSSHChannel : TScSSHCustomChannel
     {
         internal void SetSourcePort([param: In] Int32 Value)
         {

@@ -15,7 +15,7 @@ namespace JallaRel.SecureBridge
 {
 	// TSsh2Channel
 	[Borland.Delphi.TUnitName("JallaRel.SecureBridge.ScSSH2Channel")]
-	public class TSsh2Channel : TSshChannel, IDisposable
+	public partial class TSsh2Channel : TSshChannel, IDisposable
 	{
 		internal int FRecvWindowSize;            // [out] (in bytes)
 		internal int FSendWindowSize;            // [in] how many bytes we can send
@@ -134,11 +134,11 @@ namespace JallaRel.SecureBridge
 			FChannelInfo = new TScSSHChannelInfo(con.Param.ConnectionInfo, ToHost, ToPort);
 			FTerminalInfo = new TScTerminalInfo();
 
-			if (con.Param.BeforeChannelConnect != null)
+			if (con.Param.get_BeforeChannelConnect() != null)
 			{
 				bool Cancel = false;
 				TScSSHChannelInfoUtils.SetRemote(TScSSHChannelInfoUtils.ChannelInfoRef.tj, FChannelInfo, true);
-				con.Param.BeforeChannelConnect(this, FChannelInfo, ref Cancel);
+				con.Param.get_BeforeChannelConnect()(this, FChannelInfo, ref Cancel);
 			}
 		}
 

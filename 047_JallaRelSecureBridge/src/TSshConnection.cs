@@ -207,7 +207,7 @@ namespace JallaRel.SecureBridge
                 // Waits at most TimeoutMSec. Any outcome other than nsSucceeded, including a
                 // timeout, fails the connection with the handler's message.
                 pnh.Wait(Param.TimeoutMSec);
-                if (pnh.State != NegotiationState.nsSucceeded)
+                if (pnh.State != ReceiverState.rsReady)
                     throw new EScError(pnh.ErrorMessage);
                 TScSSHConnectionInfoUtils.SetVersion(TScSSHConnectionInfoUtils.ConnectionInfoRef.Instance, Param.ConnectionInfo, pnh.Version);
                 result = new TSsh2Connection(stream.Socket, Param, Receiver, pnh.Version, Param.ClientVersion);

@@ -9,7 +9,7 @@ using Borland.Vcl.Units;
 using JallaRel.SecureBridge.Units;
 
 namespace JallaRel.SecureBridge {
-    internal class WrapperThread : TCRThread {
+    internal partial class WrapperThread : TCRThread {
         internal Socket FListenSocket;
         internal int FPort;
         internal TThreadList FDoConnectThread;

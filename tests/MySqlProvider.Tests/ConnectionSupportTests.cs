@@ -1,7 +1,8 @@
 using System;
 using System.Collections;
 using System.Data;
-using System.Windows.Forms;
+using System.Linq;
+using System.Reflection;
 using JallaRel.DbTools;
 using JallaRel.DbTools.DbObjects.MySql;
 using JallaRel.DbTools.MySql;
@@ -36,12 +37,14 @@ namespace MySqlProvider.Tests
 
         static void WithSupport(Action<IDataConnectionSupport> test)
         {
-            Form mainForm = ModuleTests.StartShell();
+            // The shell's wait cursor and the provider list; the shell itself starts in ModuleTests only (a second
+            // start in one process fails its editor module's load).
+            ServiceManager.RemoveAllServices();
+            ServiceManager.AddService(typeof(IWaitService), Activator.CreateInstance(Assembly.Load("054_SytaTor").GetType("WaitService", true)));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), new Providers());
             IDataConnectionSupport support = null;
             try
             {
-                ServiceManager.RemoveService(typeof(IDatabaseProviderService));
-                ServiceManager.AddService(typeof(IDatabaseProviderService), new Providers());
                 support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
                 support.ConnectionString = ConnectionString;
                 test(support);
@@ -50,7 +53,6 @@ namespace MySqlProvider.Tests
             {
                 if (support != null)
                     support.Dispose();
-                mainForm.Dispose();
                 ServiceManager.RemoveAllServices();
             }
         }
@@ -70,6 +72,28 @@ namespace MySqlProvider.Tests
                 support.UnlockIDbConnection(connection, false);
                 support.Close();
                 Assert.False(support.IsOpen);
+            });
+        }
+
+        [Fact]
+        public void ListsTheDatabasesAndATableCreatedInOne()
+        {
+            WithSupport(support =>
+            {
+                support.ExecuteNonQuery("DROP TABLE IF EXISTS provider_listed; CREATE TABLE provider_listed (id INT)");
+                try
+                {
+                    ArrayList databases = new ArrayList();
+                    support.CreateChildren(databases, null, true, JallaRel.DbTools.SchemaType.ObjectBrowser, null);
+                    MySqlDatabase database = databases.Cast<MySqlDatabase>().Single(d => d.Name == Env("MYSQL_DATABASE", "test"));
+                    ArrayList tables = new ArrayList();
+                    database.Tables.CreateChildren(tables, null, true, JallaRel.DbTools.SchemaType.ObjectBrowser, null);
+                    Assert.Contains("provider_listed", tables.Cast<IDbObject>().Select(t => t.Name));
+                }
+                finally
+                {
+                    support.ExecuteNonQuery("DROP TABLE provider_listed");
+                }
             });
         }
     }

@@ -381,7 +381,7 @@ namespace JallaRel
 				FOwner.CheckInactive();
 				this.FLongStrings = Value;
 				if (FOwner.FIRecordSet != null)
-					FOwner.FIRecordSet.SetProp(25, ((object) this.FLongStrings));
+					(FOwner.FIRecordSet as TCRRecordSet).SetProp(25, ((object) this.FLongStrings));
 				// Field definitions are marked stale even when no record set interface exists,
 				// because string field types depend on this flag.
 				FOwner.FieldDefs.Updated = false;
@@ -405,7 +405,7 @@ namespace JallaRel
 				FOwner.CheckInactive();
 				FFlatBuffers = Value;
 				if (FOwner.FIRecordSet != null)
-					FOwner.FIRecordSet.SetProp(27, ((object) Value));
+					(FOwner.FIRecordSet as TCRRecordSet).SetProp(27, ((object) Value));
 			}
 			
 			void SetDetailDelay(int Value)
@@ -416,7 +416,7 @@ namespace JallaRel
 				FDetailDelay = Value;
 				FOwner.CheckRefreshDetailTimer();
 				// A negative value is cast to uint and becomes a very large interval; 0 stays 0.
-				FOwner.FDetailRefreshTimer.Interval = ((uint) Value);
+				FOwner.FDetailRefreshTimer.Interval = ((int) Value);
 			}
 			
 			void SetLocalMasterDetail(bool Value)
@@ -432,9 +432,9 @@ namespace JallaRel
 					// LocalDetailFilter; with it off the filter is removed.
 					if (FOwner.FIRecordSet != null)
 						if (this.FLocalMasterDetail)
-							FOwner.FIRecordSet.FilterMDFunc = new TFilterFunc(FOwner.LocalDetailFilter);
+							FOwner.FIRecordSet.set_FilterMDFunc(new TFilterFunc(FOwner.LocalDetailFilter));
 						else
-							FOwner.FIRecordSet.FilterMDFunc = null;
+							FOwner.FIRecordSet.set_FilterMDFunc(null);
 					// The SQL is rebuilt only when local master-detail is switched on, not when it
 					// is switched off.
 					if (Value)

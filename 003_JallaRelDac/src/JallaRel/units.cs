@@ -52,14 +52,14 @@ namespace JallaRel
                             // starts disabled so the next check sets its interval.
                             if (Timer == null)
                             {
-                                Timer = new CursorTimer(null);
+                                Timer = new TCursorResetTimer(null);
                                 Timer.Enabled = false;
                             };
                             // Re-arming only a disabled timer means repeated wait calls do not
                             // restart the interval.
                             if (!Timer.Enabled)
                             {
-                                Timer.Interval = SQLDelay;
+                                Timer.Interval = (int)SQLDelay;
                                 Timer.Enabled = true;
                             };
                             // Skips the assignment when the cursor already has this value.
@@ -93,9 +93,9 @@ namespace JallaRel
                 /// Stores the window bounds under the Debug key so the next call reopens it in the
                 /// same place.
                 /// </summary>
-                public static void ShowDebugForm(TCustomDASQLMonitor.MonitorClass DASQLMonitorClass, System.ComponentModel.Component Component, string SQL, TDAParams Params, string Caption)
+                public static void ShowDebugForm(TCustomDASQLMonitor.Meta DASQLMonitorClass, System.ComponentModel.Component Component, string SQL, TDAParams Params, string Caption)
                 {
-                    DebugForm DebugForm = new DebugForm(null, 0, 0);
+                    TCloseOnKeyForm DebugForm = new TCloseOnKeyForm(null, 0, 0);
                     TRegistry Registry = new TRegistry();
                     try
                     {
@@ -306,7 +306,7 @@ namespace JallaRel
                     // "C:\X\Doc\<ProjectName>.hxs". Math.Max keeps the length at 0 when no '\' is
                     // found.
                     i = SysUtils.LastDelimiter("\\", Filename);
-                    Filename = Filename.Substring(0, Math.Max(i - 1, 0));
+                    Filename = Filename.Substring(0, System.Math.Max(i - 1, 0));
                     i = SysUtils.LastDelimiter("\\", Filename);
                     Filename = Filename.Substring(0, i);
                     return Filename + "Doc\\" + ProjectName + ".hxs";

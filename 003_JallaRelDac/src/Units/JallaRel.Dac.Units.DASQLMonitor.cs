@@ -34,9 +34,9 @@ namespace JallaRel.Dac.Units {
             // positions.
             if (result != 0) {
                 if (Component is TCustomDADataSet) {
-                    result = result ^ MemUtils.Reverse4(GetComponentID((Component as TCustomDADataSet).Connection));
+                    result = result ^ (uint)MemUtils.Reverse4((int)GetComponentID((Component as TCustomDADataSet).Connection));
                 } else if (Component is TCustomDASQL) {
-                    result = result ^ MemUtils.Reverse4(GetComponentID((Component as TCustomDASQL).Connection));
+                    result = result ^ (uint)MemUtils.Reverse4((int)GetComponentID((Component as TCustomDASQL).Connection));
                 }
             }
             return result;

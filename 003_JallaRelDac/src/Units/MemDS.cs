@@ -143,5 +143,11 @@ namespace JallaRel.Dac.Units {
 
         public static void Initialization() {
         }
+        // The two directions of DataTypeMap (TCustomDASQL reads and writes parameter types through them).
+        public static ushort GetDataType(Borland.Vcl.TFieldType FieldType) { return DataTypeMap[(int)FieldType]; }
+        public static Borland.Vcl.TFieldType GetFieldType(ushort DataType) {
+            int i = global::System.Array.IndexOf(DataTypeMap, DataType);
+            return (Borland.Vcl.TFieldType)(i < 0 ? 0 : i);
+        }
     }
 }

@@ -32,7 +32,6 @@ namespace JallaRel.SecureBridge.Units
             RuntimeHelpers.RunClassConstructor(typeof(Borland.Vcl.Units.Messages).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(Borland.Vcl.Units.SysUtils).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(ScSSHConnectionParameter).TypeHandle);
-            RuntimeHelpers.RunClassConstructor(typeof(ScReaderWriter).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(ScHashTransform).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(ScCryptoTransformIntf).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(ScSymmetricAlgorithm).TypeHandle);
@@ -47,12 +46,10 @@ namespace JallaRel.SecureBridge.Units
             RuntimeHelpers.RunClassConstructor(typeof(ScBase64).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(ScSHA1).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(ScAlgorithmSupport).TypeHandle);
-            RuntimeHelpers.RunClassConstructor(typeof(ScSSH2Util).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(ScSSH2Channel).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(ScSSH2ServerConnection).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(ScConsts).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(ScClient).TypeHandle);
-            RuntimeHelpers.RunClassConstructor(typeof(ScRNG).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(ScHashAlgorithm).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(ScDECUtil).TypeHandle);
 

@@ -12,6 +12,16 @@ namespace Borland.Vcl.Units
     internal sealed class Windows
     {
         internal const uint KEY_ALL_ACCESS = 0xF003F;
+        // Process start and handle flags of the Win32 API, for the SSH server's shell sessions.
+        internal const uint DUPLICATE_SAME_ACCESS = 0x2;
+        internal const uint STARTF_USESHOWWINDOW = 0x1;
+        internal const uint STARTF_USESIZE = 0x2;
+        internal const uint STARTF_USECOUNTCHARS = 0x8;
+        internal const uint STARTF_USESTDHANDLES = 0x100;
+        internal const uint CREATE_NEW_CONSOLE = 0x10;
+        internal const uint NORMAL_PRIORITY_CLASS = 0x20;
+        internal const uint CREATE_UNICODE_ENVIRONMENT = 0x400;
+        internal const uint STILL_ACTIVE = 0x103;
 
         /// <summary>The wait on an event the Borland runtime stand-in holds as a managed wait handle.</summary>
         internal static uint WaitForSingleObject(global::System.Threading.WaitHandle hHandle, uint dwMilliseconds)
