@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using Borland.Vcl;
 using Borland.Delphi.Units;
 using Borland.Delphi;
+using PDBPropSet = System.IntPtr;
 
 namespace JallaRel.Sdac {
 	/// <summary>

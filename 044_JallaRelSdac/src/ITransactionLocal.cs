@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using Borland.Vcl;
 using Borland.Delphi.Units;
 using Borland.Delphi;
+using XACTTRANSINFO = JallaRel.Dac.CRXACTTRANSINFO;
 
 namespace JallaRel.Sdac {
 	/// <summary>

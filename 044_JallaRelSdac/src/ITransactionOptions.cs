@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using Borland.Vcl;
 using Borland.Delphi.Units;
 using Borland.Delphi;
+using XACTOPT = JallaRel.Dac.CRXACTOPT;
 
 namespace JallaRel.Sdac {
 	/// <summary>

@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using Borland.Delphi;
 using Borland.Vcl;
 using JallaRel.Dac;
-using JallaRel.Dac.DacUtils;
 using System.Runtime.CompilerServices;
 using JallaRel.Sdac.Units;
 using Borland.Vcl.Units;

@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using Borland.Vcl;
 using Borland.Delphi;
 using JallaRel.Dac;
-using JallaRel.Sdac.MSLoaderLowLevel;
 #if !MONO
 using Borland.VclRtl;
 #endif

@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using Borland.Vcl;
 using JallaRel.Dac;
 using JallaRel.Sdac;
-using JallaRel.Sdac.MSLoaderLowLevel;
 
 namespace JallaRel.Sdac {
 	///<summary>

@@ -143,7 +143,7 @@ namespace DevExpress.XtraGrid
             RefreshNavigators();
         }
         public BaseView GetViewAt(Point p) { return mainView; }
-        public virtual void ShowPrintPreview() { mainView?.ShowPrintPreview(); }
+        public void ShowPrintPreview() { mainView?.ShowPrintPreview(); }
         public void Print() { }
         public void ExportToText(string fileName) { mainView?.ExportToText(fileName); }
         public void ExportToHtml(string fileName) { mainView?.ExportToHtml(fileName); }

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Text;
-using JallaRel.Dac.DacUtils;
 using Borland.Vcl;
 using Borland.Delphi;
 using Borland.Vcl.Units;
