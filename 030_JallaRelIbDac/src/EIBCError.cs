@@ -12,17 +12,17 @@ namespace JallaRel.IbDac
 	/// to create errors from codes and messages.
 	/// </summary>
 	[Borland.Delphi.TUnitNameAttribute("JallaRel.IbDac.IBCError")]
-	public class EIBCError : EDAError, IDisposable
+	public partial class EIBCError : EDAError, IDisposable
 	{
 		[ComVisible(false), CLSCompliant(false)]
-		public class MetaEIBCError : JallaRel.Dac.EDAError.__n5e7429a445f403561d096c1b
+		public class MetaEIBCError : JallaRel.Dac.EDAError.EDAErrorClass
 		{
 			public static MetaEIBCError Instance;
 			
 			public MetaEIBCError()
 			{
 				this.FInstanceTypeHandle = typeof(JallaRel.IbDac.EIBCError).TypeHandle;
-				this.FClassParent = JallaRel.Dac.EDAError.__n5e7429a445f403561d096c1b.__nb235c1e93c71e7796b98d39c;
+				this.FClassParent = JallaRel.Dac.EDAError.EDAErrorClass.Instance;
 			}
 			
 			/// <summary>

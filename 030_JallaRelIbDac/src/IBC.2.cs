@@ -15,7 +15,7 @@ namespace JallaRel.IbDac
 	{
 		[ComVisible(false)]
 		[global::System.CLSCompliantAttribute(false)]
-		public partial class Meta : JallaRel.Dac.TCustomDADataSet.__n4af6c788baceba2201b1ceba
+		public partial class Meta : JallaRel.Dac.TCustomDADataSet.TCustomDADataSetClass
 		{
 			/// <summary>
 			/// Each Meta records its outer type's handle and the base Meta's member as parent, and
@@ -24,7 +24,7 @@ namespace JallaRel.IbDac
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TCustomIBCDataSet).TypeHandle;
-				FClassParent = JallaRel.Dac.TCustomDADataSet.__n4af6c788baceba2201b1ceba.__nb235c1e93c71e7796b98d39c;
+				FClassParent = JallaRel.Dac.TCustomDADataSet.TCustomDADataSetClass.__nb235c1e93c71e7796b98d39c;
 			}
 			/// <summary>
 			/// ep is assigned before TCustomIBCDataSet's type initializer is forced, so code run by
@@ -80,7 +80,7 @@ namespace JallaRel.IbDac
 	{
 		[ComVisible(false)]
 		[global::System.CLSCompliantAttribute(false)]
-		public partial class Meta : JallaRel.Dac.TCustomDAConnection.__nca2a4b6048112cb43c0bcb91
+		public partial class Meta : JallaRel.Dac.TCustomDAConnection.TCustomDAConnectionClass
 		{
 			/// <summary>
 			/// FClassParent comes from TCustomDAConnection's Meta, so this reference records that
@@ -89,7 +89,7 @@ namespace JallaRel.IbDac
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TIBCConnection).TypeHandle;
-				FClassParent = JallaRel.Dac.TCustomDAConnection.__nca2a4b6048112cb43c0bcb91.__nb235c1e93c71e7796b98d39c;
+				FClassParent = JallaRel.Dac.TCustomDAConnection.TCustomDAConnectionClass.__nb235c1e93c71e7796b98d39c;
 			}
 			static Meta()
 			{
@@ -113,12 +113,12 @@ namespace JallaRel.IbDac
 	{
 		[ComVisible(false)]
 		[global::System.CLSCompliantAttribute(false)]
-		public partial class Meta : JallaRel.Dac.TDAConnectionOptions.__n6542bb9e5762b84dec936632
+		public partial class Meta : JallaRel.Dac.TDAConnectionOptions.MetaClass
 		{
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TIBCConnectionOptions).TypeHandle;
-				FClassParent = JallaRel.Dac.TDAConnectionOptions.__n6542bb9e5762b84dec936632.__nb235c1e93c71e7796b98d39c;
+				FClassParent = JallaRel.Dac.TDAConnectionOptions.MetaClass.__nb235c1e93c71e7796b98d39c;
 			}
 			static Meta()
 			{
@@ -169,12 +169,12 @@ namespace JallaRel.IbDac
 	{
 		[ComVisible(false)]
 		[global::System.CLSCompliantAttribute(false)]
-		public partial class Meta : JallaRel.Dac.TCustomDASQL.__n7ddd0d0dea864927315cdf14
+		public partial class Meta : JallaRel.Dac.TCustomDASQL.MetaTCustomDASQL
 		{
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TIBCSQL).TypeHandle;
-				FClassParent = JallaRel.Dac.TCustomDASQL.__n7ddd0d0dea864927315cdf14.__nb235c1e93c71e7796b98d39c;
+				FClassParent = JallaRel.Dac.TCustomDASQL.MetaTCustomDASQL.__nb235c1e93c71e7796b98d39c;
 			}
 			static Meta()
 			{
@@ -197,12 +197,12 @@ namespace JallaRel.IbDac
 	{
 		[ComVisible(false)]
 		[global::System.CLSCompliantAttribute(false)]
-		public partial class Meta : JallaRel.Dac.TDAParams.__ne681e58aa32081eebc93c648
+		public partial class Meta : JallaRel.Dac.TDAParams.TDAParamsClass
 		{
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TIBCParams).TypeHandle;
-				FClassParent = JallaRel.Dac.TDAParams.__ne681e58aa32081eebc93c648.__nb235c1e93c71e7796b98d39c;
+				FClassParent = JallaRel.Dac.TDAParams.TDAParamsClass.__nb235c1e93c71e7796b98d39c;
 			}
 			static Meta()
 			{
@@ -225,12 +225,12 @@ namespace JallaRel.IbDac
 	{
 		[ComVisible(false)]
 		[global::System.CLSCompliantAttribute(false)]
-		public partial class Meta : TDAParam.__n5363323309d744f15b4a9b00
+		public partial class Meta : TDAParam.TDAParamClass
 		{
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TIBCParam).TypeHandle;
-				FClassParent = JallaRel.Dac.TDAParam.__n5363323309d744f15b4a9b00.__nb235c1e93c71e7796b98d39c;
+				FClassParent = JallaRel.Dac.TDAParam.TDAParamClass.__nb235c1e93c71e7796b98d39c;
 			}
 			static Meta()
 			{
@@ -314,12 +314,12 @@ namespace JallaRel.IbDac
 	{
 		[ComVisible(false)]
 		[global::System.CLSCompliantAttribute(false)]
-		public partial class Meta : JallaRel.Dac.TDADataSetOptions.__n89efcca105ee98282c5ff515
+		public partial class Meta : JallaRel.Dac.TDADataSetOptions.MetaClass
 		{
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TIBCDataSetOptions).TypeHandle;
-				FClassParent = JallaRel.Dac.TDADataSetOptions.__n89efcca105ee98282c5ff515.__nb235c1e93c71e7796b98d39c;
+				FClassParent = JallaRel.Dac.TDADataSetOptions.MetaClass.__nb235c1e93c71e7796b98d39c;
 			}
 			static Meta()
 			{

@@ -7,7 +7,7 @@ using JallaRel.Dac;
 namespace JallaRel.IbDac
 {
 	[TUnitName("JallaRel.IbDac.IBC")]
-	public class TIBCConnections : TDAList
+	public partial class TIBCConnections : TDAList
 	{
 		#region Items
 		internal TIBCConnection GetItems(int Index)

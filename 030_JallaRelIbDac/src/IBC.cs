@@ -13,7 +13,7 @@ using Borland.Delphi;
 namespace JallaRel.IbDac
 {
   [TUnitNameAttribute("JallaRel.IbDac.IBC")]
-  public class TIBCDataSetOptions : Dac.TDADataSetOptions 
+  public partial class TIBCDataSetOptions : Dac.TDADataSetOptions 
   {
     /// <summary>
     /// Property codes passed to SetProp on the owner's record set or command. Each value must match
@@ -129,7 +129,7 @@ namespace JallaRel.IbDac
     /// the destination's property setters, so setters that call CheckInactive raise if the
     /// destination dataset is open. BooleanDomainFields is not copied.
     /// </summary>
-    protected internal override void AssignTo(MarshalByRefObject Dest) 
+    protected override void AssignTo(MarshalByRefObject Dest) 
     {
       base.AssignTo(Dest);
       if (Dest is TIBCDataSetOptions) {
@@ -582,7 +582,7 @@ namespace JallaRel.IbDac
   }
 
   [TUnitNameAttribute("JallaRel.IbDac.IBCConnectionPool")]
-  public class TIBCConnectionParameters : Dac.TCRConnectionParameters, IDisposable 
+  public partial class TIBCConnectionParameters : Dac.TCRConnectionParameters, IDisposable 
   {
     public string Database;
     public TStringList DBParams;
@@ -595,7 +595,7 @@ namespace JallaRel.IbDac
     /// DBParams is copied with Assign, so the destination keeps its own list instance. The base
     /// fields are copied after the derived ones.
     /// </summary>
-    protected internal override void AssignTo(MarshalByRefObject Dest) 
+    protected override void AssignTo(MarshalByRefObject Dest) 
     {
       if (Dest is TIBCConnectionParameters) {
         ((TIBCConnectionParameters)Dest).DBParams.Assign(DBParams);
@@ -651,7 +651,7 @@ namespace JallaRel.IbDac
   }
 
   [TUnitNameAttribute("JallaRel.IbDac.IBC")]
-  public class TIBCUpdateSQL : Dac.TCustomDAUpdateSQL 
+  public partial class TIBCUpdateSQL : Dac.TCustomDAUpdateSQL 
   {
     /// <summary>
     /// Tells the base update-SQL component which dataset and SQL classes to create for this
@@ -685,7 +685,7 @@ namespace JallaRel.IbDac
   }
 
   [TUnitNameAttribute("JallaRel.IbDac.IBC")]
-  public class TIBCDbKeyField : TBytesField 
+  public partial class TIBCDbKeyField : TBytesField 
   {
     /// <summary>
     /// Shows the same hexadecimal text whether or not DisplayText is requested, so edit and display

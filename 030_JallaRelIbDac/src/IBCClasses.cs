@@ -91,25 +91,25 @@ namespace JallaRel.IbDac
 	{
 		[ComVisible(false)]
 		[global::System.CLSCompliantAttribute(false)]
-		public partial class Meta : JallaRel.Dac.TCRRecordSet.__na904367952fb923b78345f4c
+		public partial class Meta : JallaRel.Dac.TCRRecordSet.TCRRecordSetClass
 		{
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TGDSRecordSet).TypeHandle;
-				FClassParent = JallaRel.Dac.TCRRecordSet.__na904367952fb923b78345f4c.__nb235c1e93c71e7796b98d39c;
+				FClassParent = JallaRel.Dac.TCRRecordSet.TCRRecordSetClass.__nb235c1e93c71e7796b98d39c;
 			}
 			static Meta()
 			{
 				eh = new Meta();
 				global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGDSRecordSet).TypeHandle);
 			}
-			[return: global::Borland.Delphi.TAliasTypeAttribute(typeof(TCRTableInfo.__n70839da1c91b10f6441df297))]
-			protected internal override JallaRel.Dac.TCRTableInfo.__n70839da1c91b10f6441df297 GetTableInfoClass()
+			[return: global::Borland.Delphi.TAliasTypeAttribute(typeof(TCRTableInfo.TCRTableInfoClass))]
+			protected internal override JallaRel.Dac.TCRTableInfo.TCRTableInfoClass GetTableInfoClass()
 			{
 				// Reading ei runs TIBCTableInfo.Meta's static constructor first, so the value is
 				// the Meta instance that constructor assigns, and record sets use the naming rules
 				// below.
-				JallaRel.Dac.TCRTableInfo.__n70839da1c91b10f6441df297 result = global::JallaRel.IbDac.TIBCTableInfo.Meta.ei;
+				JallaRel.Dac.TCRTableInfo.TCRTableInfoClass result = global::JallaRel.IbDac.TIBCTableInfo.Meta.ei;
 				return result;
 			}
 			public override object __n44d8890f883820620ec58307()
@@ -125,12 +125,12 @@ namespace JallaRel.IbDac
 	{
 		[ComVisible(false)]
 		[global::System.CLSCompliantAttribute(false)]
-		public partial class Meta : TCRTableInfo.__n70839da1c91b10f6441df297
+		public partial class Meta : TCRTableInfo.TCRTableInfoClass
 		{
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TIBCTableInfo).TypeHandle;
-				FClassParent = JallaRel.Dac.TCRTableInfo.__n70839da1c91b10f6441df297.__nb235c1e93c71e7796b98d39c;
+				FClassParent = JallaRel.Dac.TCRTableInfo.TCRTableInfoClass.__nb235c1e93c71e7796b98d39c;
 			}
 			static Meta()
 			{
@@ -305,12 +305,12 @@ namespace JallaRel.IbDac
 	{
 		[ComVisible(false)]
 		[global::System.CLSCompliantAttribute(false)]
-		public partial class Meta : JallaRel.Dac.TParamDesc.__nafe39093fcddf54f98bc6cdf
+		public partial class Meta : JallaRel.Dac.TParamDesc.TParamDescClass
 		{
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TIBCParamDesc).TypeHandle;
-				FClassParent = JallaRel.Dac.TParamDesc.__nafe39093fcddf54f98bc6cdf.__nb235c1e93c71e7796b98d39c;
+				FClassParent = JallaRel.Dac.TParamDesc.TParamDescClass.__nb235c1e93c71e7796b98d39c;
 			}
 			static Meta()
 			{

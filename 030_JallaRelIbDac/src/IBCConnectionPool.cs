@@ -47,12 +47,12 @@ namespace JallaRel.IbDac
 	{
 		[ComVisible(false)]
 		[global::System.CLSCompliantAttribute(false)]
-		public partial class Meta : JallaRel.Dac.TCRLocalConnectionPool.__n964de598c86efd60596b4fe6
+		public partial class Meta : JallaRel.Dac.TCRLocalConnectionPool.TCRLocalConnectionPoolClass
 		{
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TIBCLocalConnectionPool).TypeHandle;
-				FClassParent = JallaRel.Dac.TCRLocalConnectionPool.__n964de598c86efd60596b4fe6.__nb235c1e93c71e7796b98d39c;
+				FClassParent = JallaRel.Dac.TCRLocalConnectionPool.TCRLocalConnectionPoolClass.__nb235c1e93c71e7796b98d39c;
 			}
 			static Meta()
 			{

@@ -13,7 +13,7 @@ using JallaRel.IbDac.Units;
 namespace JallaRel.IbDac
 {
   [Borland.Delphi.TUnitName("JallaRel.IbDac.IBC")]
-  public class TIBCParam : TDAParam
+  public partial class TIBCParam : TDAParam
   {
     /// <summary>
     /// Reading the blob of an untyped param makes it a blob param; any other type gives null.
@@ -59,7 +59,7 @@ namespace JallaRel.IbDac
 
       ParamObject = Value;
     }
-    protected internal override bool IsObjectDataType(TFieldType DataType)
+    protected override bool IsObjectDataType(TFieldType DataType)
     {
       bool Result;
       // Relies on the order of TFieldType values; the blob to memo and ADT to array ranges cover
@@ -81,7 +81,7 @@ namespace JallaRel.IbDac
     /// <summary>
     /// Only string and byte types report a size; all others report zero.
     /// </summary>
-    protected internal override int GetSize()
+    protected override int GetSize()
     {
       int Result;
       if ((DataType == TFieldType.ftString) || (DataType == TFieldType.ftFixedChar) || (DataType == TFieldType.ftWideString) ||
@@ -93,7 +93,7 @@ namespace JallaRel.IbDac
         Result = 0;
       return Result; /* function return */
     }
-    protected internal override string GetAsString()
+    protected override string GetAsString()
     {
       string Result;
       if (DataType == IBCFieldTypes.ftIBCArray || DataType == TFieldType.ftADT)
@@ -103,7 +103,7 @@ namespace JallaRel.IbDac
 
       return Result; /* function return */
     }
-    protected internal override void SetAsString(string Value)
+    protected override void SetAsString(string Value)
     {
       switch (DataType)
       {
@@ -124,7 +124,7 @@ namespace JallaRel.IbDac
       }
     }
     [return: Borland.Vcl.Variant]
-    protected internal override object GetAsVariant()
+    protected override object GetAsVariant()
     {
       object Result;
       if (DataType == IBCFieldTypes.ftIBCArray || DataType == TFieldType.ftADT)
@@ -134,7 +134,7 @@ namespace JallaRel.IbDac
 
       return Result; /* function return */
     }
-    protected internal override void SetAsVariant([In] [Borland.Vcl.Variant] object Value)
+    protected override void SetAsVariant([In] [Borland.Vcl.Variant] object Value)
     {
       // Variant type 12 holds an object, which must be a shared object that replaces the param
       // object.
@@ -151,7 +151,7 @@ namespace JallaRel.IbDac
         else
           base.SetAsVariant(Value);
     }
-    protected internal override bool GetIsNull()
+    protected override bool GetIsNull()
     {
       bool Result;
       if (DataType == IBCFieldTypes.ftIBCArray || DataType == TFieldType.ftADT)
@@ -161,7 +161,7 @@ namespace JallaRel.IbDac
 
       return Result; /* function return */
     }
-    protected internal override void CreateObject()
+    protected override void CreateObject()
     {
       // Called only when no object exists yet; an existing one would otherwise be lost.
       if (FParamObject != null)

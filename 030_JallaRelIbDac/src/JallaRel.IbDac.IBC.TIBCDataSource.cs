@@ -10,13 +10,13 @@ namespace JallaRel.IbDac
 	{
 		[System.CLSCompliant(false)]
 		[System.Runtime.InteropServices.ComVisible(false)]
-		public new partial class _Class : TCRDataSource._Class
+		public new partial class _Class : TCRDataSource.TCRDataSourceClass
 		{
 			public _Class()
 			{
 				// The data source registers under the shared data source metaclass.
 				FInstanceTypeHandle = typeof(TIBCDataSource).TypeHandle;
-				FClassParent = TCRDataSource._Class.fContainer;
+				FClassParent = TCRDataSource.TCRDataSourceClass.fContainer;
 			}
 			static _Class()
 			{

@@ -11,13 +11,13 @@ namespace JallaRel.IbDac
 	{
 		[System.Runtime.InteropServices.ComVisible(false)]
 		[System.CLSCompliant(false)]
-		public new partial class _Class : TDASQLGenerator._Class
+		public new partial class _Class : TDASQLGenerator.TDASQLGeneratorClass
 		{
 			public _Class()
 			{
 				FInstanceTypeHandle = typeof(TIBCSQLGenerator).TypeHandle;
 				// The SQL generator's parent is the generic generator metaclass.
-				FClassParent = TDASQLGenerator._Class.fContainer;
+				FClassParent = TDASQLGenerator.TDASQLGeneratorClass.fContainer;
 			}
 			static _Class()
 			{

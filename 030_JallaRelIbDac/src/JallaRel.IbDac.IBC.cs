@@ -10,7 +10,7 @@ using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 [Borland.Delphi.TUnitName("JallaRel.IbDac.IBC")]
-public class TCustomIBCTable : TCustomIBCQuery
+public partial class TCustomIBCTable : TCustomIBCQuery
 {
     internal string FTableName;
     internal string FOrderFields;
@@ -316,7 +316,7 @@ public class TCustomIBCTable : TCustomIBCQuery
   }
 
 [Borland.Delphi.TUnitName("JallaRel.IbDac.IBC")]
-public class TCustomIBCQuery : TCustomIBCDataSet
+public partial class TCustomIBCQuery : TCustomIBCDataSet
 {
     static TCustomIBCQuery()
     {
@@ -367,7 +367,7 @@ public class TCustomIBCQuery : TCustomIBCDataSet
   }
 
 [Borland.Delphi.TUnitName("JallaRel.IbDac.IBC")]
-public class TIBCArrayField : TField
+public partial class TIBCArrayField : TField
 {
     static TIBCArrayField()
     {

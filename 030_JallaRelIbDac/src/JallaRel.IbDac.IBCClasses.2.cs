@@ -12,7 +12,7 @@ using JallaRel.Dac.Units;
 using JallaRel.Dac;
 
     [Borland.Delphi.TUnitName("JallaRel.IbDac.IBCClasses")]
-    public class TIBCTableInfo : TCRTableInfo
+    public partial class TIBCTableInfo : TCRTableInfo
     {
         /// <summary>
         /// Runs the IBCClasses unit's class constructor before this type is first used.

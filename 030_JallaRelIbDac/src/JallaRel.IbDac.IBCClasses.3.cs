@@ -183,7 +183,7 @@ namespace JallaRel.IbDac
     {
         [CLSCompliant(false)]
         [global::System.Runtime.InteropServices.ComVisible(false)]
-        public partial class MetaTGDSRecordSet : JallaRel.Dac.TCRRecordSet.__na904367952fb923b78345f4c
+        public partial class MetaTGDSRecordSet : JallaRel.Dac.TCRRecordSet.TCRRecordSetClass
         {
             /// <summary>
             /// Chains this class reference to the TCRRecordSet class reference.
@@ -191,7 +191,7 @@ namespace JallaRel.IbDac
             public MetaTGDSRecordSet() 
             {
                 FInstanceTypeHandle = typeof(TGDSRecordSet).TypeHandle;
-                FClassParent = JallaRel.Dac.TCRRecordSet.__na904367952fb923b78345f4c.__nb235c1e93c71e7796b98d39c;
+                FClassParent = JallaRel.Dac.TCRRecordSet.TCRRecordSetClass.__nb235c1e93c71e7796b98d39c;
             }
 
             /// <summary>
@@ -207,10 +207,10 @@ namespace JallaRel.IbDac
             /// Record sets of this class build their table info from TIBCTableInfo, so the quoting
             /// and name-normalizing rules below apply to their table names.
             /// </summary>
-            [return: TAliasType(typeof(Dac.TCRTableInfo.__n70839da1c91b10f6441df297))]
-            protected internal override Dac.TCRTableInfo.__n70839da1c91b10f6441df297 GetTableInfoClass()
+            [return: TAliasType(typeof(Dac.TCRTableInfo.TCRTableInfoClass))]
+            protected internal override Dac.TCRTableInfo.TCRTableInfoClass GetTableInfoClass()
             {
-                Dac.TCRTableInfo.__n70839da1c91b10f6441df297 result = TIBCTableInfo.MetaTIBCTableInfo.Instance;
+                Dac.TCRTableInfo.TCRTableInfoClass result = TIBCTableInfo.MetaTIBCTableInfo.Instance;
                 return result;
             }
             
@@ -228,7 +228,7 @@ namespace JallaRel.IbDac
     {
         [CLSCompliant(false)]
         [global::System.Runtime.InteropServices.ComVisible(false)]
-        public partial class MetaTIBCTableInfo : JallaRel.Dac.TCRTableInfo.__n70839da1c91b10f6441df297
+        public partial class MetaTIBCTableInfo : JallaRel.Dac.TCRTableInfo.TCRTableInfoClass
         {
             /// <summary>
             /// Chains this class reference to the TCRTableInfo class reference.
@@ -236,7 +236,7 @@ namespace JallaRel.IbDac
             public MetaTIBCTableInfo() 
             {
                 FInstanceTypeHandle = typeof(TIBCTableInfo).TypeHandle;
-                FClassParent = JallaRel.Dac.TCRTableInfo.__n70839da1c91b10f6441df297.__nb235c1e93c71e7796b98d39c;
+                FClassParent = JallaRel.Dac.TCRTableInfo.TCRTableInfoClass.__nb235c1e93c71e7796b98d39c;
             }
 
             /// <summary>
@@ -431,7 +431,7 @@ namespace JallaRel.IbDac
     {
         [CLSCompliant(false)]
         [global::System.Runtime.InteropServices.ComVisible(false)]
-        public partial class MetaTIBCParamDesc : JallaRel.Dac.TParamDesc.__nafe39093fcddf54f98bc6cdf
+        public partial class MetaTIBCParamDesc : JallaRel.Dac.TParamDesc.TParamDescClass
         {
             /// <summary>
             /// Chains this class reference to the TParamDesc class reference.
@@ -439,7 +439,7 @@ namespace JallaRel.IbDac
             public MetaTIBCParamDesc() 
             {
                 FInstanceTypeHandle = typeof(TIBCParamDesc).TypeHandle;
-                FClassParent = JallaRel.Dac.TParamDesc.__nafe39093fcddf54f98bc6cdf.__nb235c1e93c71e7796b98d39c;
+                FClassParent = JallaRel.Dac.TParamDesc.TParamDescClass.__nb235c1e93c71e7796b98d39c;
             }
 
             /// <summary>

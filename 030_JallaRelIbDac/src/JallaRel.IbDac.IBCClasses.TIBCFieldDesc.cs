@@ -11,13 +11,13 @@ namespace JallaRel.IbDac
 	{
 		[System.CLSCompliant(false)]
 		[System.Runtime.InteropServices.ComVisible(false)]
-		public new partial class _Class : TCRFieldDesc._Class
+		public new partial class _Class : TCRFieldDesc.TCRFieldDescClass
 		{
 			public _Class()
 			{
 				// The field description registers under the base field description metaclass.
 				FInstanceTypeHandle = typeof(TIBCFieldDesc).TypeHandle;
-				FClassParent = TCRFieldDesc._Class.fContainer;
+				FClassParent = TCRFieldDesc.TCRFieldDescClass.fContainer;
 			}
 			static _Class()
 			{

@@ -9,7 +9,7 @@ namespace JallaRel.IbDac
     {
         [CLSCompliant(false)]
         [global::System.Runtime.InteropServices.ComVisible(false)]
-        public partial class MetaTIBCConnectionParameters : JallaRel.Dac.TCRConnectionParameters.__ne3604efe6709e875c5cba322
+        public partial class MetaTIBCConnectionParameters : JallaRel.Dac.TCRConnectionParameters.MetaClass
         {
             /// <summary>
             /// Chains this class reference to the TCRConnectionParameters class reference.
@@ -17,7 +17,7 @@ namespace JallaRel.IbDac
             public MetaTIBCConnectionParameters() 
             {
                 FInstanceTypeHandle = typeof(TIBCConnectionParameters).TypeHandle;
-                FClassParent = JallaRel.Dac.TCRConnectionParameters.__ne3604efe6709e875c5cba322.__nb235c1e93c71e7796b98d39c;
+                FClassParent = JallaRel.Dac.TCRConnectionParameters.MetaClass.__nb235c1e93c71e7796b98d39c;
             }
 
             /// <summary>
@@ -78,7 +78,7 @@ namespace JallaRel.IbDac
     {
         [CLSCompliant(false)]
         [global::System.Runtime.InteropServices.ComVisible(false)]
-        public partial class MetaTIBCLocalConnectionPool : JallaRel.Dac.TCRLocalConnectionPool.__n964de598c86efd60596b4fe6
+        public partial class MetaTIBCLocalConnectionPool : JallaRel.Dac.TCRLocalConnectionPool.TCRLocalConnectionPoolClass
         {
             /// <summary>
             /// Chains this class reference to the TCRLocalConnectionPool class reference.
@@ -86,7 +86,7 @@ namespace JallaRel.IbDac
             public MetaTIBCLocalConnectionPool() 
             {
                 FInstanceTypeHandle = typeof(TIBCLocalConnectionPool).TypeHandle;
-                FClassParent = JallaRel.Dac.TCRLocalConnectionPool.__n964de598c86efd60596b4fe6.__nb235c1e93c71e7796b98d39c;
+                FClassParent = JallaRel.Dac.TCRLocalConnectionPool.TCRLocalConnectionPoolClass.__nb235c1e93c71e7796b98d39c;
             }
 
             /// <summary>

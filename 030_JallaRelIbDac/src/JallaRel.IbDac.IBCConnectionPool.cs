@@ -7,7 +7,7 @@ using JallaRel.IbDac.Units;
 namespace JallaRel.IbDac
 {
 	[TUnitName("JallaRel.IbDac.IBCConnectionPool")]
-	public class TIBCConnectionPoolManager : TCRConnectionPoolManager
+	public partial class TIBCConnectionPoolManager : TCRConnectionPoolManager
 	{
 		protected internal override TCRConnectionPool CreateCRConnectionPool([In] TCRConnectionParameters ConnectionParameters)
 		{
@@ -50,7 +50,7 @@ namespace JallaRel.IbDac
 	}  // TIBCConnectionPoolManager
 
 	[TUnitName("JallaRel.IbDac.IBCConnectionPool")]
-	public class TIBCLocalConnectionPool : TCRLocalConnectionPool
+	public partial class TIBCLocalConnectionPool : TCRLocalConnectionPool
 	{
 		/// <summary>
 		/// The properties, parameters, credentials and database are all set before Connect, since

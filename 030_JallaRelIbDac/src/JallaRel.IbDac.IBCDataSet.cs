@@ -9,7 +9,7 @@ namespace JallaRel.IbDac
     {
         [CLSCompliant(false)]
         [global::System.Runtime.InteropServices.ComVisible(false)]
-        public partial class MetaTIBCDataSetOptions : Dac.TDADataSetOptions.__n89efcca105ee98282c5ff515
+        public partial class MetaTIBCDataSetOptions : Dac.TDADataSetOptions.MetaClass
         {
             /// <summary>
             /// Chains this class reference to the TDADataSetOptions class reference.
@@ -17,7 +17,7 @@ namespace JallaRel.IbDac
             public MetaTIBCDataSetOptions() 
             {
                 FInstanceTypeHandle = typeof(TIBCDataSetOptions).TypeHandle;
-                FClassParent = JallaRel.Dac.TDADataSetOptions.__n89efcca105ee98282c5ff515.__nb235c1e93c71e7796b98d39c;
+                FClassParent = JallaRel.Dac.TDADataSetOptions.MetaClass.__nb235c1e93c71e7796b98d39c;
             }
 
             /// <summary>

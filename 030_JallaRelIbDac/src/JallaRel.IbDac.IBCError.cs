@@ -8,7 +8,7 @@ namespace JallaRel.IbDac
 {
 
 	[TUnitName("JallaRel.IbDac.IBCError")]
-	public class EIBCError : EDAError, IDisposable
+	public partial class EIBCError : EDAError, IDisposable
 	{
 		internal string FSQLErrorMsg;
 		internal int FErrorNumber;

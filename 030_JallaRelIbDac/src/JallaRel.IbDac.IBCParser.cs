@@ -9,12 +9,12 @@ namespace JallaRel.IbDac
 {
 
 	[TUnitName("JallaRel.IbDac.IBCParser")]
-	public class TIBCParser : TParser
+	public partial class TIBCParser : TParser
 	{
 		/// <summary>
 		/// '#' and '$' count as letters so that names containing them parse as one identifier.
 		/// </summary>
-		protected internal override bool IsAlpha([In] char Ch) 
+		protected override bool IsAlpha([In] char Ch) 
 		{
 			bool result;
 			if ((Ch == '#') || (Ch == '$')) {
@@ -29,7 +29,7 @@ namespace JallaRel.IbDac
 		/// <summary>
 		/// Only single quotes delimit strings; double quotes are reserved for quoted identifiers.
 		/// </summary>
-		protected internal override bool IsStringQuote([In] char Ch)
+		protected override bool IsStringQuote([In] char Ch)
 		{
 			bool result;
 			result = false;
@@ -39,7 +39,7 @@ namespace JallaRel.IbDac
 			return result;
 		}
 
-		protected internal override bool IsIdentQuote([In] char Ch)
+		protected override bool IsIdentQuote([In] char Ch)
 		{
 			bool result;
 			result = false;
@@ -53,7 +53,7 @@ namespace JallaRel.IbDac
 		/// Always false, so no inline comment form is recognised; only block comments between the
 		/// delimiters set below apply.
 		/// </summary>
-		protected internal override bool IsInlineComment(int Pos)
+		protected override bool IsInlineComment(int Pos)
 		{
 			bool result;
 			result = false;
@@ -63,7 +63,7 @@ namespace JallaRel.IbDac
 		/// <summary>
 		/// The base setup runs first so the lexem tables and delimiters below replace its defaults.
 		/// </summary>
-		protected internal override void InitParser()
+		protected override void InitParser()
 		{
 			base.InitParser();
 			this.FSymbolLexems = IBCParser.IBCSymbolLexems;

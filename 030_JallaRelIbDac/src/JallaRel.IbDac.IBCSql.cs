@@ -9,7 +9,7 @@ namespace JallaRel.IbDac
     {
         [CLSCompliant(false)]
         [global::System.Runtime.InteropServices.ComVisible(false)]
-        public partial class MetaTIBCSQL : JallaRel.Dac.TCustomDASQL.__n7ddd0d0dea864927315cdf14
+        public partial class MetaTIBCSQL : JallaRel.Dac.TCustomDASQL.MetaTCustomDASQL
         {
             /// <summary>
             /// Chains this class reference to the TCustomDASQL class reference.
@@ -17,7 +17,7 @@ namespace JallaRel.IbDac
             public MetaTIBCSQL() 
             {
                 FInstanceTypeHandle = typeof(TIBCSQL).TypeHandle;
-                FClassParent = JallaRel.Dac.TCustomDASQL.__n7ddd0d0dea864927315cdf14.__nb235c1e93c71e7796b98d39c;
+                FClassParent = JallaRel.Dac.TCustomDASQL.MetaTCustomDASQL.__nb235c1e93c71e7796b98d39c;
             }
 
             /// <summary>

@@ -45,7 +45,7 @@ namespace JallaRel.IbDac
     {
         [CLSCompliant(false)]
         [global::System.Runtime.InteropServices.ComVisible(false)]
-        public partial class MetaTIBCConnection : JallaRel.Dac.TCustomDAConnection.__nca2a4b6048112cb43c0bcb91
+        public partial class MetaTIBCConnection : JallaRel.Dac.TCustomDAConnection.TCustomDAConnectionClass
         {
             /// <summary>
             /// Chains this class reference to the TCustomDAConnection class reference.
@@ -53,7 +53,7 @@ namespace JallaRel.IbDac
             public MetaTIBCConnection() 
             {
                 FInstanceTypeHandle = typeof(TIBCConnection).TypeHandle;
-                FClassParent = JallaRel.Dac.TCustomDAConnection.__nca2a4b6048112cb43c0bcb91.__nb235c1e93c71e7796b98d39c;
+                FClassParent = JallaRel.Dac.TCustomDAConnection.TCustomDAConnectionClass.__nb235c1e93c71e7796b98d39c;
             }
 
             /// <summary>
@@ -82,7 +82,7 @@ namespace JallaRel.IbDac
     {
         [CLSCompliant(false)]
         [global::System.Runtime.InteropServices.ComVisible(false)]
-        public partial class MetaTIBCConnectionOptions : JallaRel.Dac.TDAConnectionOptions.__n6542bb9e5762b84dec936632
+        public partial class MetaTIBCConnectionOptions : JallaRel.Dac.TDAConnectionOptions.MetaClass
         {
             /// <summary>
             /// Chains this class reference to the TDAConnectionOptions class reference.
@@ -90,7 +90,7 @@ namespace JallaRel.IbDac
             public MetaTIBCConnectionOptions() 
             {
                 FInstanceTypeHandle = typeof(TIBCConnectionOptions).TypeHandle;
-                FClassParent = JallaRel.Dac.TDAConnectionOptions.__n6542bb9e5762b84dec936632.__nb235c1e93c71e7796b98d39c;
+                FClassParent = JallaRel.Dac.TDAConnectionOptions.MetaClass.__nb235c1e93c71e7796b98d39c;
             }
 
             /// <summary>
@@ -186,7 +186,7 @@ namespace JallaRel.IbDac
     {
         [CLSCompliant(false)]
         [global::System.Runtime.InteropServices.ComVisible(false)]
-        public partial class MetaTIBCParams : JallaRel.Dac.TDAParams.__ne681e58aa32081eebc93c648
+        public partial class MetaTIBCParams : JallaRel.Dac.TDAParams.TDAParamsClass
         {
             /// <summary>
             /// Chains this class reference to the TDAParams class reference.
@@ -194,7 +194,7 @@ namespace JallaRel.IbDac
             public MetaTIBCParams() 
             {
                 FInstanceTypeHandle = typeof(TIBCParams).TypeHandle;
-                FClassParent = JallaRel.Dac.TDAParams.__ne681e58aa32081eebc93c648.__nb235c1e93c71e7796b98d39c;
+                FClassParent = JallaRel.Dac.TDAParams.TDAParamsClass.__nb235c1e93c71e7796b98d39c;
             }
 
             /// <summary>
@@ -222,7 +222,7 @@ namespace JallaRel.IbDac
     {
         [CLSCompliant(false)]
         [global::System.Runtime.InteropServices.ComVisible(false)]
-        public partial class MetaTIBCParam : JallaRel.Dac.TDAParam.__n5363323309d744f15b4a9b00
+        public partial class MetaTIBCParam : JallaRel.Dac.TDAParam.TDAParamClass
         {
             /// <summary>
             /// Chains this class reference to the TDAParam class reference.
@@ -230,7 +230,7 @@ namespace JallaRel.IbDac
             public MetaTIBCParam() 
             {
                 FInstanceTypeHandle = typeof(TIBCParam).TypeHandle;
-                FClassParent = JallaRel.Dac.TDAParam.__n5363323309d744f15b4a9b00.__nb235c1e93c71e7796b98d39c;
+                FClassParent = JallaRel.Dac.TDAParam.TDAParamClass.__nb235c1e93c71e7796b98d39c;
             }
 
             /// <summary>

@@ -14,13 +14,13 @@ namespace JallaRel.IbDac
 	{
 		[System.CLSCompliant(false)]
 		[System.Runtime.InteropServices.ComVisible(false)]
-		public new partial class _Class : TCustomConnectDialog._Class
+		public new partial class _Class : TCustomConnectDialog.TCustomConnectDialogClass
 		{
 			public _Class()
 			{
 				// The connect dialog registers under the custom connect dialog metaclass.
 				FInstanceTypeHandle = typeof(TIBCConnectDialog).TypeHandle;
-				FClassParent = TCustomConnectDialog._Class.fContainer;
+				FClassParent = TCustomConnectDialog.TCustomConnectDialogClass.fContainer;
 			}
 			static _Class()
 			{

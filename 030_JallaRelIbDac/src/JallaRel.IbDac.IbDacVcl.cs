@@ -10,7 +10,7 @@ namespace JallaRel.IbDac
 {
     /// <exclude />
     [TUnitName("JallaRel.IbDac.IbDacVcl")]
-    public class TIBCConnectDialog : TCustomConnectDialog
+    public partial class TIBCConnectDialog : TCustomConnectDialog
     {
         protected internal string FDatabaseLabel;
 
@@ -28,7 +28,7 @@ namespace JallaRel.IbDac
         /// The base class resets its own labels. The database and protocol labels are reset here to
         /// match.
         /// </summary>
-        protected internal override void SetLabelSet(TLabelSet Value)
+        protected override void SetLabelSet(TLabelSet Value)
         {
             base.SetLabelSet(Value);
             FDatabaseLabel = "Database";
@@ -36,21 +36,21 @@ namespace JallaRel.IbDac
         }
 
         [return: TAliasType(typeof(TClass))]
-        protected internal override TClass DefDialogClass()
+        protected override TClass DefDialogClass()
         {
             TClass Result;
             Result = TIBCConnectForm.MetaTIBCConnectForm.Instance;
             return Result;
         }
 
-        protected internal override String GetKeyPath()
+        protected override String GetKeyPath()
         {
             String Result;
             Result = "\\SOFTWARE\\JallaRel\\IBDAC\\";
             return Result;
         }
 
-        protected internal override string GetServerStoreName()
+        protected override string GetServerStoreName()
         {
             string Result;
             Result = "Server";

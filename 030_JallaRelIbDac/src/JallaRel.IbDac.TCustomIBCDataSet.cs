@@ -11,7 +11,7 @@ using Borland.Vcl.Units;
 namespace JallaRel.IbDac
 {
 	[TUnitNameAttribute("JallaRel.IbDac.IBC")]
-	public class TCustomIBCDataSet : TCustomDADataSet
+	public partial class TCustomIBCDataSet : TCustomDADataSet
 	{
 		internal bool FFetchCanceled;
 		internal string FKeyFields;
@@ -387,7 +387,7 @@ namespace JallaRel.IbDac
 			base.CheckInactive();
 		}
 
-		protected internal override void CreateIRecordSet()
+		protected override void CreateIRecordSet()
 		{
 			base.CreateIRecordSet();
 			if (FIRecordSet is null)
@@ -429,7 +429,7 @@ namespace JallaRel.IbDac
 			return Result;
 		}
 
-		protected internal override TCustomDAConnection UsedConnection()
+		protected override TCustomDAConnection UsedConnection()
 		{
 			TCustomDAConnection Result = Connection;
 			if (Result is null && JallaRel.IbDac.Units.IBC.UseDefConnection)
@@ -440,7 +440,7 @@ namespace JallaRel.IbDac
 			return Result;
 		}
 
-		protected internal override void Disconnect()
+		public override void Disconnect()
 		{
 			Params.Disconnect();
 			base.Disconnect();
@@ -479,7 +479,7 @@ namespace JallaRel.IbDac
 			base.CheckConnection();
 		}
 
-		protected internal override void BeginConnection(bool NoConnectCheck = true)
+		protected override void BeginConnection(bool NoConnectCheck = true)
 		{
 			base.BeginConnection(NoConnectCheck);
 			TIBCTransaction Transaction = UsedTransaction();
@@ -522,7 +522,7 @@ namespace JallaRel.IbDac
 			}
 		}
 
-		protected internal override void EndConnection()
+		protected override void EndConnection()
 		{
 			if (UsedTransaction() != null)
 			{
@@ -677,7 +677,7 @@ namespace JallaRel.IbDac
 			return Result;
 		}
 
-		protected internal override int GetRecordCount()
+		protected override int GetRecordCount()
 		{
 			int Result = default;
 			// In QueryRecCount mode this returns FRecordCount, the value kept by the base class,
@@ -694,7 +694,7 @@ namespace JallaRel.IbDac
 			return Result;
 		}
 
-		protected internal override void InternalOpen()
+		protected override void InternalOpen()
 		{
 			int i = default;
 			int n = default;
@@ -744,7 +744,7 @@ namespace JallaRel.IbDac
 			}
 		}
 
-		protected internal override void InternalClose()
+		protected override void InternalClose()
 		{
 			try
 			{
@@ -1094,7 +1094,7 @@ namespace JallaRel.IbDac
 			base.InternalBeforeEdit();
 		}
 
-		protected internal override void InternalCancel()
+		protected override void InternalCancel()
 		{
 			// A row being inserted was never locked, so only edits of existing rows are unlocked
 			// on cancel.
@@ -1836,7 +1836,7 @@ namespace JallaRel.IbDac
 			base.CopyFieldValue(Value, out ValuePtr, out ValueType, FieldDesc, UseFieldType);
 		}
 
-		protected internal override string SQLAddWhere(string SQLText, string Condition)
+		public override string SQLAddWhere(string SQLText, string Condition)
 		{
 			string Result = IBC.AddWhere(SQLText, Condition);
 			return Result;

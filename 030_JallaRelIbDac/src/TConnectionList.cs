@@ -9,7 +9,7 @@ namespace JallaRel.IbDac
   /// All reads take the list lock and release it in a finally block, so an exception still unlocks.
   /// </summary>
   [TUnitName("JallaRel.IbDac.IBC")]
-  public class TConnectionList : TThreadList
+  public partial class TConnectionList : TThreadList
   {
     internal int GetCount()
     {

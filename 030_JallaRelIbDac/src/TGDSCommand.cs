@@ -8,7 +8,7 @@ using JallaRel.IbDac.Units;
 namespace JallaRel.IbDac
 {
 	[Borland.Delphi.TUnitNameAttribute("JallaRel.IbDac.IBCClasses")]
-	public class TGDSCommand : JallaRel.Dac.TCRCommand
+	public partial class TGDSCommand : JallaRel.Dac.TCRCommand
 	{
 		// statement types returned by isc_info_sql_stmt_type
 		private const System.UInt16 StmtSelect = 1;
@@ -1032,7 +1032,7 @@ namespace JallaRel.IbDac
 			}
 
 		}
-		public override JallaRel.Dac.TParamDesc.__nafe39093fcddf54f98bc6cdf GetParamDescType() { JallaRel.Dac.TParamDesc.__nafe39093fcddf54f98bc6cdf result = TIBCParamDesc.ak.ep; return result; }
+		public override JallaRel.Dac.TParamDesc.TParamDescClass GetParamDescType() { JallaRel.Dac.TParamDesc.TParamDescClass result = TIBCParamDesc.ak.ep; return result; }
 		public void BreakExec()
 		{
 			if(Executing)

@@ -11,7 +11,7 @@ using Variants = Borland.Vcl.Units.Variants;
 namespace JallaRel.IbDac
 {
 [TUnitName("JallaRel.IbDac.IBCClasses")]
-public class TGDSRecordSet : TCRRecordSet
+public partial class TGDSRecordSet : TCRRecordSet
 {
   // data types
   private const ushort dtString = 1;
@@ -206,31 +206,31 @@ public class TGDSRecordSet : TCRRecordSet
     if (Status > 0)
       FConnection.IBCError(ref FCommand.FStatusVector, true, Component);
   }
-  protected internal override void CreateCommand() {
+  protected override void CreateCommand() {
     SetCommand(new TGDSCommand());
   }
-  protected internal override void SetCommand(TCRCommand Value) {
+  protected override void SetCommand(TCRCommand Value) {
     base.SetCommand(Value);
     FCommand = (Value as TGDSCommand);
     if (FCommand != null)
       FConnection = FCommand.FConnection;
   }
-  protected internal override void InternalPrepare() {
+  protected override void InternalPrepare() {
     FCommand.Prepare();
     SetCommandType();
   }
-  protected internal override void InternalUnPrepare() {
+  protected override void InternalUnPrepare() {
     try {
       base.InternalUnPrepare();
     } finally {
       CommandType = TCommandType.ctUnknown;
     }
   }
-  protected internal override void InternalOpen() {
+  protected override void InternalOpen() {
     FNoData = false;
     base.InternalOpen();
   }
-  protected internal override void InternalClose() {
+  protected override void InternalClose() {
     // The cursor is moved back to prepared before the statement is closed so later fetches see no
     // open cursor.
     if (FCommand.GetCursorState() > TCursorState.csPrepared)
@@ -256,7 +256,7 @@ public class TGDSRecordSet : TCRRecordSet
     // close failed.
     Check(Status);
   }
-  protected internal override void InternalInitFields() {
+  protected override void InternalInitFields() {
     base.InternalInitFields();
     var OldCursorState = FCommand.GetCursorState();
     try {
@@ -306,7 +306,7 @@ public class TGDSRecordSet : TCRRecordSet
         FCommand.SetCursorState(OldCursorState);
     }
   }
-  protected internal override void ExecFetch() {
+  protected override void ExecFetch() {
     FFetchedRows = 0;
     FCommand.Executing = true;
     try {
@@ -344,11 +344,11 @@ public class TGDSRecordSet : TCRRecordSet
       FCommand.Executing = false;
     }
   }
-  protected internal override ushort GetIndicatorSize() {
+  protected override ushort GetIndicatorSize() {
     // Two bytes per field for the null indicators. Example: 5 fields give 10 bytes.
     return Convert.ToUInt16(Convert.ToUInt16(FieldCount) << 1);
   }
-  protected internal override bool Fetch([DefaultParameterValue(false)] bool FetchBack) {
+  protected override bool Fetch([DefaultParameterValue(false)] bool FetchBack) {
     var Result = false;
     switch (FCommand.GetCursorState()) {
       case TCursorState.csInactive:
@@ -382,7 +382,7 @@ public class TGDSRecordSet : TCRRecordSet
     
     return Result;
   }
-  protected internal override string GetArrayFieldName(TObjectType ObjectType, int ItemIndex) {
+  protected override string GetArrayFieldName(TObjectType ObjectType, int ItemIndex) {
     // Array item names use the declared lower bound. Example: LowBound 1 with index 0 gives "[1]".
     var Result = ("[" + SysUtils.IntToStr((ObjectType as TIBCArrayType).LowBound + ItemIndex)) + "]";
     return Result;

@@ -927,7 +927,7 @@ namespace JallaRel.IbDac
 		/// Name carries the indices in brackets. Without caching, or with no buffer yet, the whole
 		/// array is read first. Length bytes are copied from the buffer into Dest.
 		/// </summary>
-		protected internal override void GetAttributeValue(string Name, IntPtr Dest, ref bool IsBlank)
+		public override void GetAttributeValue(string Name, IntPtr Dest, ref bool IsBlank)
 		{
 			int I;
 			IntPtr A;
@@ -956,7 +956,7 @@ namespace JallaRel.IbDac
 		/// Writes only into the local buffer and sets Modified. Nothing reaches the database until
 		/// WriteArray or PutArray is called. A zeroed buffer is allocated if none exists.
 		/// </summary>
-		protected internal override void SetAttributeValue(string Name, IntPtr Source)
+		public override void SetAttributeValue(string Name, IntPtr Source)
 		{
 			int I = GetItemOffset(GetArrayIndices(Name));
 			if (FArrayBuffer == IntPtr.Zero)

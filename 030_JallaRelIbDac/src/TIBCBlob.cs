@@ -14,7 +14,7 @@ namespace JallaRel.IbDac
   /// Large field held through the native client API. Handles, ID and status vector live in
   /// unmanaged memory so the client library can write into them directly.
   /// </summary>
-  public class TIBCBlob: TCompressedBlob
+  public partial class TIBCBlob: TCompressedBlob
   {
   internal IntPtr  FID; // pointer for isc_blob_id_t FID;
   internal IntPtr  FHandle; // pointer for isc_blob_handle_t FHandle;
@@ -240,7 +240,7 @@ namespace JallaRel.IbDac
     FInfoReaded = true;
   }
 
-  protected internal override void CheckValue()
+  protected override void CheckValue()
   {
     if (FNeedReadBlob)
       ReadBlob();
@@ -249,7 +249,7 @@ namespace JallaRel.IbDac
   /// <summary>
   /// While loading is pending, the size comes from the server instead of loading the content.
   /// </summary>
-  protected internal override UInt32 GetSize()
+  protected override UInt32 GetSize()
   {
     UInt32 Result;
 

@@ -346,7 +346,7 @@ namespace JallaRel.IbDac {
 		/// the file part is kept. For example, with Server set to "b", "a:C:\x.gdb" becomes
 		/// "b:C:\x.gdb".
 		/// </summary>
-		protected internal override void SetServer([In] string Value)
+		protected override void SetServer([In] string Value)
 		{
 			if(Value != FServer) {
 				base.SetServer(Value);
@@ -365,7 +365,7 @@ namespace JallaRel.IbDac {
 		/// An existing connection object is refreshed with the current path. Params are re-sent
 		/// only if they were edited since they were last pushed.
 		/// </summary>
-		protected internal override void CreateIConnection()
+		protected override void CreateIConnection()
 		{
 			if(FIConnection != null) {
 				FIConnection.SetDatabase(GetDataBaseName());
@@ -430,24 +430,24 @@ namespace JallaRel.IbDac {
 			Result.SetProp(53, Options.FEnableFMTBCD);
 			return Result;
 		}
-		protected internal override void SetIConnection(TCRConnection Value)
+		protected override void SetIConnection(TCRConnection Value)
 		{
 			base.SetIConnection(Value);
 			FIConnection = ((TGDSConnection)(Value));
 		}
-		protected internal override TCRConnectionClass GetIConnectionClass()
+		protected override TCRConnectionClass GetIConnectionClass()
 		{
 			TCRConnectionClass Result;
 			Result = typeof(TGDSConnection);
 			return Result;
 		}
-		protected internal override TCRCommandClass GetICommandClass()
+		protected override TCRCommandClass GetICommandClass()
 		{
 			TCRCommandClass Result;
 			Result = typeof(TGDSCommand);
 			return Result;
 		}
-		protected internal override TCRRecordSetClass GetIRecordSetClass()
+		protected override TCRRecordSetClass GetIRecordSetClass()
 		{
 			TCRRecordSetClass Result;
 			Result = typeof(TGDSRecordSet);
@@ -457,7 +457,7 @@ namespace JallaRel.IbDac {
 		/// An active user transaction overrides the internal one. The first active transaction
 		/// found ends the search.
 		/// </summary>
-		protected internal override string GetTransactionID()
+		protected override string GetTransactionID()
 		{
 			string Result;
 			int i;
@@ -512,7 +512,7 @@ namespace JallaRel.IbDac {
 			if(object.Equals(TR, FDefaultTransaction))
 				FDefaultTransaction = null;
 		}
-		protected internal override TCustomConnectDialogClass ConnectDialogClass()
+		protected override TCustomConnectDialogClass ConnectDialogClass()
 		{
 			TCustomConnectDialogClass Result;
 			if (IBC.DefConnectDialogClassProc != null)
@@ -521,25 +521,25 @@ namespace JallaRel.IbDac {
 				Result = null;
 			return Result;
 		}
-		protected internal override TCustomDASQLMonitorClass SQLMonitorClass()
+		protected override TCustomDASQLMonitorClass SQLMonitorClass()
 		{
 			TCustomDASQLMonitorClass Result;
 			Result = typeof(TIBCSQLMonitor);
 			return Result;
 		}
-		protected internal override TDAConnectionOptions CreateOptions()
+		protected override TDAConnectionOptions CreateOptions()
 		{
 			TDAConnectionOptions Result;
 			Result = new TIBCConnectionOptions(this);
 			return Result;
 		}
-		protected internal override int PushOperation(TConnLostCause Operation, [DefaultParameterValue(true)] bool AllowFailOver)
+		protected override int PushOperation(TConnLostCause Operation, [DefaultParameterValue(true)] bool AllowFailOver)
 		{
 			int Result;
 			Result = base.PushOperation(Operation, AllowFailOver);
 			return Result;
 		}
-		protected internal override TConnLostCause PopOperation()
+		protected override TConnLostCause PopOperation()
 		{
 			TConnLostCause Result;
 			Result = base.PopOperation();
@@ -573,7 +573,7 @@ namespace JallaRel.IbDac {
 			}
 			return Result;
 		}
-		protected internal override void ResetOnFatalError()
+		protected override void ResetOnFatalError()
 		{
 			int i;
 			if(FInternalTransaction != null)
@@ -585,7 +585,7 @@ namespace JallaRel.IbDac {
 			}
 			base.ResetOnFatalError();
 		}
-		protected internal override void RestoreAfterFailOver()
+		protected override void RestoreAfterFailOver()
 		{
 			int i;
 			i = 0;
@@ -598,7 +598,7 @@ namespace JallaRel.IbDac {
 		/// For execute, open, service-query and transaction-start losses, the cause is reported as
 		/// unknown when failover is not allowed, so no reconnect-and-retry is attempted.
 		/// </summary>
-		protected internal override TConnLostCause DetectConnLostCause(object Component)
+		protected override TConnLostCause DetectConnLostCause(object Component)
 		{
 			TConnLostCause Result;
 			Result = base.DetectConnLostCause(Component);
@@ -620,7 +620,7 @@ namespace JallaRel.IbDac {
 				Result = base.IsKeyViolation(E);
 			return Result;
 		}
-		protected internal override void DoConnect()
+		protected override void DoConnect()
 		{
 			object V = null;
 			if (!(Windows.GlobalFindAtom("5CF7FF54-AC1C-4808-AAEF-C85949ABC8AD") != 0)) 
@@ -646,7 +646,7 @@ namespace JallaRel.IbDac {
 		/// All transactions are closed, with commit, before the physical link is released. A pooled
 		/// link goes back to the pool and is detached, and a direct link is closed.
 		/// </summary>
-		protected internal override void DoDisconnect()
+		protected override void DoDisconnect()
 		{
 			const int csDestroyingFlag = 8;
 			uint TickCount = 0;
@@ -727,7 +727,7 @@ namespace JallaRel.IbDac {
 					(GetMajorServerVersion() > 7) || ((GetMajorServerVersion() == 7) && (GetMinorServerVersion() >= 1));
 			return Result;
 		}
-		protected internal override void AssignTo(MarshalByRefObject Dest)
+		protected override void AssignTo(MarshalByRefObject Dest)
 		{
 			base.AssignTo(Dest);
 			if(Dest is TIBCConnection) {

@@ -12,7 +12,7 @@ namespace JallaRel.IbDac
   /// length, role and both BCD flags read the live value instead once one exists.
   /// </summary>
   [TUnitName("JallaRel.IbDac.IBC")]
-  public class TIBCConnectionOptions : TDAConnectionOptions
+  public partial class TIBCConnectionOptions : TDAConnectionOptions
   {
     internal TIBCProtocol FProtocol;
     internal string FCharset;
@@ -216,7 +216,7 @@ namespace JallaRel.IbDac
     /// Copies through the public properties, so each target setter runs and may disconnect the
     /// target's owner when a value differs.
     /// </summary>
-    protected internal override void AssignTo(MarshalByRefObject Dest)
+    protected override void AssignTo(MarshalByRefObject Dest)
     {
       base.AssignTo(Dest);
       if (Dest is TIBCConnectionOptions)

@@ -1,7 +1,7 @@
 namespace JallaRel.IbDac {
     
     [Borland.Delphi.TUnitNameAttribute("JallaRel.IbDac.IBCClasses")]
-    public class TIBCFieldDesc : JallaRel.Dac.TCRFieldDesc {
+    public partial class TIBCFieldDesc : JallaRel.Dac.TCRFieldDesc {
         protected internal int @FCharsetID;
 
         /// <summary>

@@ -11,7 +11,7 @@ using JallaRel.IbDac.Units;
 namespace JallaRel.IbDac
 {
   [Borland.Delphi.TUnitName("JallaRel.IbDac.IBC")]
-  public class TIBCParams : TDAParams
+  public partial class TIBCParams : TDAParams
   {
     /// <summary>
     /// Owner of the collection; may be a command or another component.

@@ -12,7 +12,7 @@ namespace JallaRel.IbDac
 	/// empty.
 	/// </summary>
 	[Borland.Delphi.TUnitNameAttribute("JallaRel.IbDac.IBCParser")]
-	public class TIBCParser : TParser
+	public partial class TIBCParser : TParser
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		public class MetaTIBCParser : JallaRel.Dac.TParser.__n73a5d83052b67db37e7d5dc5

@@ -12,7 +12,7 @@ using JallaRel.IbDac.Units;
 namespace JallaRel.IbDac
 {
   [Borland.Delphi.TUnitName("JallaRel.IbDac.IBC")]
-  public class TIBCSQL : TCustomDASQL
+  public partial class TIBCSQL : TCustomDASQL
   {
     protected internal TGDSCommand FICommand;
     internal int GetSQLType()
@@ -99,7 +99,7 @@ namespace JallaRel.IbDac
       bool Result = FTransaction != null;
       return Result; /* function return */
     }
-    protected internal override /* virtual */ void CreateICommand()
+    protected override /* virtual */ void CreateICommand()
     {
       base.CreateICommand();
       // The base call may already have installed a command through SetICommand; a new one is
@@ -108,7 +108,7 @@ namespace JallaRel.IbDac
         SetICommand(new TGDSCommand());
 
     }
-    protected internal override /* virtual */ void SetICommand(TCRCommand Value)
+    protected override /* virtual */ void SetICommand(TCRCommand Value)
     {
       // A command of any other type leaves FICommand null, and later calls through FICommand would
       // then fail.
@@ -132,7 +132,7 @@ namespace JallaRel.IbDac
       else
         FICommand.SetTransaction(null);
     }
-    protected internal override /* virtual */ TDAParams CreateParamsObject()
+    protected override /* virtual */ TDAParams CreateParamsObject()
     {
       TDAParams Result;
       Result = new TIBCParams(this);
@@ -142,7 +142,7 @@ namespace JallaRel.IbDac
     /// With no connection set, the shared default connection is used only when IBC.UseDefConnection
     /// allows it.
     /// </summary>
-    protected internal override /* virtual */ TCustomDAConnection UsedConnection()
+    protected override /* virtual */ TCustomDAConnection UsedConnection()
     {
       TCustomDAConnection Result = Connection;
       if ((Result == null) && IBC.UseDefConnection)
@@ -160,7 +160,7 @@ namespace JallaRel.IbDac
 
       return Result; /* function return */
     }
-    protected internal override /* virtual */ void Notification(System.ComponentModel.Component AComponent, Borland.Vcl.TOperation Operation)
+    protected override /* virtual */ void Notification(System.ComponentModel.Component AComponent, Borland.Vcl.TOperation Operation)
     {
       // Clears the reference before the transaction is gone so that no later call reaches a
       // destroyed object.
@@ -168,11 +168,11 @@ namespace JallaRel.IbDac
         FTransaction = null;
       base.Notification(AComponent, Operation);
     }
-    protected internal override /* virtual */ void CheckConnection()
+    protected override /* virtual */ void CheckConnection()
     {
       base.CheckConnection();
     }
-    protected internal override /* virtual */ void BeginConnection(bool NoConnectCheck = true)
+    protected override /* virtual */ void BeginConnection(bool NoConnectCheck = true)
     {
       base.BeginConnection(NoConnectCheck);
 
@@ -201,7 +201,7 @@ namespace JallaRel.IbDac
       else if (!Trans.Active)
         Trans.StartTransaction();
     }
-    protected internal override /* virtual */ void EndConnection()
+    protected override /* virtual */ void EndConnection()
     {
       // Commits on release only when both this command and its connection have AutoCommit set.
       if (UsedTransaction() != null)
@@ -209,7 +209,7 @@ namespace JallaRel.IbDac
 
       base.EndConnection();
     }
-    protected internal override /* virtual */ void ConnectChange(object Sender, bool Connecting)
+    protected override /* virtual */ void ConnectChange(object Sender, bool Connecting)
     {
       base.ConnectChange(Sender, Connecting);
     }
@@ -217,7 +217,7 @@ namespace JallaRel.IbDac
     /// Adds only descriptors beyond the current parameter count, so parameters already present keep
     /// their user settings.
     /// </summary>
-    protected internal override /* virtual */ void CreateParams()
+    protected override /* virtual */ void CreateParams()
     {
       Params.BeginUpdate();
       try
@@ -246,7 +246,7 @@ namespace JallaRel.IbDac
     /// Copies every parameter to the command descriptor with the same index and adds descriptors
     /// when there are fewer; index order must match.
     /// </summary>
-    protected internal override /* virtual */ void WriteParams(bool WriteValue = true)
+    protected override /* virtual */ void WriteParams(bool WriteValue = true)
     {
       for (int i = 0; i <= Params.Count - 1; ++i)
       {
@@ -362,7 +362,7 @@ namespace JallaRel.IbDac
     /// Copies output values back by index, so Params must still line up with the descriptors
     /// written earlier.
     /// </summary>
-    protected internal override /* virtual */ void ReadParams()
+    protected override /* virtual */ void ReadParams()
     {
       for (int i = 0; i <= Params.Count - 1; ++i)
       {
@@ -404,11 +404,11 @@ namespace JallaRel.IbDac
         }
       }
     }
-    protected internal override /* virtual */ void AssignTo(System.MarshalByRefObject Dest)
+    protected override /* virtual */ void AssignTo(System.MarshalByRefObject Dest)
     {
       base.AssignTo(Dest);
     }
-    protected internal override /* virtual */ void InternalExecute(int Iters)
+    protected override /* virtual */ void InternalExecute(int Iters)
     {
       base.InternalExecute(Iters);
     }
@@ -416,7 +416,7 @@ namespace JallaRel.IbDac
     /// Replaces named parameters with "?" and turns the names after RETURNING into output params
     /// prefixed "RET_".
     /// </summary>
-    protected internal override /* virtual */ string ParseSQL([In] string SQL, TDAParams Params, string RenamePrefix = "")
+    protected override /* virtual */ string ParseSQL([In] string SQL, TDAParams Params, string RenamePrefix = "")
     {
       string Result;
       const char QuoteFirst = '"', QuoteLast = '"';
@@ -532,13 +532,13 @@ namespace JallaRel.IbDac
       }
       return Result; /* function return */
     }
-    protected internal override /* virtual */ TParser CreateParser([In] string Text)
+    protected override /* virtual */ TParser CreateParser([In] string Text)
     {
       TParser Result;
       Result = new TIBCParser(Text);
       return Result; /* function return */
     }
-    protected internal override /* virtual */ void AssembleSQL()
+    protected override /* virtual */ void AssembleSQL()
     {
       // Clears RETURNING mode before the base class rebuilds the SQL, which parses it again.
       FICommand.SetProp(86, (sbyte)0);

@@ -1,12 +1,12 @@
 namespace JallaRel.IbDac {
     
     [Borland.Delphi.TUnitNameAttribute("JallaRel.IbDac.IBC")]
-    public class TIBCSQLGenerator : JallaRel.Dac.TDASQLGenerator {
+    public partial class TIBCSQLGenerator : JallaRel.Dac.TDASQLGenerator {
         /// <summary>
         /// Array fields are checked through the dataset's array object. Every other type goes to
         /// the base check.
         /// </summary>
-        protected internal override bool FieldModified(JallaRel.Dac.TCRFieldDesc FieldDesc) {
+        protected override bool FieldModified(JallaRel.Dac.TCRFieldDesc FieldDesc) {
             if ((FieldDesc.DataType == 17)) {
                 return (FOwner as TCustomIBCDataSet).GetArray(FieldDesc).Modified;
             }
@@ -19,7 +19,7 @@ namespace JallaRel.IbDac {
         /// Firebird 1.5 and later use a native row lock. Older servers, and InterBase, lock by
         /// issuing a dummy UPDATE instead.
         /// </summary>
-        protected internal override void GenerateLockSQL(JallaRel.Dac.TKeyAndDataFields KeyAndDataFields, int Index = -1) {
+        protected override void GenerateLockSQL(JallaRel.Dac.TKeyAndDataFields KeyAndDataFields, int Index = -1) {
             var conn = (FOwner as TCustomIBCDataSet).UsedConnection() as JallaRel.IbDac.TIBCConnection;
             // The version test accepts major 1 with minor 5 or more, and any major above 1. For
             // example, 1.5 and 2.0 pass, but 1.0 does not.
@@ -52,7 +52,7 @@ namespace JallaRel.IbDac {
             }
         }
         
-        protected internal override void GenerateInsertSQL(JallaRel.Dac.TKeyAndDataFields KeyAndDataFields, bool ModifiedFieldsOnly, int Index = -1) {
+        protected override void GenerateInsertSQL(JallaRel.Dac.TKeyAndDataFields KeyAndDataFields, bool ModifiedFieldsOnly, int Index = -1) {
             JallaRel.Dac.TCRFieldDesc FieldDesc = default(JallaRel.Dac.TCRFieldDesc);
             (FOwner as TCustomIBCDataSet).SetUpdateParsedSQLType(0);
             var conn = (FOwner as TCustomIBCDataSet).UsedConnection() as JallaRel.IbDac.TIBCConnection;
@@ -130,7 +130,7 @@ namespace JallaRel.IbDac {
         /// <summary>
         /// The "IBC$" prefix is the same one DecodeFieldIndex strips off.
         /// </summary>
-        protected internal override string GenerateIndexName(string Name) {
+        protected override string GenerateIndexName(string Name) {
             string __result = ("IBC$" + Name);
             return __result;
         }
@@ -139,7 +139,7 @@ namespace JallaRel.IbDac {
         /// This returns -1 unless the name is "IBC$" followed by at least one character that parses
         /// fully as an integer.
         /// </summary>
-        protected internal override int DecodeFieldIndex(string FieldName) {
+        protected override int DecodeFieldIndex(string FieldName) {
             int __result = -1;
             int Code = 0;
             if (((FieldName?.Length ?? 0) >= 5) && ((((FieldName[0] == 'I') && (FieldName[1] == 'B')) && (FieldName[2] == 'C')) && (FieldName[3] == '$'))) {

@@ -9,7 +9,7 @@ namespace JallaRel.IbDac
   /// Typed view over the list: each entry is returned as a transaction.
   /// </summary>
   [TUnitName("JallaRel.IbDac.IBC")]
-  public class TIBCTransactions : TDAList
+  public partial class TIBCTransactions : TDAList
   {
     internal TIBCTransaction GetItems(int Index)
     {
