@@ -819,6 +819,7 @@ namespace JallaRel.Dac
 		{
 			if (! Disposed_)
 			{
+				Destroy();
 				Disposed_ = true;
 			}
 		}

@@ -129,7 +129,7 @@ namespace JallaRel.Dac
       return Result;
     }
 
-    protected internal TCRTableInfo.NameNormalizer GetTableInfoClass()
+    protected internal TCRTableInfo.TCRTableInfoClass GetTableInfoClass()
     {
       var Result = (Borland.Delphi.Units.System.GetMetaFromObject(FCommand) as TCRCommand.CommandInfoProvider).GetTableInfoClass();
       return Result;
@@ -730,7 +730,7 @@ namespace JallaRel.Dac
         {
           // The field's own table info class is used if it has one, otherwise the record set's
           // class.
-          Result = (Borland.Delphi.Units.System.GetMetaFromObject(FTableInfo) as TCRTableInfo.NameNormalizer).NormalizeName(ActualName, QuoteNames);
+          Result = (Borland.Delphi.Units.System.GetMetaFromObject(FTableInfo) as TCRTableInfo.TCRTableInfoClass).NormalizeName(ActualName, QuoteNames);
           FActualNameQuoted[QuoteNames ? 1 : 0] = Result;
         }
         else

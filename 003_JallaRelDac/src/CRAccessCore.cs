@@ -19,9 +19,10 @@ namespace JallaRel.Dac
 			public static MetaClass Instance = new MetaClass();
 			public MetaClass() : base(typeof(TCRConnection)) { }
 			public virtual object CreateInstance() => Activator.CreateInstance(InstanceType());
+			public virtual object __n44d8890f883820620ec58307() => CreateInstance();
 		}
 		public void Free() => Dispose();
-		public virtual void Dispose() { }
+		public virtual void Dispose() => Destroy();
 	}
 
 	/// <summary>Keeps the connection pools, one for each set of connection parameters (CRConnectionPool).</summary>
@@ -56,7 +57,7 @@ namespace JallaRel.Dac
 	{
 		public class MetaClass : CommandInfoProvider { public static new MetaClass Instance = new MetaClass(); public object Create() => Activator.CreateInstance(InstanceType()); }
 		public void Free() => Dispose();
-		public virtual void Dispose() { }
+		public virtual void Dispose() => Destroy();
 	}
 	public abstract partial class TCRRecordSet
 	{
@@ -66,7 +67,7 @@ namespace JallaRel.Dac
 	{
 		public class MetaClass : TCRMetaDataClass { public static new MetaClass Instance = new MetaClass(); }
 		public void Free() => Dispose();
-		public virtual void Dispose() { }
+		public virtual void Dispose() => Destroy();
 	}
 	public partial class TDataHelper
 	{
@@ -103,7 +104,7 @@ namespace JallaRel.Dac
 	{
 		public partial class bs
 		{
-			public virtual object __n44d8890f883820620ec58307(TMemDataSet AOwner) => new TDataSetService(AOwner);
+			public override object __n44d8890f883820620ec58307(TMemDataSet AOwner) => new TDataSetService(AOwner);
 		}
 	}
 	public partial class TDataSetUpdater
@@ -144,6 +145,7 @@ namespace JallaRel.Dac
 		{
 			public MetaClass() : base(typeof(TCRTransaction)) { }
 			public virtual TCRTransaction Create() => (TCRTransaction)Activator.CreateInstance(InstanceType());
+			public virtual object __n44d8890f883820620ec58307() => Create();
 		}
 		/// <summary>The class reference under the name the client families' transactions return.</summary>
 		public class MetaTCRTransaction : MetaClass { public static MetaTCRTransaction Instance = new MetaTCRTransaction(); }

@@ -114,8 +114,8 @@ using Borland.Delphi;
     /// The assertion call runs first, then the generic parser class is returned. Descendants are
     /// expected to override this with their own parser class.
     /// </summary>
-    public virtual TParser.ay GetParserClass()
-    {Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669("Assertion failure", @"D:\Projects\Delphi\Dac\Source\CRAccess.pas", 1090);TParser.ay result = TParser.ay.ji;return result;}
+    public virtual TParser.__n73a5d83052b67db37e7d5dc5 GetParserClass()
+    {Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669("Assertion failure", @"D:\Projects\Delphi\Dac\Source\CRAccess.pas", 1090);TParser.__n73a5d83052b67db37e7d5dc5 result = TParser.ay.ji;return result;}
 }
 } // JallaRel.Dac.CRAccess
 

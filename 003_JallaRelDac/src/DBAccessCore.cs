@@ -9,7 +9,7 @@ namespace JallaRel.Dac
 	// from their callers, with the class references under the names the callers spell. Built with those units.
 
 	public partial class TDALoaderUtils { public class MetaClass : __na21253d601aa31a4612b438b { public static MetaClass Instance = new MetaClass(); } }
-	public partial class TCRServerEnumerator { public class MetaClass : __na21253d601aa31a4612b438b { public static MetaClass Instance = new MetaClass(); public MetaClass() : base(typeof(TCRServerEnumerator)) { } public object CreateInstance() => Activator.CreateInstance(InstanceType()); } }
+	public partial class TCRServerEnumerator { public class MetaClass : __na21253d601aa31a4612b438b { public static MetaClass Instance = new MetaClass(); public MetaClass() : base(typeof(TCRServerEnumerator)) { } public object CreateInstance() => Activator.CreateInstance(InstanceType()); public virtual object __n44d8890f883820620ec58307() => CreateInstance(); } }
 	public partial class TDADataSetUtils { public class MetaClass : __na21253d601aa31a4612b438b { public static MetaClass Instance = new MetaClass(); } }
 	public partial class TDASQLGenerator { public class MetaClass : __na21253d601aa31a4612b438b { public MetaClass() : base(typeof(TDASQLGenerator)) { } } }
 	public partial class TCustomDAConnection { public class MetaClass : TCustomDAConnectionClass { } }
@@ -19,7 +19,13 @@ namespace JallaRel.Dac
 	public partial class TDADumpUtils { public class eq : __na21253d601aa31a4612b438b { public static eq Instance = new eq(); } }
 	/// <summary>The class references TDBAccessUtils hands out (the VCL class of a component's dataset, SQL and dialog).</summary>
 	public class TCustomDADataSetClass : TCustomDADataSet.TCustomDADataSetClass { public static new TCustomDADataSetClass Instance = new TCustomDADataSetClass(); }
-	public class TCustomConnectDialogClass : __na21253d601aa31a4612b438b { public TCustomConnectDialogClass() : base(typeof(TCustomConnectDialog)) { } }
+	public class TCustomConnectDialogClass : TCustomConnectDialog.MetaClass
+	{
+		public TCustomConnectDialogClass() { }
+		public TCustomConnectDialogClass(Type t) { FInstanceTypeHandle = t.TypeHandle; }
+		public static implicit operator TCustomConnectDialogClass(Type t) => t == null ? null : new TCustomConnectDialogClass(t);
+		public override object CreateInstance(Component Owner) => Activator.CreateInstance(InstanceType(), Owner);
+	}
 
 	/// <summary>Description of a server-side service (name, display name, status) found by the server enumerator.</summary>
 	public class TCRServiceInfo

@@ -43,7 +43,7 @@ namespace JallaRel.Dac
 	public partial class TCustomDASQL { public partial class cz { internal static cz kt; } }
 	public partial class TCustomConnectDialog
 	{
-		public partial class MetaClass { public virtual object Create(System.ComponentModel.Component Owner) => null; }
+		public partial class MetaClass { public virtual object Create(System.ComponentModel.Component Owner) => CreateInstance(Owner); }
 	}
 }
 
@@ -85,5 +85,5 @@ namespace JallaRel.Dac.Units
 namespace JallaRel.Dac
 {
 	public partial class TDAConnectionOptions { public partial class MetaClass { public static MetaClass Instance; } }
-	public partial class TDADataSetOptions { public partial class MetaClass { public static MetaClass Instance; } }
+	public partial class TDADataSetOptions { public partial class MetaClass { public static MetaClass Instance; public virtual object __n44d8890f883820620ec58307(TCustomDADataSet Owner) => Activator.CreateInstance(InstanceType(), Owner); } }
 }

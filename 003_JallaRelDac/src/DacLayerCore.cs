@@ -234,7 +234,7 @@ namespace JallaRel.Dac
 		/// <summary>The command's class reference as the record sets ask it for the table-info class of its server.</summary>
 		public class CommandInfoProvider : TCRCommandClass
 		{
-			public new virtual TCRTableInfo.NameNormalizer GetTableInfoClass() => TCRTableInfo.NameNormalizer.Instance;
+			public override TCRTableInfo.TCRTableInfoClass GetTableInfoClass() => TCRTableInfo.NameNormalizer.Instance;
 		}
 		/// <summary>The command class reference under the name the client families derive theirs from.</summary>
 		public class __ne24cc889a3b1db99dd7c14a1 : CommandInfoProvider { }

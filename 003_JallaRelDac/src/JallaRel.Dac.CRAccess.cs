@@ -171,6 +171,7 @@ namespace JallaRel.Dac
         {
             if (!this.Disposed_)
             {
+                Destroy();
                 this.FConnections.Free();
                 this.Disposed_ = true;
             }

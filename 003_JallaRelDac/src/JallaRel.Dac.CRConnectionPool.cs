@@ -98,6 +98,7 @@ namespace JallaRel.Dac
         {
             if (!this.Disposed_)
             {
+                Destroy();
                 this.FConnectionParameters.Free();
                 this.Disposed_ = true;
             }

@@ -629,7 +629,7 @@ namespace JallaRel.Dac {
 		public virtual string GenerateTableSQL(string TableName, string OrderFields) {
 			if (FDataSet.UsedConnection() == null)
 				throw new EAssertionFailed("Assertion failure");
-			TCRTableInfo.NameNormalizer TableInfoClass = FDataSet.UsedConnection().GetICommandClass().GetTableInfoClass();
+			TCRTableInfo.TCRTableInfoClass TableInfoClass = FDataSet.UsedConnection().GetICommandClass().GetTableInfoClass();
 			// The result always ends with a line break, and the ORDER BY clause is added only when
 			// the trimmed order text is not empty.
 			string S = "SELECT * FROM " + TableInfoClass.NormalizeName(TableName, FDataSet.FOptions.FQuoteNames) + "\r\n";

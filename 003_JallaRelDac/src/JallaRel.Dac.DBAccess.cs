@@ -213,24 +213,24 @@ namespace JallaRel.Dac
                 DefaultTransaction = null;
         }
 
-        protected internal virtual JallaRel.Dac.TCRConnection.MetaClass GetIConnectionClass()
+        protected internal virtual JallaRel.Dac.TCRConnectionClass GetIConnectionClass()
         {
             Borland.Delphi.Units.System._Assert("Must be overrided", "D:\\Projects\\Delphi\\Dac\\Source\\DBAccess.pas", 2807);
-            JallaRel.Dac.TCRConnection.MetaClass Result = JallaRel.Dac.TCRConnection.MetaClass.Instance;
+            JallaRel.Dac.TCRConnectionClass Result = typeof(JallaRel.Dac.TCRConnection);
             return Result;
         }
 
-        protected internal virtual JallaRel.Dac.TCRCommand.MetaClass GetICommandClass()
+        protected internal virtual JallaRel.Dac.TCRCommandClass GetICommandClass()
         {
             Borland.Delphi.Units.System._Assert("Must be overrided", "D:\\Projects\\Delphi\\Dac\\Source\\DBAccess.pas", 2813);
-            JallaRel.Dac.TCRCommand.MetaClass Result = JallaRel.Dac.TCRCommand.MetaClass.Instance;
+            JallaRel.Dac.TCRCommandClass Result = typeof(JallaRel.Dac.TCRCommand);
             return Result;
         }
 
-        protected internal virtual JallaRel.Dac.TCRRecordSet.MetaClass GetIRecordSetClass()
+        protected internal virtual JallaRel.Dac.TCRRecordSetClass GetIRecordSetClass()
         {
             Borland.Delphi.Units.System._Assert("Must be overrided", "D:\\Projects\\Delphi\\Dac\\Source\\DBAccess.pas", 2819);
-            JallaRel.Dac.TCRRecordSet.MetaClass Result = JallaRel.Dac.TCRRecordSet.MetaClass.Instance;
+            JallaRel.Dac.TCRRecordSetClass Result = typeof(JallaRel.Dac.TCRRecordSet);
             return Result;
         }
 
@@ -422,15 +422,15 @@ namespace JallaRel.Dac
             }
         }
 
-        protected internal virtual Borland.Delphi._TClass SQLMonitorClass()
+        protected internal virtual JallaRel.Dac.TCustomDASQLMonitorClass SQLMonitorClass()
         {
-            Borland.Delphi._TClass Result = JallaRel.Dac.TCustomDASQLMonitor.Meta.Instance;
+            JallaRel.Dac.TCustomDASQLMonitorClass Result = typeof(JallaRel.Dac.TCustomDASQLMonitor);
             return Result;
         }
 
-        protected internal virtual JallaRel.Dac.TCustomConnectDialog.MetaClass ConnectDialogClass()
+        protected internal virtual JallaRel.Dac.TCustomConnectDialogClass ConnectDialogClass()
         {
-            JallaRel.Dac.TCustomConnectDialog.MetaClass Result = JallaRel.Dac.TCustomConnectDialog.MetaClass.Instance;
+            JallaRel.Dac.TCustomConnectDialogClass Result = typeof(JallaRel.Dac.TCustomConnectDialog);
             return Result;
         }
 
@@ -752,7 +752,7 @@ namespace JallaRel.Dac
                             // vetoes the reconnect. The exception is the dataset that failed
                             // during its own refresh, which will simply refetch.
                             if (get_DataSets(ii) is JallaRel.Dac.TCustomDADataSet)
-                                if (((get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet)).Prepared || (get_DataSets(ii).Active && !((get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet)).FetchAll && !((get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet)).Fetched && ((ConnLostCause != JallaRel.Dac.TConnLostCause.clRefresh) || !object.Equals(get_DataSets(ii), Error.Component))))
+                                if (((get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet)).Prepared || (get_DataSets(ii).Active && !((get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet)).FetchAll && !((get_DataSets(ii) as JallaRel.Dac.TCustomDADataSet)).Fetched() && ((ConnLostCause != JallaRel.Dac.TConnLostCause.clRefresh) || !object.Equals(get_DataSets(ii), Error.Component))))
                                 {
                                     Reconnect = false;
                                     break;

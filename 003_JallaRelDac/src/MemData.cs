@@ -968,6 +968,7 @@ namespace JallaRel.Dac {
 
 		public virtual void Dispose() {
 			if (!Disposed_) {
+				Destroy();
 				FRefCount = 0;
 				Disposed_ = true;
 			}

@@ -141,13 +141,13 @@ namespace JallaRel.Dac
 	}
 
 	/// <summary>A blob that may hold its data compressed; kept uncompressed here (no compressor is set).</summary>
-	public class TCompressedBlob : TBlob
+	public partial class TCompressedBlob : TBlob
 	{
 		public TCompressedBlob([DefaultParameterValue(false)] bool IsUnicode) : base(IsUnicode) { }
 	}
 
 	/// <summary>An object-type value (a row of an object type) whose attributes child fields read and write.</summary>
-	public abstract class TDBObject : TSharedObject
+	public abstract partial class TDBObject : TSharedObject
 	{
 		public abstract void GetAttributeValue(string Name, nint Dest, ref bool IsBlank);
 		public abstract void SetAttributeValue(string Name, nint Source);

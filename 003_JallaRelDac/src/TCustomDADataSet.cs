@@ -11,6 +11,10 @@ namespace JallaRel.Dac
 	/// </summary>
 	public partial class TCustomDADataSet
 	{
-		public TCustomDADataSet(Component Owner) : base(Owner) { }
+		public TCustomDADataSet(Component Owner) : base(Owner)
+		{
+			FOptions = CreateOptions();
+			CreateCommand();
+		}
 	}
 }

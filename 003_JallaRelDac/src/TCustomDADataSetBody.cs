@@ -60,7 +60,7 @@ namespace JallaRel.Dac
 		/// <summary>True when the statement returns rows.</summary>
 		public virtual bool IsQuery => FICommand != null && FICommand.GetCursorState() != TCursorState.csInactive;
 		public virtual bool Prepared => FICommand != null && FICommand.GetPrepared();
-		public virtual bool Fetched => FIRecordSet != null && FIRecordSet.Eof;
+		public virtual bool Fetched() => FIRecordSet != null && FIRecordSet.Eof;
 
 		/// <summary>The connection the dataset runs on: its own, else the one of its transaction.</summary>
 		protected internal virtual TCustomDAConnection UsedConnection() => FConnection ?? FTransaction?.DefaultConnection;

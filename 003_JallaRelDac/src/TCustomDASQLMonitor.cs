@@ -1153,6 +1153,7 @@ namespace JallaRel.Dac
             // Repeated Dispose calls do nothing after the first.
             if (!Disposed_)
             {
+                Destroy();
                 // Deactivating first unregisters from the SQL monitor and releases the DB monitor
                 // before the base component is torn down.
                 Active = false;

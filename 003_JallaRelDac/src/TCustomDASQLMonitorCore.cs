@@ -13,6 +13,10 @@ namespace JallaRel.Dac
 		protected internal TOnSQLEvent FOnSQLEvent;
 		protected internal IDBMonitor FDBMonitor;
 		protected internal bool Disposed_;
-		public partial class Meta { public static Meta Instance; }
+		public partial class Meta
+		{
+			public static Meta Instance;
+			public virtual object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner) => Activator.CreateInstance(InstanceType(), Owner);
+		}
 	}
 }

@@ -11,7 +11,7 @@ namespace JallaRel.Dac
   /// it is cut out of the script each time it is read.
   /// </summary>
   [TUnitName("JallaRel.Dac.DAScript")]
-  public class TDAStatement : TCollectionItem
+  public partial class TDAStatement : TCollectionItem
   {
     protected internal bool FOmit = false;
     protected internal int FStatementType = 0;

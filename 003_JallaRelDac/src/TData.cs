@@ -735,6 +735,7 @@ namespace JallaRel.Dac
 			// Guarded so that repeated calls do nothing.
 			if (!Disposed_)
 			{
+				Destroy();
 				Close();
 				ClearFields();
 				FFields.Free();

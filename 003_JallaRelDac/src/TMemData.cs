@@ -264,11 +264,8 @@ namespace JallaRel.Dac
 			{
 				foreach (var k in keys)
 				{
-					object x = null, y = null;
-					GetFieldAsVariant(k.FieldDesc.FieldNo, a.Buf, ref x);
-					GetFieldAsVariant(k.FieldDesc.FieldNo, b.Buf, ref y);
-					int c = Compare(x, y);
-					if (c != 0) return k.DescendingOrder ? -c : c;
+					int c = CompareFields(a.Buf, b.Buf, k);
+					if (c != 0) return c;
 				}
 				return FItems.IndexOf(a) - FItems.IndexOf(b);
 			}

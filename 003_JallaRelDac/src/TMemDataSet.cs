@@ -266,6 +266,6 @@ namespace JallaRel.Dac
 	public partial class TDataSetService
 	{
 		/// <summary>Class reference of TDataSetService.</summary>
-		public partial class bs : __na21253d601aa31a4612b438b { public static bs kd = new bs(); public bs() : base(typeof(TDataSetService)) { } }
+		public partial class bs : __nb1bae6f414680d3797488ffc { public static bs kd = new bs(); }
 	}
 }

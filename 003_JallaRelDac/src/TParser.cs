@@ -13,7 +13,7 @@ namespace JallaRel.Dac
 	/// Descendants for each server change the tables and the character classes.
 	/// </summary>
 	[TUnitName("JallaRel.Dac.CRParser")]
-	public class TParser : IDisposable
+	public partial class TParser : IDisposable
 	{
 		/// <summary>Class reference of TParser: creates parsers from a text, a stream or empty.</summary>
 		public class __n73a5d83052b67db37e7d5dc5 : __na21253d601aa31a4612b438b
@@ -23,6 +23,7 @@ namespace JallaRel.Dac
 			public virtual object __n44d8890f883820620ec58307([In] string Text) => new TParser(Text);
 			public virtual object __n44d8890f883820620ec58307([In] TStream Stream) => new TParser(Stream);
 			public object Create([In] string Text) => __n44d8890f883820620ec58307(Text);
+			public virtual object __n44d8890f883820620ec58307() => Activator.CreateInstance(InstanceType());
 		}
 		public class ay : __n73a5d83052b67db37e7d5dc5 { public static TParserClass ji => TParserClass.Instance; }
 		public class ParserClass2 : ay { public static TParserClass Instance => TParserClass.Instance; }
@@ -120,7 +121,25 @@ namespace JallaRel.Dac
 		public int CompareClauseLexems(int Code1, int Code2) => Array.IndexOf(Clauses, Code1) - Array.IndexOf(Clauses, Code2);
 
 		/// <summary>True when Code is the code of a ";" lexem (the lexem before the current one).</summary>
-		public bool IsSemicolon(int Code) => Code == CRParser.lcSymbol && (FLexem == ";" || (FLexem == "" && FPrevLexem == ";"));
+		/// <summary>The line the parser stands on (counted by ToRightQuote inside quotes) and where it began.</summary>
+		protected internal int FCurrLine, FCurrBegLine;
+		protected internal int TextLength => Text.Length;
+		/// <summary>The character at a 1-based position, as the dialects' parsers count.</summary>
+		protected internal char get_Text(int Index) => Text[Index - 1];
+
+		/// <summary>Moves Pos (1-based) to the closing quote of a quoted string or name, counting the lines it passes.</summary>
+		protected internal virtual void ToRightQuote(char RightQuote)
+		{
+			while (Pos <= TextLength)
+			{
+				char ch = get_Text(Pos);
+				if (ch == '\n') { FCurrLine++; FCurrBegLine = Pos + 1; }
+				else if (ch == RightQuote) break;
+				Pos++;
+			}
+		}
+
+		public virtual bool IsSemicolon(int Code) => Code == CRParser.lcSymbol && (FLexem == ";" || (FLexem == "" && FPrevLexem == ";"));
 
 		public virtual bool IsMacroAllowed(int Code) => Code != CRParser.lcString && Code != CRParser.lcComment;
 		public virtual bool IsNumericMacroNameAllowed() => false;
@@ -205,20 +224,20 @@ namespace JallaRel.Dac
 			}
 			if (IsStringQuote(ch) || IsIdentQuote(ch))
 			{
-				Pos++;
-				var sb = new System.Text.StringBuilder();
-				while (Pos < n)
+				char Close = ch == '[' ? ']' : ch;
+				// ToRightQuote counts from 1, as the dialects' parsers do: it starts on the character after the
+				// opening quote and stops on the closing one, whose 1-based index is the 0-based index after it.
+				Pos = start + 2;
+				while (true)
 				{
-					if (Text[Pos] == ch)
-					{
-						if (Pos + 1 < n && Text[Pos + 1] == ch) { sb.Append(ch); Pos += 2; continue; }
-						Pos++;
-						break;
-					}
-					sb.Append(Text[Pos++]);
+					ToRightQuote(Close);
+					if (Pos < n && Text[Pos] == Close && Close == ch) { Pos += 2; continue; }
+					break;
 				}
+				Pos = Math.Min(Pos, n);
+				string Inner = Text.Substring(start + 1, Math.Max(0, Pos - start - 2));
 				bool ident = !IsStringQuote(ch);
-				Lexem = QuotedString || ident ? Text.Substring(start, Pos - start) : sb.ToString();
+				Lexem = QuotedString || ident ? Text.Substring(start, Pos - start) : Inner.Replace(new string(ch, 2), ch.ToString());
 				return ident ? CRParser.lcIdent : CRParser.lcString;
 			}
 			if (IsNumber(ch))

@@ -73,6 +73,15 @@ namespace JallaRel.DbTools.Utils
 		AutoQuote				= None,
 		// Names the Oracle model (021) gives: one name (not split at its dots), or a name quoted where needed.
 		NameWithoutSchema		= NoSplit,
+		// Names the explorer nodes (023) give: a name quoted where needed; the database of a connection as one name.
+		Quoted					= None,
+		NotNull					= None,
+		Strictly				= None,
+		CaseSensitive			= None,
+		Prefix					= NoSplit,
+		Copy					= NoSplit,
+		ValidateLength			= None,
+		QuoteType				= None,
 		NameOnly				= NoSplit,
 		PreserveComplexIdentifiers	= None,
 		AlwaysSafe				= None,

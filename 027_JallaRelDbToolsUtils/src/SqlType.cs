@@ -14,6 +14,8 @@ namespace JallaRel.DbTools.Utils
 		/// <summary>The object editors' scripts (016).</summary>
 		Current = SchemaObjectEditor,
 		/// <summary>The object editors' own queries, such as a view's columns (016).</summary>
-		Statement = InternalOperation
+		Statement = InternalOperation,
+		// The explorer nodes (023) log their DDL like the object editors.
+		Ddl = SchemaObjectEditor
 	}
 }

@@ -38,6 +38,7 @@ namespace JallaRel.IbDac
     {
         adGDS = 0,
         adGDS7 = 1,
+        adGDS6 = adGDS,
     }
     [TUnitName("JallaRel.IbDac.IBCClasses")]
     public enum TIBCIsolationLevel : byte
@@ -60,6 +61,7 @@ namespace JallaRel.IbDac
     {
         vtGDS = 0,
         vtGDS7 = 1,
+        vtGDS6 = vtGDS,
     }
     /// <summary>
     /// Gives the event name and its count for each notice.

@@ -657,7 +657,7 @@ namespace JallaRel.IbDac
     /// Tells the base update-SQL component which dataset and SQL classes to create for this
     /// provider.
     /// </summary>
-    protected internal override Dac.TCustomDADataSet.MetaClass 
+    protected override Dac.TCustomDADataSet.MetaTCustomDADataSet 
       DataSetClass() 
     {
       Dac.TCustomDADataSet.MetaClass Result = 
@@ -665,7 +665,7 @@ namespace JallaRel.IbDac
       return Result;
     }
 
-    protected internal override Dac.TCustomDASQL.MetaClass 
+    protected override Dac.TCustomDASQL.MetaTCustomDASQL 
       SQLClass() 
     {
       Dac.TCustomDASQL.MetaClass Result = 

@@ -12,14 +12,14 @@ namespace JallaRel.IbDac
 	{
 		[System.CLSCompliant(false)]
 		[System.Runtime.InteropServices.ComVisible(false)]
-		public new partial class _Class : TCustomIBCDataSet._Class
+		public new partial class _Class : TCustomIBCDataSet.Meta
 		{
 			public _Class()
 			{
 				// The custom query's parent is the custom dataset metaclass; table, stored
 				// procedure and query registrations all hang off this one.
 				FInstanceTypeHandle = typeof(TCustomIBCQuery).TypeHandle;
-				FClassParent = TCustomIBCDataSet._Class.fContainer;
+				FClassParent = TCustomIBCDataSet.Meta.ep;
 			}
 			static _Class()
 			{
@@ -31,7 +31,7 @@ namespace JallaRel.IbDac
 			/// <summary>
 			/// Creates a custom query owned by the given component.
 			/// </summary>
-			public override object Create(System.ComponentModel.Component Owner) {
+			public virtual object Create(System.ComponentModel.Component Owner) {
 				var result = new TCustomIBCQuery(Owner);
 				return result;
 			}

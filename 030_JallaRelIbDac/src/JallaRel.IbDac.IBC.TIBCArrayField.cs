@@ -30,7 +30,7 @@ namespace JallaRel.IbDac
 			/// Overridden with an empty body, so no size value is checked or rejected for array
 			/// fields.
 			/// </summary>
-			protected override void CheckTypeSize (int Value) {
+			protected virtual void CheckTypeSize (int Value) {
 			}
 			/// <summary>
 			/// Creates an array field owned by the given component.

@@ -167,44 +167,44 @@ namespace JallaRel.IbDac
         }
 
         [TMethod(4u)]
-        public static string ClassName(MetaTIBCEventGroup Self)
+        public static string ClassName(_Class Self)
         {
             return TObjectHelper.ClassName((TClass)Self);
         }
 
         [TMethod(4u)]
-        public static bool ClassNameIs(MetaTIBCEventGroup Self, [In]string Name)
+        public static bool ClassNameIs(_Class Self, [In]string Name)
         {
             return TObjectHelper.ClassNameIs((TClass)Self, Name);
         }
 
         [TMethod(4u)]
         [return: TAliasType(typeof(TClass))]
-        public static TClass ClassParent(MetaTIBCEventGroup Self)
+        public static TClass ClassParent(_Class Self)
         {
             return TObjectHelper.ClassParent((TClass)Self);
         }
 
         [TMethod(4u)]
-        public static Type ClassInfo(MetaTIBCEventGroup Self)
+        public static Type ClassInfo(_Class Self)
         {
             return TObjectHelper.ClassInfo((TClass)Self);
         }
 
         [TMethod(4u)]
-        public static bool InheritsFrom(MetaTIBCEventGroup Self, TClass AClass)
+        public static bool InheritsFrom(_Class Self, TClass AClass)
         {
             return TObjectHelper.InheritsFrom((TClass)Self, AClass);
         }
 
         [TMethod(4u)]
-        public static MemberInfo MethodAddress(MetaTIBCEventGroup Self, [In]string AName)
+        public static MemberInfo MethodAddress(_Class Self, [In]string AName)
         {
             return TObjectHelper.MethodAddress((TClass)Self, AName);
         }
 
         [TMethod(4u)]
-        public static string MethodName(MetaTIBCEventGroup Self, MemberInfo ACode)
+        public static string MethodName(_Class Self, MemberInfo ACode)
         {
             return TObjectHelper.MethodName((TClass)Self, ACode);
         }

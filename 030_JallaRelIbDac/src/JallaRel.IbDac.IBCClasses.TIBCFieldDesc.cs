@@ -28,7 +28,7 @@ namespace JallaRel.IbDac
 			/// <summary>
 			/// Field descriptions are created without an owner.
 			/// </summary>
-			public override object Create() {
+			public override TFieldDesc Create() {
 				var result = new TIBCFieldDesc();
 				return result;
 			}

@@ -1018,7 +1018,7 @@ namespace JallaRel.IbDac
       }
     }
 
-    protected internal override void DoError(Exception E, ref bool Fail)
+    protected override void DoError(Exception E, ref bool Fail)
     {
       base.DoError(E, ref Fail);
     }

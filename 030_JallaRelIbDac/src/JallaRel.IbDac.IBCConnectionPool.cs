@@ -9,7 +9,7 @@ namespace JallaRel.IbDac
 	[TUnitName("JallaRel.IbDac.IBCConnectionPool")]
 	public partial class TIBCConnectionPoolManager : TCRConnectionPoolManager
 	{
-		protected internal override TCRConnectionPool CreateCRConnectionPool([In] TCRConnectionParameters ConnectionParameters)
+		protected override TCRConnectionPool CreateCRConnectionPool([In] TCRConnectionParameters ConnectionParameters)
 		{
 			TCRConnectionPool result;
 			result = new TIBCLocalConnectionPool(this, ConnectionParameters);
@@ -56,7 +56,7 @@ namespace JallaRel.IbDac
 		/// The properties, parameters, credentials and database are all set before Connect, since
 		/// the connection uses them while connecting.
 		/// </summary>
-		protected internal override TCRConnection CreateNewConnector()
+		protected override TCRConnection CreateNewConnector()
 		{
 			TCRConnection result;
 			result = new TGDSConnection();

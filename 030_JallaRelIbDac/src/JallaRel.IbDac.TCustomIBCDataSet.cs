@@ -245,7 +245,7 @@ namespace JallaRel.IbDac
 			long Result = default;
 			int i = default;
 			int n = default;
-			TIBCSQLMonitor.aw SQLMonitor = default;
+			TIBCSQLMonitor.MetaTIBCSQLMonitor SQLMonitor = default;
 			uint TimeStart = 0;
 			CheckUpdateQuery(TStatementType.stSelect);
 			TCustomIBCDataSet UpdateQuery = FUpdateQuery as TCustomIBCDataSet;
@@ -271,7 +271,7 @@ namespace JallaRel.IbDac
 					while (n != i);
 				}
 
-				SQLMonitor = (UsedConnection() as TIBCConnection).SQLMonitorClass() as TIBCSQLMonitor.aw;
+				SQLMonitor = (UsedConnection() as TIBCConnection).SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor;
 				if (!FLockDebug)
 				{
 					if (TCustomDASQLMonitor.HasMonitor(SQLMonitor) || Debug)
@@ -344,7 +344,7 @@ namespace JallaRel.IbDac
 			return Result;
 		}
 
-		protected internal override bool PreventPSKeyFields(ref string PSKeyFields)
+		protected override bool PreventPSKeyFields(ref string PSKeyFields)
 		{
 			bool Result;
 			if (!string.IsNullOrEmpty(KeyFields))
@@ -396,7 +396,7 @@ namespace JallaRel.IbDac
 			}
 		}
 
-		protected internal override void SetIRecordSet(TData Value)
+		protected override void SetIRecordSet(TData Value)
 		{
 			base.SetIRecordSet(Value);
 			FIRecordSet = Value as TGDSRecordSet;
@@ -416,13 +416,13 @@ namespace JallaRel.IbDac
 			}
 		}
 
-		protected internal override void CreateCommand()
+		protected override void CreateCommand()
 		{
 			TIBCSQL Command = new TIBCSQL(this);
 			SetCommand(Command);
 		}
 
-		protected internal override TDADataSetOptions CreateOptions()
+		protected override TDADataSetOptions CreateOptions()
 		{
 			TDADataSetOptions Result;
 			Result = new TIBCDataSetOptions(this);
@@ -474,7 +474,7 @@ namespace JallaRel.IbDac
 			base.Notification(AComponent, Operation);
 		}
 
-		protected internal override void CheckConnection()
+		protected override void CheckConnection()
 		{
 			base.CheckConnection();
 		}
@@ -532,12 +532,12 @@ namespace JallaRel.IbDac
 			base.EndConnection();
 		}
 
-		protected internal override void ConnectChange(object Sender, bool Connecting)
+		protected override void ConnectChange(object Sender, bool Connecting)
 		{
 			base.ConnectChange(Sender, Connecting);
 		}
 
-		protected internal override bool IsAutoCommit()
+		protected override bool IsAutoCommit()
 		{
 			// Cached updates always disable autocommit, because changes are committed only through
 			// ApplyUpdates.
@@ -545,7 +545,7 @@ namespace JallaRel.IbDac
 			return Result;
 		}
 
-		protected internal override void DetectIdentityField()
+		protected override void DetectIdentityField()
 		{
 			int i = default;
 			int n = default;
@@ -592,7 +592,7 @@ namespace JallaRel.IbDac
 			}
 		}
 
-		protected internal override void OpenCursor(bool InfoQuery)
+		protected override void OpenCursor(bool InfoQuery)
 		{
 			base.OpenCursor(InfoQuery);
 			if (Options.DefaultValues)
@@ -601,13 +601,13 @@ namespace JallaRel.IbDac
 			}
 		}
 
-		protected internal override bool OpenCursorAllowFailOver()
+		protected override bool OpenCursorAllowFailOver()
 		{
 			bool Result = (UsedConnection() as TIBCConnection).IsFailOverAllowed();
 			return Result;
 		}
 
-		protected internal override void InternalExecute()
+		protected override void InternalExecute()
 		{
 			try
 			{
@@ -627,7 +627,7 @@ namespace JallaRel.IbDac
 			}
 		}
 
-		protected internal override int GetRecCount()
+		protected override int GetRecCount()
 		{
 			int Result = 0;
 			TIBCParser Parser;
@@ -770,7 +770,7 @@ namespace JallaRel.IbDac
 		protected internal void GetFieldsInfo(bool DefaultValues)
 		{
 			TField Field = default;
-			TIBCSQLMonitor.aw SQLMonitor = default;
+			TIBCSQLMonitor.MetaTIBCSQLMonitor SQLMonitor = default;
 			uint TimeStart = 0;
 			CheckUpdateQuery(TStatementType.stSelect);
 			TCustomIBCDataSet UpdateQuery = FUpdateQuery as TCustomIBCDataSet;
@@ -781,7 +781,7 @@ namespace JallaRel.IbDac
 				// system tables. The table name has its quotes doubled to escape them.
 				// FUpdatingTableInfoIdx must be a valid index here.
 				UpdateQuery.SQL.Text = "SELECT Rel.RDB$FIELD_NAME, Fld.RDB$COMPUTED_BLR, Rel.RDB$DEFAULT_SOURCE, Fld.RDB$DEFAULT_SOURCE" + " FROM RDB$RELATION_FIELDS Rel" + " JOIN RDB$FIELDS Fld ON (Rel.RDB$FIELD_SOURCE = Fld.RDB$FIELD_NAME)" + " WHERE (Rel.RDB$RELATION_NAME = '" + (TablesInfo.get_Items(FUpdatingTableInfoIdx).TableName ?? "").Replace("'", "''") + "' ) AND (  " + "(NOT Fld.RDB$COMPUTED_BLR IS NULL)  OR " + "(NOT Rel.RDB$DEFAULT_SOURCE IS NULL) OR " + "(NOT Fld.RDB$DEFAULT_SOURCE IS NULL))";
-				SQLMonitor = (UsedConnection() as TIBCConnection).SQLMonitorClass() as TIBCSQLMonitor.aw;
+				SQLMonitor = (UsedConnection() as TIBCConnection).SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor;
 				if (!FLockDebug)
 				{
 					if (TCustomDASQLMonitor.HasMonitor(SQLMonitor) || Debug)
@@ -878,12 +878,12 @@ namespace JallaRel.IbDac
 			}
 		}
 
-		protected internal override void UpdateExecute(TStatementTypes StatementTypes)
+		protected override void UpdateExecute(TStatementTypes StatementTypes)
 		{
 			base.UpdateExecute(StatementTypes);
 		}
 
-		protected internal override bool IsNeedEditPreconnect()
+		protected override bool IsNeedEditPreconnect()
 		{
 			// Immediate locking needs a live connection before edit. Cached updates do not lock,
 			// so they do not need one.
@@ -891,7 +891,7 @@ namespace JallaRel.IbDac
 			return Result;
 		}
 
-		protected internal override bool IsNeedInsertPreconnect()
+		protected override bool IsNeedInsertPreconnect()
 		{
 			bool Result = FGeneratorMode == TGeneratorMode.gmInsert;
 			return Result;
@@ -914,7 +914,7 @@ namespace JallaRel.IbDac
 			return Result;
 		}
 
-		protected internal override TFieldType GetFieldType(TFieldDesc FieldDesc)
+		protected override TFieldType GetFieldType(TFieldDesc FieldDesc)
 		{
 			TFieldType Result;
 			if (FieldDesc.SubDataType == dtDbKey)
@@ -948,13 +948,13 @@ namespace JallaRel.IbDac
 			return Result;
 		}
 
-		protected internal override string GetFieldFullName(TField Field)
+		protected override string GetFieldFullName(TField Field)
 		{
 			string Result = Field.FieldName;
 			return Result;
 		}
 
-		protected internal override int GetFielDefSize(TFieldType FieldType, TFieldDesc FieldDesc)
+		protected override int GetFielDefSize(TFieldType FieldType, TFieldDesc FieldDesc)
 		{
 			int Result = base.GetFielDefSize(FieldType, FieldDesc);
 			if (FieldType == ftDbKeyField)
@@ -965,7 +965,7 @@ namespace JallaRel.IbDac
 			return Result;
 		}
 
-		protected internal override string GetObjectFieldDefName(TFieldDef Parent, int Index, TObjectType ObjType)
+		protected override string GetObjectFieldDefName(TFieldDef Parent, int Index, TObjectType ObjType)
 		{
 			int Count = 0;
 			string Result;
@@ -988,7 +988,7 @@ namespace JallaRel.IbDac
 			return Result;
 		}
 
-		protected internal override void SetNumberRange(TFieldDef FieldDef)
+		protected override void SetNumberRange(TFieldDef FieldDef)
 		{
 			TField Field = FindField(FieldDef.Name);
 			if (Field != null && Field is TNumericField)
@@ -1044,12 +1044,12 @@ namespace JallaRel.IbDac
 			}
 		}
 
-		protected internal override void CreateSQLGenerator()
+		protected override void CreateSQLGenerator()
 		{
 			SetSQLGenerator(new TIBCSQLGenerator(this));
 		}
 
-		protected internal override TStatementTypes GetUpdateSQLStatementTypes()
+		protected override TStatementTypes GetUpdateSQLStatementTypes()
 		{
 			TStatementTypes Result = TStatementTypes.stInsert | TStatementTypes.stUpdate | TStatementTypes.stDelete | TStatementTypes.stLock | TStatementTypes.stRefresh;
 			return Result;
@@ -1074,7 +1074,7 @@ namespace JallaRel.IbDac
 			}
 		}
 
-		protected internal override void InternalBeforeEdit()
+		protected override void InternalBeforeEdit()
 		{
 			if (!CachedUpdates)
 			{
@@ -1106,7 +1106,7 @@ namespace JallaRel.IbDac
 			base.InternalCancel();
 		}
 
-		protected internal override bool PerformAppend()
+		protected override bool PerformAppend()
 		{
 			bool Result;
 			bool OldReturnParams = Options.ReturnParams;
@@ -1155,7 +1155,7 @@ namespace JallaRel.IbDac
 			}
 		}
 
-		protected internal override bool PerformDelete()
+		protected override bool PerformDelete()
 		{
 			bool Result = false;
 			BeginConnection(true);
@@ -1190,7 +1190,7 @@ namespace JallaRel.IbDac
 			return Result;
 		}
 
-		protected internal override bool PerformUpdate()
+		protected override bool PerformUpdate()
 		{
 			bool Result = false;
 			BeginConnection(true);
@@ -1257,13 +1257,13 @@ namespace JallaRel.IbDac
 			AutoCommit = OldAutoCommit;
 		}
 
-		protected internal override bool UseParamType()
+		protected override bool UseParamType()
 		{
 			bool Result = true;
 			return Result;
 		}
 
-		protected internal override TField FieldByParamName(ref string ParamName, ref bool Old, ref int AFieldNo)
+		protected override TField FieldByParamName(ref string ParamName, ref bool Old, ref int AFieldNo)
 		{
 			TField Result;
 			// A RET_ prefix marks a return parameter. It is removed before field lookup, so
@@ -1277,7 +1277,7 @@ namespace JallaRel.IbDac
 			return Result;
 		}
 
-		protected internal override void SetDefaultExpressionValue(TField Field)
+		protected override void SetDefaultExpressionValue(TField Field)
 		{
             string Expression = SysUtils.Trim(Field.DefaultExpression);
 
@@ -1333,7 +1333,7 @@ namespace JallaRel.IbDac
             }
 		}
 
-		protected internal override void AssignFieldValue(TDAParam Param, TField Field, bool Old)
+		protected override void AssignFieldValue(TDAParam Param, TField Field, bool Old)
 		{
 			// Memo fields backed by string columns are sent as string parameters instead of blobs.
 			// Wide memos are always sent as wide strings.
@@ -1368,7 +1368,7 @@ namespace JallaRel.IbDac
 			}
 		}
 
-		protected internal override void CheckUpdateQuery(TStatementType StatementType)
+		protected override void CheckUpdateQuery(TStatementType StatementType)
 		{
 			base.CheckUpdateQuery(StatementType);
 			if (FUpdateQuery is TCustomIBCDataSet)
@@ -1405,7 +1405,7 @@ namespace JallaRel.IbDac
 			}
 		}
 
-		protected internal override void DoAfterExecute(bool Result)
+		protected override void DoAfterExecute(bool Result)
 		{
 			object OldStrictUpdate = default;
 			// The strict update check is turned off only for the base after-execute step, then
@@ -1476,7 +1476,7 @@ namespace JallaRel.IbDac
 			}
 		}
 
-		protected internal override void GetKeyAndDataFields(out TKeyAndDataFields KeyAndDataFields, [In] bool ForceUseAllKeyFields)
+		protected override void GetKeyAndDataFields(out TKeyAndDataFields KeyAndDataFields, [In] bool ForceUseAllKeyFields)
 		{
 			int i = default;
 			int j = default;
@@ -1737,7 +1737,7 @@ namespace JallaRel.IbDac
 			}
 		}
 
-		protected internal override bool NeedReturnParams()
+		protected override bool NeedReturnParams()
 		{
 			// Return parameters are also needed on insert when DMLRefresh is set or an identity
 			// field exists, so that server-assigned values come back.
@@ -1831,7 +1831,7 @@ namespace JallaRel.IbDac
 			return Result;
 		}
 
-		protected internal override void CopyFieldValue([In] [Variant] object Value, out IntPtr ValuePtr, out int ValueType, TFieldDesc FieldDesc, bool UseFieldType = true)
+		protected override void CopyFieldValue([In] [Variant] object Value, out IntPtr ValuePtr, out int ValueType, TFieldDesc FieldDesc, bool UseFieldType = true)
 		{
 			base.CopyFieldValue(Value, out ValuePtr, out ValueType, FieldDesc, UseFieldType);
 		}
@@ -1842,19 +1842,19 @@ namespace JallaRel.IbDac
 			return Result;
 		}
 
-		protected internal override string SQLDeleteWhere(string SQLText)
+		protected override string SQLDeleteWhere(string SQLText)
 		{
 			string Result = IBC.DeleteWhere(SQLText);
 			return Result;
 		}
 
-		protected internal override string SQLSetOrderBy(string SQLText, string Fields)
+		protected override string SQLSetOrderBy(string SQLText, string Fields)
 		{
 			string Result = IBC.SetOrderBy(SQLText, Fields);
 			return Result;
 		}
 
-		protected internal override string SQLGetOrderBy(string SQLText)
+		protected override string SQLGetOrderBy(string SQLText)
 		{
 			string Result = IBC.GetOrderBy(SQLText);
 			return Result;
@@ -2606,7 +2606,7 @@ namespace JallaRel.IbDac
 
 		private static void SelfSelectDefaultValue([In] TField Field, [In] TCustomIBCDataSet Self, string SQL)
 		{
-			TIBCSQLMonitor.aw SQLMonitor = default;
+			TIBCSQLMonitor.MetaTIBCSQLMonitor SQLMonitor = default;
 			uint TimeStart = 0;
 			Self.CheckUpdateQuery(TStatementType.stSelect);
 			TCustomIBCDataSet UpdateQuery = Self.FUpdateQuery as TCustomIBCDataSet;
@@ -2614,7 +2614,7 @@ namespace JallaRel.IbDac
 			try
 			{
 				UpdateQuery.SQL.Text = SQL;
-				SQLMonitor = (Self.UsedConnection() as TIBCConnection).SQLMonitorClass() as TIBCSQLMonitor.aw;
+				SQLMonitor = (Self.UsedConnection() as TIBCConnection).SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor;
 				if (!Self.FLockDebug)
 				{
 					if (TCustomDASQLMonitor.HasMonitor(SQLMonitor) || Self.Debug)

@@ -313,7 +313,7 @@ namespace JallaRel.IbDac
       FITransaction = Value;
       if (FITransaction != null)
       {
-        FITransaction.set_OnError(new JallaRel.Dac.TTransactionErrorProc(DoError));
+        FITransaction.set_OnError(new TTransactionErrorProc(DoError));
         FITransaction.set_OnClose(new Borland.Vcl.TNotifyEvent(OnITransactionClose));
         FITransaction.Component = this;
       }

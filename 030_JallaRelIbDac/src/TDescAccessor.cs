@@ -514,44 +514,44 @@ namespace JallaRel.IbDac
     }
 
     [TMethod(4u)]
-    public static string ClassName(am Self)
+    public static string ClassName(MetaTDescAccessor Self)
     {
       return TObjectHelper.ClassName(Self);
     }
 
     [TMethod(4u)]
-    public static bool ClassNameIs(am Self, [In]string Name)
+    public static bool ClassNameIs(MetaTDescAccessor Self, [In]string Name)
     {
       return TObjectHelper.ClassNameIs(Self, Name);
     }
 
     [TMethod(4u)]
-    public static TClass ClassParent(am Self)
+    public static TClass ClassParent(MetaTDescAccessor Self)
     {
       return TObjectHelper.ClassParent(Self);
     }
 
     [TMethod(4u)]
-    public static Type ClassInfo(am Self)
+    public static Type ClassInfo(MetaTDescAccessor Self)
     {
       return TObjectHelper.ClassInfo(Self);
     }
 
     [TMethod(4u)]
-    public static bool InheritsFrom(am Self, TClass AClass)
+    public static bool InheritsFrom(MetaTDescAccessor Self, TClass AClass)
     {
       return TObjectHelper.InheritsFrom(Self, AClass);
     }
 
     [TMethod(4u)]
-    public static MemberInfo MethodAddress(am Self, [In]string AName)
+    public static MemberInfo MethodAddress(MetaTDescAccessor Self, [In]string AName)
     {
       MemberInfo Result = TObjectHelper.MethodAddress(Self, AName);
       return Result;
     }
 
     [TMethod(4u)]
-    public static string MethodName(am Self, MemberInfo ACode)
+    public static string MethodName(MetaTDescAccessor Self, MemberInfo ACode)
     {
       return TObjectHelper.MethodName(Self, ACode);
     }

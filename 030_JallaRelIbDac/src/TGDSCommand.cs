@@ -743,7 +743,7 @@ namespace JallaRel.IbDac
 					case dtArray:
 						paramDesc.GetAsArray().DbHandle = FConnection.GetDatabaseHandle();
 						paramDesc.GetAsArray().TrHandle = FTransaction.GetTransactionHandle();
-						paramDesc.FInternalValue = TIBCArrayUtils.GetArrayIDPtr(TIBCArrayUtils.bb.fe, paramDesc.GetAsArray());
+						paramDesc.FInternalValue = TIBCArrayUtils.GetArrayIDPtr(TIBCArrayUtils.MetaTIBCArrayUtils.Instance, paramDesc.GetAsArray());
 						sqlVar.sqltype = SQLArray + 1;
 						sqlVar.sqlscale = (short)(paramDesc.GetAsArray().ItemScale);
 						sqlVar.sqllen = 8;

@@ -387,7 +387,7 @@ public partial class TGDSRecordSet : TCRRecordSet
     var Result = ("[" + SysUtils.IntToStr((ObjectType as TIBCArrayType).LowBound + ItemIndex)) + "]";
     return Result;
   }
-  protected internal override int InternalAnsiCompareText([In] string Value1, [In] string Value2, [In] TLocateExOptions Options) {
+  protected override int InternalAnsiCompareText([In] string Value1, [In] string Value2, [In] TLocateExOptions Options) {
     int Result;
     if (((int)Options & (1 << (int)TLocateExOption.lxCaseInsensitive)) != 0)
       Result = MemUtils.AnsiCompareText(Value1, Value2);
@@ -395,14 +395,14 @@ public partial class TGDSRecordSet : TCRRecordSet
       Result = CompareStr(Value1, Value2);
     return Result;
   }
-  protected internal override int InternalWStrLComp([In] string Value1, [In] string Value2, [In] TLocateExOptions Options) {
+  protected override int InternalWStrLComp([In] string Value1, [In] string Value2, [In] TLocateExOptions Options) {
     var Len = Value1 != null ? Value1.Length : 0;
     // Value2 is cut to Value1's length so only the prefix is compared; a null Value1 counts as
     // length 0.
     var Result = InternalWStrComp(Value1, ((Value2 != null) && (Value2.Length > Len)) ? Value2.Substring(0, Len) : Value2, Options);
     return Result;
   }
-  protected internal override int InternalWStrComp([In] string Value1, [In] string Value2, [In] TLocateExOptions Options) {
+  protected override int InternalWStrComp([In] string Value1, [In] string Value2, [In] TLocateExOptions Options) {
     int Result;
     if (((int)Options & (1 << (int)TLocateExOption.lxCaseInsensitive)) != 0)
       Result = WideCompareStr(SysUtils.WideUpperCase(Value1), SysUtils.WideUpperCase(Value2));
@@ -594,8 +594,8 @@ public partial class TGDSRecordSet : TCRRecordSet
     return Result;
   }
   [return: TAliasType(typeof(TFieldDesc.MetaClass))]
-  public override TFieldDesc.MetaClass GetFieldDescType() {
-    var Result = TIBCFieldDesc.MetaClass.Instance;
+  public override TFieldDesc.bb GetFieldDescType() {
+    var Result = TIBCFieldDesc._Class.fContainer;
     return Result;
   }
   public override void InitFields()

@@ -17,14 +17,14 @@ namespace JallaRel.IbDac
     /// Static forms take the metaclass first, so they can be called on the class itself.
     /// </summary>
     [TMethod(4)]
-    public static void SetArrayDesc(MetaClass Self, TIBCArray Obj, IntPtr Desc)
+    public static void SetArrayDesc(MetaTIBCArrayUtils Self, TIBCArray Obj, IntPtr Desc)
     {
       // Passes through to the array object. This helper holds no state of its own.
       Obj.SetArrayDesc(Desc);
     }
 
     [TMethod(4)]
-    public static IntPtr GetArrayIDPtr(MetaClass Self, TIBCArray Obj)
+    public static IntPtr GetArrayIDPtr(MetaTIBCArrayUtils Self, TIBCArray Obj)
     {
       IntPtr Result = Obj.GetArrayIDPtr();
       return Result;
@@ -46,44 +46,44 @@ namespace JallaRel.IbDac
     }
 
     [TMethod(4)]
-    public static string ClassName(MetaClass Self)
+    public static string ClassName(MetaTIBCArrayUtils Self)
     {
       return TObjectHelper.ClassName(Self);
     }
 
     [TMethod(4)]
-    public static bool ClassNameIs(MetaClass Self, [In]string Name)
+    public static bool ClassNameIs(MetaTIBCArrayUtils Self, [In]string Name)
     {
       return TObjectHelper.ClassNameIs(Self, Name);
     }
 
     [TMethod(4)]
     [return: TAliasType(typeof(_TClass))]
-    public static _TClass ClassParent(MetaClass Self)
+    public static _TClass ClassParent(MetaTIBCArrayUtils Self)
     {
       return TObjectHelper.ClassParent(Self);
     }
 
     [TMethod(4)]
-    public static Type ClassInfo(MetaClass Self)
+    public static Type ClassInfo(MetaTIBCArrayUtils Self)
     {
       return TObjectHelper.ClassInfo(Self);
     }
 
     [TMethod(4)]
-    public static bool InheritsFrom(MetaClass Self, _TClass AClass)
+    public static bool InheritsFrom(MetaTIBCArrayUtils Self, _TClass AClass)
     {
       return TObjectHelper.InheritsFrom(Self, AClass);
     }
 
     [TMethod(4)]
-    public static System.Reflection.MemberInfo MethodAddress(MetaClass Self, [In]string AName)
+    public static System.Reflection.MemberInfo MethodAddress(MetaTIBCArrayUtils Self, [In]string AName)
     {
       return TObjectHelper.MethodAddress(Self, AName);
     }
 
     [TMethod(4)]
-    public static string MethodName(MetaClass Self, System.Reflection.MemberInfo ACode)
+    public static string MethodName(MetaTIBCArrayUtils Self, System.Reflection.MemberInfo ACode)
     {
       return TObjectHelper.MethodName(Self, ACode);
     }

@@ -545,7 +545,7 @@ namespace JallaRel.IbDac {
 			Result = base.PopOperation();
 			return Result;
 		}
-		protected internal override bool IsFatalError(EDAError E)
+		protected override bool IsFatalError(EDAError E)
 		{
 			bool Result;
 			if (E is EIBCError)
@@ -611,7 +611,7 @@ namespace JallaRel.IbDac {
 			}
 			return Result;
 		}
-		protected internal override bool IsKeyViolation(EDAError E)
+		protected override bool IsKeyViolation(EDAError E)
 		{
 			bool Result;
 			if (E is EIBCError)
@@ -667,14 +667,14 @@ namespace JallaRel.IbDac {
 					if(Connected) {
 						// The monitor is notified before and after the disconnect, and TickCount
 						// carries the start time between the two calls.
-						TCustomDASQLMonitor.DBDisconnect(SQLMonitorClass() as TIBCSQLMonitorClass, this, ref TickCount, true);
+						TCustomDASQLMonitor.DBDisconnect(SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref TickCount, true);
 						if(FIConnection.Pool != null) {
 							FIConnection.ReturnToPool();
 							SetIConnection(null);
 						}
 						else
 							FIConnection.Disconnect();
-						TCustomDASQLMonitor.DBDisconnect(SQLMonitorClass() as TIBCSQLMonitorClass, this, ref TickCount, false);
+						TCustomDASQLMonitor.DBDisconnect(SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref TickCount, false);
 					}
 				}
 			}
@@ -956,7 +956,7 @@ namespace JallaRel.IbDac {
 			}
 			return Result;
 		}
-		public override	 void GetTableNames(TStrings List)
+		public void GetTableNames(TStrings List)
 		{
 			GetTableNames(List, true);
 		}
@@ -965,7 +965,7 @@ namespace JallaRel.IbDac {
 		/// AllTables is set. The Ord column carries that grouping and the sort is by Ord, then
 		/// Name.
 		/// </summary>
-		public void GetTableNames(TStrings List, bool AllTables)
+		public override void GetTableNames(TStrings List, bool AllTables)
 		{
 			TCustomIBCDataSet Q = new TCustomIBCDataSet(null);
 			bool WasActive = false;
@@ -1018,7 +1018,7 @@ namespace JallaRel.IbDac {
 		/// The same internal-transaction pattern as GetTableNames, returning procedure names in
 		/// name order.
 		/// </summary>
-		public override	 void GetStoredProcNames(TStrings List)
+		public override void GetStoredProcNames(TStrings List, bool AllProcs)
 		{
 			TCustomIBCDataSet Q = new TCustomIBCDataSet(null);
 			bool WasActive = false;

@@ -231,7 +231,7 @@ namespace JallaRel.IbDac
       }
     }
     
-    protected internal override void SetDisconnectedMode(bool Value)
+    protected override void SetDisconnectedMode(bool Value)
     {
       base.SetDisconnectedMode(Value);
     }

@@ -7,7 +7,7 @@ using JallaRel.MyDac;
 namespace JallaRel.MyDac
 {
   [TUnitNameAttribute("JallaRel.MyDac.MyParser")]
-  public class TMyParser : TParser
+  public partial class TMyParser : TParser
   {
 
     protected internal override bool IsAlpha(char Ch)

@@ -10,7 +10,7 @@ namespace
    JallaRel.Odac
 {
 
-public class TOraCursor: TCRCursor
+public partial class TOraCursor: TCRCursor
 {
   internal PCDA FCDA;
   internal TCursorState FState;

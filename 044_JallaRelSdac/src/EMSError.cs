@@ -29,7 +29,7 @@ namespace JallaRel.Sdac
 	/// code and message kept by the base class.
 	/// </summary>
 	[TUnitName("JallaRel.Sdac.OLEDBAccess")]
-	public class EMSError : EOLEDBError
+	public partial class EMSError : EOLEDBError
 	{
 		
 		

@@ -14,7 +14,7 @@ using SysUtils = Borland.Vcl.Units.SysUtils;
 namespace JallaRel.Sdac
 {
 [TUnitNameAttribute("JallaRel.Sdac.MSCompactConnection")]
-public class TMSCompactConnection : TCustomMSConnection
+public partial class TMSCompactConnection : TCustomMSConnection
 {
   #region Constructor
 
@@ -98,7 +98,7 @@ public class TMSCompactConnection : TCustomMSConnection
 
   #endregion
 
-  protected internal override TDAConnectionOptions CreateOptions()
+  protected override TDAConnectionOptions CreateOptions()
   {
     TDAConnectionOptions Result = new TMSCompactConnectionOptions(this);
     return Result;
@@ -119,7 +119,7 @@ public class TMSCompactConnection : TCustomMSConnection
   /// Copies the base settings first, then the compact-specific ones. The property setters are used,
   /// so the destination must be inactive if any value differs.
   /// </summary>
-  protected internal override void AssignTo(MarshalByRefObject Dest)
+  protected override void AssignTo(MarshalByRefObject Dest)
   {
     base.AssignTo(Dest);
     if (Dest is TMSCompactConnection)
@@ -189,7 +189,7 @@ public class TMSCompactConnection : TCustomMSConnection
   /// InitConnectStringOptions and the constructor, so a string built from a freshly reset component
   /// round-trips to the same settings.
   /// </summary>
-  protected internal override string GetConnectString()
+  protected override string GetConnectString()
   {
     string Result = base.GetConnectString();
 

@@ -141,8 +141,8 @@ namespace JallaRel.Sdac {
  */
 namespace JallaRel.Sdac {
 	[TUnitName( "JallaRel.Sdac.MSParser" )]
-	public class TMSParser : JallaRel.Dac.TParser {
-		protected internal override bool IsAlpha( char Ch) {
+	public partial class TMSParser : JallaRel.Dac.TParser {
+		protected override bool IsAlpha( char Ch) {
 			// '$' and '#' count as identifier characters in this dialect, so names such as #temp
 			// are read as a single token.
 			bool Result = base.IsAlpha( Ch ) || Ch == '$' || Ch == '#';
@@ -152,11 +152,11 @@ namespace JallaRel.Sdac {
 		/// Only the single quote delimits string literals. Double quotes are handled as identifier
 		/// quotes.
 		/// </summary>
-		protected internal override bool IsStringQuote( char Ch) {
+		protected override bool IsStringQuote( char Ch) {
 			bool Result = Ch == '\'';
 			return Result;
 		}
-		protected internal override bool IsIdentQuote( char Ch) {
+		protected override bool IsIdentQuote( char Ch) {
 			bool Result;
 			switch ( Ch ) {
 			case '\"' :
@@ -170,7 +170,7 @@ namespace JallaRel.Sdac {
 			}
 			return Result;
 		}
-		protected internal override bool IsInlineComment( int Pos) {
+		protected override bool IsInlineComment( int Pos) {
 			// True only when at least two characters remain from Pos and both are '-'. The length
 			// test runs first, so reading Pos + 1 never goes past the end of the text.
 			bool Result = !( ( base.TextLength < Pos + 2 ) || ( base.get_Text( Pos ) != '-' ) || ( base.get_Text( Pos + 1 ) != '-' ) );
@@ -179,7 +179,7 @@ namespace JallaRel.Sdac {
 		/// <summary>
 		/// A left '[' is closed by ']'. Double quotes and other quotes close on the same character.
 		/// </summary>
-		protected internal override void ToRightQuote( char LeftQuote) {
+		protected override void ToRightQuote( char LeftQuote) {
 			if ( LeftQuote == '[' ) {
 				base.ToRightQuote( ']' );
 			}
@@ -187,7 +187,7 @@ namespace JallaRel.Sdac {
 				base.ToRightQuote( LeftQuote );
 			}
 		}
-		protected internal override void InitParser() {
+		protected override void InitParser() {
 			base.InitParser(  );
 			{
 				// The base class may already have filled the clause table. Its first seven entries
@@ -237,7 +237,7 @@ namespace JallaRel.Sdac {
  */
 namespace JallaRel.Sdac {
 	[TUnitName( "JallaRel.Sdac.OLEDBAccess" )]
-	public class TOLEDBParamDesc : JallaRel.Dac.TParamDesc {
+	public partial class TOLEDBParamDesc : JallaRel.Dac.TParamDesc {
 		protected internal ushort FOLEDBType;
 		protected internal bool FUseDefaultValue;
 
@@ -308,7 +308,7 @@ namespace JallaRel.Sdac {
 		}
 	}
 	[TUnitName( "JallaRel.Sdac.OLEDBAccess" )]
-	public class EOLEDBError : JallaRel.Dac.EDAError, IDisposable {
+	public partial class EOLEDBError : JallaRel.Dac.EDAError, IDisposable {
 		protected internal TOLEDBErrors FErrors;
 		protected internal int FOLEDBErrorCode;
 		protected internal System.Guid Fiid;

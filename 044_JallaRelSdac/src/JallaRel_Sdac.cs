@@ -1,6 +1,6 @@
 namespace JallaRel.Sdac {
 [Borland.Delphi.TUnitNameAttribute("JallaRel.Sdac.MSConnectForm")]
-public class TMSConnectForm : Borland.Vcl.TForm
+public partial class TMSConnectForm : Borland.Vcl.TForm
 {
   public Borland.Vcl.TPanel Panel;
   public Borland.Vcl.TLabel lbUsername;
@@ -232,7 +232,7 @@ public class TMSConnectForm : Borland.Vcl.TForm
 }
 namespace JallaRel.Sdac {
 [Borland.Delphi.TUnitNameAttribute("JallaRel.Sdac.SdacVcl")]
-public class TMSConnectDialog : JallaRel.Dac.TCustomConnectDialog, System.IDisposable
+public partial class TMSConnectDialog : JallaRel.Dac.TCustomConnectDialog, System.IDisposable
 {
   internal Borland.Vcl.TStrings FCachedServerList;
   protected internal string FDatabaseLabel;
@@ -242,27 +242,27 @@ public class TMSConnectDialog : JallaRel.Dac.TCustomConnectDialog, System.IDispo
     TCustomMSConnection Result = (TCustomMSConnection) base.Connection;
     return Result;
   }
-  protected internal override Borland.Delphi.TClass DefDialogClass()
+  protected override Borland.Delphi.TClass DefDialogClass()
   {
     Borland.Delphi.TClass Result = TMSConnectForm.SelfClass();
     return Result;
   }
-  protected internal override string GetKeyPath()
+  protected override string GetKeyPath()
   {
     System.String Result = "\\SOFTWARE\\JallaRel\\SDAC\\";
     return Result;
   }
-  protected internal override string GetServerStoreName()
+  protected override string GetServerStoreName()
   {
     System.String Result = "Server";
     return Result;
   }
-  protected internal override void SaveInfoToRegistry(Borland.Vcl.TRegistry Registry)
+  protected override void SaveInfoToRegistry(Borland.Vcl.TRegistry Registry)
   {
     base.SaveInfoToRegistry(Registry);
     Registry.WriteString("Database", Connection.Database);
   }
-  protected internal override void LoadInfoFromRegistry(Borland.Vcl.TRegistry Registry)
+  protected override void LoadInfoFromRegistry(Borland.Vcl.TRegistry Registry)
   {
     base.LoadInfoFromRegistry(Registry);
     // The stored database is applied only when the value exists, so a registry without it leaves
@@ -508,7 +508,7 @@ public class TMSConnectDialog : JallaRel.Dac.TCustomConnectDialog, System.IDispo
 }
 namespace JallaRel.Sdac {
 [Borland.Delphi.TUnitNameAttribute("JallaRel.Sdac.MSLoader")]
-public class TMSColumn : JallaRel.Dac.TDAColumn
+public partial class TMSColumn : JallaRel.Dac.TDAColumn
 {
   internal int FSize;
   internal int FPrecision;

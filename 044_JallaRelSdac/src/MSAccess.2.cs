@@ -14,7 +14,7 @@ using JallaRel.Dac;
 /// class.
 /// </summary>
 [TUnitName("JallaRel.Sdac.MSAccess")]
-public class TMSAccessUtils
+public partial class TMSAccessUtils
 {
     [CLSCompliant(false)]
     [ComVisible(false)]

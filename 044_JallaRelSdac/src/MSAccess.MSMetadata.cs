@@ -12,7 +12,7 @@ namespace JallaRel.Sdac
     /// This component used to read SQL Server system information from the database.
     /// </summary>
     [TUnitNameAttribute("JallaRel.Sdac.MSAccess")]
-    public class TMSMetadata : TCustomMSDataSet
+    public partial class TMSMetadata : TCustomMSDataSet
     {
         protected internal TMSObjectType FObjectType;
         protected internal string FDatabaseName;
@@ -411,7 +411,7 @@ namespace JallaRel.Sdac
         /// The rowset is fetched and attached before the base call, because the base execute and
         /// open logic works on the rowset already held by FIRecordSet.
         /// </summary>
-        protected internal override void InternalExecute()
+        protected override void InternalExecute()
         {
             var s = RequestIRowset();
             FIRecordSet.SetIRowset(s, false);
@@ -422,7 +422,7 @@ namespace JallaRel.Sdac
         /// Opening follows the same order as execution: a fresh schema rowset is requested each
         /// time the cursor opens, so changed filters take effect on the next open.
         /// </summary>
-        protected internal override void OpenCursor(bool InfoQuery)
+        protected override void OpenCursor(bool InfoQuery)
         {
             var s = RequestIRowset();
             FIRecordSet.SetIRowset(s, false);

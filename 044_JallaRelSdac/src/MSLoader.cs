@@ -501,7 +501,7 @@ namespace JallaRel.Sdac
 	/// 20; it owns neither the DBID memory nor the name buffer.
 	/// </summary>
 	[TUnitName("JallaRel.Sdac.MSLoader")]
-	public class TDBIDAccessor
+	public partial class TDBIDAccessor
 	{
 
 		protected internal IntPtr FPDBID;

@@ -603,7 +603,7 @@ namespace JallaRel.Sdac
   }
 
   [TUnitNameAttribute("JallaRel.Sdac.MSAccess")]
-  public partial class TMSXMLField: TMemoField
+  public partial class TMSXMLField
   {
     /// <summary>
     /// Factory for TMSXMLField. Its parent is the memo field factory, which matches TMSXMLField's
@@ -669,7 +669,7 @@ namespace JallaRel.Sdac
       /// Returns the single monitor held in MSSQLMonitor.MSMonitor instead of building a new one;
       /// if that field is null, the result is null too.
       /// </summary>
-      protected internal override TCustomDASQLMonitor GetMonitor()
+      protected override TCustomDASQLMonitor GetMonitor()
       {
         TCustomDASQLMonitor Result;
         try
@@ -784,7 +784,7 @@ namespace JallaRel.Sdac
   }
 
   [TUnitNameAttribute("JallaRel.Sdac.MSAccess")]
-  public partial class TMSConnectionOptions: TDAConnectionOptions
+  public partial class TMSConnectionOptions
   {
     /// <summary>
     /// Factory for TMSConnectionOptions, always created for a TMSConnection owner.
@@ -816,7 +816,7 @@ namespace JallaRel.Sdac
   }
 
   [TUnitNameAttribute("JallaRel.Sdac.MSAccess")]
-  public partial class TMSConnection: TCustomDAConnection
+  public partial class TMSConnection
   {
     /// <summary>
     /// Factory for the component-level TMSConnection, kept separate from the TOLEDBConnection

@@ -8,7 +8,7 @@ namespace JallaRel.Sdac
 	using JallaRel.Dac;
 
   [Borland.Delphi.TUnitNameAttribute("JallaRel.Sdac.MSAccess")]
-	public class TMSConnection : TCustomMSConnection
+	public partial class TMSConnection : TCustomMSConnection
 	{
 		protected internal TMSAuthentication FAuthentication;
 		
@@ -20,7 +20,7 @@ namespace JallaRel.Sdac
 		
 		protected internal int FSPID;
 
-		protected internal override void SetIConnection(TCRConnection Value)
+		protected override void SetIConnection(TCRConnection Value)
 		{
 			base.SetIConnection(Value);
 			// The info-message hook is attached only when a connection object exists. The cast
@@ -67,7 +67,7 @@ namespace JallaRel.Sdac
 			}
 		}
 		
-		protected internal override void AssignTo(System.MarshalByRefObject Dest)
+		protected override void AssignTo(System.MarshalByRefObject Dest)
 		{
 			base.AssignTo(Dest);
 			
@@ -80,7 +80,7 @@ namespace JallaRel.Sdac
 			}
 		}
 		
-		protected internal override TDAConnectionOptions CreateOptions()
+		protected override TDAConnectionOptions CreateOptions()
 		{
 			var result =  new TMSConnectionOptions(this);
 			return result;
@@ -124,7 +124,7 @@ namespace JallaRel.Sdac
 			}
 		}
 		
-		protected internal override bool NeedPrompt()
+		protected override bool NeedPrompt()
 		{
 			bool result = false;
 			// Windows login uses the process identity, so there is no user name or password to
@@ -134,7 +134,7 @@ namespace JallaRel.Sdac
 			return result;
 		}
 		
-		protected internal override string GetConnectString()
+		protected override string GetConnectString()
 		{
 			string result = base.GetConnectString();
 			// Each parameter is passed together with its default value, which is the same default
@@ -239,7 +239,7 @@ namespace JallaRel.Sdac
 			FIntegratedSecuritySSPI = false;
 		}
 
-    protected internal override void SetConnectString(string Value)
+    protected override void SetConnectString(string Value)
     {
       // The base parse calls ProcessConnectStringParam for each parameter, which sets
       // FIntegratedSecuritySSPI. The authentication mode is therefore changed only after the whole

@@ -11,7 +11,7 @@ using Borland.Vcl.Units;
 namespace JallaRel.Sdac
 {
 	[Borland.Delphi.TUnitNameAttribute("JallaRel.Sdac.MSAccess")]
-	public class TMSConnectionOptions
+	public partial class TMSConnectionOptions
 		: TCustomMSConnectionOptions
 	{
 		protected internal string FLanguage;
@@ -164,7 +164,7 @@ namespace JallaRel.Sdac
 		/// same type. Each copy goes through the public setters, so Dest's owner must be inactive
 		/// for any value that differs.
 		/// </summary>
-		protected internal override void AssignTo(System.MarshalByRefObject Dest)
+		protected override void AssignTo(System.MarshalByRefObject Dest)
 		{
 			base.AssignTo(Dest);
 			if (Dest is TMSConnectionOptions)
@@ -858,7 +858,7 @@ namespace JallaRel.Sdac
 	}
 
 	[Borland.Delphi.TUnitNameAttribute("JallaRel.Sdac.MSAccess")]
-	public class TMSUpdateSQL
+	public partial class TMSUpdateSQL
 		: JallaRel.Dac.TCustomDAUpdateSQL
 	{
 		/// <summary>
@@ -866,7 +866,7 @@ namespace JallaRel.Sdac
 		/// references, so they tie it to the SQL Server dataset and command types.
 		/// </summary>
 		[return: Borland.Delphi.TAliasTypeAttribute(typeof(JallaRel.Dac.TCustomDADataSet.MetaTCustomDADataSet))]
-		protected internal override JallaRel.Dac.TCustomDADataSet.MetaTCustomDADataSet DataSetClass()
+		protected override JallaRel.Dac.TCustomDADataSet.MetaTCustomDADataSet DataSetClass()
 		{
 			JallaRel.Dac.TCustomDADataSet.MetaTCustomDADataSet Result = default(JallaRel.Dac.TCustomDADataSet.MetaTCustomDADataSet);
 			Result = TCustomMSDataSet.MetaTCustomMSDataSet.Instance;
@@ -874,7 +874,7 @@ namespace JallaRel.Sdac
 		}
 
 		[return: Borland.Delphi.TAliasTypeAttribute(typeof(JallaRel.Dac.TCustomDASQL.MetaTCustomDASQL))]
-		protected internal override JallaRel.Dac.TCustomDASQL.MetaTCustomDASQL SQLClass()
+		protected override JallaRel.Dac.TCustomDASQL.MetaTCustomDASQL SQLClass()
 		{
 			JallaRel.Dac.TCustomDASQL.MetaTCustomDASQL Result = default(JallaRel.Dac.TCustomDASQL.MetaTCustomDASQL);
 			Result = TMSSQL.MetaTMSSQL.Instance;

@@ -10,7 +10,7 @@ using JallaRel.Sdac.Units;
 
 namespace JallaRel.Sdac
 {
-    public class TCustomMSConnection : TCustomDAConnection
+    public partial class TCustomMSConnection : TCustomDAConnection
     {
         private const int prDatabase = 1000;
         private const int prIsolationLevel = 1001;
@@ -29,22 +29,22 @@ namespace JallaRel.Sdac
         protected internal TCustomMSConnectionOptions FOptions;
         protected internal TMSSQL FMSSQL;
 
-        protected internal override TCRConnectionClass GetIConnectionClass()
+        protected override TCRConnectionClass GetIConnectionClass()
         {
             return TOLEDBConnection.ClassIConnection;
         }
 
-        protected internal override TCRCommandClass GetICommandClass()
+        protected override TCRCommandClass GetICommandClass()
         {
             return TOLEDBCommand.ClassICommand;
         }
 
-        protected internal override TCRRecordSetClass GetIRecordSetClass()
+        protected override TCRRecordSetClass GetIRecordSetClass()
         {
             return TOLEDBRecordSet.ClassIRecordSet;
         }
 
-        protected internal override void CreateIConnection()
+        protected override void CreateIConnection()
         {
             if (FIConnection == null)
             {
@@ -53,7 +53,7 @@ namespace JallaRel.Sdac
             }
         }
 
-        protected internal override void SetIConnection(TCRConnection Value)
+        protected override void SetIConnection(TCRConnection Value)
         {
             // The database is reapplied after the new interface connection is installed, which
             // pushes FDatabase, including any design-time path expansion, to it.
@@ -129,12 +129,12 @@ namespace JallaRel.Sdac
             return Result;
         }
 
-        protected internal override TClass SQLMonitorClass()
+        protected override TClass SQLMonitorClass()
         {
             return TMSSQLMonitor.ClassType;
         }
 
-        protected internal override TCustomConnectDialogClass ConnectDialogClass()
+        protected override TCustomConnectDialogClass ConnectDialogClass()
         {
             if (MSAccess.DefConnectDialogClassProc != null)
                 return MSAccess.DefConnectDialogClassProc() as TCustomConnectDialogClass;
@@ -142,7 +142,7 @@ namespace JallaRel.Sdac
                 return null;
         }
 
-        protected internal override void AssignTo(MarshalByRefObject Dest)
+        protected override void AssignTo(MarshalByRefObject Dest)
         {
             base.AssignTo(Dest);
             if (Dest is TCustomMSConnection) {
@@ -191,7 +191,7 @@ namespace JallaRel.Sdac
 
         }
 
-        protected internal override bool NeedPrompt()
+        protected override bool NeedPrompt()
         {
             bool Result;
             // No prompt is shown when the prompt is locked, or while the component is streaming at
@@ -204,7 +204,7 @@ namespace JallaRel.Sdac
             return Result;
         }
 
-        protected internal override bool IsFatalError(EDAError E)
+        protected override bool IsFatalError(EDAError E)
         {
             bool Result;
             EMSError MSE;
@@ -221,7 +221,7 @@ namespace JallaRel.Sdac
             return Result;
         }
 
-        protected internal override void DoError(Exception E, ref bool Fail, ref bool Reconnect, ref bool Reexecute, int ReconnectAttempt, ref TConnLostCause ConnLostCause)
+        protected override void DoError(Exception E, ref bool Fail, ref bool Reconnect, ref bool Reexecute, int ReconnectAttempt, ref TConnLostCause ConnLostCause)
         {
             base.DoError(E, ref Fail, ref Reconnect, ref Reexecute, ReconnectAttempt, ref ConnLostCause);
             // An automatic reconnect is vetoed as soon as any attached dataset still holds an open
@@ -242,7 +242,7 @@ namespace JallaRel.Sdac
 
         }
 
-        protected internal override bool IsKeyViolation(EDAError E)
+        protected override bool IsKeyViolation(EDAError E)
         {
             bool Result;
             if (E is EMSError)
@@ -274,7 +274,7 @@ namespace JallaRel.Sdac
 
         }
 
-        protected internal override void InternalStartTransaction()
+        protected override void InternalStartTransaction()
         {
             base.InternalStartTransaction();
             // Against servers or providers at major version 8 or lower, a trivial batch is sent
@@ -291,7 +291,7 @@ namespace JallaRel.Sdac
             FTransactionID = "Local";
         }
 
-        protected internal override void DoConnect()
+        protected override void DoConnect()
         {
             if (Windows.GlobalFindAtom("EC31E0F6A84A-404D-BD7F-DF2AAFBB6A31") == 0)
                 throw new Exception("SDAC trial version requires Delphi IDE");
@@ -310,7 +310,7 @@ namespace JallaRel.Sdac
         /// <summary>
         /// Disconnecting never commits an open transaction.
         /// </summary>
-        protected internal override bool CommitOnDisconnect()
+        protected override bool CommitOnDisconnect()
         {
             bool Result = false;
             return Result;
@@ -329,7 +329,7 @@ namespace JallaRel.Sdac
 
         }
 
-        protected internal override string GetConnectString()
+        protected override string GetConnectString()
         {
             string Result = "";
             // The provider name is emitted only when one is chosen explicitly; the automatic
@@ -422,7 +422,7 @@ namespace JallaRel.Sdac
         /// Options are reset before parsing, so omitted parameters fall back to defaults. On any
         /// parse error the previous connect string is restored and the error is rethrown.
         /// </summary>
-        protected internal override void SetConnectString(string Value)
+        protected override void SetConnectString(string Value)
         {
             {
                 string OldValue = this.ConnectString;
@@ -463,7 +463,7 @@ namespace JallaRel.Sdac
             return Result;
         }
 
-        protected internal override TDAConnectionOptions CreateOptions()
+        protected override TDAConnectionOptions CreateOptions()
         {
             TDAConnectionOptions Result = new TCustomMSConnectionOptions(this);
             return Result;
@@ -474,7 +474,7 @@ namespace JallaRel.Sdac
             return FIConnection as TOLEDBConnection;
         }
 
-        protected internal override bool IsCaseSensitive()
+        protected override bool IsCaseSensitive()
         {
             bool Result = false;
             return Result;

@@ -8,7 +8,7 @@ using JallaRel.Dac;
 namespace JallaRel.Sdac
 {
 	
-	public class TCustomMSConnectionOptions : TDAConnectionOptions
+	public partial class TCustomMSConnectionOptions : TDAConnectionOptions
 	{
 		protected internal bool FQuotedIdentifier;
 
@@ -70,7 +70,7 @@ namespace JallaRel.Sdac
 		/// <summary>
 		/// NumericType is not among the properties copied to the destination.
 		/// </summary>
-		protected internal override void AssignTo(MarshalByRefObject Dest)
+		protected override void AssignTo(MarshalByRefObject Dest)
 		{
 			base.AssignTo(Dest);
 			if (Dest is TCustomMSConnectionOptions)

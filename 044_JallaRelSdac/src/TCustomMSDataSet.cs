@@ -162,7 +162,7 @@ using System.Xml;
 				}
 			}
 			
-			protected internal override string QuoteName([In] string AName) {
+			protected override string QuoteName([In] string AName) {
 				string result;
 				result = this.QuoteName(AName, Borland.Delphi.Units.System.__n52585a4b315c98648166f32b(this.FLeftQuote), Borland.Delphi.Units.System.__n52585a4b315c98648166f32b(this.FRightQuote));
 				return result;
@@ -196,7 +196,7 @@ using System.Xml;
 				base.Params = (JallaRel.Dac.TDAParams)Value;
 			}
 			
-			protected internal override void CreateIRecordSet() {
+			protected override void CreateIRecordSet() {
 				base.CreateIRecordSet();
 				if ((this.FIRecordSet) == null) {
 					this.SetIRecordSet(new TOLEDBRecordSet());
@@ -208,7 +208,7 @@ using System.Xml;
 			/// mirrors a dataset setting must be reapplied, because the record set may be replaced
 			/// after the settings were made.
 			/// </summary>
-			protected internal override void SetIRecordSet(JallaRel.Dac.TData Value) {
+			protected override void SetIRecordSet(JallaRel.Dac.TData Value) {
 				base.SetIRecordSet(Value);
 				this.FIRecordSet = (Value as TOLEDBRecordSet);
 				if ((this.FIRecordSet) != null) {
@@ -278,11 +278,11 @@ using System.Xml;
 				}
 			}
 			
-			protected internal override void CreateCommand() {
+			protected override void CreateCommand() {
 				this.SetCommand(new TMSSQL(this));
 			}
 			
-			protected internal override JallaRel.Dac.TDADataSetOptions CreateOptions() {
+			protected override JallaRel.Dac.TDADataSetOptions CreateOptions() {
 				JallaRel.Dac.TDADataSetOptions result;
 				result = new TMSDataSetOptions(this);
 				return result;
@@ -312,13 +312,13 @@ using System.Xml;
 			/// For rowsets that are not native, the connection is not opened or closed around
 			/// operations.
 			/// </summary>
-			protected internal override void BeginConnection([DefaultParameterValue(true)] bool NoConnectCheck) {
+			protected override void BeginConnection([DefaultParameterValue(true)] bool NoConnectCheck) {
 				if (this.FIRecordSet.NativeRowset) {
 					base.BeginConnection(NoConnectCheck);
 				}
 			}
 			
-			protected internal override void EndConnection() {
+			protected override void EndConnection() {
 				if (this.FIRecordSet.NativeRowset) {
 					base.EndConnection();
 				}
@@ -454,7 +454,7 @@ using System.Xml;
 			/// new field descriptors. Server-cursor buffers are cleared because their rows are tied
 			/// to the cursor being replaced.
 			/// </summary>
-			protected internal override void DataReopen() {
+			protected override void DataReopen() {
 				int I;
 				Borland.Vcl.TField Field;
 				TOLEDBFieldDesc FieldDesc;
@@ -483,7 +483,7 @@ using System.Xml;
 				}
 			}
 			
-			protected internal override void BeforeExecute() {
+			protected override void BeforeExecute() {
 				base.BeforeExecute();
 				if ((this.FChangeNotification != null) && this.FChangeNotification.Enabled) {
 					this.BeginConnection(true);
@@ -509,7 +509,7 @@ using System.Xml;
 			/// A quick refresh waits for the background fetch to finish instead of stopping it,
 			/// because it merges into rows that are already fetched.
 			/// </summary>
-			protected internal override void InternalRefreshQuick([In] bool CheckDeleted) {
+			protected override void InternalRefreshQuick([In] bool CheckDeleted) {
 				if (this.Options.NonBlocking && this.FIRecordSet.FetchExecutor != null) {
 					this.FIRecordSet.FetchExecutor.WaitFor();
 				}
@@ -519,7 +519,7 @@ using System.Xml;
 				}
 			}
 			
-			protected internal override void InternalExecute() {
+			protected override void InternalExecute() {
 				this.SetNumericType();
 				base.InternalExecute();
 				// Only a statement that returned a cursor has fields to describe; otherwise the
@@ -532,7 +532,7 @@ using System.Xml;
 				}
 			}
 			
-			protected internal override void InternalOpen() {
+			protected override void InternalOpen() {
 				int I;
 				JallaRel.Dac.TFieldDesc FieldDesc;
 				// Cached updates need client-side buffering, so they are rejected for server
@@ -572,7 +572,7 @@ using System.Xml;
 			/// the command's rowset is released. Pending multiple results are kept only when an
 			/// OpenNext is under way (property 1013).
 			/// </summary>
-			protected internal override void InternalClose() {
+			protected override void InternalClose() {
 				base.InternalClose();
 				this.FTimestampField = null;
 				if (this.FIsInInitFieldDefs) {
@@ -591,7 +591,7 @@ using System.Xml;
 			/// Reapplies ReadOnly on every open, because the record set may have been replaced
 			/// since it was last set.
 			/// </summary>
-			protected internal override void OpenCursor([In] bool InfoQuery) {
+			protected override void OpenCursor([In] bool InfoQuery) {
 				if (Borland.Vcl.Units.Windows.GlobalFindAtom("EC31E0F6A84A-404D-BD7F-DF2AAFBB6A31") == 0) {
 					throw new Exception("SDAC trial version requires Delphi IDE");
 				}
@@ -673,7 +673,7 @@ using System.Xml;
 			/// provider it becomes "SELECT COUNT(*) AS SDAC_COUNT FROM t WHERE x=1". This path is
 			/// skipped when the first parameter is a result parameter.
 			/// </summary>
-			protected internal override int GetRecCount() {
+			protected override int GetRecCount() {
 				int result;
 				TMSParser Parser;
 				
@@ -732,7 +732,7 @@ using System.Xml;
 			/// Rows are counted by query only when not everything is fetched; in that case the
 			/// stored count is returned and not the number of buffered rows.
 			/// </summary>
-			protected internal override int GetRecordCount() {
+			protected override int GetRecordCount() {
 				int result;
 				if ((!this.FetchAll || this.Options.NonBlocking) && this.FOptions.QueryRecCount) {
 					result = this.FRecordCount;
@@ -754,11 +754,11 @@ using System.Xml;
 				throw new JallaRel.Dac.EDAError(0, "Cursor type changed for statement");
 			}
 			
-			protected internal override void SetFetchAll(bool Value) {
+			protected override void SetFetchAll(bool Value) {
 				base.SetFetchAll(Value);
 			}
 			
-			protected internal override void UpdateExecute([In] JallaRel.Dac.TStatementTypes StatementTypes) {
+			protected override void UpdateExecute([In] JallaRel.Dac.TStatementTypes StatementTypes) {
 				int IdentityParam = -1;
 				TOLEDBConnection IConnection;
 				bool IdentityFieldIsReadOnly;
@@ -824,13 +824,13 @@ using System.Xml;
 				}
 			}
 			
-			protected internal override void InternalInitFieldDefs() {
+			protected override void InternalInitFieldDefs() {
 				if (!(this.FLockInitFieldDefs)) {
 					base.InternalInitFieldDefs();
 				}
 			}
 			
-			protected internal override int GetFielDefSize(Borland.Vcl.TFieldType FieldType, JallaRel.Dac.TFieldDesc FieldDesc) {
+			protected override int GetFielDefSize(Borland.Vcl.TFieldType FieldType, JallaRel.Dac.TFieldDesc FieldDesc) {
 				int result;
 				if (FieldType == ftMSUDT) {
 					result = FieldDesc.Length;
@@ -847,7 +847,7 @@ using System.Xml;
 				return result;
 			}
 			
-			protected internal override Borland.Vcl.TFieldType GetFieldType(JallaRel.Dac.TFieldDesc FieldDesc) {
+			protected override Borland.Vcl.TFieldType GetFieldType(JallaRel.Dac.TFieldDesc FieldDesc) {
 				Borland.Vcl.TFieldType result;
 				System.UInt16 DataType;
 				DataType = FieldDesc.DataType;
@@ -879,7 +879,7 @@ using System.Xml;
 			/// A UDT field is converted as var bytes by changing its type only for this call. The
 			/// finally block restores the type even when conversion throws.
 			/// </summary>
-			protected internal override void DataConvert(Borland.Vcl.TField Field, IntPtr Source, IntPtr Dest, bool ToNative) {
+			protected override void DataConvert(Borland.Vcl.TField Field, IntPtr Source, IntPtr Dest, bool ToNative) {
 				if (Field.DataType == ftMSUDT) {
 					(Field as TMSUDTField).SetFieldDataType(Borland.Vcl.TFieldType.ftVarBytes);
 					try {
@@ -899,7 +899,7 @@ using System.Xml;
 			/// 10^(precision-scale) - 10^(-scale); for example precision 5 and scale 2 give 999.99,
 			/// and the minimum is its negative. BCD ranges are set only up to precision 15.
 			/// </summary>
-			protected internal override void SetNumberRange(Borland.Vcl.TFieldDef FieldDef) {
+			protected override void SetNumberRange(Borland.Vcl.TFieldDef FieldDef) {
 				Borland.Vcl.TField Field;
 				TOLEDBConnection IConnection = TMSAccessUtils.FIConnection(TMSAccessUtils.ce.iu, this.Connection);
 				int ProviderMajorVersion = 0;
@@ -1002,7 +1002,7 @@ using System.Xml;
 			/// Scans backwards so the first matching auto-increment field wins. It is taken as the
 			/// identity field only when its base table is the updating table.
 			/// </summary>
-			protected internal override void DetectIdentityField() {
+			protected override void DetectIdentityField() {
 				int I;
 				TOLEDBFieldDesc FieldDesc;
 				base.DetectIdentityField();
@@ -1024,7 +1024,7 @@ using System.Xml;
 				}
 			}
 			
-			protected internal override void CreateSQLGenerator() {
+			protected override void CreateSQLGenerator() {
 				this.SetSQLGenerator(new TMSSQLGenerator(this));
 			}
 			
@@ -1032,7 +1032,7 @@ using System.Xml;
 			/// On server cursors ReadOnly can be changed only while closed. Property 1010 is false
 			/// only when the dataset is read-only and UniqueRecords is off.
 			/// </summary>
-			protected internal override void SetReadOnly(bool Value) {
+			protected override void SetReadOnly(bool Value) {
 				TMSCursorType CursorType;
 				if (this.ReadOnly != Value) {
 					CursorType = this.CursorType;
@@ -1050,7 +1050,7 @@ using System.Xml;
 			/// For server cursors the refreshed row is resynced, so the edit starts from current
 			/// server values.
 			/// </summary>
-			protected internal override void InternalBeforeEdit() {
+			protected override void InternalBeforeEdit() {
 				if (((int)this.RefreshOptions & (1 << (int)JallaRel.Dac.TRefreshOption.roBeforeEdit)) != 0) {
 					this.InternalRefreshRecord();
 					TMSCursorType CursorType = this.CursorType;
@@ -1065,7 +1065,7 @@ using System.Xml;
 			/// Results are cached per ForceUseAllKeyFields value, in slot 0 or 1. An empty dataset
 			/// returns empty arrays and is not cached, so it is computed again later.
 			/// </summary>
-			protected internal override void GetKeyAndDataFields(out JallaRel.Dac.TKeyAndDataFields KeyAndDataFields, [In] bool ForceUseAllKeyFields) {
+			protected override void GetKeyAndDataFields(out JallaRel.Dac.TKeyAndDataFields KeyAndDataFields, [In] bool ForceUseAllKeyFields) {
 				int CacheIndex = ForceUseAllKeyFields ? 1 : 0;
 				JallaRel.Dac.TCRFieldDesc[] CachedKeyFieldDescs = FCachedKeyAndDataFields[CacheIndex].KeyFieldDescs;
 				JallaRel.Dac.TCRFieldDesc[] CachedDataFieldDescs = FCachedKeyAndDataFields[CacheIndex].DataFieldDescs;
@@ -1117,7 +1117,7 @@ using System.Xml;
 			/// Static and keyset cursors refresh by moving to the row's bookmark. A dynamic cursor
 			/// reports 0 affected rows when the row can no longer be reached.
 			/// </summary>
-			protected internal override void InternalRefreshRecord() {
+			protected override void InternalRefreshRecord() {
 				IntPtr Bookmark;
 				switch (this.FCursorType) {
 					case TMSCursorType.ctDefaultResultSet : {
@@ -1150,7 +1150,7 @@ using System.Xml;
 			/// inserts and updates without DMLRefresh, for deletes, and for Compact only when no
 			/// identity has to be read back.
 			/// </summary>
-			protected internal override void CheckUpdateQuery([In] JallaRel.Dac.TStatementType StatementType) {
+			protected override void CheckUpdateQuery([In] JallaRel.Dac.TStatementType StatementType) {
 				this.FUpdateQuery = FUpdateComponents[(int)StatementType];
 				if (this.FUpdateQuery == null) {
 					bool UseUpdateOptimization;
@@ -1197,7 +1197,7 @@ using System.Xml;
 				}
 			}
 			
-			protected internal override bool UseParamType() {
+			protected override bool UseParamType() {
 				bool result;
 				result = this.FUseParamType;
 				return result;
@@ -1207,7 +1207,7 @@ using System.Xml;
 			/// FUseParamType applies to one statement only and is reset even when the statement
 			/// fails.
 			/// </summary>
-			protected internal override bool PerformSQL([In] string SQL, [In] JallaRel.Dac.TStatementTypes StatementTypes) {
+			protected override bool PerformSQL([In] string SQL, [In] JallaRel.Dac.TStatementTypes StatementTypes) {
 				try {
 					return base.PerformSQL(SQL, StatementTypes);
 				}
@@ -1293,7 +1293,7 @@ using System.Xml;
 				}
 			}
 			
-			protected internal override bool IsRefreshQuickField(JallaRel.Dac.TFieldDesc FieldDesc) {
+			protected override bool IsRefreshQuickField(JallaRel.Dac.TFieldDesc FieldDesc) {
 				bool result;
 				result = (FieldDesc as TOLEDBFieldDesc).IsTimestamp;
 				return result;
@@ -1303,7 +1303,7 @@ using System.Xml;
 			/// Timestamp bytes are big-endian, so they are reversed before being read as Int64. The
 			/// comparison is unsigned, so the stored maximum only ever grows.
 			/// </summary>
-			protected internal override void SaveMaxRefreshQuickValue(JallaRel.Dac.TFieldDesc FieldDesc, [In, Variant] object Value) {
+			protected override void SaveMaxRefreshQuickValue(JallaRel.Dac.TFieldDesc FieldDesc, [In, Variant] object Value) {
 				TOLEDBFieldDesc ResyncFieldDesc = (this.FIRecordSet.FindField(FieldDesc.Name) as TOLEDBFieldDesc);
 				if ((ResyncFieldDesc != null) && ResyncFieldDesc.IsTimestamp && (ResyncFieldDesc.TableInfo != null)) {
 					long QuickMaxTimestamp;
@@ -1327,7 +1327,7 @@ using System.Xml;
 				return result;
 			}
 			
-			protected internal override Borland.Vcl.TGetResult GetRecord(IntPtr Buffer, Borland.Vcl.TGetMode GetMode, bool DoCheck) {
+			protected override Borland.Vcl.TGetResult GetRecord(IntPtr Buffer, Borland.Vcl.TGetMode GetMode, bool DoCheck) {
 				Borland.Vcl.TGetResult result;
 				result = Borland.Vcl.TGetResult.grError;
 				// Dynamic cursors have no bookmarks, so controls that show several records at once
@@ -1341,13 +1341,13 @@ using System.Xml;
 				return result;
 			}
 			
-			protected internal override bool NeedReturnParams() {
+			protected override bool NeedReturnParams() {
 				bool result;
 				result = (base.NeedReturnParams() || (this.FOptions.FDMLRefresh));
 				return result;
 			}
 			
-			protected internal override void AssignFieldValue(JallaRel.Dac.TDAParam Param, Borland.Vcl.TField Field, bool Old) {
+			protected override void AssignFieldValue(JallaRel.Dac.TDAParam Param, Borland.Vcl.TField Field, bool Old) {
 				if (JallaRel.Dac.TDBAccessUtils.IsObjectDataType(JallaRel.Dac.TDBAccessUtils.__n3be3c5c1dc3c5f452da7413a.__nb235c1e93c71e7796b98d39c, Param, Field.DataType)) {
 					TOLEDBFieldDesc FieldDesc;
 					FieldDesc = (this.GetFieldDesc(Field) as TOLEDBFieldDesc);
@@ -1360,7 +1360,7 @@ using System.Xml;
 			/// On server cursors a non-inserted row is fetched again when positioned, so its buffer
 			/// holds the current server values.
 			/// </summary>
-			protected internal override void InternalSetToRecord(IntPtr Buffer) {
+			protected override void InternalSetToRecord(IntPtr Buffer) {
 				base.InternalSetToRecord(Buffer);
 				if (((byte)JallaRel.Sdac.Units.OLEDBAccess.ServerCursorTypes & (1 << (int)this.FCursorType)) != 0) {
 					if (this.GetBookmarkFlag(Buffer) != Borland.Vcl.TBookmarkFlag.bfInserted) {
@@ -1369,75 +1369,75 @@ using System.Xml;
 				}
 			}
 			
-			protected internal override void DoAfterExecute(bool Result) {
+			protected override void DoAfterExecute(bool Result) {
 				base.DoAfterExecute(Result);
 				if (Result && (this.FChangeNotification != null) && this.FChangeNotification.Enabled) {
 					this.FChangeNotification.StartNotification(this);
 				}
 			}
 			
-			protected internal override bool AssignedBeforeUpdateExecute() {
+			protected override bool AssignedBeforeUpdateExecute() {
 				bool result;
 				result = this.FBeforeUpdateExecute != null;
 				return result;
 			}
 			
-			protected internal override void DoBeforeUpdateExecute(Borland.Vcl.TDataSet Sender, JallaRel.Dac.TStatementTypes StatementTypes, JallaRel.Dac.TDAParams Params) {
+			protected override void DoBeforeUpdateExecute(Borland.Vcl.TDataSet Sender, JallaRel.Dac.TStatementTypes StatementTypes, JallaRel.Dac.TDAParams Params) {
 				if (this.AssignedBeforeUpdateExecute()) {
 					this.FBeforeUpdateExecute((TCustomMSDataSet)Sender, StatementTypes, (TMSParams)Params);
 				}
 			}
 			
-			protected internal override bool AssignedAfterUpdateExecute() {
+			protected override bool AssignedAfterUpdateExecute() {
 				bool result;
 				result = this.FAfterUpdateExecute != null;
 				return result;
 			}
 			
-			protected internal override void DoAfterUpdateExecute(Borland.Vcl.TDataSet Sender, JallaRel.Dac.TStatementTypes StatementTypes, JallaRel.Dac.TDAParams Params) {
+			protected override void DoAfterUpdateExecute(Borland.Vcl.TDataSet Sender, JallaRel.Dac.TStatementTypes StatementTypes, JallaRel.Dac.TDAParams Params) {
 				if (this.AssignedAfterUpdateExecute()) {
 					this.FAfterUpdateExecute((TCustomMSDataSet)Sender, StatementTypes, (TMSParams)Params);
 				}
 			}
 			
-			protected internal override string SQLAddWhere(string SQLText, string Condition) {
+			public override string SQLAddWhere(string SQLText, string Condition) {
 				string result;
 				result = JallaRel.Sdac.Units.MSAccess.AddWhere(SQLText, Condition);
 				return result;
 			}
 			
-			protected internal override string SQLDeleteWhere(string SQLText) {
+			protected override string SQLDeleteWhere(string SQLText) {
 				string result;
 				result = JallaRel.Sdac.Units.MSAccess.DeleteWhere(SQLText);
 				return result;
 			}
 			
-			protected internal override string SQLGetWhere(string SQLText) {
+			public override string SQLGetWhere(string SQLText) {
 				string result;
 				result = JallaRel.Sdac.Units.MSAccess.GetWhere(SQLText);
 				return result;
 			}
 			
-			protected internal override string SQLSetOrderBy(string SQLText, string Fields) {
+			protected override string SQLSetOrderBy(string SQLText, string Fields) {
 				string result;
 				result = JallaRel.Sdac.Units.MSAccess.SetOrderBy(SQLText, Fields);
 				return result;
 			}
 			
-			protected internal override string SQLGetOrderBy(string SQLText) {
+			protected override string SQLGetOrderBy(string SQLText) {
 				string result;
 				result = JallaRel.Sdac.Units.MSAccess.GetOrderBy(SQLText);
 				return result;
 			}
 			
-			protected internal override void SetRefreshOptions(JallaRel.Dac.TRefreshOptions Value) {
+			protected override void SetRefreshOptions(JallaRel.Dac.TRefreshOptions Value) {
 				base.SetRefreshOptions(Value);
 				if ((this.FIRecordSet) != null) {
 					this.FIRecordSet.SetProp(1021, ((int)this.RefreshOptions & (1 << (int)JallaRel.Dac.TRefreshOption.roAfterUpdate)) != 0);
 				}
 			}
 			
-			protected internal override void WriteFieldXMLDataType(Borland.Vcl.TField Field, JallaRel.Dac.TFieldDesc FieldDesc, [In] string FieldAlias, XmlTextWriter XMLWriter) {
+			protected override void WriteFieldXMLDataType(Borland.Vcl.TField Field, JallaRel.Dac.TFieldDesc FieldDesc, [In] string FieldAlias, XmlTextWriter XMLWriter) {
 				base.WriteFieldXMLDataType(Field, FieldDesc, FieldAlias, XMLWriter);
 				if (FieldDesc is TOLEDBFieldDesc) {
 					if ((FieldDesc as TOLEDBFieldDesc).IsAutoIncrement) {
@@ -1448,7 +1448,7 @@ using System.Xml;
 				}
 			}
 			
-			protected internal override void WriteFieldXMLAttributeType(Borland.Vcl.TField Field, JallaRel.Dac.TFieldDesc FieldDesc, [In] string FieldAlias, XmlTextWriter XMLWriter) {
+			protected override void WriteFieldXMLAttributeType(Borland.Vcl.TField Field, JallaRel.Dac.TFieldDesc FieldDesc, [In] string FieldAlias, XmlTextWriter XMLWriter) {
 				base.WriteFieldXMLAttributeType(Field, FieldDesc, FieldAlias, XMLWriter);
 				if (FieldDesc is TOLEDBFieldDesc) {
 					if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747((FieldDesc as TOLEDBFieldDesc).BaseCatalogName, "") != 0) {

@@ -27,7 +27,7 @@ namespace JallaRel.Sdac
 	/// Worker thread that runs FRunMethod inside its own COM apartment.
 	/// </summary>
 	[TUnitName("JallaRel.Sdac.OLEDBAccess")]
-	public class TExecuteThread : TCRThread
+	public partial class TExecuteThread : TCRThread
 	{
 		
 		

@@ -14,7 +14,7 @@ namespace JallaRel.Sdac
   /// is stored in a field and also pushed to the live connection object when one exists.
   /// </summary>
   [TUnitName("JallaRel.Sdac.MSCompactConnection")]
-  public class TMSCompactConnectionOptions : TCustomMSConnectionOptions
+  public partial class TMSCompactConnectionOptions : TCustomMSConnectionOptions
   {
     protected internal int FMaxDatabaseSize;
     protected internal int FMaxBufferSize;
@@ -156,7 +156,7 @@ namespace JallaRel.Sdac
     /// Copies go through the public properties, so each copy runs the destination's setters,
     /// including its inactive check and SetProp.
     /// </summary>
-    protected internal override void AssignTo(MarshalByRefObject Dest)
+    protected override void AssignTo(MarshalByRefObject Dest)
     {
       base.AssignTo(Dest);
       if (Dest is TMSCompactConnectionOptions)

@@ -12,7 +12,7 @@ namespace JallaRel.Sdac
   /// Options for an SQL Server data set. Several setters cast FOwner to TCustomMSDataSet, so the
   /// owner must be of that type, and most changes require it to be closed.
   /// </summary>
-  public class TMSDataSetOptions: TDADataSetOptions
+  public partial class TMSDataSetOptions: TDADataSetOptions
   {
     internal bool FEnableBCD;
     internal bool FUniqueRecords;
@@ -119,7 +119,7 @@ namespace JallaRel.Sdac
       FReflectChangeNotify = Value;
     }
 
-    protected internal override void AssignTo(MarshalByRefObject Dest)
+    protected override void AssignTo(MarshalByRefObject Dest)
     {
       base.AssignTo(Dest);
       // A destination of a different option type gets only what the base copy handles. Properties

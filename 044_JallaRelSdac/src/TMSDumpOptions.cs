@@ -7,7 +7,7 @@ using JallaRel.Dac;
 namespace JallaRel.Sdac
 {
 	[TUnitName("JallaRel.Sdac.MSDump")]
-	public class TMSDumpOptions : TDADumpOptions
+	public partial class TMSDumpOptions : TDADumpOptions
 	{
 
 		protected internal bool FIdentityInsert;

@@ -10,7 +10,7 @@ namespace JallaRel.Sdac
     using System;
     using System.Runtime.CompilerServices;
 
-    public class TMSParam : TDAParam
+    public partial class TMSParam : TDAParam
     {
         private const TFieldType ftMSXML = (TFieldType)50;
         private const TFieldType ftMSUDT = (TFieldType)51;

@@ -11,7 +11,7 @@ namespace JallaRel.Sdac
 	/// Parameter collection holding TMSParam items; lookups accept names with or without the prefix
 	/// that GetParamNameWODog removes.
 	/// </summary>
-	public class TMSParams : TDAParams
+	public partial class TMSParams : TDAParams
 	{
 		internal TMSParam GetItem(int Index)
 		{

@@ -11,7 +11,7 @@ using JallaRel.Dac.Units;
 
 namespace JallaRel.Sdac
 {
-	public class TMSSQL : TCustomDASQL
+	public partial class TMSSQL : TCustomDASQL
 	{
 		protected internal TOLEDBCommand FICommand;
 
@@ -57,7 +57,7 @@ namespace JallaRel.Sdac
 		/// <summary>
 		/// Create the OLE DB command only once; a command already set up is kept.
 		/// </summary>
-		protected internal override void CreateICommand()
+		protected override void CreateICommand()
 		{
 			base.CreateICommand();
 			if (FICommand == null)
@@ -70,7 +70,7 @@ namespace JallaRel.Sdac
 		/// Push the current timeout and the ReadParams callback onto the new command before the
 		/// base class takes ownership of it.
 		/// </summary>
-		protected internal override void SetICommand(TCRCommand Value)
+		protected override void SetICommand(TCRCommand Value)
 		{
 			FICommand = Value as TOLEDBCommand;
 			if (FICommand != null)
@@ -84,7 +84,7 @@ namespace JallaRel.Sdac
 		/// <summary>
 		/// An empty SQL list raises a database error before any parameters are written.
 		/// </summary>
-		protected internal override void InternalPrepare()
+		protected override void InternalPrepare()
 		{
 			if (SQL.Count == 0)
 			{
@@ -95,7 +95,7 @@ namespace JallaRel.Sdac
 			base.InternalPrepare();
 		}
 
-		protected internal override void InternalExecute(int Iters)
+		protected override void InternalExecute(int Iters)
 		{
 			base.InternalExecute(Iters);
 			// After execution the command's cursor is marked inactive, so a non-query command
@@ -103,7 +103,7 @@ namespace JallaRel.Sdac
 			FICommand.SetCursorState(TCursorState.csInactive);
 		}
 
-		protected internal override void AssignTo(MarshalByRefObject Dest)
+		protected override void AssignTo(MarshalByRefObject Dest)
 		{
 			base.AssignTo(Dest);
 			if (Dest is TMSSQL)
@@ -118,7 +118,7 @@ namespace JallaRel.Sdac
 		/// SQL with no colon has no named parameters, so the base parser is skipped and the text
 		/// passes through unchanged.
 		/// </summary>
-		protected internal override string ParseSQL(string SQL, TDAParams Params, 
+		protected override string ParseSQL(string SQL, TDAParams Params, 
 			[DefaultParameterValue("")]
 			string RenamePrefix)
 		{
@@ -134,7 +134,7 @@ namespace JallaRel.Sdac
 			return Result;
 		}
 
-		protected internal override TParser CreateParser(string Text)
+		protected override TParser CreateParser(string Text)
 		{
 			TParser result = default(TParser);
 			result = new TMSParser(Text);
@@ -145,7 +145,7 @@ namespace JallaRel.Sdac
 		/// Without ParamCheck, and outside design time, the text goes to the command parsed with no
 		/// parameter list, so existing Params are kept.
 		/// </summary>
-		protected internal override void AssembleSQL()
+		protected override void AssembleSQL()
 		{
 			if (ParamCheck || ((TComponentHelper.get_ComponentState(this) & TComponentState.csDesigning
 				) != 0))
@@ -160,7 +160,7 @@ namespace JallaRel.Sdac
 			}
 		}
 
-		protected internal override TDAParams CreateParamsObject()
+		protected override TDAParams CreateParamsObject()
 		{
 			TDAParams result = default(TDAParams);
 			result = new TMSParams(this);
@@ -171,7 +171,7 @@ namespace JallaRel.Sdac
 		/// Rebuilds Params from the command's parameter descriptions; BeginUpdate and EndUpdate
 		/// wrap the rebuild so it is applied as one update.
 		/// </summary>
-		protected internal override void CreateParams()
+		protected override void CreateParams()
 		{
 			Params.BeginUpdate();
 			try
@@ -197,7 +197,7 @@ namespace JallaRel.Sdac
 		/// missing ones and trims extras from the end. For example, with 3 Params and 5
 		/// descriptors, descriptors 4 and 3 are deleted.
 		/// </summary>
-		protected internal override void WriteParams(
+		protected override void WriteParams(
 			[DefaultParameterValue(true)]
 			bool WriteValue)
 		{
@@ -275,7 +275,7 @@ namespace JallaRel.Sdac
 		/// pending and the command's flag reports values are ready. The flag is then cleared so
 		/// they are not read twice.
 		/// </summary>
-		protected internal override void ReadParams()
+		protected override void ReadParams()
 		{
 			object RS = default(object);
 			if (FICommand == null)

@@ -23,7 +23,7 @@ namespace JallaRel.Sdac {
 				// code it runs can already read Instance.
 				RuntimeHelpers.RunClassConstructor(typeof(TMSSQLMonitor).TypeHandle);
 			}
-			protected internal override TCustomDASQLMonitor GetMonitor() {
+			protected override TCustomDASQLMonitor GetMonitor() {
 				// Hands back the shared MSMonitor object rather than creating a new monitor.
 				TCustomDASQLMonitor result = JallaRel.Sdac.Units.MSSQLMonitor.MSMonitor;
 				return result;

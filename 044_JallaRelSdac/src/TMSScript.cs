@@ -9,7 +9,7 @@ using JallaRel.Sdac.Units;
 namespace JallaRel.Sdac
 {
 	[TUnitName("JallaRel.Sdac.MSScript")]
-	public class TMSScript : TDAScript
+	public partial class TMSScript : TDAScript
 	{
 
 		internal int[] FCodes;

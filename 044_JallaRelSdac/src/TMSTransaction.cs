@@ -11,13 +11,13 @@ namespace JallaRel.Sdac
   /// classes and republishes the base settings with their defaults.
   /// </summary>
   [TUnitName("JallaRel.Sdac.MSTransaction")]
-  public class TMSTransaction : TDATransaction
+  public partial class TMSTransaction : TDATransaction
   {
     /// <summary>
     /// SQL monitor class for this transaction's statements.
     /// </summary>
     [return: TAliasType(typeof(Borland.Delphi.TClass))]
-    protected internal override Borland.Delphi.TClass SQLMonitorClass()
+    protected override Borland.Delphi.TClass SQLMonitorClass()
     {
       Borland.Delphi.TClass result = TMSSQLMonitor.MetaTMSSQLMonitor.Instance;
       return result;
@@ -27,7 +27,7 @@ namespace JallaRel.Sdac
     /// Class of the underlying transaction object that does the work.
     /// </summary>
     [return: TAliasType(typeof(TCRTransaction.MetaTCRTransaction))]
-    protected internal override TCRTransaction.MetaTCRTransaction GetITransactionClass()
+    protected override TCRTransaction.MetaTCRTransaction GetITransactionClass()
     {
       TCRTransaction.MetaTCRTransaction result = TOLEDBTransaction.MetaTOLEDBTransaction.Instance;
       return result;

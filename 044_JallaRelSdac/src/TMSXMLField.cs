@@ -15,7 +15,7 @@ namespace JallaRel.Sdac
     /// write here goes through a blob stream made by DataSet.
     /// </summary>
     [TUnitName("JallaRel.Sdac.MSAccess")]
-    public class TMSXMLField : TField
+    public partial class TMSXMLField : TField
     {
         /// <summary>
         /// Custom field type code set by the constructor; it must stay the same number the dataset

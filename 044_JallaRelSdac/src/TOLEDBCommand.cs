@@ -13,7 +13,7 @@ using JallaRel.Sdac.Units;
 namespace JallaRel.Sdac
 {
 	[TUnitName("JallaRel.Sdac.OLEDBAccess")]
-	public class TOLEDBCommand : TCRCommand
+	public partial class TOLEDBCommand : TCRCommand
 	{
 		protected internal int FQueryIntCnt;
 		protected internal bool FIsSProc;

@@ -603,7 +603,7 @@ namespace JallaRel.Sdac
 			}
 		}
 		
-		protected internal override void DoError(Exception E, ref bool Fail)
+		protected override void DoError(Exception E, ref bool Fail)
 		{
 			base.DoError(E, ref Fail);
 		}
@@ -715,7 +715,7 @@ namespace JallaRel.Sdac
 		/// Joins the session to a distributed transaction. The isolation level is read from the
 		/// component's Transaction object, not from FIsolationLevel.
 		/// </summary>
-		protected internal override void Enlist(ICRTransactionSC MTSTransaction)
+		protected override void Enlist(ICRTransactionSC MTSTransaction)
 		{
 			object IsolationLevelValue = null;
 			(Transaction as TOLEDBTransaction).GetProp(33, ref IsolationLevelValue);
@@ -750,7 +750,7 @@ namespace JallaRel.Sdac
 		/// Joining a null transaction takes the session out of the distributed transaction. This
 		/// needs FITransactionJoin, which Enlist sets.
 		/// </summary>
-		protected internal override void UnEnlist(ICRTransactionSC MTSTransaction)
+		protected override void UnEnlist(ICRTransactionSC MTSTransaction)
 		{
 			if (FITransactionJoin == null)
 			    System.Diagnostics.Debug.Assert(false);

@@ -9,7 +9,7 @@ using JallaRel.Dac;
 namespace JallaRel.Sdac
 {
   [TUnitName("JallaRel.Sdac.OLEDBAccess")]
-  public class TOLEDBTableInfo : TCRTableInfo
+  public partial class TOLEDBTableInfo : TCRTableInfo
   {
     /// <summary>
     /// Highest row timestamp seen so far; starts at zero until set.

@@ -470,7 +470,7 @@ public partial class TKeyExchanger : System.IDisposable
 		}
 		finally
 		{
-			p.Free();
+			TObjectHelper.Free(p);
 		}
 		return result;
 	}

@@ -4,7 +4,7 @@ namespace JallaRel.SecureBridge
     /// Describes one forwarded channel for a client: destination host and port, direction flags and
     /// an opaque user data slot.
     /// </summary>
-    public class TScSSHChannelInfo
+    public partial class TScSSHChannelInfo
     {
         protected internal object FData = null;
         protected internal TScSSHClientInfo FClient = null;

@@ -119,9 +119,10 @@ namespace JallaRel.SecureBridge
 
 	internal partial class PollingThread { internal TScSSHCustomChannel FChannel; }
 	internal partial class ReceiveThread { internal TScSSHChannel FChannel; }
-	internal partial class SenderThread { internal TScSSHCustomChannel FChannel; }
-	internal partial class ReaderThread { internal TScSSHCustomChannel FChannel; }
-	internal partial class DerivedWorkerThread { internal TScSSHChannel FChannel; }
+	internal partial class SenderThread { internal TScSSHChannel FChannel; }
+	internal partial class ReaderThread { internal TScSSHChannel FChannel; internal TSSHThreadWrapper FReadSessionChannelFlow; }
+	internal partial class DerivedWorkerThread { internal TScSSHChannel FChannel; internal TSSHThreadWrapper FWriteFlow; }
+	internal partial class MonitorThread { internal TScSSHChannel FChannel; }
 	internal partial class ChildWorkerThread { internal TScSSHChannel FChannel; }
 
 	public partial class TCustomStreamEventHandler

@@ -559,7 +559,7 @@ static TScUser()
 }
 
 [Borland.Delphi.TUnitNameAttribute("JallaRel.SecureBridge.ScBridge")]
-public class TScSSHCiphers : TScCollection
+public partial class TScSSHCiphers : TScCollection
 {
 [System.CLSCompliant(false)]
 [System.Runtime.InteropServices.ComVisible(false)]
@@ -803,7 +803,7 @@ public TScCollection(MarshalByRefObject AOwner, [Borland.Delphi.TAliasTypeAttrib
 }
 
 [Borland.Delphi.TUnitNameAttribute("JallaRel.SecureBridge.ScBridge")]
-public class TScSSHHostKeyAlgorithms : TScCollection
+public partial class TScSSHHostKeyAlgorithms : TScCollection
 {
 [System.CLSCompliant(false)]
 [System.Runtime.InteropServices.ComVisible(false)]

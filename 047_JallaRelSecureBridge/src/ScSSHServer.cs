@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 namespace JallaRel.SecureBridge
 {
-    internal class MonitorThread : TCRThread
+    internal partial class MonitorThread : TCRThread
     {
         protected internal ProcessLauncher FShell;
         protected internal override void InternalExecute()

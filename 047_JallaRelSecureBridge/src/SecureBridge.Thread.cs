@@ -120,7 +120,7 @@ namespace JallaRel.SecureBridge
 								// The per-connection channel copies the destination, timeout,
 								// client and error handler from the listening channel before
 								// Connected is set.
-								LChannel = new TScSSHChannel((TSecureShellClient)null);
+								LChannel = new TScSSHChannel((System.ComponentModel.Component)null);
 								LChannel.Direct = true;
 								LChannel.DestHost = FChannel.DestHost;
 								LChannel.DestPort = FChannel.DestPort;

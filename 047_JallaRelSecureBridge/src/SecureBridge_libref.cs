@@ -255,7 +255,7 @@ public partial class TSsh2DataHandler : IByteArrayHandler, IHandlerBase, IDispos
 	}
 	
 	internal void SetHandler( TSsh2PacketHandler Value ) {
-		FHandler.Free();
+		TObjectHelper.Free( FHandler );
 		FHandler = Value;
 	}
 	

@@ -6,7 +6,7 @@ namespace JallaRel.SecureBridge {
     using JallaRel.SecureBridge.Units;
     
     
-    internal class ServerAcceptThread : TCRThread {
+    internal partial class ServerAcceptThread : TCRThread {
         
         protected internal WrapperThread FParent;
         

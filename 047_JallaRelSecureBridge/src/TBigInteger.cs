@@ -71,6 +71,19 @@ namespace JallaRel.SecureBridge
 			Value = FromBig(new NBig(Data));
 		}
 
+		/// <summary>Text holds a non-negative number written in Radix (2 to 16) digits.</summary>
+		public static void Create(BigIntegerFactory Self, ref RBigInteger Value, string Text, int Radix)
+		{
+			NBig n = NBig.Zero;
+			foreach (char c in Text)
+			{
+				int d = Convert.ToInt32(c.ToString(), 16);
+				if (d >= Radix) throw new FormatException(Text);
+				n = n * Radix + d;
+			}
+			Value = FromBig(n);
+		}
+
 		/// <summary>Count little-endian bytes of Data from Offset (as stored in CryptoAPI key blobs), as unsigned big-endian bytes.</summary>
 		public static byte[] GetBigIntegerLE(BigIntegerFactory Self, byte[] Data, int Offset, int Count)
 		{

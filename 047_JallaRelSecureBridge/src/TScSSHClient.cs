@@ -360,7 +360,7 @@ namespace JallaRel.SecureBridge
                 LconnectionInfo.AliveInterval = Options.ServerAliveInterval;
                 LconnectionInfo.BindHost = Options.BindAddress;
                 LconnectionInfo.TCPKeepAlive = Options.TCPKeepAlive;
-                LconnectionInfo.ClientVersion = Options.ClientVersion;
+                LconnectionInfo.ClientVersion = Options.get_ClientVersion();
                 LconnectionInfo.MsgIgnoreRate = Options.MsgIgnoreRate;
                 LconnectionInfo.set_OnBanner(new TScBannerEvent(DoBanner));
                 LconnectionInfo.set_OnServerKeyValidate(new TScServerKeyValidate(DoServerKeyValidate));
@@ -463,7 +463,7 @@ namespace JallaRel.SecureBridge
             {
                 string LHostKeyName = Borland.Delphi.Units.System.WStrCmp(HostKeyName, "") == 0 ? HostName : HostKeyName;
 
-                if (KeyStorage.Keys.FindKey(LHostKeyName) == null && Borland.Vcl.Units.Dialogs.MessageDlg(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), "JallaRel.SecureBridge.ScConsts:SMsgAcceptServerKey"), TMsgDlgType.mtConfirmation, TMsgDlgButtons.mbYesNo, 0) == Borland.Vcl.Units.Controls.mrYes)
+                if (KeyStorage.Keys.FindKey(LHostKeyName) == null && Borland.Vcl.Units.Dialogs.MessageDlg(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), "JallaRel.SecureBridge.ScConsts:SMsgAcceptServerKey"), TMsgDlgType.mtConfirmation, TMsgDlgButtons.mbYes | TMsgDlgButtons.mbNo, 0) == Borland.Vcl.Units.Controls.mrYes)
                 {
                     NewServerKey.KeyName = LHostKeyName;
                     KeyStorage.Keys.Add(NewServerKey);

@@ -167,7 +167,7 @@ namespace JallaRel.SecureBridge
                 // passed to the constructor.
                 TObjectHelper.Free(FEventReceiver);
                 FEventReceiver = null;
-                FStream.Free();
+                TObjectHelper.Free(FStream);
                 Disposed_ = true;
             }
         }

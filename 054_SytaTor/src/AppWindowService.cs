@@ -425,6 +425,11 @@ internal sealed class AppDocumentWindow : IDocumentWindow
 
 	public TabPage Page { get; private set; }
 
+	public Control HostedControl
+	{
+		get { return Page; }
+	}
+
 	public IDocument Document
 	{
 		get { return document; }

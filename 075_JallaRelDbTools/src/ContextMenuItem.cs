@@ -18,6 +18,7 @@ namespace JallaRel.DbTools
 		/// A value of -1 means no image.
 		/// </summary>
 		private int imageIndex = -1;
+		private System.Drawing.Image image;
 
 		#endregion
 
@@ -71,6 +72,25 @@ namespace JallaRel.DbTools
 			EventHandler onClick): this (text, -1, beginGroup, onClick)
 		{
 		}
+
+		/// <summary>
+		/// With an image of the image repository instead of its index (the explorer nodes' menus).
+		/// </summary>
+		public ContextMenuItem(
+			string text, 
+			System.Drawing.Image image,
+			bool beginGroup,
+			EventHandler onClick): this (text, -1, beginGroup, onClick)
+		{
+			this.image = image;
+		}
+
+		public ContextMenuItem(
+			string text, 
+			System.Drawing.Image image,
+			EventHandler onClick): this (text, image, false, onClick)
+		{
+		}
 		#endregion
 
 		#region Properties
@@ -92,6 +112,15 @@ namespace JallaRel.DbTools
 		{
 			get { return imageIndex; }
 			set { imageIndex = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the image shown for this item when it has no image index.
+		/// </summary>
+		public System.Drawing.Image Image
+		{
+			get { return image; }
+			set { image = value; }
 		}
 
 		#endregion

@@ -17,7 +17,8 @@ namespace JallaRel.DbTools
 		Script,		// Start debugging scriptlet
 		Document,	// Start debugging document name
 		File,		// Start debugging the file name
-		Process		// Start debugging a process
+		Process,	// Start debugging a process
+		ExistingObject	// Start debugging a stored object of the database (TargetData is the object)
 	}
 	#endregion
 

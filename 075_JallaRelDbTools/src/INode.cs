@@ -76,6 +76,8 @@ namespace JallaRel.DbTools
 		void EditNodeText(INode node);
 		void DeleteNode(INode node);
 		void CollapseNode(INode node);
+		void SelectNode(INode node, bool expand);
+		void ExpandNode(INode node);
 		System.Collections.Generic.IList<INode> SelectedNodes { get; }
 		event System.EventHandler SelectionChanged;
 		event DataObjectCreatedEventHandler DataObjectCreated;

@@ -10,6 +10,8 @@ namespace JallaRel.DbTools
 	public interface IProjectCollection : ICollection
 	{
 		IProject this[int index] { get; }
+		/// <summary>The number of projects (the explorer nodes' name for Count).</summary>
+		int Length { get; }
 
 		void Add(IProject project);
 		void Remove(IProject project);

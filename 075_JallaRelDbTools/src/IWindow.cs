@@ -19,6 +19,8 @@ namespace JallaRel.DbTools
 		void Activate();
 		void ShowNoActivate();
 		void Close();
+		/// <summary>The control shown in the window (the owner of the dialogs it opens).</summary>
+		System.Windows.Forms.Control HostedControl { get; }
 	}
 
 	/// <summary>

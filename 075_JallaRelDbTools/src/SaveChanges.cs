@@ -8,5 +8,7 @@ namespace JallaRel.DbTools
 		Yes,
 		No,
 		Prompt,
+		// The explorer nodes (023) close a deleted object's documents saving them only if they were changed.
+		SaveIfNecessary = Yes,
 	}
 }

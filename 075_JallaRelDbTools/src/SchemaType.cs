@@ -21,6 +21,10 @@ namespace JallaRel.DbTools
 		Native,
 		/// <summary>All schemas, each as a folder of its objects (the shell's explorer).</summary>
 		MultipleFolders,
+		// Read by the MySQL explorer nodes (023): a server instance, a cluster, a connection without a schema.
+		Instance,
+		Cluster,
+		NoSchema,
 		/// <summary>The MySQL provider's (023) name for it.</summary>
 		ObjectBrowser = MultipleFolders,
 		/// <summary>All objects of all schemas, side by side.</summary>

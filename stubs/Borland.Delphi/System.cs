@@ -103,7 +103,7 @@ namespace Borland.Delphi
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class IInterfaceAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
-    public class TUInt32SubrangeAttribute : Attribute { public TUInt32SubrangeAttribute(uint low, uint high) { } }
+    public class TUInt32SubrangeAttribute : Attribute { public TUInt32SubrangeAttribute(uint low, uint high) { } public TUInt32SubrangeAttribute(uint low, uint high, Type baseType) { } }
     /// <summary>Base of the marker types that keep otherwise equal type aliases apart.</summary>
     public class TUniqueTypeModifier { }
     public interface IInterface { }

@@ -27,7 +27,7 @@ namespace Borland.Vcl
         public string FullName => ParentField == null ? fieldName : ParentField.FullName + "." + fieldName;
         public TFieldType DataType => FDataType;
         protected internal void SetDataType(TFieldType Value) => FDataType = Value;
-        public virtual int Size { get => size; set { CheckTypeSize(value); size = value; } }
+        public virtual int Size { get => GetSize(); set { CheckTypeSize(value); size = value; } }
         protected internal virtual void CheckTypeSize(int Value) { }
         public virtual int DataSize => GetDataSize();
         protected internal virtual int GetDataSize() => 0;

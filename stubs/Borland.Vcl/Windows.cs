@@ -233,7 +233,7 @@ namespace Borland.Vcl.Units
         [DllImport("user32.dll")] public static extern bool PeekMessage(out tagMSG lpMsg, IntPtr hWnd, uint wMsgFilterMin, uint wMsgFilterMax, uint wRemoveMsg);
         [DllImport("user32.dll")] public static extern bool TranslateMessage(ref tagMSG lpMsg);
         [DllImport("user32.dll")] public static extern IntPtr DispatchMessage(ref tagMSG lpMsg);
-        [DllImport("user32.dll")] public static extern IntPtr DefWindowProc(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
+        public static IntPtr DefWindowProc(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam) => WinTimers.DefWindowProc(hWnd, Msg, wParam, lParam);
         /// <summary>Queues the message for the VCL control behind the window: its [MessageMethod] handler runs on the UI thread.</summary>
         public static bool PostMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam)
         {
@@ -250,8 +250,8 @@ namespace Borland.Vcl.Units
             return true;
         }
         public static bool PostMessage(IntPtr hWnd, uint Msg, int wParam, int lParam) => PostMessage(hWnd, Msg, (IntPtr)wParam, (IntPtr)lParam);
-        [DllImport("user32.dll")] public static extern IntPtr SetTimer(IntPtr hWnd, IntPtr nIDEvent, uint uElapse, IntPtr lpTimerFunc);
-        [DllImport("user32.dll")] public static extern bool KillTimer(IntPtr hWnd, IntPtr uIDEvent);
+        public static IntPtr SetTimer(IntPtr hWnd, IntPtr nIDEvent, uint uElapse, IntPtr lpTimerFunc) => WinTimers.SetTimer(hWnd, nIDEvent, uElapse);
+        public static bool KillTimer(IntPtr hWnd, IntPtr uIDEvent) => WinTimers.KillTimer(hWnd, uIDEvent);
         [DllImport("user32.dll")] public static extern short GetKeyState(int nVirtKey);
         [DllImport("user32.dll")] public static extern IntPtr GetParent(IntPtr hWnd);
         [DllImport("user32.dll", CharSet = CharSet.Auto)] public static extern ushort RegisterClass(ref tagWNDCLASS lpWndClass);
@@ -317,11 +317,14 @@ namespace Borland.Vcl.Units
         public static IntPtr HInstance() => Marshal.GetHINSTANCE(typeof(WinUtils).Module);
         static readonly Dictionary<IntPtr, MsgWindow> windows = new Dictionary<IntPtr, MsgWindow>();
         public static IntPtr AllocateHWnd(TWndMethod Method) { var w = new MsgWindow(Method); lock (windows) windows[w.Handle] = w; return w.Handle; }
-        public static void DeallocateHWnd(IntPtr Wnd) { MsgWindow w; lock (windows) { if (!windows.TryGetValue(Wnd, out w)) return; windows.Remove(Wnd); } w.DestroyHandle(); }
+        /// <summary>Runs the method of a window made by AllocateHWnd with the message (on the calling thread); false for other handles.</summary>
+        public static bool Perform(IntPtr Wnd, uint Msg, IntPtr WParam, IntPtr LParam) { MsgWindow w; lock (windows) windows.TryGetValue(Wnd, out w); if (w == null) return false; w.Perform(Msg, WParam, LParam); return true; }
+        public static void DeallocateHWnd(IntPtr Wnd) { MsgWindow w; lock (windows) { if (!windows.TryGetValue(Wnd, out w)) return; windows.Remove(Wnd); } try { w.DestroyHandle(); } catch (InvalidCastException) { w.ReleaseHandle(); } }  // Mono's X11 driver takes every window it destroys for a control's
         sealed class MsgWindow : System.Windows.Forms.NativeWindow
         {
             readonly TWndMethod method;
-            public MsgWindow(TWndMethod m) { method = m; CreateHandle(new System.Windows.Forms.CreateParams()); }
+            public MsgWindow(TWndMethod m) { method = m; CreateHandle(new System.Windows.Forms.CreateParams { Caption = "" }); }
+            public void Perform(uint Msg, IntPtr WParam, IntPtr LParam) { var msg = new TMessage { Msg = Msg, WParam = WParam, LParam = LParam }; method(ref msg); }
             protected override void WndProc(ref System.Windows.Forms.Message m)
             {
                 var msg = new TMessage { Msg = (uint)m.Msg, WParam = m.WParam, LParam = m.LParam };

@@ -62,7 +62,7 @@ namespace DevExpress.XtraEditors.Repository
             KeyDown = item.KeyDown; KeyUp = item.KeyUp; KeyPress = item.KeyPress; Click = item.Click; Enter = item.Enter; Leave = item.Leave;
             FormatEditValue = item.FormatEditValue; ParseEditValue = item.ParseEditValue;
         }
-        public virtual bool IsNullValue(object editValue) { return editValue == null || editValue is DBNull; }
+        protected internal virtual bool IsNullValue(object editValue) { return editValue == null || editValue is DBNull; }
         /// <summary>The text shown for a value: NullText for null, else the display format (then FormatEditValue) applied.</summary>
         public virtual string GetDisplayText(object editValue) { return GetDisplayText(DisplayFormat, editValue); }
         public virtual string GetDisplayText(FormatInfo format, object editValue)

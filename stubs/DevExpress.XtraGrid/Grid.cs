@@ -121,6 +121,8 @@ namespace DevExpress.XtraGrid
             }
         }
         public BaseView DefaultView { get { return mainView; } }
+        /// <summary>Shows another view for a while (e.g. the view being printed); the caller puts the old one back.</summary>
+        public void SetDefaultView(BaseView view) { MainView = view; }
         protected ColumnView NavView { get { return mainView as ColumnView; } }
         public BaseView FocusedView { get { return mainView; } set { } }
         [AttributeProvider(typeof(IListSource))]
@@ -143,7 +145,7 @@ namespace DevExpress.XtraGrid
             RefreshNavigators();
         }
         public BaseView GetViewAt(Point p) { return mainView; }
-        public void ShowPrintPreview() { mainView?.ShowPrintPreview(); }
+        public virtual void ShowPrintPreview() { mainView?.ShowPrintPreview(); }
         public void Print() { }
         public void ExportToText(string fileName) { mainView?.ExportToText(fileName); }
         public void ExportToHtml(string fileName) { mainView?.ExportToHtml(fileName); }

@@ -121,6 +121,9 @@ namespace DevExpress.XtraGrid.Views.Base
         public virtual BaseEdit ActiveEditor { get { return null; } }
         public virtual bool UpdateCurrentRow() { return true; }
         public virtual void CloseEditor() { }
+        /// <summary>What lies under a point of the grid (a column view answers with its row and column).</summary>
+        public ViewInfo.BaseHitInfo CalcHitInfo(Point pt) { return CalcHitInfoCore(pt); }
+        internal virtual ViewInfo.BaseHitInfo CalcHitInfoCore(Point pt) { return new ViewInfo.BaseHitInfo { HitPoint = pt, View = this }; }
         /// <summary>A view of the same kind (detail and export views are made this way).</summary>
         protected virtual BaseView CreateInstance() { return (BaseView)Activator.CreateInstance(GetType()); }
         public BaseView CreateView() { return CreateInstance(); }
@@ -483,6 +486,9 @@ namespace DevExpress.XtraGrid.Views.Base
         public void ClearSorting() { SortInfo.Clear(); foreach (GridColumn c in Columns) c.SortOrder = ColumnSortOrder.None; }
         public void ClearColumnsFilter() { ActiveFilter.Clear(); }
         public void BestFitColumns() { Table?.AutoResizeColumns(); }
+        bool enableBestFitColumns;
+        /// <summary>While on, the columns are fitted to their contents (at once when it is turned on).</summary>
+        public bool EnableBestFitColumns { get { return enableBestFitColumns; } set { enableBestFitColumns = value; if (value) BestFitColumns(); } }
         public void CopyToClipboard()
         {
             StringBuilder sb = new StringBuilder();
@@ -617,6 +623,7 @@ namespace DevExpress.XtraGrid.Views.Base
             if (a.ExceptionMode == XtraEditors.Controls.ExceptionMode.DisplayError) MessageBox.Show(a.ErrorText, a.WindowCaption);
         }
         public GridHitInfo CalcHitInfo(Point pt) { return CalcHitInfo(pt.X, pt.Y); }
+        internal override ViewInfo.BaseHitInfo CalcHitInfoCore(Point pt) { return CalcHitInfo(pt); }
         public GridHitInfo CalcHitInfo(int x, int y)
         {
             GridHitInfo h = new GridHitInfo { HitPoint = new Point(x, y), View = this };

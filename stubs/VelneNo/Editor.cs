@@ -661,8 +661,8 @@ namespace VelneNo.Editor
         /// <summary>Puts a provider's text between two positions (replacing what is there).</summary>
         protected void InsertTextFromProvider(ICodeCompletionProvider provider, string text, Point startPos, Point endPos, bool isReplacing)
         {
-            if (isReplacing) ReplaceText(startPos, endPos, text);
-            else ReplaceText(endPos, endPos, text);
+            // The text is put in directly: ReplaceText is overridden by editors that route it here (026's SqlSyntaxEdit).
+            Replace(isReplacing ? startPos : endPos, endPos, text);
         }
         /// <summary>Shows a hint (quick info) for the text between start and end at a screen point.</summary>
         protected void ShowCodeCompletionHint(ICodeCompletionProvider provider, Point screenPos, Point start, Point end, Point display, bool moveBack, bool toolTip, object tag)
@@ -718,7 +718,8 @@ namespace VelneNo.Editor
         }
         protected virtual void CloseCodeCompletionHint(object sender, ClosingEventArgs e) { CodeCompletionClosing?.Invoke(this, e); }
         /// <summary>Replaces the text between two positions (column, line) and puts the caret after it.</summary>
-        public virtual void ReplaceText(Point startPos, Point endPos, string text)
+        public virtual void ReplaceText(Point startPos, Point endPos, string text) { Replace(startPos, endPos, text); }
+        void Replace(Point startPos, Point endPos, string text)
         {
             int s = source.TextPointToAbsolutePosition(startPos), e = source.TextPointToAbsolutePosition(endPos);
             Box.Select(Math.Min(s, e), Math.Abs(e - s));
@@ -738,7 +739,7 @@ namespace VelneNo.Editor
         protected virtual bool SelectSnippet(Point position, bool selectNext, bool insertNew) { return false; }
         public virtual void InsertCodeSnippet(ICodeSnippet snippet, Point startPos, Point endPos, bool useIndent)
         {
-            ReplaceText(startPos, endPos, ProcessSnippetCode(snippet.Code, startPos, endPos, Selection.SelectedText));
+            ReplaceText(startPos, endPos, ProcessSnippetCode(snippet.Code == null ? "" : snippet.Code.Code, startPos, endPos, Selection.SelectedText));
         }
         protected virtual void DoEditorDragDrop(DragEventArgs e)
         {

@@ -180,7 +180,7 @@ namespace VelneNo.Syntax
         public bool IsPlainText(int style) { return style < 0 || style >= LexStyles.Count || LexStyles[style].PlainText; }
     }
 
-    public interface ICodeSnippetsProvider : IList { bool UseIndent { get; set; } ICodeSnippet FindByShortcut(string shortcut); }
+    public interface ICodeSnippetsProvider : IList { bool UseIndent { get; set; } ICodeSnippet FindByShortcut(string shortcut, bool caseSensitive); }
     public class CodeSnippetsProvider : ArrayList, ICodeSnippetsProvider
     {
         public CodeSnippetsProvider() { }
@@ -188,7 +188,8 @@ namespace VelneNo.Syntax
         public object Source { get; }
         public string Language { get; set; }
         public bool UseIndent { get; set; } = true;
-        public ICodeSnippet FindByShortcut(string shortcut) { foreach (ICodeSnippet s in this) if (string.Equals(s.Shortcut, shortcut, StringComparison.OrdinalIgnoreCase)) return s; return null; }
+        public ICodeSnippet FindByShortcut(string shortcut, bool caseSensitive)
+        { foreach (ICodeSnippet s in this) if (s.Header != null && string.Equals(s.Header.Shortcut, shortcut, caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase)) return s; return null; }
     }
 
     /// <summary>Raised when the editor needs its parser's state refreshed.</summary>
@@ -197,13 +198,12 @@ namespace VelneNo.Syntax
         void Notification(object sender, EventArgs e);
     }
 
-    /// <summary>A code snippet: its title, shortcut and the code it inserts.</summary>
+    /// <summary>A code snippet: its header (title, shortcut) and the code it inserts (Snippets.cs).</summary>
     public interface ICodeSnippet
     {
-        string Title { get; set; }
-        string Shortcut { get; set; }
-        string Description { get; set; }
-        string Code { get; set; }
+        ICodeSnippetHeader Header { get; set; }
+        ICodeSnippetCode Code { get; set; }
+        ICodeSnippets Parent { get; set; }
     }
 
     public interface ILexer : ISyntaxParser { }

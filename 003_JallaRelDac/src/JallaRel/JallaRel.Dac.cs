@@ -18,7 +18,7 @@ namespace JallaRel
 			{
 				this.AssignTo(Dest);
 			}
-			void SetDisconnectedMode(bool Value)
+			protected internal virtual void SetDisconnectedMode(bool Value)
 			{
 				
 				// Setting the same value again is a no-op, so it never forces a disconnect.

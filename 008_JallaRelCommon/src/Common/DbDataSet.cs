@@ -43,7 +43,7 @@ namespace JallaRel.Common
   /// <summary>
   /// A table with its own commands and mapping: Active fills it from SelectCommand and clears it again.
   /// </summary>
-  public class DbDataTable : DataTable
+  public partial class DbDataTable : DataTable
   {
     private System.Data.Common.DbConnection connection;
     private System.Data.Common.DbCommand selectCommand, insertCommand, updateCommand, deleteCommand;
@@ -132,7 +132,9 @@ namespace JallaRel.Common
       using (DbDataAdapter adapter = new DbDataAdapter())
       {
         adapter.SelectCommand = selectCommand;
-        return adapter.Fill(this);
+        int count = adapter.Fill(this);
+        OnFetchFinished();
+        return count;
       }
     }
   }

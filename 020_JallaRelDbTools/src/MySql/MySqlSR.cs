@@ -174,5 +174,97 @@ namespace JallaRel.DbTools.MySql
 		{
 			get { return GetString("ValuesEmpty"); }
 		}
+	
+
+		// Read by the explorer nodes of the MySQL module (023).
+		public static string DatabaseEdit
+		{
+			get { return GetString("DatabaseEdit"); }
+		}
+
+		public static string DebugIncorrectServerVersion
+		{
+			get { return GetString("DebugIncorrectServerVersion"); }
+		}
+
+		public static string EventDropped
+		{
+			get { return GetString("EventDropped"); }
+		}
+
+		public static string Event_Disable
+		{
+			get { return GetString("Event_Disable"); }
+		}
+
+		public static string Event_Edit
+		{
+			get { return GetString("Event_Edit"); }
+		}
+
+		public static string Event_Enable
+		{
+			get { return GetString("Event_Enable"); }
+		}
+
+		public static string MaintenanceCmdText
+		{
+			get { return GetString("MaintenanceCmdText"); }
+		}
+
+		public static string MySqlDbObject_CompileDebugMenu
+		{
+			get { return GetString("MySqlDbObject_CompileDebugMenu"); }
+		}
+
+		public static string MySqlIndex_UnableDelete
+		{
+			get { return GetString("MySqlIndex_UnableDelete"); }
+		}
+
+		public static string NewDatabaseCmdText
+		{
+			get { return GetString("NewDatabaseCmdText"); }
+		}
+
+		public static string NewEventCmdText
+		{
+			get { return GetString("NewEventCmdText"); }
+		}
+
+		public static string NewEventShort
+		{
+			get { return GetString("NewEventShort"); }
+		}
+
+		public static string NewMySqlObjectForm_Udf
+		{
+			get { return GetString("NewMySqlObjectForm_Udf"); }
+		}
+
+		public static string NewUdf
+		{
+			get { return GetString("NewUdf"); }
+		}
+
+		public static string NewUdfShort
+		{
+			get { return GetString("NewUdfShort"); }
+		}
+
+		public static string TableFlush
+		{
+			get { return GetString("TableFlush"); }
+		}
+
+		public static string TableFlushed
+		{
+			get { return GetString("TableFlushed"); }
+		}
+
+		public static string Udf_Edit
+		{
+			get { return GetString("Udf_Edit"); }
+		}
 	}
 }

@@ -531,5 +531,46 @@ namespace JallaRel.DbTools
 		{
 			get { return ResourceManager.GetString("YesToAllButton"); }
 		}
+	
+
+		internal static string BinaryFileFilter
+		{
+			get { return ResourceManager.GetString("BinaryFileFilter"); }
+		}
+
+		internal static string BitmapFileFilter
+		{
+			get { return ResourceManager.GetString("BitmapFileFilter"); }
+		}
+
+		internal static string ClobImage
+		{
+			get { return ResourceManager.GetString("ClobImage"); }
+		}
+
+		internal static string ImageFileFilter
+		{
+			get { return ResourceManager.GetString("ImageFileFilter"); }
+		}
+
+		internal static string LobViewControl_SizeEmpty
+		{
+			get { return ResourceManager.GetString("LobViewControl_SizeEmpty"); }
+		}
+
+		internal static string LobViewControl_SizeFormat
+		{
+			get { return ResourceManager.GetString("LobViewControl_SizeFormat"); }
+		}
+
+		internal static string PlainTextFileFilter
+		{
+			get { return ResourceManager.GetString("PlainTextFileFilter"); }
+		}
+
+		internal static string RichTextFileFilter
+		{
+			get { return ResourceManager.GetString("RichTextFileFilter"); }
+		}
 	}
 }

@@ -19,6 +19,11 @@ namespace JallaRel.DbTools
 		}
 
 		internal static string About { get { return ResourceManager.GetString("About"); } }
+		internal static string DbObject_CompileDebugMenu { get { return ResourceManager.GetString("DbObject_CompileDebugMenu"); } }
+		internal static string DbObject_CompileMenu { get { return ResourceManager.GetString("DbObject_CompileMenu"); } }
+		internal static string DbObject_MenuDebug { get { return ResourceManager.GetString("DbObject_MenuDebug"); } }
+		internal static string DebugStepIntoCmdText { get { return ResourceManager.GetString("DebugStepIntoCmdText"); } }
+		internal static string NewUser { get { return ResourceManager.GetString("NewUser"); } }
 		internal static string AddButton { get { return ResourceManager.GetString("AddButton"); } }
 		internal static string AddExFile { get { return ResourceManager.GetString("AddExFile"); } }
 		internal static string AddLinkToProject { get { return ResourceManager.GetString("AddLinkToProject"); } }

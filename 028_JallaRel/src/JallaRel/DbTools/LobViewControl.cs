@@ -61,8 +61,8 @@ namespace JallaRel.DbTools
 			InitializeComponent();
 			SetResourceStrings();
 
-			mBarManager.DockWindowTabFont = Utils.WinUtils.FontTahoma;
-			this.Font = Utils.WinUtils.FontTahoma;
+			mBarManager.DockWindowTabFont = WinUtils.FontTahoma;
+			this.Font = WinUtils.FontTahoma;
 			lbSize.Caption = SR.LobViewControl_SizeEmpty;
 			DataViewer = (IHexEditor)ServiceManager.TextEditors.CreateEditor("HexEditor");
 			DataViewer.HexMode = true;
@@ -749,7 +749,7 @@ namespace JallaRel.DbTools
 
 		private void SetupBarManager()
 		{
-			this.mBarAndDockingController.PaintStyleName = JallaRel.DbTools.Utils.WinUtils.GetDevExpressStyle(ServiceManager.Windows.Style);
+			this.mBarAndDockingController.PaintStyleName = WinUtils.GetDevExpressStyle(ServiceManager.Windows.Style);
 			this.mBarAndDockingController.LookAndFeel.UseDefaultLookAndFeel = false;
 			this.mBarAndDockingController.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Style3D;
 			this.mBarAndDockingController.PropertiesBar.ScaleIcons = false;

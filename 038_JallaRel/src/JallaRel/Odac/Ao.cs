@@ -6,29 +6,8 @@ using Borland.Vcl;
 
 namespace JallaRel.Odac
 {
-	public class TOraSQL : TCustomDASQL
-	{
-		public TOraSQL(System.ComponentModel.Component Owner) :
-		base(Owner)
-		{
-		}
-	}
+	// TOraSQL and TOraParams stand in full in TOraSQL.cs and TOraParams.cs.
 
-	
-	
-	/// <summary>
-	/// Parameter collection. Its owner is any MarshalByRefObject.
-	/// </summary>
-	public class TOraParams : TDAParams
-	{
-		public TOraParams(MarshalByRefObject Owner) :
-		base(Owner)
-		{
-		}
-	}
-
-	
-	
 	/// <summary>
 	/// Accepts either a collection or a parameter list with a type, matching the two TDAParam
 	/// constructors.

@@ -13,7 +13,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.Ora")]
 public partial class TBFileStream : TBlobStream
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class BFileStreamFactory : __n3a27107e06118df9a81100ca {public BFileStreamFactory() {FInstanceTypeHandle = typeof(TBFileStream).TypeHandle; FClassParent = __n3a27107e06118df9a81100ca.__nb235c1e93c71e7796b98d39c;}static BFileStreamFactory() {oz = new TBFileStream.BFileStreamFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class BFileStreamFactory : __n3a27107e06118df9a81100ca { public static BFileStreamFactory oz;public BFileStreamFactory() {FInstanceTypeHandle = typeof(TBFileStream).TypeHandle; FClassParent = __n3a27107e06118df9a81100ca.__nb235c1e93c71e7796b98d39c;}static BFileStreamFactory() {oz = new TBFileStream.BFileStreamFactory();
 // The static constructor creates one factory instance and then forces TBFileStream's class
 // constructor to run. This makes sure the stream class's static setup is complete before the
 // factory is used. The runtime runs a class constructor at most once, so this call does not repeat
@@ -35,7 +35,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraTransaction")]
 public partial class TOraTransaction : TDATransaction
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class TransactionFactory : __n5853cac9d178d42f860e3689 {public TransactionFactory() {FInstanceTypeHandle = typeof(TOraTransaction).TypeHandle; FClassParent = __n5853cac9d178d42f860e3689.__nb235c1e93c71e7796b98d39c;}static TransactionFactory() {pa = new TOraTransaction.TransactionFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class TransactionFactory : __n5853cac9d178d42f860e3689 { public static TransactionFactory pa;public TransactionFactory() {FInstanceTypeHandle = typeof(TOraTransaction).TypeHandle; FClassParent = __n5853cac9d178d42f860e3689.__nb235c1e93c71e7796b98d39c;}static TransactionFactory() {pa = new TOraTransaction.TransactionFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TOraTransaction).TypeHandle);}
 public override Object __n44d8890f883820620ec58307(Component Owner)
 {
@@ -51,7 +51,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.Ora")]
 public partial class TOraMetaData : TDAMetaData
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class MetaDataFactory : __n27d151644ef9ceee81ff02ce {public MetaDataFactory() {FInstanceTypeHandle = typeof(TOraMetaData).TypeHandle; FClassParent = __n27d151644ef9ceee81ff02ce.__nb235c1e93c71e7796b98d39c;}static MetaDataFactory() {pb = new TOraMetaData.MetaDataFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class MetaDataFactory : __n27d151644ef9ceee81ff02ce { public static MetaDataFactory pb;public MetaDataFactory() {FInstanceTypeHandle = typeof(TOraMetaData).TypeHandle; FClassParent = __n27d151644ef9ceee81ff02ce.__nb235c1e93c71e7796b98d39c;}static MetaDataFactory() {pb = new TOraMetaData.MetaDataFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TOraMetaData).TypeHandle);}
 public override Object __n44d8890f883820620ec58307(Component AOwner)
 {
@@ -67,7 +67,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraSQLMonitor")]
 public partial class TOraSQLMonitor : TCustomDASQLMonitor
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class SqlMonitorFactory : __n9dce901959942ea2cc607288 {public SqlMonitorFactory() {FInstanceTypeHandle = typeof(TOraSQLMonitor).TypeHandle; FClassParent = __n9dce901959942ea2cc607288.__nb235c1e93c71e7796b98d39c;}static SqlMonitorFactory() {pc = new TOraSQLMonitor.SqlMonitorFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class SqlMonitorFactory : __n9dce901959942ea2cc607288 { public static SqlMonitorFactory pc;public SqlMonitorFactory() {FInstanceTypeHandle = typeof(TOraSQLMonitor).TypeHandle; FClassParent = __n9dce901959942ea2cc607288.__nb235c1e93c71e7796b98d39c;}static SqlMonitorFactory() {pc = new TOraSQLMonitor.SqlMonitorFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TOraSQLMonitor).TypeHandle);}
 /// <summary>
 /// Oracle-only field types use values from 100 upward, past the standard TFieldType members, so the
@@ -381,7 +381,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.Ora")]
 public partial class TOraStoredProc : TCustomOraQuery
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class StoredProcFactory : TCustomOraQuery.ey {public StoredProcFactory() {FInstanceTypeHandle = typeof(TOraStoredProc).TypeHandle; FClassParent = TCustomOraQuery.ey.ow;}static StoredProcFactory() {pd = new TOraStoredProc.StoredProcFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class StoredProcFactory : TCustomOraQuery.ey { public static StoredProcFactory pd;public StoredProcFactory() {FInstanceTypeHandle = typeof(TOraStoredProc).TypeHandle; FClassParent = TCustomOraQuery.ey.ow;}static StoredProcFactory() {pd = new TOraStoredProc.StoredProcFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TOraStoredProc).TypeHandle);}
 public override Object __n44d8890f883820620ec58307(Component Owner)
 {
@@ -397,7 +397,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.Ora")]
 public partial class TOraDataSource : TCRDataSource
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class DataSourceFactory : __n7bc49f11b196065db38b22c7 {public DataSourceFactory() {FInstanceTypeHandle = typeof(TOraDataSource).TypeHandle; FClassParent = __n7bc49f11b196065db38b22c7.__nb235c1e93c71e7796b98d39c;}static DataSourceFactory() {pe = new TOraDataSource.DataSourceFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class DataSourceFactory : __n7bc49f11b196065db38b22c7 { public static DataSourceFactory pe;public DataSourceFactory() {FInstanceTypeHandle = typeof(TOraDataSource).TypeHandle; FClassParent = __n7bc49f11b196065db38b22c7.__nb235c1e93c71e7796b98d39c;}static DataSourceFactory() {pe = new TOraDataSource.DataSourceFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TOraDataSource).TypeHandle);}
 public override Object __n44d8890f883820620ec58307(Component Owner)
 {
@@ -413,7 +413,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraErrHand")]
 public partial class TOraErrorHandlerUtils
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class ErrorHandlerSelf : DelphiClassType {public ErrorHandlerSelf() {FInstanceTypeHandle = typeof(TOraErrorHandlerUtils).TypeHandle;}static ErrorHandlerSelf() {pg = new TOraErrorHandlerUtils.ErrorHandlerSelf();
+  [ComVisible(false), CLSCompliant(false)] public partial class ErrorHandlerSelf : DelphiClassType { public static ErrorHandlerSelf pg;public ErrorHandlerSelf() {FInstanceTypeHandle = typeof(TOraErrorHandlerUtils).TypeHandle;}static ErrorHandlerSelf() {pg = new TOraErrorHandlerUtils.ErrorHandlerSelf();
 // This factory derives directly from DelphiClassType and sets no parent class, unlike the
 // component factories above it.
 RuntimeHelpers.RunClassConstructor(typeof(TOraErrorHandlerUtils).TypeHandle);}
@@ -431,7 +431,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraAlerter")]
 public partial class TOraAlerterUtils
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class AlerterSelf : DelphiClassType {public AlerterSelf() {FInstanceTypeHandle = typeof(TOraAlerterUtils).TypeHandle;}static AlerterSelf() {pi = new TOraAlerterUtils.AlerterSelf();
+  [ComVisible(false), CLSCompliant(false)] public partial class AlerterSelf : DelphiClassType { public static AlerterSelf pi;public AlerterSelf() {FInstanceTypeHandle = typeof(TOraAlerterUtils).TypeHandle;}static AlerterSelf() {pi = new TOraAlerterUtils.AlerterSelf();
 RuntimeHelpers.RunClassConstructor(typeof(TOraAlerterUtils).TypeHandle);}
 public virtual Object CreateInstance()
 {
@@ -447,7 +447,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.ConnectForm")]
 public partial class TConnectForm : TForm
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class ConnectFormFactory : __n5b1e0a34e8ae09a62a0eb5a3 {public ConnectFormFactory() {FInstanceTypeHandle = typeof(TConnectForm).TypeHandle; FClassParent = __n5b1e0a34e8ae09a62a0eb5a3.__nb235c1e93c71e7796b98d39c;}static ConnectFormFactory() {pj = new TConnectForm.ConnectFormFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class ConnectFormFactory : __n5b1e0a34e8ae09a62a0eb5a3 { public static ConnectFormFactory pj;public ConnectFormFactory() {FInstanceTypeHandle = typeof(TConnectForm).TypeHandle; FClassParent = __n5b1e0a34e8ae09a62a0eb5a3.__nb235c1e93c71e7796b98d39c;}static ConnectFormFactory() {pj = new TConnectForm.ConnectFormFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TConnectForm).TypeHandle);}
 public override Object __n44d8890f883820620ec58307(Component AOwner)
 {
@@ -472,7 +472,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OdacVcl")]
 public partial class TConnectDialog : TCustomConnectDialog
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class ConnectDialogFactory : __n431dd71a9935110f98a6faec {public ConnectDialogFactory() {FInstanceTypeHandle = typeof(TConnectDialog).TypeHandle; FClassParent = __n431dd71a9935110f98a6faec.__nb235c1e93c71e7796b98d39c;}static ConnectDialogFactory() {pk = new TConnectDialog.ConnectDialogFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class ConnectDialogFactory : __n431dd71a9935110f98a6faec { public static ConnectDialogFactory pk;public ConnectDialogFactory() {FInstanceTypeHandle = typeof(TConnectDialog).TypeHandle; FClassParent = __n431dd71a9935110f98a6faec.__nb235c1e93c71e7796b98d39c;}static ConnectDialogFactory() {pk = new TConnectDialog.ConnectDialogFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TConnectDialog).TypeHandle);}
 public override Object __n44d8890f883820620ec58307(Component Owner)
 {
@@ -488,7 +488,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraLoader")]
 public partial class TDPColumn : TDAColumn
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class DPColumnFactory : __n4cb6f185edfc411127b6b35a {public DPColumnFactory() {FInstanceTypeHandle = typeof(TDPColumn).TypeHandle; FClassParent = __n4cb6f185edfc411127b6b35a.__nb235c1e93c71e7796b98d39c;}static DPColumnFactory() {pl = new TDPColumn.DPColumnFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class DPColumnFactory : __n4cb6f185edfc411127b6b35a { public static DPColumnFactory pl;public DPColumnFactory() {FInstanceTypeHandle = typeof(TDPColumn).TypeHandle; FClassParent = __n4cb6f185edfc411127b6b35a.__nb235c1e93c71e7796b98d39c;}static DPColumnFactory() {pl = new TDPColumn.DPColumnFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TDPColumn).TypeHandle);}
 public override Object __n44d8890f883820620ec58307(TCollection Collection)
 {
@@ -504,7 +504,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraLoader")]
 public partial class TOraLoader : TDALoader
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class LoaderFactory : __n5dbb8e863f3217926cb77ed6 {public LoaderFactory() {FInstanceTypeHandle = typeof(TOraLoader).TypeHandle; FClassParent = __n5dbb8e863f3217926cb77ed6.__nb235c1e93c71e7796b98d39c;}static LoaderFactory() {pm = new TOraLoader.LoaderFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class LoaderFactory : __n5dbb8e863f3217926cb77ed6 { public static LoaderFactory pm;public LoaderFactory() {FInstanceTypeHandle = typeof(TOraLoader).TypeHandle; FClassParent = __n5dbb8e863f3217926cb77ed6.__nb235c1e93c71e7796b98d39c;}static LoaderFactory() {pm = new TOraLoader.LoaderFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TOraLoader).TypeHandle);}
 [return: TAliasType(typeof(TDAColumn.__n4cb6f185edfc411127b6b35a))] protected override TDAColumn.__n4cb6f185edfc411127b6b35a DAColumnClass()
 {
@@ -527,7 +527,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraPackage")]
 public partial class TVariable
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class VariableFactory : DelphiClassType {public VariableFactory() {FInstanceTypeHandle = typeof(TVariable).TypeHandle;}static VariableFactory() {pn = new TVariable.VariableFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class VariableFactory : DelphiClassType { public static VariableFactory pn;public VariableFactory() {FInstanceTypeHandle = typeof(TVariable).TypeHandle;}static VariableFactory() {pn = new TVariable.VariableFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TVariable).TypeHandle);}
 public virtual Object CreateInstance(TCustomOraPackage APackage)
 {
@@ -543,7 +543,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraPackage")]
 public partial class TCustomPlSqlRecord : TSharedObject
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class PlSqlRecordFactory : __n0f4719e2c753ecf787c1e95b {public PlSqlRecordFactory() {FInstanceTypeHandle = typeof(TCustomPlSqlRecord).TypeHandle; FClassParent = __n0f4719e2c753ecf787c1e95b.__nb235c1e93c71e7796b98d39c;}static PlSqlRecordFactory() {pp = new TCustomPlSqlRecord.PlSqlRecordFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class PlSqlRecordFactory : __n0f4719e2c753ecf787c1e95b { public static PlSqlRecordFactory pp;public PlSqlRecordFactory() {FInstanceTypeHandle = typeof(TCustomPlSqlRecord).TypeHandle; FClassParent = __n0f4719e2c753ecf787c1e95b.__nb235c1e93c71e7796b98d39c;}static PlSqlRecordFactory() {pp = new TCustomPlSqlRecord.PlSqlRecordFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TCustomPlSqlRecord).TypeHandle);}
 public virtual Object CreateInstance()
 {
@@ -559,7 +559,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraPackage")]
 public partial class TOraPackageUtils
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class PackageUtilsFactory : DelphiClassType {public PackageUtilsFactory() {FInstanceTypeHandle = typeof(TOraPackageUtils).TypeHandle;}static PackageUtilsFactory() {pr = new TOraPackageUtils.PackageUtilsFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class PackageUtilsFactory : DelphiClassType { public static PackageUtilsFactory pr;public PackageUtilsFactory() {FInstanceTypeHandle = typeof(TOraPackageUtils).TypeHandle;}static PackageUtilsFactory() {pr = new TOraPackageUtils.PackageUtilsFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TOraPackageUtils).TypeHandle);}
 public virtual Object CreateInstance()
 {
@@ -575,7 +575,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraScriptProcessor")]
 public partial class TOraScriptProcessor : TDAScriptProcessor
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class ScriptProcessorFactory : __n76f899849937bfded546ffbd {public ScriptProcessorFactory() {FInstanceTypeHandle = typeof(TOraScriptProcessor).TypeHandle; FClassParent = __n76f899849937bfded546ffbd.__nb235c1e93c71e7796b98d39c;}static ScriptProcessorFactory() {ps = new TOraScriptProcessor.ScriptProcessorFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class ScriptProcessorFactory : __n76f899849937bfded546ffbd { public static ScriptProcessorFactory ps;public ScriptProcessorFactory() {FInstanceTypeHandle = typeof(TOraScriptProcessor).TypeHandle; FClassParent = __n76f899849937bfded546ffbd.__nb235c1e93c71e7796b98d39c;}static ScriptProcessorFactory() {ps = new TOraScriptProcessor.ScriptProcessorFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TOraScriptProcessor).TypeHandle);}
 public override Object __n44d8890f883820620ec58307(TDAScript Owner)
 {
@@ -591,7 +591,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraScript")]
 public partial class TOraStatement : TDAStatement
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class StatementFactory : __n4ff37469a4aeddc56025055c {public StatementFactory() {FInstanceTypeHandle = typeof(TOraStatement).TypeHandle; FClassParent = __n4ff37469a4aeddc56025055c.__nb235c1e93c71e7796b98d39c;}static StatementFactory() {pt = new TOraStatement.StatementFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class StatementFactory : __n4ff37469a4aeddc56025055c { public static StatementFactory pt;public StatementFactory() {FInstanceTypeHandle = typeof(TOraStatement).TypeHandle; FClassParent = __n4ff37469a4aeddc56025055c.__nb235c1e93c71e7796b98d39c;}static StatementFactory() {pt = new TOraStatement.StatementFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TOraStatement).TypeHandle);}
 public override Object __n44d8890f883820620ec58307(TCollection Collection)
 {
@@ -607,7 +607,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraScript")]
 public partial class TOraScript : TDAScript
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class ScriptFactory : __nf841cd29179e54e5cce3856a {public ScriptFactory() {FInstanceTypeHandle = typeof(TOraScript).TypeHandle; FClassParent = __nf841cd29179e54e5cce3856a.__nb235c1e93c71e7796b98d39c;}static ScriptFactory() {pv = new TOraScript.ScriptFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class ScriptFactory : __nf841cd29179e54e5cce3856a { public static ScriptFactory pv;public ScriptFactory() {FInstanceTypeHandle = typeof(TOraScript).TypeHandle; FClassParent = __nf841cd29179e54e5cce3856a.__nb235c1e93c71e7796b98d39c;}static ScriptFactory() {pv = new TOraScript.ScriptFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TOraScript).TypeHandle);}
 public override Object __n44d8890f883820620ec58307(Component Owner)
 {
@@ -623,7 +623,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraSmart")]
 public partial class TSmartQueryOptions : TOraDataSetOptions
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class SmartQueryOptionsFactory : TOraDataSetOptions.es {public SmartQueryOptionsFactory() {FInstanceTypeHandle = typeof(TSmartQueryOptions).TypeHandle; FClassParent = TOraDataSetOptions.es.op;}static SmartQueryOptionsFactory() {pw = new TSmartQueryOptions.SmartQueryOptionsFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class SmartQueryOptionsFactory : TOraDataSetOptions.es { public static SmartQueryOptionsFactory pw;public SmartQueryOptionsFactory() {FInstanceTypeHandle = typeof(TSmartQueryOptions).TypeHandle; FClassParent = TOraDataSetOptions.es.op;}static SmartQueryOptionsFactory() {pw = new TSmartQueryOptions.SmartQueryOptionsFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TSmartQueryOptions).TypeHandle);}
 public virtual Object __n44d8890f883820620ec58307(TCustomDADataSet Owner)
 {
@@ -639,7 +639,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraSmart")]
 public partial class TSmartSQLGenerator : TOraSQLGenerator
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class SmartSQLGeneratorFactory : TOraSQLGenerator.ew {public SmartSQLGeneratorFactory() {FInstanceTypeHandle = typeof(TSmartSQLGenerator).TypeHandle; FClassParent = TOraSQLGenerator.ew.ou;}static SmartSQLGeneratorFactory() {px = new TSmartSQLGenerator.SmartSQLGeneratorFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class SmartSQLGeneratorFactory : TOraSQLGenerator.ew { public static SmartSQLGeneratorFactory px;public SmartSQLGeneratorFactory() {FInstanceTypeHandle = typeof(TSmartSQLGenerator).TypeHandle; FClassParent = TOraSQLGenerator.ew.ou;}static SmartSQLGeneratorFactory() {px = new TSmartSQLGenerator.SmartSQLGeneratorFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TSmartSQLGenerator).TypeHandle);}
 public override Object __n44d8890f883820620ec58307(TDADataSetService Owner)
 {
@@ -655,7 +655,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraSmart")]
 public partial class TSmartQuery : TCustomSmartQuery
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class SmartQueryFactory : TCustomSmartQuery.CustomSmartQueryFactory {public SmartQueryFactory() {FInstanceTypeHandle = typeof(TSmartQuery).TypeHandle; FClassParent = TCustomSmartQuery.CustomSmartQueryFactory.pz;}static SmartQueryFactory() {py = new TSmartQuery.SmartQueryFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class SmartQueryFactory : TCustomSmartQuery.CustomSmartQueryFactory { public static SmartQueryFactory py;public SmartQueryFactory() {FInstanceTypeHandle = typeof(TSmartQuery).TypeHandle; FClassParent = TCustomSmartQuery.CustomSmartQueryFactory.pz;}static SmartQueryFactory() {py = new TSmartQuery.SmartQueryFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TSmartQuery).TypeHandle);}
 public override Object __n44d8890f883820620ec58307(Component Owner)
 {
@@ -671,7 +671,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraSmart")]
 public partial class TCustomSmartQuery : TCustomOraQuery
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class CustomSmartQueryFactory : TCustomOraQuery.ey {public CustomSmartQueryFactory() {FInstanceTypeHandle = typeof(TCustomSmartQuery).TypeHandle; FClassParent = TCustomOraQuery.ey.ow;}static CustomSmartQueryFactory() {pz = new TCustomSmartQuery.CustomSmartQueryFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class CustomSmartQueryFactory : TCustomOraQuery.ey { public static CustomSmartQueryFactory pz;public CustomSmartQueryFactory() {FInstanceTypeHandle = typeof(TCustomSmartQuery).TypeHandle; FClassParent = TCustomOraQuery.ey.ow;}static CustomSmartQueryFactory() {pz = new TCustomSmartQuery.CustomSmartQueryFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TCustomSmartQuery).TypeHandle);}
 public override Object __n44d8890f883820620ec58307(Component Owner)
 {

@@ -11,7 +11,7 @@ namespace JallaRel.Odac
     /// re-publishes inherited members so they appear in the designer.
     /// </summary>
     [TUnitNameAttribute("JallaRel.Odac.Ora")]
-  public class TOraMetaData : TDAMetaData
+  public partial class TOraMetaData : TDAMetaData
   {
 /// <summary>
 /// Returns null when no connection is set or when the connection is not a TOraSession, since "as"

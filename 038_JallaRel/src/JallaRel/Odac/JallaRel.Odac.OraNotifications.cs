@@ -9,7 +9,7 @@ namespace JallaRel.Odac {
     internal partial class TMethodThread : TThread {
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public partial class ca : TThread.__n91075248e8f09c5a3bfe1d5a {
+        public partial class ca : TThread.__n91075248e8f09c5a3bfe1d5a { public static ca lz;
             /// <summary>
             /// Publishes lz, then runs TMethodThread's static constructor.
             /// </summary>
@@ -39,7 +39,7 @@ namespace JallaRel.Odac {
     public partial class TMethodDesc {
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public partial class cb : Borland.Delphi.__na21253d601aa31a4612b438b {
+        public partial class cb : Borland.Delphi.__na21253d601aa31a4612b438b { public static cb ma;
             /// <summary>
             /// Publishes ma. TMethodDesc has no parent link.
             /// </summary>
@@ -64,7 +64,7 @@ namespace JallaRel.Odac {
     public partial class TOCIRecordSet : TCRRecordSet {
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public partial class cc : TCRRecordSet.__na904367952fb923b78345f4c {
+        public partial class cc : TCRRecordSet.__na904367952fb923b78345f4c { public static cc mb;
             /// <summary>
             /// Publishes mb. The record-set reference is what a command or dataset would use to
             /// build TOCIRecordSet instances.
@@ -91,7 +91,7 @@ namespace JallaRel.Odac {
     public partial class TOraCursor : TCRCursor {
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public partial class cd : TCRCursor.__n4290605cc93990f0e44c19d0 {
+        public partial class cd : TCRCursor.__n4290605cc93990f0e44c19d0 { public static cd mc;
             /// <summary>
             /// Publishes mc for cursors.
             /// </summary>
@@ -117,7 +117,7 @@ namespace JallaRel.Odac {
     public partial class TOCICommand : TCRCommand {
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public partial class ce : TCRCommand.__ne24cc889a3b1db99dd7c14a1 {
+        public partial class ce : TCRCommand.__ne24cc889a3b1db99dd7c14a1 { public static ce md;
             /// <summary>
             /// Publishes md. Besides creating commands, this reference reports which table-info and
             /// parser classes the command uses.
@@ -164,7 +164,7 @@ namespace JallaRel.Odac {
     public partial class TOCITableInfo : TCRTableInfo {
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public partial class cf : TCRTableInfo.__n70839da1c91b10f6441df297 {
+        public partial class cf : TCRTableInfo.__n70839da1c91b10f6441df297 { public static cf me;
             /// <summary>
             /// Publishes me, which TOCICommand's reference returns as the table-info class.
             /// </summary>
@@ -206,7 +206,7 @@ namespace JallaRel.Odac {
     public partial class TOCIChangeNotification : IDisposable {
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public partial class cg : Borland.Delphi.__na21253d601aa31a4612b438b {
+        public partial class cg : Borland.Delphi.__na21253d601aa31a4612b438b { public static cg mf;
             /// <summary>
             /// Publishes mf for change-notification objects.
             /// </summary>
@@ -231,7 +231,7 @@ namespace JallaRel.Odac {
     public partial class TNotifyTableChanges : TCustomNotifyChanges {
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public partial class ch : TCustomNotifyChanges.ci {
+        public partial class ch : TCustomNotifyChanges.ci { public static ch mg;
             /// <summary>
             /// Publishes mg. Its parent link is TCustomNotifyChanges.ci.mh, shared with the
             /// row-changes reference.
@@ -262,7 +262,7 @@ namespace JallaRel.Odac {
     public abstract partial class TCustomNotifyChanges : IDisposable {
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public partial class ci : Borland.Delphi.__na21253d601aa31a4612b438b {
+        public partial class ci : Borland.Delphi.__na21253d601aa31a4612b438b { public static ci mh;
             /// <summary>
             /// Base reference for the notify-changes collections, whose type is abstract.
             /// </summary>
@@ -288,7 +288,7 @@ namespace JallaRel.Odac {
     public partial class TNotifyTableChange : IDisposable {
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public partial class cj : Borland.Delphi.__na21253d601aa31a4612b438b {
+        public partial class cj : Borland.Delphi.__na21253d601aa31a4612b438b { public static cj mi;
             /// <summary>
             /// Publishes mi. ChangeDescriptor is a native handle passed through unchanged.
             /// </summary>
@@ -313,7 +313,7 @@ namespace JallaRel.Odac {
     public partial class TNotifyRowChanges : TCustomNotifyChanges {
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public partial class ck : TCustomNotifyChanges.ci {
+        public partial class ck : TCustomNotifyChanges.ci { public static ck mj;
             /// <summary>
             /// Publishes mj. It is a sibling of the table-changes reference under mh.
             /// </summary>
@@ -335,28 +335,5 @@ namespace JallaRel.Odac {
         }
     }
 
-    [TUnitName("JallaRel.Odac.OraClasses")]
-    public partial class TNotifyRowChange {
-        [ComVisible(false)]
-        [CLSCompliant(false)]
-        public partial class cl : Borland.Delphi.__na21253d601aa31a4612b438b {
-            /// <summary>
-            /// Publishes mk for single row changes. ChangeDescriptor is forwarded without checks.
-            /// </summary>
-            static cl()
-            {
-                mk = new TNotifyRowChange.cl();
-                RuntimeHelpers.RunClassConstructor(typeof(TNotifyRowChange).TypeHandle);
-            }
-            public cl()
-            {
-                FInstanceTypeHandle = typeof(TNotifyRowChange).TypeHandle;
-            }
-            public virtual object __n44d8890f883820620ec58307 (IntPtr ChangeDescriptor)
-            {
-                object result = new TNotifyRowChange(ChangeDescriptor);
-                return result;
-            }
-        }
-    }
+    // TNotifyRowChange.cl stands once, in OraClasses.2.cs.
 }

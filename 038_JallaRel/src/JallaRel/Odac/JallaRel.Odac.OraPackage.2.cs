@@ -15,7 +15,7 @@ namespace JallaRel.Odac
   /// so it must be kept as written for lookups by unit name to find the class.
   /// </summary>
   [TUnitName("JallaRel.Odac.OraPackage")]
-  public class TOraPackageUtils
+  public partial class TOraPackageUtils
   {
     /// <summary>
     /// Holds the one descriptor for this class; it is assigned only by the nested class's static
@@ -25,7 +25,7 @@ namespace JallaRel.Odac
     [System.CLSCompliant(false)]
     [System.Runtime.InteropServices.ComVisible(false)]
     public class TOraPackageUtilsMeta : Borland.Delphi.__na21253d601aa31a4612b438b
-    {
+    { public static TOraPackageUtilsMeta MetaInstance;
       public TOraPackageUtilsMeta ()
       {
         FInstanceTypeHandle = typeof ( TOraPackageUtils ).TypeHandle ;
@@ -183,7 +183,7 @@ namespace JallaRel.Odac
   /// TOraServerEnumerator is built with no owner or arguments.
   /// </summary>
   [TUnitName("JallaRel.Odac.OraServices")]
-  public class TOraServerEnumerator : TCRServerEnumerator
+  public partial class TOraServerEnumerator : TCRServerEnumerator
   {
     [System.CLSCompliant(false)]
     [System.Runtime.InteropServices.ComVisible(false)]
@@ -318,7 +318,7 @@ namespace JallaRel.Odac
   #region TOraAlerterUtils
 
   [TUnitName("JallaRel.Odac.OraAlerter")]
-  public class TOraAlerterUtils
+  public partial class TOraAlerterUtils
   {
     /// <summary>
     /// Unlike the component descriptors above, these helper descriptors derive from the plain
@@ -329,7 +329,7 @@ namespace JallaRel.Odac
     [System.Runtime.InteropServices.ComVisible(false)]
     [System.CLSCompliant(false)]
     public class TOraAlerterUtilsMeta : Borland.Delphi.__na21253d601aa31a4612b438b
-    {
+    { public static TOraAlerterUtilsMeta MetaInstance;
       public TOraAlerterUtilsMeta ()
       {
         FInstanceTypeHandle = typeof ( TOraAlerterUtils ).TypeHandle ;
@@ -357,13 +357,13 @@ namespace JallaRel.Odac
   #region TOraErrorHandlerUtils
 
   [TUnitName("JallaRel.Odac.OraErrHand")]
-  public class TOraErrorHandlerUtils
+  public partial class TOraErrorHandlerUtils
   {
     static TOraErrorHandlerUtilsMeta MetaInstance;
     [System.CLSCompliant(false)]
     [System.Runtime.InteropServices.ComVisible(false)]
     public class TOraErrorHandlerUtilsMeta : Borland.Delphi.__na21253d601aa31a4612b438b
-    {
+    { public static TOraErrorHandlerUtilsMeta MetaInstance;
       public TOraErrorHandlerUtilsMeta ()
       {
         FInstanceTypeHandle = typeof ( TOraErrorHandlerUtils ).TypeHandle ;

@@ -26,7 +26,7 @@ namespace JallaRel.Odac
 
         [ComVisible(false), CLSCompliant(false)]
         public class OraPackageFactory : TCustomOraPackage.PackageFactoryBase
-        {
+        { public static OraPackageFactory pq;
             static OraPackageFactory()
             {
                 // The factory instance is stored in pq before the class constructor of TOraPackage

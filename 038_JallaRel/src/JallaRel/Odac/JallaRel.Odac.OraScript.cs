@@ -33,7 +33,7 @@ namespace JallaRel.Odac
 
         [ComVisible(false), CLSCompliant(false)]
         public class OraStatementsFactory : TDAStatements.__nfc3cfed767ab2d542595f711
-        {
+        { public static OraStatementsFactory pu;
             static OraStatementsFactory()
             {
                 // The factory instance is stored in pu before the class constructor of

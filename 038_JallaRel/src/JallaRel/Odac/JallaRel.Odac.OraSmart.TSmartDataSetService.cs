@@ -19,7 +19,7 @@ namespace JallaRel.Odac
 		{
 			SetSQLGenerator(new TSmartSQLGenerator(this));
 		}
-		protected internal override void SetSQLGenerator(TDASQLGenerator Value)
+		protected override void SetSQLGenerator(TDASQLGenerator Value)
 		{
 			base.SetSQLGenerator(Value);
 			FSQLGenerator = Value as TSmartSQLGenerator;
@@ -33,7 +33,7 @@ namespace JallaRel.Odac
 			base.SetDataSetUpdater(Value);
 			FUpdater = Value as TSmartDataSetUpdater;
 		}
-		protected internal override void SetFieldsReadOnly()
+		protected override void SetFieldsReadOnly()
 		{
 			int Pos = 1;
 			// Defers to the base read-only marking only when a key field is named, a row id
@@ -44,7 +44,7 @@ namespace JallaRel.Odac
 				base.SetFieldsReadOnly();
 			}
 		}
-		protected internal override void FillDataFieldDescs(out TCRFieldDesc[] DataFieldDescs, bool ForceUseAllKeyFields)
+		protected override void FillDataFieldDescs(out TCRFieldDesc[] DataFieldDescs, bool ForceUseAllKeyFields)
 		{
 			base.FillDataFieldDescs(out DataFieldDescs, ForceUseAllKeyFields);
 			// Expanded object fields are added to the data descriptors only when expansion

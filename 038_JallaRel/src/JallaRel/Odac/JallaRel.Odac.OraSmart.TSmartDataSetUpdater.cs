@@ -10,7 +10,7 @@ namespace JallaRel.Odac
 	{
 		protected internal TSmartDataSetService FDataSetService;
 		protected internal TCustomSmartQuery FDataSet;
-		protected internal override bool PerformAppend()
+		protected override bool PerformAppend()
 		{
 			bool Result;
 			Result = base.PerformAppend();
@@ -22,7 +22,7 @@ namespace JallaRel.Odac
 			}
 			return Result;
 		}
-		protected internal override bool PerformUpdate()
+		protected override bool PerformUpdate()
 		{
 			bool Result;
 			Result = base.PerformUpdate();
@@ -32,7 +32,7 @@ namespace JallaRel.Odac
 			}
 			return Result;
 		}
-		protected internal override bool PerformDelete()
+		protected override bool PerformDelete()
 		{
 			bool Result;
 			Result = base.PerformDelete();

@@ -39,7 +39,7 @@ namespace JallaRel.Odac
 
         [ComVisible(false), CLSCompliant(false)]
         public class SmartRefreshAlerterFactory : TOraAlerter.OraAlerterMetaclass
-        {
+        { public static SmartRefreshAlerterFactory qb;
             static SmartRefreshAlerterFactory()
             {
                 // The factory instance is stored in qb before SmartRefreshAlerter's class

@@ -13,7 +13,7 @@ using ODAC = JallaRel.Odac;
 namespace JallaRel.Odac
 {
   [Borland.Delphi.TUnitNameAttribute("JallaRel.Odac.Ora")]
-  public class TOraNestedTable : TMemDataSet 
+  public partial class TOraNestedTable : TMemDataSet 
   {
     [Browsable(false)]
     public TOraNestTable Table
@@ -533,7 +533,7 @@ namespace JallaRel.Odac
       }
     }
     
-    protected internal override void CreateIRecordSet()
+    protected override void CreateIRecordSet()
     {
       SetIRecordSet(new TTableData());
     }

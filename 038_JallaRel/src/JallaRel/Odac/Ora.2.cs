@@ -267,7 +267,7 @@ namespace JallaRel.Odac
     }
 
     [TUnitName("JallaRel.Odac.Ora")]
-    public class TOraIntervalField : TField
+    public partial class TOraIntervalField : TField
     {
       /// <summary>
       /// Field type code used for day-to-second intervals; it is cast to TFieldType because it is

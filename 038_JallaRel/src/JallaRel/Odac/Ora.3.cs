@@ -298,7 +298,7 @@ namespace JallaRel.Odac
 			}
 		}
 
-		protected internal override void AssignTo(MarshalByRefObject Dest)
+		protected override void AssignTo(MarshalByRefObject Dest)
 		{
 			if (Dest is TOraSessionOptions)
 			{

@@ -15,17 +15,17 @@ namespace JallaRel.Odac {
 	/// statements it builds run through Oracle types.
 	/// </summary>
 	[TUnitName("JallaRel.Odac.Ora")]
-	public class TOraUpdateSQL : TCustomDAUpdateSQL {
+	public partial class TOraUpdateSQL : TCustomDAUpdateSQL {
 
 		[return: TAliasType(typeof(JallaRel.Dac.TCustomDADataSet.__n4af6c788baceba2201b1ceba))]
-		protected internal override JallaRel.Dac.TCustomDADataSet.__n4af6c788baceba2201b1ceba DataSetClass() {
+		protected override JallaRel.Dac.TCustomDADataSet.__n4af6c788baceba2201b1ceba DataSetClass() {
 			JallaRel.Dac.TCustomDADataSet.__n4af6c788baceba2201b1ceba result = default;
 			result = JallaRel.Odac.TOraDataSet.el.oh;
 			return result;
 		}
 
 		[return: TAliasType(typeof(TCustomDASQL.__n7ddd0d0dea864927315cdf14))]
-		protected internal override TCustomDASQL.__n7ddd0d0dea864927315cdf14 SQLClass() {
+		protected override TCustomDASQL.__n7ddd0d0dea864927315cdf14 SQLClass() {
 			TCustomDASQL.__n7ddd0d0dea864927315cdf14 result = default;
 			result = JallaRel.Odac.TOraSQL.eg.od;
 			return result;
@@ -178,7 +178,7 @@ namespace JallaRel.Odac {
 	}
 
 	[TUnitName("JallaRel.Odac.Ora")]
-	public class TBFileStream : JallaRel.Dac.TBlobStream {
+	public partial class TBFileStream : JallaRel.Dac.TBlobStream {
 		public TBFileStream(Borland.Vcl.TBlobField Field, Borland.Vcl.TBlobStreamMode Mode)
 			: base(Field, Mode) {
 			// The base constructor may have marked the stream opened. The flag is cleared and set

@@ -1200,7 +1200,7 @@ namespace JallaRel.Odac
 		[System.CLSCompliant(false)]
 		[System.Runtime.InteropServices.ComVisible(false)]
 		public partial class OraAlerterMetaclass : Borland.Delphi.DelphiClassType
-		{
+		{ public static OraAlerterMetaclass prototype;
 			public OraAlerterMetaclass()
 			{
 			  FInstanceTypeHandle = typeof(TOraAlerter).TypeHandle;

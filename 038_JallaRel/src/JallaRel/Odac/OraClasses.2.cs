@@ -10,7 +10,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public partial class cl : __na21253d601aa31a4612b438b
-		{
+		{ public static cl mk;
 			/// <summary>
 			/// Instances are not meant to be made directly. The static constructor keeps the single
 			/// shared instance in mk.
@@ -49,7 +49,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public partial class cm : __na21253d601aa31a4612b438b
-		{
+		{ public static cm ml;
 			public cm()
 			{
 				FInstanceTypeHandle = typeof(TNotifyChange).TypeHandle;
@@ -80,7 +80,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class cn : JallaRel.Dac.TCRConnection.__nbc6aaa1ce336c8605f8503d2
-		{
+		{ public static cn mn;
 			public cn()
 			{
 				FInstanceTypeHandle = typeof(TOCIConnection).TypeHandle;
@@ -116,7 +116,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public partial class co : JallaRel.Dac.TParamDesc.__nafe39093fcddf54f98bc6cdf
-		{
+		{ public static co mo;
 			public co()
 			{
 				FInstanceTypeHandle = typeof(TOraParamDesc).TypeHandle;
@@ -145,7 +145,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public partial class cp : JallaRel.Dac.TSharedObject.__n0f4719e2c753ecf787c1e95b
-		{
+		{ public static cp mp;
 			public cp()
 			{
 				FInstanceTypeHandle = typeof(TOraTimeStamp).TypeHandle;
@@ -174,7 +174,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public partial class cq : JallaRel.Dac.TSharedObject.__n0f4719e2c753ecf787c1e95b
-		{
+		{ public static cq mq;
 			public cq()
 			{
 				FInstanceTypeHandle = typeof(TOraNumber).TypeHandle;
@@ -199,7 +199,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public partial class cr : JallaRel.Dac.TSharedObject.__n0f4719e2c753ecf787c1e95b
-		{
+		{ public static cr mr;
 			public cr()
 			{
 				FInstanceTypeHandle = typeof(TOraInterval).TypeHandle;
@@ -228,7 +228,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class cs : TOraLob.ct
-		{
+		{ public static cs ms;
 			public cs()
 			{
 				FInstanceTypeHandle = typeof(TOraFile).TypeHandle;
@@ -259,7 +259,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public partial class ct : JallaRel.Dac.TCompressedBlob.__nf03cf74ad280e595c901d663
-		{
+		{ public static ct mt;
 			public ct()
 			{
 				FInstanceTypeHandle = typeof(TOraLob).TypeHandle;
@@ -284,7 +284,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public partial class cu : JallaRel.Dac.TDBObject.__nf9603910797327e52f700c92
-		{
+		{ public static cu mu;
 			public cu()
 			{
 				FInstanceTypeHandle = typeof(TOraObject).TypeHandle;
@@ -312,7 +312,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class cv : cu
-		{
+		{ public static cv mv;
 			/// <summary>
 			/// Inherits from cu, so TOraRef is registered as a kind of TOraObject.
 			/// </summary>
@@ -344,7 +344,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class cw : TOraObject.cu
-		{
+		{ public static cw mw;
 			public cw()
 			{
 				FInstanceTypeHandle = typeof(TOraArray).TypeHandle;
@@ -369,7 +369,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class cx : TOraArray.cw
-		{
+		{ public static cx mx;
 			/// <summary>
 			/// Chain: cx to cw to cu. Each parent link reads the parent's static field, so all
 			/// three initializers run in order from the root.
@@ -398,7 +398,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class cy : Borland.Vcl.TThreadList.__n5713730ce5b3e8d9e5f6d7e3
-		{
+		{ public static cy my;
 			/// <summary>
 			/// TObjectTypes derives from TThreadList, so the class object's parent link is the VCL
 			/// list's class object.
@@ -427,7 +427,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class cz : JallaRel.Dac.TCRTransaction.__n06d4a1f28db97cde30976b5c
-		{
+		{ public static cz mz;
 			public cz()
 			{
 				FInstanceTypeHandle = typeof(TOCITransaction).TypeHandle;
@@ -452,7 +452,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class da : TOraObject.cu
-		{
+		{ public static da na;
 			/// <summary>
 			/// TOraXML is registered as a TOraObject subtype. Its factory has the same optional
 			/// ObjectType as TOraObject's.
@@ -481,7 +481,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class db : JallaRel.Dac.TCRFieldDesc.__n37d499c68cd5d73d4f0d5444
-		{
+		{ public static db nb;
 			public db()
 			{
 				FInstanceTypeHandle = typeof(TOCIFieldDesc).TypeHandle;
@@ -506,7 +506,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class dc : JallaRel.Dac.TObjectType.__n047d0d83f2785b0eed5de68f
-		{
+		{ public static dc nc;
 			public dc()
 			{
 				FInstanceTypeHandle = typeof(TOraType).TypeHandle;
@@ -535,7 +535,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public partial class dd : JallaRel.Dac.TData.__nee38d13592ef3289f5819d7a
-		{
+		{ public static dd nd;
 			public dd()
 			{
 				FInstanceTypeHandle = typeof(TRefData).TypeHandle;
@@ -560,7 +560,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class de : JallaRel.Dac.TMemData.__ne93f03eb4fd51cfc03939b91
-		{
+		{ public static de ne;
 			public de()
 			{
 				FInstanceTypeHandle = typeof(TTableData).TypeHandle;
@@ -585,7 +585,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class df : JallaRel.Dac.TCRMetaData.__n7db3de2d99b57bcf7c9630dc
-		{
+		{ public static df nf;
 			public df()
 			{
 				FInstanceTypeHandle = typeof(TOCIMetaData).TypeHandle;
@@ -610,7 +610,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public partial class dg : __na21253d601aa31a4612b438b
-		{
+		{ public static dg ng;
 			/// <summary>
 			/// Unlike most class objects in this file, this one derives directly from the root
 			/// class-object type and sets no FClassParent.

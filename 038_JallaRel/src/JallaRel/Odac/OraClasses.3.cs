@@ -14,7 +14,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : Borland.Delphi.__na21253d601aa31a4612b438b
-		{
+		{ public static Meta ml;
 			/// <summary>
 			/// Builds the class reference for TNotifyChange. It has no FClassParent, unlike the
 			/// other references here, so a parent-chain walk stops at this class.
@@ -54,7 +54,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TCRConnection.__nbc6aaa1ce336c8605f8503d2
-		{
+		{ public static Meta mn;
 			/// <summary>
 			/// Ties the reference to TOCIConnection and chains it to the TCRConnection reference,
 			/// so checks that walk FClassParent treat it as a descendant.
@@ -94,7 +94,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TParamDesc.__nafe39093fcddf54f98bc6cdf
-		{
+		{ public static Meta mo;
 			/// <summary>
 			/// Chains to the TParamDesc reference so parent-chain lookups see TOraParamDesc as a
 			/// parameter description.
@@ -130,7 +130,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TSharedObject.__n0f4719e2c753ecf787c1e95b
-		{
+		{ public static Meta mp;
 			/// <summary>
 			/// Unlike the connection and parameter references, the shared-object references below
 			/// add a new factory with their own arguments. They do not override one.
@@ -166,7 +166,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TSharedObject.__n0f4719e2c753ecf787c1e95b
-		{
+		{ public static Meta mq;
 			public Meta() : base()
 			{
 				FInstanceTypeHandle = typeof(TOraNumber).TypeHandle;
@@ -198,7 +198,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TSharedObject.__n0f4719e2c753ecf787c1e95b
-		{
+		{ public static Meta mr;
 			public Meta() : base()
 			{
 				FInstanceTypeHandle = typeof(TOraInterval).TypeHandle;
@@ -230,7 +230,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : TOraLob.Meta
-		{
+		{ public static Meta ms;
 			/// <summary>
 			/// The parent is read from TOraLob.Meta.mt. Touching that static field runs
 			/// TOraLob.Meta's static constructor first, so the parent reference exists before it is
@@ -267,7 +267,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		public partial class Meta : JallaRel.Dac.TCompressedBlob.__nf03cf74ad280e595c901d663
-		{
+		{ public static Meta mt;
 			/// <summary>
 			/// TOraLob's reference is the parent of TOraFile's, so this class must stay non-sealed
 			/// and keep mt accessible.
@@ -303,7 +303,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TCRTransaction.__n06d4a1f28db97cde30976b5c
-		{
+		{ public static Meta mz;
 			/// <summary>
 			/// Chains to the TCRTransaction reference, so generic transaction code can create
 			/// TOCITransaction through it.
@@ -335,7 +335,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TCRFieldDesc.__n37d499c68cd5d73d4f0d5444
-		{
+		{ public static Meta nb;
 			/// <summary>
 			/// Field descriptions created through the base reference become TOCIFieldDesc because
 			/// of the override below.
@@ -367,7 +367,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TCRMetaData.__n7db3de2d99b57bcf7c9630dc
-		{
+		{ public static Meta nf;
 			/// <summary>
 			/// Chains to the TCRMetaData reference. The override below makes metadata requests
 			/// through the base produce TOCIMetaData.
@@ -399,7 +399,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		public partial class Meta : Borland.Delphi.__na21253d601aa31a4612b438b
-		{
+		{ public static Meta ng;
 			/// <summary>
 			/// A utility-class reference with no parent link, like the TNotifyChange one.
 			/// </summary>

@@ -19,7 +19,7 @@ namespace JallaRel.Odac
         /// "s.t@l" becomes "s" + "." + normalized "t@l", which is then split at '@'. Each single
         /// part is folded, quoted or unquoted on its own.
         /// </summary>
-        public static string NormalizeName(MetaTOCITableInfo Self, string Value, char LeftQ, char RightQ, bool QuoteNames, bool UnQuoteNames)
+        public static string NormalizeName(TOCITableInfo.cf Self, string Value, char LeftQ, char RightQ, bool QuoteNames, bool UnQuoteNames)
         {
             string s;
             int index, iP;
@@ -73,7 +73,7 @@ namespace JallaRel.Odac
         /// <summary>
         /// Uses the class's own quote characters.
         /// </summary>
-        public static string NormalizeName(MetaTOCITableInfo Self, string Value, bool QuoteNames, bool UnQuoteNames)
+        public static string NormalizeName(TOCITableInfo.cf Self, string Value, bool QuoteNames, bool UnQuoteNames)
         {
             return NormalizeName(Self, Value, Self.LeftQuote(), Self.RightQuote(), QuoteNames, UnQuoteNames);
         }
@@ -262,32 +262,32 @@ namespace JallaRel.Odac
         {
             return TObjectHelper.ClassType(this);
         }
-        public static string ClassName(MetaTOCIChangeNotification Self)
+        public static string ClassName(TOCIChangeNotification.cg Self)
         {
             return TObjectHelper.ClassName(Self);
         }
-        public static bool ClassNameIs(MetaTOCIChangeNotification Self, [In] string Name)
+        public static bool ClassNameIs(TOCIChangeNotification.cg Self, [In] string Name)
         {
             return TObjectHelper.ClassNameIs(Self, Name);
         }
         [return: TAliasType(typeof(TClass))]
-        public static TClass ClassParent(MetaTOCIChangeNotification Self)
+        public static TClass ClassParent(TOCIChangeNotification.cg Self)
         {
             return TObjectHelper.ClassParent(Self);
         }
-        public static Type ClassInfo(MetaTOCIChangeNotification Self)
+        public static Type ClassInfo(TOCIChangeNotification.cg Self)
         {
             return TObjectHelper.ClassInfo(Self);
         }
-        public static bool InheritsFrom(MetaTOCIChangeNotification Self, TClass AClass)
+        public static bool InheritsFrom(TOCIChangeNotification.cg Self, TClass AClass)
         {
             return TObjectHelper.InheritsFrom(Self, AClass);
         }
-        public static MemberInfo MethodAddress(MetaTOCIChangeNotification Self, [In] string AName)
+        public static MemberInfo MethodAddress(TOCIChangeNotification.cg Self, [In] string AName)
         {
             return TObjectHelper.MethodAddress(Self, AName);
         }
-        public static string MethodName(MetaTOCIChangeNotification Self, MemberInfo ACode)
+        public static string MethodName(TOCIChangeNotification.cg Self, MemberInfo ACode)
         {
             return TObjectHelper.MethodName(Self, ACode);
         }
@@ -304,7 +304,7 @@ namespace JallaRel.Odac
     /// <summary>
     /// A list of per-table change entries from one notice.
     /// </summary>
-    public class TNotifyTableChanges : TCustomNotifyChanges
+    public partial class TNotifyTableChanges : TCustomNotifyChanges
     {
         internal TNotifyTableChange GetChanges(int Index)
         {
@@ -381,32 +381,32 @@ namespace JallaRel.Odac
         {
             return TObjectHelper.ClassType(this);
         }
-        public static string ClassName(MetaTCustomNotifyChanges Self)
+        public static string ClassName(TCustomNotifyChanges.ci Self)
         {
             return TObjectHelper.ClassName(Self);
         }
-        public static bool ClassNameIs(MetaTCustomNotifyChanges Self, [In] string Name)
+        public static bool ClassNameIs(TCustomNotifyChanges.ci Self, [In] string Name)
         {
             return TObjectHelper.ClassNameIs(Self, Name);
         }
         [return: TAliasType(typeof(TClass))]
-        public static TClass ClassParent(MetaTCustomNotifyChanges Self)
+        public static TClass ClassParent(TCustomNotifyChanges.ci Self)
         {
             return TObjectHelper.ClassParent(Self);
         }
-        public static Type ClassInfo(MetaTCustomNotifyChanges Self)
+        public static Type ClassInfo(TCustomNotifyChanges.ci Self)
         {
             return TObjectHelper.ClassInfo(Self);
         }
-        public static bool InheritsFrom(MetaTCustomNotifyChanges Self, TClass AClass)
+        public static bool InheritsFrom(TCustomNotifyChanges.ci Self, TClass AClass)
         {
             return TObjectHelper.InheritsFrom(Self, AClass);
         }
-        public static MemberInfo MethodAddress(MetaTCustomNotifyChanges Self, [In] string AName)
+        public static MemberInfo MethodAddress(TCustomNotifyChanges.ci Self, [In] string AName)
         {
             return TObjectHelper.MethodAddress(Self, AName);
         }
-        public static string MethodName(MetaTCustomNotifyChanges Self, MemberInfo ACode)
+        public static string MethodName(TCustomNotifyChanges.ci Self, MemberInfo ACode)
         {
             return TObjectHelper.MethodName(Self, ACode);
         }
@@ -473,32 +473,32 @@ namespace JallaRel.Odac
         {
             return TObjectHelper.ClassType(this);
         }
-        public static string ClassName(MetaTNotifyTableChange Self)
+        public static string ClassName(TNotifyTableChange.cj Self)
         {
             return TObjectHelper.ClassName(Self);
         }
-        public static bool ClassNameIs(MetaTNotifyTableChange Self, [In] string Name)
+        public static bool ClassNameIs(TNotifyTableChange.cj Self, [In] string Name)
         {
             return TObjectHelper.ClassNameIs(Self, Name);
         }
         [return: TAliasType(typeof(TClass))]
-        public static TClass ClassParent(MetaTNotifyTableChange Self)
+        public static TClass ClassParent(TNotifyTableChange.cj Self)
         {
             return TObjectHelper.ClassParent(Self);
         }
-        public static Type ClassInfo(MetaTNotifyTableChange Self)
+        public static Type ClassInfo(TNotifyTableChange.cj Self)
         {
             return TObjectHelper.ClassInfo(Self);
         }
-        public static bool InheritsFrom(MetaTNotifyTableChange Self, TClass AClass)
+        public static bool InheritsFrom(TNotifyTableChange.cj Self, TClass AClass)
         {
             return TObjectHelper.InheritsFrom(Self, AClass);
         }
-        public static MemberInfo MethodAddress(MetaTNotifyTableChange Self, [In] string AName)
+        public static MemberInfo MethodAddress(TNotifyTableChange.cj Self, [In] string AName)
         {
             return TObjectHelper.MethodAddress(Self, AName);
         }
-        public static string MethodName(MetaTNotifyTableChange Self, MemberInfo ACode)
+        public static string MethodName(TNotifyTableChange.cj Self, MemberInfo ACode)
         {
             return TObjectHelper.MethodName(Self, ACode);
         }
@@ -515,7 +515,7 @@ namespace JallaRel.Odac
     /// <summary>
     /// The row-level changes of one table in a notice.
     /// </summary>
-    public class TNotifyRowChanges : TCustomNotifyChanges
+    public partial class TNotifyRowChanges : TCustomNotifyChanges
     {
         internal TNotifyRowChange GetChanges(int Index)
         {
@@ -565,32 +565,32 @@ namespace JallaRel.Odac
         {
             return TObjectHelper.ClassType(this);
         }
-        public static string ClassName(MetaTNotifyRowChange Self)
+        public static string ClassName(TNotifyRowChange.cl Self)
         {
             return TObjectHelper.ClassName(Self);
         }
-        public static bool ClassNameIs(MetaTNotifyRowChange Self, [In] string Name)
+        public static bool ClassNameIs(TNotifyRowChange.cl Self, [In] string Name)
         {
             return TObjectHelper.ClassNameIs(Self, Name);
         }
         [return: TAliasType(typeof(TClass))]
-        public static TClass ClassParent(MetaTNotifyRowChange Self)
+        public static TClass ClassParent(TNotifyRowChange.cl Self)
         {
             return TObjectHelper.ClassParent(Self);
         }
-        public static Type ClassInfo(MetaTNotifyRowChange Self)
+        public static Type ClassInfo(TNotifyRowChange.cl Self)
         {
             return TObjectHelper.ClassInfo(Self);
         }
-        public static bool InheritsFrom(MetaTNotifyRowChange Self, TClass AClass)
+        public static bool InheritsFrom(TNotifyRowChange.cl Self, TClass AClass)
         {
             return TObjectHelper.InheritsFrom(Self, AClass);
         }
-        public static MemberInfo MethodAddress(MetaTNotifyRowChange Self, [In] string AName)
+        public static MemberInfo MethodAddress(TNotifyRowChange.cl Self, [In] string AName)
         {
             return TObjectHelper.MethodAddress(Self, AName);
         }
-        public static string MethodName(MetaTNotifyRowChange Self, MemberInfo ACode)
+        public static string MethodName(TNotifyRowChange.cl Self, MemberInfo ACode)
         {
             return TObjectHelper.MethodName(Self, ACode);
         }

@@ -30,9 +30,9 @@ namespace JallaRel.Odac
     }
 
     [TUnitName("JallaRel.Odac.OraConnectionPool")]
-    public class TOraLocalConnectionPool : TCRLocalConnectionPool
+    public partial class TOraLocalConnectionPool : TCRLocalConnectionPool
     {
-        protected internal override TCRConnection CreateNewConnector()
+        protected override TCRConnection CreateNewConnector()
         {
             TCRConnection RetVal = new TOCIConnection();
             try
@@ -97,7 +97,7 @@ namespace JallaRel.Odac
     }
     // TOraLocalConnectionPool
     [TUnitName("JallaRel.Odac.OraConnectionPool")]
-    public class TOraOCIConnectionPool : TCRConnectionPool
+    public partial class TOraOCIConnectionPool : TCRConnectionPool
     {
         internal IntPtr hOCISPool;
         internal string FPoolName;
@@ -142,7 +142,7 @@ namespace JallaRel.Odac
         /// This pool keeps no idle connections. A returned connection is disconnected and freed,
         /// and the taken count drops.
         /// </summary>
-        protected internal override void InternalPutConnection(TCRConnection CRConnection)
+        protected override void InternalPutConnection(TCRConnection CRConnection)
         {
             CRConnection.Disconnect();
             CRConnection.Free();
@@ -218,13 +218,13 @@ namespace JallaRel.Odac
     }
     // TOraOCIConnectionPool
     [TUnitName("JallaRel.Odac.OraConnectionPool")]
-    public class TOraMTSConnectionPool : TCRConnectionPool
+    public partial class TOraMTSConnectionPool : TCRConnectionPool
     {
         /// <summary>
         /// MTS connections are not kept locally either. Each return disconnects and frees the
         /// connection.
         /// </summary>
-        protected internal override void InternalPutConnection(TCRConnection CRConnection)
+        protected override void InternalPutConnection(TCRConnection CRConnection)
         {
             CRConnection.Disconnect();
             CRConnection.Free();

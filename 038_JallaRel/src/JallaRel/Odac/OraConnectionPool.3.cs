@@ -10,7 +10,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class dh : JallaRel.Dac.TCRConnectionPoolManager.__ne4579be4414b73b1e1eac582
-		{
+		{ public static dh nh;
 			public dh()
 			{
 				FInstanceTypeHandle = typeof(TOraConnectionPoolManager).TypeHandle;
@@ -70,7 +70,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class di : JallaRel.Dac.TCRLocalConnectionPool.__n964de598c86efd60596b4fe6
-		{
+		{ public static di ni;
 			public di()
 			{
 				FInstanceTypeHandle = typeof(TOraLocalConnectionPool).TypeHandle;
@@ -99,7 +99,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class dj : JallaRel.Dac.TCRConnectionPool.__n6910e6ef352d70366c57ab72
-		{
+		{ public static dj nj;
 			public dj()
 			{
 				FInstanceTypeHandle = typeof(TOraOCIConnectionPool).TypeHandle;
@@ -128,7 +128,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class dl : JallaRel.Dac.TCRConnectionPool.__n6910e6ef352d70366c57ab72
-		{
+		{ public static dl nk;
 			public dl()
 			{
 				FInstanceTypeHandle = typeof(TOraMTSConnectionPool).TypeHandle;
@@ -157,7 +157,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class dm : JallaRel.Dac.TCRConnectionParameters.__ne3604efe6709e875c5cba322
-		{
+		{ public static dm nl;
 			public dm()
 			{
 				FInstanceTypeHandle = typeof(TOraConnectionParameters).TypeHandle;

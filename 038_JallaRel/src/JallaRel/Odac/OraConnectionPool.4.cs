@@ -12,7 +12,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TCRConnectionPoolManager.__ne4579be4414b73b1e1eac582
-		{
+		{ public static Meta nh;
 			/// <summary>
 			/// Reference for the pool manager. Its GetConnection override below also creates and
 			/// holds the one process-wide manager.
@@ -75,7 +75,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TCRLocalConnectionPool.__n964de598c86efd60596b4fe6
-		{
+		{ public static Meta ni;
 			public Meta() : base()
 			{
 				FInstanceTypeHandle = typeof(TOraLocalConnectionPool).TypeHandle;
@@ -107,7 +107,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TCRConnectionPool.__n6910e6ef352d70366c57ab72
-		{
+		{ public static Meta nj;
 			public Meta() : base()
 			{
 				FInstanceTypeHandle = typeof(TOraOCIConnectionPool).TypeHandle;
@@ -139,7 +139,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TCRConnectionPool.__n6910e6ef352d70366c57ab72
-		{
+		{ public static Meta nk;
 			public Meta() : base()
 			{
 				FInstanceTypeHandle = typeof(TOraMTSConnectionPool).TypeHandle;
@@ -171,7 +171,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TCRConnectionParameters.__ne3604efe6709e875c5cba322
-		{
+		{ public static Meta nl;
 			public Meta() : base()
 			{
 				FInstanceTypeHandle = typeof(TOraConnectionParameters).TypeHandle;

@@ -8,9 +8,9 @@ using JallaRel.Dac;
 using JallaRel.Odac.Units;
 namespace JallaRel.Odac
 {
-    public class TOraConnectionPoolManager : TCRConnectionPoolManager
+    public partial class TOraConnectionPoolManager : TCRConnectionPoolManager
     {
-        protected internal override TCRConnectionPool CreateCRConnectionPool(TCRConnectionParameters ConnectionParameters)
+        protected override TCRConnectionPool CreateCRConnectionPool(TCRConnectionParameters ConnectionParameters)
         {
             TCRConnectionPool result;
             // Pool kind depends only on PoolingType; the cast assumes the parameters are Oracle
@@ -35,7 +35,7 @@ namespace JallaRel.Odac
             return result;
         }
         
-        protected internal override TCRConnection InternalGetConnection(TCRConnectionParameters ConnectionParameters)
+        protected override TCRConnection InternalGetConnection(TCRConnectionParameters ConnectionParameters)
         {
             // FLockGet serializes getting a connection, including the proxy session opened on top
             // of it, and is always released in finally.
@@ -92,7 +92,7 @@ namespace JallaRel.Odac
             return result;
         }
         
-        protected internal override TCRConnection InternalCheckConnection(TCRConnection Connection)
+        protected override TCRConnection InternalCheckConnection(TCRConnection Connection)
         {
             TCRConnection result;
             // For a proxy session, only the underlying pooled connection goes back to the pool;
@@ -138,7 +138,7 @@ namespace JallaRel.Odac
         }
     }
     
-    public class TOraConnectionParameters : TCRConnectionParameters
+    public partial class TOraConnectionParameters : TCRConnectionParameters
     {
         public bool Direct;
         public string HomeName;
@@ -157,7 +157,7 @@ namespace JallaRel.Odac
         /// ProxyUserName and ProxyPassword are not copied, so copies of these parameters carry no
         /// proxy credentials.
         /// </summary>
-        protected internal override void AssignTo(System.MarshalByRefObject Dest)
+        protected override void AssignTo(System.MarshalByRefObject Dest)
         {
             if (Dest is TOraConnectionParameters)
             {

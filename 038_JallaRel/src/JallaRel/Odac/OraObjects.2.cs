@@ -13,7 +13,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TDBObject.__nf9603910797327e52f700c92
-		{
+		{ public static Meta mu;
 			public Meta() : base()
 			{
 				FInstanceTypeHandle = typeof(TOraObject).TypeHandle;
@@ -44,7 +44,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : TOraObject.Meta
-		{
+		{ public static Meta mv;
 			/// <summary>
 			/// Parent is read from TOraObject.Meta.mu. The first access runs TOraObject.Meta's
 			/// static constructor, so the parent exists before it is stored.
@@ -80,7 +80,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : TOraObject.Meta
-		{
+		{ public static Meta mw;
 			/// <summary>
 			/// TOraArray is itself the parent of TOraNestTable's reference, so mw has to be ready
 			/// first. Reading it from the subclass guarantees that.
@@ -112,7 +112,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : TOraArray.Meta
-		{
+		{ public static Meta mx;
 			/// <summary>
 			/// Chains to TOraArray's reference, not to TOraObject's. A parent walk from here goes
 			/// TOraNestTable, then TOraArray, then TOraObject.
@@ -144,7 +144,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : Borland.Vcl.TThreadList.__n5713730ce5b3e8d9e5f6d7e3
-		{
+		{ public static Meta my;
 			/// <summary>
 			/// Chains to the TThreadList reference, so TObjectTypes counts as a thread list in
 			/// parent-chain lookups.
@@ -176,7 +176,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : TOraObject.Meta
-		{
+		{ public static Meta na;
 			/// <summary>
 			/// XML objects hang directly under TOraObject's reference, beside TOraRef and
 			/// TOraArray.
@@ -208,7 +208,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TObjectType.__n047d0d83f2785b0eed5de68f
-		{
+		{ public static Meta nc;
 			public Meta() : base()
 			{
 				FInstanceTypeHandle = typeof(TOraType).TypeHandle;
@@ -240,7 +240,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TData.__nee38d13592ef3289f5819d7a
-		{
+		{ public static Meta nd;
 			public Meta() : base()
 			{
 				FInstanceTypeHandle = typeof(TRefData).TypeHandle;
@@ -268,7 +268,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TMemData.__ne93f03eb4fd51cfc03939b91
-		{
+		{ public static Meta ne;
 			public Meta() : base()
 			{
 				FInstanceTypeHandle = typeof(TTableData).TypeHandle;

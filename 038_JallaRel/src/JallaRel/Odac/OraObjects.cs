@@ -647,7 +647,7 @@ namespace JallaRel.Odac
         }
     }
 
-    public class TRefData : TData
+    public partial class TRefData : TData
     {
         internal TOraRef FRef;
         internal Boolean FIncludeObjectField;
@@ -668,13 +668,13 @@ namespace JallaRel.Odac
             }
         }
 
-        protected internal override void InternalPrepare()
+        protected override void InternalPrepare()
         {
             if (FRef == null)
                 OraError.RaiseError("Reference is not defined");
         }
 
-        protected internal override void InternalOpen()
+        protected override void InternalOpen()
         {
             base.InternalOpen();
             FEOF = false;
@@ -686,7 +686,7 @@ namespace JallaRel.Odac
         /// the referenced object. Its sub-fields come from the object type, and the top field is
         /// hidden unless IncludeObjectField is set.
         /// </summary>
-        protected internal override unsafe void InternalInitFields()
+        protected override unsafe void InternalInitFields()
         {
             TFieldDesc FieldDesc = default(TFieldDesc);
 

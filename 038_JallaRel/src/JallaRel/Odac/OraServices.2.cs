@@ -10,7 +10,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class dn : JallaRel.Dac.TDataTypesMap.__n5ec1a0dd4ae8e5508c74ec5e
-		{
+		{ public static dn nm;
 			public dn()
 			{
 				FInstanceTypeHandle = typeof(TCustomOraDataTypesMap).TypeHandle;
@@ -97,7 +97,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class dp : JallaRel.Dac.TDASQLGenerator.__ne5a5b877914b313367575425
-		{
+		{ public static dp nn;
 			public dp()
 			{
 				FInstanceTypeHandle = typeof(TCustomOraSQLGenerator).TypeHandle;
@@ -126,7 +126,7 @@ namespace JallaRel.Odac
 	{
 		[CLSCompliant(false), ComVisible(false)]
 		public new partial class dq : JallaRel.Dac.TDADataSetService.__ne518c55cab910aed6b8122cc
-		{
+		{ public static dq no;
 			public dq()
 			{
 				FInstanceTypeHandle = typeof(TCustomOraDataSetService).TypeHandle;

@@ -13,7 +13,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TDataTypesMap.__n5ec1a0dd4ae8e5508c74ec5e
-		{
+		{ public static Meta nm;
 			public Meta() : base()
 			{
 				FInstanceTypeHandle = typeof(TCustomOraDataTypesMap).TypeHandle;
@@ -103,7 +103,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TDASQLGenerator.__ne5a5b877914b313367575425
-		{
+		{ public static Meta nn;
 			public Meta() : base()
 			{
 				FInstanceTypeHandle = typeof(TCustomOraSQLGenerator).TypeHandle;
@@ -134,7 +134,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TDADataSetService.__ne518c55cab910aed6b8122cc
-		{
+		{ public static Meta no;
 			public Meta() : base()
 			{
 				FInstanceTypeHandle = typeof(TCustomOraDataSetService).TypeHandle;
@@ -166,7 +166,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TDADataSetUpdater.__n11efdaa9a6da4c8c78702e58
-		{
+		{ public static Meta np;
 			public Meta() : base()
 			{
 				FInstanceTypeHandle = typeof(TCustomOraDataSetUpdater).TypeHandle;
@@ -197,7 +197,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : JallaRel.Dac.TCRServerEnumerator.__n034ef829da5dfc445c8af38e
-		{
+		{ public static Meta nr;
 			public Meta() : base()
 			{
 				FInstanceTypeHandle = typeof(TOraServerEnumerator).TypeHandle;

@@ -11,7 +11,7 @@ namespace JallaRel.Odac
 	/// Updater that adds Oracle specifics to the generic one: key values from a sequence, row ids
 	/// as identity values, and BEGIN/END wrapping for batches.
 	/// </summary>
-	public class TCustomOraDataSetUpdater : TDADataSetUpdater
+	public partial class TCustomOraDataSetUpdater : TDADataSetUpdater
 	{
 		protected internal TCustomOraDataSetService FDataSetService;
 		/// <summary>
@@ -137,7 +137,7 @@ namespace JallaRel.Odac
 			if ((this.FDataSetService.KeyGeneratorField != null) && (this.FDataSetService.FSequenceMode == _TSequenceMode._smInsert))
 				this.GetSequenceNextVal();
 		}
-		protected internal override bool PerformAppend()
+		protected override bool PerformAppend()
 		{
 			bool Result;
 			bool WasReturnParams;
@@ -240,7 +240,7 @@ namespace JallaRel.Odac
 	/// <summary>
 	/// Lists net service names from tnsnames.ora. It does nothing when direct mode is set.
 	/// </summary>
-	public class TOraServerEnumerator : TCRServerEnumerator
+	public partial class TOraServerEnumerator : TCRServerEnumerator
 	{
 		private const int prTNSPath = 104;
 		private const int prHomeName = 1042;
@@ -509,7 +509,7 @@ namespace JallaRel.Odac
 
 	internal class TTNSParser : TParser
 	{
-		protected internal override bool IsInlineComment(int Pos)
+		protected override bool IsInlineComment(int Pos)
 		{
 			// A '#' at the given position starts a comment running to the end of the line, as in
 			// tnsnames.ora.

@@ -10,7 +10,7 @@ namespace JallaRel.Odac
 	{
 		[ComVisible(false), CLSCompliant(false)]
 		new public partial class Meta : Borland.Delphi.__na21253d601aa31a4612b438b
-		{
+		{ public static Meta nq;
 			/// <summary>
 			/// Internal utility reference with no parent link. It is created once in nq by the
 			/// static constructor.

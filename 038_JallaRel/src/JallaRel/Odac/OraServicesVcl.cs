@@ -15,7 +15,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliant(false)]
 		public partial class MetaTCustomOraDataTypesMap : TDataTypesMap.__n5ec1a0dd4ae8e5508c74ec5e
-		{
+		{ public static MetaTCustomOraDataTypesMap nv;
 			/// <summary>
 			/// Field type code that the shared table is not used for. GetDataType checks for it
 			/// before indexing, so it never reaches OraServices.OraDataTypeMap.
@@ -130,7 +130,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliantAttribute(false)]
 		public partial class MetaTOraDataSet : TCustomDADataSet.__n4af6c788baceba2201b1ceba
-		{
+		{ public static MetaTOraDataSet nw;
 			
 			#region Constructors
 			
@@ -173,7 +173,7 @@ namespace JallaRel.Odac
 		[CLSCompliant(false)]
 		[ComVisible(false)]
 		public partial class MetaTOraDataSetOptions : TOraDataSetOptionsDS.MetaTOraDataSetOptionsDS
-		{
+		{ public static MetaTOraDataSetOptions ny;
 			
 			#region Constructors
 			
@@ -215,7 +215,7 @@ namespace JallaRel.Odac
 		[CLSCompliant(false)]
 		[ComVisible(false)]
 		public partial class MetaTOraDataSetOptionsDS : TDADataSetOptions.__n89efcca105ee98282c5ff515
-		{
+		{ public static MetaTOraDataSetOptionsDS nz;
 			
 			#region Constructors
 			
@@ -254,7 +254,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliantAttribute(false)]
 		public partial class MetaTCustomOraDataSetService : TDADataSetService.__ne518c55cab910aed6b8122cc
-		{
+		{ public static MetaTCustomOraDataSetService oa;
 			
 			#region Constructors
 			
@@ -295,7 +295,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliantAttribute(false)]
 		public partial class MetaTCustomOraDataSetUpdater : TDADataSetUpdater.__n11efdaa9a6da4c8c78702e58
-		{
+		{ public static MetaTCustomOraDataSetUpdater ob;
 			
 			#region Constructors
 			
@@ -335,7 +335,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliantAttribute(false)]
 		public partial class MetaTCustomOraSQLGenerator : TDASQLGenerator.__ne5a5b877914b313367575425
-		{
+		{ public static MetaTCustomOraSQLGenerator oc;
 			
 			#region Constructors
 			
@@ -374,7 +374,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliant(false)]
 		protected internal partial class MetaTOraServicesHelper : __na21253d601aa31a4612b438b
-		{
+		{ public static MetaTOraServicesHelper od;
 			#region constructors
 			/// <summary>
 			/// No FClassParent is set here, unlike the other metaclasses, so this helper's parent
@@ -409,7 +409,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliantAttribute(false)]
 		public partial class MetaTOraDataSetUpdater : TCustomOraDataSetUpdater.MetaTCustomOraDataSetUpdater
-		{
+		{ public static MetaTOraDataSetUpdater oe;
 			
 			#region Constructors
 			
@@ -452,7 +452,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliantAttribute(false)]
 		public partial class MetaTOraDataSetService : TCustomOraDataSetService.MetaTCustomOraDataSetService
-		{
+		{ public static MetaTOraDataSetService of;
 			
 			#region Constructors
 			
@@ -494,7 +494,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliantAttribute(false)]
 		public partial class MetaTOraSQLGenerator : TCustomOraSQLGenerator.MetaTCustomOraSQLGenerator
-		{
+		{ public static MetaTOraSQLGenerator og;
 			
 			#region Constructors
 			
@@ -535,7 +535,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliantAttribute(false)]
 		public partial class MetaTOraQuery : TCustomOraQuery.MetaTCustomOraQuery
-		{
+		{ public static MetaTOraQuery oh;
 			
 			#region Constructors
 			
@@ -577,7 +577,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliantAttribute(false)]
 		public partial class MetaTCustomOraQuery : TOraDataSet.MetaTOraDataSet
-		{
+		{ public static MetaTCustomOraQuery oi;
 			
 			#region Constructors
 			
@@ -619,7 +619,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliantAttribute(false)]
 		public partial class MetaTOraNestedTable : TMemDataSet.__n7cf2a72976442a0f32918c09
-		{
+		{ public static MetaTOraNestedTable oj;
 			
 			#region Constructors
 			
@@ -661,7 +661,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliantAttribute(false)]
 		public partial class MetaTTableData : TMemData.__ne93f03eb4fd51cfc03939b91
-		{
+		{ public static MetaTTableData ok;
 			
 			#region Constructors
 			
@@ -701,7 +701,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliantAttribute(false)]
 		public partial class MetaTRefData : TData.__nee38d13592ef3289f5819d7a
-		{
+		{ public static MetaTRefData ol;
 			
 			#region Constructors
 			
@@ -741,7 +741,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliantAttribute(false)]
 		public partial class MetaTBFileField : TBlobField.__n637a8b8d7df93ea0319a9172
-		{
+		{ public static MetaTBFileField om;
 			
 			#region Constructors
 			
@@ -781,7 +781,7 @@ namespace JallaRel.Odac
 		[CLSCompliant(false)]
 		[ComVisible(false)]
 		public partial class MetaTLabelField : TField.__n0a334d9a714ffb93c2afa89e
-		{
+		{ public static MetaTLabelField oo;
 
 			#region Constructors
 			public MetaTLabelField()
@@ -813,7 +813,7 @@ namespace JallaRel.Odac
 		[CLSCompliant(false)]
 		[ComVisible(false)]
 		public partial class MetaTOraIntervalField : TField.__n0a334d9a714ffb93c2afa89e
-		{
+		{ public static MetaTOraIntervalField op;
 
 			#region Constructors
 			public MetaTOraIntervalField()
@@ -845,7 +845,7 @@ namespace JallaRel.Odac
 		[CLSCompliant(false)]
 		[ComVisible(false)]
 		public partial class MetaTOraNumberField : TNumericField.__n2bf3990ccded6eebaa77257e
-		{
+		{ public static MetaTOraNumberField oq;
 
 			#region Constructors
 			public MetaTOraNumberField()
@@ -877,7 +877,7 @@ namespace JallaRel.Odac
 		[CLSCompliant(false)]
 		[ComVisible(false)]
 		public partial class MetaTOraXMLField : TField.__n0a334d9a714ffb93c2afa89e
-		{
+		{ public static MetaTOraXMLField os;
 
 			#region Constructors
 			public MetaTOraXMLField()
@@ -920,7 +920,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliantAttribute(false)]
 		public partial class MetaTOraUpdateSQL : TCustomDAUpdateSQL.__n40458232951bd96dfba3c046
-		{
+		{ public static MetaTOraUpdateSQL ot;
 			
 			#region Constructors
 			
@@ -960,7 +960,7 @@ namespace JallaRel.Odac
 		[CLSCompliantAttribute(false)]
 		[ComVisible(false)]
 		public partial class MetaTOraUtils : __na21253d601aa31a4612b438b
-		{
+		{ public static MetaTOraUtils ou;
 			
 			#region Constructors
 			
@@ -1002,7 +1002,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliantAttribute(false)]
 		public partial class MetaTBFileStream : JallaRel.Dac.TBlobStream.__n3a27107e06118df9a81100ca
-		{
+		{ public static MetaTBFileStream ov;
 			
 			#region Constructors
 			
@@ -1043,7 +1043,7 @@ namespace JallaRel.Odac
 		[CLSCompliantAttribute(false)]
 		[ComVisible(false)]
 		public partial class MetaTOraClassesUtils : __na21253d601aa31a4612b438b
-		{
+		{ public static MetaTOraClassesUtils ow;
 			
 			#region Constructors
 			
@@ -1083,7 +1083,7 @@ namespace JallaRel.Odac
 		[ComVisible(false)]
 		[CLSCompliantAttribute(false)]
 		public partial class MetaTOCIMetaData : TCRMetaData.__n7db3de2d99b57bcf7c9630dc
-		{
+		{ public static MetaTOCIMetaData ox;
 			
 			#region Constructors
 			

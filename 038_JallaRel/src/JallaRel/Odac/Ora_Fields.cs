@@ -54,7 +54,7 @@ namespace JallaRel.Odac
 	/// server file can still be set while the dataset is editing.
 	/// </summary>
 	[Borland.Delphi.TUnitName("JallaRel.Odac.Ora")]
-    public class TBFileField : Borland.Vcl.TBlobField
+    public partial class TBFileField : Borland.Vcl.TBlobField
 	{
 		/// <summary>
 		/// When true, setting FileDir or FileName refreshes the file object straight away so Exists
@@ -314,7 +314,7 @@ namespace JallaRel.Odac
 	/// Label column placeholder; its variant value is always Null.
 	/// </summary>
 	[Borland.Delphi.TUnitName("JallaRel.Odac.Ora")]
-	public class TLabelField : Borland.Vcl.TField
+	public partial class TLabelField : Borland.Vcl.TField
 	{
 
 		[return: Borland.Vcl.Variant]
@@ -335,7 +335,7 @@ namespace JallaRel.Odac
 	/// write that object, not a native value.
 	/// </summary>
 	[Borland.Delphi.TUnitName("JallaRel.Odac.Ora")]
-	public class TOraNumberField : Borland.Vcl.TNumericField
+	public partial class TOraNumberField : Borland.Vcl.TNumericField
 	{
 
 
@@ -618,7 +618,7 @@ namespace JallaRel.Odac
 	/// editing is refused.
 	/// </summary>
 	[Borland.Delphi.TUnitName("JallaRel.Odac.Ora")]
-	public class TOraXMLField : Borland.Vcl.TField
+	public partial class TOraXMLField : Borland.Vcl.TField
 	{
 		protected internal override string GetAsString()
 		{

@@ -38,7 +38,7 @@ namespace JallaRel.Odac
 	/// service of the owning dataset if those exist.
 	/// </summary>
 	[Borland.Delphi.TUnitName("JallaRel.Odac.Ora")]
-	public class TOraDataSetOptions : TOraDataSetOptionsDS
+	public partial class TOraDataSetOptions : TOraDataSetOptionsDS
 	{
 		internal bool FTemporaryLobUpdate;
 		internal bool FExtenededFieldsInfo;
@@ -88,7 +88,7 @@ namespace JallaRel.Odac
 		/// Assigns through the public properties so the destination also passes each value on to
 		/// its own command and service.
 		/// </summary>
-		protected internal override void AssignTo(System.MarshalByRefObject Dest)
+		protected override void AssignTo(System.MarshalByRefObject Dest)
 		{
 			base.AssignTo(Dest);
 			if (Dest is TOraDataSetOptions)

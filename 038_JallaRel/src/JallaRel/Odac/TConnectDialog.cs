@@ -9,7 +9,7 @@ namespace JallaRel.Odac {
   /// server-store name and TConnectForm as its default form.
   /// </summary>
   [TUnitName("JallaRel.Odac.OdacVcl")]
-  public class TConnectDialog : TCustomConnectDialog {
+  public partial class TConnectDialog : TCustomConnectDialog {
     internal TOraSession GetSession() {
       // This is null when Connection is not a TOraSession, so the members below check Session
       // before using it.
@@ -26,11 +26,11 @@ namespace JallaRel.Odac {
     }
     
     [return: TAliasType(typeof(TCRServerEnumerator.CRServerEnumeratorFactory))]
-    protected internal override TCRServerEnumerator.CRServerEnumeratorFactory GetServerEnumeratorClass() {
+    protected override TCRServerEnumerator.CRServerEnumeratorFactory GetServerEnumeratorClass() {
       TCRServerEnumerator.CRServerEnumeratorFactory Result = TOraServerEnumerator.OraServerEnumeratorFactory.Instance; return Result;
     }
     
-    protected internal override void SetServerEnumerator(TCRServerEnumerator Value) {
+    protected override void SetServerEnumerator(TCRServerEnumerator Value) {
       // The base setter runs first so that FServerEnumerator holds the new value before its
       // properties are set. A null enumerator is left untouched.
       base.SetServerEnumerator(Value);
@@ -47,12 +47,12 @@ namespace JallaRel.Odac {
       }
     }
     
-    protected internal override string GetKeyPath() {
+    protected override string GetKeyPath() {
       // A fixed path shared by every instance. It does not depend on the session.
       string Result = "\\SOFTWARE\\JallaRel\\ODAC\\"; return Result;
     }
     
-    protected internal override string GetServerStoreName() {
+    protected override string GetServerStoreName() {
       string Result;
       // Direct-mode sessions use a different store name, so each mode keeps its own server list.
       // With no session, "Server" is used.
@@ -65,7 +65,7 @@ namespace JallaRel.Odac {
     }
     
     [return: TAliasType(typeof(DelphiClassType))]
-    protected internal override DelphiClassType DefDialogClass() {
+    protected override DelphiClassType DefDialogClass() {
       DelphiClassType Result = TConnectForm.ConnectFormFactory.Instance; return Result;
     }
 

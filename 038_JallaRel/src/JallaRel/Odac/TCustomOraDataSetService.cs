@@ -428,12 +428,12 @@ namespace JallaRel.Odac
     
         #endregion
 
-        protected internal override void CreateDataSetUpdater()
+        protected override void CreateDataSetUpdater()
         {
             SetDataSetUpdater(new TCustomOraDataSetUpdater(this));
         }
         
-        protected internal override void SetDataSetUpdater(TDataSetUpdater Value)
+        protected override void SetDataSetUpdater(TDataSetUpdater Value)
         {
             base.SetDataSetUpdater((TDataSetUpdater)Value);
             // FUpdater is null when Value is not an Oracle updater. GetRecCount uses it without a
@@ -441,12 +441,12 @@ namespace JallaRel.Odac
             FUpdater = Value as TCustomOraDataSetUpdater;
         }
         
-        protected internal override void CreateSQLGenerator()
+        protected override void CreateSQLGenerator()
         {
             SetSQLGenerator(new TCustomOraSQLGenerator(this));
         }
         
-        protected internal override void InitUpdatingTableIdx()
+        protected override void InitUpdatingTableIdx()
         {
             base.InitUpdatingTableIdx();
             // Field info is gathered again once the updating table is known, because default
@@ -454,7 +454,7 @@ namespace JallaRel.Odac
             GetFieldsInfo();
         }
         
-        protected internal override void FillFieldsDefaultValues()
+        protected override void FillFieldsDefaultValues()
         {
             Int32 I = 0;
             TField F = default(TField);
@@ -466,7 +466,7 @@ namespace JallaRel.Odac
             }
         }
         
-        protected internal override void FillFieldsOrigin()
+        protected override void FillFieldsOrigin()
         {
             Int32 I = 0;
             TCRFieldDesc FD = default(TCRFieldDesc);
@@ -490,7 +490,7 @@ namespace JallaRel.Odac
         /// The identity field is the ROWID column of the updating table, taken as the first one
         /// found, compared without regard to case.
         /// </summary>
-        protected internal override TField DetectIdentityField()
+        protected override TField DetectIdentityField()
         {
             TField Result = default(TField);
             TCRFieldDesc
@@ -511,7 +511,7 @@ namespace JallaRel.Odac
             return Result;
         }
         
-        protected internal override TField DetectKeyGeneratorField()
+        protected override TField DetectKeyGeneratorField()
         {
             TField Result = default(TField);
             Int32 I = 0;
@@ -531,7 +531,7 @@ namespace JallaRel.Odac
         /// Every ROWID column that has a TField is hidden, from any table. The result is null when
         /// there are none.
         /// </summary>
-        protected internal override TField[] DetectHiddenFields()
+        protected override TField[] DetectHiddenFields()
         {
             TField[] Result = default(TField[]);
             Int32 I = 0;
@@ -557,7 +557,7 @@ namespace JallaRel.Odac
             return Result;
         }
 
-        protected internal override Boolean DetectCanModify()
+        protected override Boolean DetectCanModify()
         {
             Boolean Result = default(Boolean);
             // A scrollable cursor always makes the dataset read-only. Otherwise it stays
@@ -576,7 +576,7 @@ namespace JallaRel.Odac
         /// identity field. Without ObjectView, record-set fields of data types 15 and 17 are added
         /// from the record set as well. Those with no table are assigned to the updating table.
         /// </summary>
-        protected internal override void FillDataFieldDescs(out TCRFieldDesc[] DataFieldDescs, Boolean ForceUseAllKeyFields)
+        protected override void FillDataFieldDescs(out TCRFieldDesc[] DataFieldDescs, Boolean ForceUseAllKeyFields)
         {
             Int32 I = 0;
             TCRFieldDesc
@@ -624,7 +624,7 @@ namespace JallaRel.Odac
         /// Counts records by wrapping the final SQL, with its ORDER BY removed, in SELECT Count(*)
         /// FROM ( ... ), and runs it with the dataset's parameters.
         /// </summary>
-        protected internal override Int32 GetRecCount()
+        protected override Int32 GetRecCount()
         {
             Int32 Result = default(Int32);
             var SQL = FDataSet.FinalSQL;
@@ -726,7 +726,7 @@ namespace JallaRel.Odac
             return Result;
         }
 
-        protected internal override TField.@MetaTField GetFieldClass(TFieldType FieldType)
+        protected override TField.@MetaTField GetFieldClass(TFieldType FieldType)
         {
             var Result = default(TField.@MetaTField);
             Object Value = default(Object);

@@ -1,6 +1,6 @@
 namespace JallaRel.Odac
 {
-    public class TCustomOraDataTypesMap : JallaRel.Dac.TDataTypesMap
+    public partial class TCustomOraDataTypesMap : JallaRel.Dac.TDataTypesMap
     {
         static TCustomOraDataTypesMap()
         {

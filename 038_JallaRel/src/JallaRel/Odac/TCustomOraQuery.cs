@@ -9,7 +9,7 @@ namespace JallaRel.Odac
     /// Base query class. It adds ExecSQL and the SQLLock statement list on top of TOraDataSet.
     /// </summary>
     [TUnitName("JallaRel.Odac.Ora")]
-    public class TCustomOraQuery : TOraDataSet
+    public partial class TCustomOraQuery : TOraDataSet
     {
         #region Methods
 

@@ -9,7 +9,7 @@ namespace JallaRel.Odac
     using System.Text;
 
     [TUnitName("JallaRel.Odac.OraServices")]
-    public class TCustomOraSQLGenerator : TDASQLGenerator
+    public partial class TCustomOraSQLGenerator : TDASQLGenerator
     {
         protected internal TCustomOraDataSetService FDataSetService;
         protected internal bool FSeqReturning;
@@ -20,26 +20,26 @@ namespace JallaRel.Odac
         /// <summary>
         /// Types 13..14 and 30 and the large-object types 0x66, 0x67 and 0x7b count as blobs.
         /// </summary>
-        protected internal override bool IsBlobDataType(ushort DataType) => 
+        protected override bool IsBlobDataType(ushort DataType) => 
             (DataType >= 13) && ((DataType < 15) || (DataType == 30) || ((DataType >= 0x66) && ((DataType < 0x68) || (DataType == 0x7b))));
 
-        protected internal override bool IsObjectDataType(ushort DataType) => 
+        protected override bool IsObjectDataType(ushort DataType) => 
             base.IsObjectDataType(DataType) || (DataType == 0x12);
 
         /// <summary>
         /// The sequence-filled key is never treated as null, so it stays in the insert field list
         /// even though the record holds no value for it yet.
         /// </summary>
-        protected internal override bool FieldIsNull(TCRFieldDesc FieldDesc, bool OldValue, TData Data, IntPtr OldRecBuf, IntPtr NewRecBuf) => 
+        protected override bool FieldIsNull(TCRFieldDesc FieldDesc, bool OldValue, TData Data, IntPtr OldRecBuf, IntPtr NewRecBuf) => 
             !Equals(FieldDesc, this.FSeqFieldDesc) && base.FieldIsNull(FieldDesc, OldValue, Data, OldRecBuf, NewRecBuf);
 
-        protected internal override string GenerateIndexName(string Name) => 
+        protected override string GenerateIndexName(string Name) => 
             ("\"_" + Name + "\"");
 
-        protected internal override bool IsSubstituteParamName() => 
+        protected override bool IsSubstituteParamName() => 
             false;
 
-        protected internal override void AddParam(StringBuilder SB, TFieldDesc FieldDesc, [In] TStatementType StatementType, [In] TParamType ParamType, [DefaultParameterValue(-1)] int Index, [DefaultParameterValue(false)] bool Old)
+        protected override void AddParam(StringBuilder SB, TFieldDesc FieldDesc, [In] TStatementType StatementType, [In] TParamType ParamType, [DefaultParameterValue(-1)] int Index, [DefaultParameterValue(false)] bool Old)
         {
             TField identityField = this.FDataSetService.IdentityField;
             // The identity field is always bound by its old value.
@@ -50,7 +50,7 @@ namespace JallaRel.Odac
             base.AddParam(SB, FieldDesc, StatementType, ParamType, Index, Old);
         }
 
-        protected internal override void AddFieldToInsertSQL(TCRFieldDesc FieldDesc, [In, DefaultParameterValue(-1)] int Index)
+        protected override void AddFieldToInsertSQL(TCRFieldDesc FieldDesc, [In, DefaultParameterValue(-1)] int Index)
         {
             TOCIRecordSet iRecordSet = this.FDataSetService.GetIRecordSet() as TOCIRecordSet;
             // Unless temporary lobs are used, a BLOB column is inserted as EMPTY_BLOB() and its
@@ -91,7 +91,7 @@ namespace JallaRel.Odac
             }
         }
 
-        protected internal override void AddFieldToUpdateSQL(TCRFieldDesc FieldDesc, [In] bool ModifiedFieldsOnly, [In, DefaultParameterValue(-1)] int Index)
+        protected override void AddFieldToUpdateSQL(TCRFieldDesc FieldDesc, [In] bool ModifiedFieldsOnly, [In, DefaultParameterValue(-1)] int Index)
         {
             if (((FieldDesc.DataType >= 0x66) && ((FieldDesc.DataType < 0x68) || (FieldDesc.DataType == 0x7b))) && !this.FDataSetService.GetTemporaryLobUpdate())
             {
@@ -122,7 +122,7 @@ namespace JallaRel.Odac
             }
         }
 
-        protected internal override void GenerateInsertSQL([In] TKeyAndDataFields KeyAndDataFields, [In] bool ModifiedFieldsOnly, [In, DefaultParameterValue(-1)] int Index)
+        protected override void GenerateInsertSQL([In] TKeyAndDataFields KeyAndDataFields, [In] bool ModifiedFieldsOnly, [In, DefaultParameterValue(-1)] int Index)
         {
             StringBuilder returningSB;
             bool useSequence;
@@ -257,7 +257,7 @@ namespace JallaRel.Odac
             }
         }
 
-        protected internal override void GenerateUpdateSQL([In] TKeyAndDataFields KeyAndDataFields, [In] bool ModifiedFieldsOnly, [In, DefaultParameterValue(-1)] int Index)
+        protected override void GenerateUpdateSQL([In] TKeyAndDataFields KeyAndDataFields, [In] bool ModifiedFieldsOnly, [In, DefaultParameterValue(-1)] int Index)
         {
             base.GenerateUpdateSQL(KeyAndDataFields, ModifiedFieldsOnly, Index);
             // Nothing is returned when the base produced no SET list, since there is no statement
@@ -348,7 +348,7 @@ namespace JallaRel.Odac
             }
         }
 
-        protected internal override void GenerateRefreshSQL([In] TKeyAndDataFields KeyAndDataFields, [In] bool ModifiedFieldsOnly)
+        protected override void GenerateRefreshSQL([In] TKeyAndDataFields KeyAndDataFields, [In] bool ModifiedFieldsOnly)
         {
             // At design time, for full refresh or a read-only data set, only a WHERE clause is
             // produced rather than a full refresh statement.
@@ -363,7 +363,7 @@ namespace JallaRel.Odac
             }
         }
 
-        protected internal override void GenerateLockSQL([In] TKeyAndDataFields KeyAndDataFields, [In, DefaultParameterValue(-1)] int Index)
+        protected override void GenerateLockSQL([In] TKeyAndDataFields KeyAndDataFields, [In, DefaultParameterValue(-1)] int Index)
         {
             this.FHeaderSB.Append("SELECT * FROM ");
             this.FHeaderSB.Append((this.FTableInfo as TCRTableInfo).NormalizeName(this.FTableInfo.TableNameFull, this.FDataSet.Options.QuoteNames));

@@ -9,7 +9,7 @@ namespace JallaRel.Odac {
   /// mapped to date or float.
   /// </summary>
   [TUnitName("JallaRel.Odac.OraLoader")]
-  public class TDPColumn : TDAColumn {
+  public partial class TDPColumn : TDAColumn {
     /// <summary>
     /// Codes outside the standard set. GetDataType maps 103 to 106 to ctDate and 107 to ctFloat.
     /// </summary>

@@ -15,7 +15,7 @@ using DelphiSystem = Borland.Delphi.Units.System;
 namespace JallaRel.Odac;
 
 [TUnitName("JallaRel.Odac.OraClasses")]
-public class TOCIConnection : TCRConnection
+public partial class TOCIConnection : TCRConnection
 {
 	internal bool FThreadSafety;
 
@@ -1723,7 +1723,7 @@ public class TOCIConnection : TCRConnection
 		}
 	}
 
-	protected internal override void Enlist(TMTSTransaction Transaction)
+	protected override void Enlist(TMTSTransaction Transaction)
 	{
 		object Value = null;
 		Transaction.GetProp(37, ref Value);
@@ -1755,7 +1755,7 @@ public class TOCIConnection : TCRConnection
 		}
 	}
 
-	protected internal override void UnEnlist(TMTSTransaction Transaction)
+	protected override void UnEnlist(TMTSTransaction Transaction)
 	{
 		if (!(hMTSSvcCtx == IntPtr.Zero))
 		{
@@ -1777,13 +1777,13 @@ public class TOCIConnection : TCRConnection
 		throw new Exception(Msg);
 	}
 
-	protected internal override void DoError(Exception E, ref bool Fail)
+	protected override void DoError(Exception E, ref bool Fail)
 	{
 		base.DoError(E, ref Fail);
 	}
 
 	[return: TAliasType(typeof(TCRTransaction.MetaTCRTransaction))]
-	protected internal override TCRTransaction.MetaTCRTransaction GetTransactionClass()
+	protected override TCRTransaction.MetaTCRTransaction GetTransactionClass()
 	{
 		return TOCITransaction.MetaTOCITransaction.Instance;
 	}

@@ -8,7 +8,7 @@ using JallaRel.Dac.Units;
 namespace JallaRel.Odac
 {
 [Borland.Delphi.TUnitNameAttribute("JallaRel.Odac.OraClasses")]
-public class TOCIMetaData : TCRMetaData
+public partial class TOCIMetaData : TCRMetaData
 {
 	/// <summary>
 	/// Builds a quoted, comma-separated SQL IN list from the entries of AllTypes that ParseTypes

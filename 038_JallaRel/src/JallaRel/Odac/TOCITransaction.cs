@@ -11,7 +11,7 @@ using JallaRel.Dac.Units;
 namespace JallaRel.Odac
 {
 	[TUnitName("JallaRel.Odac.OraClasses")]
-	public class TOCITransaction : TCRTransaction
+	public partial class TOCITransaction : TCRTransaction
 	{
 		internal string FLocalTransactionId;
 		internal string FTransactionName;

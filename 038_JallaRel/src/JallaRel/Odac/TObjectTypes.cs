@@ -9,7 +9,7 @@ using JallaRel.Dac.Units;
 namespace JallaRel.Odac
 {
 	[TUnitName("JallaRel.Odac.OraObjects")]
-	public class TObjectTypes : TThreadList
+	public partial class TObjectTypes : TThreadList
 	{
 		/// <summary>
 		/// Name is quoted first and compared with the upper-cased cached name, so the lookup relies

@@ -16,7 +16,7 @@ namespace JallaRel.Odac
 	/// Collection wrapper over an OCI varray or nested table; the wrapped type's DataType must be
 	/// 17 or 18 (see CheckType). Element type comes from attribute 0 of ObjectType.
 	/// </summary>
-	public class TOraArray : TOraObject
+	public partial class TOraArray : TOraObject
 	{
 		/// <summary>
 		/// Exposed under the name ItemExists, so indexing the array returns whether an element

@@ -667,7 +667,7 @@ static TOraChangeNotification() {
 }
 
   [ComVisible(false), System.CLSCompliant(false)]
-  public class MetaClass: TClass {
+  public class MetaClass: TClass { public static MetaClass Instance;
 
   public MetaClass() {
     FInstanceTypeHandle = typeof(TOraChangeNotification).TypeHandle;

@@ -12,7 +12,7 @@ using JallaRel.Odac.Units;
 namespace JallaRel.Odac
 {
     [TUnitNameAttribute("JallaRel.Odac.Ora")]
-    public class TOraDataSet : TCustomDADataSet
+    public partial class TOraDataSet : TCustomDADataSet
     {
         internal TCheckMode FCheckMode;
         internal TSequenceMode FSequenceMode;
@@ -294,7 +294,7 @@ namespace JallaRel.Odac
         /// Always returns true.
         /// </summary>
         [return: MarshalAsAttribute(UnmanagedType.U1)]
-        protected internal override bool PreventPSKeyFields([MarshalAs(UnmanagedType.LPWStr)] ref string PSKeyFields)
+        protected override bool PreventPSKeyFields([MarshalAs(UnmanagedType.LPWStr)] ref string PSKeyFields)
         {
             bool result = true;
             return result;
@@ -330,7 +330,7 @@ namespace JallaRel.Odac
             base.CheckInactive();
         }
 
-        protected internal override void CreateIRecordSet()
+        protected override void CreateIRecordSet()
         {
             base.CreateIRecordSet();
             if ((this.FIRecordSet == null))
@@ -345,7 +345,7 @@ namespace JallaRel.Odac
         /// them in step with the properties. The non-blocking flag and the notification are applied
         /// even when Options is still null.
         /// </summary>
-        protected internal override void SetIRecordSet(TData Value)
+        protected override void SetIRecordSet(TData Value)
         {
             base.SetIRecordSet(Value);
             this.FIRecordSet = Value as TOCIRecordSet;
@@ -377,13 +377,13 @@ namespace JallaRel.Odac
         }
 
         [return: TAliasTypeAttribute(typeof(TDataSetService.__nb1bae6f414680d3797488ffc))]
-        protected internal override TDataSetService.__nb1bae6f414680d3797488ffc GetDataSetServiceClass()
+        protected override TDataSetService.__nb1bae6f414680d3797488ffc GetDataSetServiceClass()
         {
             TDataSetService.__nb1bae6f414680d3797488ffc result = TOraDataSetService.ev.ot;
             return result;
         }
 
-        protected internal override void SetDataSetService(TDataSetService Value)
+        protected override void SetDataSetService(TDataSetService Value)
         {
             // A new dataset service receives the key sequence, the sequence mode and the option
             // values it depends on. Later setters update it only through their own SetProp calls.
@@ -399,13 +399,13 @@ namespace JallaRel.Odac
             }
         }
 
-        protected internal override void CreateCommand()
+        protected override void CreateCommand()
         {
             TOraSQL OraSQL = new TOraSQL(this);
             this.SetCommand(OraSQL);
         }
 
-        protected internal override TDADataSetOptions CreateOptions()
+        protected override TDADataSetOptions CreateOptions()
         {
             TDADataSetOptions result = new TOraDataSetOptions(this);
             return result;
@@ -415,7 +415,7 @@ namespace JallaRel.Odac
         /// Falls back to the unit's default session only when no connection is set and
         /// UseDefSession is on. Otherwise it returns null.
         /// </summary>
-        protected internal override TCustomDAConnection UsedConnection()
+        protected override TCustomDAConnection UsedConnection()
         {
             TCustomDAConnection result;
             if ((this.Connection != null))
@@ -436,7 +436,7 @@ namespace JallaRel.Odac
             return result;
         }
 
-        protected internal override void OpenCursor(bool InfoQuery)
+        protected override void OpenCursor(bool InfoQuery)
         {
             base.OpenCursor(InfoQuery);
         }
@@ -450,7 +450,7 @@ namespace JallaRel.Odac
             this.FieldDefs.Updated = false;
         }
 
-        protected internal override void InternalExecute()
+        protected override void InternalExecute()
         {
             try
             {
@@ -561,7 +561,7 @@ namespace JallaRel.Odac
             base.DoAfterScroll();
         }
 
-        protected internal override void AssignFieldValue(TDAParam Param, TField Field, [MarshalAs(UnmanagedType.U1)] bool Old)
+        protected override void AssignFieldValue(TDAParam Param, TField Field, [MarshalAs(UnmanagedType.U1)] bool Old)
         {
             // For old values of timestamp and interval fields, the param is filled from
             // Field.OldValue through the param's own conversion.
@@ -603,7 +603,7 @@ namespace JallaRel.Odac
         }
 
         [return: MarshalAsAttribute(UnmanagedType.U1)]
-        protected internal override bool NeedDetailRefresh(TDAParam Param, TSharedObject FieldValue)
+        protected override bool NeedDetailRefresh(TDAParam Param, TSharedObject FieldValue)
         {
             // Tells whether a detail dataset must refresh because a master value bound to Param
             // changed. This holds for interval, timestamp and number parameters. As a side effect,
@@ -694,7 +694,7 @@ namespace JallaRel.Odac
         /// (VarType 0 or 1) give a zero pointer. A variant type that is not handled raises
         /// EConvertError.
         /// </summary>
-        protected internal override void CopyFieldValue([In] object Value, out IntPtr ValuePtr, out int ValueType, TFieldDesc FieldDesc, [MarshalAs(UnmanagedType.U1)] bool UseFieldType)
+        protected override void CopyFieldValue([In] object Value, out IntPtr ValuePtr, out int ValueType, TFieldDesc FieldDesc, [MarshalAs(UnmanagedType.U1)] bool UseFieldType)
         {
             ValueType = FieldDesc.DataType;
             int DataType = ValueType;
@@ -803,7 +803,7 @@ namespace JallaRel.Odac
             }
         }
 
-        protected internal override void InternalOpen()
+        protected override void InternalOpen()
         {
             try
             {
@@ -825,25 +825,25 @@ namespace JallaRel.Odac
             }
         }
 
-        protected internal override string SQLAddWhere(string SQLText, string Condition)
+        public override string SQLAddWhere(string SQLText, string Condition)
         {
             string result = Ora.AddWhere(SQLText, Condition);
             return result;
         }
 
-        protected internal override string SQLDeleteWhere(string SQLText)
+        protected override string SQLDeleteWhere(string SQLText)
         {
             string result = Ora.DeleteWhere(SQLText);
             return result;
         }
 
-        protected internal override string SQLSetOrderBy(string SQLText, string Fields)
+        protected override string SQLSetOrderBy(string SQLText, string Fields)
         {
             string result = Ora.SetOrderBy(SQLText, Fields);
             return result;
         }
 
-        protected internal override string SQLGetOrderBy(string SQLText)
+        protected override string SQLGetOrderBy(string SQLText)
         {
             string result = Ora.GetOrderBy(SQLText);
             return result;
@@ -870,7 +870,7 @@ namespace JallaRel.Odac
         /// Writes the XML schema type attributes for Oracle-specific columns. All other types are
         /// left to the base class.
         /// </summary>
-        protected internal override void WriteFieldXMLDataType(TField Field, TFieldDesc FieldDesc, [MarshalAs(UnmanagedType.LPWStr)][In] string FieldAlias, XmlTextWriter XMLWriter)
+        protected override void WriteFieldXMLDataType(TField Field, TFieldDesc FieldDesc, [MarshalAs(UnmanagedType.LPWStr)][In] string FieldAlias, XmlTextWriter XMLWriter)
         {
             int Length;
             int DataType = (int) FieldDesc.DataType;

@@ -527,7 +527,7 @@ namespace JallaRel.Odac
         /// Only the Oracle options listed below are copied, and only when Dest is a
         /// TOraDataSetOptionsDS. Other targets get only the base copy.
         /// </summary>
-        protected internal override void AssignTo(MarshalByRefObject Dest)
+        protected override void AssignTo(MarshalByRefObject Dest)
         {
             base.AssignTo(Dest);
             if (Dest is TOraDataSetOptionsDS)

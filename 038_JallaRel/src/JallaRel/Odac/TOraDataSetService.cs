@@ -5,7 +5,7 @@ using JallaRel.Dac;
 namespace JallaRel.Odac
 {
     [TUnitName("JallaRel.Odac.Ora")]
-    public class TOraDataSetService : TCustomOraDataSetService
+    public partial class TOraDataSetService : TCustomOraDataSetService
     {
         static TOraDataSetService()
         {
@@ -14,12 +14,12 @@ namespace JallaRel.Odac
 
 
 
-        protected internal override void CreateDataSetUpdater()
+        protected override void CreateDataSetUpdater()
         {
             SetDataSetUpdater(new TOraDataSetUpdater(this));
         }
 
-        protected internal override void CreateSQLGenerator()
+        protected override void CreateSQLGenerator()
         {
             SetSQLGenerator(new TOraSQLGenerator(this));
         }
@@ -28,7 +28,7 @@ namespace JallaRel.Odac
         /// CheckOnLock is taken from CheckMode each time an updater is set. It is true only for
         /// cmException, and it is skipped when the base leaves FUpdater null.
         /// </summary>
-        protected internal override void SetDataSetUpdater(TDataSetUpdater Value)
+        protected override void SetDataSetUpdater(TDataSetUpdater Value)
         {
             base.SetDataSetUpdater(Value);
             if (FUpdater != null)
@@ -53,7 +53,7 @@ namespace JallaRel.Odac
         /// cases go to the unit's own field class mapping.
         /// </summary>
         [return: TAliasType(typeof(TField.__n0a334d9a714ffb93c2afa89e))]
-        protected internal override TField.__n0a334d9a714ffb93c2afa89e GetFieldClass(TFieldType FieldType)
+        protected override TField.__n0a334d9a714ffb93c2afa89e GetFieldClass(TFieldType FieldType)
         {
             TField.__n0a334d9a714ffb93c2afa89e result = default;
             if (FieldType == TFieldType.ftOraClob && ((TOraSession)UsedConnection()).Options.UseUnicode)

@@ -6,7 +6,7 @@ using JallaRel.Dac;
 namespace JallaRel.Odac
 {
     [TUnitName("JallaRel.Odac.Ora")]
-    public class TOraDataSetUpdater : TCustomOraDataSetUpdater
+    public partial class TOraDataSetUpdater : TCustomOraDataSetUpdater
     {
         static TOraDataSetUpdater()
         {

@@ -14,7 +14,7 @@ namespace JallaRel.Odac
     /// is read only, and its location can be saved and restored through the rollback fields.
     /// </summary>
     [TUnitName("JallaRel.Odac.OraClasses")]
-    public class TOraFile : TOraLob
+    public partial class TOraFile : TOraLob
     {
         /// <summary>
         /// Set by EnableRollback. The first location change after it snapshots the current
@@ -181,7 +181,7 @@ namespace JallaRel.Odac
         /// Reads file content only when a read is pending and the file exists on the server. A
         /// missing file leaves the buffer as it is.
         /// </summary>
-        protected internal override void CheckValue()
+        protected override void CheckValue()
         {
             if (this.FNeedReadLob && this.Exists())
             {
@@ -204,7 +204,7 @@ namespace JallaRel.Odac
         /// </summary>
         protected internal override byte CharSize() => 1;
 
-        protected internal override void SaveToRollback()
+        protected override void SaveToRollback()
         {
             this.FRollbackFileDir = this.GetFileDir();
             this.FRollbackFileName = this.GetFileName();

@@ -11,7 +11,7 @@ namespace JallaRel.Odac
 /// Wraps an Oracle INTERVAL descriptor. The handle is stored in an unmanaged pointer-sized cell so
 /// its address can be passed to OCI. A 2-byte indicator holds -1 for NULL and 0 for not NULL.
 /// </summary>
-public class TOraInterval : TSharedObject
+public partial class TOraInterval : TSharedObject
 {
     internal IntPtr phOCIInterval;
     internal uint FDescriptorType;

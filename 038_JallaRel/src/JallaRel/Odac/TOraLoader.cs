@@ -14,7 +14,7 @@ using JallaRel.Odac.Units;
 namespace JallaRel.Odac
 {
     [Borland.Delphi.TUnitNameAttribute("JallaRel.Odac.OraLoader")]
-    public class TOraLoader : TDALoader
+    public partial class TOraLoader : TDALoader
     {
         internal IntPtr hDirPathCtx;
 

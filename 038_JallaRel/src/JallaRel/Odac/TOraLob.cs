@@ -174,7 +174,7 @@ namespace JallaRel.Odac
             }
         }
 
-        protected internal override void CheckValue()
+        protected override void CheckValue()
         {
             if (this.FNeedReadLob)
             {
@@ -186,7 +186,7 @@ namespace JallaRel.Odac
         /// Multibyte non-Unicode text forces a full read, since the server length in characters
         /// cannot give the byte size directly.
         /// </summary>
-        protected internal override uint GetSize()
+        protected override uint GetSize()
         {
             if (this.FNeedReadLob && (this.FCharLength > 1) && !base.FIsUnicode)
             {

@@ -5,7 +5,7 @@ namespace JallaRel.Odac
 	/// <summary>
 	/// Metadata component. The owner goes to TDAMetaData.
 	/// </summary>
-	public class TOraMetaData : TDAMetaData
+	public partial class TOraMetaData : TDAMetaData
 	{
 		public TOraMetaData(System.ComponentModel.Component AOwner) :
 		base(AOwner)

@@ -11,7 +11,7 @@ using JallaRel.Dac.Units;
 namespace JallaRel.Odac
 {
 	[TUnitName("JallaRel.Odac.OraObjects")]
-	public class TOraNestTable : TOraArray
+	public partial class TOraNestTable : TOraArray
 	{
 		protected internal override void CheckType()
 		{

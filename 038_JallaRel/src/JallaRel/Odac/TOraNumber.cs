@@ -11,7 +11,7 @@ namespace JallaRel.Odac
 /// Holds one Oracle NUMBER in a 22-byte unmanaged buffer plus a separate 2-byte indicator, where -1
 /// means NULL and 0 means not NULL. Buffers the constructor allocates are freed in Destroy.
 /// </summary>
-public class TOraNumber : TSharedObject
+public partial class TOraNumber : TSharedObject
 {
     internal IntPtr phOCINumber;
     /// <summary>

@@ -12,7 +12,7 @@ using DelphiSystem = Borland.Delphi.Units.System;
 
 namespace JallaRel.Odac
 {
-  public class TOraObject : TDBObject
+  public partial class TOraObject : TDBObject
   {
     /// <summary>
     /// Current type. Changing it through SetObjectType frees any held instance first.
@@ -983,7 +983,7 @@ namespace JallaRel.Odac
     /// Copies the attribute into Dest in its field form. Nulls leave Dest untouched, except for
     /// object, collection and LOB types, whose wrapper handle is still written.
     /// </summary>
-    protected internal override void GetAttributeValue(string Name, IntPtr Dest, ref bool IsBlank)
+    public override void GetAttributeValue(string Name, IntPtr Dest, ref bool IsBlank)
     {
       IsBlank = this[Name];
       TAttribute FTypeAttr = ObjectType.AttributeByName(Name);
@@ -1088,7 +1088,7 @@ namespace JallaRel.Odac
     /// A Source of IntPtr.Zero means the field is empty. LOBs count as null when their size is 0,
     /// and files when both directory and name are empty. Everything else is set to null.
     /// </summary>
-    protected internal override void SetAttributeValue(string Name, IntPtr Source)
+    public override void SetAttributeValue(string Name, IntPtr Source)
     {
       TAttribute FTypeAttr = ObjectType.AttributeByName(Name);
       if (Source == IntPtr.Zero)

@@ -11,7 +11,7 @@ namespace JallaRel.Odac
     /// member and adds no state or checks of its own.
     /// </summary>
     [TUnitName("JallaRel.Odac.Ora")]
-    public class TOraQuery : TCustomOraQuery
+    public partial class TOraQuery : TCustomOraQuery
     {
         #region Properties
         /// <summary>

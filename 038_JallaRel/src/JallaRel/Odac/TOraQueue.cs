@@ -2209,7 +2209,7 @@ namespace JallaRel.Odac
     [CLSCompliant(false)]
     [ComVisibleAttribute(false)]
     public partial class MetaClass : TClass
-    {
+    { public static MetaClass Instance;
       public MetaClass()
       {
         FInstanceTypeHandle = typeof(TOraQueue).TypeHandle;

@@ -10,7 +10,7 @@ using JallaRel.Odac.Units;
 namespace JallaRel.Odac
 {
     [TUnitName("JallaRel.Odac.OraObjects")]
-    public class TOraRef : TOraObject
+    public partial class TOraRef : TOraObject
     {
         private const int OCI_PIN_LATEST = 3;
         private const int OCI_DURATION_SESSION = 10;

@@ -137,7 +137,7 @@ namespace JallaRel.Odac
 		/// The base class may already have installed a command object through SetICommand; a new
 		/// TOCICommand is created only if none is set.
 		/// </summary>
-		protected internal override void CreateICommand()
+		protected override void CreateICommand()
 		{
 			base.CreateICommand();
 			if (FICommand == null)
@@ -148,7 +148,7 @@ namespace JallaRel.Odac
 		/// The cached option flags are pushed into each new command object, so values set before
 		/// the command existed still take effect.
 		/// </summary>
-		protected internal override void SetICommand( JallaRel.Dac.TCRCommand  Value)
+		protected override void SetICommand( JallaRel.Dac.TCRCommand  Value)
 		{
 			FICommand = Value as TOCICommand;
 			base.SetICommand(Value);
@@ -160,7 +160,7 @@ namespace JallaRel.Odac
 				}
 		}
 
-		protected internal override TDAParams CreateParamsObject()
+		protected override TDAParams CreateParamsObject()
 		{
 			JallaRel.Dac.TDAParams  result;
 			result = new TOraParams(this);
@@ -178,7 +178,7 @@ namespace JallaRel.Odac
 		/// Order of lookup is explicit connection, then the owning dataset's connection, then the
 		/// default session when UseDefSession is on; otherwise the result is null.
 		/// </summary>
-		protected internal override TCustomDAConnection UsedConnection()
+		protected override TCustomDAConnection UsedConnection()
 		{
 			TCustomDAConnection  result;
 			if (Connection != null)
@@ -192,7 +192,7 @@ namespace JallaRel.Odac
 			return result;
 		}
 
-		protected internal override void AssignParam( TParamDesc  ParamDesc,  TDAParam  Param)
+		protected override void AssignParam( TParamDesc  ParamDesc,  TDAParam  Param)
 		{
 			TOraParam  aP;
 			TOraParamDesc  aPD;
@@ -209,7 +209,7 @@ namespace JallaRel.Odac
 		/// Object-typed array parameters (Length &gt; 1) pass their value directly to the
 		/// descriptor instead of through the base assignment.
 		/// </summary>
-		protected internal override void AssignParamValue( TParamDesc  ParamDesc,  TDAParam  Param)
+		protected override void AssignParamValue( TParamDesc  ParamDesc,  TDAParam  Param)
 		{
 			TOraParam  aP;
 			TOraParamDesc  aPD;
@@ -226,7 +226,7 @@ namespace JallaRel.Odac
 		/// Ownership of ADT and XML objects moves from the descriptor to the parameter, and the
 		/// descriptor reference is cleared so the object is held only once.
 		/// </summary>
-		protected internal override void AssignParamDesc( TDAParam  Param,  TParamDesc  ParamDesc)
+		protected override void AssignParamDesc( TDAParam  Param,  TParamDesc  ParamDesc)
 		{
 			TOraParam  aP;
 			TOraParamDesc  aPD;
@@ -263,7 +263,7 @@ namespace JallaRel.Odac
 		/// <summary>
 		/// A stored procedure's return value is bound to the parameter named "Result".
 		/// </summary>
-		protected internal override TDAParam FindResultParam()
+		protected override TDAParam FindResultParam()
 		{
 			TDAParam  result;
 			result = Params.FindParam("Result");
@@ -273,14 +273,14 @@ namespace JallaRel.Odac
 		/// <summary>
 		/// The procedure call text is always regenerated.
 		/// </summary>
-		protected internal override System.Boolean NeedRecreateProcCall()
+		protected override System.Boolean NeedRecreateProcCall()
 		{
 			System.Boolean  result;
 			result = true;
 			return result;
 		}
 		
-		protected internal override void AssignTo( System.MarshalByRefObject  Dest)
+		protected override void AssignTo( System.MarshalByRefObject  Dest)
 		{
 			base.AssignTo(Dest);
 			if (Dest is TOraSQL)
@@ -292,7 +292,7 @@ namespace JallaRel.Odac
 		/// text from the session is appended to the message; any other Oracle error is rethrown
 		/// with the same code, message and component.
 		/// </summary>
-		protected internal override void InternalExecute( System.Int32  Iters)
+		protected override void InternalExecute( System.Int32  Iters)
 		{
 			try
 			{

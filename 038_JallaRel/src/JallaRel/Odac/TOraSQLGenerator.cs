@@ -5,7 +5,7 @@ using JallaRel.Dac;
 namespace JallaRel.Odac
 {
     [TUnitName("JallaRel.Odac.Ora")]
-    public class TOraSQLGenerator : TCustomOraSQLGenerator
+    public partial class TOraSQLGenerator : TCustomOraSQLGenerator
     {
         static TOraSQLGenerator()
         {
@@ -18,7 +18,7 @@ namespace JallaRel.Odac
         /// Object (18) and reference (16) fields always count as modified under cached updates, so
         /// generated SQL includes them. Otherwise the field's own Modified flag decides.
         /// </summary>
-        protected internal override bool FieldModified(TCRFieldDesc FieldDesc)
+        protected override bool FieldModified(TCRFieldDesc FieldDesc)
         {
             bool result = default;
             if (FieldDesc.DataType == 18)

@@ -394,28 +394,28 @@ public class TOraSession
 		}
 	}
 
-	protected internal override void CreateIConnection() {
+	protected override void CreateIConnection() {
 		if (FIConnection == null) {
 			SetIConnection((TCRConnection)GetOCIConnection());
 		}
 	}
 
-	protected internal override TIConnectionClass GetIConnectionClass() {
+	protected override TIConnectionClass GetIConnectionClass() {
 		TIConnectionClass Result = TOCIConnection.MetaClass.Instance;
 		return Result;
 	}
 
-	protected internal override TICommandClass GetICommandClass() {
+	protected override TICommandClass GetICommandClass() {
 		TICommandClass Result = TOCICommand.MetaClass.Instance;
 		return Result;
 	}
 
-	protected internal override TIRecordSetClass GetIRecordSetClass() {
+	protected override TIRecordSetClass GetIRecordSetClass() {
 		TIRecordSetClass Result = TOCIRecordSet.MetaClass.Instance;
 		return Result;
 	}
 
-	protected internal override TIMetaDataClass GetIMetaDataClass() {
+	protected override TIMetaDataClass GetIMetaDataClass() {
 		TIMetaDataClass Result = TOCIMetaData.MetaClass.Instance;
 		return Result;
 	}
@@ -514,7 +514,7 @@ public class TOraSession
 		return Result;
 	}
 
-	protected internal override void SetIConnection(TCRConnection Value) {
+	protected override void SetIConnection(TCRConnection Value) {
 		base.SetIConnection(Value);
 		FIConnection = (TOCIConnection)Value;
 	}
@@ -525,7 +525,7 @@ public class TOraSession
 	/// and unpooled, and it is not available in Direct mode. Its link is cleared when no proxy is
 	/// set, so a stale link from an earlier connect is not reused.
 	/// </summary>
-	protected internal override void DoConnect() {
+	protected override void DoConnect() {
 		CheckDirect();
 		if (!Options.Direct)
 			SetHomeName(HomeName);
@@ -552,7 +552,7 @@ public class TOraSession
 			FOnConnectChange(this, true);
 	}
 
-	protected internal override void DoDisconnect() {
+	protected override void DoDisconnect() {
 		// Tracing stops before the session closes, while the connection can still run the stop
 		// commands.
 		if (FTrace != null && FTrace.Enabled)
@@ -563,7 +563,7 @@ public class TOraSession
 			FOnConnectChange(this, false);
 	}
 
-	protected internal override void AssignTo(MarshalByRefObject Dest) {
+	protected override void AssignTo(MarshalByRefObject Dest) {
 		base.AssignTo(Dest);
 		if (Dest is TOraSession) {
 			(Dest as TOraSession).HomeName = HomeName;
@@ -652,12 +652,12 @@ public class TOraSession
 		return Result;
 	}
 
-	protected internal override TSQLMonitorClass SQLMonitorClass() {
+	protected override TSQLMonitorClass SQLMonitorClass() {
 		TSQLMonitorClass Result = TOraSQLMonitor.MetaClass.Instance;
 		return Result;
 	}
 
-	protected internal override TCustomConnectDialogClass ConnectDialogClass() {
+	protected override TCustomConnectDialogClass ConnectDialogClass() {
 		TCustomConnectDialogClass Result;
 		if (Ora.DefConnectDialogClassProc != null) {
 			Result = Ora.DefConnectDialogClassProc() as TCustomConnectDialogClass;
@@ -667,12 +667,12 @@ public class TOraSession
 		return Result;
 	}
 
-	protected internal override TDAConnectionOptions CreateOptions() {
+	protected override TDAConnectionOptions CreateOptions() {
 		TDAConnectionOptions Result = new TOraSessionOptions(this);
 		return Result;
 	}
 
-	protected internal override TPoolingOptions CreatePoolingOptions() {
+	protected override TPoolingOptions CreatePoolingOptions() {
 		TPoolingOptions Result = new TOraPoolingOptions(this);
 		return Result;
 	}
@@ -681,7 +681,7 @@ public class TOraSession
 	/// While the component is being loaded, Connected is only remembered for after loading.
 	/// NeverConnect suppresses this at run time but not at design time.
 	/// </summary>
-	protected internal override void SetConnected(bool Value) {
+	protected override void SetConnected(bool Value) {
 		if ((ComponentState & (TComponentState.csLoading)) != 0) {
 			if (!FOptions.NeverConnect || ((ComponentState & (TComponentState.csDesigning)) != 0)) {
 				FStreamedConnected = Value;
@@ -691,7 +691,7 @@ public class TOraSession
 		}
 	}
 
-	protected internal override string GetConnectString() {
+	protected override string GetConnectString() {
 		string Result = QuoteIfNeeded(Username);
 		if (!String.IsNullOrEmpty(Password)) {
 			Result = Result + "/" + QuoteIfNeeded(Password);
@@ -727,7 +727,7 @@ public class TOraSession
 	/// Parsing and assigning happen only when the text differs from the current connect string.
 	/// Each assignment goes through the normal property setters after a disconnect.
 	/// </summary>
-	protected internal override void SetConnectString(string Value) {
+	protected override void SetConnectString(string Value) {
 		if (String.Compare(Value ?? "", ConnectString ?? "", StringComparison.Ordinal) != 0) {
 			string U = default(string), P = default(string), S = default(string);
 			TConnectMode M = default(TConnectMode);
@@ -860,7 +860,7 @@ public class TOraSession
 		return Result;
 	}
 
-	protected internal override void Notification(Component AComponent, TOperation Operation) {
+	protected override void Notification(Component AComponent, TOperation Operation) {
 		// This clears the reference when the proxy session is destroyed, so this session is not
 		// left pointing at it.
 		if ((Operation == TOperation.opRemove) && object.Equals(AComponent, FProxySession)) {

@@ -13,7 +13,7 @@ namespace JallaRel.Odac
     /// <summary>
     /// Represents an Oracle TIMESTAMP value.
     /// </summary>
-    public class TOraTimeStamp : TSharedObject
+    public partial class TOraTimeStamp : TSharedObject
     {
         private const uint OCI_DTYPE_TIMESTAMP = 68;
         private const uint OCI_DTYPE_TIMESTAMP_TZ = 69;

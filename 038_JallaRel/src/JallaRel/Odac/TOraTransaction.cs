@@ -10,7 +10,7 @@ using JallaRel.Odac;
 
 namespace JallaRel.Odac {
 	[TUnitName("JallaRel.Odac.OraTransaction")]
-	public class TOraTransaction : TDATransaction {
+	public partial class TOraTransaction : TDATransaction {
 		/// <summary>
 		/// Property ids passed to SetProp on the underlying transaction object. Each value must
 		/// match the id that object expects for the same setting.
@@ -157,7 +157,7 @@ namespace JallaRel.Odac {
 			FResumeTimeOut = Value;
 		}
 		[return: TAliasType(typeof(TCRTransaction.__n06d4a1f28db97cde30976b5c))]
-		protected internal override TCRTransaction.__n06d4a1f28db97cde30976b5c GetITransactionClass() {
+		protected override TCRTransaction.__n06d4a1f28db97cde30976b5c GetITransactionClass() {
 			TCRTransaction.__n06d4a1f28db97cde30976b5c result = default;
 			// Local transactions use the OCI transaction class. Global ones defer to the base
 			// class.
@@ -168,7 +168,7 @@ namespace JallaRel.Odac {
 			}
 			return result;
 		}
-		protected internal override void SetITransaction(TCRTransaction Value) {
+		protected override void SetITransaction(TCRTransaction Value) {
 			int i = default;
 			base.SetITransaction(Value);
 			// A newly attached local transaction gets every cached setting replayed onto it.
@@ -192,12 +192,12 @@ namespace JallaRel.Odac {
 			} 
 		}
 		[return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
-		protected internal override __na21253d601aa31a4612b438b SQLMonitorClass() {
+		protected override __na21253d601aa31a4612b438b SQLMonitorClass() {
 			__na21253d601aa31a4612b438b result = default;
 			result = JallaRel.Odac.TOraSQLMonitor.ff.pc;
 			return result;
 		}
-		protected internal override bool DetectInTransaction([DefaultParameterValue(false)]
+		protected override bool DetectInTransaction([DefaultParameterValue(false)]
 		bool CanActivate) {
 			bool result = default;
 			bool Prev = default;

@@ -4,7 +4,7 @@ namespace JallaRel.Odac {
 	/// class or namespace does not change its unit identity.
 	/// </summary>
 	[Borland.Delphi.TUnitName("JallaRel.Odac.OraSmart")]
-	public class TSmartQuery : TCustomSmartQuery {
+	public partial class TSmartQuery : TCustomSmartQuery {
 		#region Published properties
 		[System.ComponentModel.Browsable(true)]
 		public string UpdatingTable {

@@ -17,7 +17,7 @@ namespace JallaRel.Odac
     /// bytes holding the element's collection index.
     /// </summary>
     [TUnitName("JallaRel.Odac.OraObjects")]
-    public class TTableData : TMemData
+    public partial class TTableData : TMemData
     {
         internal TOraNestTable FTable;
 
@@ -50,11 +50,11 @@ namespace JallaRel.Odac
             }
         }
 
-        protected internal override void InternalPrepare()
+        protected override void InternalPrepare()
         {
         }
 
-        protected internal override void InternalOpen()
+        protected override void InternalOpen()
         {
             base.InternalOpen();
             FEOF = false;
@@ -63,7 +63,7 @@ namespace JallaRel.Odac
             InitFields();
         }
 
-        protected unsafe internal override void InternalInitFields()
+        protected unsafe override void InternalInitFields()
         {
             if (FTable != null)
             {
@@ -194,13 +194,13 @@ namespace JallaRel.Odac
             }
         }
 
-        protected internal override ushort GetIndicatorSize()
+        protected override ushort GetIndicatorSize()
         {
             // These 4 extra bytes are the slot at FIndexOfs that holds the element index.
             return (ushort)(base.GetIndicatorSize() + 4);
         }
 
-        protected internal override void InternalAppend(IntPtr RecBuf)
+        protected override void InternalAppend(IntPtr RecBuf)
         {
             // The null-indicator structure is the default. Only object elements replace it with
             // the object's own indicator.
@@ -286,11 +286,11 @@ namespace JallaRel.Odac
             Marshal.WriteInt32((IntPtr)RecBuf + (int)FIndexOfs, LastIndex);
         }
 
-        protected internal override void InternalUpdate(IntPtr RecBuf)
+        protected override void InternalUpdate(IntPtr RecBuf)
         {
         }
 
-        protected internal override int GetRecordCount()
+        protected override int GetRecordCount()
         {
             return LastIndex + 1;
         }

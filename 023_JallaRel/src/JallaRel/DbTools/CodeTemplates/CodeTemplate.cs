@@ -1051,7 +1051,7 @@ namespace JallaRel.DbTools.CodeTemplates
       {
         // The image index is the same for every template and is looked up in the shared image
         // repository.
-        return ServiceManager.ImageRepository.GetImageIndex(ContainerTypes.CodeTemplate);
+        return ServiceManager.ImageRepository.GetImageIndex(ImageConsts.CodeTemplate);
       }
       set { }
     }

@@ -2,9 +2,10 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Data;
+using JallaRel.DbTools.Data;
 using JallaRel.DbTools.DbObjects;
 
-namespace JallaRel.DbTools.Data
+namespace JallaRel.DbTools
 {
 	/// <summary>
 	/// The base of a provider's connection support: its connections (aib), object cache, tree node factory and
@@ -227,9 +228,10 @@ namespace JallaRel.DbTools.Data
 			e.Continue = true;
 		}
 
+		/// <summary>The explorer tree of the connection's objects.</summary>
 		protected virtual IHierarchy CreateHierarchy()
 		{
-			return null;
+			return new DataConnectionHierarchy(this);
 		}
 
 		protected virtual void ClearHierarchy()
@@ -254,6 +256,28 @@ namespace JallaRel.DbTools.Data
 		public virtual object GetProperty(string propertyName, params object[] args)
 		{
 			return null;
+		}
+
+		/// <summary>
+		/// Asks to confirm dropping the object; documents of objects that the object owns (a database's tables)
+		/// are closed without saving after a second question. False when the user declines either.
+		/// </summary>
+		internal static bool Confirm(DbObject dbObject, string message, string dependentMessage)
+		{
+			if (!ServiceManager.Messages.AskQuestionFormatted(null, message, dbObject.Name))
+				return false;
+			ArrayList openedDocuments = new ArrayList();
+			foreach (IDocument doc in ServiceManager.Documents)
+			{
+				IDbObjectDocument dbDoc = doc as IDbObjectDocument;
+				if (dbDoc != null && dbDoc.DbObject != null && dbDoc.DbObject.ConnectionSupport == dbObject.ConnectionSupport &&
+					dbDoc.DbObject.Owner == dbObject.Name)
+					openedDocuments.Add(doc);
+			}
+			if (openedDocuments.Count == 0)
+				return true;
+			return ServiceManager.Messages.AskQuestionFormatted(null, dependentMessage, dbObject.Name) &&
+				ServiceManager.Documents.CloseDocuments(openedDocuments, SaveChanges.No);
 		}
 
 		public virtual void ExecuteNonQuery(string commandText)

@@ -11,6 +11,7 @@ using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.Wizards;
 using JallaRel.DbTools.Wizards.Ddl;
 using Microsoft.VisualStudio.OLE.Interop;
+using IDataObject = System.Windows.Forms.IDataObject;
 
 namespace JallaRel.DbTools.DbObjects
 {
@@ -185,7 +186,7 @@ namespace JallaRel.DbTools.DbObjects
 
         public virtual void EditObject()
         {
-            DocumentUtils.RetrieveDbObject(this, DbObject);            
+            DocumentUtils.ShowDbObject(this, DbObject);
         }
 
         public override bool ConfirmDeleteNode()
@@ -276,10 +277,12 @@ namespace JallaRel.DbTools.DbObjects
         {
             try
             {
+#if PROVIDER_PARTS
                 DdlWizard wizard = (DdlWizard)DbObject.ConnectionSupport.Factory.CreateObject("DdlWizard");
                 wizard.ConnectionSupport = DbObject.ConnectionSupport;
                 wizard.SetInitialNode(this);
                 WizardForm.Execute(wizard);
+#endif
             }
             catch (Exception e1)
             {
@@ -289,7 +292,9 @@ namespace JallaRel.DbTools.DbObjects
 
         protected virtual void Duplicate()
         {
+#if PROVIDER_PARTS
             DuplicateObjectForm.Show(DbObject);
+#endif
         }
 
         private void DuplicateMenuItem_Click(object sender, EventArgs e)
@@ -659,6 +664,7 @@ namespace JallaRel.DbTools.DbObjects
             if(DbTable.ObjectType=="Cluster")
                 return base.CreateDataObject();
             IDataObject ido = null;
+#if PROVIDER_PARTS
             if (DSRefBuilder.IsDataSetDesignerActive((Microsoft.VisualStudio.OLE.Interop.IServiceProvider)ServiceManager.Globals[VsConfigRes.VsServiceProvider]))
             {
                 AdoNetProviderSupport providerSupport = null;
@@ -697,6 +703,7 @@ namespace JallaRel.DbTools.DbObjects
                     }
                 }
             }
+#endif
             if (ido == null)
                 ido = new DataObject(dragFormat.Name, DbTable);
             // Both table formats are always added, and the text becomes a select-all query for the

@@ -50,6 +50,7 @@ namespace JallaRel.DbTools.DbObjects
 			IFormDesignerService service = ServiceManager.FormDesigner;
 			// Falls back to the base data object unless a form designer can serialize and the
 			// provider can create components.
+#if PROVIDER_PARTS
 			if (service != null && service.CanSerialize)
 			{
 				AdoNetProviderSupport providerSupport = (AdoNetProviderSupport)DbStoredProcedure.ConnectionSupport.Factory.CreateObject("AdoNetProviderSupport");
@@ -58,6 +59,7 @@ namespace JallaRel.DbTools.DbObjects
 					dataObject = service.SerializeToolboxItem(new ProcedureToolboxItem(DbStoredProcedure.ConnectionSupport, DbStoredProcedure));
 				}
 			}
+#endif
 
 			return dataObject;
 		}
@@ -100,11 +102,13 @@ namespace JallaRel.DbTools.DbObjects
 		private void OnExecuteClick(object sender, EventArgs e)
 		{
 			IDataConnectionSupport connectionSupport = DbStoredProcedure.ConnectionSupport;
+#if PROVIDER_PARTS
 			SqlExecutor execution = (SqlExecutor)connectionSupport.Factory.CreateObject("SqlExecutor");
 			// Execution output does not echo the SQL text.
 			execution.PutSqlToOutput = false;
 			execution.ConnectionSupport = connectionSupport;
 			execution.ExecuteStoredProcedure(DbStoredProcedure);
+#endif
 		}
 	}
 }

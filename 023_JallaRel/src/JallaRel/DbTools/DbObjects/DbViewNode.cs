@@ -19,6 +19,7 @@ namespace JallaRel.DbTools.DbObjects
     using JallaRel.DbTools.Data;
     using System.Windows.Forms;
     using JallaRel.Common;
+    using DocumentUtils = JallaRel.DbTools.DocumentUtils;
 
     /// <summary>
     /// Tree node for a view; it supports DDL generation, duplication and dragging onto designers.
@@ -81,6 +82,7 @@ namespace JallaRel.DbTools.DbObjects
 
             // With the dataset designer active, a DSRef tree for the view is built; otherwise a
             // form-designer toolbox item is serialized.
+#if PROVIDER_PARTS
             if (DSRefBuilder.IsDataSetDesignerActive(ServiceManager.Globals[VsConfigRes.VsServiceProvider] as Microsoft.VisualStudio.OLE.Interop.IServiceProvider))
             {
                 AdoNetProviderSupport query = null;
@@ -102,7 +104,7 @@ namespace JallaRel.DbTools.DbObjects
                     }
                     catch (Exception ex)
                     {
-                        Utils.Tracer.WriteException(ex);
+                        Tracer.WriteException(ex);
                     }
 
                     SchemaObjectNameConverter conv = DbView.ConnectionSupport.Factory.CreateObject("SchemaObjectNameConverter") as SchemaObjectNameConverter;
@@ -130,6 +132,7 @@ namespace JallaRel.DbTools.DbObjects
                     }
                 }
             }
+#endif
 
             // Whatever path was taken, the data object always exists and always carries the view
             // and a select-all text.
@@ -139,7 +142,7 @@ namespace JallaRel.DbTools.DbObjects
             dataObject.SetData(tableDragFormat.Name, DbView);
 
             String selectText = DbView.FullName;
-            selectText = String.Format(Utils.ConfigRes.SelectAllFrom, selectText);
+            selectText = String.Format(ConfigRes.SelectAllFrom, selectText);
             dataObject.SetData(DataFormats.Text, selectText);
 
             return dataObject;

@@ -60,7 +60,6 @@ namespace JallaRel.DbTools.MySql
 			get { return databases; }
 		}
 
-#if PROVIDER_PARTS
 		[Browsable(false)]
 		public string ClientVersion
 		{
@@ -74,7 +73,6 @@ namespace JallaRel.DbTools.MySql
 				return conn.ClientVersion;
 			}
 		}
-#endif
 
 		[Browsable(false)]
 		public override int ServerVersionNumber
@@ -99,7 +97,6 @@ namespace JallaRel.DbTools.MySql
 			}
 		}
 
-#if PROVIDER_PARTS
 		public override void InternalOpen()
 		{
 			try
@@ -118,9 +115,7 @@ namespace JallaRel.DbTools.MySql
 					throw;
 			}
 		}
-#endif
 
-#if PROVIDER_PARTS
 		public void Maintenance(INode chosen)
 		{
 			try
@@ -133,17 +128,13 @@ namespace JallaRel.DbTools.MySql
 				ServiceManager.Messages.ShowError(null, x);				
 			}
 		}
-#endif
 
-#if PROVIDER_PARTS
 		public void Flush()
 		{
 			MySqlFlushDialog dlg = new MySqlFlushDialog();
 			dlg.ShowDialog();
 		}
-#endif
 
-#if PROVIDER_PARTS
 		protected override IHierarchy CreateHierarchy()
 		{
 			DataConnectionHierarchy h = (DataConnectionHierarchy)base.CreateHierarchy();
@@ -151,7 +142,6 @@ namespace JallaRel.DbTools.MySql
 			h.ObjectFullNameComparer = new MySqlDatabaseNameComparer();
 			return h;
 		}
-#endif
 
 		protected override void ClearHierarchy()
 		{
@@ -201,14 +191,11 @@ namespace JallaRel.DbTools.MySql
 			e.Ignore = false;
 		}
 
-#if PROVIDER_PARTS
 		public override DataSet CreateDataSet()
 		{
 			return new MySqlDataSet();
 		}
-#endif
 
-#if PROVIDER_PARTS
 		public override IDbDataTableWrapper CreateDataTable()
 		{
 			MySqlDataTable dataTable = new MySqlDataTableWrapper();
@@ -221,7 +208,6 @@ namespace JallaRel.DbTools.MySql
 			dataTable.FillError += new FillErrorEventHandler(ProcessTableFillError);
 			return (IDbDataTableWrapper)dataTable;
 		}
-#endif
 
 #if PROVIDER_PARTS
 		protected override SecurityHierarchy CreateSecurityHierarchy()
@@ -230,7 +216,6 @@ namespace JallaRel.DbTools.MySql
 		}
 #endif
 
-#if PROVIDER_PARTS
 		public void CreateDatabase()
 		{
 			ServiceManager.Wait.Start();
@@ -291,9 +276,7 @@ namespace JallaRel.DbTools.MySql
 				ServiceManager.Wait.Stop();
 			}
 		}
-#endif
 
-#if PROVIDER_PARTS
 		public override string GetDefaultName()
 		{
 			MySqlConnection l_connection = (MySqlConnection)aib.GetNonExclusiveConnection();
@@ -306,7 +289,6 @@ namespace JallaRel.DbTools.MySql
 				newName += "localhost";
 			return newName;
 		}
-#endif
 
 		public event MySqlInfoMessageEventHandler InfoMessage
 		{
@@ -314,7 +296,6 @@ namespace JallaRel.DbTools.MySql
 			remove {  MySqlInfoMessage -= value; }
 		}
 
-#if PROVIDER_PARTS
 		public override IDbObject CreateObjectByType(string fullName, bool describe, bool throwError, params string[] types)
 		{
 			IDbObject dbObject = null;
@@ -528,9 +509,7 @@ namespace JallaRel.DbTools.MySql
 			}
 			return dbObject;
 		}
-#endif
 
-#if PROVIDER_PARTS
 		private void DescribeObject(IDbObject dbObject)
 		{
 			CacheItemState state = DbObjectManager.GetObjectCacheState(dbObject);
@@ -539,7 +518,6 @@ namespace JallaRel.DbTools.MySql
 
 			dbObject.Describe(false);
 		}
-#endif
 
 		public override IDbObject DescribeDatabaseObject(string name, bool throwError, params string[] types)
 		{			
@@ -609,9 +587,7 @@ namespace JallaRel.DbTools.MySql
 			{
 				Open();
 				script = new MySqlScript(commandText, (MySqlConnection)aib.LockConnection());
-#if PROVIDER_PARTS
 				script.Error += new ScriptErrorEventHandler(Script_Error);
-#endif
 				script.Execute();
 			}
 			catch (Exception e)
@@ -648,22 +624,17 @@ namespace JallaRel.DbTools.MySql
 		public override IDbCommandBuilderWrapper CreateCommandBuilder()
 		{
 			MySqlCommandBuilderWrapper builder = new MySqlCommandBuilderWrapper();
-#if PROVIDER_PARTS
 			builder.Quoted = true;
-#endif
 			return builder;
 		}
 
-#if PROVIDER_PARTS
 		public override object CreateCompletionProvider()
 		{
 			MySqlCompletionProvider completionProvider = new MySqlCompletionProvider();
 			completionProvider.Rules = MySqlCompletionHelper.Rules;
 			return completionProvider;
 		}
-#endif
 
-#if PROVIDER_PARTS
 		public override void Ping()
 		{
 			bool isFatalError = false;
@@ -693,7 +664,6 @@ namespace JallaRel.DbTools.MySql
 					throw new DbToolsException(MySqlSR.ConnectionWasLost);
 			}
 		}
-#endif
 
 		public override bool IsFatalError(Exception e)
 		{
@@ -722,12 +692,10 @@ namespace JallaRel.DbTools.MySql
 			return false;
 		}
 
-#if PROVIDER_PARTS
 		protected override DbObjectNodeFactory CreateObjectNodeFactory()
 		{
 			return new MySqlObjectNodeFactory(this);
 		} 
-#endif
 
 		public override IDbConnection CreateIDbConnection()
 		{
@@ -789,13 +757,11 @@ namespace JallaRel.DbTools.MySql
 				case "LowerCaseTableNames":
 					return ServerInfo.LowerCaseTableNames;
 
-#if PROVIDER_PARTS
 				case "SystemPrivileges":					
 					return ((MySqlSecurity)securityHierarchy.SecurityObject).SystemPrivileges;
 
 				case "DatabasePrivileges":					
 					return ((MySqlSecurity)securityHierarchy.SecurityObject).DatabasePrivileges;
-#endif
 
 				case "CanShowCurrentSchema":					
 					return !MiscUtils.IsEmpty(Database); 
@@ -853,7 +819,6 @@ namespace JallaRel.DbTools.MySql
 			return null;
 		}
 
-#if PROVIDER_PARTS
 		public MySqlDatabase NewDatabase(string databaseName)
 		{
 			MySqlDatabase database = new MySqlDatabase(databaseName, this);	
@@ -866,7 +831,6 @@ namespace JallaRel.DbTools.MySql
 			}
 			return database;
 		}
-#endif
 
 		private void CreateDbObjects(IList list, IDbCommandWrapper command, 
 			SchemaType schemaType, IAsyncOperation asyncOperation)
@@ -923,13 +887,10 @@ namespace JallaRel.DbTools.MySql
 			
 			base.OnConnectionStateChange();
 
-#if PROVIDER_PARTS
 			if (IsOpen)
 				((MySqlCompletionProvider)((CompletionProviderReference)CompletionProvider).Reference).ServerInformation = serverInfo;
-#endif
 		}
 
-#if PROVIDER_PARTS
 		public void OnDatabaseDelete(DbObject dbObject)
 		{
 			if (Database == dbObject.Name)
@@ -957,9 +918,7 @@ namespace JallaRel.DbTools.MySql
 				databasesNames = newNames;
 			}
 		}
-#endif
 
-#if PROVIDER_PARTS
 		public override bool LoginEquivalentTo(string connectionString)
 		{
 			MySqlConnectionStringBuilder thisBuilder = new MySqlConnectionStringBuilder(connectionString);
@@ -972,7 +931,6 @@ namespace JallaRel.DbTools.MySql
 				JallaRel.Common.Utils.Compare(theirBuilder.Database, thisBuilder.Database, true) &&
 				theirBuilder.Embedded == thisBuilder.Embedded;
 		}
-#endif
 
 		private void Connection_InfoMessage(object sender, MySqlInfoMessageEventArgs e)
 		{			
@@ -1006,9 +964,7 @@ namespace JallaRel.DbTools.MySql
 							command.ExecuteNonQuery();
 						}
 
-#if PROVIDER_PARTS
 						con.FatalError += new MySqlErrorEventHandler(Connection_FatalError);
-#endif
 					}
 					catch (Exception ex)
 					{
@@ -1038,7 +994,6 @@ namespace JallaRel.DbTools.MySql
 		}
 #endif
 
-#if PROVIDER_PARTS
 		private static void MySqlDataTable_RowUpdated(object sender, MySqlRowUpdatedEventArgs e)
 		{
 			// Without cached updates, a connection is locked for each row in RowUpdating and
@@ -1055,9 +1010,7 @@ namespace JallaRel.DbTools.MySql
 				}
 			}
 		}
-#endif
 
-#if PROVIDER_PARTS
 		private static void MySqlDataTable_RowUpdating(object sender, MySqlRowUpdatingEventArgs e)
 		{
 			MySqlDataTable dbTable = (MySqlDataTable)e.Row.Table;
@@ -1074,14 +1027,11 @@ namespace JallaRel.DbTools.MySql
 				}
 			}
 		}
-#endif
 
-#if PROVIDER_PARTS
 		public override void CreateDatabaseObject()
 		{
 			NewMySqlObjectForm.CreateObject(this, "", null);
 		}
-#endif
 
 		public override void CreateChildren(IList list, IDbCommandWrapper command, bool force, 
 			SchemaType schemaType, IAsyncOperation asyncOperation)

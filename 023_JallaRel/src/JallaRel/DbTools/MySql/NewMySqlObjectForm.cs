@@ -109,7 +109,7 @@ namespace JallaRel.DbTools.MySql
 			}
 		}
 
-		protected override void InitRootNode(Node root)
+		protected override void InitRootNode(Crownwood.DotNetMagic.Controls.Node root)
 		{
 			// Nastavenie jedneho databazoveho servera
 			MySqlConnectionStringBuilder newcs = new MySqlConnectionStringBuilder(

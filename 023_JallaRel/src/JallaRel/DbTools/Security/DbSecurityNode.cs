@@ -48,7 +48,9 @@ namespace JallaRel.DbTools.Security
         public static void AddNewEditObject(string objectType)
         {
             IToolWindow secManager = ServiceManager.Windows.FindToolWindow(SecurityManagerId);
+#if PROVIDER_PARTS
             ((DbSecurityManager)secManager.HostedControl).AddNewObject(objectType);            
+#endif
         }
 
         /// <summary>
@@ -65,7 +67,9 @@ namespace JallaRel.DbTools.Security
             DbObject newObject = dbObject.Duplicate(string.Empty, newName);
             newObject.IsNotCreated = true;
             IToolWindow secManager = ServiceManager.Windows.FindToolWindow(SecurityManagerId);
+#if PROVIDER_PARTS
             ((DbSecurityManager)secManager.HostedControl).AddNewObject(newObject);        
+#endif
         }
 
         /// <summary>
@@ -78,7 +82,7 @@ namespace JallaRel.DbTools.Security
             DbObject dbObject = null;
             IDataConnectionSupport connectionSupport = null;
             
-            if (ServiceManager.Explorer.HierarchyWindow.SelectedNodes.Length > 0)
+            if (ServiceManager.Explorer.HierarchyWindow.SelectedNodes.Count > 0)
             {
                 INode node = ServiceManager.Explorer.HierarchyWindow.SelectedNodes[0];
                 if (node is DbObjects.DbObjectNode)
@@ -93,7 +97,9 @@ namespace JallaRel.DbTools.Security
             ((IConnectable)secManager.HostedControl).ConnectionSupport = connectionSupport;
             ((IConnectable)secManager.HostedControl).ConnectOnActivate = true;
             ((IWindow)secManager).Activate();
+#if PROVIDER_PARTS
             ((DbSecurityManager)secManager.HostedControl).ShowObjectPrivilege(dbObject);
+#endif
         }
     }
 }

@@ -202,7 +202,7 @@ namespace JallaRel.DbTools.DbObjects
 			CacheItemState	ret	= 0;
 			if (nodeObject is IDbObject)
 				ret = ((DbObjectManager)connectionSupport.DbObjectManager).GetObjectCacheState((IDbObject)nodeObject);
-			return ret;
+			return (NodeObjectState)ret;
 		}
 
 		protected override void SetObjectState(object nodeObject, NodeObjectState state)

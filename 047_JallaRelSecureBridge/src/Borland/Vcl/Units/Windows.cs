@@ -122,19 +122,17 @@ namespace Borland.Vcl.Units
         /// </summary>
         [SuppressUnmanagedCodeSecurity, DllImport("kernel32.dll", EntryPoint="WriteFile", SetLastError=true, CharSet=CharSet.Ansi)]
         internal static extern LongBool WriteFile([THandle] nint hFile, [In] byte[] Buffer, uint nNumberOfBytesToWrite, out uint lpNumberOfBytesWritten, nint lpOverlapped);
-        [DllImport("user32.dll", EntryPoint="DefWindowProc", SetLastError=true, CharSet=CharSet.Auto), SuppressUnmanagedCodeSecurity]
+        // The user32 window timers and default procedure are the runtime stand-in's managed ones (WinTimers), so they run under Mono.
         [return: THandle]
-        internal static extern nint DefWindowProc([THandle] nint hWnd, uint Msg, [THandle] nint wParam, [THandle] nint lParam);
-        [SuppressUnmanagedCodeSecurity, DllImport("user32.dll", EntryPoint="KillTimer", SetLastError=true, CharSet=CharSet.Ansi)]
-        internal static extern LongBool KillTimer([THandle] nint hWnd, [THandle] nint uIDEvent);
+        internal static nint DefWindowProc([THandle] nint hWnd, uint Msg, [THandle] nint wParam, [THandle] nint lParam) => WinTimers.DefWindowProc(hWnd, Msg, wParam, lParam);
+        internal static LongBool KillTimer([THandle] nint hWnd, [THandle] nint uIDEvent) => (LongBool)(WinTimers.KillTimer(hWnd, uIDEvent) ? -1 : 0);
         /// <summary>
         /// The delegate passed as lpTimerFunc must stay referenced until KillTimer is called, or
         /// native code may call into a collected delegate. A return of zero means the timer was not
         /// created.
         /// </summary>
-        [DllImport("user32.dll", EntryPoint="SetTimer", SetLastError=true, CharSet=CharSet.Ansi), SuppressUnmanagedCodeSecurity]
         [return: THandle]
-        internal static extern IntPtr SetTimer([THandle] nint hWnd, [THandle] nint nIDEvent, uint uElapse, TFNTimerProc lpTimerFunc);
+        internal static IntPtr SetTimer([THandle] nint hWnd, [THandle] nint nIDEvent, uint uElapse, TFNTimerProc lpTimerFunc) => WinTimers.SetTimer(hWnd, nIDEvent, uElapse);
 
         /// <summary>
         /// Runs the class constructors of this unit's dependencies before any binding is used. This

@@ -224,5 +224,10 @@ namespace Devart.SytaTor.Projects
 		{
 			return List.Contains(project);
 		}
+
+		public int Length
+		{
+			get { return Count; }
+		}
 	}
 }

@@ -159,7 +159,9 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			MiscUtils.AddSqlToOutput(null, this.MySqlDatabase.GetDropText(null), true);
 			this.MySqlDatabase.Delete();
 			base.OnDelete();
+#if PROVIDER_PARTS
 			((MySqlDataConnectionSupport)this.MySqlDatabase.ConnectionSupport).OnDatabaseDelete(this.MySqlDatabase);
+#endif
 
 			// The message goes to the General pane and focus moves there only when the SQL Log
 			// pane is not already active.
@@ -182,6 +184,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			if (owner == null || owner.Equals(string.Empty))
 				throw new DbToolsException(ErrorsRes.DbObject_NoDatabaseSelected);
 
+#if PROVIDER_PARTS
 			string sql = NewMySqlObjectForm.GetSqlForDefNames(connectionSupport, type, owner, prefix);
 			string name = NewObjectForm.GetDefaultObjectName(sql, connectionSupport, owner, prefix);
 			// A blank default name means nothing is created.
@@ -189,6 +192,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			{
 				NewMySqlObjectForm.CreateNewObject(name, ((MySqlDataConnectionSupport)connectionSupport).GetPrefix(owner), type);
 			}
+#endif
 		}
 
 		private void NewTableClick(object sender, EventArgs ea)
@@ -242,12 +246,16 @@ namespace JallaRel.DbTools.DbObjects.MySql
 
 		private void SchemaExportClick(object sender, EventArgs ea)
 		{
+#if PROVIDER_PARTS
 			((DataConnectionSupport)this.MySqlDatabase.ConnectionSupport).ExportSchema(this.MySqlDatabase);
+#endif
 		}
 
 		private void SchemaImportClick(object sender, EventArgs ea)
 		{
+#if PROVIDER_PARTS
 			((DataConnectionSupport)this.MySqlDatabase.ConnectionSupport).ImportSchema(this.MySqlDatabase);
+#endif
 		}
 
 		private void FindObjectClick(object sender, EventArgs ea)
@@ -268,7 +276,9 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		/// </summary>
 		private void MaintenanceClick(object sender, EventArgs ea)
 		{
+#if PROVIDER_PARTS
 			((MySqlDataConnectionSupport)this.MySqlDatabase.ConnectionSupport).Maintenance(((ContextMenuItem)sender).Tag as INode);
+#endif
 		}
 
 		private void DatabaseEditClick(object sender, EventArgs e)

@@ -149,6 +149,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
   {
     // The owner is quoted inline with single quotes doubled; a null owner becomes an empty schema
     // name.
+#if PROVIDER_PARTS
     string name = NewObjectForm.GetDefaultObjectName(
       string.Format(@"SELECT trigger_name FROM information_schema.triggers " +
         "WHERE LOWER(trigger_schema) = LOWER('{0}') " +
@@ -156,6 +157,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
       MySqlTable.ConnectionSupport, MySqlTable.Owner, "trigger");
     MySqlTrigger trigger = MySqlTable.CreateTrigger(name);
     DocumentUtils.ShowDbObject(null, trigger);
+#endif
   }
 
   private void mnFlushClick(object sender, EventArgs e)
@@ -182,7 +184,9 @@ namespace JallaRel.DbTools.DbObjects.MySql
   private void mnMaintenanceClick(object sender, EventArgs e)
   {
     MySqlDataConnectionSupport cs = (MySqlDataConnectionSupport)MySqlTable.ConnectionSupport;
+#if PROVIDER_PARTS
     cs.Maintenance(this);
+#endif
   }
  }
 }

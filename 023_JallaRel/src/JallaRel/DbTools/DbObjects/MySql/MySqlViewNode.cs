@@ -31,7 +31,9 @@ namespace JallaRel.DbTools.DbObjects.MySql
     private void MaintenanceClick(object sender, EventArgs e)
     {
       MySqlDataConnectionSupport cs = (MySqlDataConnectionSupport)MySqlView.ConnectionSupport;
+#if PROVIDER_PARTS
       cs.Maintenance(this);
+#endif
     }
   }
 }

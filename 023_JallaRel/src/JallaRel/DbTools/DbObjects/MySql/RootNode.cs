@@ -109,19 +109,25 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		private void NewDatabaseClick(object sender, EventArgs ea)
 		{
 			MySqlDataConnectionSupport connectionSupport = (MySqlDataConnectionSupport)this.NodeObject;
+#if PROVIDER_PARTS
 			connectionSupport.CreateDatabase();
+#endif
 		}
 
 		private void SchemaExportClick(object sender, EventArgs ea)
 		{
 			DataConnectionSupport connectionSupport = (DataConnectionSupport)this.NodeObject;
+#if PROVIDER_PARTS
 			connectionSupport.ExportSchema();
+#endif
 		}
 
 		private void SchemaImportClick(object sender, EventArgs ea)
 		{
 			DataConnectionSupport connectionSupport = (DataConnectionSupport)this.NodeObject;
+#if PROVIDER_PARTS
 			connectionSupport.ImportSchema();
+#endif
 		}
 
 		private void FindObjectClick(object sender, EventArgs ea)
@@ -144,7 +150,9 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		{
 			MySqlDataConnectionSupport connection = (MySqlDataConnectionSupport)this.NodeObject;
 
+#if PROVIDER_PARTS
 			connection.Maintenance(null);
+#endif
 		}
 	}
 	#endregion MySqlRootNode
@@ -284,12 +292,14 @@ namespace JallaRel.DbTools.DbObjects
 				}
 				// End - connection selection conditions
 
+#if PROVIDER_PARTS
 				DdlWizard wizard = (DdlWizard)connectionSupport.Factory.CreateObject("DdlWizard");
 				wizard.ConnectionSupport = connectionSupport;
 
 				wizard.SetInitialNode(this);
 
 				WizardForm.Execute(wizard);
+#endif
 			}
 			catch (Exception ex)
 			{

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using JallaRel.Dac.Units;
+using JallaRel.IbDac;
+using JallaRel.IbDac.Units;
+using Xunit;
+
+namespace DelphiParts.Tests
+{
+    public class SdacIbDacTests
+    {
+        static List<string> Lexems(JallaRel.Dac.TParser parser, List<int> codes)
+        {
+            var list = new List<string>();
+            string lexem;
+            int code;
+            while ((code = parser.GetNext(out lexem)) != CRParser.lcEnd)
+            {
+                list.Add(lexem);
+                codes.Add(code);
+            }
+            return list;
+        }
+
+        // The InterBase parser reads names with '$' and '#' as one identifier, keywords by their own codes,
+        // double quotes as a quoted identifier, and only /* */ as a comment ("--" is two symbols).
+        [Fact]
+        public void InterBaseParserSplitsStatement()
+        {
+            var codes = new List<int>();
+            var lexems = Lexems(new TIBCParser("select rdb$db_key, \"a b\" from t#1 /* c */ where x = 'it''s' -- n"), codes);
+            Assert.Equal(new[] { "SELECT", "RDB$DB_KEY", ",", "\"a b\"", "FROM", "T#1", "WHERE", "X", "=", "it's", "-", "-", "N" }, lexems);
+            Assert.Equal(IBCParser.lxSELECT, codes[0]);
+            Assert.Equal(CRParser.lcIdent, codes[1]);
+            Assert.Equal(IBCParser.lxWHERE, codes[6]);
+            Assert.Equal(CRParser.lcString, codes[9]);
+        }
+    }
+}
