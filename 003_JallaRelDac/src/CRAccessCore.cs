@@ -61,7 +61,13 @@ namespace JallaRel.Dac
 	}
 	public abstract partial class TCRRecordSet
 	{
-		public class MetaClass : TCRRecordSetClass { public static new MetaClass Instance = new MetaClass(); public object Create() => Activator.CreateInstance(InstanceType()); }
+		public class MetaClass : TCRRecordSetClass
+		{
+			public static new MetaClass Instance = new MetaClass();
+			public object Create() => Activator.CreateInstance(InstanceType());
+			/// <summary>The table-info class of the record set's server (the families return theirs).</summary>
+			protected internal virtual TCRTableInfo.TCRTableInfoClass GetTableInfoClass() => TCRTableInfo.NameNormalizer.Instance;
+		}
 	}
 	public abstract partial class TCRMetaData
 	{

@@ -58,9 +58,9 @@ namespace JallaRel.Dac
 		/// Subclasses must override this; the base version reports an error and yields null, so
 		/// CreateParser cannot work on the base class.
 		/// </summary>
-		protected internal virtual TParser.ay GetParserClass()
+		protected internal virtual TParser.__n73a5d83052b67db37e7d5dc5 GetParserClass()
 		{
-			TParser.ay Result = null;	// Initialize to default(ay)
+			TParser.__n73a5d83052b67db37e7d5dc5 Result = null;	// Initialize to default(ay)
 			Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669("Should be overriden", "D:\\Projects\\Delphi\\Dac\\Source\\DAScript.pas", 377);
 			return Result;
 		}
@@ -417,7 +417,7 @@ namespace JallaRel.Dac
 											string ct2;
 											ct1 = ct.FStmtOffset;
 											ct2 = this.FSt;
-											ct.FStmtOffset = ct1 + (ct2?.Length ?? 0);
+											ct.FStmtOffset = (int)(ct1 + (ct2?.Length ?? 0));
 										}
 										this.FOwner.FStartLine = this.FParser.CurrLine();
 										this.FOwner.FStartPos = this.FParser.CurrPos();

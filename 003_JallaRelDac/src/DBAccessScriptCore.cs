@@ -5,9 +5,9 @@ using Borland.Vcl;
 
 namespace JallaRel.Dac
 {
-	// The TCustomDASQL, DASQLMonitor, DAScript and DADump classes' pieces written from their callers: built with those units.
+	// The TCustomDASQL, DASQLMonitor and DAScript classes' pieces written from their callers: built with those units.
 
-	public class TCustomDASQLClass : __na21253d601aa31a4612b438b { public static TCustomDASQLClass Instance = new TCustomDASQLClass(); public TCustomDASQLClass() : base(typeof(TCustomDASQL)) { } }
+	public class TCustomDASQLClass : TCustomDASQL.cz { public static TCustomDASQLClass Instance = new TCustomDASQLClass(); }
 
 	public partial class TCustomDASQLMonitor { public class MonitorClass : Meta { } }
 	/// <summary>The statements a script was split into (DAScript).</summary>
@@ -18,12 +18,5 @@ namespace JallaRel.Dac
 		public new TDAStatement this[int Index] { get => (TDAStatement)get_Items(Index); set => set_Items(Index, value); }
 	}
 
-	/// <summary>What a dump writes: which objects and how (DADump).</summary>
-	[TUnitName("JallaRel.Dac.DADump")]
-	public partial class TDADumpOptions : TPersistent
-	{
-		protected internal TDADump FOwner;
-		public TDADumpOptions(TDADump Owner) { FOwner = Owner; }
-	}
 
 }

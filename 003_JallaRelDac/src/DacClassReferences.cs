@@ -27,7 +27,7 @@ namespace JallaRel.Dac
 	public partial class TCRConnectionParameters
 	{
 		public class __ne3604efe6709e875c5cba322 : MetaClass { public static new __ne3604efe6709e875c5cba322 __nb235c1e93c71e7796b98d39c = new __ne3604efe6709e875c5cba322(); }
-		public class ConnectionParametersFactoryBase : MetaClass { public static new ConnectionParametersFactoryBase __nb235c1e93c71e7796b98d39c = new ConnectionParametersFactoryBase(); }
+		public class ConnectionParametersFactoryBase : MetaClass { public static new ConnectionParametersFactoryBase __nb235c1e93c71e7796b98d39c = new ConnectionParametersFactoryBase(); public virtual object CreateInstance() => base.__n44d8890f883820620ec58307(); public override object __n44d8890f883820620ec58307() => CreateInstance(); }
 	}
 	public partial class TCRConnectionPool
 	{
@@ -55,7 +55,7 @@ namespace JallaRel.Dac
 	public partial class TCRLocalConnectionPool
 	{
 		public class __n964de598c86efd60596b4fe6 : TCRLocalConnectionPoolClass { public static new __n964de598c86efd60596b4fe6 __nb235c1e93c71e7796b98d39c = new __n964de598c86efd60596b4fe6(); }
-		public class LocalConnectionPoolFactoryBase : TCRLocalConnectionPoolClass { public static new LocalConnectionPoolFactoryBase __nb235c1e93c71e7796b98d39c = new LocalConnectionPoolFactoryBase(); }
+		public class LocalConnectionPoolFactoryBase : TCRLocalConnectionPoolClass { public static new LocalConnectionPoolFactoryBase __nb235c1e93c71e7796b98d39c = new LocalConnectionPoolFactoryBase(); public virtual object CreateInstance(TCRConnectionPoolManager Manager, TCRConnectionParameters ConnectionParameters) => base.__n44d8890f883820620ec58307(Manager, ConnectionParameters); public override object __n44d8890f883820620ec58307(TCRConnectionPoolManager Manager, TCRConnectionParameters ConnectionParameters) => CreateInstance(Manager, ConnectionParameters); }
 	}
 	public partial class TCRMetaData
 	{
@@ -92,33 +92,33 @@ namespace JallaRel.Dac
 	public partial class TCustomDAConnection
 	{
 		public class __nca2a4b6048112cb43c0bcb91 : MetaClass { public static new __nca2a4b6048112cb43c0bcb91 __nb235c1e93c71e7796b98d39c = new __nca2a4b6048112cb43c0bcb91(); }
-		public class ConnectionFactoryBase : MetaClass { public static new ConnectionFactoryBase __nb235c1e93c71e7796b98d39c = new ConnectionFactoryBase(); }
+		public class ConnectionFactoryBase : MetaClass { public static new ConnectionFactoryBase __nb235c1e93c71e7796b98d39c = new ConnectionFactoryBase(); public virtual object CreateInstance(Component Owner) => base.__n44d8890f883820620ec58307(Owner); public override object __n44d8890f883820620ec58307(Component Owner) => CreateInstance(Owner); }
 	}
 	public partial class TCustomDADataSet
 	{
-		public class MetaTCustomDADataSet : TCustomDADataSetClass { public static MetaTCustomDADataSet __nb235c1e93c71e7796b98d39c = new MetaTCustomDADataSet(); public static MetaTCustomDADataSet Instance => __nb235c1e93c71e7796b98d39c; }
+		public class MetaTCustomDADataSet : JallaRel.Dac.TCustomDADataSetClass { public static MetaTCustomDADataSet __nb235c1e93c71e7796b98d39c = new MetaTCustomDADataSet(); public static MetaTCustomDADataSet Instance => __nb235c1e93c71e7796b98d39c; }
 		public class __n4af6c788baceba2201b1ceba : MetaTCustomDADataSet { public static new __n4af6c788baceba2201b1ceba __nb235c1e93c71e7796b98d39c = new __n4af6c788baceba2201b1ceba(); }
 		public class MetaClass : MetaTCustomDADataSet { public static new MetaClass __nb235c1e93c71e7796b98d39c = new MetaClass(); }
-		public class DataSetFactoryBase : MetaTCustomDADataSet { public static new DataSetFactoryBase __nb235c1e93c71e7796b98d39c = new DataSetFactoryBase(); }
+		public class DataSetFactoryBase : MetaTCustomDADataSet { public static new DataSetFactoryBase __nb235c1e93c71e7796b98d39c = new DataSetFactoryBase(); public virtual object CreateInstance(Component Owner) => base.__n44d8890f883820620ec58307(Owner); public override object __n44d8890f883820620ec58307(Component Owner) => CreateInstance(Owner); }
 	}
 	public partial class TCustomDASQL
 	{
-		public class MetaTCustomDASQL : cz { public static MetaTCustomDASQL __nb235c1e93c71e7796b98d39c = new MetaTCustomDASQL(); public static MetaTCustomDASQL Instance => __nb235c1e93c71e7796b98d39c; }
+		public class MetaTCustomDASQL : JallaRel.Dac.TCustomDASQLClass { public static MetaTCustomDASQL __nb235c1e93c71e7796b98d39c = new MetaTCustomDASQL(); public static MetaTCustomDASQL Instance => __nb235c1e93c71e7796b98d39c; }
 		public class __n7ddd0d0dea864927315cdf14 : MetaTCustomDASQL { public static new __n7ddd0d0dea864927315cdf14 __nb235c1e93c71e7796b98d39c = new __n7ddd0d0dea864927315cdf14(); }
 		public class MetaClass : MetaTCustomDASQL { public static new MetaClass __nb235c1e93c71e7796b98d39c = new MetaClass(); }
-		public class SqlFactoryBase : MetaTCustomDASQL { public static new SqlFactoryBase __nb235c1e93c71e7796b98d39c = new SqlFactoryBase(); }
+		public class SqlFactoryBase : MetaTCustomDASQL { public static new SqlFactoryBase __nb235c1e93c71e7796b98d39c = new SqlFactoryBase(); public virtual object CreateInstance(Component Owner) => base.__n44d8890f883820620ec58307(Owner); public override object __n44d8890f883820620ec58307(Component Owner) => CreateInstance(Owner); }
 	}
 	public partial class TCustomDASQLMonitor
 	{
 		public class __n9dce901959942ea2cc607288 : Meta { public static new __n9dce901959942ea2cc607288 __nb235c1e93c71e7796b98d39c = new __n9dce901959942ea2cc607288(); }
-		public class SqlMonitorFactoryBase : Meta { public static new SqlMonitorFactoryBase __nb235c1e93c71e7796b98d39c = new SqlMonitorFactoryBase(); }
+		public class SqlMonitorFactoryBase : Meta { public static new SqlMonitorFactoryBase __nb235c1e93c71e7796b98d39c = new SqlMonitorFactoryBase(); public virtual object CreateInstance(Component Owner) => base.__n44d8890f883820620ec58307(Owner); public override object __n44d8890f883820620ec58307(Component Owner) => CreateInstance(Owner); }
 	}
 	public partial class TCustomDAUpdateSQL
 	{
 		public class MetaClass : __na21253d601aa31a4612b438b { public MetaClass() : base(typeof(TCustomDAUpdateSQL)) { } public virtual object __n44d8890f883820620ec58307(Component Owner) => Activator.CreateInstance(InstanceType(), Owner); }
 		public class __n40458232951bd96dfba3c046 : MetaClass { public static new __n40458232951bd96dfba3c046 __nb235c1e93c71e7796b98d39c = new __n40458232951bd96dfba3c046(); }
 		public class _Class : MetaClass { public static new _Class __nb235c1e93c71e7796b98d39c = new _Class(); }
-		public class UpdateSqlFactoryBase : MetaClass { public static new UpdateSqlFactoryBase __nb235c1e93c71e7796b98d39c = new UpdateSqlFactoryBase(); }
+		public class UpdateSqlFactoryBase : MetaClass { public static new UpdateSqlFactoryBase __nb235c1e93c71e7796b98d39c = new UpdateSqlFactoryBase(); public virtual object CreateInstance(Component Owner) => base.__n44d8890f883820620ec58307(Owner); public override object __n44d8890f883820620ec58307(Component Owner) => CreateInstance(Owner); }
 	}
 	public partial class TDAConnectionOptions
 	{
@@ -145,7 +145,7 @@ namespace JallaRel.Dac
 	public partial class TDAParam
 	{
 		public class __n5363323309d744f15b4a9b00 : TDAParamClass { public static new __n5363323309d744f15b4a9b00 __nb235c1e93c71e7796b98d39c = new __n5363323309d744f15b4a9b00(); }
-		public class ParamFactoryBase : TDAParamClass { public static new ParamFactoryBase __nb235c1e93c71e7796b98d39c = new ParamFactoryBase(); }
+		public class ParamFactoryBase : TDAParamClass { public static new ParamFactoryBase __nb235c1e93c71e7796b98d39c = new ParamFactoryBase(); public virtual object CreateInstance(TCollection Collection) => base.__n44d8890f883820620ec58307(Collection); public override object __n44d8890f883820620ec58307(TCollection Collection) => CreateInstance(Collection); }
 	}
 	public partial class TDAParams
 	{
@@ -154,12 +154,12 @@ namespace JallaRel.Dac
 	}
 	public partial class TDASQLGenerator
 	{
-		public class __ne5a5b877914b313367575425 : MetaClass { public static new __ne5a5b877914b313367575425 __nb235c1e93c71e7796b98d39c = new __ne5a5b877914b313367575425(); }
+		public class __ne5a5b877914b313367575425 : TDASQLGeneratorClass { public static new __ne5a5b877914b313367575425 __nb235c1e93c71e7796b98d39c = new __ne5a5b877914b313367575425(); }
 	}
 	public partial class TDATransaction
 	{
-		public class MetaClass : __na21253d601aa31a4612b438b { public MetaClass() : base(typeof(TDATransaction)) { } }
-		public class Factory : MetaClass { public static new Factory __nb235c1e93c71e7796b98d39c = new Factory(); }
+		public class MetaClass : __na21253d601aa31a4612b438b { public MetaClass() : base(typeof(TDATransaction)) { } public virtual object __n44d8890f883820620ec58307(Component Owner) => Activator.CreateInstance(InstanceType(), Owner); }
+		public class Factory : MetaClass { public static new Factory __nb235c1e93c71e7796b98d39c = new Factory(); public virtual object Create(Component Owner) => base.__n44d8890f883820620ec58307(Owner); public override object __n44d8890f883820620ec58307(Component Owner) => Create(Owner); }
 	}
 	public partial class TDBObject
 	{
@@ -168,7 +168,7 @@ namespace JallaRel.Dac
 	}
 	public partial class TData
 	{
-		public class __nee38d13592ef3289f5819d7a : bk { public static new __nee38d13592ef3289f5819d7a __nb235c1e93c71e7796b98d39c = new __nee38d13592ef3289f5819d7a(); }
+		public class __nee38d13592ef3289f5819d7a : bk { public static new __nee38d13592ef3289f5819d7a __nb235c1e93c71e7796b98d39c = new __nee38d13592ef3289f5819d7a(); public virtual object __n44d8890f883820620ec58307() => Activator.CreateInstance(InstanceType()); }
 	}
 	public partial class TFieldDesc
 	{
@@ -202,6 +202,33 @@ namespace JallaRel.Dac
 	public partial class TSharedObject
 	{
 		public class __n0f4719e2c753ecf787c1e95b : bd { public static new __n0f4719e2c753ecf787c1e95b __nb235c1e93c71e7796b98d39c = new __n0f4719e2c753ecf787c1e95b(); }
+	}
+	public partial class TDAColumn
+	{
+		public class __n4cb6f185edfc411127b6b35a : ColumnClassKind { public static new __n4cb6f185edfc411127b6b35a __nb235c1e93c71e7796b98d39c = new __n4cb6f185edfc411127b6b35a(); }
+	}
+	public partial class TDAScript
+	{
+		public class __nf841cd29179e54e5cce3856a : dx { public static new __nf841cd29179e54e5cce3856a __nb235c1e93c71e7796b98d39c = new __nf841cd29179e54e5cce3856a(); }
+		public class _Class : dx { public static new _Class __nb235c1e93c71e7796b98d39c = new _Class(); }
+	}
+	public partial class TDALoader
+	{
+		public class __n5dbb8e863f3217926cb77ed6 : LoaderMetaclass { public static new __n5dbb8e863f3217926cb77ed6 __nb235c1e93c71e7796b98d39c = new __n5dbb8e863f3217926cb77ed6(); }
+	}
+	public partial class TDADump
+	{
+		public class __n35c4460182afd86819269a53 : TDADumpClass { public static new __n35c4460182afd86819269a53 __nb235c1e93c71e7796b98d39c = new __n35c4460182afd86819269a53(); }
+	}
+	public partial class TDADumpOptions
+	{
+		public class MetaClass : __na21253d601aa31a4612b438b { public MetaClass() : base(typeof(TDADumpOptions)) { } public virtual object __n44d8890f883820620ec58307(TDADump Owner) => Activator.CreateInstance(InstanceType(), Owner); }
+		public class __n95d0c8347d0e69fc1d4a906f : MetaClass { public static new __n95d0c8347d0e69fc1d4a906f __nb235c1e93c71e7796b98d39c = new __n95d0c8347d0e69fc1d4a906f(); }
+	}
+	public partial class TDAStatements
+	{
+		public class MetaClass : __na21253d601aa31a4612b438b { public MetaClass() : base(typeof(TDAStatements)) { } public virtual object __n44d8890f883820620ec58307(TCollectionItem.__n60825413b35711fca7359582 ItemClass, TDAScript Script) => Activator.CreateInstance(InstanceType(), ItemClass, Script); }
+		public class __nfc3cfed767ab2d542595f711 : MetaClass { public static new __nfc3cfed767ab2d542595f711 __nb235c1e93c71e7796b98d39c = new __nfc3cfed767ab2d542595f711(); }
 	}
 	public partial class TDataSetService
 	{

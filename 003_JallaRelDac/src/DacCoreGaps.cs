@@ -31,8 +31,12 @@ namespace JallaRel.Dac
 	public partial class TDAMetaData
 	{
 		/// <summary>What the metadata query reads (e.g. "indexcolumns") and its name=value restrictions.</summary>
-		public TCustomDAConnection Connection { get; set; }
-		public TDATransaction Transaction { get; set; }
+		protected internal TCustomDAConnection FConnection;
+		protected internal TDATransaction FTransaction;
+		public TCustomDAConnection Connection { get => FConnection; set => FConnection = value; }
+		public TDATransaction Transaction { get => FTransaction; set => FTransaction = value; }
+		/// <summary>The connection the metadata is read through: its own, else its transaction's.</summary>
+		protected internal virtual TCustomDAConnection UsedConnection() => FConnection ?? FTransaction?.DefaultConnection;
 		public string MetaDataKind { get; set; }
 		public TStrings Restrictions { get; } = new TStringList();
 	}
@@ -43,7 +47,11 @@ namespace JallaRel.Dac
 	public partial class TCustomDASQL { public partial class cz { internal static cz kt; } }
 	public partial class TCustomConnectDialog
 	{
-		public partial class MetaClass { public virtual object Create(System.ComponentModel.Component Owner) => CreateInstance(Owner); }
+		public partial class MetaClass
+		{
+			public virtual object Create(System.ComponentModel.Component Owner) => CreateInstance(Owner);
+			public virtual object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner) => CreateInstance(Owner);
+		}
 	}
 }
 

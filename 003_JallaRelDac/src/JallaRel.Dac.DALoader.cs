@@ -16,7 +16,7 @@ namespace JallaRel.Dac
     #region Scope
     [CLSCompliant(false)]
     [ComVisible(false)]
-    public class LoaderMetaclass : __na21253d601aa31a4612b438b
+    public partial class LoaderMetaclass : __na21253d601aa31a4612b438b
     {
       #region Scope
       public LoaderMetaclass()
@@ -332,6 +332,7 @@ namespace JallaRel.Dac
       // Guards against freeing the column collection twice when Dispose runs again.
       if (!Disposed_)
       {
+        Destroy();
         FColumns.Free();
         base.Dispose();
         Disposed_ = true;
@@ -440,7 +441,7 @@ namespace JallaRel.Dac
       // Saved so the finally block can restore the dataset's open state and position after the
       // loader forces it open and rewinds it.
       bool wasActive = mapping.DataSet.Active;
-      IntPtr bookmark = IntPtr.Zero;
+      byte[] bookmark = null;
       try
       {
         mapping.DataSet.DisableControls();

@@ -98,7 +98,7 @@ namespace JallaRel.Dac
 		public virtual string SQLGetWhere(string SQL) => DBAccess._GetWhere(SQL, TParser.ParserClass2.Instance, false);
 
 		public TField GetField(TFieldDesc FieldDesc) => FieldDesc == null ? null : FindField(FieldDesc.Name);
-		public virtual TFieldDesc GetFieldDesc(TField Field) => Field == null ? null : FIRecordSet.FindField(Field.FieldName);
+		public override TFieldDesc GetFieldDesc(TField Field) => Field == null ? null : FIRecordSet.FindField(Field.FieldName);
 		public virtual TFieldDesc GetFieldDesc(string FieldName) => FIRecordSet.FindField(FieldName);
 		/// <summary>The record before the edit (the cache's old buffer while updates are applied).</summary>
 		protected internal virtual nint GetOldRecord() => FInCacheProcessing ? FOldCacheRecBuf : ActiveBuffer();

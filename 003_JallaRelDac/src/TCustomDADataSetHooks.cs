@@ -37,12 +37,12 @@ namespace JallaRel.Dac
 		protected internal override TDataSetService CreateDataSetService() => (TDataSetService)GetDataSetServiceClass().__n44d8890f883820620ec58307(this);
 		protected internal virtual void SetDataSetService(TDataSetService Value)
 		{
-			if (FDataSetService != null && FDataSetService != Value) FDataSetService.Free();
-			FDataSetService = Value;
+			if (base.FDataSetService != null && base.FDataSetService != Value) base.FDataSetService.Free();
+			base.FDataSetService = Value;
 		}
 		protected internal virtual void CreateSQLGenerator() => DAService?.CreateSQLGenerator();
 		/// <summary>Takes the record set a statement opened (the families keep their own typed reference too).</summary>
-		protected internal virtual void SetIRecordSet(TData Value) => FIRecordSet = Value;
+		protected internal virtual void SetIRecordSet(TData Value) => base.FIRecordSet = Value;
 
 		// Opening and running.
 		protected internal virtual void BeforeOpenCursor(bool InfoQuery) => BeginConnection();
@@ -101,8 +101,6 @@ namespace JallaRel.Dac
 			FieldType is TFieldType.ftString or TFieldType.ftWideString or TFieldType.ftBytes or TFieldType.ftVarBytes ? FieldDesc.Length : 0;
 		protected internal virtual string GetFieldFullName(TField Field) => Field.FieldName;
 		protected internal virtual string GetObjectFieldDefName(TFieldDef Parent, int Index, TObjectType ObjType) => Parent.Name + "." + Index;
-		protected internal virtual void CreateFieldDefs() => InternalInitFieldDefs();
-		protected internal virtual void SetDataSetField(TDataSetField Value) { }
 		protected internal virtual void DataConvert(TField Field, IntPtr Source, IntPtr Dest, bool ToNative) { }
 		protected internal virtual void SetDefaultExpressionValue(TField Field)
 		{

@@ -809,7 +809,7 @@ namespace JallaRel.Dac
 					TField[] ValueFields;
 					object Values = default(object);
 					FDataSet.GetCurrentKeys(out ValueFields, out Values);
-					if (CheckDeleted && !FDataSet.IsEmpty())
+					if (CheckDeleted && !FDataSet.IsEmpty)
 						PerformSQL("", TStatementTypes.stRefreshCheckDeleted);
 					PerformSQL("", TStatementTypes.stRefreshQuick);
 					// After the refresh the cursor returns to the previously current keys, or
@@ -1593,17 +1593,17 @@ namespace JallaRel.Dac
 						 {
 							FieldNo = FieldDesc.FieldNo;
 							OffsetFieldDesc = Self.GetIRecordSet().Fields[FieldNo - 1];
-							DBCommon.CopyBuffer(RecordSetBuffer + OffsetFieldDesc.Offset, Buffer, (uint)IntPtr.Size);
+							DBCommon.CopyBuffer(RecordSetBuffer + OffsetFieldDesc.Offset, Buffer, IntPtr.Size);
 							Obj = MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(Buffer)) as TSharedObject;
 							if (Obj != null)
 								Obj.Free();
 							IsNull = SrcRecordSet.GetNull(SrcFieldDesc.FieldNo, SrcRecBuf);
 							OffsetFieldDesc = SrcRecordSet.Fields[SrcFieldDesc.FieldNo - 1];
-							DBCommon.CopyBuffer(SrcRecBuf + OffsetFieldDesc.Offset, Buffer, (uint)IntPtr.Size);
+							DBCommon.CopyBuffer(SrcRecBuf + OffsetFieldDesc.Offset, Buffer, IntPtr.Size);
 							Obj = MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(Buffer)) as TSharedObject;
 							Obj.AddRef();
 							OffsetFieldDesc = Self.GetIRecordSet().Fields[FieldNo - 1];
-							DBCommon.CopyBuffer(Buffer, RecordSetBuffer + OffsetFieldDesc.Offset, (uint)IntPtr.Size);
+							DBCommon.CopyBuffer(Buffer, RecordSetBuffer + OffsetFieldDesc.Offset, IntPtr.Size);
 							Self.GetIRecordSet().SetNull(((ushort)(FieldNo)), RecordSetBuffer, IsNull);
 						}
 						else

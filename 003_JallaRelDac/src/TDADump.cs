@@ -127,8 +127,8 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
     } else {
       // When a backup stream is set, each line is written straight to it with a line break
       // appended. Otherwise lines collect in SQL.
-      string ln = Line + Environment.NewLine;
-      FStream.WriteBuffer(ln[0], ln.Length);
+      byte[] ln = System.Text.Encoding.Default.GetBytes(Line + Environment.NewLine);
+      FStream.WriteBuffer(ln, ln.Length);
     }
   }
   
@@ -162,8 +162,8 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
     AddLineToSQL(Borland.Vcl.Units.SysUtils.Format(Line, Args));
   }
   
-  protected internal virtual TCRTableInfo.NameNormalizer GetTableInfoClass() {
-    TCRTableInfo.NameNormalizer result = TCRTableInfo.NameNormalizer.kv;
+  protected internal virtual TCRTableInfo.TCRTableInfoClass GetTableInfoClass() {
+    TCRTableInfo.TCRTableInfoClass result = TCRTableInfo.NameNormalizer.kv;
     return result;
   }
   
@@ -198,6 +198,7 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
     // The Disposed_ flag makes repeated calls a no-op. Only the lists and options created in the
     // constructor are freed here; the connection is not.
     if (!Disposed_) {
+      Destroy();
       FTables.Free();
       FSQL.Free();
       FOptions.Free();

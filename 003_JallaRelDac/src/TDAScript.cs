@@ -282,7 +282,7 @@ namespace JallaRel.Dac
         {
             FMacros.Scan(FSQL.Text);
             BreakExec();
-            FStatements.Free();
+            FStatements?.Free();
             FStatements = null;
             FSQLActual = true;
         }
@@ -903,6 +903,7 @@ namespace JallaRel.Dac
         {
             if (!Disposed_)
             {
+                Destroy();
                 FParser.Free();
                 FMacros.Free();
                 FCommand.Free();
@@ -910,14 +911,14 @@ namespace JallaRel.Dac
                 FDataSource.Free();
                 TObjectHelper.Free(FBuffer);
                 FSQLParser.Free();
-                FStatements.Free();
+                FStatements?.Free();
                 base.Dispose();
                 Disposed_ = true;
             }
         }
-        protected internal virtual TParser.ay GetParserClass()
+        protected internal virtual TParser.__n73a5d83052b67db37e7d5dc5 GetParserClass()
         {
-            TParser.ay result = null;
+            TParser.__n73a5d83052b67db37e7d5dc5 result = null;
             DelphiSystem.__na9e2653a6652c9751c5e0669("Should be overriden", "D:\\Projects\\Delphi\\Dac\\Source\\DAScript.pas", 921);
             return result;
         }

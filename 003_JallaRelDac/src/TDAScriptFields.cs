@@ -25,7 +25,11 @@ namespace JallaRel.Dac
 		protected internal TStream FStream;
 		protected internal TDAStatements FStatements;
 		protected internal int FCurrentStatementIdx;
-		protected internal int FStartPos, FStartLine, FStartOffset, FEndPos, FEndLine, FEndOffset, FErrorOffset, FStmtOffset;
+		protected internal int FStartPos, FStartLine, FStartOffset, FEndPos, FEndLine, FEndOffset, FErrorOffset;
+		/// <summary>Where the next statement starts in the text.</summary>
+		protected internal int FStmtOffset;
+		/// <summary>Held while a step runs, so a break from another thread waits for it.</summary>
+		protected internal TCriticalSection FcsBreakMultiThread = new TCriticalSection();
 		protected internal bool FDesignCreate, FSQLActual, FAllowOptimization, FUseOptimization, FStatementsPopulating, Disposed_;
 		protected internal TBeforeStatementExecuteEvent FBeforeExecute;
 		protected internal TAfterStatementExecuteEvent FAfterExecute;
@@ -33,6 +37,8 @@ namespace JallaRel.Dac
 		/// <summary>The statement splitter of the DAScript unit (DAScript.cs); made on first use.</summary>
 		protected internal TDAScriptProcessor FProcessor;
 
+		/// <summary>The Delphi destructor the families override; Dispose runs it first.</summary>
+		public virtual void Destroy() { }
 		protected internal void CheckProcessor() => FProcessor ??= new TDAScriptProcessor(this);
 		public TDATransaction Transaction { get => FCommand.Transaction; set => FCommand.Transaction = value; }
 		protected internal virtual TDATransaction UsedTransaction() => FCommand.UsedTransaction();
@@ -52,7 +58,17 @@ namespace JallaRel.Dac
 	public partial class TDAStatements
 	{
 		protected internal TDAScript FScript;
-		public TDAStatements(TCollectionItem.__n60825413b35711fca7359582 ItemClass, TDAScript Script) : base(ItemClass) { FScript = Script; }
+		public TDAStatements(TCollectionItem.__n60825413b35711fca7359582 ItemClass, TDAScript Script) : base((TClass)ItemClass) { FScript = Script; }
+		/// <summary>Adds the statement found at the given place of the script.</summary>
+		public virtual TDAStatement CreateStatement(int StatementType, bool Omit, int StartPos, int EndPos, int StartLine, int EndLine, int StartOffset, int EndOffset)
+		{
+			var Result = (TDAStatement)Add();
+			Result.FStatementType = StatementType; Result.FOmit = Omit;
+			Result.FStartPos = StartPos; Result.FEndPos = EndPos;
+			Result.FStartLine = StartLine; Result.FEndLine = EndLine;
+			Result.FStartOffset = StartOffset; Result.FEndOffset = EndOffset;
+			return Result;
+		}
 	}
 
 	public partial class TCustomDASQL

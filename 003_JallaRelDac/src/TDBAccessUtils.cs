@@ -868,7 +868,7 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static TParserClass GetParserClass(TDBAccessUtilsClass Self, TMacros Obj)
         {
-            TParserClass result = Obj.FParserClass;
+            TParserClass result = Obj.FParserClass as TParserClass;
             return result;
         }
 

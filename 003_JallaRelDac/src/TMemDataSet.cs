@@ -21,7 +21,9 @@ namespace JallaRel.Dac
 
 		protected internal TData FIRecordSet;
 		protected internal TDataSetService FDataSetService;
-		const int TrailerSize = 8;
+		const int TrailerSize = 12;
+		/// <summary>Where a record buffer's info (record number, bookmark flag, flags) starts.</summary>
+		protected internal int FRecInfoOfs => DataRecordSize;
 
 		public TMemDataSet() : this(null) { }
 		public TMemDataSet(System.ComponentModel.Component AOwner) : base(AOwner)
@@ -35,6 +37,11 @@ namespace JallaRel.Dac
 		protected internal virtual TDataSetService CreateDataSetService() => new TDataSetService(this);
 
 		public TData Data => FIRecordSet;
+		protected internal virtual void CreateFieldDefs() => InternalInitFieldDefs();
+		/// <summary>Binds the dataset to a nested-table field of a master dataset (the families that have them override it).</summary>
+		protected internal virtual void SetDataSetField(TDataSetField Value) { }
+		/// <summary>The record store's descriptor of a field.</summary>
+		public virtual TFieldDesc GetFieldDesc(TField Field) => Field == null ? null : FIRecordSet.FindField(Field.FieldName);
 		public TDataSetService DataSetService => FDataSetService;
 
 		int DataRecordSize => FIRecordSet.RecordSize + FIRecordSet.CalcRecordSize;

@@ -91,7 +91,6 @@ namespace JallaRel.Dac
 			FLexem = FPrevLexem = "";
 		}
 
-		public void Free() => Dispose();
 		public virtual void Dispose() { }
 
 		protected internal virtual bool IsAlpha([In] char Ch) => char.IsLetter(Ch) || Ch == '_';
@@ -99,7 +98,8 @@ namespace JallaRel.Dac
 		protected internal virtual bool IsBlank([In] char Ch) => Ch == ' ' || Ch == '\t' || Ch == '\r' || Ch == '\n';
 		protected internal virtual bool IsStringQuote([In] char Ch) => Ch == '\'' || Ch == '"';
 		protected internal virtual bool IsIdentQuote([In] char Ch) => false;
-		protected internal virtual bool IsInlineComment(int Pos) => string.CompareOrdinal(Text, Pos, "--", 0, 2) == 0;
+		/// <summary>True when an inline comment starts at the 1-based position Pos (as the dialects' parsers count).</summary>
+		protected internal virtual bool IsInlineComment(int Pos) => string.CompareOrdinal(Text, Pos - 1, "--", 0, 2) == 0;
 
 		/// <summary>Code of a keyword in KeywordLexems, or 0.</summary>
 		protected int KeywordCode(string Upper)
@@ -209,7 +209,7 @@ namespace JallaRel.Dac
 				Lexem = Text.Substring(start, Pos - start);
 				return CRParser.lcBlank;
 			}
-			if (IsInlineComment(Pos))
+			if (IsInlineComment(Pos + 1))
 			{
 				while (Pos < n && Text[Pos] != '\r' && Text[Pos] != '\n') Pos++;
 				Lexem = Text.Substring(start, Pos - start);
@@ -280,5 +280,11 @@ namespace JallaRel.Dac
 	public class TParserClass : TParser.ParserFactoryBase
 	{
 		public static new TParserClass Instance = new TParserClass();
+	}
+
+	/// <summary>Free as Delphi has it: freeing no parser does nothing.</summary>
+	public static class TParserFree
+	{
+		public static void Free(this TParser Parser) => Parser?.Dispose();
 	}
 }

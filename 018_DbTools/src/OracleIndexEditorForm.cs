@@ -43,13 +43,13 @@ internal class OracleIndexEditorForm : DbIndexEditorForm
         // Resource texts must be set before the label text is measured below.
         PostDesignerInitializeComponent();
 
-        soStorage.SetEditor(this);
+        soStorage.ObjectEditor = this;
         pcPartitions.Init(this);
 
         // Added after the designer images so the tab pages can refer to them as ImageIndex 1 and
         // 2.
-        imageList.Images.Add(ImageRepository.GetImage(1), Color.Fuchsia);
-        imageList.Images.Add(ImageRepository.GetImage(30), Color.Fuchsia);
+        imageList.Images.Add(ServiceManager.ImageRepository.GetImage(1), Color.Fuchsia);
+        imageList.Images.Add(ServiceManager.ImageRepository.GetImage(30), Color.Fuchsia);
 
         // Estimates the label width at 7 pixels per character. For example, a 20 character label
         // is 140 wide; with the group at 96 that is 44, so the group shifts right by 44 and
@@ -162,7 +162,7 @@ internal class OracleIndexEditorForm : DbIndexEditorForm
                 gbPartition.Enabled = false;
         }
 
-        soStorage.SetStorageOptions(OracleIndex.StorageOptions);
+        soStorage.StorageOptions = OracleIndex.StorageOptions;
 
         icColumns.ReadOnly = !base.DbObject.IsNotCreated || IndexOnCluster;
         chkBitmap.Checked = OracleIndex.IsBitmap;
@@ -211,7 +211,7 @@ internal class OracleIndexEditorForm : DbIndexEditorForm
         if (!MiscUtils.IsEmpty(err))
         {
             tabControl.SelectedTab = tpPartition;
-            Messages.ShowWarning(this, err);
+            ServiceManager.Messages.ShowWarning(this, err);
             return false;
         }
 
@@ -398,9 +398,9 @@ internal class OracleIndexEditorForm : DbIndexEditorForm
         // 
         this.soStorage.Location = new System.Drawing.Point(0, 5);
         this.soStorage.Name = "soStorage";
-        this.soStorage.SetEditor(null);
+        this.soStorage.ObjectEditor = null;
         this.soStorage.Size = new System.Drawing.Size(430, 272);
-        this.soStorage.SetStorageOptions(null);
+        this.soStorage.StorageOptions = null;
         this.soStorage.TabIndex = 0;
         // 
         // tpPartition

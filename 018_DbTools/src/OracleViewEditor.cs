@@ -30,7 +30,7 @@ internal class OracleViewEditor : JallaRel.DbTools.DbObjects.DbViewEditor
         InitializePages();
         tpGeneral.Tag = OracleHelpKeywords.ViewGeneralKeyword;
 
-        edQueryText.HelpKeyword = HelpKeyword;
+        if (edQueryText is JallaRel.DbTools.Controls.ToolWindowControl queryEditor) queryEditor.HelpKeyword = HelpKeyword;
 
         // Each tab is paired with the page type that fills it; the Tag holds the help keyword used
         // when that tab is active.
@@ -116,7 +116,7 @@ internal class OracleViewEditor : JallaRel.DbTools.DbObjects.DbViewEditor
             if (!objDbView.IsNotCreated &&
                 objDbView.Status == "VALID" &&
                 firstTime &&
-                !DbViewColumnsEditorPage.GetViewColumns(objDbView, false, showError, queryColumns, ref queryColumns))
+                !DbViewColumnsEditorPage.GetViewColumns(objDbView, false, showError, queryColumns, out _))
             {
                 firstTime = false;
             }

@@ -16,6 +16,9 @@ namespace JallaRel.DbTools.Utils
 		Maximized = Position | Size | WindowState,
 		LI_INCLUDES_FORMPOSSIZESTATE = Position | Size | WindowState,
 		/// <summary>A fixed-size dialog with its buttons in a footer: only its position is kept.</summary>
-		Footer = Position
+		Footer = Position,
+		/// <summary>Older names: a resizable dialog whose place (left edge) and size (bottom) are kept.</summary>
+		FixedLeft = Position,
+		FixedBottom = Size
 	}
 }

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using JallaRel.DbTools.Utils;
-using JallaRel.DbTools.ServiceManager;
+using static JallaRel.DbTools.ServiceManager;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools;
 
@@ -19,7 +19,7 @@ internal class LobEditorDialog : SizeableDialog
 		
 		if (initialize)
 		{
-			lobView.InitializeFocus();
+			lobView.UpdateFocus();
 			initialize = false;
 		}
 	}
@@ -27,7 +27,7 @@ internal class LobEditorDialog : SizeableDialog
 	private System.Windows.Forms.Button btAccept;
 	private System.Windows.Forms.Button btCancel;
 	private System.Windows.Forms.Button btHelp;
-	private LobEditorControl lobView;
+	private LobViewControl lobView;
 	private bool initialize = true;
 	
 	public LobEditorDialog()
@@ -53,7 +53,7 @@ internal class LobEditorDialog : SizeableDialog
 	{
 		try
 		{
-			lobView.SetData(lobData);
+			lobView.BeginEdit(lobData);
 			lobView.Select();
 			
 			return ShowDialog();
@@ -152,13 +152,12 @@ internal class LobEditorDialog : SizeableDialog
 
 	private void InitLobView()
 	{
-		lobView = new LobEditorControl(false);
+		lobView = new LobViewControl(false);
 		lobView.Location = this.ClientRectangle.Location;
 		// Fills the width and stops 10 pixels above the buttons, so with the buttons at 398 it is
 		// 388 high; anchoring on all sides keeps that gap as the dialog resizes.
 		lobView.Size = new Size(this.ClientSize.Width, btAccept.Location.Y - 10);
 		lobView.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom;
-		lobView.SetMultilineHex(false);
 		
 		this.SuspendLayout();
 		this.Controls.Add(lobView);

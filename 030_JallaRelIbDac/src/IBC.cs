@@ -660,16 +660,16 @@ namespace JallaRel.IbDac
     protected override Dac.TCustomDADataSet.MetaTCustomDADataSet 
       DataSetClass() 
     {
-      Dac.TCustomDADataSet.MetaClass Result = 
-        TCustomIBCDataSet.MetaClass.Instance;
+      Dac.TCustomDADataSet.MetaTCustomDADataSet Result = 
+        TCustomIBCDataSet.MetaTCustomIBCDataSet.Instance;
       return Result;
     }
 
     protected override Dac.TCustomDASQL.MetaTCustomDASQL 
       SQLClass() 
     {
-      Dac.TCustomDASQL.MetaClass Result = 
-        TIBCSQL.MetaClass.Instance;
+      Dac.TCustomDASQL.MetaTCustomDASQL Result = 
+        TIBCSQL.MetaTIBCSQL.Instance;
       return Result;
     }
 

@@ -104,7 +104,7 @@ namespace JallaRel.IbDac
 				global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TGDSRecordSet).TypeHandle);
 			}
 			[return: global::Borland.Delphi.TAliasTypeAttribute(typeof(TCRTableInfo.TCRTableInfoClass))]
-			protected internal override JallaRel.Dac.TCRTableInfo.TCRTableInfoClass GetTableInfoClass()
+			protected internal virtual JallaRel.Dac.TCRTableInfo.TCRTableInfoClass GetTableInfoClass()
 			{
 				// Reading ei runs TIBCTableInfo.Meta's static constructor first, so the value is
 				// the Meta instance that constructor assigns, and record sets use the naming rules

@@ -52,4 +52,9 @@ namespace JallaRel.IbDac
 	public partial class TIBCConnections { public partial class MetaTIBCConnections { public static new MetaTIBCConnections Instance; } }
 	public partial class TIBCConnectDialog { public partial class _Class { public static new _Class fContainer; } }
 	public partial class TIBCTransaction { public partial class MetaTIBCTransaction { public static new MetaTIBCTransaction Instance; } }
+	public partial class TIBCSQL { public partial class MetaTIBCSQL { public static new MetaTIBCSQL Instance; } }
+	public partial class TGDSDatabaseInfo { public new partial class _Class { public static new _Class fContainer; } }
+	public partial class TIBCArrayField { public new partial class _Class { public static new _Class fContainer; } }
+	public partial class TIBCDbKeyField { public new partial class _Class { public static new _Class fContainer; } }
+	public partial class TIBCEventGroup { public new partial class _Class { public static new _Class fContainer; } }
 }

@@ -22,10 +22,8 @@ namespace JallaRel.IbDac
 		public PBlockHeader Next { get => new PBlockHeader(Marshal.ReadIntPtr(p, 4 + IntPtr.Size)); set => Marshal.WriteIntPtr(p, 4 + IntPtr.Size, value.p); }
 	}
 
-	public partial class TGDSRecordSet
+	public partial class TIBCTransactionUtils
 	{
-		/// <summary>The wide-string buffer FieldPtrToOle converts into, and the length it fills.</summary>
-		internal struct e { public byte[] wsBuff; }
-		internal struct t { public int wsLen; }
+		public new partial class _Class { public static new _Class fContainer; }
 	}
 }

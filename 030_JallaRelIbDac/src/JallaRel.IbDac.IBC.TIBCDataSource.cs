@@ -27,7 +27,7 @@ namespace JallaRel.IbDac
 			/// <summary>
 			/// Creates a data source owned by the given component.
 			/// </summary>
-			public override object Create(System.ComponentModel.Component Owner) {
+			public virtual object Create(System.ComponentModel.Component Owner) {
 				var result = new TIBCDataSource(Owner);
 				return result;
 			}

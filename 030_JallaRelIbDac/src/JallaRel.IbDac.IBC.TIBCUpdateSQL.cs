@@ -34,7 +34,7 @@ namespace JallaRel.IbDac
 			/// <summary>
 			/// Factory used when the component is created by metaclass with an owner.
 			/// </summary>
-			public override object Create(System.ComponentModel.Component Owner) {
+			public virtual object Create(System.ComponentModel.Component Owner) {
 				var result = new TIBCUpdateSQL(Owner);
 				return result;
 			}

@@ -569,7 +569,7 @@ public partial class TIBCArrayType : TObjectType
     }
     public unsafe TIBCArrayType(IntPtr DbHandle, IntPtr TrHandle, string TableName, string ColumnName, [DefaultParameterValue(true)]  bool NeedDescribe)
     {
-      if (IBCCall.GDSVersion >= 7.00m)
+      if (IBCCall.GDSVersion >= 7.0)
         FADType = TARRAYDESCType.adGDS7;
       else
         FADType = TARRAYDESCType.adGDS;

@@ -208,7 +208,7 @@ namespace JallaRel.IbDac
             /// and name-normalizing rules below apply to their table names.
             /// </summary>
             [return: TAliasType(typeof(Dac.TCRTableInfo.TCRTableInfoClass))]
-            protected internal override Dac.TCRTableInfo.TCRTableInfoClass GetTableInfoClass()
+            protected internal virtual Dac.TCRTableInfo.TCRTableInfoClass GetTableInfoClass()
             {
                 Dac.TCRTableInfo.TCRTableInfoClass result = TIBCTableInfo.MetaTIBCTableInfo.Instance;
                 return result;

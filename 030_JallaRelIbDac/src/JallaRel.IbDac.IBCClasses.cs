@@ -312,7 +312,7 @@ namespace JallaRel.IbDac
         case prCharset:
           {
             string OldCharset;
-            string s = VariantHelper.op_Implicit(Value);
+            string s = Convert.ToString(Value);
             if (FCharset != s)
             {
               ushort OldCharsetID;
@@ -335,19 +335,19 @@ namespace JallaRel.IbDac
           }
           break;
         case prEnableBCD:
-          FEnableBCD = VariantHelper.op_Implicit(Value);
+          FEnableBCD = Convert.ToBoolean(Value);
           break;
         case prEnableFMTBCD:
-          FEnableFMTBCD = VariantHelper.op_Implicit(Value);
+          FEnableFMTBCD = Convert.ToBoolean(Value);
           break;
         case prUseUnicode:
-          FUseUnicode = VariantHelper.op_Implicit(Value);
+          FUseUnicode = Convert.ToBoolean(Value);
           FQueryCharLength = true;
           FParamsChanged = true;
           break;
         case prRole:
           {
-            string s = VariantHelper.op_Implicit(Value);
+            string s = Convert.ToString(Value);
             if (FRole != s)
             {
               FRole = s;
@@ -356,22 +356,22 @@ namespace JallaRel.IbDac
             break;
           }
         case prClientSQLDialect:
-          FSQLDialect = VariantHelper.op_Implicit(Value);
+          FSQLDialect = Convert.ToInt32(Value);
           break;
         case prCharLength:
           // Zero means "query from server". A nonzero value fixes the length and stops querying;
           // setting zero again requeries at once.
-          if ((FQueryCharLength && (VariantHelper.op_Implicit(Value) != 0)) ||
-             (FCharLength != VariantHelper.op_Implicit(Value)))
+          if ((FQueryCharLength && (Convert.ToUInt16(Value) != 0)) ||
+             (FCharLength != Convert.ToUInt16(Value)))
           {
-            FCharLength = VariantHelper.op_Implicit(Value);
+            FCharLength = Convert.ToUInt16(Value);
             FQueryCharLength = (FCharLength == 0);
             if (FCharLength == 0)
               GetDatabaseParameters();
           }
           break;
         case prOptimizedNumerics:
-          FOptimizedNumerics = VariantHelper.op_Implicit(Value);
+          FOptimizedNumerics = Convert.ToBoolean(Value);
           break;
         default:
           result = base.SetProp(Prop, Value);
@@ -779,15 +779,15 @@ namespace JallaRel.IbDac
                 if (FQueryCharLength)
                 {
                   q.GetFieldAsVariant(2, RecBuf, ref v);
-                  FCharLength = VariantHelper.op_Implicit(v);
+                  FCharLength = Convert.ToUInt16(v);
                 }
                 if (Unicode)
                 {
                   q.GetFieldAsVariant(1, RecBuf, ref v);
-                  FCharsetId = VariantHelper.op_Implicit(v);
+                  FCharsetId = Convert.ToUInt16(v);
                 }
                 q.GetFieldAsVariant(4, RecBuf, ref v);
-                FDBCharLength = VariantHelper.op_Implicit(v);
+                FDBCharLength = Convert.ToUInt16(v);
               }
               else
               {

@@ -130,7 +130,7 @@ namespace JallaRel.IbDac
 
 		internal TIBCTransaction GetTransaction()
 		{
-			TIBCTransaction Result = FTransaction;
+			TIBCTransaction Result = (TIBCTransaction)FTransaction;
 			if (Result == null)
 			{
 				TIBCConnection Connection = this.Connection;
@@ -148,7 +148,7 @@ namespace JallaRel.IbDac
 			TIBCTransaction Result;
 			if (FUpdateTransaction != null)
 			{
-				Result = FUpdateTransaction;
+				Result = (TIBCTransaction)FUpdateTransaction;
 			}
 			else
 			{
@@ -934,11 +934,11 @@ namespace JallaRel.IbDac
 			Borland.Vcl.TField.__n0a334d9a714ffb93c2afa89e Result;
 			if (FieldType == ftArrayField)
 			{
-				Result = TIBCArrayField.bj.fm;
+				Result = TIBCArrayField._Class.fContainer;
 			}
 			else if (FieldType == ftDbKeyField)
 			{
-				Result = TIBCDbKeyField.bg.fj;
+				Result = TIBCDbKeyField._Class.fContainer;
 			}
 			else
 			{
@@ -1037,8 +1037,8 @@ namespace JallaRel.IbDac
 						// FMTBcd has no cap. Length 18, Scale 2 gives 10^16 - 0.01, which a double
 						// cannot hold exactly.
 						Value = Borland.Vcl.Units.Math.IntPower(10d, FieldDesc.Length - FieldDesc.Scale) - Borland.Vcl.Units.Math.IntPower(10d, -FieldDesc.Scale);
-						(Field as TFMTBCDField).MaxValue = SysUtils.FloatToStr(Value);
-						(Field as TFMTBCDField).MinValue = SysUtils.FloatToStr(-Value);
+						(Field as TFMTBCDField).MaxValue = (decimal)Value;
+						(Field as TFMTBCDField).MinValue = (decimal)(-Value);
 						break;
 				}
 			}
@@ -1297,13 +1297,13 @@ namespace JallaRel.IbDac
                 {
                     if (string.Compare(Expression, "TOMORROW") == 0)
                     {
-                        Field.AsDateTime = SysUtils.Date() + 1;
+                        Field.AsDateTime = SysUtils.Date().AddDays(1);
                     }
                     else
                     {
                         if (string.Compare(Expression, "YESTERDAY") == 0)
                         {
-                            Field.AsDateTime = SysUtils.Date() - 1;
+                            Field.AsDateTime = SysUtils.Date().AddDays(-1);
                         }
                         else
                         {
@@ -1433,8 +1433,8 @@ namespace JallaRel.IbDac
 		{
 			if (Dest is TCustomIBCDataSet)
 			{
-				(Dest as TCustomIBCDataSet).Transaction = FTransaction;
-				(Dest as TCustomIBCDataSet).UpdateTransaction = FUpdateTransaction;
+				(Dest as TCustomIBCDataSet).Transaction = (TIBCTransaction)FTransaction;
+				(Dest as TCustomIBCDataSet).UpdateTransaction = (TIBCTransaction)FUpdateTransaction;
 				(Dest as TCustomIBCDataSet).UpdatingTable = UpdatingTable;
 				(Dest as TCustomIBCDataSet).KeyFields = KeyFields;
 				(Dest as TCustomIBCDataSet).SQLLock.Text = SQLLock.Text;
@@ -1884,7 +1884,7 @@ namespace JallaRel.IbDac
 			// are upper-cased.
 			if (UsedConnection() != null && (UsedConnection() as TIBCConnection).SQLDialect == 3)
 			{
-				Result = TIBCTableInfo.ag.el.NormalizeName(Value, Options.QuoteNames);
+				Result = TIBCTableInfo.Meta.ei.NormalizeName(Value, Options.QuoteNames);
 			}
 			else
 			{
@@ -2441,7 +2441,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				TIBCTransaction Result = FUpdateTransaction;
+				TIBCTransaction Result = (TIBCTransaction)FUpdateTransaction;
 				return Result;
 			}
 			[param: In]

@@ -18,7 +18,7 @@ namespace JallaRel.IbDac
   /// This is a transaction component to access InterBase
   /// </summary>
   [TUnitNameAttribute("JallaRel.IbDac.IBC")]
-  public partial class TIBCTransaction : System.ComponentModel.Component, System.IDisposable, Borland.Vcl.__n540d45434920155a96117943, Borland.Vcl.__n55dcf512b8b3d981086a5e3e
+  public partial class TIBCTransaction : JallaRel.Dac.TDATransaction, System.IDisposable, Borland.Vcl.__n540d45434920155a96117943, Borland.Vcl.__n55dcf512b8b3d981086a5e3e
   {
     /// <summary>
     /// Passing null, or a connection other than the current default, drops the old default from the
@@ -376,11 +376,11 @@ namespace JallaRel.IbDac
     {
       if (Borland.Vcl.Units.Classes.ApplicationHandleException != null)
       {
-        Borland.Vcl.Units.Classes.ApplicationHandleException(Borland.Delphi.Units.System.ExceptObject());
+        Borland.Vcl.Units.Classes.ApplicationHandleException(Borland.Delphi.Units.System.ExceptObject);
       }
       else
       {
-        Borland.Vcl.Units.SysUtils.ShowException(Borland.Delphi.Units.System.ExceptObject(), IntPtr.Zero);
+        Borland.Vcl.Units.SysUtils.ShowException(Borland.Delphi.Units.System.ExceptObject, IntPtr.Zero);
       }
 
     }
@@ -700,7 +700,7 @@ namespace JallaRel.IbDac
     /// Defaults are rollback on close and read-committed isolation. These must match the
     /// DefaultValue attributes on the properties, otherwise streaming omits values that differ.
     /// </summary>
-    public TIBCTransaction(Component AOwner)
+    public TIBCTransaction(Component AOwner) : base(AOwner)
     {
       Borland.Vcl.TComponentHelper.Create((Component) (this), AOwner);
       FConnections = new TIBCConnections();
@@ -788,7 +788,7 @@ namespace JallaRel.IbDac
     /// behind. The monitor is called before and after with the same MessageID so both calls pair
     /// up. Datasets are closed before the commit, and connections are released after it.
     /// </summary>
-    public void Commit()
+    public override void Commit()
     {
       FTrStartCount = 0;
       CheckActive();
@@ -819,7 +819,7 @@ namespace JallaRel.IbDac
     /// Same order as Commit: clear the counter, report to the monitor, close datasets, roll back,
     /// report again, then release connections.
     /// </summary>
-    public void Rollback()
+    public override void Rollback()
     {
       FTrStartCount = 0;
       CheckActive();
@@ -847,7 +847,7 @@ namespace JallaRel.IbDac
     /// Raises if already active or if there are no connections. FDisconnectedMode starts true and
     /// ends true only when every connection uses disconnected mode.
     /// </summary>
-    public void StartTransaction()
+    public override void StartTransaction()
     {
       if (Active)
       {

@@ -1032,7 +1032,7 @@ namespace JallaRel.IbDac
 			}
 
 		}
-		public override JallaRel.Dac.TParamDesc.TParamDescClass GetParamDescType() { JallaRel.Dac.TParamDesc.TParamDescClass result = TIBCParamDesc.ak.ep; return result; }
+		public override JallaRel.Dac.TParamDesc.TParamDescClass GetParamDescType() { JallaRel.Dac.TParamDesc.TParamDescClass result = TIBCParamDesc.Meta.em; return result; }
 		public void BreakExec()
 		{
 			if(Executing)
@@ -1452,7 +1452,7 @@ namespace JallaRel.IbDac
 			// Only dialect 3 supports quoted and case-sensitive identifiers; other dialects
 			// upper-case the name.
 			if(Self.FConnection != null && Self.FConnection.FSQLDialect == 3)
-				result = TIBCTableInfo.ag.el.NormalizeName(Value, Frame.QuoteNames);
+				result = TIBCTableInfo.Meta.ei.NormalizeName(Value, Frame.QuoteNames);
 			else
 				result = MemUtils.AnsiUpperCase(result);
 			return result;

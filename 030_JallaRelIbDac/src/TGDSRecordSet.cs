@@ -745,7 +745,7 @@ public partial class TGDSRecordSet : TCRRecordSet
                                 CRAccess.GenerateTableName(FieldDesc), 
                                 FieldDesc.ActualName);
           Arr.Cached = FCommand.FCacheArrays;
-          TIBCArrayUtils.SetArrayDesc(Arr, (FieldDesc.ObjectType as TIBCArrayType).ArrayDesc);
+          TIBCArrayUtils.SetArrayDesc(TIBCArrayUtils.MetaTIBCArrayUtils.Instance, Arr, (FieldDesc.ObjectType as TIBCArrayType).ArrayDesc);
           Marshal.WriteIntPtr(FieldPtr, Arr.GCHandle);
           break;
         case dtMemo:

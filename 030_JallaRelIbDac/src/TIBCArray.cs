@@ -872,7 +872,7 @@ namespace JallaRel.IbDac
 
 							case ItemTypeBoolean:
 							{
-								V = VariantHelper.op_Implicit(SysUtils.StrToBool(Str, false));
+								V = VariantHelper.op_Implicit(SysUtils.StrToBool(Str));
 								break;
 							}
 
@@ -898,7 +898,7 @@ namespace JallaRel.IbDac
 
 							case ItemTypeBoolean:
 							{
-								V = VariantHelper.op_Implicit(SysUtils.StrToBool(Str, false));
+								V = VariantHelper.op_Implicit(SysUtils.StrToBool(Str));
 								break;
 							}
 

@@ -144,7 +144,7 @@ namespace JallaRel.IbDac
       {
         // Caching cannot be switched off while data is held in memory pieces, since that data
         // would be lost.
-        if (FirstPiece() != IntPtr.Zero)
+        if ((IntPtr)FirstPiece() != IntPtr.Zero)
           IBCError.RaiseError(IBCConsts.SCannotDisableBlobCache);
       }
       else

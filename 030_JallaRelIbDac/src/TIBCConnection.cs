@@ -134,7 +134,7 @@ namespace JallaRel.IbDac {
 		{
 			if(FDefaultTransaction != null && !object.Equals(FDefaultTransaction, Value) &&
 				 !object.Equals(FDefaultTransaction.DefaultConnection, this))
-				RemoveTransaction(FDefaultTransaction);
+				RemoveTransaction((TIBCTransaction)FDefaultTransaction);
 			if(Value != null)
 				AddTransaction(Value);
 			FDefaultTransaction = Value;
@@ -152,7 +152,7 @@ namespace JallaRel.IbDac {
 		internal TIBCTransaction GetDefaultTransaction()
 		{
 			TIBCTransaction Result;
-			Result = !(FDefaultTransaction == null) ? FDefaultTransaction : FInternalDefTransaction;
+			Result = (TIBCTransaction)(!(FDefaultTransaction == null) ? FDefaultTransaction : FInternalDefTransaction);
 			return Result;
 		}
 		internal TIBCTransaction GetTransaction(int Index)
@@ -524,7 +524,7 @@ namespace JallaRel.IbDac {
 		protected override TCustomDASQLMonitorClass SQLMonitorClass()
 		{
 			TCustomDASQLMonitorClass Result;
-			Result = typeof(TIBCSQLMonitor);
+			Result = TIBCSQLMonitor.MetaTIBCSQLMonitor.Instance;
 			return Result;
 		}
 		protected override TDAConnectionOptions CreateOptions()
@@ -549,7 +549,7 @@ namespace JallaRel.IbDac {
 		{
 			bool Result;
 			if (E is EIBCError)
-				Result = TGDSConnection.IsFatalError(((EIBCError)E).ErrorNumber);
+				Result = TGDSConnection.IsFatalError(null, ((EIBCError)E).ErrorNumber);
 			else
 				Result = base.IsFatalError(E);
 			return Result;

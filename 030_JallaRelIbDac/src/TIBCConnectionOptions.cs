@@ -53,7 +53,7 @@ namespace JallaRel.IbDac
       if (((TIBCConnection)FOwner).FIConnection != null)
       {
         ((TIBCConnection)FOwner).FIConnection.GetProp(50, ref Value);
-        Result = VariantHelper.op_Implicit(Value);
+        Result = Convert.ToString(Value);
       }
       else
       {
@@ -123,7 +123,7 @@ namespace JallaRel.IbDac
       if (((TIBCConnection)FOwner).FIConnection != null)
       {
         ((TIBCConnection)FOwner).FIConnection.GetProp(55, ref Value);
-        Result = VariantHelper.op_Implicit(Value);
+        Result = Convert.ToString(Value);
       }
       else
       {
@@ -152,7 +152,7 @@ namespace JallaRel.IbDac
       if (((TIBCConnection)FOwner).FIConnection != null)
       {
         ((TIBCConnection)FOwner).FIConnection.GetProp(52, ref Value);
-        Result = VariantHelper.op_Implicit(Value);
+        Result = Convert.ToBoolean(Value);
       }
       else
       {
@@ -194,7 +194,7 @@ namespace JallaRel.IbDac
       if (((TIBCConnection)FOwner).FIConnection != null)
       {
         ((TIBCConnection)FOwner).FIConnection.GetProp(53, ref Value);
-        Result = VariantHelper.op_Implicit(Value);
+        Result = Convert.ToBoolean(Value);
       }
       else
       {

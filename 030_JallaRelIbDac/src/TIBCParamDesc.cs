@@ -670,7 +670,7 @@ public partial class TIBCParamDesc : TParamDesc
 		}
 		else
 		{
-			result = FMTBcd.NullBcd();
+			result = FMTBcd.NullBcd;
 		}
 		return result;
 	}

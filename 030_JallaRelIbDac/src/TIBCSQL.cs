@@ -63,7 +63,7 @@ namespace JallaRel.IbDac
     internal TIBCTransaction GetTransaction()
     {
       TIBCTransaction Result;
-      Result = FTransaction;
+      Result = (TIBCTransaction)FTransaction;
       if (Result == null)
       {
         TIBCConnection AConn = Connection;
@@ -87,7 +87,7 @@ namespace JallaRel.IbDac
         FreeNotification(FTransaction);
       // The command object must see the new transaction even when it is null, or it would keep
       // using the old one.
-      SetITransaction(FTransaction);
+      SetITransaction((TIBCTransaction)FTransaction);
     }
     internal IntPtr GetHandle()
     {
@@ -231,10 +231,10 @@ namespace JallaRel.IbDac
           TIBCParam NewParam = (TIBCParam)Params.Add();
           NewParam.Name = ParamDesc.GetName();
           NewParam.DataType = IBC.GetFieldType(ParamDesc.GetDataType());
-          NewParam.ParamType = ParamDesc.GetParamType();
+          NewParam.ParamType = (Borland.Vcl.TParamType)ParamDesc.GetParamType();
           NewParam.Size = ParamDesc.GetSize();
-          NewParam.NumericScale = ParamDesc.Scale;
-          NewParam.Precision = ParamDesc.Precision;
+          NewParam.NumericScale = (byte)ParamDesc.Scale;
+          NewParam.Precision = (byte)ParamDesc.Precision;
         }
       }
       finally
@@ -258,7 +258,7 @@ namespace JallaRel.IbDac
           ParamDesc = (TIBCParamDesc)FICommand.AddParam();
         ParamDesc.SetName(SrcParam.Name);
         ParamDesc.SetDataType(IBC.GetDataType(SrcParam.DataType));
-        ParamDesc.SetParamType(SrcParam.ParamType);
+        ParamDesc.SetParamType((JallaRel.Dac.TParamDirection)SrcParam.ParamType);
         ParamDesc.Precision = SrcParam.Precision;
         ParamDesc.Scale = SrcParam.NumericScale;
 

@@ -6,7 +6,7 @@ using System.ComponentModel;
 namespace JallaRel.MyDac
 {
   [TUnitNameAttribute("JallaRel.MyDac.MyClasses")]
-  public class EMyError : EDAError
+  public partial class EMyError : EDAError
   {
 
     protected internal int FLineNumber;

@@ -1,6 +1,6 @@
 namespace JallaRel.MyDac {
 [Borland.Delphi.TUnitName("JallaRel.MyDac.MyAccess")]
-public class TMyDataSetOptions : JallaRel.Dac.TDADataSetOptions {
+public partial class TMyDataSetOptions : JallaRel.Dac.TDADataSetOptions {
   private const int csDesigning = 16;
   internal bool FFieldsAsString;
   internal bool FNullForZeroDate;
@@ -395,7 +395,7 @@ public class TMyDataSetOptions : JallaRel.Dac.TDADataSetOptions {
   }
 }
 [Borland.Delphi.TUnitName("JallaRel.MyDac.MyAccess")]
-public class TMyUpdateSQL : JallaRel.Dac.TCustomDAUpdateSQL {
+public partial class TMyUpdateSQL : JallaRel.Dac.TCustomDAUpdateSQL {
   protected internal override JallaRel.Dac.TCustomDADataSet.__n4af6c788baceba2201b1ceba DataSetClass() {
     return TCustomMyDataSet.MetaClass.Instance;
   }
@@ -411,7 +411,7 @@ public class TMyUpdateSQL : JallaRel.Dac.TCustomDAUpdateSQL {
   }
 }
 [Borland.Delphi.TUnitName("JallaRel.MyDac.MyAccess")]
-public class TCustomMyTable : TCustomMyDataSet {
+public partial class TCustomMyTable : TCustomMyDataSet {
   private const int csLoading = 1;
   private const int csReading = 2;
   protected internal string FTableName;
@@ -822,7 +822,7 @@ Unit: MyAccess; File: D:\Projects\Delphi\Mydac\Source\MyAccess.pas; Line: 3666")
   }
 }
 [Borland.Delphi.TUnitName("JallaRel.MyDac.MyAccess")]
-public class TMyTableOptions : TMyDataSetOptions {
+public partial class TMyTableOptions : TMyDataSetOptions {
   internal bool FUseHandler;
   internal string FHandlerIndex;
   /// <summary>

@@ -13,7 +13,7 @@ namespace JallaRel.MyDac
 {
 
 	[TUnitName("JallaRel.MyDac.MySqlApi")]
-	public class TMySQLAPI 
+	public partial class TMySQLAPI 
 	{
 		protected internal string FClientVer;
 		protected internal TClientStructVer FClientStructVer;

@@ -15,7 +15,7 @@ namespace JallaRel.MyDac
     using DelphiSystem = Borland.Delphi.Units.System;
 
     [TUnitName("JallaRel.MyDac.MySqlApiDirect")]
-    public class TMySQLAPIDirect : TMySQLAPI, IDisposable
+    public partial class TMySQLAPIDirect : TMySQLAPI, IDisposable
     {
 
     private const string SourceFileName = "D:\\Projects\\Delphi\\Mydac\\Source\\MySqlApiDirect.pas";

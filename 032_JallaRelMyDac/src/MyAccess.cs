@@ -13,7 +13,7 @@ using JallaRel.MyDac.Units;
 namespace JallaRel.MyDac
 {
 [TUnitName("JallaRel.MyDac.MyAccess")]
-public class TMySQLGenerator : TDASQLGenerator
+public partial class TMySQLGenerator : TDASQLGenerator
 {
   protected internal TLockRecordType FLockType;
 

@@ -10,7 +10,7 @@ namespace JallaRel.MyDac
 /// parameters.
 /// </summary>
 [Borland.Delphi.TUnitNameAttribute("JallaRel.MyDac.MyConnectionPool")]
-public class TMyConnectionPoolManager : JallaRel.Dac.TCRConnectionPoolManager
+public partial class TMyConnectionPoolManager : JallaRel.Dac.TCRConnectionPoolManager
 	{
 		protected internal override JallaRel.Dac.TCRConnectionPool CreateCRConnectionPool(JallaRel.Dac.TCRConnectionParameters ConnectionParameters)
 		{
@@ -62,7 +62,7 @@ public class TMyConnectionPoolManager : JallaRel.Dac.TCRConnectionPoolManager
 /// them as equal.
 /// </summary>
 [Borland.Delphi.TUnitNameAttribute("JallaRel.MyDac.MyConnectionPool")]
-public class TMyConnectionParameters : JallaRel.Dac.TCRConnectionParameters
+public partial class TMyConnectionParameters : JallaRel.Dac.TCRConnectionParameters
 	{
 		public string Database;
 

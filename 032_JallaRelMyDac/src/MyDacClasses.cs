@@ -7,7 +7,7 @@ namespace JallaRel.MyDac
 /// Holds the full table name and the latest timestamp seen for one table of a TCRTablesInfo owner.
 /// </summary>
 [Borland.Delphi.TUnitNameAttribute("JallaRel.MyDac.MyClasses")]
-public class TMyTableInfo : JallaRel.Dac.TCRTableInfo
+public partial class TMyTableInfo : JallaRel.Dac.TCRTableInfo
 	{
 		/// <summary>
 		/// Kept as set by the MaxTimestamp property; nothing in this class updates it on its own.
@@ -67,7 +67,7 @@ public class TMyTableInfo : JallaRel.Dac.TCRTableInfo
     /// <summary>
     /// Contains information about the MySQL field description.
     /// </summary>
-public class TMySQLFieldDesc : JallaRel.Dac.TCRFieldDesc
+public partial class TMySQLFieldDesc : JallaRel.Dac.TCRFieldDesc
 	{
 		/// <summary>
 		/// The flag fields are internal with read-only properties, so only code in this assembly

@@ -8,6 +8,7 @@ namespace JallaRel.MyDac
   public class TMySqlVioHandler: TMySqlVio
   {
     protected internal Object FHandle;
+    protected internal TMyIOHandler FIOHandler;
     protected internal string Fhostname;
     protected internal int Fport;
     protected internal int FTimeout;

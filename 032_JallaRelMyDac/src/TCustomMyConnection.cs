@@ -17,7 +17,7 @@ namespace JallaRel.MyDac
 {
 
 	[TUnitNameAttribute("JallaRel.MyDac.MyAccess")]
-	public abstract class TCustomMyConnection : JallaRel.Dac.TCustomDAConnection
+	public abstract partial class TCustomMyConnection : JallaRel.Dac.TCustomDAConnection
 	{
 		protected internal bool FLoginPrompt;
 		protected internal string FDatabase;

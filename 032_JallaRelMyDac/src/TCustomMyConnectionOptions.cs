@@ -13,7 +13,7 @@ namespace JallaRel.MyDac
     /// <summary>
     /// This is a base class for connection-specific options.
     /// </summary>
-public abstract class TCustomMyConnectionOptions : JallaRel.Dac.TDAConnectionOptions
+public abstract partial class TCustomMyConnectionOptions : JallaRel.Dac.TDAConnectionOptions
 	{
 		protected internal bool FUseUnicode;
 

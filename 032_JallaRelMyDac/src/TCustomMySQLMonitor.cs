@@ -10,7 +10,7 @@ using JallaRel.Dac;
 namespace JallaRel.MyDac
 {
 	[TUnitName("JallaRel.MyDac.MyDacMonitor")]
-	public class TCustomMySQLMonitor : TCustomDASQLMonitor
+	public partial class TCustomMySQLMonitor : TCustomDASQLMonitor
 	{
 		protected internal Component FComponent = null;
 		protected internal override void InternalSQLExecute(Component Component, [In] string SQL, TDAParams Params, [In] string Caption, TTracePoint ATracePoint, ref uint MessageID)

@@ -11,7 +11,7 @@ using JallaRel.Dac;
 namespace JallaRel.MyDac
 {
 	[TUnitName("JallaRel.MyDac.MyAccess")]
-	public class TMyCommand : TCustomDASQL
+	public partial class TMyCommand : TCustomDASQL
 	{
 		protected internal TMySQLCommand FICommand = null;
 		protected internal long FInsertId = 0;

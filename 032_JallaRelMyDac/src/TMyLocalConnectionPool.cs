@@ -8,7 +8,7 @@ using JallaRel.MyDac;
 namespace JallaRel.MyDac
 {
     [TUnitName("JallaRel.MyDac.MyConnectionPool")]
-    public class TMyLocalConnectionPool : TCRLocalConnectionPool
+    public partial class TMyLocalConnectionPool : TCRLocalConnectionPool
     {
 
         static TMyLocalConnectionPool()

@@ -10,7 +10,7 @@ namespace JallaRel.MyDac
   public partial class TMyParser : TParser
   {
 
-    protected internal override bool IsAlpha(char Ch)
+    protected override bool IsAlpha(char Ch)
     {
       bool flag;
       // '$' counts as a letter, so it may appear in identifiers.
@@ -25,7 +25,7 @@ namespace JallaRel.MyDac
       return flag;
     }
 
-    protected internal override bool IsStringQuote(char Ch)
+    protected override bool IsStringQuote(char Ch)
     {
       bool flag;
       if ((Ch != '\'') && (Ch != '"'))
@@ -44,7 +44,7 @@ namespace JallaRel.MyDac
     /// escaped quote does not end the string. Line breaks inside the string still advance the line
     /// counter, and CR LF counts as one line.
     /// </summary>
-    protected internal override void ToRightQuote(char RightQuote)
+    protected override void ToRightQuote(char RightQuote)
     {
       while (Pos <= TextLength)
       {
@@ -70,7 +70,7 @@ namespace JallaRel.MyDac
       }
     }
 
-    protected internal override bool IsIdentQuote(char Ch)
+    protected override bool IsIdentQuote(char Ch)
     {
       bool flag;
       if (Ch == '`')
@@ -84,7 +84,7 @@ namespace JallaRel.MyDac
       return flag;
     }
 
-    protected internal override bool IsInlineComment(int Pos)
+    protected override bool IsInlineComment(int Pos)
     {
       bool isComment;
       char ch = base.get_Text(Pos);
@@ -107,7 +107,7 @@ namespace JallaRel.MyDac
       return isComment;
     }
 
-    protected internal override void InitParser()
+    protected override void InitParser()
     {
       base.InitParser();
       FSymbolLexems = Units.MyParser.MySymbolLexems;

@@ -6,7 +6,7 @@ namespace JallaRel.MyDac {
     ///  
     /// </summary>
     [global::Borland.Delphi.TUnitNameAttribute("JallaRel.MyDac.MySqlApi")]
-    public class TMySQLAPIEmbedded : TMySQLAPIClient {
+    public partial class TMySQLAPIEmbedded : TMySQLAPIClient {
         
         /// <summary>
         /// Parameters of embedded server

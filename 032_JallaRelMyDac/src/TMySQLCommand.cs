@@ -12,7 +12,7 @@ using SysUtils = Borland.Vcl.Units.SysUtils;
 
 namespace JallaRel.MyDac
 {
-  public class TMySQLCommand : TCRCommand
+  public partial class TMySQLCommand : TCRCommand
   {
     private const int dpQuoteIdentifier = 11;
     private const int dpRowsAffected = 13;

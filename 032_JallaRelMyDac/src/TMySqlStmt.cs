@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using JallaRel.Dac;
 using Borland.Delphi;
+using Self = Borland.Delphi.TClass;
 
 namespace JallaRel.MyDac
 {

@@ -7,11 +7,11 @@ using System.Runtime.InteropServices;
 using Borland.Delphi;
 // Classes declaration
 [TUnitNameAttribute(@"JallaRel.MyDac.MySqlVio")]
-public abstract class TMySqlVio
+public abstract partial class TMySqlVio
 {
   [ComVisible(false)]
   [CLSCompliant(false)]
-  public class MetaTMySqlVio : __na21253d601aa31a4612b438b
+  public partial class MetaTMySqlVio : __na21253d601aa31a4612b438b
   {
     public MetaTMySqlVio() {FInstanceTypeHandle = typeof(TMySqlVio).TypeHandle;}
     /// <summary>

@@ -543,7 +543,7 @@ public partial class TMSColumn : JallaRel.Dac.TDAColumn
     }
 
   }
-  protected internal unsafe override void SetFieldType(Borland.Vcl.TFieldType Value)
+  protected unsafe override void SetFieldType(Borland.Vcl.TFieldType Value)
   {
     // The type is compared before the base setter runs, because the setter changes FieldType.
     // Setting the same type again keeps any size set through Size.

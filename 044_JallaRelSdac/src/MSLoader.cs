@@ -122,7 +122,7 @@ namespace JallaRel.Sdac
 		/// binding per column and an accessor over them. Compact Edition is rejected again here
 		/// because the connection may have been assigned before its provider was switched.
 		/// </summary>
-		protected internal override void Prepare()
+		protected override void Prepare()
 		{
 			base.Prepare();
 			this.CheckCompact(Connection);
@@ -268,7 +268,7 @@ namespace JallaRel.Sdac
 		/// Commits the rows, releases the accessor, then clears all interface references and
 		/// resets, even if the commit fails, so Destroy's assertions hold after a failed finish.
 		/// </summary>
-		protected internal override void Finish()
+		protected override void Finish()
 		{
 			base.Finish();
 			try
@@ -292,7 +292,7 @@ namespace JallaRel.Sdac
 			}
 		}
 
-		protected internal override void FillColumn(TDAColumn Column, TFieldDesc FieldDesc)
+		protected override void FillColumn(TDAColumn Column, TFieldDesc FieldDesc)
 		{
 			TMSColumn LColumn;
 			LColumn = Column as TMSColumn;

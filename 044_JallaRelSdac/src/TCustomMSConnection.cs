@@ -129,9 +129,9 @@ namespace JallaRel.Sdac
             return Result;
         }
 
-        protected override TClass SQLMonitorClass()
+        protected override TCustomDASQLMonitorClass SQLMonitorClass()
         {
-            return TMSSQLMonitor.ClassType;
+            return typeof(TMSSQLMonitor);
         }
 
         protected override TCustomConnectDialogClass ConnectDialogClass()
@@ -563,7 +563,7 @@ namespace JallaRel.Sdac
             return Result == null ? Variants.Null() : Result.Value;
         }
 
-        public override void GetTableNames(TStrings List)
+        public override void GetTableNames(TStrings List, bool AllTables)
         {
             TMSMetadata MDDS;
             {
@@ -636,7 +636,7 @@ namespace JallaRel.Sdac
 
         }
 
-        public override void GetStoredProcNames(TStrings List)
+        public void GetStoredProcNames(TStrings List)
         {
             List.Clear();
             if (Options.Provider != TOLEDBProvider.prCompact)
@@ -680,7 +680,7 @@ namespace JallaRel.Sdac
         /// procedures, already ordered by name. With System true, the metadata listing is used
         /// instead.
         /// </summary>
-        public void GetStoredProcNames(TStrings List, bool System)
+        public override void GetStoredProcNames(TStrings List, bool System)
         {
             if (System)
                 GetStoredProcNames(List);

@@ -213,7 +213,7 @@ namespace JallaRel.Sdac
       }
     }
 
-    [DefaultValue(TDANumericType.Numeric)]
+    [DefaultValue(TDANumericType.ntFloat)]
     [Browsable(true)]
     public new TDANumericType NumericType
     {

@@ -42,14 +42,14 @@ namespace JallaRel.Sdac
 
 
 		[return: TAliasType(typeof(TParser.__n73a5d83052b67db37e7d5dc5))]
-		protected internal override TParser.__n73a5d83052b67db37e7d5dc5 GetParserClass()
+		protected override TParser.__n73a5d83052b67db37e7d5dc5 GetParserClass()
 		{
 			TParser.__n73a5d83052b67db37e7d5dc5 Result = TMSParser.an.hd;
 			return Result;
 		}
 
 
-		protected internal override TCustomDASQL CreateCommand()
+		protected override TCustomDASQL CreateCommand()
 		{
 			TCustomDASQL Result = new TMSSQL(null);
 			return Result;
@@ -61,7 +61,7 @@ namespace JallaRel.Sdac
 		/// -108. With ";" as delimiter, certain codes, or a code following one of two specific
 		/// pairs, mark the statement as type 32768.
 		/// </summary>
-		protected internal override void CheckLexem(int Code, ref int StatementType, ref bool Omit)
+		protected override void CheckLexem(int Code, ref int StatementType, ref bool Omit)
 		{
 			int I;
 			if ((Code != -107) && (Code != -108))
@@ -97,14 +97,14 @@ namespace JallaRel.Sdac
 		/// <summary>
 		/// Only lexem code 23 makes a statement ready to execute.
 		/// </summary>
-		protected internal override bool GetReady(int Code)
+		protected override bool GetReady(int Code)
 		{
 			bool Result =Code == 23;
 			return Result;
 		}
 
 
-		protected internal override bool CanOptimize([In] string SQL, [In] int StatementType)
+		protected override bool CanOptimize([In] string SQL, [In] int StatementType)
 		{
 			// Statements marked 32768 in CheckLexem are never optimized and run on their own.
 			bool Result =(StatementType != 32768) && base.CanOptimize(SQL, StatementType);

@@ -37,7 +37,7 @@ namespace JallaRel.Sdac
     /// Defaults to read committed. The DefaultValue attribute only governs designer storage; the
     /// value itself lives in the base.
     /// </summary>
-    [DefaultValue(TCRIsolationLevel.ilCommitted)]
+    [DefaultValue(TCRIsolationLevel.ilReadCommitted)]
     [Browsable(true)]
     public new TCRIsolationLevel IsolationLevel
     {
@@ -56,7 +56,7 @@ namespace JallaRel.Sdac
     /// The action taken on close defaults to commit, as the attribute declares.
     /// </summary>
     [Browsable(true)]
-    [DefaultValue(TCRTransactionAction.adCommit)]
+    [DefaultValue(TCRTransactionAction.taCommit)]
     public new TCRTransactionAction DefaultCloseAction
     {
       get

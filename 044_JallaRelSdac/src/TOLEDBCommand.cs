@@ -1144,7 +1144,7 @@ namespace JallaRel.Sdac
 			FISSAsynchStatus = null;
 		}
 
-		public override TParamDesc.MetaTParamDesc GetParamDescType()
+		public override TParamDesc.TParamDescClass GetParamDescType()
 		{
 			return TOLEDBParamDesc.MetaTOLEDBParamDesc.Instance;
 		}

@@ -811,7 +811,7 @@ namespace JallaRel.Sdac
 		/// Zero and DB_S_ERRORSOCCURRED both count as success. Any other code, including other
 		/// non-zero success codes, goes to OLEDBError.
 		/// </summary>
-		public virtual void Check([In][Borland.Vcl.HRESULT] int Status, object Component, /* = null */ [DefaultParameterValue(null)] TAnalyzeMethod AnalyzeMethod, /* = nil */ [In][DefaultParameterValue(0)] IntPtr Arg)
+		public virtual void Check([In][Borland.Vcl.HRESULT] int Status, object Component, /* = null */ [DefaultParameterValue(null)] TAnalyzeMethod AnalyzeMethod, /* = nil */ [In] IntPtr Arg = default)
 		{
 			switch (Status)
 			{
@@ -830,7 +830,7 @@ namespace JallaRel.Sdac
 		/// handler set, the same path builds an info message and passes it to the handler instead
 		/// of raising.
 		/// </summary>
-		public void OLEDBError([In][Borland.Vcl.HRESULT] int ErrorCode, object Component, /* = null */ [DefaultParameterValue(null)] TAnalyzeMethod AnalyzeMethod, /* = nil */ [In][DefaultParameterValue(0)] IntPtr Arg)
+		public void OLEDBError([In][Borland.Vcl.HRESULT] int ErrorCode, object Component, /* = null */ [DefaultParameterValue(null)] TAnalyzeMethod AnalyzeMethod, /* = nil */ [In] IntPtr Arg = default)
 		{
 			IErrorRecords ErrorInfo = null;
 			ISQLServerErrorInfo SQLErrorInfo = null;

@@ -9,6 +9,7 @@ namespace JallaRel.SecureBridge.Design
 	using Borland.Vcl.Units;
 	using System.Runtime.InteropServices;
 	using Borland.Delphi.Units;
+	using System = global::System;  // the System unit class imported above would hide the namespace
 	
 	[global::Borland.Delphi.TUnitName("JallaRel.SecureBridge.Design.ScDesign")]
 	public abstract partial class TScClientList : IDisposable

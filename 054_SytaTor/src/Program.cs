@@ -44,6 +44,8 @@ internal static class Program
 
 		MainForm mainForm = new MainForm();
 		ServiceManager.MarshalingControl = mainForm;
+		// The async operation service (028) posts the end of an operation through this control.
+		ServiceManager.Globals[JallaRel.DbTools.Utils.ConfigRes.MarshalControl] = mainForm;
 		ServiceManager.MainWindow = mainForm;
 		ServiceManager.AddService(typeof(IMainForm), mainForm);
 		CommandService commands = new CommandService();

@@ -24,6 +24,7 @@ namespace JallaRel.DbTools
 		Completed = Handled,
 		Default = Handled,
 		Ok = Handled,
+		Enabled = Handled,
 		COMMAND_NOT_IMPLEMENTED = Unhandled,
 		Unsupported = Unhandled,
 		Unavailable = Unhandled,

@@ -6,19 +6,14 @@ using System.IO;
 namespace JallaRel.DbTools
 {
 	/// <summary>
-	/// Formats of a large object: the kinds it is stored as (Blob, Clob), the text and image formats it is
-	/// shown or saved in, and Automatic/Unknown/Common for "take the detected one".
+	/// Formats of a large object: bytes or text (Blob/Clob as stored), the text and image formats it is shown
+	/// or saved in, and Unknown (Automatic, Common) for "take the detected one".
 	/// </summary>
 	public enum LobFormat
 	{
 		Unknown,
-		Automatic,
-		Common,
-		Blob,
-		Clob,
 		Binary,
 		Text,
-		Ascii,
 		Rtf,
 		Sql,
 		OleObject,
@@ -26,7 +21,13 @@ namespace JallaRel.DbTools
 		Bitmap,
 		Gif,
 		Jpeg,
-		Png
+		Png,
+		// Names that callers of other ages use for the same values.
+		Automatic = Unknown,
+		Common = Unknown,
+		Blob = Binary,
+		Clob = Text,
+		Ascii = Text
 	}
 
 	/// <summary>

@@ -11,3 +11,13 @@ namespace Borland.Delphi
         }
     }
 }
+
+namespace Borland.Delphi
+{
+    /// <summary>Stands in for the runtime's assertion block: raises the failed check's message.</summary>
+    public static class RuntimeBlock
+    {
+        public static void RaiseException(string Message, string FileName, int LineNumber) =>
+            throw new global::System.Exception(Message + " (" + FileName + ", line " + LineNumber + ")");
+    }
+}

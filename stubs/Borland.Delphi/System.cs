@@ -337,6 +337,11 @@ namespace Borland.Delphi.Units
                         try { var v = (TClass)Activator.CreateInstance(n, true); if (v.InstanceType() == t) m = v; } catch (TargetInvocationException) { }
                     if (m != null) break;
                 }
+                // A class without a class reference of its own shares its nearest ancestor's kind (as a Delphi class
+                // inherits the virtual class methods of its parent), for its own type.
+                if (m == null && t.BaseType != null && MetaOf(t.BaseType) is TClass b && b.GetType() != typeof(__na21253d601aa31a4612b438b)
+                    && b.GetType().GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                    try { m = (TClass)Activator.CreateInstance(b.GetType(), true); m.FInstanceTypeHandle = t.TypeHandle; m.FClassParent = b; } catch (TargetInvocationException) { m = null; }
                 m = m ?? new __na21253d601aa31a4612b438b(t);
                 metas[t] = m;
                 return m;

@@ -526,6 +526,7 @@ namespace Borland.Vcl.Units
         public static TBcd StrToBcd(string S) => new TBcd(SysUtils.StrToCurr(S));
         public static string BcdToStr(TBcd Bcd) => Bcd.ToString();
         public static object VarFMTBcdCreate(TBcd ABcd) => ABcd.Value;
+        public static void VarFMTBcdCreate(ref object ADest, TBcd ABcd) => ADest = ABcd.Value;
         public static object VarFMTBcdCreate(string AValue, ushort Precision, ushort Scale) => SysUtils.StrToCurr(AValue);
         public static TBcd VarToBcd(object AValue) => AValue is TBcd b ? b : new TBcd(Convert.ToDecimal(AValue));
         public static bool NormalizeBcd(TBcd InBcd, out TBcd OutBcd, int Prec, int Scale) { OutBcd = new TBcd(System.Math.Round(InBcd.Value, Scale)); return OutBcd.Precision <= Prec; }

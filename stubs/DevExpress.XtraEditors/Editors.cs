@@ -139,7 +139,7 @@ namespace DevExpress.XtraEditors
             box.PasswordChar = Properties.PasswordChar;
             box.CharacterCasing = Properties.CharacterCasing;
             box.BorderStyle = Properties.BorderStyle == BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle;
-            if (!Properties.Appearance.BackColor.IsEmpty) box.BackColor = Properties.Appearance.BackColor;
+            if (!Properties.Appearance.BackColor.IsEmpty && Properties.Appearance.BackColor.A == 255) box.BackColor = Properties.Appearance.BackColor;
             if (!Properties.Appearance.ForeColor.IsEmpty) box.ForeColor = Properties.Appearance.ForeColor;
             HorizontalAlignment a = Properties.Appearance.TextOptions.HAlignment == Utils.HorzAlignment.Far ? HorizontalAlignment.Right
                 : Properties.Appearance.TextOptions.HAlignment == Utils.HorzAlignment.Center ? HorizontalAlignment.Center : HorizontalAlignment.Left;

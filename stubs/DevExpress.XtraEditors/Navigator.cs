@@ -105,10 +105,23 @@ namespace DevExpress.XtraEditors
         public ImageList ImageList { get; set; }
         protected NavigatorButton ButtonByButtonType(NavigatorButtonType type) { return ButtonCollection[type]; }
         public void UpdateButtonsState() { Owner.Refresh(); }
+        NavigatorButtonBase clicking;
         public void DoClick(NavigatorButtonBase button)
         {
-            NavigatorButtonClickEventArgs e = new NavigatorButtonClickEventArgs(button);
-            Owner.OnButtonClick(e);
+            // A ButtonClick handler that clicks the same button (after marking the event handled) runs its action.
+            if (clicking == button)
+            {
+                if (button.Enabled && button.IsActionEnabled) button.DoAction();
+                return;
+            }
+            NavigatorButtonBase outer = clicking;
+            clicking = button;
+            try
+            {
+                NavigatorButtonClickEventArgs e = new NavigatorButtonClickEventArgs(button);
+                Owner.OnButtonClick(e);
+            }
+            finally { clicking = outer; }
         }
         internal void PerformAction(NavigatorButtonClickEventArgs e) { if (!e.Handled && e.Button.Enabled && e.Button.IsActionEnabled) e.Button.DoAction(); }
     }

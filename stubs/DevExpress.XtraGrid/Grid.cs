@@ -123,6 +123,9 @@ namespace DevExpress.XtraGrid
         public BaseView DefaultView { get { return mainView; } }
         /// <summary>Shows another view for a while (e.g. the view being printed); the caller puts the old one back.</summary>
         public void SetDefaultView(BaseView view) { MainView = view; }
+        GridEditorHelper editorHelper;
+        /// <summary>Shows the errors of the grid's in-place editors.</summary>
+        public GridEditorHelper EditorHelper { get { return editorHelper ?? (editorHelper = new GridEditorHelper(this)); } }
         protected ColumnView NavView { get { return mainView as ColumnView; } }
         public BaseView FocusedView { get { return mainView; } set { } }
         [AttributeProvider(typeof(IListSource))]
@@ -259,5 +262,18 @@ namespace DevExpress.XtraGrid.Columns
         protected override void OnInsertComplete(int index, object value) { ((GridColumn)value).View = view; view?.ColumnsChanged(); }
         protected override void OnRemoveComplete(int index, object value) { view?.ColumnsChanged(); }
         protected override void OnClearComplete() { view?.ColumnsChanged(); }
+    }
+
+    /// <summary>What the grid does with an in-place editor's error: shows it to the user.</summary>
+    public class GridEditorHelper
+    {
+        readonly GridControl grid;
+        public GridEditorHelper(GridControl grid) { this.grid = grid; }
+        /// <summary>Returns true once the error is shown.</summary>
+        public bool ShowEditorError(string errorText)
+        {
+            MessageBox.Show(grid.FindForm(), errorText, grid.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            return true;
+        }
     }
 }

@@ -349,7 +349,17 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool IsNewItemRow(int rowHandle) { return rowHandle == GridControl.NewItemRowHandle; }
         public bool IsGroupRow(int rowHandle) { return false; }
         public bool IsMultiSelect { get { return OptionsSelection.MultiSelect; } }
-        public bool FocusedRowModified { get { return IsEditing || (GetRow(FocusedRowHandle) as DataRowView)?.IsEdit == true; } }
+        public bool FocusedRowModified { get { return IsEditing || RowEdited(GetRow(FocusedRowHandle) as DataRowView); } }
+        /// <summary>A row in edit counts as modified once a proposed value differs from the current one (the grid opens the edit on entering a row).</summary>
+        static bool RowEdited(DataRowView view)
+        {
+            if (view == null || !view.IsEdit) return false;
+            DataRow row = view.Row;
+            if (!row.HasVersion(DataRowVersion.Proposed) || !row.HasVersion(DataRowVersion.Current)) return view.IsNew;
+            foreach (DataColumn column in row.Table.Columns)
+                if (!Equals(row[column, DataRowVersion.Proposed], row[column, DataRowVersion.Current])) return true;
+            return false;
+        }
         public override bool IsEditing { get { return Shown && Table.IsCurrentCellInEditMode; } }
         public override BaseEdit ActiveEditor { get { return null; } }
         public object EditingValue { get { return Shown && Table.IsCurrentCellInEditMode ? Table.CurrentCell.EditedFormattedValue : null; } set { if (IsEditing) Table.CurrentCell.Value = value; } }

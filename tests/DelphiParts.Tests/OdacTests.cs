@@ -18,7 +18,7 @@ namespace DelphiParts.Tests
             Assert.Equal(OraParser.lxPACKAGE, p.GetNext(out _));
             Assert.Equal(OraParser.lxBODY, p.GetNext(out _));
             Assert.Equal(TOraParser.ltIDENT, p.GetNext(out string name));
-            Assert.Equal("pkg$1", name);
+            Assert.Equal("PKG$1", name);
             Assert.Equal(TOraParser.ltAS, p.GetNext(out _));
         }
     }

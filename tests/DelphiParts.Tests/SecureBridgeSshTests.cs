@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using JallaRel.SecureBridge;
 using Xunit;
 
@@ -23,6 +24,62 @@ namespace DelphiParts.Tests
             Assert.ThrowsAny<Exception>(() => client.Connect());
             Assert.StartsWith("SSH-2.0-", client.ClientInfo.Version);
             Assert.False(client.Connected);
+        }
+
+        // The socket a packet is written to keeps the bytes that would go on the wire.
+        sealed class WireSocket : TAbstractSSHSocket
+        {
+            public readonly System.IO.MemoryStream Bytes = new System.IO.MemoryStream();
+            public WireSocket() : base(null) { }
+            protected override bool GetDataAvailable() => false;
+            public override void Write(byte[] data, int offset, int length) => Bytes.Write(data, offset, length);
+            public override void WriteByte(byte Data) => Bytes.WriteByte(Data);
+            public override void Flush() { }
+            public override void Close() { }
+        }
+
+        // After the key exchange each packet is padded, MACed (HMAC-SHA1 over sequence number and plain packet) and
+        // encrypted (AES-128-CBC) as RFC 4253 section 6 says; checked here against the framework's AES and HMAC.
+        [Fact]
+        public void PacketIsPaddedMacedAndEncryptedAsOnTheWire()
+        {
+            byte[] key = new byte[16], iv = new byte[16], macKey = new byte[20];
+            for (int i = 0; i < 16; i++) { key[i] = (byte)i; iv[i] = (byte)(100 + i); }
+            for (int i = 0; i < 20; i++) macKey[i] = (byte)(200 + i);
+            byte[] payload = System.Text.Encoding.ASCII.GetBytes("\x05ssh-userauth");
+            var cipher = CipherFactory.CreateCipher(CipherFactory.CipherFactoryActivator.rj, SSHProtocol.SSH2, TScSymmetricAlgorithm.saAES128, key, iv);
+            var mac = MACFactory.CreateMAC(MACFactory.MacFactoryActivator.rk, MACAlgorithm.HMACSHA1, macKey, JallaRel.SecureBridge.Units.ScBridge.Random);
+            var packet = TSsh2Packet.FromPlainPayload(TSsh2Packet.PacketClassRef.Instance, payload, 0, payload.Length, 16, 20, JallaRel.SecureBridge.Units.ScBridge.Random);
+            packet.CalcHash(mac, 3);
+            var wire = new WireSocket();
+            packet.WriteTo(wire, cipher.CreateEncryptor());
+
+            byte[] sent = wire.Bytes.ToArray();
+            int encrypted = sent.Length - 20;
+            Assert.Equal(0, encrypted % 16);
+            var aes = System.Security.Cryptography.Aes.Create();
+            aes.Mode = System.Security.Cryptography.CipherMode.CBC;
+            aes.Padding = System.Security.Cryptography.PaddingMode.None;
+            byte[] plain = aes.CreateDecryptor(key, iv).TransformFinalBlock(sent, 0, encrypted);
+            int length = (plain[0] << 24) | (plain[1] << 16) | (plain[2] << 8) | plain[3];
+            Assert.Equal(encrypted - 4, length);
+            int padding = plain[4];
+            Assert.True(padding >= 4);
+            Assert.Equal(payload, plain.Skip(5).Take(length - 1 - padding).ToArray());
+            byte[] macInput = new byte[] { 0, 0, 0, 3 }.Concat(plain).ToArray();
+            Assert.Equal(new System.Security.Cryptography.HMACSHA1(macKey).ComputeHash(macInput), sent.Skip(encrypted).ToArray());
+        }
+
+        // The Indy handler takes its destination as host:port, and opening it with a destination but no SSH client fails.
+        [Fact]
+        public void IndyHandlerSplitsDestinationAndNeedsClientToOpen()
+        {
+            var handler = new ScIndy.TScIdIOHandler();
+            handler.Destination = "db.internal:3306";
+            Assert.Equal("db.internal", handler.Host);
+            Assert.Equal(3306, handler.Port);
+            Assert.Equal("db.internal:3306", handler.Destination);
+            Assert.Throws<EScError>(() => handler.Open());
         }
     }
 }

@@ -19,8 +19,8 @@ namespace MySqlProvider.Tests
             ServiceManager.AddService(typeof(IOptionService), new Mock<IOptionService>().Object);
             ServiceManager.AddService(typeof(IImageRepository), new Mock<IImageRepository>().Object);
             ServiceManager.AddService(typeof(ICommandBarService), new Mock<ICommandBarService>().Object);
+            ServiceManager.AddService(typeof(IStatusBarService), new Mock<IStatusBarService>().Object);
             ServiceManager.RegisterService(typeof(ITextEditorService), module.Info.Id);
-            module.Attach();
             return (ITextEditor)ServiceManager.TextEditors.CreateEditor("SqlEditor");
         }
 

@@ -132,7 +132,10 @@ namespace JallaRel.Common
       using (DbDataAdapter adapter = new DbDataAdapter())
       {
         adapter.SelectCommand = selectCommand;
-        int count = adapter.Fill(this);
+        int count;
+        filling = true;
+        try { count = adapter.Fill(this); }
+        finally { filling = false; }
         OnFetchFinished();
         return count;
       }

@@ -10,13 +10,14 @@ namespace JallaRel.Common
   /// </summary>
   public partial class DbDataTable
   {
-    private bool cachedUpdates;
+    private bool cachedUpdates = true;
+    private bool filling;
 
     public event EventHandler RowFetched;
     public event EventHandler FetchFinished;
 
     /// <summary>
-    /// Whether the changes wait for Update (true) or are written as each row is changed (false).
+    /// Whether the changes wait for Update (true, the default) or are written as each row is changed (false).
     /// </summary>
     public bool CachedUpdates
     {
@@ -53,8 +54,26 @@ namespace JallaRel.Common
     protected override void OnRowChanged(DataRowChangeEventArgs e)
     {
       base.OnRowChanged(e);
-      if (!cachedUpdates && e.Action != DataRowAction.Commit && e.Action != DataRowAction.Add
-          && e.Action != DataRowAction.Nothing && updateCommand != null)
+      WriteThrough(e.Row);
+    }
+
+    protected override void OnRowDeleted(DataRowChangeEventArgs e)
+    {
+      base.OnRowDeleted(e);
+      WriteThrough(e.Row);
+    }
+
+    /// <summary>
+    /// Without cached updates a changed, added or deleted row is written at once (not while filling, and
+    /// only where the table has the command for that change).
+    /// </summary>
+    private void WriteThrough(DataRow row)
+    {
+      if (cachedUpdates || filling)
+        return;
+      if ((row.RowState == DataRowState.Modified && updateCommand != null)
+          || (row.RowState == DataRowState.Added && insertCommand != null)
+          || (row.RowState == DataRowState.Deleted && deleteCommand != null))
         Update();
     }
 

@@ -47,6 +47,7 @@ namespace JallaRel.IbDac.Units {
         public static Tisc_create_blob2 isc_create_blob2;
         public static Tisc_close_blob isc_close_blob;
         public static Tisc_get_segment isc_get_segment;
+        public static Tisc_put_segment isc_put_segment;
         public static Tisc_seek_blob isc_seek_blob;
         public static Tisc_event_block isc_event_block;
         public static Tisc_event_counts isc_event_counts;

@@ -35,6 +35,13 @@ namespace JallaRel.IbDac.Units
 		public const string SInvalidDimension = "Invalid array dimension";
 		public const string SArrayDimensionError = "Array dimension mismatch";
 		public const string SArrayIndexError = "Array index %d out of bounds";
+		public const string SConnectionOpen = "Connection is open";
+		public const string SConnClosedOnTrStart = "Connection is closed: the transaction cannot start";
+		public const string SInTransaction = "Transaction is active";
+		public const string SNoConnectionsInTransaction = "The transaction has no connections";
+		public const string SInvalidParamsArray = "Invalid parameters array";
+		public const string SDPBConstantNotSupported = "Database parameter %s is not supported";
+		public const string SDPBConstantUnknown = "Unknown database parameter %s";
 
 		public sealed class TIBCConsts
 		{

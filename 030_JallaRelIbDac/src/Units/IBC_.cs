@@ -455,8 +455,8 @@ namespace JallaRel.IbDac.Units
 			// text, compared without case.
 			if (SysUtils.CompareText(System.Reflection.Assembly.GetCallingAssembly().GetName().Name, "JallaRel.IBDac") == 0)
 			{
-				Borland.Vcl.Units.Classes.RegisterClass(TIBCArrayField.MetaTIBCArrayField.Instance);
-				Borland.Vcl.Units.Classes.RegisterClass(TIBCDbKeyField.MetaTIBCDbKeyField.Instance);
+				Borland.Vcl.Units.Classes.RegisterClass((TClass)TIBCArrayField._Class.fContainer);
+				Borland.Vcl.Units.Classes.RegisterClass((TClass)TIBCDbKeyField._Class.fContainer);
 			}
 		}	
 	}

@@ -11,12 +11,11 @@ namespace JallaRel.IbDac.Units
 	[TUnitName("JallaRel.IbDac.IBCSQLMonitor")]
 	public partial class TIBCSQLMonitor : TCustomDASQLMonitor
 	{
-		public class MetaTIBCSQLMonitor : TCustomDASQLMonitor.__n9dce901959942ea2cc607288
+		public class MetaTIBCSQLMonitor : TCustomDASQLMonitorClass
 		{
-			public static new MetaTIBCSQLMonitor Instance = new MetaTIBCSQLMonitor();
-			public MetaTIBCSQLMonitor()
+			public static MetaTIBCSQLMonitor Instance = new MetaTIBCSQLMonitor();
+			public MetaTIBCSQLMonitor() : base(typeof(TIBCSQLMonitor))
 			{
-				FInstanceTypeHandle = typeof(TIBCSQLMonitor).TypeHandle;
 				FClassParent = TCustomDASQLMonitor.__n9dce901959942ea2cc607288.__nb235c1e93c71e7796b98d39c;
 			}
 			protected override TCustomDASQLMonitor GetMonitor() => IBCSQLMonitor.IBCMonitor;

@@ -572,5 +572,52 @@ namespace JallaRel.DbTools
 		{
 			get { return ResourceManager.GetString("RichTextFileFilter"); }
 		}
+	
+
+		internal static string LobEditorAccept
+		{
+			get { return ResourceManager.GetString("LobEditorAccept"); }
+		}
+
+		internal static string LobEditorHelp
+		{
+			get { return ResourceManager.GetString("LobEditorHelp"); }
+		}
+
+		internal static string LobEditorTitle
+		{
+			get { return ResourceManager.GetString("LobEditorTitle"); }
+		}
+	
+
+		internal static string EmptyCellCmdText
+		{
+			get { return ResourceManager.GetString("EmptyCellCmdText"); }
+		}
+
+		internal static string EmptyCellCmdToolTip
+		{
+			get { return ResourceManager.GetString("EmptyCellCmdToolTip"); }
+		}
+
+		internal static string FirstPageCmdText
+		{
+			get { return ResourceManager.GetString("FirstPageCmdText"); }
+		}
+
+		internal static string LastPageCmdText
+		{
+			get { return ResourceManager.GetString("LastPageCmdText"); }
+		}
+
+		internal static string NextPageCmdText
+		{
+			get { return ResourceManager.GetString("NextPageCmdText"); }
+		}
+
+		internal static string PrevPageCmdText
+		{
+			get { return ResourceManager.GetString("PrevPageCmdText"); }
+		}
 	}
 }

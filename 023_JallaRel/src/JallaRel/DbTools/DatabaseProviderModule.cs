@@ -305,9 +305,7 @@ namespace JallaRel.DbTools
         }
 		void OnToolsSecurityManagerExec(ICommand sender, ref CommandStatus status)
 		{
-#if PROVIDER_PARTS
 			ShowToolWindow(Security.DbSecurityNode.SecurityManagerId, false);
-#endif
 		}
 		
 		void OnToolsSessionManagerExec(ICommand sender, ref CommandStatus status)

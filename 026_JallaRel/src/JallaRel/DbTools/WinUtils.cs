@@ -8,7 +8,7 @@ using DevExpress.XtraEditors;
 
 namespace JallaRel.DbTools
 {
-	public class WinUtils
+	public partial class WinUtils
 	{
 		/// <summary>The dialog font of the tools (Tahoma 8.25 pt) and its bold form.</summary>
 		public static readonly Font FontTahoma = new Font("Tahoma", 8.25f);

@@ -764,6 +764,23 @@ namespace JallaRel.DbTools
 			}
 		}
 
+		/// <summary>
+		/// The page-length box of the shell's data toolbar: the combo box of its PageLength command (null when the
+		/// shell has no such command).
+		/// </summary>
+		private static ICommandBarComboBox PageLengthComboBox
+		{
+			get
+			{
+				ICommand command = ServiceManager.Commands.FindCommand("PageLength", "DataView");
+				if (command != null)
+					foreach (ICommandBarControl control in command.Controls)
+						if (control is ICommandBarComboBox)
+							return (ICommandBarComboBox)control;
+				return null;
+			}
+		}
+
 		public int PageLength
 		{
 			get
@@ -788,9 +805,9 @@ namespace JallaRel.DbTools
 						{
 							edPageLength.EditValue = strVal;
 						}
-						else if (DataViewCommands.PageLengthComboBox != null)
+						else if (PageLengthComboBox != null)
 						{
-							DataViewCommands.PageLengthComboBox.Text = strVal;
+							PageLengthComboBox.Text = strVal;
 						}
 					}
 				}
@@ -1332,7 +1349,7 @@ namespace JallaRel.DbTools
 				// The edit table must be the only table. EditTable is null when several are
 				// loaded.
 				dtApply.SelectCommand.Connection =
-					(DbConnection)connectionSupport.LockIDbConnection();
+					(System.Data.Common.DbConnection)connectionSupport.LockIDbConnection();
 				try
 				{
 					dtApply.Update();
@@ -1459,6 +1476,9 @@ namespace JallaRel.DbTools
 
 		public void ExportData()
 		{
+			// The export wizard (WizardForm here and 023's DataExportWizard on DevExpress's export classes) is not
+			// built yet; without it there is nothing to export with.
+#if DATA_EXPORT_WIZARD
 			// Outside paging mode the rest of the rows is fetched first, so the export holds
 			// everything and not just the rows scrolled into view.
 			if (!PaginalMode)
@@ -1471,6 +1491,7 @@ namespace JallaRel.DbTools
 			}
 
 			Wizards.WizardForm.Execute(new Wizards.DataExport.DataExportWizard(dataGrid.GetViewToExport()));
+#endif
 		}
 
 		public bool CanFirstPage()
@@ -1679,13 +1700,13 @@ namespace JallaRel.DbTools
 		protected override void OnEnter(EventArgs e)
 		{
 			base.OnEnter(e);
-			((DataViewService)ServiceManager.DataView).RegisterDataViewControl(this);
+			((DataViewService)ServiceManager.DataView).ActiveDataView_Set(this);
 		}
 
 		protected override void OnLeave(EventArgs e)
 		{
 			base.OnLeave(e);
-			((DataViewService)ServiceManager.DataView).UnregisterDataViewControl(this);
+			((DataViewService)ServiceManager.DataView).ActiveDataView_Free(this);
 		}
 
 		/// <summary>
@@ -1694,7 +1715,7 @@ namespace JallaRel.DbTools
 		/// </summary>
 		public override bool PreProcessMessage(ref Message msg)
 		{
-			if (msg.Msg == WinMessages.WM_KEYDOWN &&
+			if (msg.Msg == Win32Constants.WM_KEYDOWN &&
 				(int)msg.WParam == (int)Keys.Escape)
 			{
 				return ProcessKeyPreview(ref msg);
@@ -1707,7 +1728,7 @@ namespace JallaRel.DbTools
 
 		protected override bool ProcessKeyPreview(ref Message m)
 		{
-			if (m.Msg == WinMessages.WM_KEYDOWN)
+			if (m.Msg == Win32Constants.WM_KEYDOWN)
 			{
 				Keys key = (Keys) (int) m.WParam;
 				if (key == Keys.Escape)
@@ -3361,7 +3382,7 @@ namespace JallaRel.DbTools
 			if (this.IsRefreshing) return;
 
 			INode node = null;
-			if (ServiceManager.Explorer.HierarchyWindow.SelectedNodes.Length > 0)
+			if (ServiceManager.Explorer.HierarchyWindow.SelectedNodes.Count > 0)
 			{
 				node = ServiceManager.Explorer.HierarchyWindow.SelectedNodes[0];
 			}
@@ -3466,7 +3487,7 @@ namespace JallaRel.DbTools
 					{
 						value = toHandledTypeConverter.ConvertTo(view.FocusedValue, defaultType);
 					}
-					lob = new Lob(defaultType == typeof(byte[]));
+					lob = new LobValue(defaultType == typeof(byte[]));
 				}
 			}
 
@@ -3598,7 +3619,7 @@ namespace JallaRel.DbTools
 
 			if (sourceIsActive)
 			{
-				DataViewCommands.PageLengthComboBox.Text = pageLength.ToString();
+				PageLengthComboBox.Text = pageLength.ToString();
 			}
 		}
 

@@ -99,13 +99,13 @@ namespace JallaRel.DbTools
 		{
 			// The editor works on this Lob wrapper, not on the caller's object. The caller's value
 			// is replaced only on an accepted, modified edit.
-			ILobData lobData = new Lob(false);
+			ILobData lobData = new LobValue(false);
 			lobData.Initialize(data);
 			try
 			{
-				using (LobEditorForm lobEditor = new LobEditorForm())
+				using (LobEditorDialog lobEditor = new LobEditorDialog())
 				{
-					DialogResult dr = lobEditor.ShowLob (lobData);
+					DialogResult dr = lobEditor.ShowEditor(lobData);
 					// On Cancel, or on OK with no modification, the original object is returned
 					// unchanged.
 					if (dr == DialogResult.OK)

@@ -31,8 +31,8 @@ namespace JallaRel.DbTools
       ILobData lobData = ((LobEditorClassInfo) EditorClassInfo).LobData;
       lobData.Initialize(EditValue);
 
-      LobEditorForm form = new LobEditorForm();
-      if (form.ShowLob(lobData) == DialogResult.OK)
+      LobEditorDialog form = new LobEditorDialog();
+      if (form.ShowEditor(lobData) == DialogResult.OK)
       {
         if (lobData.Modified)
         {

@@ -419,7 +419,7 @@ namespace JallaRel.DbTools
 		{
 			// The LOB data manager is chosen by editor type: BlobEditor gets the binary form and
 			// every other type gets the text form.
-			this.lobData = new Lob(editorType == typeof(BlobEditor));
+			this.lobData = new LobValue(editorType == typeof(BlobEditor));
         }
 
         /// <summary>

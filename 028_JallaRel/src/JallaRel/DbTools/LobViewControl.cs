@@ -255,7 +255,7 @@ namespace JallaRel.DbTools
 			lbSize.Caption = mLobData.Size.ToString(SR.LobViewControl_SizeFormat);
 
 			// update toggle buttons
-			if (LobFormatDetector.IsImage(mLobData.DetectedFormat))
+			if (LobFormatHelper.IsImageFormat(mLobData.DetectedFormat))
 				btImage.Down = true;
 			else if (mLobData.DetectedFormat == LobFormat.Text)
 				btText.Down = true;

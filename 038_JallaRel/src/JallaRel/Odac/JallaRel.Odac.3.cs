@@ -381,7 +381,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.Ora")]
 public partial class TOraStoredProc : TCustomOraQuery
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class StoredProcFactory : TCustomOraQuery.ey { public static StoredProcFactory pd;public StoredProcFactory() {FInstanceTypeHandle = typeof(TOraStoredProc).TypeHandle; FClassParent = TCustomOraQuery.ey.ow;}static StoredProcFactory() {pd = new TOraStoredProc.StoredProcFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class StoredProcFactory : TCustomOraQuery.MetaTCustomOraQuery { public static StoredProcFactory pd;public StoredProcFactory() {FInstanceTypeHandle = typeof(TOraStoredProc).TypeHandle; FClassParent = TCustomOraQuery.MetaTCustomOraQuery.oi;}static StoredProcFactory() {pd = new TOraStoredProc.StoredProcFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TOraStoredProc).TypeHandle);}
 public override Object __n44d8890f883820620ec58307(Component Owner)
 {
@@ -623,7 +623,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraSmart")]
 public partial class TSmartQueryOptions : TOraDataSetOptions
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class SmartQueryOptionsFactory : TOraDataSetOptions.es { public static SmartQueryOptionsFactory pw;public SmartQueryOptionsFactory() {FInstanceTypeHandle = typeof(TSmartQueryOptions).TypeHandle; FClassParent = TOraDataSetOptions.es.op;}static SmartQueryOptionsFactory() {pw = new TSmartQueryOptions.SmartQueryOptionsFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class SmartQueryOptionsFactory : TOraDataSetOptions.MetaTOraDataSetOptions { public static SmartQueryOptionsFactory pw;public SmartQueryOptionsFactory() {FInstanceTypeHandle = typeof(TSmartQueryOptions).TypeHandle; FClassParent = TOraDataSetOptions.MetaTOraDataSetOptions.ny;}static SmartQueryOptionsFactory() {pw = new TSmartQueryOptions.SmartQueryOptionsFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TSmartQueryOptions).TypeHandle);}
 public virtual Object __n44d8890f883820620ec58307(TCustomDADataSet Owner)
 {
@@ -639,7 +639,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraSmart")]
 public partial class TSmartSQLGenerator : TOraSQLGenerator
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class SmartSQLGeneratorFactory : TOraSQLGenerator.ew { public static SmartSQLGeneratorFactory px;public SmartSQLGeneratorFactory() {FInstanceTypeHandle = typeof(TSmartSQLGenerator).TypeHandle; FClassParent = TOraSQLGenerator.ew.ou;}static SmartSQLGeneratorFactory() {px = new TSmartSQLGenerator.SmartSQLGeneratorFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class SmartSQLGeneratorFactory : TOraSQLGenerator.MetaTOraSQLGenerator { public static SmartSQLGeneratorFactory px;public SmartSQLGeneratorFactory() {FInstanceTypeHandle = typeof(TSmartSQLGenerator).TypeHandle; FClassParent = TOraSQLGenerator.MetaTOraSQLGenerator.og;}static SmartSQLGeneratorFactory() {px = new TSmartSQLGenerator.SmartSQLGeneratorFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TSmartSQLGenerator).TypeHandle);}
 public override Object __n44d8890f883820620ec58307(TDADataSetService Owner)
 {
@@ -671,7 +671,7 @@ namespace JallaRel.Odac
 [TUnitName("JallaRel.Odac.OraSmart")]
 public partial class TCustomSmartQuery : TCustomOraQuery
 {
-  [ComVisible(false), CLSCompliant(false)] public partial class CustomSmartQueryFactory : TCustomOraQuery.ey { public static CustomSmartQueryFactory pz;public CustomSmartQueryFactory() {FInstanceTypeHandle = typeof(TCustomSmartQuery).TypeHandle; FClassParent = TCustomOraQuery.ey.ow;}static CustomSmartQueryFactory() {pz = new TCustomSmartQuery.CustomSmartQueryFactory();
+  [ComVisible(false), CLSCompliant(false)] public partial class CustomSmartQueryFactory : TCustomOraQuery.MetaTCustomOraQuery { public static CustomSmartQueryFactory pz;public CustomSmartQueryFactory() {FInstanceTypeHandle = typeof(TCustomSmartQuery).TypeHandle; FClassParent = TCustomOraQuery.MetaTCustomOraQuery.oi;}static CustomSmartQueryFactory() {pz = new TCustomSmartQuery.CustomSmartQueryFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TCustomSmartQuery).TypeHandle);}
 public override Object __n44d8890f883820620ec58307(Component Owner)
 {

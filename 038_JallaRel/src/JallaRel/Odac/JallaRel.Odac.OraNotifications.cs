@@ -142,7 +142,7 @@ namespace JallaRel.Odac {
             /// constructor, so the result is never null once cf has finished initializing.
             /// </summary>
             [return: TAliasType(typeof(TCRTableInfo.__n70839da1c91b10f6441df297))]
-            public override TCRTableInfo.__n70839da1c91b10f6441df297 GetTableInfoClass ()
+            public override TCRTableInfo.TCRTableInfoClass GetTableInfoClass ()
             {
                 TCRTableInfo.__n70839da1c91b10f6441df297 result = TOCITableInfo.cf.me;
                 return result;

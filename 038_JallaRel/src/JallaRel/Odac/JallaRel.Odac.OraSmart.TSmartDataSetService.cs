@@ -15,7 +15,7 @@ namespace JallaRel.Odac
 		protected internal TSmartSQLGenerator FSQLGenerator;
 		protected internal TSmartDataSetUpdater FUpdater;
 		protected internal TCustomSmartQuery FDataSet;
-		protected internal override void CreateSQLGenerator()
+		protected override void CreateSQLGenerator()
 		{
 			SetSQLGenerator(new TSmartSQLGenerator(this));
 		}
@@ -24,11 +24,11 @@ namespace JallaRel.Odac
 			base.SetSQLGenerator(Value);
 			FSQLGenerator = Value as TSmartSQLGenerator;
 		}
-		protected internal override void CreateDataSetUpdater()
+		protected override void CreateDataSetUpdater()
 		{
 			SetDataSetUpdater(new TSmartDataSetUpdater(this));
 		}
-		protected internal override void SetDataSetUpdater(TDataSetUpdater Value)
+		protected override void SetDataSetUpdater(TDataSetUpdater Value)
 		{
 			base.SetDataSetUpdater(Value);
 			FUpdater = Value as TSmartDataSetUpdater;

@@ -48,7 +48,7 @@ namespace JallaRel.Odac
 		/// In cached-updates mode nothing is prepared here; otherwise the expanded row is re-read
 		/// so its current values can be compared at post.
 		/// </summary>
-		protected internal override void PrepareUpdate()
+		protected override void PrepareUpdate()
 		{
 			TOraSQLMonitor.ff MonitorClass;
 			string SQL = null;

@@ -672,7 +672,7 @@ namespace JallaRel.Odac
       }
     }
 
-    protected internal override void CreateFieldDefs()
+    protected override void CreateFieldDefs()
     {
       if ((Table != null) || (Ref != null))
         base.CreateFieldDefs();
@@ -756,7 +756,7 @@ namespace JallaRel.Odac
       return Result;
     }
 
-    protected internal override void SetDataSetField([In]TDataSetField Value)
+    protected override void SetDataSetField([In]TDataSetField Value)
     {
       base.SetDataSetField(Value);
       // Unlinking from a parent field drops the bound object. Linking to a DA dataset copies its

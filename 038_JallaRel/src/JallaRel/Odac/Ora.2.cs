@@ -17,9 +17,9 @@ namespace JallaRel.Odac
       /// null or empty leaves the formatting to that object.
       /// </summary>
       internal string FFormat;
-      protected internal override TDateTime GetAsDateTime()
+      protected internal override DateTime GetAsDateTime()
       {
-        TDateTime Result = default(TDateTime);
+        DateTime Result = default(DateTime);
         if ((object) AsTimeStamp != null)
         {
           Result = AsTimeStamp.AsDateTime;
@@ -27,7 +27,7 @@ namespace JallaRel.Odac
         return Result;
       }
 
-      protected override void SetAsDateTime(TDateTime Value)
+      protected internal override void SetAsDateTime(DateTime Value)
       {
         // The buffer receives a GCHandle pointer to the field's TOraTimeStamp; GetData is called
         // first so SetData writes the same object back after it is changed in place.
@@ -127,7 +127,7 @@ namespace JallaRel.Odac
           }
       }
 
-      protected override TSQLTimeStamp GetAsSqlTimeStamp()
+      protected internal override TSQLTimeStamp GetAsSQLTimeStamp()
       {
         // A null field yields NullSQLTimeStamp rather than a zeroed record.
         TSQLTimeStamp Result = new TSQLTimeStamp();

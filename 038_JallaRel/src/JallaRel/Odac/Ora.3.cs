@@ -352,7 +352,7 @@ namespace JallaRel.Odac
 			FStatementCacheSize = 20;
 		}
 
-		[Browsable(true), DefaultValue(TCharLength.ltChar)]
+		[Browsable(true), DefaultValue(TCharLength.MinValue)]
 		public TCharLength CharLength
 		{
 			get

@@ -18,14 +18,14 @@ namespace JallaRel.Odac {
 	public partial class TOraUpdateSQL : TCustomDAUpdateSQL {
 
 		[return: TAliasType(typeof(JallaRel.Dac.TCustomDADataSet.__n4af6c788baceba2201b1ceba))]
-		protected override JallaRel.Dac.TCustomDADataSet.__n4af6c788baceba2201b1ceba DataSetClass() {
+		protected override TCustomDADataSet.MetaTCustomDADataSet DataSetClass() {
 			JallaRel.Dac.TCustomDADataSet.__n4af6c788baceba2201b1ceba result = default;
 			result = JallaRel.Odac.TOraDataSet.el.oh;
 			return result;
 		}
 
 		[return: TAliasType(typeof(TCustomDASQL.__n7ddd0d0dea864927315cdf14))]
-		protected override TCustomDASQL.__n7ddd0d0dea864927315cdf14 SQLClass() {
+		protected override TCustomDASQL.MetaTCustomDASQL SQLClass() {
 			TCustomDASQL.__n7ddd0d0dea864927315cdf14 result = default;
 			result = JallaRel.Odac.TOraSQL.eg.od;
 			return result;
@@ -51,13 +51,13 @@ namespace JallaRel.Odac {
 		/// Accessors for Field access emulation
 		///</summary>
 		[TMethod(4u)]
-		public static TOCIConnection GetIConnection(TOraUtils.fa Self, TOraSession Obj) {
+		public static TOCIConnection GetIConnection(TOraUtils.MetaTOraUtils Self, TOraSession Obj) {
 			TOCIConnection result = default;
 			result = Obj.FIConnection;
 			return result;
 		}
 		[TMethod(4u)]
-		public static void SetIConnection(TOraUtils.fa Self, TOraSession Obj, TOCIConnection Value) {
+		public static void SetIConnection(TOraUtils.MetaTOraUtils Self, TOraSession Obj, TOCIConnection Value) {
 			Obj.FIConnection = Value;
 		}
 
@@ -65,17 +65,17 @@ namespace JallaRel.Odac {
 		/// Accessors for protected members access emulation
 		///</summary>
 		[TMethod(4u)]
-		public static void GetObjectList(TOraUtils.fa Self, TOraSession Obj, TStrings List, string SQL) {
+		public static void GetObjectList(TOraUtils.MetaTOraUtils Self, TOraSession Obj, TStrings List, string SQL) {
 			Obj.GetObjectList(List, SQL);
 		}
 		[TMethod(4u)]
-		public static string GetCachedSchema(TOraUtils.fa Self, TOraSession Obj) {
+		public static string GetCachedSchema(TOraUtils.MetaTOraUtils Self, TOraSession Obj) {
 			string result = default;
 			result = Obj.GetCachedSchema();
 			return result;
 		}
 		[TMethod(4u)]
-		public static TOraSession FOwner(TOraUtils.fa Self, TOraSessionOptions Obj) {
+		public static TOraSession FOwner(TOraUtils.MetaTOraUtils Self, TOraSessionOptions Obj) {
 			TOraSession result = default;
 			// The owner is cast with "as", so the result is null when the options' owner is not a
 			// TOraSession.
@@ -83,7 +83,7 @@ namespace JallaRel.Odac {
 			return result;
 		}
 		[TMethod(4u)]
-		public static TOCICommand GetICommand(TOraUtils.fa Self, TOraDataSet Obj) {
+		public static TOCICommand GetICommand(TOraUtils.MetaTOraUtils Self, TOraDataSet Obj) {
 			TOCICommand result = default;
 			result = Obj.FICommand;
 			return result;
@@ -93,7 +93,7 @@ namespace JallaRel.Odac {
 		/// Calls ICommand's GetRowId for both TOraDataSet and TOraSQL
 		///</summary>
 		[TMethod(4u)]
-		public static string GetRowId(TOraUtils.fa Self, System.ComponentModel.Component Obj) {
+		public static string GetRowId(TOraUtils.MetaTOraUtils Self, System.ComponentModel.Component Obj) {
 			// Obj must not be null; a null Obj raises the assertion before any type test.
 			if (Obj == null) Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669("Assertion failure", "D:\\Projects\\Delphi\\Odac\\Source\\Ora.pas", 8544);
 			string result = default;
@@ -109,21 +109,21 @@ namespace JallaRel.Odac {
 			return result;
 		}
 		[TMethod(4u)]
-		public static void SetDesignCreate(TOraUtils.fa Self, TOraTrace Obj, bool Value) {
+		public static void SetDesignCreate(TOraUtils.MetaTOraUtils Self, TOraTrace Obj, bool Value) {
 			Obj.FDesignCreate = Value;
 		}
 		[TMethod(4u)]
-		public static bool GetDesignCreate(TOraUtils.fa Self, TOraTrace Obj) {
+		public static bool GetDesignCreate(TOraUtils.MetaTOraUtils Self, TOraTrace Obj) {
 			bool result = default;
 			result = Obj.FDesignCreate;
 			return result;
 		}
 		[TMethod(4u)]
-		public static void SetKeyFields(TOraUtils.fa Self, TOraDataSet Obj, string Value) {
+		public static void SetKeyFields(TOraUtils.MetaTOraUtils Self, TOraDataSet Obj, string Value) {
 			Obj.KeyFields = Value;
 		}
 		[TMethod(4u)]
-		public static string GetKeyFields(TOraUtils.fa Self, TOraDataSet Obj) {
+		public static string GetKeyFields(TOraUtils.MetaTOraUtils Self, TOraDataSet Obj) {
 			string result = default;
 			result = Obj.KeyFields;
 			return result;
@@ -136,32 +136,32 @@ namespace JallaRel.Odac {
 			return TObjectHelper.ClassType(this);
 		}
 		[TMethod(4u)]
-		public static string ClassName(TOraUtils.fa Self) {
+		public static string ClassName(TOraUtils.MetaTOraUtils Self) {
 			return TObjectHelper.ClassName((__na21253d601aa31a4612b438b)Self);
 		}
 		[TMethod(4u)]
-		public static bool ClassNameIs(TOraUtils.fa Self, [In()] string Name) {
+		public static bool ClassNameIs(TOraUtils.MetaTOraUtils Self, [In()] string Name) {
 			return TObjectHelper.ClassNameIs((__na21253d601aa31a4612b438b)Self, Name);
 		}
 		[TMethod(4u)]
 		[return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
-		public static __na21253d601aa31a4612b438b ClassParent(TOraUtils.fa Self) {
+		public static __na21253d601aa31a4612b438b ClassParent(TOraUtils.MetaTOraUtils Self) {
 			return TObjectHelper.ClassParent((__na21253d601aa31a4612b438b)Self);
 		}
 		[TMethod(4u)]
-		public static Type ClassInfo(TOraUtils.fa Self) {
+		public static Type ClassInfo(TOraUtils.MetaTOraUtils Self) {
 			return TObjectHelper.ClassInfo((__na21253d601aa31a4612b438b)Self);
 		}
 		[TMethod(4u)]
-		public static bool InheritsFrom(TOraUtils.fa Self, __na21253d601aa31a4612b438b AClass) {
+		public static bool InheritsFrom(TOraUtils.MetaTOraUtils Self, __na21253d601aa31a4612b438b AClass) {
 			return TObjectHelper.InheritsFrom((__na21253d601aa31a4612b438b)Self, AClass);
 		}
 		[TMethod(4u)]
-		public static System.Reflection.MemberInfo MethodAddress(TOraUtils.fa Self, [In()] string AName) {
+		public static System.Reflection.MemberInfo MethodAddress(TOraUtils.MetaTOraUtils Self, [In()] string AName) {
 			return TObjectHelper.MethodAddress((__na21253d601aa31a4612b438b)Self, AName);
 		}
 		[TMethod(4u)]
-		public static string MethodName(TOraUtils.fa Self, System.Reflection.MemberInfo ACode) {
+		public static string MethodName(TOraUtils.MetaTOraUtils Self, System.Reflection.MemberInfo ACode) {
 			return TObjectHelper.MethodName((__na21253d601aa31a4612b438b)Self, ACode);
 		}
 		public Object FieldAddress([In()] string AName) {

@@ -39,7 +39,7 @@ namespace JallaRel.Odac
 				}
 			}
 		}
-		protected internal override bool GetIdentityFieldValue([Variant] ref object Value)
+		protected override bool GetIdentityFieldValue([Variant] ref object Value)
 		{
 			// The identity value of a row is its row id, read from the update query's OCI command
 			// after the statement runs.
@@ -56,19 +56,19 @@ namespace JallaRel.Odac
 				Value = VariantHelper.op_Implicit(FetchedRowId);
 			return Result;
 		}
-		protected internal override bool IsNeedInsertPreconnect()
+		protected override bool IsNeedInsertPreconnect()
 		{
 			bool Result;
 			Result = this.FDataSetService.FSequenceMode == _TSequenceMode._smInsert;
 			return Result;
 		}
-		protected internal override bool NeedReturnParams()
+		protected override bool NeedReturnParams()
 		{
 			bool Result;
 			Result = base.NeedReturnParams() || this.FDataSetService.IsDMLRefresh();
 			return Result;
 		}
-		protected internal override bool RefreshAfterInsertAllowed()
+		protected override bool RefreshAfterInsertAllowed()
 		{
 			bool Result;
 			// After an insert, a refresh is allowed when full refresh is on or when DML refresh is
@@ -80,20 +80,20 @@ namespace JallaRel.Odac
 		/// Wraps the batch in an anonymous block so the server receives it as one statement, for
 		/// example "BEGIN\r\n&lt;sql&gt;\r\nEND;".
 		/// </summary>
-		protected internal override string PrepareBatch(string SQL)
+		protected override string PrepareBatch(string SQL)
 		{
 			string Result;
 			Result = System.Convert.ToString(System.Convert.ToString("BEGIN" + "\r\n") + System.Convert.ToString(SQL) + System.Convert.ToString("\r\n") + System.Convert.ToString("END;"));
 			return Result;
 		}
-		protected internal override void CheckUpdateQuery([In] TStatementType StatementType)
+		protected override void CheckUpdateQuery([In] TStatementType StatementType)
 		{
 			base.CheckUpdateQuery(StatementType);
 			// Sets command property 1014 to true on every update query once the base check has
 			// passed.
 			TDBAccessUtils.GetICommand(TDBAccessUtils.MetaClass.Instance, (TCustomDADataSet)(object)this.FUpdateQuery).SetProp(1014, VariantHelper.op_Implicit(true));
 		}
-		protected internal override void SetUpdateQueryOptions([In] TStatementType StatementType)
+		protected override void SetUpdateQueryOptions([In] TStatementType StatementType)
 		{
 			// Copies four command properties from the dataset's own command to the update query,
 			// so both run with the same settings.
@@ -107,7 +107,7 @@ namespace JallaRel.Odac
 			CopyCommandProp(SourceCommand, DestCommand, 1019);
 			CopyCommandProp(SourceCommand, DestCommand, 1026);
 		}
-		protected internal override void UpdateExecute([In] TStatementTypes StatementTypes)
+		protected override void UpdateExecute([In] TStatementTypes StatementTypes)
 		{
 			int I;
 			TParam RowIDParam;
@@ -130,7 +130,7 @@ namespace JallaRel.Odac
 					}
 			base.UpdateExecute(StatementTypes);
 		}
-		protected internal override void PrepareAppend()
+		protected override void PrepareAppend()
 		{
 			// In insert sequence mode the key is fetched when the append starts, so the new record
 			// shows it before it is posted.

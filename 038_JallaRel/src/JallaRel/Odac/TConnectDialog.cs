@@ -26,7 +26,7 @@ namespace JallaRel.Odac {
     }
     
     [return: TAliasType(typeof(TCRServerEnumerator.CRServerEnumeratorFactory))]
-    protected override TCRServerEnumerator.CRServerEnumeratorFactory GetServerEnumeratorClass() {
+    protected override TCRServerEnumerator.MetaClass GetServerEnumeratorClass() {
       TCRServerEnumerator.CRServerEnumeratorFactory Result = TOraServerEnumerator.OraServerEnumeratorFactory.Instance; return Result;
     }
     
@@ -65,7 +65,7 @@ namespace JallaRel.Odac {
     }
     
     [return: TAliasType(typeof(DelphiClassType))]
-    protected override DelphiClassType DefDialogClass() {
+    protected override TClass DefDialogClass() {
       DelphiClassType Result = TConnectForm.ConnectFormFactory.Instance; return Result;
     }
 

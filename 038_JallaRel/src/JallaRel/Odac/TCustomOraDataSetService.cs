@@ -93,7 +93,7 @@ namespace JallaRel.Odac
         /// a query in this pass; Flag 0 means the table is resolved. On return NeedDescribeSynonyms
         /// is true only when some table was not found and some column is still undescribed.
         /// </summary>
-        private static void GetTableDescs(TCustomOraDataSetService Self, ref TDescribeInfo Info, ref Boolean NeedDescribeSynonyms)
+        private static void GetTableDescs(TCustomOraDataSetService Self, ref QueryContext Info, ref Boolean NeedDescribeSynonyms)
         {
             String Alias1 = default(String);
             String Owner = default(String);
@@ -299,7 +299,7 @@ namespace JallaRel.Odac
         /// username in all_db_links. A private link of the cached schema wins over a PUBLIC one,
         /// because PUBLIC rows are ordered last and Locate takes the first match.
         /// </summary>
-        private static void FillDBLinks(TCustomOraDataSetService Self, ref TDescribeInfo Info)
+        private static void FillDBLinks(TCustomOraDataSetService Self, ref QueryContext Info)
         {
             Int32 I = 0;
             Int32 II = 0;
@@ -350,7 +350,7 @@ namespace JallaRel.Odac
         /// synonym. For such a table the next lookup stays in its own owner and does not fall back
         /// to PUBLIC.
         /// </summary>
-        private static void FillSynonyms(TCustomOraDataSetService Self, ref TDescribeInfo Info)
+        private static void FillSynonyms(TCustomOraDataSetService Self, ref QueryContext Info)
         {
             String DBLink = default(String);
             Int32 I = 0;
@@ -726,7 +726,7 @@ namespace JallaRel.Odac
             return Result;
         }
 
-        protected override TField.@MetaTField GetFieldClass(TFieldType FieldType)
+        protected override TField.__n0a334d9a714ffb93c2afa89e GetFieldClass(TFieldType FieldType)
         {
             var Result = default(TField.@MetaTField);
             Object Value = default(Object);

@@ -37,7 +37,7 @@ namespace JallaRel.Odac {
       if (DataType == TDAColumnDataType.ctString && Value > 0) { FSize = Value; }
     }
     
-    protected internal override TDAColumnDataType GetDataType() {
+    protected override TDAColumnDataType GetDataType() {
       TDAColumnDataType Result;
       switch (base.FieldType) {
       case TFieldType.ftFixedWideChar: Result = TDAColumnDataType.ctString; break;
@@ -52,7 +52,7 @@ namespace JallaRel.Odac {
       }; return Result;
     }
     
-    protected internal override void SetFieldType(TFieldType Value) {
+    protected override void SetFieldType(TFieldType Value) {
       // The category is captured before the base call, so FSize is reset only when the category
       // changes. For example, switching from ftExtDate1 to ftTimeStamp keeps FSize, while
       // switching from a string type sets it to 7.

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Xml.Schema;
 using Borland.Data.Common;
 using Borland.Data.Provider;
-using JallaRel.Oracle;
 using Borland.Delphi;
 using System.Runtime.CompilerServices;
 using JallaRel.Odac.Units;

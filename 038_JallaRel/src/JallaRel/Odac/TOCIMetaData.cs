@@ -44,7 +44,7 @@ public partial class TOCIMetaData : TCRMetaData
 	/// Every catalogue query runs through a record set created here, with two command properties
 	/// set before it is returned.
 	/// </summary>
-	protected internal override TCRRecordSet CreateRecordSet()
+	protected override TCRRecordSet CreateRecordSet()
 	{
 		TCRRecordSet Result; 
 		
@@ -54,7 +54,7 @@ public partial class TOCIMetaData : TCRMetaData
 		return Result;
 	}
 	
-	protected internal override TData InternalGetMetaData([In] string MetaDataKind, Borland.Vcl.TStrings Restrictions)
+	protected override TData InternalGetMetaData([In] string MetaDataKind, Borland.Vcl.TStrings Restrictions)
 	{
 		TData Result;
 		
@@ -66,7 +66,7 @@ public partial class TOCIMetaData : TCRMetaData
 		return Result;
 	}
 	
-	protected internal override void InternalGetMetaDataKindsList(TStringList List)
+	protected override void InternalGetMetaDataKindsList(TStringList List)
 	{
 		base.InternalGetMetaDataKindsList(List);
 		List.Add("DataTypes");
@@ -80,7 +80,7 @@ public partial class TOCIMetaData : TCRMetaData
 		return;
 	}
 	
-	protected internal override void InternalGetRestrictionsList(TStringList List, [In] string MetaDataKind)
+	protected override void InternalGetRestrictionsList(TStringList List, [In] string MetaDataKind)
 	{
 		// The list is cleared first so that only the restrictions of this one kind are returned.
 		// Kinds not listed here are delegated to the base class.
@@ -131,7 +131,7 @@ public partial class TOCIMetaData : TCRMetaData
 		return;
 	}
 	
-	protected internal override TData GetTables(Borland.Vcl.TStrings Restrictions)
+	protected override TData GetTables(Borland.Vcl.TStrings Restrictions)
 	{
 		TData Result;
 		string Where;
@@ -165,7 +165,7 @@ public partial class TOCIMetaData : TCRMetaData
 		return Result;
 	}
 	
-	protected internal override TData GetColumns(Borland.Vcl.TStrings Restrictions)
+	protected override TData GetColumns(Borland.Vcl.TStrings Restrictions)
 	{
 		TData Result;
 		string Where;
@@ -190,7 +190,7 @@ public partial class TOCIMetaData : TCRMetaData
 		return Result;
 	}
 	
-	protected internal override TData GetProcedures(Borland.Vcl.TStrings Restrictions)
+	protected override TData GetProcedures(Borland.Vcl.TStrings Restrictions)
 	{
 		TData Result;
 		string Where;
@@ -279,7 +279,7 @@ public partial class TOCIMetaData : TCRMetaData
 		return Result;
 	}
 	
-	protected internal override TData GetProcedureParameters(Borland.Vcl.TStrings Restrictions)
+	protected override TData GetProcedureParameters(Borland.Vcl.TStrings Restrictions)
 	{
 		TData Result;
 		string Where;
@@ -303,7 +303,7 @@ public partial class TOCIMetaData : TCRMetaData
 		return Result;
 	}
 	
-	protected internal override TData GetIndexes(Borland.Vcl.TStrings Restrictions)
+	protected override TData GetIndexes(Borland.Vcl.TStrings Restrictions)
 	{
 		TData Result;
 		string Where;
@@ -331,7 +331,7 @@ public partial class TOCIMetaData : TCRMetaData
 		return Result;
 	}
 	
-	protected internal override TData GetIndexColumns(Borland.Vcl.TStrings Restrictions)
+	protected override TData GetIndexColumns(Borland.Vcl.TStrings Restrictions)
 	{
 		TData Result;
 		string Where;
@@ -378,7 +378,7 @@ public partial class TOCIMetaData : TCRMetaData
 		return Result;
 	}
 	
-	protected internal override TData GetConstraints(Borland.Vcl.TStrings Restrictions)
+	protected override TData GetConstraints(Borland.Vcl.TStrings Restrictions)
 	{
 		TData Result;
 		string Where;
@@ -459,7 +459,7 @@ public partial class TOCIMetaData : TCRMetaData
 		return Result;
 	}
 	
-	protected internal override TData GetDataTypes(Borland.Vcl.TStrings Restrictions)
+	protected override TData GetDataTypes(Borland.Vcl.TStrings Restrictions)
 	{
 		// Built-in types have no owner. The Restrictions parameter is not used.
 		FRecordSet.SetSQL("SELECT TYPE_NAME FROM SYS.ALL_TYPES WHERE OWNER IS NULL ORDER BY TYPE_NAME");
@@ -467,7 +467,7 @@ public partial class TOCIMetaData : TCRMetaData
 		return FRecordSet;
 	}
 	
-	protected internal override TData GetUsers(Borland.Vcl.TStrings Restrictions)
+	protected override TData GetUsers(Borland.Vcl.TStrings Restrictions)
 	{
 		TData Result;
 		string Where;
@@ -484,7 +484,7 @@ public partial class TOCIMetaData : TCRMetaData
 		return Result;
 	}
 	
-	protected internal override TData GetUDTs(Borland.Vcl.TStrings Restrictions)
+	protected override TData GetUDTs(Borland.Vcl.TStrings Restrictions)
 	{
 		TData Result;
 		string Where;
@@ -504,7 +504,7 @@ public partial class TOCIMetaData : TCRMetaData
 		return Result;
 	}
 	
-	protected internal override TData GetPackages(Borland.Vcl.TStrings Restrictions)
+	protected override TData GetPackages(Borland.Vcl.TStrings Restrictions)
 	{
 		TData Result;
 		string Where;

@@ -1103,7 +1103,7 @@ namespace JallaRel.Odac
             TOCIRecordSet RecordSet = new TOCIRecordSet();
             try
             {
-                TOCIConnection IConnection = TOraUtils.GetIConnection(TOraUtils.fa.oy, this.UsedConnection() as TOraSession);
+                TOCIConnection IConnection = TOraUtils.GetIConnection(TOraUtils.MetaTOraUtils.ou, this.UsedConnection() as TOraSession);
                 object UseUnicode = null;
                 // Column values come back as UTF-16 or ANSI depending on this connection property,
                 // so each value is read back with the matching marshaller.

@@ -35,7 +35,7 @@ namespace JallaRel.Odac
         /// <summary>
         /// Adds nothing to the base refresh and only returns its result.
         /// </summary>
-        protected internal override bool PerformRefreshRecord()
+        protected override bool PerformRefreshRecord()
         {
             bool result = default;
             result = base.PerformRefreshRecord();

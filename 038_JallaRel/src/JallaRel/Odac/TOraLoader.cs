@@ -285,7 +285,7 @@ namespace JallaRel.Odac
             }
         } // DAGetColumnDataEvent
 
-        protected internal override void BeginConnection()
+        protected override void BeginConnection()
         {
             // OCI is initialised once, before the base opens the connection.
             if (!OraCall.OCIInited)
@@ -296,7 +296,7 @@ namespace JallaRel.Odac
             base.BeginConnection();
         } // BeginConnection
 
-        protected internal override void Prepare()
+        protected override void Prepare()
         {
             base.Prepare();
             // Direct-path loading is refused for sessions with Options.Direct or UseOCI7 set.
@@ -572,7 +572,7 @@ namespace JallaRel.Odac
         /// <summary>
         /// Handles that are not yet allocated are left untouched.
         /// </summary>
-        protected internal override void Reset()
+        protected override void Reset()
         {
             base.Reset();
             FLoadedRows = 0;
@@ -587,7 +587,7 @@ namespace JallaRel.Odac
             }
         } // Reset
 
-        protected internal override void PutData()
+        protected override void PutData()
         {
             // After the base call, any rows still buffered are flushed.
             base.PutData();
@@ -597,7 +597,7 @@ namespace JallaRel.Odac
             }
         } // PutData
 
-        protected internal override void DoLoad()
+        protected override void DoLoad()
         {
             if (FLoadMode == TLoadMode.lmDirect)
             {
@@ -754,7 +754,7 @@ namespace JallaRel.Odac
             }
         } // DoLoad
 
-        protected internal override void Finish()
+        protected override void Finish()
         {
             if (FLoadMode == TLoadMode.lmDirect)
             {
@@ -799,7 +799,7 @@ namespace JallaRel.Odac
         /// Falls back to the default session only when Ora.UseDefSession is set. Otherwise it
         /// returns null when no connection is assigned.
         /// </summary>
-        protected internal override TCustomDAConnection UsedConnection()
+        protected override TCustomDAConnection UsedConnection()
         {
             TCustomDAConnection result;
             if (base.Connection != null)
@@ -821,7 +821,7 @@ namespace JallaRel.Odac
         /// <summary>
         /// The codes listed here are mapped locally, and every other code goes to the base mapping.
         /// </summary>
-        protected internal override TDAColumnDataType ConvertDataTypeToColumnType([In] System.UInt16 DataType)
+        protected override TDAColumnDataType ConvertDataTypeToColumnType([In] System.UInt16 DataType)
         {
             TDAColumnDataType result;
             switch (DataType)
@@ -847,7 +847,7 @@ namespace JallaRel.Odac
             return result;
         } // ConvertDataTypeToColumnType
 
-        protected internal override void FillColumn(TDAColumn Column, TFieldDesc FieldDesc)
+        protected override void FillColumn(TDAColumn Column, TFieldDesc FieldDesc)
         {
             base.FillColumn(Column, FieldDesc);
             TDPColumn ldaColumn = Column as TDPColumn;

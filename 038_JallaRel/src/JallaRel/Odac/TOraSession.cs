@@ -400,23 +400,23 @@ public class TOraSession
 		}
 	}
 
-	protected override TIConnectionClass GetIConnectionClass() {
-		TIConnectionClass Result = TOCIConnection.MetaClass.Instance;
+	protected override TCRConnectionClass GetIConnectionClass() {
+		TCRConnectionClass Result = TOCIConnection.MetaClass.Instance;
 		return Result;
 	}
 
-	protected override TICommandClass GetICommandClass() {
-		TICommandClass Result = TOCICommand.MetaClass.Instance;
+	protected override TCRCommandClass GetICommandClass() {
+		TCRCommandClass Result = TOCICommand.MetaClass.Instance;
 		return Result;
 	}
 
-	protected override TIRecordSetClass GetIRecordSetClass() {
-		TIRecordSetClass Result = TOCIRecordSet.MetaClass.Instance;
+	protected override TCRRecordSetClass GetIRecordSetClass() {
+		TCRRecordSetClass Result = TOCIRecordSet.MetaClass.Instance;
 		return Result;
 	}
 
-	protected override TIMetaDataClass GetIMetaDataClass() {
-		TIMetaDataClass Result = TOCIMetaData.MetaClass.Instance;
+	protected override TCRMetaData.MetaClass GetIMetaDataClass() {
+		TCRMetaData.MetaClass Result = TOCIMetaData.MetaClass.Instance;
 		return Result;
 	}
 
@@ -652,8 +652,8 @@ public class TOraSession
 		return Result;
 	}
 
-	protected override TSQLMonitorClass SQLMonitorClass() {
-		TSQLMonitorClass Result = TOraSQLMonitor.MetaClass.Instance;
+	protected override TCustomDASQLMonitorClass SQLMonitorClass() {
+		TCustomDASQLMonitorClass Result = TOraSQLMonitor.MetaClass.Instance;
 		return Result;
 	}
 
@@ -1450,6 +1450,7 @@ public class TOraSession
 		add {
 			set_OnConnectChange(value);
 		}
+		remove { if (FOnConnectChange == value) set_OnConnectChange(null); }
 	}
 	[MethodImpl(MethodImplOptions.Synchronized)]
 	public TFailoverEvent get_OnFailover() {
@@ -1465,6 +1466,7 @@ public class TOraSession
 		add {
 			set_OnFailover(value);
 		}
+		remove { if (FFailoverEvent == value) set_OnFailover(null); }
 	}
 	public TOracleHome get_Home() {
 		TOracleHome Result = GetHome();

@@ -157,7 +157,7 @@ namespace JallaRel.Odac {
 			FResumeTimeOut = Value;
 		}
 		[return: TAliasType(typeof(TCRTransaction.__n06d4a1f28db97cde30976b5c))]
-		protected override TCRTransaction.__n06d4a1f28db97cde30976b5c GetITransactionClass() {
+		protected override TCRTransaction.MetaTCRTransaction GetITransactionClass() {
 			TCRTransaction.__n06d4a1f28db97cde30976b5c result = default;
 			// Local transactions use the OCI transaction class. Global ones defer to the base
 			// class.
@@ -192,7 +192,7 @@ namespace JallaRel.Odac {
 			} 
 		}
 		[return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
-		protected override __na21253d601aa31a4612b438b SQLMonitorClass() {
+		protected override TClass SQLMonitorClass() {
 			__na21253d601aa31a4612b438b result = default;
 			result = JallaRel.Odac.TOraSQLMonitor.ff.pc;
 			return result;

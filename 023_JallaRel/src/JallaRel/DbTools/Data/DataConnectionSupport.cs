@@ -250,6 +250,14 @@ namespace JallaRel.DbTools
 
 		public virtual object GetProperty(string propertyName)
 		{
+			// The connection string's Unicode option: how the objects' stored texts (routine bodies) are decoded.
+			if (propertyName == "Unicode")
+			{
+				System.Data.Common.DbConnectionStringBuilder builder = new System.Data.Common.DbConnectionStringBuilder();
+				builder.ConnectionString = ConnectionString;
+				object value;
+				return builder.TryGetValue("Unicode", out value) && Convert.ToBoolean(value);
+			}
 			return null;
 		}
 

@@ -60,6 +60,7 @@ namespace JallaRel.DbTools.MySql
 			get { return databases; }
 		}
 
+#if PROVIDER_PARTS
 		[Browsable(false)]
 		public string ClientVersion
 		{
@@ -73,6 +74,7 @@ namespace JallaRel.DbTools.MySql
 				return conn.ClientVersion;
 			}
 		}
+#endif
 
 		[Browsable(false)]
 		public override int ServerVersionNumber
@@ -97,6 +99,7 @@ namespace JallaRel.DbTools.MySql
 			}
 		}
 
+#if PROVIDER_PARTS
 		public override void InternalOpen()
 		{
 			try
@@ -115,7 +118,9 @@ namespace JallaRel.DbTools.MySql
 					throw;
 			}
 		}
+#endif
 
+#if PROVIDER_PARTS
 		public void Maintenance(INode chosen)
 		{
 			try
@@ -128,12 +133,15 @@ namespace JallaRel.DbTools.MySql
 				ServiceManager.Messages.ShowError(null, x);				
 			}
 		}
+#endif
 
+#if PROVIDER_PARTS
 		public void Flush()
 		{
 			MySqlFlushDialog dlg = new MySqlFlushDialog();
 			dlg.ShowDialog();
 		}
+#endif
 
 		protected override IHierarchy CreateHierarchy()
 		{
@@ -191,11 +199,14 @@ namespace JallaRel.DbTools.MySql
 			e.Ignore = false;
 		}
 
+#if PROVIDER_PARTS
 		public override DataSet CreateDataSet()
 		{
 			return new MySqlDataSet();
 		}
+#endif
 
+#if PROVIDER_PARTS
 		public override IDbDataTableWrapper CreateDataTable()
 		{
 			MySqlDataTable dataTable = new MySqlDataTableWrapper();
@@ -208,6 +219,7 @@ namespace JallaRel.DbTools.MySql
 			dataTable.FillError += new FillErrorEventHandler(ProcessTableFillError);
 			return (IDbDataTableWrapper)dataTable;
 		}
+#endif
 
 #if PROVIDER_PARTS
 		protected override SecurityHierarchy CreateSecurityHierarchy()
@@ -216,6 +228,7 @@ namespace JallaRel.DbTools.MySql
 		}
 #endif
 
+#if PROVIDER_PARTS
 		public void CreateDatabase()
 		{
 			ServiceManager.Wait.Start();
@@ -276,7 +289,9 @@ namespace JallaRel.DbTools.MySql
 				ServiceManager.Wait.Stop();
 			}
 		}
+#endif
 
+#if PROVIDER_PARTS
 		public override string GetDefaultName()
 		{
 			MySqlConnection l_connection = (MySqlConnection)aib.GetNonExclusiveConnection();
@@ -289,6 +304,7 @@ namespace JallaRel.DbTools.MySql
 				newName += "localhost";
 			return newName;
 		}
+#endif
 
 		public event MySqlInfoMessageEventHandler InfoMessage
 		{
@@ -296,6 +312,7 @@ namespace JallaRel.DbTools.MySql
 			remove {  MySqlInfoMessage -= value; }
 		}
 
+#if PROVIDER_PARTS
 		public override IDbObject CreateObjectByType(string fullName, bool describe, bool throwError, params string[] types)
 		{
 			IDbObject dbObject = null;
@@ -509,6 +526,7 @@ namespace JallaRel.DbTools.MySql
 			}
 			return dbObject;
 		}
+#endif
 
 		private void DescribeObject(IDbObject dbObject)
 		{
@@ -587,7 +605,9 @@ namespace JallaRel.DbTools.MySql
 			{
 				Open();
 				script = new MySqlScript(commandText, (MySqlConnection)aib.LockConnection());
+#if PROVIDER_PARTS
 				script.Error += new ScriptErrorEventHandler(Script_Error);
+#endif
 				script.Execute();
 			}
 			catch (Exception e)
@@ -624,17 +644,22 @@ namespace JallaRel.DbTools.MySql
 		public override IDbCommandBuilderWrapper CreateCommandBuilder()
 		{
 			MySqlCommandBuilderWrapper builder = new MySqlCommandBuilderWrapper();
+#if PROVIDER_PARTS
 			builder.Quoted = true;
+#endif
 			return builder;
 		}
 
+#if PROVIDER_PARTS
 		public override object CreateCompletionProvider()
 		{
 			MySqlCompletionProvider completionProvider = new MySqlCompletionProvider();
 			completionProvider.Rules = MySqlCompletionHelper.Rules;
 			return completionProvider;
 		}
+#endif
 
+#if PROVIDER_PARTS
 		public override void Ping()
 		{
 			bool isFatalError = false;
@@ -664,6 +689,7 @@ namespace JallaRel.DbTools.MySql
 					throw new DbToolsException(MySqlSR.ConnectionWasLost);
 			}
 		}
+#endif
 
 		public override bool IsFatalError(Exception e)
 		{
@@ -757,11 +783,13 @@ namespace JallaRel.DbTools.MySql
 				case "LowerCaseTableNames":
 					return ServerInfo.LowerCaseTableNames;
 
+#if PROVIDER_PARTS
 				case "SystemPrivileges":					
 					return ((MySqlSecurity)securityHierarchy.SecurityObject).SystemPrivileges;
 
 				case "DatabasePrivileges":					
 					return ((MySqlSecurity)securityHierarchy.SecurityObject).DatabasePrivileges;
+#endif
 
 				case "CanShowCurrentSchema":					
 					return !MiscUtils.IsEmpty(Database); 
@@ -887,10 +915,13 @@ namespace JallaRel.DbTools.MySql
 			
 			base.OnConnectionStateChange();
 
+#if PROVIDER_PARTS
 			if (IsOpen)
 				((MySqlCompletionProvider)((CompletionProviderReference)CompletionProvider).Reference).ServerInformation = serverInfo;
+#endif
 		}
 
+#if PROVIDER_PARTS
 		public void OnDatabaseDelete(DbObject dbObject)
 		{
 			if (Database == dbObject.Name)
@@ -918,7 +949,9 @@ namespace JallaRel.DbTools.MySql
 				databasesNames = newNames;
 			}
 		}
+#endif
 
+#if PROVIDER_PARTS
 		public override bool LoginEquivalentTo(string connectionString)
 		{
 			MySqlConnectionStringBuilder thisBuilder = new MySqlConnectionStringBuilder(connectionString);
@@ -931,6 +964,7 @@ namespace JallaRel.DbTools.MySql
 				JallaRel.Common.Utils.Compare(theirBuilder.Database, thisBuilder.Database, true) &&
 				theirBuilder.Embedded == thisBuilder.Embedded;
 		}
+#endif
 
 		private void Connection_InfoMessage(object sender, MySqlInfoMessageEventArgs e)
 		{			
@@ -964,7 +998,9 @@ namespace JallaRel.DbTools.MySql
 							command.ExecuteNonQuery();
 						}
 
+#if PROVIDER_PARTS
 						con.FatalError += new MySqlErrorEventHandler(Connection_FatalError);
+#endif
 					}
 					catch (Exception ex)
 					{
@@ -994,6 +1030,7 @@ namespace JallaRel.DbTools.MySql
 		}
 #endif
 
+#if PROVIDER_PARTS
 		private static void MySqlDataTable_RowUpdated(object sender, MySqlRowUpdatedEventArgs e)
 		{
 			// Without cached updates, a connection is locked for each row in RowUpdating and
@@ -1010,7 +1047,9 @@ namespace JallaRel.DbTools.MySql
 				}
 			}
 		}
+#endif
 
+#if PROVIDER_PARTS
 		private static void MySqlDataTable_RowUpdating(object sender, MySqlRowUpdatingEventArgs e)
 		{
 			MySqlDataTable dbTable = (MySqlDataTable)e.Row.Table;
@@ -1027,11 +1066,14 @@ namespace JallaRel.DbTools.MySql
 				}
 			}
 		}
+#endif
 
+#if PROVIDER_PARTS
 		public override void CreateDatabaseObject()
 		{
 			NewMySqlObjectForm.CreateObject(this, "", null);
 		}
+#endif
 
 		public override void CreateChildren(IList list, IDbCommandWrapper command, bool force, 
 			SchemaType schemaType, IAsyncOperation asyncOperation)

@@ -199,6 +199,10 @@ namespace JallaRel.Odac.Units
 		public const string SPlSqlTraceNotSet = "JallaRel.Odac.OraConsts:SPlSqlTraceNotSet";
 		[TResourceKeyString]
 		public const string SBadCallParameterPrepare = "JallaRel.Odac.OraConsts:SBadCallParameterPrepare";
+		[TResourceKeyString]
+		public const string SNoSessionsInTransaction = "JallaRel.Odac.OraConsts:SNoSessionsInTransaction";
+		[TResourceKeyString]
+		public const string SSessionInTransactionNotConnected = "JallaRel.Odac.OraConsts:SSessionInTransactionNotConnected";
 	}
 	public sealed class OraObjects
 	{

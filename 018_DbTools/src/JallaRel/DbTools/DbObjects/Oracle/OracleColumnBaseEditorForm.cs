@@ -107,6 +107,13 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			}
 		}
 
+		// Hooks of the table column form: a new column type (raised from UpdateControls once the controls
+		// match it), the unique box; manualChange counts its own rebuilds of the schema and type lists.
+		protected int manualChange;
+		private string shownType;
+		protected virtual void OnColumnTypeChanged(DbColumnType newColumnType) { }
+		protected virtual void UpdateUnique() { }
+
 		#region >> Update
 		protected override bool CanScale () { return base.CanScale() || !ReadOnly && IsTimeType; }
     
@@ -127,6 +134,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			// Defaults are disabled for large objects and for types that have an owner.
 			lbDefaultValue.Enabled = !ReadOnly && !LocalColumn.DataType.IsBlob && MiscUtils.IsEmpty(LocalColumn.DataTypeOwner);
 			edDefaultValue.Enabled = lbDefaultValue.Enabled;
+			if ((string)LocalColumn.DataType != shownType) { shownType = LocalColumn.DataType; OnColumnTypeChanged(LocalColumn.DataType); }
 		}
 		#endregion
 	}

@@ -119,7 +119,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
     /// Обработчик измения текущего типа колонки
     /// </summary>
     /// <param name="newColumnType">Текущий тип колонки</param>
-    protected virtual void OnColumnTypeChanged(DbColumnType newColumnType)
+    protected override void OnColumnTypeChanged(DbColumnType newColumnType)
     {
       base.OnColumnTypeChanged(newColumnType);
 
@@ -158,7 +158,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
     /// <summary>
     /// Обработчик изменения поля "Уникальная"
     /// </summary>
-    protected virtual void UpdateUnique()
+    protected override void UpdateUnique()
     {
       base.UpdateUnique();
 

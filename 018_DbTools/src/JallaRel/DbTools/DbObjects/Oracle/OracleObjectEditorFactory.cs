@@ -1,6 +1,7 @@
 using System;
 
 using JallaRel.DbTools.DbObjects.Oracle;
+using JallaRel.DbTools.Security.Oracle;
 
 namespace JallaRel.DbTools.DbObjects.Oracle
 {
@@ -47,6 +48,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		{
 			switch (objectType)
 			{
+#if TABLE_EDITORS // The table family, the trigger and XML schema editors are not built yet (see the csproj): null, as for an unlisted type.
 				case "Table":
 					return new OracleTableEditor();
 				case "Xml Table":
@@ -57,6 +59,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 					return new OracleClusterEditor();
 				case "Materialized View":
 					return new OracleMaterializedViewEditor();
+#endif
 				case "View":
 					return new OracleViewEditor();
 				case "Sequence":
@@ -69,12 +72,14 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				case "Array Type":
 				case "Table Type":
 					return new OracleCollectionTypeEditor();
+#if TABLE_EDITORS
 				case "Trigger":
 					return new OracleTriggerEditor();
 				case "XmlSchema":
 					return new OracleXmlSchemaEditor();
 				case "Materialized View Log":
 					return new MaterializedViewLogEditor();
+#endif
 			}
 
 			return null;
@@ -88,11 +93,11 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			switch (objectType)
 			{
 				case "User":
-					return new UserSecurityEditor(securityManager);
+					return new OracleUserSecurityEditor(securityManager);
 				case "Role":
-					return new UserEditor(securityManager);
+					return new OracleRoleSecurityEditor(securityManager);
 				case "Profile":
-					return new RoleEditor(securityManager);
+					return new OracleProfileSecurityEditor(securityManager);
 			}
 
 			return null;
@@ -106,11 +111,11 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			switch (objectType)
 			{
 				case "User":
-					return new UserListViewer();
+					return new OracleUserCollectionViewer();
 				case "Role":
-					return new RoleListViewer();
+					return new OracleRoleCollectionViewer();
 				case "Profile":
-					return new ProfileListViewer();
+					return new OracleProfileCollectionViewer();
 			}
 
 			return null;
@@ -128,7 +133,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 					// Only the owner "Cluster" gets the plain column editor; any other owner,
 					// including null, gets the table column form.
 					if (ownerType == "Cluster")
-						return new OracleColumnEditor();
+						return new OracleColumnClusterEditorForm();
 					else
 						return new OracleColumnTableEditorForm();
 				case "ForeignKey":

@@ -214,7 +214,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
       bindVariables["owner"] = LocalSynonym.ObjectOwner;
       bindVariables["name"] = LocalSynonym.ObjectName;
 
-      IDataReader reader = QueryHelper.ExecuteReader(SqlType.Default, LocalSynonym.ConnectionSupport, "SELECT object_type FROM sys.all_objects WHERE owner = :owner AND object_name = :name", bindVariables);
+      IDataReader reader = QueryHelper.ExecuteReader(LocalSynonym.ConnectionSupport, "SELECT object_type FROM sys.all_objects WHERE owner = :owner AND object_name = :name", bindVariables);
       localObjectType = "";
       while (reader.Read())
       {

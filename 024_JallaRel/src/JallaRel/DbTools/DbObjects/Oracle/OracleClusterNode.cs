@@ -2,7 +2,6 @@ using System.Collections;
 using System.Windows.Forms;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.Oracle;
-using JallaRel.DbTools.Compare.Oracle;
 using JallaRel.DbTools.Interfaces;
 
 namespace JallaRel.DbTools.DbObjects.Oracle

@@ -4,7 +4,6 @@ using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.Interfaces;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.DbObjects.Oracle;
-using JallaRel.DbTools.Compare.Oracle;
 using JallaRel.DbTools.Oracle;
 
 namespace JallaRel.DbTools.DbObjects.Oracle

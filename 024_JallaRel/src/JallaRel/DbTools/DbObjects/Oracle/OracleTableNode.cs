@@ -10,7 +10,6 @@ using JallaRel.DbTools.Interfaces;
 using JallaRel.DbTools.Security;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.Data;
-using JallaRel.DbTools.Compare.Oracle;
 using JallaRel.DbTools.DbSearch;
 
 

@@ -8,7 +8,6 @@ using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.DbObjects.Utils;
 using JallaRel.DbTools.Interfaces;
 using JallaRel.DbTools.Utils;
-using JallaRel.DbTools.Compare.Oracle;
 using JallaRel.DbTools.Security;
 
 namespace JallaRel.DbTools.DbObjects.Oracle

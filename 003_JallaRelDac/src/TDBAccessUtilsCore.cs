@@ -1,0 +1,79 @@
+using System;
+using System.ComponentModel;
+using Borland.Delphi;
+using Borland.Vcl;
+
+namespace JallaRel.Dac
+{
+	// Members of the DBAccess classes that TDBAccessUtils (which reaches into them for the client families) and the
+	// DAScript/DALoader/DADump units use and no copy declares, written from those callers.
+	public partial class TDATransaction { protected internal bool FDesignCreate; }
+	public partial class TDAMetaData { protected internal bool FDesignCreate; }
+	public partial class TCRDataSource { protected internal bool FDesignCreate; }
+	public partial class TCustomDASQL { protected internal bool FLockScanParams; }
+
+	public partial class TCustomDAUpdateSQL
+	{
+		protected internal bool FDesignCreate;
+		readonly TStrings[] FSQLText = new TStrings[Enum.GetValues(typeof(TStatementType)).Length];
+		readonly Component[] FObjects = new Component[Enum.GetValues(typeof(TStatementType)).Length];
+		/// <summary>The SQL run for one kind of update (insert, update, delete, lock, refresh ...).</summary>
+		protected internal virtual TStrings GetSQLIndex(sbyte Index) => FSQLText[Index] ??= new TStringList();
+		/// <summary>The component (a query or SQL) that runs one kind of update instead of this object's SQL, if any.</summary>
+		protected internal virtual Component GetObjectIndex(sbyte Index) => FObjects[Index];
+		protected internal virtual void SetObjectIndex(sbyte Index, Component Value) => FObjects[Index] = Value;
+		public TStrings InsertSQL => GetSQLIndex((sbyte)TStatementType.stInsert);
+		public TStrings ModifySQL => GetSQLIndex((sbyte)TStatementType.stUpdate);
+		public TStrings DeleteSQL => GetSQLIndex((sbyte)TStatementType.stDelete);
+		public TStrings LockSQL => GetSQLIndex((sbyte)TStatementType.stLock);
+		public TStrings RefreshSQL => GetSQLIndex((sbyte)TStatementType.stRefresh);
+	}
+
+	public partial class TCustomDADataSet
+	{
+		protected internal bool FDesignCreate, FLockDebug;
+		protected internal TLockMode FLockMode;
+		protected internal TCRCursor FCursor;
+		protected internal int FRowsAffected;
+		protected internal readonly TStrings[] FUpdateSQL = Array.ConvertAll(new TStrings[Enum.GetValues(typeof(TStatementType)).Length], _ => (TStrings)new TStringList());
+
+		/// <summary>The record set and service as the DBAccess unit types them (a server record set, the DA service).</summary>
+		protected internal new TCRRecordSet FIRecordSet { get => base.FIRecordSet as TCRRecordSet; set => base.FIRecordSet = value; }
+		protected internal new TDADataSetService FDataSetService { get => base.FDataSetService as TDADataSetService; set => base.FDataSetService = value; }
+
+		public TLockMode LockMode { get => FLockMode; set => FLockMode = value; }
+		/// <summary>A cursor the dataset reads its rows from (a REF CURSOR of a stored procedure).</summary>
+		public TCRCursor Cursor { get => FCursor; set => FCursor = value; }
+		/// <summary>The dataset's own SQL for one kind of update (SQLInsert, SQLUpdate ...).</summary>
+		protected internal virtual TStrings GetUpdateSQLIndex(sbyte Index) => FUpdateSQL[Index];
+		public TStrings SQLInsert => GetUpdateSQLIndex((sbyte)TStatementType.stInsert);
+		public TStrings SQLUpdate => GetUpdateSQLIndex((sbyte)TStatementType.stUpdate);
+		public TStrings SQLDelete => GetUpdateSQLIndex((sbyte)TStatementType.stDelete);
+		public TStrings SQLLock => GetUpdateSQLIndex((sbyte)TStatementType.stLock);
+		public TStrings SQLRefresh => GetUpdateSQLIndex((sbyte)TStatementType.stRefresh);
+
+		protected internal void CheckDataSetService()
+		{
+			if (FDataSetService == null) SetDataSetService(CreateDataSetService());
+		}
+		/// <summary>Makes SQL that calls a stored procedure through the server command.</summary>
+		protected internal virtual void InternalCreateProcCall(string Name, bool NeedDescribe, bool IsQuery)
+		{
+			BeginConnection();
+			try { SQL.Text = FICommand.CreateProcCall(Name, NeedDescribe, IsQuery); }
+			finally { EndConnection(); }
+		}
+		/// <summary>Opens the dataset quietly (no debug, no fetch-all) for a look at its result; Restore puts it back.</summary>
+		protected internal virtual void QuickOpen(ref TQuickOpenInfo Info, bool Refresh)
+		{
+			Info.OldActive = Active; Info.OldDebug = Debug; Info.OldFetchAll = FetchAll; Info.OldFetchRows = FetchRows;
+			Debug = false;
+			if (Refresh || !Active) { Close(); Open(); }
+		}
+		protected internal virtual void Restore(TQuickOpenInfo Info, bool RestoreActive)
+		{
+			Debug = Info.OldDebug; FetchAll = Info.OldFetchAll; FetchRows = Info.OldFetchRows;
+			if (RestoreActive && !Info.OldActive) Close();
+		}
+	}
+}

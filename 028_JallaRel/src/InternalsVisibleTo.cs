@@ -1,0 +1,2 @@
+// The host tests drive the data view, which is internal.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Hosts.Tests")]

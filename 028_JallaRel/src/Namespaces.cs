@@ -1,0 +1,2 @@
+// Namespaces that files of this part import but whose types, if any, they do not use.
+namespace JallaRel.DbTools.Interfaces { }
