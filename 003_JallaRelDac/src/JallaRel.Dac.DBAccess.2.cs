@@ -46,7 +46,7 @@ namespace JallaRel.Dac {
         }
         
         protected internal void FreeSQLGenerator() {
-            FSQLGenerator.Free();
+            FSQLGenerator?.Free();
             FSQLGenerator = null;
         }
         

@@ -581,6 +581,9 @@ namespace JallaRel.MyDac {
 		
 		private static void MySqlSend_SSL_Request(TMySqlSession Self, ref PROTO_DETAILS a) {
 			if ((a.clientflag & 2048) != 0) {
+				// The SSL request is the response's fixed head (4.1: flags, max packet, charset, 23 zero bytes); the full
+				// response then goes over TLS, opening with the flags again.
+				if ((a.clientflag & 512) != 0) { Self.net.WriteInt32(Units.MySqlNet.MaxAllowedPacket); Self.net.WriteByte(8); Self.net.Fill(0, 23); }
 				Self.net.Send();
 				if (Self.net.vio is TMySqlVioTcpSSL) {
 					(Self.net.vio as TMySqlVioTcpSSL).isSecure = true;
@@ -591,10 +594,10 @@ namespace JallaRel.MyDac {
 					}
 				}
 				if ((a.clientflag & 512) != 0) {
-					Self.net.WriteInt32(0);
+					Self.net.WriteInt32((Int32)a.clientflag);
 				}
 				else {
-					Self.net.WriteInt16(0);
+					Self.net.WriteInt16((Int16)a.clientflag);
 				}
 			}
 		}

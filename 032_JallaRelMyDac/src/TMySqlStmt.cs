@@ -192,7 +192,7 @@ namespace JallaRel.MyDac
       cmd.Unicode = Unicode;
       // A leading result parameter is not sent to the server, so every parameter index is shifted
       // by one.
-      if (Params.Count > 0 && (Params.get_Items(0).GetParamType() == TParamDirection.pdResult))
+      if (Params.Count > 0 && (Params[0].GetParamType() == TParamDirection.pdResult))
         offset = 1;
       else
         offset = 0;
@@ -221,7 +221,7 @@ namespace JallaRel.MyDac
 
         for (i = 0; i < this.fparamCount; i++)
         {
-          if (Params.get_Items(i + offset).GetNull())
+          if (Params[i + offset].GetNull())
           {
             int bytePos = pos + (i / 8);
             net.Buffer[bytePos] = (byte)(net.Buffer[bytePos] | ((byte)(((int)1) << (i & 7))));
@@ -231,7 +231,7 @@ namespace JallaRel.MyDac
         TMySqlFieldType[] paramTypes = new TMySqlFieldType[this.fparamCount];
         for (i = 0; i < this.fparamCount; i++)
         {
-          paramTypes[i] = Units.MySqlApi.ConvertInternalTypeMySQLFormat(Params.get_Items(i + offset).GetDataType());
+          paramTypes[i] = Units.MySqlApi.ConvertInternalTypeMySQLFormat(Params[i + offset].GetDataType());
         }
 
         // Parameter types are sent only when they differ from those sent on the previous execute;
@@ -269,9 +269,9 @@ namespace JallaRel.MyDac
         // Null parameters have no value bytes; the null bitmap alone marks them.
         for (i = 0; i < this.fparamCount; i++)
         {
-          if (!Params.get_Items(i + offset).GetNull())
+          if (!Params[i + offset].GetNull())
           {
-            pstore_param(ref cmd, Params.get_Items(i + offset));
+            pstore_param(ref cmd, Params[i + offset]);
           }
         }
       }

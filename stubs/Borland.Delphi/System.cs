@@ -328,14 +328,19 @@ namespace Borland.Delphi.Units
             lock (metas)
             {
                 if (metas.TryGetValue(t, out var m)) return m;
+                // Where a class has its class reference under several names (each deriving from the one before), the
+                // most derived one is taken: it passes wherever any of the others is asked for.
+                int Depth(Type x) { int d = 0; for (; x != null; x = x.BaseType) d++; return d; }
                 foreach (var n in t.GetNestedTypes(BindingFlags.Public | BindingFlags.NonPublic))
                 {
                     if (!typeof(TClass).IsAssignableFrom(n) || n.IsAbstract || n.ContainsGenericParameters) continue;
+                    if (m != null && Depth(n) <= Depth(m.GetType())) continue;
+                    TClass c = null;
                     foreach (var f in n.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                        if (f.FieldType.IsAssignableFrom(n) && f.GetValue(null) is TClass v && v.InstanceType() == t) { m = v; break; }
-                    if (m == null && n.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
-                        try { var v = (TClass)Activator.CreateInstance(n, true); if (v.InstanceType() == t) m = v; } catch (TargetInvocationException) { }
-                    if (m != null) break;
+                        if (f.FieldType.IsAssignableFrom(n) && f.GetValue(null) is TClass v && v.GetType() == n && v.InstanceType() == t) { c = v; break; }
+                    if (c == null && n.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                        try { var v = (TClass)Activator.CreateInstance(n, true); if (v.InstanceType() == t) c = v; } catch (TargetInvocationException) { }
+                    if (c != null) m = c;
                 }
                 // A class without a class reference of its own shares its nearest ancestor's kind (as a Delphi class
                 // inherits the virtual class methods of its parent), for its own type.

@@ -196,6 +196,8 @@ namespace Borland.Vcl
             public __n0a334d9a714ffb93c2afa89e() : base(typeof(TField)) { }
             public __n0a334d9a714ffb93c2afa89e(Type t) : base(t) { }
             public virtual object __n44d8890f883820620ec58307(Component AOwner) => Activator.CreateInstance(InstanceType(), AOwner);
+            /// <summary>Whether fields of the class hold blob data (a class method of TField).</summary>
+            public virtual bool IsBlob() => false;
         }
         public class MetaTField : __n0a334d9a714ffb93c2afa89e { public static MetaTField Instance = new MetaTField(); public MetaTField() : base(typeof(TField)) { } public MetaTField(Type t) : base(t) { } }
         /// <summary>The field class reference under its other name (singleton fContainer, Create).</summary>

@@ -86,5 +86,36 @@ namespace Hosts.Tests
                 Assert.False(view.CanUpdate());
             }
         }
+
+        [Fact]
+        public void LobViewerShowsATextValueAndWritesItsEditBack()
+        {
+            StartServices();
+            ServiceManager.RemoveService(typeof(ITextEditorService));
+            ServiceManager.AddService(typeof(ITextEditorService), new TextEditorService());
+            // The hex view formats on the shell's marshalling control.
+            var globals = new Mock<IGlobalsService>();
+            globals.Setup(g => g[It.IsAny<string>()]).Returns(new Control());
+            ServiceManager.RemoveService(typeof(IGlobalsService));
+            ServiceManager.AddService(typeof(IGlobalsService), globals.Object);
+            LobValue lob = new LobValue(false);
+            lob.Initialize("first text");
+
+            using (LobViewControl view = new LobViewControl(false))
+            {
+                view.BeginEdit(lob);
+                IHexEditor editor = view.Controls.OfType<IHexEditor>().Single();
+
+                Assert.False(editor.HexMode);
+                Assert.Equal("first text", ((Control)editor).Text);
+
+                ((Control)editor).Text = "edited text";
+                editor.Modified = true;
+                view.ApplyChanges();
+
+                Assert.Equal("edited text", ((ILobData)lob).Value);
+                Assert.True(((ILobData)lob).Modified);
+            }
+        }
     }
 }

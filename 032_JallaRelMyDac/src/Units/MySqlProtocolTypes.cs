@@ -90,6 +90,43 @@ namespace JallaRel.MyDac
     public IntPtr extension;
   }
 
+  // The C client API's column description (MYSQL_FIELD) in the layouts of client 3.23, 4.0, 4.1.0 and 4.1.1 on.
+  [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
+  public struct TMYSQL_FIELD3
+  {
+    public string name, table, def;
+    public TMySqlFieldType _type;
+    public uint length, max_length, flags, decimals;
+  }
+
+  [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
+  public struct TMYSQL_FIELD4
+  {
+    public string name, table;
+    public IntPtr org_table, db, def;
+    public uint length, max_length, flags, decimals;
+    public TMySqlFieldType _type;
+  }
+
+  [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
+  public struct TMYSQL_FIELD410
+  {
+    public string name, org_name, table, org_table;
+    public IntPtr db, def;
+    public uint length, max_length, flags, decimals;
+    public TMySqlFieldType _type;
+  }
+
+  [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
+  public struct TMYSQL_FIELD411
+  {
+    public string name, org_name, table;
+    public IntPtr org_table, db, catalog, def;
+    public uint length, max_length, name_length, org_name_length, table_length, org_table_length, db_length,
+      catalog_length, def_length, flags, decimals, charsetnr;
+    public TMySqlFieldType _type;
+  }
+
   /// <summary>Scramble state of the pre-4.1 password hash (the protocol's old authentication).</summary>
   public struct TrandStruct
   {

@@ -506,7 +506,7 @@ public partial class TOraLoader : TDALoader
 {
   [ComVisible(false), CLSCompliant(false)] public partial class LoaderFactory : __n5dbb8e863f3217926cb77ed6 { public static LoaderFactory pm;public LoaderFactory() {FInstanceTypeHandle = typeof(TOraLoader).TypeHandle; FClassParent = __n5dbb8e863f3217926cb77ed6.__nb235c1e93c71e7796b98d39c;}static LoaderFactory() {pm = new TOraLoader.LoaderFactory();
 RuntimeHelpers.RunClassConstructor(typeof(TOraLoader).TypeHandle);}
-[return: TAliasType(typeof(TDAColumn.__n4cb6f185edfc411127b6b35a))] protected override TDAColumn.__n4cb6f185edfc411127b6b35a DAColumnClass()
+[return: TAliasType(typeof(TDAColumn.__n4cb6f185edfc411127b6b35a))] protected override TDAColumn.ColumnClassKind DAColumnClass()
 {
   // Reports the shared instance of TDPColumn's factory as the column class, in place of the base
   // TDAColumn one.

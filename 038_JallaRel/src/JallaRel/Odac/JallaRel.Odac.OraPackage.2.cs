@@ -122,7 +122,7 @@ namespace JallaRel.Odac
       /// reference to a TDAColumn descendant, not as an ordinary object.
       /// </summary>
       [return: TAliasType(typeof(TDAColumn.__n4cb6f185edfc411127b6b35a))]
-      protected internal override TDAColumn.__n4cb6f185edfc411127b6b35a DAColumnClass ()
+      protected override TDAColumn.ColumnClassKind DAColumnClass ()
       {
         // Tells the loader which column class to create: the TDPColumn descriptor, so columns
         // added to a TOraLoader are TDPColumn rather than plain TDAColumn. Reading MetaInstance
@@ -305,7 +305,7 @@ namespace JallaRel.Odac
       /// Dummy and DummyInDefaults arguments; when these are left out they default to 0 and to the
       /// enumeration value 0, so calls passing only AOwner still compile.
       /// </summary>
-      public override object __n031d950c2947446590b0e203 ( Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] int Dummy, [System.Runtime.InteropServices.In] [System.Runtime.InteropServices.DefaultParameterValue((__n42ae3995bb5a27f8201ec102)0)] __n42ae3995bb5a27f8201ec102 DummyInDefaults )
+      public override object __n031d950c2947446590b0e203 ( Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] int Dummy, [System.Runtime.InteropServices.In] [System.Runtime.InteropServices.DefaultParameterValue((__n0be0df517a220723ab663310)0)] __n0be0df517a220723ab663310 DummyInDefaults )
       {
         object __result = default ( object );
         __result = new TConnectForm ( AOwner, Dummy, DummyInDefaults) as object;

@@ -65,7 +65,7 @@ protected internal void InternalTRRollbackToSavepoint(TCustomDAConnection Connec
     }
 
 [TMethodAttribute(4u)]
-public static void TRSavepoint(ff Self, JallaRel.Dac.TCustomDAConnection Connection, string Savepoint)
+public static void TRSavepoint(TOraSQLMonitor.SqlMonitorFactory Self, JallaRel.Dac.TCustomDAConnection Connection, string Savepoint)
 {
 // This entry point does nothing when no monitor is registered; a monitor of another type yields
 // null from "as" and would fail on the call.
@@ -74,7 +74,7 @@ if (Self.GetMonitor() != null)
 }
 
 [TMethodAttribute(4u)]
-public static void TRRollbackToSavepoint(ff Self, JallaRel.Dac.TCustomDAConnection Connection, string Savepoint)
+public static void TRRollbackToSavepoint(TOraSQLMonitor.SqlMonitorFactory Self, JallaRel.Dac.TCustomDAConnection Connection, string Savepoint)
 {
 if (Self.GetMonitor() != null)
   (Self.GetMonitor() as JallaRel.Odac.TOraSQLMonitor).InternalTRRollbackToSavepoint(Connection, Savepoint);

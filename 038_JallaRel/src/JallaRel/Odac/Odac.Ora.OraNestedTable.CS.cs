@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Borland.Delphi;
 using Borland.Vcl;
 using JallaRel.Dac;
-using JallaRel.Dac.Metadata;
 using JallaRel.Dac.Units;
 using System.Runtime.CompilerServices;
 using JallaRel.Odac.Units;
@@ -793,7 +792,7 @@ namespace JallaRel.Odac
       base.DataEvent(Event, Info);
     }
 
-    protected internal override TDataTypesMap.__n5ec1a0dd4ae8e5508c74ec5e GetDataTypesMap()
+    protected override TDataTypesMap.__n5ec1a0dd4ae8e5508c74ec5e GetDataTypesMap()
     {
       TDataTypesMap.__n5ec1a0dd4ae8e5508c74ec5e Result = TOraDataTypesMap.MetaClass.Instance;
       return Result;

@@ -45,4 +45,100 @@ namespace JallaRel.Odac
             Disposed_ = true;
         }
     }
+
+    /// <summary>Base of the package component: the session and the name of the stored package it calls.</summary>
+    public class TCustomOraPackage : System.ComponentModel.Component
+    {
+        TOraSession FSession;
+        string FPackageName = "";
+
+        public TCustomOraPackage(System.ComponentModel.Component AOwner) { }
+
+        public TOraSession Session { get => FSession; set => FSession = value; }
+
+        public string PackageName { get => FPackageName; set => FPackageName = value ?? ""; }
+
+        [System.CLSCompliant(false)]
+        public class PackageFactoryBase : __na21253d601aa31a4612b438b
+        {
+            public static PackageFactoryBase po = new PackageFactoryBase();
+            public virtual object CreateInstance(System.ComponentModel.Component AOwner) => new TCustomOraPackage(AOwner);
+        }
+    }
+
+    /// <summary>The error-handler component; the design-time flag is what its callers read.</summary>
+    public class TOraErrorHandler : System.ComponentModel.Component
+    {
+        internal bool FDesignCreate;
+    }
+
+    /// <summary>Switches server-side tracing of its session on and off: SQL trace with the statistics the
+    /// mode asks for, and PL/SQL trace through DBMS_TRACE.</summary>
+    public class TOraTrace : System.ComponentModel.Component
+    {
+        internal bool FDesignCreate;
+        TOraSession FSession;
+        bool FEnabled;
+        public TTraceState State = TTraceState.tsSqlTrace;
+        public TSqlTraceMode SqlTraceMode = TSqlTraceMode.smBasicStatistics;
+        public TPlSqlTraceMode PlSqlTraceMode = TPlSqlTraceMode.pmEnabledCalls;
+
+        public TOraSession Session
+        {
+            get => FSession;
+            set
+            {
+                if (FSession == value) return;
+                if (FSession != null && FEnabled && FSession.Connected) StopTrace();
+                FSession = value;
+                if (FSession != null && FEnabled && FSession.Connected) StartTrace();
+            }
+        }
+
+        public bool Enabled
+        {
+            get => FEnabled;
+            set
+            {
+                if (FEnabled == value) return;
+                FEnabled = value;
+                if (FSession != null && FSession.Connected)
+                    if (value) StartTrace(); else StopTrace();
+            }
+        }
+
+        public void StartTrace()
+        {
+            if ((State & TTraceState.tsSqlTrace) != 0)
+            {
+                if ((SqlTraceMode & TSqlTraceMode.smTimedStatistics) != 0)
+                    FSession.ExecSQL("ALTER SESSION SET TIMED_STATISTICS = TRUE", new object[0]);
+                if ((SqlTraceMode & TSqlTraceMode.smAllStatistics) != 0)
+                    FSession.ExecSQL("ALTER SESSION SET STATISTICS_LEVEL = ALL", new object[0]);
+                else if ((SqlTraceMode & TSqlTraceMode.smTypicalStatistics) != 0)
+                    FSession.ExecSQL("ALTER SESSION SET STATISTICS_LEVEL = TYPICAL", new object[0]);
+                int Level = ((SqlTraceMode & TSqlTraceMode.smBindVariables) != 0 ? 4 : 0) | ((SqlTraceMode & TSqlTraceMode.smWaitEvents) != 0 ? 8 : 0);
+                FSession.ExecSQL(Level == 0 ? "ALTER SESSION SET SQL_TRACE = TRUE"
+                    : "ALTER SESSION SET EVENTS '10046 trace name context forever, level " + Level + "'", new object[0]);
+            }
+            // DBMS_TRACE keeps 16 for its trace_limit, so the SQL and line bits stand one place higher there.
+            int PlSqlLevel = ((int)PlSqlTraceMode & 15) | (((int)PlSqlTraceMode & 0xF0) << 1);
+            if ((State & TTraceState.tsPlSqlTrace) != 0)
+                FSession.ExecSQL("BEGIN DBMS_TRACE.SET_PLSQL_TRACE(:Level); END;", new object[] { PlSqlLevel });
+        }
+
+        public void StopTrace()
+        {
+            if ((State & TTraceState.tsSqlTrace) != 0)
+                FSession.ExecSQL("ALTER SESSION SET SQL_TRACE = FALSE", new object[0]);
+            if ((State & TTraceState.tsPlSqlTrace) != 0)
+                FSession.ExecSQL("BEGIN DBMS_TRACE.CLEAR_PLSQL_TRACE; END;", new object[0]);
+        }
+    }
+
+    /// <summary>The frame PrepareExpandDataSet shares with its nested key-condition builder.</summary>
+    internal struct ar
+    {
+        public TKeyAndDataFields KeyAndDataFields;
+    }
 }

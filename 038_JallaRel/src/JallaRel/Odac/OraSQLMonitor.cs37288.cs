@@ -12,7 +12,7 @@ namespace JallaRel.Odac {
 		/// </summary>
 		public Type GetOriginalType() {
 			Type __result;
-			__result = typeof(TOraSQLMonitor.fa);
+			__result = typeof(TOraSQLMonitor.SqlMonitorFactory);
 			return __result;
 		}
 	}

@@ -1,12 +1,3 @@
-using DParam = JallaRel.Dac.DAParam;
-using DRecord = JallaRel.Dac.DARecord;
-using DQuery = JallaRel.Dac.DAQuery;
-using TDALockType = JallaRel.Dac.TDALockType;
-using DParamDesc = JallaRel.Dac.DAParamDesc;
-using DMetaData = JallaRel.Dac.DAMetaData;
-using TDAParamType = JallaRel.Dac.TDAParamType;
-using DCipher = JallaRel.Dac.Units.Cipher;
-using DStreams = JallaRel.Dac.Units.Streams;
 using System;
 using Borland.Vcl;
 using Borland.Vcl.Units;

@@ -20,7 +20,7 @@ namespace JallaRel.Odac
         /// update query, so the update statement handles LOB, RAW and string fields the same way as
         /// the main dataset. Both casts assume Oracle datasets.
         /// </summary>
-        protected internal override void SetUpdateQueryOptions([In] TStatementType StatementType)
+        protected override void SetUpdateQueryOptions([In] TStatementType StatementType)
         {
             TOraDataSet MainDataSet = default;
             TOraDataSet Query = default;

@@ -167,7 +167,7 @@ namespace JallaRel.Odac
 			return result;
 		}
 
-		protected internal override TDataTypesMap.MetaClass GetDataTypesMap()
+		protected override TDataTypesMap.__n5ec1a0dd4ae8e5508c74ec5e GetDataTypesMap()
 		{
 			TDataTypesMap.MetaClass  result;
 			result = TOraDataTypesMap.MetaClass.Instance;

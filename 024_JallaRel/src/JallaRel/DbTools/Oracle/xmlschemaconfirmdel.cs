@@ -85,7 +85,7 @@ namespace JallaRel.DbTools.Oracle
 			this.rbRestrict.Size = new System.Drawing.Size(296, 16);
 			this.rbRestrict.TabIndex = 1;
 			this.rbRestrict.TabStop = true;
-			this.rbRestrict.Tag = DbObjects.Oracle.XmlSchemaDeleteMode.Restrict;
+			this.rbRestrict.Tag = DbObjects.Oracle.XmlSchemaDeleteMode.DELETE_RESTRICT;
 			this.rbRestrict.CheckedChanged += new System.EventHandler(this.rbXmlSchemaDeleteMode_CheckedChanged);
 			// 
 			// rbInvalidate
@@ -95,7 +95,7 @@ namespace JallaRel.DbTools.Oracle
 			this.rbInvalidate.Name = "rbInvalidate";
 			this.rbInvalidate.Size = new System.Drawing.Size(296, 16);
 			this.rbInvalidate.TabIndex = 2;
-			this.rbInvalidate.Tag = DbObjects.Oracle.XmlSchemaDeleteMode.Invalidate;
+			this.rbInvalidate.Tag = DbObjects.Oracle.XmlSchemaDeleteMode.DELETE_INVALIDATE;
 			this.rbInvalidate.CheckedChanged += new System.EventHandler(this.rbXmlSchemaDeleteMode_CheckedChanged);
 			// 
 			// rbCascade
@@ -105,7 +105,7 @@ namespace JallaRel.DbTools.Oracle
 			this.rbCascade.Name = "rbCascade";
 			this.rbCascade.Size = new System.Drawing.Size(296, 16);
 			this.rbCascade.TabIndex = 3;
-			this.rbCascade.Tag = DbObjects.Oracle.XmlSchemaDeleteMode.Cascade;
+			this.rbCascade.Tag = DbObjects.Oracle.XmlSchemaDeleteMode.DELETE_CASCADE;
 			this.rbCascade.CheckedChanged += new System.EventHandler(this.rbXmlSchemaDeleteMode_CheckedChanged);
 			// 
 			// rbCascadeForce
@@ -115,7 +115,7 @@ namespace JallaRel.DbTools.Oracle
 			this.rbCascadeForce.Name = "rbCascadeForce";
 			this.rbCascadeForce.Size = new System.Drawing.Size(296, 16);
 			this.rbCascadeForce.TabIndex = 4;
-			this.rbCascadeForce.Tag = DbObjects.Oracle.XmlSchemaDeleteMode.CascadeForce;
+			this.rbCascadeForce.Tag = DbObjects.Oracle.XmlSchemaDeleteMode.DELETE_CASCADE_FORCE;
 			this.rbCascadeForce.CheckedChanged += new System.EventHandler(this.rbXmlSchemaDeleteMode_CheckedChanged);
 			// 
 			// btOk
@@ -218,7 +218,7 @@ namespace JallaRel.DbTools.Oracle
 		/// Starts as Restrict to match rbRestrict being checked at design time; if the two
 		/// disagree, Mode would not reflect the visible choice until the user clicks.
 		/// </summary>
-		private XmlSchemaDeleteMode mode = XmlSchemaDeleteMode.Restrict;
+		private XmlSchemaDeleteMode mode = XmlSchemaDeleteMode.DELETE_RESTRICT;
 
 		/// <summary>
 		/// Read by the caller only after the dialog returns OK.
