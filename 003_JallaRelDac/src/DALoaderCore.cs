@@ -10,7 +10,11 @@ namespace JallaRel.Dac
 	/// <summary>The loader's fields (its methods stand in JallaRel.Dac.DALoader.cs and DALoader.cs).</summary>
 	public partial class TDALoader
 	{
-		public partial class LoaderMetaclass { public static LoaderMetaclass SharedMetaclass; }
+		public partial class LoaderMetaclass
+		{
+			public static LoaderMetaclass SharedMetaclass;
+			public virtual object __n44d8890f883820620ec58307(Component Owner) => CreateInstance(Owner);
+		}
 		protected internal TDAColumns FColumns;
 		protected internal TCustomDAConnection FConnection;
 		protected internal string FTableName = "";

@@ -15,7 +15,7 @@ namespace JallaRel.Dac
 	public partial class TCustomDAConnection { public class MetaClass : TCustomDAConnectionClass { } }
 	public partial class TCustomConnectDialog { public partial class MetaClass { } }
 	public partial class TDAScriptUtils { public class en : __na21253d601aa31a4612b438b { public static en Instance = new en(); public static en mu => Instance; } }
-	public partial class TDAScriptProcessor { public class el : __na21253d601aa31a4612b438b { public el() : base(typeof(TDAScriptProcessor)) { } } }
+	public partial class TDAScriptProcessor { public class el : __na21253d601aa31a4612b438b { public el() : base(typeof(TDAScriptProcessor)) { } public virtual object __n44d8890f883820620ec58307(TDAScript Owner) => Activator.CreateInstance(InstanceType(), Owner); } }
 	public partial class TDADumpUtils { public class eq : __na21253d601aa31a4612b438b { public static eq Instance = new eq(); } }
 	/// <summary>The class references TDBAccessUtils hands out (the VCL class of a component's dataset, SQL and dialog).</summary>
 	public class TCustomDADataSetClass : TCustomDADataSet.TCustomDADataSetClass { public static new TCustomDADataSetClass Instance = new TCustomDADataSetClass(); }

@@ -160,6 +160,7 @@ namespace JallaRel.Dac
 	{
 		public class MetaClass : __na21253d601aa31a4612b438b { public MetaClass() : base(typeof(TDATransaction)) { } public virtual object __n44d8890f883820620ec58307(Component Owner) => Activator.CreateInstance(InstanceType(), Owner); }
 		public class Factory : MetaClass { public static new Factory __nb235c1e93c71e7796b98d39c = new Factory(); public virtual object Create(Component Owner) => base.__n44d8890f883820620ec58307(Owner); public override object __n44d8890f883820620ec58307(Component Owner) => Create(Owner); }
+		public class __n5853cac9d178d42f860e3689 : MetaClass { public static new __n5853cac9d178d42f860e3689 __nb235c1e93c71e7796b98d39c = new __n5853cac9d178d42f860e3689(); }
 	}
 	public partial class TDBObject
 	{
@@ -229,6 +230,18 @@ namespace JallaRel.Dac
 	{
 		public class MetaClass : __na21253d601aa31a4612b438b { public MetaClass() : base(typeof(TDAStatements)) { } public virtual object __n44d8890f883820620ec58307(TCollectionItem.__n60825413b35711fca7359582 ItemClass, TDAScript Script) => Activator.CreateInstance(InstanceType(), ItemClass, Script); }
 		public class __nfc3cfed767ab2d542595f711 : MetaClass { public static new __nfc3cfed767ab2d542595f711 __nb235c1e93c71e7796b98d39c = new __nfc3cfed767ab2d542595f711(); }
+	}
+	public partial class TDAMetaData
+	{
+		public class __n27d151644ef9ceee81ff02ce : TDAMetaDataClass { public static new __n27d151644ef9ceee81ff02ce __nb235c1e93c71e7796b98d39c = new __n27d151644ef9ceee81ff02ce(); }
+	}
+	public partial class TDAScriptProcessor
+	{
+		public class __n76f899849937bfded546ffbd : el { public static new __n76f899849937bfded546ffbd __nb235c1e93c71e7796b98d39c = new __n76f899849937bfded546ffbd(); }
+	}
+	public partial class TDAStatement
+	{
+		public class __n4ff37469a4aeddc56025055c : dw { public static new __n4ff37469a4aeddc56025055c __nb235c1e93c71e7796b98d39c = new __n4ff37469a4aeddc56025055c(); }
 	}
 	public partial class TDataSetService
 	{

@@ -4,11 +4,36 @@ using Borland.Delphi;
 using Borland.Vcl;
 using JallaRel.Dac.Units;
 
+namespace JallaRel.Dac.Units
+{
+	public sealed partial class DBAccess
+	{
+		// The WHERE helpers as the client families call them, with their dialect's SELECT and WHERE lexem codes; the
+		// parser of the class given finds its own codes, so these are not needed here.
+		public static string _AddWhere(string SQL, string Condition, TParser.__n73a5d83052b67db37e7d5dc5 ParserClass, bool OmitComment, int SelectLexem, int WhereLexem) =>
+			_AddWhere(SQL, Condition, ParserClass, OmitComment);
+		public static string _SetWhere(string SQL, string Condition, TParser.__n73a5d83052b67db37e7d5dc5 ParserClass, bool OmitComment, int SelectLexem, int WhereLexem) =>
+			_SetWhere(SQL, Condition, ParserClass, OmitComment);
+	}
+}
+
 namespace JallaRel.Dac
 {
 	// The virtuals of the CRAccess, CRConnectionPool, MemData and DBAccess classes that the client families (IbDac,
 	// MyDAC, ODAC, SDAC) override, written from those overrides and from the 003 callers. Destroy is the Delphi
 	// destructor the families override: Free/Dispose runs it first, then the base's own clean-up.
+
+	/// <summary>Pointer to a record block header of a record store (MemData): two 16-bit counts, then the previous and the next block.</summary>
+	[TUnitName("JallaRel.Dac.MemData")]
+	public struct PBlockHeader
+	{
+		readonly IntPtr p;
+		PBlockHeader(IntPtr p) { this.p = p; }
+		public static explicit operator PBlockHeader(IntPtr v) => new PBlockHeader(v);
+		public static explicit operator IntPtr(PBlockHeader v) => v.p;
+		public PBlockHeader Prev { get => new PBlockHeader(System.Runtime.InteropServices.Marshal.ReadIntPtr(p, 4)); set => System.Runtime.InteropServices.Marshal.WriteIntPtr(p, 4, value.p); }
+		public PBlockHeader Next { get => new PBlockHeader(System.Runtime.InteropServices.Marshal.ReadIntPtr(p, 4 + IntPtr.Size)); set => System.Runtime.InteropServices.Marshal.WriteIntPtr(p, 4 + IntPtr.Size, value.p); }
+	}
 
 	public partial class TSharedObject { public virtual void Destroy() { } }
 	public abstract partial class TData { public virtual void Destroy() { } }

@@ -67,7 +67,8 @@ namespace JallaRel.Dac
 		/// <summary>The pool the connection came from (a TCRConnectionPool); none when it is not pooled.</summary>
 		public object Pool;
 		/// <summary>False once the connection was lost; a pool then drops it.</summary>
-		public bool IsValid = true;
+		public bool IsValid { get => FIsValid; set => FIsValid = value; }
+		protected internal bool FIsValid = true;
 		/// <summary>The component (the DA connection) that owns the connection.</summary>
 		public object Component;
 		public void set_OnError(TErrorProc Value) => FOnError = Value;

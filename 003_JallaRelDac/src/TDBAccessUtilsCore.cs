@@ -12,6 +12,57 @@ namespace JallaRel.Dac
 	public partial class TCRDataSource { protected internal bool FDesignCreate; }
 	public partial class TCustomDASQL { protected internal bool FLockScanParams; }
 
+	public abstract partial class TCRConnection
+	{
+		protected internal bool FAutoCommit = true, FDebug, FDisconnectedMode, Disposed_;
+		public bool AutoCommit { get => FAutoCommit; set => FAutoCommit = value; }
+		public bool Debug { get => FDebug; set => FDebug = value; }
+	}
+
+	public abstract partial class TCRCommand
+	{
+		protected internal bool FExecuting, FAutoCommit = true;
+		public string SQL { get => GetSQL(); set => SetSQL(value); }
+		public TParamDescs Params => FParams;
+		/// <summary>True while the statement runs.</summary>
+		public bool Executing() => FExecuting;
+		public virtual void ClearParams() { while (FParams.Count > 0) DeleteParam(FParams.Count - 1); }
+	}
+
+	public abstract partial class TCRRecordSet
+	{
+		/// <summary>Adds the attribute fields of an object field (the families with object types override it).</summary>
+		protected internal virtual void InitObjectFields(TObjectType ObjectType, TFieldDesc Parent) { }
+		/// <summary>Reads the next block of rows from the server; false when there are no more (the families fetch).</summary>
+		protected internal virtual bool InternalFetch() => false;
+	}
+
+	public partial class TCustomDAConnection
+	{
+		/// <summary>The connection's own transaction (the name the client families use).</summary>
+		protected internal TDATransaction FInternalTransaction { get => FInternalDefTransaction; set => FInternalDefTransaction = value; }
+	}
+
+	public partial class TDASQLGenerator
+	{
+		protected internal TDADataSetService FOwner => FDataSetService;
+	}
+
+	public partial class TDBAccessUtils
+	{
+		public class __n3be3c5c1dc3c5f452da7413a : TDBAccessUtilsClass { public static __n3be3c5c1dc3c5f452da7413a __nb235c1e93c71e7796b98d39c = new __n3be3c5c1dc3c5f452da7413a(); }
+	}
+
+	public partial class TPoolingOptions
+	{
+		public int MinPoolSize { get; set; }
+		public int MaxPoolSize { get; set; } = 100;
+		/// <summary>Milliseconds a pooled connection lives (0: no limit).</summary>
+		public int ConnectionLifetime { get; set; }
+		/// <summary>The pool checks its connections in the background.</summary>
+		public bool Validate { get; set; }
+	}
+
 	public partial class TCustomDAUpdateSQL
 	{
 		protected internal bool FDesignCreate;

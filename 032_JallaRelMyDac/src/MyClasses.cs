@@ -95,7 +95,7 @@ namespace JallaRel.MyDac
       } // constructor
       [return: 
         TAliasType (typeof(JallaRel.Dac.TCRTableInfo.__n70839da1c91b10f6441df297))]
-      protected internal override 
+      protected override 
         JallaRel.Dac.TCRTableInfo.__n70839da1c91b10f6441df297 GetTableInfoClass()
       {
         JallaRel.Dac.TCRTableInfo.__n70839da1c91b10f6441df297 result;

@@ -12,7 +12,7 @@ namespace JallaRel.MyDac
 [Borland.Delphi.TUnitNameAttribute("JallaRel.MyDac.MyConnectionPool")]
 public partial class TMyConnectionPoolManager : JallaRel.Dac.TCRConnectionPoolManager
 	{
-		protected internal override JallaRel.Dac.TCRConnectionPool CreateCRConnectionPool(JallaRel.Dac.TCRConnectionParameters ConnectionParameters)
+		protected override JallaRel.Dac.TCRConnectionPool CreateCRConnectionPool(JallaRel.Dac.TCRConnectionParameters ConnectionParameters)
 		{
 			JallaRel.Dac.TCRConnectionPool result;
 
@@ -99,7 +99,7 @@ public partial class TMyConnectionParameters : JallaRel.Dac.TCRConnectionParamet
 		/// Copies the MySQL fields first and then lets the base class copy the common ones; it
 		/// copies nothing extra for other types.
 		/// </summary>
-		protected internal override void AssignTo(System.MarshalByRefObject Dest)
+		protected override void AssignTo(System.MarshalByRefObject Dest)
 		{
 			if (Dest is JallaRel.MyDac.TMyConnectionParameters)
 			{

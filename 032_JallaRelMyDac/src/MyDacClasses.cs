@@ -20,14 +20,14 @@ public partial class TMyTableInfo : JallaRel.Dac.TCRTableInfo
 		/// <summary>
 		/// Returns the stored full name as is, which may be null if it was never set.
 		/// </summary>
-		protected internal override string GetTableNameFull()
+		protected override string GetTableNameFull()
 		{
 			string result = FTableNameFull;
 
 			return result;
 		}
 
-		protected internal override void SetTableNameFull(string Value)
+		protected override void SetTableNameFull(string Value)
 		{
 			FTableNameFull = Value;
 		}

@@ -18,7 +18,7 @@ namespace JallaRel.MyDac
         lj = new ch();
         RuntimeHelpers.RunClassConstructor(typeof(TCustomMySQLMonitor).TypeHandle);
       }
-      protected internal override 
+      protected override 
         JallaRel.Dac.TCustomDASQLMonitor GetMonitor()
       {
         JallaRel.Dac.TCustomDASQLMonitor result;

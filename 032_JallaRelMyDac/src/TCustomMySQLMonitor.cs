@@ -13,7 +13,7 @@ namespace JallaRel.MyDac
 	public partial class TCustomMySQLMonitor : TCustomDASQLMonitor
 	{
 		protected internal Component FComponent = null;
-		protected internal override void InternalSQLExecute(Component Component, [In] string SQL, TDAParams Params, [In] string Caption, TTracePoint ATracePoint, ref uint MessageID)
+		protected override void InternalSQLExecute(Component Component, [In] string SQL, TDAParams Params, [In] string Caption, TTracePoint ATracePoint, ref uint MessageID)
 		{
 		 // Native statement tracing applies only when the monitor is active and the tfMisc flag is
 		 // set.

@@ -24,7 +24,7 @@ namespace JallaRel.MyDac
         {
         }
 
-        protected internal override TCRConnection CreateNewConnector()
+        protected override TCRConnection CreateNewConnector()
         {
           // The pool must be created with TMyConnectionParameters. Any other type makes this null,
           // and the next line throws.

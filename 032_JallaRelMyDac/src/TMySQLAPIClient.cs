@@ -412,7 +412,7 @@ namespace JallaRel.MyDac
                 string message = string.Concat("MySQL client library couldn't be loaded. Please place ", GetLibraryName(), " file to system folder (included to PATH) or to the folder with executable unit of main program.");
                 Borland.Vcl.EOSError error = new Borland.Vcl.EOSError(message);
                 // The load error saved by LoadMySQLLib is passed on with the exception.
-                error.ErrorCode = FLastError;
+                error.ErrorCode = (int)FLastError;
                 throw error;
             }
             base.CheckMySQLLib();

@@ -29,5 +29,30 @@ namespace DelphiParts.Tests
             Assert.Equal("`a b`", lexems[1]);
             Assert.Equal("it\\'s", lexems[3]);
         }
+
+        static string Env(string name, string fallback) => System.Environment.GetEnvironmentVariable(name) is string v && v != "" ? v : fallback;
+
+        // The direct (managed) client: TLS handshake, login and a select read row by row, NULL told apart from text.
+        [Fact]
+        public void DirectClientSelectsOverTls()
+        {
+            var api = new TMySQLAPIDirect();
+            object my = api.mysql_init(null);
+            api.mysql_ssl_set(my, null, null, null, null, null);
+            Assert.NotNull(api.mysql_real_connect(my, Env("MYSQL_HOST", "127.0.0.1"), Env("MYSQL_USER", "test"),
+                Env("MYSQL_PASSWORD", "test"), Env("MYSQL_DATABASE", "test"), uint.Parse(Env("MYSQL_PORT", "3306")), null, 0));
+            try
+            {
+                string sql = "select concat('a', 'b') as x, null as y";
+                Assert.Equal(0, api.mysql_real_query(my, sql, (uint)sql.Length));
+                object result = api.mysql_use_result(my);
+                var row = (TMySqlBinds)api.mysql_fetch_row(result);
+                Assert.Equal("ab", System.Text.Encoding.ASCII.GetString(row.Buffer, row.Binds[0].Offset, row.Binds[0].Length));
+                Assert.True(row.Binds[1].IsNull);
+                Assert.Null(api.mysql_fetch_row(result));
+                api.mysql_free_result(result);
+            }
+            finally { api.mysql_close(my); }
+        }
     }
 }

@@ -21,7 +21,7 @@ namespace Hosts.Tests
         /// Every service of the service manager is a mock; the options give the data view its defaults
         /// (cached updates on, no paging, grid view).
         /// </summary>
-        static void StartServices()
+        internal static void StartServices()
         {
             ServiceManager.RemoveAllServices();
             foreach (PropertyInfo property in typeof(ServiceManager).GetProperties(BindingFlags.Public | BindingFlags.Static)
@@ -107,9 +107,9 @@ namespace Hosts.Tests
                 IHexEditor editor = view.Controls.OfType<IHexEditor>().Single();
 
                 Assert.False(editor.HexMode);
-                Assert.Equal("first text", ((Control)editor).Text);
+                Assert.Equal("first text", editor.Text);
 
-                ((Control)editor).Text = "edited text";
+                editor.Text = "edited text";
                 editor.Modified = true;
                 view.ApplyChanges();
 

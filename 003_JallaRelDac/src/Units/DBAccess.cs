@@ -147,7 +147,7 @@ namespace JallaRel.Dac.Units
 		/// condition is wrapped in brackets before the AND, so "a=1 OR b=2" plus "c=3" gives "(a=1
 		/// OR b=2) AND c=3" and the OR cannot swallow the new term.
 		/// </summary>
-		public static string _AddWhere([In] string SQL, string Condition, TParser.ParserClass2 ParserClass,
+		public static string _AddWhere([In] string SQL, string Condition, TParser.__n73a5d83052b67db37e7d5dc5 ParserClass,
 			bool OmitComment)
 		{
 			int LexemCode;
@@ -275,7 +275,7 @@ namespace JallaRel.Dac.Units
 		/// WHERE keyword as well. A non-empty one keeps the keyword and replaces only what follows
 		/// it.
 		/// </summary>
-		public static string _SetWhere([In] string SQL, string Condition, TParser.ParserClass2
+		public static string _SetWhere([In] string SQL, string Condition, TParser.__n73a5d83052b67db37e7d5dc5
 			ParserClass, bool OmitComment)
 		{
 			TParser Parser;
@@ -382,7 +382,7 @@ namespace JallaRel.Dac.Units
 		/// Returns the outermost WHERE condition, or "" when there is no SELECT lexem or no WHERE
 		/// at depth 0.
 		/// </summary>
-		public static string _GetWhere([In] string SQL, TParser.ParserClass2 ParserClass, bool
+		public static string _GetWhere([In] string SQL, TParser.__n73a5d83052b67db37e7d5dc5 ParserClass, bool
 			OmitComment)
 		{
 			TParser Parser;
@@ -460,7 +460,7 @@ namespace JallaRel.Dac.Units
 		/// Replaces the ORDER BY field list with Fields. An empty Fields removes the whole clause.
 		/// A null Fields counts as length 0.
 		/// </summary>
-		public static string _SetOrderBy([In] string SQL, string Fields, TParser.ParserClass2
+		public static string _SetOrderBy([In] string SQL, string Fields, TParser.__n73a5d83052b67db37e7d5dc5
 			ParserClass)
 		{
 			TParser Parser;
@@ -586,7 +586,7 @@ namespace JallaRel.Dac.Units
 		/// <summary>
 		/// Returns the field list of the first depth-0 ORDER BY, trimmed, or "" when there is none.
 		/// </summary>
-		public static string _GetOrderBy([In] string SQL, TParser.ParserClass2 ParserClass)
+		public static string _GetOrderBy([In] string SQL, TParser.__n73a5d83052b67db37e7d5dc5 ParserClass)
 		{
 			TParser Parser;
 			int LexemCode, BracketCount, OrderClausePosStart;

@@ -23,6 +23,23 @@ namespace JallaRel.Dac.Units
 		public static IntPtr GetAddrOfPinnedObject(IntPtr Handle) => GCHandle.FromIntPtr(Handle).AddrOfPinnedObject();
 
 		/// <summary>Copies Count bytes; the areas may overlap.</summary>
+		/// <summary>Decodes UTF-8 bytes of Source into UTF-16 bytes of Dest (at most DestLen bytes); stops at a zero byte when
+		/// ZeroTerminated. Returns the number of bytes written.</summary>
+		public static uint Utf8ToWs(byte[] Dest, uint DestIdx, uint DestLen, byte[] Source, uint SourceIdx, uint SourceLen, bool ZeroTerminated)
+		{
+			int n = (int)Math.Min(SourceLen, (uint)Math.Max(0, Source.Length - (int)SourceIdx));
+			if (ZeroTerminated) { int z = Array.IndexOf(Source, (byte)0, (int)SourceIdx, n); if (z >= 0) n = z - (int)SourceIdx; }
+			var w = System.Text.Encoding.Unicode.GetBytes(System.Text.Encoding.UTF8.GetString(Source, (int)SourceIdx, n));
+			int c = (int)Math.Min((uint)w.Length, Math.Min(DestLen, (uint)(Dest.Length - DestIdx)));
+			Array.Copy(w, 0, Dest, (int)DestIdx, c);
+			return (uint)c;
+		}
+		/// <summary>Writes Count characters of Source as ANSI bytes to Dest.</summary>
+		public static void CopyBufferAnsi(string Source, IntPtr Dest, uint Count)
+		{
+			var b = System.Text.Encoding.Default.GetBytes(Source ?? "");
+			System.Runtime.InteropServices.Marshal.Copy(b, 0, Dest, (int)Math.Min(Count, (uint)b.Length));
+		}
 		public static void CopyBuffer(IntPtr Source, IntPtr Dest, long Count)
 		{
 			if (Count <= 0) return;

@@ -48,6 +48,12 @@ namespace JallaRel.MyDac
 
   public enum TPrepStmtState { psUnknown, psPrepare }
 
+  /// <summary>The transaction isolation levels of the MySQL server.</summary>
+  public enum TMyIsolationLevel { ilReadCommitted, ilReadUnCommitted, ilRepeatableRead, ilIsolated }
+
+  /// <summary>Told the SQL text each time a command executes (the SQL monitor hooks in here).</summary>
+  public delegate void TExecuteProc(string SQL);
+
   public enum TMyProtocol { mpDefault, mpTCP, mpPipe, mpSSL }
 
   /// <summary>A column definition as the session reads it from a result set's column packets.</summary>

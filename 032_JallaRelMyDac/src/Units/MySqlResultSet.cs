@@ -249,7 +249,7 @@ namespace JallaRel.MyDac
 namespace JallaRel.MyDac.Units
 {
   /// <summary>Unit holder of the API layer's helpers: native handles travel as boxed pointers.</summary>
-  public sealed class MySqlApi
+  public sealed partial class MySqlApi
   {
     public static IntPtr ObjToIntPtr(object Obj) { return Obj == null ? IntPtr.Zero : (IntPtr)Obj; }
     public static object IntPtrToObj(IntPtr P) { return P == IntPtr.Zero ? null : (object)P; }

@@ -619,5 +619,16 @@ namespace JallaRel.DbTools
 		{
 			get { return ResourceManager.GetString("PrevPageCmdText"); }
 		}
+	
+
+		internal static string ErrorListCaption
+		{
+			get { return ResourceManager.GetString("ErrorListCaption"); }
+		}
+
+		internal static string ErrorNavigationFailed
+		{
+			get { return ResourceManager.GetString("ErrorNavigationFailed"); }
+		}
 	}
 }

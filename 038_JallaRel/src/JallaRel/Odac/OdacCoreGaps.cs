@@ -141,4 +141,98 @@ namespace JallaRel.Odac
     {
         public TKeyAndDataFields KeyAndDataFields;
     }
+
+    public partial class TOraSession
+    {
+        internal TOraTrace FTrace;
+    }
+
+    /// <summary>The fields of the queue component (TOraQueue.cs and its older copy use them; neither declares them).</summary>
+    public partial class TOraQueue
+    {
+        internal TOraSession FSession;
+        internal TOraSQL FSQL;
+        internal ushort FOracleVersion;
+        internal string FQueueName = "";
+        internal string FPayloadTypeName = "";
+        internal string FPayloadArrayTypeName = "";
+        internal TOraType FPayloadOraType;
+        internal TQueueMessageProperties FEnqueueMessageProperties;
+        internal TEnqueueOptions FEnqueueOptions;
+        internal TDequeueOptions FDequeueOptions;
+        internal bool FAsyncNotification;
+        internal TQueueMessageEvent FOnMessage;
+        internal bool FDesignCreate;
+        internal IntPtr FGCHandle;
+        internal IntPtr hOCISubscription;
+        internal IntPtr hWindow;
+    }
+
+    /// <summary>The fields of the queue-table component, which TOraQueueTable.cs uses but does not declare.</summary>
+    public partial class TOraQueueTable
+    {
+        internal TOraSession FSession;
+        internal TOraSQL FSQL;
+        internal ushort FOracleVersion;
+        internal string FQueueTableName = "";
+        internal string FPayloadTypeName = "";
+        internal string FStorageClause = "";
+        internal string FComment = "";
+        internal TQueueSortList FSortList;
+        internal TQueueCompatible FCompatible;
+        internal TQueueMessageGrouping FMessageGrouping;
+        internal bool FMultipleConsumers;
+        internal bool FSecure;
+        internal int FPrimaryInstance;
+        internal int FSecondaryInstance;
+        internal bool FDesignCreate;
+        protected internal bool Disposed_;
+    }
+}
+
+namespace JallaRel.Odac.Units
+{
+    using JallaRel.Dac.Units;
+
+    public delegate TClass TConnectDialogClassProc();
+
+    /// <summary>The Ora unit: the default session, the list of open sessions and the SQL text helpers the
+    /// datasets call, with the Oracle parser.</summary>
+    public sealed class Ora
+    {
+        public static TOraSession DefSession;
+        public static bool UseDefSession;
+        public static TSessionList Sessions = new TSessionList();
+        public static TConnectDialogClassProc DefConnectDialogClassProc;
+        public static bool ShowRefId;
+        public static bool OraQueryCompatibilityMode;
+        static int FSubscriptionPort;
+
+        public static int GetSubscriptionPort() => FSubscriptionPort;
+
+        public static void SetSubscriptionPort(int Value) => FSubscriptionPort = Value;
+
+        /// <summary>Closes every session that is open.</summary>
+        public static void DisconnectSessions()
+        {
+            TList List = Sessions.LockList();
+            try
+            {
+                for (int i = List.Count - 1; i >= 0; i--)
+                    ((TOraSession)List[i]).Disconnect();
+            }
+            finally
+            {
+                Sessions.UnlockList();
+            }
+        }
+
+        public static string AddWhere(string SQL, string Condition) => DBAccess._AddWhere(SQL, Condition, TOraParser.av.kv, false);
+
+        public static string DeleteWhere(string SQL) => DBAccess._SetWhere(SQL, "", TOraParser.av.kv, false);
+
+        public static string SetOrderBy(string SQL, string Fields) => DBAccess._SetOrderBy(SQL, Fields, TOraParser.av.kv);
+
+        public static string GetOrderBy(string SQL) => DBAccess._GetOrderBy(SQL, TOraParser.av.kv);
+    }
 }

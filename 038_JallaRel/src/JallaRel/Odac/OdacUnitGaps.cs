@@ -1,6 +1,6 @@
 // Members of the Oracle units that no file of this part declares: the element types of the trace
-// mode sets, the class-reference singletons the unit shells assign, the bodies of TOraParser and
-// EOraError. Written from their callers.
+// mode sets, the OCI records (OCINumber, OCIDate, the row ids, PCDA), the class-reference singletons
+// the unit shells assign, the bodies of TOraParser and EOraError. Written from their callers.
 using System;
 using Borland.Delphi;
 using Borland.Vcl;

@@ -10,6 +10,7 @@ using JallaRel.Dac;
 using JallaRel.Dac.Units;
 using JallaRel.Odac;
 using JallaRel.Odac.Units;
+using OCI = JallaRel.Odac.Units.OraCall;
 
 namespace JallaRel.Odac
 {

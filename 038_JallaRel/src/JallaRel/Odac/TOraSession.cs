@@ -10,7 +10,7 @@ using JallaRel.Odac.Units;
 
 namespace JallaRel.Odac {
 [TUnitNameAttribute("JallaRel.Odac.Ora")]
-public class TOraSession
+public partial class TOraSession
 	: TCustomDAConnection {
 
 	private const int prAutoCommit = 5;

@@ -129,6 +129,7 @@ namespace JallaRel.Odac.Units
         public static _OCIAttrSet1 OCIAttrSet1;
         public static _OCIAttrSet2 OCIAttrSet2;
         public static _OCIErrorGet OCIErrorGet;
+        public static _OCIAttrSet3 OCIAttrSet3;
         public static _OCIBindArrayOfStruct OCIBindArrayOfStruct;
         public static _OCIBindByPos OCIBindByPos;
         public static _OCIBreak OCIBreak;
