@@ -630,5 +630,16 @@ namespace JallaRel.DbTools
 		{
 			get { return ResourceManager.GetString("ErrorNavigationFailed"); }
 		}
+	
+
+		internal static string ExportProgressPage_Status
+		{
+			get { return ResourceManager.GetString("ExportProgressPage_Status"); }
+		}
+
+		internal static string ExportProgressPage_StatusText
+		{
+			get { return ResourceManager.GetString("ExportProgressPage_StatusText"); }
+		}
 	}
 }
