@@ -96,9 +96,9 @@ namespace JallaRel.MyDac
       [return: 
         TAliasType (typeof(JallaRel.Dac.TCRTableInfo.__n70839da1c91b10f6441df297))]
       protected override 
-        JallaRel.Dac.TCRTableInfo.__n70839da1c91b10f6441df297 GetTableInfoClass()
+        JallaRel.Dac.TCRTableInfo.TCRTableInfoClass GetTableInfoClass()
       {
-        JallaRel.Dac.TCRTableInfo.__n70839da1c91b10f6441df297 result;
+        JallaRel.Dac.TCRTableInfo.TCRTableInfoClass result;
         // Makes recordsets build MySQL table info objects, so backtick quoting and MySQL naming
         // rules apply to their table names.
         result = TMyTableInfo.bx.lb;

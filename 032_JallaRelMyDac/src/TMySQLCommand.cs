@@ -45,6 +45,7 @@ namespace JallaRel.MyDac
     protected internal Object FSQLResult;
     protected internal TCriticalSection FBreakExecCS;
     protected internal Boolean FWaitForBreak;
+    protected internal Boolean Disposed_;
     
     protected internal virtual void Check(Object Status)
     {
@@ -107,7 +108,7 @@ namespace JallaRel.MyDac
 
       set
       {
-        base.Params = value;
+        FParams = value;
       }
     }
 
@@ -152,7 +153,7 @@ namespace JallaRel.MyDac
         Check(Fstmt);
         try
         {
-          if (FConnection.FMySQLAPI.ClientStructVer == TMySQLStructVer.v40 || FConnection.IsClient41)
+          if (FConnection.FMySQLAPI.ClientStructVer == TClientStructVer.cv4 || FConnection.IsClient41)
           {
             Check(FConnection.FMySQLAPI.mysql_options(FConnection.FMySQL, TMySqlOption.MYSQL_OPT_READ_TIMEOUT, ref FCommandTimeout));
             Check(FConnection.FMySQLAPI.mysql_options(FConnection.FMySQL, TMySqlOption.MYSQL_OPT_WRITE_TIMEOUT, ref FCommandTimeout));

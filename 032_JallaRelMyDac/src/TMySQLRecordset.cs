@@ -262,7 +262,7 @@ namespace JallaRel.MyDac
       FCommand.FConnection.Check(Component);
     }
 
-    protected internal override void CreateCommand()
+    protected override void CreateCommand()
     {
       TMySQLCommand C = new TMySQLCommand();
       // The command must return a result set for this recordset.
@@ -270,13 +270,13 @@ namespace JallaRel.MyDac
       SetCommand(C);
     }
 
-    protected internal override void SetCommand(TCRCommand Value)
+    protected override void SetCommand(TCRCommand Value)
     {
       base.SetCommand(Value);
       FCommand = (Value as TMySQLCommand);
     }
 
-    protected internal override void InternalPrepare()
+    protected override void InternalPrepare()
     {
       // A second connection is taken only when rows are fetched on demand and creating one is
       // allowed.
@@ -293,9 +293,9 @@ namespace JallaRel.MyDac
         // command types.
         uint n = FCommand.FConnection.MySQLAPI.mysql_stmt_field_count(FCommand.Fstmt);
         if (n > 0)
-          CommandType = TCommandType.ctRecordSet;
+          CommandType = TCommandType.ctCursor;
         else
-          CommandType = TCommandType.ctUpdate;
+          CommandType = TCommandType.ctStatement;
 
         FCommand.FSQLResult = FCommand.FConnection.FMySQLAPI.mysql_stmt_result_metadata(FCommand.Fstmt);
       }
@@ -309,7 +309,7 @@ namespace JallaRel.MyDac
       return;
     }
 
-    protected internal override void InternalUnPrepare()
+    protected override void InternalUnPrepare()
     {
       try
       {
@@ -331,7 +331,7 @@ namespace JallaRel.MyDac
       }
     }
 
-    protected internal override void InternalOpen()
+    protected override void InternalOpen()
     {
       try
       {
@@ -346,7 +346,7 @@ namespace JallaRel.MyDac
       return;
     }
 
-    protected internal override void InternalClose()
+    protected override void InternalClose()
     {
       if (FFetchAll)
       {
@@ -463,7 +463,7 @@ namespace JallaRel.MyDac
         FFetchBnd = new MYSQL_BIND[0];
         if (Prepared)
         {
-          if (CommandType == TCommandType.ctRecordSet)
+          if (CommandType == TCommandType.ctCursor)
           {
             // A prepared statement must be read to the end (no data or data truncated) before the
             // statement can be reused. Multi-result handling does not apply to it.
@@ -664,7 +664,7 @@ namespace JallaRel.MyDac
       while (!(FOpenNextState != TMyOpenNextState.osMoreResults));
     }
 
-    protected internal override void InternalInitFields()
+    protected override void InternalInitFields()
     {
       ThisFrame result = new ThisFrame();
       result.Parser = new TMyParser(FCommand.SQL);
@@ -739,7 +739,7 @@ namespace JallaRel.MyDac
             }
 
             break;
-          case TCommandType.ctRecordSet:
+          case TCommandType.ctCursor:
             CreateFieldDescs(ref result, this);
             if (FConnectionSwap != null)
             {
@@ -760,7 +760,7 @@ namespace JallaRel.MyDac
       return;
     }
 
-    protected internal override ushort GetIndicatorSize()
+    protected override ushort GetIndicatorSize()
     {
       // The indicator area holds one null byte per field after DataSize. Example: field 3's flag
       // is at DataSize + 2.
@@ -831,7 +831,7 @@ namespace JallaRel.MyDac
       return;
     }
 
-    protected internal override bool Fetch(bool FetchBack = false)
+    protected override bool Fetch(bool FetchBack = false)
     {
       ThisRec result = new ThisRec();
       result.FetchBack = FetchBack;
@@ -970,9 +970,9 @@ namespace JallaRel.MyDac
 
 
     [return: TAliasTypeAttribute(typeof(TFieldDesc.TclassRef))]
-    public override TFieldDesc.TclassRef GetFieldDescType()
+    public override TFieldDesc.bb GetFieldDescType()
     {
-      TFieldDesc.TclassRef Result = TMySQLFieldDesc.TclassRef.Instance;
+      TFieldDesc.bb Result = TMySQLFieldDesc.bz.lc;
       return Result;
     }
 
@@ -1011,7 +1011,7 @@ namespace JallaRel.MyDac
         // Any open result makes this a recordset, even after a multi-statement execution.
         if (FCommand.FSQLResult != null)
         {
-          CommandType = TCommandType.ctRecordSet;
+          CommandType = TCommandType.ctCursor;
           return;
         }
 
@@ -1019,14 +1019,14 @@ namespace JallaRel.MyDac
         // rows.
         if (!FCommand.FOpenNext)
         {
-          CommandType = TCommandType.ctUpdate;
+          CommandType = TCommandType.ctStatement;
           FreeResult(true, true);
           if (FSQLResultNext != null)
           {
             FCommand.FSQLResult = FSQLResultNext;
             FCommand.FRowsAffected = FRowsAffectedNext;
             FSQLResultNext = null;
-            CommandType = TCommandType.ctRecordSet;
+            CommandType = TCommandType.ctCursor;
           }
         }
 
@@ -1034,7 +1034,7 @@ namespace JallaRel.MyDac
       finally
       {
         // The cursor is reset for anything that did not end up as a recordset.
-        if (CommandType != TCommandType.ctRecordSet)
+        if (CommandType != TCommandType.ctCursor)
           FCommand.SetCursorState(TCursorState.csInactive);
 
       }

@@ -263,7 +263,10 @@ namespace DevExpress.XtraGrid.Columns
         protected override void OnRemoveComplete(int index, object value) { view?.ColumnsChanged(); }
         protected override void OnClearComplete() { view?.ColumnsChanged(); }
     }
+}
 
+namespace DevExpress.XtraGrid
+{
     /// <summary>What the grid does with an in-place editor's error: shows it to the user.</summary>
     public class GridEditorHelper
     {

@@ -54,5 +54,41 @@ namespace DelphiParts.Tests
             }
             finally { api.mysql_close(my); }
         }
+
+        // The session the components drive: a TMySQLConnection logs in over TLS, a TMySQLCommand writes its
+        // parameter into the SQL text (quote escaped), and the rows a statement touched come back.
+        [Fact]
+        public void ConnectionRunsCommandWithParameter()
+        {
+            var conn = new TMySQLConnection();
+            conn.SetProp(1010, new TMySQLAPIDirect());
+            conn.SetProp(1011, (int)TMyProtocol.mpSSL);
+            conn.SetProp(1000, Env("MYSQL_DATABASE", "test"));
+            conn.SetProp(1002, int.Parse(Env("MYSQL_PORT", "3306")));
+            conn.SetServer(Env("MYSQL_HOST", "127.0.0.1"));
+            conn.SetUsername(Env("MYSQL_USER", "test"));
+            conn.SetPassword(Env("MYSQL_PASSWORD", "test"));
+            conn.Connect("");
+            try
+            {
+                Assert.True(conn.IsServer41);
+                var cmd = new TMySQLCommand();
+                cmd.SetConnection(conn);
+                cmd.SetSQL("create temporary table mydac_t (s varchar(20))");
+                cmd.Execute();
+                var p = cmd.AddParam();
+                p.SetDataType(JallaRel.Dac.Units.MemData.dtString);
+                p.SetValue("it's");
+                foreach (string sql in new[] { "insert into mydac_t values (?)", "delete from mydac_t where s = ?" })
+                {
+                    cmd.SetSQL(sql);
+                    cmd.Execute();
+                    object rows = null;
+                    Assert.True(cmd.GetProp(13, ref rows));
+                    Assert.Equal(1, rows);
+                }
+            }
+            finally { conn.Disconnect(); }
+        }
     }
 }

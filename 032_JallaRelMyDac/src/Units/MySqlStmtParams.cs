@@ -6,7 +6,7 @@ using JallaRel.Dac;
 
 namespace JallaRel.MyDac.Units
 {
-  public sealed class MyClasses { }
+  public sealed partial class MyClasses { }
 }
 
 namespace JallaRel.MyDac
