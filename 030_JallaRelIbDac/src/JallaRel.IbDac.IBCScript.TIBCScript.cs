@@ -29,7 +29,7 @@ namespace JallaRel.IbDac
 			/// <summary>
 			/// Creates a script owned by the given component.
 			/// </summary>
-			public override object Create(System.ComponentModel.Component Owner) {
+			public override object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner) {
 				var result = new TIBCScript(Owner);
 				return result;
 			}

@@ -28,17 +28,17 @@ namespace JallaRel.MyDac
 		protected internal int FThreadId;
 		protected internal abstract string GetClientVersion();
 
-		protected internal override TCRConnectionClass GetIConnectionClass()
+		protected override TCRConnectionClass GetIConnectionClass()
 		{
 			return TMySQLConnection.MetaClass.Instance;
 		}
 
-		protected internal override TCRCommandClass GetICommandClass()
+		protected override TCRCommandClass GetICommandClass()
 		{
 			return TMySQLCommand.MetaClass.Instance;
 		}
 
-		protected internal override TCRRecordSetClass GetIRecordSetClass()
+		protected override TCRRecordSetClass GetIRecordSetClass()
 		{
 			return TMySQLRecordset.MetaClass.Instance;
 		}
@@ -47,7 +47,7 @@ namespace JallaRel.MyDac
 		/// Creates the inner connection only once and hands it the get/return callbacks so it can
 		/// take further connections from this component and give them back the same way.
 		/// </summary>
-		protected internal override void CreateIConnection()
+		protected override void CreateIConnection()
 		{
 			if (FIConnection == null)
 			{
@@ -58,7 +58,7 @@ namespace JallaRel.MyDac
 			}
 		}
 
-		protected internal override void SetIConnection(TCRConnection Value)
+		protected override void SetIConnection(TCRConnection Value)
 		{
 			base.SetIConnection(Value);
 			// The base keeps its own reference; this field is reassigned so the typed accessor
@@ -161,12 +161,12 @@ namespace JallaRel.MyDac
 				CRConnection.Free();
 		}
 
-		protected internal override TSQLMonitorClass SQLMonitorClass()
+		protected override TSQLMonitorClass SQLMonitorClass()
 		{
 			return TCustomMySQLMonitor.MetaClass.Instance;
 		}
 
-		protected internal override TConnectDialogClass ConnectDialogClass()
+		protected override TConnectDialogClass ConnectDialogClass()
 		{
 			// Returns null when no default dialog class has been registered.
 			if (MyAccess.DefConnectDialogClassProc != null)
@@ -209,12 +209,12 @@ namespace JallaRel.MyDac
 			}
 		}
 
-		protected internal override bool NeedPrompt()
+		protected override bool NeedPrompt()
 		{
 			return LoginPrompt;
 		}
 
-		protected internal override bool IsFatalError(EDAError E)
+		protected override bool IsFatalError(EDAError E)
 		{
 			// MySQL client codes 2003 (cannot connect), 2013 (lost during query), 2006 (server
 			// gone away) and server code 1053 (shutdown) mean the link is unusable. Every other
@@ -229,7 +229,7 @@ namespace JallaRel.MyDac
 				return base.IsFatalError(E);
 		}
 
-		protected internal override bool IsKeyViolation(EDAError E)
+		protected override bool IsKeyViolation(EDAError E)
 		{
 			// 1062 is MySQL's duplicate-entry error.
 			if (E is EMyError)
@@ -251,7 +251,7 @@ namespace JallaRel.MyDac
 			}
 		}
 
-		protected internal override void DoConnect()
+		protected override void DoConnect()
 		{
 			if (Windows.GlobalFindAtom("6F6E8410-3681-42AA-B6C1-1FF9606C385D") == 0)
 				throw new Exception("MyDAC trial version requires Delphi IDE");
@@ -260,7 +260,7 @@ namespace JallaRel.MyDac
 			base.DoConnect();
 		}
 
-		protected internal override bool CommitOnDisconnect()
+		protected override bool CommitOnDisconnect()
 		{
 			bool Result = false;
 			return Result;
@@ -306,7 +306,7 @@ namespace JallaRel.MyDac
 			return Result;
 		}
 
-		protected internal override void AssignTo(MarshalByRefObject Dest)
+		protected override void AssignTo(MarshalByRefObject Dest)
 		{
 			base.AssignTo(Dest);
 			if (Dest is TCustomMyConnection)
@@ -329,7 +329,7 @@ namespace JallaRel.MyDac
 				Db.DatabaseError(MyConsts.SPrepareNotSupportedS, (Component)null);
 		}
 
-		protected internal override bool IsCaseSensitive()
+		protected override bool IsCaseSensitive()
 		{
 			bool Result = false;
 			return Result;

@@ -25,7 +25,7 @@ public abstract partial class TCustomMyConnectionOptions : JallaRel.Dac.TDAConne
 		/// <summary>
 		/// NumericType is not copied here, so the destination keeps its own value.
 		/// </summary>
-		protected internal override void AssignTo(System.MarshalByRefObject Dest)
+		protected override void AssignTo(System.MarshalByRefObject Dest)
 		{
 			base.AssignTo(Dest);
 			if (Dest is JallaRel.MyDac.TCustomMyConnectionOptions)

@@ -19,7 +19,7 @@ namespace JallaRel.MyDac
 
 		internal TCustomMyConnection GetConnection() { TCustomMyConnection Result = base.Connection as TCustomMyConnection; return Result; }
 		internal void SetConnection(TCustomMyConnection Value) { base.Connection = (TCustomDAConnection)Value; }
-		protected internal override void CreateICommand()
+		protected override void CreateICommand()
 		{
 		 base.CreateICommand();
 		 if (FICommand == null)
@@ -27,7 +27,7 @@ namespace JallaRel.MyDac
 		   SetICommand(new TMySQLCommand());
 		 }
 		}
-		protected internal override void SetICommand(TCRCommand Value)
+		protected override void SetICommand(TCRCommand Value)
 		{
 		 FICommand = Value as TMySQLCommand;
 		 if (FICommand != null)
@@ -39,14 +39,14 @@ namespace JallaRel.MyDac
 		 }
 		 base.SetICommand(Value);
 		}
-		protected internal override void InternalExecute(int Iters)
+		protected override void InternalExecute(int Iters)
 		{
 		 base.InternalExecute(Iters);
 		 // The cursor is marked inactive because a plain command keeps no open result set after
 		 // execution.
 		 FICommand.SetCursorState(TCursorState.csInactive);
 		}
-		protected internal override void AssignTo(MarshalByRefObject Dest)
+		protected override void AssignTo(MarshalByRefObject Dest)
 		{
 		 base.AssignTo(Dest);
 		 if (Dest is TMyCommand)
@@ -54,7 +54,7 @@ namespace JallaRel.MyDac
 		   (Dest as TMyCommand).set_AfterExecute(get_AfterExecute());
 		 }
 		}
-		protected internal override string ParseSQL([In] string SQL, TDAParams Params, [DefaultParameterValue("")] string RenamePrefix)
+		protected override string ParseSQL([In] string SQL, TDAParams Params, [DefaultParameterValue("")] string RenamePrefix)
 		{
 			string Result;
 		 // Without a colon there can be no named parameter, so the text is passed through unparsed
@@ -65,7 +65,7 @@ namespace JallaRel.MyDac
 		   Result = base.ParseSQL(SQL, Params, RenamePrefix);
 		 return Result;
 		}
-		protected internal override void ParseSQLParam(StringBuilder ParsedSQL, TParser Parser, TDAParams Params, [In] char LeftQuote, [In] char RightQuote, string RenamePrefix)
+		protected override void ParseSQLParam(StringBuilder ParsedSQL, TParser Parser, TDAParams Params, [In] char LeftQuote, [In] char RightQuote, string RenamePrefix)
 		{
 			int
 			 StartPos = 0, OldCount = 0;
@@ -88,12 +88,12 @@ namespace JallaRel.MyDac
 		   }
 		 }
 		}
-		protected internal override TParser CreateParser([In] string Text)
+		protected override TParser CreateParser([In] string Text)
 		{
 			TParser Result = new TMyParser(Text);
 		 return Result;
 		}
-		protected internal override void AssembleSQL()
+		protected override void AssembleSQL()
 		{
 			const int csDesigningFlag = 16;
 			// Parameter checking is forced on while designing, so the parameter list stays filled
@@ -120,7 +120,7 @@ namespace JallaRel.MyDac
 		   FICommand.SetSQL(FNativeSQL);
 		 }
 		}
-		protected internal override void ReadParams()
+		protected override void ReadParams()
 		{
 			object
 			 Value = null;
@@ -140,7 +140,7 @@ namespace JallaRel.MyDac
 		     FICommand.SetProp((int)(MySQLCommandProp.pnCommandTimeout), FCommandTimeout);
 		 }
 		}
-		protected internal override void DoAfterExecute(bool Result)
+		protected override void DoAfterExecute(bool Result)
 		{
 		 object
 		   InsertID = null;
