@@ -155,3 +155,34 @@ namespace JallaRel.Dac
 		}
 	}
 }
+
+namespace JallaRel.Dac
+{
+	// Members of the transaction and connection components that the client families' transactions use (ODAC's
+	// TOraTransaction, TOraSession), written from their calls.
+	public partial class TDATransaction
+	{
+		protected internal bool FReadOnly;
+		/// <summary>The transaction only reads (the families start theirs read-only on the server).</summary>
+		public bool ReadOnly { get => FReadOnly; set { CheckInactive(); FReadOnly = value; } }
+		/// <summary>Settings that shape a transaction change only while none runs.</summary>
+		protected internal void CheckInactive()
+		{
+			if (Active) throw new EDAError(0, Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(Units.DAConsts), Units.DAConsts.SInTransaction));
+		}
+		protected internal virtual void DoAddConnection(TCustomDAConnection Connection) => InternalAddConnection(Connection);
+		protected internal virtual void DoRemoveConnection(TCustomDAConnection Connection) => InternalRemoveConnection(Connection);
+		protected internal virtual void DoClearConnections()
+		{
+			while (FConnections.Count > 0) DoRemoveConnection((TCustomDAConnection)FConnections[FConnections.Count - 1]);
+		}
+		/// <summary>Forgets a prepared (two-phase) state that ended on the server; the families that prepare override it.</summary>
+		protected internal virtual void UnPrepareTransaction() { }
+	}
+
+	public partial class TCustomDAConnection
+	{
+		/// <summary>The datasets that use the connection.</summary>
+		public TDataSet[] DataSets => FDataSets.ToArray();
+	}
+}

@@ -61,6 +61,53 @@ namespace JallaRel.DbTools
 		internal static string XmlSchemaEditor_LoadFrom { get { return GetString("XmlSchemaEditor_LoadFrom"); } }
 		internal static string XmlTableEditor_FieldNotSelected { get { return GetString("XmlTableEditor_FieldNotSelected"); } }
 		internal static string XsdFilter { get { return GetString("XsdFilter"); } }
+		// The texts the Oracle package's explorer nodes (024) read.
+		internal static string BodyText { get { return GetString("BodyText"); } }
+		internal static string CompileDependencies { get { return GetString("CompileDependencies"); } }
+		internal static string CompileDependents { get { return GetString("CompileDependents"); } }
+		internal static string ConfirmDropCluster { get { return GetString("ConfirmDropCluster"); } }
+		internal static string ConfirmDropDbLink { get { return GetString("ConfirmDropDbLink"); } }
+		internal static string ConfirmDropMaterializedView { get { return GetString("ConfirmDropMaterializedView"); } }
+		internal static string ConfirmDropMaterializedViewLog { get { return GetString("ConfirmDropMaterializedViewLog"); } }
+		internal static string ConfirmDropPackage { get { return GetString("ConfirmDropPackage"); } }
+		internal static string ConfirmDropPackageBody { get { return GetString("ConfirmDropPackageBody"); } }
+		internal static string ConfirmDropSynonym { get { return GetString("ConfirmDropSynonym"); } }
+		internal static string ConfirmDropType { get { return GetString("ConfirmDropType"); } }
+		internal static string ConfirmDropTypeBody { get { return GetString("ConfirmDropTypeBody"); } }
+		internal static string CreatePackageBody { get { return GetString("CreatePackageBody"); } }
+		internal static string DbLinkDropped { get { return GetString("DbLinkDropped"); } }
+		internal static string DisableItem { get { return GetString("DisableItem"); } }
+		internal static string EditCluster { get { return GetString("EditCluster"); } }
+		internal static string EditPackage { get { return GetString("EditPackage"); } }
+		internal static string EnableItem { get { return GetString("EnableItem"); } }
+		internal static string MaterializedViewEdit { get { return GetString("MaterializedViewEdit"); } }
+		internal static string MaterializedViewLogDropped { get { return GetString("MaterializedViewLogDropped"); } }
+		internal static string MaterializedViewLogEdit { get { return GetString("MaterializedViewLogEdit"); } }
+		internal static string NewCheckConstraintCmdText { get { return GetString("NewCheckConstraintCmdText"); } }
+		internal static string NewTrigger { get { return GetString("NewTrigger"); } }
+		internal static string NewUniqueKeyCmdText { get { return GetString("NewUniqueKeyCmdText"); } }
+		internal static string OpenPackageBody { get { return GetString("OpenPackageBody"); } }
+		internal static string OpenTypeBody { get { return GetString("OpenTypeBody"); } }
+		internal static string OracleClusterEditor_ClusterDropped { get { return GetString("OracleClusterEditor_ClusterDropped"); } }
+		internal static string OracleCollectionType_EditType { get { return GetString("OracleCollectionType_EditType"); } }
+		internal static string OracleDbLink_Edit { get { return GetString("OracleDbLink_Edit"); } }
+		internal static string OracleDbLink_IsNotValidObject { get { return GetString("OracleDbLink_IsNotValidObject"); } }
+		internal static string OracleDbLink_ValidObject { get { return GetString("OracleDbLink_ValidObject"); } }
+		internal static string OracleDbLink_Validate { get { return GetString("OracleDbLink_Validate"); } }
+		internal static string OracleMaterializedViewEditor_MaterializedViewDropped { get { return GetString("OracleMaterializedViewEditor_MaterializedViewDropped"); } }
+		internal static string OracleMaterializedView_ConsiderFresh { get { return GetString("OracleMaterializedView_ConsiderFresh"); } }
+		internal static string OracleObject_CompileDebugMenu { get { return GetString("OracleObject_CompileDebugMenu"); } }
+		internal static string OracleSynonymEditor_SynonymDropped { get { return GetString("OracleSynonymEditor_SynonymDropped"); } }
+		internal static string OracleSynonym_Edit { get { return GetString("OracleSynonym_Edit"); } }
+		internal static string OracleTypeEditor_TypeDropped { get { return GetString("OracleTypeEditor_TypeDropped"); } }
+		internal static string PackageBodyDropped { get { return GetString("PackageBodyDropped"); } }
+		internal static string PackageDropped { get { return GetString("PackageDropped"); } }
+		internal static string ProcedureOpenDeclaration { get { return GetString("ProcedureOpenDeclaration"); } }
+		internal static string ProcedureOpenDefinition { get { return GetString("ProcedureOpenDefinition"); } }
+		internal static string ProfileDropped { get { return GetString("ProfileDropped"); } }
+		internal static string RoleDropped { get { return GetString("RoleDropped"); } }
+		internal static string XmlSchemaDropped { get { return GetString("XmlSchemaDropped"); } }
+		internal static string ViewXmlSchema { get { return GetString("ViewXmlSchema"); } }
 	}
 
 	internal static class EditorMessages

@@ -1,2 +1,3 @@
-// The host tests drive the data view, which is internal.
+// The host tests drive the data view, which is internal; so do the shell's data-view commands (054).
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Hosts.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("054_SytaTor")]

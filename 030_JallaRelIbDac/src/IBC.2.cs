@@ -24,7 +24,7 @@ namespace JallaRel.IbDac
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TCustomIBCDataSet).TypeHandle;
-				FClassParent = JallaRel.Dac.TCustomDADataSet.TCustomDADataSetClass.__nb235c1e93c71e7796b98d39c;
+				FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TCustomDADataSet));
 			}
 			/// <summary>
 			/// ep is assigned before TCustomIBCDataSet's type initializer is forced, so code run by
@@ -118,7 +118,7 @@ namespace JallaRel.IbDac
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TIBCConnectionOptions).TypeHandle;
-				FClassParent = JallaRel.Dac.TDAConnectionOptions.MetaClass.__nb235c1e93c71e7796b98d39c;
+				FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TDAConnectionOptions));
 			}
 			static Meta()
 			{
@@ -319,7 +319,7 @@ namespace JallaRel.IbDac
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TIBCDataSetOptions).TypeHandle;
-				FClassParent = JallaRel.Dac.TDADataSetOptions.MetaClass.__nb235c1e93c71e7796b98d39c;
+				FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TDADataSetOptions));
 			}
 			static Meta()
 			{

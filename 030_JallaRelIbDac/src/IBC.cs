@@ -355,7 +355,7 @@ namespace JallaRel.IbDac
 
     public new bool stored_FieldsOrigin() 
     {
-      bool Result = base.stored_FieldsOrigin();
+      bool Result = FieldsOrigin;
       return Result;
     }
 

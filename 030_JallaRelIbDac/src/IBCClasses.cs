@@ -96,7 +96,7 @@ namespace JallaRel.IbDac
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TGDSRecordSet).TypeHandle;
-				FClassParent = JallaRel.Dac.TCRRecordSet.TCRRecordSetClass.__nb235c1e93c71e7796b98d39c;
+				FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TCRRecordSet));
 			}
 			static Meta()
 			{
@@ -130,7 +130,7 @@ namespace JallaRel.IbDac
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TIBCTableInfo).TypeHandle;
-				FClassParent = JallaRel.Dac.TCRTableInfo.TCRTableInfoClass.__nb235c1e93c71e7796b98d39c;
+				FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TCRTableInfo));
 			}
 			static Meta()
 			{
@@ -285,7 +285,7 @@ namespace JallaRel.IbDac
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TGDSCommand).TypeHandle;
-				FClassParent = JallaRel.Dac.TCRCommand.__ne24cc889a3b1db99dd7c14a1.__nb235c1e93c71e7796b98d39c;
+				FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TCRCommand));
 			}
 			static Meta()
 			{
@@ -310,7 +310,7 @@ namespace JallaRel.IbDac
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TIBCParamDesc).TypeHandle;
-				FClassParent = JallaRel.Dac.TParamDesc.TParamDescClass.__nb235c1e93c71e7796b98d39c;
+				FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TParamDesc));
 			}
 			static Meta()
 			{

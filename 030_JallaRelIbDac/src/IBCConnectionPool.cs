@@ -52,7 +52,7 @@ namespace JallaRel.IbDac
 			public Meta()
 			{
 				FInstanceTypeHandle = typeof(TIBCLocalConnectionPool).TypeHandle;
-				FClassParent = JallaRel.Dac.TCRLocalConnectionPool.TCRLocalConnectionPoolClass.__nb235c1e93c71e7796b98d39c;
+				FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TCRLocalConnectionPool));
 			}
 			static Meta()
 			{

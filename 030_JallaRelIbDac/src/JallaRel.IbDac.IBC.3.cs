@@ -9,7 +9,7 @@ namespace JallaRel.IbDac
     {
         [CLSCompliant(false)]
         [global::System.Runtime.InteropServices.ComVisible(false)]
-        public partial class MetaTCustomIBCDataSet : JallaRel.Dac.TCustomDADataSet.TCustomDADataSetClass
+        public partial class MetaTCustomIBCDataSet : JallaRel.Dac.TCustomDADataSet.MetaTCustomDADataSet
         {
             /// <summary>
             /// Binds this class-reference object to TCustomIBCDataSet and chains it to the
@@ -18,7 +18,7 @@ namespace JallaRel.IbDac
             public MetaTCustomIBCDataSet() 
             {
                 FInstanceTypeHandle = typeof(TCustomIBCDataSet).TypeHandle;
-                FClassParent = JallaRel.Dac.TCustomDADataSet.TCustomDADataSetClass.__nb235c1e93c71e7796b98d39c;
+                FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TCustomDADataSet));
             }
 
             /// <summary>

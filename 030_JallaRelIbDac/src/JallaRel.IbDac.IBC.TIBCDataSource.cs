@@ -16,7 +16,7 @@ namespace JallaRel.IbDac
 			{
 				// The data source registers under the shared data source metaclass.
 				FInstanceTypeHandle = typeof(TIBCDataSource).TypeHandle;
-				FClassParent = TCRDataSource.TCRDataSourceClass.fContainer;
+				FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(TCRDataSource));
 			}
 			static _Class()
 			{

@@ -17,7 +17,7 @@ namespace JallaRel.IbDac
 			{
 				FInstanceTypeHandle = typeof(TIBCSQLGenerator).TypeHandle;
 				// The SQL generator's parent is the generic generator metaclass.
-				FClassParent = TDASQLGenerator.TDASQLGeneratorClass.fContainer;
+				FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(TDASQLGenerator));
 			}
 			static _Class()
 			{

@@ -22,7 +22,7 @@ namespace JallaRel.IbDac
 				FInstanceTypeHandle = typeof(TIBCUpdateSQL).TypeHandle;
 				// The parent must be the base metaclass singleton so class-parent walks go through
 				// the update SQL base chain.
-				FClassParent = TCustomDAUpdateSQL._Class.fContainer;
+				FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(TCustomDAUpdateSQL));
 			}
 			static _Class()
 			{

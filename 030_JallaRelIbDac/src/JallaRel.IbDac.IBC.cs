@@ -43,7 +43,7 @@ public partial class TCustomIBCTable : TCustomIBCQuery
         // the freshly built SELECT.
         PrepareSQL();
         if (_where != "")
-          AddWhere(_where);
+          SQL.Text = SQLAddWhere(SQL.Text, _where);
       }
       base.PSSetParams(AParams);
     }
@@ -136,7 +136,7 @@ public partial class TCustomIBCTable : TCustomIBCQuery
         try
         {
           DataSet.Transaction = (UsedConnection() as TIBCConnection).GetInternalTransaction();
-          DataSet.BeginConnection(true);
+          DataSet.DoBeginConnection(true);
           try
           {
             // The name is unquoted and single quotes doubled before being embedded, so a quoted or
@@ -155,7 +155,7 @@ public partial class TCustomIBCTable : TCustomIBCQuery
         }
         finally
         {
-          DataSet.EndConnection();
+          DataSet.DoEndConnection();
           DataSet.Free();
         }
       }
@@ -180,7 +180,7 @@ public partial class TCustomIBCTable : TCustomIBCQuery
         string Str = "", s;
         string TabName = "";
         if (Options.QuoteNames)
-          TabName = TCRTableInfo.Quote(TCRTableInfo.QuoteObject.qoObject, TableName, TIBCTableInfo.Default.LeftQuote(), TIBCTableInfo.Default.RightQuote());
+          TabName = TCRTableInfo.Quote(TIBCTableInfo.MetaTIBCTableInfo.Instance, TableName, TIBCTableInfo.MetaTIBCTableInfo.Instance.LeftQuote(), TIBCTableInfo.MetaTIBCTableInfo.Instance.RightQuote());
         else
           TabName = TableName;
         Str += "SELECT * FROM " + NormalizeStrValue(TabName) + "\r\n";

@@ -17,7 +17,7 @@ namespace JallaRel.IbDac
 			{
 				// The array type registers under the object type metaclass.
 				FInstanceTypeHandle = typeof(TIBCArrayType).TypeHandle;
-				FClassParent = TObjectType._Class.fContainer;
+				FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(TObjectType));
 			}
 			static _Class()
 			{

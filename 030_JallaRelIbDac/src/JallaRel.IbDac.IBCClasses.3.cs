@@ -157,7 +157,7 @@ namespace JallaRel.IbDac
             public MetaTGDSCommand() 
             {
                 FInstanceTypeHandle = typeof(TGDSCommand).TypeHandle;
-                FClassParent = JallaRel.Dac.TCRCommand.__ne24cc889a3b1db99dd7c14a1.__nb235c1e93c71e7796b98d39c;
+                FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TCRCommand));
             }
 
             /// <summary>
@@ -191,7 +191,7 @@ namespace JallaRel.IbDac
             public MetaTGDSRecordSet() 
             {
                 FInstanceTypeHandle = typeof(TGDSRecordSet).TypeHandle;
-                FClassParent = JallaRel.Dac.TCRRecordSet.TCRRecordSetClass.__nb235c1e93c71e7796b98d39c;
+                FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TCRRecordSet));
             }
 
             /// <summary>
@@ -236,7 +236,7 @@ namespace JallaRel.IbDac
             public MetaTIBCTableInfo() 
             {
                 FInstanceTypeHandle = typeof(TIBCTableInfo).TypeHandle;
-                FClassParent = JallaRel.Dac.TCRTableInfo.TCRTableInfoClass.__nb235c1e93c71e7796b98d39c;
+                FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TCRTableInfo));
             }
 
             /// <summary>
@@ -439,7 +439,7 @@ namespace JallaRel.IbDac
             public MetaTIBCParamDesc() 
             {
                 FInstanceTypeHandle = typeof(TIBCParamDesc).TypeHandle;
-                FClassParent = JallaRel.Dac.TParamDesc.TParamDescClass.__nb235c1e93c71e7796b98d39c;
+                FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TParamDesc));
             }
 
             /// <summary>

@@ -17,7 +17,7 @@ namespace JallaRel.IbDac
 			{
 				// The field description registers under the base field description metaclass.
 				FInstanceTypeHandle = typeof(TIBCFieldDesc).TypeHandle;
-				FClassParent = TCRFieldDesc.TCRFieldDescClass.fContainer;
+				FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(TCRFieldDesc));
 			}
 			static _Class()
 			{

@@ -760,7 +760,7 @@ namespace JallaRel.IbDac
             return;
 
           if (q.RecordCount != 1)
-            Debug.FailAssertionDbg("GetDatabaseParameters", "D:\\Projects\\Delphi\\IBDAC\\Source\\IBCClasses.pas", 1773);
+            Borland.Delphi.Units.System._Assert("GetDatabaseParameters", "D:\\Projects\\Delphi\\IBDAC\\Source\\IBCClasses.pas", 1773);
           IntPtr RecBuf = IntPtr.Zero;
           q.AllocRecBuf(ref RecBuf);
           try

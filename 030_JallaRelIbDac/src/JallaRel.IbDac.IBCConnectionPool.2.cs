@@ -17,7 +17,7 @@ namespace JallaRel.IbDac
             public MetaTIBCConnectionParameters() 
             {
                 FInstanceTypeHandle = typeof(TIBCConnectionParameters).TypeHandle;
-                FClassParent = JallaRel.Dac.TCRConnectionParameters.MetaClass.__nb235c1e93c71e7796b98d39c;
+                FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TCRConnectionParameters));
             }
 
             /// <summary>
@@ -86,7 +86,7 @@ namespace JallaRel.IbDac
             public MetaTIBCLocalConnectionPool() 
             {
                 FInstanceTypeHandle = typeof(TIBCLocalConnectionPool).TypeHandle;
-                FClassParent = JallaRel.Dac.TCRLocalConnectionPool.TCRLocalConnectionPoolClass.__nb235c1e93c71e7796b98d39c;
+                FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TCRLocalConnectionPool));
             }
 
             /// <summary>

@@ -17,7 +17,7 @@ namespace JallaRel.IbDac
             public MetaTIBCDataSetOptions() 
             {
                 FInstanceTypeHandle = typeof(TIBCDataSetOptions).TypeHandle;
-                FClassParent = JallaRel.Dac.TDADataSetOptions.MetaClass.__nb235c1e93c71e7796b98d39c;
+                FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TDADataSetOptions));
             }
 
             /// <summary>

@@ -18,7 +18,7 @@ namespace JallaRel.IbDac
 			{
 				// The script registers under the generic script metaclass.
 				FInstanceTypeHandle = typeof(TIBCScript).TypeHandle;
-				FClassParent = TDAScript._Class.fContainer;
+				FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(TDAScript));
 			}
 			static _Class()
 			{

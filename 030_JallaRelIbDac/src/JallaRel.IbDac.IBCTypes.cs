@@ -90,7 +90,7 @@ namespace JallaRel.IbDac
             public MetaTIBCConnectionOptions() 
             {
                 FInstanceTypeHandle = typeof(TIBCConnectionOptions).TypeHandle;
-                FClassParent = JallaRel.Dac.TDAConnectionOptions.MetaClass.__nb235c1e93c71e7796b98d39c;
+                FClassParent = Borland.Delphi.Units.System.MetaOf(typeof(JallaRel.Dac.TDAConnectionOptions));
             }
 
             /// <summary>

@@ -119,7 +119,7 @@ namespace JallaRel.IbDac
 					// CheckIRecordSet comes first because FIRecordSet may not exist yet. Clearing
 					// to null does not guard against this.
 					CheckIRecordSet();
-					FIRecordSet.SetTransaction(FTransaction.FITransaction);
+					FIRecordSet.SetTransaction((FTransaction as TIBCTransaction).FITransaction);
 				}
 				else
 				{
@@ -247,7 +247,7 @@ namespace JallaRel.IbDac
 			int n = default;
 			TIBCSQLMonitor.MetaTIBCSQLMonitor SQLMonitor = default;
 			uint TimeStart = 0;
-			CheckUpdateQuery(TStatementType.stSelect);
+			CheckUpdateQuery(TStatementType.stQuery);
 			TCustomIBCDataSet UpdateQuery = FUpdateQuery as TCustomIBCDataSet;
 			// The helper query runs on the read transaction. The finally block puts it back on the
 			// update transaction, which other update paths expect.
@@ -271,7 +271,7 @@ namespace JallaRel.IbDac
 					while (n != i);
 				}
 
-				SQLMonitor = (UsedConnection() as TIBCConnection).SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor;
+				SQLMonitor = (UsedConnection() as TIBCConnection).GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor;
 				if (!FLockDebug)
 				{
 					if (TCustomDASQLMonitor.HasMonitor(SQLMonitor) || Debug)
@@ -333,7 +333,7 @@ namespace JallaRel.IbDac
 				}
 				else
 				{
-					Result = TablesInfo.get_Items(FUpdatingTableInfoIdx).TableName;
+					Result = TablesInfo[FUpdatingTableInfoIdx].TableName;
 				}
 			}
 			else
@@ -375,7 +375,7 @@ namespace JallaRel.IbDac
 				}
 				else
 				{
-					Result = DBCommon.GetIndexForOrderBy(GetFinalSQL(), this);
+					string OrderFields = DBCommon.GetIndexForOrderBy(GetFinalSQL(), this); Result = OrderFields == "" ? null : new TIndexDef(null) { Fields = OrderFields };
 				}
 			}
 
@@ -405,7 +405,7 @@ namespace JallaRel.IbDac
 				FICommand = FIRecordSet.GetCommand() as TGDSCommand;
 				if (FTransaction != null)
 				{
-					FIRecordSet.SetTransaction(FTransaction.FITransaction);
+					FIRecordSet.SetTransaction((FTransaction as TIBCTransaction).FITransaction);
 				}
 
 				FIRecordSet.SetProp(prMultipleResults, true);
@@ -557,7 +557,7 @@ namespace JallaRel.IbDac
 			{
 				if (TablesInfo.Count > 0)
 				{
-					TableInfo = TablesInfo.get_Items(0);
+					TableInfo = TablesInfo[0];
 				}
 				else
 				{
@@ -566,7 +566,7 @@ namespace JallaRel.IbDac
 			}
 			else
 			{
-				TableInfo = TablesInfo.get_Items(FUpdatingTableInfoIdx);
+				TableInfo = TablesInfo[FUpdatingTableInfoIdx];
 			}
 
 			if (TableInfo != null)
@@ -614,7 +614,7 @@ namespace JallaRel.IbDac
 				base.InternalExecute();
 				// For stored procedures, field definitions are rebuilt after execute because the
 				// output shape is known only then.
-				if ((Data as TCRRecordSet).CommandType == TCommandType.ctStoredProc)
+				if (FICommand != null && FICommand.FSQLType == 8 /* isc_info_sql_stmt_exec_procedure */)
 				{
 					this.InternalInitFieldDefs();
 				}
@@ -772,7 +772,7 @@ namespace JallaRel.IbDac
 			TField Field = default;
 			TIBCSQLMonitor.MetaTIBCSQLMonitor SQLMonitor = default;
 			uint TimeStart = 0;
-			CheckUpdateQuery(TStatementType.stSelect);
+			CheckUpdateQuery(TStatementType.stQuery);
 			TCustomIBCDataSet UpdateQuery = FUpdateQuery as TCustomIBCDataSet;
 			UpdateQuery.Transaction = UsedTransaction();
 			try
@@ -780,8 +780,8 @@ namespace JallaRel.IbDac
 				// This reads the computed and default sources of the updating table from the
 				// system tables. The table name has its quotes doubled to escape them.
 				// FUpdatingTableInfoIdx must be a valid index here.
-				UpdateQuery.SQL.Text = "SELECT Rel.RDB$FIELD_NAME, Fld.RDB$COMPUTED_BLR, Rel.RDB$DEFAULT_SOURCE, Fld.RDB$DEFAULT_SOURCE" + " FROM RDB$RELATION_FIELDS Rel" + " JOIN RDB$FIELDS Fld ON (Rel.RDB$FIELD_SOURCE = Fld.RDB$FIELD_NAME)" + " WHERE (Rel.RDB$RELATION_NAME = '" + (TablesInfo.get_Items(FUpdatingTableInfoIdx).TableName ?? "").Replace("'", "''") + "' ) AND (  " + "(NOT Fld.RDB$COMPUTED_BLR IS NULL)  OR " + "(NOT Rel.RDB$DEFAULT_SOURCE IS NULL) OR " + "(NOT Fld.RDB$DEFAULT_SOURCE IS NULL))";
-				SQLMonitor = (UsedConnection() as TIBCConnection).SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor;
+				UpdateQuery.SQL.Text = "SELECT Rel.RDB$FIELD_NAME, Fld.RDB$COMPUTED_BLR, Rel.RDB$DEFAULT_SOURCE, Fld.RDB$DEFAULT_SOURCE" + " FROM RDB$RELATION_FIELDS Rel" + " JOIN RDB$FIELDS Fld ON (Rel.RDB$FIELD_SOURCE = Fld.RDB$FIELD_NAME)" + " WHERE (Rel.RDB$RELATION_NAME = '" + (TablesInfo[FUpdatingTableInfoIdx].TableName ?? "").Replace("'", "''") + "' ) AND (  " + "(NOT Fld.RDB$COMPUTED_BLR IS NULL)  OR " + "(NOT Rel.RDB$DEFAULT_SOURCE IS NULL) OR " + "(NOT Fld.RDB$DEFAULT_SOURCE IS NULL))";
+				SQLMonitor = (UsedConnection() as TIBCConnection).GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor;
 				if (!FLockDebug)
 				{
 					if (TCustomDASQLMonitor.HasMonitor(SQLMonitor) || Debug)
@@ -1508,7 +1508,7 @@ namespace JallaRel.IbDac
 				{
 					if (TablesInfo.Count > 0)
 					{
-						TableInfo = TablesInfo.get_Items(0);
+						TableInfo = TablesInfo[0];
 					}
 					else
 					{
@@ -1517,7 +1517,7 @@ namespace JallaRel.IbDac
 				}
 				else
 				{
-					TableInfo = TablesInfo.get_Items(FUpdatingTableInfoIdx);
+					TableInfo = TablesInfo[FUpdatingTableInfoIdx];
 				}
 
 				if ((FKeyFieldArray != null ? FKeyFieldArray.Length : 0) <= 0)
@@ -1555,7 +1555,7 @@ namespace JallaRel.IbDac
 										Connection.GetTransaction().StartTransaction();
 									}
 
-									Query.SetSQL("SELECT RDB$FIELD_NAME, RDB$FIELD_POSITION FROM RDB$RELATION_CONSTRAINTS REL, RDB$INDEX_SEGMENTS IDX" + " WHERE REL.RDB$INDEX_NAME = IDX.RDB$INDEX_NAME AND RDB$RELATION_NAME = '" + (TCRTableInfo.UnQuote(TableInfo, TableInfo.TableName) ?? "").Replace("'", "''") + "'" + " AND RDB$CONSTRAINT_TYPE = 'PRIMARY KEY '" + " ORDER BY RDB$FIELD_POSITION");
+									Query.SetSQL("SELECT RDB$FIELD_NAME, RDB$FIELD_POSITION FROM RDB$RELATION_CONSTRAINTS REL, RDB$INDEX_SEGMENTS IDX" + " WHERE REL.RDB$INDEX_NAME = IDX.RDB$INDEX_NAME AND RDB$RELATION_NAME = '" + (TCRTableInfo.UnQuote(Borland.Delphi.Units.System.GetMetaFromObject(TableInfo) as TCRTableInfo.TCRTableInfoClass, TableInfo.TableName) ?? "").Replace("'", "''") + "'" + " AND RDB$CONSTRAINT_TYPE = 'PRIMARY KEY '" + " ORDER BY RDB$FIELD_POSITION");
 									Query.SetProp(prStreamedConnected, false);
 									Query.Open();
 									Query.FetchAll();
@@ -1795,7 +1795,7 @@ namespace JallaRel.IbDac
 					}
 					else
 					{
-						(FCommand as TIBCSQL).WriteParams(false);
+						(FCommand as TIBCSQL).DoWriteParams(false);
 						FCommand.SQL.Text = FICommand.CreateProcCall(Name, IsQuery, false, Options.QuoteNames);
 					}
 
@@ -1862,12 +1862,12 @@ namespace JallaRel.IbDac
 
 		protected internal void SetModified(bool Value)
 		{
-			base.SetModified(Value);
+			FModified = Value;
 		}
 
 		protected internal bool GetActiveRecBuf(ref IntPtr RecBuf)
 		{
-			bool Result = base.GetActiveRecBuf(ref RecBuf);
+			RecBuf = base.GetActiveRecBuf(); bool Result = RecBuf != IntPtr.Zero;
 			return Result;
 		}
 
@@ -1921,7 +1921,7 @@ namespace JallaRel.IbDac
 			return Result;
 		}
 
-		protected internal new TField IdentityField => base.IdentityField;
+		protected internal new TField IdentityField => FIdentityField;
 
         #endregion
 
@@ -1958,7 +1958,7 @@ namespace JallaRel.IbDac
 
 			try
 			{
-				base.InternalApplyUpdates((UsedConnection() as TIBCConnection).IsFailOverAllowed());
+				base.ApplyUpdates();
 				if (AutoCommit)
 				{
 					if (NewTransaction)
@@ -1979,13 +1979,15 @@ namespace JallaRel.IbDac
 
 		public override bool Fetched()
 		{
-			bool Result = !Executing() && base.Fetched();
+			bool Result = !(FICommand != null && FICommand.Executing) && base.Fetched();
 			return Result;
 		}
 
 		public override void UnPrepare()
 		{
-			base.UnPrepare();
+			// The options, made before the command, unprepare when they are first set.
+			if (FCommand != null)
+				base.UnPrepare();
 		}
 
 		public void Lock()
@@ -2276,7 +2278,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				bool Result = GetIsQuery();
+				bool Result = base.IsQuery;
 				return Result;
 			}
 		}
@@ -2562,7 +2564,7 @@ namespace JallaRel.IbDac
 			i = Self.FIRecordSet.Fields.Count - 1;
 			while (n <= i)
 			{
-				if (!Self.FIRecordSet.Fields.get_Items(n).ReadOnly)
+				if (!((TFieldDesc)Self.FIRecordSet.Fields.get_Items(n)).ReadOnly)
 				{
 					Result = true;
 					break;
@@ -2608,13 +2610,13 @@ namespace JallaRel.IbDac
 		{
 			TIBCSQLMonitor.MetaTIBCSQLMonitor SQLMonitor = default;
 			uint TimeStart = 0;
-			Self.CheckUpdateQuery(TStatementType.stSelect);
+			Self.CheckUpdateQuery(TStatementType.stQuery);
 			TCustomIBCDataSet UpdateQuery = Self.FUpdateQuery as TCustomIBCDataSet;
 			UpdateQuery.Transaction = Self.UsedTransaction();
 			try
 			{
 				UpdateQuery.SQL.Text = SQL;
-				SQLMonitor = (Self.UsedConnection() as TIBCConnection).SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor;
+				SQLMonitor = (Self.UsedConnection() as TIBCConnection).GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor;
 				if (!Self.FLockDebug)
 				{
 					if (TCustomDASQLMonitor.HasMonitor(SQLMonitor) || Self.Debug)
@@ -2655,17 +2657,17 @@ namespace JallaRel.IbDac
 				Self.Active = true;
 			}
 			Self.Data.InitFields();
-			if ((Self.Data as TMemData).IndexFields.Count > 0)
+			if ((Self.Data as TGDSRecordSet).GetIndexFields().Count > 0)
 			{
 				Result = new TIndexDef(null);
 				n = 0;
-				i = (Self.Data as TMemData).IndexFields.Count - 1;
+				i = (Self.Data as TGDSRecordSet).GetIndexFields().Count - 1;
 				if (i >= n)
 				{
 					i = i + 1;
 					do
 					{
-						S = (Self.Data as TMemData).IndexFields.get_Items(n).FieldDesc.Name;
+						S = (Self.Data as TGDSRecordSet).GetIndexFields()[n].FieldDesc.Name;
 						if (!string.IsNullOrEmpty(IndexFields))
 						{
 							IndexFields = IndexFields + ";" + S;
@@ -2675,7 +2677,7 @@ namespace JallaRel.IbDac
 							IndexFields = S;
 						}
 
-						if ((Self.Data as TMemData).IndexFields.get_Items(n).DescendingOrder)
+						if ((Self.Data as TGDSRecordSet).GetIndexFields()[n].DescendingOrder)
 						{
 							if (!string.IsNullOrEmpty(DescFields))
 							{

@@ -178,7 +178,7 @@ namespace JallaRel.IbDac
         {
           if (object.Equals((object)(FConnections[n].get_DataSets(i) as TCustomIBCDataSet).UsedTransaction(), (object)(this)))
           {
-            (FConnections[n].get_DataSets(i) as TCustomIBCDataSet).ConnectChange(FConnections[n], false);
+            (FConnections[n].get_DataSets(i) as TCustomIBCDataSet).DoConnectChange(FConnections[n], false);
           }
         }
 
@@ -186,7 +186,7 @@ namespace JallaRel.IbDac
         {
           if (object.Equals((object)(FConnections[n].GetSQLs().get_Items(i) as TIBCSQL).UsedTransaction(), (object)(this)))
           {
-            (FConnections[n].GetSQLs().get_Items(i) as TIBCSQL).ConnectChange(FConnections[n], false);
+            (FConnections[n].GetSQLs().get_Items(i) as TIBCSQL).DoConnectChange(FConnections[n], false);
           }
         }
 
@@ -211,7 +211,7 @@ namespace JallaRel.IbDac
       bool Result;
       if (FDefaultConnection != null)
       {
-        Result = !(object.Equals((object)FDefaultConnection.FInternalDefTransaction, (object)(this)));
+        Result = !(object.Equals((object)FDefaultConnection.GetInternalDefTransaction(), (object)(this)));
       }
       else
       {
@@ -327,7 +327,7 @@ namespace JallaRel.IbDac
 
     protected internal bool IsFatalError(EIBCError E)
     {
-      bool Result = UsedConnection().IsFatalError(E);
+      bool Result = UsedConnection().DoIsFatalError(E);
       return Result;
     }
 
@@ -337,7 +337,7 @@ namespace JallaRel.IbDac
     /// </summary>
     protected internal void DoError(Exception E)
     {
-      TCustomDASQLMonitor.DBError(UsedConnection().SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, E as EDAError);
+      TCustomDASQLMonitor.DBError(UsedConnection().GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, E as EDAError);
       if (FOnError != null)
       {
         FOnError(this, E as EIBCError);
@@ -793,10 +793,10 @@ namespace JallaRel.IbDac
       FTrStartCount = 0;
       CheckActive();
       uint MessageID = 0;
-      TIBCSQLMonitor.TRCommit(UsedConnection().SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, true);
+      TIBCSQLMonitor.TRCommit(UsedConnection().GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, true);
       CloseDatasets();
       FITransaction.Commit();
-      TIBCSQLMonitor.TRCommit(UsedConnection().SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, false);
+      TIBCSQLMonitor.TRCommit(UsedConnection().GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, false);
       for (int n = 0, n_last = FConnections.Count - 1; n <= n_last; n ++)
       {
         TDBAccessUtils.InternalDisconnect(TDBAccessUtils.__n3be3c5c1dc3c5f452da7413a.__nb235c1e93c71e7796b98d39c, FConnections[n]);
@@ -810,9 +810,9 @@ namespace JallaRel.IbDac
     {
       CheckActive();
       uint MessageID = 0;
-      TIBCSQLMonitor.TRCommitRetaining(UsedConnection().SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, true);
+      TIBCSQLMonitor.TRCommitRetaining(UsedConnection().GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, true);
       FITransaction.CommitRetaining();
-      TIBCSQLMonitor.TRCommitRetaining(UsedConnection().SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, false);
+      TIBCSQLMonitor.TRCommitRetaining(UsedConnection().GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, false);
     }
 
     /// <summary>
@@ -824,10 +824,10 @@ namespace JallaRel.IbDac
       FTrStartCount = 0;
       CheckActive();
       uint MessageID = 0;
-      TIBCSQLMonitor.TRRollback(UsedConnection().SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, true);
+      TIBCSQLMonitor.TRRollback(UsedConnection().GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, true);
       CloseDatasets();
       FITransaction.Rollback();
-      TIBCSQLMonitor.TRRollback(UsedConnection().SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, false);
+      TIBCSQLMonitor.TRRollback(UsedConnection().GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, false);
       for (int n = 0, n_last = FConnections.Count - 1; n <= n_last; n ++)
       {
         TDBAccessUtils.InternalDisconnect(TDBAccessUtils.__n3be3c5c1dc3c5f452da7413a.__nb235c1e93c71e7796b98d39c, FConnections[n]);
@@ -838,9 +838,9 @@ namespace JallaRel.IbDac
     {
       CheckActive();
       uint MessageID = 0;
-      TIBCSQLMonitor.TRRollbackRetaining(UsedConnection().SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, true);
+      TIBCSQLMonitor.TRRollbackRetaining(UsedConnection().GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, true);
       FITransaction.RollbackRetaining();
-      TIBCSQLMonitor.TRRollbackRetaining(UsedConnection().SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, false);
+      TIBCSQLMonitor.TRRollbackRetaining(UsedConnection().GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, false);
     }
 
     /// <summary>
@@ -904,7 +904,7 @@ namespace JallaRel.IbDac
         }
       }
 
-      TIBCSQLMonitor.TRStart(UsedConnection().SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, true);
+      TIBCSQLMonitor.TRStart(UsedConnection().GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, true);
       for (i = 0, i_last = FConnections.Count - 1; i <= i_last; i ++)
       {
         FITransaction.AddConnection(FConnections[i].FIConnection);
@@ -917,7 +917,7 @@ namespace JallaRel.IbDac
       if (FConnections.Count == 1)
       {
         Connection = FConnections[0];
-        Connection.PushOperation(TConnLostCause.clTransStart, Connection.IsFailOverAllowed());
+        Connection.DoPushOperation(TConnLostCause.clTransStart, Connection.IsFailOverAllowed());
       }
 
       try
@@ -937,7 +937,7 @@ namespace JallaRel.IbDac
             // failover cause propagates.
             if (E.FConnLostCause == TConnLostCause.clTransStart)
             {
-              Connection.RestoreAfterFailOver();
+              Connection.DoRestoreAfterFailOver();
               Retry = true;
             }
             else
@@ -953,7 +953,7 @@ namespace JallaRel.IbDac
       {
         if (Connection != null)
         {
-          Connection.PopOperation();
+          Connection.DoPopOperation();
         }
 
         // If the start failed, connections opened on demand above are released again.
@@ -969,7 +969,7 @@ namespace JallaRel.IbDac
       // An explicit start counts as one nesting level and marks the transaction to be streamed as
       // Active.
       FTrStartCount++;
-      TIBCSQLMonitor.TRStart(UsedConnection().SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, false);
+      TIBCSQLMonitor.TRStart(UsedConnection().GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, ref MessageID, false);
       FExplicitlyStarted = true;
     }
 
@@ -981,21 +981,21 @@ namespace JallaRel.IbDac
     {
       CheckActive();
       FITransaction.ReleaseSavepoint(Name);
-      TIBCSQLMonitor.TRReleaseSavepoint(UsedConnection().SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, Name);
+      TIBCSQLMonitor.TRReleaseSavepoint(UsedConnection().GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, Name);
     }
 
     public void RollbackSavepoint(string Name)
     {
       CheckActive();
       FITransaction.RollbackSavepoint(Name);
-      TIBCSQLMonitor.TRRollbackToSavepoint(UsedConnection().SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, Name);
+      TIBCSQLMonitor.TRRollbackToSavepoint(UsedConnection().GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, Name);
     }
 
     public void StartSavepoint(string Name)
     {
       CheckActive();
       FITransaction.StartSavepoint(Name);
-      TIBCSQLMonitor.TRSavepoint(UsedConnection().SQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, Name);
+      TIBCSQLMonitor.TRSavepoint(UsedConnection().GetSQLMonitorClass() as TIBCSQLMonitor.MetaTIBCSQLMonitor, this, Name);
     }
 
     [Browsable(false)]

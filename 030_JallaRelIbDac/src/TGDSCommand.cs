@@ -71,7 +71,7 @@ namespace JallaRel.IbDac
 			internal bool QuoteNames;
 		}
 
-		protected internal JallaRel.Dac.TParamDescs Params { get { JallaRel.Dac.TParamDescs result; result = base. Params; return result; } set { base. Params = value; }
+		protected internal JallaRel.Dac.TParamDescs Params { get { JallaRel.Dac.TParamDescs result; result = base. Params; return result; } set { FParams = value; }
 		}
 		//private
 		internal System.UInt16 FSQLType;
@@ -94,7 +94,7 @@ namespace JallaRel.IbDac
 		//protected
 		protected internal TGDSConnection FConnection;
 		protected internal TGDSTransaction FTransaction;
-		protected internal bool Executing { get { bool result; result = base. Executing; return result; } set { base. Executing = value; }
+		protected internal bool Executing { get { bool result; result = FExecuting; return result; } set { FExecuting = value; }
 		}
 		protected internal IntPtr GCHandle { get { IntPtr result;
 			result = GetGCHandle(); return result; }

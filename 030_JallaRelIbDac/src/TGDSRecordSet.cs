@@ -634,7 +634,7 @@ public partial class TGDSRecordSet : TCRRecordSet
     } else
       PutChildField(FieldDesc, RecBuf, IntPtr.Zero);
   }
-  public override bool GetNull(ushort FieldNo, IntPtr RecBuf) {
+  public override bool GetNull(ushort FieldNo, nint RecBuf) {
     var FieldDesc = Fields[FieldNo - 1];
     bool Result = false;
     if (FieldDesc.HasParent() == false) {
@@ -654,7 +654,7 @@ public partial class TGDSRecordSet : TCRRecordSet
       Result = GetNullByBlob(FieldNo, RecBuf);
     return Result;
   }
-  public override void GetFieldAsVariant(ushort FieldNo, IntPtr RecBuf, [Variant] ref object Value)
+  public override void GetFieldAsVariant(ushort FieldNo, nint RecBuf, [Variant] ref object Value)
   {
     TFieldDesc FieldDesc;
     IntPtr PBuf;

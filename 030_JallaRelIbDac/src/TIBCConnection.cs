@@ -483,15 +483,15 @@ namespace JallaRel.IbDac {
 			if(FInternalTransaction == null) {
 				FInternalTransaction = new TIBCTransaction(null);
 				CreateIConnection();
-				FInternalTransaction.SetITransaction(FIConnection.GetTransaction());
-				FInternalTransaction.InternalAddConnection(this);
+				((TIBCTransaction)FInternalTransaction).SetITransaction(FIConnection.GetTransaction());
+				((TIBCTransaction)FInternalTransaction).InternalAddConnection(this);
 			}
 		}
 		protected internal TIBCTransaction GetInternalTransaction()
 		{
 			TIBCTransaction Result;
 			CheckInternalTransactoin();
-			Result = FInternalTransaction;
+			Result = (TIBCTransaction)FInternalTransaction;
 			return Result;
 		}
 		/// <summary>
@@ -577,7 +577,7 @@ namespace JallaRel.IbDac {
 		{
 			int i;
 			if(FInternalTransaction != null)
-				FInternalTransaction.Reset();
+				((TIBCTransaction)FInternalTransaction).Reset();
 			i = 0;
 			while(i <= FTransactions.Count - 1) {
 				FTransactions[i].Reset();
@@ -631,7 +631,7 @@ namespace JallaRel.IbDac {
 			// The dialect must be set on the connection object before the base class opens it.
 			FIConnection.SetProp(57, FSQLDialect);
 			if(FDefaultTransaction != null)
-				FIConnection.SetDefaultTransaction(FDefaultTransaction.FITransaction);
+				FIConnection.SetDefaultTransaction(((TIBCTransaction)FDefaultTransaction).FITransaction);
 			base.DoConnect();
 			// In disconnected mode, the read-only flag, the server kind and the version are read
 			// once while the link is up, so they can be answered later without a live connection.
@@ -653,8 +653,8 @@ namespace JallaRel.IbDac {
 			try {
 				try {
 					if(FInternalTransaction != null) {
-						FInternalTransaction.CloseTransaction(true);
-						FInternalTransaction.FITransaction = null;
+						((TIBCTransaction)FInternalTransaction).CloseTransaction(true);
+						((TIBCTransaction)FInternalTransaction).FITransaction = null;
 						FInternalTransaction.Free();
 						FInternalTransaction = null;
 					}
@@ -764,7 +764,7 @@ namespace JallaRel.IbDac {
 			if(!Disposed_) {
 				try {
 					if(FInternalTransaction != null) {
-						FInternalTransaction.FITransaction = null;
+						((TIBCTransaction)FInternalTransaction).FITransaction = null;
 						FInternalTransaction.Free();
 						FInternalTransaction = null;
 					}
@@ -976,7 +976,7 @@ namespace JallaRel.IbDac {
 				// in that case is it committed at the end, which leaves a transaction that the
 				// caller already had open untouched.
 				WasActive = !Q.Transaction.Active;
-				Q.BeginConnection(true);
+				Q.DoBeginConnection(true);
 				Q.Debug = false;
 				Q.SQL.Text = 
 					"SELECT RDB$RELATION_NAME Name, 1 Ord FROM RDB$RELATIONS "+
@@ -1006,7 +1006,7 @@ namespace JallaRel.IbDac {
 				}
 			} finally {
 				List.EndUpdate();
-				Q.EndConnection();
+				Q.DoEndConnection();
 				if(Q.Transaction.Active) {
 					if(WasActive)
 						Q.Transaction.Commit();
@@ -1027,7 +1027,7 @@ namespace JallaRel.IbDac {
 				Q.Transaction = GetInternalTransaction();
 				Q.Debug = false;
 				WasActive = !Q.Transaction.Active;
-				Q.BeginConnection(true);
+				Q.DoBeginConnection(true);
 				Q.SQL.Text = "SELECT RDB$PROCEDURE_NAME FROM RDB$PROCEDURES "+
 					"ORDER BY RDB$PROCEDURE_NAME";
 				Q.FetchAll = true;
@@ -1043,7 +1043,7 @@ namespace JallaRel.IbDac {
 				}
 			} finally {
 				List.EndUpdate();
-				Q.EndConnection();
+				Q.DoEndConnection();
 				if(Q.Transaction.Active) {
 					if(WasActive)
 						Q.Transaction.Commit();
@@ -1063,7 +1063,7 @@ namespace JallaRel.IbDac {
 				Q.Transaction = GetInternalTransaction();
 				Q.Debug = false;
 				WasActive = !Q.Transaction.Active;
-				Q.BeginConnection(true);
+				Q.DoBeginConnection(true);
 				Q.SQL.Text = "SELECT RDB$GENERATOR_NAME FROM RDB$GENERATORS "+
 					"WHERE (RDB$SYSTEM_FLAG IS NULL) OR (RDB$SYSTEM_FLAG = 0) "+
 					"ORDER BY RDB$GENERATOR_NAME";
@@ -1080,7 +1080,7 @@ namespace JallaRel.IbDac {
 				}
 			} finally {
 				List.EndUpdate();
-				Q.EndConnection();
+				Q.DoEndConnection();
 				if(Q.Transaction.Active) {
 					if(WasActive)
 						Q.Transaction.Commit();
@@ -1667,22 +1667,22 @@ namespace JallaRel.IbDac {
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TDAConnectionErrorEvent get_OnError()
 		{
-			return base.OnError;
+			return base.get_OnError();
 		}
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void set_OnError(TDAConnectionErrorEvent Value)
 		{
-			base.OnError = Value;
+			base.set_OnError(Value);
 		}
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TConnectionLostEvent get_OnConnectionLost()
 		{
-			return base.OnConnectionLost;
+			return base.get_OnConnectionLost();
 		}
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void set_OnConnectionLost(TConnectionLostEvent Value)
 		{
-			base.OnConnectionLost = Value;
+			base.set_OnConnectionLost(Value);
 		}
 	}
 }

@@ -98,7 +98,7 @@ public partial class TIBCParamDesc : TParamDesc
 			break;
 		default:
 			// An unrecognised data type only asserts; no buffer sizes are set for it.
-			Borland.Delphi.Units.System._Assert(Dac.Units.DAConsts.TDAConsts.SUnknownDataType, "D:\\Projects\\Delphi\\IBDAC\\Source\\IBCClasses.pas", 4207);
+			Borland.Delphi.Units.System._Assert(Dac.Units.DAConsts.SUnknownDataType, "D:\\Projects\\Delphi\\IBDAC\\Source\\IBCClasses.pas", 4207);
 			break;
 		}
 		if (FSize > 0 || FAddSize > 0)

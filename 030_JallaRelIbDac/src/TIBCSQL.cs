@@ -116,7 +116,7 @@ namespace JallaRel.IbDac
       if (FICommand != null)
       {
         if (FTransaction != null)
-          FICommand.SetTransaction(FTransaction.FITransaction);
+          FICommand.SetTransaction((FTransaction as TIBCTransaction).FITransaction);
         else
           FICommand.SetTransaction(null);
       }
@@ -767,12 +767,12 @@ namespace JallaRel.IbDac
       [MethodImpl(MethodImplOptions.Synchronized)]
       set
       {
-        base.AfterExecute = value;
+        base.set_AfterExecute(value);
       }
       [MethodImpl(MethodImplOptions.Synchronized)]
       get
       {
-        TAfterExecuteEvent Result = base.AfterExecute;
+        TAfterExecuteEvent Result = base.get_AfterExecute();
         return Result; /* property getter */
       }
     }

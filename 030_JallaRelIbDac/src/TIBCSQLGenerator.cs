@@ -8,7 +8,7 @@ namespace JallaRel.IbDac {
         /// </summary>
         protected override bool FieldModified(JallaRel.Dac.TCRFieldDesc FieldDesc) {
             if ((FieldDesc.DataType == 17)) {
-                return (FOwner as TCustomIBCDataSet).GetArray(FieldDesc).Modified;
+                return (FDataSet as TCustomIBCDataSet).GetArray(FieldDesc).Modified;
             }
             else {
                 return base.FieldModified(FieldDesc);
@@ -20,13 +20,13 @@ namespace JallaRel.IbDac {
         /// issuing a dummy UPDATE instead.
         /// </summary>
         protected override void GenerateLockSQL(JallaRel.Dac.TKeyAndDataFields KeyAndDataFields, int Index = -1) {
-            var conn = (FOwner as TCustomIBCDataSet).UsedConnection() as JallaRel.IbDac.TIBCConnection;
+            var conn = (FDataSet as TCustomIBCDataSet).GetUsedConnection() as JallaRel.IbDac.TIBCConnection;
             // The version test accepts major 1 with minor 5 or more, and any major above 1. For
             // example, 1.5 and 2.0 pass, but 1.0 does not.
             if ((conn != null) && (conn.IsFirebirdConnection() && ((conn.GetMajorServerVersion() > 1) || ((conn.GetMajorServerVersion() == 1)
                         && (conn.GetMinorServerVersion() >= 5))))) {
                 this.FHeaderSB.Append("SELECT * FROM ");
-                this.FHeaderSB.Append((Borland.Delphi.Units.System.GetMetaFromObject(this.FTableInfo) as JallaRel.Dac.TCRTableInfo.MetaTCRTableInfo).NormalizeName(this.FTableInfo.TableNameFull, this.FOwner.Options.QuoteNames));
+                this.FHeaderSB.Append((Borland.Delphi.Units.System.GetMetaFromObject(this.FTableInfo) as JallaRel.Dac.TCRTableInfo.MetaTCRTableInfo).NormalizeName(this.FTableInfo.TableNameFull, this.FDataSet.Options.QuoteNames));
                 this.FHeaderSB.Append("\r\nWHERE\r\n");
                 this.GenerateLockConditions(KeyAndDataFields);
                 // The WITH LOCK clause makes the SELECT lock the matched rows, so the statement
@@ -38,12 +38,12 @@ namespace JallaRel.IbDac {
                 // zero or one field, no lock SQL is produced at all.
                 if ((((KeyAndDataFields.DataFieldDescs?.Length ?? 0) - 1) > 0)) {
                     this.FHeaderSB.Append("UPDATE ");
-                    this.FHeaderSB.Append((Borland.Delphi.Units.System.GetMetaFromObject(this.FTableInfo) as JallaRel.Dac.TCRTableInfo.MetaTCRTableInfo).NormalizeName(this.FTableInfo.TableNameFull, this.FOwner.Options.QuoteNames));
+                    this.FHeaderSB.Append((Borland.Delphi.Units.System.GetMetaFromObject(this.FTableInfo) as JallaRel.Dac.TCRTableInfo.MetaTCRTableInfo).NormalizeName(this.FTableInfo.TableNameFull, this.FDataSet.Options.QuoteNames));
                     this.FHeaderSB.Append("\r\nSET\r\n  ");
                     // The first data field is assigned its own parameter. This writes the row
                     // without changing it, which takes the lock.
                     JallaRel.Dac.TCRFieldDesc FieldDesc = KeyAndDataFields.DataFieldDescs[0];
-                    this.FFldSB.Append(FieldDesc.ActualNameQuoted((JallaRel.Dac.TCRRecordSet)(this.FOwner as TCustomIBCDataSet).FIRecordSet, this.FOwner.Options.QuoteNames));
+                    this.FFldSB.Append(FieldDesc.ActualNameQuoted((JallaRel.Dac.TCRRecordSet)(this.FDataSet as TCustomIBCDataSet).FIRecordSet, this.FDataSet.Options.QuoteNames));
                     this.FFldSB.Append(" = ");
                     this.AddParam(this.FFldSB, FieldDesc, JallaRel.Dac.TStatementType.stLock, Borland.Vcl.TParamType.ptUnknown, Index, false);
                     this.FMiddleSB.Append("\r\nWHERE\r\n  ");
@@ -54,13 +54,13 @@ namespace JallaRel.IbDac {
         
         protected override void GenerateInsertSQL(JallaRel.Dac.TKeyAndDataFields KeyAndDataFields, bool ModifiedFieldsOnly, int Index = -1) {
             JallaRel.Dac.TCRFieldDesc FieldDesc = default(JallaRel.Dac.TCRFieldDesc);
-            (FOwner as TCustomIBCDataSet).SetUpdateParsedSQLType(0);
-            var conn = (FOwner as TCustomIBCDataSet).UsedConnection() as JallaRel.IbDac.TIBCConnection;
+            (FDataSet as TCustomIBCDataSet).SetUpdateParsedSQLType(0);
+            var conn = (FDataSet as TCustomIBCDataSet).GetUsedConnection() as JallaRel.IbDac.TIBCConnection;
             // The RETURNING path needs Firebird 2 or later plus one of three things: an identity
             // field, DML refresh, or a key generator in post mode. Every other case uses the base
             // INSERT.
-            if ((conn != null) && (conn.IsFirebirdConnection() && ((conn.GetMajorServerVersion() >= 2) && (((FOwner as TCustomIBCDataSet).IdentityField != null) || ((FOwner as TCustomIBCDataSet).DMLRefresh || ((FOwner as TCustomIBCDataSet).IsKeyFields() && !string.IsNullOrEmpty((FOwner as TCustomIBCDataSet).KeyGenerator) && ((FOwner as TCustomIBCDataSet).GeneratorMode == JallaRel.IbDac.TGeneratorMode.gmPost))))))) {
-                bool FirebirdGenerator = (FOwner as TCustomIBCDataSet).IsKeyFields() && !string.IsNullOrEmpty((FOwner as TCustomIBCDataSet).KeyGenerator) && ((FOwner as TCustomIBCDataSet).GeneratorMode == JallaRel.IbDac.TGeneratorMode.gmPost);
+            if ((conn != null) && (conn.IsFirebirdConnection() && ((conn.GetMajorServerVersion() >= 2) && (((FDataSet as TCustomIBCDataSet).IdentityField != null) || ((FDataSet as TCustomIBCDataSet).DMLRefresh || ((FDataSet as TCustomIBCDataSet).IsKeyFields() && !string.IsNullOrEmpty((FDataSet as TCustomIBCDataSet).KeyGenerator) && ((FDataSet as TCustomIBCDataSet).GeneratorMode == JallaRel.IbDac.TGeneratorMode.gmPost))))))) {
+                bool FirebirdGenerator = (FDataSet as TCustomIBCDataSet).IsKeyFields() && !string.IsNullOrEmpty((FDataSet as TCustomIBCDataSet).KeyGenerator) && ((FDataSet as TCustomIBCDataSet).GeneratorMode == JallaRel.IbDac.TGeneratorMode.gmPost);
                 int fieldCount = KeyAndDataFields.DataFieldDescs?.Length ?? 0;
                 for (int i = 0; i < fieldCount; i++) {
                     FieldDesc = KeyAndDataFields.DataFieldDescs[i];
@@ -70,8 +70,8 @@ namespace JallaRel.IbDac {
                         if (FirebirdGenerator && (FieldDesc == KeyAndDataFields.KeyFieldDescs[0])) {
                             // The generator's next value goes straight into the VALUES list, so
                             // the key needs no client parameter.
-                            this.FFldParamSB.Append(("NEXT VALUE FOR " + this.QuoteName((FOwner as TCustomIBCDataSet).KeyGenerator)));
-                            string FieldName = FieldDesc.ActualNameQuoted((JallaRel.Dac.TCRRecordSet)(FOwner as TCustomIBCDataSet).FIRecordSet, this.FOwner.Options.QuoteNames);
+                            this.FFldParamSB.Append(("NEXT VALUE FOR " + this.QuoteName((FDataSet as TCustomIBCDataSet).KeyGenerator)));
+                            string FieldName = FieldDesc.ActualNameQuoted((JallaRel.Dac.TCRRecordSet)(FDataSet as TCustomIBCDataSet).FIRecordSet, this.FDataSet.Options.QuoteNames);
                             this.FFldSB.Append(FieldName);
                         }
                         else {
@@ -83,14 +83,14 @@ namespace JallaRel.IbDac {
                 // instead.
                 if ((this.FFldSB.Length > 0)) {
                     this.FHeaderSB.Append("INSERT INTO ");
-                    this.FHeaderSB.Append((Borland.Delphi.Units.System.GetMetaFromObject(this.FTableInfo) as JallaRel.Dac.TCRTableInfo.MetaTCRTableInfo).NormalizeName(this.FTableInfo.TableNameFull, this.FOwner.Options.QuoteNames));
+                    this.FHeaderSB.Append((Borland.Delphi.Units.System.GetMetaFromObject(this.FTableInfo) as JallaRel.Dac.TCRTableInfo.MetaTCRTableInfo).NormalizeName(this.FTableInfo.TableNameFull, this.FDataSet.Options.QuoteNames));
                     this.FHeaderSB.Append("\r\n  (");
                     this.FMiddleSB.Append(")\r\nVALUES\r\n  (");
                     this.FFooterSB.Append(')');
                 }
                 else {
                     this.FHeaderSB.Append(Borland.Vcl.Units.SysUtils.Format("INSERT INTO %s () VALUES ()", new object[] {
-                                (Borland.Delphi.Units.System.GetMetaFromObject(this.FTableInfo) as JallaRel.Dac.TCRTableInfo.MetaTCRTableInfo).NormalizeName(this.FTableInfo.TableNameFull, this.FOwner.Options.QuoteNames)}));
+                                (Borland.Delphi.Units.System.GetMetaFromObject(this.FTableInfo) as JallaRel.Dac.TCRTableInfo.MetaTCRTableInfo).NormalizeName(this.FTableInfo.TableNameFull, this.FDataSet.Options.QuoteNames)}));
                 }
                 System.Text.StringBuilder ReturnSB = new System.Text.StringBuilder(100);
                 try {
@@ -98,7 +98,7 @@ namespace JallaRel.IbDac {
                         FieldDesc = KeyAndDataFields.DataFieldDescs[i];
                         // With DML refresh, fields are returned according to their data type
                         // ranges. The generator key is returned even when its type is excluded.
-                        if ((FOwner as TCustomIBCDataSet).DMLRefresh && ((FieldDesc.DataType < 13) || ((FieldDesc.DataType >= 15) && (FieldDesc.DataType != 30)))) {
+                        if ((FDataSet as TCustomIBCDataSet).DMLRefresh && ((FieldDesc.DataType < 13) || ((FieldDesc.DataType >= 15) && (FieldDesc.DataType != 30)))) {
                             this.AddReturnField(ReturnSB, FieldDesc);
                         }
                         else if ((FirebirdGenerator && (FieldDesc == KeyAndDataFields.KeyFieldDescs[0]))) {
@@ -107,14 +107,14 @@ namespace JallaRel.IbDac {
                     }
                     // The identity field is appended after the loop. If it is also a data field
                     // under DML refresh, it can appear twice in RETURNING.
-                    if ((FOwner as TCustomIBCDataSet).IdentityField != null) {
-                        FieldDesc = ((JallaRel.Dac.TMemDataSet)this.FOwner).GetFieldDesc((FOwner as TCustomIBCDataSet).IdentityField) as JallaRel.Dac.TCRFieldDesc;
+                    if ((FDataSet as TCustomIBCDataSet).IdentityField != null) {
+                        FieldDesc = ((JallaRel.Dac.TMemDataSet)this.FDataSet).GetFieldDesc((FDataSet as TCustomIBCDataSet).IdentityField) as JallaRel.Dac.TCRFieldDesc;
                         this.AddReturnField(ReturnSB, FieldDesc);
                     }
                     if ((ReturnSB.Length > 0)) {
                         this.FFooterSB.Append("\r\nRETURNING \r\n  ");
                         this.FFooterSB.Append(ReturnSB);
-                        (FOwner as TCustomIBCDataSet).SetUpdateParsedSQLType(2);
+                        (FDataSet as TCustomIBCDataSet).SetUpdateParsedSQLType(2);
                     }
                 }
                 finally {
@@ -145,7 +145,7 @@ namespace JallaRel.IbDac {
             if (((FieldName?.Length ?? 0) >= 5) && ((((FieldName[0] == 'I') && (FieldName[1] == 'B')) && (FieldName[2] == 'C')) && (FieldName[3] == '$'))) {
                 // Copy is 1-based, so it starts right after the "IBC$" prefix. For example,
                 // "IBC$12" gives 12, while "IBC$1x" sets Code and gives -1.
-                __result = Borland.Delphi.Units.System.ValLong(Borland.Delphi.Units.System.Copy(FieldName, 5, int.MaxValue), ref Code);
+                __result = (int)Borland.Delphi.Units.System.ValLong(Borland.Delphi.Units.System.Copy(FieldName, 5, int.MaxValue), ref Code);
                 if ((Code != 0)) {
                     __result = -1;
                 }
@@ -162,13 +162,13 @@ namespace JallaRel.IbDac {
         }
         
         public TIBCSQLGenerator(JallaRel.Dac.TCustomDADataSet Owner) : 
-                base(Owner) {
+                base((JallaRel.Dac.TDADataSetService)Owner.DataSetService) {
         }
         
         private void GenerateLockConditions(JallaRel.Dac.TKeyAndDataFields KeyAndDataFields) {
             JallaRel.Dac.TKeyAndDataFields LockFields = default(JallaRel.Dac.TKeyAndDataFields);
             // At design time only the key fields take part. At run time all data fields do.
-            if ((Borland.Vcl.TComponentHelper.get_ComponentState(this.FOwner) & Borland.Vcl.TComponentState.csDesigning) != 0) {
+            if ((Borland.Vcl.TComponentHelper.get_ComponentState(this.FDataSet) & Borland.Vcl.TComponentState.csDesigning) != 0) {
                 LockFields.DataFieldDescs = KeyAndDataFields.KeyFieldDescs;
             }
             else {
@@ -197,7 +197,7 @@ namespace JallaRel.IbDac {
             if ((ReturnSB.Length > 0)) {
                 ReturnSB.Append(", ");
             }
-            string FieldName = FieldDesc.ActualNameQuoted((JallaRel.Dac.TCRRecordSet)(this.FOwner as TCustomIBCDataSet).FIRecordSet, this.FOwner.Options.QuoteNames);
+            string FieldName = FieldDesc.ActualNameQuoted((JallaRel.Dac.TCRRecordSet)(this.FDataSet as TCustomIBCDataSet).FIRecordSet, this.FDataSet.Options.QuoteNames);
             ReturnSB.Append(FieldName);
             // Output parameters are created only when a parameter collection exists. Without one,
             // only the SQL text is built.
@@ -206,7 +206,7 @@ namespace JallaRel.IbDac {
                 ((Borland.Vcl.TParam)Param).Name = this.QuoteName(("RET_" + FieldDesc.Name));
                 Param.ParamType = Borland.Vcl.TParamType.ptOutput;
                 JallaRel.Dac.TDAParamInfo ParamInfo = ((Borland.Vcl.TCollection)this.FParamsInfo).Add() as JallaRel.Dac.TDAParamInfo;
-                ParamInfo.Field = this.FOwner.GetField(FieldDesc);
+                ParamInfo.Field = this.FDataSet.GetField(FieldDesc);
                 ParamInfo.Old = false;
                 // ParamIndex -1 and Old false tie the parameter to the field's new value rather
                 // than to any input position.

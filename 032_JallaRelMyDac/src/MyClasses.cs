@@ -69,7 +69,7 @@ namespace JallaRel.MyDac
       public bv() {
 
         FInstanceTypeHandle = typeof(TMySQLCommand).TypeHandle;
-        FClassParent = JallaRel.Dac.TCRCommand.__ne24cc889a3b1db99dd7c14a1.__nb235c1e93c71e7796b98d39c;
+        FClassParent = JallaRel.Dac.TCRCommand.CommandFactoryBase.__nb235c1e93c71e7796b98d39c;
       } // constructor
       public override object __n44d8890f883820620ec58307()
       {

@@ -7,11 +7,11 @@ using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using TCRConnectionClass = JallaRel.Dac.TCRConnection.__nbc6aaa1ce336c8605f8503d2;
-using TCRCommandClass = JallaRel.Dac.TCRCommand.__ne24cc889a3b1db99dd7c14a1;
-using TCRRecordSetClass = JallaRel.Dac.TCRRecordSet.__na904367952fb923b78345f4c;
-using TSQLMonitorClass = Borland.Delphi.__na21253d601aa31a4612b438b;
-using TConnectDialogClass = JallaRel.Dac.TCustomConnectDialog.__n431dd71a9935110f98a6faec;
+using TCRConnectionClass = JallaRel.Dac.TCRConnectionClass;
+using TCRCommandClass = JallaRel.Dac.TCRCommandClass;
+using TCRRecordSetClass = JallaRel.Dac.TCRRecordSetClass;
+using TSQLMonitorClass = JallaRel.Dac.TCustomDASQLMonitorClass;
+using TConnectDialogClass = JallaRel.Dac.TCustomConnectDialogClass;
 
 namespace JallaRel.MyDac
 {
@@ -30,17 +30,17 @@ namespace JallaRel.MyDac
 
 		protected override TCRConnectionClass GetIConnectionClass()
 		{
-			return TMySQLConnection.MetaClass.Instance;
+			return typeof(TMySQLConnection);
 		}
 
 		protected override TCRCommandClass GetICommandClass()
 		{
-			return TMySQLCommand.MetaClass.Instance;
+			return typeof(TMySQLCommand);
 		}
 
 		protected override TCRRecordSetClass GetIRecordSetClass()
 		{
-			return TMySQLRecordset.MetaClass.Instance;
+			return typeof(TMySQLRecordset);
 		}
 
 		/// <summary>
@@ -163,7 +163,7 @@ namespace JallaRel.MyDac
 
 		protected override TSQLMonitorClass SQLMonitorClass()
 		{
-			return TCustomMySQLMonitor.MetaClass.Instance;
+			return typeof(TCustomMySQLMonitor);
 		}
 
 		protected override TConnectDialogClass ConnectDialogClass()

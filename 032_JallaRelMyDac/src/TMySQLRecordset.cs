@@ -822,8 +822,8 @@ namespace JallaRel.MyDac
             // because it reads that relative offset before buffer is overwritten with the absolute
             // address of the data, 4 bytes further on. Example: an offset of 40 gives a length at
             // FFetchBlock+40 and data at FFetchBlock+44.
-            FFetchBnd[i_1].length = (IntPtr)((int)FFetchBlock + (int)FFetchBnd[i_1].buffer);
-            FFetchBnd[i_1].buffer = (IntPtr)((int)FFetchBlock + (int)FFetchBnd[i_1].buffer + 4);
+            FFetchBnd[i_1].length = (IntPtr)((long)FFetchBlock + (int)FFetchBnd[i_1].buffer);
+            FFetchBnd[i_1].buffer = (IntPtr)((long)FFetchBlock + (int)FFetchBnd[i_1].buffer + 4);
           }
         }
       }
@@ -1057,7 +1057,7 @@ namespace JallaRel.MyDac
       base.Disconnect();
     }
 
-    public override bool GetNull(ushort FieldNo, IntPtr RecBuf)
+    public override bool GetNull(ushort FieldNo, nint RecBuf)
     {
       // A set null byte is confirmed by the base blob check, so a blob with content does not count
       // as null.
@@ -1068,7 +1068,7 @@ namespace JallaRel.MyDac
       return Result;
     }
 
-    public override void SetNull(ushort FieldNo, IntPtr RecBuf, bool Value)
+    public override void SetNull(ushort FieldNo, nint RecBuf, bool Value)
     {
       Marshal.WriteByte(RecBuf, DataSize + (FieldNo - 1 << 0), (byte)(Value ? 1 : 0));
     }
@@ -1078,7 +1078,7 @@ namespace JallaRel.MyDac
       if (((FNulls != null) ? FNulls.Length : 0) != FFields.Count)
         DelphiSystem.Assert("Assertion failure", SourceFile, 4346);
 
-      Marshal.Copy(FNulls, 0, (IntPtr)((int)RecBuf + DataSize), FFields.Count);
+      Marshal.Copy(FNulls, 0, (IntPtr)((long)RecBuf + DataSize), FFields.Count);
     }
 
     public override void GetFieldData(TFieldDesc Field, IntPtr RecBuf, IntPtr Dest)
@@ -2138,12 +2138,12 @@ namespace JallaRel.MyDac
               TBlob Blob = CreateBlob(Self, frame.Field);
               // A null blob field still gets an empty blob object, so the record always holds a
               // valid handle.
-              WriteInt32Value(ref frame, (int)(IntPtr)Blob.GCHandle);
+              WritePointerValue(ref frame, (IntPtr)Blob.GCHandle);
               break;
             case dtExtString:
             case dtExtVarBytes:
             case dtExtWideString:
-              WriteInt32Value(ref frame, 0);
+              WritePointerValue(ref frame, IntPtr.Zero);
               break;
           }
         }
@@ -2906,7 +2906,7 @@ namespace JallaRel.MyDac
       if (Precision >= 61)
         Precision = 60;
 
-      FMTBcd.NormalizeBcd(Bcd, ref NormalizedBcd, (ushort)Precision, frame.Field.Scale);
+      FMTBcd.NormalizeBcd(Bcd, out NormalizedBcd, (ushort)Precision, frame.Field.Scale);
       int Offset = frame.Field.Offset;
       // The layout is precision, sign and places, then 32 fraction bytes. This matches the 34-byte
       // minimum size.
@@ -2932,7 +2932,7 @@ namespace JallaRel.MyDac
 
       // A null value stores a zero pointer, not a heap buffer.
       if (Self.FNulls[frame.Field.FieldNo - 1] != 0)
-        WriteInt32Value(ref frame, 0);
+        WritePointerValue(ref frame, IntPtr.Zero);
       else
       {
         int Len = GetValueLength(ref frame, Self);
@@ -2940,7 +2940,7 @@ namespace JallaRel.MyDac
         rec.API._mysql_fetch_value_to_buff(frame.row, (uint)frame.FieldIdx, Buf, Len);
         // A terminator is written after the copied bytes. Len + 1 bytes were allocated for it.
         Marshal.WriteByte(Buf, Len, 0);
-        WriteInt32Value(ref frame, (int)Buf);
+        WritePointerValue(ref frame, Buf);
       }
     }
 
@@ -2971,7 +2971,7 @@ namespace JallaRel.MyDac
       }
 
       if (Self.FNulls[frame.Field.FieldNo - 1] != 0)
-        WriteInt32Value(ref frame, 0);
+        WritePointerValue(ref frame, IntPtr.Zero);
       else
       {
         int Len = GetValueLength(ref frame, Self);
@@ -2982,7 +2982,7 @@ namespace JallaRel.MyDac
           rec.API._mysql_fetch_value_to_buff(frame.row, (uint)frame.FieldIdx, rec.UTF8Buff, 0, Len);
 
         IntPtr Buf = Utf8ToUnicodeBuf(Self, ref rec, rec.UTF8Buff, 0, (uint)Len);
-        WriteInt32Value(ref frame, (int)Buf);
+        WritePointerValue(ref frame, Buf);
       }
     }
 
@@ -3025,10 +3025,10 @@ namespace JallaRel.MyDac
           }
         }
 
-        TBlobUtils.SetModified(Blob, false);
+        TBlobUtils.SetModified(null, Blob, false);
       }
 
-      WriteInt32Value(ref frame, (int)(IntPtr)Blob.GCHandle);
+      WritePointerValue(ref frame, (IntPtr)Blob.GCHandle);
     }
 
     private static void ReadBytesValue(ref ThisRec rec, TMySQLRecordset Self, ref ValueFrame frame)
@@ -3042,13 +3042,13 @@ namespace JallaRel.MyDac
     private static void ReadExtBytesValue(ref ThisRec rec, ref ValueFrame frame, TMySQLRecordset Self)
     {
       if (Self.FNulls[frame.Field.FieldNo - 1] != 0)
-        WriteInt32Value(ref frame, 0);
+        WritePointerValue(ref frame, IntPtr.Zero);
       else
       {
         int Len = GetValueLength(ref frame, Self);
         IntPtr Buf = Self.StringHeap.NewBuf(Len + 2);
-        rec.API._mysql_fetch_value_to_buff(frame.row, (uint)frame.FieldIdx, (IntPtr)((int)Buf + 2), Len);
-        WriteInt32Value(ref frame, (int)Buf);
+        rec.API._mysql_fetch_value_to_buff(frame.row, (uint)frame.FieldIdx, (IntPtr)((long)Buf + 2), Len);
+        WritePointerValue(ref frame, Buf);
         // The length prefix is written into the first 2 bytes of the heap buffer, ahead of the
         // data.
         Marshal.WriteInt16(Buf, (short)Len);
@@ -3122,12 +3122,12 @@ namespace JallaRel.MyDac
         DelphiSystem.Assert("Assertion failure", SourceFile, 6206);
 
       // is_null points into the record's null bytes, so the client sets null flags in place.
-      pBnd.is_null = (IntPtr)((int)pData + Self.DataSize + (FieldDesc.FieldNo - 1 << 0));
+      pBnd.is_null = (IntPtr)((long)pData + Self.DataSize + (FieldDesc.FieldNo - 1 << 0));
       if (!MyClasses.IsNeedFetchBlock(Self.GetCorrectedDataType(FieldDesc)))
       {
         // Fixed-size values are bound directly into the record. Fetch-block types keep their block
         // addresses.
-        pBnd.buffer = (IntPtr)((int)pData + FieldDesc.Offset);
+        pBnd.buffer = (IntPtr)((long)pData + FieldDesc.Offset);
         pBnd.length = IntPtr.Zero;
       }
     }
@@ -3140,12 +3140,12 @@ namespace JallaRel.MyDac
       for (int i = 0, __end = Self.FieldCount - 1; i <= __end; i++)
       {
         frame.Field = Self.Fields[i];
-        frame.pValue = (IntPtr)((int)pData + frame.Field.Offset);
+        frame.pValue = (IntPtr)((long)pData + frame.Field.Offset);
         ushort DataType = frame.Field.DataType;
         if (MyClasses.IsNeedFetchBlock(Self.GetCorrectedDataType(frame.Field)))
         {
-          frame.pFetchBlockLen = (IntPtr)((int)Self.FFetchBlock + BlockOffset);
-          frame.pFetchBlockValue = (IntPtr)((int)frame.pFetchBlockLen + 4);
+          frame.pFetchBlockLen = (IntPtr)((long)Self.FFetchBlock + BlockOffset);
+          frame.pFetchBlockValue = (IntPtr)((long)frame.pFetchBlockLen + 4);
           uint Len;
           switch (DataType)
           {
@@ -3212,7 +3212,7 @@ namespace JallaRel.MyDac
                   }
                   while (Len > 0);
 
-                  TBlobUtils.SetModified(Blob, false);
+                  TBlobUtils.SetModified(null, Blob, false);
                 }
               }
 
@@ -3291,7 +3291,7 @@ namespace JallaRel.MyDac
       if (Self.FNullForZeroDate)
         Self.SetNull((ushort)(FieldIdx + 1), pData, true);
       else
-        Marshal.WriteInt64((IntPtr)((int)pData + Self.Fields[FieldIdx].Offset), BitConverter.DoubleToInt64Bits((double)MyClasses.ZeroDate));
+        Marshal.WriteInt64((IntPtr)((long)pData + Self.Fields[FieldIdx].Offset), BitConverter.DoubleToInt64Bits((double)MyClasses.ZeroDate));
     }
 
     private static void ReadFloatFromBlock(ref ThisRec rec, ref BlockValueFrame frame, ushort DataType)
@@ -3342,7 +3342,7 @@ namespace JallaRel.MyDac
       else
         Bcd = FMTBcd.StrToBcd(Str);
 
-      FMTBcd.NormalizeBcd(Bcd, ref NormalizedBcd, frame.Field.Length, frame.Field.Scale);
+      FMTBcd.NormalizeBcd(Bcd, out NormalizedBcd, frame.Field.Length, frame.Field.Scale);
       Marshal.WriteByte(frame.pValue, 0, NormalizedBcd.Precision);
       Marshal.WriteByte(frame.pValue, 1, NormalizedBcd.SignSpecialPlaces);
       for (int i = 0; i < 32; i++)

@@ -20,8 +20,9 @@ internal sealed class AppWindowService : IAppWindowService, IService
 	private IWindow activeWindow;
 	private int layoutCount;
 
-	public event WindowEventHandler WindowActivated;
-	public event WindowEventHandler WindowDeactivated;
+	// Qualified: 028 (whose internals the shell sees) has a global WindowEventHandler of its own.
+	public event JallaRel.DbTools.WindowEventHandler WindowActivated;
+	public event JallaRel.DbTools.WindowEventHandler WindowDeactivated;
 	public event DocumentWindowEventHandler WindowActiveViewChanged;
 
 	public AppWindowService()

@@ -542,16 +542,10 @@ internal class CommandSetup
     IToolWindow toolWindow = window as IToolWindow;
 
     IDocument doc = ServiceManager.Documents.ActiveDocument;
-    // DataViewControl stands in 009 and 028, which are not built: its checks are compiled only with DATAVIEW.
-#if DATAVIEW
     bEnabled = ((doc != null) && (doc.Window != null) && (doc.Window == ServiceManager.Windows.ActiveWindow) &&
                  (doc.Window.ActiveView != null) && (doc.Window.ActiveView.Control is ITextEditor || doc.Window.ActiveView.Control is DataViewControl));
 
     bEnabled |= ((toolWindow != null) && (toolWindow.HostedControl is DataViewControl));
-#else
-    bEnabled = ((doc != null) && (doc.Window != null) && (doc.Window == ServiceManager.Windows.ActiveWindow) &&
-                 (doc.Window.ActiveView != null) && (doc.Window.ActiveView.Control is ITextEditor));
-#endif
     bEnabled |= ((toolWindow != null) && (toolWindow.HostedControl is DataGridHost));
 
     command.Enabled = bEnabled;
@@ -566,14 +560,13 @@ internal class CommandSetup
     IWindowService windows = ServiceManager.Windows;
 
     GridControl gridControl = null;
-#if DATAVIEW
     IToolWindow toolWindow = (windows.ActiveWindow != null) ? windows.ActiveWindow as IToolWindow : null;
     if (toolWindow != null && toolWindow.HostedControl != null)
     {
       if (toolWindow.HostedControl is DataViewControl)
       {
         DataViewControl gridView = (DataViewControl)toolWindow.HostedControl;
-        gridControl = gridView.al();
+        gridControl = gridView.GridControl;
       }
     }
     else if (ServiceManager.Documents.ActiveDocument != null && ServiceManager.Documents.ActiveDocument.Window.ActiveView != null)
@@ -581,10 +574,9 @@ internal class CommandSetup
       DataViewControl gridView = ServiceManager.Documents.ActiveDocument.Window.ActiveView.Control as DataViewControl;
       if (gridView != null)
       {
-        gridControl = gridView.al();
+        gridControl = gridView.GridControl;
       }
     }
-#endif
 
     if (gridControl != null)
       gridControl.ShowPrintPreview();

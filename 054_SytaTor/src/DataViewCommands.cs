@@ -181,7 +181,7 @@ internal class DataViewCommands
                 {
                     PageLengthComboBox = command as ICommandBarComboBox;
                     // These are only suggestions; any text typed in the box is still checked by
-                    // TrySetPageLengthFromString.
+                    // TrySetPageLength.
                     PageLengthComboBox.AddItem("10");
                     PageLengthComboBox.AddItem("100");
                     PageLengthComboBox.AddItem("1000");
@@ -216,7 +216,7 @@ internal class DataViewCommands
     {
         if (GetActiveDataControl() == null)
             return;
-        if (!GetActiveDataControl().TrySetPageLengthFromString(PageLengthComboBox.Text))
+        if (!GetActiveDataControl().TrySetPageLength(PageLengthComboBox.Text))
         {
             PageLengthComboBox.Text = GetActiveDataControl().PageLength.ToString();
             ServiceManager.Messages.ShowError(GetActiveDataControl(), SR.DataViewControl_InvalidPageLength);
@@ -229,7 +229,7 @@ internal class DataViewCommands
     }
     private static void CmdUpdateRefreshData(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().CanRefresh();
+        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().CanRefreshData;
     }
     /// <summary>
     /// Execute handlers other than CmdPageLength and CmdNextPage do not check for null; they rely
@@ -241,19 +241,19 @@ internal class DataViewCommands
     }
     private static void CmdUpdateStopRefreshData(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().CanStopRefresh();
+        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().CanStopRefreshData;
     }
     private static void CmdStopRefreshData(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        GetActiveDataControl().RefreshCancel();
+        GetActiveDataControl().StopRefreshData();
     }
     private static void CmdUpdateClearResults(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().HasData();
+        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().CanClearResults;
     }
     private static void CmdClearResults(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        GetActiveDataControl().ClearOutput();
+        GetActiveDataControl().ClearResults();
     }
     private static void CmdUpdatePaginalMode(ICommand sender, ref CommandStatus status, object commandArgs)
     {
@@ -268,26 +268,26 @@ internal class DataViewCommands
     {
         // EndEdit comes first so a cell still being edited is included in the commit.
         GetActiveDataControl().EndEdit();
-        GetActiveDataControl().CommitTransaction();
+        GetActiveDataControl().ApplyChanges();
     }
     private static void CmdUpdateApplyChanges(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().EditingBufferExists();
+        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().CanUpdate();
     }
     private static void CmdCancelChanges(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        GetActiveDataControl().ResetEditingBuffer();
+        GetActiveDataControl().CancelChanges();
     }
     private static void CmdUpdateCancelChanges(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().EditingBufferExists();
+        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().CanUpdate();
     }
     private static void CmdUpdateCachedUpdatesMode(ICommand sender, ref CommandStatus status, object commandArgs)
     {
         // Cached-updates mode cannot be toggled while a refresh is running.
         sender.Enabled = (GetActiveDataControl() != null &&
                           !GetActiveDataControl().IsRefreshing);
-        sender.Checked = (sender.Enabled && GetActiveDataControl().IsCachedUpdatesMode());
+        sender.Checked = (sender.Enabled && GetActiveDataControl().CachedUpdatesMode);
     }
     private static void CmdCachedUpdatesMode(ICommand sender, ref CommandStatus status, object commandArgs)
     {
@@ -295,36 +295,36 @@ internal class DataViewCommands
     }
     private static void CmdUpdateFirstPage(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().IsPaginal();
+        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().CanFirstPage();
     }
     private static void CmdFirstPage(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        GetActiveDataControl().GotoFirstPage();
+        GetActiveDataControl().ShowFirstPage();
     }
     private static void CmdUpdatePreviousPage(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().IsPrevPageAvailable();
+        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().CanPrevPage();
     }
     private static void CmdPreviousPage(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        GetActiveDataControl().GotoPrevPage();
+        GetActiveDataControl().ShowPrevPage();
     }
     private static void CmdNextPage(ICommand sender, ref CommandStatus status, object commandArgs)
     {
         if (GetActiveDataControl() != null)
-            GetActiveDataControl().GotoNextPage();
+            GetActiveDataControl().ShowNextPage();
     }
     private static void CmdUpdateNextPage(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().IsNextPageAvailable();
+        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().CanNextPage();
     }
     private static void CmdLastPage(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        GetActiveDataControl().GoToLastPage();
+        GetActiveDataControl().ShowLastPage();
     }
     private static void CmdUpdateLastPage(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().IsLastPageAvailable();
+        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().CanLastPage();
     }
 
     /// <summary>
@@ -333,59 +333,59 @@ internal class DataViewCommands
     private static void CmdGridViewMode(ICommand sender, ref CommandStatus status, object commandArgs)
     {
         if (!sender.Checked)
-            GetActiveDataControl().SetView(false);
+            GetActiveDataControl().CardViewMode = false;
     }
     private static void CmdUpdateGridViewMode(ICommand sender, ref CommandStatus status, object commandArgs)
     {
         sender.Enabled = GetActiveDataControl() != null;
-        sender.Checked = sender.Enabled && !GetActiveDataControl().IsCardView();
+        sender.Checked = sender.Enabled && !GetActiveDataControl().CardViewMode;
     }
     private static void CmdCardViewMode(ICommand sender, ref CommandStatus status, object commandArgs)
     {
         if (!sender.Checked)
-            GetActiveDataControl().SetView(true);
+            GetActiveDataControl().CardViewMode = true;
     }
     private static void CmdUpdateCardViewMode(ICommand sender, ref CommandStatus status, object commandArgs)
     {
         sender.Enabled = GetActiveDataControl() != null;
-        sender.Checked = sender.Enabled && GetActiveDataControl().IsCardView();
+        sender.Checked = sender.Enabled && GetActiveDataControl().CardViewMode;
     }
 
     private static void CmdGridAutoSearchMode(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        GetActiveDataControl().ToggleGridAutoSearch(!GetActiveDataControl().IsGridAutoSearchShown());
+        GetActiveDataControl().AutoSearchMode = !GetActiveDataControl().AutoSearchMode;
     }
     private static void CmdUpdateGridAutoSearchMode(ICommand sender, ref CommandStatus status, object commandArgs)
     {
         // Auto-search is disabled in card view, yet its checked state still follows the control
         // whenever one is active.
-        sender.Enabled = GetActiveDataControl() != null && !GetActiveDataControl().IsCardView();
+        sender.Enabled = GetActiveDataControl() != null && !GetActiveDataControl().CardViewMode;
         if (GetActiveDataControl() != null)
-            sender.Checked = GetActiveDataControl().IsGridAutoSearchShown();
+            sender.Checked = GetActiveDataControl().AutoSearchMode;
     }
     private static void CmdUpdateNewRow(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        sender.Enabled = (GetActiveDataControl() != null && GetActiveDataControl().AllowAddNewRows());
+        sender.Enabled = (GetActiveDataControl() != null && GetActiveDataControl().CanAddNewRow);
     }
     private static void CmdNewRow(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        GetActiveDataControl().NavigatorDispatcher(NavigatorButtonType.Append);
+        GetActiveDataControl().DoButtonClick(NavigatorButtonType.Append);
     }
     private static void CmdUpdateDeleteRow(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        sender.Enabled = (GetActiveDataControl() != null && GetActiveDataControl().AllowDeleteRows());
+        sender.Enabled = (GetActiveDataControl() != null && GetActiveDataControl().CanDeleteRow);
     }
     private static void CmdDeleteRow(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        GetActiveDataControl().NavigatorDispatcher(NavigatorButtonType.Remove);
+        GetActiveDataControl().DoButtonClick(NavigatorButtonType.Remove);
     }
     private static void CmdUpdateEmptyCell(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().AllowEditingCell();
+        sender.Enabled = GetActiveDataControl() != null && GetActiveDataControl().CanEmptyCell();
     }
     private static void CmdEmptyCell(ICommand sender, ref CommandStatus status, object commandArgs)
     {
-        GetActiveDataControl().SetNullValueInSelectedCell();
+        GetActiveDataControl().EmptyCell();
     }
     #endregion
 }

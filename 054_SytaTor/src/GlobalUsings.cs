@@ -15,3 +15,7 @@ global using OptionGroup = Devart.SytaTor.OptionGroup;
 global using SchemaType = JallaRel.DbTools.SchemaType;
 global using OperationAbortedException = JallaRel.DbTools.OperationAbortedException;
 global using CommonRes = JallaRel.DbTools.CommonRes.CommonRes;
+// 028's framework copy of this interface is public too; the shell's connection editor implements the shell's.
+global using IDataConnectionEditorForm = Devart.SytaTor.IDataConnectionEditorForm;
+// 028's copy of the message formats is visible to the shell too; the shell's own is meant.
+global using ContentRes = Devart.SytaTor.Utils.ContentRes;

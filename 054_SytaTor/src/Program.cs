@@ -58,6 +58,8 @@ internal static class Program
 		CommandSetup.BindHandlers(commands.Handlers);
 		AddStandardMenuItems(commandBars);
 		TableEditorCommands.RegisterTableEditorCommands();
+		DataViewCommands.RegisterDataViewCommands();
+		DataViewCommands.BindCommandHandlers(commands.Handlers);
 		ShellOptionPages.Register();
 		modules.LoadStartupModules();
 
@@ -109,6 +111,8 @@ internal static class Program
 		ServiceManager.AddService(typeof(IOutputService), delegate(Guid id) { return new OutputService(); });
 		ServiceManager.AddService(typeof(IErrorListService), delegate(Guid id) { return new ErrorListService(); });
 		ServiceManager.AddService(typeof(IDataConnectionService), delegate(Guid id) { return new DataConnectionService(); });
+		// The data window and the LOB viewer (028's data view service) are made when first asked for.
+		ServiceManager.AddService(typeof(IDataViewService), delegate(Guid id) { return new JallaRel.DbTools.DataViewService(); });
 		ServiceManager.AddService(typeof(IExplorerService), delegate(Guid id)
 		{
 			ServiceManager.Windows.CreateToolWindow(delegate { return new ExplorerToolWindowControl(); }, GlossaryRes.DatabaseExplorer, null, ConfigRes.ExplorerWindowId);

@@ -55,10 +55,8 @@ namespace DelphiParts.Tests
             finally { api.mysql_close(my); }
         }
 
-        // The session the components drive: a TMySQLConnection logs in over TLS, a TMySQLCommand writes its
-        // parameter into the SQL text (quote escaped), and the rows a statement touched come back.
-        [Fact]
-        public void ConnectionRunsCommandWithParameter()
+        // A session on the direct (managed) client over TLS, set up by the properties the components give it.
+        static TMySQLConnection Connect()
         {
             var conn = new TMySQLConnection();
             conn.SetProp(1010, new TMySQLAPIDirect());
@@ -69,6 +67,15 @@ namespace DelphiParts.Tests
             conn.SetUsername(Env("MYSQL_USER", "test"));
             conn.SetPassword(Env("MYSQL_PASSWORD", "test"));
             conn.Connect("");
+            return conn;
+        }
+
+        // The session the components drive: a TMySQLConnection logs in over TLS, a TMySQLCommand writes its
+        // parameter into the SQL text (quote escaped), and the rows a statement touched come back.
+        [Fact]
+        public void ConnectionRunsCommandWithParameter()
+        {
+            var conn = Connect();
             try
             {
                 Assert.True(conn.IsServer41);
@@ -89,6 +96,36 @@ namespace DelphiParts.Tests
                 }
             }
             finally { conn.Disconnect(); }
+        }
+
+        // The record set: a select over the session opens, its columns get MySQL field descriptions, and the
+        // rows it fetches read back by field, NULL included.
+        [Fact]
+        public void RecordsetFetchesRows()
+        {
+            var conn = Connect();
+            var rs = new TMySQLRecordset();
+            try
+            {
+                rs.SetConnection(conn);
+                rs.SetSQL("select 1 as n, 'ab' as s union all select 2, null");
+                rs.Open();
+                Assert.IsType<TMySQLFieldDesc>(rs.FieldByName("s"));
+                System.IntPtr buf = System.IntPtr.Zero;
+                rs.AllocRecBuf(ref buf);
+                object n = null, text = null;
+                rs.GetNextRecord(buf);
+                rs.GetFieldAsVariant(1, buf, ref n);
+                rs.GetFieldAsVariant(2, buf, ref text);
+                Assert.Equal("1 ab", System.Convert.ToString(n) + " " + text);
+                rs.GetNextRecord(buf);
+                rs.GetFieldAsVariant(1, buf, ref n);
+                Assert.Equal(2, System.Convert.ToInt32(n));
+                Assert.True(rs.GetNull(2, buf));
+                rs.FreeRecBuf(buf);
+                Assert.Equal(2, rs.RecordCount);
+            }
+            finally { rs.Close(); conn.Disconnect(); }
         }
     }
 }

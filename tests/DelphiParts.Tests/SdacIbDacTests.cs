@@ -34,5 +34,13 @@ namespace DelphiParts.Tests
             Assert.Equal(IBCParser.lxWHERE, codes[6]);
             Assert.Equal(CRParser.lcString, codes[9]);
         }
+
+        // A query adds a condition to its SQL before the ORDER BY clause, with the InterBase parser.
+        [Fact]
+        public void InterBaseQueryAddsWhereBeforeOrderBy()
+        {
+            var query = new TIBCQuery(null);
+            Assert.Equal("SELECT * FROM T \r\nWHERE B = :B ORDER BY A", query.SQLAddWhere("SELECT * FROM T ORDER BY A", "B = :B"));
+        }
     }
 }

@@ -38,7 +38,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 	
 				// The owner prefix is shown in one-schema mode, or when a dependency points into
 				// another schema.
-				if(SchemaType == SchemaType.OneSchema || oracleDependency != null && oracleDependency.SameSchema == false)
+				if(SchemaType == SchemaType.AllObjects || oracleDependency != null && oracleDependency.SameSchema == false)
 					return dbObject.Owner + "." + dbObject.Name;
 
 				return dbObject.Name;

@@ -40,7 +40,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		{
 			get
 			{
-				if (SchemaType == SchemaType.Objects)
+				if (SchemaType == SchemaType.AllObjects)
 				{
 					return OracleDbLink.Owner + "." + OracleDbLink.Name;
 				}

@@ -28,7 +28,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				
 				// The owner prefix is added in the browser view and for dependencies from another
 				// schema, so the name stays unambiguous.
-				if (this.SchemaType == SchemaType.Browser || (oracleDependency != null && !oracleDependency.SameSchema))
+				if (this.SchemaType == SchemaType.AllObjects || (oracleDependency != null && !oracleDependency.SameSchema))
 					return dbObject.Owner + "." + dbObject.Name;
 				else
 					return dbObject.Name;

@@ -49,7 +49,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			{
 				// The log is named after its master table, qualified with the owner in the browser
 				// view.
-				if (this.SchemaType == SchemaType.Browser)
+				if (this.SchemaType == SchemaType.AllObjects)
 					return OracleMaterializedViewLog.FullMasterName;
 				else
 					return OracleMaterializedViewLog.Master;

@@ -9,7 +9,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		public OracleObjectTableNode(IContainerObject parent)
 			: base(parent)
 		{
-			this.bgj = 24;
+			this.iconIndex = 24;
 		}
 	}
 }

@@ -17,13 +17,13 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			: base(containerObject)
 		{
 			iconIndex = 16;
-			confirmDropText = JallaRel.DbTools.Oracle.OracleSR.ConfirmDropType;
+			confirmDropText = OracleSR.ConfirmDropType;
 			canGenerateDdl = true;
 			canDuplicateObject = false;
 			canAddToProject = true;		
 			IsAlwaysLeaf = false;
 			CanDeleteNode = true;
-			objectDropped = JallaRel.DbTools.Oracle.OracleSR.OracleTypeEditor_TypeDropped;
+			objectDropped = OracleSR.OracleTypeEditor_TypeDropped;
 		}
 
 		// INode interface implementation
@@ -35,7 +35,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				// outside the current schema is always shown owner-qualified.
 				OracleDependency dep = NodeObject as OracleDependency;
 				DbObject obj = dep != null? (DbObject)dep: OracleObjectType;
-				if (SchemaType == SchemaType.fstAll || dep != null && !dep.SameSchema)
+				if (SchemaType == SchemaType.AllObjects || dep != null && !dep.SameSchema)
 					return obj.Owner + "." + obj.Name; 
 				else return obj.Name; 
 			}
@@ -85,13 +85,13 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             ContextMenuItem tmpItem = new ContextMenuItem(SR.DbObject_CompileMenu, ServiceManager.ImageRepository.GetImage(432), new EventHandler(Compile));
 			tmpItem.Enabled = canCompileNow;
 			compileSubMenu.MenuItems.Add(tmpItem);
-			tmpItem = new ContextMenuItem(JallaRel.DbTools.Oracle.OracleSR.OracleObject_CompileDebugMenu, ServiceManager.ImageRepository.GetImage(433), new EventHandler(CompileDebug));
+			tmpItem = new ContextMenuItem(OracleSR.OracleObject_CompileDebugMenu, ServiceManager.ImageRepository.GetImage(433), new EventHandler(CompileDebug));
 			tmpItem.Enabled = canCompileNow;
 			compileSubMenu.MenuItems.Add(tmpItem);
-			tmpItem = new ContextMenuItem(JallaRel.DbTools.Oracle.OracleSR.CompileDependents, new EventHandler(CompileExecDependent));						
+			tmpItem = new ContextMenuItem(OracleSR.CompileDependents, new EventHandler(CompileExecDependent));						
 			tmpItem.Enabled = canCompileNow;
 			compileSubMenu.MenuItems.Add(tmpItem);
-			tmpItem = new ContextMenuItem(JallaRel.DbTools.Oracle.OracleSR.CompileDependencies, new EventHandler(CompileExecsDependency));
+			tmpItem = new ContextMenuItem(OracleSR.CompileDependencies, new EventHandler(CompileExecsDependency));
 			tmpItem.Enabled = canCompileNow;
 			compileSubMenu.MenuItems.Add(tmpItem);
 			menuItems.Add(compileSubMenu);
@@ -102,15 +102,15 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                 // offered instead of opening it.
                 if (OracleObjectType.BodyName == null || OracleObjectType.BodyName == String.Empty)
                 {
-					menuItems.Add(new ContextMenuItem( JallaRel.DbTools.Oracle.OracleSR.CreateTypeBody, new EventHandler(CreateTypeBody)));
+					menuItems.Add(new ContextMenuItem( OracleSR.CreateTypeBody, new EventHandler(CreateTypeBody)));
                 }
                 else
                 {					
-					menuItems.Add(new ContextMenuItem(JallaRel.DbTools.Oracle.OracleSR.OpenTypeBody, new EventHandler(OpenBody)));					
+					menuItems.Add(new ContextMenuItem(OracleSR.OpenTypeBody, new EventHandler(OpenBody)));					
                 }
             }
 			// Edit is the default item, matching what a double-click does.
-			ContextMenuItem item = new ContextMenuItem(JallaRel.DbTools.Oracle.OracleSR.EditType, new EventHandler(EditItem));
+			ContextMenuItem item = new ContextMenuItem(OracleSR.EditType, new EventHandler(EditItem));
 			item.DefaultItem = true;
 			menuItems.Add(item);
 		}

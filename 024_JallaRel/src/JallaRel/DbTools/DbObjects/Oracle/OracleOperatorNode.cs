@@ -28,7 +28,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				DbObject obj = dep != null? (DbObject)dep: GetDbObject();
 				// Dependencies in another schema, or any operator when all schemas are shown, are
 				// captioned as owner.name.
-				if (SchemaType == SchemaType.fstAll || dep != null && !dep.SameSchema)
+				if (SchemaType == SchemaType.AllObjects || dep != null && !dep.SameSchema)
 					return obj.Owner + "." + obj.Name; 
 				else return obj.Name;
 			}

@@ -52,7 +52,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 				// The owner prefix is added when the tree lists objects across schemas or when a
 				// dependency lives in another schema, so same-named objects stay distinguishable.
-				if (SchemaType == SchemaType.Objects || ( nodeDependency != null && !nodeDependency.SameSchema ) )
+				if (SchemaType == SchemaType.AllObjects || ( nodeDependency != null && !nodeDependency.SameSchema ) )
 				{
 					return dbObject.Owner + "." + dbObject.Name;
 				}

@@ -37,7 +37,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				// The owner prefix is shown in one-schema mode only for standalone procedures,
 				// since package members are shown without it. It is also shown when a dependency
 				// crosses schemas.
-				if(SchemaType == SchemaType.OneSchema
+				if(SchemaType == SchemaType.AllObjects
                     && dbObject is OracleProcedure 
                     && ((OracleProcedure)dbObject).Package == null 
                     || oracleDependency != null && oracleDependency.SameSchema == false)

@@ -16,13 +16,13 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		public OracleSequenceNode(Object nodeObject) : base(nodeObject)
 		{
 			iconIndex = 21;
-			confirmDropText = JallaRel.DbTools.Oracle.OracleSR.ConfirmDropSequence;
+			confirmDropText = OracleSR.ConfirmDropSequence;
 			canGenerateDdl = true;
 			updateComletionRepository = true;
 			canDuplicateObject = true;
 			canAddToProject = true;
 			CanDeleteNode = true;
-			objectDropped = JallaRel.DbTools.Oracle.OracleSR.OracleSequenceEditor_SequenceDropped;
+			objectDropped = OracleSR.OracleSequenceEditor_SequenceDropped;
 			IsAlwaysLeaf = false;
 		}
 
@@ -35,7 +35,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				// The caption uses the dependency entry itself when present, otherwise the
 				// sequence.
 				DbObject obj = (dep == null) ? (DbObject)OracleSequence : dep;
-				if (SchemaType == SchemaType.fstAll || dep != null && !dep.SameSchema)
+				if (SchemaType == SchemaType.AllObjects || dep != null && !dep.SameSchema)
 					return obj.Owner + "." + obj.Name;
 				else return obj.Name; 
 			}
@@ -76,12 +76,12 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             // Compiling dependents is disabled during a debug session; an unloaded debugger
             // service counts as no session.
             bool canCompileNow = !ServiceManager.IsServiceLoaded(typeof(IDebuggerService)) || !ServiceManager.Debugger.HasDebugSession;
-            ContextMenuItem tmpCompItem = new ContextMenuItem(JallaRel.DbTools.Oracle.OracleSR.CompileDependents, new EventHandler(CompileExecDependent));						
+            ContextMenuItem tmpCompItem = new ContextMenuItem(OracleSR.CompileDependents, new EventHandler(CompileExecDependent));						
 			tmpCompItem.Enabled = canCompileNow;
 			itemAlter.MenuItems.Add(tmpCompItem);
 			menuItems.Add(itemAlter);
 
-			ContextMenuItem item = new ContextMenuItem(JallaRel.DbTools.Oracle.OracleSR.OracleSequence_Edit, new EventHandler(EditItem));
+			ContextMenuItem item = new ContextMenuItem(OracleSR.OracleSequence_Edit, new EventHandler(EditItem));
 			menuItems.Add(item);
 		}
 		

@@ -39,7 +39,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				// synonym it wraps.
 				DbObject dbObject = oracleDependency != null ? oracleDependency : (DbObject)this.OracleSynonym;
 				
-				if (this.SchemaType == SchemaType.Browser || (oracleDependency != null && !oracleDependency.SameSchema))
+				if (this.SchemaType == SchemaType.AllObjects || (oracleDependency != null && !oracleDependency.SameSchema))
 					return dbObject.Owner + "." + dbObject.Name;
 				else
 					return dbObject.Name;

@@ -77,7 +77,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				OracleDependency dependency = NodeObject as OracleDependency;
 				DbObject nodeObject = (dependency != null) ? dependency : OracleTable;
 
-				if (SchemaType == SchemaType.Public || 
+				if (SchemaType == SchemaType.AllObjects || 
 					(dependency != null && !dependency.SameSchema))
 					return nodeObject.Owner 
 						+ "." + nodeObject.Name;

@@ -17,7 +17,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			// Unique keys of a materialized view report changes with the materialized view message
 			// instead of the default.
 			if (containerObject is DbObject && ((DbObject)containerObject).OwnerObject is OracleMaterializedView)
-				alteredText = JallaRel.DbTools.Oracle.OracleSR.OracleMaterializedViewEditor_MaterializedViewAltered;
+				alteredText = OracleSR.OracleMaterializedViewEditor_MaterializedViewAltered;
 		}
 
 		OracleUniqueKey OracleUniqueKey
@@ -32,9 +32,9 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			// The menu offers the opposite of the current state: Disable for an enabled key,
 			// Enable for a disabled one.
 			if (OracleUniqueKey.Enabled) 
-				tmp = JallaRel.DbTools.Oracle.OracleSR.DisableItem;
+				tmp = OracleSR.DisableItem;
 			else 
-				tmp = JallaRel.DbTools.Oracle.OracleSR.EnableItem;
+				tmp = OracleSR.EnableItem;
 			menuItems.Add(
 				new ContextMenuItem( tmp, new EventHandler(EnableUniqueKeyClick) ) );
 			// The toggle is added before the base items so it appears at the top of the menu.

@@ -31,7 +31,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 				// Public-schema views and cross-schema dependencies are shown as owner.name;
 				// everything else uses the bare name.
-				if (SchemaType == SchemaType.Public || 
+				if (SchemaType == SchemaType.AllObjects || 
 					(dependency != null && !dependency.SameSchema))
 					return nodeObject.Owner 
 						+ "." + nodeObject.Name;

@@ -18,7 +18,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			iconIndex = 26;			
 			CanDeleteNode = true;
 			canAddToProject = true;
-			objectDropped = JallaRel.DbTools.Oracle.OracleSR.XmlSchemaDropped;
+			objectDropped = OracleSR.XmlSchemaDropped;
 		}
 		#endregion
 		#region INode Members
@@ -27,7 +27,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			get { 
 				// With all schemas shown the caption is qualified by owner, so the same schema
 				// name in two owners stays distinct.
-				if (SchemaType == SchemaType.fstAll)
+				if (SchemaType == SchemaType.AllObjects)
 					return OracleXmlSchema.Owner + "." + OracleXmlSchema.Name;
 				else return OracleXmlSchema.Name;
 			}
@@ -71,7 +71,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		public override void GetContextMenuItems(IList menuItems)
 		{
 			base.GetContextMenuItems (menuItems);
-			int num = menuItems.Add(new ContextMenuItem(JallaRel.DbTools.Oracle.OracleSR.ViewXmlSchema, new EventHandler(ViewXmlSchema)));
+			int num = menuItems.Add(new ContextMenuItem(OracleSR.ViewXmlSchema, new EventHandler(ViewXmlSchema)));
 			// The new item must not start a separator group of its own when it follows an existing
 			// item.
 			if (num > 0)

@@ -9,7 +9,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		public OracleXmlTableNode(IContainerObject parent)
 			: base(parent)
 		{
-			this.bgj = 25;
+			this.iconIndex = 25;
 		}
 	}
 }
