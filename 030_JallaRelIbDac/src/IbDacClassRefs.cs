@@ -54,6 +54,7 @@ namespace JallaRel.IbDac
 	public partial class TIBCTransaction { public partial class MetaTIBCTransaction { public static new MetaTIBCTransaction Instance; } }
 	public partial class TIBCSQL { public partial class MetaTIBCSQL { public static new MetaTIBCSQL Instance; } }
 	public partial class TCustomIBCDataSet { public partial class MetaTCustomIBCDataSet { public static new MetaTCustomIBCDataSet Instance; } }
+	public partial class TIBCScript { public new partial class _Class { public static _Class fContainer; } }
 	public partial class TGDSDatabaseInfo { public new partial class _Class { public static new _Class fContainer; } }
 	public partial class TIBCArrayField { public new partial class _Class { public static new _Class fContainer; } }
 	public partial class TIBCDbKeyField { public new partial class _Class { public static new _Class fContainer; } }

@@ -8,6 +8,7 @@ namespace JallaRel.IbDac
 	public partial class TIBCTable { public TIBCTable(Component Owner) : base(Owner) { } }
 	public partial class TIBCStoredProc { public TIBCStoredProc(Component Owner) : base(Owner) { } }
 	public partial class TIBCDataSource { public TIBCDataSource(Component Owner) : base(Owner) { } }
+	public partial class TIBCScript { public TIBCScript(Component Owner) : base(Owner) { } }
 
 	public partial class TGDSRecordSet
 	{

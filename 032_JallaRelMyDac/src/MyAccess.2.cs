@@ -22,7 +22,7 @@ namespace JallaRel.MyDac {
 		/// Copies only Compress and Protocol. Embedded and Direct are left as the destination
 		/// already has them, so an assigned copy can still use a different client library.
 		/// </summary>
-		protected internal override void AssignTo(MarshalByRefObject Dest) {
+		protected override void AssignTo(MarshalByRefObject Dest) {
 			base.AssignTo(Dest);
 			if (Dest is TMyConnectionOptions) {
 				(Dest as TMyConnectionOptions).Compress = Compress;
@@ -242,7 +242,7 @@ namespace JallaRel.MyDac {
 		/// Port and SSL settings are copied before the base assign runs, so the destination has
 		/// them by the time the inherited settings arrive.
 		/// </summary>
-		protected internal override void AssignTo(MarshalByRefObject Dest) {
+		protected override void AssignTo(MarshalByRefObject Dest) {
 			if (Dest is TMyConnection) {
 				(Dest as TMyConnection).Port = Port;
 				SSLOptions.AssignTo((Dest as TMyConnection).SSLOptions);
@@ -350,7 +350,7 @@ namespace JallaRel.MyDac {
 			return R;
 		}
 
-		protected internal override TDAConnectionOptions CreateOptions() {
+		protected override TDAConnectionOptions CreateOptions() {
 			TDAConnectionOptions Result = new TMyConnectionOptions(this);
 			return Result;
 		}
@@ -397,7 +397,7 @@ namespace JallaRel.MyDac {
 		/// When the assigned IO handler is being freed, the property is cleared first. That
 		/// unregisters this component and disconnects it before the base notification runs.
 		/// </summary>
-		protected internal override void Notification(Component Component, TOperation Operation) {
+		protected override void Notification(Component Component, TOperation Operation) {
 			if (Equals(Component, FIOHandler) && (Operation == TOperation.opRemove))
 				IOHandler = null;
 			base.Notification(Component, Operation);
@@ -731,13 +731,13 @@ namespace JallaRel.MyDac {
 		/// </summary>
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public new TConnectionLostEvent get_OnConnectionLost() {
-			TConnectionLostEvent Result = base.OnConnectionLost;
+			TConnectionLostEvent Result = base.get_OnConnectionLost();
 			return Result;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public new void set_OnConnectionLost(TConnectionLostEvent Value) {
-			base.OnConnectionLost = Value;
+			base.set_OnConnectionLost(Value);
 		}
 
 		[Browsable(true)]

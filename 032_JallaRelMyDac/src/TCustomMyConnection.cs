@@ -714,9 +714,9 @@ namespace JallaRel.MyDac
 		public void set_OnLogin(TLoginEvent Value) { base.OnLogin = Value; }
 
 		[MethodImplAttribute(MethodImplOptions.Synchronized)]
-		public TDAConnectionErrorEvent get_OnError() { return base.OnError; }
+		public TDAConnectionErrorEvent get_OnError() { return base.get_OnError(); }
 		[MethodImplAttribute(MethodImplOptions.Synchronized)]
-		public void set_OnError(TDAConnectionErrorEvent Value) { base.OnError = Value; }
+		public void set_OnError(TDAConnectionErrorEvent Value) { base.set_OnError(Value); }
 
 		[Browsable(false)]
 		public TCustomConnectDialog ConnectDialog { get { return base.ConnectDialog; } set { base.ConnectDialog = value; }}

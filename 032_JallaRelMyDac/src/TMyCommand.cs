@@ -156,7 +156,7 @@ namespace JallaRel.MyDac
 		public TMyCommand(Component Owner) : base(Owner)
 		{
 			FAutoCommit = true;
-		 Macros.SetParserClass(TMyParser.MetaClass.Instance);
+		 Macros.SetParserClass(TMyParser.bq.kw);
 		 CommandTimeout = 0;
 		}
 		public override void Prepare()
@@ -225,10 +225,10 @@ namespace JallaRel.MyDac
 		public bool Debug { get { bool Result = (bool)base.Debug; return Result; } set { base.Debug = value; } }
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		[SpecialName]
-		public TAfterExecuteEvent get_AfterExecute() { TAfterExecuteEvent Result = (TAfterExecuteEvent)base.AfterExecute; return Result; }
+		public TAfterExecuteEvent get_AfterExecute() { TAfterExecuteEvent Result = (TAfterExecuteEvent)base.get_AfterExecute(); return Result; }
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		[SpecialName]
-		public void set_AfterExecute(TAfterExecuteEvent Value) { base.AfterExecute = Value; }
+		public void set_AfterExecute(TAfterExecuteEvent Value) { base.set_AfterExecute(Value); }
 		static TMyCommand()
 		{
 			// Forces the unit's static initialization before this type is used.

@@ -12,7 +12,7 @@ namespace JallaRel.MyDac
   public partial class TMyParser : JallaRel.Dac.TParser 
   {
     [CLSCompliant(false), ComVisible(false)]
-    public new partial class bq : JallaRel.Dac.TParser.__n73a5d83052b67db37e7d5dc5 {static bq()
+    public new partial class bq : JallaRel.Dac.TParser.ParserClass2 {static bq()
       {
         // Assigned before TMyParser's static constructor runs.
         kw = new bq();

@@ -64,6 +64,14 @@ namespace JallaRel.MyDac
       return base.SetProp(Prop, Value);
     }
 
+    public override bool GetProp(int Prop, ref object Value)
+    {
+      if (Prop != (int)MySQLConnectionProp.pnInsertID)
+        return base.GetProp(Prop, ref Value);
+      Value = FMySQL == null ? 0L : FMySQLAPI.mysql_insert_id(FMySQL);
+      return true;
+    }
+
     /// <summary>Takes over another connection's login and settings (a second session to the same server).</summary>
     public virtual void Assign(TMySQLConnection Source)
     {

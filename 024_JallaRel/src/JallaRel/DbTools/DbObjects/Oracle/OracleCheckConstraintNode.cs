@@ -39,16 +39,16 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		/// </summary>
 		internal static void EnableDisableConstraint(DbObjectNode constrNode, string descriptionEntry)
 		{
-			DbConstraint constraint = (DbConstraint) constrNode.NodeObject;
+			DbObject constraint = (DbObject) constrNode.NodeObject;
 			// The statement takes the opposite of the cached state; if the cache is stale the
 			// server may already be in that state.
 			string action = ((IOracleConstraint) constraint).Enabled ? "DISABLE" : "ENABLE";
 			string sql = String.Format("ALTER TABLE {0} {1} CONSTRAINT {2}",
 				OracleNameConverter.Instance.Validate(
-					constraint.Owner, ValidateOptions.WithQuotas | ValidateOptions.WithQuotedNamesOption),
+					constraint.OwnerObject.FullName, ValidateOptions.None),
 				action,
 				OracleNameConverter.Instance.Validate(
-					constraint.Name, ValidateOptions.WithQuotas | ValidateOptions.WithQuotedNamesOption));
+					constraint.Name, ValidateOptions.NoSplit));
 
 			ServiceManager.Wait.Start();
 			try

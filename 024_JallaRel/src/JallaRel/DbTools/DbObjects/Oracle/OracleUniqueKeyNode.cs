@@ -45,7 +45,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		private void EnableUniqueKeyClick(object sender, EventArgs e)
 		{
 			// The message names the owning object, not the key itself.
-			OracleCheckConstraintNode.EnableAlterClick(this, String.Format(alteredText, OracleUniqueKey.OwnerObject.FullName));
+			OracleCheckConstraintNode.EnableDisableConstraint(this, String.Format(alteredText, OracleUniqueKey.OwnerObject.FullName));
 		}
 	}
 }
