@@ -237,6 +237,8 @@ namespace JallaRel.MyDac {
 	[TUnitName("JallaRel.MyDac.MyAccess")]
 	public class TMyConnection : TCustomMyConnection {
 		protected internal int FPort;
+		protected internal TMyIOHandler FIOHandler;
+		protected internal TMyConnectionSSLOptions FSSLOptions;
 
 		/// <summary>
 		/// Port and SSL settings are copied before the base assign runs, so the destination has

@@ -181,6 +181,11 @@ namespace JallaRel.MyDac
 
   public class TMyIOHandlerUtils
   {
+    /// <summary>The class reference the components pass as the first argument (Self) of the calls below.</summary>
+    public class az { public static az kf = new az(); }
+    public static void RegisterClient(az Self, TMyIOHandler Obj, object Client) => RegisterClient(Obj, Client);
+    public static void UnRegisterClient(az Self, TMyIOHandler Obj, object Client) => UnRegisterClient(Obj, Client);
+
     public static void RegisterClient(TMyIOHandler Obj, object Client)
     {
       Obj.RegisterClient(Client);

@@ -32,14 +32,14 @@ namespace JallaRel.MyDac
 		       SetOnExecute(TMyAccessUtils.FICommand(TMyAccessUtils.MetaClass.Instance, UpdateQuery), Component, ATracePoint);
 		   }
 		 }
-		 // The base trace runs afterwards in both cases, including the tpOut call that removes the
+		 // The base trace runs afterwards in both cases, including the after-event call that removes the
 		 // hook.
 		 base.InternalSQLExecute(Component, SQL, Params, Caption, ATracePoint, ref MessageID);
 		}
 		void SetOnExecute(TMySQLCommand MySQLCommand, Component Component, TTracePoint ATracePoint)
 		{
 			if (MySQLCommand != null)
-		   if (ATracePoint == TTracePoint.tpIn)
+		   if (ATracePoint == TTracePoint.tpBeforeEvent)
 		   {
 		     // Only one component is remembered at a time; a nested execution replaces it and
 		     // clears it on exit.
@@ -90,10 +90,10 @@ namespace JallaRel.MyDac
 		public TDATraceFlags TraceFlags { get { TDATraceFlags Result = (TDATraceFlags)base.TraceFlags; return Result; } set { base.TraceFlags = value; } }
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		[SpecialName]
-		public TOnSQLEvent get_OnSQL() { TOnSQLEvent Result = (TOnSQLEvent)base.OnSQL; return Result; }
+		public TOnSQLEvent get_OnSQL() { TOnSQLEvent Result = (TOnSQLEvent)base.get_OnSQL(); return Result; }
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		[SpecialName]
-		public void set_OnSQL(TOnSQLEvent Value) { base.OnSQL = Value; }
+		public void set_OnSQL(TOnSQLEvent Value) { base.set_OnSQL(Value); }
 		 static TCustomMySQLMonitor()
 		{
 			RuntimeHelpers.RunClassConstructor(typeof(JallaRel.MyDac.Units.MyDacMonitor).TypeHandle);

@@ -36,6 +36,7 @@ namespace JallaRel.MyDac
     public object MySQL => FMySQL;
     public TMySQLAPI MySQLAPI => FMySQLAPI;
     public string ServerVer => FServerVer;
+    public string ClientVer => FMySQLAPI?.ClientVer ?? "";
     public int ServerPrimaryVer => FServerPrimaryVer;
     public bool InTransaction => FInTransaction;
     /// <summary>4.1 clients and servers know prepared statements and multiple results.</summary>

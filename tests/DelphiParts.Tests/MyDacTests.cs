@@ -127,5 +127,20 @@ namespace DelphiParts.Tests
             }
             finally { rs.Close(); conn.Disconnect(); }
         }
+
+        // The pool: a connection handed back is handed out again for the same parameters, still logged in.
+        [Fact]
+        public void PoolHandsOutReturnedConnectionAgain()
+        {
+            var p = new TMyConnectionParameters { Direct = true, Protocol = TMyProtocol.mpSSL, Database = Env("MYSQL_DATABASE", "test"),
+                Port = int.Parse(Env("MYSQL_PORT", "3306")), ConnectionTimeout = 15, Charset = "" };
+            p.Server = Env("MYSQL_HOST", "127.0.0.1"); p.Username = Env("MYSQL_USER", "test"); p.Password = Env("MYSQL_PASSWORD", "test");
+            var first = (TMySQLConnection)TMyConnectionPoolManager.GetConnection(p);
+            Assert.NotEqual("", first.ServerVer);
+            first.ReturnToPool();
+            var second = TMyConnectionPoolManager.GetConnection(p);
+            Assert.Same(first, second);
+            second.Disconnect();
+        }
     }
 }

@@ -18,6 +18,9 @@ namespace JallaRel.MyDac.Units
     /// <summary>Bytes a number read as text (float, BCD) takes in the fetch block.</summary>
     const int NumberTextSize = 68;
 
+    /// <summary>A name in backticks where it needs them (or always, with QuoteNames).</summary>
+    public static string BracketIfNeed(string Value, bool QuoteNames) => TMyTableInfo.bx.lb.NormalizeName(Value, QuoteNames);
+
     /// <summary>Strips the quotes (backticks or double quotes) from each part of a db.table name.</summary>
     public static string UnbracketIfPossible(string Value)
     {
