@@ -91,7 +91,7 @@ namespace JallaRel.Dac
 		public virtual void UnPrepare() => FCommand.UnPrepare();
 		public virtual void Disconnect() => Close();
 		protected internal virtual void AssembleSQL() => FCommand.AssembleSQL();
-		protected internal virtual void ScanMacros(object Sender) => FCommand.ScanMacros();
+		protected internal virtual void ScanMacros(object Sender) => FCommand.FMacros.Scan(FCommand.FSQL.Text);
 
 		/// <summary>Adds a condition to the WHERE clause of SQL (ANDed with one that is there).</summary>
 		public virtual string SQLAddWhere(string SQL, string Condition) => DBAccess._AddWhere(SQL, Condition, TParser.ParserClass2.Instance, false);

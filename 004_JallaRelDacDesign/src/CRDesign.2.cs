@@ -43,7 +43,7 @@ namespace JallaRel.Dac.Design
 			return result;
 		}
 
-		protected internal int AddVerb([In] string Caption, TCREditorForm.ComponentEditorForm CREditorClass, TCRDesignUtilsAlias.CRDesignUtils CRDesignUtilsClass)
+		protected internal int AddVerb([In] string Caption, TCREditorForm.MetaTCREditorForm CREditorClass, TCRDesignUtilsAlias.h CRDesignUtilsClass)
 		{
 			int result;
 			FCREditorClass = CREditorClass;
@@ -69,7 +69,7 @@ namespace JallaRel.Dac.Design
 		{
 			// -1 means no DB tools verb; GetVerbCount only edits the list when this is 0 or more.
 			FDBToolsVerbIndex = -1;
-			TCREditorForm.ComponentEditorForm fcreditorclass = null;
+			TCREditorForm.MetaTCREditorForm fcreditorclass = null;
 			// Fills FCRDesignUtilsClass before InitVerbs runs; the verbs and GetVerbCount rely on
 			// it.
 			CRDesign.FindComponentEditor(AComponent, ref fcreditorclass, ref FCRDesignUtilsClass);
@@ -132,7 +132,7 @@ namespace JallaRel.Dac.Design
 	}
 	
 	[TUnitNameAttribute("JallaRel.Dac.Design.CRDesign")]
-	public class TCRDataSetEditor : TCRComponentEditor // , IUnknown
+	public partial class TCRDataSetEditor : TCRComponentEditor // , IUnknown
 	{
 		
 		

@@ -8,9 +8,9 @@ using Variant = System.Object;
 
 namespace JallaRel.Dac.Design {
   /// <summary>
-  /// Callback invoked for a design-time verb; the argument is the component the verb acts on.
+  /// Callback invoked for a design-time verb; the verb's editor calls it without arguments.
   /// </summary>
-  public delegate void TVerbMethod(object VBComponent);
+  public delegate void TVerbMethod();
 
   [StructLayout(LayoutKind.Auto)]
   [TUnitName("JallaRel.Dac.Design.CRDesign")]
@@ -31,7 +31,7 @@ namespace JallaRel.Dac.Design {
   }
 
   [TUnitName("JallaRel.Dac.Design.CRDesign")]
-  public class TCRConnectionList {
+  public partial class TCRConnectionList {
     public void Free() {
       TObjectHelper.Free(this);
     }

@@ -37,8 +37,8 @@ public partial class TDAPropertyEditor // : TPropertyEditor
   public override void Edit()
   {
     Component Instance = (Component)GetComponent(0);
-    TCREditorForm.ComponentEditorForm CREditorClass = null;
-    TCRDesignUtilsAlias.CRDesignUtils CREditorValue = null;
+    TCREditorForm.MetaTCREditorForm CREditorClass = null;
+    TCRDesignUtilsAlias.h CREditorValue = null;
     // Opens the editor registered for the first selected component. If none is found, nothing
     // happens.
     if (CRDesign.FindComponentEditor(Instance, ref CREditorClass, ref CREditorValue))

@@ -128,7 +128,7 @@ public void Dispatch(ref object Message) {
 	/// forward to abstract accessors that subclasses implement.
 	/// </summary>
 	[TUnitNameAttribute("JallaRel.Dac.Design.DBToolsClient")]
-	public abstract class TCustomDACSqlEditorFrame : Borland.Vcl.TPanel
+	public abstract partial class TCustomDACSqlEditorFrame : Borland.Vcl.TPanel
 	{
     protected internal bool FReadOnly;
     protected internal TNotifyEvent FOnExit;
@@ -202,7 +202,7 @@ public void Dispatch(ref object Message) {
 	}
 
 	[TUnitNameAttribute("JallaRel.Dac.Design.DBToolsClient")]
-	public abstract class TCustomSourceNotifier
+	public abstract partial class TCustomSourceNotifier
 	{
 		public TCustomSourceNotifier()
 		{

@@ -3,7 +3,7 @@ namespace JallaRel.Dac.Design {
     /// <summary>
     /// Abstract panel base, so only derived frames can be created.
     /// </summary>
-    public abstract class TCustomDACSqlEditorFrame : Borland.Vcl.TPanel {
+    public abstract partial class TCustomDACSqlEditorFrame : Borland.Vcl.TPanel {
 
     } /* TCustomDACSqlEditorFrame */
     
@@ -11,7 +11,7 @@ namespace JallaRel.Dac.Design {
 
     } /* TCustomSqlSource */
     
-    public abstract class TCustomSourceNotifier {
+    public abstract partial class TCustomSourceNotifier {
 
     } /* TCustomSourceNotifier */
 }

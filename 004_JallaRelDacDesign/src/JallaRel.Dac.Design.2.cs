@@ -20,7 +20,7 @@ namespace JallaRel.Dac.Design.Units
 {
   public sealed class DBToolsClient
   {
-    public static TCustomDBToolsService GetDBToolsService(TDADesignUtilsAlias.DesignUtilsType DADesignUtilsClass)
+    public static TCustomDBToolsService GetDBToolsService(TDADesignUtilsAlias.k DADesignUtilsClass)
     {
       // The as cast returns null when the service is not a TCustomDBToolsService.
       TCustomDBToolsService RESULT = DADesignUtilsClass.DBToolsService() as TCustomDBToolsService;

@@ -9,7 +9,7 @@ namespace JallaRel.Dac.Design
     /// Carries the unit name reported for this type, which differs from the class name.
     /// </summary>
     [TUnitName("JallaRel.Dac.Design.CRDesignUtils")]
-    public class TCRDesignUtilsAlias
+    public partial class TCRDesignUtilsAlias
     {
         private static void AssertFailure(string Message, string FileName, int LineNumber)
         {

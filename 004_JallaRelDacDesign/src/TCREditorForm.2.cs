@@ -143,14 +143,14 @@ namespace JallaRel.Dac.Design
       Handled=false;
       if ((Msg.message >= WM_KEYFIRST) && (Msg.message <= WM_KEYLAST))
       {      
-        if ((Borland.Vcl.Units.Controls.FindControl(Msg.hwnd) == null) && (Msg.hwnd != 0))
+        if ((Borland.Vcl.Units.Controls.FindControl(Msg.hwnd) == null) && (Msg.hwnd != IntPtr.Zero))
         {
           var IsSqlEditorAsParent = false;
           var hwndParent = Windows.GetParent(Msg.hwnd);
           var Buffer = new StringBuilder();
           Buffer.Capacity = 1024;
           // Walk up the parent chain until the frame class is found or the top window is reached.
-          while (!IsSqlEditorAsParent && (hwndParent != 0))
+          while (!IsSqlEditorAsParent && (hwndParent != IntPtr.Zero))
           {
             Windows.GetClassName(hwndParent, Buffer, 1024);
             IsSqlEditorAsParent = Pos("TDACSqlEditorFrame", Buffer.ToString()) != 0;
@@ -163,7 +163,7 @@ namespace JallaRel.Dac.Design
           if (IsSqlEditorAsParent && IsDAAccelKey((UInt16)Msg.wParam))
         {
           TranslateMessage(ref Msg);
-          Handled = Windows.DispatchMessage(ref Msg) == 0;
+          Handled = Windows.DispatchMessage(ref Msg) == IntPtr.Zero;
           return;
         }
         }
@@ -237,7 +237,7 @@ namespace JallaRel.Dac.Design
 
       if (Context.MemoArr != null)
         for (var i = 0; i < Context.MemoArr.Length; i++)
-          global::JallaRel.Dac.Design.Units.CREditor.ReplaceControl(ref Context.MemoArr[i], TDAMemo.MetaTDAMemo.Instance);
+          global::JallaRel.Dac.Design.Units.CREditor.ReplaceControl(ref Context.MemoArr[i], TDAMemo.x.fm);
     }
 
     // methods
@@ -491,7 +491,7 @@ namespace JallaRel.Dac.Design
       }
     }
 
-    public TCREditorForm(Component Owner, TCRDesignUtilsAlias.MetaTCRDesignUtils CRDesignUtilsClass)
+    public TCREditorForm(Component Owner, TCRDesignUtilsAlias.h CRDesignUtilsClass)
       : base(Owner)
     {
       FCRDesignUtilsClass = CRDesignUtilsClass;
@@ -520,11 +520,11 @@ namespace JallaRel.Dac.Design
     }
 
     [System.ComponentModel.Browsable(false)]
-    public TCRDesignUtilsAlias.MetaTCRDesignUtils CRDesignUtilsClass
+    public TCRDesignUtilsAlias.h CRDesignUtilsClass
     {
       get
       {
-        TCRDesignUtilsAlias.MetaTCRDesignUtils Result = default;
+        TCRDesignUtilsAlias.h Result = default;
 
         Result = FCRDesignUtilsClass;
         
@@ -669,7 +669,7 @@ namespace JallaRel.Dac.Design
       }
 
 
-      public virtual object __n44d8890f883820620ec58307(Component Owner, TCRDesignUtilsAlias.MetaTCRDesignUtils CRDesignUtilsClass)
+      public virtual object __n44d8890f883820620ec58307(Component Owner, TCRDesignUtilsAlias.h CRDesignUtilsClass)
       {
         object Result = new TCREditorForm(Owner, CRDesignUtilsClass);
 

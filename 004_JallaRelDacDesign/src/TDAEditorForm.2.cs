@@ -16,11 +16,11 @@ namespace JallaRel.Dac.Design
     /// Returns null when the design utils class is not the DA kind. DADesignUtilsClass then fails
     /// in CheckConnection.
     /// </summary>
-    protected internal TDADesignUtilsAlias.MetaTDADesignUtils GetDADesignUtilsClass()
+    protected internal TDADesignUtilsAlias.k GetDADesignUtilsClass()
     {
-      TDADesignUtilsAlias.MetaTDADesignUtils Result = default;
+      TDADesignUtilsAlias.k Result = default;
 
-      Result=FCRDesignUtilsClass as TDADesignUtilsAlias.MetaTDADesignUtils;
+      Result=FCRDesignUtilsClass as TDADesignUtilsAlias.k;
       
       return Result;
     }
@@ -50,11 +50,11 @@ namespace JallaRel.Dac.Design
     }
 
     [System.ComponentModel.Browsable(false)]
-    public TDADesignUtilsAlias.MetaTDADesignUtils DADesignUtilsClass
+    public TDADesignUtilsAlias.k DADesignUtilsClass
     {
       get
       {
-        TDADesignUtilsAlias.MetaTDADesignUtils Result = default;
+        TDADesignUtilsAlias.k Result = default;
 
         Result = GetDADesignUtilsClass();
         
@@ -67,7 +67,7 @@ namespace JallaRel.Dac.Design
       global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::JallaRel.Dac.Design.Units.DAEditor).TypeHandle);
     }
 
-    public TDAEditorForm(Component Owner, TCRDesignUtilsAlias.MetaTCRDesignUtils CRDesignUtilsClass)
+    public TDAEditorForm(Component Owner, TCRDesignUtilsAlias.h CRDesignUtilsClass)
       : base(Owner, CRDesignUtilsClass)
     {
     }
@@ -90,7 +90,7 @@ namespace JallaRel.Dac.Design
       }
 
 
-      public override object __n44d8890f883820620ec58307(Component Owner, TCRDesignUtilsAlias.MetaTCRDesignUtils CRDesignUtilsClass)
+      public override object __n44d8890f883820620ec58307(Component Owner, TCRDesignUtilsAlias.h CRDesignUtilsClass)
       {
         object Result = new TDAEditorForm(Owner, CRDesignUtilsClass);
 

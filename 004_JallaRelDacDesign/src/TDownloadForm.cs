@@ -11,7 +11,7 @@ namespace JallaRel.Dac.Design
 	/// different text layout.
 	/// </summary>
 	[TUnitNameAttribute("JallaRel.Dac.Design.Download")]
-	public class TDownloadForm : TForm
+	public partial class TDownloadForm : TForm
 	{
 
 		public TButton OKBtn;

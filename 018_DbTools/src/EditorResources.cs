@@ -108,6 +108,10 @@ namespace JallaRel.DbTools
 		internal static string RoleDropped { get { return GetString("RoleDropped"); } }
 		internal static string XmlSchemaDropped { get { return GetString("XmlSchemaDropped"); } }
 		internal static string ViewXmlSchema { get { return GetString("ViewXmlSchema"); } }
+		internal static string CreateTypeBody { get { return GetString("CreateTypeBody"); } }
+		internal static string ConfirmDropSequence { get { return GetString("ConfirmDropSequence"); } }
+		internal static string OracleSequenceEditor_SequenceDropped { get { return GetString("OracleSequenceEditor_SequenceDropped"); } }
+		internal static string OracleSequence_Edit { get { return GetString("OracleSequence_Edit"); } }
 	}
 
 	internal static class EditorMessages

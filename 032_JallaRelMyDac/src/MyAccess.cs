@@ -17,18 +17,17 @@ public partial class TMySQLGenerator : TDASQLGenerator
 {
   protected internal TLockRecordType FLockType;
 
-  [return: TAliasType(typeof(TDAParamInfo.TDAParamInfoClass))]
-  protected internal override TDAParamInfo.TDAParamInfoClass GetParamInfoClass()
+  protected override TDAParamInfo.MetaClass GetParamInfoClass()
   {
-    TDAParamInfo.TDAParamInfoClass result = TMySQLParamInfo.TMySQLParamInfoClass.Instance;
+    TDAParamInfo.MetaClass result = TMySQLParamInfo.MetaClass.Instance;
     return result;
   }
 
-  protected internal override void AddFieldToCondition(StringBuilder SB, TCRFieldDesc FieldDesc, [In] TStatementType StatementType, [In] bool ModifiedFieldsOnly, [In, DefaultParameterValue(-1)] int Index)
+  protected override void AddFieldToCondition(StringBuilder SB, TCRFieldDesc FieldDesc, [In] TStatementType StatementType, [In] bool ModifiedFieldsOnly, [In, DefaultParameterValue(-1)] int Index)
   {
     if (!(FieldDesc is TMySQLFieldDesc))
       Borland.Delphi.Units.System._Assert("Assertion failure", "D:\\Projects\\Delphi\\Mydac\\Source\\MyAccess.pas", 2046);
-    if (!(FOwner is TCustomMyDataSet))
+    if (!(FDataSet is TCustomMyDataSet))
       Borland.Delphi.Units.System._Assert("Assertion failure", "D:\\Projects\\Delphi\\Mydac\\Source\\MyAccess.pas", 2047);
     // A timestamp that is null on a quick refresh is matched against a literal zero value instead
     // of going through the base condition, but only when ModifiedFieldsOnly is set.
@@ -46,7 +45,7 @@ public partial class TMySQLGenerator : TDASQLGenerator
       base.AddFieldToCondition(SB, FieldDesc, StatementType, ModifiedFieldsOnly, Index);
   }
 
-  protected internal override void AddParam(StringBuilder SB, TFieldDesc FieldDesc, [In] TStatementType StatementType, [In] TParamType ParamType, [DefaultParameterValue(-1)] int Index, [DefaultParameterValue(false)] bool Old)
+  protected override void AddParam(StringBuilder SB, TFieldDesc FieldDesc, [In] TStatementType StatementType, [In] TParamType ParamType, [DefaultParameterValue(-1)] int Index, [DefaultParameterValue(false)] bool Old)
   {
     base.AddParam(SB, FieldDesc, StatementType, ParamType, Index, Old);
     if (FParams != null)
@@ -63,7 +62,7 @@ public partial class TMySQLGenerator : TDASQLGenerator
     }
   }
 
-  protected internal override void GenerateLockSQL([In] TKeyAndDataFields KeyAndDataFields, [In, DefaultParameterValue(-1)] int Index)
+  protected override void GenerateLockSQL([In] TKeyAndDataFields KeyAndDataFields, [In, DefaultParameterValue(-1)] int Index)
   {
     // The lock query returns no columns. It runs only to take row locks on the records that match
     // the conditions.
@@ -88,9 +87,9 @@ public partial class TMySQLGenerator : TDASQLGenerator
     }
   }
 
-  protected internal override string GetActualFieldName(TCRFieldDesc FldDesc, bool IsRefresh)
+  protected override string GetActualFieldName(TCRFieldDesc FldDesc, bool IsRefresh)
   {
-    string result = (FOwner as TCustomMyDataSet).GetActualFieldName(FldDesc, IsRefresh);
+    string result = (FDataSet as TCustomMyDataSet).GetActualFieldName(FldDesc, IsRefresh);
     return result;
   }
 
@@ -117,7 +116,7 @@ public partial class TMySQLGenerator : TDASQLGenerator
 	return result;
   }
 
-  public TMySQLGenerator(TCustomDADataSet Owner) : 
+  public TMySQLGenerator(TDADataSetService Owner) : 
     base(Owner)
   {
   }
@@ -162,10 +161,10 @@ public partial class TMySQLGenerator : TDASQLGenerator
   {
     if (TimestampFieldDesc == null)
       Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(MyConsts), "JallaRel.MyDac.MyConsts:STimestampFieldRequired"), (Component)null);
-    TField field = Self.FOwner.GetField(TimestampFieldDesc);
+    TField field = Self.FDataSet.GetField(TimestampFieldDesc);
     if (field == null)
       Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(MyConsts), "JallaRel.MyDac.MyConsts:STimestampFieldRequired"), (Component)null);
-    Self.FCondSB.Append(Self.GetActualFieldName((TCRFieldDesc)((TMemDataSet)Self.FOwner).GetFieldDesc(field), true) + " >= " + MyClasses.ValueToSQL(8, (object)(((TimestampFieldDesc as TMySQLFieldDesc).TableInfo as TMyTableInfo).MaxTimestamp), false, false, FNestedR.Major));
+    Self.FCondSB.Append(Self.GetActualFieldName((TCRFieldDesc)((TMemDataSet)Self.FDataSet).GetFieldDesc(field), true) + " >= " + MyClasses.ValueToSQL(8, (object)(((TimestampFieldDesc as TMySQLFieldDesc).TableInfo as TMyTableInfo).MaxTimestamp), false, false, FNestedR.Major));
   }
 }
 
@@ -202,9 +201,9 @@ public partial class TMyAccessUtils
 	TMySQLCommand result = null;
 	// Only data sets and commands carry an internal command. Any other component fails the
 	// assertion, and null is returned.
-	if (MemUtils.IsClass(Obj, TCustomMyDataSet.TCustomMyDataSetClass.Instance))
+	if (MemUtils.IsClass(Obj, TCustomMyDataSet.MetaClass.Instance))
 		result = (Obj as TCustomMyDataSet).FICommand;
-	else if (MemUtils.IsClass(Obj, TMyCommand.TMyCommandClass.Instance))
+	else if (MemUtils.IsClass(Obj, TMyCommand.cg.li))
 		result = (Obj as TMyCommand).FICommand;
 	else
 		Borland.Delphi.Units.System._Assert("Assertion failure", "D:\\Projects\\Delphi\\Mydac\\Source\\MyAccess.pas", 4199);

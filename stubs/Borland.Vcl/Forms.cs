@@ -234,6 +234,7 @@ namespace Borland.Vcl
         }
         public TWindowState WindowState { get => (TWindowState)(int)Form.WindowState; set => Form.WindowState = (WF.FormWindowState)(int)value; }
         protected internal virtual void WMActivate(ref TMessage Message) { }
+        protected internal virtual void WMActivate(ref TWMActivate Message) { }
         protected internal virtual void ActiveChanged() { }
         public void InsertControl(TControl AControl) => AControl.Parent = this;
         public void RemoveControl(TControl AControl) { if (AControl.Parent == this) AControl.Parent = null; }
@@ -261,6 +262,8 @@ namespace Borland.Vcl
             public __n26bf162959209fe75a5608a7(Type t) : base(t) { }
             public virtual object __n031d950c2947446590b0e203(Component AOwner, int Dummy = 0, __n0be0df517a220723ab663310 AFormClass = default) =>
                 Activator.CreateInstance(InstanceType(), AOwner, Dummy, AFormClass);
+            public virtual object __n031d950c2947446590b0e203(Component AOwner, int Dummy, __n42ae3995bb5a27f8201ec102 Options) =>
+                Activator.CreateInstance(InstanceType(), AOwner, Dummy, Options);
         }
     }
     /// <summary>Class of TForm: creates a form of the class it stands for.</summary>
@@ -609,6 +612,7 @@ namespace Borland.Vcl
     }
     public class TApplication : TComponent
     {
+        public TMessageEvent OnMessage { get; set; }
         public TApplication() : base(null) { }
         public string Title { get; set; } = "";
         public IntPtr Handle { get; set; }

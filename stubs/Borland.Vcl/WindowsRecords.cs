@@ -44,6 +44,7 @@ namespace Borland.Vcl
     public class MessageMethodAttribute : Attribute
     {
         public MessageMethodAttribute(int AMessage) { Message = AMessage; }
+        public MessageMethodAttribute(uint AMessage) : this((int)AMessage) { }
         public int Message { get; }
     }
 }

@@ -127,7 +127,8 @@ namespace DevExpress.XtraGrid
         /// <summary>Shows the errors of the grid's in-place editors.</summary>
         public GridEditorHelper EditorHelper { get { return editorHelper ?? (editorHelper = new GridEditorHelper(this)); } }
         protected ColumnView NavView { get { return mainView as ColumnView; } }
-        public BaseView FocusedView { get { return mainView; } set { } }
+        /// <summary>Until a main view is set, the first view given to the grid (the grid is never without a view).</summary>
+        public BaseView FocusedView { get { return mainView ?? (Views.Count > 0 ? (BaseView)Views[0] : null); } set { } }
         [AttributeProvider(typeof(IListSource))]
         public object DataSource { get { return dataSource; } set { if (dataSource == value) return; dataSource = value; Rebind(); DataSourceChanged?.Invoke(this, EventArgs.Empty); } }
         public string DataMember { get { return dataMember; } set { dataMember = value ?? ""; Rebind(); } }

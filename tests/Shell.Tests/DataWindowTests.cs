@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.Common;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Base;
@@ -32,13 +31,16 @@ namespace Shell.Tests
 
         /// <summary>
         /// View > Data Window brings up the data view (028's) in its tool window. Given the rows of a MariaDB table, read
-        /// through the MySQL module's connection (its own start stops at the trial check) as its executor hands them over,
+        /// through the MySQL module's connection (handed out as it stands: its start through the shell ends at the trial check) as its executor hands them over,
         /// the view shows them and the shell's Print command takes the data window for its grid.
         /// </summary>
         [Fact]
         public void DataWindowShowsTheRowsOfAMariaDbTable()
         {
             Shell.Start();
+            object shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));
+            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), new ExplorerTests.Providers());
             IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
             support.ConnectionString = "Host=" + Env("MYSQL_HOST", "127.0.0.1") + ";Port=" + Env("MYSQL_PORT", "3306") + ";User Id=" +
                 Env("MYSQL_USER", "test") + ";Password=" + Env("MYSQL_PASSWORD", "test") + ";Database=" + Env("MYSQL_DATABASE", "test") + ";";
@@ -47,15 +49,15 @@ namespace Shell.Tests
             try
             {
                 ServiceManager.Commands.InvokeCommand("DataWindow", "Standard");
-                Control view = ((IToolWindow)ServiceManager.Windows.ActiveWindow).HostedControl;
+                Control view = ((IToolWindow)ServiceManager.DataView.Window).HostedControl;
 
                 DbDataTable table = new DbDataTable("data_viewed");
                 IDbConnection connection = support.LockIDbConnection();
                 try
                 {
-                    table.SelectCommand = (DbCommand)connection.CreateCommand();
-                    table.SelectCommand.CommandText = "SELECT id, name FROM data_viewed ORDER BY id";
-                    using (IDataReader reader = table.SelectCommand.ExecuteReader())
+                    IDbCommand command = connection.CreateCommand();
+                    command.CommandText = "SELECT id, name FROM data_viewed ORDER BY id";
+                    using (IDataReader reader = command.ExecuteReader())
                         table.Load(reader);
                 }
                 finally
@@ -75,6 +77,8 @@ namespace Shell.Tests
             finally
             {
                 support.ExecuteNonQuery("DROP TABLE IF EXISTS data_viewed");
+                ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+                ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
             }
         }
     }

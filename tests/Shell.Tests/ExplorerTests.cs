@@ -13,7 +13,7 @@ namespace Shell.Tests
         /// The provider list as the shell gives it, except that the MySQL module is handed out as it stands:
         /// loading it through the shell ends at its trial check.
         /// </summary>
-        class Providers : ArrayList, IDatabaseProviderService, IDatabaseProvider
+        internal class Providers : ArrayList, IDatabaseProviderService, IDatabaseProvider
         {
             public IDatabaseProvider this[object index] { get { return this; } }
             public Guid Guid { get { return MySqlProviderModule.Instance.Guid; } }

@@ -19,7 +19,7 @@ namespace JallaRel
     namespace Design
     {
       [TUnitName("JallaRel.Dac.Design.DBToolsClient")]
-      public class TDBToolsDesignNotification : IDesignNotification, IDisposable
+      public partial class TDBToolsDesignNotification : IDesignNotification, IDisposable
       {
         /// <summary>
         /// Both lists are created in the constructor and freed only by Dispose.
@@ -132,7 +132,7 @@ namespace JallaRel
       }
       
       [TUnitName("JallaRel.Dac.Design.DBToolsClient")]
-      public class TSqlSourceList : TList
+      public partial class TSqlSourceList : TList
       {
         /// <summary>
         /// Notifiers of deleted sources waiting for CheckDeletedComponents; null when none were
@@ -302,7 +302,7 @@ namespace JallaRel
       }
 
       [TUnitName("JallaRel.Dac.Design.DBToolsClient")]
-      public class TModuleList : TList
+      public partial class TModuleList : TList
       {
         public int IndexOf(ToolsApi.IOTAModule Module)
         {
@@ -335,7 +335,7 @@ namespace JallaRel
         }
       }
       [TUnitName("JallaRel.Dac.Design.DBToolsClient")]
-      public class TModuleNotifier : IDisposable
+      public partial class TModuleNotifier : IDisposable
       {
         internal ToolsApi.IOTAModule FModule;
         protected internal bool Disposed_;

@@ -12,7 +12,7 @@ namespace JallaRel
     namespace Design
     {
       [TUnitName("JallaRel.Dac.Design.CREditor")]
-      public class TDAMemo : TMemo
+      public partial class TDAMemo : TMemo
       {
         protected internal bool BackSpacePressed;
         /// <summary>

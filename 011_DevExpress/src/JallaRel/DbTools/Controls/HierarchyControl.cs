@@ -192,8 +192,9 @@ namespace JallaRel.DbTools.Controls
 			hierarchy.Refreshed += new EventHandler(OnRefreshed);
 			FillChildren(Nodes, hierarchy, null);
 			SelectFirstIfNeeded();
+			// The explorers take the sender for the hierarchy added (or removed).
 			if (HierarchyAdded != null)
-				HierarchyAdded(this, EventArgs.Empty);
+				HierarchyAdded(hierarchy, EventArgs.Empty);
 		}
 
 		public void RemoveHierarchy(IHierarchy hierarchy)
@@ -215,7 +216,7 @@ namespace JallaRel.DbTools.Controls
 			}
 			hierarchies.Remove(hierarchy);
 			if (HierarchyRemoved != null)
-				HierarchyRemoved(this, EventArgs.Empty);
+				HierarchyRemoved(hierarchy, EventArgs.Empty);
 		}
 
 		public void ClearHierarchies()
