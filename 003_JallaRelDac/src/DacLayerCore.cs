@@ -203,7 +203,8 @@ namespace JallaRel.Dac
 		public virtual bool GetPrepared() => false;
 
 		protected internal TParamDescs FParams = new TParamDescs();
-		readonly System.Collections.Generic.Dictionary<int, object> FProps = new System.Collections.Generic.Dictionary<int, object>();
+		// A command parses no parameters itself until told (prScanParams): the SQL component then parses them.
+		readonly System.Collections.Generic.Dictionary<int, object> FProps = new System.Collections.Generic.Dictionary<int, object> { [JallaRel.Dac.Units.CRAccess.prScanParams] = false };
 		protected internal TAfterExecProc FAfterExecute;
 		public void set_AfterExecute(TAfterExecProc Value) => FAfterExecute = Value;
 		public int GetParamCount() => FParams.Count;

@@ -236,7 +236,7 @@ namespace JallaRel.Dac {
         /// </summary>
         protected internal virtual bool DetectCanModify() {
             bool Result;
-            if ((FDataSet.ReadOnly == true) || FDataSet.UniDirectional || ((FDataSet.LocalUpdate == false) && ((FDataSet.CachedUpdates == false) || (FDataSet.get_OnUpdateRecord() == null)) && (FDataSet.UpdateObject == null))) {
+            if ((FDataSet.ReadOnly == true) || FDataSet.UniDirectional || ((FDataSet.LocalUpdate == false) && ((FDataSet.CachedUpdates == false) || (FDataSet.OnUpdateRecord == null)) && (FDataSet.UpdateObject == null))) {
                 Result = false;
             }
             else {

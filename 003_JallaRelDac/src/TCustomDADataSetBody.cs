@@ -35,7 +35,18 @@ namespace JallaRel.Dac
 		public TCustomDAConnection Connection { get => FConnection; set => FConnection = value; }
 		public TDATransaction Transaction { get => FTransaction; set => FTransaction = value; }
 		public TDADataSetOptions Options => FOptions;
-		public TCustomDAUpdateSQL UpdateObject { get => FUpdateObject; set => FUpdateObject = value; }
+		public TCustomDAUpdateSQL UpdateObject
+		{
+			get => FUpdateObject;
+			set
+			{
+				if (FUpdateObject == value) return;
+				var Old = FUpdateObject;
+				FUpdateObject = value;
+				if (Old != null && Old.DataSet == this) Old.DataSet = null;
+				if (value != null) value.DataSet = this;
+			}
+		}
 		public bool Debug { get => FDebug; set => FDebug = value; }
 		public bool FetchAll { get => FFetchAll; set => FFetchAll = value; }
 		public int FetchRows { get => FFetchRows; set => FFetchRows = value; }
@@ -50,7 +61,17 @@ namespace JallaRel.Dac
 		public nint NewCacheRecBuf => FNewCacheRecBuf;
 		public nint OldCacheRecBuf => FOldCacheRecBuf;
 		public nint OldDeferredPostBuf => FOldDeferredPostBuf;
-		public TUpdateRecordEvent get_OnUpdateRecord() => FOnUpdateRecord;
+		public TUpdateRecordEvent OnUpdateRecord { get => FOnUpdateRecord; set => FOnUpdateRecord = value; }
+		protected internal TUpdateErrorEvent FOnUpdateError;
+		public TUpdateErrorEvent OnUpdateError { get => FOnUpdateError; set => FOnUpdateError = value; }
+		protected internal TBeforeFetchEvent FBeforeFetch;
+		protected internal TAfterFetchEvent FAfterFetch;
+		/// <summary>Run before and after each block of rows the dataset fetches.</summary>
+		public TBeforeFetchEvent BeforeFetch { get => FBeforeFetch; set => FBeforeFetch = value; }
+		public TAfterFetchEvent AfterFetch { get => FAfterFetch; set => FAfterFetch = value; }
+		protected internal int FCommandTimeout;
+		/// <summary>Seconds a statement may run on the server (0: no limit); the families pass it to their commands.</summary>
+		public virtual int CommandTimeout { get => FCommandTimeout; set => FCommandTimeout = value; }
 
 		/// <summary>The SQL as it runs: macros expanded.</summary>
 		public string FinalSQL => FCommand.FinalSQL;

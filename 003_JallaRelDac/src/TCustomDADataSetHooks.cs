@@ -30,7 +30,7 @@ namespace JallaRel.Dac
 		protected internal virtual void SetCommand(TCustomDASQL Value)
 		{
 			FCommand = Value;
-			if (Value != null) Value.FDataSet = this;
+			if (Value != null) { Value.FDataSet = this; Value.SetICommand(FICommand); }
 		}
 		protected internal virtual TDADataSetOptions CreateOptions() => new TDADataSetOptions(this);
 		protected internal virtual TDataSetService.__nb1bae6f414680d3797488ffc GetDataSetServiceClass() => TDADataSetService.TDADataSetServiceClass.Instance;
@@ -41,8 +41,15 @@ namespace JallaRel.Dac
 			base.FDataSetService = Value;
 		}
 		protected internal virtual void CreateSQLGenerator() => DAService?.CreateSQLGenerator();
-		/// <summary>Takes the record set a statement opened (the families keep their own typed reference too).</summary>
-		protected internal virtual void SetIRecordSet(TData Value) => base.FIRecordSet = Value;
+		/// <summary>Takes the record set a statement opened (the families keep their own typed reference too); its
+		/// server command becomes the statement's, so SQL can be set before any connection. The record set is
+		/// made by TMemDataSet's constructor, before FCommand exists: SetCommand hands the command over then.</summary>
+		protected internal virtual void SetIRecordSet(TData Value)
+		{
+			base.FIRecordSet = Value;
+			FICommand = (Value as TCRRecordSet)?.GetCommand();
+			FCommand?.SetICommand(FICommand);
+		}
 
 		// Opening and running.
 		protected internal virtual void BeforeOpenCursor(bool InfoQuery) => BeginConnection();

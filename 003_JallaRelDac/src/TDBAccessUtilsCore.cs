@@ -73,11 +73,25 @@ namespace JallaRel.Dac
 		/// <summary>The component (a query or SQL) that runs one kind of update instead of this object's SQL, if any.</summary>
 		protected internal virtual Component GetObjectIndex(sbyte Index) => FObjects[Index];
 		protected internal virtual void SetObjectIndex(sbyte Index, Component Value) => FObjects[Index] = Value;
-		public TStrings InsertSQL => GetSQLIndex((sbyte)TStatementType.stInsert);
-		public TStrings ModifySQL => GetSQLIndex((sbyte)TStatementType.stUpdate);
-		public TStrings DeleteSQL => GetSQLIndex((sbyte)TStatementType.stDelete);
-		public TStrings LockSQL => GetSQLIndex((sbyte)TStatementType.stLock);
-		public TStrings RefreshSQL => GetSQLIndex((sbyte)TStatementType.stRefresh);
+		public TStrings InsertSQL { get => GetSQLIndex((sbyte)TStatementType.stInsert); set => GetSQLIndex((sbyte)TStatementType.stInsert).Assign(value); }
+		public TStrings ModifySQL { get => GetSQLIndex((sbyte)TStatementType.stUpdate); set => GetSQLIndex((sbyte)TStatementType.stUpdate).Assign(value); }
+		public TStrings DeleteSQL { get => GetSQLIndex((sbyte)TStatementType.stDelete); set => GetSQLIndex((sbyte)TStatementType.stDelete).Assign(value); }
+		public TStrings LockSQL { get => GetSQLIndex((sbyte)TStatementType.stLock); set => GetSQLIndex((sbyte)TStatementType.stLock).Assign(value); }
+		protected internal TCustomDADataSet FDataSet;
+		/// <summary>The dataset whose changes these statements apply; kept in step with the dataset's UpdateObject.</summary>
+		public TCustomDADataSet DataSet
+		{
+			get => FDataSet;
+			set
+			{
+				if (FDataSet == value) return;
+				var Old = FDataSet;
+				FDataSet = value;
+				if (Old != null && Old.UpdateObject == this) Old.UpdateObject = null;
+				if (value != null) value.UpdateObject = this;
+			}
+		}
+		public TStrings RefreshSQL { get => GetSQLIndex((sbyte)TStatementType.stRefresh); set => GetSQLIndex((sbyte)TStatementType.stRefresh).Assign(value); }
 	}
 
 	public partial class TCustomDADataSet
@@ -97,11 +111,11 @@ namespace JallaRel.Dac
 		public TCRCursor Cursor { get => FCursor; set => FCursor = value; }
 		/// <summary>The dataset's own SQL for one kind of update (SQLInsert, SQLUpdate ...).</summary>
 		protected internal virtual TStrings GetUpdateSQLIndex(sbyte Index) => FUpdateSQL[Index];
-		public TStrings SQLInsert => GetUpdateSQLIndex((sbyte)TStatementType.stInsert);
-		public TStrings SQLUpdate => GetUpdateSQLIndex((sbyte)TStatementType.stUpdate);
-		public TStrings SQLDelete => GetUpdateSQLIndex((sbyte)TStatementType.stDelete);
-		public TStrings SQLLock => GetUpdateSQLIndex((sbyte)TStatementType.stLock);
-		public TStrings SQLRefresh => GetUpdateSQLIndex((sbyte)TStatementType.stRefresh);
+		public TStrings SQLInsert { get => GetUpdateSQLIndex((sbyte)TStatementType.stInsert); set => GetUpdateSQLIndex((sbyte)TStatementType.stInsert).Assign(value); }
+		public TStrings SQLUpdate { get => GetUpdateSQLIndex((sbyte)TStatementType.stUpdate); set => GetUpdateSQLIndex((sbyte)TStatementType.stUpdate).Assign(value); }
+		public TStrings SQLDelete { get => GetUpdateSQLIndex((sbyte)TStatementType.stDelete); set => GetUpdateSQLIndex((sbyte)TStatementType.stDelete).Assign(value); }
+		public TStrings SQLLock { get => GetUpdateSQLIndex((sbyte)TStatementType.stLock); set => GetUpdateSQLIndex((sbyte)TStatementType.stLock).Assign(value); }
+		public TStrings SQLRefresh { get => GetUpdateSQLIndex((sbyte)TStatementType.stRefresh); set => GetUpdateSQLIndex((sbyte)TStatementType.stRefresh).Assign(value); }
 
 		protected internal void CheckDataSetService()
 		{

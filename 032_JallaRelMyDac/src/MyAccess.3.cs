@@ -287,7 +287,7 @@ public class TMyTable : TCustomMyTable
 		get
 		{
 			TMyUpdateSQL result = default;
-			result = base.UpdateObject;
+			result = (TMyUpdateSQL)base.UpdateObject;
 			return result;
 		}
 		
@@ -1099,9 +1099,9 @@ public class TCustomMyStoredProc : TCustomMyDataSet
 		uint Handle = default;
 		if (!FLockDebug)
 		{
-			if (TCustomDASQLMonitor.HasMonitor(TDBAccessUtils.SQLMonitorClass(TDBAccessUtils.Reserved.SQLMonitorCreator, UsedConnection()) as TCustomDASQLMonitor.Reserved) || Debug)
+			if (TCustomDASQLMonitor.HasMonitor(TDBAccessUtils.SQLMonitorClass(TDBAccessUtils.TDBAccessUtilsClass.Instance, UsedConnection()) as TCustomDASQLMonitor.Meta) || Debug)
 			{
-				TCustomDASQLMonitor.SQLExecute(TDBAccessUtils.SQLMonitorClass(TDBAccessUtils.Reserved.SQLMonitorCreator, UsedConnection()) as TCustomDASQLMonitor.Reserved, this, FinalSQL, Params, "", ref Handle, true);
+				TCustomDASQLMonitor.SQLExecute(TDBAccessUtils.SQLMonitorClass(TDBAccessUtils.TDBAccessUtilsClass.Instance, UsedConnection()) as TCustomDASQLMonitor.Meta, this, FinalSQL, Params, "", ref Handle, true);
 			}
 			
 		}
@@ -1129,9 +1129,9 @@ public class TCustomMyStoredProc : TCustomMyDataSet
 		// call holds the lock stays silent on both sides.
 		if (!FLockDebug)
 		{
-			if (TCustomDASQLMonitor.HasMonitor(TDBAccessUtils.SQLMonitorClass(TDBAccessUtils.Reserved.SQLMonitorCreator, UsedConnection()) as TCustomDASQLMonitor.Reserved) || Debug)
+			if (TCustomDASQLMonitor.HasMonitor(TDBAccessUtils.SQLMonitorClass(TDBAccessUtils.TDBAccessUtilsClass.Instance, UsedConnection()) as TCustomDASQLMonitor.Meta) || Debug)
 			{
-				TCustomDASQLMonitor.SQLExecute(TDBAccessUtils.SQLMonitorClass(TDBAccessUtils.Reserved.SQLMonitorCreator, UsedConnection()) as TCustomDASQLMonitor.Reserved, this, FinalSQL, Params, "", ref Handle, false);
+				TCustomDASQLMonitor.SQLExecute(TDBAccessUtils.SQLMonitorClass(TDBAccessUtils.TDBAccessUtilsClass.Instance, UsedConnection()) as TCustomDASQLMonitor.Meta, this, FinalSQL, Params, "", ref Handle, false);
 			}
 			
 		}

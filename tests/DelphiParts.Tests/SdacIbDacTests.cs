@@ -42,5 +42,15 @@ namespace DelphiParts.Tests
             var query = new TIBCQuery(null);
             Assert.Equal("SELECT * FROM T \r\nWHERE B = :B ORDER BY A", query.SQLAddWhere("SELECT * FROM T ORDER BY A", "B = :B"));
         }
+
+        // A query with no connection yet takes SQL through its record set's command and finds the macro in it.
+        [Fact]
+        public void InterBaseQueryWithoutConnectionScansMacro()
+        {
+            var query = new TIBCQuery(null);
+            query.SQL.Text = "select * from t where &cond";
+            Assert.Equal(1, query.Macros.Count);
+            Assert.Equal("cond", query.Macros[0].Name);
+        }
     }
 }

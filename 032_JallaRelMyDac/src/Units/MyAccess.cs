@@ -9,5 +9,18 @@ namespace JallaRel.MyDac.Units
   public sealed class MyAccess
   {
     public static TConnectDialogClassProc DefConnectDialogClassProc;
+
+    /// <summary>The CALL statement of a stored procedure on the connection; Params gets one parameter per
+    /// placeholder the server connection described.</summary>
+    public static string CreateProcCall(TCustomMyConnection Connection, JallaRel.Dac.TDAParams Params, string Name, bool QuoteNames)
+    {
+      var Descs = new JallaRel.Dac.TParamDescs();
+      var IConnection = (TMySQLConnection)JallaRel.Dac.TDBAccessUtils.GetIConnection(JallaRel.Dac.TDBAccessUtils.TDBAccessUtilsClass.Instance, Connection);
+      string Result = IConnection.CreateProcCall(true, Descs, Name, QuoteNames);
+      Params.Clear();
+      for (int i = 0; i < Descs.Count; i++)
+        Params.CreateParam(Borland.Vcl.TFieldType.ftUnknown, Descs[i].GetName(), (Borland.Vcl.TParamType)Descs[i].GetParamType());
+      return Result;
+    }
   }
 }
