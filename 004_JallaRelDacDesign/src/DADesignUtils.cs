@@ -782,7 +782,7 @@ namespace JallaRel.Dac.Design
     }
 
     [global::Borland.Delphi.TUnitName("JallaRel.Dac.Design.DBToolsClient")]
-    public partial class TDBToolsDesignNotification : Borland.Vcl.Design.IDesignNotification, global::System.IDisposable
+    public partial class TDBToolsDesignNotification // its interfaces stand with the class, in JallaRel/DBToolsClient.cs
     {
         #region Nested Types
         [ComVisible(false), global::System.CLSCompliant(false)]
@@ -871,7 +871,7 @@ namespace JallaRel.Dac.Design
     }
 
     [global::Borland.Delphi.TUnitName("JallaRel.Dac.Design.DBToolsClient")]
-    public partial class TModuleNotifier : global::System.IDisposable
+    public partial class TModuleNotifier // IDisposable stands with the class, in JallaRel/DBToolsClient.cs
     {
         #region Nested Types
         [ComVisible(false), global::System.CLSCompliant(false)]

@@ -65,16 +65,38 @@ namespace JallaRel.Dac.Design
 	}
 
 	// The instances of the class references DADesignUtils.cs sets up (each static constructor stores its own).
-	public partial class TDownloadForm { public partial class l { public static l fb; } }
+	// TDownloadForm.cs stays out (it stands on the Download and HelpUtils units, whose texts are hidden): the form its
+	// class reference makes is a plain form until that file comes in; drop these constructors then.
+	public partial class TDownloadForm
+	{
+		public partial class l { public static l fb; }
+		public TDownloadForm(Component AOwner) : base(AOwner) { }
+		public TDownloadForm(Component AOwner, bool ProVersionNotice) : base(AOwner) { }
+		public TDownloadForm(Component AOwner, int Dummy, Borland.Vcl.TCustomForm.__n0be0df517a220723ab663310 Marker) : base(AOwner, Dummy, Marker) { }
+	}
 	public partial class TCustomDBToolsService { public partial class m { public static m fc; } }
 	public partial class TDBToolsDesignNotification { public partial class q { public static q fg; } }
 	public partial class TSqlSourceList { public partial class r { public static r fh; } }
 	public partial class TModuleList { public partial class t { public static t fi; } }
-	public partial class TModuleNotifier { public partial class u { public static u fj; } }
+	// TModuleNotifier, TCRComponentEditor and TCRDataSetEditor stand in JallaRel/DBToolsClient.cs and CRDesign.2.cs, which
+	// do not build yet (they stand on the TDBTools and CRDesign units): their constructors here until then; drop them after.
+	public partial class TModuleNotifier
+	{
+		public partial class u { public static u fj; }
+		public TModuleNotifier(Borland.Studio.ToolsAPI.IOTAModule Module) { }
+	}
 	public partial class TDAMemo { public partial class x { public static x fm; } }
 	public partial class TCRConnectionList { public partial class aa { public static aa fp; } }
-	public partial class TCRComponentEditor { public partial class ab { public static ab fq; } }
-	public partial class TCRDataSetEditor { public partial class ac { public static ac fr; } }
+	public partial class TCRComponentEditor
+	{
+		public partial class ab { public static ab fq; }
+		public TCRComponentEditor(Component AComponent, Borland.Vcl.Design.IDesigner ADesigner) : base(AComponent, ADesigner) { }
+	}
+	public partial class TCRDataSetEditor
+	{
+		public partial class ac { public static ac fr; }
+		public TCRDataSetEditor(Component AComponent, Borland.Vcl.Design.IDesigner ADesigner) : base(AComponent, ADesigner) { }
+	}
 	public partial class TDAFieldsEditor
 	{
 		public partial class z { public static z fo; }
