@@ -107,7 +107,7 @@ namespace JallaRel.Dac
       FFieldType = Value;
     }
     
-    protected internal TDAColumnDataType DataType
+    public TDAColumnDataType DataType
     {
       get
       {

@@ -16,4 +16,8 @@ namespace JallaRel.Dac
 	{
 		public class __n5188e62e245782e4c6775b44 : eq { public static __n5188e62e245782e4c6775b44 __nb235c1e93c71e7796b98d39c = new __n5188e62e245782e4c6775b44(); }
 	}
+	public partial class TVirtualTable
+	{
+		public class MetaClass : TMemDataSet.bt { public static MetaClass Instance = new MetaClass(); public MetaClass() { FInstanceTypeHandle = typeof(TVirtualTable).TypeHandle; } }
+	}
 }

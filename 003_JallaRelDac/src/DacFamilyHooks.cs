@@ -341,8 +341,11 @@ namespace JallaRel.Dac
 	{
 		public class TCustomConnectDialogClass : JallaRel.Dac.TCustomConnectDialogClass
 		{
+			public TCustomConnectDialogClass() { }
 			public TCustomConnectDialogClass(Type t) : base(t) { }
 			public static implicit operator TCustomConnectDialogClass(Type t) => t == null ? null : new TCustomConnectDialogClass(t);
+			// The dialog's class reference, the parent a product's connect dialog chains its own to.
+			public static TCustomConnectDialogClass fContainer = new TCustomConnectDialogClass(typeof(TCustomConnectDialog));
 		}
 	}
 }

@@ -70,6 +70,9 @@ namespace JallaRel.Dac
 		public int Size;
 		public int Offset;
 		public TObjectType ObjectType;
+		public int AttributeNo, Length, Scale, DataSize, IndicatorOffset;
+		public bool Fixed;
+		public TObjectType Owner;
 		public void Free() => Dispose();
 		public virtual void Dispose() { }
 	}
@@ -149,6 +152,15 @@ namespace JallaRel.Dac
 	/// <summary>An object-type value (a row of an object type) whose attributes child fields read and write.</summary>
 	public abstract partial class TDBObject : TSharedObject
 	{
+		protected internal TObjectType FObjectType;
+		public TObjectType ObjectType { get => FObjectType; set => SetObjectType(value); }
+		protected internal virtual void SetObjectType(TObjectType Value)
+		{
+			if (Value == FObjectType) return;
+			FObjectType?.Release();
+			FObjectType = Value;
+			FObjectType?.AddRef();
+		}
 		public abstract void GetAttributeValue(string Name, nint Dest, ref bool IsBlank);
 		public abstract void SetAttributeValue(string Name, nint Source);
 	}

@@ -30,7 +30,7 @@ namespace JallaRel.Dac
 
 		public TStrings SQL { get => FCommand.SQL; set => FCommand.SQL = value; }
 		public TDAParams Params { get => FCommand.Params; set => FCommand.Params = value; }
-		public TMacros Macros => FCommand.FMacros;
+		public TMacros Macros { get => FCommand.FMacros; set => FCommand.FMacros.Assign(value); }
 		public int RowsAffected => FCommand.RowsAffected;
 		public TCustomDAConnection Connection { get => FConnection; set => FConnection = value; }
 		public TDATransaction Transaction { get => FTransaction; set => FTransaction = value; }

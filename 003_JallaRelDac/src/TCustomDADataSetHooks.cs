@@ -22,6 +22,8 @@ namespace JallaRel.Dac
 		public event TUpdateExecuteEvent BeforeUpdateExecute { add => FBeforeUpdateExecute += value; remove => FBeforeUpdateExecute -= value; }
 		public event TUpdateExecuteEvent AfterUpdateExecute { add => FAfterUpdateExecute += value; remove => FAfterUpdateExecute -= value; }
 		public event TAfterExecuteEvent AfterExecute { add => FAfterExecute += value; remove => FAfterExecute -= value; }
+		public TAfterExecuteEvent get_AfterExecute() => FAfterExecute;
+		public void set_AfterExecute(TAfterExecuteEvent Value) => FAfterExecute = Value;
 
 		TDADataSetService DAService => FDataSetService as TDADataSetService;
 

@@ -10,7 +10,7 @@ namespace JallaRel.Dac
 	/// edited, deleted, filtered, sorted and located as in any TMemDataSet.
 	/// </summary>
 	[TUnitName("JallaRel.Dac.VirtualTable")]
-	public class TVirtualTable : TMemDataSet
+	public partial class TVirtualTable : TMemDataSet
 	{
 		public TVirtualTable() : this(null) { }
 		public TVirtualTable(System.ComponentModel.Component AOwner) : base(AOwner) { FIRecordSet.AutoInitFields = false; }

@@ -10,7 +10,7 @@ namespace JallaRel.Dac.Design
     /// Lets the developer pick one connection component of the type returned by GetConnectionType
     /// from the designer's components, showing a small modal list when there is more than one.
     /// </summary>
-    public abstract class TDAConnectionList : TCRConnectionList, System.IDisposable
+    public abstract partial class TDAConnectionList : TCRConnectionList, System.IDisposable
     {
         protected internal Borland.Vcl.TStrings Items;
         protected internal Borland.Vcl.TForm Form;
@@ -66,7 +66,7 @@ namespace JallaRel.Dac.Design
         {
             // Collects the names of every designer component of this connection type; StrProc
             // appends each one to Items, so Items is filled before the count checks below.
-            TTypeData td = new TTypeData(GetConnectionType().GetType());
+            TTypeData td = new TTypeData(GetConnectionType().InstanceType());
             ((IDesigner60)Designer).GetComponentNames(td, StrProc);
             // With no candidate connection the caller gets null and no dialog is shown.
             if (Items.Count == 0)
@@ -136,13 +136,13 @@ namespace JallaRel.Dac.Design
     }
 
 
-    public class TDAComponentEditor : TCRComponentEditor
+    public partial class TDAComponentEditor : TCRComponentEditor
     {
-        internal TDADesignUtilsAlias.CLASS GetDADesignUtilsClass()
+        internal TDADesignUtilsAlias.k GetDADesignUtilsClass()
         {
-            return FCRDesignUtilsClass as TDADesignUtilsAlias.CLASS;
+            return FCRDesignUtilsClass as TDADesignUtilsAlias.k;
         }
-        protected internal TDADesignUtilsAlias.CLASS DADesignUtilsClass
+        protected internal TDADesignUtilsAlias.k DADesignUtilsClass
         {
             get { return GetDADesignUtilsClass(); }
         }
@@ -152,39 +152,39 @@ namespace JallaRel.Dac.Design
         }
     }
 
-    public class TDAConnectionEditor : TDAComponentEditor
+    public partial class TDAConnectionEditor : TDAComponentEditor
     {
         public TDAConnectionEditor(System.ComponentModel.Component AComponent, Borland.Vcl.Design.IDesigner ADesigner) : base(AComponent, ADesigner)
         {
         }
     }
 
-    public class TDASQLEditor : TDAComponentEditor
+    public partial class TDASQLEditor : TDAComponentEditor
     {
         public TDASQLEditor(System.ComponentModel.Component AComponent, Borland.Vcl.Design.IDesigner ADesigner) : base(AComponent, ADesigner)
         {
         }
     }
 
-    public class TDAScriptEditor : TDAComponentEditor
+    public partial class TDAScriptEditor : TDAComponentEditor
     {
         public TDAScriptEditor(System.ComponentModel.Component AComponent, Borland.Vcl.Design.IDesigner ADesigner) : base(AComponent, ADesigner)
         {
         }
     }
 
-    public class TDAUpdateSQLEditor : TDAComponentEditor
+    public partial class TDAUpdateSQLEditor : TDAComponentEditor
     {
         public TDAUpdateSQLEditor(System.ComponentModel.Component AComponent, Borland.Vcl.Design.IDesigner ADesigner) : base(AComponent, ADesigner)
         {
         }
     }
 
-    public class TDADataSetEditor : TCRDataSetEditor
+    public partial class TDADataSetEditor : TCRDataSetEditor
     {
-        internal TDADesignUtilsAlias.CLASS GetDADesignUtilsClass()
+        internal TDADesignUtilsAlias.k GetDADesignUtilsClass()
         {
-            return FCRDesignUtilsClass as TDADesignUtilsAlias.CLASS;
+            return FCRDesignUtilsClass as TDADesignUtilsAlias.k;
         }
         
         protected internal override void ShowDataEditor()
@@ -193,7 +193,7 @@ namespace JallaRel.Dac.Design
                 TDADataEditorForm.MetaClass.Instance, FCRDesignUtilsClass, Component, Designer, "");
         }
 
-        protected internal TDADesignUtilsAlias.CLASS DADesignUtilsClass
+        protected internal TDADesignUtilsAlias.k DADesignUtilsClass
         {
             get { return GetDADesignUtilsClass(); }
         }
@@ -204,7 +204,7 @@ namespace JallaRel.Dac.Design
     }
 
     
-    public class TDALoaderEditor : TDAComponentEditor
+    public partial class TDALoaderEditor : TDAComponentEditor
     {
         /// <summary>
         /// Keeps the inherited verbs first and adds column creation after them.
@@ -237,7 +237,7 @@ namespace JallaRel.Dac.Design
         }
     }
 
-    public class TDASQLMonitorEditor : TDAComponentEditor
+    public partial class TDASQLMonitorEditor : TDAComponentEditor
     {
         protected internal void RunDBMonitor()
         {

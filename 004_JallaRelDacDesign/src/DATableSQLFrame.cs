@@ -8,7 +8,7 @@ namespace JallaRel.Dac.Design
 	using JallaRel.Dac.Design.Units;
 
 	[TUnitNameAttribute("JallaRel.Dac.Design.DATableSQLFrame")]
-	public class TDATableSQLFrame : TCRFrame // , IUnknown
+	public partial class TDATableSQLFrame : TCRFrame // , IUnknown
 	{
 		public TLabel Label2;
 		public TComboBox cbTableName;
@@ -140,7 +140,7 @@ namespace JallaRel.Dac.Design
 		}
 	}
 	[TUnitNameAttribute("JallaRel.Dac.Design.DASQLFrame")]
-	public class TDASQLFrame : TCRFrame // , IUnknown
+	public partial class TDASQLFrame : TCRFrame // , IUnknown
 	{
 		public TMemo meSQL;
 		public TPanel Panel1;

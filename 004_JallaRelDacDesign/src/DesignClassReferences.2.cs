@@ -78,24 +78,16 @@ namespace JallaRel.Dac.Design
 	public partial class TDBToolsDesignNotification { public partial class q { public static q fg; } }
 	public partial class TSqlSourceList { public partial class r { public static r fh; } }
 	public partial class TModuleList { public partial class t { public static t fi; } }
-	// TModuleNotifier, TCRComponentEditor and TCRDataSetEditor stand in JallaRel/DBToolsClient.cs and CRDesign.2.cs, which
-	// do not build yet (they stand on the TDBTools and CRDesign units): their constructors here until then; drop them after.
-	public partial class TModuleNotifier
-	{
-		public partial class u { public static u fj; }
-		public TModuleNotifier(Borland.Studio.ToolsAPI.IOTAModule Module) { }
-	}
+	public partial class TModuleNotifier { public partial class u { public static u fj; } }
 	public partial class TDAMemo { public partial class x { public static x fm; } }
 	public partial class TCRConnectionList { public partial class aa { public static aa fp; } }
 	public partial class TCRComponentEditor
 	{
 		public partial class ab { public static ab fq; }
-		public TCRComponentEditor(Component AComponent, Borland.Vcl.Design.IDesigner ADesigner) : base(AComponent, ADesigner) { }
 	}
 	public partial class TCRDataSetEditor
 	{
 		public partial class ac { public static ac fr; }
-		public TCRDataSetEditor(Component AComponent, Borland.Vcl.Design.IDesigner ADesigner) : base(AComponent, ADesigner) { }
 	}
 	public partial class TDAFieldsEditor
 	{

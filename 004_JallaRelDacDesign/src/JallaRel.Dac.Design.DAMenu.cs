@@ -46,7 +46,7 @@ namespace JallaRel.Dac.Design
                 {
                     // The first item whose name matches the vendor menu name is reused, and the
                     // search stops there.
-                    if (System.String.CompareOrdinal(((TDAMenuItem)get_Items(i)).Name, FCRMenuName) == 0)
+                    if (string.CompareOrdinal(((TDAMenuItem)get_Items(i)).Name, FCRMenuName) == 0)
                     {
                         FCRMenu = (TDAMenuItem)get_Items(i);
                         SubMenu.ProcessSubMenu();
@@ -58,13 +58,13 @@ namespace JallaRel.Dac.Design
                     }
                     else
                     {
-                        if (System.String.CompareOrdinal(FProductMenuCaption ?? "", "") != 0)
+                        if (string.CompareOrdinal(FProductMenuCaption ?? "", "") != 0)
                         {
                             // Case and ampersands are ignored, so "&Server" matches "SERVER". A
                             // server menu is looked for only when a product caption is set, and
                             // only among items before the vendor menu, because the loop stops once
                             // that menu is found.
-                            if (System.String.CompareOrdinal(Borland.Vcl.Units.SysUtils.UpperCase(JallaRel.Dac.Design.Units.DAMenu.RemoveAmpersands(((TDAMenuItem)get_Items(i)).Caption)), Borland.Vcl.Units.SysUtils.UpperCase(JallaRel.Dac.Design.Units.DAMenu.RemoveAmpersands(FServerMenuCaption))) == 0)
+                            if (string.CompareOrdinal(Borland.Vcl.Units.SysUtils.UpperCase(JallaRel.Dac.Design.Units.DAMenu.RemoveAmpersands(((TDAMenuItem)get_Items(i)).Caption)), Borland.Vcl.Units.SysUtils.UpperCase(JallaRel.Dac.Design.Units.DAMenu.RemoveAmpersands(FServerMenuCaption))) == 0)
                                 ServerMenu = (TDAMenuItem)get_Items(i);
                         }
                     }
@@ -96,7 +96,7 @@ namespace JallaRel.Dac.Design
                     {
                         // This match removes ampersands but is case-sensitive. A match means this
                         // product's About item is already present.
-                        if (System.String.CompareOrdinal(JallaRel.Dac.Design.Units.DAMenu.RemoveAmpersands(((TDAMenuItem)SubMenu.get_Items(i)).Caption), JallaRel.Dac.Design.Units.DAMenu.RemoveAmpersands(FAboutCaption)) == 0)
+                        if (string.CompareOrdinal(JallaRel.Dac.Design.Units.DAMenu.RemoveAmpersands(((TDAMenuItem)SubMenu.get_Items(i)).Caption), JallaRel.Dac.Design.Units.DAMenu.RemoveAmpersands(FAboutCaption)) == 0)
                         {
                             FHasProduct = true;
                             break;

@@ -7,7 +7,7 @@ namespace JallaRel.Dac.Design
 	using Borland.Vcl;
 
 	[TUnitNameAttribute("JallaRel.Dac.Design.CRColFrame")]
-	public class TCRColFrame : TCRFrame // , IUnknown
+	public partial class TCRColFrame : TCRFrame // , IUnknown
 	{
 		
 		public TListBox lbItemName;

@@ -84,7 +84,7 @@ namespace JallaRel.Dac.Design
       global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::JallaRel.Dac.Design.Units.CRDataEditor).TypeHandle);
     }
 
-    public TCRDataEditorForm(Component Owner, TCRDesignUtilsAlias.MetaTCRDesignUtils CRDesignUtilsClass)
+    public TCRDataEditorForm(Component Owner, TCRDesignUtilsAlias.h CRDesignUtilsClass)
       : base(Owner, CRDesignUtilsClass)
     {
     }
@@ -107,7 +107,7 @@ namespace JallaRel.Dac.Design
       }
 
 
-      public override object __n44d8890f883820620ec58307(Component Owner, TCRDesignUtilsAlias.MetaTCRDesignUtils CRDesignUtilsClass)
+      public override object __n44d8890f883820620ec58307(Component Owner, TCRDesignUtilsAlias.h CRDesignUtilsClass)
       {
         object Result = new TCRDataEditorForm(Owner, CRDesignUtilsClass);
 

@@ -79,7 +79,7 @@ namespace JallaRel.Dac.Design
 
     #region Constructors
 
-    public TCRDataEditorForm(Component Owner, TDADesignUtilsAlias.TDADesignUtilsClass DADesignUtilsClass)
+    public TCRDataEditorForm(Component Owner, TCRDesignUtilsAlias.h DADesignUtilsClass)
       : base(Owner, DADesignUtilsClass)
     {
     }
@@ -119,7 +119,7 @@ namespace JallaRel.Dac.Design
 
       #region Instance methods
 
-      public override object CreateInstance(Component Owner, TDADesignUtilsAlias.TDADesignUtilsClass DADesignUtilsClass)
+      public override object CreateInstance(Component Owner, TCRDesignUtilsAlias.h DADesignUtilsClass)
       {
         object Result = new TCRDataEditorForm(Owner, DADesignUtilsClass);
         return Result;

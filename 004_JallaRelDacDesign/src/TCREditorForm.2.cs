@@ -494,6 +494,7 @@ namespace JallaRel.Dac.Design
     public TCREditorForm(Component Owner, TCRDesignUtilsAlias.h CRDesignUtilsClass)
       : base(Owner)
     {
+      CreateFormControls();
       FCRDesignUtilsClass = CRDesignUtilsClass;
       // FolderName is the runtime class name, so every derived editor keeps its own stored size
       // and position.

@@ -107,6 +107,7 @@ namespace JallaRel.Dac.Design
 
 		public TCRFrame(Component AOwner) : base(AOwner)
 		{
+			CreateFormControls();
 		}
 	}
 }

@@ -14,7 +14,7 @@ namespace JallaRel.Dac.Design
   /// Summary description for TCRTabEditorForm.
   /// </summary>
   [Borland.Delphi.TUnitName("JallaRel.Dac.Design.CRTabEditor")]
-  public partial class TCRTabEditorForm : TCREditorForm
+  public partial class TCRTabEditorForm : TDAEditorForm
   {
     #region Properties
 
@@ -181,7 +181,7 @@ namespace JallaRel.Dac.Design
 
     #region Constructors
 
-    public TCRTabEditorForm(Component Owner, TDADesignUtilsAlias.TDADesignUtilsClass DADesignUtilsClass)
+    public TCRTabEditorForm(Component Owner, TCRDesignUtilsAlias.h DADesignUtilsClass)
       : base(Owner, DADesignUtilsClass)
     {
       // Only this constructor creates the frame list; the CreateNew constructor leaves it unset,
@@ -237,7 +237,7 @@ namespace JallaRel.Dac.Design
 
       #region Instance methods
 
-      public override object CreateInstance(Component Owner, TDADesignUtilsAlias.TDADesignUtilsClass DADesignUtilsClass)
+      public override object CreateInstance(Component Owner, TCRDesignUtilsAlias.h DADesignUtilsClass)
       {
         object Result = new TCRTabEditorForm(Owner, DADesignUtilsClass);
         return Result;

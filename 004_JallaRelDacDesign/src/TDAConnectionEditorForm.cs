@@ -11,7 +11,7 @@ using System.Runtime.InteropServices;
 namespace JallaRel.Dac.Design
 {
 	[TUnitName("JallaRel.Dac.Design.DAConnectionEditor")]
-	public class TDAConnectionEditorForm : TCREditorForm
+	public partial class TDAConnectionEditorForm : TDAEditorForm
 	{
 		[CLSCompliant(false)]
 		[ComVisible(false)]
@@ -76,7 +76,7 @@ namespace JallaRel.Dac.Design
 		protected internal TShape shAbout;
 		protected internal TLabel lbServer;
 		protected internal TComboBox edServer;
-		private bool FInDoInit;
+		protected internal bool FInDoInit;
 		private bool FInExistingChange;
 		public TRegistry FRegistry;
 
@@ -441,7 +441,7 @@ namespace JallaRel.Dac.Design
 			FRegistry = new TRegistry();
 			// When the key cannot be opened, FRegistry stays null and the server history is
 			// switched off.
-			if (!FRegistry.OpenKey("\\SOFTWARE\\JallaRel\\" + FDADesignUtilsClass.GetProjectName() + "\\Connect", true))
+			if (!FRegistry.OpenKey("\\SOFTWARE\\JallaRel\\" + FCRDesignUtilsClass.GetProjectName() + "\\Connect", true))
 			{
 				object o = FRegistry;
 				SysUtils.FreeAndNil(ref o);

@@ -101,7 +101,7 @@ namespace JallaRel.Dac.Design
 
     #region Constructors
 
-    public TDADataEditorForm(Component Owner, TDADesignUtilsAlias.TDADesignUtilsClass DADesignUtilsClass)
+    public TDADataEditorForm(Component Owner, TCRDesignUtilsAlias.h DADesignUtilsClass)
       : base(Owner, DADesignUtilsClass)
     {
     }
@@ -139,7 +139,7 @@ namespace JallaRel.Dac.Design
 
       #region Instance methods
 
-      public override object CreateInstance(Component Owner, TDADesignUtilsAlias.TDADesignUtilsClass DADesignUtilsClass)
+      public override object CreateInstance(Component Owner, TCRDesignUtilsAlias.h DADesignUtilsClass)
       {
         object Result = new TDADataEditorForm(Owner, DADesignUtilsClass);
         return Result;

@@ -10,7 +10,7 @@ namespace JallaRel.Dac.Design {
 /// component that matches none of the checked types yields null or is left alone.
 /// </summary>
 [TUnitNameAttribute("JallaRel.Dac.Design.DADesignUtils")]
-public class TDADesignUtilsAlias : TCRDesignUtilsAlias {
+public partial class TDADesignUtilsAlias : TCRDesignUtilsAlias {
   [TMethodAttribute(4u)]
   public static TDAParams GetParams(TDADesignUtilsAlias.k Self, Component Obj) {
     TDAParams Result = default(TDAParams);
@@ -59,15 +59,15 @@ public class TDADesignUtilsAlias : TCRDesignUtilsAlias {
     TAfterExecuteEvent Result = default(TAfterExecuteEvent);
     
     Result = null;
-    if (Obj is TCustomDASQL) Result = (Obj as TCustomDASQL).AfterExecute;
-    else if (Obj is TCustomDADataSet) Result = (Obj as TCustomDADataSet).AfterExecute;
+    if (Obj is TCustomDASQL) Result = (Obj as TCustomDASQL).get_AfterExecute();
+    else if (Obj is TCustomDADataSet) Result = (Obj as TCustomDADataSet).get_AfterExecute();
     return Result;
   }
   
   [TMethodAttribute(4u)]
   public static void SetAfterExecute(TDADesignUtilsAlias.k Self, Component Obj, TAfterExecuteEvent Value) {
-    if (Obj is TCustomDASQL) (Obj as TCustomDASQL).AfterExecute = Value;
-    else if (Obj is TCustomDADataSet) (Obj as TCustomDADataSet).AfterExecute = Value;
+    if (Obj is TCustomDASQL) (Obj as TCustomDASQL).set_AfterExecute(Value);
+    else if (Obj is TCustomDADataSet) (Obj as TCustomDADataSet).set_AfterExecute(Value);
   }
   
   [TMethodAttribute(4u)]

@@ -7,7 +7,7 @@ namespace JallaRel.Dac.Design
   /// Derives from TForm, not TCRFrame, so it shares nothing with the frames.
   /// </summary>
   [Borland.Delphi.TUnitNameAttribute("JallaRel.Dac.Design.DADumpProgress")]
-  public class TDADumpProgressForm : TForm 
+  public partial class TDADumpProgressForm : TForm 
   {
   }
 }

@@ -7,7 +7,7 @@ namespace JallaRel.Dac.Design
   /// Shares the TCRColFrame base with the parameters frame.
   /// </summary>
   [Borland.Delphi.TUnitNameAttribute("JallaRel.Dac.Design.DAMacrosFrame")]
-  public class TDAMacrosFrame : TCRColFrame 
+  public partial class TDAMacrosFrame : TCRColFrame 
   {
   }
 }

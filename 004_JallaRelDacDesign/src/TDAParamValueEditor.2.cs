@@ -80,7 +80,7 @@ namespace JallaRel.Dac.Design
       global::System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::JallaRel.Dac.Design.Units.DAParamValueEditor).TypeHandle);
     }
 
-    public TDAParamValueEditor(Component Owner, TCRDesignUtilsAlias.MetaTCRDesignUtils CRDesignUtilsClass)
+    public TDAParamValueEditor(Component Owner, TCRDesignUtilsAlias.h CRDesignUtilsClass)
       : base(Owner, CRDesignUtilsClass)
     {
     }
@@ -103,7 +103,7 @@ namespace JallaRel.Dac.Design
       }
 
 
-      public override object __n44d8890f883820620ec58307(Component Owner, TCRDesignUtilsAlias.MetaTCRDesignUtils CRDesignUtilsClass)
+      public override object __n44d8890f883820620ec58307(Component Owner, TCRDesignUtilsAlias.h CRDesignUtilsClass)
       {
         object Result = new TDAParamValueEditor(Owner, CRDesignUtilsClass);
 

@@ -7,7 +7,7 @@ namespace JallaRel.Dac.Design
   /// Shares the TCRColFrame base with the macros frame.
   /// </summary>
   [Borland.Delphi.TUnitNameAttribute("JallaRel.Dac.Design.DAParamsFrame")]
-  public class TDAParamsFrame : TCRColFrame 
+  public partial class TDAParamsFrame : TCRColFrame 
   {
   }
 }

@@ -147,10 +147,10 @@ namespace JallaRel.Dac.Design
         static TDAQueryEditorForm() {
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(JallaRel.Dac.Design.Units.DAQueryEditor).TypeHandle);
         }
-        public TDAQueryEditorForm(System.ComponentModel.Component Owner, TCRDesignUtilsAlias.k CRDesignUtilsClass) : base(Owner, CRDesignUtilsClass) {
+        public TDAQueryEditorForm(System.ComponentModel.Component Owner, TCRDesignUtilsAlias.h CRDesignUtilsClass) : base(Owner, CRDesignUtilsClass) {
         }
         [TIdentifier("CreateNew")]
-        public TDAQueryEditorForm(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue((Int32)0)] Int32 Dummy, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue((TDataSetCreateOptions)0)] TDataSetCreateOptions e) : base(AOwner, Dummy, e) {
+        public TDAQueryEditorForm(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue((Int32)0)] Int32 Dummy, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue((TCustomForm.__n0be0df517a220723ab663310)0)] TCustomForm.__n0be0df517a220723ab663310 e) : base(AOwner, Dummy, e) {
         }
         [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
         public partial class TDAQueryEditorFormClass : TDASQLEditorForm.TDASQLEditorFormClass
@@ -171,11 +171,11 @@ namespace JallaRel.Dac.Design
             /// Factory used through a class reference; it builds this form type rather than the
             /// base editor.
             /// </summary>
-            public override System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner,TCRDesignUtilsAlias.k CRDesignUtilsClass) {
+            public override System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner,TCRDesignUtilsAlias.h CRDesignUtilsClass) {
                 System.Object Result = new TDAQueryEditorForm(Owner, CRDesignUtilsClass);
                 return Result;
             }
-            public override System.Object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner,[System.Runtime.InteropServices.DefaultParameterValue((Int32)0)] Int32 Dummy,[System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue((TDataSetCreateOptions)0)] TDataSetCreateOptions e) {
+            public override System.Object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner,[System.Runtime.InteropServices.DefaultParameterValue((Int32)0)] Int32 Dummy,[System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue((TCustomForm.__n0be0df517a220723ab663310)0)] TCustomForm.__n0be0df517a220723ab663310 e) {
                 System.Object Result = new TDAQueryEditorForm(AOwner, Dummy, e);
                 return Result;
             }

@@ -8,7 +8,7 @@ namespace JallaRel.Dac.Design
   /// everything added there.
   /// </summary>
   [Borland.Delphi.TUnitNameAttribute("JallaRel.Dac.Design.DASPCallFrame")]
-  public class TDASPCallFrame : TDAUpdateSQLFrame 
+  public partial class TDASPCallFrame : TDAUpdateSQLFrame 
   {
   }
 }

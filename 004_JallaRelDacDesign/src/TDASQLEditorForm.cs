@@ -54,7 +54,7 @@ namespace JallaRel.Dac.Design
                 // Bit 16 of the component state is tested and copied to the working copy as its
                 // designing flag, so the copy behaves like the designed component.
                 TDBAccessUtils.SetDesigning((System.ComponentModel.Component)FLocalComponent, ((int)TComponentHelper.get_ComponentState(FComponent) & 16) != 0, true);
-                (System.Convert.ChangeType(FLocalComponent, typeof(TPersistentHelper)) as TPersistent).Assign(FComponent);
+                TPersistentHelper.Assign(FLocalComponent, FComponent);
                 FCRDesignUtilsClass.SetDesignCreate(FLocalComponent, true);
             }
             finally {
@@ -97,7 +97,7 @@ namespace JallaRel.Dac.Design
         /// </summary>
         protected internal override void DoSave( ) {
             base.DoSave();
-            (System.Convert.ChangeType(FComponent, typeof(TPersistentHelper)) as TPersistent).Assign(FLocalComponent);
+            TPersistentHelper.Assign(FComponent, FLocalComponent);
         }
         /// <summary>
         /// Brings the SQL page forward and focuses the editor control, preferring the DBTools
@@ -183,10 +183,10 @@ namespace JallaRel.Dac.Design
         static TDASQLEditorForm() {
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(JallaRel.Dac.Design.Units.DASQLEditor).TypeHandle);
         }
-        public TDASQLEditorForm(System.ComponentModel.Component Owner, TCRDesignUtilsAlias.k CRDesignUtilsClass) : base(Owner, CRDesignUtilsClass) {
+        public TDASQLEditorForm(System.ComponentModel.Component Owner, TCRDesignUtilsAlias.h CRDesignUtilsClass) : base(Owner, CRDesignUtilsClass) {
         }
         [TIdentifier("CreateNew")]
-        public TDASQLEditorForm(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue((Int32)0)] Int32 Dummy, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue((TDataSetCreateOptions)0)] TDataSetCreateOptions e) : base(AOwner, Dummy, e) {
+        public TDASQLEditorForm(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue((Int32)0)] Int32 Dummy, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue((TCustomForm.__n0be0df517a220723ab663310)0)] TCustomForm.__n0be0df517a220723ab663310 e) : base(AOwner, Dummy, e) {
         }
         [System.Runtime.InteropServices.ComVisible(false), System.CLSCompliant(false)]
         public partial class TDASQLEditorFormClass : TCRTabEditorForm.bu
@@ -199,11 +199,11 @@ namespace JallaRel.Dac.Design
                 hj = new TDASQLEditorForm.TDASQLEditorFormClass();
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TDASQLEditorForm).TypeHandle);
             }
-            public override System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner,TCRDesignUtilsAlias.k CRDesignUtilsClass) {
+            public override System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner,TCRDesignUtilsAlias.h CRDesignUtilsClass) {
                 System.Object Result = new TDASQLEditorForm(Owner, CRDesignUtilsClass);
                 return Result;
             }
-            public override System.Object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner,[System.Runtime.InteropServices.DefaultParameterValue((Int32)0)] Int32 Dummy,[System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue((TDataSetCreateOptions)0)] TDataSetCreateOptions e) {
+            public override System.Object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner,[System.Runtime.InteropServices.DefaultParameterValue((Int32)0)] Int32 Dummy,[System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue((TCustomForm.__n0be0df517a220723ab663310)0)] TCustomForm.__n0be0df517a220723ab663310 e) {
                 System.Object Result = new TDASQLEditorForm(AOwner, Dummy, e);
                 return Result;
             }

@@ -12,7 +12,7 @@ namespace JallaRel.Dac.Design
   using JallaRel.Dac;
 
   [TUnitName("JallaRel.Dac.Design.DASQLGeneratorFrame")]
-  public class TDASQLGeneratorFrame : TCRFrame
+  public partial class TDASQLGeneratorFrame : TCRFrame
   {
     private const int StatementTypeCount = 10;
 
@@ -124,7 +124,7 @@ namespace JallaRel.Dac.Design
 
           // SelCount is -1 for a list box without multi-selection, so it is clamped to 0. The loop
           // fills exactly SelCount slots.
-          KeyAndDataFields.KeyFieldDescs = new TCRFieldDesc[Math.Max(lbKeyFields.SelCount, 0)];
+          KeyAndDataFields.KeyFieldDescs = new TCRFieldDesc[global::System.Math.Max(lbKeyFields.SelCount, 0)];
           KeyIdx = 0;
           for (j = 0; j <= lbKeyFields.Items.Count - 1; j++)
             if (lbKeyFields.get_Selected(j))
@@ -133,7 +133,7 @@ namespace JallaRel.Dac.Design
               KeyIdx++;
             }
 
-          KeyAndDataFields.DataFieldDescs = new TCRFieldDesc[Math.Max(lbUpdateFields.SelCount, 0)];
+          KeyAndDataFields.DataFieldDescs = new TCRFieldDesc[global::System.Math.Max(lbUpdateFields.SelCount, 0)];
           KeyIdx = 0;
           for (j = 0; j <= lbUpdateFields.Items.Count - 1; j++)
             if (lbUpdateFields.get_Selected(j))
@@ -290,7 +290,7 @@ namespace JallaRel.Dac.Design
         {
           for (i = 0; i <= TablesInfo.Count - 1; i++)
           {
-            string _text = SysUtils.Trim(TablesInfo.get_Items(i).TableName);
+            string _text = SysUtils.Trim(TablesInfo[i].TableName);
             idx = cbTables.Items.IndexOf(_text);
             if (idx == -1)
               idx = cbTables.Items.Add(_text);
@@ -382,7 +382,7 @@ namespace JallaRel.Dac.Design
         bool TableNameGot;
         TStatementType ST = default(TStatementType);
 
-        TStatementTypes statementTypes = TDBAccessUtils.GetUpdateSQLStatementTypes(LocalDataSet);
+        TStatementTypes statementTypes = (TStatementTypes)TDBAccessUtils.GetUpdateSQLStatementTypes(LocalDataSet);
         string TableName = SelectedTableName();
         TableNameGot = TableName != "";
         SetControlEnabled(btGetFields, TableNameGot &&
@@ -420,7 +420,7 @@ namespace JallaRel.Dac.Design
 
     protected internal virtual string GenerateSQLforUpdTable(TCRTableInfo TableInfo, [In] TKeyAndDataFields KeyAndDataFields, [In] TStatementType StatementType, [In] bool ModifiedFieldsOnly)
     {
-      string Result = TDBAccessUtils.SQLGenerator(LocalDataSet).GenerateSQLforUpdTable(TableInfo, KeyAndDataFields, StatementType, ModifiedFieldsOnly, null, -1);
+      string Result = TDBAccessUtils.SQLGenerator(LocalDataSet).GenerateSQLforUpdTable(TableInfo, KeyAndDataFields, (JallaRel.Dac.TStatementType)StatementType, ModifiedFieldsOnly, null, -1);
       return Result;
     }
 
@@ -526,7 +526,7 @@ namespace JallaRel.Dac.Design
     {
       // All work is done on a copy of the same class, leaving the edited component as is. The copy
       // is freed in DoFinish.
-      FLocalDataSet = (TCustomDADataSet)(object)OriginLocalDataSet.ClassType().Create(null);
+      FLocalDataSet = (TCustomDADataSet)TComponentHelper.Create(OriginLocalDataSet.ClassType(), null);
       FLocalDataSet.Assign(OriginLocalDataSet);
       TDBAccessUtils.SetDesigning(FLocalDataSet, (OriginLocalDataSet.ComponentState & TComponentState.csDesigning) != 0, true);
       FOldUpdatingTable = TDBAccessUtils.GetUpdatingTable(LocalDataSet);

@@ -14,7 +14,7 @@ namespace JallaRel.Dac.Design
   /// Summary description for TDATableEditorForm.
   /// </summary>
   [Borland.Delphi.TUnitName("JallaRel.Dac.Design.DATableEditor")]
-  public partial class TDATableEditorForm : TCREditorForm
+  public partial class TDATableEditorForm : TDAEditorForm
   {
     #region Properties
 
@@ -64,10 +64,10 @@ namespace JallaRel.Dac.Design
         // The typed name is trimmed and unquoted before it is compared with the current name, so
         // case changes and quoting both count as edits.
         string S = TDBAccessUtils.UnQuoteName(TDBAccessUtils.TAccessKey.Default, FLocalTable, SysUtils.Trim(cbTableName.Text));
-        if (String.CompareOrdinal(S, FDADesignUtilsClass.GetTableName(FLocalTable)) != 0)
+        if (String.CompareOrdinal(S, DADesignUtilsClass.GetTableName(FLocalTable)) != 0)
         {
           // The raw combo text is stored, not the unquoted S.
-          FDADesignUtilsClass.SetTableName(FLocalTable, cbTableName.Text);
+          DADesignUtilsClass.SetTableName(FLocalTable, cbTableName.Text);
           InitSQL();
           Modified = true;
         }
@@ -84,9 +84,9 @@ namespace JallaRel.Dac.Design
     public void edOrderFieldsExit(object Sender)
     {
       // Each field edit rebuilds the preview and sets Modified only when the text really changed.
-      if (String.CompareOrdinal(edOrderFields.Text, FDADesignUtilsClass.GetOrderFields(FLocalTable)) != 0)
+      if (String.CompareOrdinal(edOrderFields.Text, DADesignUtilsClass.GetOrderFields(FLocalTable)) != 0)
       {
-        FDADesignUtilsClass.SetOrderFields(FLocalTable, edOrderFields.Text);
+        DADesignUtilsClass.SetOrderFields(FLocalTable, edOrderFields.Text);
         InitSQL();
         Modified = true;
       }
@@ -108,7 +108,7 @@ namespace JallaRel.Dac.Design
       // opens, so it shows the current settings.
       SaveControlData();
       DoSave();
-      TDADataEditorForm DataEditor = new TDADataEditorForm(null, FDADesignUtilsClass);
+      TDADataEditorForm DataEditor = new TDADataEditorForm(null, DADesignUtilsClass);
       try
       {
         // The data editor works on the local copy, and DoFinish there restores that copy's state.
@@ -134,9 +134,9 @@ namespace JallaRel.Dac.Design
       // The list is cleared on each init so table names are loaded again for the connection in
       // use.
       FListGot = false;
-      cbTableName.Text = FDADesignUtilsClass.GetTableName(FLocalTable);
+      cbTableName.Text = DADesignUtilsClass.GetTableName(FLocalTable);
       edFilter.Text = FLocalTable.FilterSQL;
-      edOrderFields.Text = FDADesignUtilsClass.GetOrderFields(FLocalTable);
+      edOrderFields.Text = DADesignUtilsClass.GetOrderFields(FLocalTable);
     }
 
     protected internal override void DoFinish()
@@ -181,9 +181,9 @@ namespace JallaRel.Dac.Design
       meSQL.Lines.Text = "";
       try
       {
-        if (!String.IsNullOrEmpty(FDADesignUtilsClass.GetTableName(FLocalTable)))
+        if (!String.IsNullOrEmpty(DADesignUtilsClass.GetTableName(FLocalTable)))
         {
-          FDADesignUtilsClass.PrepareSQL(FLocalTable);
+          DADesignUtilsClass.PrepareSQL(FLocalTable);
           meSQL.Lines.Text = FLocalTable.FinalSQL;
         }
       }
@@ -221,7 +221,7 @@ namespace JallaRel.Dac.Design
 
     #region Constructors
 
-    public TDATableEditorForm(Component Owner, TDADesignUtilsAlias.TDADesignUtilsClass DADesignUtilsClass)
+    public TDATableEditorForm(Component Owner, TCRDesignUtilsAlias.h DADesignUtilsClass)
       : base(Owner, DADesignUtilsClass)
     {
     }
@@ -259,7 +259,7 @@ namespace JallaRel.Dac.Design
 
       #region Instance methods
 
-      public override object CreateInstance(Component Owner, TDADesignUtilsAlias.TDADesignUtilsClass DADesignUtilsClass)
+      public override object CreateInstance(Component Owner, TCRDesignUtilsAlias.h DADesignUtilsClass)
       {
         object Result = new TDATableEditorForm(Owner, DADesignUtilsClass);
         return Result;

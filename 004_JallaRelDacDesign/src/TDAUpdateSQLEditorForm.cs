@@ -16,7 +16,7 @@ namespace JallaRel.Dac.Design
         protected internal override void DoInit( ) {
             base.DoInit();
             FLocalComponent = TComponentHelper.Create(UpdateSQL.ClassType(), null);
-            (System.Convert.ChangeType(FLocalComponent, typeof(TPersistentHelper)) as TPersistent).Assign(UpdateSQL);
+            TPersistentHelper.Assign(FLocalComponent, UpdateSQL);
             FCRDesignUtilsClass.SetDesignCreate(FLocalComponent, true);
             // The generator tab needs a dataset to take fields from, so it is hidden when none is
             // linked and FLocalDataSet stays null.
@@ -67,7 +67,7 @@ namespace JallaRel.Dac.Design
         /// </summary>
         protected internal override void DoSave( ) {
             base.DoSave();
-            (System.Convert.ChangeType(FComponent, typeof(TPersistentHelper)) as TPersistent).Assign(FLocalComponent);
+            TPersistentHelper.Assign(FComponent, FLocalComponent);
         }
         protected internal override System.ComponentModel.Component GetComponent( ) {
             System.ComponentModel.Component Result = UpdateSQL;
@@ -142,10 +142,10 @@ namespace JallaRel.Dac.Design
         static TDAUpdateSQLEditorForm() {
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(JallaRel.Dac.Design.Units.DAUpdateSQLEditor).TypeHandle);
         }
-        public TDAUpdateSQLEditorForm(System.ComponentModel.Component Owner, TCRDesignUtilsAlias.k CRDesignUtilsClass) : base(Owner, CRDesignUtilsClass) {
+        public TDAUpdateSQLEditorForm(System.ComponentModel.Component Owner, TCRDesignUtilsAlias.h CRDesignUtilsClass) : base(Owner, CRDesignUtilsClass) {
         }
         [TIdentifier("CreateNew")]
-        public TDAUpdateSQLEditorForm(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue((Int32)0)] Int32 Dummy, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue((TDataSetCreateOptions)0)] TDataSetCreateOptions e) : base(AOwner, Dummy, e) {
+        public TDAUpdateSQLEditorForm(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue((Int32)0)] Int32 Dummy, [System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue((TCustomForm.__n0be0df517a220723ab663310)0)] TCustomForm.__n0be0df517a220723ab663310 e) : base(AOwner, Dummy, e) {
         }
         [System.CLSCompliant(false), System.Runtime.InteropServices.ComVisible(false)]
         public partial class TDAUpdateSQLEditorFormClass : TCRTabEditorForm.bu
@@ -158,11 +158,11 @@ namespace JallaRel.Dac.Design
                 ho = new TDAUpdateSQLEditorForm.TDAUpdateSQLEditorFormClass();
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TDAUpdateSQLEditorForm).TypeHandle);
             }
-            public override System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner,TCRDesignUtilsAlias.k CRDesignUtilsClass) {
+            public override System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner,TCRDesignUtilsAlias.h CRDesignUtilsClass) {
                 System.Object Result = new TDAUpdateSQLEditorForm(Owner, CRDesignUtilsClass);
                 return Result;
             }
-            public override System.Object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner,[System.Runtime.InteropServices.DefaultParameterValue((Int32)0)] Int32 Dummy,[System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue((TDataSetCreateOptions)0)] TDataSetCreateOptions e) {
+            public override System.Object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner,[System.Runtime.InteropServices.DefaultParameterValue((Int32)0)] Int32 Dummy,[System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue((TCustomForm.__n0be0df517a220723ab663310)0)] TCustomForm.__n0be0df517a220723ab663310 e) {
                 System.Object Result = new TDAUpdateSQLEditorForm(AOwner, Dummy, e);
                 return Result;
             }

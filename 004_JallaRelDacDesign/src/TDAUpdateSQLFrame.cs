@@ -7,7 +7,7 @@ namespace JallaRel.Dac.Design
   /// Base for the stored procedure call frame, so changes here also reach that frame.
   /// </summary>
   [Borland.Delphi.TUnitNameAttribute("JallaRel.Dac.Design.DAUpdateSQLFrame")]
-  public class TDAUpdateSQLFrame : TDASQLFrame 
+  public partial class TDAUpdateSQLFrame : TDASQLFrame 
   {
   }
 }

@@ -30,13 +30,15 @@ namespace JallaRel.DbTools.Utils
 	/// <summary>
 	/// File and path helpers of the shell.
 	/// </summary>
-	public static class FileUtils
+	public static partial class FileUtils
 	{
 		private const int DefaultShortPathLength = 60;
 
+		/// <summary>Makes a file writable; a file that is not there yet has nothing to clear.</summary>
 		public static void ClearReadOnlyAttribute(string path)
 		{
-			File.SetAttributes(path, File.GetAttributes(path) & ~FileAttributes.ReadOnly);
+			if (File.Exists(path))
+				File.SetAttributes(path, File.GetAttributes(path) & ~FileAttributes.ReadOnly);
 		}
 
 		/// <summary>The path relative to the folder root, or the path itself on another drive.</summary>

@@ -15,6 +15,8 @@ namespace JallaRel.DbTools.Utils
 		Current = SchemaObjectEditor,
 		/// <summary>The object editors' own queries, such as a view's columns (016).</summary>
 		Statement = InternalOperation,
+		// The SQL documents (023) log their SQL as SqlDocument.
+		Sql = SqlDocument,
 		// The explorer nodes (023) log their DDL like the object editors.
 		Ddl = SchemaObjectEditor
 	}

@@ -11,7 +11,8 @@ namespace JallaRel.IbDac
 	public partial class TGDSDatabaseInfo
 	{
 		const byte isc_info_end = 1, isc_info_isc_version = 12, isc_info_base_level = 13, isc_info_db_sql_dialect = 62,
-			isc_info_db_read_only = 63, isc_info_firebird_version = 103;
+			isc_info_db_read_only = 63, isc_info_firebird_version = 103,
+			isc_info_ods_version = 32, isc_info_ods_minor_version = 33;
 
 		public TGDSConnection Owner;
 
@@ -62,5 +63,8 @@ namespace JallaRel.IbDac
 		public int BaseLevel { get { byte[] d = GetInfo(isc_info_base_level); return d.Length > 1 ? d[1] : 0; } }
 		public int DBSQLDialect => GetInt(isc_info_db_sql_dialect);
 		public bool ReadOnly => GetInt(isc_info_db_read_only) != 0;
+		/// <summary>The on-disk structure version of the database file.</summary>
+		public int ODSMajorVersion => GetInt(isc_info_ods_version);
+		public int ODSMinorVersion => GetInt(isc_info_ods_minor_version);
 	}
 }

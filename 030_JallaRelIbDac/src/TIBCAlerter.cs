@@ -14,7 +14,7 @@ namespace JallaRel.IbDac
 	/// one that fired, with the number of times it fired. The names are registered in groups of 15 (TIBCEventGroup).
 	/// </summary>
 	[TUnitName("JallaRel.IbDac.IBCAlerter")]
-	public class TIBCAlerter : TComponent
+	public partial class TIBCAlerter : TComponent
 	{
 		internal TStrings FEvents = new TStringList();
 		internal TIBCConnection FConnection;

@@ -190,7 +190,7 @@ namespace JallaRel.IbDac.Design {
     /// </summary>
     protected internal override void InitVerbs() {
       base.InitVerbs();
-        this.AddVerb("Connection Editor...", TIBCConnectionEditorForm.ShowIBCConnectionEditor, TIBCDesignUtils.CanEditDialog);
+        this.AddVerb("Connection Editor...", TIBCConnectionEditorForm.MetaClass.Instance, TIBCDesignUtils.MetaTIBCDesignUtils.br);
     }
   }
 
@@ -205,7 +205,7 @@ namespace JallaRel.IbDac.Design {
 
     protected internal override void InitVerbs() {
       base.InitVerbs();
-        this.AddVerb("Transaction Editor...", TIBCTransactionEditorForm.ShowIBCTransactionEditor, TIBCDesignUtils.CanEditDialog);
+        this.AddVerb("Transaction Editor...", TIBCTransactionEditorForm.MetaClass.Instance, TIBCDesignUtils.MetaTIBCDesignUtils.br);
     }
   }
 
@@ -220,7 +220,7 @@ namespace JallaRel.IbDac.Design {
 
     protected internal override void InitVerbs() {
       base.InitVerbs();
-        this.AddVerb("IBCSQL E&ditor...", TIBCSQLEditorForm.ShowIBCSQLEditor, TIBCDesignUtils.CanEditDialog);
+        this.AddVerb("IBCSQL E&ditor...", TIBCSQLEditorForm.MetaClass.Instance, TIBCDesignUtils.MetaTIBCDesignUtils.br);
     }
   }
 
@@ -249,7 +249,7 @@ namespace JallaRel.IbDac.Design {
     /// </summary>
     protected internal override void InitVerbs() {
       this.AddVerb("Fields &Editor...", ShowFieldsEditor);
-      this.AddVerb("IBCQuery E&ditor...", TIBCQueryEditorForm.ShowIBCQueryEditor, TIBCDesignUtils.CanEditDialog);
+      this.AddVerb("IBCQuery E&ditor...", TIBCQueryEditorForm.MetaClass.Instance, TIBCDesignUtils.MetaTIBCDesignUtils.br);
       this.AddVerb("Data Editor...", ShowDataEditor);
       base.InitVerbs();
     }
@@ -270,7 +270,7 @@ namespace JallaRel.IbDac.Design {
     /// </summary>
     protected internal override void InitVerbs() {
       this.AddVerb("Fields &Editor...", ShowFieldsEditor);
-      this.AddVerb("IBCTable E&ditor...", TIBCTableEditorForm.ShowIBCTableEditor, TIBCDesignUtils.CanEditDialog);
+      this.AddVerb("IBCTable E&ditor...", TIBCTableEditorForm.MetaClass.Instance, TIBCDesignUtils.MetaTIBCDesignUtils.br);
       this.AddVerb("Data Editor...", ShowDataEditor);
       base.InitVerbs();
     }
@@ -287,7 +287,7 @@ namespace JallaRel.IbDac.Design {
 
     protected internal override void InitVerbs() {
       this.AddVerb("Fields &Editor...", ShowFieldsEditor);
-      this.AddVerb("IBCStoredProc E&ditor...", TIBCStoredProcEditorForm.ShowIBCStoredProcEditor, TIBCDesignUtils.CanEditDialog);
+      this.AddVerb("IBCStoredProc E&ditor...", TIBCStoredProcEditorForm.MetaClass.Instance, TIBCDesignUtils.MetaTIBCDesignUtils.br);
       this.AddVerb("Data Editor...", ShowDataEditor);
       base.InitVerbs();
     }
@@ -304,7 +304,7 @@ namespace JallaRel.IbDac.Design {
 
     protected internal override void InitVerbs() {
       base.InitVerbs();
-        this.AddVerb("IBCUpdateSQL E&ditor...", TIBCUpdateSQLEditorForm.ShowIBCUpdateSQLEditor, TIBCDesignUtils.CanEditDialog);
+        this.AddVerb("IBCUpdateSQL E&ditor...", TIBCUpdateSQLEditorForm.MetaTIBCUpdateSQLEditorForm.bo, TIBCDesignUtils.MetaTIBCDesignUtils.br);
     }
   }
 
@@ -321,7 +321,7 @@ namespace JallaRel.IbDac.Design {
       base.InitVerbs();
         // The script editor uses the shared script editor form rather than one specific to this
         // library.
-        this.AddVerb("IBCScript E&ditor...", TDAScriptEditorForm.ShowDAScriptEditor, TIBCDesignUtils.CanEditDialog);
+        this.AddVerb("IBCScript E&ditor...", TDAScriptEditorForm.MetaTDAScriptEditorForm.Instance, TIBCDesignUtils.MetaTIBCDesignUtils.br);
     }
   }
 
@@ -336,7 +336,7 @@ namespace JallaRel.IbDac.Design {
 
     protected internal override void InitVerbs() {
       base.InitVerbs();
-        this.AddVerb("IBCAlerter E&ditor...", TIBCAlerterEditorForm.ShowIBCAlerterEditor, TIBCDesignUtils.CanEditDialog);
+        this.AddVerb("IBCAlerter E&ditor...", TIBCAlerterEditorForm.MetaClass.Instance, TIBCDesignUtils.MetaTIBCDesignUtils.br);
     }
   }
 }

@@ -63,10 +63,10 @@ namespace JallaRel.IbDac.Design
 		/// <summary>
 		/// Limits connection lists to this library's connection class.
 		/// </summary>
-		[return: TAliasType(typeof(JallaRel.Dac.TCustomDAConnection.MetaTCustomDAConnection))]
-		protected internal override JallaRel.Dac.TCustomDAConnection.MetaTCustomDAConnection GetConnectionType()
+		[return: TAliasType(typeof(JallaRel.Dac.TCustomDAConnection.TCustomDAConnectionClass))]
+		protected internal override JallaRel.Dac.TCustomDAConnection.TCustomDAConnectionClass GetConnectionType()
 		{
-			JallaRel.Dac.TCustomDAConnection.MetaTCustomDAConnection result = null;
+			JallaRel.Dac.TCustomDAConnection.TCustomDAConnectionClass result = null;
 			result = TIBCConnection.MetaTIBCConnection.Instance;
 			return result;
 		}

@@ -6,6 +6,9 @@ using Borland.Delphi;
 using Borland.Vcl;
 using JallaRel.Dac;
 using JallaRel.Dac.Design;
+// The design package's statement kinds (its SQL editors and design rules take these), not the runtime's.
+using TStatementType = JallaRel.Dac.Design.TStatementType;
+using TStatementTypes = JallaRel.Dac.Design.TStatementTypes;
 using JallaRel.IbDac.Design.Units;
 
 namespace JallaRel.IbDac.Design
@@ -91,7 +94,7 @@ namespace JallaRel.IbDac.Design
       // Items are added in enum order from 0 through ilCustom, so an item index equals the enum's
       // integer value; DoSave and the casts below depend on that, and ilCustom must remain the
       // last value.
-      for (ilvl = 0; ilvl <= (int)TIBCIsolationLevel.ilCustom; ilvl++)
+      for (ilvl = 0; ilvl <= (int)TIBCIsolationLevel.iblCustom; ilvl++)
         edIsolationLevel.Items.Add(Borland.Vcl.Units.TypInfo.GetEnumName(typeof(TIBCIsolationLevel), ilvl));
 
       if (TComponentHelper.get_Owner(FTransaction) != null)
@@ -108,7 +111,7 @@ namespace JallaRel.IbDac.Design
 
       // The stored params are loaded only for the custom level; for predefined levels the change
       // handler below generates the memo text from ILConsts.
-      if (FTransaction.IsolationLevel == TIBCIsolationLevel.ilCustom)
+      if (FTransaction.IsolationLevel == TIBCIsolationLevel.iblCustom)
         meParams.Text = FTransaction.Params.Text;
 
       edIsolationLevel.ItemIndex = (int)FTransaction.IsolationLevel;
@@ -125,7 +128,7 @@ namespace JallaRel.IbDac.Design
       
       // A params difference only counts while the custom level is selected, because for predefined
       // levels the memo holds generated text rather than what the user typed.
-      bool ParamsChanged = (FTransaction.Params.Text != meParams.Text) && (edIsolationLevel.ItemIndex == (int)TIBCIsolationLevel.ilCustom);
+      bool ParamsChanged = (FTransaction.Params.Text != meParams.Text) && (edIsolationLevel.ItemIndex == (int)TIBCIsolationLevel.iblCustom);
       bool ILChanged = ((int)FTransaction.IsolationLevel != edIsolationLevel.ItemIndex);
       if (ParamsChanged || ILChanged)
       {
@@ -137,7 +140,7 @@ namespace JallaRel.IbDac.Design
           FTransaction.IsolationLevel = (TIBCIsolationLevel)edIsolationLevel.ItemIndex;
           // Switching to a predefined level clears the custom parameters, so switching back to
           // custom later does not revive stale ones unless the memo supplies them.
-          if (FTransaction.IsolationLevel != TIBCIsolationLevel.ilCustom)
+          if (FTransaction.IsolationLevel != TIBCIsolationLevel.iblCustom)
             FTransaction.Params.Clear();
         }
         // This runs after the isolation level is set, so when both change, the custom parameters
@@ -470,7 +473,7 @@ namespace JallaRel.IbDac.Design
           // Cleared before querying so a failed query leaves an empty list rather than key fields
           // from an earlier table.
           edKeyFields.Clear();
-          (Table as TIBCTable).QueryKeyFields(FDADesignUtilsClass.GetTableName(FLocalTable), edKeyFields.Items);
+          (Table as TIBCTable).QueryKeyFields(DADesignUtilsClass.GetTableName(FLocalTable), edKeyFields.Items);
         }
         catch (System.Exception E)
         {

@@ -3,6 +3,9 @@ using System.Runtime.CompilerServices;
 
 using JallaRel.Dac;
 using JallaRel.Dac.Design;
+// The design package's statement kinds (its SQL editors and design rules take these), not the runtime's.
+using TStatementType = JallaRel.Dac.Design.TStatementType;
+using TStatementTypes = JallaRel.Dac.Design.TStatementTypes;
 using JallaRel.IbDac;
 using System;
 using System.ComponentModel;

@@ -8,7 +8,7 @@ using JallaRel.Dac.Units;
 namespace JallaRel.IbDac.Design
 {
 	[TUnitName("JallaRel.IbDac.Design.IBCMenu")]
-	public class TIBCMenu : TDAProductMenu
+	public partial class TIBCMenu : TDAProductMenu
 	{
 		internal void HomePageItemClick(object Sender, System.EventArgs E)
 		{

@@ -5,7 +5,7 @@ using Borland.Vcl;
 namespace JallaRel.IbDac.Design
 {
 	[TUnitName("JallaRel.IbDac.Design.IBCParamsFrame")]
-	public class TIBCParamsFrame : JallaRel.Dac.Design.TDAParamsFrame
+	public partial class TIBCParamsFrame : JallaRel.Dac.Design.TDAParamsFrame
 	{
 		/// <summary>
 		/// Each AddDataType lists name, field type, three flags and a default value; numeric types

@@ -6,7 +6,7 @@ using JallaRel.Dac.Design;
 namespace JallaRel.IbDac.Design
 {
 	[TUnitName("JallaRel.IbDac.Design.IBCSPCallFrame")]
-	public class TIBCSPCallFrame : JallaRel.Dac.Design.TDASPCallFrame
+	public partial class TIBCSPCallFrame : JallaRel.Dac.Design.TDASPCallFrame
 	{
 		public TCheckBox cbIsQuery;
 		protected internal bool FUseSaveMemo;

@@ -6,7 +6,7 @@ using JallaRel.Dac.Design;
 namespace JallaRel.IbDac.Design
 {
 	[TUnitName("JallaRel.IbDac.Design.IBCSQLGeneratorFrame")]
-	public class TIBCSQLGeneratorFrame : JallaRel.Dac.Design.TDASQLGeneratorFrame
+	public partial class TIBCSQLGeneratorFrame : JallaRel.Dac.Design.TDASQLGeneratorFrame
 	{
 		public TCheckBox cbLock;
 		/// <summary>

@@ -12,7 +12,7 @@ namespace JallaRel.IbDac.Design
 	/// in when it is shown, not stored in the form.
 	/// </summary>
 	[TUnitName("JallaRel.IbDac.Design.IBCAbout")]
-	public class TIbDacAboutForm : TForm
+	public partial class TIbDacAboutForm : TForm
 	{
 		public TButton OKBtn;
 		public TImage Image1;

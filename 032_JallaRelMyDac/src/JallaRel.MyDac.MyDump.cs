@@ -17,7 +17,7 @@ namespace JallaRel.MyDac
     protected internal TMyDumpObjects FObjects;
     protected internal TStringList FStoredProcs;
 
-    protected internal override void AssignTo(System.MarshalByRefObject Dest)
+    protected override void AssignTo(System.MarshalByRefObject Dest)
     {
       base.AssignTo(Dest);
       if (Dest is TMyDump)
@@ -28,21 +28,21 @@ namespace JallaRel.MyDac
     }
 
     [return: Borland.Delphi.TAliasTypeAttribute(typeof(JallaRel.Dac.TCRTableInfo.__n70839da1c91b10f6441df297))]
-    protected internal override JallaRel.Dac.TCRTableInfo.__n70839da1c91b10f6441df297 GetTableInfoClass()
+    protected override JallaRel.Dac.TCRTableInfo.TCRTableInfoClass GetTableInfoClass()
     {
-      JallaRel.Dac.TCRTableInfo.__n70839da1c91b10f6441df297 Result;
+      JallaRel.Dac.TCRTableInfo.TCRTableInfoClass Result;
       Result = TMyTableInfo.bx.lb;
       return Result;
     }
 
-    protected internal override JallaRel.Dac.TDADumpOptions CreateOptions()
+    protected override JallaRel.Dac.TDADumpOptions CreateOptions()
     {
       JallaRel.Dac.TDADumpOptions Result;
       Result = new TMyDumpOptions(this);
       return Result;
     }
 
-    protected internal override JallaRel.Dac.TDAScript CreateScript()
+    protected override JallaRel.Dac.TDAScript CreateScript()
     {
       JallaRel.Dac.TDAScript Result;
       Result = new TMyScript(null);
@@ -73,14 +73,14 @@ namespace JallaRel.MyDac
       base.Options = Value;
     }
 
-    protected internal override string GetTableNames()
+    protected override string GetTableNames()
     {
       string Result;
       Result = MyAccess.TableNamesFromList(FTables);
       return Result;
     }
 
-    protected internal override void SetTableNames(string Value)
+    protected override void SetTableNames(string Value)
     {
       MyAccess.TableNamesToList(Value, FTables);
     }
@@ -102,7 +102,7 @@ namespace JallaRel.MyDac
     /// database, users, routines, tables/data, then restoring FK checks and the charset. The
     /// restore steps must stay paired with their matching save steps.
     /// </summary>
-    protected internal override void InternalBackup(string Query)
+    protected override void InternalBackup(string Query)
     {
       var Backup = default(BackupFrame);
       Backup.Query = Query;
@@ -921,7 +921,7 @@ namespace JallaRel.MyDac
 
         if (System.String.IsNullOrEmpty(Table.TableName) && TDBAccessUtils.GetTablesInfo(TDBAccessUtils.__n3be3c5c1dc3c5f452da7413a.__nb235c1e93c71e7796b98d39c, Backup.MyQuery).Count > 0)
         {
-          Table.TableName = Self.QuoteName(TDBAccessUtils.GetTablesInfo(TDBAccessUtils.__n3be3c5c1dc3c5f452da7413a.__nb235c1e93c71e7796b98d39c, Backup.MyQuery).get_Items(0).TableName);
+          Table.TableName = Self.QuoteName(TDBAccessUtils.GetTablesInfo(TDBAccessUtils.__n3be3c5c1dc3c5f452da7413a.__nb235c1e93c71e7796b98d39c, Backup.MyQuery)[0].TableName);
           Table.IsView = DoTablesAndData_IsTableView(Self, ref Tables, ref Backup, Table.TableName);
           if (Self.FOnBackupProgress != null)
           {

@@ -11,7 +11,7 @@ namespace JallaRel.MyDac;
 [TUnitName("JallaRel.MyDac.MyEmbConnection")]
 public class TMyEmbConnectionOptions : TCustomMyConnectionOptions
 {
-    protected internal override void AssignTo(MarshalByRefObject Dest)
+    protected override void AssignTo(MarshalByRefObject Dest)
     {
         base.AssignTo(Dest);
     }

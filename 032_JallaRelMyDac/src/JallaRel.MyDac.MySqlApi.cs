@@ -415,6 +415,8 @@ namespace JallaRel.MyDac
 						}
 						break;
 					case 5:
+					case 10: // MariaDB's client and embedded libraries (10.x, 11.x) keep the 4.1 field layout
+					case 11:
 						this.FClientStructVer = TClientStructVer.cv411;
 						break;
 					default:

@@ -121,7 +121,7 @@ namespace JallaRel.MyDac
 
     internal bool FUseDelayedIns;
 
-    protected internal override void AssignTo(MarshalByRefObject Dest)
+    protected override void AssignTo(MarshalByRefObject Dest)
     {
       base.AssignTo(Dest);
       // The base copy runs first for every destination; the MySQL-specific flags are copied only

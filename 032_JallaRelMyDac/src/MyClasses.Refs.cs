@@ -8,3 +8,16 @@ namespace JallaRel.MyDac
   public partial class TMyTableInfo { public new partial class bx { public static bx lb; } }
   public partial class TMySQLFieldDesc { public new partial class bz { public static bz lc; } }
 }
+
+namespace JallaRel.MyDac
+{
+  // The record set asks its command's class for the table info class: MySQL commands describe their tables with
+  // TMyTableInfo (backtick quoting), as the record set's own class reference says.
+  public partial class TMySQLCommand
+  {
+    public new partial class bv
+    {
+      public override JallaRel.Dac.TCRTableInfo.TCRTableInfoClass GetTableInfoClass() => TMyTableInfo.bx.lb;
+    }
+  }
+}

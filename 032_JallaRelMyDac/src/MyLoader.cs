@@ -65,7 +65,7 @@ namespace JallaRel.MyDac
 		public TMyLoader(Component Owner)
 			: base(Owner)
 		{
-			FDesignCreate = (TComponentHelper.get_ComponentState(this) & _TComponentState.csDesigning) != 0;
+			FDesignCreate = (TComponentHelper.get_ComponentState(this) & TComponentState.csDesigning) != 0;
 			// 160 KB matches the size limit used in PutColumnData when RowsPerQuery is 0.
 			FBuffer = new StringBuilder(1024 * 160);
 			FRowBuffer = new StringBuilder(1000);
@@ -103,7 +103,7 @@ namespace JallaRel.MyDac
 			FBuffer.Append(FInsHeader);
 		}
 
-		protected internal override void Prepare()
+		protected override void Prepare()
 		{
 			base.Prepare();
 			String columns;
@@ -231,7 +231,7 @@ namespace JallaRel.MyDac
 			FBuffer.Append(')');
 		}
 
-		protected internal override void SetTableName(String Value)
+		protected override void SetTableName(String Value)
 		{
 			// Pending rows are sent to the old table before the header is cleared, and the empty
 			// header makes the next PutColumnData call Prepare again.
@@ -251,7 +251,7 @@ namespace JallaRel.MyDac
 			FRowsPerQuery = Value;
 		}
 
-		protected internal override void Loaded()
+		protected override void Loaded()
 		{
 			base.Loaded();
 			FDesignCreate = false;
@@ -314,7 +314,7 @@ namespace JallaRel.MyDac
 		/// Appends the last row, flushes, unlocks if the lock option was set, and resets the
 		/// loader.
 		/// </summary>
-		public override void Finish()
+		protected override void Finish()
 		{
 			if (FLastRow != -1)
 			{
@@ -441,13 +441,13 @@ namespace JallaRel.MyDac
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			get
 			{
-				TGetColumnDataEvent result_ = base.OnGetColumnData;
+				TGetColumnDataEvent result_ = base.get_OnGetColumnData();
 				return result_;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				base.OnGetColumnData = value;
+				base.set_OnGetColumnData(value);
 			}
 		}
 
@@ -456,13 +456,13 @@ namespace JallaRel.MyDac
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			get
 			{
-				TDAPutDataEvent result_ = base.OnPutData;
+				TDAPutDataEvent result_ = base.get_OnPutData();
 				return result_;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				base.OnPutData = value;
+				base.set_OnPutData(value);
 			}
 		}
 
@@ -471,13 +471,13 @@ namespace JallaRel.MyDac
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			get
 			{
-				TLoaderProgressEvent result_ = base.OnProgress;
+				TLoaderProgressEvent result_ = base.get_OnProgress();
 				return result_;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				base.OnProgress = value;
+				base.set_OnProgress(value);
 			}
 		}
 	}

@@ -16,6 +16,14 @@ namespace JallaRel.MyDac
 
 		public TCustomMyDataSet(Component Owner) : base(Owner) { CreateAutoRefreshTimer(); }
 
+		/// <summary>The data set reads through a MySQL record set (and its command), made with the data set.</summary>
+		protected override void CreateIRecordSet()
+		{
+			base.CreateIRecordSet();
+			if (FIRecordSet == null)
+				SetIRecordSet(new TMySQLRecordset());
+		}
+
 		protected override void SetIRecordSet(TData Value)
 		{
 			base.SetIRecordSet(Value);
@@ -61,8 +69,8 @@ namespace JallaRel.MyDac
 		}
 	}
 
-	// A disposal guard the base of the table lacks.
-	public partial class TCustomMyTable { protected internal bool Disposed_; }
+	// A disposal guard the DAC data set lacks (the table and the server control use it).
+	public partial class TCustomMyDataSet { protected internal bool Disposed_; }
 
 	public partial class TCustomMyDataSet
 	{

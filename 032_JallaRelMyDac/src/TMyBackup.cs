@@ -1006,7 +1006,7 @@ namespace JallaRel.MyDac
 		[System.Runtime.InteropServices.ComVisible(false)]
 		#pragma warning disable 108, 114
 		[System.CLSCompliant(false)]
-		public class MetaTMyBackup : Borland.Delphi.__na21253d601aa31a4612b438b
+		public partial class MetaTMyBackup : Borland.Delphi.__na21253d601aa31a4612b438b
 		{
 			public MetaTMyBackup() : 
 					base()

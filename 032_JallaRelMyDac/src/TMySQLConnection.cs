@@ -90,6 +90,8 @@ namespace JallaRel.MyDac
         return;
       if (FMySQLAPI == null)
         FMySQLAPI = Units.MySqlApi.MyAPIClient;
+      // Loads the library (an embedded one starts its server) and learns the client's field layout.
+      FMySQLAPI.CheckMySQLLib();
       FMySQL = FMySQLAPI.mysql_init(null);
       try
       {

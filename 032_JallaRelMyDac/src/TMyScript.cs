@@ -49,19 +49,19 @@ namespace JallaRel.MyDac
 			base.DataSet = Value;
 		}
 
-		protected internal override TParser.MetaTParser GetParserClass()
+		protected override TParser.__n73a5d83052b67db37e7d5dc5 GetParserClass()
 		{
-			TParser.MetaTParser result_ = TMyParser.MetaTMyParser.Instance;
+			TParser.__n73a5d83052b67db37e7d5dc5 result_ = TMyParser.MetaTMyParser.Instance;
 			return result_;
 		}
 
-		protected internal override TCustomDASQL CreateCommand()
+		protected override TCustomDASQL CreateCommand()
 		{
 			TCustomDASQL result_ = new TMyCommand(null);
 			return result_;
 		}
 
-		protected internal override void CheckLexem(Int32 Code, ref Int32 StatementType, ref Boolean Omit)
+		protected override void CheckLexem(Int32 Code, ref Int32 StatementType, ref Boolean Omit)
 		{
 			// Codes -107 and -108 are skipped without updating FPrevCode/FCurrCode, so they do not
 			// break the two-lexem pattern checked below.
@@ -73,7 +73,7 @@ namespace JallaRel.MyDac
 			// type 1.
 			if (FCurrCode == 16)
 			{
-				FDelimiterState = TDelimiterState.psDelimiter;
+				FDelimiterState = TDelimiterState.dsDelimiter;
 				StatementType = 1;
 			}
 			// Under the ";" delimiter, code 13 followed by 23, 39 or 47 marks the statement with
@@ -96,14 +96,14 @@ namespace JallaRel.MyDac
 		/// Optimization is allowed only when both client and server are 4.1 or newer and the base
 		/// class also allows it. A connection that is not a MySQL connection fails the assertion.
 		/// </summary>
-		protected internal override Boolean CanOptimize([In] String SQL, [In] Int32 StatementType)
+		protected override Boolean CanOptimize([In] String SQL, [In] Int32 StatementType)
 		{
 			Boolean Result_ = false;
 			if (!(UsedConnection() is TCustomMyConnection))
 			{
 				throw new EAssertionFailed("Assertion failure");
 			}
-			TMySQLConnection C = (TMySQLConnection)TDBAccessUtils.GetIConnection(TDBAccessUtils.MetaTDBAccessUtils.Instance, UsedConnection());
+			TMySQLConnection C = (TMySQLConnection)TDBAccessUtils.GetIConnection(TDBAccessUtils.TDBAccessUtilsClass.Instance, UsedConnection());
 			if ((C.IsClient41 && C.IsServer41) && base.CanOptimize(SQL, StatementType))
 			{
 				Result_ = true;
@@ -115,7 +115,7 @@ namespace JallaRel.MyDac
 			return Result_;
 		}
 
-		protected internal override Boolean IsBlankEndsDelimeter()
+		protected override Boolean IsBlankEndsDelimeter()
 		{
 			Boolean Result_ = true;
 			return Result_;

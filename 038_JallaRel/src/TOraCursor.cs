@@ -240,9 +240,9 @@ public partial class TOraCursor: TCRCursor
   public override bool
   CanFetch()
   {
-    // This relies on the order of TCursorState: a cursor can fetch from csOpened up to, but not
-    // including, csEOF.
-    return FState >= TCursorState.csOpened && FState < TCursorState.csEOF;
+    // This relies on the order of TCursorState: a cursor can fetch from csExecuted up to, but not
+    // including, csFetched.
+    return FState >= TCursorState.csExecuted && FState < TCursorState.csFetched;
   }
 
   [Browsable(false)]

@@ -12,7 +12,7 @@
     /// go to the owner either queued (PostEvent) or blocking (SendEvent).
     /// </summary>
     [Borland.Delphi.TUnitName("JallaRel.Sdac.CRThread")]
-    public class TCRThread : Borland.Vcl.TThread
+    public partial class TCRThread : Borland.Vcl.TThread
     {
       protected internal TCRThreadWrapper FOwner;
       protected internal Borland.Vcl.TEvent FStartEvent;
@@ -93,7 +93,7 @@
     /// thread that owns FWindowHandle. A timer polls for them every 10 ms.
     /// </summary>
     [Borland.Delphi.TUnitName("JallaRel.Sdac.CRThread")]
-    public class TCRThreadWrapper : System.IDisposable
+    public partial class TCRThreadWrapper : System.IDisposable
     {
       private const int WM_TIMER = 0x0113;
 
@@ -145,7 +145,7 @@
               @"Assertion failure", @"D:\Projects\Delphi\Sdac\Source\CRThread.pas", 372);
         // Timer id 1 with a 10 ms interval. No callback is given, so each tick arrives as WM_TIMER
         // in WndProc.
-        FTimerID = (uint)Borland.Vcl.THandleHelper.op_Implicit(Borland.Vcl.Units.Windows.SetTimer(FWindowHandle, Borland.Vcl.THandleHelper.op_Implicit((byte)1), 10, null));
+        FTimerID = (uint)Borland.Vcl.Units.WinTimers.SetTimer(FWindowHandle, (IntPtr)1, 10);
         Borland.Vcl.Units.SysUtils.Win32Check((Borland.Delphi.LongBool)((FTimerID != 0) ? 1 : 0));
       }
 
@@ -153,7 +153,7 @@
       {
         if (FTimerID != 0)
         {
-          Borland.Vcl.Units.Windows.KillTimer(FWindowHandle, Borland.Vcl.THandleHelper.op_Implicit((byte)1));
+          Borland.Vcl.Units.WinTimers.KillTimer(FWindowHandle, (IntPtr)1);
           FTimerID = 0;
         }
       }
@@ -286,7 +286,7 @@
         FSendEvent = Event;
         // Blocks the worker until DoTimer on the main thread has handled FSendEvent. The reset
         // makes the next send wait again.
-        Borland.Vcl.Units.Windows.WaitForSingleObject(FSendEventProcessed.Handle, 0xffffffff);
+        FSendEventProcessed.Handle.WaitOne();
         FSendEventProcessed.ResetEvent();
       }
 
@@ -348,7 +348,7 @@
           // tsFinished first, and this line would overwrite it with tsExecuting.
           FThreadState = TCRThreadState.tsExecuting;
           Thread.Resume();
-          Borland.Vcl.Units.Windows.WaitForSingleObject(Thread.FStartEvent.Handle, 0xffffffff);
+          Thread.FStartEvent.Handle.WaitOne();
         }
       }
 
@@ -363,7 +363,7 @@
             break;
           case TCRThreadState.tsExecuting:
             FThreadState = TCRThreadState.tsTerminating;
-            Borland.Vcl.Units.Windows.WaitForSingleObject(Thread.FStartEvent.Handle, 0xffffffff);
+            Thread.FStartEvent.Handle.WaitOne();
             Thread.Terminate();
             // Releases a worker blocked in DoSendEvent. Without it, the WaitFor below would wait
             // for ever, since no timer ticks reach the main thread while it blocks.

@@ -242,7 +242,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
       Password = paramValue;
     else
       if (RecognizedParameter(new string[]{"ssce: encrypt database"}, paramName))
-        Options.Encrypt = SysUtils.StrToBool(paramValue, false);
+        Options.Encrypt = SysUtils.StrToBool(paramValue);
       else
         if (RecognizedParameter(new string[]{"ssce: max buffer size"}, paramName))
           Options.MaxBufferSize = SysUtils.StrToInt(paramValue);

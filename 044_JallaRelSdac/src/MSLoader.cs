@@ -84,9 +84,9 @@ namespace JallaRel.Sdac
 		{
 			this.FOnPutData = Value;
 			if (this.FOnPutData != null)
-				base.OnPutData = this.DAPutDataEvent;
+				base.set_OnPutData(this.DAPutDataEvent);
 			else
-				base.OnPutData = null;
+				base.set_OnPutData(null);
 		}
 
 
@@ -94,9 +94,9 @@ namespace JallaRel.Sdac
 		{
 			this.FOnGetColumnData = Value;
 			if (Value != null)
-				base.OnGetColumnData = this.DAGetColumnDataEvent;
+				base.set_OnGetColumnData(this.DAGetColumnDataEvent);
 			else
-				base.OnGetColumnData = null;
+				base.set_OnGetColumnData(null);
 		}
 
 
@@ -485,13 +485,13 @@ namespace JallaRel.Sdac
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			get
 			{
-				TLoaderProgressEvent Result = base.OnProgress;
+				TLoaderProgressEvent Result = base.get_OnProgress();
 				return Result;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				base.OnProgress = value;
+				base.set_OnProgress(value);
 			}
 		}
 	}

@@ -75,6 +75,7 @@ namespace JallaRel.Sdac
 
   #endregion
 
+#if SDAC_STUB_REPEATS // Left out: stub repeats of classes whose full bodies stand in their own files (CS0111/CS0260).
   #region TMSParser
 
   public class TMSParser : TParser
@@ -376,4 +377,5 @@ namespace JallaRel.Sdac
   }
 
   #endregion
+#endif
 }

@@ -378,7 +378,7 @@ namespace JallaRel.Sdac {
                // servers fall back to @@Identity. Server version 3 gets no SET clause at all.
                bool UseSetOption = (FOwner as TCustomMSDataSet).Connection.IConnection().DBMSPrimaryVer != 3;
                if (UseSetOption) {
-                  IdentityField = TDBAccessUtils.GetIdentityField(FOwner);
+                  IdentityField = TDBAccessUtils.GetIdentityField(TDBAccessUtils.TDBAccessUtilsClass.Instance, FOwner);
                   if (IdentityField != null) {
                      FFooterSB.Append("\r\nSET ");
                      (FOwner as TCustomMSDataSet).FUseParamType = true;
@@ -562,7 +562,7 @@ namespace JallaRel.Sdac {
             }
          }
          IsView = false;
-         UpdatingTableIdx = TDBAccessUtils.GetUpdatingTableIdx(FOwner);
+         UpdatingTableIdx = TDBAccessUtils.GetUpdatingTableIdx(TDBAccessUtils.TDBAccessUtilsClass.Instance, FOwner);
          TablesInfo = TDBAccessUtils.GetTablesInfo(FOwner);
          if (UpdatingTableIdx >= 0 && UpdatingTableIdx < TablesInfo.Count) {
             TableInfo = TablesInfo[UpdatingTableIdx] as TCRTableInfo;
@@ -592,7 +592,7 @@ namespace JallaRel.Sdac {
             TField F;
             bool b;
             F = FOwner.GetField(FieldDesc);
-            b = object.Equals(F, TDBAccessUtils.GetIdentityField(FOwner));
+            b = object.Equals(F, TDBAccessUtils.GetIdentityField(TDBAccessUtils.TDBAccessUtilsClass.Instance, FOwner));
             if (StatementType == TStatementType.stInsert && b) {
                string S = GetActualFieldName(FieldDesc, false);
                FCondSB.Append(S);
@@ -658,7 +658,7 @@ namespace JallaRel.Sdac {
          }
       }
 
-      public TMSSQLGenerator(TCustomDADataSet Owner): base(Owner) {
+      public TMSSQLGenerator(TCustomDADataSet Owner): base(((TCustomMSDataSet)Owner).MSService) {
       }
 
    }

@@ -26,7 +26,7 @@ namespace JallaRel.Sdac
 			// The info-message hook is attached only when a connection object exists. The cast
 			// assumes that object is a TOLEDBConnection.
 			if (FIConnection != null)
-			  (FIConnection as TOLEDBConnection).OnInfoMessage = DoInfoMessage;
+			  (FIConnection as TOLEDBConnection).set_OnInfoMessage(DoInfoMessage);
 		}
 		
 		protected internal override void FillConnectionParameters(ref TMSConnectionParameters ConnectionParameters)
@@ -173,7 +173,7 @@ namespace JallaRel.Sdac
 				if (paramValue == "SSPI")
 					FIntegratedSecuritySSPI = true;
 				else
-				if (!Borland.Vcl.Units.SysUtils.TryStrToBool(paramValue, out FIntegratedSecuritySSPI, false))
+				if (!Borland.Vcl.Units.SysUtils.TryStrToBool(paramValue, out FIntegratedSecuritySSPI))
 					throw new System.Exception(Borland.Vcl.Units.SysUtils.Format("Bad parameter value - %s=%s", new object[2] {paramName, paramValue}));
 			}
 			else
@@ -184,10 +184,10 @@ namespace JallaRel.Sdac
 				Options.Language = paramValue;
 			else
 			if (RecognizedParameter(new string[2] {"PersistSecurityInfo", "Persist Security Info"}, paramName))
-				Options.PersistSecurityInfo = Borland.Vcl.Units.SysUtils.StrToBool(paramValue, false);
+				Options.PersistSecurityInfo = Borland.Vcl.Units.SysUtils.StrToBool(paramValue);
 			else
 			if (RecognizedParameter(new string[2] {"AutoTranslate", "Auto Translate"}, paramName))
-				Options.AutoTranslate = Borland.Vcl.Units.SysUtils.StrToBool(paramValue, false);
+				Options.AutoTranslate = Borland.Vcl.Units.SysUtils.StrToBool(paramValue);
 			else
 			if (RecognizedParameter(new string[4] {"Network Library", "Network", "NetworkLibrary", "NetLibrary"}, paramName))
 				Options.NetworkLibrary = paramValue;
@@ -205,13 +205,13 @@ namespace JallaRel.Sdac
 				Options.InitialFileName = paramValue;
 			else
 			if (RecognizedParameter(new string[4] {"MultipleActiveResultSets", "Multiple Active Result Sets", "MARS Connection", "MARS"}, paramName))
-				Options.MultipleActiveResultSets = Borland.Vcl.Units.SysUtils.StrToBool(paramValue, false);
+				Options.MultipleActiveResultSets = Borland.Vcl.Units.SysUtils.StrToBool(paramValue);
 			else
 			if (RecognizedParameter(new string[3] {"FailoverPartner", "Failover Partner", "Failover_Partner"}, paramName))
 				Options.FailoverPartner = paramValue;
 			else
 			if (RecognizedParameter(new string[2] {"TrustServerCertificate", "Trust Server Certificate"}, paramName))
-				Options.TrustServerCertificate = Borland.Vcl.Units.SysUtils.StrToBool(paramValue, false);
+				Options.TrustServerCertificate = Borland.Vcl.Units.SysUtils.StrToBool(paramValue);
 			else
 			  base.ProcessConnectStringParam(paramName, paramValue);
 		}

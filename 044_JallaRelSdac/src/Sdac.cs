@@ -461,7 +461,7 @@ namespace JallaRel.Sdac
 		[Borland.Delphi.TMethodAttribute(0x4)]
 		public static void GetKeyAndDataFields(MetaTMSAccessUtils Self, TCustomMSDataSet Obj, out TKeyAndDataFields KeyAndDataFields, [System.Runtime.InteropServices.InAttribute] bool ForceUseAllKeyFields)
 		{
-			Obj.GetKeyAndDataFields(out KeyAndDataFields, ForceUseAllKeyFields);
+			Obj.GetKeyAndDataFieldsOf(out KeyAndDataFields, ForceUseAllKeyFields);
 		}
 
 		[Borland.Delphi.TMethodAttribute(0x4)]
@@ -533,7 +533,7 @@ namespace JallaRel.Sdac
 		{
 			if (Obj.IConnection() == null)
 				throw new InvalidOperationException("Assertion failure");
-			Obj.IConnection().DoError(E, ref Fail);
+			Obj.IConnection().DoCommandError(E, ref Fail);
 		}
 		public void Free()
 		{

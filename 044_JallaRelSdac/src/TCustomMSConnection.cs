@@ -324,7 +324,9 @@ namespace JallaRel.Sdac
             if ((Value ?? "") != (DefValue ?? "")) {
                 if (!string.IsNullOrEmpty(Result))
                     Result += ";";
-                Result += ParamName + "=" + Value;
+                // A value ParseConnectString takes only in quotes (a space, a ';', another sign) is written quoted.
+                bool NeedsQuotes = !(Value ?? "").StartsWith("\"") && System.Text.RegularExpressions.Regex.IsMatch(Value ?? "", @"[^!-9@-Z\\_a-z]");
+                Result += ParamName + "=" + (NeedsQuotes ? "\"" + Value + "\"" : Value);
             }
 
         }
@@ -399,7 +401,7 @@ namespace JallaRel.Sdac
             else if (RecognizedParameter(new []{ "Initial Catalog", "Database" }, paramName))
                 Database = paramValue;
             else if (RecognizedParameter(new []{ "Use Encryption for Data", "Encryption", "Encrypt" }, paramName))
-                Options.Encrypt = SysUtils.StrToBool(paramValue, false);
+                Options.Encrypt = SysUtils.StrToBool(paramValue);
             else if (!RecognizedParameter(new []{ "Persist Security Info", "Use Procedure for Prepare", "Asynchronous Connection", "Client Failover", "Tag with column collation when possible" }, paramName))
                 throw new Exception(string.Format("Parameter name is unknown - {0}", paramName));
         }
@@ -622,7 +624,7 @@ namespace JallaRel.Sdac
                     DBField = ((TStringField)(Temp.FieldByName("CATALOG_NAME")));
                     while (!(Temp.Eof))
                     {
-                        List.Add(DBField.Value);
+                        List.Add(DBField.AsString);
                         Temp.Next();
                     }
                     if (List is TStringList)
@@ -661,7 +663,7 @@ namespace JallaRel.Sdac
                     ProcField = ((TStringField)(Temp.FieldByName("PROCEDURE_NAME")));
                     while (!(Temp.Eof))
                     {
-                        List.Add(ProcField.Value);
+                        List.Add(ProcField.AsString);
                         Temp.Next();
                     }
                     if (List is TStringList)
@@ -711,7 +713,7 @@ namespace JallaRel.Sdac
                         ProcField = ((TStringField)(Temp.FieldByName("name")));
                         while (!(Temp.Eof))
                         {
-                            List.Add(ProcField.Value);
+                            List.Add(ProcField.AsString);
                             Temp.Next();
                         }
                     }
@@ -883,12 +885,12 @@ namespace JallaRel.Sdac
             [MethodImpl(MethodImplOptions.Synchronized)]
             get
             {
-                return base.OnError;
+                return base.get_OnError();
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                base.OnError = value;
+                base.set_OnError(value);
             }
         }
         [Browsable(false)]
@@ -938,12 +940,12 @@ namespace JallaRel.Sdac
             [MethodImpl(MethodImplOptions.Synchronized)]
             get
             {
-                return base.OnConnectionLost;
+                return base.get_OnConnectionLost();
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                base.OnConnectionLost = value;
+                base.set_OnConnectionLost(value);
             }
         }
 
@@ -1062,10 +1064,10 @@ namespace JallaRel.Sdac
                 SchemaField = ((TStringField)(MDDS.FieldByName("TABLE_SCHEMA")));
             while (!(MDDS.Eof))
             {
-                if ((SchemaField != null) && !string.IsNullOrEmpty(SchemaField.Value))
-                    List.Add(SchemaField.Value + "." + TableField.Value);
+                if ((SchemaField != null) && !string.IsNullOrEmpty(SchemaField.AsString))
+                    List.Add(SchemaField.AsString + "." + TableField.AsString);
                 else
-                    List.Add(TableField.Value);
+                    List.Add(TableField.AsString);
                 MDDS.Next();
             }
         }

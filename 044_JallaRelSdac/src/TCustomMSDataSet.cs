@@ -105,7 +105,7 @@ using System.Xml;
 					if ((this.FAutoRefreshTimer) == null) {
 						this.FAutoRefreshTimer = new Borland.Vcl.TTimer(this);
 						this.FAutoRefreshTimer.OnTimer = new Borland.Vcl.TNotifyEvent(this.AutoRefreshTimer);
-						this.FAutoRefreshTimer.Interval = (uint)(this.Options.AutoRefreshInterval * 1000);
+						this.FAutoRefreshTimer.Interval = (int)(this.Options.AutoRefreshInterval * 1000);
 					}
 					this.FAutoRefreshTimer.Enabled = true;
 				}
@@ -264,7 +264,7 @@ using System.Xml;
 								this.FIRecordSet.SetProp(1007, true);
 								this.FIRecordSet.SetProp(1025, false);
 							} break;
-							case JallaRel.Dac.TDANumericType.ntFMTBCD : {
+							case JallaRel.Dac.TDANumericType.ntFmtBCD : {
 								this.FIRecordSet.SetProp(1007, true);
 								this.FIRecordSet.SetProp(1025, true);
 							} break;
@@ -579,7 +579,7 @@ using System.Xml;
 					this.FICommand.ClearIUnknown();
 					object OpenNextValue = null;
 					this.FIRecordSet.GetProp(1013, ref OpenNextValue);
-					if (!Borland.Vcl.VariantHelper.op_Implicit(OpenNextValue)) {
+					if (!(bool)OpenNextValue) {
 						this.FICommand.ClearIMultipleResults();
 						this.FICommand.ClearIUnknownNext();
 						this.FCanOpenNext = true;
@@ -989,8 +989,8 @@ using System.Xml;
 								(Field as Borland.Vcl.TFMTBCDField).Precision = (int)((FieldDesc as JallaRel.Dac.TFieldDesc)).Length;
 								if (((FieldDesc as JallaRel.Dac.TFieldDesc)).Length > 0 && ((FieldDesc as JallaRel.Dac.TFieldDesc)).Length <= 15) {
 									double MaxBCDValue = (Borland.Vcl.Units.Math.IntPower(10, (int)((FieldDesc as JallaRel.Dac.TFieldDesc)).Length - ((FieldDesc as JallaRel.Dac.TFieldDesc)).Scale) - Borland.Vcl.Units.Math.IntPower(10, -((FieldDesc as JallaRel.Dac.TFieldDesc)).Scale));
-									(Field as Borland.Vcl.TFMTBCDField).MaxValue = Borland.Vcl.Units.SysUtils.FloatToStr(MaxBCDValue);
-									(Field as Borland.Vcl.TFMTBCDField).MinValue = Borland.Vcl.Units.SysUtils.FloatToStr(-MaxBCDValue);
+									(Field as Borland.Vcl.TFMTBCDField).MaxValue = (decimal)MaxBCDValue;
+									(Field as Borland.Vcl.TFMTBCDField).MinValue = (decimal)-MaxBCDValue;
 								}
 							} break;
 						}
@@ -1118,19 +1118,19 @@ using System.Xml;
 			/// reports 0 affected rows when the row can no longer be reached.
 			/// </summary>
 			protected override void InternalRefreshRecord() {
-				IntPtr Bookmark;
+				var Bookmark = new JallaRel.Dac.PRecBookmark();
 				switch (this.FCursorType) {
 					case TMSCursorType.ctDefaultResultSet : {
 						base.InternalRefreshRecord();
 					} break;
 					case TMSCursorType.ctStatic :
 					case TMSCursorType.ctKeyset : {
-						Bookmark = this.GetBookmark();
+						this.FIRecordSet.GetBookmark(Bookmark);
 						try {
 							this.FIRecordSet.SetToBookmark(Bookmark);
 						}
 						finally {
-							this.FreeBookmark(ref Bookmark);
+							Bookmark = null;
 						}
 						this.FRowsAffected = 1;
 					} break;
@@ -1249,12 +1249,12 @@ using System.Xml;
 				this.BeginConnection(true);
 				try {
 					if (!NeedDescribe) {
-						(this.FCommand as TMSSQL).WriteParams(false);
+						(this.FCommand as TMSSQL).WriteParamsOf(false);
 					}
 					EnableFMTBCD = this.FIRecordSet.GetProp(1025, ref EnableFMTBCD);
-					SQLText = this.FICommand.CreateProcCall(Name, NeedDescribe, true, this.Options.EnableBCD, Borland.Vcl.VariantHelper.op_Implicit(EnableFMTBCD));
+					SQLText = this.FICommand.CreateProcCall(Name, NeedDescribe, true, this.Options.EnableBCD, (bool)EnableFMTBCD);
 					if (NeedDescribe) {
-						(this.FCommand as TMSSQL).CreateParams();
+						(this.FCommand as TMSSQL).CreateParamsOf();
 					}
 					if (NeedDescribe && (this.Params != null)) {
 						ParamDescs = this.FICommand.Params;
@@ -1307,7 +1307,7 @@ using System.Xml;
 				TOLEDBFieldDesc ResyncFieldDesc = (this.FIRecordSet.FindField(FieldDesc.Name) as TOLEDBFieldDesc);
 				if ((ResyncFieldDesc != null) && ResyncFieldDesc.IsTimestamp && (ResyncFieldDesc.TableInfo != null)) {
 					long QuickMaxTimestamp;
-					byte[] TimestampBytes = Borland.Vcl.VariantHelper.op_Implicit(Value);
+					byte[] TimestampBytes = (byte[])Value;
 					Array.Reverse(((Array)(TimestampBytes)), 0, 8);
 					QuickMaxTimestamp = System.BitConverter.ToInt64((TimestampBytes), 0);
 					if ((ulong)((ResyncFieldDesc.TableInfo) as TOLEDBTableInfo).MaxTimestamp < (ulong)QuickMaxTimestamp) {
@@ -1503,7 +1503,7 @@ using System.Xml;
 					this.FICommand.ClearIUnknown();
 					object OpenNextValue = null;
 					this.FIRecordSet.GetProp(1013, ref OpenNextValue);
-					if (!Borland.Vcl.VariantHelper.op_Implicit(OpenNextValue)) {
+					if (!(bool)OpenNextValue) {
 						this.FICommand.ClearIMultipleResults();
 						this.FICommand.ClearIUnknownNext();
 						this.FCanOpenNext = true;
@@ -1901,11 +1901,11 @@ using System.Xml;
 					TOLEDBConnection IConnection = TMSAccessUtils.FIConnection(TMSAccessUtils.ce.iu, Self.Connection);
 					if (((IConnection) != null) && IConnection.ProviderPrimaryVer != 3) {
 						FQuery.Execute();
-						result = Borland.Vcl.VariantHelper.op_Implicit(FQuery.Params[0].Value);
+						result = Convert.ToInt32(FQuery.Params[0].Value);
 					}
 					else {
 						FQuery.Open();
-						result = Borland.Vcl.VariantHelper.op_Implicit(FQuery.Fields[0].Value);
+						result = Convert.ToInt32(FQuery.Fields[0].Value);
 					}
 				}
 				finally {

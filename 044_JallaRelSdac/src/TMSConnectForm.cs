@@ -29,7 +29,7 @@ namespace JallaRel.Sdac {
   			return result;
   		}
   		public override object __n031d950c2947446590b0e203(Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] int Dummy, TCustomForm.__n0be0df517a220723ab663310 AFormClass = default(TCustomForm.__n0be0df517a220723ab663310)) {
-  			object result = new TMSConnectForm(AOwner, Dummy, AFormClass);
+  			object result = new TMSConnectForm(AOwner);
   			return result;
   		}
   	} /* class MetaTMSConnectForm */

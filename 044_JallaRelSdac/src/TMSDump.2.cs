@@ -21,7 +21,7 @@ namespace JallaRel.Sdac {
     		Instance = new JallaRel.Sdac.TMSDump.MetaTMSDump();
     		RuntimeHelpers.RunClassConstructor(typeof(TMSDump).TypeHandle);
     	}
-    	public override object __n44d8890f883820620ec58307(Component Owner) {
+    	public virtual object __n44d8890f883820620ec58307(Component Owner) {
     		object result = new TMSDump(Owner);
     		return result;
     	}

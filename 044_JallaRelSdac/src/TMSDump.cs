@@ -14,15 +14,15 @@ namespace JallaRel.Sdac
   [TUnitName("JallaRel.Sdac.MSDump")]
   public partial class TMSDump : TDADump
   {
-    protected internal override void AssignTo(MarshalByRefObject Dest)
+    protected override void AssignTo(MarshalByRefObject Dest)
     {
       base.AssignTo(Dest);
     }
 
-    [return: TAliasType(typeof(TCRTableInfo.MetaTCRTableInfo))]
-    protected internal override TCRTableInfo.MetaTCRTableInfo GetTableInfoClass()
+    [return: TAliasType(typeof(TCRTableInfo.TCRTableInfoClass))]
+    protected override TCRTableInfo.TCRTableInfoClass GetTableInfoClass()
     {
-      TCRTableInfo.MetaTCRTableInfo result = TOLEDBTableInfo.MetaTOLEDBTableInfo.Instance;
+      TCRTableInfo.TCRTableInfoClass result = TOLEDBTableInfo.MetaClass.Instance;
       return result;
     }
 
@@ -37,24 +37,24 @@ namespace JallaRel.Sdac
       base.Connection = Value;
     }
 
-    protected internal override string GetTableNames()
+    protected override string GetTableNames()
     {
       string result = MSAccess.TableNamesFromList(this.FTables);
       return result;
     }
 
-    protected internal override void SetTableNames([In] string Value)
+    protected override void SetTableNames([In] string Value)
     {
       MSAccess.TableNamesToList(Value, this.FTables);
     }
 
-    protected internal override TDADumpOptions CreateOptions()
+    protected override TDADumpOptions CreateOptions()
     {
       TDADumpOptions result = new TMSDumpOptions(null);
       return result;
     }
 
-    protected internal override TDAScript CreateScript()
+    protected override TDAScript CreateScript()
     {
       TDAScript result = new TMSScript(null);
       return result;
@@ -75,7 +75,7 @@ namespace JallaRel.Sdac
     /// A non-empty query is backed up as one result set and may name at most one table; more than
     /// one throws before any script text is built.
     /// </summary>
-    protected internal override void InternalBackup([In] string Query)
+    protected override void InternalBackup([In] string Query)
     {
       DumpInfo DumpInfo = new DumpInfo();
       DumpInfo.Query = Query;
@@ -266,7 +266,7 @@ namespace JallaRel.Sdac
         // The first table in the query's table info stands in when no table name was given.
         if (TableName == "" && (TDBAccessUtils.GetTablesInfo(TDBAccessUtils.MetaTDBAccessUtils.Instance, DumpInfo.MSQuery).Count > 0))
         {
-          TableName = TDBAccessUtils.GetTablesInfo(TDBAccessUtils.MetaTDBAccessUtils.Instance, DumpInfo.MSQuery).get_Items(0).TableName;
+          TableName = TDBAccessUtils.GetTablesInfo(TDBAccessUtils.MetaTDBAccessUtils.Instance, DumpInfo.MSQuery)[0].TableName;
         }
         // With IdentityInsert on, the identity column leads the column list, matching the order
         // BuildInsertRecord writes values in.

@@ -6,7 +6,7 @@ using JallaRel.Dac;
 
 namespace JallaRel.Sdac
 {
-	[TUnitName("JallaRel.Sdac.MSDump")]
+	[Borland.Delphi.TUnitName("JallaRel.Sdac.MSDump")]
 	public partial class TMSDumpOptions : TDADumpOptions
 	{
 
@@ -16,7 +16,7 @@ namespace JallaRel.Sdac
 		/// Copies IdentityInsert only when the target is also a TMSDumpOptions; other targets get
 		/// just the base options.
 		/// </summary>
-		protected internal override void AssignTo(MarshalByRefObject Dest)
+		protected override void AssignTo(MarshalByRefObject Dest)
 		{
 			base.AssignTo(Dest);
 			if (Dest is TMSDumpOptions)

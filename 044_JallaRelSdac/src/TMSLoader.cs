@@ -25,7 +25,7 @@ namespace JallaRel.Sdac {
     		RuntimeHelpers.RunClassConstructor(typeof(TMSLoader).TypeHandle);
     	}
     	[return:TAliasType(typeof(JallaRel.Dac.TDAColumn.__n4cb6f185edfc411127b6b35a))]
-    	protected internal override TDAColumn.__n4cb6f185edfc411127b6b35a DAColumnClass() {
+    	protected override TDAColumn.ColumnClassKind DAColumnClass() {
     		TDAColumn.__n4cb6f185edfc411127b6b35a result = TMSColumn.MetaTMSColumn.Instance;
     		return result;
     	}

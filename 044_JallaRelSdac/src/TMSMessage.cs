@@ -72,8 +72,8 @@ namespace JallaRel.Sdac
             FConversationGroupId = ((TGuidField) Source.FieldByName("conversation_group_id")).AsGuid;
             FConversationHandle = ((TGuidField) Source.FieldByName("conversation_handle")).AsGuid;
             FMessageSequenceNumber = ((TLargeintField) Source.FieldByName("message_sequence_number")).AsLargeInt;
-            FServiceContractName = ((TWideStringField) Source.FieldByName("service_contract_name")).Value;
-            FMessageType = ((TWideStringField) Source.FieldByName("message_type_name")).Value;
+            FServiceContractName = ((TWideStringField) Source.FieldByName("service_contract_name")).AsString;
+            FMessageType = ((TWideStringField) Source.FieldByName("message_type_name")).AsString;
             FMessageTypeId = Source.FieldByName("message_type_id").AsInteger;
             var s = SysUtils.UpperCase(Source.FieldByName("validation").AsString);
             // The validation column must be exactly one character; otherwise an assertion failure

@@ -166,7 +166,7 @@ namespace JallaRel.Sdac
             base.AssignFieldValue(Field, Value);
             // Only fields of an MS dataset carry an OLE DB field descriptor, so the native type is
             // copied only in that case.
-            if(MemUtils.IsClass(Field.DataSet, typeof(TCustomMSDataSet)))
+            if(JallaRel.Dac.Units.MemUtils.IsClass(Field.DataSet, typeof(TCustomMSDataSet)))
             {
                 TOLEDBFieldDesc fieldDescOLEDB = ((JallaRel.Dac.TMemDataSet)(Field.DataSet as TCustomDADataSet)).GetFieldDesc(Field) as TOLEDBFieldDesc;
                 OLEDBType = fieldDescOLEDB.OLEDBType;

@@ -183,7 +183,7 @@ namespace JallaRel.Sdac
 					TDAParam Param = (TDAParam)Params.Add();
 					Param.Name = ParamDesc.GetName();
 					Param.DataType = Units.MSAccess.GetFieldType(ParamDesc.GetDataType());
-					Param.ParamType = ParamDesc.GetParamType();
+					Param.ParamType = (TParamType)ParamDesc.GetParamType();
 				}
 			}
 			finally
@@ -257,7 +257,7 @@ namespace JallaRel.Sdac
 				int Sz = Param.Size;
 				ParamDesc.SetSize(Sz);
 				ParamDesc.SetDataType(dt);
-				ParamDesc.SetParamType(Param.ParamType);
+				ParamDesc.SetParamType((JallaRel.Dac.TParamDirection)Param.ParamType);
 				ParamDesc.SetOLEDBType(Param.OLEDBType);
 				if (WriteValue)
 				{
@@ -354,10 +354,10 @@ namespace JallaRel.Sdac
 		/// </summary>
 		public void ExecuteForXML(out string XML)
 		{
-			TStringStream TmpStream = new TStringStream("", System.Text.Encoding.Unicode);
+			TStringStream TmpStream = new TStringStream("");
 			try
 			{
-				ExecuteForXML(TmpStream, TOLEDBOutputEncoding.outUTF16);
+				ExecuteForXML(TmpStream, TOLEDBOutputEncoding.oeUnicode);
 				XML = TmpStream.DataString;
 			}
 			finally
@@ -374,7 +374,7 @@ namespace JallaRel.Sdac
 			TStringStream TmpStream = new TStringStream("");
 			try
 			{
-				ExecuteForXML(TmpStream, TOLEDBOutputEncoding.outANSI);
+				ExecuteForXML(TmpStream, TOLEDBOutputEncoding.oeANSI);
 				XML = TmpStream.DataString;
 			}
 			finally
@@ -429,7 +429,7 @@ namespace JallaRel.Sdac
 					JallaRel.Dac.TParamDescs _params = FICommand.Params;
 					for (int I = 0; I <= _params.Count - 1; I++)
 					{
-						JallaRel.Dac.TParamDesc ParamDesc = _params.get_Items(I);
+						JallaRel.Dac.TParamDesc ParamDesc = (JallaRel.Dac.TParamDesc)_params.get_Items(I);
 						TParamType ParamType = Units.MSAccess.ConvertCRParamTypeToBDE(ParamDesc.GetParamType());
 						TMSParam Param = Params.FindParam(ParamDesc.GetName());
 						bool P = Param == null;
@@ -546,9 +546,9 @@ namespace JallaRel.Sdac
 		public new TAfterExecuteEvent AfterExecute
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			get { return base.AfterExecute; }
+			get { return base.get_AfterExecute(); }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			set { base.AfterExecute = value; }
+			set { base.set_AfterExecute(value); }
 		}
 
 		[Browsable(true)]

@@ -151,13 +151,13 @@ namespace JallaRel.Sdac
         [MethodImpl(MethodImplOptions.Synchronized)]
         public new TOnSQLEvent get_OnSQL()
         {
-            return base.OnSQL;
+            return base.get_OnSQL();
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         public new void set_OnSQL(TOnSQLEvent Value)
         {
-            base.OnSQL = Value;
+            base.set_OnSQL(Value);
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace JallaRel.Sdac
 				this.FInstanceTypeHandle = typeof(TMSTransaction).TypeHandle;
 				// Reading the parent factory's Instance runs that factory's static constructor
 				// first, so the parent link is never taken before it is set.
-				this.FClassParent = TDATransaction.Factory.Instance;
+				this.FClassParent = TDATransaction.Factory.__nb235c1e93c71e7796b98d39c;
 			}
 			
 			static Factory()

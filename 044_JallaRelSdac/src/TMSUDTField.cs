@@ -10,7 +10,7 @@ namespace JallaRel.Sdac
     /// name, catalog and assembly type name kept beside it.
     /// </summary>
     [TUnitName("JallaRel.Sdac.MSAccess")]
-    public class TMSUDTField : TVarBytesField
+    public partial class TMSUDTField : TVarBytesField
     {
         /// <summary>
         /// Custom field type code set by the constructor in place of the base class's own type.

@@ -449,7 +449,7 @@ namespace JallaRel.Sdac
 							PBInfo[I].dwFlags = 65;
 							break;
 						case TParamDirection.pdOutput:
-						case TParamDirection.pdReturnValue:
+						case TParamDirection.pdResult:
 							PBInfo[I].dwFlags = 66;
 							break;
 						case TParamDirection.pdUnknown:
@@ -833,7 +833,7 @@ namespace JallaRel.Sdac
 
 				// The return value is put in front as "x = CALL ..."; only the first other
 				// parameter opens the parenthesis.
-				if (FParams[I].GetParamType() == TParamDirection.pdReturnValue)
+				if (FParams[I].GetParamType() == TParamDirection.pdResult)
 					ParamName = FindName + " = " + ParamName;
 				else if (IsFirst)
 					ParamName = ParamName + ", " + FindName;
@@ -909,7 +909,7 @@ namespace JallaRel.Sdac
 		{
 			if (E is EOLEDBError)
 			{
-				FConnection.DoError(E as EOLEDBError, ref Fail);
+				FConnection.DoCommandError(E as EOLEDBError, ref Fail);
 			}
 		}
 
@@ -1171,7 +1171,7 @@ namespace JallaRel.Sdac
 			}
 			set
 			{
-				base.Params = value;
+				base.FParams = value;
 			}
 		}
 
@@ -1210,11 +1210,11 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				return base.Executing;
+				return base.Executing();
 			}
 			set
 			{
-				base.Executing = value;
+				base.FExecuting = value;
 			}
 		}
 		/// <summary>
@@ -1631,7 +1631,7 @@ namespace JallaRel.Sdac
 			long temp;
 			Borland.Delphi.Currency Money;
 			TParamDirection ParamType = ParamDesc.GetParamType();
-			if (ParamType != TParamDirection.pdUnknown && (ParamType < TParamDirection.pdOutput || ParamType > TParamDirection.pdReturnValue))
+			if (ParamType != TParamDirection.pdUnknown && (ParamType < TParamDirection.pdOutput || ParamType > TParamDirection.pdResult))
 				return;
 
 			if (ParamDesc.GetParamType() == TParamDirection.pdUnknown)

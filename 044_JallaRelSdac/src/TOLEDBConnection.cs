@@ -684,13 +684,13 @@ namespace JallaRel.Sdac
 				DBProp.vValue = Variants.VarAsType(FFlushInterval, varInteger);
 				// There are two property sets: the data source path, then the ten Compact options.
 				// Their count, 2, is passed to CreateDataSource.
-				DBPropSets = Marshal.AllocHGlobal(2 * sizeof(DBPROPSET));
-				MemUtils.FillChar(DBPropSets, 2 * sizeof(DBPROPSET), 0);
+				DBPropSets = Marshal.AllocHGlobal(2 * Marshal.SizeOf(typeof(DBPROPSET)));
+				MemUtils.FillChar(DBPropSets, 2 * Marshal.SizeOf(typeof(DBPROPSET)), 0);
 				PDBPropSet DBPropSet = (PDBPropSet)DBPropSets;
 				DBPropSet.guidPropertySet = OLEDBC.DBPROPSET_DBINIT;
 				DBPropSet.rgProperties = DBProps;
 				DBPropSet.cProperties = 1;
-				DBPropSet = (PDBPropSet)new IntPtr((int)DBPropSets + sizeof(DBPROPSET));
+				DBPropSet = (PDBPropSet)new IntPtr((int)DBPropSets + Marshal.SizeOf(typeof(DBPROPSET)));
 				DBPropSet.guidPropertySet = OLEDBC.DBPROPSET_SSCE_DBINIT;
 				DBPropSet.rgProperties = DBProp1;
 				DBPropSet.cProperties = 10;
@@ -718,7 +718,7 @@ namespace JallaRel.Sdac
 		protected override void Enlist(ICRTransactionSC MTSTransaction)
 		{
 			object IsolationLevelValue = null;
-			(Transaction as TOLEDBTransaction).GetProp(33, ref IsolationLevelValue);
+			(FInternalTransaction as TOLEDBTransaction).GetProp(33, ref IsolationLevelValue);
 			int ISoLevel;
 			// Only read-committed and isolated levels are mapped. Any other level asserts in debug
 			// builds and passes 0.
@@ -967,7 +967,7 @@ namespace JallaRel.Sdac
 					bool Fail = true;
 					try
 					{
-						if (OnError != null)
+						if (FOnError != null)
 						    DoError(E, ref Fail);
 						if (Fail)
 						    throw E;
@@ -996,7 +996,7 @@ namespace JallaRel.Sdac
 					int HR = 0;
 					switch (FProvider)
 					{
-						case TOLEDBProvider.prNone:
+						case TOLEDBProvider.prAuto:
 							HR = CreateProviderInstance(this, new Guid[] { OLEDBC.CLSID_SQLNCLI, OLEDBC.CLSID_SQLOLEDB });
 							break;
 						case TOLEDBProvider.prSQL:

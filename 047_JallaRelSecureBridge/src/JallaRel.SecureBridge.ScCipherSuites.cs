@@ -100,8 +100,8 @@ namespace JallaRel.SecureBridge
 		/// Per-connection record state: one cipher transform per direction and one keyed hasher for
 		/// each side of the connection.
 		/// </summary>
-		public System.Security.Cryptography.ICryptoTransform Decryptor;
-		public System.Security.Cryptography.ICryptoTransform Encryptor;
+		public ICryptoTransform Decryptor;
+		public ICryptoTransform Encryptor;
 		public TKeyedHashAlgorithm LocalHasher;
 		public TKeyedHashAlgorithm RemoteHasher;
 		protected internal bool Disposed_;

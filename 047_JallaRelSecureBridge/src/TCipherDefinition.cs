@@ -11,7 +11,7 @@ namespace JallaRel.SecureBridge {
 /// </summary>
 [StructLayout(LayoutKind.Auto)]
 [Borland.Delphi.TUnitName("JallaRel.SecureBridge.ScCipherSuites")]
-public struct TCipherDefinition 
+public partial struct TCipherDefinition 
 {
     static TCipherDefinition()
     {

@@ -15,7 +15,7 @@ namespace JallaRel.SecureBridge
 	/// from the provider's current state.
 	/// </summary>
 	[Borland.Delphi.TUnitName("JallaRel.SecureBridge.ScDESCryptoServiceProvider")]
-	public class TDESCryptoServiceProvider : TCipher_1DES
+	public partial class TDESCryptoServiceProvider : TCipher_1DES
 	{
 		
 		public override ICryptoTransform CreateEncryptor()

@@ -15,7 +15,7 @@ namespace JallaRel.SecureBridge
 	/// so it has no IV and no real block size.
 	/// </summary>
 	[Borland.Delphi.TUnitName("JallaRel.SecureBridge.ScRC4CryptoServiceProvider")]
-	public class TRC4CryptoServiceProvider : TCipher_RC4
+	public partial class TRC4CryptoServiceProvider : TCipher_RC4
 	{
 		
 		/// <summary>

@@ -114,10 +114,50 @@ internal sealed class CommandService : ICommandService, IService
 		get { return handlers; }
 	}
 
-	/// <summary>The shell keeps its contexts in the command bar service (UI contexts).</summary>
+	/// <summary>The shell keeps its contexts in the command bar service (UI contexts); a document view names its own.</summary>
 	public ICommandBarContextCollection Contexts
 	{
-		get { return null; }
+		get { return contexts; }
+	}
+
+	private readonly NamedContexts contexts = new NamedContexts();
+
+	/// <summary>The contexts that the providers' document views name, each made when first asked for.</summary>
+	private sealed class NamedContexts : CollectionBase, ICommandBarContextCollection
+	{
+		public ICommandBarContext this[int index] { get { return (ICommandBarContext)List[index]; } }
+
+		public ICommandBarContext this[string name]
+		{
+			get
+			{
+				foreach (ICommandBarContext context in List)
+					if (context.Name == name)
+						return context;
+				return Add(name);
+			}
+		}
+
+		public ICommandBarContext Add(string name)
+		{
+			NamedContext context = new NamedContext { Name = name, Id = name };
+			List.Add(context);
+			return context;
+		}
+
+		public void Remove(ICommandBarContext context)
+		{
+			List.Remove(context);
+		}
+	}
+
+	private sealed class NamedContext : ICommandBarContext
+	{
+		public string Name { get; set; }
+		public string Id { get; set; }
+		public bool IsActive { get; set; }
+		public JallaRel.DbTools.ICommandBarCollection CommandBars { get { return null; } }
+		public JallaRel.DbTools.ICommandBarCollection ToolsBarsLayout { get { return null; } }
 	}
 
 	public ICommandBarContextCollection ActiveContexts

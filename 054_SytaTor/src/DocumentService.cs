@@ -58,15 +58,20 @@ internal sealed class DocumentService : CollectionBase, IDocumentService
 		}
 	}
 
-	/// <summary>Factories are found by the provider id that their class carries as its Guid.</summary>
+	/// <summary>
+	/// Factories are found by the provider id that their class carries as its Guid; a provider's factory
+	/// (DocumentFactory) by its provider and the extension it makes documents for.
+	/// </summary>
 	public void RegisterDocumentFactory(IDocumentFactory factory)
 	{
-		factories[factory.GetType().GUID] = factory;
+		DocumentFactory provided = factory as DocumentFactory;
+		factories[provided != null ? (object)(provided.Provider + "." + provided.Extension) : factory.GetType().GUID] = factory;
 	}
 
 	public IDocument CreateDocument(string moniker, Guid provider, string view, bool createNew, IHierarchy hierarchy, INode item)
 	{
-		IDocumentFactory factory = (IDocumentFactory)(factories[provider] ?? factories[typeof(FileDocumentFactory).GUID]);
+		IDocumentFactory factory = (IDocumentFactory)(factories[provider + "." + FileUtils.GetExtension(moniker).TrimStart('.')]
+			?? factories[provider] ?? factories[typeof(FileDocumentFactory).GUID]);
 		IDocument document = factory.CreateDocument(moniker, ref view, createNew, hierarchy, item);
 		if (document != null)
 			List.Add(document);

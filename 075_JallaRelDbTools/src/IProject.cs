@@ -68,7 +68,8 @@ namespace JallaRel.DbTools
 		/// <summary>File dialog filter for the project files.</summary>
 		string Filter { get; }
 
-		IProject CreateProject(string fileName, bool openInPlace);
+		/// <summary>A new project at fileName (isNew), or the one its file holds.</summary>
+		IProject CreateProject(string fileName, bool isNew);
 	}
 
 	/// <summary>

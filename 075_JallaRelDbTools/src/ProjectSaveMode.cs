@@ -9,5 +9,9 @@ namespace JallaRel.DbTools
 		Silent,
 		PromptAlways,
 		PromptForNew,
+		// The project's own save commands (023, 024): save as it stands, save under a new name, save from its menu.
+		Auto,
+		SaveAs,
+		RefreshFromRegistry,
 	}
 }

@@ -104,8 +104,8 @@ namespace Borland.Delphi
     public class IInterfaceAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class TUInt32SubrangeAttribute : Attribute { public TUInt32SubrangeAttribute(uint low, uint high) { } public TUInt32SubrangeAttribute(uint low, uint high, Type baseType) { } }
-    /// <summary>Base of the marker types that keep otherwise equal type aliases apart.</summary>
-    public class TUniqueTypeModifier { }
+    /// <summary>Base of the marker types that keep otherwise equal type aliases apart (put on parameters as attributes).</summary>
+    public class TUniqueTypeModifier : Attribute { }
     public interface IInterface { }
 
     /// <summary>Delphi TDateTime: days since 1899-12-30 with the time as the fraction.</summary>
@@ -239,6 +239,7 @@ namespace Borland.Delphi.Units
         public static void Assert(string Message, string FileName, int LineNumber) =>
             throw new Borland.Vcl.EAssertionFailed(string.Format("{0} ({1}, line {2})", Message, FileName, LineNumber));
         public static void __na9e2653a6652c9751c5e0669(string m, string f, int l) => Assert(m, f, l);
+        public static void Assert(bool Condition, string Message, string FileName, int LineNumber) { if (!Condition) Assert(Message, FileName, LineNumber); }
         public static void _Assert(string m, string f, int l) => Assert(m, f, l);
         public static void AssertFailed(string m, string f, int l) => Assert(m, f, l);
         public static void AssertionFailed(string m, string f, int l) => Assert(m, f, l);

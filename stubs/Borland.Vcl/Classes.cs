@@ -142,7 +142,7 @@ namespace Borland.Vcl
 
     /// <summary>TComponent's state and behaviour for any System.ComponentModel.Component: owner, owned components, name,
     /// free notifications, component state. Virtual calls go through the component's own methods when it has them.</summary>
-    public static class TComponentHelper
+    public static partial class TComponentHelper
     {
         internal sealed class Data
         {

@@ -147,6 +147,8 @@ namespace Borland.Vcl
         public new TFieldDef this[int Index] => get_Items(Index);
         public new TFieldDef Find(string Name) => (TFieldDef)base.Find(Name) ?? throw new EDatabaseError($"Field '{Name}' not found");
         public TFieldDef AddFieldDef() => (TFieldDef)Add();
+        /// <summary>Whether the definitions include the hidden (internal) fields.</summary>
+        public bool HiddenFields { get; set; }
         public void Add(string Name, TFieldType DataType, int Size = 0, bool Required = false) =>
             new TFieldDef(this, Name, DataType, Size, Required, Count + 1);
         public void Update() { if (DataSet != null && !Updated) { DataSet.InitFieldDefsInternal(); Updated = true; } }

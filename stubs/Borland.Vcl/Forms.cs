@@ -39,6 +39,8 @@ namespace Borland.Vcl
     public delegate void TKeyEvent(object Sender, ref ushort Key, TShiftState Shift);
     public delegate void TKeyPressEvent(object Sender, ref char Key);
     public delegate void TCloseEvent(object Sender, ref TCloseAction Action);
+    public delegate void TCloseQueryEvent(object Sender, ref bool CanClose);
+    public delegate void TTabChangingEvent(object Sender, ref bool AllowChange);
     public enum TWindowState { wsNormal, wsMinimized, wsMaximized }
     [Flags] public enum TAnchors { akLeft = 1, akTop = 2, akRight = 4, akBottom = 8 }
     public enum TBrushStyle { bsSolid, bsClear, bsHorizontal, bsVertical, bsFDiagonal, bsBDiagonal, bsCross, bsDiagCross }
@@ -201,7 +203,9 @@ namespace Borland.Vcl
         public enum TCreateNewMarker { fsNormal, fsMDIChild, fsMDIForm, fsStayOnTop, bsNone = 0, bsSingle, bsSizeable, bsDialog, bsToolWindow, bsSizeToolWin }
         TModalResult modalResult;
         public TCustomForm() : this(null) { }
-        public TCustomForm(Component AOwner) : base(AOwner) { Form.FormClosing += (s, e) => DoClosing(e); Form.Shown += (s, e) => OnShow?.Invoke(this); }
+        public TCustomForm(Component AOwner) : base(AOwner) { Form.FormClosing += (s, e) => DoClosing(e); Form.Shown += (s, e) => OnShow?.Invoke(this); Form.VisibleChanged += (s, e) => { if (!Form.Visible) OnHide?.Invoke(this); }; }
+        public TCloseQueryEvent OnCloseQuery;
+        public TNotifyEvent OnHide;
         public TCustomForm(Component AOwner, int Dummy) : this(AOwner) { }
         public TCustomForm(Component AOwner, int Dummy, __n0be0df517a220723ab663310 Mode) : this(AOwner) { }
         public TCustomForm(Component AOwner, int Dummy, __n42ae3995bb5a27f8201ec102 Mode) : this(AOwner) { }
@@ -219,7 +223,13 @@ namespace Borland.Vcl
         public TNotifyEvent OnShow, OnCreate, OnDestroy, OnActivate;
         public TCloseEvent OnClose;
         public bool KeyPreview { get => Form.KeyPreview; set => Form.KeyPreview = value; }
-        public TWinControl ActiveControl { get; set; }
+        TWinControl activeControl;
+        /// <summary>The focused control; moving the focus away runs the exit handler of the control that had it.</summary>
+        public TWinControl ActiveControl
+        {
+            get => activeControl;
+            set { var old = activeControl; activeControl = value; if (old != null && old != value) old.OnExit?.Invoke(old); }
+        }
         public TPosition Position { get; set; } = TPosition.poScreenCenter;
         public TFormBorderStyle BorderStyle
         {
@@ -249,6 +259,10 @@ namespace Borland.Vcl
         }
         void DoClosing(WF.FormClosingEventArgs e)
         {
+            // OnCloseQuery may refuse the close before OnClose is asked.
+            bool canClose = true;
+            OnCloseQuery?.Invoke(this, ref canClose);
+            if (!canClose) { e.Cancel = true; return; }
             var action = TCloseAction.caHide;
             OnClose?.Invoke(this, ref action);
             if (action == TCloseAction.caNone) e.Cancel = true;
@@ -440,12 +454,13 @@ namespace Borland.Vcl
     }
     public class TCustomComboBox : TWinControl
     {
-        public TCustomComboBox(Component AOwner) : base(AOwner) { Items = new TListStrings(((WF.ComboBox)FControl).Items); FControl.TextChanged += (s, e) => OnChange?.Invoke(this); }
+        public TCustomComboBox(Component AOwner) : base(AOwner) { Items = new TListStrings(((WF.ComboBox)FControl).Items); FControl.TextChanged += (s, e) => OnChange?.Invoke(this); ((WF.ComboBox)FControl).DropDown += (s, e) => OnDropDown?.Invoke(this); }
         protected internal override WF.Control CreateNative() => new WF.ComboBox();
         public TStrings Items { get; }
         public void Clear() { Items.Clear(); FControl.Text = ""; }
         public bool DroppedDown { get => ((WF.ComboBox)FControl).DroppedDown; set => ((WF.ComboBox)FControl).DroppedDown = value; }
         public TNotifyEvent OnChange, OnDropDown;
+        public void SelectAll() => ((WF.ComboBox)FControl).SelectAll();
         public int ItemIndex { get => ((WF.ComboBox)FControl).SelectedIndex; set => ((WF.ComboBox)FControl).SelectedIndex = value; }
         public int DropDownCount { get => ((WF.ComboBox)FControl).MaxDropDownItems; set => ((WF.ComboBox)FControl).MaxDropDownItems = Math.Max(1, value); }
         public bool Sorted { get => ((WF.ComboBox)FControl).Sorted; set => ((WF.ComboBox)FControl).Sorted = value; }
@@ -480,9 +495,22 @@ namespace Borland.Vcl
     }
     public class TPageControl : TWinControl
     {
-        public TPageControl(Component AOwner) : base(AOwner) { }
+        public TPageControl(Component AOwner) : base(AOwner)
+        {
+            var tabs = (WF.TabControl)FControl;
+            tabs.Selecting += (s, e) => { if (syncing) return; bool allow = true; OnChanging?.Invoke(this, ref allow); e.Cancel = !allow; };
+            tabs.SelectedIndexChanged += (s, e) => { if (syncing) return; activePage = TControl.Owners.TryGetValue(tabs.SelectedTab, out var c) ? c as TTabSheet : null; OnChange?.Invoke(this); };
+        }
         protected internal override WF.Control CreateNative() => new WF.TabControl();
-        public TTabSheet ActivePage { get; set; }
+        TTabSheet activePage; bool syncing;
+        /// <summary>The shown page; setting it from code selects the tab without the change events (as in the VCL).</summary>
+        public TTabSheet ActivePage
+        {
+            get => activePage;
+            set { activePage = value; syncing = true; try { if (value != null) ((WF.TabControl)FControl).SelectedTab = (WF.TabPage)value.FControl; } finally { syncing = false; } }
+        }
+        public TNotifyEvent OnChange;
+        public TTabChangingEvent OnChanging;
         public int PageCount => ((WF.TabControl)FControl).TabPages.Count;
     }
     public class TTabSheet : TWinControl
@@ -614,6 +642,11 @@ namespace Borland.Vcl
     {
         public TMessageEvent OnMessage { get; set; }
         public TApplication() : base(null) { }
+        /// <summary>Whether the formats follow a change of the system's settings; the hooks see the main window's messages first.</summary>
+        public bool UpdateFormatSettings { get; set; } = true;
+        readonly System.Collections.Generic.List<TWindowHook> FWindowHooks = new System.Collections.Generic.List<TWindowHook>();
+        public void HookMainWindow(TWindowHook Hook) => FWindowHooks.Add(Hook);
+        public void UnhookMainWindow(TWindowHook Hook) => FWindowHooks.Remove(Hook);
         public string Title { get; set; } = "";
         public IntPtr Handle { get; set; }
         public string ExeName => System.Reflection.Assembly.GetEntryAssembly()?.Location ?? "";

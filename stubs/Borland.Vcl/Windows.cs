@@ -12,7 +12,7 @@ using Borland.Delphi;
 
 namespace Borland.Vcl
 {
-    [StructLayout(LayoutKind.Sequential)] public struct TPoint { public int X, Y; public TPoint(int x, int y) { X = x; Y = y; } }
+    [StructLayout(LayoutKind.Sequential)] public partial struct TPoint { public int X, Y; public TPoint(int x, int y) { X = x; Y = y; } }
     [StructLayout(LayoutKind.Sequential)] public struct TRect { public int Left, Top, Right, Bottom; public TRect(int l, int t, int r, int b) { Left = l; Top = t; Right = r; Bottom = b; } }
     [StructLayout(LayoutKind.Sequential)] public struct tagMSG { public IntPtr hwnd; public uint message; public IntPtr wParam, lParam; public uint time; public TPoint pt; }
     [StructLayout(LayoutKind.Sequential)] public struct TMessage { public uint Msg; public IntPtr WParam, LParam, Result; }
@@ -211,6 +211,16 @@ namespace Borland.Vcl.Units
             STARTF_USESHOWWINDOW = 1, STARTF_USESIZE = 2, STARTF_USECOUNTCHARS = 8, STARTF_USESTDHANDLES = 0x100, LOCALE_USER_DEFAULT = 0x400;
         [StructLayout(LayoutKind.Sequential)] public struct _SYSTEMTIME { public ushort wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds; }
         public static uint GetTickCount() => (uint)Environment.TickCount;
+        /// <summary>The thread's locale (its culture) and the one locale item callers read, the time format (LOCALE_STIMEFORMAT).</summary>
+        public static uint GetThreadLocale() => (uint)System.Globalization.CultureInfo.CurrentCulture.LCID;
+        public static bool SetThreadLocale(uint Locale) { if (Locale != LOCALE_USER_DEFAULT) Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo((int)Locale); return true; }
+        public static int GetLocaleInfo(uint Locale, uint LCType, System.Text.StringBuilder lpLCData, int cchData)
+        {
+            if (LCType != 0x1003) return 0;
+            var Culture = Locale == LOCALE_USER_DEFAULT ? System.Globalization.CultureInfo.CurrentCulture : new System.Globalization.CultureInfo((int)Locale);
+            lpLCData.Clear().Append(Culture.DateTimeFormat.LongTimePattern);
+            return lpLCData.Length + 1;
+        }
         public static uint GetLastError() => (uint)Marshal.GetLastWin32Error();
         public static uint GetCurrentThreadId() => (uint)Thread.CurrentThread.ManagedThreadId;
         static readonly Dictionary<string, ushort> atoms = new Dictionary<string, ushort>(StringComparer.OrdinalIgnoreCase);
@@ -225,8 +235,11 @@ namespace Borland.Vcl.Units
         public static void LeaveCriticalSection(ref _RTL_CRITICAL_SECTION cs) => Monitor.Exit(csLock);
         static readonly object csLock = new object();
         [DllImport("kernel32.dll", SetLastError = true)] public static extern uint WaitForSingleObject(IntPtr hHandle, uint dwMilliseconds);
-        [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Auto)] public static extern IntPtr LoadLibrary(string lpLibFileName);
-        [DllImport("kernel32.dll", SetLastError = true)] public static extern bool FreeLibrary(IntPtr hLibModule);
+        [DllImport("kernel32.dll", EntryPoint = "LoadLibrary", SetLastError = true, CharSet = CharSet.Auto)] static extern IntPtr Win32LoadLibrary(string lpLibFileName);
+        [DllImport("kernel32.dll", EntryPoint = "FreeLibrary", SetLastError = true)] static extern bool Win32FreeLibrary(IntPtr hLibModule);
+        static bool OnWindows => Environment.OSVersion.Platform == PlatformID.Win32NT;
+        public static IntPtr LoadLibrary(string lpLibFileName) => OnWindows ? Win32LoadLibrary(lpLibFileName) : UnixLibrary.Load(lpLibFileName);
+        public static bool FreeLibrary(IntPtr hLibModule) => OnWindows ? Win32FreeLibrary(hLibModule) : UnixLibrary.Free(hLibModule);
         [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Ansi)] public static extern IntPtr GetProcAddress(IntPtr hModule, string lpProcName);
         public static int GetModuleFileName(IntPtr hModule, System.Text.StringBuilder lpFilename, int nSize)
         { var p = Assembly.GetEntryAssembly()?.Location ?? ""; lpFilename.Clear().Append(p.Length > nSize ? p.Substring(0, nSize) : p); return lpFilename.Length; }
@@ -333,7 +346,7 @@ namespace Borland.Vcl.Units
         }
     }
     /// <summary>The TypInfo unit over reflection (a property's info is its PropertyInfo).</summary>
-    public static class TypInfo
+    public static partial class TypInfo
     {
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase;
         public static PropertyInfo GetPropInfo(object Instance, string PropName) => GetPropInfo(Instance?.GetType(), PropName);

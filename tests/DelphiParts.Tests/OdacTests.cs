@@ -1,3 +1,4 @@
+using System;
 using JallaRel.Odac;
 using JallaRel.Odac.Units;
 using Xunit;
@@ -20,6 +21,64 @@ namespace DelphiParts.Tests
             Assert.Equal(TOraParser.ltIDENT, p.GetNext(out string name));
             Assert.Equal("PKG$1", name);
             Assert.Equal(TOraParser.ltAS, p.GetNext(out _));
+        }
+
+        // A query takes its parameters from the SQL (names as Oracle keeps them), none from inside a string literal.
+        [Fact]
+        public void QueryParsesParameters()
+        {
+            var q = new TOraQuery(null);
+            q.SQL.Text = "select * from emp where deptno = :dept and ename <> ':x' and mgr = :dept";
+            Assert.NotEqual(0, q.Params.Count);
+            for (int i = 0; i < q.Params.Count; i++)
+                Assert.Equal("DEPT", q.Params[i].Name);
+        }
+
+        // A macro's value stands in for &name in the SQL that is run.
+        [Fact]
+        public void QueryExpandsMacros()
+        {
+            var q = new TOraQuery(null);
+            q.SQL.Text = "select * from &tbl";
+            q.get_Macros().MacroByName("tbl").Value = "emp";
+            Assert.Equal("select * from emp", q.FinalSQL.Trim());
+        }
+
+        // A table (a smart query) builds its SELECT from TableName and OrderFields when its key is given.
+        [Fact]
+        public void TableGeneratesItsSelect()
+        {
+            var t = new TOraTable(null);
+            t.TableName = "emp";
+            t.KeyFields = "EMPNO";
+            t.OrderFields = "ename;job";
+            t.PrepareSQL();
+            Assert.Equal("SELECT T.*\r\nFROM EMP T\r\nORDER BY ename,job", t.SQL.Text.Trim());
+        }
+
+        // A script splits at ';', except in a PL/SQL unit, which runs to the '/' on its own line.
+        [Fact]
+        public void ScriptKeepsPlSqlBlocksWhole()
+        {
+            var s = new TOraScript(null);
+            s.SQL.Text = "insert into t values (1);\ncreate or replace procedure p as\nbegin\n  null;\nend;\n/\nselect 1 from dual;";
+            var st = s.Statements;
+            Assert.Equal(3, st.Count);
+            Assert.Equal("create or replace procedure p as\r\nbegin\r\n  null;\r\nend;", st[1].SQL.Trim());
+        }
+
+        // The session takes its login and options, and connecting stops at loading the OCI client (none here).
+        [Fact]
+        public void SessionConnectStopsAtClientLoad()
+        {
+            var s = new TOraSession(null);
+            s.Username = "scott";
+            s.Password = "tiger";
+            s.Server = "127.0.0.1:1521/xe";
+            s.LoginPrompt = false;
+            var e = Assert.ThrowsAny<Exception>(() => s.Connect());
+            Assert.Contains("OCI client library", e.Message);
+            Assert.False(s.Connected);
         }
     }
 }

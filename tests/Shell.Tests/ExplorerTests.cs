@@ -25,14 +25,14 @@ namespace Shell.Tests
             }
         }
 
-        static string Env(string name, string fallback)
+        internal static string Env(string name, string fallback)
         {
             string value = Environment.GetEnvironmentVariable(name);
             return string.IsNullOrEmpty(value) ? fallback : value;
         }
 
         /// <summary>The children of a node as the explorer gets them: loaded in the background, handed over on the UI thread.</summary>
-        static INode[] Children(IHierarchy tree, INode node)
+        internal static INode[] Children(IHierarchy tree, INode node)
         {
             IList children = tree.GetChildren(node);
             for (DateTime end = DateTime.Now.AddSeconds(20); children == null && DateTime.Now < end; children = tree.GetChildren(node))

@@ -27,6 +27,8 @@ namespace JallaRel
                 internal static int SQLArrowCount;
                 static DacVcl()
                 {
+                    // The DBAccess unit it uses is initialized first; its initialization clears the hooks set below.
+                    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DBAccess).TypeHandle);
                     SQLDelay = 30;
                     SQLArrowCount = 0;
                     RegisterProcs();

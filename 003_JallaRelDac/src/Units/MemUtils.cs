@@ -62,6 +62,35 @@ namespace JallaRel.Dac.Units
 		/// <summary>Reads the long back and frees the memory.</summary>
 		public static void PtrToOrdinal(IntPtr P, ref long Ordinal) { Ordinal = Marshal.ReadInt64(P); FreeOrdinal(P); }
 		public static void FreeOrdinal(IntPtr P) => Marshal.FreeHGlobal(P);
+		// The same for the smaller ordinals and pointers.
+		public static IntPtr OrdinalToPtr(ref byte Ordinal) { IntPtr p = Marshal.AllocHGlobal(8); Marshal.WriteByte(p, Ordinal); return p; }
+		public static IntPtr OrdinalToPtr(ref short Ordinal) { IntPtr p = Marshal.AllocHGlobal(8); Marshal.WriteInt16(p, Ordinal); return p; }
+		public static IntPtr OrdinalToPtr(ref ushort Ordinal) { IntPtr p = Marshal.AllocHGlobal(8); Marshal.WriteInt16(p, (short)Ordinal); return p; }
+		public static IntPtr OrdinalToPtr(ref int Ordinal) { IntPtr p = Marshal.AllocHGlobal(8); Marshal.WriteInt32(p, Ordinal); return p; }
+		public static IntPtr OrdinalToPtr(ref uint Ordinal) { IntPtr p = Marshal.AllocHGlobal(8); Marshal.WriteInt32(p, (int)Ordinal); return p; }
+		public static IntPtr OrdinalToPtr(ref IntPtr Ordinal) { IntPtr p = Marshal.AllocHGlobal(8); Marshal.WriteIntPtr(p, Ordinal); return p; }
+		public static void PtrToOrdinal(IntPtr P, ref byte Ordinal) { Ordinal = Marshal.ReadByte(P); FreeOrdinal(P); }
+		public static void PtrToOrdinal(IntPtr P, ref short Ordinal) { Ordinal = Marshal.ReadInt16(P); FreeOrdinal(P); }
+		public static void PtrToOrdinal(IntPtr P, ref ushort Ordinal) { Ordinal = (ushort)Marshal.ReadInt16(P); FreeOrdinal(P); }
+		public static void PtrToOrdinal(IntPtr P, ref int Ordinal) { Ordinal = Marshal.ReadInt32(P); FreeOrdinal(P); }
+		public static void PtrToOrdinal(IntPtr P, ref uint Ordinal) { Ordinal = (uint)Marshal.ReadInt32(P); FreeOrdinal(P); }
+		public static void PtrToOrdinal(IntPtr P, ref IntPtr Ordinal) { Ordinal = Marshal.ReadIntPtr(P); FreeOrdinal(P); }
+		/// <summary>A zeroed unmanaged buffer for a string of Size bytes and its terminator (Value is not copied).</summary>
+		public static IntPtr AllocString(ref string Value, int Size)
+		{
+			IntPtr p = Marshal.AllocHGlobal(Size + 2);
+			FillChar(p, Size + 2, 0);
+			return p;
+		}
+		public static void FreeString(IntPtr P) => Marshal.FreeHGlobal(P);
+
+		/// <summary>OLE variants in unmanaged memory (16 bytes, 24 on 64-bit).</summary>
+		public static void SetOleVariant(IntPtr Dest, object Value) => Marshal.GetNativeVariantForObject(Value, Dest);
+		public static object GetOleVariant(IntPtr Src) => Marshal.GetObjectForNativeVariant(Src);
+		public static void OleVarClear(IntPtr P) => FillChar(P, IntPtr.Size == 8 ? 24 : 16, 0);
+		public const System.Xml.XmlNodeType ntElement = System.Xml.XmlNodeType.Element;
+		public const System.Xml.XmlNodeType ntText = System.Xml.XmlNodeType.Text;
+		public static bool CompareGuid(Guid a, Guid b) => a == b;
 
 		public static int StrLen(IntPtr Str) { int n = 0; while (Marshal.ReadByte(Str, n) != 0) n++; return n; }
 		public static int StrLenW(IntPtr Str) { int n = 0; while (Marshal.ReadInt16(Str, n * 2) != 0) n++; return n; }

@@ -188,6 +188,8 @@ namespace JallaRel.IbDac.Units
         }
         static IbDacVcl()
         {
+            // The units it uses are initialized first: DacVcl installs the connect-form procedure the dialog calls.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(JallaRel.Dac.Units.DacVcl).TypeHandle);
             Initialize();
         }
     }

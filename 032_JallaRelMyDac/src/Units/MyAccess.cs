@@ -22,5 +22,29 @@ namespace JallaRel.MyDac.Units
         Params.CreateParam(Borland.Vcl.TFieldType.ftUnknown, Descs[i].GetName(), (Borland.Vcl.TParamType)Descs[i].GetParamType());
       return Result;
     }
+
+    /// <summary>The names of a list joined for a statement on several tables ("a, b"), each quoted where needed.</summary>
+    public static string TableNamesFromList(Borland.Vcl.TStrings List)
+    {
+      var Names = new System.Collections.Generic.List<string>();
+      for (int i = 0; i < List.Count; i++)
+        Names.Add(MyClasses.BracketIfNeed(List[i], false));
+      return string.Join(", ", Names);
+    }
+
+    /// <summary>Fills the list from names separated by commas or semicolons.</summary>
+    public static void TableNamesToList(string Value, Borland.Vcl.TStrings List)
+    {
+      List.Clear();
+      foreach (string Name in (Value ?? "").Split(',', ';'))
+        if (Name.Trim() != "")
+          List.Add(Name.Trim());
+    }
+
+    /// <summary>The tables of the connection's database.</summary>
+    public static void GetTablesList(TCustomMyConnection Connection, Borland.Vcl.TStrings List) => Connection.GetTableNames(List);
+
+    /// <summary>The databases of the connection's server.</summary>
+    public static void GetDatabasesList(TCustomMyConnection Connection, Borland.Vcl.TStrings List) => Connection.GetDatabaseNames(List);
   }
 }

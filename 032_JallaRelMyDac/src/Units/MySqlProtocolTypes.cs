@@ -128,9 +128,17 @@ namespace JallaRel.MyDac
   {
     public string name, org_name, table;
     public IntPtr org_table, db, catalog, def;
-    public uint length, max_length, name_length, org_name_length, table_length, org_table_length, db_length,
+    public CULong length, max_length;
+    public uint name_length, org_name_length, table_length, org_table_length, db_length,
       catalog_length, def_length, flags, decimals, charsetnr;
     public TMySqlFieldType _type;
+  }
+
+  /// <summary>C's unsigned long: pointer-sized where the client library runs (32-bit Windows, 64-bit Unix).</summary>
+  public struct CULong
+  {
+    public UIntPtr Value;
+    public static implicit operator uint(CULong v) => (uint)Math.Min((ulong)v.Value, uint.MaxValue);
   }
 
   /// <summary>Scramble state of the pre-4.1 password hash (the protocol's old authentication).</summary>

@@ -25,9 +25,20 @@ using System.Collections;
 			this.defaultEnabled = defaultEnabled;			
 		}
 
-		public Hashtable Controls
+		public CommandBarControlTable Controls
 		{
 			get {return this.controls;}
+		}
+
+		/// <summary>The image of the command from the image repository (null: none).</summary>
+		public System.Drawing.Image Icon
+		{
+			get { return imageId < 0 || !ServiceManager.IsServiceRegistered(typeof(IImageRepository)) ? null : ServiceManager.Images.GetImage(imageId); }
+		}
+
+		public CommandFlags Flags
+		{
+			get { return (defaultVisible ? CommandFlags.Visible : CommandFlags.DefaultInvisible) | (defaultEnabled ? CommandFlags.None : CommandFlags.DefaultDisabled); }
 		}
 
 		public bool DefaultVisible
@@ -225,6 +236,6 @@ using System.Collections;
 		private string toolTip = String.Empty;
 		private CommandUpdateStatus updateStatus;
 
-		protected Hashtable controls = new Hashtable();
+		protected CommandBarControlTable controls = new CommandBarControlTable();
 	}
 }

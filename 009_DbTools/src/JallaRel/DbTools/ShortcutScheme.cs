@@ -3,6 +3,7 @@ using System.IO;
 using System.Xml;
 using System.Text;
 using System.Collections;
+using System.Windows.Forms;
 
 using JallaRel.DbTools.Utils;
 
@@ -333,8 +334,9 @@ namespace JallaRel.DbTools
 				if (loadDefault && stream == null)
 					throw new InvalidOperationException();
 
-
-				Load(stream);
+				// A scheme without a resource keeps what its own file gave.
+				if (stream != null)
+					Load(stream);
 			}
 			finally
 			{

@@ -53,10 +53,8 @@ namespace JallaRel.DbTools
 		
 		public virtual void SetupUI()
 		{			
-#if PROVIDER_PARTS
 			// Setup UI for editors
 			SqlDocument.SetupUI(this);
-#endif
 
 			ICommand command;
 			ICommandService cs = ServiceManager.Commands;

@@ -43,6 +43,7 @@ namespace JallaRel.DbTools
     {
       IDocument document = null;
 
+#if PROVIDER_PARTS
       if (extension == string.Empty)
       {
         IDatabaseProvider databaseProvider = ServiceManager.Providers[Provider];
@@ -120,11 +121,17 @@ namespace JallaRel.DbTools
         }
       }
 
+#endif
       // Also reached for every non-empty extension.
       if (document == null)
         document = InternalCreateDocument(moniker, view, createNew, hierarchy, item);
 
       return document;
+    }
+
+    IDocument IDocumentFactory.CreateDocument(string moniker, ref string view, bool createNew, IHierarchy hierarchy, INode item)
+    {
+      return CreateDocument(moniker, view, createNew, hierarchy, item);
     }
 
     protected virtual IDocument InternalCreateDocument(string moniker, string view, bool createNew, IHierarchy hierarchy, INode item)

@@ -48,6 +48,11 @@ namespace JallaRel.DbTools
 			get {return commandBarContext;}
 		}
 
+		string IDocumentView.CommandBarContext
+		{
+			get { return commandBarContext == null ? null : commandBarContext.Name; }
+		}
+
 		public string ShortcutContext
 		{
 			get

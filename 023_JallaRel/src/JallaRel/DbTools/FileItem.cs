@@ -2,16 +2,17 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.IO;
+using JallaRel.DbTools.Utils;
 
 namespace JallaRel.DbTools
 {
-	internal partial class FileItem : HierarchyNode, IPathItem
+	internal partial class FileItem : HierarchyNode, IFileSystemObject
 	{
 		private const int MissingFileImageIndex = 215;
 
 		public FileItem(string strFileName, int iIconIndex) : base(null)
 		{
-			_dataFormat = ViewNames.FileItemFormat;
+			_dataFormat = ConfigRes.FileSystemObjectFormat;
 
 			SetUniqueName(this);
 
@@ -206,30 +207,30 @@ namespace JallaRel.DbTools
 
 		public override object Duplicate()
 		{
-			return TransferHelper.CreateItemProperties(_outlineText, this, Name);
+			return this;
 		}
 
-		#region IPathItem Members
+		#region IFileSystemObject Members
 
-		string IPathItem.Path
+		string IFileSystemObject.Path
 		{
 			get {return this.Path;}
 			set {this.Path = value;}
 		}
 
-		string IPathItem.Name
+		string IFileSystemObject.Name
 		{
 			get {return this.Name;}
 			set {this.Name = value;}
 		}
 
-		IPathItem IPathItem.Parent
+		IFileSystemObject IFileSystemObject.Parent
 		{
-			get {return (IPathItem)this.Parent;}
+			get {return (IFileSystemObject)this.Parent;}
 			set {base.Parent = (INode)value;}
 		}
 
-		bool IPathItem.Exists
+		bool IFileSystemObject.Exists
 		{
 			get {return this.Exists;}
 		}

@@ -1,9 +1,10 @@
 using System;
 using System.IO;
+using JallaRel.DbTools.Utils;
 
 namespace JallaRel.DbTools
 {
-    internal partial class FolderItem : System.Collections.CollectionBase, INode, IFileSystemEntry
+    internal partial class FolderItem : System.Collections.CollectionBase, INode, IFileSystemObject
     {
         /// <summary>
         /// Overlay index that marks a folder as missing; CanEditText and HasDataObject test against
@@ -15,7 +16,7 @@ namespace JallaRel.DbTools
 
         public FolderItem(string path, bool isVirtual)
         {
-            dataFormat = CommandIds.FolderItemFormat;
+            dataFormat = ConfigRes.FileSystemObjectFormat;
             iconIndex = 0;
             overlayIndex = NoIconIndex;
             virtualFolder = isVirtual;
@@ -93,7 +94,7 @@ namespace JallaRel.DbTools
         }
         //----------------------------------------------------
 
-        public int FindInsertIndex(IFileSystemEntry item)
+        public int FindInsertIndex(IFileSystemObject item)
         {
             bool sameClass = item is FolderItem;
 
@@ -111,7 +112,7 @@ namespace JallaRel.DbTools
                 {
                     // This ordering is case-sensitive and culture-aware, while the duplicate
                     // checks in IsSetName and IsSetFolderName ignore case.
-                    if (string.Compare(item.Name, ((IFileSystemEntry)this[i]).Name) < 0)
+                    if (string.Compare(item.Name, ((IFileSystemObject)this[i]).Name) < 0)
                     {
                         return i;
                     }
@@ -122,7 +123,7 @@ namespace JallaRel.DbTools
 
         //----------------------------------------------------
 
-        public int AddItem(IFileSystemEntry item)
+        public int AddItem(IFileSystemObject item)
         {
             int result;
             lock (this.List.SyncRoot)
@@ -166,7 +167,7 @@ namespace JallaRel.DbTools
         }
         //----------------------------------------------------
 
-        public void InsertItem(int i, IFileSystemEntry item)
+        public void InsertItem(int i, IFileSystemObject item)
         {
             if (item != null)
             {
@@ -207,7 +208,7 @@ namespace JallaRel.DbTools
             // A root Path of "" gets no separator, so a child path is just its name.
             if (path != "")
                 path += "\\";
-            foreach (IFileSystemEntry child in item)
+            foreach (IFileSystemObject child in item)
             {
                 // In a virtual folder only subfolders get their paths rebuilt; other children keep
                 // their stored Path. The flag used is this node's, including during recursion.
@@ -267,7 +268,7 @@ namespace JallaRel.DbTools
                 ((INode)fi).IsExpanded = true;
                 ((INode)fi).ParentNode = this;
 
-                INode insertedNode = ((HierarchyAdapter)parentHierarchy).AddNode(fi);
+                INode insertedNode = ((HierarchyBase)parentHierarchy).AddObject(fi);
 
                 // Inline renaming of the new node starts only when a hierarchy window is present.
                 if (parentHierarchy.HierarchyWindow != null)
@@ -350,14 +351,14 @@ namespace JallaRel.DbTools
             // A null previous node places the moved node first among its siblings.
             if (tmpInd != 0)
                 prevNode = (INode)folder[tmpInd - 1];
-            ((HierarchyAdapter)parentHierarchy).Move(parentNode, prevNode, this);
+            ((HierarchyBase)parentHierarchy).OnNodeMoved(parentNode, prevNode, this);
             parentHierarchy.UpdateNodeStatus(this);
         }
         //----------------------------------------------------
 
         bool IsSetName(string path)
         {
-            foreach (IFileSystemEntry child in this)
+            foreach (IFileSystemObject child in this)
             {
                 // Path comparison ignores case.
                 if (string.Compare(child.Path, path, true) == 0)
@@ -369,7 +370,7 @@ namespace JallaRel.DbTools
 
         bool IsSetFolderName(string fileName)
         {
-            foreach (IFileSystemEntry child in this)
+            foreach (IFileSystemObject child in this)
             {
                 // Only subfolders are considered, and names are compared ignoring case.
                 if ((child is FolderItem) && string.Compare(child.Name, fileName, true) == 0)
@@ -389,7 +390,7 @@ namespace JallaRel.DbTools
         //----------------------------------------------------
 
         [System.ComponentModel.Browsable(false)]
-        INode INode.ParentNode
+        public INode ParentNode
         {
             get { return parentNode; }
             set { parentNode = value; }
@@ -426,9 +427,10 @@ namespace JallaRel.DbTools
 
         //----------------------------------------------------
 
-        int INode.OverlayIndex
+        public int OverlayIndex
         {
             get { return overlayIndex; }
+            set { overlayIndex = value; }
         }
         //----------------------------------------------------
 
@@ -443,9 +445,10 @@ namespace JallaRel.DbTools
 
         //----------------------------------------------------
 
-        bool INode.CanDeleteNode
+        public virtual bool CanDeleteNode
         {
             get { return canDeleteNode; }
+            set { canDeleteNode = value; }
         }
 
         //----------------------------------------------------
@@ -461,7 +464,7 @@ namespace JallaRel.DbTools
 
         //----------------------------------------------------
 
-        bool INode.CanEditText
+        public virtual bool CanEditText
         {
             // Renaming needs the node not marked missing, its directory present (virtual folders
             // always count as present) and the edit flag set.
@@ -498,7 +501,7 @@ namespace JallaRel.DbTools
         //----------------------------------------------------
 
         [System.ComponentModel.Browsable(false)]
-        bool IHierarchyDropSource.HasDataObject
+        public virtual bool HasDataObject
         {
             // A node marked missing offers no drag data.
             get { return overlayIndex != NoIconIndex; }
@@ -513,7 +516,7 @@ namespace JallaRel.DbTools
         //----------------------------------------------------
 
         [System.ComponentModel.Browsable(false)]
-        IHierarchy INode.ParentHierarchy
+        public IHierarchy ParentHierarchy
         {
             get { return parentHierarchy; }
             set { parentHierarchy = value; }
@@ -535,7 +538,7 @@ namespace JallaRel.DbTools
         //----------------------------------------------------
 
         [System.ComponentModel.Browsable(false)]
-        bool INode.IsExpanded
+        public bool IsExpanded
         {
             get { return isExpanded; }
             set { isExpanded = value; }
@@ -569,7 +572,7 @@ namespace JallaRel.DbTools
 
         public object GetBrowseObject()
         {
-            return PropertyBrowser.GetSelectedObject(nodeType, this, Name);
+            return this;
         }
         //----------------------------------------------------
 
@@ -579,7 +582,7 @@ namespace JallaRel.DbTools
         /// <param name="items">List of items</param>
         public virtual void GetContextMenuItems(System.Collections.IList items)
         {
-            items.Add(new ContextMenuItem(UiStrings.CreateFolder(), ImageLibrary.GetInstance().Images[ImageLibrary.GetImageIndex(128)], false, new EventHandler(FolderNewOnClick)));
+            items.Add(new ContextMenuItem(UiStrings.CreateFolder(), ServiceManager.ImageRepository.GetImage(128), false, new EventHandler(FolderNewOnClick)));
         }
 
         //----------------------------------------------------
@@ -661,7 +664,7 @@ namespace JallaRel.DbTools
         }
         //----------------------------------------------------
 
-        string IFileSystemEntry.Path
+        string IFileSystemObject.Path
         {
             get { return Path; }
             set { Path = value; }
@@ -683,7 +686,7 @@ namespace JallaRel.DbTools
         }
         //----------------------------------------------------
 
-        string IFileSystemEntry.Name
+        string IFileSystemObject.Name
         {
             get { return Name; }
             set { Name = value; }
@@ -703,15 +706,15 @@ namespace JallaRel.DbTools
 
         //----------------------------------------------------
 
-        bool IFileSystemEntry.Exists
+        bool IFileSystemObject.Exists
         {
             get { return Exists; }
         }
         //----------------------------------------------------
 
-        IFileSystemEntry IFileSystemEntry.ParentNode
+        IFileSystemObject IFileSystemObject.Parent
         {
-            get { return (IFileSystemEntry)parentNode; }
+            get { return (IFileSystemObject)parentNode; }
             set { parentNode = (INode)value; }
         }
         #endregion

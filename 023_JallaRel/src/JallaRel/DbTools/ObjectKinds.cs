@@ -1,6 +1,8 @@
 namespace JallaRel.DbTools
 {
+#if PROVIDER_PARTS
   public delegate void DelegateAddItem(IFindObjectResult findResult);
+#endif
 
   public interface IExecutionPlan
   {

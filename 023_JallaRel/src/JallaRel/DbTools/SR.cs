@@ -296,6 +296,7 @@ namespace JallaRel.DbTools
 		internal static string SessionManagerKillSession { get { return ResourceManager.GetString("SessionManagerKillSession"); } }
 		internal static string SessionManagerKillUser { get { return ResourceManager.GetString("SessionManagerKillUser"); } }
 		internal static string SmallIcons { get { return ResourceManager.GetString("SmallIcons"); } }
+		internal static string SqlDocument_AskLoadLongStrings { get { return ResourceManager.GetString("SqlDocument_AskLoadLongStrings"); } }
 		internal static string SqlDocument_UnsupportedProvider { get { return ResourceManager.GetString("SqlDocument_UnsupportedProvider"); } }
 		internal static string SqlDocument_WrongFileFormat { get { return ResourceManager.GetString("SqlDocument_WrongFileFormat"); } }
 		internal static string SqlExecutor_CanContinue { get { return ResourceManager.GetString("SqlExecutor_CanContinue"); } }

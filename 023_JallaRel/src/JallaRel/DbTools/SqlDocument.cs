@@ -173,6 +173,7 @@ namespace JallaRel.DbTools
 				base.CreateViewControl(view);
 
 				if (view.Name == ConfigRes.Text) {
+#if PROVIDER_PARTS
 					SqlSyntaxParser sqlParser = (SqlSyntaxParser)
 						factory.CreateObject("SyntaxParser");
 
@@ -189,6 +190,7 @@ namespace JallaRel.DbTools
 							(ds == null) ? (ICodeCompletionProvider)null : ds.CompletionProvider;
 					}
 					sqlParser.DocumentMoniker = Moniker;
+#endif
 
 					// loading suppresses the change handling so putting the stored SQL into the
 					// editor does not count as a user edit.
@@ -197,7 +199,9 @@ namespace JallaRel.DbTools
 					loading = false;
 					// The parser is attached after the text is set, so the first parse sees the
 					// full document.
+#if PROVIDER_PARTS
 					textEditor.Parser = sqlParser;
+#endif
 				}
 			}
 		}
@@ -730,9 +734,11 @@ namespace JallaRel.DbTools
 			sqlHistory.Clear();
 
 			// Update parser document moniker (if it has one)
+#if PROVIDER_PARTS
 			if (textEditor != null && textEditor.Parser != null) {
 				((SqlSyntaxParser)textEditor.Parser).DocumentMoniker = fileName;
 			}
+#endif
 		}
 
 		/// <summary>
@@ -804,10 +810,12 @@ namespace JallaRel.DbTools
 
 		public override void OnClose()
 		{
+#if PROVIDER_PARTS
 			if (Modified && Hierarchy is JallaRel.DbTools.Projects.ProjectHierarchy) {
 				// Need to refresh the intellisense
 				((JallaRel.DbTools.Projects.ProjectHierarchy)Hierarchy).ReparseFile(Moniker);
 			}
+#endif
 
 			base.OnClose();
 		}
@@ -869,7 +877,9 @@ namespace JallaRel.DbTools
 					((SqlParser)SelectParser).ConnectionSupport = ConnectionSupport;
 					((SqlParser)SelectParser).SelectStatement = statement;
 
+#if PROVIDER_PARTS
 					statement.CopyTo(oldSelectStatement);
+#endif
 					// Trailing whitespace and semicolons are removed before parsing, e.g. "SELECT
 					// 1;\r\n" becomes "SELECT 1".
 					sqlText = sqlText.TrimEnd(' ', '\t', '\r', '\n', ';');
@@ -878,7 +888,9 @@ namespace JallaRel.DbTools
 					abort = x is OperationAbortedException;
 
 					// Restore last valid state
+#if PROVIDER_PARTS
 					oldSelectStatement.CopyTo((QueryBuilder.SelectStatement)selectStatement);
+#endif
 
 					ParserException pe = (x as ParserException);
 					if (pe != null) {
@@ -1102,7 +1114,11 @@ namespace JallaRel.DbTools
 		/// </summary>
 		private void Heditor()
 		{
+#if PROVIDER_PARTS
 			EditHistoryResult result = SqlHistoryForm.EditHistory(ref sqlHistory);
+#else
+			EditHistoryResult result = EditHistoryResult.Cancel;
+#endif
 			if (result == EditHistoryResult.Cancel)
 				return;
 
@@ -1208,6 +1224,7 @@ namespace JallaRel.DbTools
 
 					doc.SqlExecutor.Sql = doc.Sql;
 
+#if PROVIDER_PARTS
 					ParametersControl ctrl = (ParametersControl)doc.ConnectionSupport.Factory.CreateObject("ParametersEditor");
 
 					ctrl.EditableCollection = true;
@@ -1218,6 +1235,7 @@ namespace JallaRel.DbTools
 						// Parameter changes dirty the document so they are saved to .qry files.
 						doc.DiagramModified = true;
 					}
+#endif
 
 				} catch (Exception x) {
 					fatalError = doc.ConnectionSupport.IsFatalError(x);
@@ -1455,6 +1473,7 @@ namespace JallaRel.DbTools
 				if (sqlExecutor != null) {
 					sqlExecutor.ConnectionSupport = support;
 				}
+#if PROVIDER_PARTS
 				SqlSyntaxParser parser = textEditor != null ? textEditor.Parser as SqlSyntaxParser : null;
 				if (parser != null) {
 					SqlCompletionRepository sqlRepo = null;
@@ -1486,6 +1505,7 @@ namespace JallaRel.DbTools
 						}
 					}
 				}
+#endif
 			}
 
 			base.ConnectionSupport = support;

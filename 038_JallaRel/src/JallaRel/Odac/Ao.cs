@@ -12,7 +12,7 @@ namespace JallaRel.Odac
 	/// Accepts either a collection or a parameter list with a type, matching the two TDAParam
 	/// constructors.
 	/// </summary>
-	public class TOraParam : TDAParam
+	public partial class TOraParam : TDAParam
 	{
 		public TOraParam(TCollection Collection):
 		base(Collection)

@@ -13,7 +13,7 @@ using DelphiSystem = Borland.Delphi.Units.System;
 namespace JallaRel.Odac
 {
     [TUnitName("JallaRel.Odac.OraSmart")]
-    public class TOraTable : TCustomSmartQuery
+    public partial class TOraTable : TCustomSmartQuery
     {
         internal string FTableName;
         internal string FOrderFields;
@@ -162,7 +162,7 @@ namespace JallaRel.Odac
                 // hand, or a kept ROWID, are not replaced.
                 if (DelphiSystem.StrComp(KeyFields, "") == 0)
                     KeyFields = FDataSetService.GetDBKeyList(TableName);
-                SQL.Text = ((TCustomOraSQLGenerator)FDataSetService.FSQLGenerator).GenerateTableSQL(TableName, OrderFields);
+                SQL.Text = ((TCustomOraSQLGenerator)((TCustomOraDataSetService)FDataSetService).SQLGeneratorOf).GenerateTableSQL(TableName, OrderFields);
             }
         }
 
@@ -515,7 +515,7 @@ namespace JallaRel.Odac
         {
           get
           {
-            TOraParams result = base.Params;
+            TOraParams result = (TOraParams)base.Params;
             return result;
           }
           set 
@@ -660,12 +660,12 @@ namespace JallaRel.Odac
         {
           get
           {
-            bool result = base.LocalConstraints;
+            bool result = base.get_LocalConstraints();
             return result;
           }
           set 
           {
-            base.LocalConstraints = value;
+            base.set_LocalConstraints(value);
           }
         }
 
@@ -679,12 +679,12 @@ namespace JallaRel.Odac
         {
           get
           {
-            TRefreshMode result = base.RefreshMode;
+            TRefreshMode result = base.get_RefreshMode();
             return result;
           }
           set 
           {
-            base.RefreshMode = value;
+            base.set_RefreshMode(value);
           }
         }
 
@@ -698,12 +698,12 @@ namespace JallaRel.Odac
         {
           get
           {
-            TOraDataSetOptionsDS result = base.OptionsDS;
+            TOraDataSetOptionsDS result = base.get_OptionsDS();
             return result;
           }
           set 
           {
-            base.OptionsDS = value;
+            base.set_OptionsDS(value);
           }
         }
 

@@ -403,7 +403,7 @@ namespace JallaRel.Odac
 		[System.Runtime.CompilerServices.SpecialName]
 		public TOraParams get_Params()
 		{
-			TOraParams Result = base.Params;
+			TOraParams Result = (TOraParams)base.Params;
 			return Result;
 		}
 
@@ -585,14 +585,14 @@ namespace JallaRel.Odac
 		[System.Runtime.CompilerServices.SpecialName]
 		public bool get_ReturnParams()
 		{
-			bool Result = base.ReturnParams;
+			bool Result = base.get_ReturnParams();
 			return Result;
 		}
 
 		[SpecialName]
 		public new void set_ReturnParams([In] bool Value)
 		{
-			base.ReturnParams = Value;
+			base.set_ReturnParams(Value);
 		}
 
 		public bool stored_ReturnParams()
@@ -604,14 +604,14 @@ namespace JallaRel.Odac
 		[System.Runtime.CompilerServices.SpecialName]
 		public bool get_LocalConstraints()
 		{
-			bool Result = base.LocalConstraints;
+			bool Result = base.get_LocalConstraints();
 			return Result;
 		}
 
 		[SpecialName]
 		public new void set_LocalConstraints([In] bool Value)
 		{
-			base.LocalConstraints = Value;
+			base.set_LocalConstraints(Value);
 		}
 
 		public bool stored_LocalConstraints()
@@ -623,14 +623,14 @@ namespace JallaRel.Odac
 		[System.Runtime.CompilerServices.SpecialName]
 		public TRefreshMode get_RefreshMode()
 		{
-			TRefreshMode Result = base.RefreshMode;
+			TRefreshMode Result = base.get_RefreshMode();
 			return Result;
 		}
 
 		[SpecialName]
 		public new void set_RefreshMode([In] TRefreshMode Value)
 		{
-			base.RefreshMode = Value;
+			base.set_RefreshMode(Value);
 		}
 
 		public bool stored_RefreshMode()
@@ -642,14 +642,14 @@ namespace JallaRel.Odac
 		[System.Runtime.CompilerServices.SpecialName]
 		public TOraDataSetOptionsDS get_OptionsDS()
 		{
-			TOraDataSetOptionsDS Result = base.OptionsDS;
+			TOraDataSetOptionsDS Result = base.get_OptionsDS();
 			return Result;
 		}
 
 		[SpecialName]
 		public new void set_OptionsDS([In] TOraDataSetOptionsDS Value)
 		{
-			base.OptionsDS = Value;
+			base.set_OptionsDS(Value);
 		}
 
 		public bool stored_OptionsDS()
@@ -665,40 +665,40 @@ namespace JallaRel.Odac
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TAfterExecuteEvent get_AfterExecute()
 		{
-			TAfterExecuteEvent Result = base.AfterExecute;
+			TAfterExecuteEvent Result = FAfterExecute;
 			return Result;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public new void set_AfterExecute([In] TAfterExecuteEvent Value)
 		{
-			base.AfterExecute = Value;
+			FAfterExecute = Value;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TUpdateExecuteEvent get_BeforeUpdateExecute()
 		{
-			TUpdateExecuteEvent Result = base.BeforeUpdateExecute;
+			TUpdateExecuteEvent Result = FBeforeUpdateExecute;
 			return Result;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public new void set_BeforeUpdateExecute([In] TUpdateExecuteEvent Value)
 		{
-			base.BeforeUpdateExecute = Value;
+			FBeforeUpdateExecute = Value;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TUpdateExecuteEvent get_AfterUpdateExecute()
 		{
-			TUpdateExecuteEvent Result = base.AfterUpdateExecute;
+			TUpdateExecuteEvent Result = FAfterUpdateExecute;
 			return Result;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public new void set_AfterUpdateExecute([In] TUpdateExecuteEvent Value)
 		{
-			base.AfterUpdateExecute = Value;
+			FAfterUpdateExecute = Value;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]

@@ -460,7 +460,7 @@ public override Object __n44d8890f883820620ec58307(Component AOwner)
 /// </summary>
 public override Object __n031d950c2947446590b0e203(Component AOwner, [DefaultParameterValue(0)] int Dummy, [In, DefaultParameterValue(default(TCustomForm.__n0be0df517a220723ab663310))] TCustomForm.__n0be0df517a220723ab663310 Option)
 {
-  Object __result = new TConnectForm(AOwner, Dummy, Option);
+  Object __result = new TConnectForm(AOwner, Dummy, (TCustomForm.TCreateMode)Option);
   return __result;
 }
 }  /* class ConnectFormFactory */

@@ -175,7 +175,7 @@ public string MetaDataKind
 public TStrings Restrictions
 {
   get { TStrings Result = base.Restrictions; return Result; }
-  set { base.Restrictions = value; }
+  set { base.Restrictions.Assign(value); }
 }
 
 [Browsable(true)]

@@ -1,7 +1,7 @@
 namespace JallaRel.Odac
 {
     [global::Borland.Delphi.TUnitNameAttribute("JallaRel.Odac.Ora")]
-    public class TOraDataTypesMap : TCustomOraDataTypesMap
+    public partial class TOraDataTypesMap : TCustomOraDataTypesMap
     {
         static TOraDataTypesMap()
         {

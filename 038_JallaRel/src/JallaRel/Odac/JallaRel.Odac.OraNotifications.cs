@@ -130,7 +130,7 @@ namespace JallaRel.Odac {
             public ce()
             {
                 FInstanceTypeHandle = typeof(TOCICommand).TypeHandle;
-                FClassParent = TCRCommand.__ne24cc889a3b1db99dd7c14a1.__nb235c1e93c71e7796b98d39c;
+                FClassParent = new TCRCommand.__ne24cc889a3b1db99dd7c14a1();
             }
             public override object __n44d8890f883820620ec58307 ()
             {

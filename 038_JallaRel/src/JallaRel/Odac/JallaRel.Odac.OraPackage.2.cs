@@ -308,7 +308,7 @@ namespace JallaRel.Odac
       public override object __n031d950c2947446590b0e203 ( Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] int Dummy, [System.Runtime.InteropServices.In] [System.Runtime.InteropServices.DefaultParameterValue((__n0be0df517a220723ab663310)0)] __n0be0df517a220723ab663310 DummyInDefaults )
       {
         object __result = default ( object );
-        __result = new TConnectForm ( AOwner, Dummy, DummyInDefaults) as object;
+        __result = new TConnectForm ( AOwner, Dummy, (TCustomForm.TCreateMode)DummyInDefaults) as object;
         return __result;
       }
     }

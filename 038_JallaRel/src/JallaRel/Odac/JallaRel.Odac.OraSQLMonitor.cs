@@ -69,15 +69,15 @@ public static void TRSavepoint(TOraSQLMonitor.SqlMonitorFactory Self, JallaRel.D
 {
 // This entry point does nothing when no monitor is registered; a monitor of another type yields
 // null from "as" and would fail on the call.
-if (Self.GetMonitor() != null)
-  (Self.GetMonitor() as JallaRel.Odac.TOraSQLMonitor).InternalTRSavepoint(Connection, Savepoint);
+if (Self.MonitorOf() != null)
+  (Self.MonitorOf() as JallaRel.Odac.TOraSQLMonitor).InternalTRSavepoint(Connection, Savepoint);
 }
 
 [TMethodAttribute(4u)]
 public static void TRRollbackToSavepoint(TOraSQLMonitor.SqlMonitorFactory Self, JallaRel.Dac.TCustomDAConnection Connection, string Savepoint)
 {
-if (Self.GetMonitor() != null)
-  (Self.GetMonitor() as JallaRel.Odac.TOraSQLMonitor).InternalTRRollbackToSavepoint(Connection, Savepoint);
+if (Self.MonitorOf() != null)
+  (Self.MonitorOf() as JallaRel.Odac.TOraSQLMonitor).InternalTRRollbackToSavepoint(Connection, Savepoint);
 }
 
 [DefaultValue((short)(-1)), Browsable(true)]
@@ -107,13 +107,13 @@ public new JallaRel.Dac.TDATraceFlags TraceFlags
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 public new JallaRel.Dac.TOnSQLEvent get_OnSQL()
 {
-  JallaRel.Dac.TOnSQLEvent Result = base.OnSQL; return Result;
+  JallaRel.Dac.TOnSQLEvent Result = base.get_OnSQL(); return Result;
 }
 
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 public new void set_OnSQL(JallaRel.Dac.TOnSQLEvent Value)
 {
-  base.OnSQL = Value;
+  base.set_OnSQL(Value);
 }
 
     static TOraSQLMonitor()

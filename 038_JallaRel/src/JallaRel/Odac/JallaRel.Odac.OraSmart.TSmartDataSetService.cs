@@ -10,7 +10,7 @@ using System.Text;
 namespace JallaRel.Odac
 {
 	[TUnitName("JallaRel.Odac.OraSmart")]
-	public class TSmartDataSetService : TOraDataSetService
+	public partial class TSmartDataSetService : TOraDataSetService
 	{
 		protected internal TSmartSQLGenerator FSQLGenerator;
 		protected internal TSmartDataSetUpdater FUpdater;
@@ -124,17 +124,17 @@ namespace JallaRel.Odac
 								// matching the refresh condition text.
 								if (IdentityField != null && object.Equals(FDataSet.GetFieldDesc(IdentityField), Frame.KeyAndDataFields.KeyFieldDescs[I]))
 								{
-									FDataSet.FRecordData.GetCommand().FindParam("OLD_" + Frame.KeyAndDataFields.KeyFieldDescs[I].Name).SetValue(Value);
+									FDataSet.FRecordData.GetCommand().Params.FindParam("OLD_" + Frame.KeyAndDataFields.KeyFieldDescs[I].Name).SetValue(Value);
 								}
 								else
 								{
-									FDataSet.FRecordData.GetCommand().FindParam(Frame.KeyAndDataFields.KeyFieldDescs[I].Name).SetValue(Value);
+									FDataSet.FRecordData.GetCommand().Params.FindParam(Frame.KeyAndDataFields.KeyFieldDescs[I].Name).SetValue(Value);
 								}
 							}
 						}
 						else if (IdentityField != null)
 						{
-							FDataSet.FRecordData.GetCommand().FindParam("OLD_ROWID").SetValue(IdentityField.AsString);
+							FDataSet.FRecordData.GetCommand().Params.FindParam("OLD_ROWID").SetValue(IdentityField.AsString);
 						}
 						else
 						{
@@ -143,7 +143,7 @@ namespace JallaRel.Odac
 							for (I = 0; I < DataCount; I++)
 							{
 								GetIRecordSet().GetFieldAsVariant(Frame.KeyAndDataFields.DataFieldDescs[I].FieldNo, RecBuf, ref Value);
-								FDataSet.FRecordData.GetCommand().FindParam(Frame.KeyAndDataFields.DataFieldDescs[I].Name).SetValue(Value);
+								FDataSet.FRecordData.GetCommand().Params.FindParam(Frame.KeyAndDataFields.DataFieldDescs[I].Name).SetValue(Value);
 							}
 						}
 					}

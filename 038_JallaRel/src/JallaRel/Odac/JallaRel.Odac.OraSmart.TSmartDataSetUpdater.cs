@@ -50,7 +50,7 @@ namespace JallaRel.Odac
 		/// </summary>
 		protected override void PrepareUpdate()
 		{
-			TOraSQLMonitor.ff MonitorClass;
+			TOraSQLMonitor.SqlMonitorFactory MonitorClass;
 			string SQL = null;
 			uint Costs = 0;
 			if (!FDataSet.CachedUpdates)
@@ -59,7 +59,7 @@ namespace JallaRel.Odac
 				if (FDataSet.Expand)
 				{
 					FDataSetService.PrepareExpandDataSet(false, ref SQL);
-					MonitorClass = TOraSQLMonitor.ff.pc as TOraSQLMonitor.ff;
+					MonitorClass = TOraSQLMonitor.SqlMonitorFactory.pc as TOraSQLMonitor.SqlMonitorFactory;
 					// The monitor is told before and after execution, matching its start/finish
 					// pairing.
 					if (TCustomDASQLMonitor.HasMonitor(MonitorClass) || FDataSet.Debug)
@@ -97,7 +97,7 @@ namespace JallaRel.Odac
 		public TSmartDataSetUpdater(TDataSetService AOwner) : base(AOwner)
 		{
 			FDataSetService = AOwner as TSmartDataSetService;
-			FDataSet = FDataSetService.FDataSet;
+			FDataSet = FDataSetService.OwnerQuery;
 		}
 		static TSmartDataSetUpdater()
 		{

@@ -30,9 +30,9 @@ namespace JallaRel.Odac
             {
                 // Pos is 1-based and returns 0 when Event is absent, so > 0 means found. Entries
                 // with a null DataSet are skipped.
-                if (((Borland.Delphi.Units.System.Pos(Event, (JallaRel.Odac.Units.OraSmart.RefreshInfoList.get_Items(i) as RefreshInfo).DependEvents) > 0) && ((JallaRel.Odac.Units.OraSmart.RefreshInfoList.get_Items(i) as RefreshInfo).DataSet != null)))
+                if (((Borland.Delphi.Units.System.Pos(Event, (JallaRel.Odac.Units.OraSmart.RefreshInfoList.get_Items(i) as ap).DependEvents) > 0) && ((JallaRel.Odac.Units.OraSmart.RefreshInfoList.get_Items(i) as ap).DataSet != null)))
                 {
-                    (JallaRel.Odac.Units.OraSmart.RefreshInfoList.get_Items(i) as RefreshInfo).DataSet.DoSmartRefresh();
+                    (JallaRel.Odac.Units.OraSmart.RefreshInfoList.get_Items(i) as ap).DataSet.DoSmartRefresh();
                 }
             }
         }

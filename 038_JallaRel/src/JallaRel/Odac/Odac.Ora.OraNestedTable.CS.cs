@@ -47,12 +47,12 @@ namespace JallaRel.Odac
     {
       get
       {
-        TDataSetField Result = base.DataSetField;
+        TDataSetField Result = FDataSetField;
         return Result;
       }
       set
       {
-        base.DataSetField = value;
+        FDataSetField = value;
       }
     }
     
@@ -485,11 +485,11 @@ namespace JallaRel.Odac
       {
         bool vActive = Active;
         Close();
-        UnPrepare();
+        Data.UnPrepare();
         if (!(Data is TTableData))
         {
           Data.Free();
-          Data = new TTableData();
+          FIRecordSet = new TTableData();
         }
         (Data as TTableData).Table = Value;
         Active = vActive;
@@ -519,11 +519,11 @@ namespace JallaRel.Odac
         if ((Value == null) || !(Data is TRefData))
         {
           Close();
-          UnPrepare();
+          Data.UnPrepare();
           if (!(Data is TRefData))
           {
             Data.Free();
-            Data = new TRefData();
+            FIRecordSet = new TRefData();
           }
         }
         (Data as TRefData).Ref = Value;
@@ -534,7 +534,7 @@ namespace JallaRel.Odac
     
     protected override void CreateIRecordSet()
     {
-      SetIRecordSet(new TTableData());
+      FIRecordSet = new TTableData();
     }
 
     protected internal override unsafe void OpenCursor(bool InfoQuery)
@@ -569,8 +569,8 @@ namespace JallaRel.Odac
             // SNeedObjectType before anything is read.
             switch (vField.DataType)
             {
-              case (ushort)JallaRel.Dac.Metadata.TDADataTypeMap.dtTable:
-              case (ushort)JallaRel.Dac.Metadata.TDADataTypeMap.dtRef:
+              case JallaRel.Dac.Units.MemData.dtTable:
+              case JallaRel.Dac.Units.MemData.dtReference:
                 break;
               default :
                 Borland.Vcl.Units.Db.DatabaseError(Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(ODAC.Units.OraConsts), "JallaRel.Odac.OraConsts:SNeedObjectType"), null);
@@ -632,7 +632,7 @@ namespace JallaRel.Odac
             // dataset can still open; Release is called right after construction, so this
             // dataset's reference is the one that keeps it alive.
             if ((Table == null) && (Ref == null))
-              if (vField.ObjectType.DataType == (ushort)TDADataTypeMap.dtTable)
+              if (vField.ObjectType.DataType == JallaRel.Dac.Units.MemData.dtTable)
               {
                 Table = new TOraNestTable(vField.ObjectType as TOraType);
                 Table.Release();
@@ -680,7 +680,7 @@ namespace JallaRel.Odac
       // column; otherwise it is 1.
       if ((DataSetField == null) || !DataSetField.IncludeObjectField)
         if (Data.FieldCount > 0)
-          if (Data.Fields[0].DataType == (ushort)TDADataTypeMap.dtObject)
+          if (Data.Fields[0].DataType == JallaRel.Dac.Units.MemData.dtObject)
             FieldNoOfs = 2;
           else
             FieldNoOfs = 1;
@@ -818,15 +818,15 @@ namespace JallaRel.Odac
       Marshal.WriteIntPtr(AValue, System.IntPtr.Zero);
       try
       {
-        if (GetActiveRecBuf(ref RecBuf))
+        if ((RecBuf = GetActiveRecBuf()) != IntPtr.Zero)
         {
           vField = Data.FieldByName(FieldName);
           switch (vField.DataType)
           {
-            case (ushort)TDADataTypeMap.dtObject:
-            case (ushort)TDADataTypeMap.dtTable:
-            case (ushort)TDADataTypeMap.dtVarray:
-            case (ushort)TDADataTypeMap.dtRef:
+            case JallaRel.Dac.Units.MemData.dtObject:
+            case JallaRel.Dac.Units.MemData.dtTable:
+            case JallaRel.Dac.Units.MemData.dtArray:
+            case JallaRel.Dac.Units.MemData.dtReference:
               break;
             default:
               Borland.Vcl.Units.Db.DatabaseError(Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(ODAC.Units.OraConsts), "JallaRel.Odac.OraConsts:SNeedObjectType"), null);

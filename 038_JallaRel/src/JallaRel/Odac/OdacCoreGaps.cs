@@ -1,5 +1,4 @@
-// Members the Oracle components' files use that no file of this part declares, for the classes still left out
-// of the build (038_JallaRel.csproj): they come in with those classes.
+// Members the Oracle components' files use that no file of this part declares (see also OdacWebGaps.cs).
 using System;
 using Borland.Delphi;
 using Borland.Vcl;
@@ -198,7 +197,7 @@ namespace JallaRel.Odac.Units
 
     /// <summary>The Ora unit: the default session, the list of open sessions and the SQL text helpers the
     /// datasets call, with the Oracle parser.</summary>
-    public sealed class Ora
+    public sealed partial class Ora
     {
         public static TOraSession DefSession;
         public static bool UseDefSession;

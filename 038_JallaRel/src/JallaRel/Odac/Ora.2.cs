@@ -133,7 +133,7 @@ namespace JallaRel.Odac
         TSQLTimeStamp Result = new TSQLTimeStamp();
         if (IsNull)
         {
-          Result = SqlTimSt.NullSQLTimeStamp();
+          Result = SqlTimSt.NullSQLTimeStamp;
         }
         else
         {

@@ -344,7 +344,7 @@ namespace JallaRel.Odac
 			// These defaults must match the DefaultValue attributes on the properties below, or
 			// the designer writes or skips values wrongly.
 			DefaultSortType = TSortType.stBinary;
-			FCharLength = TCharLength.ltChar;
+			FCharLength = TCharLength.MinValue;
 			FEnableIntegers = true;
 			FOptimizerMode = TOptimizerMode.omDefault;
 			// The statement cache size defaults to 20, matching DefaultValue(20) on

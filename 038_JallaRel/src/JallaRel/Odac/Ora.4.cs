@@ -20,7 +20,7 @@ namespace JallaRel.Odac {
 		[return: TAliasType(typeof(JallaRel.Dac.TCustomDADataSet.__n4af6c788baceba2201b1ceba))]
 		protected override TCustomDADataSet.MetaTCustomDADataSet DataSetClass() {
 			JallaRel.Dac.TCustomDADataSet.__n4af6c788baceba2201b1ceba result = default;
-			result = JallaRel.Odac.TOraDataSet.el.oh;
+			result = JallaRel.Odac.TOraDataSet.MetaTOraDataSet.nw;
 			return result;
 		}
 

@@ -79,14 +79,14 @@ namespace JallaRel.Odac
 		    JallaRel.Odac.Units.OraCall.InitOCI();
 		  if (FSession == null)
 		    Borland.Vcl.Units.Db.DatabaseError(JallaRel.Dac.Units.DAConsts.SConnectionNotDefined, null);
-		  JallaRel.Dac.TDBAccessUtils.InternalConnect(JallaRel.Dac.TDBAccessUtils.CallerKey.Value, (JallaRel.Dac.TCustomDAConnection)FSession);
+		  JallaRel.Dac.TDBAccessUtils.InternalConnect(JallaRel.Dac.TDBAccessUtils.dj.ld, (JallaRel.Dac.TCustomDAConnection)FSession);
 		  if (!FSession.Connected)
 		    JallaRel.Odac.Units.OraError.RaiseError(JallaRel.Dac.Units.DAConsts.SConnectionIsClosed);
 		}
 				 
 		protected internal void EndConnection()
 		{
-		  JallaRel.Dac.TDBAccessUtils.InternalDisconnect(JallaRel.Dac.TDBAccessUtils.CallerKey.Value, (JallaRel.Dac.TCustomDAConnection)FSession);
+		  JallaRel.Dac.TDBAccessUtils.InternalDisconnect(JallaRel.Dac.TDBAccessUtils.dj.ld, (JallaRel.Dac.TCustomDAConnection)FSession);
 		}
 				
 		protected internal virtual void Loaded()
@@ -155,7 +155,7 @@ namespace JallaRel.Odac
 		    InternalSession.Options.Direct = FSession.Options.Direct;
 		    // The internal session must not prompt a second time; it reuses the credentials just
 		    // copied.
-		    InternalSession.ConnectPrompt = false;
+		    InternalSession.set_ConnectPrompt(false);
 		    InternalSession.Connect();
 		  }
 		}
@@ -364,23 +364,23 @@ namespace JallaRel.Odac
 		        }
 		        WaitSQL.SQL.Text = "begin " + Temp + "DBMS_ALERT.WaitAny(:Name, :Message, :Status, :TimeOut); end;";
 		        WaitSQL.ParamByName("Name").ParamType = Borland.Vcl.TParamType.ptOutput;
-		        WaitSQL.set_ParamValues("Name", "");
+		        WaitSQL["Name"] = "";
 		        WaitSQL.ParamByName("Message").ParamType = Borland.Vcl.TParamType.ptOutput;
-		        WaitSQL.set_ParamValues("Message", "");
+		        WaitSQL["Message"] = "";
 		        WaitSQL.ParamByName("Status").ParamType = Borland.Vcl.TParamType.ptOutput;
-		        WaitSQL.set_ParamValues("Status", (sbyte)0);
+		        WaitSQL["Status"] = (sbyte)0;
 		        // A negative TimeOut is replaced by the fixed value below. Zero is passed through
 		        // unchanged.
 		        if (FTimeOut >= 0)
-		          WaitSQL.set_ParamValues("TimeOut", FTimeOut);
+		          WaitSQL["TimeOut"] = FTimeOut;
 		        else
-		          WaitSQL.set_ParamValues("TimeOut", 86400000);
+		          WaitSQL["TimeOut"] = 86400000;
 		        break;
 		      }
 		      case JallaRel.Odac.TEventType.etPipe:
 		      {
 		        WaitSQL.SQL.Text = "begin :Status := DBMS_PIPE.Receive_Message(:Name, :TimeOut); end;";
-		        WaitSQL.set_ParamValues("Status", (sbyte)0);
+		        WaitSQL["Status"] = (sbyte)0;
 		        // In pipe mode only the text before the first ';' is used, so "P1;P2" listens on
 		        // P1 only. PurgePipe and Stop pick the name the same way.
 		        Position = Borland.Delphi.Units.System.Pos(";", Events);
@@ -388,11 +388,11 @@ namespace JallaRel.Odac
 		          EventName = Borland.Delphi.Units.System.Copy(Events, 1, Position - 1);
 		        else
 		          EventName = Events;
-		        WaitSQL.set_ParamValues("Name", EventName);
+		        WaitSQL["Name"] = EventName;
 		        if (FTimeOut >= 0)
-		          WaitSQL.set_ParamValues("TimeOut", FTimeOut);
+		          WaitSQL["TimeOut"] = FTimeOut;
 		        else
-		          WaitSQL.set_ParamValues("TimeOut", 86400000);
+		          WaitSQL["TimeOut"] = 86400000;
 		        break;
 		      }
 		    }
@@ -505,7 +505,7 @@ namespace JallaRel.Odac
 		      break;
 		  }
 		  InternalSession.ExecSQL("begin DBMS_PIPE.Unpack_Message(:Item); end;", new object[]{Result});
-		  Result = InternalSession.SQL.get_ParamValues("Item");
+		  Result = InternalSession.SQL["Item"];
 		  return Result;
 		}
 				

@@ -152,12 +152,9 @@ namespace JallaRel.Odac
     /// </summary>
     public delegate void TFailoverEvent(Object Sender, TFailoverState FailoverState, TFailoverType FailoverType, ref bool Retry);
 
-    // ODAC_CORE: TNotifyTableChanges (OraClasses.cs), TOraLoader and TDPColumn are not in the build yet
     // (038_JallaRel.csproj); the delegates on them come back with those classes.
-#if ODAC_CORE
     public delegate void TOraChangeNotificationEvent(object Sender, TChangeNotifyEventType NotifyType, TNotifyTableChanges TableChanges);
 
-#endif
     public enum TOraIsolationLevel : byte { ilReadCommitted, ilSerializable, ilReadOnly };
 
     // from OraClasses.pas
@@ -178,10 +175,8 @@ namespace JallaRel.Odac
 
     public enum TChangeNotifyEventType : byte { cneNone, cneStartup, cneShutdown, cneShutdownAny, cneDropDB, cneDereg, cneObjChange };
 
-#if ODAC_CORE
     public delegate void TChangeNotifyCallback(TChangeNotifyEventType NotifyType, TNotifyTableChanges TableChanges);
 
-#endif
     public delegate void TFailoverCallback(uint FailoverState, uint FailoverType, ref bool Retry);
 
     public delegate void TEndMethod(Exception E);
@@ -209,7 +204,6 @@ namespace JallaRel.Odac
 
     public enum TLoadMode : byte { lmDirect, lmDML };
 
-#if ODAC_CORE
     public delegate void TDPPutDataEvent(TOraLoader Sender);
 
     /// <summary>
@@ -222,7 +216,6 @@ namespace JallaRel.Odac
     /// </summary>
     public delegate void TDPGetColumnDataEvent(object Sender, TDPColumn Column, int Row, [Borland.Vcl.Variant] ref object Value, ref bool IsEOF);
 
-#endif
     // from OraSmart.pas
 
     public enum TSmartState : byte { dsState, dsView };

@@ -222,32 +222,32 @@ namespace JallaRel.Odac
             {
                 case 0:
                     {
-                        ConnectionTimeout = VariantHelper.op_Implicit(Value);
+                        ConnectionTimeout = Convert.ToInt32(Value);
                         break;
                     }
                 case 2:
                     {
-                        StatementCache = VariantHelper.op_Implicit(Value);
+                        StatementCache = Convert.ToBoolean(Value);
                         break;
                     }
                 case 3:
                     {
-                        StatementCacheSize = VariantHelper.op_Implicit(Value);
+                        StatementCacheSize = Convert.ToInt32(Value);
                         break;
                     }
                 case 11:
                     {
-                        HomeName = VariantHelper.op_Implicit(Value);
+                        HomeName = Convert.ToString(Value);
                         break;
                     }
                 case 12:
                     {
-                        Direct = VariantHelper.op_Implicit(Value);
+                        Direct = Convert.ToBoolean(Value);
                         break;
                     }
                 case 13:
                     {
-                        ClientIdentifier = VariantHelper.op_Implicit(Value);
+                        ClientIdentifier = Convert.ToString(Value);
                         break;
                     }
                 case 14:
@@ -257,12 +257,12 @@ namespace JallaRel.Odac
                     }
                 case 15:
                     {
-                        UseOCI7 = VariantHelper.op_Implicit(Value);
+                        UseOCI7 = Convert.ToBoolean(Value);
                         break;
                     }
                 case 16:
                     {
-                        Schema = VariantHelper.op_Implicit(Value);
+                        Schema = Convert.ToString(Value);
                         break;
                     }
                 default:

@@ -74,7 +74,7 @@ namespace JallaRel.Odac
 
             SvcCtx_ = SvcCtx;
             if (SvcCtx_ == IntPtr.Zero)
-                OraError.RaiseError(Strings.GetResourceString(typeof(OraConsts), "JallaRel.Odac.OraConsts:SSvcCtxNotDefined"));
+                OraError.RaiseError(Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(OraConsts), "JallaRel.Odac.OraConsts:SSvcCtxNotDefined"));
             Int32 i = default(Int32);
             UInt16 x = default(UInt16);
             IntPtr y = default(IntPtr), lPtr = default(IntPtr), by = default(IntPtr), dk = default(IntPtr), @do = default(IntPtr);
@@ -223,7 +223,7 @@ namespace JallaRel.Odac
             Int32 pinSvcCtx = default(Int32);
 
             if (SvcCtx == IntPtr.Zero)
-                OraError.RaiseError(Strings.GetResourceString(typeof(OraConsts), "JallaRel.Odac.OraConsts:SSvcCtxNotDefined"));
+                OraError.RaiseError(Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(OraConsts), "JallaRel.Odac.OraConsts:SSvcCtxNotDefined"));
             FSvcCtx = SvcCtx;
             SvcCtx_ = SvcCtx;
             OraCall.Check(OraCall.OCIAttrGet2(SvcCtx_, OraCall.OCI_HTYPE_SVCCTX, ref pinSvcCtx, IntPtr.Zero, OraCall.OCI_ATTR_ENV, OraCall.hOCIError), IntPtr.Zero);
@@ -556,7 +556,7 @@ namespace JallaRel.Odac
                             // The timestamp and interval typecodes are rejected when the OCI
                             // version is below 9.0.
                             if (OraCall.OCIVersion < 9000)
-                                OraError.RaiseError(Strings.GetResourceString(typeof(JallaRel.Dac.Units.DAConsts), "JallaRel.Dac.DAConsts:SDataTypeNotSupported"));
+                                OraError.RaiseError(Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.Dac.Units.DAConsts), "JallaRel.Dac.DAConsts:SDataTypeNotSupported"));
                             switch (ATypeCode)
                             {
                                 case OraCall.OCI_TYPECODE_TIMESTAMP:
@@ -592,7 +592,7 @@ namespace JallaRel.Odac
                         }
                     default:
                         {
-                            throw new InvalidOperationException(Strings.GetResourceString(typeof(JallaRel.Dac.Units.DAConsts), "JallaRel.Dac.DAConsts:SUnknownDataType"));
+                            throw new InvalidOperationException(Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.Dac.Units.DAConsts), "JallaRel.Dac.DAConsts:SUnknownDataType"));
                         }
                 }
                 switch (Attr.DataType)
@@ -729,7 +729,7 @@ namespace JallaRel.Odac
         /// The record buffer gets only the reference's GC handle, and only when positioned on the
         /// single row and the reference isn't null.
         /// </summary>
-        public override void GetRecord(IntPtr RecBuf)
+        public override void GetRecord(nint RecBuf)
         {
             if (!FEOF && !FBOF && !FRef.IsNull)
             {
@@ -741,7 +741,7 @@ namespace JallaRel.Odac
         /// There is at most one row. Moving forward from BOF lands on it if the reference isn't
         /// null, and any further move goes to EOF.
         /// </summary>
-        public override void GetNextRecord(IntPtr RecBuf)
+        public override void GetNextRecord(nint RecBuf)
         {
             if (!Eof)
             {
@@ -764,7 +764,7 @@ namespace JallaRel.Odac
             }
         }
 
-        public override void GetPriorRecord(IntPtr RecBuf)
+        public override void GetPriorRecord(nint RecBuf)
         {
             if (!Bof)
             {
@@ -787,7 +787,7 @@ namespace JallaRel.Odac
             }
         }
 
-        public override void PutRecord(IntPtr RecBuf)
+        public override void PutRecord(nint RecBuf)
         {
             if (!FEOF && !FBOF && !FRef.IsNull)
             {
@@ -799,16 +799,16 @@ namespace JallaRel.Odac
             }
         }
 
-        public override void AppendRecord(IntPtr RecBuf)
+        public override void AppendRecord(nint RecBuf)
         {
         }
 
-        public override void InsertRecord(IntPtr RecBuf)
+        public override void InsertRecord(nint RecBuf)
         {
             AppendRecord(RecBuf);
         }
 
-        public override void UpdateRecord(IntPtr RecBuf)
+        public override void UpdateRecord(nint RecBuf)
         {
             // Updating marks the referenced object for deletion and then flushes it. Append,
             // insert and delete do nothing.

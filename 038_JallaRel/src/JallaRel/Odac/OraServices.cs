@@ -22,7 +22,7 @@ namespace JallaRel.Odac
 		{
 			bool FOldReturnParams;
 			TCRFieldDesc[] FKeyFieldDescs = default(TCRFieldDesc[]);
-			this.FDataSetService.GetKeyFieldDescs(ref FKeyFieldDescs, false);
+			this.FDataSetService.GetKeyFieldDescs(out FKeyFieldDescs, false);
 			if ((FKeyFieldDescs != null ? FKeyFieldDescs.Length : 0) > 0)
 			{
 				FOldReturnParams = this.FDataSet.Options.ReturnParams;
@@ -257,13 +257,13 @@ namespace JallaRel.Odac
 			switch (Prop)
 			{
 				case prTNSPath:
-					FTNSPath = VariantHelper.op_Implicit(Value);
+					FTNSPath = Convert.ToString(Value);
 					break;
 				case prHomeName:
-					FHomeName = VariantHelper.op_Implicit(Value);
+					FHomeName = Convert.ToString(Value);
 					break;
 				case prDirect:
-					FDirect = VariantHelper.op_Implicit(Value);
+					FDirect = Convert.ToBoolean(Value);
 					break;
 				default:
 					Result = base.SetProp((int)Prop, Value);

@@ -104,12 +104,12 @@ namespace JallaRel.Odac
 		/// </summary>
 		public bool get_AutoClose()
 		{
-			bool result = AutoClose;
+			bool result = base.get_AutoClose();
 			return result;
 		}
 		public void set_AutoClose(bool Value)
 		{
-			AutoClose = Value;
+			base.set_AutoClose(Value);
 		}
 		public bool stored_AutoClose()
 		{
@@ -146,12 +146,12 @@ namespace JallaRel.Odac
 		}
 		public bool get_FieldsAsString()
 		{
-			bool result = FieldsAsString;
+			bool result = base.get_FieldsAsString();
 			return result;
 		}
 		public void set_FieldsAsString(bool Value)
 		{
-			FieldsAsString = Value;
+			base.set_FieldsAsString(Value);
 		}
 		public bool stored_FieldsAsString()
 		{
@@ -160,12 +160,12 @@ namespace JallaRel.Odac
 		}
 		public bool get_DeferredLobRead()
 		{
-			bool result = DeferredLobRead;
+			bool result = base.get_DeferredLobRead();
 			return result;
 		}
 		public void set_DeferredLobRead(bool Value)
 		{
-			DeferredLobRead = Value;
+			base.set_DeferredLobRead(Value);
 		}
 		public bool stored_DeferredLobRead()
 		{
@@ -174,12 +174,12 @@ namespace JallaRel.Odac
 		}
 		public bool get_CacheLobs()
 		{
-			bool result = CacheLobs;
+			bool result = base.get_CacheLobs();
 			return result;
 		}
 		public void set_CacheLobs(bool Value)
 		{
-			CacheLobs = Value;
+			base.set_CacheLobs(Value);
 		}
 		public bool stored_CacheLobs()
 		{
@@ -188,12 +188,12 @@ namespace JallaRel.Odac
 		}
 		public bool get_ScrollableCursor()
 		{
-			bool result = ScrollableCursor;
+			bool result = base.get_ScrollableCursor();
 			return result;
 		}
 		public void set_ScrollableCursor(bool Value)
 		{
-			ScrollableCursor = Value;
+			base.set_ScrollableCursor(Value);
 		}
 		public bool stored_ScrollableCursor()
 		{
@@ -202,12 +202,12 @@ namespace JallaRel.Odac
 		}
 		public bool get_RawAsString()
 		{
-			bool result = RawAsString;
+			bool result = base.get_RawAsString();
 			return result;
 		}
 		public void set_RawAsString(bool Value)
 		{
-			RawAsString = Value;
+			base.set_RawAsString(Value);
 		}
 		public bool stored_RawAsString()
 		{

@@ -27,7 +27,7 @@ namespace JallaRel.Odac {
     
     [return: TAliasType(typeof(TCRServerEnumerator.CRServerEnumeratorFactory))]
     protected override TCRServerEnumerator.MetaClass GetServerEnumeratorClass() {
-      TCRServerEnumerator.CRServerEnumeratorFactory Result = TOraServerEnumerator.OraServerEnumeratorFactory.Instance; return Result;
+      TCRServerEnumerator.MetaClass Result = TOraServerEnumerator.Meta.nr; return Result;
     }
     
     protected override void SetServerEnumerator(TCRServerEnumerator Value) {
@@ -66,7 +66,7 @@ namespace JallaRel.Odac {
     
     [return: TAliasType(typeof(DelphiClassType))]
     protected override TClass DefDialogClass() {
-      DelphiClassType Result = TConnectForm.ConnectFormFactory.Instance; return Result;
+      DelphiClassType Result = TConnectForm.ConnectFormFactory.pj; return Result;
     }
 
     public TConnectDialog(Component Owner) : base(Owner) {

@@ -83,7 +83,7 @@ namespace JallaRel.Odac
         private static String GetCachedSchema(TCustomOraDataSetService Self)
         {
             String Result = default(String);
-            Result = ((TOCIConnection)TDBAccessUtils.GetIConnection(TDBAccessUtils.@MetaTDBAccessUtils.@Instance, Self.UsedConnection())).GetCachedSchema();
+            Result = ((TOCIConnection)TDBAccessUtils.GetIConnection(TDBAccessUtils.MetaClass.Instance, Self.UsedConnection())).GetCachedSchema();
             return Result;
         }
     
@@ -100,8 +100,8 @@ namespace JallaRel.Odac
             String DBLink = default(String);
             NeedDescribeSynonyms = false;
             Int32 I = 0;
-            TDescribeColumn AC = default(TDescribeColumn);
-            TDescribeColumn AC1 = default(TDescribeColumn);
+            TSelectFieldInfo AC = default(TSelectFieldInfo);
+            TSelectFieldInfo AC1 = default(TSelectFieldInfo);
             Int32 II = 0;
             String Alias = default(String);
             String WhereStr = default(String);
@@ -165,7 +165,7 @@ namespace JallaRel.Odac
                     }
                     for (IIIT = 0; IIIT <= Info.Columns.Count - 1; IIIT++)
                     {
-                        AC = (TDescribeColumn)Info.Columns[IIIT];
+                        AC = (TSelectFieldInfo)Info.Columns[IIIT];
                         // A column that names a table that was never resolved cannot be described.
                         // When field origins are off, only columns of the updating table need
                         // describing.
@@ -195,7 +195,7 @@ namespace JallaRel.Odac
                                 if (AC.TableIndex == -1 || ((WhereStr == Owner) && (Alias1 == Alias)))
                                 {
                                     IIIT = IIIT + 1;
-                                    AC1 = new TDescribeColumn();
+                                    AC1 = new TSelectFieldInfo();
                                     Info.Columns.Insert(IIIT, AC1);
                                     AC1.Used = false;
                                     AC1.Described = true;
@@ -233,7 +233,7 @@ namespace JallaRel.Odac
                                 // only those columns are looked up by owner, table and name. Other
                                 // columns of known tables are marked described without a lookup.
                                 if (Self.FDataSet.Options.DefaultValues && (AC.TableIndex == Self.FUpdatingTableInfoIdx))
-                                    Found = Info.Query.Locate("owner;table_name;column_name", (Object)VarArrayOf(new Object[] { Info.Tables[AC.TableIndex].Schema, Info.Tables[AC.TableIndex].TableName, AC.Name }), new Borland.Vcl.TLocateOptions());
+                                    Found = Info.Query.Locate("owner;table_name;column_name", (Object)(new Object[] { Info.Tables[AC.TableIndex].Schema, Info.Tables[AC.TableIndex].TableName, AC.Name }), new Borland.Vcl.TLocateOptions());
                                 else
                                 {
                                     AC.Described = true;
@@ -270,7 +270,7 @@ namespace JallaRel.Odac
                     for (II = 0; II <= (Info.Tables != null ? Info.Tables.Length : 0) - 1; II++)
                         if (((Info.Tables[II].Flag & 1) != 0) && (Info.Tables[II].DBLink == DBLink))
                         {
-                            if (Info.Query.Locate("owner;table_name", (Object)VarArrayOf(new Object[] { Info.Tables[II].Schema, Info.Tables[II].TableName }), new Borland.Vcl.TLocateOptions()))
+                            if (Info.Query.Locate("owner;table_name", (Object)(new Object[] { Info.Tables[II].Schema, Info.Tables[II].TableName }), new Borland.Vcl.TLocateOptions()))
                                 Info.Tables[II].Flag = 0;
                             else
                                 NeedDescribeSynonyms = true;
@@ -286,7 +286,7 @@ namespace JallaRel.Odac
             {
                 NeedDescribeSynonyms = false;
                 for (IIII = 0; IIII <= Info.Columns.Count - 1; IIII++)
-                    if (! ((TDescribeColumn)(Info.Columns[IIII])).Described)
+                    if (! ((TSelectFieldInfo)(Info.Columns[IIII])).Described)
                     {
                         NeedDescribeSynonyms = true;
                         break;
@@ -328,7 +328,7 @@ namespace JallaRel.Odac
                             if (String.IsNullOrEmpty(Info.UserName))
                             {
                                 Info.UserName = Self.UsedConnection().Username;
-                                Info.UserName = TOCITableInfo.NormalizeName(TOCITableInfo.@MetaTOCITableInfo.@Instance, Info.UserName, false, true);
+                                Info.UserName = TOCITableInfo.NormalizeName(TOCITableInfo.cf.me, Info.UserName, false, true);
                                 // If the connection gives no username, the server is asked for the
                                 // session user instead.
                                 if (String.IsNullOrEmpty(Info.UserName))
@@ -628,7 +628,7 @@ namespace JallaRel.Odac
         {
             Int32 Result = default(Int32);
             var SQL = FDataSet.FinalSQL;
-            SQL = JallaRel.Dac.Units.DBAccess._SetOrderBy(SQL, "", TOraParser.@MetaTOraParser.@Instance);
+            SQL = JallaRel.Dac.Units.DBAccess._SetOrderBy(SQL, "", TOraParser.av.kv);
             var Parser = new TOraParser(SQL);
             try
             {
@@ -644,7 +644,7 @@ namespace JallaRel.Odac
         
             SQL = "SELECT Count(*) FROM (" + "\r\n" + SQL + "\r\n" + ")";
         
-            FUpdater.CheckUpdateQuery(TStatementType.stSelect);
+            FUpdater.CheckUpdateQueryOf(TStatementType.stQuery);
             var CountQuery = FUpdater.UpdateQuery as TCustomDADataSet;
             CountQuery.SQL.Text = SQL;
             CountQuery.Params.Assign(FDataSet.Params);
@@ -652,9 +652,9 @@ namespace JallaRel.Odac
             UInt32 MessageID = 0;
             // The count query is only run when the prepared statement has SQL type 4. Otherwise
             // the result stays 0.
-            if (((TOCICommand)TDBAccessUtils.GetICommand(TDBAccessUtils.@MetaTDBAccessUtils.@Instance, CountQuery)).GetSQLType() == 4)
+            if (((TOCICommand)TDBAccessUtils.GetICommand(TDBAccessUtils.MetaClass.Instance, CountQuery)).GetSQLType() == 4)
             {
-                var MonitorClass = TDBAccessUtils.SQLMonitorClass(TDBAccessUtils.@MetaTDBAccessUtils.@Instance, UsedConnection()) as TCustomDASQLMonitor.@MetaTCustomDASQLMonitor;
+                var MonitorClass = TDBAccessUtils.SQLMonitorClass(TDBAccessUtils.MetaClass.Instance, UsedConnection()) as TCustomDASQLMonitor.Meta;
                 // The monitor is notified once before and once after execution, sharing MessageID,
                 // so the two events pair up.
                 if (TCustomDASQLMonitor.HasMonitor(MonitorClass) || FDataSet.Debug)
@@ -728,16 +728,16 @@ namespace JallaRel.Odac
 
         protected override TField.__n0a334d9a714ffb93c2afa89e GetFieldClass(TFieldType FieldType)
         {
-            var Result = default(TField.@MetaTField);
+            TField.__n0a334d9a714ffb93c2afa89e Result = null;
             Object Value = default(Object);
             // Whether a CLOB maps to a wide memo or an ANSI memo follows connection property 1023.
             if (FieldType == TFieldType.ftOraClob)
             {
-                TDBAccessUtils.GetIConnection(TDBAccessUtils.@MetaTDBAccessUtils.@Instance, UsedConnection()).GetProp(1023, ref Value);
+                TDBAccessUtils.GetIConnection(TDBAccessUtils.MetaClass.Instance, UsedConnection()).GetProp(1023, ref Value);
                 if (Convert.ToBoolean(Value))
-                    Result = TWideMemoField.@MetaTWideMemoField.@Instance;
+                    Result = new TField.__n0a334d9a714ffb93c2afa89e(typeof(TWideMemoField));
                 else
-                    Result = TMemoField.@MetaTMemoField.@Instance;
+                    Result = new TField.__n0a334d9a714ffb93c2afa89e(typeof(TMemoField));
             }
             else
                 Result = base.GetFieldClass(FieldType);
@@ -792,7 +792,7 @@ namespace JallaRel.Odac
                     // The dataset is closed before the cursor is swapped and then reopened, so the
                     // new cursor is read from its first row.
                     FDataSet.Close();
-                    TDBAccessUtils.SetCursor(TDBAccessUtils.@MetaTDBAccessUtils.@Instance, FDataSet, NewCursor);
+                    TDBAccessUtils.SetCursor(TDBAccessUtils.MetaClass.Instance, FDataSet, NewCursor);
                     FDataSet.Open();
                     Result = true;
                 }

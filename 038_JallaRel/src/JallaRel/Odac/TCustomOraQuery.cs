@@ -35,7 +35,7 @@ namespace JallaRel.Odac
                 return Result;
             }
 
-            set { SetUpdateSQLIndex(4, value); }
+            set { GetUpdateSQLIndex(4).Assign(value); }
         }
 
         #endregion

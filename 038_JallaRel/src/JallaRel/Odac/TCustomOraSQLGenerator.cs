@@ -134,7 +134,7 @@ namespace JallaRel.Odac
             bool seqOnPost = (this.FDataSetService.KeyGeneratorField != null) && (this.FDataSetService.FSequenceMode == _TSequenceMode._smPost);
             if (seqOnPost)
             {
-                TOCIConnection iConnection = TDBAccessUtils.GetIConnection(this.FDataSetService.UsedConnection()) as TOCIConnection;
+                TOCIConnection iConnection = TDBAccessUtils.GetIConnection(TDBAccessUtils.MetaClass.Instance, this.FDataSetService.UsedConnection()) as TOCIConnection;
                 // With OCI80 call style and a version value of at least 0x1f40 the NEXTVAL goes
                 // straight into the VALUES list and comes back through RETURNING; otherwise the
                 // insert is wrapped in a PL/SQL block that selects NEXTVAL into the key parameter
@@ -366,7 +366,7 @@ namespace JallaRel.Odac
         protected override void GenerateLockSQL([In] TKeyAndDataFields KeyAndDataFields, [In, DefaultParameterValue(-1)] int Index)
         {
             this.FHeaderSB.Append("SELECT * FROM ");
-            this.FHeaderSB.Append((this.FTableInfo as TCRTableInfo).NormalizeName(this.FTableInfo.TableNameFull, this.FDataSet.Options.QuoteNames));
+            this.FHeaderSB.Append(TOCITableInfo.NormalizeName(TOCITableInfo.cf.me, this.FTableInfo.TableNameFull, this.FDataSet.Options.QuoteNames, false));
             this.FMiddleSB.Append("\r\nWHERE\r\n  ");
             this.GenerateConditions(this.FCondSB, TStatementType.stLock, false, KeyAndDataFields, Index);
             // NOWAIT makes the lock fail at once when another session holds the row instead of
@@ -394,7 +394,7 @@ namespace JallaRel.Odac
             if (string.IsNullOrEmpty(keyFields) && !this.FDataSet.ReadOnly)
             {
                 keyFields = this.FDataSetService.GetDBKeyList(TableName);
-                TDBAccessUtils.SetKeyFields(this.FDataSet, keyFields);
+                TDBAccessUtils.SetKeyFields(TDBAccessUtils.MetaClass.Instance, this.FDataSet, keyFields);
             }
             // Without a usable key, or when the key is ROWID, the row id is selected as well so
             // rows can still be located for updates. For example keyFields "rowid" selects

@@ -143,11 +143,11 @@ public partial class TOCIConnection : TCRConnection
 	{
 		get
 		{
-			return base.EnableBCD;
+			return FEnableBCD;
 		}
 		set
 		{
-			base.EnableBCD = value;
+			FEnableBCD = value;
 		}
 	}
 
@@ -155,11 +155,11 @@ public partial class TOCIConnection : TCRConnection
 	{
 		get
 		{
-			return base.EnableFMTBCD;
+			return FEnableFMTBCD;
 		}
 		set
 		{
-			base.EnableFMTBCD = value;
+			FEnableFMTBCD = value;
 		}
 	}
 
@@ -236,6 +236,7 @@ public partial class TOCIConnection : TCRConnection
 			FCommand = new TOCICommand();
 			FCommand.SetConnection(this);
 			FCommand.SetProp(5, false);
+			FCommand.SetProp(JallaRel.Dac.Units.CRAccess.prScanParams, true);
 		}
 	}
 
@@ -902,7 +903,7 @@ public partial class TOCIConnection : TCRConnection
 			// cleared by SetCurrentSchema and by Disconnect.
 			if (!string.IsNullOrEmpty(FSchema))
 			{
-				FCachedSchema = TOCITableInfo.NormalizeName(TOCITableInfo.MetaTOCITableInfo.Instance, FSchema, false, true);
+				FCachedSchema = TOCITableInfo.NormalizeName(TOCITableInfo.cf.me, FSchema, false, true);
 			}
 			else
 			{
@@ -1426,7 +1427,7 @@ public partial class TOCIConnection : TCRConnection
 
 	public override void ReturnToPool()
 	{
-		if (FPool == null)
+		if (Pool == null)
 		{
 			DelphiSystem.Assert("Assertion failure", "D:\\Projects\\Delphi\\Odac\\Source\\OraClasses.pas", 3752);
 		}
@@ -1785,7 +1786,7 @@ public partial class TOCIConnection : TCRConnection
 	[return: TAliasType(typeof(TCRTransaction.MetaTCRTransaction))]
 	protected override TCRTransaction.MetaTCRTransaction GetTransactionClass()
 	{
-		return TOCITransaction.MetaTOCITransaction.Instance;
+		return TOCITransaction.cz.mz;
 	}
 
 	protected internal void SetStatementCacheSize(int Size)

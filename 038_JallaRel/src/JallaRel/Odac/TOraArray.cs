@@ -81,7 +81,7 @@ namespace JallaRel.Odac
 		internal UInt16 GetItemType()
 		{
 			CheckType();
-			UInt16 Result = ObjectType.get_Attributes(0).DataType;
+			UInt16 Result = ObjectType[0].DataType;
 			return Result;
 		}
 
@@ -230,8 +230,8 @@ namespace JallaRel.Odac
 				switch (ItemType)
 				{
 					case 8:
-						SysUtils.DecodeDate(Value, ref Year, ref Month, ref Day);
-						SysUtils.DecodeTime(Value, ref Hour, ref Min, ref Sec, ref MSec);
+						SysUtils.DecodeDate(Value, out Year, out Month, out Day);
+						SysUtils.DecodeTime(Value, out Hour, out Min, out Sec, out MSec);
 						// Each field is written as 16 bits at consecutive byte offsets, so every
 						// write overlaps the low byte of the next field; the order year to second
 						// matters because each later write overwrites the spill-over of the
@@ -485,7 +485,7 @@ namespace JallaRel.Odac
 				throw new EConvertError("Cannot convert type to Object");
 			int Count = 0;
 			OraCall.Check(OraCall.OCICollSize(FOCIEnv, FOCIError, Instance, ref Count), IntPtr.Zero);
-			TAttribute Attr = ObjectType.get_Attributes(0);
+			TAttribute Attr = ObjectType[0];
 			if (Attr == null)
 				OraError.RaiseError("Invalid attribute name");
 			if (Index >= Count)
@@ -528,7 +528,7 @@ namespace JallaRel.Odac
 					default: throw new EConvertError("Cannot convert type to Object");
 				}
 				Result.FOwner = this;
-				Result.ObjectType = ObjectType.get_Attributes(0).ObjectType as TOraType;
+				Result.ObjectType = ObjectType[0].ObjectType as TOraType;
 				Result.OCISvcCtx = FSvcCtx;
 				while (Index >= FObjects.Count)
 					FObjects.Add(null);
@@ -570,7 +570,7 @@ namespace JallaRel.Odac
 				throw new EConvertError("Cannot convert type to Reference");
 			int Count = 0;
 			OraCall.Check(OraCall.OCICollSize(FOCIEnv, FOCIError, Instance, ref Count), IntPtr.Zero);
-			TAttribute Attr = ObjectType.get_Attributes(0);
+			TAttribute Attr = ObjectType[0];
 			if (Attr == null)
 				OraError.RaiseError("Invalid attribute name");
 			if (Index >= Count)
@@ -611,7 +611,7 @@ namespace JallaRel.Odac
 					default: throw new EConvertError("Cannot convert type to Reference");
 				}
 				Result.FOwner = this;
-				Result.ObjectType = ObjectType.get_Attributes(0).ObjectType as TOraType;
+				Result.ObjectType = ObjectType[0].ObjectType as TOraType;
 				Result.OCISvcCtx = FSvcCtx;
 				while (Index >= FObjects.Count)
 					FObjects.Add(null);
@@ -740,7 +740,7 @@ namespace JallaRel.Odac
 					i = Marshal.ReadIntPtr(i);
 					break;
 				case 15:
-					LObj = new TOraObject((TOraType)ObjectType.get_Attributes(0).ObjectType);
+					LObj = new TOraObject((TOraType)ObjectType[0].ObjectType);
 					i = LObj.Instance;
 					break;
 				default:

@@ -101,11 +101,11 @@ protected internal TOraSession UsedConnection( TOraSession Session ) {
 protected internal void BeginConnection( TOraSession Session ) {
   if ( UsedConnection(Session) == null )
     Db.DatabaseError( Borland.Delphi.Units.System.LoadResString( typeof(OraConsts), "JallaRel.Odac.OraConsts:SSessionNotDefined" ), null ); 
-  TDBAccessUtils.InternalConnect( TDBAccessUtils.TInternalConnectMode.niLocal, UsedConnection(Session));
+  TDBAccessUtils.InternalConnect( TDBAccessUtils.dj.ld, UsedConnection(Session));
 }
 
 protected internal void EndConnection( TOraSession Session ) {
-  TDBAccessUtils.InternalDisconnect( TDBAccessUtils.TInternalConnectMode.niLocal, UsedConnection(Session));
+  TDBAccessUtils.InternalDisconnect( TDBAccessUtils.dj.ld, UsedConnection(Session));
 }
 
 /// <summary>

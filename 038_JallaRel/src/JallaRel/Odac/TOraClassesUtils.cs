@@ -15,7 +15,7 @@ namespace JallaRel.Odac
         [TMethod(4u)]
         public static void InternalUnPrepare(TOraClassesUtils.dg Self, TOCIRecordSet Obj)
         {
-            Obj.InternalUnPrepare();
+            Obj.InternalUnPrepareOf();
         }
         
         public void Free()

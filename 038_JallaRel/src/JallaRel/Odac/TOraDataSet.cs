@@ -162,13 +162,13 @@ namespace JallaRel.Odac
 
         internal TLockMode GetLockMode()
         {
-            TLockMode result = base.LockMode;
+            TLockMode result = (TLockMode)base.LockMode;
             return result;
         }
 
         internal void SetLockMode(TLockMode Value)
         {
-            base.LockMode = Value;
+            base.LockMode = (JallaRel.Dac.TLockMode)Value;
         }
 
         /// <summary>
@@ -287,7 +287,7 @@ namespace JallaRel.Odac
 
         internal void SetOptionsDS(TOraDataSetOptionsDS Value)
         {
-            this.OptionsDS.Assign(Value);
+            this.GetOptions().Assign(Value);
         }
 
         /// <summary>
@@ -319,7 +319,7 @@ namespace JallaRel.Odac
                 }
                 else
                 {
-                    result = Borland.Vcl.Units.DBCommon.GetIndexForOrderBy(this.GetFinalSQL(), this);
+                    string OrderFields = Borland.Vcl.Units.DBCommon.GetIndexForOrderBy(this.GetFinalSQL(), this); result = OrderFields == "" ? null : new TIndexDef(null) { Fields = OrderFields };
                 }
             }
             return result;
@@ -354,12 +354,12 @@ namespace JallaRel.Odac
                 this.FICommand = this.FIRecordSet.GetCommand() as TOCICommand;
                 if ((this.Options != null))
                 {
-                    this.FIRecordSet.SetProp(0x3eb, this.Options.AutoClose);
-                    this.FICommand.SetProp(0x3ed, this.Options.FieldsAsString);
-                    this.FIRecordSet.SetProp(0x3ef, this.Options.DeferredLobRead);
-                    this.FICommand.SetProp(0x3f2, this.Options.CacheLobs);
-                    this.FICommand.SetProp(0x3f5, this.Options.ScrollableCursor);
-                    this.FICommand.SetProp(0x3fb, this.Options.RawAsString);
+                    this.FIRecordSet.SetProp(0x3eb, this.Options.get_AutoClose());
+                    this.FICommand.SetProp(0x3ed, this.Options.get_FieldsAsString());
+                    this.FIRecordSet.SetProp(0x3ef, this.Options.get_DeferredLobRead());
+                    this.FICommand.SetProp(0x3f2, this.Options.get_CacheLobs());
+                    this.FICommand.SetProp(0x3f5, this.Options.get_ScrollableCursor());
+                    this.FICommand.SetProp(0x3fb, this.Options.get_RawAsString());
                     this.FICommand.SetProp(0x402, this.Options.TemporaryLobUpdate);
                     this.FICommand.SetProp(0x409, this.Options.StatementCache);
                     this.FICommand.SetProp(0x40f, this.Options.PrefetchRows);
@@ -379,7 +379,7 @@ namespace JallaRel.Odac
         [return: TAliasTypeAttribute(typeof(TDataSetService.__nb1bae6f414680d3797488ffc))]
         protected override TDataSetService.__nb1bae6f414680d3797488ffc GetDataSetServiceClass()
         {
-            TDataSetService.__nb1bae6f414680d3797488ffc result = TOraDataSetService.ev.ot;
+            TDataSetService.__nb1bae6f414680d3797488ffc result = TOraDataSetService.MetaTOraDataSetService.of;
             return result;
         }
 
@@ -395,7 +395,7 @@ namespace JallaRel.Odac
                 ((TCustomOraDataSetService) this.FDataSetService).SetProp(0x66, this.FSequenceMode);
                 ((TCustomOraDataSetService) this.FDataSetService).SetProp(0x402, this.Options.TemporaryLobUpdate);
                 ((TCustomOraDataSetService) this.FDataSetService).SetProp(0x67, this.Options.ExtendedFieldsInfo);
-                ((TCustomOraDataSetService) this.FDataSetService).SetProp(0x3f5, this.Options.ScrollableCursor);
+                ((TCustomOraDataSetService) this.FDataSetService).SetProp(0x3f5, this.Options.get_ScrollableCursor());
             }
         }
 
@@ -851,12 +851,12 @@ namespace JallaRel.Odac
 
         protected internal new void SetModified([MarshalAs(UnmanagedType.U1)] bool Value)
         {
-            base.SetModified(Value);
+            FModified = Value;
         }
 
         protected internal new bool GetActiveRecBuf(ref IntPtr RecBuf)
         {
-            bool result = base.GetActiveRecBuf(ref RecBuf);
+            RecBuf = base.GetActiveRecBuf(); bool result = RecBuf != IntPtr.Zero;
             return result;
         }
 
@@ -956,7 +956,7 @@ namespace JallaRel.Odac
         {
             this.FCheckMode = TCheckMode.cmNone;
             this.FSequenceMode = TSequenceMode.smPost;
-            this.NestedDataSetClass = TOraNestedTable.em.oi;
+            this.NestedDataSetClass = TOraNestedTable.MetaTOraNestedTable.oj;
         }
 
         /// <summary>
@@ -1720,13 +1720,13 @@ namespace JallaRel.Odac
 
         public bool get_LocalConstraints()
         {
-            bool result = base.LocalConstraints;
+            bool result = FLocalConstraints;
             return result;
         }
 
         public void set_LocalConstraints([MarshalAs(UnmanagedType.U1)] bool Value)
         {
-            base.LocalConstraints = Value;
+            FLocalConstraints = Value;
         }
 
         public bool stored_LocalConstraints()
@@ -1868,21 +1868,21 @@ namespace JallaRel.Odac
                 Self.Active = true;
             }
             Self.Data.InitFields();
-            if ((((TMemData)Self.Data).IndexFields.Count > 0))
+            if ((((TOCIRecordSet)Self.Data).GetIndexFields().Count > 0))
             {
                 result = new TIndexDef(null);
                 string FldName;
                 string DescFields = "";
                 string Fields = "";
                 int First = 0;
-                int Last = ((TMemData)Self.Data).IndexFields.Count - 1;
+                int Last = ((TOCIRecordSet)Self.Data).GetIndexFields().Count - 1;
                 i = First;
                 if ((Last >= i))
                 {
                     Last += 1;
                     do
                     {
-                        FldName = ((TMemData)Self.Data).IndexFields[i].FieldDesc.Name;
+                        FldName = ((TOCIRecordSet)Self.Data).GetIndexFields()[i].FieldDesc.Name;
                         if ((Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(Fields, "") != 0))
                         {
                             Fields = Fields + ";" + FldName;
@@ -1891,7 +1891,7 @@ namespace JallaRel.Odac
                         {
                             Fields = FldName;
                         }
-                        if (((TMemData)Self.Data).IndexFields[i].DescendingOrder)
+                        if (((TOCIRecordSet)Self.Data).GetIndexFields()[i].DescendingOrder)
                         {
                             if ((Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(DescFields, "") != 0))
                             {

@@ -532,14 +532,14 @@ namespace JallaRel.Odac
             base.AssignTo(Dest);
             if (Dest is TOraDataSetOptionsDS)
             {
-                ((TOraDataSetOptions)Dest).AutoClose = AutoClose;
+                ((TOraDataSetOptions)Dest).set_AutoClose(get_AutoClose());
                 ((TOraDataSetOptions)Dest).FieldsOrigin = FieldsOrigin;
                 ((TOraDataSetOptions)Dest).DefaultValues = DefaultValues;
-                ((TOraDataSetOptions)Dest).FieldsAsString = FieldsAsString;
-                ((TOraDataSetOptions)Dest).CacheLobs = CacheLobs;
-                ((TOraDataSetOptions)Dest).RawAsString = RawAsString;
-                ((TOraDataSetOptions)Dest).DeferredLobRead = DeferredLobRead;
-                ((TOraDataSetOptions)Dest).ScrollableCursor = ScrollableCursor;
+                ((TOraDataSetOptions)Dest).set_FieldsAsString(get_FieldsAsString());
+                ((TOraDataSetOptions)Dest).set_CacheLobs(get_CacheLobs());
+                ((TOraDataSetOptions)Dest).set_RawAsString(get_RawAsString());
+                ((TOraDataSetOptions)Dest).set_DeferredLobRead(get_DeferredLobRead());
+                ((TOraDataSetOptions)Dest).set_ScrollableCursor(get_ScrollableCursor());
             }
         }
 
@@ -549,7 +549,7 @@ namespace JallaRel.Odac
         /// </summary>
         public TOraDataSetOptionsDS(TCustomDADataSet Owner) : base(Owner)
         {
-            CacheLobs = true;
+            set_CacheLobs(true);
         }
     }
 }

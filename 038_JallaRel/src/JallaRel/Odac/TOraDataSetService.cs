@@ -33,7 +33,7 @@ namespace JallaRel.Odac
             base.SetDataSetUpdater(Value);
             if (FUpdater != null)
             {
-                FUpdater.CheckOnLock = ((TOraDataSet)FDataSet).CheckMode == TCheckMode.cmException;
+                FUpdater.CheckOnLock = ((TOraDataSet)FDataset).CheckMode == TCheckMode.cmException;
             }
         }
 
@@ -58,7 +58,7 @@ namespace JallaRel.Odac
             TField.__n0a334d9a714ffb93c2afa89e result = default;
             if (FieldType == TFieldType.ftOraClob && ((TOraSession)UsedConnection()).Options.UseUnicode)
             {
-                result = TWideMemoField.__n92a347e7bb703bf0cf6d26f6.__nb235c1e93c71e7796b98d39c;
+                result = new TField.__n0a334d9a714ffb93c2afa89e(typeof(TWideMemoField));
             }
             else
             {

@@ -26,9 +26,9 @@ namespace JallaRel.Odac
             TOraDataSet Query = default;
             MainDataSet = (TOraDataSet)FDataSet;
             Query = (TOraDataSet)UpdateQuery;
-            Query.Options.CacheLobs = MainDataSet.Options.CacheLobs;
-            Query.Options.FieldsAsString = MainDataSet.Options.FieldsAsString;
-            Query.Options.RawAsString = MainDataSet.Options.RawAsString;
+            Query.Options.set_CacheLobs(MainDataSet.Options.get_CacheLobs());
+            Query.Options.set_FieldsAsString(MainDataSet.Options.get_FieldsAsString());
+            Query.Options.set_RawAsString(MainDataSet.Options.get_RawAsString());
             Query.Options.TemporaryLobUpdate = MainDataSet.Options.TemporaryLobUpdate;
         }
 

@@ -211,14 +211,14 @@ namespace JallaRel.Odac
             [MethodImpl(MethodImplOptions.Synchronized)]
             get
             {
-                TLoaderProgressEvent result = base.OnProgress;
+                TLoaderProgressEvent result = base.get_OnProgress();
                 return result;
             }
 
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                base.OnProgress = value;
+                base.set_OnProgress(value);
             }
         }
 
@@ -245,11 +245,11 @@ namespace JallaRel.Odac
             FOnPutData = Value;
             if (FOnPutData != null)
             {
-                base.OnPutData = new TDAPutDataEvent(DAPutDataEvent);
+                base.set_OnPutData(new TDAPutDataEvent(DAPutDataEvent));
             }
             else
             {
-                base.OnPutData = null;
+                base.set_OnPutData(null);
             }
         } // SetOnPutData
 
@@ -258,11 +258,11 @@ namespace JallaRel.Odac
             FOnGetColumnData = Value;
             if (FOnGetColumnData != null)
             {
-                base.OnGetColumnData = new TGetColumnDataEvent(DAGetColumnDataEvent);
+                base.set_OnGetColumnData(new TGetColumnDataEvent(DAGetColumnDataEvent));
             }
             else
             {
-                base.OnGetColumnData = null;
+                base.set_OnGetColumnData(null);
             }
         } // SetOnGetColumnData
 
@@ -382,21 +382,21 @@ namespace JallaRel.Odac
                       , (uint)(colName == null ? 0 : colName.Length), OCI.OCI_ATTR_NAME, OraCall.hOCIError), IntPtr.Zero);
 
                     int col_type;
-                    switch (((TDPColumn)Columns[idx]).DataType)
+                    switch (((TDPColumn)Columns[idx]).get_DataType())
                     {
-                        case TDAColumnDataType.dtString:
+                        case TDAColumnDataType.ctString:
                             col_type = OCI.SQLT_CHR;
                             break;
-                        case TDAColumnDataType.dtDateTime:
+                        case TDAColumnDataType.ctDate:
                             col_type = OCI.SQLT_DAT;
                             break;
-                        case TDAColumnDataType.dtInt:
+                        case TDAColumnDataType.ctInteger:
                             col_type = OCI.SQLT_INT;
                             break;
-                        case TDAColumnDataType.dtFloat:
+                        case TDAColumnDataType.ctFloat:
                             col_type = OCI.SQLT_FLT;
                             break;
-                        case TDAColumnDataType.dtUInt:
+                        case TDAColumnDataType.ctUInteger:
                             col_type = OCI.SQLT_UIN;
                             break;
                         default:
@@ -529,22 +529,22 @@ namespace JallaRel.Odac
                 for (i = 0, icnt = Columns.Count - 1; i <= icnt; i++)
                 {
                     TFieldType dType;
-                    switch (((TDPColumn)Columns[i]).DataType)
+                    switch (((TDPColumn)Columns[i]).get_DataType())
                     {
-                        case TDAColumnDataType.dtString:
+                        case TDAColumnDataType.ctString:
                             dType = TFieldType.ftString;
                             break;
-                        case TDAColumnDataType.dtDateTime:
+                        case TDAColumnDataType.ctDate:
                             dType = TFieldType.ftDateTime;
                             break;
-                        case TDAColumnDataType.dtFloat:
+                        case TDAColumnDataType.ctFloat:
                             dType = TFieldType.ftFloat;
                             break;
                         // Unsigned columns bind as the same ftInteger as signed ones.
-                        case TDAColumnDataType.dtUInt:
+                        case TDAColumnDataType.ctUInteger:
                             dType = TFieldType.ftInteger;
                             break;
-                        case TDAColumnDataType.dtInt:
+                        case TDAColumnDataType.ctInteger:
                             dType = TFieldType.ftInteger;
                             break;
                         default:
@@ -555,7 +555,7 @@ namespace JallaRel.Odac
 
                     FDML.Params[i].DataType = dType;
                     // A parameter size is set only for string columns with a positive FSize.
-                    if ((((TDPColumn)Columns[i]).DataType == TDAColumnDataType.dtString) && (((TDPColumn)Columns[i]).FSize > 0))
+                    if ((((TDPColumn)Columns[i]).get_DataType() == TDAColumnDataType.ctString) && (((TDPColumn)Columns[i]).FSize > 0))
                     {
                         FDML.Params[i].Size = ((TDPColumn)Columns[i]).FSize;
                     }
@@ -832,13 +832,13 @@ namespace JallaRel.Odac
                 case 111:
                 case 112:
                 case 113:
-                    result = TDAColumnDataType.dtDateTime;
+                    result = TDAColumnDataType.ctDate;
                     break;
                 case 115:
-                    result = TDAColumnDataType.dtFloat;
+                    result = TDAColumnDataType.ctFloat;
                     break;
                 case 117:
-                    result = TDAColumnDataType.dtString;
+                    result = TDAColumnDataType.ctString;
                     break;
                 default:
                     result = base.ConvertDataTypeToColumnType(DataType);
@@ -979,9 +979,9 @@ namespace JallaRel.Odac
                 {
                     isnullVariant = false;
                     CallInherited = false;
-                    switch (column.DataType)
+                    switch (column.get_DataType())
                     {
-                        case TDAColumnDataType.dtString:
+                        case TDAColumnDataType.ctString:
                             switch (Variants.VarType(Value))
                             {
                                 case 0:
@@ -1004,10 +1004,10 @@ namespace JallaRel.Odac
                                     // The float is formatted with the separator the session
                                     // reports. The process-wide DecimalSeparator is then put back.
                                     string tmpSep = SysUtils.DecimalSeparator;
-                                    TOraUtils.GetIConnection(TOraUtils.ClientType.ctOCI, (TOraSession)UsedConnection()).GetProp(1021, ref sep);
-                                    SysUtils.DecimalSeparator = Variants.VarToStr(sep)[0];
+                                    TOraUtils.GetIConnection(TOraUtils.MetaTOraUtils.ou, (TOraSession)UsedConnection()).GetProp(1021, ref sep);
+                                    SysUtils.DecimalSeparator = Variants.VarToStr(sep).Substring(0, 1);
                                     S = SysUtils.FloatToStr(Convert.ToDouble(Value));
-                                    SysUtils.DecimalSeparator = tmpSep[0];
+                                    SysUtils.DecimalSeparator = tmpSep;
                                     break;
                                 case 7:
                                     if (!string.IsNullOrEmpty(column.DateFormat))
@@ -1067,7 +1067,7 @@ namespace JallaRel.Odac
                             } // if
 
                             break;
-                        case TDAColumnDataType.dtDateTime:
+                        case TDAColumnDataType.ctDate:
                             if (Variants.VarType(Value) == 7)
                             {
                                 // Only date variants are accepted. The value is written in
@@ -1080,8 +1080,8 @@ namespace JallaRel.Odac
                             }
 
                             break;
-                        case TDAColumnDataType.dtInt:
-                        case TDAColumnDataType.dtUInt:
+                        case TDAColumnDataType.ctInteger:
+                        case TDAColumnDataType.ctUInteger:
                             switch (Variants.VarType(Value))
                             {
                                 case 2:
@@ -1116,7 +1116,7 @@ namespace JallaRel.Odac
                             } // if
 
                             break;
-                        case TDAColumnDataType.dtFloat:
+                        case TDAColumnDataType.ctFloat:
                             switch (Variants.VarType(Value))
                             {
                                 case 2:

@@ -104,11 +104,11 @@ public partial class TOraNumber : TSharedObject
                 {
                     // Prefixes a bare leading separator with a zero, so ".5" becomes "0.5" and
                     // "-.5" becomes "-0.5".
-                    if (Buffer[0] == Borland.Vcl.Units.SysUtils.DecimalSeparator)
+                    if (Buffer[0] == Borland.Vcl.Units.SysUtils.DecimalSeparator[0])
                     {
                         Result = "0" + CopyStr(Buffer, 1, (int)Size);
                     }
-                    else if (Buffer[0] == '-' && Buffer[1] == Borland.Vcl.Units.SysUtils.DecimalSeparator)
+                    else if (Buffer[0] == '-' && Buffer[1] == Borland.Vcl.Units.SysUtils.DecimalSeparator[0])
                     {
                         Result = "-0" + CopyStr(Buffer, 2, (int)Size - 1);
                     }
@@ -267,7 +267,7 @@ public partial class TOraNumber : TSharedObject
         if (this.IsNull)
         {
             // A NULL number maps to NullBcd rather than to a zero BCD.
-            Result = Borland.Vcl.Units.FMTBcd.NullBcd();
+            Result = Borland.Vcl.Units.FMTBcd.NullBcd;
             Result.__nc8d204cec111633a37a5c28c();
         }
         else
@@ -548,12 +548,12 @@ public partial class TOraNumber : TSharedObject
             }
             while (i <= Len)
             {
-                if (Value[i - 1] == Borland.Vcl.Units.SysUtils.DecimalSeparator && !HasDec)
+                if (Value[i - 1] == Borland.Vcl.Units.SysUtils.DecimalSeparator[0] && !HasDec)
                 {
                     Mask[i - 1] = 'D';
                     HasDec = true;
                 }
-                else if (Value[i - 1] == Borland.Vcl.Units.SysUtils.ThousandSeparator && HasGrp && !HasDec)
+                else if (Value[i - 1] == Borland.Vcl.Units.SysUtils.ThousandSeparator[0] && HasGrp && !HasDec)
                 {
                     Mask[i - 1] = 'G';
                 }

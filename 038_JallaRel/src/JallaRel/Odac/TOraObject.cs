@@ -378,9 +378,9 @@ namespace JallaRel.Odac
     internal void SetAsDateTime(string Name, TDateTime Value)
     {
       ushort YYYY = default, MM = default, DD = default;
-      SysUtils.DecodeDate(Value, ref YYYY, ref MM, ref DD);
+      SysUtils.DecodeDate(Value, out YYYY, out MM, out DD);
       ushort HH = default, MI = default, SS = default, MS = default;
-      SysUtils.DecodeTime(Value, ref HH, ref MI, ref SS, ref MS);
+      SysUtils.DecodeTime(Value, out HH, out MI, out SS, out MS);
       OCIDate Date = default;
       Date.OCIDateYYYY = (short)YYYY;
       Date.OCIDateMM = (byte)MM;
@@ -983,7 +983,7 @@ namespace JallaRel.Odac
     /// Copies the attribute into Dest in its field form. Nulls leave Dest untouched, except for
     /// object, collection and LOB types, whose wrapper handle is still written.
     /// </summary>
-    public override void GetAttributeValue(string Name, IntPtr Dest, ref bool IsBlank)
+    public override void GetAttributeValue(string Name, nint Dest, ref bool IsBlank)
     {
       IsBlank = this[Name];
       TAttribute FTypeAttr = ObjectType.AttributeByName(Name);
@@ -1088,7 +1088,7 @@ namespace JallaRel.Odac
     /// A Source of IntPtr.Zero means the field is empty. LOBs count as null when their size is 0,
     /// and files when both directory and name are empty. Everything else is set to null.
     /// </summary>
-    public override void SetAttributeValue(string Name, IntPtr Source)
+    public override void SetAttributeValue(string Name, nint Source)
     {
       TAttribute FTypeAttr = ObjectType.AttributeByName(Name);
       if (Source == IntPtr.Zero)
@@ -1225,7 +1225,7 @@ namespace JallaRel.Odac
           if (E + 1 <= Name.Length && Name[E + 1 - 1] == '.')
             E++;
           Name = DelphiSystem.Copy(Name, E + 1, Name.Length);
-          FTypeAttr = T.get_Attributes(0);
+          FTypeAttr = T[0];
           if (FTypeAttr is null)
             OraError.RaiseError("Invalid attribute name");
           OraCall.Check(OraCall.OCICollGetElem(FOCIEnv, FOCIError, Value, I, ref ElemExists, ref Value, ref Indicator), IntPtr.Zero);
@@ -1371,7 +1371,7 @@ namespace JallaRel.Odac
             if (P + 1 <= Name.Length && Name[P + 1 - 1] == '.')
               P++;
             Name = DelphiSystem.Copy(Name, P + 1, Name.Length);
-            FTypeAttr = T.get_Attributes(0);
+            FTypeAttr = T[0];
             if (FTypeAttr is null)
               OraError.RaiseError("Invalid attribute name");
             OraCall.Check(OraCall.OCICollSize(FOCIEnv, FOCIError, Inst, ref CollSize), IntPtr.Zero);
@@ -1458,7 +1458,7 @@ namespace JallaRel.Odac
               if (Ind == OraCall.OCI_IND_NOTNULL)
                 Marshal.WriteInt16(IndStruct, OraCall.OCI_IND_NOTNULL);
               OraCall.Check(OraCall.OCICollGetElem(FOCIEnv, FOCIError, Inst, Index, ref ElemExists, ref Inst, ref IndStruct), IntPtr.Zero);
-              T = T.get_Attributes(0).ObjectType;
+              T = T[0].ObjectType;
               Tdo = (T as TOraType).TDO;
             }
           }
@@ -1640,7 +1640,7 @@ namespace JallaRel.Odac
           if (Ind == OraCall.OCI_IND_NULL)
             break;
           if (!string.IsNullOrEmpty(Name))
-            Tdo = (ObjectType.get_Attributes(0).ObjectType as TOraType).TDO;
+            Tdo = (ObjectType[0].ObjectType as TOraType).TDO;
         }
         else
         {
@@ -1793,7 +1793,7 @@ namespace JallaRel.Odac
             if (Ind == OraCall.OCI_IND_NOTNULL)
               Marshal.WriteInt16(IndStruct, OraCall.OCI_IND_NOTNULL);
             OraCall.Check(OraCall.OCICollGetElem(FOCIEnv, FOCIError, Inst, Index, ref ElemExists, ref Inst, ref IndStruct), IntPtr.Zero);
-            Tdo = (ObjectType.get_Attributes(0).ObjectType as TOraType).TDO;
+            Tdo = (ObjectType[0].ObjectType as TOraType).TDO;
           }
         }
         else
@@ -1922,7 +1922,7 @@ namespace JallaRel.Odac
       {
         if (Equals(Child, FObjects.get_Items(i)))
         {
-          GetAttribute(ObjectType.get_Attributes(i).Name, ref Value, ref Ind, ref Indicator);
+          GetAttribute(ObjectType[i].Name, ref Value, ref Ind, ref Indicator);
           Child.Instance = Value;
           Child.Indicator = Indicator;
         }
@@ -2185,7 +2185,7 @@ namespace JallaRel.Odac
           {
             // Collection types keep one element attribute, index 0. Object types map list slot i
             // to attribute i.
-            TAttribute localGetCurrAttr() { if (FObjectType.DataType >= 17 && FObjectType.DataType < 19) { return FObjectType.get_Attributes(0); } else { return FObjectType.get_Attributes(i); } }
+            TAttribute localGetCurrAttr() { if (FObjectType.DataType >= 17 && FObjectType.DataType < 19) { return FObjectType[0]; } else { return FObjectType[i]; } }
 
             TAttribute FTypeAttr = localGetCurrAttr();
             switch (FTypeAttr.DataType)
@@ -2237,7 +2237,7 @@ namespace JallaRel.Odac
             object listItem = FObjects.get_Items(i);
             if (listItem is object)
             {
-              TAttribute localGetCurrAttr() { if (FObjectType.DataType >= 17 && FObjectType.DataType < 19) { return FObjectType.get_Attributes(0); } else { return FObjectType.get_Attributes(i); } }
+              TAttribute localGetCurrAttr() { if (FObjectType.DataType >= 17 && FObjectType.DataType < 19) { return FObjectType[0]; } else { return FObjectType[i]; } }
 
               TAttribute FTypeAttr = localGetCurrAttr();
               GetAttribute(FTypeAttr.Name, ref Value, ref Ind, ref Indicator);

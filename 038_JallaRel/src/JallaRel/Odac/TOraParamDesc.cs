@@ -890,7 +890,7 @@ public partial class TOraParamDesc : JallaRel.Dac.TParamDesc
       JallaRel.Odac.Units.OraClasses.OraTimeStampToSQLTimeStamp(ts, ref Value);
     }
     else
-      Value = Borland.Vcl.Units.SqlTimSt.NullSQLTimeStamp();
+      Value = Borland.Vcl.Units.SqlTimSt.NullSQLTimeStamp;
   }
 
   public void SetItemAsSQLTimeStamp(int Index, [System.Runtime.InteropServices.In()] Borland.Vcl.TSQLTimeStamp Value)
@@ -1189,7 +1189,7 @@ public partial class TOraParamDesc : JallaRel.Dac.TParamDesc
           break;
         case dtSQLTimeStamp:
           GetItemAsSQLTimeStamp(Index, ref SQLTimeStamp);
-          Borland.Vcl.Units.SqlTimSt.VarSQLTimeStampCreate(ref Result, SQLTimeStamp);
+          Result = Borland.Vcl.Units.SqlTimSt.VarSQLTimeStampCreate(SQLTimeStamp);
           break;
         default:
           Result = Borland.Vcl.Units.Variants.Null();

@@ -8,7 +8,7 @@ using JallaRel.Dac;
 
 namespace JallaRel.Odac
 {
-	public class TOraParams : TDAParams
+	public partial class TOraParams : TDAParams
 	{
 		/// <summary>
 		/// Reads parameter values saved in a form's binary "Data" property. The layout is a version

@@ -283,7 +283,7 @@ namespace JallaRel.Odac
         [SpecialName]
         public new TOraParams get_Params()
         {
-            var Result = base.Params;
+            var Result = (TOraParams)base.Params;
             return Result;
         }
 
@@ -462,12 +462,12 @@ namespace JallaRel.Odac
         [SpecialName]
         public new bool get_ReturnParams()
         {
-            var Result = base.ReturnParams;
+            var Result = base.get_ReturnParams();
             return Result;
         }
 
         [SpecialName]
-        public new void set_ReturnParams(bool Value) { base.ReturnParams = Value; }
+        public new void set_ReturnParams(bool Value) { base.set_ReturnParams(Value); }
 
         /// <summary>
         /// Forwards the base persistence check for ReturnParams.
@@ -477,12 +477,12 @@ namespace JallaRel.Odac
         [SpecialName]
         public new bool get_LocalConstraints()
         {
-            var Result = base.LocalConstraints;
+            var Result = base.get_LocalConstraints();
             return Result;
         }
 
         [SpecialName]
-        public new void set_LocalConstraints(bool Value) { base.LocalConstraints = Value; }
+        public new void set_LocalConstraints(bool Value) { base.set_LocalConstraints(Value); }
 
         /// <summary>
         /// Forwards the base persistence check for LocalConstraints.
@@ -496,12 +496,12 @@ namespace JallaRel.Odac
         [SpecialName]
         public new TRefreshMode get_RefreshMode()
         {
-            var Result = base.RefreshMode;
+            var Result = base.get_RefreshMode();
             return Result;
         }
 
         [SpecialName]
-        public new void set_RefreshMode(TRefreshMode Value) { base.RefreshMode = Value; }
+        public new void set_RefreshMode(TRefreshMode Value) { base.set_RefreshMode(Value); }
 
         /// <summary>
         /// Forwards the base persistence check for RefreshMode.
@@ -511,12 +511,12 @@ namespace JallaRel.Odac
         [SpecialName]
         public new TOraDataSetOptionsDS get_OptionsDS()
         {
-            var Result = base.OptionsDS;
+            var Result = base.get_OptionsDS();
             return Result;
         }
 
         [SpecialName]
-        public new void set_OptionsDS(TOraDataSetOptionsDS Value) { base.OptionsDS = Value; }
+        public new void set_OptionsDS(TOraDataSetOptionsDS Value) { base.set_OptionsDS(Value); }
 
         /// <summary>
         /// Forwards the base persistence check for OptionsDS.
@@ -533,7 +533,7 @@ namespace JallaRel.Odac
         [MethodImpl(MethodImplOptions.Synchronized)]
         public new TAfterExecuteEvent get_AfterExecute()
         {
-            var result = base.AfterExecute;
+            var result = FAfterExecute;
             return result;
         }
 
@@ -544,7 +544,7 @@ namespace JallaRel.Odac
         [MethodImpl(MethodImplOptions.Synchronized)]
         public new void set_AfterExecute(TAfterExecuteEvent Value)
         {
-            base.AfterExecute = Value;
+            FAfterExecute = Value;
         }
 
         /// <summary>
@@ -554,27 +554,27 @@ namespace JallaRel.Odac
         [MethodImpl(MethodImplOptions.Synchronized)]
         public new TUpdateExecuteEvent get_BeforeUpdateExecute()
         {
-            var result = base.BeforeUpdateExecute;
+            var result = FBeforeUpdateExecute;
             return result;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         public new void set_BeforeUpdateExecute(TUpdateExecuteEvent Value)
         {
-            base.BeforeUpdateExecute = Value;
+            FBeforeUpdateExecute = Value;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         public new TUpdateExecuteEvent get_AfterUpdateExecute()
         {
-            var result = base.AfterUpdateExecute;
+            var result = FAfterUpdateExecute;
             return result;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         public new void set_AfterUpdateExecute(TUpdateExecuteEvent Value)
         {
-            base.AfterUpdateExecute = Value;
+            FAfterUpdateExecute = Value;
         }
 
         /// <summary>

@@ -55,7 +55,7 @@ namespace JallaRel.Odac
         }
         else
         {
-          Schema = MemUtils.AnsiUpperCase(TOraUtils.GetCachedSchema(TOraUtils.MetaClass.Instance, UsedConnection()));
+          Schema = MemUtils.AnsiUpperCase(TOraUtils.GetCachedSchema(TOraUtils.MetaTOraUtils.ou, UsedConnection()));
           Table = MemUtils.AnsiUpperCase(FQueueName);
         }
 
@@ -71,7 +71,7 @@ namespace JallaRel.Odac
           Cursor.Open();
           // No row means the queue is not visible under this schema and name, and the lookup
           // fails.
-          if (Cursor.IsEmpty())
+          if (Cursor.IsEmpty)
             throw new System.Exception(SysUtils.Format(OraConsts.SQueueNotFound, new object[] { Schema, Table }));
           string payloadType;
           payloadType = Cursor.FieldByName("TYPE").AsString;
@@ -301,7 +301,7 @@ namespace JallaRel.Odac
         }
         else
         {
-          Schema = MemUtils.AnsiUpperCase(TOraUtils.GetCachedSchema(TOraUtils.MetaClass.Instance, UsedConnection()));
+          Schema = MemUtils.AnsiUpperCase(TOraUtils.GetCachedSchema(TOraUtils.MetaTOraUtils.ou, UsedConnection()));
           Name = MemUtils.AnsiUpperCase(PayloadTypeName);
         }
 
@@ -313,7 +313,7 @@ namespace JallaRel.Odac
           Cursor.ParamByName("OWNER").AsString = Schema;
           Cursor.ParamByName("ELEM_TYPE_NAME").AsString = Name;
           Cursor.Open();
-          if (Cursor.IsEmpty())
+          if (Cursor.IsEmpty)
             throw new System.Exception(SysUtils.Format(OraConsts.SPayloadArrayTypeNotFound, new object[] { Schema, Name }));
           FPayloadArrayTypeName = "\"" + Cursor.FieldByName("OWNER").AsString + "\".\"" + Cursor.FieldByName("TYPE_NAME").AsString + "\"";
         }

@@ -353,7 +353,7 @@ namespace JallaRel.Odac {
 				}
 				else {
 					AOwner = JallaRel.Dac.Units.MemUtils.AnsiUpperCase(TOraUtils.GetCachedSchema(
-						TOraUtils.MetaClass.Instance, this.UsedConnection()));
+						TOraUtils.MetaTOraUtils.ou, this.UsedConnection()));
 					AQueueTableName = JallaRel.Dac.Units.MemUtils.AnsiUpperCase(this.FQueueTableName);
 				}
 
@@ -380,7 +380,7 @@ namespace JallaRel.Odac {
 					Query.Open();
 					// An empty result means the owner and table pair was not found. The error
 					// reports the upper-cased names that were searched for.
-					if (Query.IsEmpty())
+					if (Query.IsEmpty)
 						throw ExceptionHelper.CreateFmt(Borland.Delphi.Units.System.ClassOf(typeof(Exception).TypeHandle),
 							OraConsts.SQueueTableNotFound, new object[] { AOwner, AQueueTableName });
 

@@ -7,7 +7,7 @@ using JallaRel.Dac;
 
 namespace JallaRel.Odac
 {
-	public class TOraSQL : TCustomDASQL
+	public partial class TOraSQL : TCustomDASQL
 	{
 		private const TFieldType ftXML = (TFieldType)108;
 
@@ -184,7 +184,7 @@ namespace JallaRel.Odac
 			if (Connection != null)
 				result = Connection;
 			else if (FDataSet != null)				
-				result = (FDataSet as TOraDataSet).UsedConnection();
+				result = TDBAccessUtils.UsedConnection(TDBAccessUtils.dj.ld, FDataSet);
 			else if (Units.Ora.UseDefSession)
 				result = Units.Ora.DefSession;
 			else
@@ -309,7 +309,7 @@ namespace JallaRel.Odac
 
 		public TOraSQL(Component Owner) : base(Owner)
 		{
-			Macros.SetParserClass(TOraParser.MetaClass.Instance);
+			Macros.SetParserClass(TOraParser.MacroParserClass.Instance);
 		}
 		
 		/// <summary>
@@ -571,13 +571,13 @@ namespace JallaRel.Odac
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TAfterExecuteEvent get_AfterExecute()
 		{
-			return base.AfterExecute;
+			return base.get_AfterExecute();
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void set_AfterExecute(TAfterExecuteEvent Value)
 		{
-			base.AfterExecute = Value;
+			base.set_AfterExecute(Value);
 		}
 	}
 }

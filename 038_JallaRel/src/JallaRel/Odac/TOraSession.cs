@@ -401,17 +401,17 @@ public partial class TOraSession
 	}
 
 	protected override TCRConnectionClass GetIConnectionClass() {
-		TCRConnectionClass Result = TOCIConnection.MetaClass.Instance;
+		TCRConnectionClass Result = typeof(TOCIConnection);
 		return Result;
 	}
 
 	protected override TCRCommandClass GetICommandClass() {
-		TCRCommandClass Result = TOCICommand.MetaClass.Instance;
+		TCRCommandClass Result = typeof(TOCICommand);
 		return Result;
 	}
 
 	protected override TCRRecordSetClass GetIRecordSetClass() {
-		TCRRecordSetClass Result = TOCIRecordSet.MetaClass.Instance;
+		TCRRecordSetClass Result = typeof(TOCIRecordSet);
 		return Result;
 	}
 
@@ -463,7 +463,7 @@ public partial class TOraSession
 
 				lConnectionParameters.UseOCI7 = Options.UseOCI7;
 
-				Result = TOraConnectionPoolManager.MetaClass.Instance.GetConnection(lConnectionParameters) as TOCIConnection;
+				Result = TOraConnectionPoolManager.dh.nh.GetConnection(lConnectionParameters) as TOCIConnection;
 				FOCICallStyle = Result.GetOCICallStyle();
 			} finally {
 				lConnectionParameters.Free();
@@ -509,7 +509,7 @@ public partial class TOraSession
 
 		// Failover callbacks from the client layer are routed through DoOnFailover for both pooled
 		// and unpooled connections.
-		Result.OnFailover = DoOnFailover;
+		Result.set_OnFailover(DoOnFailover);
 
 		return Result;
 	}
@@ -567,7 +567,7 @@ public partial class TOraSession
 		base.AssignTo(Dest);
 		if (Dest is TOraSession) {
 			(Dest as TOraSession).HomeName = HomeName;
-			Options.AssignTo((Dest as TOraSession).Options);
+			(Dest as TOraSession).Options.Assign(Options);
 		}
 	}
 
@@ -629,7 +629,7 @@ public partial class TOraSession
 
 				// The name is normalized to the dictionary form before binding, so an unquoted "p"
 				// is matched as it is stored.
-				Str = TOCITableInfo.NormalizeName(TOCITableInfo.MetaClass.Instance, Str, false, true);
+				Str = TOCITableInfo.NormalizeName(TOCITableInfo.cf.me, Str, false, true);
 
 				// The block builds one text. Each error starts with "line/position" padded to 8
 				// characters. Message lines are split on Chr(10), blank pieces are skipped, and
@@ -637,11 +637,11 @@ public partial class TOraSession
 				this.SQL.Text = "declare" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "CURSOR Cur IS" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "SELECT Line,Position,Text" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "FROM User_Errors" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "WHERE Name = :Name and Type = :Type" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "ORDER BY Sequence;" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "Rec User_Errors%ROWTYPE;" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "StartPos INTEGER;" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "EndPos INTEGER;" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "begin" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + ":Res := '';" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "for Rec in Cur loop" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + ":Res := :Res || RPad(Rec.Line || '/' || Rec.Position, 8);" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "StartPos := 1;" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "EndPos := 1;" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "while EndPos > 0 and StartPos <= Length(Rec.Text) loop" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "EndPos := InStr(Rec.Text, Chr(10), StartPos);" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "if EndPos > 0 then" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "if EndPos <> StartPos then" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "if StartPos > 1 then" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + ":Res := :Res || RPad(' ', 10);" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "end if;" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + ":Res := :Res || LTrim(SubStr(Rec.Text, StartPos, EndPos - StartPos)) || Chr(13);" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "end if;" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "else" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "if StartPos > 1 then" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + ":Res := :Res || RPad(' ', 10);" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "end if;" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + ":Res := :Res || LTrim(SubStr(Rec.Text, StartPos)) || Chr(13);" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "end if;" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "StartPos := EndPos + 1;" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "end loop;" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "end loop;" + Convert.ToChar(0xD) + Convert.ToChar(0xA) + "end;";
 				// Res must be bound before execution because the block reads :Res while appending
 				// to it.
-				this.SQL.set_ParamValues("Res", "");
-				this.SQL.set_ParamValues("Name", Str);
-				this.SQL.set_ParamValues("Type", MemUtils.AnsiUpperCase(TypeStr));
+				this.SQL["Res"] = "";
+				this.SQL["Name"] = Str;
+				this.SQL["Type"] = MemUtils.AnsiUpperCase(TypeStr);
 				this.SQL.Execute();
-				Result = Convert.ToString(this.SQL.get_ParamValues("Res"));
+				Result = Convert.ToString(this.SQL["Res"]);
 				if (String.IsNullOrEmpty(Result))
 					Result = "No errors";
 			}
@@ -653,7 +653,7 @@ public partial class TOraSession
 	}
 
 	protected override TCustomDASQLMonitorClass SQLMonitorClass() {
-		TCustomDASQLMonitorClass Result = TOraSQLMonitor.MetaClass.Instance;
+		TCustomDASQLMonitorClass Result = typeof(TOraSQLMonitor);
 		return Result;
 	}
 
@@ -699,7 +699,7 @@ public partial class TOraSession
 		if (!String.IsNullOrEmpty(Server)) {
 			string TempServer;
 			if ((Borland.Delphi.Units.System.Pos(" ", Server) > 0)) {
-				TempServer = TCRTableInfo.Quote(TOCITableInfo.MetaClass.Instance, Server, '\"', '\"');
+				TempServer = TCRTableInfo.Quote(TOCITableInfo.cf.me, Server, '\"', '\"');
 			} else {
 				TempServer = Server;
 			}
@@ -754,7 +754,7 @@ public partial class TOraSession
 
 				for (i = 0; i <= (DataSetCount - 1); i++) {
 					TOCIRecordSet RecordSet = ((DataSets[i] as TOraDataSet).FIRecordSet);
-					TOraClassesUtils.InternalUnPrepare(TOraClassesUtils.MetaClass.Instance, ((DataSets[i] as TOraDataSet).FIRecordSet));
+					TOraClassesUtils.InternalUnPrepare(TOraClassesUtils.dg.ng, ((DataSets[i] as TOraDataSet).FIRecordSet));
 					RecordSet.Prepared = false;
 				}
 			}
@@ -851,9 +851,9 @@ public partial class TOraSession
 	private static string QuoteIfNeeded([In] string Value) {
 		string Result;
 
-		if (!TOCITableInfo.MetaClass.Instance.IsQuoted(Value) && (Borland.Delphi.Units.System.Pos(" ", Value) > 0 || Borland.Delphi.Units.System.Pos("/", Value) > 0 || Borland.Delphi.Units.System.Pos("@", Value) > 0)) {
+		if (!TOCITableInfo.cf.me.IsQuoted(Value) && (Borland.Delphi.Units.System.Pos(" ", Value) > 0 || Borland.Delphi.Units.System.Pos("/", Value) > 0 || Borland.Delphi.Units.System.Pos("@", Value) > 0)) {
 			Result = MemUtils.AnsiUpperCase(Value);
-			Result = TCRTableInfo.Quote(TOCITableInfo.MetaClass.Instance, Result, '\"', '\"');
+			Result = TCRTableInfo.Quote(TOCITableInfo.cf.me, Result, '\"', '\"');
 		} else {
 			Result = Value;
 		}
@@ -986,14 +986,14 @@ public partial class TOraSession
 	}
 
 	public void Savepoint([In] string Savepoint) {
-		TOraSQLMonitor.TRSavepoint(SQLMonitorClass() as TOraSQLMonitor.MetaClass, this, Savepoint);
+		TOraSQLMonitor.TRSavepoint(TOraSQLMonitor.SqlMonitorFactory.pc, this, Savepoint);
 		// The savepoint name is put directly into the statement text, so it must be a valid
 		// identifier.
 		ExecSQL(@"SAVEPOINT " + Savepoint, new object[] {Borland.Vcl.Units.Variants.Null()});
 	}
 
 	public void RollbackToSavepoint([In] string Savepoint) {
-		TOraSQLMonitor.TRRollbackToSavepoint(SQLMonitorClass() as TOraSQLMonitor.MetaClass, this, Savepoint);
+		TOraSQLMonitor.TRRollbackToSavepoint(TOraSQLMonitor.SqlMonitorFactory.pc, this, Savepoint);
 		ExecSQL(@"ROLLBACK TO SAVEPOINT " + Savepoint, new object[] {Borland.Vcl.Units.Variants.Null()});
 	}
 
@@ -1420,21 +1420,21 @@ public partial class TOraSession
 	}
 	[MethodImpl(MethodImplOptions.Synchronized)]
 	public new TDAConnectionErrorEvent get_OnError() {
-		TDAConnectionErrorEvent Result = base.OnError;
+		TDAConnectionErrorEvent Result = base.get_OnError();
 		return Result;
 	}
 	[MethodImpl(MethodImplOptions.Synchronized)]
 	public new void set_OnError(TDAConnectionErrorEvent Value) {
-		base.OnError = Value;
+		base.set_OnError(Value);
 	}
 	[MethodImpl(MethodImplOptions.Synchronized)]
 	public new TConnectionLostEvent get_OnConnectionLost() {
-		TConnectionLostEvent Result = base.OnConnectionLost;
+		TConnectionLostEvent Result = base.get_OnConnectionLost();
 		return Result;
 	}
 	[MethodImpl(MethodImplOptions.Synchronized)]
 	public new void set_OnConnectionLost(TConnectionLostEvent Value) {
-		base.OnConnectionLost = Value;
+		base.set_OnConnectionLost(Value);
 	}
 	[MethodImpl(MethodImplOptions.Synchronized)]
 	public TConnectChangeEvent get_OnConnectChange() {

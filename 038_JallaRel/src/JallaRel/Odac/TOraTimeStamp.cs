@@ -162,8 +162,8 @@ namespace JallaRel.Odac
         internal void SetAsDateTime(TDateTime Value)
         {
             ushort Y = 0, MO = 0, D = 0, H = 0, MI = 0, S = 0, MS = 0;
-            SysUtils.DecodeDate(Value, ref Y, ref MO, ref D);
-            SysUtils.DecodeTime(Value, ref H, ref MI, ref S, ref MS);
+            SysUtils.DecodeDate(Value, out Y, out MO, out D);
+            SysUtils.DecodeTime(Value, out H, out MI, out S, out MS);
             // Fractional seconds are passed as zero, so the milliseconds decoded from the value
             // are not stored, and no time zone text is given.
             Construct((short)Y, (byte)MO, (byte)D, (byte)H, (byte)MI, (byte)S, 0, "");

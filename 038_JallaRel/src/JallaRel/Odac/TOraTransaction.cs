@@ -66,7 +66,7 @@ namespace JallaRel.Odac {
 					case TCRIsolationLevel.ilReadCommitted:
 						result = TOraIsolationLevel.ilReadCommitted;
 						break;
-					case TCRIsolationLevel.ilSerializable:
+					case TCRIsolationLevel.ilIsolated:
 						result = TOraIsolationLevel.ilSerializable;
 						break;
 					default:
@@ -87,7 +87,7 @@ namespace JallaRel.Odac {
 					AIsolationLevel = TCRIsolationLevel.ilReadCommitted;
 					break;
 				case TOraIsolationLevel.ilSerializable:
-					AIsolationLevel = TCRIsolationLevel.ilSerializable;
+					AIsolationLevel = TCRIsolationLevel.ilIsolated;
 					break;
 				case TOraIsolationLevel.ilReadOnly:
 					// The base level has no read-only value. The ReadOnly flag set below carries
@@ -135,11 +135,11 @@ namespace JallaRel.Odac {
 		}
 		internal TGlobalCoordinator GetGlobalCoordinator() {
 			TGlobalCoordinator result = default;
-			result = TransactionType;
+			result = (TGlobalCoordinator)TransactionType;
 			return result;
 		}
 		internal void SetGlobalCoordinator(TGlobalCoordinator Value) {
-			TransactionType = Value;
+			TransactionType = (TTransactionType)Value;
 		}
 		internal void SetInactiveTimeOut(int Value) {
 			CheckInactive();
@@ -158,7 +158,7 @@ namespace JallaRel.Odac {
 		}
 		[return: TAliasType(typeof(TCRTransaction.__n06d4a1f28db97cde30976b5c))]
 		protected override TCRTransaction.MetaTCRTransaction GetITransactionClass() {
-			TCRTransaction.__n06d4a1f28db97cde30976b5c result = default;
+			TCRTransaction.MetaTCRTransaction result = default;
 			// Local transactions use the OCI transaction class. Global ones defer to the base
 			// class.
 			if (FTransactionType == TTransactionType.ttLocal) {
@@ -194,7 +194,7 @@ namespace JallaRel.Odac {
 		[return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
 		protected override TClass SQLMonitorClass() {
 			__na21253d601aa31a4612b438b result = default;
-			result = JallaRel.Odac.TOraSQLMonitor.ff.pc;
+			result = new __na21253d601aa31a4612b438b(typeof(TOraSQLMonitor));
 			return result;
 		}
 		protected override bool DetectInTransaction([DefaultParameterValue(false)]
@@ -289,9 +289,9 @@ namespace JallaRel.Odac {
 			(FITransaction as TOCITransaction).Detach();
 			for (i = 0; i <= FConnections.Count - 1; i++) {
 				TDBAccessUtils.RestoreAutoCommit(TDBAccessUtils.__n3be3c5c1dc3c5f452da7413a.__nb235c1e93c71e7796b98d39c,
-					((TDAList)FConnections).get_Items(i));
+					(TCustomDAConnection)((TDAList)FConnections).get_Items(i));
 				TDBAccessUtils.InternalDisconnect(TDBAccessUtils.__n3be3c5c1dc3c5f452da7413a.__nb235c1e93c71e7796b98d39c,
-					((TDAList)FConnections).get_Items(i));
+					(TCustomDAConnection)((TDAList)FConnections).get_Items(i));
 			}
 		}
 		public void Resume() {

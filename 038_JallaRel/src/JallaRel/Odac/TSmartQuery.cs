@@ -455,11 +455,11 @@ namespace JallaRel.Odac {
 		/// TSmartQuery reference reach these.
 		/// </summary>
 		public new bool get_ReturnParams() {
-			return base.ReturnParams;
+			return base.get_ReturnParams();
 		}
 
 		public new void set_ReturnParams(bool Value) {
-			base.ReturnParams = Value;
+			base.set_ReturnParams(Value);
 		}
 
 		public new bool stored_ReturnParams() {
@@ -467,11 +467,11 @@ namespace JallaRel.Odac {
 		}
 
 		public bool get_LocalConstraints() {
-			return base.LocalConstraints;
+			return base.get_LocalConstraints();
 		}
 
 		public void set_LocalConstraints(bool Value) {
-			base.LocalConstraints = Value;
+			base.set_LocalConstraints(Value);
 		}
 
 		public bool stored_LocalConstraints() {
@@ -479,11 +479,11 @@ namespace JallaRel.Odac {
 		}
 
 		public TRefreshMode get_RefreshMode() {
-			return base.RefreshMode;
+			return base.get_RefreshMode();
 		}
 
 		public void set_RefreshMode(TRefreshMode Value) {
-			base.RefreshMode = Value;
+			base.set_RefreshMode(Value);
 		}
 
 		public bool stored_RefreshMode() {
@@ -492,11 +492,11 @@ namespace JallaRel.Odac {
 
 		public TOraDataSetOptionsDS get_OptionsDS() {
 			// The cast throws if the base OptionsDS is not a TOraDataSetOptionsDS.
-			return (TOraDataSetOptionsDS)(base.OptionsDS);
+			return (TOraDataSetOptionsDS)(base.get_OptionsDS());
 		}
 
 		public new void set_OptionsDS(TOraDataSetOptionsDS Value) {
-			base.OptionsDS = Value;
+			base.set_OptionsDS(Value);
 		}
 
 		public new bool stored_OptionsDS() {
@@ -509,32 +509,32 @@ namespace JallaRel.Odac {
 		/// </summary>
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		public JallaRel.Dac.TAfterExecuteEvent get_AfterExecute() {
-			return base.AfterExecute;
+			return FAfterExecute;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		public void set_AfterExecute(JallaRel.Dac.TAfterExecuteEvent Value) {
-			base.AfterExecute = Value;
+			FAfterExecute = Value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		public JallaRel.Dac.TUpdateExecuteEvent get_BeforeUpdateExecute() {
-			return base.BeforeUpdateExecute;
+			return FBeforeUpdateExecute;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		public void set_BeforeUpdateExecute(JallaRel.Dac.TUpdateExecuteEvent Value) {
-			base.BeforeUpdateExecute = Value;
+			FBeforeUpdateExecute = Value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		public JallaRel.Dac.TUpdateExecuteEvent get_AfterUpdateExecute() {
-			return base.AfterUpdateExecute;
+			return FAfterUpdateExecute;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		public void set_AfterUpdateExecute(JallaRel.Dac.TUpdateExecuteEvent Value) {
-			base.AfterUpdateExecute = Value;
+			FAfterUpdateExecute = Value;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]

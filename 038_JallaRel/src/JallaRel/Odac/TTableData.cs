@@ -84,11 +84,11 @@ namespace JallaRel.Odac
                     // For item type 15, the element's type comes from the first attribute of the
                     // collection type. A parent field, hidden unless IncludeObjectField is set,
                     // carries a pointer-sized handle to the element object.
-                    objectType = FTable.ObjectType.get_Attributes(0).ObjectType;
+                    objectType = FTable.ObjectType[0].ObjectType;
 
                     tFieldDesc = new TFieldDesc();
 
-                    tFieldDesc.Name = FTable.ObjectType.get_Attributes(0).Name;
+                    tFieldDesc.Name = FTable.ObjectType[0].Name;
 
                     tFieldDesc.DataType = objectType.DataType;
 
@@ -110,20 +110,20 @@ namespace JallaRel.Odac
                 switch (FTable.ItemType)
                 {
                     case 8:
-                        base.Fields.get_Items(0).Size = (ushort)sizeof(TDateTime);
+                        base.Fields[0].Size = (ushort)sizeof(TDateTime);
                         break;
                     case 5:
-                        base.Fields.get_Items(0).Size = 8;
+                        base.Fields[0].Size = 8;
                         break;
                     case 4:
-                        base.Fields.get_Items(0).Size = 4;
+                        base.Fields[0].Size = 4;
                         break;
                     case 11:
-                        base.Fields.get_Items(0).Size = 8;
+                        base.Fields[0].Size = 8;
                         break;
                     case 1:
                         // One extra byte is kept for the terminator, so Length 10 gives Size 11.
-                        base.Fields.get_Items(0).Size = (ushort)(base.Fields.get_Items(0).Length + 1);
+                        base.Fields[0].Size = (ushort)(base.Fields[0].Length + 1);
                         break;
                 }
             }
@@ -141,14 +141,14 @@ namespace JallaRel.Odac
 
             for (int i = 0; i < objectType.AttributeCount; i++)
             {
-                switch (objectType.get_Attributes(i).DataType)
+                switch (objectType[i].DataType)
                 {
                     case 1:
                     case 4:
                     case 5:
                     case 8:
                     case 11:
-                        (Obj as TOraObject).GetAttributeValue(objectType.get_Attributes(i).Name, RecBuf + base.Fields[FieldNo - 1].Offset, ref Nullind);
+                        (Obj as TOraObject).GetAttributeValue(objectType[i].Name, RecBuf + base.Fields[FieldNo - 1].Offset, ref Nullind);
 
                         SetNull(FieldNo, RecBuf, Nullind);
 
@@ -167,7 +167,7 @@ namespace JallaRel.Odac
 
             for (int i = 0; i < objectType.AttributeCount; i++)
             {
-                switch (objectType.get_Attributes(i).DataType)
+                switch (objectType[i].DataType)
                 {
                     case 1:
                     case 4:
@@ -178,11 +178,11 @@ namespace JallaRel.Odac
                         // instead of copying stale buffer bytes.
                         if (GetNull(FieldNo, RecBuf))
                         {
-                            (Obj as TOraObject).SetAttributeValue(objectType.get_Attributes(i).Name, IntPtr.Zero);
+                            (Obj as TOraObject).SetAttributeValue(objectType[i].Name, IntPtr.Zero);
                         }
                         else
                         {
-                            (Obj as TOraObject).SetAttributeValue(objectType.get_Attributes(i).Name, RecBuf + base.Fields[FieldNo - 1].Offset);
+                            (Obj as TOraObject).SetAttributeValue(objectType[i].Name, RecBuf + base.Fields[FieldNo - 1].Offset);
                         }
 
                         FieldNo = (ushort)(FieldNo + 1);
@@ -361,7 +361,7 @@ namespace JallaRel.Odac
             {
                 // With no cached items, a fetch is tried first. If it returns nothing, the set is
                 // at EOF.
-                if ((IntPtr)FirstItem == IntPtr.Zero)
+                if (FirstItem == IntPtr.Zero)
                 {
                     if (Fetch(false))
                     {
@@ -380,7 +380,7 @@ namespace JallaRel.Odac
                 CurrentItem = FirstItem;
                 ItemMoved();
 
-                if ((IntPtr)CurrentItem != IntPtr.Zero)
+                if (CurrentItem != IntPtr.Zero)
                 {
                     GetRecord(RecBuf);
                 }
@@ -394,12 +394,12 @@ namespace JallaRel.Odac
 
             // The current item is kept so that, after a fetch appends more items, reading can
             // resume from its successor.
-            PItemHeader next = CurrentItem;
+            Item next = CurrentItem;
 
             CurrentItem = CurrentItem.Next;
             ItemMoved();
 
-            if ((IntPtr)CurrentItem != IntPtr.Zero)
+            if (CurrentItem != IntPtr.Zero)
             {
                 GetRecord(RecBuf);
                 return;

@@ -17,7 +17,7 @@ namespace JallaRel.Sdac.Design
   /// Adds no members; all notification behaviour comes from TDADesignNotification.
   /// </summary>
   [TUnitNameAttribute("JallaRel.Sdac.Design.MSDesign")]
-  public class TMSDesignNotification : TDADesignNotification
+  public partial class TMSDesignNotification : TDADesignNotification
   {
   } // TMSDesignNotification
 }
@@ -31,7 +31,7 @@ namespace JallaRel.Sdac.Design
   /// Adds no members; list handling comes from TDAConnectionList.
   /// </summary>
   [TUnitNameAttribute("JallaRel.Sdac.Design.MSDesign")]
-  public class TMSConnectionList : TDAConnectionList
+  public partial class TMSConnectionList : TDAConnectionList
   {
   } // TMSConnectionList
 }
@@ -123,6 +123,7 @@ namespace JallaRel.Sdac.Design
     }
   } // TMSConnectStringPropertyEditor
 
+#if SDAC_DESIGN_REPEATS // Left out: repeats of the property and component editors MSDesign.cs holds in full (CS0101).
   [TUnitNameAttribute("JallaRel.Sdac.Design.MSDesign")]
   public class TMSServerNamePropertyEditor : TStringProperty
   {
@@ -232,4 +233,5 @@ namespace JallaRel.Sdac.Design
     {
     }
   } // TMSDataSetEditor
+#endif
 }

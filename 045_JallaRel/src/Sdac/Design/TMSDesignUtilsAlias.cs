@@ -6,11 +6,11 @@ using JallaRel.Dac.Design;
 namespace JallaRel.Sdac.Design
 {
     [TUnitName("JallaRel.Sdac.Design.MSDesignUtils")]
-    public class TMSDesignUtilsAlias : TDADesignUtilsAlias
+    public partial class TMSDesignUtilsAlias : TDADesignUtilsAlias
     {
         [global::System.Runtime.InteropServices.ComVisible(false)]
         [CLSCompliant(false)]
-        new public class h : TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f
+        new public partial class h : TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f
         {
             public h()
             {

@@ -29,7 +29,7 @@ namespace JallaRel.SDac.Design
 		/// The frames, including update SQL and the generator, are added before base.DoInit. Tool
 		/// visibility is decided after it.
 		/// </summary>
-		protected override void  DoInit()
+		protected internal override void  DoInit()
 		{
 			FSQLFrame = ((JallaRel.Dac.Design.TDASQLFrame) AddTab(JallaRel.Dac.Design.TDASQLFrame.__nfc7782fb4ca98d44f467d424.__nb235c1e93c71e7796b98d39c, shSQL));
 			FParamsFrame = ((JallaRel.Dac.Design.TDAParamsFrame) AddTab(TMSParamsFrame.j.bn, shParameters));

@@ -30,7 +30,7 @@ namespace JallaRel.SDac.Design
 		/// The frames must be created before base.DoInit runs, so the base initialisation sees them
 		/// already in place. The tool buttons are set only after it.
 		/// </summary>
-		protected override void  DoInit()
+		protected internal override void  DoInit()
 		{
 			FSQLFrame = ((JallaRel.Dac.Design.TDASQLFrame) AddTab(JallaRel.Dac.Design.TDASQLFrame.__nfc7782fb4ca98d44f467d424.__nb235c1e93c71e7796b98d39c, shSQL));
 			FParamsFrame = ((JallaRel.Dac.Design.TDAParamsFrame) AddTab(TMSParamsFrame.j.bn, shParameters));
@@ -57,7 +57,7 @@ namespace JallaRel.SDac.Design
 		/// OLE DB errors go to the unit-level handler for this editor. Every other exception takes
 		/// the base path.
 		/// </summary>
-		protected override void  DoError(System.Exception E)
+		protected internal override void  DoError(System.Exception E)
 		{
 			if (E is JallaRel.Sdac.EOLEDBError)
 				JallaRel.SDac.Design.Units.MSSQLEditor.DoError(this, (JallaRel.Sdac.EOLEDBError) (E as JallaRel.Sdac.EOLEDBError));

@@ -28,7 +28,7 @@ namespace JallaRel.SDac.Design
 		/// Both the SQL tab and the SP-call tab are built from the TMSSPCallFrame class. Every
 		/// frame is created before base.DoInit.
 		/// </summary>
-		protected override void  DoInit()
+		protected internal override void  DoInit()
 		{
 			FSQLFrame = ((JallaRel.Dac.Design.TDASQLFrame) AddTab(JallaRel.SDac.Design.TMSSPCallFrame.k.bo, shSQL));
 			FParamsFrame = ((JallaRel.Dac.Design.TDAParamsFrame) AddTab(TMSParamsFrame.j.bn, shParameters));

@@ -16,7 +16,7 @@ namespace JallaRel.SDac.Design
 		/// Only the update SQL frame and the generator frame are added. This editor has no tool
 		/// buttons. Both frames must exist before base.DoInit.
 		/// </summary>
-		protected override void  DoInit()
+		protected internal override void  DoInit()
 		{
 			FUpdateSQLFrame = ((JallaRel.Dac.Design.TDAUpdateSQLFrame) AddTab(JallaRel.Dac.Design.TDAUpdateSQLFrame.__n96eade12fc363fce869dc461.__nb235c1e93c71e7796b98d39c, shEditSQL));
 			FSQLGeneratorFrame = ((JallaRel.Dac.Design.TDASQLGeneratorFrame) AddTab(JallaRel.Dac.Design.TDASQLGeneratorFrame.__n9102cc6a3a036c8bf33002e4.__nb235c1e93c71e7796b98d39c, shGenerator));

@@ -36,13 +36,15 @@ namespace JallaRel.DbTools.MySql
 
           // A new document skips loading. An existing file that fails to load yields null rather
           // than an empty editor.
-          if(!createNew && !document.Load( moniker ))
+          if(!createNew && !((SqlDocument)document).Load( moniker ))
             return null;
 
           return document;
 
+#if PROVIDER_PARTS
         case "":        
           return new MySqlObjectDocument(MySqlProviderModule.Instance, hierarchy, item, view);
+#endif
       }
 
       return base.InternalCreateDocument(moniker, view, createNew, hierarchy, item);

@@ -154,7 +154,7 @@ namespace JallaRel.DbTools.MySql
 			((MySqlDataConnectionSupport)ConnectionSupport).InfoMessage += infoHandler;
 		}
 
-		protected override bool CheckValue(DbParameter param, object value)
+		protected override bool CheckValue(System.Data.Common.DbParameter param, object value)
 		{
 			// A value is valid only if it converts to the parameter's MySQL type; any exception
 			// means invalid.

@@ -62,10 +62,10 @@ namespace JallaRel.DbTools.MySql
 
             base.Initialize();
 
-#if PROVIDER_PARTS
             ServiceManager.Documents.RegisterDocumentFactory(new MySqlDocumentFactory(Guid, "sql"));
             ServiceManager.Documents.RegisterDocumentFactory(new MySqlDocumentFactory(Guid, "qry"));
             ServiceManager.Documents.RegisterDocumentFactory(new MySqlDocumentFactory(Guid, String.Empty));
+#if PROVIDER_PARTS
 
             // With no project manager, SQL documents are still registered but no project factory
             // is.
@@ -128,7 +128,11 @@ namespace JallaRel.DbTools.MySql
                 case "ConnectionString":
                     return CreateConnectionString();
 
-#if PROVIDER_PARTS
+#if !PROVIDER_PARTS
+                // MySqlExecutor (server messages, LOB editors, cancel) is not built yet: the base executor runs the SQL.
+                case "SqlExecutor":
+                    return new SqlExecutor();
+#else
                 case "DataConnectionEditor":
                     return new MySqlDataConnectionEditor();
 

@@ -81,7 +81,7 @@ namespace JallaRel.DbTools.Projects
         public void SortObjects()
         {
             if (Nodes != null)
-                Nodes.Sort();
+                ((ArrayList)Nodes).Sort();
         }
 
         public bool Contains(string objectType, string fullName)

@@ -89,9 +89,9 @@ namespace JallaRel.DbTools.Projects
           // Without an owner the name is returned quoted and unqualified, for example "t1" instead
           // of "s"."t1".
           if (Owner != null && Owner != String.Empty)
-            ownerStr = nameConverter.Validate(Owner, ValidateOptions.Quote | ValidateOptions.AddIdentifiers) + ".";
+            ownerStr = nameConverter.Validate(Owner, ValidateOptions.Quote) + ".";
 
-          return ownerStr + nameConverter.Validate(name, ValidateOptions.Quote | ValidateOptions.AddIdentifiers);
+          return ownerStr + nameConverter.Validate(name, ValidateOptions.Quote);
         }
       }
 
@@ -188,7 +188,9 @@ namespace JallaRel.DbTools.Projects
             DataConnectionSupport support = ((DataConnectionSupport)DataConnection.ConnectionSupport);
             IDbObject obj;
             obj = support.DescribeDatabaseObject(FullName, true, type);
+#if PROVIDER_PARTS
             DocumentUtils.OpenDbObjectInDesigner((IDbObjectNode)null, obj);
+#endif
           }
           catch (Exception e)
           {
@@ -310,10 +312,12 @@ namespace JallaRel.DbTools.Projects
             ((IConnectable)toolWindow.HostedControl).ConnectionSupport = support;
             ((IConnectable)toolWindow.HostedControl).ConnectOnActivate = true;
             toolWindow.Activate();
+#if PROVIDER_PARTS
             INode resultNode = ((DbSecurityManager)toolWindow.HostedControl).SelectNodeByPath(obj.GetPath());
 
             if (resultNode == null)
               throw new DbToolsException(string.Format(ErrorsRes.ObjectNotExists, FullName));
+#endif
 
             // Activated again after selection so the window keeps focus after its node search.
             toolWindow.Activate();

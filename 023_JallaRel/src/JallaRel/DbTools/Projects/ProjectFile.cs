@@ -25,7 +25,7 @@ namespace JallaRel.DbTools.Projects
 
       // Extensions are compared case-sensitively, so ".SQL" or any other extension keeps the
       // default icon passed to the base constructor.
-      string ext = Path.GetExtension(filePath);
+      string ext = System.IO.Path.GetExtension(filePath);
       if (ext == ".sql")
         iconIndex = 509;
       else if (ext == ".qry")
@@ -121,6 +121,7 @@ namespace JallaRel.DbTools.Projects
       {
         // When the hierarchy has object info for this path, the icon follows the object type;
         // otherwise the extension-based icon is used.
+#if SYNTAX_PARSER
         CodeCompletion cc = 
           ((ProjectHierarchy)ParentHierarchy).GetObjectInfos(Path);
 
@@ -154,6 +155,9 @@ namespace JallaRel.DbTools.Projects
 
           default: return base.IconIndex;
         }
+#else
+        return base.IconIndex;
+#endif
       }
     }
     
@@ -214,8 +218,8 @@ namespace JallaRel.DbTools.Projects
           if (!ServiceManager.Documents.CloseDocument(
             document,
             deleteOption == 0 ?
-              SaveChanges.DoNotSave :
-              SaveChanges.Save))
+              SaveChanges.No :
+              SaveChanges.Yes))
           {
             // Thrown before the file is deleted or the node detached, so the tree and disk stay
             // unchanged.

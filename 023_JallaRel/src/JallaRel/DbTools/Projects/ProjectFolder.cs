@@ -60,7 +60,7 @@ namespace JallaRel.DbTools.Projects
       {
         // the Filter property was not set properly (no document path)
         // just show the intended folder icon
-        OverlayIndex = CLPackage.FolderImageIndex;
+        OverlayIndex = 215;
         return;
       }
 
@@ -104,6 +104,7 @@ namespace JallaRel.DbTools.Projects
       else
       {
         // new file
+#if PROVIDER_PARTS
         Guid sguid = 
           typeof(Microsoft.VisualStudio.VSConstants.VSStd97CmdID).GUID;
 
@@ -113,6 +114,7 @@ namespace JallaRel.DbTools.Projects
          (uint)Microsoft.VisualStudio.VSConstants.VSStd97CmdID.NewFile, 0,
          IntPtr.Zero,
          IntPtr.Zero);
+#endif
       }
     }
 
@@ -133,7 +135,7 @@ namespace JallaRel.DbTools.Projects
       if(openDocument)
       {
         string desiredView = 
-          Path.GetExtension(fileName) == ".qry" ?
+          System.IO.Path.GetExtension(fileName) == ".qry" ?
             ConfigRes.Design :
             ConfigRes.Text;
           
@@ -146,7 +148,9 @@ namespace JallaRel.DbTools.Projects
           child);
         
         // Marked modified so a newly created document prompts to be saved.
+#if PROVIDER_PARTS
         document.Modified = true;
+#endif
 
         if(document.Window == null)
           ServiceManager.Windows.CreateDocumentWindow(document);
@@ -225,7 +229,7 @@ namespace JallaRel.DbTools.Projects
 
     #endregion
 
-    protected override FolderItem CreateNewFolder (string path)
+    protected override FolderItem CreateChild (string path)
     {
       return new ProjectFolder(path, project);
     }

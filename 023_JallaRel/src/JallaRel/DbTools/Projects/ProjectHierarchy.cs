@@ -34,9 +34,10 @@ namespace JallaRel.DbTools.Projects
 	/// linked database objects, folders and SQL script files. It also runs a background parser for
 	/// code completion and deploys the scripts one at a time through an asynchronous executor.
 	/// </summary>
-	internal abstract class ProjectHierarchy : HierarchyBase, IProject, IErrorProvider
+	internal abstract partial class ProjectHierarchy : HierarchyBase, IProject, IErrorProvider
 	{
 
+#if SYNTAX_PARSER
 		/// <summary>
 		/// One queued background parse of a single project file, holding the completion provider
 		/// that the parse result goes into.
@@ -95,6 +96,7 @@ namespace JallaRel.DbTools.Projects
 			}
 
 		}
+#endif
 
 		private delegate void ParseQueueCompleteHandler();
 		private delegate bool VerifyParseTaskHandler();
@@ -136,6 +138,7 @@ namespace JallaRel.DbTools.Projects
 		private INode draggedNode = null;
 		private IList rootNodes;
 		// Syntax Parser Services
+#if SYNTAX_PARSER
 		private SqlCompletionRepository completionRepository;
 		private SqlSyntaxParser parser;
 		private Queue parseQueue;
@@ -144,6 +147,7 @@ namespace JallaRel.DbTools.Projects
 		private bool parserActive = false;
 		private VerifyParseTaskHandler verifyParseTaskHandler;
 		private ParseQueueCompleteHandler parseQueueCompleteHandler;
+#endif
 		
 		private ArrayList deployOrder = null;
 		private bool defaultOrder = false;
@@ -154,8 +158,11 @@ namespace JallaRel.DbTools.Projects
 		protected int errorCount = 0;
 		protected Exception deployException = null;
 		
-		public VsProject VsProject = null;
+		// The Visual Studio project (028's VsProject) of a project opened in the IDE; null in the shell.
+		public object VsProject = null;
+#if SYNTAX_PARSER
 		private ParseTaskCompleteHandler onParseTaskComplete;
+#endif
 		private EventHandler onReparsed;
 		
 		private bool needRefresh = true;
@@ -177,11 +184,14 @@ namespace JallaRel.DbTools.Projects
 			else
 				Load();
 			
+#if SYNTAX_PARSER
 			verifyParseTaskHandler = new VerifyParseTaskHandler(VerifyParseTask);
 			parseQueueCompleteHandler = new ParseQueueCompleteHandler(ParseQueueComplete);
 			onParseTaskComplete += new ParseTaskCompleteHandler(ProjectParseTaskComplete);
+#endif
 			onReparsed += new EventHandler(ProjectReparsed);
 
+#if SYNTAX_PARSER
 			completionRepository = new SqlCompletionRepository(true);
 			completionRepository.ProviderId = factory.Provider;
 			if (this.Connection != null)
@@ -192,6 +202,7 @@ namespace JallaRel.DbTools.Projects
 			parser = ServiceManager.Providers[factory.Provider].CreateObject("SyntaxParser") as SqlSyntaxParser;
 			parser.CompletionRepository = completionRepository;
 			ResetParserThread();
+#endif
 
 			ServiceManager.Connections.NodeDeleted += new NodeEventHandler(ConnectionNodeDeleted);
 			ServiceManager.Connections.NodeChanged += new NodeEventHandler(ConnectionNodeChanged);
@@ -316,7 +327,11 @@ namespace JallaRel.DbTools.Projects
 		
 		public IDbCompletionRepository Repository
 		{
+#if SYNTAX_PARSER
 			get {return completionRepository;}
+#else
+			get {return null;}
+#endif
 		}
 
 		/// <summary>
@@ -360,6 +375,7 @@ namespace JallaRel.DbTools.Projects
 			}
 		}
 
+#if SYNTAX_PARSER
 		private string CurrentDatabase
 		{
 			get
@@ -370,6 +386,7 @@ namespace JallaRel.DbTools.Projects
 					return completionRepository.CodeCompletionProvider.CurrentDatabase;
 			}
 		}
+#endif
 		
 		public override string ToString()
 		{
@@ -378,7 +395,9 @@ namespace JallaRel.DbTools.Projects
 		
 		public void ChangeDeployOrder()
 		{
+#if PROVIDER_PARTS
 			modified = DeployOrderForm.ChangeOrder(this) || modified;			
+#endif
 		}
 
 		/// <summary>
@@ -480,10 +499,14 @@ namespace JallaRel.DbTools.Projects
 					if (projectFile.Deployable &&
 						projectFile.Exists && File.Exists(projectFile.Path))
 						{
+#if SYNTAX_PARSER
 							script.AppendFormat("{0} {1}" + '\n' + "{2}" + '\n' + "{3}", 
 								SqlSyntaxScheme.Instance.RegionStart, projectFile.Name,
 								FileUtils.ReadFile(projectFile.Path),
 								SqlSyntaxScheme.Instance.RegionEnd);
+#else
+							script.Append(FileUtils.ReadFile(projectFile.Path));
+#endif
 							if (i < DeployOrder.Count - 1)
 								script.Append("\n\n");
 						}
@@ -537,10 +560,10 @@ namespace JallaRel.DbTools.Projects
 			if (fileName == String.Empty)
 				return;
 
-			IDocument document = ServiceManager.Documents.FindDocument(fileName);
-			if (document != null)
+			IDocument exported = ServiceManager.Documents.FindDocument(fileName);
+			if (exported != null)
 			{
-				document.Window.Activate();
+				exported.Window.Activate();
 				return;
 			}
 
@@ -564,7 +587,9 @@ namespace JallaRel.DbTools.Projects
 		/// </summary>
 		public void OnClose()
 		{
+#if SYNTAX_PARSER
 			completionRepository.RepositoryUpdated -= new RepositoryUpdatedHandler(RepositoryUpdated);
+#endif
 			ServiceManager.Connections.NodeDeleted -= new NodeEventHandler(ConnectionNodeDeleted);
 			ServiceManager.Connections.NodeChanged -= new NodeEventHandler(ConnectionNodeChanged);
 			ServiceManager.Documents.DocumentSaved -= new DocumentSavedEventHandler(ProjectDocumentSaved);
@@ -577,9 +602,13 @@ namespace JallaRel.DbTools.Projects
 			}
 
 			closed = true;
+#if SYNTAX_PARSER
 			StopParserThread();
+#endif
 			ServiceManager.ErrorList.RemoveErrors(this);
+#if SYNTAX_PARSER
 			completionRepository.Dispose();
+#endif
 		}
 		
 		/// <summary>
@@ -617,8 +646,10 @@ namespace JallaRel.DbTools.Projects
 			IDataConnection connection = connectionNode != null ?
 				connectionNode.NodeObject as IDataConnection : null;
 				
+#if PROVIDER_PARTS
 			if (ProjectConnectionForm.Show(factory.Provider, ref connection))
 				this.Connection = connection;
+#endif
 		}
 
 		public INode AddFileItem(INode folder, string fileName, bool openDocument, bool isNew)
@@ -634,15 +665,19 @@ namespace JallaRel.DbTools.Projects
 				node = node.ParentNode;
 									
 			if (folder)
-				((ProjectFolder)node).AddNewFolder();
+				((ProjectFolder)node).CreateNewFolder();
 			else
 				((ProjectFolder)node).AddFile(isNew);
 		}
 
 		public IProjectView CreateViewHierarchy()
 		{
+#if SYNTAX_PARSER
 			return new ObjectViewHierarchy(ServiceManager.ImageRepository.Images,
 				completionRepository, this.GetChild(null, 0) as ProjectNode);
+#else
+			return null;
+#endif
 		}
 
 		public INode GetFileByMoniker(string moniker, bool useShortName)
@@ -659,10 +694,13 @@ namespace JallaRel.DbTools.Projects
 				return;
 			
 			ProjectFile file = this.GetFileByMoniker(moniker, false) as ProjectFile;
+#if SYNTAX_PARSER
 			if (file != null)
 				AsyncParse(file, true);
+#endif
 		}
 
+#if SYNTAX_PARSER
 		internal CodeCompletion GetLocalCompletion(string moniker)
 		{
 			IDbCompletionProvider completionProvider = completionRepository.LocalProviders[moniker]
@@ -672,6 +710,7 @@ namespace JallaRel.DbTools.Projects
 				return completionProvider.SoleMember as CodeCompletion;
 			return null;
 		}
+#endif
 		
 		protected virtual ObjectItem CreateObjectItem(string objectType, string owner, string name)
 		{
@@ -712,7 +751,9 @@ namespace JallaRel.DbTools.Projects
 					this.connectionNode.NodeObject = null;
 					this.connectionNode = null;
 				}
+#if SYNTAX_PARSER
 				this.completionRepository.CodeCompletionProvider = null;
+#endif
 				return;
 			}		
 			
@@ -751,8 +792,10 @@ namespace JallaRel.DbTools.Projects
 					ServiceManager.Connections.UpdateNodeStatus(connection);
 			}
 
+#if SYNTAX_PARSER
 			this.completionRepository.CodeCompletionProvider = 
 				(connection.ConnectionSupport as DataConnectionSupport).CompletionProvider;
+#endif
 
 		}
 		
@@ -969,6 +1012,7 @@ namespace JallaRel.DbTools.Projects
 		{
 			if (this.docChanging)
 				return;
+#if PROVIDER_PARTS
 			DbObjectDocument document = e.Document as DbObjectDocument;
 			if ((document != null) && document.Invalid)
 			{
@@ -983,6 +1027,7 @@ namespace JallaRel.DbTools.Projects
 						ServiceManager.MainWindow, exc);
 				}
 			}
+#endif
 		}
 
 		private void ConnectionNodeDeleted(object sender, NodeEventArgs e)
@@ -1161,7 +1206,7 @@ namespace JallaRel.DbTools.Projects
 				if (item.Deployable)
 				{
 					writer.WriteStartElement(FileTag);
-					writer.WriteAttributeString(RelPathAttribute, item.Parent.Path);
+					writer.WriteAttributeString(RelPathAttribute, ((IFileSystemObject)item).Parent.Path);
 					writer.WriteAttributeString(NameAttribute, item.Name);
 					
 					writer.WriteEndElement();
@@ -1295,7 +1340,7 @@ namespace JallaRel.DbTools.Projects
 			string connectionString = reader.GetAttribute(ConnectionStringAttribute);
 
 			connectionNode = new ConnectionItem(
-				DataConnectionSupport.GetConnection(factory.Provider, connectionString, name));
+				GetConnection(factory.Provider, connectionString, name));
 			connectionNode.ParentHierarchy = this;
 			connectionNode.ParentNode = projectNode;
 
@@ -1383,7 +1428,7 @@ namespace JallaRel.DbTools.Projects
 				if (parentNode == null)
 					parentNode = AddFolderNode(parentPath, folders);
 
-				parentNode.Insert(parentNode.GetPosition(folderItem), folderItem);
+				parentNode.InsertItem(parentNode.FindInsertIndex(folderItem), folderItem);
 				folderItem.ParentNode = parentNode;
 				folderItem.ParentHierarchy = this;
 			}
@@ -1409,7 +1454,7 @@ namespace JallaRel.DbTools.Projects
 				Path.GetDirectoryName(ProjectPath), link);
 			
 			FileItem fileItem = new ProjectFile(link, projectNode); 
-			parentNode.Insert(parentNode.GetPosition(fileItem), fileItem);
+			parentNode.InsertItem(parentNode.FindInsertIndex(fileItem), fileItem);
 			fileItem.ParentNode = parentNode;
 			fileItem.ParentHierarchy = this;
 		}
@@ -1497,6 +1542,7 @@ namespace JallaRel.DbTools.Projects
 			}
 			else
 			{
+#if PROVIDER_PARTS
 				SchemaObjectNameConverter converter =
 					(SchemaObjectNameConverter)connection.ConnectionSupport.Factory.
 					CreateObject("SchemaObjectNameConverter");
@@ -1519,6 +1565,7 @@ namespace JallaRel.DbTools.Projects
 					(document as DbObjectDocument).IsPinned = Convert.ToBoolean(
 						reader.GetAttribute(PinAttribute));
 				}
+#endif
 			}
 
 			if (document != null)
@@ -1595,8 +1642,8 @@ namespace JallaRel.DbTools.Projects
 			{
 				IFileSystemObject item = (IFileSystemObject)nodeObject;
 				FolderItem folder = (FolderItem)((INode)item).ParentNode;
-				int position = folder.GetPosition(item);
-				folder.Insert(position, item);
+				int position = folder.FindInsertIndex(item);
+				folder.InsertItem(position, item);
 				((INode)item).ParentHierarchy = this;
 				if (position != 0)
 					prevSiblingNode = (INode)folder[position - 1];
@@ -1806,7 +1853,7 @@ namespace JallaRel.DbTools.Projects
 		protected override NodeObjectState GetObjectState(object nodeObject)
 		{
 			if (nodeObject is FileItem)
-				return NodeObjectState.Node;
+				return NodeObjectState.Current;
 			return base.GetObjectState(nodeObject);
 		}
 
@@ -1823,6 +1870,7 @@ namespace JallaRel.DbTools.Projects
 			
 			if (node is FileItem)
 			{
+#if SYNTAX_PARSER
 				IDocument document = ServiceManager.Documents.FindDocument((node as FileItem).Path);
 				if (document != null)
 				{
@@ -1851,6 +1899,7 @@ namespace JallaRel.DbTools.Projects
 				}
 				else
 					AsyncParse((node as FileItem), false);
+#endif
 
 				// Only .sql files join an existing deploy order; they are added at the end.
 				if (deployOrder != null &&
@@ -1964,7 +2013,7 @@ namespace JallaRel.DbTools.Projects
 						UpdateNodeStatus(parent);
 					}
 					
-					int index = parent.GetPosition(dragged);
+					int index = parent.FindInsertIndex(dragged);
 					
 					INode prevSiblingNode = null;
 					if (index != 0)
@@ -1973,7 +2022,7 @@ namespace JallaRel.DbTools.Projects
 					// The item is inserted into the new folder before it is removed from the old
 					// one. A folder also updates the paths of its contents before its parent is
 					// reassigned.
-					parent.Insert(index, dragged);
+					parent.InsertItem(index, dragged);
 					(dragged.Parent as FolderItem).Remove(dragged);
 					
 					if (dragged is FolderItem)
@@ -2041,6 +2090,7 @@ namespace JallaRel.DbTools.Projects
 					if (deployOrder[i] == item)
 						deployOrder.RemoveAt(i);
 
+#if SYNTAX_PARSER
 			completionRepository.LocalProviders.Remove(item.Path);
 			
 			// The parser thread can hold this lock while it waits in a synchronous Invoke on the
@@ -2059,8 +2109,10 @@ namespace JallaRel.DbTools.Projects
 			{
 				Monitor.Exit(parseQueue);
 			}
+#endif
 		}
 
+#if SYNTAX_PARSER
 		private void AsyncParse(FileItem fileItem, bool forced)
 		{
 			ParseTask task = ParseTask.CreateParseTask(parser, fileItem, forced);
@@ -2256,6 +2308,7 @@ namespace JallaRel.DbTools.Projects
 			}
 			marshalControl.BeginInvoke(parseQueueCompleteHandler);
 		}
+#endif
 
 		#region Error Handling
 
@@ -2310,9 +2363,11 @@ namespace JallaRel.DbTools.Projects
 				line, column, character);
 
 			ServiceManager.ErrorList.Add(error);
+#if PROVIDER_PARTS
 			ConnectedDocument document = ServiceManager.Documents.FindDocument(moniker) as ConnectedDocument;
 			if (document != null)
 				document.CreateErrorMarker(error);
+#endif
 			
 			errorCount++;
 			return error;
@@ -2373,7 +2428,7 @@ namespace JallaRel.DbTools.Projects
 			ref CommandStatus commandStatus)
 		{
 			INode node = null;
-			if (HierarchyWindow.SelectedNodes.Length > 0)
+			if (HierarchyWindow.SelectedNodes.Count > 0)
 				node = HierarchyWindow.SelectedNodes[0];
 			else
 				node = GetChild(null, 0);
@@ -2405,7 +2460,7 @@ namespace JallaRel.DbTools.Projects
 			ref CommandStatus commandStatus)
 		{
 			INode node = null;
-			if (HierarchyWindow.SelectedNodes.Length > 0)
+			if (HierarchyWindow.SelectedNodes.Count > 0)
 				node = HierarchyWindow.SelectedNodes[0];
 			else
 				node = GetChild(null, 0);
@@ -2419,7 +2474,7 @@ namespace JallaRel.DbTools.Projects
 			ref CommandStatus commandStatus)
 		{
 			INode node = null;
-			if (HierarchyWindow.SelectedNodes.Length > 0)
+			if (HierarchyWindow.SelectedNodes.Count > 0)
 				node = HierarchyWindow.SelectedNodes[0];
 			else
 				node = GetChild(null, 0);
@@ -2454,6 +2509,7 @@ namespace JallaRel.DbTools.Projects
 				this.StartRefresh(null);
 		}
 
+#if SYNTAX_PARSER
 		/// <summary>
 		/// The accessors are synchronized because this event is declared with an explicit backing
 		/// delegate.
@@ -2465,6 +2521,7 @@ namespace JallaRel.DbTools.Projects
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove {onParseTaskComplete -= value;}
 		}
+#endif
 
 		public event EventHandler Reparsed
 		{
@@ -2501,6 +2558,7 @@ namespace JallaRel.DbTools.Projects
 			{
 				if ((bool)ServiceManager.Options.GetValue("StopOnError"))
 					stopDeploy = true;
+#if PROVIDER_PARTS
 				else
 					if ((deployIndex < this.DeployOrder.Count - 1) &&
 						(deployer != null) && !deployer.IgnoreAllErrors)
@@ -2516,6 +2574,7 @@ namespace JallaRel.DbTools.Projects
 					if (result == 0)
 						stopDeploy = true;
 				}
+#endif
 				
 				deployException = null;
 			}

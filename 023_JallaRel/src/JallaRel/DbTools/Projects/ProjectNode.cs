@@ -25,7 +25,7 @@ namespace JallaRel.DbTools.Projects {
 		public ProjectNode(string projectPath) : base("", null) {
 			project = this;
 			ProjectPath = projectPath;
-			objectType = "Project";
+			nodeType = "Project";
 			CanDeleteNode = false;
 			iconIndex = 131;
 		}
@@ -39,7 +39,7 @@ namespace JallaRel.DbTools.Projects {
 				// hierarchy.
 				if (projectPath != value) {
 					projectPath = value;
-					name = System.IO.Path.GetFileNameWithoutExtension(projectPath);
+					Name = System.IO.Path.GetFileNameWithoutExtension(projectPath);
 					if (ParentHierarchy != null) {
 						ParentHierarchy.UpdateNodeStatus(this);
 					}
@@ -106,7 +106,7 @@ namespace JallaRel.DbTools.Projects {
 			// The per-user settings file follows the project file. A stale one at the target is
 			// replaced.
 			oldPath = projectPath + ".user";
-			name = System.IO.Path.GetFileNameWithoutExtension(fileName);
+			Name = System.IO.Path.GetFileNameWithoutExtension(fileName);
 			projectPath = fileName;
 			fileName = System.IO.Path.Combine(newPath, newName + extension + ".user");
 			if (File.Exists(oldPath)) {
@@ -118,7 +118,7 @@ namespace JallaRel.DbTools.Projects {
 			ParentHierarchy.UpdateNodeStatus(this);
 		}
 
-		protected override void Rename(string text) {
+		protected override void RenameNode(string text) {
 			Rename(text, false, false);
 		}
 

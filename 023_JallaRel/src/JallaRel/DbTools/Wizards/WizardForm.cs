@@ -59,9 +59,9 @@ namespace JallaRel.DbTools.Wizards
 		{
 			InitializeComponent();
             OnInitializeComponent();
-			Font = JallaRel.DbTools.Utils.WinUtils.FontTahoma;
+			Font = WinUtils.FontTahoma;
 
-            lbStep.Font = JallaRel.DbTools.Utils.WinUtils.FontTahomaBold;
+            lbStep.Font = WinUtils.FontTahomaBold;
 			SuspendLayout();
 			AutoScaleMode      = AutoScaleMode.Font;
 			AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
@@ -155,7 +155,7 @@ namespace JallaRel.DbTools.Wizards
             }
 
             UISequenceState uiSequence = new UISequenceState();
-            uiSequence.Step = UISequenceStep.Initial;
+            uiSequence.Step = (UISequenceStep) 0;
 
             bool useExecute = (actions & Actions.Execute) == Actions.Execute;
             bool error = false;
@@ -187,7 +187,7 @@ namespace JallaRel.DbTools.Wizards
 
             // After a successful Execute, a state past Initial that is marked Progress or
             // Restartable advances again at once, so a progress page moves on without a click.
-            if (useExecute && (int) uiSequence.Step > (int) UISequenceStep.Initial)
+            if (useExecute && (int) uiSequence.Step > 0)
             {
                 if ((uiSequence.Step & UISequenceStep.Progress) == UISequenceStep.Progress || m_restart)
                     NextPage();
@@ -336,7 +336,7 @@ namespace JallaRel.DbTools.Wizards
             // The window position is read under the product key plus the wizard's name. This
             // happens after the handle exists because StartPosition is Manual.
             RegUtils.LoadRegistryWindowInfo(ServiceManager.Globals[ConfigRes.ProductKey] + "Dialogs\\Wizards" + m_wizard.Name, 
-                                            this, LayoutInfo.WindowLocation);
+                                            this, LayoutInfo.Position);
         }
 
         protected override void OnHandleCreated(EventArgs e)
@@ -350,7 +350,7 @@ namespace JallaRel.DbTools.Wizards
         {
             base.OnClosed(e);
             RegUtils.SaveRegistryWindowInfo(ServiceManager.Globals[ConfigRes.ProductKey] + "Dialogs\\Wizards" + m_wizard.Name,
-                                            this, LayoutInfo.WindowLocation);
+                                            this, LayoutInfo.Position);
             ServiceManager.Windows.LeaveModalMode();
         }
 

@@ -52,7 +52,11 @@ namespace JallaRel.DbTools.QueryBuilder
 		public bool Loading
 		{
 			get { return loading; }
+			set { loading = value; }
 		}
+
+		/// <summary>Set by every change of the query (but while loading); the host clears it when saved.</summary>
+		public bool Modified { get; set; }
 
 		public SelectStatement SelectStatement
 		{
@@ -105,6 +109,8 @@ namespace JallaRel.DbTools.QueryBuilder
 
 		protected virtual void OnContentChanged()
 		{
+			if (!loading)
+				Modified = true;
 			if (ContentChanged != null)
 				ContentChanged(this, EventArgs.Empty);
 		}

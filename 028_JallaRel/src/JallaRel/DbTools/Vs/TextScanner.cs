@@ -31,7 +31,7 @@ namespace JallaRel.DbTools.Vs
 		/// <summary>
 		/// Scans the next token and provides information about it.
 		/// </summary>
-		public bool ScanTokenAndProvideInfoAboutIt(TokenInfo tokenInfo, ref int state)
+		public bool ScanTokenAndProvideInfoAboutIt(Microsoft.VisualStudio.Package.TokenInfo tokenInfo, ref int state)
 		{
 			// The parser is fetched lazily from the text buffer's user data because it may be
 			// attached after the scanner is created; until then no tokens are returned.

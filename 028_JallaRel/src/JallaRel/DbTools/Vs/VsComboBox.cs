@@ -20,9 +20,12 @@ namespace JallaRel.DbTools.Vs
 			// Registers this combo with the command so command state changes reach its owner bar.
 			// The command is then forced enabled.
 			this.command = command;
+			ParentBar = owner;
 			((Command)command).OnControlAdded(owner, this);
 			command.Enabled = true;
 		}
+
+		public ICommandBar ParentBar { get; private set; }
 
 		public void OnItemChanged()
 		{

@@ -227,7 +227,7 @@ namespace JallaRel.Odac.Units
 				// types are left untouched by this method.
 				for (int i = 0; i <= OType.AttributeCount - 1; i++)
 				{
-					TAttribute attribute = OType.get_Attributes(i);
+					TAttribute attribute = OType[i];
 					if (attribute.ObjectType != null)
 					{
 						switch (attribute.DataType)
@@ -274,7 +274,7 @@ namespace JallaRel.Odac.Units
 			int size = default(int);
 			// The copy only runs for element data types 15, 17 and 18, taken from the first
 			// attribute of OType. Any other element type copies nothing.
-			if (Source != IntPtr.Zero && Dest != IntPtr.Zero && (OType.get_Attributes(0).DataType == 15 || (OType.get_Attributes(0).DataType >= 17 && OType.get_Attributes(0).DataType < 19)))
+			if (Source != IntPtr.Zero && Dest != IntPtr.Zero && (OType[0].DataType == 15 || (OType[0].DataType >= 17 && OType[0].DataType < 19)))
 			{
 				int exists = 1;
 				// Every native call goes through OraCall.Check, so a failing call stops the copy
@@ -309,7 +309,7 @@ namespace JallaRel.Odac.Units
 						OraCall.Check(OraCall.OCICollGetElem(OCIEnv, OraCall.hOCIError, Dest, index - 1, ref destExists, ref destElem, ref elemInd), IntPtr.Zero);
 						for (int i = 0; i <= OType.AttributeCount - 1; i++)
 						{
-							TAttribute attribute = OType.get_Attributes(i);
+							TAttribute attribute = OType[i];
 							if (attribute.DataType == 15)
 							{
 								OraObjectAssign(OCIEnv, (IntPtr)(sourceElem.ToInt64() + (long)attribute.Offset), (IntPtr)(destElem.ToInt64() + (long)attribute.Offset), attribute.ObjectType as TOraType);

@@ -40,7 +40,7 @@ namespace JallaRel.Odac.Units {
         }
         
         public static DelphiClassType DefConnectDialogClass() {
-            DelphiClassType Result = JallaRel.Odac.TConnectDialog.ConnectDialogFactory.Instance;
+            DelphiClassType Result = new DelphiClassType(typeof(JallaRel.Odac.TConnectDialog));
             return Result;
         }
         

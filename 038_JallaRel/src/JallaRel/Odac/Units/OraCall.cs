@@ -188,6 +188,7 @@ namespace JallaRel.Odac.Units
         public static _OCILobIsTemporary OCILobIsTemporary;
         public static _OCILobLocatorIsInit OCILobLocatorIsInit;
         public static _OCILobRead OCILobRead;
+        public static _OCILobWrite OCILobWrite;
         public static _OCILobRead2 OCILobRead2;
         public static _OCINumberAssign OCINumberAssign;
         public static _OCINumberCmp OCINumberCmp;
@@ -232,6 +233,9 @@ namespace JallaRel.Odac.Units
         public static _OCISessionPoolDestroy OCISessionPoolDestroy;
         public static _OCISessionRelease OCISessionRelease;
         public static _OCIStmtExecute OCIStmtExecute;
+        public static _OCIStmtFetch OCIStmtFetch;
+        public static _OCIBindByName OCIBindByName;
+        public static _OCIDefineByPos OCIDefineByPos;
         public static _OCIStmtPrepare OCIStmtPrepare;
         public static _OCIStmtRelease OCIStmtRelease;
         public static _OCIStringAssign OCIStringAssign;

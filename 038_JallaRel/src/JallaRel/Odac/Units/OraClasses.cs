@@ -471,8 +471,8 @@ namespace JallaRel.Odac.Units
         {
             ushort year = 0, month = 0, day = 0, hour = 0, minute = 0, second = 0, msec = 0;
             byte[] array = new byte[8];
-            SysUtils.DecodeDate(DateTime, ref year, ref month, ref day);
-            SysUtils.DecodeTime(DateTime, ref hour, ref minute, ref second, ref msec);
+            SysUtils.DecodeDate(DateTime, out year, out month, out day);
+            SysUtils.DecodeTime(DateTime, out hour, out minute, out second, out msec);
             // e.g. year 2005 -> 120 (20 + 100) and 105 (5 + 100).
             array[0] = (byte)(year / 100u + 100u);
             array[1] = (byte)(year % 100u + 100u);
@@ -497,7 +497,7 @@ namespace JallaRel.Odac.Units
         {
             if (OraTimeStamp.IsNull)
             {
-                SQLTimeStamp = SqlTimSt.NullSQLTimeStamp();
+                SQLTimeStamp = SqlTimSt.NullSQLTimeStamp;
             }
             else
             {
@@ -805,14 +805,14 @@ namespace JallaRel.Odac.Units
                         }
                         // Freed after the try block, so the call object is released whether or not
                         // EndMethod or the re-raise threw.
-                        call.Free();
+                        MemUtils.FreeGCHandle(wParam);
                         break;
                     }
                 case 1028u:
                     {
                         // wParam must be a GC handle to a TOCIRecordSet.
                         TOCIRecordSet recordSet = MemUtils.GetGCHandleTarget(wParam) as TOCIRecordSet;
-                        recordSet.OnAfterFetch();
+                        recordSet.DoAfterFetch();
                         break;
                     }
                 case 1029u:
@@ -1222,10 +1222,10 @@ namespace JallaRel.Odac.Units
                         break;
                     case 1:
                         // Password and server are unquoted here. The user name is kept as written.
-                        Password = TCRTableInfo.UnQuote((TCRTableInfo.NameQuoter)TOCITableInfo.cf.me, text);
+                        Password = TCRTableInfo.UnQuote(TOCITableInfo.cf.me, text);
                         break;
                     case 2:
-                        Server = TCRTableInfo.UnQuote((TCRTableInfo.NameQuoter)TOCITableInfo.cf.me, text);
+                        Server = TCRTableInfo.UnQuote(TOCITableInfo.cf.me, text);
                         break;
                     // An unknown mode raises an invalid-connect-string error rather than falling
                     // back to normal.

@@ -52,7 +52,7 @@ namespace JallaRel.Odac.Units
             RuntimeHelpers.RunClassConstructor(typeof(JallaRel.Odac.Units.OraError).TypeHandle);
             // Registered so the manager and lock are released when the unit unloads, matching
             // their creation at load.
-            Borland.Delphi.Units.System.RegisterFinalization(OraConnectionPool.Finalization);
+            Borland.Delphi.Units.System.AddFinalization(new Borland.Delphi._FinalizeHandler(OraConnectionPool.Finalization));
             InitializePoolState();
         }
 

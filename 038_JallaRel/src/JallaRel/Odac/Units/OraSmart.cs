@@ -62,7 +62,7 @@ namespace JallaRel.Odac.Units {
             // Uppercased here, and SendRefreshEvent uppercases too, so event names match
             // regardless of case.
             DependEvents = Borland.Vcl.Units.SysUtils.UpperCase(DependEvents);
-            RefreshInfo Info = new RefreshInfo();
+            ap Info = new ap();
             Info.DataSet = DataSet;
             Info.DependEvents = DependEvents;
             RefreshInfoList.Add(Info);
@@ -79,7 +79,7 @@ namespace JallaRel.Odac.Units {
                 Pos = Borland.Delphi.Units.System.Pos(";", DependEvents);
                 if ((Pos > 0)) {
                     EventName = Borland.Delphi.Units.System.Copy(DependEvents, 1, (Pos - 1));
-                    Borland.Delphi.Units.System.Delete(ref DependEvents, 1, Pos);
+                    DependEvents = DependEvents.Remove(0, Pos);
                 }
                 else {
                     EventName = DependEvents;
@@ -122,14 +122,14 @@ namespace JallaRel.Odac.Units {
         internal static void UnregisterDataSet(TCustomSmartQuery DataSet) {
             if ((RefreshInfoList != null)) {
                 int I;
-                RefreshInfo Item;
+                ap Item;
                 {
                     int __1dStop = (RefreshInfoList.Count - 1);
                     I = 0;
                     if ((__1dStop >= I)) {
                         int __1dDiff = (__1dStop - I);
                         do {
-                            Item = RefreshInfoList.get_Items(I) as RefreshInfo;
+                            Item = RefreshInfoList.get_Items(I) as ap;
                             if (object.Equals(Item.DataSet, DataSet)) {
                                 RefreshInfoList.Delete(I);
                                 Item.Free();
@@ -174,9 +174,9 @@ namespace JallaRel.Odac.Units {
                 if ((__1dStop >= I)) {
                     int __1dDiff = (__1dStop - I);
                     do {
-                        if ((!object.Equals((RefreshInfoList.get_Items(I) as RefreshInfo).DataSet, DataSet) 
-                                    && (Borland.Delphi.Units.System.Pos(Event, (RefreshInfoList.get_Items(I) as RefreshInfo).DependEvents) > 0))) {
-                            (RefreshInfoList.get_Items(I) as RefreshInfo).DataSet.DoSmartRefresh();
+                        if ((!object.Equals((RefreshInfoList.get_Items(I) as ap).DataSet, DataSet) 
+                                    && (Borland.Delphi.Units.System.Pos(Event, (RefreshInfoList.get_Items(I) as ap).DependEvents) > 0))) {
+                            (RefreshInfoList.get_Items(I) as ap).DataSet.DoSmartRefresh();
                         }
                         ++I;
                     }

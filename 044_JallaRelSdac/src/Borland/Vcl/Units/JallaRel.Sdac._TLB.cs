@@ -65,6 +65,7 @@ namespace Borland.Vcl.Units
   [SuppressUnmanagedCodeSecurity]
   internal sealed class ActiveX
   {
+    internal const int COINIT_MULTITHREADED = 0;
     /// <summary>
     /// A successful CoInitializeEx must be balanced by CoUninitialize on the same thread; a failing
     /// HRESULT is returned as an int, not thrown.

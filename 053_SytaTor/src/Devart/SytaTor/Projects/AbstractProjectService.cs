@@ -79,7 +79,7 @@ namespace Devart.SytaTor.Projects
 				return null;
 			if (createNew && string.IsNullOrEmpty(path))
 				path = GenerateProjectPath(info.Factory.Provider);
-			return info.Factory.CreateProject(path, !createNew);
+			return info.Factory.CreateProject(path, createNew);
 		}
 
 		public void OpenProject(string projectPath)

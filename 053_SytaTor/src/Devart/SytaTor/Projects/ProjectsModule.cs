@@ -69,6 +69,10 @@ namespace Devart.SytaTor.Projects {
 			ProjectCommands.RegisterProjectCommands();
 			ServiceManager.Options.RegisterOptionPage(typeof(ProjectsModule).GUID, ConfigRes.OptionId_EnvironmentFolder, "EnvProject",
 				GlossaryRes.Project, CommonHelpKeywords.OptionsProjects, 300);
+			// The Project Explorer, which the project service shows when a project opens; its control
+			// comes from CreateToolWindowControl.
+			ServiceManager.Windows.CreateToolWindow(typeof(ProjectsModule).GUID, ProjectsSR.ViewProjectManagerCmdText,
+				ServiceManager.ImageRepository.GetImage(136), ConfigRes.ProjectManagerWindowId);
 			ServiceManager.GetService(typeof(IProjectService));
 		}
 

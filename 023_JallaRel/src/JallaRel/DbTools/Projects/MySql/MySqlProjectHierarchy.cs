@@ -1,6 +1,5 @@
 using JallaRel.DbTools.Utils;
 using Microsoft.VisualStudio.Shell.Interop;
-using Utils = JallaRel.DbTools.Utils.Utils;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.DbObjects.MySql;
 

@@ -57,7 +57,7 @@ namespace JallaRel.DbTools.Wizards.DataExport
 			Localize();
 			// The tab style follows the application's window style, replacing the IDE style set by
 			// the designer.
-			tabControl.Style = (Crownwood.DotNetMagic.Common.VisualStyle)JallaRel.DbTools.Utils.WinUtils.GetDotNetMagicStyle(ServiceManager.Windows.Style);
+			tabControl.Style = (Crownwood.DotNetMagic.Common.VisualStyle)WinUtils.GetDotNetMagicStyle(ServiceManager.Windows.Style);
 
 			// Задаем формат по умолчанию
 			InitDefaultFormats();
@@ -87,7 +87,7 @@ namespace JallaRel.DbTools.Wizards.DataExport
 		/// </summary>
 		public string HelpKeyword
 		{
-			get { return Utils.CommonHelpKeywords.ExportDataFormatPage; }
+			get { return CommonHelpKeywords.ExportDataFormatPage; }
 		}
 
 		/// <summary>

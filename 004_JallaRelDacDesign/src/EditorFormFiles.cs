@@ -1,0 +1,334 @@
+using System;
+using System.ComponentModel;
+using Borland.Delphi;
+using Borland.Vcl;
+
+namespace JallaRel.Dac.Design
+{
+	// The editor forms' and frames' form files (their designed controls and the events wired to them), which are not in
+	// the tree: the fields the code reads, and CreateFormControls, which builds the controls when a form or frame is
+	// created, as reading its form file would. Each class calls its base's first (an inherited form file).
+
+	public partial class TCREditorForm
+	{
+		protected internal virtual void CreateFormControls()
+		{
+			KeyPreview = true;
+			OnShow = FormShow;
+			OnHide = FormHide;
+			OnCloseQuery = FormCloseQuery;
+			OnKeyPress = FormKeyPress;
+			var buttons = new TPanel(this) { Parent = this, Align = TAlign.alBottom, Height = 34, Name = "BtnPanel" };
+			var cancel = new TButton(this) { Parent = buttons, Align = TAlign.alRight, Name = "btCancel", Caption = "Cancel" };
+			var ok = new TButton(this) { Parent = buttons, Align = TAlign.alRight, Name = "btOK", Caption = "OK" };
+			ok.OnClick = SaveClick;
+			cancel.OnClick = CloseClick;
+		}
+	}
+
+	public partial class TDAEditorForm
+	{
+		[TIdentifier("CreateNew")]
+		public TDAEditorForm(Component AOwner, int Dummy, TCustomForm.__n0be0df517a220723ab663310 Mode) : base(AOwner, Dummy, Mode) { }
+	}
+
+	public partial class TCRTabEditorForm
+	{
+		protected internal TList FFramesList;
+		public TPageControl PageControl;
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			PageControl = new TPageControl(this) { Parent = this, Align = TAlign.alClient, Name = "PageControl" };
+			PageControl.OnChange = PageControlChange;
+			PageControl.OnChanging = PageControlChanging;
+			OnDestroy = FormDestroy;
+		}
+
+		/// <summary>Shows the page of the property the editor was opened for (GetFrameByInitProp), else the first page.</summary>
+		protected internal override void DoActivate()
+		{
+			base.DoActivate();
+			TCRFrame frame = GetFrameByInitProp();
+			if (frame == null && FFramesList.Count > 0)
+				frame = FFramesList[0] as TCRFrame;
+			if (frame != null)
+				ActivateFrame(frame);
+		}
+
+		protected internal TTabSheet AddSheet(string Name, string Caption) =>
+			new TTabSheet(this) { PageControl = PageControl, Name = Name, Caption = Caption };
+	}
+
+	public partial class TDASQLEditorForm
+	{
+		protected internal Component FComponent, FLocalComponent;
+		protected internal TDASQLFrame FSQLFrame;
+		protected internal TDAParamsFrame FParamsFrame;
+		protected internal TDAMacrosFrame FMacrosFrame;
+		protected internal TDASPCallFrame FSPCallFrame;
+		protected internal TAfterExecuteEvent FOldAfterExecute;
+		public TTabSheet shSQL, shParameters, shMacros, shGeneratorSPC;
+		public TButton btExecute;
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			shSQL = AddSheet("shSQL", "SQL");
+			shParameters = AddSheet("shParameters", "Parameters");
+			shMacros = AddSheet("shMacros", "Macros");
+			shGeneratorSPC = AddSheet("shGeneratorSPC", "Stored Proc Call Generator");
+			btExecute = new TButton(this) { Parent = this, Name = "btExecute", Caption = "Execute", Align = TAlign.alBottom };
+			btExecute.OnClick = btExecuteClick;
+		}
+	}
+
+	public partial class TDAQueryEditorForm
+	{
+		protected internal TDAUpdateSQLFrame FUpdateSQLFrame;
+		protected internal TDASQLGeneratorFrame FSQLGeneratorFrame;
+		public TTabSheet shEditSQL, shGenerator;
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			shEditSQL = AddSheet("shEditSQL", "Update SQLs");
+			shGenerator = AddSheet("shGenerator", "SQL Generator");
+		}
+	}
+
+	public partial class TDAUpdateSQLEditorForm
+	{
+		protected internal Component FComponent, FLocalComponent;
+		protected internal TCustomDADataSet FLocalDataSet;
+		protected internal TDAUpdateSQLFrame FUpdateSQLFrame;
+		protected internal TDASQLGeneratorFrame FSQLGeneratorFrame;
+		public TTabSheet shEditSQL, shGenerator;
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			shEditSQL = AddSheet("shEditSQL", "Update SQLs");
+			shGenerator = AddSheet("shGenerator", "SQL Generator");
+		}
+	}
+
+	public partial class TCRDataEditorForm
+	{
+		protected internal TMemDataSet FDataSet;
+		public TCustomDBGrid DBGrid;
+		public TDataSource DataSource;
+		public TStatusBar StatusBar;
+
+		// The data editor as CRDesign opens it for a data set.
+		public static class DataEditorKind { public static TCRDataEditorFormClass fn => TCRDataEditorFormClass.Instance; }
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			OnCloseQuery = FormCloseQuery;
+			DataSource = new TDataSource(this) { Name = "DataSource" };
+			DataSource.OnStateChange = DataSourceStateChange;
+			DataSource.OnDataChange = DataSourceDataChange;
+			StatusBar = new TStatusBar(this) { Parent = this, Align = TAlign.alBottom, Name = "StatusBar" };
+			StatusBar.Panels.Add();
+			StatusBar.Panels.Add();
+			DBGrid = new TDBGrid(this) { Parent = this, Align = TAlign.alClient, Name = "DBGrid", DataSource = DataSource };
+		}
+	}
+
+	public partial class TDATableEditorForm
+	{
+		protected internal TCustomDADataSet FTable, FLocalTable;
+		protected internal bool FListGot;
+		public TComboBox cbTableName;
+		public TEdit edOrderFields, edFilter;
+		public TMemo meSQL;
+		public TButton btnDataEditor;
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			new TLabel(this) { Parent = this, Name = "lbTableName", Caption = "Table Name", Left = 8, Top = 8 };
+			cbTableName = new TComboBox(this) { Parent = this, Name = "cbTableName", Left = 100, Top = 4 };
+			new TLabel(this) { Parent = this, Name = "lbOrderFields", Caption = "Order Fields", Left = 8, Top = 36 };
+			edOrderFields = new TEdit(this) { Parent = this, Name = "edOrderFields", Left = 100, Top = 32 };
+			new TLabel(this) { Parent = this, Name = "lbFilter", Caption = "Filter", Left = 8, Top = 64 };
+			edFilter = new TEdit(this) { Parent = this, Name = "edFilter", Left = 100, Top = 60 };
+			meSQL = new TMemo(this) { Parent = this, Name = "meSQL", Left = 8, Top = 92, ReadOnly = true };
+			btnDataEditor = new TButton(this) { Parent = this, Name = "btnDataEditor", Caption = "Data Editor...", Align = TAlign.alBottom };
+			cbTableName.OnExit = cbTableNameExit;
+			edOrderFields.OnExit = edOrderFieldsExit;
+			edFilter.OnExit = edFilterExit;
+			btnDataEditor.OnClick = btnDataEditorClick;
+		}
+	}
+
+	public partial class TDADataEditorForm
+	{
+		protected internal bool FOldActive, FOldAutoCommit, FOldFiltered;
+		protected internal string FOldFilter, FOldFilterSQL, FOldSQL;
+		protected internal TFilterOptions FOldFilterOptions;
+		public TSaveDialog SaveDialog;
+		public TButton btOpen, btClose, btSaveToFile;
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			SaveDialog = new TSaveDialog(this) { Name = "SaveDialog" };
+			var panel = new TPanel(this) { Parent = this, Align = TAlign.alTop, Name = "ToolPanel" };
+			btOpen = new TButton(this) { Parent = panel, Name = "btOpen", Caption = "Open", Align = TAlign.alLeft };
+			btClose = new TButton(this) { Parent = panel, Name = "btClose", Caption = "Close", Align = TAlign.alLeft };
+			btSaveToFile = new TButton(this) { Parent = panel, Name = "btSaveToFile", Caption = "Save to file", Align = TAlign.alLeft };
+			btOpen.OnClick = btOpenClick;
+			btClose.OnClick = btCloseClick;
+			btSaveToFile.OnClick = btSaveToFileClick;
+		}
+		public class MetaClass : TDADataEditorFormClass { public static new TDADataEditorFormClass Instance => TDADataEditorFormClass.Instance; }
+	}
+
+	public partial class TDADumpProgressForm
+	{
+		public TDADumpProgressForm(Component AOwner) : base(AOwner) { }
+	}
+
+	public partial class TCRFrame
+	{
+		protected internal virtual void CreateFormControls() { }
+	}
+
+	public partial class TCRColFrame
+	{
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			lbItemName = new TListBox(this) { Parent = this, Align = TAlign.alLeft, Name = "lbItemName" };
+			lbItemName.OnClick = lbItemNameClick;
+			PanelItem = new TPanel(this) { Parent = this, Align = TAlign.alClient, Name = "PanelItem" };
+		}
+	}
+
+	public partial class TDASQLFrame
+	{
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			Panel1 = new TPanel(this) { Parent = this, Align = TAlign.alClient, Name = "Panel1" };
+			meSQL = new TMemo(this) { Parent = Panel1, Align = TAlign.alClient, Name = "meSQL" };
+			meSQL.OnExit = meSQLExit;
+		}
+	}
+
+	public partial class TDATableSQLFrame
+	{
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			Label2 = new TLabel(this) { Parent = this, Name = "Label2", Caption = "Table Name", Left = 8, Top = 8 };
+			cbTableName = new TComboBox(this) { Parent = this, Name = "cbTableName", Left = 100, Top = 4 };
+			Label4 = new TLabel(this) { Parent = this, Name = "Label4", Caption = "Order Fields", Left = 8, Top = 36 };
+			edOrderFields = new TEdit(this) { Parent = this, Name = "edOrderFields", Left = 100, Top = 32 };
+			Label1 = new TLabel(this) { Parent = this, Name = "Label1", Caption = "Filter", Left = 8, Top = 64 };
+			edFilter = new TEdit(this) { Parent = this, Name = "edFilter", Left = 100, Top = 60 };
+			meSQL = new TMemo(this) { Parent = this, Name = "meSQL", Left = 8, Top = 92, ReadOnly = true };
+			cbTableName.OnExit = cbTableNameExit;
+			edOrderFields.OnExit = edOrderFieldsExit;
+			edFilter.OnExit = edFilterExit;
+		}
+	}
+
+	public partial class TDASQLGeneratorFrame
+	{
+		// The statement check boxes by statement kind (insert 1, update 2, delete 3, lock 4, refresh 5).
+		protected internal TCheckBox[] Fcb = new TCheckBox[6];
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			pnSQLGenerator = new TPanel(this) { Parent = this, Align = TAlign.alClient, Name = "pnSQLGenerator" };
+			lbTableName = new TLabel(this) { Parent = pnSQLGenerator, Name = "lbTableName", Caption = "Table Name", Left = 8, Top = 8 };
+			cbTables = new TComboBox(this) { Parent = pnSQLGenerator, Name = "cbTables", Left = 100, Top = 4 };
+			btGetFields = new TButton(this) { Parent = pnSQLGenerator, Name = "btGetFields", Caption = "Get Fields", Left = 260, Top = 4 };
+			lbKeyFieldsLabel = new TLabel(this) { Parent = pnSQLGenerator, Name = "lbKeyFieldsLabel", Caption = "Key Fields", Left = 8, Top = 36 };
+			lbKeyFields = new TListBox(this) { Parent = pnSQLGenerator, Name = "lbKeyFields", Left = 8, Top = 52, MultiSelect = true };
+			lbUpdateFieldsLabel = new TLabel(this) { Parent = pnSQLGenerator, Name = "lbUpdateFieldsLabel", Caption = "Update Fields", Left = 160, Top = 36 };
+			lbUpdateFields = new TListBox(this) { Parent = pnSQLGenerator, Name = "lbUpdateFields", Left = 160, Top = 52, MultiSelect = true };
+			Fcb[1] = cbInsert = new TCheckBox(this) { Parent = pnSQLGenerator, Name = "cbInsert", Caption = "Insert", Left = 320, Top = 52 };
+			Fcb[2] = cbUpdate = new TCheckBox(this) { Parent = pnSQLGenerator, Name = "cbUpdate", Caption = "Update", Left = 320, Top = 72 };
+			Fcb[3] = cbDelete = new TCheckBox(this) { Parent = pnSQLGenerator, Name = "cbDelete", Caption = "Delete", Left = 320, Top = 92 };
+			Fcb[4] = cbLock = new TCheckBox(this) { Parent = pnSQLGenerator, Name = "cbLock", Caption = "Lock", Left = 320, Top = 112 };
+			Fcb[5] = cbRefresh = new TCheckBox(this) { Parent = pnSQLGenerator, Name = "cbRefresh", Caption = "Refresh", Left = 320, Top = 132 };
+			cbQuoteFields = new TCheckBox(this) { Parent = pnSQLGenerator, Name = "cbQuoteFields", Caption = "Quote field names", Left = 320, Top = 152 };
+			btGenerate = new TButton(this) { Parent = pnSQLGenerator, Name = "btGenerate", Caption = "Generate SQL", Left = 320, Top = 176 };
+		}
+	}
+
+	public partial class TDAParamsFrame
+	{
+		/// <summary>A data type the frame offers for a parameter: its name, field type, the editors it enables and its default value.</summary>
+		public struct TDataTypeEntry
+		{
+			public string Name; public TFieldType FieldType; public bool NullAllowed, ValueEnabled, SizeEnabled; public string DefaultValue;
+		}
+		protected internal readonly System.Collections.Generic.List<TDataTypeEntry> FDataTypes = new System.Collections.Generic.List<TDataTypeEntry>();
+		protected internal readonly System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, TParamType>> FParamTypes =
+			new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, TParamType>>();
+
+		protected internal void AddDataType(string Name, TFieldType FieldType, bool NullAllowed, bool ValueEnabled, bool SizeEnabled, string DefaultValue) =>
+			FDataTypes.Add(new TDataTypeEntry { Name = Name, FieldType = FieldType, NullAllowed = NullAllowed, ValueEnabled = ValueEnabled, SizeEnabled = SizeEnabled, DefaultValue = DefaultValue });
+		protected internal void AddParamType(string Name, TParamType ParamType) =>
+			FParamTypes.Add(new System.Collections.Generic.KeyValuePair<string, TParamType>(Name, ParamType));
+	}
+
+	public partial class TDAConnectionEditorForm
+	{
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			PageControl = new TPageControl(this) { Parent = this, Align = TAlign.alClient, Name = "PageControl" };
+			tbConnection = new TTabSheet(this) { PageControl = PageControl, Name = "tbConnection", Caption = "Connect" };
+			shInfo = new TTabSheet(this) { PageControl = PageControl, Name = "shInfo", Caption = "Info" };
+			GroupBox1 = new TGroupBox(this) { Parent = tbConnection, Name = "GroupBox1", Left = 8, Top = 8, Width = 300, Height = 170 };
+			Label1 = new TLabel(this) { Parent = GroupBox1, Name = "Label1", Caption = "Username", Left = 8, Top = 24 };
+			edUsername = new TEdit(this) { Parent = GroupBox1, Name = "edUsername", Left = 100, Top = 20 };
+			Label2 = new TLabel(this) { Parent = GroupBox1, Name = "Label2", Caption = "Password", Left = 8, Top = 52 };
+			edPassword = new TEdit(this) { Parent = GroupBox1, Name = "edPassword", Left = 100, Top = 48, PasswordChar = '*' };
+			lbServer = new TLabel(this) { Parent = GroupBox1, Name = "lbServer", Caption = "Server", Left = 8, Top = 80 };
+			edServer = new TComboBox(this) { Parent = GroupBox1, Name = "edServer", Left = 100, Top = 76 };
+			Label3 = new TLabel(this) { Parent = GroupBox1, Name = "Label3", Left = 8, Top = 108 };
+			cbLoginPrompt = new TCheckBox(this) { Parent = tbConnection, Name = "cbLoginPrompt", Caption = "LoginPrompt", Left = 8, Top = 190 };
+			btConnect = new TButton(this) { Parent = tbConnection, Name = "btConnect", Caption = "Connect", Left = 150, Top = 186 };
+			btDisconnect = new TButton(this) { Parent = tbConnection, Name = "btDisconnect", Caption = "Disconnect", Left = 230, Top = 186 };
+			shape1 = new TShape(this) { Parent = tbConnection, Name = "shape1", Left = 320, Top = 8 };
+			shape2 = new TShape(this) { Parent = tbConnection, Name = "shape2", Left = 320, Top = 30 };
+			shape3 = new TShape(this) { Parent = tbConnection, Name = "shape3", Left = 320, Top = 52 };
+			shape4 = new TShape(this) { Parent = tbConnection, Name = "shape4", Left = 320, Top = 74 };
+			shRed = new TShape(this) { Parent = tbConnection, Name = "shRed", Left = 324, Top = 12 };
+			shYellow = new TShape(this) { Parent = tbConnection, Name = "shYellow", Left = 324, Top = 34 };
+			shGreen = new TShape(this) { Parent = tbConnection, Name = "shGreen", Left = 324, Top = 56 };
+			GroupBox2 = new TGroupBox(this) { Parent = shInfo, Name = "GroupBox2", Align = TAlign.alClient };
+			meInfo = new TMemo(this) { Parent = GroupBox2, Name = "meInfo", Align = TAlign.alClient, ReadOnly = true };
+			imLogo = new TImage(this) { Parent = shInfo, Name = "imLogo", Align = TAlign.alTop };
+			Label4 = new TLabel(this) { Parent = shInfo, Name = "Label4" };
+			Label5 = new TLabel(this) { Parent = shInfo, Name = "Label5" };
+			Label6 = new TLabel(this) { Parent = shInfo, Name = "Label6" };
+			lbVersion = new TLabel(this) { Parent = shInfo, Name = "lbVersion" };
+			lbIDE = new TLabel(this) { Parent = shInfo, Name = "lbIDE" };
+			lbEdition = new TLabel(this) { Parent = shInfo, Name = "lbEdition" };
+			lbWeb = new TLabel(this) { Parent = shInfo, Name = "lbWeb" };
+			lbMail = new TLabel(this) { Parent = shInfo, Name = "lbMail" };
+			shAbout = new TShape(this) { Parent = shInfo, Name = "shAbout" };
+			edUsername.OnChange = edUsernameChange;
+			edPassword.OnChange = edPasswordChange;
+			edServer.OnChange = edServerChange;
+			edServer.OnExit = edServerExit;
+			cbLoginPrompt.OnClick = cbLoginPromptClick;
+			btConnect.OnClick = btConnectClick;
+			btDisconnect.OnClick = btDisconnectClick;
+			PageControl.OnChange = PageControlChange;
+			lbWeb.OnClick = lbWebClick;
+			lbMail.OnClick = lbMailClick;
+		}
+	}
+}

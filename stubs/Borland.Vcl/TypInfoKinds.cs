@@ -1,0 +1,28 @@
+// Stands in for the Borland VCL.NET TypInfo unit's GetPropInfo that takes the kinds of property wanted.
+using System;
+using System.Reflection;
+
+namespace Borland.Vcl.Units
+{
+    public static partial class TypInfo
+    {
+        /// <summary>The property of that name whose kind is one of AKinds (no kinds: any property), else null.</summary>
+        public static PropertyInfo GetPropInfo(object Instance, string PropName, TTypeKinds AKinds)
+        {
+            PropertyInfo p = GetPropInfo(Instance, PropName);
+            return p == null || AKinds == 0 || (KindOf(p.PropertyType) & AKinds) != 0 ? p : null;
+        }
+
+        static TTypeKinds KindOf(Type T)
+        {
+            if (T == typeof(string)) return TTypeKinds.tkString | TTypeKinds.tkLString | TTypeKinds.tkWString;
+            if (T == typeof(bool) || T.IsEnum) return T.IsDefined(typeof(FlagsAttribute), false) ? TTypeKinds.tkSet : TTypeKinds.tkEnumeration;
+            if (T == typeof(char)) return TTypeKinds.tkChar | TTypeKinds.tkWChar;
+            if (T == typeof(long) || T == typeof(ulong)) return TTypeKinds.tkInt64;
+            if (T == typeof(float) || T == typeof(double) || T == typeof(decimal)) return TTypeKinds.tkFloat;
+            if (T.IsPrimitive) return TTypeKinds.tkInteger;
+            if (typeof(Delegate).IsAssignableFrom(T)) return TTypeKinds.tkMethod;
+            return T == typeof(object) ? TTypeKinds.tkVariant : TTypeKinds.tkClass;
+        }
+    }
+}

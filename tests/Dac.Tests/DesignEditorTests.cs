@@ -1,0 +1,48 @@
+using System;
+using System.Linq;
+using JallaRel.Dac.Design.Units;
+using JallaRel.IbDac;
+using JallaRel.IbDac.Design;
+using Xunit;
+using WF = System.Windows.Forms;
+
+namespace Dac.Tests
+{
+    public class DesignEditorTests
+    {
+        static WF.Control Find(WF.Control Parent, string Name) =>
+            Parent.Name == Name ? Parent : Parent.Controls.Cast<WF.Control>().Select(c => Find(c, Name)).FirstOrDefault(c => c != null);
+
+        // The IbDac SQL editor, opened on a component as the IDE opens it, shows the component's SQL in the memo of its SQL
+        // page; what is typed there goes back to the component when the editor is closed with OK.
+        [Fact]
+        public void SqlEditorShowsTheSqlAndWritesTheEditedTextBack()
+        {
+            var sql = new TIBCSQL(null) { Name = "IBCSQL1" };
+            sql.SQL.Text = "select 1 from rdb$database";
+            string shown = null;
+            Exception failure = null;
+            var timer = new WF.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                timer.Stop();
+                var form = WF.Application.OpenForms.Cast<WF.Form>().Last();
+                try
+                {
+                    var memo = Find(Find(form, "shSQL"), "meSQL");
+                    shown = memo.Text;
+                    memo.Text = "select 2 from rdb$database";
+                    ((WF.Button)Find(form, "btOK")).PerformClick();
+                }
+                catch (Exception ex) { failure = ex; form.Dispose(); }
+            };
+            timer.Start();
+            var result = CRDesign.ShowEditor(TIBCSQLEditorForm.MetaClass.Instance, TIBCDesignUtils.MetaTIBCDesignUtils.br, sql, null, "SQL");
+            timer.Dispose();
+            Assert.Null(failure);
+            Assert.Equal("select 1 from rdb$database", shown.Trim());
+            Assert.Equal(Borland.Vcl.TModalResult.mrOk, result);
+            Assert.Equal("select 2 from rdb$database", sql.SQL.Text.Trim());
+        }
+    }
+}

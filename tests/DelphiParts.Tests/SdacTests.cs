@@ -1,0 +1,72 @@
+using JallaRel.Sdac;
+using Xunit;
+
+namespace DelphiParts.Tests
+{
+    // The SQL Server components' offline jobs (no SQL Server OLE DB provider can be had here).
+    public class SdacTests
+    {
+        // A connection string is read into the connection's settings and written back from them.
+        [Fact]
+        public void ConnectionStringRoundTrips()
+        {
+            var Connection = new TMSConnection(null);
+            Connection.ConnectString = "Provider=SQLNCLI.1;User ID=sa;Password=pw;Data Source=127.0.0.1;Initial Catalog=pubs";
+            Assert.Equal("127.0.0.1", Connection.Server);
+            Assert.Equal("pubs", Connection.Database);
+            Assert.Equal(TOLEDBProvider.prNativeClient, Connection.Options.Provider);
+            Assert.Equal("Provider=SQLNCLI.1;User ID=sa;Password=pw;Data Source=127.0.0.1;Initial Catalog=pubs", Connection.ConnectString);
+        }
+
+        // A Compact connection reads its file, open mode and sizes from the string and writes back only what differs
+        // from the defaults, the file quoted.
+        [Fact]
+        public void CompactConnectionStringRoundTrips()
+        {
+            var Connection = new TMSCompactConnection(null);
+            Connection.ConnectString = "Data Source=data.sdf;ssce: mode=\"Read Only\";ssce: max database size=256";
+            Assert.Equal("data.sdf", Connection.Database);
+            Assert.Equal(TMSInitMode.imReadOnly, Connection.InitMode);
+            Assert.Equal(256, Connection.Options.MaxDatabaseSize);
+            Assert.Equal("Provider=Microsoft.SQLSERVER.MOBILE.OLEDB.3.0;Data Source=\"data.sdf\";ssce: max database size=256;ssce: mode=\"Read Only\"",
+                Connection.ConnectString);
+        }
+
+        // A script splits at ';' and at GO; a procedure (CREATE PROCEDURE ... BEGIN ... END) stays one statement.
+        [Fact]
+        public void ScriptSplitsAtGoAndKeepsProcedureWhole()
+        {
+            var Script = new TMSScript(null);
+            Script.SQL.Text = "create table t (a int);\ninsert into t values (1)\nGO\n" +
+                "create procedure p as begin select 1; select 2; end\nGO\nselect * from t";
+            var Statements = Script.Statements;
+            Assert.Equal("insert into t values (1)", Statements[1].SQL.Trim());
+            Assert.Equal("create procedure p as begin select 1; select 2; end", Statements[2].SQL.Trim());
+            Assert.Equal("select * from t", Statements[Statements.Count - 1].SQL.Trim());
+        }
+
+        // A query's parameters come from its SQL; an '@' before a name is taken off when looked up.
+        [Fact]
+        public void QueryTakesParametersFromSql()
+        {
+            var Query = new TMSQuery(null);
+            Query.SQL.Text = "SELECT * FROM Orders WHERE OrderID = :id AND ShipCity = :city";
+            Assert.Equal(2, Query.Params.Count);
+            Assert.Same(Query.Params[1], Query.ParamByName("@city"));
+        }
+
+        // A table builds its SELECT with SQL Server's bracket quotes, and a condition goes before ORDER BY.
+        [Fact]
+        public void TableBuildsSelectAndAddsWhere()
+        {
+            var Table = new TMSTable(null);
+            Table.TableName = "Order Details";
+            Table.OrderFields = "OrderID";
+            Table.PrepareSQL();
+            Assert.Equal("SELECT * FROM [Order Details] ORDER BY OrderID", Table.SQL.Text.Trim());
+            Table.AddWhere("Quantity > 10");
+            Assert.Equal("SELECT * FROM [Order Details] WHERE Quantity > 10 ORDER BY OrderID",
+                System.Text.RegularExpressions.Regex.Replace(Table.SQL.Text, @"\s+", " ").Trim());
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.MySql;
+using Xunit;
+using static Shell.Tests.ExplorerTests;
+
+namespace Shell.Tests
+{
+    /// <summary>
+    /// The MySQL module's SQL documents in the shell, behind the module's trial check (the module is handed out as
+    /// ExplorerTests.Providers does, and its document factories registered as its start does after the check).
+    /// </summary>
+    public class DocumentTests : IDisposable
+    {
+        private readonly object shellProviders;
+        private readonly IDataConnection connection;
+
+        public DocumentTests()
+        {
+            Shell.Start();
+            shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));
+            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), new Providers());
+            Type factory = Type.GetType("JallaRel.DbTools.MySql.MySqlDocumentFactory, JallaRel.DbTools.MySql");
+            ServiceManager.Documents.RegisterDocumentFactory((IDocumentFactory)Activator.CreateInstance(factory, MySqlProviderModule.Instance.Guid, "sql"));
+            IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
+            support.ConnectionString = "Host=" + Env("MYSQL_HOST", "127.0.0.1") + ";Port=" + Env("MYSQL_PORT", "3306") + ";User Id=" +
+                Env("MYSQL_USER", "test") + ";Password=" + Env("MYSQL_PASSWORD", "test") + ";Database=" + Env("MYSQL_DATABASE", "test") + ";";
+            support.ExecuteNonQuery("DROP TABLE IF EXISTS document_rows; CREATE TABLE document_rows (id INT, name VARCHAR(10)); " +
+                "INSERT INTO document_rows VALUES (1, 'one'), (2, 'two')");
+            connection = ServiceManager.Connections.AddConnection(support);
+        }
+
+        public void Dispose()
+        {
+            ServiceManager.Documents.CloseDocuments(ServiceManager.Documents.Cast<IDocument>().ToList(), SaveChanges.No);
+            connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS document_rows");
+            ServiceManager.Connections.RemoveConnection(connection);
+            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
+        }
+
+        static DataGridView Grid(Control control)
+        {
+            return control as DataGridView ?? control.Controls.Cast<Control>().Select(Grid).FirstOrDefault(grid => grid != null);
+        }
+
+        /// <summary>Retrieve Data on a table's node opens a data document whose data view shows the table's rows.</summary>
+        [Fact]
+        public void RetrieveDataShowsTheRowsOfATableInTheDataView()
+        {
+            IHierarchy tree = ((INode)connection).GetNestedHierarchy();
+            INode tables = Children(tree, null).Single(f => f.Text == "Tables");
+            INode table = Children(tree, tables).Single(n => n.Text == "document_rows");
+            ArrayList items = new ArrayList();
+            table.GetContextMenuItems(items);
+            items.Cast<MenuItem>().Single(item => item.Text == "Retrieve Data").PerformClick();
+
+            ISqlDocument document = ServiceManager.Documents.Cast<IDocument>().OfType<ISqlDocument>().Single();
+            DataGridView grid = Grid(document.Views["Data"].Control);
+            Assert.Equal(new[] { "one", "two" }, grid.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow)
+                .Select(row => row.Cells[1].Value).ToArray());
+        }
+
+        /// <summary>The SQL editor's text is executed on its connection.</summary>
+        [Fact]
+        public void SqlEditorExecutesItsTextOnTheConnection()
+        {
+            ISqlDocument document = (ISqlDocument)MySqlProviderModule.Instance.CreateObject("SqlEditor");
+            document.Sql = "UPDATE document_rows SET name = 'three' WHERE id = 2";
+            document.StartExecution();
+            for (DateTime end = DateTime.Now.AddSeconds(20); !document.AsyncSqlOperation.IsDone && DateTime.Now < end; )
+                Application.DoEvents();
+            IDbCommandWrapper count = connection.ConnectionSupport.CreateCommand("SELECT COUNT(*) FROM document_rows WHERE name = 'three'");
+            count.Connection = connection.ConnectionSupport.LockIDbConnection();
+            try { Assert.Equal(1L, Convert.ToInt64(count.ExecuteScalar())); }
+            finally { connection.ConnectionSupport.UnlockIDbConnection(count.Connection); }
+        }
+    }
+}
