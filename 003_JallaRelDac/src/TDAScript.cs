@@ -1211,10 +1211,6 @@ namespace JallaRel.Dac
                                     // "select 1 " plus the remaining tail logic. At end of text
                                     // (Code 0) nothing is cut.
                                     SQLText = DelphiSystem.__n96faef23f3f411bd0cf79c45(SQLText, 1, (SQLText != null ? SQLText.Length : 0) - tempo + 1);
-                                    // The statement's end moves back over the cut delimiter characters too, so the
-                                    // statement list rebuilt from positions matches the executed text.
-                                    FEndPos -= tempo - 1;
-                                    FEndOffset -= tempo - 1;
                                 }
                             }
                             // Whitespace-only text produces no statement unless GetReady forces

@@ -331,4 +331,50 @@ namespace JallaRel.Dac.Design
 			lbMail.OnClick = lbMailClick;
 		}
 	}
+
+	public partial class TCRDataEditorForm
+	{
+		// The data editor's class reference as the virtual table's editor names it (fn: its instance).
+		public class y : TCRDataEditorFormClass { public static TCRDataEditorFormClass fn => TCRDataEditorFormClass.Instance; }
+	}
+
+	public partial class TDADualListEditorForm
+	{
+		public TPanel Panel2, PanelButtons;
+		public TLabel SrcLabel, DstLabel;
+		public TListBox SrcList, DstList;
+		public TButton IncludeBtn, IncAllBtn, ExcludeBtn, ExAllBtn, UpBtn, DownBtn;
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			Panel2 = new TPanel(this) { Parent = this, Align = TAlign.alLeft, Name = "Panel2", Width = 160 };
+			SrcLabel = new TLabel(this) { Parent = Panel2, Align = TAlign.alTop, Name = "SrcLabel" };
+			SrcList = new TListBox(this) { Parent = Panel2, Align = TAlign.alClient, Name = "SrcList", MultiSelect = true };
+			PanelButtons = new TPanel(this) { Parent = this, Align = TAlign.alLeft, Name = "PanelButtons", Width = 40 };
+			IncludeBtn = new TButton(this) { Parent = PanelButtons, Name = "IncludeBtn", Caption = ">", Top = 20 };
+			IncAllBtn = new TButton(this) { Parent = PanelButtons, Name = "IncAllBtn", Caption = ">>", Top = 50 };
+			ExcludeBtn = new TButton(this) { Parent = PanelButtons, Name = "ExcludeBtn", Caption = "<", Top = 80 };
+			ExAllBtn = new TButton(this) { Parent = PanelButtons, Name = "ExAllBtn", Caption = "<<", Top = 110 };
+			UpBtn = new TButton(this) { Parent = PanelButtons, Name = "UpBtn", Caption = "Up", Top = 150 };
+			DownBtn = new TButton(this) { Parent = PanelButtons, Name = "DownBtn", Caption = "Down", Top = 180 };
+			var dst = new TPanel(this) { Parent = this, Align = TAlign.alClient, Name = "DstPanel" };
+			DstLabel = new TLabel(this) { Parent = dst, Align = TAlign.alTop, Name = "DstLabel" };
+			DstList = new TListBox(this) { Parent = dst, Align = TAlign.alClient, Name = "DstList", MultiSelect = true };
+			IncludeBtn.OnClick = IncludeBtnClick;
+			IncAllBtn.OnClick = IncAllBtnClick;
+			ExcludeBtn.OnClick = ExcludeBtnClick;
+			ExAllBtn.OnClick = ExcAllBtnClick;
+			UpBtn.OnClick = UpBtnClick;
+			DownBtn.OnClick = DownBtnClick;
+			SrcList.OnClick = ListClick;
+			DstList.OnClick = ListClick;
+			DstList.OnKeyDown = DstListKeyDown;
+		}
+	}
+}
+
+namespace JallaRel.Dac.Design.Units
+{
+	public static class DADualListEditor { }
 }

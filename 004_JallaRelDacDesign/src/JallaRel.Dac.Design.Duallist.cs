@@ -118,7 +118,7 @@ namespace JallaRel.Dac.Design
 
     public void DstListKeyDown(object Sender, ref ushort Key, TShiftState Shift)
     {
-      if (Shift == TShiftState.Ssctrl)
+      if (Shift == TShiftState.ssCtrl)
         switch (Key)
         {
           case VK_UP:

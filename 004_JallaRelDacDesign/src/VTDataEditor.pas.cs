@@ -13,7 +13,7 @@ namespace JallaRel.Dac.Design
 	/// <summary>
 	/// Design-time editor that edits a detached TVirtualTable copy of the component's data.
 	/// </summary>
-	public class TVTDataEditorForm : TCRDataEditorForm
+	public partial class TVTDataEditorForm : TCRDataEditorForm
 	{
 		#region Events handlers
 		public void btLoadFromFileClick(System.Object Sender)
@@ -189,7 +189,7 @@ namespace JallaRel.Dac.Design
 		}
 
 		[System.CLSCompliant(false), ComVisible(false)]
-		public new class cc : TCRDataEditorForm.y
+		public new partial class cc : TCRDataEditorForm.y
 		{
 			// Constructors
 			public cc()

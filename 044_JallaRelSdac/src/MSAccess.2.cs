@@ -282,7 +282,7 @@ public partial class TMSConnectForm : TForm
         /// </summary>
         public override object __n031d950c2947446590b0e203(Component AOwner, [DefaultParameterValue(0)] int Dummy, [In] [DefaultParameterValue(default(TCustomForm.__n42ae3995bb5a27f8201ec102))] TCustomForm.__n42ae3995bb5a27f8201ec102 CreateMode)
         {
-            object s = new TMSConnectForm(AOwner, Dummy, CreateMode);
+            object s = new TMSConnectForm(AOwner);
             return s;
         }
     }
@@ -376,7 +376,7 @@ public partial class TMSLoader : TDALoader
         /// makes columns added to a TMSLoader TMSColumn instances.
         /// </summary>
         [return: TAliasType(typeof(TDAColumn.__n4cb6f185edfc411127b6b35a))]
-        protected override TDAColumn.__n4cb6f185edfc411127b6b35a DAColumnClass()
+        protected override TDAColumn.ColumnClassKind DAColumnClass()
         {
             // Reading TMSColumn.MetaClass.Instance triggers TMSColumn's metaclass static
             // constructor on first use, so the value returned is the assigned instance.
@@ -510,7 +510,7 @@ public partial class TMSDump : TDADump
             RuntimeHelpers.RunClassConstructor(typeof(TMSDump).TypeHandle);
         }
 
-        public override object __n44d8890f883820620ec58307(Component Owner)
+        public virtual object __n44d8890f883820620ec58307(Component Owner)
         {
             object s = new TMSDump(Owner);
             return s;

@@ -567,6 +567,9 @@ namespace JallaRel.Sdac
 
 	public partial class TCustomMSDataSet
 	{
+		/// <summary>The class reference the SQL Server data sets' own derive from.</summary>
+		public class bq : MetaTCustomMSDataSet { public static readonly bq hs = new bq(); }
+
 		protected internal TMSChangeNotification FChangeNotification;
 		protected internal TKeyAndDataFields[] FCachedKeyAndDataFields = new TKeyAndDataFields[2];
 		protected internal bool Disposed_;
@@ -701,5 +704,14 @@ namespace JallaRel.Sdac
 		{
 			public static new Factory Instance = new Factory();
 		}
+	}
+}
+
+namespace JallaRel.Sdac
+{
+	public partial class TCustomMSTable
+	{
+		/// <summary>The class reference the tables' own derive from.</summary>
+		public new class bt : TCustomMSDataSet.bq { public static readonly bt hv = new bt(); }
 	}
 }

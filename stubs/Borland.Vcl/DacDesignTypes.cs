@@ -14,6 +14,9 @@ namespace Borland.Vcl
         public TTypeData(Type ClassType) { this.ClassType = ClassType; }
     }
 
+    /// <summary>Where a dragged object is over a control.</summary>
+    public enum TDragState { dsDragEnter, dsDragLeave, dsDragMove }
+
     public class EOutOfResources : EOutOfMemory { public EOutOfResources(string m) : base(m) { } }
 
     public class TStatusPanel { internal System.Windows.Forms.ToolStripStatusLabel Label; public string Text { get => Label.Text; set => Label.Text = value ?? ""; } }

@@ -467,9 +467,12 @@ namespace Borland.Vcl
         public TComboBoxStyle Style { get => ((WF.ComboBox)FControl).DropDownStyle == WF.ComboBoxStyle.DropDownList ? TComboBoxStyle.csDropDownList : TComboBoxStyle.csDropDown; set => ((WF.ComboBox)FControl).DropDownStyle = value == TComboBoxStyle.csDropDownList ? WF.ComboBoxStyle.DropDownList : value == TComboBoxStyle.csSimple ? WF.ComboBoxStyle.Simple : WF.ComboBoxStyle.DropDown; }
     }
     public class TComboBox : TCustomComboBox { public TComboBox(Component AOwner) : base(AOwner) { } }
-    public class TListBox : TWinControl
+    public class TListBox : TCustomListBox { public TListBox(Component AOwner) : base(AOwner) { } }
+    public class TCustomListBox : TWinControl
     {
-        public TListBox(Component AOwner) : base(AOwner) { Items = new TListStrings(((WF.ListBox)FControl).Items); }
+        public TCustomListBox(Component AOwner) : base(AOwner) { Items = new TListStrings(((WF.ListBox)FControl).Items); }
+        /// <summary>The item at a point of the list; past the last item -1 when Existing, else the item count.</summary>
+        public int ItemAtPos(TPoint Pos, bool Existing) { int i = ((WF.ListBox)FControl).IndexFromPoint(Pos.X, Pos.Y); return i >= 0 || Existing ? i : Items.Count; }
         protected internal override WF.Control CreateNative() => new WF.ListBox();
         public TStrings Items { get; }
         public int ItemIndex { get => ((WF.ListBox)FControl).SelectedIndex; set => ((WF.ListBox)FControl).SelectedIndex = value; }

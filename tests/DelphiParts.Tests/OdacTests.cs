@@ -1,4 +1,5 @@
 using System;
+using JallaRel.Dac.Units;
 using JallaRel.Odac;
 using JallaRel.Odac.Units;
 using Xunit;
@@ -79,6 +80,25 @@ namespace DelphiParts.Tests
             var e = Assert.ThrowsAny<Exception>(() => s.Connect());
             Assert.Contains("OCI client library", e.Message);
             Assert.False(s.Connected);
+        }
+
+        // A described column takes the type it is fetched as: NUMBER without decimals an integer of 4 or 8 bytes by its
+        // digits, other numbers (also NUMBER with no precision) a double keeping their scale, TIMESTAMP a date, CHAR fixed text.
+        [Fact]
+        public void DescribedColumnTakesItsFieldType()
+        {
+            TOCIFieldDesc Column(int Type, int Size, int Precision, int Scale) { var f = new TOCIFieldDesc(); f.SetOCIType(Type, Size, Precision, Scale); return f; }
+            Assert.Equal(MemData.dtInteger, Column(2, 22, 9, 0).DataType);
+            Assert.Equal(MemData.dtLargeint, Column(2, 22, 10, 0).DataType);
+            var Money = Column(2, 22, 12, 2);
+            Assert.Equal(MemData.dtFloat, Money.DataType);
+            Assert.Equal(2, Money.Scale);
+            Assert.Equal(MemData.dtFloat, Column(2, 22, 0, -127).DataType);
+            Assert.Equal(MemData.dtDateTime, Column(180, 11, 0, 6).DataType);
+            var Code = Column(96, 3, 0, 0);
+            Assert.Equal(MemData.dtString, Code.DataType);
+            Assert.True(Code.Fixed);
+            Assert.Equal(4, Code.Size);
         }
     }
 }

@@ -593,7 +593,7 @@ namespace JallaRel.Odac
         public string AsString { get; set; } = "";
     }
 
-    /// <summary>Reads the OCI attributes of a change-notification descriptor.</summary>
+    /// <summary>Reads the OCI attributes of a descriptor or handle (change notices, select-list columns).</summary>
     internal static class ChangeDescriptor
     {
         internal static IntPtr Ptr(IntPtr Desc, uint DType, uint Attr)

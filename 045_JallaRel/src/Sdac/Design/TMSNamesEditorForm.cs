@@ -15,7 +15,7 @@ namespace JallaRel.SDac.Design
 		/// Tables can only be listed from a connection. Without one the form aborts silently before
 		/// base setup.
 		/// </summary>
-		protected override void  DoInit()
+		protected internal override void  DoInit()
 		{
 			if (Connection == null)
 				Borland.Vcl.Units.SysUtils.Abort();
@@ -26,7 +26,7 @@ namespace JallaRel.SDac.Design
 		/// <summary>
 		/// Stores the selected list back into Names in the component's table-name string format.
 		/// </summary>
-		protected override void  DoSave()
+		protected internal override void  DoSave()
 		{
 			Names = JallaRel.Sdac.Units.MSAccess.TableNamesFromList(DstList.Items);
 		}
@@ -34,7 +34,7 @@ namespace JallaRel.SDac.Design
 		/// <summary>
 		/// The edited component is the connection itself.
 		/// </summary>
-		protected override System.ComponentModel.Component GetComponent()
+		protected internal override System.ComponentModel.Component GetComponent()
 		{
 			object result = FConnection;
 			return ((System.ComponentModel.Component) result);
@@ -44,12 +44,12 @@ namespace JallaRel.SDac.Design
 		/// The cast throws unless Value is a TMSConnection. A null value passes and leaves no
 		/// connection set.
 		/// </summary>
-		protected override void  SetComponent(System.ComponentModel.Component Value)
+		protected internal override void  SetComponent(System.ComponentModel.Component Value)
 		{
 			FConnection = (JallaRel.Sdac.TMSConnection) Value;
 		}
 		
-		protected override string GetSrcLabelCaption()
+		protected internal override string GetSrcLabelCaption()
 		{
 			object result = "Available tables";
 			return ((string) result);
@@ -59,12 +59,12 @@ namespace JallaRel.SDac.Design
 		/// The available tables come from the live connection, so listing can fail if the server is
 		/// unreachable.
 		/// </summary>
-		protected override void  GetSrcListItems(Borland.Vcl.TStrings Items)
+		protected internal override void  GetSrcListItems(Borland.Vcl.TStrings Items)
 		{
 			((JallaRel.Sdac.TCustomMSConnection) Connection).GetTableNames(Items);
 		}
 		
-		protected override string GetDestLabelCaption()
+		protected internal override string GetDestLabelCaption()
 		{
 			object result = "Selected tables";
 			return ((string) result);
@@ -74,7 +74,7 @@ namespace JallaRel.SDac.Design
 		/// Fills the selected list by parsing the current Names string. This is the inverse of
 		/// DoSave.
 		/// </summary>
-		protected override void GetDstListItems(Borland.Vcl.TStrings Items)
+		protected internal override void GetDstListItems(Borland.Vcl.TStrings Items)
 		{
 			JallaRel.Sdac.Units.MSAccess.TableNamesToList(Names, DstList.Items);
 		}
