@@ -264,3 +264,16 @@ namespace JallaRel.Dac.Design
 		}
 	}
 }
+
+namespace JallaRel.Dac.Design
+{
+	public partial class TDADualListEditorForm
+	{
+		public class __n61a794e766261683d9e68577 : TCREditorForm.__n0b3227215f930821141595b5
+		{
+			public static new __n61a794e766261683d9e68577 __nb235c1e93c71e7796b98d39c = new __n61a794e766261683d9e68577(typeof(TDADualListEditorForm));
+			public __n61a794e766261683d9e68577() { }
+			public __n61a794e766261683d9e68577(Type t) : base(t) { }
+		}
+	}
+}

@@ -8,6 +8,8 @@ using WF = System.Windows.Forms;
 
 namespace Dac.Tests
 {
+    // The tests that show modal forms run one after another (they find their form among the open ones).
+    [Collection("Modal forms")]
     public class DesignEditorTests
     {
         static WF.Control Find(WF.Control Parent, string Name) =>
@@ -43,6 +45,30 @@ namespace Dac.Tests
             Assert.Equal("select 1 from rdb$database", shown.Trim());
             Assert.Equal(Borland.Vcl.TModalResult.mrOk, result);
             Assert.Equal("select 2 from rdb$database", sql.SQL.Text.Trim());
+        }
+
+        // The script editor shows a script's statements in its memo and writes the edited text back on OK.
+        [Fact]
+        public void ScriptEditorWritesTheEditedScriptBack()
+        {
+            var script = new TIBCScript(null) { Name = "IBCScript1" };
+            script.SQL.Text = "create table t (a int);";
+            string shown = null;
+            var timer = new WF.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                timer.Stop();
+                var form = WF.Application.OpenForms.Cast<WF.Form>().Last();
+                var memo = Find(form, "meSQL");
+                shown = memo.Text;
+                memo.Text = "drop table t;";
+                ((WF.Button)Find(form, "btOK")).PerformClick();
+            };
+            timer.Start();
+            CRDesign.ShowEditor(JallaRel.Dac.Design.TDAScriptEditorForm.MetaTDAScriptEditorForm.Instance, TIBCDesignUtils.MetaTIBCDesignUtils.br, script, null, "");
+            timer.Dispose();
+            Assert.Equal("create table t (a int);", shown.Trim());
+            Assert.Equal("drop table t;", script.SQL.Text.Trim());
         }
     }
 }

@@ -5,6 +5,7 @@ using WF = System.Windows.Forms;
 
 namespace Dac.Tests
 {
+    [Collection("Modal forms")]
     public class IbDacConnectDialogTests
     {
         static WF.Control Find(WF.Control Parent, string Name) =>

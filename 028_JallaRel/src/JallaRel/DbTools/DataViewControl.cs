@@ -1476,14 +1476,11 @@ namespace JallaRel.DbTools
 
 		public void ExportData()
 		{
-			// The export wizard (WizardForm here and 023's DataExportWizard on DevExpress's export classes) is not
-			// built yet; without it there is nothing to export with.
-#if DATA_EXPORT_WIZARD
 			// Outside paging mode the rest of the rows is fetched first, so the export holds
 			// everything and not just the rows scrolled into view.
 			if (!PaginalMode)
 			{
-				IDbDataTableWrapper dataTableWrapper = (IDbDataTableWrapper) EditTable;
+				IDbDataTableWrapper dataTableWrapper = EditTable as IDbDataTableWrapper;
 				if (dataTableWrapper != null && !dataTableWrapper.IsFetchFinished)
 				{
 					dataTableWrapper.Fill();
@@ -1491,7 +1488,6 @@ namespace JallaRel.DbTools
 			}
 
 			Wizards.WizardForm.Execute(new Wizards.DataExport.DataExportWizard(dataGrid.GetViewToExport()));
-#endif
 		}
 
 		public bool CanFirstPage()

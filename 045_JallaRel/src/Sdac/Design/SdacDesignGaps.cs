@@ -37,3 +37,19 @@ namespace JallaRel.SDac.Design
 		}
 	}
 }
+
+namespace JallaRel.SDac.Design
+{
+	public partial class TMSNamesEditorForm
+	{
+		/// <summary>The connection whose names (tables) the form edits.</summary>
+		protected internal JallaRel.Sdac.TMSConnection FConnection;
+		/// <summary>The table names edited, separated by semicolons.</summary>
+		protected internal string FNames;
+
+		public new partial class ClassInfo
+		{
+			public static ClassInfo bt;
+		}
+	}
+}

@@ -53,11 +53,13 @@ namespace JallaRel.DbTools.Bds
 		public WindowVisibility DefaultVisibility
 		{
 			// we should return something, but the BDS never calls it
-			get { return WindowVisibility.hvShow; }
+			get { return WindowVisibility.Always; }
 			set
 			{
 			}
 		}
+
+		public string HelpContext { get; set; }
 
 		public object SelectedObject
 		{
