@@ -99,8 +99,8 @@ namespace JallaRel.Sdac
 	{
 		[PreserveSig] int AddRefRows(uint cRows, IntPtr rghRows, IntPtr rgRefCounts, IntPtr rgRowStatus);
 		[PreserveSig] int GetData(IntPtr hRow, IntPtr hAccessor, IntPtr pData);
-		[PreserveSig] int GetNextRows(IntPtr hReserved, int lRowsOffset, int cRows, out uint pcRowsObtained, ref IntPtr prghRows);
-		[PreserveSig] int ReleaseRows(uint cRows, IntPtr rghRows, IntPtr rgRowOptions, IntPtr rgRefCounts, IntPtr rgRowStatus);
+		[PreserveSig] int GetNextRows(IntPtr hReserved, IntPtr lRowsOffset, IntPtr cRows, out IntPtr pcRowsObtained, ref IntPtr prghRows);
+		[PreserveSig] int ReleaseRows(IntPtr cRows, IntPtr rghRows, IntPtr rgRowOptions, IntPtr rgRefCounts, IntPtr rgRowStatus);
 		[PreserveSig] int RestartPosition(IntPtr hReserved);
 	}
 

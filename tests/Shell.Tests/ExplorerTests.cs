@@ -81,7 +81,6 @@ namespace Shell.Tests
                 }
                 ServiceManager.RemoveService(typeof(IDatabaseProviderService));
                 ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
-                for (int i = 0; i < 50; i++) { System.Windows.Forms.Application.DoEvents(); System.Threading.Thread.Sleep(20); }
             }
         }
     }

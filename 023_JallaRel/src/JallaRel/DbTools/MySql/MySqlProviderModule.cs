@@ -65,13 +65,11 @@ namespace JallaRel.DbTools.MySql
             ServiceManager.Documents.RegisterDocumentFactory(new MySqlDocumentFactory(Guid, "sql"));
             ServiceManager.Documents.RegisterDocumentFactory(new MySqlDocumentFactory(Guid, "qry"));
             ServiceManager.Documents.RegisterDocumentFactory(new MySqlDocumentFactory(Guid, String.Empty));
-#if PROVIDER_PARTS
 
             // With no project manager, SQL documents are still registered but no project factory
             // is.
             if (ServiceManager.ProjectManager != null)
                 ServiceManager.ProjectManager.RegisterProjectFactory(new MySqlProjectFactory(Guid));
-#endif
         }
 
         override public void SetupUI()
