@@ -1,2 +1,4 @@
 // The Oracle package (024) builds its explorer nodes and wizards on this module's node bases and wizard types.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("JallaRel.DbTools.Oracle")]
+// The tools' library (009, which references this module) builds its code templates on CodeTemplate and FolderItem.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("009_DbTools")]

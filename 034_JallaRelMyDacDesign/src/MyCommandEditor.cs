@@ -17,12 +17,12 @@ TMyCommandEditorForm : TDASQLEditorForm
 protected internal override void DoInit()
 {
 // Frames are created before base.DoInit, which expects these fields to be assigned.
-FSQLFrame = (TDASQLFrame)AddTab(TDASQLFrame.__Class.__instance, shSQL);
+FSQLFrame = (TDASQLFrame)AddTab(TDASQLFrame.__nfc7782fb4ca98d44f467d424.__nb235c1e93c71e7796b98d39c, shSQL);
 // The parameters and stored-procedure-call tabs use the MySQL-specific frame classes; SQL and
 // macros use the generic ones.
-FParamsFrame = (TDAParamsFrame)AddTab(TMyParamsFrame.__Class.__instance, shParameters);
-FMacrosFrame = (TDAMacrosFrame)AddTab(TDAMacrosFrame.__Class.__instance, shMacros);
-FSPCallFrame = (TDASPCallFrame)AddTab(TMySPCallFrame.__Class.__instance, shGeneratorSPC);
+FParamsFrame = (TDAParamsFrame)AddTab(TMyParamsFrame.Meta.Instance, shParameters);
+FMacrosFrame = (TDAMacrosFrame)AddTab(TDAMacrosFrame.__n412e6e4cdd6128658e18f6d9.__nb235c1e93c71e7796b98d39c, shMacros);
+FSPCallFrame = (TDASPCallFrame)AddTab(TMySPCallFrame.Meta.Instance, shGeneratorSPC);
 base.DoInit();
 }
 protected internal override void DoError(Exception E)
@@ -53,34 +53,34 @@ else
         RuntimeHelpers.RunClassConstructor(typeof(JallaRel.MyDac.Design.Units.MyCommandEditor).TypeHandle);
     }
 
-    public TMyCommandEditorForm(Component Owner, DACDesignUtilsClass DADesignUtilsClass)
+    public TMyCommandEditorForm(Component Owner, TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass)
         : base(Owner, DADesignUtilsClass)
     {
     }
 
-    public TMyCommandEditorForm(Component AOwner, int Dummy = 0, TCustomForm.TCreateNewKind s = 0)
+    public TMyCommandEditorForm(Component AOwner, int Dummy = 0, TCustomForm.__n0be0df517a220723ab663310 s = 0)
         : base(AOwner, Dummy, s)
     {
     }
     
-    [ComVisible(false)][CLSCompliant(false)]public class __Class : TDASQLEditorForm.__Class
+    [ComVisible(false)][CLSCompliant(false)]public class __Class : TDASQLEditorForm.__n442d365ebfb2ff409c9b6e33
     {
         internal static new __Class __instance;
 
         public __Class()
         {
             FInstanceTypeHandle = typeof(TMyCommandEditorForm).TypeHandle;
-            FClassParent = TDASQLEditorForm.__Class.__instance;
+            FClassParent = TDASQLEditorForm.__n442d365ebfb2ff409c9b6e33.__nb235c1e93c71e7796b98d39c;
         }
 
-        public override object Create(Component Owner, DACDesignUtilsClass DADesignUtilsClass)
+        public override object __n44d8890f883820620ec58307(Component Owner, TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass)
         {
             TMyCommandEditorForm result = null;
             result = new TMyCommandEditorForm(Owner, DADesignUtilsClass);
             return result;
         }
 
-        public override object Create(Component AOwner, int Dummy = 0, TCustomForm.TCreateNewKind s = 0)
+        public override object CreateNew(Component AOwner, int Dummy = 0, TCustomForm.__n0be0df517a220723ab663310 s = 0)
         {
             TMyCommandEditorForm result = null;
             result = new TMyCommandEditorForm(AOwner, Dummy, s);

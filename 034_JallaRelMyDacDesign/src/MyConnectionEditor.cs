@@ -477,12 +477,12 @@ base.GetServerList(List);
         RuntimeHelpers.RunClassConstructor(typeof(JallaRel.MyDac.Design.Units.MyConnectionEditor).TypeHandle);
     }
 
-    public TMyConnectionEditorForm(Component Owner, DACDesignUtilsClass DADesignUtilsClass)
+    public TMyConnectionEditorForm(Component Owner, TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass)
         : base(Owner, DADesignUtilsClass)
     {
     }
 
-    public TMyConnectionEditorForm(Component AOwner, int Dummy = 0, TCustomForm.TCreateNewKind s = 0)
+    public TMyConnectionEditorForm(Component AOwner, int Dummy = 0, TCustomForm.__n0be0df517a220723ab663310 s = 0)
         : base(AOwner, Dummy, s)
     {
     }
@@ -516,24 +516,24 @@ base.GetServerList(List);
             Params.Delete(Index);
     }
     
-    [ComVisible(false)][CLSCompliant(false)]public class __Class : TDAConnectionEditorForm.__Class
+    [ComVisible(false)][CLSCompliant(false)]public class __Class : TDAConnectionEditorForm.MetaTDAConnectionEditorForm
     {
         internal static new __Class __instance;
 
         public __Class()
         {
             FInstanceTypeHandle = typeof(TMyConnectionEditorForm).TypeHandle;
-            FClassParent = TDAConnectionEditorForm.__Class.__instance;
+            FClassParent = TDAConnectionEditorForm.MetaTDAConnectionEditorForm.Instance;
         }
 
-        public override object Create(Component Owner, DACDesignUtilsClass DADesignUtilsClass)
+        public override object __n44d8890f883820620ec58307(Component Owner, TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass)
         {
             TMyConnectionEditorForm result = null;
             result = new TMyConnectionEditorForm(Owner, DADesignUtilsClass);
             return result;
         }
 
-        public override object Create(Component AOwner, int Dummy = 0, TCustomForm.TCreateNewKind s = 0)
+        public override object __n031d950c2947446590b0e203(Component AOwner, int Dummy = 0, TCustomForm.__n0be0df517a220723ab663310 s = 0)
         {
             TMyConnectionEditorForm result = null;
             result = new TMyConnectionEditorForm(AOwner, Dummy, s);

@@ -31,7 +31,7 @@ namespace JallaRel.MyDac.Design
             base.DoActivate();
             // The memo is loaded from the connection each time the editor is activated, so any
             // unsaved memo text is thrown away.
-            Memo.Lines = Connection.Params;
+            Memo.Lines.Assign(Connection.Params);
             // This is reset after the memo is filled, because assigning the lines fires MemoChange
             // and would otherwise mark an untouched editor as modified.
             Modified = false;
@@ -73,12 +73,12 @@ namespace JallaRel.MyDac.Design
             }
         }
 
-        public TMyEmbConParamsEditorForm(Component Owner, TDADesignUtilsClass DADesignUtilsClass) : base(Owner, DADesignUtilsClass)
+        public TMyEmbConParamsEditorForm(Component Owner, TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass) : base(Owner, DADesignUtilsClass)
         {
         }
 
         [TIdentifier("CreateNew")]
-        public TMyEmbConParamsEditorForm(Component AOwner, int Dummy = 0, TCustomForm.TCreateMode Mode = 0) : base(AOwner, Dummy, Mode)
+        public TMyEmbConParamsEditorForm(Component AOwner, int Dummy = 0, TCustomForm.__n0be0df517a220723ab663310 Mode = 0) : base(AOwner, Dummy, Mode)
         {
         }
     }

@@ -19,9 +19,12 @@ namespace JallaRel.MyDac.Design {
   /// </summary>
   [TUnitName("JallaRel.MyDac.Design.MyNamesEditor")]
   public class TMyNamesForm : TDADualListEditorForm {
+    protected internal TNamesMode FMode;
+    protected internal TCustomDAConnection FConnection;
+    protected internal string FNames;
     [ComVisible(false)]
     [CLSCompliant(false)]
-    public new class Meta : TDADualListEditorForm.Meta {
+    public new class Meta : TDADualListEditorForm.__n61a794e766261683d9e68577 {
       public static new Meta Instance;
       static Meta() {
         Instance = new Meta();
@@ -29,21 +32,21 @@ namespace JallaRel.MyDac.Design {
       }
       public Meta() {
         FInstanceTypeHandle = typeof(TMyNamesForm).TypeHandle;
-        FClassParent = TDADualListEditorForm.Meta.Instance;
+        FClassParent = TDADualListEditorForm.__n61a794e766261683d9e68577.__nb235c1e93c71e7796b98d39c;
       }
-      public override object Create(Component Owner, [TAliasType(typeof(TDADesignUtilsAlias.TDADesignUtils))]TDADesignUtilsAlias.TDADesignUtils DADesignUtilsClass) { return new TMyNamesForm(Owner, DADesignUtilsClass); }
-      public override object CreateNew(Component AOwner, [DefaultParameterValue(0)]int Dummy, [In][DefaultParameterValue(TCustomForm.TFormStyle.fsNormal)]TCustomForm.TFormStyle s) { return new TMyNamesForm(AOwner, Dummy, s); }
+      public override object __n44d8890f883820620ec58307(Component Owner, [TAliasType(typeof(TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f))]TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass) { return new TMyNamesForm(Owner, DADesignUtilsClass); }
+      public override object CreateNew(Component AOwner, [DefaultParameterValue(0)]int Dummy, [In][DefaultParameterValue(TCustomForm.__n0be0df517a220723ab663310.fsNormal)]TCustomForm.__n0be0df517a220723ab663310 s) { return new TMyNamesForm(AOwner, Dummy, s); }
     }
 
     static TMyNamesForm() {
       RuntimeHelpers.RunClassConstructor(typeof(JallaRel.MyDac.Design.Units.MyNamesEditor).TypeHandle);
     }
 
-    public TMyNamesForm(Component Owner, [TAliasType(typeof(TDADesignUtilsAlias.TDADesignUtils))]TDADesignUtilsAlias.TDADesignUtils DADesignUtilsClass) : base(Owner, DADesignUtilsClass) {
+    public TMyNamesForm(Component Owner, [TAliasType(typeof(TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f))]TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass) : base(Owner, DADesignUtilsClass) {
     }
 
     [TIdentifier("CreateNew")]
-    public TMyNamesForm(Component AOwner, [DefaultParameterValue(0)]int Dummy, [In][DefaultParameterValue(TCustomForm.TFormStyle.fsNormal)]TCustomForm.TFormStyle s) : base(AOwner, Dummy, s) {
+    public TMyNamesForm(Component AOwner, [DefaultParameterValue(0)]int Dummy, [In][DefaultParameterValue(TCustomForm.__n0be0df517a220723ab663310.fsNormal)]TCustomForm.__n0be0df517a220723ab663310 s) : base(AOwner, Dummy, s) {
     }
 
     /// <summary>

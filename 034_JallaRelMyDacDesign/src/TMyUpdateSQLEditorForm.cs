@@ -19,7 +19,7 @@ namespace JallaRel.MyDac.Design {
   public class TMyUpdateSQLEditorForm : TDAUpdateSQLEditorForm {
     [ComVisible(false)]
     [CLSCompliant(false)]
-    public new class Meta : TDAUpdateSQLEditorForm.Meta {
+    public new class Meta : TDAUpdateSQLEditorForm.__n6c14c6888b6313789db104e4 {
       public static new Meta Instance;
       static Meta() {
         Instance = new Meta();
@@ -27,10 +27,10 @@ namespace JallaRel.MyDac.Design {
       }
       public Meta() {
         FInstanceTypeHandle = typeof(TMyUpdateSQLEditorForm).TypeHandle;
-        FClassParent = TDAUpdateSQLEditorForm.Meta.Instance;
+        FClassParent = TDAUpdateSQLEditorForm.__n6c14c6888b6313789db104e4.__nb235c1e93c71e7796b98d39c;
       }
-      public override object Create(Component Owner, [TAliasType(typeof(TDADesignUtilsAlias.TDADesignUtils))]TDADesignUtilsAlias.TDADesignUtils DADesignUtilsClass) { return new TMyUpdateSQLEditorForm(Owner, DADesignUtilsClass); }
-      public override object CreateNew(Component AOwner, [DefaultParameterValue(0)]int Dummy, [In][DefaultParameterValue(TCustomForm.TFormStyle.fsNormal)]TCustomForm.TFormStyle s) { return new TMyUpdateSQLEditorForm(AOwner, Dummy, s); }
+      public override object __n44d8890f883820620ec58307(Component Owner, [TAliasType(typeof(TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f))]TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass) { return new TMyUpdateSQLEditorForm(Owner, DADesignUtilsClass); }
+      public override object CreateNew(Component AOwner, [DefaultParameterValue(0)]int Dummy, [In][DefaultParameterValue(TCustomForm.__n0be0df517a220723ab663310.fsNormal)]TCustomForm.__n0be0df517a220723ab663310 s) { return new TMyUpdateSQLEditorForm(AOwner, Dummy, s); }
     }
 
     /// <summary>
@@ -40,19 +40,19 @@ namespace JallaRel.MyDac.Design {
       RuntimeHelpers.RunClassConstructor(typeof(JallaRel.MyDac.Design.Units.MyUpdateSQLEditor).TypeHandle);
     }
 
-    public TMyUpdateSQLEditorForm(Component Owner, [TAliasType(typeof(TDADesignUtilsAlias.TDADesignUtils))]TDADesignUtilsAlias.TDADesignUtils DADesignUtilsClass) : base(Owner, DADesignUtilsClass) {
+    public TMyUpdateSQLEditorForm(Component Owner, [TAliasType(typeof(TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f))]TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass) : base(Owner, DADesignUtilsClass) {
     }
 
     [TIdentifier("CreateNew")]
-    public TMyUpdateSQLEditorForm(Component AOwner, [DefaultParameterValue(0)]int Dummy, [In][DefaultParameterValue(TCustomForm.TFormStyle.fsNormal)]TCustomForm.TFormStyle s) : base(AOwner, Dummy, s) {
+    public TMyUpdateSQLEditorForm(Component AOwner, [DefaultParameterValue(0)]int Dummy, [In][DefaultParameterValue(TCustomForm.__n0be0df517a220723ab663310.fsNormal)]TCustomForm.__n0be0df517a220723ab663310 s) : base(AOwner, Dummy, s) {
     }
 
     /// <summary>
     /// Both frames must be assigned before base.DoInit runs.
     /// </summary>
     protected internal override void DoInit() {
-      FUpdateSQLFrame = (TDAUpdateSQLFrame)AddTab(TDAUpdateSQLFrame.Meta.Instance, shEditSQL);
-      FSQLGeneratorFrame = (TDASQLGeneratorFrame)AddTab(TDASQLGeneratorFrame.Meta.Instance, shGenerator);
+      FUpdateSQLFrame = (TDAUpdateSQLFrame)AddTab(TDAUpdateSQLFrame.__n96eade12fc363fce869dc461.__nb235c1e93c71e7796b98d39c, shEditSQL);
+      FSQLGeneratorFrame = (TDASQLGeneratorFrame)AddTab(TDASQLGeneratorFrame.__n9102cc6a3a036c8bf33002e4.__nb235c1e93c71e7796b98d39c, shGenerator);
       base.DoInit();
     }
   }

@@ -16,9 +16,11 @@ namespace JallaRel.DbTools
 		WordWrap,
 		ShowLineNumbers,
 		AutoSynchronizeSchema,
+		RightGutterVisible,
 		// Names other callers use for the values above.
 		AllowCollapsing = AllowOutlining,
 		BackgroundColor = BackColor,
 		TotalLines = LinesCount,
+		LeftGutterVisible = GutterVisible,
 	}
 }

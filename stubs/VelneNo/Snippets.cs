@@ -14,12 +14,13 @@ namespace VelneNo.Syntax
     }
     public interface ICodeSnippetCode { string Code { get; set; } }
     public interface ICodeSnippets : IList { }
-    public interface ICodeSnippetMembers : IList { }
+    public interface ICodeSnippetMembers : IList { ICodeSnippetMember Parent { get; } }
     public interface ICodeSnippetMember
     {
         string Name { get; set; }
         ICodeSnippets Snippets { get; }
         ICodeSnippetMembers Parent { get; set; }
+        string EditPath { get; }
     }
     public interface ICodeSnippetImports : IList { }
     public interface ICodeSnippetReferences : IList { }

@@ -14,6 +14,7 @@ using JallaRel.MyDac.Units;
 
 using Borland.Vcl.Units;
 using Borland.Delphi.Units;
+using TStatementType = JallaRel.Dac.Design.TStatementType;
 
 namespace JallaRel.MyDac.Design.Units
 {
@@ -105,7 +106,7 @@ namespace JallaRel.MyDac.Design.Units
                                     // the line break comes within its first three characters.
                                     if (i > 3)
                                         ErrPos = Borland.Delphi.Units.System.Copy(ErrPos, 1, i - 1);
-                                    SL = ((TCREditorForm)Sender).DADesignUtilsClass.GetSQL(((TCREditorForm)Sender).LocalComponent, TStatementType.stQuery);
+                                    SL = ((TDAEditorForm)Sender).DADesignUtilsClass.GetSQL(((TCREditorForm)Sender).LocalComponent, TStatementType.stQuery);
                                     i = 0;
                                     // Sums lengths plus 2 for CRLF over the lines before
                                     // LineNumber; for LineNumber 3 with lines of 10 and 5

@@ -641,5 +641,20 @@ namespace JallaRel.DbTools
 		{
 			get { return ResourceManager.GetString("ExportProgressPage_StatusText"); }
 		}
+
+		internal static string CodeTemplates_Target_Invalid
+		{
+			get { return ResourceManager.GetString("CodeTemplates_Target_Invalid"); }
+		}
+
+		internal static string CodeTemplates_Draging_Not_Exists
+		{
+			get { return ResourceManager.GetString("CodeTemplates_Draging_Not_Exists"); }
+		}
+
+		internal static string CodeTemplates_Target_Folder_Not_Exists
+		{
+			get { return ResourceManager.GetString("CodeTemplates_Target_Folder_Not_Exists"); }
+		}
 	}
 }

@@ -1,3 +1,5 @@
+// 009 is referenced under an alias (see the csproj), so its DocumentUtils does not clash with 023's.
+extern alias Part009;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors.Registrator;
 using DevExpress.XtraEditors.Controls;
@@ -8,7 +10,7 @@ namespace JallaRel.DbTools
   /// <summary>
   /// Binary content cannot be typed into the cell; it is edited only in the dialog.
   /// </summary>
-  internal class RepositoryItemBlobEdit : RepositoryItemLobEdit
+  internal class RepositoryItemBlobEdit : Part009::JallaRel.DbTools.RepositoryItemLobEdit
   {
     public RepositoryItemBlobEdit()
     {

@@ -1,3 +1,5 @@
+// 009 is referenced under an alias (see the csproj), so its DocumentUtils does not clash with 023's.
+extern alias Part009;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors.Registrator;
 using DevExpress.XtraEditors.Controls;
@@ -8,7 +10,7 @@ namespace JallaRel.DbTools
   /// <summary>
   /// Text LOB cells can be typed into in place unless the value is a long string.
   /// </summary>
-  internal class RepositoryItemClobEdit : RepositoryItemLobEdit
+  internal class RepositoryItemClobEdit : Part009::JallaRel.DbTools.RepositoryItemLobEdit
   {
     public override string EditorTypeName
     {

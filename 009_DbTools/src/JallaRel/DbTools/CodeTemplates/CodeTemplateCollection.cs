@@ -19,6 +19,7 @@ namespace JallaRel.DbTools.CodeTemplates
 		#endregion
 
 		#region > Private Members
+		private string dataFormat;
 		private const string NOT_EXISTS = "Corresponding folder doesn't exist or you don't have enough permition";
 		#endregion
 
@@ -30,7 +31,7 @@ namespace JallaRel.DbTools.CodeTemplates
 		public CodeTemplateCollection(string folder)
 			: base(folder, false)
 		{
-			this.objectType = "CodeTemplateCollection";
+			this.nodeType = "CodeTemplateCollection";
 			this.dataFormat = ConfigRes.CodeTemplateFormat;
 		}
 		#endregion
@@ -69,7 +70,7 @@ namespace JallaRel.DbTools.CodeTemplates
 		/* Child view
 		/***********************************************/
 		#region > CreateChildren Override
-		public override void CreateChildren(IList list)
+		public override void RefreshChildren(IList list)
 		{
 			// Only a null list triggers a rescan of the folder on disk.
 			if (list != null)
@@ -167,14 +168,14 @@ namespace JallaRel.DbTools.CodeTemplates
 			{
 				CodeTemplateCollection ctc = this.InnerList[i] as CodeTemplateCollection;
 				if (ctc != null)
-					ctc.CreateChildren(null);
+					ctc.RefreshChildren(null);
 			}
 			this.HasNodes = this.InnerList.Count != 0;
 		}
 		#endregion
 		
 		#region > CreateNewFolder Override
-		protected override FolderItem CreateNewFolder(string path)
+		protected override FolderItem CreateChild(string path)
 		{
 			return new CodeTemplateCollection(path);
 		}
@@ -208,7 +209,7 @@ namespace JallaRel.DbTools.CodeTemplates
 			// A relative DirPath relies on the current directory that ReadIndexFile sets.
 			this.Path = System.IO.Path.GetFullPath(reader.ReadString().TrimEnd('\\', '/'));
 			this.Name = System.IO.Path.GetFileName(this.Path);
-			this.CanEditText = this.CanDeleteNode = true;
+			this.SetCanEditText(true); this.CanDeleteNode = true;
 			this.OverlayIndex = -1;
 			// This reads past the end of DirPath to the first child or the closing element.
 			reader.ReadString();
@@ -287,7 +288,7 @@ namespace JallaRel.DbTools.CodeTemplates
 		[Browsable(false)]
 		public int ImageIndex 
 		{ 
-			get { return ServiceManager.ImageRepository.GetImageIndex(IconIndex); } 
+			get { return ServiceManager.ImageRepository.GetImageIndex(iconIndex); } 
 			set {}
 		}
 		[Browsable(false)]

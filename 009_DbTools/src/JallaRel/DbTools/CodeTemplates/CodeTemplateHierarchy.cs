@@ -143,7 +143,7 @@ namespace JallaRel.DbTools.CodeTemplates
 				if (reader.Name != "SnippetDir")
 					throw new Exception ("Invalid XML data");
 				rootCollection.ReadFromXmlWriter(reader);
-				rootCollection.CanEditText = false;
+				rootCollection.SetCanEditText(false);
 				rootCollection.CanDeleteNode = false;
 				rootCollection.IsExpanded = true;
 			}
@@ -231,7 +231,7 @@ namespace JallaRel.DbTools.CodeTemplates
 			long startTime = MiscUtils.StartTiming();
 			templates.Clear();
 			shortcuts.Clear();
-			rootCollection.CreateChildren(null);
+			rootCollection.RefreshChildren(null);
 			Tracer.WriteInfoLine(string.Format("ScanForSnippets: {0} s", MiscUtils.FinishTiming(startTime)));
 			// The index is written before ProcessShortcuts, which empties the shortcut tree after
 			// moving its entries into templates.
@@ -435,7 +435,7 @@ namespace JallaRel.DbTools.CodeTemplates
 		{
 			CodeTemplateCollection parent = (CodeTemplateCollection)node.ParentNode;
 			// pos is the index of the previous sibling, or -1 when the node is first.
-			int pos = parent.IndexOf(node) - 1;
+			int pos = ((IList)parent).IndexOf(node) - 1;
 			OnNodeAdded(false, parent == rootCollection ? null : parent, pos < 0 ? null : (INode)parent[pos], node);
 		}
 		#endregion
@@ -461,8 +461,8 @@ namespace JallaRel.DbTools.CodeTemplates
 				File.Move(object1.Path, destPath);
 			else
 				Directory.Move(object1.Path, destPath);
-			int pos = ((CodeTemplateCollection)object2).GetPosition(object1);
-			((CodeTemplateCollection)object2).Insert(pos, object1);
+			int pos = ((CodeTemplateCollection)object2).FindInsertIndex(object1);
+			((CodeTemplateCollection)object2).InsertItem(pos, object1);
 			if (object1.Parent != null)
 				((CodeTemplateCollection)object1.Parent).Remove(object1);
 			else
@@ -485,9 +485,9 @@ namespace JallaRel.DbTools.CodeTemplates
 			CodeTemplateCollection folder = (CodeTemplateCollection)nodeObject;
 			// Calculate the position
 			CodeTemplateCollection parent = (CodeTemplateCollection)folder.ParentNode;
-			int pos = parent.GetPosition(folder);
+			int pos = parent.FindInsertIndex(folder);
 			// Add item
-			parent.Insert(pos, folder);
+			parent.InsertItem(pos, folder);
 			folder.ParentHierarchy = this;
 			folder.ParentNode.IsExpanded = true;
 			UpdateNodeStatus(folder.ParentNode);

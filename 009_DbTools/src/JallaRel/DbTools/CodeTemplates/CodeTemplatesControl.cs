@@ -310,7 +310,7 @@ namespace JallaRel.DbTools.CodeTemplates
 				}			
 				else
 				{
-					lblPreview.Text = DocumentsRes.CodeTemplateManager_lblPreviewText;
+					lblPreview.Text = global::UiStrings.CodeTemplateManagerLblPreviewText;
 					((Control)m_previewControl).Visible = false;
 				}
 			}
@@ -352,12 +352,12 @@ namespace JallaRel.DbTools.CodeTemplates
 		
 		private void SetupComponentResources()
 		{
-			lblPreview.Text = DocumentsRes.CodeTemplateManager_lblPreviewText;			                        			
-			btPreview.Hint = DocumentsRes.CodeTemplateManager_btPreviewHint;
-			edChooseProvider.Hint = DocumentsRes.CodeTemplateManager_edChooseProviderHint;
-			btRefresh.Hint = DocumentsRes.CodeTemplateManager_btRefreshHint;
-			btDelete.Hint = DocumentsRes.CodeTemplateManager_btDeleteHint;
-			btNewFolder.Hint = DocumentsRes.CodeTemplateManager_btNewFolderHint;
+			lblPreview.Text = global::UiStrings.CodeTemplateManagerLblPreviewText;			                        			
+			btPreview.Hint = global::UiStrings.CodeTemplateManagerBtPreviewHint;
+			edChooseProvider.Hint = global::UiStrings.CodeTemplateManagerEdChooseProviderHint;
+			btRefresh.Hint = global::UiStrings.CodeTemplateManagerBtRefreshHint;
+			btDelete.Hint = global::UiStrings.CodeTemplateManagerBtDeleteHint;
+			btNewFolder.Hint = global::UiStrings.CodeTemplateManagerBtNewFolderHint;
 		}
 				
 		private IContainer components;
@@ -469,7 +469,7 @@ namespace JallaRel.DbTools.CodeTemplates
 				node = CurrentHierarchy.RootTemplateCollection;
 			}
 
-			(node as CodeTemplateCollection).AddNewFolder();  
+			(node as CodeTemplateCollection).CreateNewFolder();  
 		}
 				
 		private void btPreview_ItemClick(object sender, ItemClickEventArgs e)

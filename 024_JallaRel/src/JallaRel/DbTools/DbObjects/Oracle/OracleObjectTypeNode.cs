@@ -70,7 +70,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			{
 				IDocument doc = ServiceManager.Documents.FindDocument(DocumentUtils.GenerateObjectMoniker(OracleObjectType.Body));
 				if (doc != null)
-					ServiceManager.Documents.CloseDocument(doc, SaveChanges.Discard);
+					ServiceManager.Documents.CloseDocument(doc, SaveChanges.No);
 			}
 		}
 		
@@ -110,7 +110,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                 }
             }
 			// Edit is the default item, matching what a double-click does.
-			ContextMenuItem item = new ContextMenuItem(OracleSR.EditType, new EventHandler(EditItem));
+			ContextMenuItem item = new ContextMenuItem(OracleSR.OracleCollectionType_EditType, new EventHandler(EditItem));
 			item.DefaultItem = true;
 			menuItems.Add(item);
 		}
@@ -148,14 +148,14 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			// rather than loading it from the database.
 			OracleTypeBody body = OracleObjectType.NewTypeBody();
 			body.IsNotCreated = true;
-			DocumentUtils.OpenDbObject(null, body);
+			DocumentUtils.ShowDbObject(null, body);
 		}
 
 		void OpenBody(object sender, EventArgs e)
 		{
 			// The body name may be set while the body object is absent; then nothing opens.
 			if (OracleObjectType.Body != null)
-                DocumentUtils.OpenDbObject(null, OracleObjectType.Body);
+                DocumentUtils.ShowDbObject(null, OracleObjectType.Body);
 		}
 
 		// CompileDependencies

@@ -183,7 +183,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
             if (iPackage == null) return false;
 
-            IDocument doc = DocumentUtils.GetDocument(null, iPackage);
+            IDocument doc = DocumentUtils.ShowDbObject(null, iPackage);
             ITextEditor tEditor = doc.Views[ConfigRes.Text].Control as ITextEditor;
 
             // The name is escaped so that regex characters in it are matched literally.

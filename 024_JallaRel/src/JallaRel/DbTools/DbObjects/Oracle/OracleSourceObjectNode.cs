@@ -18,6 +18,19 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 		public OracleSourceObjectNode(IContainerObject containerObject) : base(containerObject) {}
 
+		/// <summary>
+		/// Steps into the stored object in a session of the Oracle debug engine (OracleDebugEngine's id).
+		/// </summary>
+		public static void Debug(IDbObject dbObject)
+		{
+			DebugTarget target = new DebugTarget();
+			target.DebugEngineId = new Guid("0D9E5319-4918-444f-9A23-BA43F86AF55F");
+			target.TargetType = DebugTargetType.ExistingObject;
+			target.TargetData = dbObject;
+			target.InitialStepKind = StepKind.StepInto;
+			ServiceManager.Debugger.StartDebugSession(target);
+		}
+
 		public static void Compile(DbObjectNode node, string objectType, bool debug)
 		{
 			DbObject dbObject = (DbObject) node.NodeObject;
