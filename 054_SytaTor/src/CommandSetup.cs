@@ -72,6 +72,8 @@ internal class CommandSetup
     cmdService.AddCommand("NextDocument", "Standard", "Window", null, null, -1, CommandFlags.DefaultDisabled);
     cmdService.AddCommand("PrevDocument", "Standard", "Window", null, null, -1, CommandFlags.DefaultDisabled);
     cmdService.AddCommand("FindNext", "Standard", "Edit", SR.EditFindNextCmdText, SR.EditFindNextCmdToolTip, -1, CommandFlags.CmdSetDefined);
+    // Runs the active SQL document's text; its provider module handles it.
+    cmdService.AddCommand("Execute", "Document", "Sql", null, null, -1, CommandFlags.CmdSetDefined);
 
     // Guid.Empty means the bar belongs to no package.
     cmdBarService.AddCommandBar(CommandBarType.MenuBar, "Standard", SR.Standard, null, 10, true, null, null, Guid.Empty);

@@ -99,8 +99,8 @@ internal class Command : ListCommandAdapter, ICommand, IDisposable
 
 /// <summary>
 /// Holds the commands by group and name, and runs a command's handlers: those of the active
-/// window's control first, then those of the module that registered the command's group, then
-/// the shell's own (Handlers). A handler that leaves the status Handled ends the search.
+/// window's control first, then those of the active document's provider module, then those of the
+/// module that registered the command's group, then the shell's own (Handlers). A handler that leaves the status Handled ends the search.
 /// </summary>
 internal sealed class CommandService : ICommandService, IService
 {
@@ -262,6 +262,10 @@ internal sealed class CommandService : ICommandService, IService
 		IToolWindow window = ServiceManager.IsServiceLoaded(typeof(IWindowService)) ? ServiceManager.Windows.ActiveWindow as IToolWindow : null;
 		if (window != null && window.IsControlCreated && window.HostedControl is ICommandTarget)
 			targets.Add(window.HostedControl);
+		// The active document's commands (the "Document" group) are handled by the provider module that made it.
+		IConnectedDocument document = ServiceManager.IsServiceLoaded(typeof(IDocumentService)) ? ServiceManager.Documents.ActiveDocument as IConnectedDocument : null;
+		if (document != null && ServiceManager.Providers[document.Provider].CreateObject("Factory") is ICommandTarget provider)
+			targets.Add(provider);
 		if (groupModules.Contains(command.Group))
 		{
 			ICommandTarget module = ServiceManager.Modules.LoadModule((Guid)groupModules[command.Group]) as ICommandTarget;

@@ -18,6 +18,13 @@ namespace Shell.Tests
         private readonly object shellProviders;
         private readonly IDataConnection connection;
 
+        /// <summary>The module's handlers of the documents' commands, registered once as its SetupUI does (the rest of
+        /// SetupUI registers option groups whose reading would load the module through its trial check).</summary>
+        static DocumentTests()
+        {
+            Type.GetType("JallaRel.DbTools.SqlDocument, JallaRel.DbTools.MySql").GetMethod("SetupUI").Invoke(null, new object[] { MySqlProviderModule.Instance });
+        }
+
         public DocumentTests()
         {
             Shell.Start();
@@ -65,13 +72,14 @@ namespace Shell.Tests
                 .Select(row => row.Cells[1].Value).ToArray());
         }
 
-        /// <summary>The SQL editor's text is executed on its connection.</summary>
+        /// <summary>The shell's Execute command runs the active SQL editor's text on its connection.</summary>
         [Fact]
         public void SqlEditorExecutesItsTextOnTheConnection()
         {
             ISqlDocument document = (ISqlDocument)MySqlProviderModule.Instance.CreateObject("SqlEditor");
+            ServiceManager.Documents.ActiveDocument = document;
             document.Sql = "UPDATE document_rows SET name = 'three' WHERE id = 2";
-            document.StartExecution();
+            Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand("Execute", "Document"));
             for (DateTime end = DateTime.Now.AddSeconds(20); !document.AsyncSqlOperation.IsDone && DateTime.Now < end; )
                 Application.DoEvents();
             IDbCommandWrapper count = connection.ConnectionSupport.CreateCommand("SELECT COUNT(*) FROM document_rows WHERE name = 'three'");
