@@ -29,8 +29,7 @@ namespace JallaRel.DbTools
 		/// <summary>
 		/// Освобождает используемые ресурсы.
 		/// </summary>
-		// 023's ConnectedDocument has no Dispose: this one starts the chain.
-		public virtual void Dispose()
+		public override void Dispose()
 		{
 			myDbObject = null;
 			if (myDbObjectHierarchy != null)
@@ -40,6 +39,8 @@ namespace JallaRel.DbTools
 			}
 			if (myDbObjectManager != null)
 				myDbObjectManager.DbObjectRenamed -= myDbObjectRenamedEventHandler;
+
+			base.Dispose();
 		}
 		/// <summary>
 		/// Иерархия объектов БД, к которой привязан документ.
@@ -613,9 +614,7 @@ namespace JallaRel.DbTools
 			}
 		}
 
-		// ConnectedDocument's CanUndo and Undo are not virtual: these replace them for IDocument callers,
-		// since this class implements IDbObjectDocument (an IDocument) again.
-		public new bool CanUndo
+		public override bool CanUndo
 		{
 			get
 			{
@@ -629,17 +628,9 @@ namespace JallaRel.DbTools
 		/// <summary>
 		/// Отменяет последние изменения в документе.
 		/// </summary>
-		public new void Undo()
+		public override void Undo()
 		{
 			Undo(false);
-		}
-		/// <summary>
-		/// A plain object document has nothing to compile; the providers' documents compile their
-		/// procedures, packages and triggers.
-		/// </summary>
-		public virtual void Compile(bool debug, bool showMessage)
-		{
-			throw new NotSupportedException();
 		}
 		/// <summary>
 		/// With force set, the database reload is done whatever view is active. This is used when
