@@ -37,8 +37,6 @@ internal class MessageToolWindow : IToolWindow
         set { }
     }
 
-    public string HelpContext { get { return null; } set { } }
-
     public object SelectedObject
     {
         get { return null; }
