@@ -31,4 +31,8 @@ mariadb --protocol=socket -e "CREATE DATABASE IF NOT EXISTS test;
 CREATE USER IF NOT EXISTS 'test'@'127.0.0.1' IDENTIFIED BY 'test';
 CREATE USER IF NOT EXISTS 'test'@'localhost' IDENTIFIED BY 'test';
 GRANT ALL ON test.* TO 'test'@'127.0.0.1'; GRANT ALL ON test.* TO 'test'@'localhost';
+-- The security manager's tests make, grant on test.*, read and drop an account of their own (its scripts end in FLUSH PRIVILEGES).
+GRANT ALL ON test.* TO 'test'@'127.0.0.1' WITH GRANT OPTION; GRANT ALL ON test.* TO 'test'@'localhost' WITH GRANT OPTION;
+GRANT CREATE USER, RELOAD ON *.* TO 'test'@'127.0.0.1'; GRANT CREATE USER, RELOAD ON *.* TO 'test'@'localhost';
+GRANT SELECT ON mysql.* TO 'test'@'127.0.0.1'; GRANT SELECT ON mysql.* TO 'test'@'localhost';
 FLUSH PRIVILEGES;"

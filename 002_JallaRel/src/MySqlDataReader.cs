@@ -83,7 +83,7 @@ namespace JallaRel.MySql
   /// Reads the results of a MySqlCommand forward: the rows of the current result, then the next
   /// result. Values come as the column's .NET type (see GetFieldType).
   /// </summary>
-  public class MySqlDataReader : DataReaderBase
+  public class MySqlDataReader : DataReaderBase, JallaRel.Data.IDbDataReader
   {
     private readonly MySqlCommand command;
     private readonly ReaderWrapper work;
@@ -160,6 +160,12 @@ namespace JallaRel.MySql
       if (hasRow)
         rowsRead++;
       return hasRow;
+    }
+
+    /// <summary>A Read went past the last row (the DDL generator stops a complex reader's objects there).</summary>
+    public bool EndOfData
+    {
+      get { return closed || current == null || !hasRow; }
     }
 
     public override bool NextResult()

@@ -195,6 +195,12 @@ public class MySqlInfoMessageEventArgs : EventArgs
 {
   public int Code;
   public string Message;
+
+  /// <summary>The message as the tools show it.</summary>
+  public string GetMessage()
+  {
+    return Message;
+  }
 }
 
 /// <summary>

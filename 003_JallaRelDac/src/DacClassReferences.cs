@@ -96,14 +96,18 @@ namespace JallaRel.Dac
 	}
 	public partial class TCustomDADataSet
 	{
-		public class MetaTCustomDADataSet : JallaRel.Dac.TCustomDADataSetClass { public static MetaTCustomDADataSet __nb235c1e93c71e7796b98d39c = new MetaTCustomDADataSet(); public static MetaTCustomDADataSet Instance => __nb235c1e93c71e7796b98d39c; }
+		/// <summary>The class reference of a dataset class, as the design editors hold it.</summary>
+		public class DataSetClassType : JallaRel.Dac.TCustomDADataSetClass { }
+		public class MetaTCustomDADataSet : DataSetClassType { public static MetaTCustomDADataSet __nb235c1e93c71e7796b98d39c = new MetaTCustomDADataSet(); public static MetaTCustomDADataSet Instance => __nb235c1e93c71e7796b98d39c; }
 		public class __n4af6c788baceba2201b1ceba : MetaTCustomDADataSet { public static new __n4af6c788baceba2201b1ceba __nb235c1e93c71e7796b98d39c = new __n4af6c788baceba2201b1ceba(); }
 		public class MetaClass : MetaTCustomDADataSet { public static new MetaClass __nb235c1e93c71e7796b98d39c = new MetaClass(); }
 		public class DataSetFactoryBase : MetaTCustomDADataSet { public static new DataSetFactoryBase __nb235c1e93c71e7796b98d39c = new DataSetFactoryBase(); public virtual object CreateInstance(Component Owner) => base.__n44d8890f883820620ec58307(Owner); public override object __n44d8890f883820620ec58307(Component Owner) => CreateInstance(Owner); }
 	}
 	public partial class TCustomDASQL
 	{
-		public class MetaTCustomDASQL : JallaRel.Dac.TCustomDASQLClass { public static MetaTCustomDASQL __nb235c1e93c71e7796b98d39c = new MetaTCustomDASQL(); public static MetaTCustomDASQL Instance => __nb235c1e93c71e7796b98d39c; }
+		/// <summary>The class reference of a SQL component class, as the design editors hold it.</summary>
+		public class SqlClassType : JallaRel.Dac.TCustomDASQLClass { }
+		public class MetaTCustomDASQL : SqlClassType { public static MetaTCustomDASQL __nb235c1e93c71e7796b98d39c = new MetaTCustomDASQL(); public static MetaTCustomDASQL Instance => __nb235c1e93c71e7796b98d39c; }
 		public class __n7ddd0d0dea864927315cdf14 : MetaTCustomDASQL { public static new __n7ddd0d0dea864927315cdf14 __nb235c1e93c71e7796b98d39c = new __n7ddd0d0dea864927315cdf14(); }
 		public class MetaClass : MetaTCustomDASQL { public static new MetaClass __nb235c1e93c71e7796b98d39c = new MetaClass(); }
 		public class SqlFactoryBase : MetaTCustomDASQL { public static new SqlFactoryBase __nb235c1e93c71e7796b98d39c = new SqlFactoryBase(); public virtual object CreateInstance(Component Owner) => base.__n44d8890f883820620ec58307(Owner); public override object __n44d8890f883820620ec58307(Component Owner) => CreateInstance(Owner); }

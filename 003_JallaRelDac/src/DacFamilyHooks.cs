@@ -101,7 +101,7 @@ namespace JallaRel.Dac
 	public abstract partial class TCRMetaData
 	{
 		protected internal TCRRecordSet FRecordSet;
-		static readonly string[] Kinds = { "Columns", "Constraints", "IndexColumns", "Indexes", "MetaDataKinds", "ProcedureParameters", "Procedures", "Restrictions", "Tables" };
+		internal static readonly string[] Kinds = { "Columns", "Constraints", "IndexColumns", "Indexes", "MetaDataKinds", "ProcedureParameters", "Procedures", "Restrictions", "Tables" };
 
 		protected TCRMetaData() { FRecordSet = CreateRecordSet(); }
 		public virtual void Destroy() => FRecordSet?.Free();

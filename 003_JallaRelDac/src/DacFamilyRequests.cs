@@ -81,6 +81,11 @@ namespace JallaRel.Dac
 		public static void SetUpdatingTable(TCustomDADataSet Obj, string Value) => SetUpdatingTable(Cls, Obj, Value);
 		public static void GetKeyAndDataFields(TCustomDADataSet Obj, out TKeyAndDataFields KeyAndDataFields, bool ForceUseAllKeyFields) =>
 			GetKeyAndDataFields(Cls, Obj, out KeyAndDataFields, ForceUseAllKeyFields);
+		public static void QuickOpen(TCustomDADataSet Obj, ref TQuickOpenInfo Info) => QuickOpen(Cls, Obj, ref Info);
+		public static void Restore(TCustomDADataSet Obj, TQuickOpenInfo Info) => Restore(Cls, Obj, Info);
+		public static TCustomDADataSet.MetaTCustomDADataSet GetDataSetClass(TCustomDAUpdateSQL Obj) => Obj.DataSetClass();
+		public static TCustomDASQL.MetaTCustomDASQL GetSQLClass(TCustomDAUpdateSQL Obj) => Obj.SQLClass();
+		public static TCustomDAConnection UsedConnection(TDAMetaData Obj) => UsedConnection(Cls, Obj);
 	}
 
 	public partial class TMemDataSet
@@ -115,6 +120,74 @@ namespace JallaRel.Dac
 			}
 			finally { GotoBookmark(keep); EnableControls(); }
 			table.WriteXml(FileName, System.Data.XmlWriteMode.WriteSchema);
+		}
+	}
+
+	public partial class TCustomDADataSet
+	{
+		/// <summary>Adds a condition to the WHERE clause of the SQL text.</summary>
+		public void AddWhere(string Condition) => SQL.Text = SQLAddWhere(SQL.Text, Condition);
+
+		/// <summary>Copies the data set's settings (connection, SQL texts, parameters, macros, options ...) to another data set.</summary>
+		protected internal override void AssignTo(MarshalByRefObject Dest)
+		{
+			if (Dest is TCustomDADataSet D)
+			{
+				D.Connection = Connection;
+				D.Transaction = Transaction;
+				D.SQL.Text = SQL.Text;
+				D.SQLInsert.Text = SQLInsert.Text;
+				D.SQLUpdate.Text = SQLUpdate.Text;
+				D.SQLDelete.Text = SQLDelete.Text;
+				D.SQLLock.Text = SQLLock.Text;
+				D.SQLRefresh.Text = SQLRefresh.Text;
+				D.Params.Assign(Params);
+				D.Macros.Assign(Macros);
+				Options.AssignTo(D.Options);
+				D.ParamCheck = ParamCheck;
+				D.MasterFields = MasterFields;
+				D.DetailFields = DetailFields;
+				D.FetchRows = FetchRows;
+				D.FetchAll = FetchAll;
+				D.Debug = Debug;
+				D.ReadOnly = ReadOnly;
+				D.UniDirectional = UniDirectional;
+				D.AutoCommit = AutoCommit;
+				D.CachedUpdates = CachedUpdates;
+				D.LocalUpdate = LocalUpdate;
+				D.DMLRefresh = DMLRefresh;
+				D.KeyFields = KeyFields;
+				D.UpdatingTable = UpdatingTable;
+			}
+			else base.AssignTo(Dest);
+		}
+	}
+
+	/// <summary>Which statement an update object runs (DBAccess).</summary>
+	public enum TUpdateObject { uoInsert, uoDelete, uoModify, uoRefresh, uoLock }
+
+	public partial class TCustomDAUpdateSQL
+	{
+		/// <summary>The components that run each kind of update instead of this object's SQL, if any.</summary>
+		public Component InsertObject { get => GetObjectIndex((sbyte)TStatementType.stInsert); set => SetObjectIndex((sbyte)TStatementType.stInsert, value); }
+		public Component DeleteObject { get => GetObjectIndex((sbyte)TStatementType.stDelete); set => SetObjectIndex((sbyte)TStatementType.stDelete, value); }
+		public Component ModifyObject { get => GetObjectIndex((sbyte)TStatementType.stUpdate); set => SetObjectIndex((sbyte)TStatementType.stUpdate, value); }
+		public Component RefreshObject { get => GetObjectIndex((sbyte)TStatementType.stRefresh); set => SetObjectIndex((sbyte)TStatementType.stRefresh, value); }
+		public Component LockObject { get => GetObjectIndex((sbyte)TStatementType.stLock); set => SetObjectIndex((sbyte)TStatementType.stLock, value); }
+	}
+
+	public partial class TDALoaderUtils
+	{
+		public static TCustomDAConnection UsedConnection(TDALoader Obj) => UsedConnection(MetaClass.Instance, Obj);
+	}
+
+	public partial class TDAMetaData
+	{
+		/// <summary>The metadata kinds the connection's catalogue reader answers.</summary>
+		public void GetMetaDataKinds(TStrings List)
+		{
+			List.Clear();
+			foreach (string Kind in TCRMetaData.Kinds) List.Add(Kind);
 		}
 	}
 }

@@ -435,7 +435,7 @@ public partial class TVariantEditor // : TStringProperty
     if (Borland.Vcl.Units.Variants.VarIsArray(GetVarValue()))
       Result = "<Array>";
     else
-      Result = Borland.Vcl.VariantHelper.op_Implicit(GetVarValue());
+      Result = System.Convert.ToString(Borland.Vcl.VariantHelper.op_Implicit(GetVarValue()));
     return Result;
   }
 

@@ -61,7 +61,10 @@ namespace JallaRel.Dac.Design
 		{
 			public static k fa;
 		}
-		public class __n4de4d4d89b3c32c55de11d1f : k { public static new __n4de4d4d89b3c32c55de11d1f __nb235c1e93c71e7796b98d39c = new __n4de4d4d89b3c32c55de11d1f(); }
+		/// <summary>The class reference of the DAC design rules under the names the connection and dump editors spell.</summary>
+		public class MetaTDADesignUtils : k { }
+		public class TDADesignUtils : MetaTDADesignUtils { }
+		public class __n4de4d4d89b3c32c55de11d1f : TDADesignUtils { public static new __n4de4d4d89b3c32c55de11d1f __nb235c1e93c71e7796b98d39c = new __n4de4d4d89b3c32c55de11d1f(); }
 	}
 
 	// The instances of the class references DADesignUtils.cs sets up (each static constructor stores its own).

@@ -211,6 +211,10 @@ namespace JallaRel.Dac.Design.Units
 	public static class DADataEditor { }
 	public static class DAConnectionEditor { }
 	public static class DAParamValueEditor { }
+	public static class DADumpEditor { }
+	public static class CRFrame { }
+	public static class DAParamsFrame { }
+	public static class DASPCallFrame { }
 }
 
 namespace JallaRel.Dac.Design

@@ -190,7 +190,96 @@ namespace JallaRel.Dac.Design
 
 	public partial class TDADumpProgressForm
 	{
-		public TDADumpProgressForm(Component AOwner) : base(AOwner) { }
+		public TDADumpProgressForm(Component AOwner) : base(AOwner)
+		{
+			lbProgress = new TLabel(this) { Parent = this, Name = "lbProgress", Left = 8, Top = 8 };
+		}
+
+		public TLabel lbProgress;
+		/// <summary>The dump the form backs up or restores; its progress events are shown while it runs.</summary>
+		public TDADump DADump;
+
+		/// <summary>Shows the form and runs the dump's backup, showing the object and percent it reports.</summary>
+		public void Backup()
+		{
+			TDABackupProgressEvent old = DADump.get_OnBackupProgress();
+			DADump.set_OnBackupProgress((s, name, num, count, percent) => ShowProgress(name + " (" + num + "/" + count + ")", percent));
+			Show();
+			try { DADump.Backup(); }
+			finally { DADump.set_OnBackupProgress(old); Close(); }
+		}
+
+		/// <summary>Shows the form and runs the dump's SQL against its connection, showing the percent done.</summary>
+		public void Restore()
+		{
+			TDARestoreProgressEvent old = DADump.get_OnRestoreProgress();
+			DADump.set_OnRestoreProgress((s, percent) => ShowProgress("", percent));
+			Show();
+			try { DADump.Restore(); }
+			finally { DADump.set_OnRestoreProgress(old); Close(); }
+		}
+
+		protected internal void ShowProgress(string Text, int Percent)
+		{
+			lbProgress.Caption = Text + " " + Percent + "%";
+			lbProgress.Update();
+		}
+	}
+
+	/// <summary>A label as the DAC editor forms show texts such as the version (DAStaticText).</summary>
+	public class TDAStaticText : TLabel
+	{
+		public TDAStaticText(Component AOwner) : base(AOwner) { }
+	}
+
+	public partial class TDADumpEditorForm
+	{
+		protected internal TDADump FDump, FLocalDump;
+		public TMemo meSQL;
+		public TComboBox cbTableNames;
+		public TCheckBox cbGenerateHeader;
+		public TButton btBackup, btRestore, btImport, btExport;
+		public TOpenDialog OpenDialog;
+		public TSaveDialog SaveDialog;
+
+		[TIdentifier("CreateNew")]
+		public TDADumpEditorForm(Component AOwner, int Dummy, TCustomForm.TFormStyle Style)
+			: this(AOwner, Dummy, (TCustomForm.__n0be0df517a220723ab663310)(int)Style) { }
+
+		/// <summary>The dump editor's class reference as the product dump editors derive theirs: builds the form of the class.</summary>
+		public class Meta : TCREditorFormClass
+		{
+			public static Meta Instance = new Meta(typeof(TDADumpEditorForm));
+			public Meta() { }
+			public Meta(Type t) : base(t) { }
+			public virtual object Create(Component Owner, TDADesignUtilsAlias.TDADesignUtils DADesignUtilsClass) =>
+				Activator.CreateInstance(InstanceType(), Owner, DADesignUtilsClass);
+			public virtual object CreateNew(Component AOwner, int Dummy, TCustomForm.TFormStyle Style) =>
+				Activator.CreateInstance(InstanceType(), AOwner, Dummy, Style);
+		}
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			OpenDialog = new TOpenDialog(this) { Name = "OpenDialog", Filter = "SQL files (*.sql)|*.sql|All files (*.*)|*.*" };
+			SaveDialog = new TSaveDialog(this) { Name = "SaveDialog", Filter = OpenDialog.Filter, DefaultExt = "sql" };
+			new TLabel(this) { Parent = this, Name = "lbTableNames", Caption = "Table Names", Left = 8, Top = 8 };
+			cbTableNames = new TComboBox(this) { Parent = this, Name = "cbTableNames", Left = 100, Top = 4 };
+			cbGenerateHeader = new TCheckBox(this) { Parent = this, Name = "cbGenerateHeader", Caption = "Generate header", Left = 8, Top = 32 };
+			var tools = new TPanel(this) { Parent = this, Align = TAlign.alTop, Name = "ToolPanel" };
+			btBackup = new TButton(this) { Parent = tools, Name = "btBackup", Caption = "Backup", Align = TAlign.alLeft };
+			btRestore = new TButton(this) { Parent = tools, Name = "btRestore", Caption = "Restore", Align = TAlign.alLeft };
+			btImport = new TButton(this) { Parent = tools, Name = "btImport", Caption = "Import", Align = TAlign.alLeft };
+			btExport = new TButton(this) { Parent = tools, Name = "btExport", Caption = "Export", Align = TAlign.alLeft };
+			meSQL = new TMemo(this) { Parent = this, Name = "meSQL", Align = TAlign.alClient };
+			btBackup.OnClick = btBackupClick;
+			btRestore.OnClick = btRestoreClick;
+			btImport.OnClick = btImportClick;
+			btExport.OnClick = btExportClick;
+			meSQL.OnExit = meSQLExit;
+			cbTableNames.OnChange = cbTableNamesChange;
+			cbTableNames.OnDropDown = cbTableNamesDropDown;
+		}
 	}
 
 	public partial class TCRFrame
@@ -283,6 +372,10 @@ namespace JallaRel.Dac.Design
 
 	public partial class TDAConnectionEditorForm
 	{
+		[TIdentifier("CreateNew")]
+		public TDAConnectionEditorForm(Component AOwner, int Dummy, TCustomForm.TCreateNewMarker Marker)
+			: this(AOwner, Dummy, (TCustomForm.__n0be0df517a220723ab663310)(int)Marker) { }
+
 		protected internal override void CreateFormControls()
 		{
 			base.CreateFormControls();

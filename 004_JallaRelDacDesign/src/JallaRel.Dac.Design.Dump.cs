@@ -27,9 +27,9 @@ namespace JallaRel.Dac.Design
         using (TDADumpProgressForm form = new TDADumpProgressForm((Component)null))
         {
           if (TComponentHelper.get_Owner(Dump) != null)
-            form.Caption = TComponentHelper.get_Name(TComponentHelper.get_Owner(Dump)) + "." + Dump.Name;
+            form.Caption = TComponentHelper.get_Name(TComponentHelper.get_Owner(Dump)) + "." + Dump.get_Name();
           else
-            form.Caption = Dump.Name;
+            form.Caption = Dump.get_Name();
           form.DADump = FLocalDump;
           form.Backup();
         }
@@ -49,14 +49,14 @@ namespace JallaRel.Dac.Design
     public void btRestoreClick(object Sender)
     {
       if (Dialogs.MessageDlg(DAConsts.SAreYouSureRestore,
-        TMsgDlgType.mtConfirmation, new TMsgDlgButtons(TMsgDlgButton.mbYes, TMsgDlgButton.mbNo), 0) != Controls.mrNo)
+        TMsgDlgType.mtConfirmation, TMsgDlgButtons.mbYes | TMsgDlgButtons.mbNo, 0) != Controls.mrNo)
       {
         using (TDADumpProgressForm form = new TDADumpProgressForm((Component)null))
         {
           if (TComponentHelper.get_Owner(Dump) != null)
-            form.Caption = TComponentHelper.get_Name(TComponentHelper.get_Owner(Dump)) + "." + Dump.Name;
+            form.Caption = TComponentHelper.get_Name(TComponentHelper.get_Owner(Dump)) + "." + Dump.get_Name();
           else
-            form.Caption = Dump.Name;
+            form.Caption = Dump.get_Name();
 
           form.DADump = FLocalDump;
           form.Restore();
@@ -119,7 +119,7 @@ namespace JallaRel.Dac.Design
     {
       base.DoInit();
 
-      FLocalDump = (TDADump)(object)TComponentHelper.__n3eada2db3f2bc2d8d8817314(Dump.ClassType(), (Component)null);
+      FLocalDump = (TDADump)(object)TComponentHelper.Create(Dump.ClassType(), (Component)null);
       FLocalDump.Assign(Dump);
       JallaRel.Dac.Design.Units.CREditor.SetMemoText(meSQL, FLocalDump.SQL.Text);
       cbGenerateHeader.Checked = FLocalDump.Options.GenerateHeader;

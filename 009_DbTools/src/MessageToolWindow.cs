@@ -43,6 +43,12 @@ internal class MessageToolWindow : IToolWindow
         set { }
     }
 
+    public string HelpContext
+    {
+        get { return null; }
+        set { }
+    }
+
     public bool AutoHides
     {
         get { return false; }

@@ -698,7 +698,7 @@ internal class MaterializedViewEditorPage : EditorPage
 		if(this.loading || !((RadioButton)sender).Checked) return;
 		this.LocalMView.BuildMode = ((RadioButton)sender).Tag.ToString();
 		this.chkReducedPrecision.Enabled = this.LocalMView.Prebuilt=(sender==this.rbPrebuilt);
-		((OracleMaterializedViewEditor)editor).SetQueryMode(sender==this.rbPrebuilt);
+		((OracleMaterializedViewEditor)editor).Prebuilt = sender==this.rbPrebuilt;
 
 		this.OnDbObjectChanged();
 	}

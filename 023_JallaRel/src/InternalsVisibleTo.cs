@@ -2,3 +2,5 @@
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("JallaRel.DbTools.Oracle")]
 // The tools' library (009, which references this module) builds its code templates on CodeTemplate and FolderItem.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("009_DbTools")]
+// The shell tests drive the wizards (DdlWizard, the DDL generator) as the module creates them.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Shell.Tests")]

@@ -37,6 +37,7 @@ namespace JallaRel.DbTools.Logging { }
 namespace JallaRel.DbTools.Forms.Dockable { }
 namespace JallaRel.DbTools.Design { }
 namespace JallaRel.DbTools.Commands { }
+namespace JallaRel.DbTools.DbUtils { }
 // Namespaces of this part whose classes are not all built yet (see the project file).
 namespace JallaRel.DbTools.Wizards.SchemaExport { }
 namespace JallaRel.DbTools.Wizards.ProjectWizard { }

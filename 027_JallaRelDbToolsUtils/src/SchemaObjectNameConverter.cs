@@ -67,6 +67,15 @@ namespace JallaRel.DbTools.Utils
 		PreventSpaces			= None,
 		PreventSpecialCharacters	= None,
 		QuotesOff				= RemoveQuotes,
+		// Names the DDL generator (023) gives for a script's comments: the bare name, unquoted.
+		NoQuotes				= RemoveQuotes,
+		NoPrefix				= NoSplit,
+		// Names 023's new-object forms give (a new object's name, a database name): quoted where needed.
+		ReturnIfDoublePart		= None,
+		GetMaxLenEachPart		= None,
+		ReturnIfUpperCase		= None,
+		Unicode					= None,
+		Internals				= None,
 		// Names 017's MySQL editors give: one name, quoted where needed.
 		SeparateBySpace			= NoSplit,
 		QuoteIfNeed				= None,

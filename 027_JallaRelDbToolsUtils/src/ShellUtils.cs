@@ -102,9 +102,12 @@ namespace JallaRel.DbTools.Utils
 			return string.IsNullOrEmpty(forbidden) || string.Compare(name, forbidden, true) != 0;
 		}
 
-		/// <summary>The extension of the file, with its dot ("" when none).</summary>
+		/// <summary>The extension of the file, with its dot ("" when none, and for a database object's moniker
+		/// "type:name(connection)", whose documents the providers make under the empty extension).</summary>
 		public static string GetExtension(string path)
 		{
+			if (path != null && path.EndsWith(")") && path.IndexOf(':') > 1 && path.IndexOf(':') < path.IndexOf('('))
+				return string.Empty;
 			return Path.GetExtension(path) ?? string.Empty;
 		}
 

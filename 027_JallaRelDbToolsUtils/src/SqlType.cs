@@ -18,6 +18,8 @@ namespace JallaRel.DbTools.Utils
 		// The SQL documents (023) log their SQL as SqlDocument.
 		Sql = SqlDocument,
 		// The explorer nodes (023) log their DDL like the object editors.
-		Ddl = SchemaObjectEditor
+		Ddl = SchemaObjectEditor,
+		/// <summary>Not logged: the object documents' own runs (no "SqlLogNone" option exists).</summary>
+		None
 	}
 }

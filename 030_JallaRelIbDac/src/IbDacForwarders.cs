@@ -41,11 +41,6 @@ namespace JallaRel.IbDac
 	// Disposal guards the bases of these classes lack.
 	public partial class TCustomIBCQuery { protected internal bool Disposed_; }
 	public partial class TGDSCommand { protected internal bool Disposed_; }
-	public partial class TIBCUpdateSQL
-	{
-		/// <summary>The component that runs the inserts instead of InsertSQL, if any.</summary>
-		public System.ComponentModel.Component InsertObject { get => GetObjectIndex((sbyte)TStatementType.stInsert); set => SetObjectIndex((sbyte)TStatementType.stInsert, value); }
-	}
 	public partial class TIBCParser
 	{
 		/// <summary>The place of a clause keyword in the order of the SELECT clauses; -1 for any other lexem.</summary>

@@ -57,7 +57,7 @@ public partial class TCustomIBCTable : TCustomIBCQuery
       PrepareSQL();
       base.OpenCursor(InfoQuery);
     }
-    protected internal override void AssignTo(MarshalByRefObject Dest)
+    protected override void AssignTo(MarshalByRefObject Dest)
     {
       base.AssignTo(Dest);
       if (Dest is TCustomIBCTable)

@@ -1429,7 +1429,7 @@ namespace JallaRel.IbDac
 			}
 		}
 
-		protected internal override void AssignTo(System.MarshalByRefObject Dest)
+		protected override void AssignTo(System.MarshalByRefObject Dest)
 		{
 			if (Dest is TCustomIBCDataSet)
 			{

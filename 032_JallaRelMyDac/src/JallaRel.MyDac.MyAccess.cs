@@ -499,7 +499,7 @@ public partial class TCustomMyTable : TCustomMyDataSet {
   protected internal void SetOptions(TMyTableOptions Value) {
     Options.Assign(Value);
   }
-  protected internal override void AssignTo(System.MarshalByRefObject Dest) {
+  protected override void AssignTo(System.MarshalByRefObject Dest) {
     base.AssignTo(Dest);
     if (Dest is TCustomMyTable) {
       (Dest as TCustomMyTable).OrderFields = OrderFields;

@@ -20,7 +20,7 @@ public class TMyServerControl : TCustomMyDataSet
 
     protected internal bool FDesignCreate;
 
-    protected internal override void AssignTo(MarshalByRefObject Dest)
+    protected override void AssignTo(MarshalByRefObject Dest)
     {
         base.AssignTo(Dest);
         if ((object)Dest is TMyServerControl)

@@ -949,7 +949,7 @@ public class TCustomMyStoredProc : TCustomMyDataSet
 	/// same DataType. Parameters that do not match are left unchanged. The destination's name is
 	/// set first, which may rebuild its parameter list before the copy.
 	/// </summary>
-	protected internal override void AssignTo(System.MarshalByRefObject Dest)
+	protected override void AssignTo(System.MarshalByRefObject Dest)
 	{
 		base.AssignTo(Dest);
 		if (Dest is TCustomMyStoredProc)

@@ -8,7 +8,9 @@ namespace JallaRel.MyDac
 {
   [System.Flags] public enum TMyLoaderOptions { loNone = 0, loLock = 1, loDelayed = 2 }
   public enum TMyDuplicateKeys { dkNone, dkIgnore, dkReplace }
-  [System.Flags] public enum TMyDumpObjects { doDatabase = 1, doStoredProcs = 2, doTables = 4, doData = 8, doUsers = 16 }
+  [System.Flags] public enum TMyDumpObjects { doDatabase = 1, doStoredProcs = 2, doTables = 4, doData = 8, doUsers = 16,
+    // The names the dump editor spells.
+    mdoDatabase = doDatabase, mdoStoredProcs = doStoredProcs, mdoTables = doTables, mdoData = doData, mdoUsers = doUsers }
   [System.Flags] public enum TMyCheckTypes { ctQuick = 1, ctFast = 2, ctMedium = 4, ctExtended = 8, ctChanged = 16 }
   [System.Flags] public enum TMyRepairTypes { rtQuick = 1, rtExtended = 2, rtUseFrm = 4 }
   public enum TMyFlushType { foHosts, foDesKeyFile, foLogs, foPrivileges, foQueryCache, foTables, foStatus, foUserResources }

@@ -49,3 +49,50 @@ namespace JallaRel.MyDac.Design
 		}
 	}
 }
+
+namespace JallaRel.MyDac.Design.Units
+{
+	/// <summary>The dump editor's unit: nothing of its own to set up.</summary>
+	public static class MyDumpEditor { }
+}
+
+namespace JallaRel.MyDac.Design
+{
+	public partial class TMyNamesForm
+	{
+		public TMyNamesForm(Component Owner, TDADesignUtilsAlias.k DADesignUtilsClass) : base(Owner, DADesignUtilsClass) { }
+	}
+
+	// The dump editor's form file (not in the tree): the object and option check boxes over the DAC dump editor's controls.
+	public partial class TMyDumpEditorForm
+	{
+		public TCheckBox cbDatabase, cbUsers, cbTables, cbStoredProcs, cbData;
+		public TCheckBox cbAddDrop, cbAddLock, cbCompleteInsert, cbDelayedIns, cbDisableKeys, cbUseExtSyntax;
+		public TComboBox cbStoredProcNames;
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			var objects = new TGroupBox(this) { Parent = this, Name = "gbObjects", Caption = "Objects", Align = TAlign.alRight, Width = 160 };
+			var options = new TGroupBox(this) { Parent = this, Name = "gbOptions", Caption = "Options", Align = TAlign.alRight, Width = 160 };
+			TCheckBox Box(TGroupBox Parent, string Name, string Caption) =>
+				new TCheckBox(this) { Parent = Parent, Name = Name, Caption = Caption, Left = 8, Top = 20 * (Parent.NativeControl.Controls.Count + 1) };
+			cbDatabase = Box(objects, "cbDatabase", "Database");
+			cbUsers = Box(objects, "cbUsers", "Users");
+			cbTables = Box(objects, "cbTables", "Tables");
+			cbStoredProcs = Box(objects, "cbStoredProcs", "Stored procedures");
+			cbData = Box(objects, "cbData", "Data");
+			cbAddDrop = Box(options, "cbAddDrop", "Add DROP");
+			cbAddLock = Box(options, "cbAddLock", "Add LOCK");
+			cbCompleteInsert = Box(options, "cbCompleteInsert", "Complete INSERT");
+			cbDelayedIns = Box(options, "cbDelayedIns", "Delayed INSERT");
+			cbDisableKeys = Box(options, "cbDisableKeys", "Disable keys");
+			cbUseExtSyntax = Box(options, "cbUseExtSyntax", "Extended syntax");
+			new TLabel(this) { Parent = this, Name = "lbStoredProcNames", Caption = "Stored Procedures", Left = 8, Top = 60 };
+			cbStoredProcNames = new TComboBox(this) { Parent = this, Name = "cbStoredProcNames", Left = 100, Top = 56 };
+			foreach (var cb in new[] { cbDatabase, cbUsers, cbTables, cbStoredProcs, cbData }) cb.OnClick = cbTablesClick;
+			cbStoredProcNames.OnChange = cbStoredProcNamesChange;
+			cbStoredProcNames.OnDropDown = cbTableNamesDropDown;
+		}
+	}
+}

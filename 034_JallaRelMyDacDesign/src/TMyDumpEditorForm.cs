@@ -19,7 +19,7 @@ namespace JallaRel.MyDac.Design {
   /// through the base form.
   /// </summary>
   [TUnitName("JallaRel.MyDac.Design.MyDumpEditor")]
-  public class TMyDumpEditorForm : TDADumpEditorForm {
+  public partial class TMyDumpEditorForm : TDADumpEditorForm {
     [CLSCompliant(false)]
     [ComVisible(false)]
     public new class Meta : TDADumpEditorForm.Meta {

@@ -18,7 +18,7 @@ namespace JallaRel.MyDac.Design {
   /// which list is used.
   /// </summary>
   [TUnitName("JallaRel.MyDac.Design.MyNamesEditor")]
-  public class TMyNamesForm : TDADualListEditorForm {
+  public partial class TMyNamesForm : TDADualListEditorForm {
     protected internal TNamesMode FMode;
     protected internal TCustomDAConnection FConnection;
     protected internal string FNames;

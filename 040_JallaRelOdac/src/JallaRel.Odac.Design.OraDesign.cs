@@ -14,9 +14,9 @@ namespace JallaRel.Odac{
 				/// <summary>
 				/// Makes the connection list show TOraSession connections.
 				/// </summary>
-				[return: Borland.Delphi.TAliasTypeAttribute(typeof(JallaRel.Dac.TCustomDAConnection.MetaTCustomDAConnection))]
-				protected internal override JallaRel.Dac.TCustomDAConnection.MetaTCustomDAConnection GetConnectionType() {
-					JallaRel.Dac.TCustomDAConnection.MetaTCustomDAConnection Result = TOraSession.MetaTOraSession.Instance;
+				[return: Borland.Delphi.TAliasTypeAttribute(typeof(JallaRel.Dac.TCustomDAConnection.TCustomDAConnectionClass))]
+				protected internal override JallaRel.Dac.TCustomDAConnection.TCustomDAConnectionClass GetConnectionType() {
+					JallaRel.Dac.TCustomDAConnection.TCustomDAConnectionClass Result = TOraSession.MetaTOraSession.Instance;
 					return Result;
 				}
 				static TOraConnectionList(){

@@ -10,7 +10,7 @@ namespace JallaRel.Odac{
 	namespace Design
 	{
 			[Borland.Delphi.TUnitNameAttribute("JallaRel.Odac.Design.OraParamsFrame")]
-			public class TOraParamsFrame : JallaRel.Dac.Design.TDAParamsFrame {/* JallaRel.Odac.Design.OraParamsFrame.TOraParamsFrame */
+			public partial class TOraParamsFrame : JallaRel.Dac.Design.TDAParamsFrame {/* JallaRel.Odac.Design.OraParamsFrame.TOraParamsFrame */
 				private const Borland.Vcl.TFieldType ftBFile = (Borland.Vcl.TFieldType)100;
 				private const Borland.Vcl.TFieldType ftIntervalYM = (Borland.Vcl.TFieldType)103;
 				private const Borland.Vcl.TFieldType ftIntervalDS = (Borland.Vcl.TFieldType)104;

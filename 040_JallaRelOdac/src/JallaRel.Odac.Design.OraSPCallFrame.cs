@@ -10,7 +10,7 @@ namespace JallaRel.Odac{
 	namespace Design
 	{
 			[Borland.Delphi.TUnitNameAttribute("JallaRel.Odac.Design.OraSPCallFrame")]
-			public class TOraSPCallFrame : JallaRel.Dac.Design.TDASPCallFrame {/* JallaRel.Odac.Design.OraSPCallFrame.TOraSPCallFrame */
+			public partial class TOraSPCallFrame : JallaRel.Dac.Design.TDASPCallFrame {/* JallaRel.Odac.Design.OraSPCallFrame.TOraSPCallFrame */
 				
 				public Borland.Vcl.TEdit edOverload;
 				public Borland.Vcl.TLabel lblOverload;

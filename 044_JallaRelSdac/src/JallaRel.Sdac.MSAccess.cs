@@ -78,7 +78,7 @@ namespace JallaRel.Sdac
 		}    //procedure TCustomMSStoredProc.SetStoredProcName(Value: string);
 		
 		
-		protected internal override void AssignTo(System.MarshalByRefObject Dest)
+		protected override void AssignTo(System.MarshalByRefObject Dest)
 		{
 			base.AssignTo(Dest);
 			if (Dest is TCustomMSStoredProc)

@@ -109,7 +109,7 @@ namespace JallaRel.Sdac {
       /// TableName, and assigning TableName clears the destination's SQL, so the query is rebuilt
       /// from both on the next open.
       /// </summary>
-      protected internal override void AssignTo(MarshalByRefObject Dest) {
+      protected override void AssignTo(MarshalByRefObject Dest) {
          base.AssignTo(Dest);
          if (Dest is TCustomMSTable) {
             ((TCustomMSTable)Dest).OrderFields = OrderFields;

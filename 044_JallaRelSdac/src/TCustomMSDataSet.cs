@@ -296,7 +296,7 @@ using System.Xml;
 			/// Copies the SDAC-specific SQL texts, cursor type and parameters on top of what the
 			/// base class copies, but only when the destination is also an MS dataset.
 			/// </summary>
-			protected internal override void AssignTo(MarshalByRefObject Dest) {
+			protected override void AssignTo(MarshalByRefObject Dest) {
 				base.AssignTo(Dest);
 				if ((Dest) is TCustomMSDataSet) {
 					(Dest as TCustomMSDataSet).SQLInsert = this.SQLInsert;

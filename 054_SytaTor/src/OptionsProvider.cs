@@ -103,7 +103,9 @@ internal sealed class OptionsProvider : IOptionService
 		OnOptionsChanged(EventArgs.Empty);
 	}
 
-	/// <summary>An option named without its group is looked for in every group the shell knows.</summary>
+	/// <summary>An option named without its group is looked for in every group the shell knows: its own groups
+	/// first, so that a name they hold loads no module; a group whose module can't be loaded (its trial check
+	/// ended the load) holds no name.</summary>
 	public object GetValue(string optionName)
 	{
 		return GetValue(FindGroupOf(optionName), optionName);
@@ -126,8 +128,8 @@ internal sealed class OptionsProvider : IOptionService
 
 	private string FindGroupOf(string optionName)
 	{
-		ArrayList ids = new ArrayList(groupModules.Keys);
-		ids.AddRange(ShellGroupTypes.Keys);
+		ArrayList ids = new ArrayList(ShellGroupTypes.Keys);
+		ids.AddRange(groupModules.Keys);
 		foreach (string id in ids)
 		{
 			try
@@ -135,7 +137,7 @@ internal sealed class OptionsProvider : IOptionService
 				GetOptionGroup(id).GetValue(optionName);
 				return id;
 			}
-			catch (ArgumentException)
+			catch (Exception ex) when (ex is ArgumentException || ex is OperationAbortedException)
 			{
 			}
 		}

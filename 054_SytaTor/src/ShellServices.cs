@@ -199,12 +199,14 @@ internal sealed class UIShellService : IUIShellService, IService
 /// the module's id and assembly (Modules.xml beside the program:
 /// &lt;Module Id="..." Name="..." Assembly="..." Location="file.dll" Startup="true" /&gt;); the
 /// module class is the type of that assembly that carries the id as its Guid and implements
-/// IModule.
+/// IModule. A startup module, and a provider module (Provider="...") when its provider first
+/// needs it, gets its UI set up and its services published as it loads, before Attach.
 /// </summary>
 internal sealed class ModuleManager : IModuleManager
 {
 	private readonly ArrayList records = new ArrayList();
 	private readonly ArrayList startup = new ArrayList();
+	private readonly ArrayList providers = new ArrayList();
 
 	public ModuleManager(string registrationFile)
 	{
@@ -225,6 +227,8 @@ internal sealed class ModuleManager : IModuleManager
 			records.Add(record);
 			if (element.GetAttribute("Startup") == "true")
 				startup.Add(record.Id);
+			if (element.HasAttribute("Provider"))
+				providers.Add(record.Id);
 		}
 	}
 
@@ -311,7 +315,12 @@ internal sealed class ModuleManager : IModuleManager
 		if (record == null || !record.isEnabled)
 			throw new ArgumentOutOfRangeException("moduleId", string.Format(ContentRes.ModuleManager_UnknownModule, moduleId));
 		if (record.module != null)
+		{
+			// A module whose Attach failed (its trial check) is never handed out unattached.
+			if (record.isFaulted)
+				throw record.loadException;
 			return record.module;
+		}
 		LoadAssembly(record);
 		if (record.assembly == null)
 			throw new ApplicationException(string.Format(ContentRes.ModuleManager_ModuleLoadFailed, record.Name), record.loadException);
@@ -327,12 +336,32 @@ internal sealed class ModuleManager : IModuleManager
 			}
 		if (record.module == null)
 			throw new ApplicationException(string.Format(ContentRes.ModuleManager_ModuleLoadFailed, record.Name));
-		// SetupUI makes the commands and bars of a startup module, which Attach then binds its handlers to.
-		if (startup.Contains(moduleId))
-			record.module.SetupUI();
-		record.module.Attach();
-		record.isInitialized = true;
+		// SetupUI makes the commands and bars of a startup or provider module, which Attach then binds its handlers to.
+		Attach(record, startup.Contains(moduleId) || providers.Contains(moduleId));
 		return record.module;
+	}
+
+	/// <summary>A load made during SetupUI or Attach (a service the module asks for) gets the module as it stands;
+	/// a failed Attach is kept and thrown again by every later load, as a failed assembly load is.</summary>
+	private static void Attach(ModuleRecord record, bool setupUI)
+	{
+		try
+		{
+			if (setupUI)
+			{
+				record.module.SetupUI();
+				if (record.module is IModuleServiceProvider)
+					((IModuleServiceProvider)record.module).PublishServices();
+			}
+			record.module.Attach();
+			record.isInitialized = true;
+		}
+		catch (Exception ex)
+		{
+			record.isFaulted = true;
+			record.loadException = ex;
+			throw;
+		}
 	}
 
 	public void UnloadModule(Guid moduleId)

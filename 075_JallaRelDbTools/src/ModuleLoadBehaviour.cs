@@ -11,5 +11,7 @@ namespace JallaRel.DbTools
 		/// runs SetupUI and PublishServices on loading it.</summary>
 		public const int OnStartup = 1;
 		public const int AfterCommandTargetRegistering = OnStartup;
+		/// <summary>A database provider listed in the registry (009's provider list): loaded at startup.</summary>
+		public const int Always = OnStartup;
 	}
 }

@@ -30,5 +30,20 @@ namespace JallaRel.DbTools
 		/// <summary>All objects of all schemas, side by side.</summary>
 		MultipleLeaves = AllObjects,
 		Default = CurrentUser,
+		/// <summary>The MySQL wizards' names (023): every database, each as a folder; only the current database.</summary>
+		LocalNames = MultipleFolders,
+		CurrentDatabase = CurrentDB,
+		/// <summary>The DDL, schema export and project wizards' names (023): the current database's objects (Current,
+		/// Objects), every database (All, NonSystem, SystemSchema: the generator takes it as NormalSchema), objects named
+		/// with their database (Database, Schema), the object decides from its own database (NormalSchema, Model).</summary>
+		Current = CurrentDB,
+		Objects = CurrentDB,
+		All = MultipleFolders,
+		NonSystem = MultipleFolders,
+		SystemSchema = MultipleFolders,
+		Database = ExtraSchema,
+		Schema = ExtraSchema,
+		NormalSchema = Unknown,
+		Model = Unknown,
 	}
 }

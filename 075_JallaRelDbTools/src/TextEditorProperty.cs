@@ -21,6 +21,7 @@ namespace JallaRel.DbTools
 		AllowCollapsing = AllowOutlining,
 		BackgroundColor = BackColor,
 		TotalLines = LinesCount,
+		GetLines = LinesCount,
 		LeftGutterVisible = GutterVisible,
 	}
 }

@@ -12,5 +12,9 @@ namespace JallaRel.DbTools
 		BackColor = (1 << 1),
 		Styles = (1 << 2),
 		All = (ForeColor | BackColor | Styles),
+		// The names 009's option service gives the same bits; BaseOnVsOption: the colours may follow the IDE's.
+		ForegroundCheckBox = ForeColor,
+		BackgroundCheckBox = BackColor,
+		BaseOnVsOption = (1 << 3),
 	}
 }

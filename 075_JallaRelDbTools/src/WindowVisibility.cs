@@ -8,5 +8,7 @@ namespace JallaRel.DbTools
 		Always,
 		Layout,
 		Never,
+		/// <summary>Shown and activated (009's message window of the Borland IDE).</summary>
+		Active,
 	}
 }

@@ -15,6 +15,7 @@ namespace Borland.Vcl
     {
         public readonly int Value;
         public TModalResult(int v) { Value = v; }
+        public static readonly TModalResult mrOK = 1;
         public static readonly TModalResult mrNone = 0, mrOk = 1, mrCancel = 2, mrAbort = 3, mrRetry = 4, mrIgnore = 5, mrYes = 6, mrNo = 7, mrAll = 8, mrNoToAll = 9, mrYesToAll = 10;
         public static implicit operator int(TModalResult m) => m.Value;
         public static implicit operator TModalResult(int v) => new TModalResult(v);
@@ -127,6 +128,8 @@ namespace Borland.Vcl
         }
         public TNotifyEvent OnClick, OnDblClick;
         protected internal virtual void Click() => OnClick?.Invoke(this);
+        TSizeConstraints constraints;
+        public TSizeConstraints Constraints => constraints ??= new TSizeConstraints(FControl);
         public int HelpContext { get; set; }
         public TAnchors Anchors { get; set; } = TAnchors.akLeft | TAnchors.akTop;
         public TRect BoundsRect { get => new TRect(Left, Top, Left + Width, Top + Height); set => FControl.SetBounds(value.Left, value.Top, value.Right - value.Left, value.Bottom - value.Top); }

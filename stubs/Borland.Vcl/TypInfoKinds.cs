@@ -1,4 +1,4 @@
-// Stands in for the Borland VCL.NET TypInfo unit's GetPropInfo that takes the kinds of property wanted.
+// Stands in for the Borland VCL.NET TypInfo unit's GetPropInfo that takes the kinds of property wanted, and its TTypeKind.
 using System;
 using System.Reflection;
 
@@ -13,7 +13,7 @@ namespace Borland.Vcl.Units
             return p == null || AKinds == 0 || (KindOf(p.PropertyType) & AKinds) != 0 ? p : null;
         }
 
-        static TTypeKinds KindOf(Type T)
+        internal static TTypeKinds KindOf(Type T)
         {
             if (T == typeof(string)) return TTypeKinds.tkString | TTypeKinds.tkLString | TTypeKinds.tkWString;
             if (T == typeof(bool) || T.IsEnum) return T.IsDefined(typeof(FlagsAttribute), false) ? TTypeKinds.tkSet : TTypeKinds.tkEnumeration;
@@ -24,5 +24,16 @@ namespace Borland.Vcl.Units
             if (typeof(Delegate).IsAssignableFrom(T)) return TTypeKinds.tkMethod;
             return T == typeof(object) ? TTypeKinds.tkVariant : TTypeKinds.tkClass;
         }
+    }
+}
+
+namespace Borland.Vcl
+{
+    /// <summary>The kind of a type (TypInfo); the first kind of a type's TTypeKinds.</summary>
+    public enum TTypeKind { tkUnknown, tkInteger, tkChar, tkEnumeration, tkFloat, tkString, tkSet, tkClass, tkMethod, tkWChar, tkLString, tkWString, tkVariant, tkInt64 }
+
+    public static partial class TTypeKindsHelper
+    {
+        public static TTypeKind FirstKind(TTypeKinds Kinds) { int i = 0; while (((int)Kinds >> i & 1) == 0 && i < 13) i++; return (TTypeKind)i; }
     }
 }

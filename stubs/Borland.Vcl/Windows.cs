@@ -192,17 +192,17 @@ namespace Borland.Vcl
     }
 
     /// <summary>Runtime type information over reflection (TypInfo records).</summary>
-    public static class TPropInfoHelper { public static string get_Name(MemberInfo P) => P.Name; public static Type get_PropType(MemberInfo P) => (P as PropertyInfo)?.PropertyType; }
+    public static class TPropInfoHelper { public static string get_Name(MemberInfo P) => P.Name; public static Type get_PropType(MemberInfo P) => (P as PropertyInfo)?.PropertyType; public static Type PropType(MemberInfo P) => get_PropType(P); }
     /// <summary>Conversions of window/registry handles.</summary>
     public static class THandleHelper { public static IntPtr op_Implicit(uint Value) => (IntPtr)(long)Value; public static IntPtr op_Implicit(int Value) => (IntPtr)Value; }
-    public static class TTypeInfoHelper { public static string get_Name(Type T) => T.Name; }
+    public static class TTypeInfoHelper { public static string get_Name(Type T) => T.Name; public static TTypeKind Kind(Type T) => TTypeKindsHelper.FirstKind(Units.TypInfo.KindOf(T)); }
     [Flags] public enum TTypeKinds { tkUnknown = 1, tkInteger = 2, tkChar = 4, tkEnumeration = 8, tkFloat = 16, tkString = 32, tkSet = 64, tkClass = 128, tkMethod = 256, tkWChar = 512, tkLString = 1024, tkWString = 2048, tkVariant = 4096, tkInt64 = 8192 }
 }
 
 namespace Borland.Vcl.Units
 {
     /// <summary>Windows API pieces the parts use: managed where it can be, else the Win32 call.</summary>
-    public static class Windows
+    public static partial class Windows
     {
         public static readonly IntPtr HKEY_CLASSES_ROOT = unchecked((IntPtr)(int)0x80000000), HKEY_CURRENT_USER = unchecked((IntPtr)(int)0x80000001), HKEY_LOCAL_MACHINE = unchecked((IntPtr)(int)0x80000002);
         public const uint KEY_ALL_ACCESS = 0xF003F, KEY_READ = 0x20019, PM_REMOVE = 1, WM_QUIT = 0x12, INFINITE = 0xFFFFFFFF, WAIT_OBJECT_0 = 0, WAIT_TIMEOUT = 0x102;

@@ -74,6 +74,10 @@ namespace Crownwood.DotNetMagic.Controls
         public ImageList ImageList { get; set; }
         public string ToolTip { get; set; }
         public Control StartFocus { get; set; }
+        /// <summary>The older name of StartFocus (the control focused when the page shows).</summary>
+        public Control SelectedControl { get { return StartFocus; } set { StartFocus = value; } }
+        public bool ShowImage { get; set; } = true;
+        public Color ImageTransparentColor { get; set; }
         public Control Control { get { return Controls.Count > 0 ? Controls[0] : null; } }
         public bool Selected { get { return Owner != null && Owner.SelectedTab == this; } set { if (value && Owner != null) Owner.SelectedTab = this; } }
         public TabControl Owner { get; internal set; }

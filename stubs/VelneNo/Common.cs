@@ -185,7 +185,8 @@ namespace VelneNo.Syntax
         public event EventHandler Changed;
         void OnChanged() { Changed?.Invoke(this, EventArgs.Empty); }
         public IStrItem GetItem(int index) { return (IStrItem)items[index]; }
-        public string this[int index] { get { return GetItem(index).String; } set { GetItem(index).String = value ?? ""; OnChanged(); } }
+        // The caret's line of an empty text reads as an empty line.
+        public string this[int index] { get { return index >= 0 && index < items.Count ? GetItem(index).String : ""; } set { GetItem(index).String = value ?? ""; OnChanged(); } }
         object IList.this[int index] { get { return items[index]; } set { items[index] = value as StrItem ?? new StrItem(Convert.ToString(value)); OnChanged(); } }
         public int Count { get { return items.Count; } }
         public int Length { get { return Count; } }

@@ -18,11 +18,12 @@ namespace Shell.Tests
         private readonly object shellProviders;
         private readonly IDataConnection connection;
 
-        /// <summary>The module's handlers of the documents' commands, registered once as its SetupUI does (the rest of
-        /// SetupUI registers option groups whose reading would load the module through its trial check).</summary>
+        /// <summary>The shell loads the module for its provider, setting up its UI (the handlers of the documents'
+        /// commands) on the way; the load then stops at the module's trial check, and the tests go on behind it.</summary>
         static DocumentTests()
         {
-            Type.GetType("JallaRel.DbTools.SqlDocument, JallaRel.DbTools.MySql").GetMethod("SetupUI").Invoke(null, new object[] { MySqlProviderModule.Instance });
+            Shell.Start();
+            Shell.PastTrialForm(() => ServiceManager.Providers[MySqlProviderModule.Instance.Guid].CreateObject("Factory"));
         }
 
         public DocumentTests()

@@ -34,9 +34,12 @@ namespace Shell.Tests
         /// <summary>The children of a node as the explorer gets them: loaded in the background, handed over on the UI thread.</summary>
         internal static INode[] Children(IHierarchy tree, INode node)
         {
-            IList children = tree.GetChildren(node);
-            for (DateTime end = DateTime.Now.AddSeconds(20); children == null && DateTime.Now < end; children = tree.GetChildren(node))
+            IList children = null;
+            for (DateTime end = DateTime.Now.AddSeconds(20); children == null && DateTime.Now < end; )
             {
+                // The explorer's window may be loading another node of the tree ("Hierarchy is busy").
+                try { children = tree.GetChildren(node); }
+                catch (InvalidOperationException) { }
                 System.Windows.Forms.Application.DoEvents();
                 System.Threading.Thread.Sleep(20);
             }

@@ -1,7 +1,11 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using JallaRel.DbTools;
+
+// The tests share one shell (its windows and the service manager's services): they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Shell.Tests
 {
@@ -27,6 +31,25 @@ namespace Shell.Tests
             }
             Application.DoEvents();
             return mainForm;
+        }
+
+        /// <summary>Runs a load that ends at the MySQL module's trial check, closing the trial window with its own button.</summary>
+        public static void PastTrialForm(Action load)
+        {
+            Timer closer = new Timer { Interval = 200 };
+            closer.Tick += delegate
+            {
+                Form trial = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.GetType().Name == "TrialForm");
+                if (trial != null)
+                {
+                    closer.Stop();
+                    ((Button)trial.GetType().GetField("btClose", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(trial)).PerformClick();
+                }
+            };
+            closer.Start();
+            try { load(); }
+            catch (OperationAbortedException) { }
+            finally { closer.Dispose(); }
         }
     }
 }

@@ -47,6 +47,9 @@ namespace JallaRel.Dac.Units
 			Marshal.Copy(Source, b, 0, (int)Count);
 			Marshal.Copy(b, 0, Dest, (int)Count);
 		}
+		/// <summary>Makes S Count copies of C (FillChar on a string).</summary>
+		public static void FillStr(ref string S, int Count, char C) => S = new string(C, Count);
+
 		public static void FillChar(IntPtr Dest, int Count, byte Value)
 		{
 			for (int i = 0; i < Count; i++) Marshal.WriteByte(Dest, i, Value);

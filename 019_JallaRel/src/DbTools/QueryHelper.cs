@@ -165,7 +165,11 @@ namespace JallaRel.DbTools
 		{
 			if (ServiceManager.Output == null || ServiceManager.Options == null)
 				return;
-			object enabled = ServiceManager.Options.GetValue("SqlLog" + sqlType);
+			// The kind is named by its first name: the aliases (Current, Ddl, Statement ...) name no option; None is not logged.
+			if (sqlType == Utils.SqlType.None)
+				return;
+			string kind = sqlType == Utils.SqlType.SqlDocument ? "SqlDocument" : sqlType == Utils.SqlType.InternalOperation ? "InternalOperation" : "SchemaObjectEditor";
+			object enabled = ServiceManager.Options.GetValue("SqlLog" + kind);
 			if (enabled is bool && (bool)enabled)
 				ServiceManager.Output.OutputString(Utils.ConfigRes.PaneSQLLog, text);
 		}

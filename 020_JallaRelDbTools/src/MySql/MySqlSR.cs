@@ -25,6 +25,12 @@ namespace JallaRel.DbTools.MySql
 			return ResourceManager.GetString(name, ServiceManager.CultureInfo ?? CultureInfo.CurrentUICulture);
 		}
 
+		/// <summary>The message when an object's old definition could not be put back: {0} the object, {1} the error.</summary>
+		public static string RestoreFailed
+		{
+			get { return GetString("RestoreFailed"); }
+		}
+
 		public static string ViewSqlIsEmpty
 		{
 			get { return GetString("ViewSqlIsEmpty"); }
@@ -265,6 +271,94 @@ namespace JallaRel.DbTools.MySql
 		public static string Udf_Edit
 		{
 			get { return GetString("Udf_Edit"); }
+		}
+
+		public static string MaintenanceWizard_Caption
+		{
+			get { return GetString("MaintenanceWizard_Caption"); }
+		}
+
+		public static string MaintenanceWizard_StartText
+		{
+			get { return GetString("MaintenanceWizard_StartText"); }
+		}
+
+		public static string MaintenanceWizard_ObjectPage_Caption
+		{
+			get { return GetString("MaintenanceWizard_ObjectPage_Caption"); }
+		}
+
+		public static string MaintenanceWizard_ObjectPage_Description
+		{
+			get { return GetString("MaintenanceWizard_ObjectPage_Description"); }
+		}
+
+		public static string MaintenanceWizard_ModePage_Caption
+		{
+			get { return GetString("MaintenanceWizard_ModePage_Caption"); }
+		}
+
+		public static string MaintenanceWizard_ModePage_Description
+		{
+			get { return GetString("MaintenanceWizard_ModePage_Description"); }
+		}
+
+		public static string MaintenanceWizard_CheckPage_Caption
+		{
+			get { return GetString("MaintenanceWizard_CheckPage_Caption"); }
+		}
+
+		public static string MaintenanceWizard_CheckPage_Description
+		{
+			get { return GetString("MaintenanceWizard_CheckPage_Description"); }
+		}
+
+		public static string MaintenanceWizard_RepairPage_Caption
+		{
+			get { return GetString("MaintenanceWizard_RepairPage_Caption"); }
+		}
+
+		public static string MaintenanceWizard_RepairPage_Description
+		{
+			get { return GetString("MaintenanceWizard_RepairPage_Description"); }
+		}
+
+		public static string MaintenanceModePage_AnalyzeDescription
+		{
+			get { return GetString("MaintenanceModePage_AnalyzeDescription"); }
+		}
+
+		public static string MaintenanceModePage_CheckDescription
+		{
+			get { return GetString("MaintenanceModePage_CheckDescription"); }
+		}
+
+		public static string MaintenanceModePage_OptimizeDescription
+		{
+			get { return GetString("MaintenanceModePage_OptimizeDescription"); }
+		}
+
+		public static string MaintenanceModePage_RepairDescription
+		{
+			get { return GetString("MaintenanceModePage_RepairDescription"); }
+		}
+
+		/// <summary>The object type of a database in the new-object form.</summary>
+		public static string Database
+		{
+			get { return GetString("Database"); }
+		}
+
+		/// <summary>The new-object form's message for a location that is no database: {0} the name.</summary>
+		public static string NewMySqlObjectForm_UnknownDatabase
+		{
+			get { return GetString("NewMySqlObjectForm_UnknownDatabase"); }
+		}
+
+		/// <summary>The message when a new object's database is not found.</summary>
+		public static string DatabaseDoesNotExist
+		{
+			get { return GetString("DatabaseDoesNotExist"); }
 		}
 	}
 }

@@ -17,6 +17,36 @@ namespace JallaRel.MySql
 			ConnectionString = connectionString;
 		}
 
+		/// <summary>The account the string logs in as (under any of the names the connection reads for it).</summary>
+		public string UserId
+		{
+			get
+			{
+				foreach (string key in new string[] { "user id", "user", "uid" })
+					if (ContainsKey(key))
+						return Convert.ToString(this[key]);
+				return string.Empty;
+			}
+		}
+
+		/// <summary>The server's host (under any of the names the connection reads for it; "" when none is given).</summary>
+		public string Host
+		{
+			get
+			{
+				foreach (string key in new string[] { "host", "data source", "server" })
+					if (ContainsKey(key))
+						return Convert.ToString(this[key]);
+				return string.Empty;
+			}
+		}
+
+		/// <summary>The server's port (3306 when none is given).</summary>
+		public int Port
+		{
+			get { return ContainsKey("port") ? Convert.ToInt32(this["port"]) : 3306; }
+		}
+
 		/// <summary>The protocol a "Protocol" value names (case-insensitive; "socket" and "unix" are pipes).</summary>
 		internal static MySqlProtocol a(string value)
 		{

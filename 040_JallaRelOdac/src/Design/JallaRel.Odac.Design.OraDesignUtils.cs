@@ -8,7 +8,7 @@ namespace JallaRel.Odac.Design
 	using DADesignUtils = global::JallaRel.Dac.Design.TDADesignUtilsAlias;
 	
 	[Borland.Delphi.TUnitNameAttribute("JallaRel.Odac.Design.OraDesignUtils")]
-	public class TOraDesignUtilsAlias : DADesignUtils
+	public partial class TOraDesignUtilsAlias : DADesignUtils
 	{
 		/// <summary>
 		/// Holds the Oracle overrides of the shared design utilities. For each Oracle component
@@ -17,7 +17,7 @@ namespace JallaRel.Odac.Design
 		/// </summary>
 		[ComVisibleAttribute(false)]
 		[CLSCompliantAttribute(false)]
-		public class e : DADesignUtils.__n4de4d4d89b3c32c55de11d1f
+		public partial class e : MetaTOraDesignUtilsAlias
 		{
 			public e() : base()
 			{
@@ -139,7 +139,7 @@ namespace JallaRel.Odac.Design
 
 			public override object GetConnectionList()
 			{
-				object result = new global::JallaRel.Odac.TOraConnectionList();
+				object result = new global::JallaRel.Odac.Design.TOraConnectionList();
 				return result;
 			}
 
@@ -277,7 +277,7 @@ namespace JallaRel.Odac.Design
 				return result;
 			}
 
-			public override global::Borland.Vcl.TStrings GetSQL(Component Obj, [DefaultParameterValueAttribute(global::JallaRel.Dac.TStatementType.stQuery)] global::JallaRel.Dac.TStatementType StatementType)
+			public override global::Borland.Vcl.TStrings GetSQL(Component Obj, [DefaultParameterValueAttribute(global::JallaRel.Dac.Design.TStatementType.stQuery)] global::JallaRel.Dac.Design.TStatementType StatementType)
 			{
 				if(Obj == null)
 				{
@@ -285,7 +285,7 @@ namespace JallaRel.Odac.Design
 				}
 				// Statement types other than stQuery are accepted only for data sets and
 				// update-SQL objects.
-				if((StatementType != global::JallaRel.Dac.TStatementType.stQuery) && !(Obj is global::JallaRel.Dac.TCustomDADataSet) && !(Obj is global::JallaRel.Dac.TCustomDAUpdateSQL))
+				if((StatementType != global::JallaRel.Dac.Design.TStatementType.stQuery) && !(Obj is global::JallaRel.Dac.TCustomDADataSet) && !(Obj is global::JallaRel.Dac.TCustomDAUpdateSQL))
 				{
 					Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669("Assertion failure", "D:\\Projects\\Delphi\\Odac\\Source\\Design\\OraDesignUtils.pas", 279);
 				}
@@ -293,7 +293,7 @@ namespace JallaRel.Odac.Design
 				global::Borland.Vcl.TStrings result;
 				// Only the lock statement of a TCustomOraQuery is read here. Every other case,
 				// including stLock for other types, comes from the base.
-				if((Obj is global::JallaRel.Odac.TCustomOraQuery) && (StatementType == global::JallaRel.Dac.TStatementType.stLock))
+				if((Obj is global::JallaRel.Odac.TCustomOraQuery) && (StatementType == global::JallaRel.Dac.Design.TStatementType.stLock))
 				{
 					result = (Obj as global::JallaRel.Odac.TCustomOraQuery).SQLLock;
 				}
@@ -304,20 +304,20 @@ namespace JallaRel.Odac.Design
 				return result;
 			}
 
-			public override void SetSQL(Component Obj, global::Borland.Vcl.TStrings Value, [DefaultParameterValueAttribute(global::JallaRel.Dac.TStatementType.stQuery)] global::JallaRel.Dac.TStatementType StatementType)
+			public override void SetSQL(Component Obj, global::Borland.Vcl.TStrings Value, [DefaultParameterValueAttribute(global::JallaRel.Dac.Design.TStatementType.stQuery)] global::JallaRel.Dac.Design.TStatementType StatementType)
 			{
 				if(Obj == null)
 				{
 					Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669("Assertion failure", "D:\\Projects\\Delphi\\Odac\\Source\\Design\\OraDesignUtils.pas", 288);
 				}
-				if((StatementType != global::JallaRel.Dac.TStatementType.stQuery) && !(Obj is global::JallaRel.Dac.TCustomDADataSet) && !(Obj is global::JallaRel.Dac.TCustomDAUpdateSQL))
+				if((StatementType != global::JallaRel.Dac.Design.TStatementType.stQuery) && !(Obj is global::JallaRel.Dac.TCustomDADataSet) && !(Obj is global::JallaRel.Dac.TCustomDAUpdateSQL))
 				{
 					Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669("Assertion failure", "D:\\Projects\\Delphi\\Odac\\Source\\Design\\OraDesignUtils.pas", 289);
 				}
 				
 				// stLock never reaches the base setter. It is stored on a TCustomOraQuery or
 				// TCustomSmartQuery, and any other object is left as it is.
-				if(StatementType == global::JallaRel.Dac.TStatementType.stLock)
+				if(StatementType == global::JallaRel.Dac.Design.TStatementType.stLock)
 				{
 					if(Obj is global::JallaRel.Odac.TCustomOraQuery)
 					{
@@ -334,26 +334,26 @@ namespace JallaRel.Odac.Design
 				}
 			}
 
-			public override global::JallaRel.Dac.TStatementTypes GetStatementTypes()
+			public override global::JallaRel.Dac.Design.TStatementTypes GetStatementTypes()
 			{
-				global::JallaRel.Dac.TStatementTypes result = (global::JallaRel.Dac.TStatementTypes)(63);
+				global::JallaRel.Dac.Design.TStatementTypes result = (global::JallaRel.Dac.Design.TStatementTypes)(63);
 				return result;
 			}
 
 			public override object DBToolsService()
 			{
-				global::JallaRel.Dac.Design.TDBToolsService service;
+				global::JallaRel.Dac.Design.TCustomDBToolsService service;
 				// The service is created at most once. A null result sets OracleServiceFault, and
 				// later calls then return null without trying again.
 				if((JallaRel.Odac.Design.Units.OraDesignUtils.OracleService == null) && !JallaRel.Odac.Design.Units.OraDesignUtils.OracleServiceFault)
 				{
 					// OracleServiceVersion and OracleServiceNeedToCheck are written only here, as
 					// out arguments of the creation call.
-					JallaRel.Odac.Design.Units.OraDesignUtils.OracleService = JallaRel.Dac.Design.Units.DBToolsClient.DBTools.CreateDBToolsService(ch, JallaRel.Odac.Design.Units.OraDesignUtils.OracleServiceCLSID, "Oracle", "Server=;User Id=;Password=;Sid=;Port=1521;Home=;Direct=False;Unicode=False;Connect Mode=Default", "Bds4\\{CF3D7701-0F82-41f6-A83E-A4E9A71BD3AB}", out JallaRel.Odac.Design.Units.OraDesignUtils.OracleServiceVersion, out JallaRel.Odac.Design.Units.OraDesignUtils.OracleServiceNeedToCheck);
+					JallaRel.Odac.Design.Units.OraDesignUtils.OracleService = JallaRel.Dac.Design.Units.DBToolsClient.DBTools.CreateDBToolsService(TOraDBToolsServiceClass.Instance, ch, JallaRel.Odac.Design.Units.OraDesignUtils.OracleServiceCLSIDs, "Oracle", "Server=;User Id=;Password=;Sid=;Port=1521;Home=;Direct=False;Unicode=False;Connect Mode=Default", "Bds4\\{CF3D7701-0F82-41f6-A83E-A4E9A71BD3AB}", out JallaRel.Odac.Design.Units.OraDesignUtils.OracleServiceVersion, out JallaRel.Odac.Design.Units.OraDesignUtils.OracleServiceNeedToCheck);
 					JallaRel.Odac.Design.Units.OraDesignUtils.OracleServiceFault = JallaRel.Odac.Design.Units.OraDesignUtils.OracleService == null;
 					if(!JallaRel.Odac.Design.Units.OraDesignUtils.OracleServiceFault)
 					{
-						service = (JallaRel.Odac.Design.Units.OraDesignUtils.OracleService as global::JallaRel.Dac.Design.TDBToolsService);
+						service = (JallaRel.Odac.Design.Units.OraDesignUtils.OracleService as global::JallaRel.Dac.Design.TCustomDBToolsService);
 						// These field-type to code pairs are added only when creation succeeded.
 						// ftString, ftFloat, ftBlob and ftOraClob each get two codes, and code 3
 						// goes to both ftBlob and ftOraBlob.
@@ -491,7 +491,7 @@ namespace JallaRel.Odac.Design
 					Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669("Assertion failure", "D:\\Projects\\Delphi\\Odac\\Source\\Design\\OraDesignUtils.pas", 527);
 				}
 				
-				global::JallaRel.Dac.Design.TDBToolsService service = JallaRel.Odac.Design.Units.OraDesignUtils.OracleService as global::JallaRel.Dac.Design.TDBToolsService;
+				global::JallaRel.Dac.Design.TCustomDBToolsService service = JallaRel.Odac.Design.Units.OraDesignUtils.OracleService as global::JallaRel.Dac.Design.TCustomDBToolsService;
 				// A null Connection puts no parameters at all.
 				if(Connection != null)
 				{
@@ -595,7 +595,7 @@ namespace JallaRel.Odac.Design
 				{
 					// This branch passes sOdacVersion before sDevToolsName, and the other branch
 					// passes them the other way round.
-					JallaRel.Dac.Design.Units.Download.SetToolsCheckingParams(
+					JallaRel.Odac.Design.Units.OraDesignUtils.SetToolsCheckingParams(
 						Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.Odac.Design.Units.OraDesignUtils), "JallaRel.Odac.Design.OraDesignUtils:sDevToolsDownloadCaption"),
 						Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.Odac.Design.Units.OraDesignUtils), "JallaRel.Odac.Design.OraDesignUtils:sOdacVersion"),
 						Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.Odac.Design.Units.OraDesignUtils), "JallaRel.Odac.Design.OraDesignUtils:sDevToolsName"),
@@ -605,7 +605,7 @@ namespace JallaRel.Odac.Design
 				}
 				else
 				{
-					JallaRel.Dac.Design.Units.Download.SetToolsCheckingParams(
+					JallaRel.Odac.Design.Units.OraDesignUtils.SetToolsCheckingParams(
 						Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.Odac.Design.Units.OraDesignUtils), "JallaRel.Odac.Design.OraDesignUtils:sDevToolsDownloadCaption"),
 						Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.Odac.Design.Units.OraDesignUtils), "JallaRel.Odac.Design.OraDesignUtils:sDevToolsName"),
 						Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.Odac.Design.Units.OraDesignUtils), "JallaRel.Odac.Design.OraDesignUtils:sOdacVersion"),

@@ -14,7 +14,7 @@ namespace JallaRel.Odac.Design
   /// <summary>
   /// ODAC-specific string editor class for smart query key fields editor.
   /// </summary>
-  public class TSmartQueryKeyFieldsEditor : TStringProperty
+  public partial class TSmartQueryKeyFieldsEditor : TStringProperty
   {
     public TSmartQueryKeyFieldsEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount)
     {
@@ -35,7 +35,7 @@ namespace JallaRel.Odac.Design
       string tableName = ((TSmartQuery)GetComponent(0)).UpdatingTable;
       if (tableName == "")
       {
-        TCRTablesInfo aTablesInfo = new TCRTablesInfo(typeof(TCRTableInfo));
+        TCRTablesInfo aTablesInfo = new TCRTablesInfo(TCRTableInfo.TCRTableInfoClass.Instance);
         try
         {
           // Only the first table found in the final SQL is used for the key list.
@@ -82,7 +82,7 @@ namespace JallaRel.Odac.Design
   /// <summary>
   /// ODAC-specific string editor class for TOraDataSet.KeySequence property editor.
   /// </summary>
-  public class TOraDataSetKeySequenceEditor : TStringProperty
+  public partial class TOraDataSetKeySequenceEditor : TStringProperty
   {
     public TOraDataSetKeySequenceEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount)
     {
@@ -131,7 +131,7 @@ namespace JallaRel.Odac.Design
   /// <summary>
   /// ODAC-specific string editor class for TOraTable.KeyFields property editor.
   /// </summary>
-  public class TOraTableKeyFieldsEditor : TStringProperty
+  public partial class TOraTableKeyFieldsEditor : TStringProperty
   {
     public TOraTableKeyFieldsEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount)
     {
@@ -176,7 +176,7 @@ namespace JallaRel.Odac.Design
   /// <summary>
   /// ODAC-specific string editor class for TOraSession.Password property editor.
   /// </summary>
-  public class TOraSessionPasswordEditor : TStringProperty
+  public partial class TOraSessionPasswordEditor : TStringProperty
   {
     public TOraSessionPasswordEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount)
     {
@@ -209,7 +209,7 @@ namespace JallaRel.Odac.Design
   /// <summary>
   /// ODAC-specific string editor class for TOraSessionOptions.Charset property editor.
   /// </summary>
-  public class TOraSessionOptionsCharsetEditor : TStringProperty
+  public partial class TOraSessionOptionsCharsetEditor : TStringProperty
   {
     public TOraSessionOptionsCharsetEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount)
     {
@@ -231,7 +231,7 @@ namespace JallaRel.Odac.Design
       {
         // The options object does not hold the session itself, so its owning session is found
         // first to run the query.
-        TOraUtils.GetObjectList(typeof(TOraSession), TOraUtils.FOwner(typeof(TOraSession), (TOraSessionOptions)GetComponent(0)), strings, "SELECT Value FROM V$NLS_VALID_VALUES WHERE Parameter = 'CHARACTERSET' ORDER BY Value");
+        TOraUtils.GetObjectList(TOraUtils.MetaTOraUtils.ou, TOraUtils.FOwner(TOraUtils.MetaTOraUtils.ou, (TOraSessionOptions)GetComponent(0)), strings, "SELECT Value FROM V$NLS_VALID_VALUES WHERE Parameter = 'CHARACTERSET' ORDER BY Value");
 
         for (i = 0; i <= (strings.Count - 1); i++)
         {
@@ -254,7 +254,7 @@ namespace JallaRel.Odac.Design
   /// <summary>
   /// ODAC-specific string editor class for TOraPackage.PackageName property editor.
   /// </summary>
-  public class TOraPackageNameEditor : TStringProperty
+  public partial class TOraPackageNameEditor : TStringProperty
   {
     public TOraPackageNameEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount)
     {
@@ -275,7 +275,7 @@ namespace JallaRel.Odac.Design
       try
       {
         // No ORDER BY is used here, so the package names come back in server order.
-        TOraUtils.GetObjectList(typeof(TOraSession), ((TCustomOraPackage)GetComponent(0)).Session, strings, "SELECT object_name FROM all_objects WHERE object_type = 'PACKAGE'");
+        TOraUtils.GetObjectList(TOraUtils.MetaTOraUtils.ou, ((TCustomOraPackage)GetComponent(0)).Session, strings, "SELECT object_name FROM all_objects WHERE object_type = 'PACKAGE'");
 
         for (i = 0; i <= (strings.Count - 1); i++)
         {
@@ -298,7 +298,7 @@ namespace JallaRel.Odac.Design
   /// <summary>
   /// ODAC-specific string editor class for TOraQueue.QueueName and TOraQueueAdmin.QueueName property editors.
   /// </summary>
-  public class TOraQueueNameEditor : TStringProperty
+  public partial class TOraQueueNameEditor : TStringProperty
   {
     public TOraQueueNameEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount)
     {
@@ -327,7 +327,7 @@ namespace JallaRel.Odac.Design
       {
         // Names are returned as owner.name so queues with the same name under different owners
         // stay distinct.
-        TOraUtils.GetObjectList(typeof(TOraSession), aSession, strings, "SELECT owner || '.' || name FROM sys.all_queues ORDER BY owner, name");
+        TOraUtils.GetObjectList(TOraUtils.MetaTOraUtils.ou, aSession, strings, "SELECT owner || '.' || name FROM sys.all_queues ORDER BY owner, name");
         for (i = 0; i <= (strings.Count - 1); i++)
         {
           Proc(strings[i]);
@@ -349,7 +349,7 @@ namespace JallaRel.Odac.Design
   /// <summary>
   /// ODAC-specific string editor class for TOraQueueTable.QueueTableName and TOraQueueAdmin.QueueTableName property editors.
   /// </summary>
-  public class TOraQueueTableNameEditor : TStringProperty
+  public partial class TOraQueueTableNameEditor : TStringProperty
   {
     public TOraQueueTableNameEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount)
     {
@@ -375,7 +375,7 @@ namespace JallaRel.Odac.Design
       strings = new TStringList();
       try
       {
-        TOraUtils.GetObjectList(typeof(TOraSession), aSession, strings, "SELECT owner || '.' || queue_table FROM sys.all_queue_tables ORDER BY owner, queue_table");
+        TOraUtils.GetObjectList(TOraUtils.MetaTOraUtils.ou, aSession, strings, "SELECT owner || '.' || queue_table FROM sys.all_queue_tables ORDER BY owner, queue_table");
         for (i = 0; i <= (strings.Count - 1); i++)
         {
           Proc(strings[i]);
@@ -397,7 +397,7 @@ namespace JallaRel.Odac.Design
   /// <summary>
   /// ODAC-specific string editor class for TOraQueueAdmin.QueueTableName property editor.
   /// </summary>
-  public class TOraQueueAdminQueueTableNameEditor : TOraQueueTableNameEditor
+  public partial class TOraQueueAdminQueueTableNameEditor : TOraQueueTableNameEditor
   {
     public TOraQueueAdminQueueTableNameEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount)
     {
@@ -418,7 +418,7 @@ namespace JallaRel.Odac.Design
   /// <summary>
   /// ODAC-specific integer editor class for TQueueMessageProperties.Delay property editor.
   /// </summary>
-  public class TQueueMessagePropertiesDelayEditor : TIntegerProperty
+  public partial class TQueueMessagePropertiesDelayEditor : TIntegerProperty
   {
     public TQueueMessagePropertiesDelayEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount)
     {
@@ -465,7 +465,7 @@ namespace JallaRel.Odac.Design
   /// <summary>
   /// ODAC-specific integer editor class for TQueueMessageProperties.Expiration property editor.
   /// </summary>
-  public class TQueueMessagePropertiesExpirationEditor : TIntegerProperty
+  public partial class TQueueMessagePropertiesExpirationEditor : TIntegerProperty
   {
     public TQueueMessagePropertiesExpirationEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount)
     {
@@ -510,7 +510,7 @@ namespace JallaRel.Odac.Design
   /// <summary>
   /// ODAC-specific integer editor class for TDequeueOptions.WaitTimeout property editor.
   /// </summary>
-  public class TDequeueOptionsWaitTimeoutEditor : TIntegerProperty
+  public partial class TDequeueOptionsWaitTimeoutEditor : TIntegerProperty
   {
     public TDequeueOptionsWaitTimeoutEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount)
     {
@@ -562,7 +562,7 @@ namespace JallaRel.Odac.Design
   /// <summary>
   /// ODAC-specific integer editor class for TOraQueueAdmin.RetentionTime property editor.
   /// </summary>
-  public class TOraQueueAdminRetentionTimeEditor : TIntegerProperty
+  public partial class TOraQueueAdminRetentionTimeEditor : TIntegerProperty
   {
     public TOraQueueAdminRetentionTimeEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount)
     {

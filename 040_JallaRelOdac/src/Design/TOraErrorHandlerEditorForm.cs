@@ -187,13 +187,13 @@ namespace JallaRel.Odac.Design
 				SetErrorHandler(value);
 			}
 		}
-		public TOraErrorHandlerEditorForm(Component Owner, [TAliasType(typeof(TCRDesignUtilsAlias.__TCRDesignUtilsClassAlias))] TCRDesignUtilsAlias.__TCRDesignUtilsClassAlias CRDesignUtilsClass)
+		public TOraErrorHandlerEditorForm(Component Owner, [TAliasType(typeof(TCRDesignUtilsAlias.h))] TCRDesignUtilsAlias.h CRDesignUtilsClass)
 			: base(Owner, CRDesignUtilsClass)
 		{
 		}
 
 		[Borland.Delphi.TIdentifier("CreateNew")]
-		public TOraErrorHandlerEditorForm(Component AOwner, [DefaultParameterValue((int)0)] int Dummy, [In, DefaultParameterValue(TCustomForm.__BorderStyleDefault.bsNone)] TCustomForm.__BorderStyleDefault CreateNew)
+		public TOraErrorHandlerEditorForm(Component AOwner, [DefaultParameterValue((int)0)] int Dummy, [In, DefaultParameterValue(TCustomForm.__n0be0df517a220723ab663310.bsNone)] TCustomForm.__n0be0df517a220723ab663310 CreateNew)
 			: base(AOwner, Dummy, CreateNew)
 		{
 		}
@@ -201,12 +201,12 @@ namespace JallaRel.Odac.Design
 
 		[ComVisible(false)]
 		[CLSCompliant(false)]
-		public class __TOraErrorHandlerEditorFormClass : TCREditorForm.__TCREditorFormClass
+		public partial class __TOraErrorHandlerEditorFormClass : TCREditorForm.TCREditorFormClass
 		{
 			public __TOraErrorHandlerEditorFormClass() 
 			{
 				FInstanceTypeHandle = typeof(TOraErrorHandlerEditorForm).TypeHandle;
-				FClassParent = TCREditorForm.__TCREditorFormClass.TypeInstance;
+				FClassParent = TCREditorForm.TCREditorFormClass.Instance;
 			}
 
 			static __TOraErrorHandlerEditorFormClass()
@@ -215,14 +215,14 @@ namespace JallaRel.Odac.Design
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TOraErrorHandlerEditorForm).TypeHandle);
 			}
 
-			public override object Create(Component Owner, [TAliasType(typeof(TCRDesignUtilsAlias.__TCRDesignUtilsClassAlias))] TCRDesignUtilsAlias.__TCRDesignUtilsClassAlias CRDesignUtilsClass)
+			public override object __n44d8890f883820620ec58307(Component Owner, [TAliasType(typeof(TCRDesignUtilsAlias.h))] TCRDesignUtilsAlias.h CRDesignUtilsClass)
 			{
 				object Result = new TOraErrorHandlerEditorForm(Owner, CRDesignUtilsClass);
 				return Result;
 			}
 
 
-			public override object Create(Component AOwner, [DefaultParameterValue((int)0)] int Dummy, [In, DefaultParameterValue(TCustomForm.__BorderStyleDefault.bsNone)] TCustomForm.__BorderStyleDefault CreateNew)
+			public override object __n031d950c2947446590b0e203(Component AOwner, [DefaultParameterValue((int)0)] int Dummy, [In, DefaultParameterValue(TCustomForm.__n0be0df517a220723ab663310.bsNone)] TCustomForm.__n0be0df517a220723ab663310 CreateNew)
 			{
 				object Result = new TOraErrorHandlerEditorForm(AOwner, Dummy, CreateNew);
 				return Result;

@@ -8,6 +8,7 @@ namespace JallaRel.Odac.Design
   using Borland.Vcl;
   using JallaRel.Dac;
   using JallaRel.Dac.Design;
+  using TStatementType = JallaRel.Dac.Design.TStatementType;
   using JallaRel.Dac.Design.Units;
   using JallaRel.Odac;
   using JallaRel.Odac.Design.Units;
@@ -115,7 +116,7 @@ namespace JallaRel.Odac.Design
     /// Tab order here sets the order of the pages; the frame fields must be assigned before
     /// base.DoInit, which uses them.
     /// </summary>
-    protected override void DoInit()
+    protected internal override void DoInit()
     {
       FSQLFrame = (TDASQLFrame)AddTab(TDASQLFrame.__nfc7782fb4ca98d44f467d424.__nb235c1e93c71e7796b98d39c, shSQL);
       FParamsFrame = (TDAParamsFrame)AddTab(TOraParamsFrame.TOraParamsFrameMeta.ClassRef, shParameters);
@@ -132,7 +133,7 @@ namespace JallaRel.Odac.Design
       btBuilder.Enabled = OraDesign.OraToolsAvailable();
     }
 
-    protected override void DoError(Exception E)
+    protected internal override void DoError(Exception E)
     {
       // Oracle errors go to the SQL editor's own handler; every other exception goes to the base
       // form.
@@ -142,7 +143,7 @@ namespace JallaRel.Odac.Design
         base.DoError(E);
     }
 
-    protected override TCRFrame GetFrameByInitProp()
+    protected internal override TCRFrame GetFrameByInitProp()
     {
       TCRFrame result;
       // A zero result means the initial property is SQLLock; the update-SQL tab is then opened
@@ -184,7 +185,7 @@ namespace JallaRel.Odac.Design
     }
 
     [TIdentifier("CreateNew")]
-    public TOraQueryEditorForm(Component AOwner, [DefaultParameterValue(0)] Int32 Dummy, [In] [DefaultParameterValue(default(TCustomForm.__n42ae3995bb5a27f8201ec102))] TCustomForm.__n42ae3995bb5a27f8201ec102 Options) : base(AOwner, Dummy, Options)
+    public TOraQueryEditorForm(Component AOwner, [DefaultParameterValue(0)] Int32 Dummy, [In] [DefaultParameterValue(default(TCustomForm.__n42ae3995bb5a27f8201ec102))] TCustomForm.__n42ae3995bb5a27f8201ec102 Options) : base(AOwner, Dummy, (TCustomForm.__n0be0df517a220723ab663310)Options)
     {
     }
     #endregion

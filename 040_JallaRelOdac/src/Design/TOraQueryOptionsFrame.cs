@@ -6,7 +6,7 @@ using JallaRel.Dac.Design;
 
 namespace JallaRel.Odac.Design
 {
-	public class TOraQueryOptionsFrame : TCRFrame
+	public partial class TOraQueryOptionsFrame : TCRFrame
 	{
 		public TPanel Panel1;
 		public TComboBox cbLock1;
@@ -85,7 +85,7 @@ namespace JallaRel.Odac.Design
 			cbCheck.ItemIndex = (int)LocalOraQuery.CheckMode;
 			cbRefresh1.ItemIndex = (int)LocalOraQuery.RefreshMode;
 			edUpdatingTable.Text = TDBAccessUtils.GetUpdatingTable(LocalOraQuery);
-			edKeyFields.Text = TOraUtils.GetKeyFields(LocalOraQuery);
+			edKeyFields.Text = TOraUtils.GetKeyFields(TOraUtils.MetaTOraUtils.ou, LocalOraQuery);
 		}
 
 		public override TWinControl ActiveControl()

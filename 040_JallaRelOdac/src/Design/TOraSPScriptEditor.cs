@@ -26,7 +26,7 @@ namespace JallaRel.Odac.Design
                 TOraSPScriptEditor.co = new TOraSPScriptEditor.MetaClass();
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor( typeof( TOraSPScriptEditor ).TypeHandle );
             }
-            public override object __n44d8890f883820620ec58307(Component Owner, [TAliasType( typeof(TCRDesignUtilsAlias.__n0d74a271f3421e225e322abc) )] TCRDesignUtilsAlias.__n0d74a271f3421e225e322abc CRDesignUtilsClass) {
+            public override object __n44d8890f883820620ec58307(Component Owner, [TAliasType( typeof(TCRDesignUtilsAlias.h) )] TCRDesignUtilsAlias.h CRDesignUtilsClass) {
                 object Result = new TOraSPScriptEditor( Owner, CRDesignUtilsClass );
                 return Result;
             }
@@ -119,7 +119,7 @@ namespace JallaRel.Odac.Design
         }
 
     
-        public TOraSPScriptEditor(Component Owner, [TAliasType( typeof(TCRDesignUtilsAlias.__n0d74a271f3421e225e322abc) )] TCRDesignUtilsAlias.__n0d74a271f3421e225e322abc CRDesignUtilsClass)
+        public TOraSPScriptEditor(Component Owner, [TAliasType( typeof(TCRDesignUtilsAlias.h) )] TCRDesignUtilsAlias.h CRDesignUtilsClass)
             : base(Owner,CRDesignUtilsClass) {
         }
     

@@ -26,7 +26,7 @@ namespace JallaRel.Odac.Design
                 TOraSQLEditorForm.cn = new TOraSQLEditorForm.MetaClass();
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor( typeof( TOraSQLEditorForm ).TypeHandle );
             }
-            public override object __n44d8890f883820620ec58307(Component Owner, [TAliasType( typeof(TCRDesignUtilsAlias.__n0d74a271f3421e225e322abc) )] TCRDesignUtilsAlias.__n0d74a271f3421e225e322abc CRDesignUtilsClass) {
+            public override object __n44d8890f883820620ec58307(Component Owner, [TAliasType( typeof(TCRDesignUtilsAlias.h) )] TCRDesignUtilsAlias.h CRDesignUtilsClass) {
                 object Result = new TOraSQLEditorForm( Owner, CRDesignUtilsClass );
                 return Result;
             }
@@ -128,7 +128,7 @@ namespace JallaRel.Odac.Design
         }
 
     
-        public TOraSQLEditorForm(Component Owner, [TAliasType( typeof(TCRDesignUtilsAlias.__n0d74a271f3421e225e322abc) )] TCRDesignUtilsAlias.__n0d74a271f3421e225e322abc CRDesignUtilsClass)
+        public TOraSQLEditorForm(Component Owner, [TAliasType( typeof(TCRDesignUtilsAlias.h) )] TCRDesignUtilsAlias.h CRDesignUtilsClass)
             : base(Owner,CRDesignUtilsClass) {
         }
     

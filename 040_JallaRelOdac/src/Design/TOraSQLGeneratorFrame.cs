@@ -13,10 +13,11 @@ using JallaRel.Odac.Units;
 using JallaRel.Dac;
 using JallaRel.Dac.Units;
 using JallaRel.Dac.Design;
+using TStatementType = JallaRel.Dac.Design.TStatementType;
 
 namespace JallaRel.Odac.Design
 {
-  public class TOraSQLGeneratorFrame : TDASQLGeneratorFrame
+  public partial class TOraSQLGeneratorFrame : TDASQLGeneratorFrame
   {
     private const TFieldType ftIntervalYM = (TFieldType)103;
     private const TFieldType ftIntervalDS = (TFieldType)104;
@@ -138,7 +139,7 @@ namespace JallaRel.Odac.Design
 
     protected internal override void GenerateSelectFromAllFields()
     {
-      TField Field = TDBAccessUtils.GetIdentityField(LocalDataSet);
+      TField Field = TDBAccessUtils.GetIdentityField(TDBAccessUtils.TDBAccessUtilsClass.Instance, LocalDataSet);
       // ROWID is prefixed only when the identity field belongs to the selected table; otherwise
       // the base select is used.
       if (Field != null && TablesInfo.IndexByName(SelectedTableName()) >= 0 && 
@@ -398,7 +399,7 @@ namespace JallaRel.Odac.Design
       FPromptlyServerRead = false;
       FParseTableNames = true;
       // FTablesInfo belongs to this frame and is freed in Destroy.
-      FTablesInfo = new TCRTablesInfo(typeof(TOCITableInfo));
+      FTablesInfo = new TCRTablesInfo(TOCITableInfo.cf.me);
     }
 
     public override void Destroy()

@@ -195,7 +195,7 @@ namespace JallaRel.Odac.Design
 			edSID.OnDropDown = edServerDropDown;
 			edHost.OnDropDown = edServerDropDown;
 			if (Connection.Owner != null)
-				Caption = Connection.Owner.Name + "." + Connection.Name;
+				Caption = TComponentHelper.get_Name(Connection.Owner) + "." + Connection.Name;
 			ShowState(false);
 			btDesigner.Enabled = JallaRel.Odac.Design.Units.OraDesign.OraToolsAvailable();
 			btExplorer.Enabled = JallaRel.Odac.Design.Units.OraDesign.OraToolsAvailable();
@@ -344,13 +344,13 @@ namespace JallaRel.Odac.Design
 				return GetConnection();
 			}
 		}
-		public TOraSessionEditorForm(Component Owner, [TAliasType(typeof(TCRDesignUtilsAlias.__TCRDesignUtilsClassAlias))] TCRDesignUtilsAlias.__TCRDesignUtilsClassAlias CRDesignUtilsClass)
+		public TOraSessionEditorForm(Component Owner, [TAliasType(typeof(TCRDesignUtilsAlias.h))] TCRDesignUtilsAlias.h CRDesignUtilsClass)
 			: base(Owner, CRDesignUtilsClass)
 		{
 		}
 
 		[Borland.Delphi.TIdentifier("CreateNew")]
-		public TOraSessionEditorForm(Component AOwner, [DefaultParameterValue((int)0)] int Dummy, [In, DefaultParameterValue(TCustomForm.__BorderStyleDefault.bsNone)] TCustomForm.__BorderStyleDefault CreateNew)
+		public TOraSessionEditorForm(Component AOwner, [DefaultParameterValue((int)0)] int Dummy, [In, DefaultParameterValue(TCustomForm.__n0be0df517a220723ab663310.bsNone)] TCustomForm.__n0be0df517a220723ab663310 CreateNew)
 			: base(AOwner, Dummy, CreateNew)
 		{
 		}
@@ -362,12 +362,12 @@ namespace JallaRel.Odac.Design
 		/// </summary>
 		[ComVisible(false)]
 		[CLSCompliant(false)]
-		public class __TOraSessionEditorFormClass : TDAConnectionEditorForm.__TDAConnectionEditorFormClass
+		public partial class __TOraSessionEditorFormClass : TDAConnectionEditorForm.MetaTDAConnectionEditorForm
 		{
 			public __TOraSessionEditorFormClass() 
 			{
 				FInstanceTypeHandle = typeof(TOraSessionEditorForm).TypeHandle;
-				FClassParent = TDAConnectionEditorForm.__TDAConnectionEditorFormClass.TypeInstance;
+				FClassParent = TDAConnectionEditorForm.MetaTDAConnectionEditorForm.Instance;
 			}
 
 			static __TOraSessionEditorFormClass()
@@ -377,14 +377,14 @@ namespace JallaRel.Odac.Design
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TOraSessionEditorForm).TypeHandle);
 			}
 
-			public override object Create(Component Owner, [TAliasType(typeof(TCRDesignUtilsAlias.__TCRDesignUtilsClassAlias))] TCRDesignUtilsAlias.__TCRDesignUtilsClassAlias CRDesignUtilsClass)
+			public override object __n44d8890f883820620ec58307(Component Owner, [TAliasType(typeof(TCRDesignUtilsAlias.h))] TCRDesignUtilsAlias.h CRDesignUtilsClass)
 			{
 				object Result = new TOraSessionEditorForm(Owner, CRDesignUtilsClass);
 				return Result;
 			}
 
 
-			public override object Create(Component AOwner, [DefaultParameterValue((int)0)] int Dummy, [In, DefaultParameterValue(TCustomForm.__BorderStyleDefault.bsNone)] TCustomForm.__BorderStyleDefault CreateNew)
+			public override object __n031d950c2947446590b0e203(Component AOwner, [DefaultParameterValue((int)0)] int Dummy, [In, DefaultParameterValue(TCustomForm.__n0be0df517a220723ab663310.bsNone)] TCustomForm.__n0be0df517a220723ab663310 CreateNew)
 			{
 				object Result = new TOraSessionEditorForm(AOwner, Dummy, CreateNew);
 				return Result;

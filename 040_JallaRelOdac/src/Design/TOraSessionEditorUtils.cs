@@ -10,7 +10,7 @@ namespace JallaRel.Odac.Design
   /// <summary>
   /// ODAC-specific helper class for connection string editor.
   /// </summary>
-  public class TOraSessionEditorUtils
+  public partial class TOraSessionEditorUtils
   {
     public static void DivConnStr(TOraSessionEditorUtils.t Self, TComboBox edServer, TComboBox edSID, TComboBox edPort, TComboBox edHost)
     {
@@ -59,7 +59,7 @@ namespace JallaRel.Odac.Design
       Connection.Username = strings.Values["User Id"];
       Connection.Password = strings.Values["Password"];
       // A missing or unreadable Unicode value falls back to false.
-      Connection.Options.UseUnicode = Borland.Vcl.Units.SysUtils.StrToBool(strings.Values["Unicode"], false);
+      Connection.Options.UseUnicode = Borland.Vcl.Units.SysUtils.TryStrToBool(strings.Values["Unicode"], out bool Unicode) && Unicode;
       Connection.HomeName = strings.Values["Home"];
       Connection.Server = strings.Values["Server"];
       
@@ -69,7 +69,7 @@ namespace JallaRel.Odac.Design
       if (strConnectMode == "SysOper")
         Connection.ConnectMode = TConnectMode.cmSysOper;
       else if (strConnectMode == "SysDba")
-        Connection.ConnectMode = TConnectMode.cmSysDba;
+        Connection.ConnectMode = TConnectMode.cmSysDBA;
       else
         Connection.ConnectMode = TConnectMode.cmNormal;
     }

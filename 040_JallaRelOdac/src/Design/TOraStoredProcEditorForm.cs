@@ -8,6 +8,7 @@ namespace JallaRel.Odac.Design
   using Borland.Vcl;
   using JallaRel.Dac;
   using JallaRel.Dac.Design;
+  using TStatementType = JallaRel.Dac.Design.TStatementType;
   using JallaRel.Odac;
   using JallaRel.Odac.Design.Units;
   
@@ -52,7 +53,7 @@ namespace JallaRel.Odac.Design
     #endregion
 
     #region Methods
-    override protected void DoInit()
+    protected internal override void DoInit()
     {
       // The SQL tab hosts a stored-procedure call frame in place of a plain SQL frame, and the
       // cast assumes that frame derives from the SQL frame type.
@@ -69,7 +70,7 @@ namespace JallaRel.Odac.Design
       base.DoInit();
     }
 
-    protected override TCRFrame GetFrameByInitProp()
+    protected internal override TCRFrame GetFrameByInitProp()
     {
       TCRFrame result;
       // A zero result means SQLLock was asked for: open the update-SQL tab set to the lock
@@ -111,7 +112,7 @@ namespace JallaRel.Odac.Design
     }
 
     [TIdentifier("CreateNew")]
-    public TOraStoredProcEditorForm(Component AOwner, [DefaultParameterValue(0)] Int32 Dummy, [In] [DefaultParameterValue(default(TCustomForm.__n42ae3995bb5a27f8201ec102))] TCustomForm.__n42ae3995bb5a27f8201ec102 Options) : base(AOwner, Dummy, Options)
+    public TOraStoredProcEditorForm(Component AOwner, [DefaultParameterValue(0)] Int32 Dummy, [In] [DefaultParameterValue(default(TCustomForm.__n42ae3995bb5a27f8201ec102))] TCustomForm.__n42ae3995bb5a27f8201ec102 Options) : base(AOwner, Dummy, (TCustomForm.__n0be0df517a220723ab663310)Options)
     {
     }
     #endregion

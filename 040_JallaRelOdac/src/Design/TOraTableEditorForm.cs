@@ -80,7 +80,7 @@ namespace JallaRel.Odac.Design
         try
         {
           cbKeyFields.Clear();
-          (Table as TOraTable).GetKeyList(FDADesignUtilsClass.GetTableName(FLocalTable), cbKeyFields.Items);
+          (Table as TOraTable).GetKeyList(DADesignUtilsClass.GetTableName(FLocalTable), cbKeyFields.Items);
           // ROWID is always offered as a key choice after the server's key list.
           cbKeyFields.Items.Add("ROWID");
         }
@@ -99,14 +99,14 @@ namespace JallaRel.Odac.Design
       }
     }
 
-    override protected void DoInit()
+    protected internal override void DoInit()
     {
       base.DoInit();
       // Loaded after base init so the key-field box starts with the table's stored value.
       cbKeyFields.Text = (FLocalTable as TOraTable).KeyFields;
     }
 
-    override protected void GetTableNames(TCustomDAConnection Connection, TStrings Items)
+    protected internal override void GetTableNames(TCustomDAConnection Connection, TStrings Items)
     {
       (Connection as TOraSession).GetTableNames(Items, cbAllTables.Checked);
     }
@@ -123,7 +123,7 @@ namespace JallaRel.Odac.Design
     }
 
     [TIdentifier("CreateNew")]
-    public TOraTableEditorForm(Component AOwner, [DefaultParameterValue(0)] Int32 Dummy, [In] [DefaultParameterValue(default(TCustomForm.__n42ae3995bb5a27f8201ec102))] TCustomForm.__n42ae3995bb5a27f8201ec102 Options) : base(AOwner, Dummy, Options)
+    public TOraTableEditorForm(Component AOwner, [DefaultParameterValue(0)] Int32 Dummy, [In] [DefaultParameterValue(default(TCustomForm.__n42ae3995bb5a27f8201ec102))] TCustomForm.__n42ae3995bb5a27f8201ec102 Options) : base(AOwner, Dummy, (TCustomForm.__n0be0df517a220723ab663310)Options)
     {
     }
     #endregion

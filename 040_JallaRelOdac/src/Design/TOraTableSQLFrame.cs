@@ -43,7 +43,7 @@ namespace JallaRel.Odac.Design
     {
       // The key list is only queried when the table has an Oracle session to use; without one the
       // dropdown keeps its old items.
-      if (TDBAccessUtils.UsedConnection(typeof(TOraSession), GetLocalTable()) != null)
+      if (TDBAccessUtils.UsedConnection(GetLocalTable()) != null)
       {
         try
         {

@@ -17,25 +17,25 @@ namespace JallaRel.Odac.Design
     /// generator tab.
     /// </summary>
     [Borland.Delphi.TUnitName("JallaRel.Odac.Design.OraUpdateSQLEditor")]
-    public class TOraUpdateSQLEditorForm : TDAUpdateSQLEditorForm
+    public partial class TOraUpdateSQLEditorForm : TDAUpdateSQLEditorForm
     {
 		/// <summary>
 		/// The tabs are added before base.DoInit, which then works with these frames.
 		/// </summary>
 		protected internal override void DoInit()
 		{
-			FUpdateSQLFrame = (TDAUpdateSQLFrame)AddTab(TDAUpdateSQLFrame.__TDAUpdateSQLFrameClass.TypeInstance, shEditSQL);
+			FUpdateSQLFrame = (TDAUpdateSQLFrame)AddTab(TDAUpdateSQLFrame.__n96eade12fc363fce869dc461.__nb235c1e93c71e7796b98d39c, shEditSQL);
 			FSQLGeneratorFrame = (TDASQLGeneratorFrame)AddTab(TOraSQLGeneratorFrame.__TOraSQLGeneratorFrameClass.TypeInstance, shGenerator);
 			base.DoInit();
 		}
 
-        public TOraUpdateSQLEditorForm(Component Owner, [TAliasType(typeof(TCRDesignUtilsAlias.__TCRDesignUtilsClassAlias))] TCRDesignUtilsAlias.__TCRDesignUtilsClassAlias CRDesignUtilsClass)
+        public TOraUpdateSQLEditorForm(Component Owner, [TAliasType(typeof(TCRDesignUtilsAlias.h))] TCRDesignUtilsAlias.h CRDesignUtilsClass)
 			: base(Owner, CRDesignUtilsClass)
 		{
 		}
 
 		[Borland.Delphi.TIdentifier("CreateNew")]
-		public TOraUpdateSQLEditorForm(Component AOwner, [DefaultParameterValue((int)0)] int Dummy, [In, DefaultParameterValue(TCustomForm.__BorderStyleDefault.bsNone)] TCustomForm.__BorderStyleDefault CreateNew)
+		public TOraUpdateSQLEditorForm(Component AOwner, [DefaultParameterValue((int)0)] int Dummy, [In, DefaultParameterValue(TCustomForm.__n0be0df517a220723ab663310.bsNone)] TCustomForm.__n0be0df517a220723ab663310 CreateNew)
 			: base(AOwner, Dummy, CreateNew)
 		{
 		}
@@ -46,12 +46,12 @@ namespace JallaRel.Odac.Design
 		/// </summary>
 		[ComVisible(false)]
 		[CLSCompliant(false)]
-		public class __TOraUpdateSQLEditorFormClass : TDAUpdateSQLEditorForm.__TDAUpdateSQLEditorFormClass
+		public partial class __TOraUpdateSQLEditorFormClass : TDAUpdateSQLEditorForm.__n6c14c6888b6313789db104e4
 		{
 			public __TOraUpdateSQLEditorFormClass() 
 			{
 				FInstanceTypeHandle = typeof(TOraUpdateSQLEditorForm).TypeHandle;
-				FClassParent = TDAUpdateSQLEditorForm.__TDAUpdateSQLEditorFormClass.TypeInstance;
+				FClassParent = TDAUpdateSQLEditorForm.__n6c14c6888b6313789db104e4.__nb235c1e93c71e7796b98d39c;
 			}
 
 			static __TOraUpdateSQLEditorFormClass()
@@ -61,14 +61,14 @@ namespace JallaRel.Odac.Design
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TOraUpdateSQLEditorForm).TypeHandle);
 			}
 
-			public override object Create(Component Owner, [TAliasType(typeof(TCRDesignUtilsAlias.__TCRDesignUtilsClassAlias))] TCRDesignUtilsAlias.__TCRDesignUtilsClassAlias CRDesignUtilsClass)
+			public override object __n44d8890f883820620ec58307(Component Owner, [TAliasType(typeof(TCRDesignUtilsAlias.h))] TCRDesignUtilsAlias.h CRDesignUtilsClass)
 			{
 				object Result = new TOraUpdateSQLEditorForm(Owner, CRDesignUtilsClass);
 				return Result;
 			}
 
 
-			public override object Create(Component AOwner, [DefaultParameterValue((int)0)] int Dummy, [In, DefaultParameterValue(TCustomForm.__BorderStyleDefault.bsNone)] TCustomForm.__BorderStyleDefault CreateNew)
+			public override object __n031d950c2947446590b0e203(Component AOwner, [DefaultParameterValue((int)0)] int Dummy, [In, DefaultParameterValue(TCustomForm.__n0be0df517a220723ab663310.bsNone)] TCustomForm.__n0be0df517a220723ab663310 CreateNew)
 			{
 				object Result = new TOraUpdateSQLEditorForm(AOwner, Dummy, CreateNew);
 				return Result;

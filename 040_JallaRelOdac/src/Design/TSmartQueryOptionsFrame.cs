@@ -12,7 +12,7 @@ using JallaRel.Dac.Design;
 
 namespace JallaRel.Odac.Design
 {
-  public class TSmartQueryOptionsFrame : TOraQueryOptionsFrame
+  public partial class TSmartQueryOptionsFrame : TOraQueryOptionsFrame
   {
     public TCheckBox cbExpand;
 

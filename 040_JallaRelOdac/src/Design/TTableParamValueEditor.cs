@@ -16,17 +16,17 @@ namespace JallaRel.Odac.Design
         #region Factory support.
     
         [CLSCompliant(false), ComVisible(false)]
-        public class MetaClass : TDAEditorForm.__n9b19734bc41d65b2b132a1b7 {
+        public class MetaClass : TDAEditorForm.MetaTDAEditorForm {
             public MetaClass() {
                 FInstanceTypeHandle = typeof( TTableParamValueEditor ).TypeHandle;
-                FClassParent = TDAEditorForm.__n9b19734bc41d65b2b132a1b7.__nb235c1e93c71e7796b98d39c;
+                FClassParent = TDAEditorForm.MetaTDAEditorForm.__nb235c1e93c71e7796b98d39c;
             }
         
             static MetaClass() {
                 TTableParamValueEditor.cg = new TTableParamValueEditor.MetaClass();
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor( typeof( TTableParamValueEditor ).TypeHandle );
             }
-            public override object __n44d8890f883820620ec58307(Component Owner, [TAliasType( typeof(TCRDesignUtilsAlias.__n0d74a271f3421e225e322abc) )] TCRDesignUtilsAlias.__n0d74a271f3421e225e322abc CRDesignUtilsClass) {
+            public override object __n44d8890f883820620ec58307(Component Owner, [TAliasType( typeof(TCRDesignUtilsAlias.h) )] TCRDesignUtilsAlias.h CRDesignUtilsClass) {
                 object Result = new TTableParamValueEditor( Owner, CRDesignUtilsClass );
                 return Result;
             }
@@ -129,7 +129,7 @@ namespace JallaRel.Odac.Design
                     {
                     // The detail editor takes its design-utils class from the form two owners up,
                     // the owner of the TOraParamsFrame that owns this form.
-                    TDAParamValueEditor Editor = new TDAParamValueEditor((Component) this, (TCRDesignUtilsAlias.__n0d74a271f3421e225e322abc) (TComponentHelper.get_Owner(TComponentHelper.get_Owner(this) as TOraParamsFrame) as TDAEditorForm).DADesignUtilsClass);
+                    TDAParamValueEditor Editor = new TDAParamValueEditor((Component) this, (TCRDesignUtilsAlias.h) (TComponentHelper.get_Owner(TComponentHelper.get_Owner(this) as TOraParamsFrame) as TDAEditorForm).DADesignUtilsClass);
                     try {
                       Editor.Value = this.sgValues.get_Cells(1,sgValues.Row);
                       Editor.ShowModal();
@@ -305,7 +305,7 @@ namespace JallaRel.Odac.Design
                     }
                 }
         
-        public TTableParamValueEditor(Component Owner, [TAliasType( typeof(TCRDesignUtilsAlias.__n0d74a271f3421e225e322abc) )] TCRDesignUtilsAlias.__n0d74a271f3421e225e322abc CRDesignUtilsClass )
+        public TTableParamValueEditor(Component Owner, [TAliasType( typeof(TCRDesignUtilsAlias.h) )] TCRDesignUtilsAlias.h CRDesignUtilsClass )
             : base(Owner,CRDesignUtilsClass) {
               this.FLastEditRow = -1;
             }

@@ -45,7 +45,7 @@ namespace JallaRel.Sdac.Units
 		}
 
 		/// <summary>The databases of the connection's server (the connection is opened for it if it was closed).</summary>
-		public static void GetDatabasesList(TMSConnection Connection, TStrings List)
+		public static void GetDatabasesList(TCustomMSConnection Connection, TStrings List)
 		{
 			List.Clear();
 			var Query = new TMSQuery(null);

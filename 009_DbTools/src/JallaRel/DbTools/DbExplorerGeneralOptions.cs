@@ -3,7 +3,7 @@ using JallaRel.DbTools.Controls;
 
 namespace JallaRel.DbTools
 {
-    public class DbExplorerGeneralOptions : BaseOptionsControl
+    internal class DbExplorerGeneralOptions : BaseOptionsControl
     {
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Label label1;
@@ -37,7 +37,7 @@ namespace JallaRel.DbTools
 
         public override void LoadToControls()
         {
-            OptionsService options = (OptionsService)ServiceManager.Options;
+            OptionService options = (OptionService)ServiceManager.Options;
 
             // Each radio button is checked only on an exact string match. If the stored action is
             // neither value, both stay unchecked, and ApplyChanges then writes "RetrieveData".
@@ -52,7 +52,7 @@ namespace JallaRel.DbTools
 
         public override void ApplyChanges()
         {
-            OptionsService options = (OptionsService)ServiceManager.Options;
+            OptionService options = (OptionService)ServiceManager.Options;
 
             // Only the editor button is tested, so any state other than "editor checked" saves the
             // other action. The strings must match the ones LoadToControls compares against.

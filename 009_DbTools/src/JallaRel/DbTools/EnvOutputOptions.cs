@@ -9,10 +9,10 @@ using JallaRel.DbTools.Utils;
 namespace JallaRel.DbTools
 {
     /// <summary>
-    /// Options page that mirrors the output and SQL log switches of the shared OptionsService into
+    /// Options page that mirrors the output and SQL log switches of the shared OptionService into
     /// check boxes.
     /// </summary>
-    public class EnvOutputOptions : BaseOptionsControl
+    internal class EnvOutputOptions : BaseOptionsControl
     {
         public EnvOutputOptions()
         {
@@ -42,7 +42,7 @@ namespace JallaRel.DbTools
         /// </summary>
         public override void LoadToControls()
         {
-            OptionsService Options = (OptionsService)ServiceManager.Options;
+            OptionService Options = (OptionService)ServiceManager.Options;
             chkTextDataView.Checked = Options.TextDataViewMode;
             chkShowEventTime.Checked = Options.ShowEventTime;
             chkSchemaObjects.Checked = Options.SqlLogSchemaObjectEditor;
@@ -56,7 +56,7 @@ namespace JallaRel.DbTools
         /// </summary>
         public override void ApplyChanges()
         {
-            OptionsService Options = (OptionsService)ServiceManager.Options;
+            OptionService Options = (OptionService)ServiceManager.Options;
             Options.TextDataViewMode = chkTextDataView.Checked;
             Options.ShowEventTime = chkShowEventTime.Checked;
             Options.SqlLogSchemaObjectEditor = chkSchemaObjects.Checked;
@@ -175,6 +175,7 @@ namespace JallaRel.DbTools
         /// </summary>
         private void InitResStrings()
         {
+#if HIDDEN_TEXTS // the captions are read under hidden names, which stand nowhere: left out
             this.lbSqlLog.Text = OptionLabelTexts.bb();
             this.chkSchemaObjects.Text = OptionLabelTexts.bg();
             this.chkSqlDocument.Text = OptionLabelTexts.aox();
@@ -182,6 +183,7 @@ namespace JallaRel.DbTools
             this.chkShowEventTime.Text = OptionLabelTexts.bf();
             this.chkTextDataView.Text = OptionLabelTexts.bd();
             this.lbSettings.Text = OptionLabelTexts.bc();
+#endif
         }
 
         #endregion

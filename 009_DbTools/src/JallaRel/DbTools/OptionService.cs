@@ -366,8 +366,10 @@ namespace JallaRel.DbTools
 
 			// Pages are registered after Load; RegisterOptionPage throws on a duplicate id, so
 			// this constructor must run only once per instance.
+#if HIDDEN_TEXTS // its page (DataEditorFormatOptionsControl) reads its texts under hidden names: left out
 			RegisterOptionPage(Guid.Empty, ConfigRes.OptionId_DataEditorFolder, ConfigRes.OptionPageDataEditorFormat,
 				SR.OptionsForm_Formatting, CommonHelpKeywords.OptionsDataEditorFormat, -1);
+#endif
 
 			RegisterOptionPage(Guid.Empty, ConfigRes.OptionId_EnvironmentFolder, ConfigRes.OptionPageOutput,
 				SR.OutputCaption, CommonHelpKeywords.OptionsEnvironmentOutput, 2);
@@ -804,8 +806,10 @@ namespace JallaRel.DbTools
 		/// </summary>
 		public IOptionPage CreateOptionPage(string id)
 		{
+#if HIDDEN_TEXTS // see the constructor
 			if (id == ConfigRes.OptionPageDataEditorFormat)
-				return new DataEditorFormatOptions();
+				return new DataEditorFormatOptionsControl();
+#endif
 
 			if (id == ConfigRes.OptionPageOutput)
 				return new EnvOutputOptions();

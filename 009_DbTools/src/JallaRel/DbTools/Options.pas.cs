@@ -96,7 +96,7 @@ namespace JallaRel.DbTools
 
 	  public override void LoadToControls()
 	  {
-      OptionsService options = (OptionsService)ServiceManager.Options;
+      OptionService options = (OptionService)ServiceManager.Options;
       // Works on a copy of the stored options so edits can be dropped; ApplyChanges writes them
       // back by index, which relies on both sorted lists holding the same keys in the same order.
       updtdItems = new SortedList(options.FontColorsOptions);
@@ -127,7 +127,7 @@ namespace JallaRel.DbTools
         value.FontSize = currentSize;
         updtdItems.SetByIndex(ctr, value);
 
-        ((OptionsService)ServiceManager.Options).FontColorsOptions.SetByIndex(ctr, value);
+        ((OptionService)ServiceManager.Options).FontColorsOptions.SetByIndex(ctr, value);
       }
     }
 
@@ -481,9 +481,9 @@ namespace JallaRel.DbTools
 
     private void btDefaults_Click(object sender, EventArgs e)
     {
-      OptionsService options = (OptionsService)ServiceManager.Options;
+      OptionService options = (OptionService)ServiceManager.Options;
       // Resets the working copy in place; nothing reaches the stored options until ApplyChanges.
-      options.InitializeFontColors(updtdItems);
+      options.FillFontColorsByDefault(updtdItems);
           
       // Font settings come from the first entry, since every element shares the same font.
       currentFontFamily = ((TextElement)updtdItems.GetByIndex(0)).FontName;
@@ -525,7 +525,7 @@ namespace JallaRel.DbTools
 
     public override void LoadToControls()
     {
-      OptionsService options = (OptionsService)ServiceManager.Options;
+      OptionService options = (OptionService)ServiceManager.Options;
       cbOuliningOnOpen.Checked = options.OutliningOnFileOpen;
       cbCollapseRegionsOnOpen.Checked = options.CollapseRegions;
       chkHighlightSelects.Checked = options.HighlightSelects;
@@ -533,7 +533,7 @@ namespace JallaRel.DbTools
 
     public override void ApplyChanges()
     {
-      OptionsService options = (OptionsService)ServiceManager.Options;
+      OptionService options = (OptionService)ServiceManager.Options;
       options.OutliningOnFileOpen = cbOuliningOnOpen.Checked;
       options.CollapseRegions = cbCollapseRegionsOnOpen.Checked;
       // Highlighting is saved through SetValue by name, while the other two settings use
@@ -655,7 +655,7 @@ namespace JallaRel.DbTools
 
     public override void LoadToControls()
     {
-      OptionsService options = (OptionsService)ServiceManager.Options;
+      OptionService options = (OptionService)ServiceManager.Options;
       switch (options.IndentStyle)
       {
         case IndentMode.isBlock:
@@ -680,7 +680,7 @@ namespace JallaRel.DbTools
 
     public override void ApplyChanges()
     {
-      OptionsService options = (OptionsService)ServiceManager.Options;
+      OptionService options = (OptionService)ServiceManager.Options;
       if (rbBlockIndent.Checked)
         options.IndentStyle = IndentMode.isBlock;
       else if (rbSmartIndent.Checked)

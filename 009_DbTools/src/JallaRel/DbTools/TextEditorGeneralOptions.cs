@@ -48,7 +48,7 @@ namespace JallaRel.DbTools
         /// </summary>
         public override void LoadToControls()
         {
-            OptionsService options = (OptionsService)ServiceManager.Options;
+            OptionService options = (OptionService)ServiceManager.Options;
 
             chkParameterInfo.Checked = options.ShowParameterInfo;
             chkQuickInfo.Checked = options.ShowQuickInfo;
@@ -73,7 +73,7 @@ namespace JallaRel.DbTools
         /// </summary>
         public override void ApplyChanges()
         {
-            OptionsService options = (OptionsService)ServiceManager.Options;
+            OptionService options = (OptionService)ServiceManager.Options;
 
             options.AutoListMembers = chkAutoList.Checked;
             options.ShowAfterFirstCharTyped = chkCharTyped.Checked;
@@ -291,7 +291,7 @@ namespace JallaRel.DbTools
     /// Options page for database completion lists and how a completion is inserted. Unlike the
     /// other pages it holds no components container and does not override Dispose.
     /// </summary>
-    public class TextEditorCompletionOptions : BaseOptionsControl
+    internal class TextEditorCompletionOptions : BaseOptionsControl
     {
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.Label label4;
@@ -313,7 +313,7 @@ namespace JallaRel.DbTools
         /// </summary>
         public override void LoadToControls()
         {
-            OptionsService options = (OptionsService)ServiceManager.Options;
+            OptionService options = (OptionService)ServiceManager.Options;
 
             chkLoadDbCompletions.Checked = options.LoadDbCompletions;
             chkSortColumns.Checked = options.SortColumns;
@@ -326,7 +326,7 @@ namespace JallaRel.DbTools
         /// </summary>
         public override void ApplyChanges()
         {
-            OptionsService options = (OptionsService)ServiceManager.Options;
+            OptionService options = (OptionService)ServiceManager.Options;
 
             options.LoadDbCompletions = chkLoadDbCompletions.Checked;
             options.SortColumns = chkSortColumns.Checked;

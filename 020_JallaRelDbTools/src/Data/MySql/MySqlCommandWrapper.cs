@@ -29,10 +29,11 @@ namespace JallaRel.DbTools.Data.MySql
 			set { AutoDeriveParameters = value; }
 		}
 
-		/// <summary>Fills Parameters with those of the procedure named by CommandText.</summary>
+		/// <summary>Fills Parameters with those of the procedure named by CommandText; a text's are those given to it.</summary>
 		public void CreateParameters()
 		{
-			DeriveParameters(CommandText);
+			if (CommandType == CommandType.StoredProcedure)
+				DeriveParameters(CommandText);
 		}
 
 		public IDataReader ExecutePageReader(CommandBehavior behavior, int startRecord, int maxRecords)

@@ -13,7 +13,7 @@ namespace JallaRel.DbTools
 	/// its connection, the executor that runs its SQL (the data it returns is shown in the data view) and the errors
 	/// it reports to the error list.
 	/// </summary>
-	internal class ConnectedDocument : IConnectedDocument, IConnectable, IErrorProvider
+	internal class ConnectedDocument : IConnectedDocument, IConnectable, IErrorProvider, IDisposable, IPersistFileFormat
 	{
 		protected IDatabaseProviderObjectFactory factory;
 		protected DocumentViewCollection views = new DocumentViewCollection();
@@ -27,12 +27,15 @@ namespace JallaRel.DbTools
 		protected bool firstTextViewOpen = true;
 		protected bool textMode;
 		protected SqlExecutor sqlExecutor;
+		/// <summary>Set once the editor shows the saved text: errors then also mark their place in it.</summary>
+		protected bool createErrorMarkers;
 		private string text = string.Empty;
 		private IDataConnectionSupport connectionSupport;
 		private IHierarchy hierarchy;
 		private INode item;
 		private IDocumentWindow window;
-		private bool readOnly, modified, isVirtual, connectOnActivate;
+		private bool readOnly, modified, isVirtual, connectOnActivate, lockWindowUpdate;
+		private int imageId = -1;
 
 		public ConnectedDocument(IDatabaseProviderObjectFactory factory, IHierarchy hierarchy, INode item, string initialView)
 		{
@@ -44,7 +47,7 @@ namespace JallaRel.DbTools
 
 		public string Name { get { return name; } set { name = value; } }
 		public string FileName { get { return fileName; } set { fileName = value; } }
-		public virtual int ImageId { get { return -1; } }
+		public virtual int ImageId { get { return imageId; } set { imageId = value; } }
 		public INode Item { get { return item; } set { item = value; } }
 		public IHierarchy Hierarchy { get { return hierarchy; } set { hierarchy = value; } }
 		public IDocumentViewCollection Views { get { return views; } }
@@ -57,7 +60,7 @@ namespace JallaRel.DbTools
 		public virtual bool AllowChangeConnection { get { return false; } }
 		public virtual bool Debuggable { get { return false; } }
 		public virtual bool CanLaunchDebug { get { return Debuggable && ConnectionSupport != null; } }
-		public bool CanUndo { get { return textEditor != null && textEditor.CanUndo; } }
+		public virtual bool CanUndo { get { return textEditor != null && textEditor.CanUndo; } }
 		public bool CanRedo { get { return textEditor != null && textEditor.CanRedo; } }
 		public object UndoManager { get { return textEditor != null ? textEditor.UndoManager : null; } }
 
@@ -80,12 +83,26 @@ namespace JallaRel.DbTools
 			{
 				bool changed = modified != value;
 				modified = value;
-				if (changed && window != null)
+				if (changed && window != null && !lockWindowUpdate)
 					window.OnDocumentStateChanged();
 			}
 		}
 
 		public virtual bool Virtual { get { return isVirtual; } set { isVirtual = value; } }
+
+		/// <summary>While held, state changes don't reach the window; releasing it raises one for them all.</summary>
+		protected bool LockWindowUpdate
+		{
+			get { return lockWindowUpdate; }
+			set
+			{
+				if (lockWindowUpdate == value)
+					return;
+				lockWindowUpdate = value;
+				if (!value && window != null)
+					window.OnDocumentStateChanged();
+			}
+		}
 
 		public virtual IDataConnectionSupport ConnectionSupport
 		{
@@ -223,6 +240,16 @@ namespace JallaRel.DbTools
 		{
 		}
 
+		/// <summary>The shell saves a document through here: the document writes its file or applies its changes.</summary>
+		void IPersistFileFormat.Save(string fileName, int formatIndex, bool saveCopy)
+		{
+			OnSave(fileName);
+		}
+
+		public virtual void GetFormatList(System.Collections.IList formatList, ref int currentFormatIndex)
+		{
+		}
+
 		public virtual void OpenView(IDocumentView view)
 		{
 			CreateViewControl(view);
@@ -263,7 +290,7 @@ namespace JallaRel.DbTools
 				ConnectionSupport = null;
 		}
 
-		public void Undo()
+		public virtual void Undo()
 		{
 			if (textEditor != null)
 				textEditor.Undo();
@@ -280,12 +307,36 @@ namespace JallaRel.DbTools
 			return null;
 		}
 
+		/// <summary>A document without a compiler compiles nothing.</summary>
+		public virtual void Compile(bool debug, bool showMessage)
+		{
+			throw new NotSupportedException();
+		}
+
+		/// <summary>Frees the views' controls.</summary>
+		public virtual void Dispose()
+		{
+			foreach (IDocumentView view in views)
+				if (view.Control != null)
+					view.Control.Dispose();
+			views.Clear();
+		}
+
 		/// <summary>An error of this document goes to the shell's error list.</summary>
 		public IError AddError(ErrorCategory category, string description, string moniker, int line, int column, int character)
 		{
 			IError error = new Error(this, category, description, moniker, line, column, character);
 			ServiceManager.ErrorList.Add(error);
+			if (createErrorMarkers)
+				CreateErrorMarker(error);
 			return error;
+		}
+
+		/// <summary>Marks the place of an error in the text (lines and columns count from 1).</summary>
+		public void CreateErrorMarker(IError error)
+		{
+			if (textEditor != null && error.Line > 0)
+				textEditor.CreateTextMarker(TextMarkerType.Error, new Rectangle(Math.Max(error.Column - 1, 0), error.Line - 1, 0, 0)).ToolTip = error.Description;
 		}
 
 		/// <summary>Shows the text view with the caret at the error (lines and columns count from 1).</summary>

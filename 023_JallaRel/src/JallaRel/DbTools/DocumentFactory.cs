@@ -43,7 +43,6 @@ namespace JallaRel.DbTools
     {
       IDocument document = null;
 
-#if PROVIDER_PARTS
       if (extension == string.Empty)
       {
         IDatabaseProvider databaseProvider = ServiceManager.Providers[Provider];
@@ -121,7 +120,6 @@ namespace JallaRel.DbTools
         }
       }
 
-#endif
       // Also reached for every non-empty extension.
       if (document == null)
         document = InternalCreateDocument(moniker, view, createNew, hierarchy, item);

@@ -323,6 +323,15 @@ namespace JallaRel.DbTools
 			return connectable;
 		}
 
+		/// <summary>Opens the editor of an object; a new one is marked modified, so that saving the document creates it.</summary>
+		internal static IDocument EditAndSave(IDbObjectNode dbObjectNode, IDbObject dbObject)
+		{
+			IDocument document = ShowDbObject(dbObjectNode, dbObject);
+			if (document is ConnectedDocument && ((DbObject)dbObject).IsNotCreated)
+				((ConnectedDocument)document).Modified = true;
+			return document;
+		}
+
 		internal static IDocument ShowDbObject(IDbObjectNode dbObjectNode, IDbObject dbObject)
 		{
 			string moniker = DocumentUtils.GenerateObjectMoniker(dbObject);

@@ -580,15 +580,15 @@ namespace JallaRel.DbTools
 
     private void InitializeStrValues()
     {
-      this.btCancel.Text = CommonRes.NewObjectForm_btCancelText;
-      this.lbLocation.Text = CommonRes.NewObjectForm_lbLocationText;
-      this.chObject.Text = CommonRes.NewObjectForm_chObjectText;
-      this.lbType.Text = CommonRes.NewObjectForm_lbTypeText;
-      this.lbName.Text = CommonRes.NewObjectForm_lbNameText;
-      this.btHelp.Text = CommonRes.NewObjectForm_btHelpText;
-      this.miRefresh.Caption = CommonRes.NewObjectForm_miRefreshCaption;
+      this.btCancel.Text = CommonRes.CommonRes.NewObjectForm_btCancelText;
+      this.lbLocation.Text = CommonRes.CommonRes.NewObjectForm_lbLocationText;
+      this.chObject.Text = CommonRes.CommonRes.NewObjectForm_chObjectText;
+      this.lbType.Text = CommonRes.CommonRes.NewObjectForm_lbTypeText;
+      this.lbName.Text = CommonRes.CommonRes.NewObjectForm_lbNameText;
+      this.btHelp.Text = CommonRes.CommonRes.NewObjectForm_btHelpText;
+      this.miRefresh.Caption = CommonRes.CommonRes.NewObjectForm_miRefreshCaption;
 			
-      this.Text = CommonRes.NewObjectForm_Text;
+      this.Text = CommonRes.CommonRes.NewObjectForm_Text;
     }
 
     #region Event Handler

@@ -166,6 +166,10 @@ namespace JallaRel.DbTools
 		internal static string FileProjectNewCmdTooltip { get { return ResourceManager.GetString("FileProjectNewCmdTooltip"); } }
 		internal static string FindInDbExplorer { get { return ResourceManager.GetString("FindInDbExplorer"); } }
 		internal static string FindInSecurityManager { get { return ResourceManager.GetString("FindInSecurityManager"); } }
+		internal static string SecurityManager_Apply { get { return ResourceManager.GetString("SecurityManager_Apply"); } }
+		internal static string SecurityManager_Undo { get { return ResourceManager.GetString("SecurityManager_Undo"); } }
+		internal static string SecurityManager_Refresh { get { return ResourceManager.GetString("SecurityManager_Refresh"); } }
+		internal static string SecurityManager_SaveChanges { get { return ResourceManager.GetString("SecurityManager_SaveChanges"); } }
 		internal static string FindObject { get { return ResourceManager.GetString("FindObject"); } }
 		internal static string FindObjectForm_CannotFindObject { get { return ResourceManager.GetString("FindObjectForm_CannotFindObject"); } }
 		internal static string FindObjectForm_ObjectType_Data { get { return ResourceManager.GetString("FindObjectForm_ObjectType_Data"); } }
@@ -368,5 +372,13 @@ namespace JallaRel.DbTools
 		internal static string XmlFile { get { return ResourceManager.GetString("XmlFile"); } }
 		internal static string XmlFileFilter { get { return ResourceManager.GetString("XmlFileFilter"); } }
 		internal static string eMailLabel { get { return ResourceManager.GetString("eMailLabel"); } }
+		// The object documents' texts (DbObjectDocument).
+		internal static string ObjectModification { get { return ResourceManager.GetString("ObjectModification"); } }
+		internal static string ObjectTextModified { get { return ResourceManager.GetString("ObjectTextModified"); } }
+		internal static string OperationsConflict { get { return ResourceManager.GetString("OperationsConflict"); } }
+		internal static string ExecuteSaveSuggestion { get { return ResourceManager.GetString("ExecuteSaveSuggestion"); } }
+		internal static string SaveButton { get { return ResourceManager.GetString("SaveButton"); } }
+		internal static string OutsideObjectModification { get { return ResourceManager.GetString("OutsideObjectModification"); } }
+		internal static string AskCloseOnDelete { get { return ResourceManager.GetString("AskCloseOnDelete"); } }
 	}
 }

@@ -66,7 +66,7 @@ namespace JallaRel.DbTools
 
 		public System.Data.Common.DbParameterCollection Parameters
 		{
-			get { return paramCommand != null ? (System.Data.Common.DbParameterCollection)paramCommand.Parameters : null; }
+			get { return paramCommand != null ? paramCommand.Parameters as System.Data.Common.DbParameterCollection : null; }
 		}
 
 		public IDbDataParameter CreateParameter()
@@ -107,7 +107,7 @@ namespace JallaRel.DbTools
 		{
 		}
 
-		protected virtual bool CheckValue(System.Data.Common.DbParameter param, object value)
+		protected virtual bool CheckValue(IDbDataParameter param, object value)
 		{
 			return true;
 		}
@@ -154,8 +154,8 @@ namespace JallaRel.DbTools
 						StatementExecuting(this, script.Statements[i]);
 					command = support.CreateCommand(statement);
 					command.Connection = connection;
-					if (Parameters != null)
-						foreach (IDataParameter parameter in Parameters)
+					if (paramCommand != null)
+						foreach (IDataParameter parameter in paramCommand.Parameters)
 							command.Parameters.Add(((ICloneable)parameter).Clone());
 					using (IDataReader reader = pageLength > 0
 						? command.ExecutePageReader(CommandBehavior.Default, pageOffset, pageLength) : command.ExecuteReader())

@@ -124,7 +124,7 @@ namespace JallaRel.DbTools
 							// If saving fails, a debugged document keeps reloading, since its
 							// dialog had no Cancel; any other document stops here and keeps its
 							// edits.
-							if (ServiceManager.Documents.SaveDocument(this, false))
+							if (ServiceManager.Documents.SaveDocument(this, false, null))
 								break;
 							if (!ServiceManager.Debugger.IsDocumentDebugging(Moniker))
 								return;
@@ -269,7 +269,9 @@ namespace JallaRel.DbTools
 				}
 
 				// добавить вкладку кода, если объект - исходный код
+#if SYNTAX_PARSER
 				((SqlSyntaxParser)textEditor.Parser).DocumentMoniker = Moniker;
+#endif
 				// For source objects the text view comes first and is editable. Other objects show
 				// a read-only DDL text after the design view.
 				if (dbObject is DbSourceObject)
@@ -287,7 +289,9 @@ namespace JallaRel.DbTools
 				}
 				else
 				{
+#if SYNTAX_PARSER
 					((SqlSyntaxParser)textEditor.Parser).Options &= ~SyntaxOptions.AllowProcedure;
+#endif
 					textEditor.ReadOnly = true;
 
 					if (!IsReloading)
@@ -362,7 +366,7 @@ namespace JallaRel.DbTools
 					{
 						// The switch is cancelled when the save fails, so the user stays on the
 						// text with the errors.
-						cancel = !ServiceManager.Documents.SaveDocument(this, false);
+						cancel = !ServiceManager.Documents.SaveDocument(this, false, null);
 					}
 					else if (result == 1)
 					{
@@ -394,7 +398,9 @@ namespace JallaRel.DbTools
 					// view of an existing object.
 					if (objectEditor != null && view.Control == textEditor && firstTextViewOpen)
 					{
+#if PROVIDER_PARTS
 						objectEditor.FullDescribeObject();
+#endif
 						firstTextViewOpen = false;
 					}
 				}
@@ -428,8 +434,10 @@ namespace JallaRel.DbTools
 					if (view.Name == ConfigRes.Text)
 					{
 						string ddl = objectEditor.GetCurrentDdlText();
+#if SYNTAX_PARSER
 						if (sqlFormatter != null)
 							ddl = sqlFormatter.FormatText(ddl);
+#endif
 
 						if (objectEditor.LocalObject is DbSourceObject)
 						{
@@ -508,7 +516,7 @@ namespace JallaRel.DbTools
 						{
 							// A null second argument marks a create; an existing object is passed
 							// so that it is altered or replaced.
-							queryExecutor.SaveSourceObject(obj.GetDdlText(), obj.IsNotCreated ? null : currentObject);
+							queryExecutor.SaveSourceObject(obj.GetDdlText(null), obj.IsNotCreated ? null : currentObject);
 						}
 						finally
 						{
@@ -690,8 +698,10 @@ namespace JallaRel.DbTools
 						ShowSource(dbObject);
 
 					// только если объект существует
+#if PROVIDER_PARTS
 					if (!this.IsNew && myActiveView != null && myActiveView.Control == textEditor)
 						objectEditor.FullDescribeObject();
+#endif
 
 					needReloadData = true;
 					OnActiveViewChanged(myActiveView);
@@ -734,9 +744,13 @@ namespace JallaRel.DbTools
 			// обновляем объект в редакторе объекта
 			if (objectEditor != null)
 			{
+#if PROVIDER_PARTS
 				objectEditor.Loading = true;
+#endif
 				objectEditor.Reload(dbObject);
+#if PROVIDER_PARTS
 				objectEditor.Loading = false;
+#endif
 			}
 		}
 		protected override bool CanShowData()
@@ -751,6 +765,7 @@ namespace JallaRel.DbTools
 		{
 			base.CreateViewControl(view);
 
+#if SYNTAX_PARSER
 			if (textEditor != null && view.Control == textEditor)
 			{
 				// схема для объектов
@@ -763,6 +778,7 @@ namespace JallaRel.DbTools
 				((IDbCompletionRepository)parser.CompletionRepository).CodeCompletionProvider = ((DataConnectionSupport)this.ConnectionSupport).CompletionProvider;
 				textEditor.Parser = parser;
 			}
+#endif
 		}
 		/// <summary>
 		/// Only a partial General description is loaded; oldPartialScemeFullName is not read.
@@ -810,10 +826,12 @@ namespace JallaRel.DbTools
 				if (source != null)
 					text = source.SourceText;
 				else // иначе - получаем его из БД
-					text = dbObject.GetDdlText();
+					text = dbObject.GetDdlText(null);
 
+#if SYNTAX_PARSER
 				if (sqlFormatter != null)
 					text = sqlFormatter.FormatText(text);
+#endif
 
 				Text = text;
 			}
@@ -864,13 +882,15 @@ namespace JallaRel.DbTools
 
 					if (result == 0)
 					{
-						ServiceManager.Documents.SaveDocument(this, false);
+						ServiceManager.Documents.SaveDocument(this, false, null);
 					}
 					else if (result == 2)
 						throw new OperationAbortedException();
 				}
 
+#if PROVIDER_PARTS
 				this.SqlExecutor.ExecuteStoredProcedure(storedProcedure);
+#endif
 			}
 		}
 		/// <summary>
@@ -952,10 +972,10 @@ namespace JallaRel.DbTools
 		{
 			// Only renames of this document's object are followed. The new id is adopted before
 			// the title is refreshed.
-			if (myObjectId == e.OldId)
+			if (myObjectId == e.OldId as string)
 			{
 				// отслеживаем переименование объектов пространства имен
-				myObjectId = e.NewId;
+				myObjectId = (string)e.NewId;
 				// обновить заголовок документа
 				UpdateDocumentProperties((DbObject)e.DbObject);
 			}
@@ -1036,7 +1056,9 @@ namespace JallaRel.DbTools
 		private bool myIsPinned;
 		private bool myIsReloading;
 		private bool needReloadData;
+#if SYNTAX_PARSER
 		protected SqlFormatter sqlFormatter;
+#endif
 		protected bool allowDataViewForTable = true;
 		#endregion
 	}

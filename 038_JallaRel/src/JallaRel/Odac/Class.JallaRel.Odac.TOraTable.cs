@@ -197,7 +197,7 @@ namespace JallaRel.Odac
             return result;
         }
 
-        override protected internal void AssignTo(MarshalByRefObject Dest)
+        override protected void AssignTo(MarshalByRefObject Dest)
         {
             // After the base copy, the SQL text and the fields behind TableName and OrderFields
             // are written directly to the target. This skips the target's setters, which would

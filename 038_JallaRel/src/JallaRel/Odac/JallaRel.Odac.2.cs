@@ -173,7 +173,7 @@ namespace JallaRel.Odac
 		/// Copies the procedure name and overload straight into the fields, so the target's setters
 		/// do not run and its SQL is not cleared or rebuilt.
 		/// </summary>
-		protected internal override void AssignTo(MarshalByRefObject Dest)
+		protected override void AssignTo(MarshalByRefObject Dest)
 		{
 			base.AssignTo(Dest);
 			if (Dest is TOraStoredProc)

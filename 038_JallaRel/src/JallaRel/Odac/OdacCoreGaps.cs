@@ -46,7 +46,7 @@ namespace JallaRel.Odac
     }
 
     /// <summary>Base of the package component: the session and the name of the stored package it calls.</summary>
-    public class TCustomOraPackage : System.ComponentModel.Component
+    public partial class TCustomOraPackage : System.ComponentModel.Component
     {
         TOraSession FSession;
         string FPackageName = "";
@@ -66,7 +66,7 @@ namespace JallaRel.Odac
     }
 
     /// <summary>The error-handler component; the design-time flag is what its callers read.</summary>
-    public class TOraErrorHandler : System.ComponentModel.Component
+    public partial class TOraErrorHandler : System.ComponentModel.Component
     {
         internal bool FDesignCreate;
     }

@@ -592,7 +592,7 @@ namespace JallaRel.Odac
             }
         }
 
-        protected internal override void AssignTo(MarshalByRefObject Dest)
+        protected override void AssignTo(MarshalByRefObject Dest)
         {
             base.AssignTo(Dest);
             if ((Dest is TOraDataSet))

@@ -12,7 +12,7 @@ using System.Runtime.CompilerServices;
 namespace JallaRel.Odac.Design.Units
 {
   [TUnitName("JallaRel.Odac.Design.OraDesignUtils")]
-  public sealed class OraDesignUtils
+  public sealed partial class OraDesignUtils
   {
     public const string DACVersion = "6.50.0.37";
     public const string OdacVersion = "6.50.0.37";
@@ -78,7 +78,7 @@ namespace JallaRel.Odac.Design.Units
       RuntimeHelpers.RunClassConstructor(typeof(Download).TypeHandle);
       RuntimeHelpers.RunClassConstructor(typeof(OraDesign).TypeHandle);
       // The finalization hook is registered before Initialization creates any service state.
-      Borland.Delphi.Units.System.NonResidentVariables(new _FinalizeHandler(OraDesignUtils.Finalization));
+      Borland.Delphi.Units.System.__na72c6c8fc57917a5275fac75(new _FinalizeHandler(OraDesignUtils.Finalization));
       OraDesignUtils.Initialization();
     }
 
@@ -95,7 +95,7 @@ namespace JallaRel.Odac.Design.Units
     {
       // NoOraTools becomes true only when CheckDevTools reports ntcNone. The detected version is
       // stored in OracleServiceVersion.
-      OraToolsIntf.NoOraTools = DBToolsClient.DBTools.CheckDevTools(OraDesignUtils.OracleServiceCLSIDs, "Bds5\\{CF3D7701-0F82-41f6-A83E-A4E9A71BD3AB}", TOraDesignUtilsAlias.sOdacVersion, out OraDesignUtils.OracleServiceVersion, false) == TNeedToCheckDbTools.ntcNone;
+      OraToolsIntf.NoOraTools = DBToolsClient.DBTools.CheckDevTools(OraDesignUtils.OracleServiceCLSIDs, "Bds5\\{CF3D7701-0F82-41f6-A83E-A4E9A71BD3AB}", TOraDesignUtilsAlias.e.ci, out OraDesignUtils.OracleServiceVersion, false) == TNeedToCheckDbTools.ncNone;
     }
   }
 }

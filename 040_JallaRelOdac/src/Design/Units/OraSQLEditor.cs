@@ -8,6 +8,7 @@ namespace JallaRel.Odac.Design.Units {
 	using JallaRel.Dac.Design.Units;
 	using JallaRel.Dac.Design.Writers;
 	using JallaRel.Dac.Units;
+	using System = global::System;
 	
 	
 	/// <summary>

@@ -9,6 +9,7 @@ namespace JallaRel.Odac.Design.Units {
 	using JallaRel.Dac.Design.Units;
 	using JallaRel.Dac.Design.Writers;
 	using JallaRel.Dac.Units;
+	using System = global::System;
 	
 	
 	/// <summary>
@@ -69,7 +70,7 @@ namespace JallaRel.Odac.Design.Units {
 			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(JallaRel.Dac.Units.DAScript).TypeHandle);
 			// Finalization is registered before init runs, so CoUninitialize still runs at exit
 			// when init succeeds in CoInitialize but then throws.
-			Borland.Delphi.Units.System.AddExitProc(new Borland.Delphi._FinalizeHandler(OraToolsClient.Finalization));
+			Borland.Delphi.Units.System._AddExitProc(new Borland.Delphi._FinalizeHandler(OraToolsClient.Finalization));
 			init();
 		}
 		
@@ -285,7 +286,7 @@ namespace JallaRel.Odac.Design.Units {
 			Result.Handle = System.IntPtr.Zero;
 			// OCI 7.3 call style hands over the LDA with handle type 1. Every other style hands
 			// over the OCI service context with type 0.
-			if (TOraUtils.GetIConnection(TOraUtils.MetaTOraUtils.Instance, Session).GetOCICallStyleCommand() == TOCICallStyle.OCI73) {
+			if (TOraUtils.GetIConnection(TOraUtils.MetaTOraUtils.ou, Session).GetOCICallStyleCommand() == TOCICallStyle.OCI73) {
 				Result.HandleType = 1;
 				Result.Handle = ((System.IntPtr)(Session.LDA));
 			}
@@ -382,7 +383,7 @@ namespace JallaRel.Odac.Design.Units {
 		/// the result is false. A connection is passed only if its session is connected. A session
 		/// gets the connection only, and a script gets SQL but no parameters.
 		/// </summary>
-		public static bool ShowOraDesigner(System.ComponentModel.Component Component, [System.Runtime.InteropServices.DefaultParameterValueAttribute(false)] bool Modal) {
+		public static bool ShowOraDesigner(global::System.ComponentModel.Component Component, [global::System.Runtime.InteropServices.DefaultParameterValueAttribute(false)] bool Modal) {
 			bool Result = false;
 			if ((OraTools != null)) {
 				if (Modal) {
@@ -403,7 +404,7 @@ namespace JallaRel.Odac.Design.Units {
 								}
 							}
 							OraDesigner.SetSQL(GetSqlText(DataSet.SQL, DataSet.Macros));
-							SetParams(OraDesigner, DataSet.Params);
+							SetParams(OraDesigner, (TOraParams)DataSet.Params);
 						}
 						else {
 							if (Component is TOraSQL) {
@@ -440,7 +441,7 @@ namespace JallaRel.Odac.Design.Units {
 							string Input;
 							OraDesigner.GetSQL(out Input);
 							SetSqlAndMacros(DataSet.SQL, DataSet.Macros, Input);
-							GetParams(OraDesigner, DataSet.Params);
+							GetParams(OraDesigner, (TOraParams)DataSet.Params);
 						}
 						else {
 							if (Component is TOraSQL) {
@@ -472,7 +473,7 @@ namespace JallaRel.Odac.Design.Units {
 		/// Session may be null, in which case the explorer opens without a connection. The
 		/// explorer's edits are never read back; only the modified flag is returned.
 		/// </summary>
-		public static bool ShowOraExplorer(TOraSession Session, [System.Runtime.InteropServices.DefaultParameterValueAttribute(false)] bool Modal) {
+		public static bool ShowOraExplorer(TOraSession Session, [global::System.Runtime.InteropServices.DefaultParameterValueAttribute(false)] bool Modal) {
 			bool Result = false;
 			if ((OraTools != null)) {
 				if (Modal) {
@@ -497,7 +498,7 @@ namespace JallaRel.Odac.Design.Units {
 		/// Same flow as ShowOraDesigner, but scripts are not handled. Only sessions, datasets and
 		/// TOraSQL are passed on.
 		/// </summary>
-		public static bool ShowOraDebugger(System.ComponentModel.Component Component, [System.Runtime.InteropServices.DefaultParameterValueAttribute(false)] bool Modal) {
+		public static bool ShowOraDebugger(global::System.ComponentModel.Component Component, [global::System.Runtime.InteropServices.DefaultParameterValueAttribute(false)] bool Modal) {
 			bool Result = false;
 			if ((OraTools != null)) {
 				if (Modal) {
@@ -518,7 +519,7 @@ namespace JallaRel.Odac.Design.Units {
 								}
 							}
 							OraDebugger.SetSQL(GetSqlText(DataSet.SQL, DataSet.Macros));
-							SetParams(OraDebugger, DataSet.Params);
+							SetParams(OraDebugger, (TOraParams)DataSet.Params);
 						}
 						else {
 							if (Component is TOraSQL) {
@@ -542,7 +543,7 @@ namespace JallaRel.Odac.Design.Units {
 							string Input;
 							OraDebugger.GetSQL(out Input);
 							SetSqlAndMacros(DataSet.SQL, DataSet.Macros, Input);
-							GetParams(OraDebugger, DataSet.Params);
+							GetParams(OraDebugger, (TOraParams)DataSet.Params);
 						}
 						else {
 							if (Component is TOraSQL) {
@@ -566,7 +567,7 @@ namespace JallaRel.Odac.Design.Units {
 		/// DataSet may be null. The builder then opens empty, and nothing is written back even if
 		/// it reports a change.
 		/// </summary>
-		public static bool ShowOraBuilder(TOraDataSet DataSet, [System.Runtime.InteropServices.DefaultParameterValueAttribute(false)] bool Modal) {
+		public static bool ShowOraBuilder(TOraDataSet DataSet, [global::System.Runtime.InteropServices.DefaultParameterValueAttribute(false)] bool Modal) {
 			bool Result = false;
 			if ((OraTools != null)) {
 				if (Modal) {
@@ -614,8 +615,8 @@ namespace JallaRel.Odac.Design.Units {
 					try {
 						// The download and compatibility prompts are configured before the
 						// registry check, so they are set even when the add-in is not registered.
-						JallaRel.Dac.Design.Units.Download.SetToolsCheckingParams(Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sOraToolsDownloadCaption), Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sOraToolsName), Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sOdacVersion), Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sAskIncompatible), Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sAskNoAddin), "Software\\JallaRel\\Odac", "Odac", "UsingOraToolsAddin", "www.tools-vendor.example/oratools", "oratoolsadd.exe", "CheckForOraTools atom", "");
-						Reg.RootKey = Borland.Vcl.THandleHelper.op_Implicit(Borland.Vcl.Units.Windows.HKEY_CLASSES_ROOT);
+						OraDesignUtils.SetToolsCheckingParams(Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sOraToolsDownloadCaption), Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sOraToolsName), Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sOdacVersion), Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sAskIncompatible), Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sAskNoAddin), "Software\\JallaRel\\Odac", "Odac", "UsingOraToolsAddin", "www.tools-vendor.example/oratools", "oratoolsadd.exe", "CheckForOraTools atom", "");
+						Reg.RootKey = Borland.Vcl.Units.Windows.HKEY_CLASSES_ROOT;
 						if (Reg.OpenKey(((("CLSID\\{" 
 										+ (Borland.Vcl.Units.SysUtils.GUIDToString(OraToolsIntf.Class_OraTools) + "}")) 
 										+ "\\InprocServer32")), false)) {

@@ -81,7 +81,7 @@ namespace JallaRel.SDac.Design
   /// SQL Server parameter frame; the constructor only forwards the owner to TDAParamsFrame.
   /// </summary>
   [TUnitNameAttribute("JallaRel.SDac.Design.MSParamsFrame")]
-  public class TMSParamsFrame : TDAParamsFrame
+  public partial class TMSParamsFrame : TDAParamsFrame
   {
     public TMSParamsFrame(System.ComponentModel.Component AOwner)
       : base(AOwner)
@@ -96,7 +96,7 @@ namespace JallaRel.SDac.Design
   using JallaRel.Sdac;
 
   [TUnitNameAttribute("JallaRel.SDac.Design.MSSPCallFrame")]
-  public class TMSSPCallFrame : TDASPCallFrame
+  public partial class TMSSPCallFrame : TDASPCallFrame
   {
     public TMSSPCallFrame(System.ComponentModel.Component AOwner)
       : base(AOwner)

@@ -53,3 +53,33 @@ namespace JallaRel.SDac.Design
 		}
 	}
 }
+
+namespace JallaRel.Sdac.Design.Units
+{
+	/// <summary>Where the registry names a server tool's folder: root, key path, value name, and the path under it to the tool.</summary>
+	public struct TToolRegistryKey
+	{
+		public System.IntPtr Root;
+		public string Path, KeyName, AdditionalPath;
+	}
+}
+
+namespace JallaRel.Sdac.Design.Units
+{
+	public sealed partial class MSDesign
+	{
+		// Where SQL Server's client setup names its tools folder (machine-wide first, then the user's): Query Analyzer
+		// of SQL Server 2000 (80) and Management Studio of SQL Server 2005 (90).
+		static MSDesign()
+		{
+			QueryAnalyserKeys = ToolKeys(@"SOFTWARE\Microsoft\Microsoft SQL Server\80\Tools\ClientSetup", @"\Binn\isqlw");
+			ManagementStudioKeys = ToolKeys(@"SOFTWARE\Microsoft\Microsoft SQL Server\90\Tools\ClientSetup", @"\Binn\VSShell\Common7\IDE\sqlwb");
+		}
+
+		static TToolRegistryKey[] ToolKeys(string Path, string AdditionalPath) => new[]
+		{
+			new TToolRegistryKey { Root = Borland.Vcl.Units.Windows.HKEY_LOCAL_MACHINE, Path = Path, KeyName = "SQLPath", AdditionalPath = AdditionalPath },
+			new TToolRegistryKey { Root = Borland.Vcl.Units.Windows.HKEY_CURRENT_USER, Path = Path, KeyName = "SQLPath", AdditionalPath = AdditionalPath },
+		};
+	}
+}

@@ -16,7 +16,7 @@ namespace JallaRel.SDac.Design
   /// Connection editor for SQL Server connections; it adds version info, server tool buttons,
   /// authentication switching and compact-file browsing to the shared editor.
   /// </summary>
-  public class TMSConnectionEditorForm : TDAConnectionEditorForm
+  public partial class TMSConnectionEditorForm : TDAConnectionEditorForm
   {
     /// <summary>
     /// Private window message (WM_USER + 1) posted to apply a browsed file name after the combo box

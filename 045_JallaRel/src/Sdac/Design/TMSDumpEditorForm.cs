@@ -17,7 +17,7 @@ namespace JallaRel.Sdac.Design
   /// drop-statement option and identity-insert option, and reads them back.
   /// </summary>
   [TUnitNameAttribute("JallaRel.Sdac.Design.MSDumpEditor")]
-  public class TMSDumpEditorForm : TDADumpEditorForm
+  public partial class TMSDumpEditorForm : TDADumpEditorForm
   {
     public TMSDumpEditorForm(System.ComponentModel.Component Owner, [TAliasType(typeof(JallaRel.Dac.Design.TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f))] JallaRel.Dac.Design.TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass)
       : base(Owner, DADesignUtilsClass)

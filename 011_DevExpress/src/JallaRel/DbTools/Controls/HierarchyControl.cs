@@ -233,16 +233,15 @@ namespace JallaRel.DbTools.Controls
 			return SelectedNode == null ? null : SelectedNode.Tag as INode;
 		}
 
-		/// <summary>Selects the node, showing its ancestors' children first; expand also opens it.</summary>
-		public void SelectNode(INode node, bool expand)
+		/// <summary>Selects the node, showing its ancestors' children first. The flag is the hosts' clearCurrent (the
+		/// selection is replaced): it expands nothing, as the explorer selects a connection while it expands.</summary>
+		public void SelectNode(INode node, bool clearCurrent)
 		{
 			Node treeNode = FindTreeNode(node);
 			if (treeNode == null)
 				return;
 			treeNode.Select();
 			treeNode.EnsureDisplayed();
-			if (expand)
-				treeNode.Expand();
 		}
 
 		public void FocusNode(INode node)

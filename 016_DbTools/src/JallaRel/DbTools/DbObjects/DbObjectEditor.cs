@@ -110,7 +110,17 @@ namespace JallaRel.DbTools.DbObjects
 			foreach (object page in new ArrayList(editorPages.Values))
 				if (page is EditorPage)
 					((EditorPage)page).Valid = false;
-			LoadToControls((DbObject)newObject.Clone());
+			// Loading lasts through the whole (derived) LoadToControls: control events raised meanwhile are not edits.
+			bool wasLoading = loading;
+			loading = true;
+			try
+			{
+				LoadToControls((DbObject)newObject.Clone());
+			}
+			finally
+			{
+				loading = wasLoading && !Created;
+			}
 		}
 
 		public virtual bool ConfirmApplyChanges()
@@ -238,7 +248,7 @@ namespace JallaRel.DbTools.DbObjects
 			}
 			finally
 			{
-				loading = wasLoading && !Created;
+				loading = wasLoading;
 			}
 		}
 

@@ -31,6 +31,15 @@ namespace JallaRel.DbTools.DbObjects
 		protected ContextMenuStrip popupMenu;
 		/// <summary>Room left of the comment box for a provider's own controls.</summary>
 		protected int identForComment;
+		/// <summary>The grid's data columns (name and type are always shown; an editor may hide these).</summary>
+		protected DataColumn colNullable, colDefault, colPrimary, colComment;
+		/// <summary>Whether applying refuses an object without columns, and the message it gives then.</summary>
+		protected bool checkColumnsQuantity = true;
+		protected string noColumnsText = ErrorsRes.DbObjectEditor_EmptyColumns;
+		/// <summary>The name of the editor's popup menu (the cluster and materialized-view editors give their own).</summary>
+		protected string tableMenuName = string.Empty;
+		/// <summary>The column last copied from the grid (a copy of it, not bound to the table).</summary>
+		protected DbColumn clippedColumn;
 
 		public DbTableEditor()
 		{
@@ -47,6 +56,10 @@ namespace JallaRel.DbTools.DbObjects
 			columns.Columns[3].Caption = ResourceStrings.TableDefaultColumnName();
 			columns.Columns[4].Caption = ResourceStrings.TablePrimaryColumnName();
 			columns.Columns[5].Caption = ResourceStrings.TableCommentColumnName();
+			colNullable = columns.Columns[2];
+			colDefault = columns.Columns[3];
+			colPrimary = columns.Columns[4];
+			colComment = columns.Columns[5];
 		}
 
 		private static DbTableEditor currentInstance;
@@ -116,6 +129,12 @@ namespace JallaRel.DbTools.DbObjects
 			columns.Clear();
 			foreach (DbColumn column in LocalTable.Columns)
 				columns.Rows.Add(GetColumnRow(column));
+			// The grid shows every data column (a provider's editor may add its own) but the column object.
+			if (dgColumnsView.Columns.Count != columns.Columns.Count)
+			{
+				dgColumnsView.PopulateColumns(columns);
+				dgColumnsView.Columns[columns.Columns[ColumnObjectIndex].ColumnName].Visible = false;
+			}
 			if (focused >= 0 && focused < columns.Rows.Count)
 				dgColumnsView.FocusedRowHandle = focused;
 		}
@@ -137,6 +156,7 @@ namespace JallaRel.DbTools.DbObjects
 		/// <summary>Shows the editor's popup menu at a screen point over the control.</summary>
 		public void ShowPopupMenu(Control control, Point screenPoint)
 		{
+			popupMenu.AccessibleName = tableMenuName;
 			popupMenu.Show(control, control.PointToClient(screenPoint));
 		}
 
@@ -172,6 +192,33 @@ namespace JallaRel.DbTools.DbObjects
 			return !readOnlyColumns && FocusedColumn != null;
 		}
 
+		protected virtual bool CanAddIndex
+		{
+			get { return !readOnlyColumns; }
+		}
+
+		/// <summary>Runs before a column of the working copy is dropped or moved (pages that follow the columns load first).</summary>
+		protected virtual void BeforeColumnChange()
+		{
+		}
+
+		/// <summary>Keeps a copy of the focused column for a later paste.</summary>
+		public virtual void Copy()
+		{
+			if (FocusedColumn != null)
+				clippedColumn = (DbColumn)FocusedColumn.Clone();
+		}
+
+		protected virtual void AddIndex()
+		{
+			((DbTableIndexesEditorPage)editorPages[tpIndexes]).AddIndex();
+		}
+
+		protected virtual void ModifyIndex()
+		{
+			((DbTableIndexesEditorPage)editorPages[tpIndexes]).ModifyIndex();
+		}
+
 		/// <summary>Lays out the grid and the comment box in the general page.</summary>
 		protected virtual void SetControlsSizeAndLocation()
 		{
@@ -187,8 +234,8 @@ namespace JallaRel.DbTools.DbObjects
 		protected override void BeforeApplyChanges()
 		{
 			base.BeforeApplyChanges();
-			if (LocalTable.Columns.Count == 0)
-				throw new DbToolsException(ErrorsRes.DbObjectEditor_EmptyColumns);
+			if (checkColumnsQuantity && LocalTable.Columns.Count == 0)
+				throw new DbToolsException(noColumnsText);
 		}
 
 		protected override void OnResize(EventArgs e)
@@ -214,7 +261,11 @@ namespace JallaRel.DbTools.DbObjects
 		/// <summary>Drops the focused column from the working copy.</summary>
 		protected void DropColumn()
 		{
+			BeforeColumnChange();
+			DataRow row = dgColumnsView.GetDataRow(dgColumnsView.FocusedRowHandle);
 			LocalTable.Columns.Remove(FocusedColumn);
+			// Deleting the grid row tells the row handlers (an Oracle table's ColumnDeleted) which column went.
+			row.Delete();
 			RefreshColumns();
 			OnDbObjectChanged();
 		}
@@ -222,6 +273,7 @@ namespace JallaRel.DbTools.DbObjects
 		/// <summary>Moves the focused column one place up or down in the working copy.</summary>
 		protected void MoveColumn(bool down)
 		{
+			BeforeColumnChange();
 			int index = dgColumnsView.FocusedRowHandle;
 			LocalTable.Columns.Move(index, down ? index + 1 : index - 1);
 			RefreshColumns();
@@ -253,9 +305,9 @@ namespace JallaRel.DbTools.DbObjects
 		{
 			DbTableIndexesEditorPage page = (DbTableIndexesEditorPage)currentInstance.editorPages[currentInstance.tpIndexes];
 			if (command.Name == ConfigRes.CmdNewIndex)
-				page.AddIndex();
+				currentInstance.AddIndex();
 			else if (command.Name == ConfigRes.CmdEditIndex)
-				page.ModifyIndex();
+				currentInstance.ModifyIndex();
 			else
 				page.DropIndex();
 		}
@@ -263,7 +315,8 @@ namespace JallaRel.DbTools.DbObjects
 		private static void OnIndexCommandUpdate(ICommand command, ref CommandStatus status)
 		{
 			command.Enabled = currentInstance != null && currentInstance.tabControl.SelectedTab == currentInstance.tpIndexes
-				&& currentInstance.editorPages[currentInstance.tpIndexes] is DbTableIndexesEditorPage;
+				&& currentInstance.editorPages[currentInstance.tpIndexes] is DbTableIndexesEditorPage
+				&& (command.Name != ConfigRes.CmdNewIndex || currentInstance.CanAddIndex);
 		}
 
 		/// <summary>

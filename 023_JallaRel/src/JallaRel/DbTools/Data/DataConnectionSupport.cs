@@ -21,6 +21,7 @@ namespace JallaRel.DbTools
 		SchemaType schemaType = SchemaType.ObjectBrowser;
 		IDbObjectManager dbObjectManager;
 		IHierarchy hierarchy;
+		Security.SecurityHierarchy securityHierarchy;
 		DbObjectNodeFactory nodeFactory;
 		object completionProvider;
 		IDbConnection transactionConnection;
@@ -84,6 +85,18 @@ namespace JallaRel.DbTools
 				if (hierarchy == null)
 					hierarchy = CreateHierarchy();
 				return hierarchy;
+			}
+		}
+
+		/// <summary>The security manager's tree of the connection's users (the provider creates it).</summary>
+		[Browsable(false)]
+		internal Security.SecurityHierarchy SecurityHierarchy
+		{
+			get
+			{
+				if (securityHierarchy == null)
+					securityHierarchy = CreateSecurityHierarchy();
+				return securityHierarchy;
 			}
 		}
 
@@ -250,6 +263,11 @@ namespace JallaRel.DbTools
 
 		protected virtual void ClearHierarchy()
 		{
+		}
+
+		internal virtual Security.SecurityHierarchy CreateSecurityHierarchy()
+		{
+			return null;
 		}
 
 		protected virtual DbObjectNodeFactory CreateObjectNodeFactory()

@@ -60,7 +60,6 @@ namespace JallaRel.DbTools.MySql
 			get { return databases; }
 		}
 
-#if PROVIDER_PARTS
 		[Browsable(false)]
 		public string ClientVersion
 		{
@@ -74,7 +73,6 @@ namespace JallaRel.DbTools.MySql
 				return conn.ClientVersion;
 			}
 		}
-#endif
 
 		[Browsable(false)]
 		public override int ServerVersionNumber
@@ -120,7 +118,6 @@ namespace JallaRel.DbTools.MySql
 		}
 #endif
 
-#if PROVIDER_PARTS
 		public void Maintenance(INode chosen)
 		{
 			try
@@ -133,7 +130,6 @@ namespace JallaRel.DbTools.MySql
 				ServiceManager.Messages.ShowError(null, x);				
 			}
 		}
-#endif
 
 #if PROVIDER_PARTS
 		public void Flush()
@@ -221,12 +217,10 @@ namespace JallaRel.DbTools.MySql
 		}
 #endif
 
-#if PROVIDER_PARTS
-		protected override SecurityHierarchy CreateSecurityHierarchy()
+		internal override SecurityHierarchy CreateSecurityHierarchy()
 		{
 			return new MySqlSecurityHierarchy(this);
 		}
-#endif
 
 #if PROVIDER_PARTS
 		public void CreateDatabase()
@@ -783,13 +777,11 @@ namespace JallaRel.DbTools.MySql
 				case "LowerCaseTableNames":
 					return ServerInfo.LowerCaseTableNames;
 
-#if PROVIDER_PARTS
 				case "SystemPrivileges":					
-					return ((MySqlSecurity)securityHierarchy.SecurityObject).SystemPrivileges;
+					return ((MySqlSecurity)SecurityHierarchy.SecurityObject).SystemPrivileges;
 
 				case "DatabasePrivileges":					
-					return ((MySqlSecurity)securityHierarchy.SecurityObject).DatabasePrivileges;
-#endif
+					return ((MySqlSecurity)SecurityHierarchy.SecurityObject).DatabasePrivileges;
 
 				case "CanShowCurrentSchema":					
 					return !MiscUtils.IsEmpty(Database); 

@@ -41,10 +41,8 @@ namespace JallaRel.DbTools.MySql
 
           return document;
 
-#if PROVIDER_PARTS
         case "":        
           return new MySqlObjectDocument(MySqlProviderModule.Instance, hierarchy, item, view);
-#endif
       }
 
       return base.InternalCreateDocument(moniker, view, createNew, hierarchy, item);

@@ -90,19 +90,22 @@ namespace JallaRel.DbTools.MySql
 		/// </summary>
 		public static void CreateCustomEditors(DataSet dataSet)
 		{
-			foreach (Common.DbDataTable table in dataSet.Tables)
+			foreach (JallaRel.Common.DbDataTable table in dataSet.Tables)
 			{
 				var schemaTable = table.ExtendedProperties["Schema"] as DataTable;
 				for (int i = 0; i < table.Columns.Count; i++)
 				{
 					var type = table.Columns[i].DataType;
+#if PROVIDER_PARTS
 					if (type == typeof(MySqlBlob))
 						table.Columns[i].ExtendedProperties["Editor"] = MySqlLobEditInfo.BlobEditItem;
 					else if (type == typeof(MySqlText))
 						table.Columns[i].ExtendedProperties["Editor"] = MySqlLobEditInfo.ClobEditItem;
 					else if (type == typeof(MySqlBinaryString))
 						table.Columns[i].ExtendedProperties["Editor"] = MySqlLobEditInfo.BinaryEditItem;
-					else if (type == typeof(DateTime) && schemaTable != null &&
+					else
+#endif
+					if (type == typeof(DateTime) && schemaTable != null &&
 						(MySqlType)schemaTable.Rows[i]["ProviderType"] == MySqlType.Date)
 					{
 						table.Columns[i].ExtendedProperties["Editor"] = new DevExpress.XtraEditors.Repository.RepositoryItemDateEdit();
@@ -154,7 +157,7 @@ namespace JallaRel.DbTools.MySql
 			((MySqlDataConnectionSupport)ConnectionSupport).InfoMessage += infoHandler;
 		}
 
-		protected override bool CheckValue(System.Data.Common.DbParameter param, object value)
+		protected override bool CheckValue(IDbDataParameter param, object value)
 		{
 			// A value is valid only if it converts to the parameter's MySQL type; any exception
 			// means invalid.
@@ -179,9 +182,8 @@ namespace JallaRel.DbTools.MySql
 		private void OnInfoReceived(
 			object sender, MySqlInfoMessageEventArgs e)
 		{
-			// The connection-level event also fires for other commands, and their messages are
-			// ignored.
-			if (sender != this.command)
+			// The event comes from the connection; messages of other connections are ignored.
+			if (sender != this.command.Connection)
 				return;
 			// When syncInvoke is false, the message is handled through Target.Invoke instead of on
 			// the raising thread.

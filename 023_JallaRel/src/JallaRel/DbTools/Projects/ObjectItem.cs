@@ -312,12 +312,10 @@ namespace JallaRel.DbTools.Projects
             ((IConnectable)toolWindow.HostedControl).ConnectionSupport = support;
             ((IConnectable)toolWindow.HostedControl).ConnectOnActivate = true;
             toolWindow.Activate();
-#if PROVIDER_PARTS
             INode resultNode = ((DbSecurityManager)toolWindow.HostedControl).SelectNodeByPath(obj.GetPath());
 
             if (resultNode == null)
               throw new DbToolsException(string.Format(ErrorsRes.ObjectNotExists, FullName));
-#endif
 
             // Activated again after selection so the window keeps focus after its node search.
             toolWindow.Activate();

@@ -48,9 +48,7 @@ namespace JallaRel.DbTools.Security
         public static void AddNewEditObject(string objectType)
         {
             IToolWindow secManager = ServiceManager.Windows.FindToolWindow(SecurityManagerId);
-#if PROVIDER_PARTS
             ((DbSecurityManager)secManager.HostedControl).AddNewObject(objectType);            
-#endif
         }
 
         /// <summary>
@@ -67,9 +65,7 @@ namespace JallaRel.DbTools.Security
             DbObject newObject = dbObject.Duplicate(string.Empty, newName);
             newObject.IsNotCreated = true;
             IToolWindow secManager = ServiceManager.Windows.FindToolWindow(SecurityManagerId);
-#if PROVIDER_PARTS
             ((DbSecurityManager)secManager.HostedControl).AddNewObject(newObject);        
-#endif
         }
 
         /// <summary>
@@ -97,9 +93,7 @@ namespace JallaRel.DbTools.Security
             ((IConnectable)secManager.HostedControl).ConnectionSupport = connectionSupport;
             ((IConnectable)secManager.HostedControl).ConnectOnActivate = true;
             ((IWindow)secManager).Activate();
-#if PROVIDER_PARTS
             ((DbSecurityManager)secManager.HostedControl).ShowObjectPrivilege(dbObject);
-#endif
         }
     }
 }

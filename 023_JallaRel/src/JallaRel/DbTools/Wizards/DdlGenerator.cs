@@ -60,7 +60,9 @@ namespace JallaRel.DbTools.Wizards
 		protected StringBuilder text = new StringBuilder();
 		protected ArrayList describedObjects;
 		private bool addCommentToDdl = true;
+#if SYNTAX_PARSER
 		protected SqlFormatter sqlFormatter;
+#endif
 
 		#region Events
 
@@ -374,16 +376,22 @@ namespace JallaRel.DbTools.Wizards
 						CreateObjectDdlText(text, dbObject, addCommentToDdl, includeDrop);
 
 						string ddl = text.ToString();
+#if SYNTAX_PARSER
 						if (sqlFormatter != null)
 							ddl = sqlFormatter.FormatText(ddl);
+#endif
 
 						ProcessReadyDdl(dbObject, ddl, enumerator, ddls);
 					}
 					else
 					{
 						ObjectInfo info = (ObjectInfo)describedObjects[i];
+#if SYNTAX_PARSER
 						if (sqlFormatter != null)
 							info.Ddl = sqlFormatter.FormatText(info.Ddl) + Environment.NewLine + Environment.NewLine;
+#else
+						info.Ddl += Environment.NewLine + Environment.NewLine;
+#endif
 
 						ProcessReadyDdl(info, enumerator, ddls);
 					}
@@ -893,7 +901,7 @@ namespace JallaRel.DbTools.Wizards
 												// The reader holds rows for all objects in this
 												// chunk. Once it runs dry, the objects not yet
 												// reached are counted as done, and the loop stops.
-												if (((DbDataReaderBase)reader).EndOfData)
+												if (((JallaRel.Data.IDbDataReader)reader).EndOfData)
 												{
 													// We've got all the information
 													totalCreatedTexts += criteria.Length - i;
@@ -972,7 +980,7 @@ namespace JallaRel.DbTools.Wizards
 
 		bool DescribeDdlErrorOccured(Exception exception, IDbObject dbObject, ref bool retry)
 		{
-			if (exception is DbException || exception is DbToolsException)
+			if (exception is JallaRel.Common.DbException || exception is DbToolsException)
 			{
 				// Only database and tool errors that are not fatal are offered to the user. Any
 				// other error returns false, and the caller rethrows it.

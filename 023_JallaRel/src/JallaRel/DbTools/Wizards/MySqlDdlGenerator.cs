@@ -20,7 +20,9 @@ namespace JallaRel.DbTools.Wizards
 
 		public MySqlDdlGenerator() : base()
 		{
+#if SYNTAX_PARSER
             sqlFormatter = new SqlFormatter(new MySqlSyntaxParser());
+#endif
 		}
 
 		#endregion
@@ -82,7 +84,7 @@ namespace JallaRel.DbTools.Wizards
 				return ((DataConnectionSupport)ConnectionSupport).SecurityHierarchy.SecurityObject;
 			}
             
-			return ((MySqlDataConnectionSupport)ConnectionSupport).GetDatabaseObject(ownerName);
+			return ((MySqlDataConnectionSupport)ConnectionSupport).GetDatabase(ownerName);
 		}
 
 		protected override string GetComment(string commentType, IDbObject dbObject)

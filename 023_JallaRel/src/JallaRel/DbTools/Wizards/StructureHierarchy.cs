@@ -29,7 +29,7 @@ namespace JallaRel.DbTools.Wizards
 			// connection.
 			if (nodeObject == null)
 			{
-				MySqlDatabase database = ((MySqlDataConnectionSupport)this.connectionSupport).GetDatabaseByName(schemaName);
+				MySqlDatabase database = ((MySqlDataConnectionSupport)this.connectionSupport).GetDatabase(schemaName);
 				return ((DbObjectManager)this.connectionSupport.DbObjectManager).CreateChildren(this.command, (IContainerObject)database, force, this.schemaType, asyncOperation);
 			}
 

@@ -55,5 +55,28 @@ namespace JallaRel.DbTools.Wizards
 		internal static string WizardForm_lbDescriptionText { get { return GetString("WizardForm_lbDescriptionText"); } }
 		internal static string WizardForm_lbStepText { get { return GetString("WizardForm_lbStepText"); } }
 		internal static string WizardForm_Text { get { return GetString("WizardForm_Text"); } }
+		internal static string DdlOptionsPage_chkSaveAsDefaultText { get { return GetString("DdlOptionsPage_chkSaveAsDefaultText"); } }
+		internal static string DdlOptionsPage_Caption { get { return GetString("DdlOptionsPage_Caption"); } }
+		internal static string DdlOptionsPage_Description { get { return GetString("DdlOptionsPage_Description"); } }
+		internal static string BackupFinishPage_chkOpenText { get { return GetString("BackupFinishPage_chkOpenText"); } }
+		internal static string DdlObjectPage_chkShowAllText { get { return GetString("DdlObjectPage_chkShowAllText"); } }
+		internal static string DdlProgressPage_lbStatusText { get { return GetString("DdlProgressPage_lbStatusText"); } }
+		internal static string ModePage_btDataText { get { return GetString("ModePage_btDataText"); } }
+		internal static string ModePage_btStructureAndDataText { get { return GetString("ModePage_btStructureAndDataText"); } }
+		internal static string ModePage_btStructureText { get { return GetString("ModePage_btStructureText"); } }
+		internal static string ModePage_chkAllObjectsText { get { return GetString("ModePage_chkAllObjectsText"); } }
+		internal static string ModePage_lbChooseText { get { return GetString("ModePage_lbChooseText"); } }
+		internal static string ProgressControl_lbOperationsText { get { return GetString("ProgressControl_lbOperationsText"); } }
+		internal static string ProjectImportPage_chkCreateText { get { return GetString("ProjectImportPage_chkCreateText"); } }
+		internal static string ProjectImportPage_chkImportText { get { return GetString("ProjectImportPage_chkImportText"); } }
+		internal static string ProjectImportPage_lbConnectionText { get { return GetString("ProjectImportPage_lbConnectionText"); } }
+		internal static string ProjectImportPage_lbDatabaseText { get { return GetString("ProjectImportPage_lbDatabaseText"); } }
+		internal static string ProjectImportPage_lbDescriptionText { get { return GetString("ProjectImportPage_lbDescriptionText"); } }
+		internal static string ProjectImportPage_lbOptionsDescriptionText { get { return GetString("ProjectImportPage_lbOptionsDescriptionText"); } }
+		internal static string ProjectNamePage_chkImportText { get { return GetString("ProjectNamePage_chkImportText"); } }
+		internal static string ProjectNamePage_lbImportText { get { return GetString("ProjectNamePage_lbImportText"); } }
+		internal static string ProjectOptionsPage_chkCreateFoldersText { get { return GetString("ProjectOptionsPage_chkCreateFoldersText"); } }
+		internal static string ProjectOptionsPage_lbConnectionText { get { return GetString("ProjectOptionsPage_lbConnectionText"); } }
+		internal static string ProjectOptionsPage_lbCreateFoldersText { get { return GetString("ProjectOptionsPage_lbCreateFoldersText"); } }
 	}
 }

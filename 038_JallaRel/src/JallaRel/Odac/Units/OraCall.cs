@@ -119,7 +119,7 @@ namespace JallaRel.Odac.Units
         public static string OracleHomeName = "";
         public static string OracleHomePath = "";
         public static int OracleHomeCount;
-        public static int DefaultOracleHome;
+        public static int DefaultOracleHome = -1;
         public static string[] OracleHomeNames = new string[0];
         public static string[] OracleHomeKeys = new string[0];
         public static string[] OracleHomePaths = new string[0];

@@ -105,7 +105,7 @@ namespace JallaRel.Odac.Design {
     /// readable names, so the inspector never shows a bare 0 or -1.
     /// </summary>
     [TUnitName("JallaRel.Odac.Design.OraDesign")]
-    public class TOraTraceMaxTraceFileSizeEditor : TIntegerProperty {
+    public partial class TOraTraceMaxTraceFileSizeEditor : TIntegerProperty {
         public override TPropertyAttributes GetAttributes()
         {
             TPropertyAttributes result;
@@ -177,7 +177,7 @@ namespace JallaRel.Odac.Design {
     }
 
     [TUnitName("JallaRel.Odac.Design.OraDesign")]
-    public class TOraSessionEditor : TDAConnectionEditor {
+    public partial class TOraSessionEditor : TDAConnectionEditor {
         protected internal void ShowOraDesigner()
         {
             // The Oracle tools client is called only when the tools are present. When they are
@@ -223,7 +223,7 @@ namespace JallaRel.Odac.Design {
     }
 
     [TUnitName("JallaRel.Odac.Design.OraDesign")]
-    public class TOraDataSetEditor : TDADataSetEditor {
+    public partial class TOraDataSetEditor : TDADataSetEditor {
         protected internal void ShowOraDesigner()
         {
             if (OraDesign.OraToolsAvailable()) {
@@ -261,7 +261,7 @@ namespace JallaRel.Odac.Design {
     }
 
     [TUnitName("JallaRel.Odac.Design.OraDesign")]
-    public class TOraQueryEditor : TOraDataSetEditor {
+    public partial class TOraQueryEditor : TOraDataSetEditor {
         protected internal void ConvertToSmartQuery()
         {
             // Conversion replaces the component through the designer. Without a designer it does
@@ -303,7 +303,7 @@ namespace JallaRel.Odac.Design {
     }
 
     [TUnitName("JallaRel.Odac.Design.OraDesign")]
-    public class TSmartQueryEditor : TOraDataSetEditor {
+    public partial class TSmartQueryEditor : TOraDataSetEditor {
         protected internal void ConvertToOraQuery()
         {
             if (Designer != null) {
@@ -339,7 +339,7 @@ namespace JallaRel.Odac.Design {
     }
 
     [TUnitName("JallaRel.Odac.Design.OraDesign")]
-    public class TOraTableEditor : TOraDataSetEditor {
+    public partial class TOraTableEditor : TOraDataSetEditor {
         protected internal override void InitVerbs()
         {
             AddVerb("Fields &Editor...", new TVerbMethod(this.ShowFieldsEditor));
@@ -363,7 +363,7 @@ namespace JallaRel.Odac.Design {
     }
 
     [TUnitName("JallaRel.Odac.Design.OraDesign")]
-    public class TOraStoredProcEditor : TOraDataSetEditor {
+    public partial class TOraStoredProcEditor : TOraDataSetEditor {
         protected internal void ConvertToOraQuery()
         {
             if (Designer != null) {
@@ -401,7 +401,7 @@ namespace JallaRel.Odac.Design {
     }
 
     [TUnitName("JallaRel.Odac.Design.OraDesign")]
-    public class TOraSQLEditor : TDASQLEditor {
+    public partial class TOraSQLEditor : TDASQLEditor {
         protected internal void ShowOraDesigner()
         {
             // Here Debug is saved and cleared before the availability check. The finally block
@@ -443,7 +443,7 @@ namespace JallaRel.Odac.Design {
     }
 
     [TUnitName("JallaRel.Odac.Design.OraDesign")]
-    public class TOraScriptEditor : TDAScriptEditor {
+    public partial class TOraScriptEditor : TDAScriptEditor {
         protected internal override void InitVerbs()
         {
             base.InitVerbs();
@@ -464,7 +464,7 @@ namespace JallaRel.Odac.Design {
     }
 
     [TUnitName("JallaRel.Odac.Design.OraDesign")]
-    public class TOraErrorHandlerEditor : TDAComponentEditor {
+    public partial class TOraErrorHandlerEditor : TDAComponentEditor {
         protected internal override void InitVerbs()
         {
             // Base verbs are not added, so this editor shows only its own editor command.
@@ -482,7 +482,7 @@ namespace JallaRel.Odac.Design {
     }
 
     [TUnitName("JallaRel.Odac.Design.OraDesign")]
-    public class TOraUpdateSQLEditor : TDAUpdateSQLEditor {
+    public partial class TOraUpdateSQLEditor : TDAUpdateSQLEditor {
         protected internal override void InitVerbs()
         {
             base.InitVerbs();
@@ -500,7 +500,7 @@ namespace JallaRel.Odac.Design {
     }
 
     [TUnitName("JallaRel.Odac.Design.OraDesign")]
-    public class TOraQueueTableEditor : TDAComponentEditor {
+    public partial class TOraQueueTableEditor : TDAComponentEditor {
         internal void ReadQueueTableProperties()
         {
             (Component as TOraQueueTable).ReadQueueTableProperties();
@@ -536,7 +536,7 @@ namespace JallaRel.Odac.Design {
     }
 
     [TUnitName("JallaRel.Odac.Design.OraDesign")]
-    public class TOraQueueAdminEditor : TDAComponentEditor {
+    public partial class TOraQueueAdminEditor : TDAComponentEditor {
         internal void ReadQueueProperties()
         {
             (Component as TOraQueueAdmin).ReadQueueProperties();
@@ -570,7 +570,7 @@ namespace JallaRel.Odac.Design {
     }
 
     [TUnitName("JallaRel.Odac.Design.OraDesign")]
-    public class TOraPackageEditor : TDAComponentEditor {
+    public partial class TOraPackageEditor : TDAComponentEditor {
         protected internal override void InitVerbs()
         {
             // Only database-tool verbs are offered, and the base verbs are not added.

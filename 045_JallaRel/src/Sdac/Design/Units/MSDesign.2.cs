@@ -19,7 +19,7 @@ using JallaRel.Sdac.Design.Units;
 
 namespace JallaRel.Sdac.Design.Units
 {
-	public sealed class MSDesign
+	public sealed partial class MSDesign
 	{
 		internal static TStringList TmpFiles;
 
@@ -165,7 +165,7 @@ namespace JallaRel.Sdac.Design.Units
 					// Both go into TmpFiles, so both are deleted when the files are cleared.
 					text = SysUtils.ChangeFileExt(stringBuilder2.ToString(), ".sql");
 					// The empty file is created before SaveToFile writes the script into it.
-					FileStream fileStream = SysUtils.FileCreate(text);
+					var fileStream = SysUtils.FileCreate(text);
 					SysUtils.FileClose(fileStream);
 					TmpFiles.Add(text);
 					SQL.SaveToFile(text);
@@ -230,6 +230,7 @@ namespace JallaRel.Sdac.Design.Units
 			RunServerToolConnection(ServerTool, MSSQL.Connection, TMSAccessUtils.GetOLEDBSQL(TMSAccessUtils.MetaTMSAccessUtils.Instance, MSSQL));
 		}
 
+#if SDAC_REGISTRATION // Left out: the registration stands on the property/component editors of MSDesign.cs, not built.
 		public static void Register()
 		{
 			DesignIntf.RegisterPropertyEditor(typeof(string), TMSConnection.MetaTMSConnection.Instance, "ConnectString", TMSConnectStringPropertyEditor.MetaTMSConnectStringPropertyEditor.Instance);
@@ -275,6 +276,7 @@ namespace JallaRel.Sdac.Design.Units
 			// handle.
 			MSMenu.Menu.AddItems(WinUtils.HInstance());
 		}
+#endif
 
 		/// <summary>
 		/// Deletes every recorded file but leaves the names in the list. Running it twice retries

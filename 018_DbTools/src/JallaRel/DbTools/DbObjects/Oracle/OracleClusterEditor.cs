@@ -56,7 +56,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		/// Кластер можно добавить ключ только в случае, если он индексированный, а не
 		/// хэшированный, иначе - ниже
 		/// </summary>
-		protected virtual bool CanAddIndex
+		protected override bool CanAddIndex
 		{
 			get
 			{
@@ -107,7 +107,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		/// <summary>
 		/// Переопределяется для вызова нужного метода страницы опций
 		/// </summary>
-		protected virtual void ModifyIndex()
+		protected override void ModifyIndex()
 		{
 			InternalIndexChange(false);
 		}
@@ -115,7 +115,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		/// <summary>
 		/// Переопределяется для вызова нужного метода страницы опций
 		/// </summary>
-		protected virtual void AddIndex()
+		protected override void AddIndex()
 		{
 			InternalIndexChange(true);
 		}
@@ -198,7 +198,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.partitionsTabPage = new System.Windows.Forms.TabPage();
+			this.partitionsTabPage = new TabPage();
 			this.partitionsTabPage.SuspendLayout();
 			this.tabControl.SuspendLayout();
 			gbType.Visible = false;
@@ -234,8 +234,8 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		private void InitResource()
 		{
 			this.lbColumns.Text = OracleObjectEditorsRes.OracleClusterEditor_lbColumnsText;
-			this.partitionsTabPage.ToolTipText = OracleObjectEditorsRes.OracleClusterEditor_tpAdvancedToolTip;
-			this.partitionsTabPage.Text = OracleObjectEditorsRes.OracleClusterEditor_tpAdvancedTitle;
+			this.partitionsTabPage.ToolTip = OracleObjectEditorsRes.OracleClusterEditor_tpAdvancedToolTip;
+			this.partitionsTabPage.Title = OracleObjectEditorsRes.OracleClusterEditor_tpAdvancedTitle;
 		}
 
 		#endregion Designer generated code

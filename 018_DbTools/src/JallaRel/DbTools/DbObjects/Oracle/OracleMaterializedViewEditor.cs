@@ -44,7 +44,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
       // settings tab
       tabControl.TabPages.Insert(1, tpMViewProperties);
-      this.editorPages.Add(tpMViewProperties, typeof(DbObjects.OracleMaterializedViewPropertiesEditorPage));
+      this.editorPages.Add(tpMViewProperties, typeof(MaterializedViewEditorPage));
       // Users cannot edit columns in this editor. The grid only marks the area the query editor
       // fills.
       dgColumns.Visible = lbColumns.Visible = false;
@@ -105,7 +105,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
       {
         // The call refills viewColumns. Passing !saving as an argument makes its behaviour differ
         // between a save and an interactive refresh.
-        DbViewColumnsEditorPage.GetViewColumns(LocalMaterializedView, false, !saving, viewColumns, ref arrayList);
+        DbViewColumnsEditorPage.GetViewColumns(LocalMaterializedView, false, !saving, viewColumns, out arrayList);
         // The old columns are cleared first, so the rebuilt list holds exactly the columns the
         // query returns and no leftovers.
         LocalMaterializedView.Columns.Clear();

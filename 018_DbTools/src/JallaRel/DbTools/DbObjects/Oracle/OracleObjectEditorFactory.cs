@@ -48,7 +48,6 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		{
 			switch (objectType)
 			{
-#if TABLE_EDITORS // The table family, the trigger and XML schema editors are not built yet (see the csproj): null, as for an unlisted type.
 				case "Table":
 					return new OracleTableEditor();
 				case "Xml Table":
@@ -59,7 +58,6 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 					return new OracleClusterEditor();
 				case "Materialized View":
 					return new OracleMaterializedViewEditor();
-#endif
 				case "View":
 					return new OracleViewEditor();
 				case "Sequence":
@@ -72,9 +70,9 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				case "Array Type":
 				case "Table Type":
 					return new OracleCollectionTypeEditor();
-#if TABLE_EDITORS
 				case "Trigger":
 					return new OracleTriggerEditor();
+#if TABLE_EDITORS // The XML schema and materialized-view log editors are not built (see the csproj): null, as for an unlisted type.
 				case "XmlSchema":
 					return new OracleXmlSchemaEditor();
 				case "Materialized View Log":

@@ -33,8 +33,8 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				chkPrimary.Width += 10;
 			}
 
-			tpStorage.ImageIndex = ImageRepository.GetImageIndex(DbToolsImages.Index.Storage);
-			tpGeneral.ImageIndex = ImageRepository.GetImageIndex(DbToolsImages.Index.Table);
+			tpStorage.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(1); // the storage image, as the table editor's
+			tpGeneral.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(2); // the table image
 			tpGeneral.Tag = HelpKeywords.TableEditorGeneralOt;
 
 			// SelectionChangeCommitted fires only for user choices, so setting the selection from
@@ -124,7 +124,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			
 			// Owner is chosen after the connection is set, because IndexOf works on the owner list
 			// that the connection fills; a missing owner gives -1, which means no selection.
-			if (!Common.Utils.IsEmpty(table.ObjectOwner))
+			if (!MiscUtils.IsEmpty(table.ObjectOwner))
 			{
 				objectNameControl.cbOwner.SelectedIndex = objectNameControl.cbOwner.Items.IndexOf(table.ObjectOwner);
 			}
@@ -134,7 +134,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				objectNameControl.cbOwner.SelectedIndex = objectNameControl.cbOwner.Items.IndexOf(table.Owner);
 			}
 
-			if (!Common.Utils.IsEmpty(table.ObjectName))
+			if (!MiscUtils.IsEmpty(table.ObjectName))
 			{
 				objectNameControl.SetDefaultObjectName(table.ObjectName);
             }
@@ -167,7 +167,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				&& objectNameControl.cbName.Text == String.Empty || objectNameControl.cbOwner.Text == String.Empty)
 			{
 				tabControl.SelectedTab = tpGeneral;
-				throw new DbToolsException(DbTools.Oracle.OracleSR.ObjectNameControl_OwnerAndObjectNotSelected);
+				throw new DbToolsException(DbTools.OracleSR.ObjectNameControl_OwnerAndObjectNotSelected);
 			}
 		}
 

@@ -28,7 +28,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		static OracleTableEditor()
 		{
 			IModule module = (IModule)ServiceManager.Providers[ConfigRes.OracleProviderGuid].CreateObject("Factory");
-			SetupUI(module, module.Info.CommandGroup);
+			SetupUI((ICommandTarget)module, module.Info.CommandGroup);
 		}
 
 		public static void SetupUI(ICommandTarget commandTarget, string commandGroup)
@@ -390,7 +390,8 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				return false;
 			}
 			OracleTable oracleTable = newDbObject as OracleTable;
-			if (oracleTable.TableMode == LocalTable.TableMode)
+			// The first object loaded has no earlier mode to compare with.
+			if (LocalTable == null || oracleTable.TableMode == LocalTable.TableMode)
 			{
 				return true;
 			}
@@ -695,7 +696,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			this.tabControl.TabPages.AddRange(new JallaRel.XEditors.EditorPage[] {
                 this.tpStorage,
                 this.tpPartition});
-			this.tabControl.SelectionChanged += new Crownwood.DotNetMagic.Controls.TabControl.TabGroupBaseHandler(this.tabControl_SelectionChanged);
+			this.tabControl.SelectionChanged += new Crownwood.DotNetMagic.Controls.SelectTabHandler(this.tabControl_SelectionChanged);
 			// tpGeneral
 			this.tpGeneral.Size = new System.Drawing.Size(640, 386);
 			this.tpGeneral.Controls.AddRange(new System.Windows.Forms.Control[] {
@@ -825,7 +826,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			tpStorage.CaptionTip = OracleObjectEditorsRes.OracleTableEditor_tpStorageToolTip;
 		}
 
-		private void tabControl_SelectionChanged(Crownwood.DotNetMagic.Controls.TabControl sender, JallaRel.XEditors.EditorPage oldPage, JallaRel.XEditors.EditorPage newPage)
+		private void tabControl_SelectionChanged(Crownwood.DotNetMagic.Controls.TabControl sender, Crownwood.DotNetMagic.Controls.TabPage oldPage, Crownwood.DotNetMagic.Controls.TabPage newPage)
 		{
 			// The IOT properties page works on the constraint data, so the base editor is switched
 			// to the constraints page. The IOT page then becomes active and the columns are
@@ -1001,10 +1002,10 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		protected void OnColumnDeleted(DbColumn column)
 		{
 			// The include column of an index-organized table may not point at a column that no
-			// longer exists, so it is reset to the "not specified" text before listeners are told.
+			// longer exists, so it is reset to "not specified" (empty) before listeners are told.
 			if (this.LocalTable.IndexOrganized && column.Name == this.LocalTable.IncludeColumn)
 			{
-				this.LocalTable.IncludeColumn = OracleSR.OracleTableEditor_NotSpecified;
+				this.LocalTable.IncludeColumn = string.Empty;
 			}
 			if (this.onColumnDeleted != null)
 			{

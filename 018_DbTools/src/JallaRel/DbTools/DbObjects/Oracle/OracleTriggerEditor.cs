@@ -134,8 +134,8 @@ namespace JallaRel.DbTools.DbObjects.Oracle
       this.tabControl.TabPages.AddRange(new JallaRel.DbTools.Controls.SearchTabPage[] {
                                                                    this.tpAdvanced});
       this.tabControl.Visible = true;
-      this.tabControl.SelectionChanged += new Crownwood.DotNetMagic.Controls.TabControl.TabChange(this.tabControl_SelectionChanging);
-      this.tabControl.SelectionChanging += new Crownwood.DotNetMagic.Controls.TabControl.TabChange(this.tabControl_SelectionChanged);
+      this.tabControl.SelectionChanged += new Crownwood.DotNetMagic.Controls.SelectTabHandler(this.tabControl_SelectionChanging);
+      this.tabControl.SelectionChanging += new Crownwood.DotNetMagic.Controls.SelectTabHandler(this.tabControl_SelectionChanged);
       // 
       // tpGeneral
       // 
@@ -521,8 +521,8 @@ namespace JallaRel.DbTools.DbObjects.Oracle
     #region Handlers
 
     private void tabControl_SelectionChanging(Crownwood.DotNetMagic.Controls.TabControl control,
-      SearchTabPage oldPage,
-      SearchTabPage newPage)
+      Crownwood.DotNetMagic.Controls.TabPage oldPage,
+      Crownwood.DotNetMagic.Controls.TabPage newPage)
     {
       // This uses the selected tab rather than the page arguments to decide which help topic
       // applies. Table and view triggers share one topic, and schema and database triggers share
@@ -547,8 +547,8 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
     private void tabControl_SelectionChanged(
       Crownwood.DotNetMagic.Controls.TabControl control, 
-      SearchTabPage oldPage, 
-      SearchTabPage newPage)
+      Crownwood.DotNetMagic.Controls.TabPage oldPage, 
+      Crownwood.DotNetMagic.Controls.TabPage newPage)
     {
       // The event page is flagged for update the first time it is shown, unless a target change
       // has already flagged it.

@@ -32,7 +32,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			RemoveTab(tpPartition);
 
 			// general tab
-			tpGeneral.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(DbType.OracleXMLTable);
+			tpGeneral.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(25); // the XML table image
 			tpGeneral.Tag = HelpKeywords.TableEditorGeneralXml;
 
 			// hide type

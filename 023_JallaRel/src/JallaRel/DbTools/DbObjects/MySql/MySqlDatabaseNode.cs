@@ -184,15 +184,13 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			if (owner == null || owner.Equals(string.Empty))
 				throw new DbToolsException(ErrorsRes.DbObject_NoDatabaseSelected);
 
-#if PROVIDER_PARTS
 			string sql = NewMySqlObjectForm.GetSqlForDefNames(connectionSupport, type, owner, prefix);
 			string name = NewObjectForm.GetDefaultObjectName(sql, connectionSupport, owner, prefix);
 			// A blank default name means nothing is created.
 			if (name.Trim() != string.Empty)
 			{
-				NewMySqlObjectForm.CreateNewObject(name, ((MySqlDataConnectionSupport)connectionSupport).GetPrefix(owner), type);
+				NewMySqlObjectForm.CreateNewObject(name, ((MySqlDataConnectionSupport)connectionSupport).GetDatabase(owner), type);
 			}
-#endif
 		}
 
 		private void NewTableClick(object sender, EventArgs ea)

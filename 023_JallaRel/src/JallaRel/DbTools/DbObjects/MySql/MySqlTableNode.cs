@@ -149,7 +149,6 @@ namespace JallaRel.DbTools.DbObjects.MySql
   {
     // The owner is quoted inline with single quotes doubled; a null owner becomes an empty schema
     // name.
-#if PROVIDER_PARTS
     string name = NewObjectForm.GetDefaultObjectName(
       string.Format(@"SELECT trigger_name FROM information_schema.triggers " +
         "WHERE LOWER(trigger_schema) = LOWER('{0}') " +
@@ -157,7 +156,6 @@ namespace JallaRel.DbTools.DbObjects.MySql
       MySqlTable.ConnectionSupport, MySqlTable.Owner, "trigger");
     MySqlTrigger trigger = MySqlTable.CreateTrigger(name);
     DocumentUtils.ShowDbObject(null, trigger);
-#endif
   }
 
   private void mnFlushClick(object sender, EventArgs e)

@@ -561,7 +561,7 @@ namespace JallaRel.DbTools.Wizards.Ddl
 			editor.CaretPosition = new System.Drawing.Point(0, prevLines);
 
 			doc.Window.Activate();
-			doc.Modified = true;
+			((ConnectedDocument)doc).Modified = true;
 		}
 
 		void OnProgress(string owner, string objectName, string nativeType, string extraInfo, 

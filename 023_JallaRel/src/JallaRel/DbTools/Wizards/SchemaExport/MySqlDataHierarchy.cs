@@ -35,7 +35,7 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 		/// </summary>
 		protected override IContainerObject GetDatabase()
 		{
-            return ((MySqlDataConnectionSupport)connectionSupport).GetMySqlDatabase(databaseName);
+            return ((MySqlDataConnectionSupport)connectionSupport).GetDatabase(databaseName);
 		}
 
 		#endregion

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml;
 using JallaRel.DbTools.MySql;
+using JallaRel.DbTools.Controls;
 using Pair = System.Web.UI.Pair;
 
 namespace JallaRel.DbTools.Wizards.TableMaintenance

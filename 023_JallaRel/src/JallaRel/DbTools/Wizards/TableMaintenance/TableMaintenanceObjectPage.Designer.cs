@@ -63,7 +63,7 @@ namespace JallaRel.DbTools.Wizards.TableMaintenance
             InitializeComponent();
             InitializeComponent2();
 
-            m_OperationFinished = new XEditors.NodeEventHandler(m_Hierarchy_RefreshFinished);
+            m_OperationFinished = new NodeEventHandler(m_Hierarchy_RefreshFinished);
             m_ShowAllChanged = new EventHandler(m_Hierarchy_RefreshChanged);
             m_AsyncError = new AsyncErrorHandler(m_Hierarchy_AsyncError);
             m_ShowAllCheckChanged = new EventHandler(chkShowAll_CheckedChanged);

@@ -53,7 +53,8 @@ namespace JallaRel.DbTools.Wizards.TableMaintenance
 			IList children = null;
 			IContainerObject container = nodeObject as IContainerObject;
 
-			children = connectionSupport.DbObjectManager.CreateChildren( command, container, force, schemaType, asyncOperation );
+			// The base loads them on a connection it locks, with this tree's schema type.
+			children = base.CreateChildren( nodeObject, force, asyncOperation );
 			
 			// Count is re-read on each pass, so removals shrink the bound; i-- revisits the slot
 			// the next child slid into.

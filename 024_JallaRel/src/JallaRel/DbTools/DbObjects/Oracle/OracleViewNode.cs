@@ -152,7 +152,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				trigger = ((OracleView)OracleView).CreateTrigger(defaultName);
 			}
 
-			DocumentUtils.Open(null, trigger);
+			DocumentUtils.ShowDbObject(null, trigger);
 		}
 
 

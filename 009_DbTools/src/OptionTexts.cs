@@ -1,0 +1,106 @@
+// Written from their callers (the option pages, the database explorer, the message window and the provider
+// list): each text is read from OptionTexts.resx by its name. Names the code hides (ResourceStrings.a0 ...,
+// OptionLabelTexts.bb ..., DialogTexts of the LOB dialog) are not here: the files or lines that read them stay out.
+internal static class OptionTexts
+{
+	private static readonly System.Resources.ResourceManager resources =
+		new System.Resources.ResourceManager("OptionTexts", typeof(OptionTexts).Assembly);
+
+	internal static string Get(string name)
+	{
+		return resources.GetString(name, JallaRel.DbTools.ServiceManager.CultureInfo);
+	}
+}
+
+internal static class ResourceStrings
+{
+	public static string ErrorListWindow { get { return OptionTexts.Get(nameof(ErrorListWindow)); } }
+	public static string FolderBrowserDescription() { return OptionTexts.Get(nameof(FolderBrowserDescription)); }
+	public static string NoDatabaseProviderFound() { return OptionTexts.Get(nameof(NoDatabaseProviderFound)); }
+	public static string PlainText() { return OptionTexts.Get(nameof(PlainText)); }
+	public static string ResetConfirmation() { return OptionTexts.Get(nameof(ResetConfirmation)); }
+	public static string TabSizeOutOfRange() { return OptionTexts.Get(nameof(TabSizeOutOfRange)); }
+}
+
+internal static class DialogTexts
+{
+	public static string AddConnectionHint { get { return OptionTexts.Get(nameof(AddConnectionHint)); } }
+	public static string CancelCaption { get { return OptionTexts.Get(nameof(CancelCaption)); } }
+	public static string CancelHint { get { return OptionTexts.Get(nameof(CancelHint)); } }
+	public static string FilterCaption { get { return OptionTexts.Get(nameof(FilterCaption)); } }
+	public static string FilterHint { get { return OptionTexts.Get(nameof(FilterHint)); } }
+	public static string NavigateBackCaption { get { return OptionTexts.Get(nameof(NavigateBackCaption)); } }
+	public static string NavigateBackHint { get { return OptionTexts.Get(nameof(NavigateBackHint)); } }
+	public static string NavigateForwardCaption { get { return OptionTexts.Get(nameof(NavigateForwardCaption)); } }
+	public static string NavigateForwardHint { get { return OptionTexts.Get(nameof(NavigateForwardHint)); } }
+	public static string RefreshCaption { get { return OptionTexts.Get(nameof(RefreshCaption)); } }
+	public static string RefreshHint { get { return OptionTexts.Get(nameof(RefreshHint)); } }
+	public static string ToolbarCaption { get { return OptionTexts.Get(nameof(ToolbarCaption)); } }
+}
+
+internal static class OptionLabelTexts
+{
+	public static string AfterFirstCharacterTyped() { return OptionTexts.Get(nameof(AfterFirstCharacterTyped)); }
+	public static string AssignShortcutText() { return OptionTexts.Get(nameof(AssignShortcutText)); }
+	public static string AssignedText() { return OptionTexts.Get(nameof(AssignedText)); }
+	public static string AutoListMembers() { return OptionTexts.Get(nameof(AutoListMembers)); }
+	public static string Background() { return OptionTexts.Get(nameof(Background)); }
+	public static string BlockIndent() { return OptionTexts.Get(nameof(BlockIndent)); }
+	public static string Bold() { return OptionTexts.Get(nameof(Bold)); }
+	public static string BracketMatching() { return OptionTexts.Get(nameof(BracketMatching)); }
+	public static string BreakLineAfterInsert() { return OptionTexts.Get(nameof(BreakLineAfterInsert)); }
+	public static string CollapseOnOpen() { return OptionTexts.Get(nameof(CollapseOnOpen)); }
+	public static string CollapseRegionsOnOpen() { return OptionTexts.Get(nameof(CollapseRegionsOnOpen)); }
+	public static string CommandSearchText() { return OptionTexts.Get(nameof(CommandSearchText)); }
+	public static string CompletionSettings() { return OptionTexts.Get(nameof(CompletionSettings)); }
+	public static string ContextText() { return OptionTexts.Get(nameof(ContextText)); }
+	public static string ConvertTabs() { return OptionTexts.Get(nameof(ConvertTabs)); }
+	public static string DefaultAction() { return OptionTexts.Get(nameof(DefaultAction)); }
+	public static string Defaults() { return OptionTexts.Get(nameof(Defaults)); }
+	public static string Display() { return OptionTexts.Get(nameof(Display)); }
+	public static string DisplayItems() { return OptionTexts.Get(nameof(DisplayItems)); }
+	public static string ExplorerSettings() { return OptionTexts.Get(nameof(ExplorerSettings)); }
+	public static string FontName() { return OptionTexts.Get(nameof(FontName)); }
+	public static string FontSample() { return OptionTexts.Get(nameof(FontSample)); }
+	public static string FontSize() { return OptionTexts.Get(nameof(FontSize)); }
+	public static string ForeColor() { return OptionTexts.Get(nameof(ForeColor)); }
+	public static string HighlightSelects() { return OptionTexts.Get(nameof(HighlightSelects)); }
+	public static string HorizontalScrollBars() { return OptionTexts.Get(nameof(HorizontalScrollBars)); }
+	public static string Indent() { return OptionTexts.Get(nameof(Indent)); }
+	public static string IndicatorMargin() { return OptionTexts.Get(nameof(IndicatorMargin)); }
+	public static string InsertOptions() { return OptionTexts.Get(nameof(InsertOptions)); }
+	public static string Italic() { return OptionTexts.Get(nameof(Italic)); }
+	public static string KeepTabs() { return OptionTexts.Get(nameof(KeepTabs)); }
+	public static string LineNumbers() { return OptionTexts.Get(nameof(LineNumbers)); }
+	public static string LoadDatabaseCompletionLists() { return OptionTexts.Get(nameof(LoadDatabaseCompletionLists)); }
+	public static string LocationText() { return OptionTexts.Get(nameof(LocationText)); }
+	public static string NoneIndent() { return OptionTexts.Get(nameof(NoneIndent)); }
+	public static string Outlining() { return OptionTexts.Get(nameof(Outlining)); }
+	public static string ParameterInformation() { return OptionTexts.Get(nameof(ParameterInformation)); }
+	public static string ProcedureFunction() { return OptionTexts.Get(nameof(ProcedureFunction)); }
+	public static string ProcedureFunctionExecute() { return OptionTexts.Get(nameof(ProcedureFunctionExecute)); }
+	public static string ProcedureFunctionOpenObjectEditor() { return OptionTexts.Get(nameof(ProcedureFunctionOpenObjectEditor)); }
+	public static string QuickInfo() { return OptionTexts.Get(nameof(QuickInfo)); }
+	public static string RemoveText() { return OptionTexts.Get(nameof(RemoveText)); }
+	public static string ResetAllText() { return OptionTexts.Get(nameof(ResetAllText)); }
+	public static string SampleText() { return OptionTexts.Get(nameof(SampleText)); }
+	public static string SchemeText() { return OptionTexts.Get(nameof(SchemeText)); }
+	public static string SelectPathText() { return OptionTexts.Get(nameof(SelectPathText)); }
+	public static string SettingsText() { return OptionTexts.Get(nameof(SettingsText)); }
+	public static string ShortcutText() { return OptionTexts.Get(nameof(ShortcutText)); }
+	public static string ShowColumnDetails() { return OptionTexts.Get(nameof(ShowColumnDetails)); }
+	public static string SmartIndent() { return OptionTexts.Get(nameof(SmartIndent)); }
+	public static string SortColumns() { return OptionTexts.Get(nameof(SortColumns)); }
+	public static string SpaceCommit() { return OptionTexts.Get(nameof(SpaceCommit)); }
+	public static string StatementCompletion() { return OptionTexts.Get(nameof(StatementCompletion)); }
+	public static string Syntaxes() { return OptionTexts.Get(nameof(Syntaxes)); }
+	public static string TabSize() { return OptionTexts.Get(nameof(TabSize)); }
+	public static string TableView() { return OptionTexts.Get(nameof(TableView)); }
+	public static string TableViewOpenObjectEditor() { return OptionTexts.Get(nameof(TableViewOpenObjectEditor)); }
+	public static string TableViewRetrieveData() { return OptionTexts.Get(nameof(TableViewRetrieveData)); }
+	public static string Tabs() { return OptionTexts.Get(nameof(Tabs)); }
+	public static string TextSettings() { return OptionTexts.Get(nameof(TextSettings)); }
+	public static string UsedByText() { return OptionTexts.Get(nameof(UsedByText)); }
+	public static string VerticalScrollBars() { return OptionTexts.Get(nameof(VerticalScrollBars)); }
+	public static string VirtualWhitespace() { return OptionTexts.Get(nameof(VirtualWhitespace)); }
+}

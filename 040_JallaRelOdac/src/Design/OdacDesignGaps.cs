@@ -1,0 +1,257 @@
+// Gaps of the Oracle design package: the class references under the names the editors spell, and the members their
+// design classes must have, written from their callers and the DAC design base they derive from.
+using System;
+using System.ComponentModel;
+using Borland.Delphi;
+using Borland.Vcl;
+using JallaRel.Dac;
+using JallaRel.Dac.Design;
+
+namespace JallaRel.Odac.Design
+{
+	public partial class TOraDesignUtilsAlias
+	{
+		// The class reference of the Oracle design rules under the name the component editors and the class methods
+		// (DivConnStr, MakeConnStr) take; e (JallaRel.Odac.Design.OraDesignUtils.cs) derives from it.
+		public class MetaTOraDesignUtilsAlias : TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f
+		{
+			public static MetaTOraDesignUtilsAlias Instance => e.ch;
+		}
+		public class __TOraDesignUtilsClass { public static MetaTOraDesignUtilsAlias TypeInstance => e.ch; }
+		public partial class e
+		{
+			public static e ch;
+			public static e ci => ch;
+		}
+	}
+
+	public partial class TOraSessionEditorForm
+	{
+		protected internal bool FInExistingChange;
+		public TLabel lbHome, lbSID, lbExisting;
+		public TComboBox edHome, edSID, edPort, edHost, cbExisting;
+		public TCheckBox cbDirect, cbDetail;
+		public TPanel Panel;
+		public TImage imPeng;
+		public TButton btDesigner, btExplorer;
+
+		public partial class __TOraSessionEditorFormClass { public static __TOraSessionEditorFormClass TypeInstance; }
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			// The home (or, in detail mode, the port) below the server; the host, port and SID boxes of the detail mode
+			// stand where the server and home boxes stand.
+			lbHome = new TLabel(this) { Parent = GroupBox1, Name = "lbHome", Caption = "Home", Left = 8, Top = 136 };
+			edHome = new TComboBox(this) { Parent = GroupBox1, Name = "edHome", Left = 100, Top = 132 };
+			edHome.Items.Add("Default");
+			edHost = new TComboBox(this) { Parent = GroupBox1, Name = "edHost", Left = 100, Top = 76, Visible = false };
+			edPort = new TComboBox(this) { Parent = GroupBox1, Name = "edPort", Left = 100, Top = 132, Visible = false };
+			lbSID = new TLabel(this) { Parent = GroupBox1, Name = "lbSID", Caption = "SID", Left = 8, Top = 164, Visible = false };
+			edSID = new TComboBox(this) { Parent = GroupBox1, Name = "edSID", Left = 100, Top = 160, Visible = false };
+			lbExisting = new TLabel(this) { Parent = tbConnection, Name = "lbExisting", Caption = "Existing connection", Left = 8, Top = 220 };
+			cbExisting = new TComboBox(this) { Parent = tbConnection, Name = "cbExisting", Left = 120, Top = 216 };
+			Panel = new TPanel(this) { Parent = tbConnection, Name = "Panel", Left = 320, Top = 100, Width = 100, Height = 80 };
+			imPeng = new TImage(this) { Parent = Panel, Name = "imPeng", Align = TAlign.alClient };
+			cbDirect = new TCheckBox(this) { Parent = tbConnection, Name = "cbDirect", Caption = "Direct", Left = 8, Top = 244 };
+			cbDetail = new TCheckBox(this) { Parent = tbConnection, Name = "cbDetail", Caption = "Detail", Left = 100, Top = 244 };
+			btDesigner = new TButton(this) { Parent = shInfo, Name = "btDesigner", Caption = "Designer...", Align = TAlign.alBottom };
+			btExplorer = new TButton(this) { Parent = shInfo, Name = "btExplorer", Caption = "Explorer...", Align = TAlign.alBottom };
+			edHome.OnChange = edHomeChange;
+			edHost.OnChange = edHostChange;
+			edPort.OnChange = edHostChange;
+			edSID.OnChange = edHostChange;
+			cbExisting.OnChange = cbExistingChange;
+			cbDirect.OnClick = cbDirectClick;
+			cbDetail.OnClick = cbDetailClick;
+			btDesigner.OnClick = btDesignerClick;
+			btExplorer.OnClick = btExplorerClick;
+		}
+	}
+
+	// The class reference of the database tools service the Oracle design rules ask the tools for: the tools' Oracle
+	// service stands in their JallaRel.DbTools namespace (JallaRel.DbTools.Oracle.OracleDbToolsService). The DAC's
+	// service class (TDBToolsService) is not built, so the reference makes none (the base factory's null).
+	internal class TOraDBToolsServiceClass : TCustomDBToolsService.m
+	{
+		public static readonly TOraDBToolsServiceClass Instance = new TOraDBToolsServiceClass();
+		protected internal override string GetNamespace() => "JallaRel.DbTools";
+		protected internal override bool UseNewRegPath() => false;
+	}
+
+	public partial class TOraSessionEditorUtils
+	{
+		// The class reference the session editor passes to its class methods.
+		public class t : __na21253d601aa31a4612b438b
+		{
+			public static t Instance = new t();
+			public t() : base(typeof(TOraSessionEditorUtils)) { }
+		}
+		public class __TOraSessionEditorUtilsClass { public static t TypeInstance => t.Instance; }
+	}
+
+	// The class references of the frames and forms under the names the editors spell (AddTab, the factories).
+	public partial class TOraQueryOptionsFrame
+	{
+		public class TOraQueryOptionsFrameMeta : TCRFrame.__nc7acfba27065a07c3158605c
+		{
+			public static TOraQueryOptionsFrameMeta ClassRef = new TOraQueryOptionsFrameMeta(typeof(TOraQueryOptionsFrame));
+			public TOraQueryOptionsFrameMeta(Type t) : base(t) { }
+		}
+	}
+	public partial class TSmartQueryOptionsFrame
+	{
+		public class TSmartQueryOptionsFrameMeta : TOraQueryOptionsFrame.TOraQueryOptionsFrameMeta
+		{
+			public static new TSmartQueryOptionsFrameMeta ClassRef = new TSmartQueryOptionsFrameMeta(typeof(TSmartQueryOptionsFrame));
+			public TSmartQueryOptionsFrameMeta(Type t) : base(t) { }
+		}
+	}
+	public partial class TOraSQLGeneratorFrame
+	{
+		protected internal bool Disposed_;
+		public class TOraSQLGeneratorFrameMeta : TDASQLGeneratorFrame.__n9102cc6a3a036c8bf33002e4
+		{
+			public static TOraSQLGeneratorFrameMeta ClassRef = new TOraSQLGeneratorFrameMeta(typeof(TOraSQLGeneratorFrame));
+			public TOraSQLGeneratorFrameMeta(Type t) : base(t) { }
+		}
+		public class __TOraSQLGeneratorFrameClass { public static TOraSQLGeneratorFrameMeta TypeInstance => TOraSQLGeneratorFrameMeta.ClassRef; }
+	}
+
+	// The Oracle params and stored procedure call frames (src/JallaRel.Odac.Design.OraParamsFrame.cs, .OraSPCallFrame.cs)
+	// stand on a params frame of another generation (FDataTypeInfos, StoreItemValue, ShowAllProc), not the DAC's built
+	// one; they are left out, and the frames are the DAC's own until then.
+	public partial class TOraParamsFrame : TDAParamsFrame
+	{
+		public TOraParamsFrame(Component AOwner) : base(AOwner) { }
+		public class TOraParamsFrameMeta : TDAParamsFrame.__n6612461db8282018ef4e69bf
+		{
+			public static TOraParamsFrameMeta ClassRef = new TOraParamsFrameMeta(typeof(TOraParamsFrame));
+			public TOraParamsFrameMeta(Type t) : base(t) { }
+		}
+		public class d : TOraParamsFrameMeta { public static d ch = new d(); public d() : base(typeof(TOraParamsFrame)) { } }
+	}
+	public partial class TOraSPCallFrame : TDASPCallFrame
+	{
+		public TOraSPCallFrame(Component AOwner) : base(AOwner) { }
+		public class TOraSPCallFrameMeta : TDASPCallFrame.__n9abb57621a7a9a1c89975021
+		{
+			public static TOraSPCallFrameMeta ClassRef = new TOraSPCallFrameMeta(typeof(TOraSPCallFrame));
+			public TOraSPCallFrameMeta(Type t) : base(t) { }
+		}
+		public class b : TOraSPCallFrameMeta { public static b cf = new b(); public b() : base(typeof(TOraSPCallFrame)) { } }
+	}
+
+	public partial class TOraQueryEditorForm
+	{
+		public partial class TOraQueryEditorFormMeta { public static TOraQueryEditorFormMeta ClassRef; }
+		public TTabSheet shOptions;
+		public TButton btDesigner, btBuilder;
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			shOptions = AddSheet("shOptions", "Options");
+			btDesigner = new TButton(this) { Parent = this, Name = "btDesigner", Caption = "Designer...", Align = TAlign.alBottom };
+			btBuilder = new TButton(this) { Parent = this, Name = "btBuilder", Caption = "Query Builder...", Align = TAlign.alBottom };
+			btDesigner.OnClick = btDesignerClick;
+			btBuilder.OnClick = btBuilderClick;
+		}
+	}
+	public partial class TSmartQueryEditorForm
+	{
+		public partial class TSmartQueryEditorFormMeta { public static new TSmartQueryEditorFormMeta ClassRef; }
+	}
+	public partial class TOraStoredProcEditorForm
+	{
+		public partial class TOraStoredProcEditorFormMeta { public static TOraStoredProcEditorFormMeta ClassRef; }
+	}
+	public partial class TOraTableEditorForm
+	{
+		public partial class TOraTableEditorFormMeta { public static TOraTableEditorFormMeta ClassRef; }
+		public TComboBox cbKeyFields;
+		public TCheckBox cbAllTables;
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			new TLabel(this) { Parent = this, Name = "lbKeyFields", Caption = "Key Fields", Left = 8, Top = 120 };
+			cbKeyFields = new TComboBox(this) { Parent = this, Name = "cbKeyFields", Left = 100, Top = 116 };
+			cbAllTables = new TCheckBox(this) { Parent = this, Name = "cbAllTables", Caption = "All Tables", Left = 260, Top = 4 };
+			cbKeyFields.OnExit = cbKeyFieldsExit;
+			cbKeyFields.OnDropDown = cbKeyFieldsDropDown;
+			cbAllTables.OnClick = cbAllTablesClick;
+		}
+	}
+	public partial class TOraSQLEditorForm { public static TOraSQLEditorForm.MetaClass cn; }
+	public partial class TOraSPScriptEditor
+	{
+		public static MetaClass co;
+		// The generated script and the session of the query editor that opened this one, which runs it.
+		protected internal string FSQL;
+		protected internal TOraSession FSession;
+		public TButton btOk;
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			meScript = new TMemo(this) { Parent = this, Align = TAlign.alClient, Name = "meScript" };
+			btOk = (TButton)FindComponent("btOK");
+		}
+	}
+	public partial class TOraUpdateSQLEditorForm
+	{
+		public partial class __TOraUpdateSQLEditorFormClass { public static __TOraUpdateSQLEditorFormClass TypeInstance; }
+	}
+}
+
+namespace JallaRel.Odac.Design.Units
+{
+	// Units whose initialization the editors run; they declare nothing else that is called.
+	public static class OraQueryEditor { }
+	public static class SmartQueryEditor { }
+	public static class OraSPScriptEditor { }
+	public static class OraParamsFrame { }
+	public static class OraSPCallFrame { }
+	public static class OraTableSQLFrame { }
+	public static class OraSQLGeneratorFrame { }
+
+	// The registration unit (Units/JallaRel.Odac.Design.cs) is left out (the class references it registers stand
+	// nowhere): its unit class stands here with what the editors call until then; drop it when that file builds.
+	public sealed class OraDesign
+	{
+		public static bool OraToolsAvailable() => OraToolsClient.OraTools != null;
+	}
+
+	public sealed partial class OraDesignUtils
+	{
+		/// <summary>What the tools download offer shows and where it looks for the tools, as the design rules set it.</summary>
+		public static string[] ToolsCheckingParams;
+
+		public static void SetToolsCheckingParams(string DownloadCaption, string ProductName, string ToolsName, string AskIncompatible,
+			string AskNoAddin, string RegistryKey, string ProductKey, string ToolsKey, string Url, string FileName, string AtomName, string Edition) =>
+			ToolsCheckingParams = new[] { DownloadCaption, ProductName, ToolsName, AskIncompatible, AskNoAddin, RegistryKey, ProductKey, ToolsKey, Url, FileName, AtomName, Edition };
+	}
+}
+
+namespace JallaRel.Dac.Design.Units
+{
+	// Units of the DAC design package whose initialization the Oracle editors run; the DAC package declares no class
+	// for them (they declare nothing that is called).
+	internal static class DAStoredProcEditor { }
+	internal static class CRFrame { }
+	internal static class DASQLFrame { }
+	internal static class DAParamsFrame { }
+	internal static class DAMacrosFrame { }
+	internal static class DAUpdateSQLFrame { }
+	internal static class DASQLGeneratorFrame { }
+	internal static class DASPCallFrame { }
+	internal static class DATableSQLFrame { }
+	internal static class DBToolsIntf { }
+}
+
+namespace Borland.Vcl.Units
+{
+	// The tool window unit the error handler editor's unit initializes; the VCL stand-in has no class for it.
+	internal static class ToolWin { }
+}

@@ -1,0 +1,159 @@
+using System.Linq;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.DbObjects;
+using JallaRel.DbTools.DbObjects.Oracle;
+using Moq;
+using Xunit;
+
+namespace Oracle.Tests
+{
+    /// <summary>The Oracle table editor on a model table: its pages change the working copy, which the model scripts as DDL.</summary>
+    public class OracleEditorsTests
+    {
+        static readonly System.Collections.Generic.Dictionary<string, CommandHandler> Commands =
+            new System.Collections.Generic.Dictionary<string, CommandHandler>();
+
+        static T Find<T>(Control editor, string name) where T : Control
+        {
+            return (T)editor.Controls.Find(name, true).Single();
+        }
+
+        static OracleTable Table()
+        {
+            var table = new OracleTable("EMP", "HR", ModelTests.Support()) { IsNotCreated = true };
+            var id = new OracleColumn("ID", table) { DataType = (OracleColumnType)"NUMBER", Precision = 6, Nullable = false };
+            table.Columns.Add(id);
+            table.Columns.Add(new OracleColumn("ENAME", table) { DataType = (OracleColumnType)"VARCHAR2", Length = 30 });
+            table.CreatePrimaryKey(id);
+            return table;
+        }
+
+        internal static DbObjectEditor Open(DbObject dbObject, string objectType, bool textEditors = false)
+        {
+            ServiceManager.RemoveAllServices();
+            ServiceManager.AddService(typeof(IWaitService), new Mock<IWaitService>().Object);
+            var images = new Mock<IImageRepository>();
+            images.SetupGet(i => i.Images).Returns(new ImageList());
+            ServiceManager.AddService(typeof(IImageRepository), images.Object);
+            // The editors register their commands with the Oracle provider's module once per type.
+            var module = new Mock<IModule>();
+            module.As<ICommandTarget>().Setup(t => t.RegisterCommandHandlers(It.IsAny<string>(), It.IsAny<string>(),
+                It.IsAny<CommandHandler>(), It.IsAny<CommandHandler>()))
+                .Callback((string name, string group, CommandHandler invoke, CommandHandler update) => Commands[name] = invoke);
+            var provider = new Mock<IDatabaseProvider>();
+            provider.Setup(p => p.CreateObject("Factory")).Returns(module.Object);
+            var providers = new Mock<IDatabaseProviderService>();
+            providers.Setup(p => p[It.IsAny<System.Guid>()]).Returns(provider.Object);
+            ServiceManager.AddService(typeof(IDatabaseProviderService), providers.Object);
+            if (textEditors)
+            {
+                ServiceManager.AddService(typeof(IWindowService), new Mock<IWindowService>().Object);
+                ServiceManager.AddService(typeof(IOptionService), new Mock<IOptionService>().Object);
+                ServiceManager.AddService(typeof(ICommandBarService), new Mock<ICommandBarService>().Object);
+                ServiceManager.AddService(typeof(IStatusBarService), new Mock<IStatusBarService>().Object);
+                ServiceManager.AddService(typeof(ITextEditorService), new TextEditorService());
+            }
+
+            var editor = (DbObjectEditor)OracleObjectEditorFactory.Instance.CreateEditor(objectType);
+            editor.CreateControl();
+            var document = new Mock<IDbObjectDocument>();
+            document.SetupGet(d => d.IsNew).Returns(dbObject.IsNotCreated);
+            editor.Initialize(dbObject, document.Object);
+            return editor;
+        }
+
+        static void SelectTab(Control editor, string name)
+        {
+            Find<Crownwood.DotNetMagic.Controls.TabControl>(editor, "tabControl").SelectedTab =
+                Find<Crownwood.DotNetMagic.Controls.TabPage>(editor, name);
+        }
+
+        [Fact]
+        public void TableEditorScriptsAnIndexOrganizedTableFromItsPages()
+        {
+            var editor = Open(Table(), "Table");
+            Assert.DoesNotContain("ORGANIZATION INDEX", editor.GetCurrentDdlText());
+
+            Find<RadioButton>(editor, "rbIOT").Checked = true;
+            SelectTab(editor, "tpIotProperties");
+            Find<NumericUpDown>(editor, "edThreshold").Value = 30;
+            Find<CheckBox>(editor, "chkOverflow").Checked = true;
+            Find<ComboBox>(editor, "cbIncludeColumn").SelectedItem = "ENAME";
+
+            string ddl = editor.GetCurrentDdlText();
+            Assert.Contains("ORGANIZATION INDEX\r\nPCTTHRESHOLD 30\r\nINCLUDING ENAME", ddl.Replace(System.Environment.NewLine, "\r\n"));
+            Assert.Contains("OVERFLOW", ddl);
+        }
+
+        [Fact]
+        public void DroppingTheIncludeColumnDropsTheIncludingClause()
+        {
+            var editor = Open(Table(), "Table");
+            Find<RadioButton>(editor, "rbIOT").Checked = true;
+            SelectTab(editor, "tpIotProperties");
+            Find<CheckBox>(editor, "chkOverflow").Checked = true;
+            Find<ComboBox>(editor, "cbIncludeColumn").SelectedItem = "ENAME";
+            Assert.Contains("INCLUDING ENAME", editor.GetCurrentDdlText());
+
+            // The column commands work on the table editor that has the focus.
+            using (var form = new Form())
+            {
+                form.Controls.Add(editor);
+                form.Show();
+                Find<Control>(editor, "dgColumns").Focus();
+                Application.DoEvents();
+                var grid = Find<DevExpress.XtraGrid.GridControl>(editor, "dgColumns");
+                ((DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView).FocusedRowHandle = 1;
+                var status = new CommandStatus();
+                Commands["DeleteColumn"](new Mock<ICommand>().Object, ref status);
+            }
+
+            string ddl = editor.GetCurrentDdlText();
+            Assert.DoesNotContain("ENAME", ddl);
+            Assert.DoesNotContain("INCLUDING", ddl);
+        }
+
+        [Fact]
+        public void DroppingThePrimaryKeyOfAnIndexOrganizedTableRefusesTheApply()
+        {
+            var editor = Open(Table(), "Table");
+            Find<RadioButton>(editor, "rbIOT").Checked = true;
+            SelectTab(editor, "tpConstraints");
+            Find<DbTableConstraintsEditorPage>(editor, "pgConstraints").DropConstraint();
+
+            Assert.DoesNotContain("PRIMARY KEY", editor.GetCurrentDdlText());
+            var error = Assert.Throws<DbToolsException>(() => editor.ApplyChanges());
+            Assert.Equal(JallaRel.DbTools.OracleSR.OracleTableEditor_NoPkForIOT, error.Message);
+        }
+
+        [Fact]
+        public void TriggerEditorScriptsTheWhenConditionOfItsAdvancedPage()
+        {
+            // The body and condition are edited in the host's text editors, which complete code with the provider's parser.
+            var support = ModelTests.Support();
+            Mock.Get(support).Setup(s => s.Factory.CreateObject("SyntaxParser"))
+                .Returns(new Mock<ICodeSyntaxParser> { DefaultValue = DefaultValue.Mock }.Object);
+            var trigger = new OracleTrigger("EMP_BIU", "HR", support) { IsNotCreated = true };
+            var editor = Open(trigger, "Trigger", true);
+            SelectTab(editor, "tpAdvanced");
+            Find<Control>(editor, "edCondition").Text = "NEW.SAL > 0";
+
+            Assert.Contains("  WHEN (NEW.SAL > 0)", editor.GetCurrentDdlText());
+        }
+
+        [Fact]
+        public void ClusteredTableIsScriptedIntoItsClusterWithTheKeyColumns()
+        {
+            var editor = Open(Table(), "Table");
+            Find<RadioButton>(editor, "rbClustered").Checked = true;
+            SelectTab(editor, "tpCluster");
+            Find<ComboBox>(editor, "cbCluster").Text = "EMP_CLU";
+            Find<CheckedListBox>(editor, "clbColumns").SetItemChecked(0, true);
+
+            string ddl = editor.GetCurrentDdlText().Replace(System.Environment.NewLine, "\n");
+            Assert.Contains("\nCLUSTER HR.EMP_CLU (\n  ID\n)", ddl);
+            Assert.Equal("EMP_CLU", ((OracleColumn)((OracleTable)editor.LocalObject).Columns[0]).ClusterName);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.MySql;
+using Xunit;
+
+namespace Shell.Tests
+{
+    public class DataWindowTests
+    {
+        /// <summary>
+        /// View > Data Window brings up the data view (028's) in its tool window, with the shell's data toolbar and menu;
+        /// the data view asks for the explorer's window, which opens on the current connection (not open yet).
+        /// </summary>
+        [Fact]
+        public void DataWindowCommandShowsTheDataView()
+        {
+            Shell.Start();
+            IDataConnection connection = ServiceManager.Connections.AddConnection(
+                (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport"));
+            try
+            {
+                ServiceManager.Commands.InvokeCommand("DataWindow", "Standard");
+                Control view = ((IToolWindow)ServiceManager.DataView.Window).HostedControl;
+
+                Assert.IsAssignableFrom<IDataView>(view);
+                Assert.False(((IDataView)view).IsRefreshing);
+                Assert.True(ServiceManager.CommandBars["DataMenu"].Controls.Count > 0);
+            }
+            finally
+            {
+                ServiceManager.Connections.RemoveConnection(connection);
+            }
+        }
+    }
+}

@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.DbObjects;
+using JallaRel.DbTools.MySql;
+using JallaRel.DbTools.Security;
+using JallaRel.DbTools.Utils;
+using Xunit;
+
+namespace Shell.Tests
+{
+    public class SecurityTests
+    {
+        private const string SecurityManagerId = "{74861448-8EBF-4f36-964E-9D5C287B437F}";
+
+        /// <summary>
+        /// The module's security manager lists a server account; a database privilege added in its user editor is
+        /// granted by the manager's Save, and taken away again it is revoked.
+        /// </summary>
+        [Fact]
+        public void SecurityManagerGrantsAndRevokesADatabasePrivilege()
+        {
+            Shell.Start();
+            object shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));
+            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), new ExplorerTests.Providers());
+            string database = ExplorerTests.Env("MYSQL_DATABASE", "test");
+            IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
+            support.ConnectionString = "Host=" + ExplorerTests.Env("MYSQL_HOST", "127.0.0.1") + ";Port=" + ExplorerTests.Env("MYSQL_PORT", "3306") +
+                ";User Id=" + ExplorerTests.Env("MYSQL_USER", "test") + ";Password=" + ExplorerTests.Env("MYSQL_PASSWORD", "test") + ";Database=" + database + ";";
+            Control manager = null;
+            try
+            {
+                support.ExecuteNonQuery("DROP USER IF EXISTS 'sec_probe'@'localhost'; CREATE USER 'sec_probe'@'localhost'");
+                manager = (Control)Activator.CreateInstance(Type.GetType("JallaRel.DbTools.Security.MySql.MySqlSecurityManager, JallaRel.DbTools.MySql"), true); // TEMP
+                manager.CreateControl();
+                ((IConnectable)manager).ConnectionSupport = support;
+                ((IConnectable)manager).ConnectOnActivate = true;
+                INode node = null;
+                for (DateTime end = DateTime.Now.AddSeconds(20); node == null && DateTime.Now < end; node = ((ISecurityManager)manager).SelectPath("sec_probe@localhost"))
+                    Application.DoEvents();
+                Assert.NotNull(node);
+                DbObjectEditor editor = All(manager).OfType<DbObjectEditor>().Single(e => e.Visible);
+                ICommand save = ServiceManager.Commands.FindCommand(ConfigRes.CmdSaveFile, ConfigRes.GroupStandard);
+
+                IPrivilegeGroup user = (IPrivilegeGroup)editor.LocalObject;
+                editor.LocalObject.PartialDescribe(true, "ObjectPrivileges");
+                user.ObjectPrivileges.Add(new Privilege("Select", "Databases", string.Empty, database, false));
+                editor.OnDbObjectChanged();
+                ((ICommandTarget)manager).InvokeCommand(save);
+                Assert.Contains("GRANT SELECT ON `" + database + "`.*", Grants(support));
+
+                user = (IPrivilegeGroup)editor.LocalObject;
+                user.ObjectPrivileges.RemoveAt(user.ObjectPrivileges.Find(new Privilege("Select", "Databases", string.Empty, database, false)));
+                editor.OnDbObjectChanged();
+                ((ICommandTarget)manager).InvokeCommand(save);
+                Assert.DoesNotContain("GRANT SELECT ON `" + database + "`.*", Grants(support));
+            }
+            finally
+            {
+                support.ExecuteNonQuery("DROP USER IF EXISTS 'sec_probe'@'localhost'");
+                if (manager != null)
+                    manager.Dispose();
+                ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+                ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(All(child)));
+        }
+
+        private static string Grants(IDataConnectionSupport support)
+        {
+            string grants = string.Empty;
+            using (System.Data.IDataReader reader = QueryHelper.ExecuteReader(support, "SHOW GRANTS FOR 'sec_probe'@'localhost'"))
+                while (reader.Read())
+                    grants += reader.GetString(0) + "\n";
+            return grants;
+        }
+    }
+}

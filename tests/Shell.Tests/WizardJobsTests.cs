@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.MySql;
+using JallaRel.DbTools.Wizards;
+using JallaRel.DbTools.Wizards.TableMaintenance;
+using JallaRel.DbTools.Wizards.Ddl;
+using Xunit;
+
+namespace Shell.Tests
+{
+    /// <summary>The MySQL provider's wizards, driven page by page as the wizard form does, against the MariaDB test server.</summary>
+    public class WizardJobsTests
+    {
+        /// <summary>The output window's General pane, as the wizards write to it.</summary>
+        private class Output : IOutputService
+        {
+            public readonly List<string> Lines = new List<string>();
+            public string ActivePane { get; set; }
+            public IWindow Window { get { return null; } }
+            public object GetPane(string paneName) { return null; }
+            public void OutputString(string paneName, string text) { Lines.Add(text); }
+            public void OutputString(string paneName, string text, bool activatePane) { Lines.Add(text); }
+            public void OutputErrorString(string paneName, string text, IError error) { Lines.Add(text); }
+            public void Clear(string paneName) { }
+            public void Unload() { }
+        }
+
+        /// <summary>Runs a job on a MariaDB connection added to the shell, with the provider module handed out as ExplorerTests does.</summary>
+        private static void WithConnection(string setUp, string cleanUp, Action<IDataConnection> job)
+        {
+            Shell.Start();
+            object shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));
+            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), new ExplorerTests.Providers());
+            IDataConnection connection = null;
+            try
+            {
+                IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
+                support.ConnectionString = "Host=" + ExplorerTests.Env("MYSQL_HOST", "127.0.0.1") + ";Port=" + ExplorerTests.Env("MYSQL_PORT", "3306") +
+                    ";User Id=" + ExplorerTests.Env("MYSQL_USER", "test") + ";Password=" + ExplorerTests.Env("MYSQL_PASSWORD", "test") +
+                    ";Database=" + ExplorerTests.Env("MYSQL_DATABASE", "test") + ";";
+                support.ExecuteNonQuery(setUp);
+                connection = ServiceManager.Connections.AddConnection(support);
+                job(connection);
+            }
+            finally
+            {
+                if (connection != null)
+                {
+                    connection.ConnectionSupport.ExecuteNonQuery(cleanUp);
+                    ServiceManager.Connections.RemoveConnection(connection);
+                }
+                ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+                ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
+            }
+        }
+
+        /// <summary>Waits, pumping the UI thread, until the page lets the wizard go on (its tree loads in the background).</summary>
+        private static void WaitFor(IWizardPage page)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(20); !page.CanContinue && DateTime.Now < end; System.Threading.Thread.Sleep(20))
+                Application.DoEvents();
+            Assert.True(page.CanContinue);
+        }
+
+        private static INode Node(IDataConnection connection, string folder, string name)
+        {
+            IHierarchy tree = ((INode)connection).GetNestedHierarchy();
+            INode[] folders = ExplorerTests.Children(tree, null);
+            return ExplorerTests.Children(tree, folders.Single(f => f.Text == folder)).Single(n => n.Text == name);
+        }
+
+        /// <summary>
+        /// Maintenance of a table chosen in the explorer: the tables page ticks it, Check with the extended mode runs
+        /// CHECK TABLE on it and the server's verdict reaches the output window.
+        /// </summary>
+        [Fact]
+        public void MaintenanceChecksTheChosenTable()
+        {
+            WithConnection("DROP TABLE IF EXISTS maint_t; CREATE TABLE maint_t (id INT PRIMARY KEY); INSERT INTO maint_t VALUES (1)",
+                "DROP TABLE IF EXISTS maint_t", connection =>
+            {
+                Output output = new Output();
+                object shellOutput = ServiceManager.GetService(typeof(IOutputService));
+                ServiceManager.RemoveService(typeof(IOutputService));
+                ServiceManager.AddService(typeof(IOutputService), output);
+                try
+                {
+                    using (TableMaintenanceWizard wizard = new TableMaintenanceWizard(Node(connection, "Tables", "maint_t"), connection.ConnectionSupport))
+                    {
+                        IWizardPage tables = wizard.GetNextPage(null);
+                        WaitFor(tables);
+                        tables.SaveState(wizard);
+                        Assert.Equal("maint_t", ((INode)Assert.Single(wizard.Nodes)).Text);
+                        wizard.Operation = MaintenanceOperation.Check;
+                        wizard.CheckMode = CheckMode.Extended;
+                        wizard.Execute();
+                    }
+                }
+                finally
+                {
+                    ServiceManager.RemoveService(typeof(IOutputService));
+                    if (shellOutput != null)
+                        ServiceManager.AddService(typeof(IOutputService), shellOutput);
+                }
+                string line = Assert.Single(output.Lines);
+                Assert.EndsWith("maint_t\tcheck\tstatus\tOK", line);
+            });
+        }
+            /// <summary>
+        /// The DDL wizard's generator (the object the wizard runs when it finishes), on a table chosen in the explorer:
+        /// its script, run after the table is dropped, makes the table again with its columns and key.
+        /// </summary>
+        [Fact]
+        public void DdlScriptRecreatesTheTable()
+        {
+            WithConnection("DROP TABLE IF EXISTS ddl_t; CREATE TABLE ddl_t (id INT PRIMARY KEY, name VARCHAR(20))",
+                "DROP TABLE IF EXISTS ddl_t", connection =>
+            {
+                IDataConnectionSupport support = connection.ConnectionSupport;
+                IDbObject table = (IDbObject)Node(connection, "Tables", "ddl_t").NodeObject;
+                MySqlDdlGenerator generator = new MySqlDdlGenerator();
+                generator.ConnectionSupport = support;
+                generator.AnalyseDependencies = true;
+                generator.AddObjectInfo(table.Owner, table.ObjectType, new[] { table });
+                generator.SchemaType = support.SchemaType;
+                string script = generator.GenerateDDL().Script;
+                support.ExecuteNonQuery("DROP TABLE ddl_t");
+                support.ExecuteNonQuery(script);
+                using (System.Data.IDataReader reader = QueryHelper.ExecuteReader(support, "SHOW CREATE TABLE ddl_t"))
+                {
+                    Assert.True(reader.Read());
+                    Assert.Matches("`name` varchar\\(20\\)[^,]*,\\s*PRIMARY KEY \\(`id`\\)", reader.GetString(1));
+                }
+            });
+        }
+    }
+}
