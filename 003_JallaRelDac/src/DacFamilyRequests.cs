@@ -168,6 +168,22 @@ namespace JallaRel.Dac
 
 	public partial class TCustomDAUpdateSQL
 	{
+		/// <summary>Copies the update statements and the data set to another update object (the editors' working copy).</summary>
+		protected internal override void AssignTo(MarshalByRefObject Dest)
+		{
+			if (Dest is TCustomDAUpdateSQL D)
+			{
+				foreach (TStatementType t in Enum.GetValues(typeof(TStatementType)))
+				{
+					D.GetSQLIndex((sbyte)t).Assign(GetSQLIndex((sbyte)t));
+					D.SetObjectIndex((sbyte)t, GetObjectIndex((sbyte)t));
+				}
+				// The copy knows the data set without taking its UpdateObject link.
+				D.FDataSet = FDataSet;
+			}
+			else base.AssignTo(Dest);
+		}
+
 		/// <summary>The components that run each kind of update instead of this object's SQL, if any.</summary>
 		public Component InsertObject { get => GetObjectIndex((sbyte)TStatementType.stInsert); set => SetObjectIndex((sbyte)TStatementType.stInsert, value); }
 		public Component DeleteObject { get => GetObjectIndex((sbyte)TStatementType.stDelete); set => SetObjectIndex((sbyte)TStatementType.stDelete, value); }

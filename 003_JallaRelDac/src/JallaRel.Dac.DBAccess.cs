@@ -1285,7 +1285,7 @@ namespace JallaRel.Dac
                 finally
                 {
                     ClearRefs();
-                    FCommand.Free();
+                    FCommand?.Free();
                     FInternalDefTransaction.Free();
                     FInternalDefTransaction = null;
                     int i = FTransactions.Count - 1;

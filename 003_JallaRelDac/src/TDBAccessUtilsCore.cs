@@ -61,6 +61,14 @@ namespace JallaRel.Dac
 		public int ConnectionLifetime { get; set; }
 		/// <summary>The pool checks its connections in the background.</summary>
 		public bool Validate { get; set; }
+		protected internal override void AssignTo(MarshalByRefObject Dest)
+		{
+			if (Dest is TPoolingOptions D)
+			{
+				D.MinPoolSize = MinPoolSize; D.MaxPoolSize = MaxPoolSize; D.ConnectionLifetime = ConnectionLifetime; D.Validate = Validate;
+			}
+			else base.AssignTo(Dest);
+		}
 	}
 
 	public partial class TCustomDAUpdateSQL

@@ -55,6 +55,23 @@ namespace JallaRel.Dac.Design
 		{
 		}
 
+		/// <summary>Adds the database tools verb: it runs the first of the tools' actions given (edit SQL, query builder ...)
+		/// on the component; GetVerbCount drops it when the tools are absent.</summary>
+		protected internal void AddDBToolsVerbs(TDBToolsVerbs Verbs)
+		{
+			FDBToolsVerbs = Verbs;
+			FDBToolsSingleVerb = 0;
+			while ((ushort)FDBToolsSingleVerb < 9 && ((ushort)Verbs & (1 << (int)FDBToolsSingleVerb)) == 0)
+				FDBToolsSingleVerb++;
+			FDBToolsVerbIndex = AddVerb("Database Tools", new TVerbMethod(ExecuteDBToolsVerb));
+		}
+
+		protected internal void ExecuteDBToolsVerb()
+		{
+			DBToolsClient.DBTools.PrepareMenu(Designer, Component, FCRDesignUtilsClass as TDADesignUtilsAlias.k);
+			DBToolsClient.DBTools[FDBToolsSingleVerb].Execute();
+		}
+
 		protected internal void ShowEditor()
 		{
 			CRDesign.ShowEditor(FCREditorClass, FCRDesignUtilsClass, Component, Designer, "");

@@ -65,5 +65,8 @@ namespace JallaRel.Dac.Design
     dbtCompile = 128,
     
     dbtCompileDebug = 256,
+
+    // The debugger verb under the name the product component editors spell.
+    dbtDebugger = dbtDebugSql,
   }
 }

@@ -416,5 +416,31 @@ namespace JallaRel.Dac.Design.Units
 	{
 		public static void DARegisterComponentEditor(TClass ComponentClass, TClass ComponentEditor, TCREditorForm.MetaTCREditorForm EditorFormClass, TCRDesignUtilsAlias.h DesignUtilsClass) =>
 			CRDesign.DARegisterComponentEditor(ComponentClass, ComponentEditor, EditorFormClass, DesignUtilsClass);
+
+		/// <summary>Replaces a component by one of another class (a connection by an embedded one ...): the new one takes
+		/// its owner, name and settings, and every component of the owner that pointed to the old one points to the new.</summary>
+		public static void ConvertToClass(Borland.Vcl.Design.IDesigner Designer, Component Component, TClass NewClass)
+		{
+			Component Owner = TComponentHelper.get_Owner(Component);
+			string Name = TComponentHelper.get_Name(Component);
+			Component NewComponent = TComponentHelper.Create(NewClass, Owner);
+			((dynamic)NewComponent).Assign(Component);
+			if (Owner != null)
+				for (int i = 0; i < TComponentHelper.get_ComponentCount(Owner); i++)
+				{
+					object Other = TComponentHelper.get_Components(Owner, i);
+					foreach (var Prop in Other.GetType().GetProperties())
+						if (Prop.CanWrite && Prop.GetIndexParameters().Length == 0 && Prop.PropertyType.IsInstanceOfType(NewComponent) &&
+							Prop.PropertyType != typeof(object) && ReferenceEquals(Prop.GetValue(Other), Component))
+							Prop.SetValue(Other, NewComponent);
+				}
+			TObjectHelper.Free(Component);
+			TComponentHelper.SetName(NewComponent, Name);
+			if (Designer != null)
+			{
+				Designer.SelectComponent(NewComponent);
+				Designer.Modified();
+			}
+		}
 	}
 }

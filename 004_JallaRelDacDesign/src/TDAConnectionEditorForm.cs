@@ -77,7 +77,7 @@ namespace JallaRel.Dac.Design
 		protected internal TLabel lbServer;
 		protected internal TComboBox edServer;
 		protected internal bool FInDoInit;
-		private bool FInExistingChange;
+		protected internal bool FInExistingChange;
 		public TRegistry FRegistry;
 
 		public void btDisconnectClick(object Sender)

@@ -93,6 +93,7 @@ namespace Borland.Vcl.Units
             return false;
         }
         public static bool StrToBool(string S) => TryStrToBool(S, out var v) ? v : throw new EConvertError($"'{S}' is not a valid boolean value");
+        public static bool StrToBool(string S, bool Default) => TryStrToBool(S, out var v) ? v : Default;
 
         public static string Trim(string S) => TrimLeft(TrimRight(S));
         public static string TrimLeft(string S) { if (S == null) return ""; int i = 0; while (i < S.Length && S[i] <= ' ') i++; return S.Substring(i); }

@@ -30,7 +30,15 @@ namespace DevExpress.XtraEditors
         RepositoryItem properties;
         object editValue;
         internal bool updating;
-        public BaseEdit() { properties = CreateRepositoryItem(); properties.OwnerEdit = this; Size = new Size(100, 20); }
+        public BaseEdit()
+        {
+            properties = CreateRepositoryItem();
+            // An editor registered with a repository item of its own (through its EditorClassInfo) takes one of that type.
+            EditorClassInfo info = EditorClassInfo;
+            if (info != null && info.PropertiesType != null && info.PropertiesType != properties.GetType() && properties.GetType().IsAssignableFrom(info.PropertiesType))
+                properties = info.CreateRepositoryItem();
+            properties.OwnerEdit = this; Size = new Size(100, 20);
+        }
         protected virtual RepositoryItem CreateRepositoryItem() { return new RepositoryItem(); }
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public RepositoryItem Properties { get { return properties; } }

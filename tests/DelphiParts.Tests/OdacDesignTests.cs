@@ -53,6 +53,47 @@ namespace DelphiParts.Tests
             Assert.Equal("otherhost:1522:XE", session.Server);
         }
 
+        // The query editor opened on a TOraQuery for its SQLLock property, as the IDE opens it when that property is
+        // edited, shows the update SQL page switched to the lock statement: the query's lock SQL is in its memo.
+        [Fact]
+        public void QueryEditorOpenedForSQLLockShowsTheLockStatement()
+        {
+            var query = new TOraQuery(null);
+            query.SQL.Text = "SELECT * FROM DEPT";
+            query.SQLLock.Text = "SELECT * FROM DEPT WHERE DEPTNO = :Old_DEPTNO FOR UPDATE NOWAIT";
+            string page = null, memo = null;
+            Exception failure = null;
+            var timer = new WF.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                var form = WF.Application.OpenForms.Cast<WF.Form>().LastOrDefault();
+                if (form == null) return;
+                if (Find(form, "btBuilder") == null) { form.Close(); return; }
+                timer.Stop();
+                try
+                {
+                    var shown = ((WF.TabControl)Find(form, "PageControl")).SelectedTab;
+                    page = shown.Name;
+                    memo = Find(shown, "meSQL").Text;
+                }
+                catch (Exception ex) { failure = ex; }
+                form.Close();
+            };
+            timer.Start();
+            TOraQueryEditorForm editor = null;
+            try
+            {
+                editor = new TOraQueryEditorForm(null, TOraDesignUtilsAlias.e.ci);
+                editor.Component = query;
+                editor.InitialProperty = "SQLLock";
+                editor.ShowModal();
+            }
+            finally { timer.Dispose(); editor?.Free(); }
+            Assert.Null(failure);
+            Assert.Equal("shEditSQL", page);
+            Assert.Equal(query.SQLLock.Text.Trim(), memo.Trim());
+        }
+
         // The server text of the session editor's detail mode: host, port and service split at the colons, the port
         // read as a number; a port that is no number is refused.
         [Fact]

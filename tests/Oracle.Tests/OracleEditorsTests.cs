@@ -49,7 +49,9 @@ namespace Oracle.Tests
             if (textEditors)
             {
                 ServiceManager.AddService(typeof(IWindowService), new Mock<IWindowService>().Object);
-                ServiceManager.AddService(typeof(IOptionService), new Mock<IOptionService>().Object);
+                var options = new Mock<IOptionService>();
+                options.Setup(o => o.GetValue("DateEditFormat")).Returns("yyyy-MM-dd HH:mm");
+                ServiceManager.AddService(typeof(IOptionService), options.Object);
                 ServiceManager.AddService(typeof(ICommandBarService), new Mock<ICommandBarService>().Object);
                 ServiceManager.AddService(typeof(IStatusBarService), new Mock<IStatusBarService>().Object);
                 ServiceManager.AddService(typeof(ITextEditorService), new TextEditorService());
@@ -61,6 +63,15 @@ namespace Oracle.Tests
             document.SetupGet(d => d.IsNew).Returns(dbObject.IsNotCreated);
             editor.Initialize(dbObject, document.Object);
             return editor;
+        }
+
+        // Code is edited in the host's text editors, which complete it with the provider's parser (a lexer).
+        static IDataConnectionSupport SupportWithParser()
+        {
+            var support = ModelTests.Support();
+            Mock.Get(support).Setup(s => s.Factory.CreateObject("SyntaxParser")).Returns(new Mock<ICodeSyntaxParser>
+                { DefaultValue = DefaultValue.Mock }.As<VelneNo.Syntax.ILexer>().As<ICodeSyntaxParser>().Object);
+            return support;
         }
 
         static void SelectTab(Control editor, string name)
@@ -130,11 +141,7 @@ namespace Oracle.Tests
         [Fact]
         public void TriggerEditorScriptsTheWhenConditionOfItsAdvancedPage()
         {
-            // The body and condition are edited in the host's text editors, which complete code with the provider's parser.
-            var support = ModelTests.Support();
-            Mock.Get(support).Setup(s => s.Factory.CreateObject("SyntaxParser"))
-                .Returns(new Mock<ICodeSyntaxParser> { DefaultValue = DefaultValue.Mock }.Object);
-            var trigger = new OracleTrigger("EMP_BIU", "HR", support) { IsNotCreated = true };
+            var trigger = new OracleTrigger("EMP_BIU", "HR", SupportWithParser()) { IsNotCreated = true };
             var editor = Open(trigger, "Trigger", true);
             SelectTab(editor, "tpAdvanced");
             Find<Control>(editor, "edCondition").Text = "NEW.SAL > 0";
@@ -154,6 +161,45 @@ namespace Oracle.Tests
             string ddl = editor.GetCurrentDdlText().Replace(System.Environment.NewLine, "\n");
             Assert.Contains("\nCLUSTER HR.EMP_CLU (\n  ID\n)", ddl);
             Assert.Equal("EMP_CLU", ((OracleColumn)((OracleTable)editor.LocalObject).Columns[0]).ClusterName);
+        }
+
+        [Fact]
+        public void MaterializedViewOnAPrebuiltTableIsScriptedAsNormalTable()
+        {
+            var view = new OracleMaterializedView("EMP_MV", "HR", SupportWithParser()) { IsNotCreated = true, Sql = "SELECT ID FROM EMP" };
+            var editor = Open(view, "Materialized View", true);
+            SelectTab(editor, "tpMViewProperties");
+            Find<RadioButton>(editor, "rbPrebuilt").Checked = true;
+
+            string ddl = editor.GetCurrentDdlText();
+            Assert.Contains("ON PREBUILT TABLE", ddl);
+            Assert.Contains("AS" + System.Environment.NewLine + "SELECT ID FROM EMP;", ddl);
+            // A prebuilt table is an ordinary one: the table type can no longer be chosen.
+            Assert.False(Find<GroupBox>(editor, "gbType").Enabled);
+        }
+
+        [Fact]
+        public void ObjectTableTakesItsObjectIdentifierFromThePrimaryKey()
+        {
+            var table = new OracleObjectTable("ADDRS", "HR", ModelTests.Support()) { IsNotCreated = true, ObjectName = "T_ADDR", ObjectOwner = "HR" };
+            var editor = Open(table, "Object Table");
+            Assert.StartsWith("CREATE TABLE HR.ADDRS OF HR.T_ADDR", editor.GetCurrentDdlText());
+
+            Find<CheckBox>(editor, "chkPrimary").Checked = true;
+            Assert.Contains("OBJECT IDENTIFIER IS PRIMARY KEY", editor.GetCurrentDdlText());
+        }
+
+        [Fact]
+        public void ClusterEditorScriptsItsKeyColumnsAndRefusesAClusterWithoutThem()
+        {
+            var cluster = new OracleCluster("DEPT_CLU", "HR", ModelTests.Support()) { IsNotCreated = true };
+            cluster.Columns.Add(new OracleColumn("DEPTNO", cluster) { DataType = (OracleColumnType)"NUMBER", Precision = 4 });
+            var editor = Open(cluster, "Cluster");
+            Assert.StartsWith("CREATE CLUSTER HR.DEPT_CLU (" + System.Environment.NewLine + "  DEPTNO NUMBER(4))", editor.GetCurrentDdlText());
+
+            ((OracleCluster)editor.LocalObject).Columns.Clear();
+            var error = Assert.Throws<DbToolsException>(() => editor.ApplyChanges());
+            Assert.Equal(JallaRel.DbTools.OracleSR.ClusterMustHaveColumn, error.Message);
         }
     }
 }

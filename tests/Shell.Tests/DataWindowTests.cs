@@ -9,12 +9,16 @@ namespace Shell.Tests
     {
         /// <summary>
         /// View > Data Window brings up the data view (028's) in its tool window, with the shell's data toolbar and menu;
-        /// the data view asks for the explorer's window, which opens on the current connection (not open yet).
+        /// the data view asks for the explorer's window, which opens on the current connection (not open yet; the
+        /// MySQL module is handed out as ExplorerTests.Providers does).
         /// </summary>
         [Fact]
         public void DataWindowCommandShowsTheDataView()
         {
             Shell.Start();
+            object shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));
+            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), new ExplorerTests.Providers());
             IDataConnection connection = ServiceManager.Connections.AddConnection(
                 (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport"));
             try
@@ -29,6 +33,8 @@ namespace Shell.Tests
             finally
             {
                 ServiceManager.Connections.RemoveConnection(connection);
+                ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+                ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
             }
         }
     }

@@ -4,9 +4,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using JallaRel.DbTools;
 
-// The tests share one shell (its windows and the service manager's services): they run one at a time.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Shell.Tests
 {
     /// <summary>

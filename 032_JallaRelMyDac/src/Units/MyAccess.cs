@@ -10,6 +10,19 @@ namespace JallaRel.MyDac.Units
   {
     public static TConnectDialogClassProc DefConnectDialogClassProc;
 
+    /// <summary>The MySQL servers found: the local machine when a MySQL (or MariaDB) service runs on it.</summary>
+    public static void GetServerList(Borland.Vcl.TStrings List)
+    {
+      List.Clear();
+      foreach (var Service in JallaRel.Dac.TCRNetManager.GetServiceNames(JallaRel.Dac.TCRNetManager.__n5d4e14cfe783740196c11f47.__nb235c1e93c71e7796b98d39c, ""))
+        if (Service.Status == JallaRel.Dac.TCRServiceStatus.ssRunning &&
+            (Service.ServiceName.StartsWith("MySQL", System.StringComparison.OrdinalIgnoreCase) || Service.ServiceName.StartsWith("MariaDB", System.StringComparison.OrdinalIgnoreCase)))
+        {
+          List.Add("localhost");
+          break;
+        }
+    }
+
     /// <summary>The CALL statement of a stored procedure on the connection; Params gets one parameter per
     /// placeholder the server connection described.</summary>
     public static string CreateProcCall(TCustomMyConnection Connection, JallaRel.Dac.TDAParams Params, string Name, bool QuoteNames)

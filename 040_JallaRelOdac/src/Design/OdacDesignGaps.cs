@@ -79,6 +79,49 @@ namespace JallaRel.Odac.Design
 		protected internal override bool UseNewRegPath() => false;
 	}
 
+	// The editor forms' class references under the names the component editors pass to AddVerb.
+	public partial class TOraSessionEditorForm { public static class MetaTOraSessionEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => __TOraSessionEditorFormClass.TypeInstance; } }
+	public partial class TOraQueryEditorForm { public static class MetaTOraQueryEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => TOraQueryEditorFormMeta.ClassRef; } }
+	public partial class TSmartQueryEditorForm { public static class MetaTSmartQueryEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => TSmartQueryEditorFormMeta.ClassRef; } }
+	public partial class TOraTableEditorForm { public static class MetaTOraTableEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => TOraTableEditorFormMeta.ClassRef; } }
+	public partial class TOraStoredProcEditorForm { public static class MetaTOraStoredProcEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => TOraStoredProcEditorFormMeta.ClassRef; } }
+	public partial class TOraSQLEditorForm { public static class MetaTOraSQLEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => cn ?? new MetaClass(); } }
+	public partial class TOraUpdateSQLEditorForm { public static class MetaTOraUpdateSQLEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => __TOraUpdateSQLEditorFormClass.TypeInstance; } }
+	public partial class TOraErrorHandlerEditorForm
+	{
+		public static class MetaTOraErrorHandlerEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => __TOraErrorHandlerEditorFormClass.TypeInstance; }
+		public partial class __TOraErrorHandlerEditorFormClass { public static __TOraErrorHandlerEditorFormClass TypeInstance; }
+		// The handler edited, and the query showing its table's rows in the grid page.
+		protected internal TOraErrorHandler FErrorHandler;
+		protected internal TSmartQuery FQuery;
+		public TPageControl PageControl;
+		public TTabSheet shGrid, shMemo;
+		public TDataSource DataSource;
+		public TMemo Memo;
+		public TButton btActive;
+		public TPanel BtnPanel;
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			BtnPanel = (TPanel)FindComponent("BtnPanel");
+			PageControl = new TPageControl(this) { Parent = this, Align = TAlign.alClient, Name = "PageControl" };
+			shGrid = new TTabSheet(this) { PageControl = PageControl, Name = "shGrid", Caption = "Grid" };
+			shMemo = new TTabSheet(this) { PageControl = PageControl, Name = "shMemo", Caption = "Script" };
+			DataSource = new TDataSource(this) { Name = "DataSource" };
+			Memo = new TMemo(this) { Parent = shMemo, Align = TAlign.alClient, Name = "Memo" };
+			btActive = new TButton(this) { Parent = shGrid, Name = "btActive", Caption = "Open", Align = TAlign.alBottom };
+			var btCreateTable = new TButton(this) { Parent = shGrid, Name = "btCreateTable", Caption = "Create Table", Align = TAlign.alBottom };
+			var btGenerateScript = new TButton(this) { Parent = shGrid, Name = "btGenarateScript", Caption = "Generate Script", Align = TAlign.alBottom };
+			var btCloseMemo = new TButton(this) { Parent = shMemo, Name = "btCloseMemo", Caption = "Close", Align = TAlign.alBottom };
+			btActive.OnClick = btActiveClick;
+			btCreateTable.OnClick = btCreateTableClick;
+			btGenerateScript.OnClick = btGenarateScriptClick;
+			btCloseMemo.OnClick = btCloseMemoClick;
+			FormCreate(this);
+		}
+	}
+
 	public partial class TOraSessionEditorUtils
 	{
 		// The class reference the session editor passes to its class methods.
@@ -183,7 +226,17 @@ namespace JallaRel.Odac.Design
 			cbAllTables.OnClick = cbAllTablesClick;
 		}
 	}
-	public partial class TOraSQLEditorForm { public static TOraSQLEditorForm.MetaClass cn; }
+	public partial class TOraSQLEditorForm
+	{
+		public static TOraSQLEditorForm.MetaClass cn;
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			btDesigner = new TButton(this) { Parent = this, Name = "btDesigner", Caption = "Designer...", Align = TAlign.alBottom };
+			btDesigner.OnClick = btDesignerClick;
+		}
+	}
 	public partial class TOraSPScriptEditor
 	{
 		public static MetaClass co;

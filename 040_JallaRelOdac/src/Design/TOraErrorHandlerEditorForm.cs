@@ -138,7 +138,7 @@ namespace JallaRel.Odac.Design
 		{
 			base.DoInit();
 			// Assumes the handler has an Owner; a null Owner would throw here.
-			Caption = FErrorHandler.Owner.Name + "." + FErrorHandler.Name;
+			Caption = TComponentHelper.get_Name(TComponentHelper.get_Owner(FErrorHandler)) + "." + TComponentHelper.get_Name(FErrorHandler);
 			// The query is owned by no component and is freed in DoFinish.
 			FQuery = new TSmartQuery(null);
 			FQuery.Session = FErrorHandler.Session;

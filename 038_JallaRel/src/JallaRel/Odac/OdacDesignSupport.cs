@@ -31,6 +31,31 @@ namespace JallaRel.Odac
     {
         /// <summary>The session whose errors the handler receives.</summary>
         public TOraSession Session { get; set; }
+        /// <summary>The table of the handler's messages: ErrorCode, Constraint, Message (and SenderName, ErrorClass).</summary>
+        public string TableName { get; set; } = "";
+        /// <summary>True while the handler's messages are loaded from its table; set false, they are dropped.</summary>
+        public bool Active
+        {
+            get => FMessages != null;
+            set
+            {
+                if (value == Active) return;
+                if (!value) { FMessages = null; return; }
+                var Messages = new System.Collections.Generic.Dictionary<(int, string), string>();
+                TOraQuery Query = new TOraQuery(null);
+                try
+                {
+                    Query.Session = Session;
+                    Query.SQL.Text = "SELECT ErrorCode, Constraint, Message FROM " + TableName;
+                    Query.Open();
+                    for (; !Query.Eof; Query.Next())
+                        Messages[(Query.FieldByName("ErrorCode").AsInteger, Query.FieldByName("Constraint").AsString)] = Query.FieldByName("Message").AsString;
+                }
+                finally { Query.Free(); }
+                FMessages = Messages;
+            }
+        }
+        System.Collections.Generic.Dictionary<(int, string), string> FMessages;
     }
 
     public partial class TCustomOraPackage
@@ -169,6 +194,38 @@ namespace JallaRel.Odac
     {
         /// <summary>The session the script runs on.</summary>
         public TOraSession Session { get => (TOraSession)Connection; set => Connection = value; }
+    }
+
+    public partial class TOCIRecordSet
+    {
+        // The Oracle options of the data set (numbers from 1000: AutoClose, FieldsAsString, CacheLobs, ...), kept the
+        // way the command keeps its properties; the common ones go to the DAC record set.
+        readonly System.Collections.Generic.Dictionary<int, object> FOraProps = new System.Collections.Generic.Dictionary<int, object>();
+
+        public override bool SetProp(int Prop, object Value)
+        {
+            if (Prop < 1000) return base.SetProp(Prop, Value);
+            FOraProps[Prop] = Value;
+            return true;
+        }
+
+        public override bool GetProp(int Prop, ref object Value)
+        {
+            if (Prop < 1000) return base.GetProp(Prop, ref Value);
+            if (!FOraProps.TryGetValue(Prop, out var v)) return false;
+            Value = v;
+            return true;
+        }
+    }
+
+    public partial class TSmartQuery
+    {
+        // The smart query's class reference under the name the design package's converting verb passes.
+        public class MetaTSmartQuery : __na21253d601aa31a4612b438b
+        {
+            public static MetaTSmartQuery Instance = new MetaTSmartQuery();
+            public MetaTSmartQuery() : base(typeof(TSmartQuery)) { }
+        }
     }
 
     public partial class TCustomOraQuery

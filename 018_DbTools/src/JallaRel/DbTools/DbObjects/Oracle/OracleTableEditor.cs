@@ -573,7 +573,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			return document.IsNew && base.CanMoveColumn(down);
 		}
 
-		protected virtual void BeforeColumnChange()
+		protected override void BeforeColumnChange()
 		{
 			base.BeforeColumnChange();
 			switch (LocalTable.TableMode)
@@ -645,7 +645,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		}
 		#endregion
 
-		public virtual void Copy()
+		public override void Copy()
 		{
 			base.Copy();
 			OracleColumn column = (OracleColumn)clippedColumn;

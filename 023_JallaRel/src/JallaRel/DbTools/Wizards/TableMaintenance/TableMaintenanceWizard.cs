@@ -48,17 +48,6 @@ namespace JallaRel.DbTools.Wizards.TableMaintenance
 			this.connectionSupport = connectionSupport;
 			if (chosen != null)
 				nodes.Add(chosen);
-			// The operation chosen last time (the mode page keeps it in the module's option group, which the module
-			// registers as it starts: a module not started leaves Check).
-			try
-			{
-				MySqlOptionGroup options = ServiceManager.Options.GetOptionGroup("MySqlOptions") as MySqlOptionGroup;
-				if (options != null)
-					Operation = options.MaintenanceOperation;
-			}
-			catch (ArgumentException)
-			{
-			}
 		}
 
 		public MaintenanceOperation Operation = MaintenanceOperation.Check;
