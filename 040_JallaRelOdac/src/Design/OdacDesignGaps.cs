@@ -27,7 +27,6 @@ namespace JallaRel.Odac.Design
 
 	public partial class TOraSessionEditorForm
 	{
-		protected internal bool FInExistingChange;
 		public TLabel lbHome, lbSID, lbExisting;
 		public TComboBox edHome, edSID, edPort, edHost, cbExisting;
 		public TCheckBox cbDirect, cbDetail;
