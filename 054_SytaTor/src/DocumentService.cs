@@ -95,13 +95,13 @@ internal sealed class DocumentService : CollectionBase, IDocumentService
 
 	/// <summary>
 	/// A new document, or prompt, asks for the file (newFileName null); false when the dialog was
-	/// cancelled.
+	/// cancelled. A new database object is saved to its server, so it asks for no file.
 	/// </summary>
 	public bool SaveDocument(IDocument document, bool prompt, string newFileName)
 	{
 		IPersistFileFormat persist = document as IPersistFileFormat;
 		int formatIndex = 0;
-		if (newFileName == null && (prompt || document.IsNew) && persist != null)
+		if (newFileName == null && (prompt || (document.IsNew && !(document is IDbObjectDocument))) && persist != null)
 		{
 			ArrayList formats = new ArrayList();
 			persist.GetFormatList(formats, ref formatIndex);

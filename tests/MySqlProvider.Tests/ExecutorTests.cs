@@ -53,7 +53,7 @@ namespace MySqlProvider.Tests
             {
                 support.ConnectionString = "Host=" + Env("MYSQL_HOST", "127.0.0.1") + ";Port=" + Env("MYSQL_PORT", "3306") + ";User Id=" +
                     Env("MYSQL_USER", "test") + ";Password=" + Env("MYSQL_PASSWORD", "test") + ";Database=" + Env("MYSQL_DATABASE", "test") + ";";
-                IAsyncSqlOperation executor = (IAsyncSqlOperation)Activator.CreateInstance(Type.GetType("JallaRel.DbTools.MySql.MySqlExecutor, JallaRel.DbTools.MySql"), true); // TEMP
+                IAsyncSqlOperation executor = (IAsyncSqlOperation)MySqlProviderModule.Instance.CreateObject("SqlExecutor");
                 DataSet shown = null;
                 executor.ShowData += dataSet => shown = dataSet;
                 executor.ConnectionSupport = support;

@@ -19,8 +19,9 @@ namespace Shell.Tests
             object shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));
             ServiceManager.RemoveService(typeof(IDatabaseProviderService));
             ServiceManager.AddService(typeof(IDatabaseProviderService), new ExplorerTests.Providers());
-            IDataConnection connection = ServiceManager.Connections.AddConnection(
-                (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport"));
+            IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
+            support.ConnectionString = "Host=" + ExplorerTests.Env("MYSQL_HOST", "127.0.0.1") + ";User Id=test;Database=test;";
+            IDataConnection connection = ServiceManager.Connections.AddConnection(support);
             try
             {
                 ServiceManager.Commands.InvokeCommand("DataWindow", "Standard");

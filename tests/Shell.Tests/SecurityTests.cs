@@ -33,15 +33,18 @@ namespace Shell.Tests
             try
             {
                 support.ExecuteNonQuery("DROP USER IF EXISTS 'sec_probe'@'localhost'; CREATE USER 'sec_probe'@'localhost'");
-                manager = (Control)Activator.CreateInstance(Type.GetType("JallaRel.DbTools.Security.MySql.MySqlSecurityManager, JallaRel.DbTools.MySql"), true); // TEMP
+                manager = (Control)MySqlProviderModule.Instance.CreateToolWindowControl(SecurityManagerId);
                 manager.CreateControl();
                 ((IConnectable)manager).ConnectionSupport = support;
                 ((IConnectable)manager).ConnectOnActivate = true;
-                INode node = null;
-                for (DateTime end = DateTime.Now.AddSeconds(20); node == null && DateTime.Now < end; node = ((ISecurityManager)manager).SelectPath("sec_probe@localhost"))
+                // The account's node is selected once the tree has loaded it; its editor then shows the account.
+                DbObjectEditor editor = null;
+                for (DateTime end = DateTime.Now.AddSeconds(20); editor == null && DateTime.Now < end; editor = All(manager).OfType<DbObjectEditor>().SingleOrDefault())
+                {
                     Application.DoEvents();
-                Assert.NotNull(node);
-                DbObjectEditor editor = All(manager).OfType<DbObjectEditor>().Single(e => e.Visible);
+                    ((ISecurityManager)manager).SelectPath("sec_probe@localhost");
+                }
+                Assert.Equal("sec_probe", editor.LocalObject.Name);
                 ICommand save = ServiceManager.Commands.FindCommand(ConfigRes.CmdSaveFile, ConfigRes.GroupStandard);
 
                 IPrivilegeGroup user = (IPrivilegeGroup)editor.LocalObject;

@@ -253,7 +253,6 @@ namespace JallaRel.DbTools
 		
         void OnDatabaseDdlExec(ICommand sender, ref CommandStatus state)
         {
-#if PROVIDER_PARTS
             try
             {
                 IDataConnection dataConnection = ServiceManager.Connections.CurrentConnection;
@@ -281,7 +280,6 @@ namespace JallaRel.DbTools
             {
                 ServiceManager.Messages.ShowError(null, ex);
             }
-#endif
         }				
         
         void OnSchemaExportExec(ICommand sender, ref CommandStatus state)

@@ -277,12 +277,10 @@ namespace JallaRel.DbTools.DbObjects
         {
             try
             {
-#if PROVIDER_PARTS
                 DdlWizard wizard = (DdlWizard)DbObject.ConnectionSupport.Factory.CreateObject("DdlWizard");
                 wizard.ConnectionSupport = DbObject.ConnectionSupport;
                 wizard.SetInitialNode(this);
                 WizardForm.Execute(wizard);
-#endif
             }
             catch (Exception e1)
             {

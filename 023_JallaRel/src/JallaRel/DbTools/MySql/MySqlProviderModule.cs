@@ -126,11 +126,7 @@ namespace JallaRel.DbTools.MySql
                 case "ConnectionString":
                     return CreateConnectionString();
 
-#if !PROVIDER_PARTS
-                // MySqlExecutor (server messages, LOB editors, cancel) is not built yet: the base executor runs the SQL.
-                case "SqlExecutor":
-                    return new SqlExecutor();
-#else
+#if PROVIDER_PARTS
                 case "DataConnectionEditor":
                     return new MySqlDataConnectionEditor();
 
@@ -149,9 +145,11 @@ namespace JallaRel.DbTools.MySql
                 case "ExecutionPlan":
                     return new MySqlExecutionPlan();
 
+#endif
                 case "SqlExecutor":
                     return new MySqlExecutor();
 
+#if PROVIDER_PARTS
                 case "ParametersEditor":
                     MySqlParametersControl paramsControl = new MySqlParametersControl();
                     paramsControl.HelpKeyword = HelpKeywords.ParametersEditor;
@@ -195,9 +193,9 @@ namespace JallaRel.DbTools.MySql
                     else
 #endif
                         return pi;
-#if PROVIDER_PARTS
                 case "DdlGenerator":
                     return new MySqlDdlGenerator();
+#if PROVIDER_PARTS
 
                 case "ProjectWizard":
                     return new MySqlProjectWizard();
@@ -208,8 +206,10 @@ namespace JallaRel.DbTools.MySql
                 case "SchemaImportWizard":
                     return new MySqlSchemaImportWizard();
 
+#endif
                 case "DdlWizard":
                     return new DdlWizard(ConfigRes.OptionGroupDdlGlobal, true);
+#if PROVIDER_PARTS
 
                 case "ObjectFindProvider":
                     return MySqlObjectFindProvider.Instance;
@@ -258,9 +258,9 @@ namespace JallaRel.DbTools.MySql
         {
             // These ids must match the ones given to CreateToolWindow in SetupUI. An unmatched id
             // is passed to the base class.
-#if PROVIDER_PARTS
             if (id == "{74861448-8EBF-4f36-964E-9D5C287B437F}")
                 return new JallaRel.DbTools.Security.MySql.MySqlSecurityManager();
+#if PROVIDER_PARTS
             else if (id == "{8C83D246-9831-48ea-8E08-4DEC47EB33F5}")
                 return new MySqlSessionManager();
             else if (id == "{C80845AF-380C-490c-B53A-ADEDE5A6CEBD}")
@@ -371,10 +371,8 @@ namespace JallaRel.DbTools.MySql
         /// </summary>
         override public IOptionGroup CreateOptionGroup(string id)
         {
-#if PROVIDER_PARTS
             if (id == "MySqlOptions")
                 return new MySqlOptionGroup(Info.Id, "MySqlOptions", Info.Name);
-#endif
 
             return base.CreateOptionGroup(id);
         }

@@ -274,9 +274,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		/// </summary>
 		private void MaintenanceClick(object sender, EventArgs ea)
 		{
-#if PROVIDER_PARTS
 			((MySqlDataConnectionSupport)this.MySqlDatabase.ConnectionSupport).Maintenance(((ContextMenuItem)sender).Tag as INode);
-#endif
 		}
 
 		private void DatabaseEditClick(object sender, EventArgs e)

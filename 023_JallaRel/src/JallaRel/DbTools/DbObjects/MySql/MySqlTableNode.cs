@@ -182,9 +182,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
   private void mnMaintenanceClick(object sender, EventArgs e)
   {
     MySqlDataConnectionSupport cs = (MySqlDataConnectionSupport)MySqlTable.ConnectionSupport;
-#if PROVIDER_PARTS
     cs.Maintenance(this);
-#endif
   }
  }
 }

@@ -31,9 +31,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
     private void MaintenanceClick(object sender, EventArgs e)
     {
       MySqlDataConnectionSupport cs = (MySqlDataConnectionSupport)MySqlView.ConnectionSupport;
-#if PROVIDER_PARTS
       cs.Maintenance(this);
-#endif
     }
   }
 }

@@ -150,9 +150,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		{
 			MySqlDataConnectionSupport connection = (MySqlDataConnectionSupport)this.NodeObject;
 
-#if PROVIDER_PARTS
 			connection.Maintenance(null);
-#endif
 		}
 	}
 	#endregion MySqlRootNode
@@ -292,14 +290,12 @@ namespace JallaRel.DbTools.DbObjects
 				}
 				// End - connection selection conditions
 
-#if PROVIDER_PARTS
 				DdlWizard wizard = (DdlWizard)connectionSupport.Factory.CreateObject("DdlWizard");
 				wizard.ConnectionSupport = connectionSupport;
 
 				wizard.SetInitialNode(this);
 
 				WizardForm.Execute(wizard);
-#endif
 			}
 			catch (Exception ex)
 			{
