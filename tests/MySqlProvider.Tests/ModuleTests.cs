@@ -38,8 +38,6 @@ namespace MySqlProvider.Tests
                 ServiceManager.AddService(typeof(IModuleManager), modules);
 
                 MySqlProviderModule module = MySqlProviderModule.Instance;
-                module.SetupUI();
-                Assert.NotNull(ServiceManager.Commands.FindCommand("MySQL" + ConfigRes.CmdNewSqlEditor, module.Info.CommandGroup));
 
                 // No installer wrote trial data: the check finds the trial ended, shows the trial form (closed here
                 // with its own button) and aborts the start.
@@ -56,6 +54,8 @@ namespace MySqlProvider.Tests
                 };
                 closer.Start();
                 Assert.Throws<OperationAbortedException>(() => ServiceManager.Modules.LoadModule(module.Info.Id));
+                // The shell's load set up the module's UI before the check.
+                Assert.NotNull(ServiceManager.Commands.FindCommand("MySQL" + ConfigRes.CmdNewSqlEditor, module.Info.CommandGroup));
                 closer.Dispose();
             }
             finally

@@ -261,11 +261,11 @@ namespace JallaRel.DbTools
                     CreateObject("DdlWizard") as JallaRel.DbTools.Wizards.Ddl.DdlWizard;
     			ddlWizard.ConnectionSupport = dataConnection.ConnectionSupport;
     			
-    			INode[] selected = dataConnection.ParentHierarchy.HierarchyWindow.SelectedNodes;
+    			System.Collections.Generic.IList<INode> selected = dataConnection.ParentHierarchy.HierarchyWindow.SelectedNodes;
     			
     			// A connection node or a schema node as the first selection means the wizard
     			// starts with no initial node; any other object node becomes its starting point.
-    			if (selected.Length > 0)
+    			if (selected.Count > 0)
     			{
     				bool nodeSelected = selected[0] is IDataConnection ||
     					selected[0] is IDbObjectNode && ((IDbObject)selected[0].NodeObject).ObjectType == "Schema";
