@@ -1012,7 +1012,6 @@ namespace JallaRel.DbTools.Projects
 		{
 			if (this.docChanging)
 				return;
-#if PROVIDER_PARTS
 			DbObjectDocument document = e.Document as DbObjectDocument;
 			if ((document != null) && document.Invalid)
 			{
@@ -1027,7 +1026,6 @@ namespace JallaRel.DbTools.Projects
 						ServiceManager.MainWindow, exc);
 				}
 			}
-#endif
 		}
 
 		private void ConnectionNodeDeleted(object sender, NodeEventArgs e)
@@ -2363,11 +2361,9 @@ namespace JallaRel.DbTools.Projects
 				line, column, character);
 
 			ServiceManager.ErrorList.Add(error);
-#if PROVIDER_PARTS
 			ConnectedDocument document = ServiceManager.Documents.FindDocument(moniker) as ConnectedDocument;
 			if (document != null)
 				document.CreateErrorMarker(error);
-#endif
 			
 			errorCount++;
 			return error;
