@@ -56,7 +56,29 @@ namespace JallaRel.Dac.Design
 		}
 
 		public TDAMenuItem AddSeparator() => Add("-", "", null, -1);
+
+		/// <summary>Adds the item that opens the product's help collection (HelpProject: "Odac", "IbDac" ...).</summary>
+		public TDAMenuItem AddHelp(string Caption, string Name, string HelpProject) =>
+			Add(Caption, Name, (s, e) => Units.HelpUtils.ShowHelp("ms-help://JallaRel." + HelpProject, ""), -1);
+
+		/// <summary>Adds the item that opens the FAQ page of the product's help collection.</summary>
+		public TDAMenuItem AddFAQ(string Caption, string Name, string HelpProject) =>
+			Add(Caption, Name, (s, e) => Units.HelpUtils.ShowHelp("ms-help://JallaRel." + HelpProject,
+				string.Format("ms-help://JallaRel.{0}/{0}/faq.htm", HelpProject)), -1);
+
+		/// <summary>Adds the IDE's wizards of the package; the IDE stand-in has no wizard gallery, so there are none to add.</summary>
+		public void AddWizards() { }
 		public void Clear() => Items.Clear();
 		public void Free() { }
+	}
+
+	public partial class TDAProductMenu
+	{
+		/// <summary>The product menu's class reference, the parent a product package chains its menu's to.</summary>
+		public class __nebf931d6606381819081a1cb : __na21253d601aa31a4612b438b
+		{
+			public static __nebf931d6606381819081a1cb __nb235c1e93c71e7796b98d39c = new __nebf931d6606381819081a1cb { FInstanceTypeHandle = typeof(TDAProductMenu).TypeHandle };
+			public virtual object __n44d8890f883820620ec58307() => Activator.CreateInstance(InstanceType());
+		}
 	}
 }

@@ -179,6 +179,8 @@ namespace JallaRel.Dac.Design.Units
 	{
 		public static void OpenUrl(string Url) => ShellAPI.ShellExecute(IntPtr.Zero, "open", Url, "", "", 1);
 		public static void MailTo(string Address) => OpenUrl("mailto:" + Address);
+		/// <summary>Opens a topic of a help collection (the collection itself when no topic is given).</summary>
+		public static void ShowHelp(string HelpNamespace, string Topic) => OpenUrl(Topic != "" ? Topic : HelpNamespace);
 	}
 
 	/// <summary>
@@ -195,6 +197,8 @@ namespace JallaRel.Dac.Design.Units
 		}
 
 		public static void CheckForTools(bool Incompatible) => Ask(Incompatible);
+		/// <summary>Offers the tools' download (the menu's developer tools item); true when it was taken.</summary>
+		public static bool DownloadTools(bool Incompatible) => Ask(Incompatible);
 		/// <summary>True when the tools are not to be checked for: the offer was declined.</summary>
 		public static bool NoCheckForTools(bool Incompatible, TForm Owner) => !Ask(Incompatible);
 	}
@@ -367,7 +371,7 @@ namespace JallaRel.Dac.Design
 {
 	/// <summary>The script editor: the script's SQL in a memo, written back to the script when the editor is closed with OK.</summary>
 	[TUnitName("JallaRel.Dac.Design.DAScriptEditor")]
-	public class TDAScriptEditorForm : TDAEditorForm
+	public partial class TDAScriptEditorForm : TDAEditorForm
 	{
 		protected internal Component FScript;
 		public TMemo meSQL;

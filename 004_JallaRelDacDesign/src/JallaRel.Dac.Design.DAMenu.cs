@@ -11,7 +11,7 @@ namespace JallaRel.Dac.Design
     using Borland.Studio.ToolsAPI;
 
     [TUnitName("JallaRel.Dac.Design.DAMenu")]
-    public class TDAProductMenu : TDAMenu
+    public partial class TDAProductMenu : TDAMenu
     {
         protected internal IOTAMainMenuService FMenuItems;
 

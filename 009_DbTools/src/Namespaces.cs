@@ -5,3 +5,5 @@ namespace JallaRel.DbTools.Localization { }
 namespace JallaRel.XGrid { }
 namespace JallaRel.XUtils { }
 namespace JallaRel.DbTools.Vs { }
+namespace JallaRel.XBars { }
+namespace JallaRel.DbTools.Vs.Common { }

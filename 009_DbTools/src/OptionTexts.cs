@@ -104,3 +104,60 @@ internal static class OptionLabelTexts
 	public static string VerticalScrollBars() { return OptionTexts.Get(nameof(VerticalScrollBars)); }
 	public static string VirtualWhitespace() { return OptionTexts.Get(nameof(VirtualWhitespace)); }
 }
+
+// The captions of 028's option pages (Environment, Data Editor, Code Formatting, Generate DDL), which 009 builds.
+internal static class FormattingLabels
+{
+	public static string DateFormatSettings() { return OptionTexts.Get(nameof(DateFormatSettings)); }
+	public static string EditFormat() { return OptionTexts.Get(nameof(EditFormat)); }
+	public static string EnvGeneralOptions_chkPinDocumentsByDefault() { return OptionTexts.Get(nameof(EnvGeneralOptions_chkPinDocumentsByDefault)); }
+	public static string EnvGeneralOptions_chkPinDocumentsDbSourceObject() { return OptionTexts.Get(nameof(EnvGeneralOptions_chkPinDocumentsDbSourceObject)); }
+	public static string EnvGeneralOptions_chkStopOnError() { return OptionTexts.Get(nameof(EnvGeneralOptions_chkStopOnError)); }
+	public static string EnvGeneralOptions_label6() { return OptionTexts.Get(nameof(EnvGeneralOptions_label6)); }
+	public static string GeneralSettings() { return OptionTexts.Get(nameof(GeneralSettings)); }
+	public static string IdentifierCaseText() { return OptionTexts.Get(nameof(IdentifierCaseText)); }
+	public static string KeywordCaseText() { return OptionTexts.Get(nameof(KeywordCaseText)); }
+	public static string PredefinedFormats() { return OptionTexts.Get(nameof(PredefinedFormats)); }
+	public static string PrintAutoWidth() { return OptionTexts.Get(nameof(PrintAutoWidth)); }
+	public static string PrintCardCaptions() { return OptionTexts.Get(nameof(PrintCardCaptions)); }
+	public static string PrintCardsSection() { return OptionTexts.Get(nameof(PrintCardsSection)); }
+	public static string PrintEmptyFields() { return OptionTexts.Get(nameof(PrintEmptyFields)); }
+	public static string PrintFooter() { return OptionTexts.Get(nameof(PrintFooter)); }
+	public static string PrintGridSection() { return OptionTexts.Get(nameof(PrintGridSection)); }
+	public static string PrintHeader() { return OptionTexts.Get(nameof(PrintHeader)); }
+	public static string PrintHorizontalLines() { return OptionTexts.Get(nameof(PrintHorizontalLines)); }
+	public static string PrintLinesSection() { return OptionTexts.Get(nameof(PrintLinesSection)); }
+	public static string PrintSelectedCards() { return OptionTexts.Get(nameof(PrintSelectedCards)); }
+	public static string PrintVerticalLines() { return OptionTexts.Get(nameof(PrintVerticalLines)); }
+	public static string SettingsText() { return OptionTexts.Get(nameof(SettingsText)); }
+	public static string SmartFormattingText() { return OptionTexts.Get(nameof(SmartFormattingText)); }
+	public static string SmartIdentifiersText() { return OptionTexts.Get(nameof(SmartIdentifiersText)); }
+	public static string SmartKeywordsText() { return OptionTexts.Get(nameof(SmartKeywordsText)); }
+	public static string TestInput() { return OptionTexts.Get(nameof(TestInput)); }
+	public static string ButtonCancel() { return OptionTexts.Get(nameof(ButtonCancel)); }
+	public static string ButtonOk() { return OptionTexts.Get(nameof(ButtonOk)); }
+	public static string SetNewValueCaption() { return OptionTexts.Get(nameof(SetNewValueCaption)); }
+}
+
+internal static class ButtonCaptions
+{
+	public static string ShortDateFormat() { return OptionTexts.Get(nameof(ShortDateFormat)); }
+	public static string LongDateFormat() { return OptionTexts.Get(nameof(LongDateFormat)); }
+	public static string ShortTimeFormat() { return OptionTexts.Get(nameof(ShortTimeFormat)); }
+	public static string LongTimeFormat() { return OptionTexts.Get(nameof(LongTimeFormat)); }
+	public static string FullDateShortTimeFormat() { return OptionTexts.Get(nameof(FullDateShortTimeFormat)); }
+	public static string FullDateLongTimeFormat() { return OptionTexts.Get(nameof(FullDateLongTimeFormat)); }
+	public static string GeneralDateShortTimeFormat() { return OptionTexts.Get(nameof(GeneralDateShortTimeFormat)); }
+	public static string GeneralDateLongTimeFormat() { return OptionTexts.Get(nameof(GeneralDateLongTimeFormat)); }
+	public static string MonthDayFormat() { return OptionTexts.Get(nameof(MonthDayFormat)); }
+	public static string Rfc1123Format() { return OptionTexts.Get(nameof(Rfc1123Format)); }
+	public static string SortableFormat() { return OptionTexts.Get(nameof(SortableFormat)); }
+	public static string UniversalSortableFormat() { return OptionTexts.Get(nameof(UniversalSortableFormat)); }
+	public static string YearMonthFormat() { return OptionTexts.Get(nameof(YearMonthFormat)); }
+	public static string General() { return OptionTexts.Get(nameof(General)); }
+	public static string TablesViews() { return OptionTexts.Get(nameof(TablesViews)); }
+	public static string Partitioning() { return OptionTexts.Get(nameof(Partitioning)); }
+	public static string Users() { return OptionTexts.Get(nameof(Users)); }
+	public static string Global() { return OptionTexts.Get(nameof(Global)); }
+	public static string Data() { return OptionTexts.Get(nameof(Data)); }
+}

@@ -88,7 +88,7 @@ namespace JallaRel.Oracle
 				// Array length and object type name can only be carried by the twelve-argument
 				// constructor, so either one forces the longest form.
 				if (parameter.ArrayLength != 0 ||
-					!Utils.IsEmpty(parameter.ObjectTypeName))
+					!string.IsNullOrEmpty(parameter.ObjectTypeName))
 				{
 					ctorParams = new Type[12] {typeof(string), typeof(OracleDbType),
 							typeof(int), typeof(ParameterDirection), typeof(bool), typeof(byte),

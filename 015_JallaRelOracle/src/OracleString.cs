@@ -3,7 +3,6 @@ using System;
 using System.Data.SqlTypes;
 using System.ComponentModel;
 using System.Globalization;
-using JallaRel.DbTools;
 
 namespace JallaRel.Oracle
 {

@@ -36,3 +36,6 @@ namespace JallaRel.XData { }
 namespace JallaRel.XEditors { }
 namespace JallaRel.XGrid { }
 namespace JallaRel.XUtils { }
+namespace JallaRel.XUtils.Stats { }
+namespace JallaRel.DbTools.Base.Data { }
+namespace JallaRel.ComponentModel.Design { }

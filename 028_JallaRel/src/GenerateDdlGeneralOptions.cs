@@ -21,8 +21,8 @@ internal class GenerateDdlGeneralOptions : DdlOptionsControl
 		InitializeComponent2();
 
 		id = ConfigRes.OptionPageDdlGlobal;
-		Categories = OptionCategory.Global;
-		SelectedCategory = OptionCategory.Global;
+		Categories = DdlCategory.Global;
+		SelectedCategory = DdlCategory.Global;
 	}
 
 	/// <summary>

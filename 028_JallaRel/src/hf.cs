@@ -39,7 +39,7 @@ internal class DdlOptionsControl : BaseOptionsControl
 	protected DevExpress.XtraGrid.Columns.GridColumn subFieldNameGridColumn;
 	private DevExpress.XtraEditors.Repository.RepositoryItemMemoEdit textRepositoryItem;
 	private DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit buttonRepositoryItem;
-	protected OptionCategory selectedCategory = OptionCategory.None2;
+	protected DdlCategory selectedCategory = (DdlCategory)0;
 	protected OptionGroup currentOptionGroup;
 
 	public DdlOptionsControl()
@@ -280,11 +280,11 @@ internal class DdlOptionsControl : BaseOptionsControl
 		base.Dispose( disposing );
 	}
 
-	public OptionCategory SelectedCategory
+	public DdlCategory SelectedCategory
 	{
 		get
 		{
-			return (OptionCategory)categoryList.SelectedItem;
+			return (DdlCategory)categoryList.SelectedItem;
 		}
 		set
 		{
@@ -292,7 +292,7 @@ internal class DdlOptionsControl : BaseOptionsControl
 		}
 	}
 
-	public OptionCategory Categories
+	public DdlCategory Categories
 	{
 		get
 		{
@@ -352,18 +352,18 @@ internal class DdlOptionsControl : BaseOptionsControl
 	{
 		categoryList.Items.Clear();
 		// Categories is a flag set; only the flags present are listed, always in this fixed order.
-		if ((selectedCategory & OptionCategory.General) > 0)
-			categoryList.Items.Add(OptionCategory.General);
-		if ((selectedCategory & OptionCategory.TablesViews) > 0)
-			categoryList.Items.Add(OptionCategory.TablesViews);
-		if ((selectedCategory & OptionCategory.Partitioning) > 0)
-			categoryList.Items.Add(OptionCategory.Partitioning);
-		if ((selectedCategory & OptionCategory.Users) > 0)
-			categoryList.Items.Add(OptionCategory.Users);
-		if ((selectedCategory & OptionCategory.Global) > 0)
-			categoryList.Items.Add(OptionCategory.Global);
-		if ((selectedCategory & OptionCategory.Data2) > 0)
-			categoryList.Items.Add(OptionCategory.Data2);
+		if ((selectedCategory & DdlCategory.General) > 0)
+			categoryList.Items.Add(DdlCategory.General);
+		if ((selectedCategory & DdlCategory.Tables) > 0)
+			categoryList.Items.Add(DdlCategory.Tables);
+		if ((selectedCategory & DdlCategory.Partitions) > 0)
+			categoryList.Items.Add(DdlCategory.Partitions);
+		if ((selectedCategory & DdlCategory.Users) > 0)
+			categoryList.Items.Add(DdlCategory.Users);
+		if ((selectedCategory & DdlCategory.Global) > 0)
+			categoryList.Items.Add(DdlCategory.Global);
+		if ((selectedCategory & DdlCategory.Data) > 0)
+			categoryList.Items.Add(DdlCategory.Data);
 		// With no matching flag the list is empty, and setting index 0 then throws
 		// ArgumentOutOfRangeException.
 		categoryList.SelectedIndex = 0;
@@ -377,7 +377,7 @@ internal class DdlOptionsControl : BaseOptionsControl
 	{
 		for(int i = 0; i < categoryList.Items.Count; i++)
 		{
-			string s = getCategoryString((OptionCategory)categoryList.Items[i]);
+			string s = getCategoryString((DdlCategory)categoryList.Items[i]);
 			int n = s.IndexOf('&');
 			if(n >= 0 && s.Length > n + 1 && char.ToLower(s[n + 1]) == char.ToLower(charCode))
 			{
@@ -439,7 +439,7 @@ internal class DdlOptionsControl : BaseOptionsControl
 			nResultSize += imageBound.Width;
 		}
 
-		string text = getCategoryString((OptionCategory)categoryList.Items[e.Index]);
+		string text = getCategoryString((DdlCategory)categoryList.Items[e.Index]);
 		
 		// Without an & in the caption, one is added so the first letter is shown underlined.
 		if (text.IndexOf('&') < 0) 
@@ -467,21 +467,21 @@ internal class DdlOptionsControl : BaseOptionsControl
 
 		string category = null;
 
-		switch ((OptionCategory)categoryList.SelectedItem)
+		switch ((DdlCategory)categoryList.SelectedItem)
 		{
-			case OptionCategory.TablesViews:
+			case DdlCategory.Tables:
 				category = "Tables/Views";
 				break;
-			case OptionCategory.Partitioning:
+			case DdlCategory.Partitions:
 				category = "Partitioning";
 				break;
-			case OptionCategory.Users:
+			case DdlCategory.Users:
 				category = "Users";
 				break;
-			case OptionCategory.Global:
+			case DdlCategory.Global:
 				category = "Global";
 				break;
-			case OptionCategory.Data2:
+			case DdlCategory.Data:
 				category = "Data";
 				break;
 			default:
@@ -540,19 +540,19 @@ internal class DdlOptionsControl : BaseOptionsControl
 		return gridView.IsDataRow(rowHandle) && !MiscUtils.IsEmpty((string)gridView.GetDataRow(rowHandle)[subFieldNameDataColumn]);
 	}
 
-	private string getCategoryString(OptionCategory category)
+	private string getCategoryString(DdlCategory category)
 	{
 		switch (category)
 		{
-			case OptionCategory.TablesViews:
+			case DdlCategory.Tables:
 				return ButtonCaptions.TablesViews();
-			case OptionCategory.Partitioning:
+			case DdlCategory.Partitions:
 				return ButtonCaptions.Partitioning();
-			case OptionCategory.Users:
+			case DdlCategory.Users:
 				return ButtonCaptions.Users();
-			case OptionCategory.Global:
+			case DdlCategory.Global:
 				return ButtonCaptions.Global();
-			case OptionCategory.Data2:
+			case DdlCategory.Data:
 				return ButtonCaptions.Data();
 			default:
 				return ButtonCaptions.General();

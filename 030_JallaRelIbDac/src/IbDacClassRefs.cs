@@ -59,4 +59,18 @@ namespace JallaRel.IbDac
 	public partial class TIBCArrayField { public new partial class _Class { public static new _Class fContainer; } }
 	public partial class TIBCDbKeyField { public new partial class _Class { public static new _Class fContainer; } }
 	public partial class TIBCEventGroup { public new partial class _Class { public static new _Class fContainer; } }
+
+	// The class references under the names the design package's registration spells (@_X_TypeId).
+	public partial class TIBCConnectionOptions { public static Borland.Delphi.TClass @_TIBCConnectionOptions_TypeId => typeof(TIBCConnectionOptions); }
+	public partial class TIBCConnection { public static Borland.Delphi.TClass @_TIBCConnection_TypeId => typeof(TIBCConnection); }
+	public partial class TIBCTransaction { public static Borland.Delphi.TClass @_TIBCTransaction_TypeId => typeof(TIBCTransaction); }
+	public partial class TIBCQuery { public static Borland.Delphi.TClass @_TIBCQuery_TypeId => typeof(TIBCQuery); }
+	public partial class TIBCSQL { public static Borland.Delphi.TClass @_TIBCSQL_TypeId => typeof(TIBCSQL); }
+	public partial class TIBCScript { public static Borland.Delphi.TClass @_TIBCScript_TypeId => typeof(TIBCScript); }
+	public partial class TIBCStoredProc { public static Borland.Delphi.TClass @_TIBCStoredProc_TypeId => typeof(TIBCStoredProc); }
+	public partial class TIBCUpdateSQL { public static Borland.Delphi.TClass @_TIBCUpdateSQL_TypeId => typeof(TIBCUpdateSQL); }
+	public partial class TCustomIBCDataSet { public static Borland.Delphi.TClass @_TCustomIBCDataSet_TypeId => typeof(TCustomIBCDataSet); }
+	public partial class TIBCAlerter { public static Borland.Delphi.TClass @_TIBCAlerter_TypeId => typeof(TIBCAlerter); }
+	public partial class TIBCTable { public static Borland.Delphi.TClass @_TIBCTable_TypeId => typeof(TIBCTable); }
+	public partial class TIBCDataSource { public static Borland.Delphi.TClass @_TIBCDataSource_TypeId => typeof(TIBCDataSource); }
 }

@@ -14,7 +14,7 @@ namespace JallaRel.IbDac.Design {
   /// explicit transaction, use the fallback one".
   /// </summary>
   [TUnitNameAttribute("JallaRel.IbDac.Design.IBCDesign")]
-  public class TIBCTransactionProperty : TComponentProperty {
+  public partial class TIBCTransactionProperty : TComponentProperty {
     static TIBCTransactionProperty() {
       RuntimeHelpers.RunClassConstructor(typeof(Units.IBCDesign).TypeHandle);
     }
@@ -123,7 +123,7 @@ namespace JallaRel.IbDac.Design {
   /// connection.
   /// </summary>
   [TUnitNameAttribute("JallaRel.IbDac.Design.IBCDesign")]
-  public class TIBCKeyGeneratorProperty : TStringProperty {
+  public partial class TIBCKeyGeneratorProperty : TStringProperty {
     static TIBCKeyGeneratorProperty() {
       RuntimeHelpers.RunClassConstructor(typeof(Units.IBCDesign).TypeHandle);
     }
@@ -176,7 +176,7 @@ namespace JallaRel.IbDac.Design {
   }
 
   [TUnitNameAttribute("JallaRel.IbDac.Design.IBCDesign")]
-  public class TIBCConnectionEditor : TDAConnectionEditor {
+  public partial class TIBCConnectionEditor : TDAConnectionEditor {
     static TIBCConnectionEditor() {
       RuntimeHelpers.RunClassConstructor(typeof(Units.IBCDesign).TypeHandle);
     }
@@ -195,7 +195,7 @@ namespace JallaRel.IbDac.Design {
   }
 
   [TUnitNameAttribute("JallaRel.IbDac.Design.IBCDesign")]
-  public class TIBCTransactionEditor : TDAComponentEditor {
+  public partial class TIBCTransactionEditor : TDAComponentEditor {
     static TIBCTransactionEditor() {
       RuntimeHelpers.RunClassConstructor(typeof(Units.IBCDesign).TypeHandle);
     }
@@ -210,7 +210,7 @@ namespace JallaRel.IbDac.Design {
   }
 
   [TUnitNameAttribute("JallaRel.IbDac.Design.IBCDesign")]
-  public class TIBCSQLEditor : TDASQLEditor {
+  public partial class TIBCSQLEditor : TDASQLEditor {
     static TIBCSQLEditor() {
       RuntimeHelpers.RunClassConstructor(typeof(Units.IBCDesign).TypeHandle);
     }
@@ -235,7 +235,7 @@ namespace JallaRel.IbDac.Design {
   }
 
   [TUnitNameAttribute("JallaRel.IbDac.Design.IBCDesign")]
-  public class TIBCQueryEditor : TIBCDataSetEditor {
+  public partial class TIBCQueryEditor : TIBCDataSetEditor {
     static TIBCQueryEditor() {
       RuntimeHelpers.RunClassConstructor(typeof(Units.IBCDesign).TypeHandle);
     }
@@ -256,7 +256,7 @@ namespace JallaRel.IbDac.Design {
   }
 
   [TUnitNameAttribute("JallaRel.IbDac.Design.IBCDesign")]
-  public class TIBCTableEditor : TIBCDataSetEditor {
+  public partial class TIBCTableEditor : TIBCDataSetEditor {
     static TIBCTableEditor() {
       RuntimeHelpers.RunClassConstructor(typeof(Units.IBCDesign).TypeHandle);
     }
@@ -277,7 +277,7 @@ namespace JallaRel.IbDac.Design {
   }
 
   [TUnitNameAttribute("JallaRel.IbDac.Design.IBCDesign")]
-  public class TIBCStoredProcEditor : TIBCDataSetEditor {
+  public partial class TIBCStoredProcEditor : TIBCDataSetEditor {
     static TIBCStoredProcEditor() {
       RuntimeHelpers.RunClassConstructor(typeof(Units.IBCDesign).TypeHandle);
     }
@@ -294,7 +294,7 @@ namespace JallaRel.IbDac.Design {
   }
 
   [TUnitNameAttribute("JallaRel.IbDac.Design.IBCDesign")]
-  public class TIBCUpdateSQLEditor : TDAUpdateSQLEditor {
+  public partial class TIBCUpdateSQLEditor : TDAUpdateSQLEditor {
     static TIBCUpdateSQLEditor() {
       RuntimeHelpers.RunClassConstructor(typeof(Units.IBCDesign).TypeHandle);
     }
@@ -309,7 +309,7 @@ namespace JallaRel.IbDac.Design {
   }
 
   [TUnitNameAttribute("JallaRel.IbDac.Design.IBCDesign")]
-  public class TIBCScriptEditor : TDAScriptEditor {
+  public partial class TIBCScriptEditor : TDAScriptEditor {
     static TIBCScriptEditor() {
       RuntimeHelpers.RunClassConstructor(typeof(Units.IBCDesign).TypeHandle);
     }
@@ -326,7 +326,7 @@ namespace JallaRel.IbDac.Design {
   }
 
   [TUnitNameAttribute("JallaRel.IbDac.Design.IBCDesign")]
-  public class TIBCAlerterEditor : TDAComponentEditor {
+  public partial class TIBCAlerterEditor : TDAComponentEditor {
     static TIBCAlerterEditor() {
       RuntimeHelpers.RunClassConstructor(typeof(Units.IBCDesign).TypeHandle);
     }

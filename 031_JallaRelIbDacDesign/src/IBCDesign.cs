@@ -76,7 +76,7 @@ namespace JallaRel.IbDac.Design
 		}
 	} 
 	[TUnitName("JallaRel.IbDac.Design.IBCDesign")]
-	public class TIBFileNameProperty : TStringProperty
+	public partial class TIBFileNameProperty : TStringProperty
 	{
 		/// <summary>
 		/// Filter pairs alternate description and mask; only existing files can be picked.
@@ -155,7 +155,7 @@ namespace JallaRel.IbDac.Design
 		}
 	} 
 	[TUnitName("JallaRel.IbDac.Design.IBCDesign")]
-	public class TIBCConnectionOptionsCharsetProperty : TStringProperty
+	public partial class TIBCConnectionOptionsCharsetProperty : TStringProperty
 	{
 		/// <summary>
 		/// Lists character sets obtained via the owning connection of the first selected options

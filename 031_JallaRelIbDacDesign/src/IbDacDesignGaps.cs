@@ -16,9 +16,6 @@ namespace JallaRel.IbDac.Design.Units
 	public static class IBCTableEditor { }
 	public static class IBCStoredProcEditor { }
 	public static class IBCUpdateSQLEditor { }
-	// The IBCDesign unit's registration (Units/JallaRel.IbDac.Design.cs) is left out (its class references are declared
-	// nowhere): its unit class stands here until then; drop it when that file builds.
-	public sealed class IBCDesign { }
 }
 
 namespace JallaRel.IbDac.Design
@@ -144,7 +141,7 @@ namespace JallaRel.IbDac.Design
 
 	/// <summary>The alerter editor: the alerter's event names, one a line, written back when the editor is closed with OK.</summary>
 	[TUnitName("JallaRel.IbDac.Design.IBCAlerterEditor")]
-	public class TIBCAlerterEditorForm : TDAEditorForm
+	public partial class TIBCAlerterEditorForm : TDAEditorForm
 	{
 		protected internal TIBCAlerter FAlerter;
 		public TMemo meEvents;
@@ -180,4 +177,76 @@ namespace JallaRel.IbDac.Design
 			public MetaClass() { FInstanceTypeHandle = typeof(TIBCAlerterEditorForm).TypeHandle; }
 		}
 	}
+}
+
+namespace JallaRel.IbDac.Design
+{
+	public partial class TIBCMenu
+	{
+		public partial class MetaTIBCMenu { public static MetaTIBCMenu bd; }
+	}
+
+	// The about box's form file (not in the tree): its designed controls, built before it is first shown, and the
+	// events wired to them.
+	public partial class TIbDacAboutForm
+	{
+		public partial class MetaTIbDacAboutForm { public static MetaTIbDacAboutForm bc; }
+
+		[TIdentifier("CreateNew")]
+		public TIbDacAboutForm(Component AOwner, int Dummy, TCustomForm.__n0be0df517a220723ab663310 CreateMode) : base(AOwner, Dummy, CreateMode) { }
+
+		public override TModalResult ShowModal()
+		{
+			if (OKBtn == null) CreateFormControls();
+			return base.ShowModal();
+		}
+
+		void CreateFormControls()
+		{
+			Caption = "About IbDac";
+			OnShow = FormShow;
+			TLabel Link(string Name, string Text, int Top, TNotifyEvent Click) =>
+				new TLabel(this) { Parent = this, Name = Name, Caption = Text, Left = 112, Top = Top, OnClick = Click };
+			Image1 = new TImage(this) { Parent = this, Name = "Image1", Left = 8, Top = 8 };
+			Label1 = Link("Label1", "IbDac", 8, null);
+			lbVersion = Link("lbVersion", "", 32, null);
+			lbIDE = Link("lbIDE", "", 32, null);
+			lbEdition = Link("lbEdition", "", 56, null);
+			Bevel1 = new TBevel(this) { Parent = this, Name = "Bevel1", Left = 8, Top = 80, Width = 320, Height = 2 };
+			lbWeb = Link("lbWeb", "www.vendor.example/ibdac", 96, lbWebClick);
+			lbMail = Link("lbMail", "ibdac@vendor.example", 120, lbMailClick);
+			lbForum = Link("lbForum", "vendor.example/forums", 144, lbForumClick);
+			Label8 = Link("Label8", "DBMonitor", 168, null);
+			lblDBMonitorVer = Link("lblDBMonitorVer", "", 168, null);
+			Bevel2 = new TBevel(this) { Parent = this, Name = "Bevel2", Left = 8, Top = 192, Width = 320, Height = 2 };
+			OKBtn = new TButton(this) { Parent = this, Name = "OKBtn", Caption = "OK", Left = 248, Top = 204, ModalResult = TModalResult.mrOk };
+		}
+	}
+}
+
+namespace JallaRel.IbDac.Design
+{
+	// The class references under the names the registration (Units/JallaRel.IbDac.Design.cs) spells: @_X_TypeId.
+	public partial class TIBCConnectionOptionsCharsetProperty { public static TClass @_TIBCConnectionOptionsCharsetProperty_TypeId => typeof(TIBCConnectionOptionsCharsetProperty); }
+	public partial class TIBFileNameProperty { public static TClass @_TIBFileNameProperty_TypeId => typeof(TIBFileNameProperty); }
+	public partial class TIBCTransactionProperty { public static TClass @_TIBCTransactionProperty_TypeId => typeof(TIBCTransactionProperty); }
+	public partial class TIBCKeyGeneratorProperty { public static TClass @_TIBCKeyGeneratorProperty_TypeId => typeof(TIBCKeyGeneratorProperty); }
+	public partial class TIBCConnectionEditor { public static TClass @_TIBCConnectionEditor_TypeId => typeof(TIBCConnectionEditor); }
+	public partial class TIBCTransactionEditor { public static TClass @_TIBCTransactionEditor_TypeId => typeof(TIBCTransactionEditor); }
+	public partial class TIBCSQLEditor { public static TClass @_TIBCSQLEditor_TypeId => typeof(TIBCSQLEditor); }
+	public partial class TIBCQueryEditor { public static TClass @_TIBCQueryEditor_TypeId => typeof(TIBCQueryEditor); }
+	public partial class TIBCTableEditor { public static TClass @_TIBCTableEditor_TypeId => typeof(TIBCTableEditor); }
+	public partial class TIBCStoredProcEditor { public static TClass @_TIBCStoredProcEditor_TypeId => typeof(TIBCStoredProcEditor); }
+	public partial class TIBCUpdateSQLEditor { public static TClass @_TIBCUpdateSQLEditor_TypeId => typeof(TIBCUpdateSQLEditor); }
+	public partial class TIBCScriptEditor { public static TClass @_TIBCScriptEditor_TypeId => typeof(TIBCScriptEditor); }
+	public partial class TIBCAlerterEditor { public static TClass @_TIBCAlerterEditor_TypeId => typeof(TIBCAlerterEditor); }
+	public partial class TIBCConnectionEditorForm { public static TCREditorForm.MetaTCREditorForm @_TIBCConnectionEditorForm_TypeId => MetaClass.Instance; }
+	public partial class TIBCTransactionEditorForm { public static TCREditorForm.MetaTCREditorForm @_TIBCTransactionEditorForm_TypeId => MetaClass.Instance; }
+	public partial class TIBCSQLEditorForm { public static TCREditorForm.MetaTCREditorForm @_TIBCSQLEditorForm_TypeId => MetaClass.Instance; }
+	public partial class TIBCQueryEditorForm { public static TCREditorForm.MetaTCREditorForm @_TIBCQueryEditorForm_TypeId => MetaClass.Instance; }
+	public partial class TIBCTableEditorForm { public static TCREditorForm.MetaTCREditorForm @_TIBCTableEditorForm_TypeId => MetaClass.Instance; }
+	public partial class TIBCStoredProcEditorForm { public static TCREditorForm.MetaTCREditorForm @_TIBCStoredProcEditorForm_TypeId => MetaClass.Instance; }
+	public partial class TIBCAlerterEditorForm { public static TCREditorForm.MetaTCREditorForm @_TIBCAlerterEditorForm_TypeId => MetaClass.Instance; }
+	public partial class TIBCUpdateSQLEditorForm { public static TCREditorForm.MetaTCREditorForm @_TIBCUpdateSQLEditorForm_TypeId => MetaTIBCUpdateSQLEditorForm.bo; }
+	public partial class TIBCDesignUtils { public static TCRDesignUtilsAlias.h @_TIBCDesignUtils_TypeId => MetaTIBCDesignUtils.br; }
 }

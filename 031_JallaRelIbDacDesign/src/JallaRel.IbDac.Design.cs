@@ -231,7 +231,7 @@ namespace JallaRel.IbDac.Design
   }
 
   [TUnitName(@"JallaRel.IbDac.Design.IBCSQLEditor")]
-  public class TIBCSQLEditorForm : TDASQLEditorForm
+  public partial class TIBCSQLEditorForm : TDASQLEditorForm
   {
     static TIBCSQLEditorForm()
     {
@@ -321,7 +321,7 @@ namespace JallaRel.IbDac.Design
   }
 
   [TUnitName(@"JallaRel.IbDac.Design.IBCQueryEditor")]
-  public class TIBCQueryEditorForm : TDAQueryEditorForm
+  public partial class TIBCQueryEditorForm : TDAQueryEditorForm
   {
     static TIBCQueryEditorForm()
     {
@@ -550,7 +550,7 @@ namespace JallaRel.IbDac.Design
   }
 
   [TUnitName(@"JallaRel.IbDac.Design.IBCStoredProcEditor")]
-  public class TIBCStoredProcEditorForm : TDAStoredProcEditorForm
+  public partial class TIBCStoredProcEditorForm : TDAStoredProcEditorForm
   {
     static TIBCStoredProcEditorForm()
     {

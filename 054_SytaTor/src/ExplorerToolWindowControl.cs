@@ -74,6 +74,8 @@ internal class ExplorerToolWindowControl : ToolWindowControl, IClipboardUser
 		IDataConnectionService connections = ServiceManager.Connections;
 
 		this.hierarchyControl.AddHierarchy(connections);
+		// The nodes' context menus (the VS package does the same for its explorer).
+		this.hierarchyControl.SetupUI();
 		// Opens on the current connection, if there is one.
 		if (connections.CurrentConnection != null)
 		    this.hierarchyControl.SelectNode(connections.CurrentConnection, true);

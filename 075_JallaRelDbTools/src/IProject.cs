@@ -12,7 +12,8 @@ namespace JallaRel.DbTools
 		IProjectFactory Factory { get; }
 		IDataConnection Connection { get; set; }
 		string Name { get; }
-		string ProjectPath { get; }
+		/// <summary>The project file; the new-project wizard sets it from the chosen name and location.</summary>
+		string ProjectPath { get; set; }
 		bool IsNew { get; }
 		bool Modified { get; set; }
 		IDbCompletionRepository Repository { get; }

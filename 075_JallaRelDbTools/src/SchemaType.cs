@@ -35,7 +35,7 @@ namespace JallaRel.DbTools
 		CurrentDatabase = CurrentDB,
 		/// <summary>The DDL, schema export and project wizards' names (023): the current database's objects (Current,
 		/// Objects), every database (All, NonSystem, SystemSchema: the generator takes it as NormalSchema), objects named
-		/// with their database (Database, Schema), the object decides from its own database (NormalSchema).</summary>
+		/// with their database (Database, Schema), the object decides from its own database (NormalSchema, Model).</summary>
 		Current = CurrentDB,
 		Objects = CurrentDB,
 		All = MultipleFolders,
@@ -44,5 +44,6 @@ namespace JallaRel.DbTools
 		Database = ExtraSchema,
 		Schema = ExtraSchema,
 		NormalSchema = Unknown,
+		Model = Unknown,
 	}
 }

@@ -369,6 +369,7 @@ namespace Borland.Delphi.Units
         public static void AddFinalizeHandler(_FinalizeHandler h) => AddFinalization(h);
         public static void RegisterModuleFinalize(_FinalizeHandler h) => AddFinalization(h);
         public static void _AddExitProc(_FinalizeHandler h) => AddFinalization(h);
+        public static void NonResidentVariables(_FinalizeHandler h) => AddFinalization(h);
         /// <summary>The finalization sections as an event: handlers run when the process exits.</summary>
         public static event _FinalizeHandler Finalization { add => AddFinalization(value); remove { } }
     }

@@ -207,6 +207,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int GroupRowHeight { get; set; } = -1;
         public string GroupPanelText { get; set; }
         public int HorzScrollStep { get; set; }
+        /// <summary>The older place of OptionsView.ShowButtonMode.</summary>
+        public DevExpress.XtraGrid.Views.Base.ShowButtonModeEnum ShowButtonMode { get { return OptionsView.ShowButtonMode; } set { OptionsView.ShowButtonMode = value; } }
         public event RowCellStyleEventHandler RowCellStyle;
         public event CustomRowCellEditEventHandler CustomRowCellEdit;
         public event MasterRowGetLevelDefaultViewEventHandler MasterRowGetLevelDefaultView;
@@ -353,7 +355,12 @@ namespace DevExpress.XtraGrid.Scrolling
         public int HScrollSize { get { return SystemInformation.HorizontalScrollBarHeight; } }
         public int VScrollSize { get { return SystemInformation.VerticalScrollBarWidth; } }
     }
-    public class HCrkScrollBar : HScrollBar { }
+    public class HCrkScrollBar : HScrollBar
+    {
+        /// <summary>Holds the bar's drawing until EndUpdate, which redraws it.</summary>
+        public void BeginUpdate() { SuspendLayout(); }
+        public void EndUpdate() { ResumeLayout(); Invalidate(); }
+    }
     public class VCrkScrollBar : VScrollBar { }
 }
 

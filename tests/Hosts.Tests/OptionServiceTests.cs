@@ -63,7 +63,7 @@ namespace Hosts.Tests
 
                 options.EditOptions();
 
-                Assert.Equal(new[] { ConfigRes.OptionId_EnvironmentFolder + "/" + ConfigRes.OptionPageOutput }, shown);
+                Assert.Contains(ConfigRes.OptionId_EnvironmentFolder + "/" + ConfigRes.OptionPageOutput, shown);
                 Assert.Equal(stored, new OptionService().GetValue("ShowEventTime"));
             }
             finally

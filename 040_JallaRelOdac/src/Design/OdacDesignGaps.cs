@@ -268,13 +268,6 @@ namespace JallaRel.Odac.Design.Units
 	public static class OraTableSQLFrame { }
 	public static class OraSQLGeneratorFrame { }
 
-	// The registration unit (Units/JallaRel.Odac.Design.cs) is left out (the class references it registers stand
-	// nowhere): its unit class stands here with what the editors call until then; drop it when that file builds.
-	public sealed class OraDesign
-	{
-		public static bool OraToolsAvailable() => OraToolsClient.OraTools != null;
-	}
-
 	public sealed partial class OraDesignUtils
 	{
 		/// <summary>What the tools download offer shows and where it looks for the tools, as the design rules set it.</summary>
@@ -306,4 +299,42 @@ namespace Borland.Vcl.Units
 {
 	// The tool window unit the error handler editor's unit initializes; the VCL stand-in has no class for it.
 	internal static class ToolWin { }
+}
+
+namespace JallaRel.Odac.Design
+{
+	// The class references under the names the registration (Units/JallaRel.Odac.Design.cs) spells: X.MetaClass.Instance.
+	public partial class TOraDesignUtilsAlias { public static class MetaClass { public static TCRDesignUtilsAlias.h Instance => MetaTOraDesignUtilsAlias.Instance; } }
+	public partial class TDequeueOptionsWaitTimeoutEditor { public static class MetaClass { public static TClass Instance => typeof(TDequeueOptionsWaitTimeoutEditor); } }
+	public partial class TOraDataSetKeySequenceEditor { public static class MetaClass { public static TClass Instance => typeof(TOraDataSetKeySequenceEditor); } }
+	public partial class TOraErrorHandlerEditor { public static class MetaClass { public static TClass Instance => typeof(TOraErrorHandlerEditor); } }
+	public partial class TOraPackageEditor { public static class MetaClass { public static TClass Instance => typeof(TOraPackageEditor); } }
+	public partial class TOraPackageNameEditor { public static class MetaClass { public static TClass Instance => typeof(TOraPackageNameEditor); } }
+	public partial class TOraQueryEditor { public static class MetaClass { public static TClass Instance => typeof(TOraQueryEditor); } }
+	public partial class TOraQueueAdminEditor { public static class MetaClass { public static TClass Instance => typeof(TOraQueueAdminEditor); } }
+	public partial class TOraQueueAdminQueueTableNameEditor { public static class MetaClass { public static TClass Instance => typeof(TOraQueueAdminQueueTableNameEditor); } }
+	public partial class TOraQueueAdminRetentionTimeEditor { public static class MetaClass { public static TClass Instance => typeof(TOraQueueAdminRetentionTimeEditor); } }
+	public partial class TOraQueueNameEditor { public static class MetaClass { public static TClass Instance => typeof(TOraQueueNameEditor); } }
+	public partial class TOraQueueTableEditor { public static class MetaClass { public static TClass Instance => typeof(TOraQueueTableEditor); } }
+	public partial class TOraQueueTableNameEditor { public static class MetaClass { public static TClass Instance => typeof(TOraQueueTableNameEditor); } }
+	public partial class TOraSQLEditor { public static class MetaClass { public static TClass Instance => typeof(TOraSQLEditor); } }
+	public partial class TOraScriptEditor { public static class MetaClass { public static TClass Instance => typeof(TOraScriptEditor); } }
+	public partial class TOraSessionEditor { public static class MetaClass { public static TClass Instance => typeof(TOraSessionEditor); } }
+	public partial class TOraSessionOptionsCharsetEditor { public static class MetaClass { public static TClass Instance => typeof(TOraSessionOptionsCharsetEditor); } }
+	public partial class TOraStoredProcEditor { public static class MetaClass { public static TClass Instance => typeof(TOraStoredProcEditor); } }
+	public partial class TOraTableEditor { public static class MetaClass { public static TClass Instance => typeof(TOraTableEditor); } }
+	public partial class TOraTableKeyFieldsEditor { public static class MetaClass { public static TClass Instance => typeof(TOraTableKeyFieldsEditor); } }
+	public partial class TOraTraceMaxTraceFileSizeEditor { public static class MetaClass { public static TClass Instance => typeof(TOraTraceMaxTraceFileSizeEditor); } }
+	public partial class TOraUpdateSQLEditor { public static class MetaClass { public static TClass Instance => typeof(TOraUpdateSQLEditor); } }
+	public partial class TQueueMessagePropertiesDelayEditor { public static class MetaClass { public static TClass Instance => typeof(TQueueMessagePropertiesDelayEditor); } }
+	public partial class TQueueMessagePropertiesExpirationEditor { public static class MetaClass { public static TClass Instance => typeof(TQueueMessagePropertiesExpirationEditor); } }
+	public partial class TSmartQueryEditor { public static class MetaClass { public static TClass Instance => typeof(TSmartQueryEditor); } }
+	public partial class TSmartQueryKeyFieldsEditor { public static class MetaClass { public static TClass Instance => typeof(TSmartQueryKeyFieldsEditor); } }
+	public partial class TOraSessionEditorForm { public static class MetaClass { public static TCREditorForm.MetaTCREditorForm Instance => MetaTOraSessionEditorForm.Instance; } }
+	public partial class TOraQueryEditorForm { public static class MetaClass { public static TCREditorForm.MetaTCREditorForm Instance => MetaTOraQueryEditorForm.Instance; } }
+	public partial class TSmartQueryEditorForm { public static class MetaClass { public static TCREditorForm.MetaTCREditorForm Instance => MetaTSmartQueryEditorForm.Instance; } }
+	public partial class TOraTableEditorForm { public static class MetaClass { public static TCREditorForm.MetaTCREditorForm Instance => MetaTOraTableEditorForm.Instance; } }
+	public partial class TOraStoredProcEditorForm { public static class MetaClass { public static TCREditorForm.MetaTCREditorForm Instance => MetaTOraStoredProcEditorForm.Instance; } }
+	public partial class TOraUpdateSQLEditorForm { public static class MetaClass { public static TCREditorForm.MetaTCREditorForm Instance => MetaTOraUpdateSQLEditorForm.Instance; } }
+	public partial class TOraErrorHandlerEditorForm { public static class MetaClass { public static TCREditorForm.MetaTCREditorForm Instance => MetaTOraErrorHandlerEditorForm.Instance; } }
 }

@@ -360,6 +360,8 @@ namespace JallaRel.Oracle
         BindVariables = 0x00000008,
         WaitEvents = 0x00000010,
         TimedStatistics = 0x00000020,
+        // The name OracleTrace gives no trace mode.
+        None = Unknown,
     }
 
     [Flags]
@@ -368,6 +370,8 @@ namespace JallaRel.Oracle
         Unknown = 0,
         SqlTrace = 0x00000001,
         PlSqlTrace = 0x00000002,
+        // The name OracleTrace gives no trace running.
+        None = Unknown,
     }
 
     /// <summary>

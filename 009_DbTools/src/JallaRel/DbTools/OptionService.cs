@@ -366,13 +366,27 @@ namespace JallaRel.DbTools
 
 			// Pages are registered after Load; RegisterOptionPage throws on a duplicate id, so
 			// this constructor must run only once per instance.
-#if HIDDEN_TEXTS // its page (DataEditorFormatOptionsControl) reads its texts under hidden names: left out
 			RegisterOptionPage(Guid.Empty, ConfigRes.OptionId_DataEditorFolder, ConfigRes.OptionPageDataEditorFormat,
 				SR.OptionsForm_Formatting, CommonHelpKeywords.OptionsDataEditorFormat, -1);
-#endif
 
 			RegisterOptionPage(Guid.Empty, ConfigRes.OptionId_EnvironmentFolder, ConfigRes.OptionPageOutput,
 				SR.OutputCaption, CommonHelpKeywords.OptionsEnvironmentOutput, 2);
+
+			// The other pages of the options dialog (created below), as the VS package lists them.
+			RegisterOptionPage(Guid.Empty, ConfigRes.OptionId_EnvironmentFolder, "EnvGeneral", SR.OptionsForm_General,
+				CommonHelpKeywords.OptionsEnvironment, 1);
+			RegisterOptionPage(Guid.Empty, ConfigRes.OptionId_DataEditorFolder, "DataEditorGeneral", SR.OptionsForm_General,
+				CommonHelpKeywords.OptionsDataEditorGeneral, 1);
+			RegisterOptionPage(Guid.Empty, ConfigRes.OptionId_DataEditorFolder, "DataEditorColors", OptionTexts.Get("Colors"),
+				CommonHelpKeywords.OptionsDataEditorColors, 2);
+			RegisterOptionPage(Guid.Empty, ConfigRes.OptionId_DataEditorFolder, "DataEditorPrint", OptionTexts.Get("Printing"),
+				CommonHelpKeywords.OptionsDataEditorPrint, 3);
+			RegisterOptionPage(Guid.Empty, ConfigRes.OptionId_DbExplorerFolder, "DbExplorerGeneral", SR.OptionsForm_General,
+				CommonHelpKeywords.OptionsDbExplorerGeneral, 1);
+			RegisterOptionPage(Guid.Empty, "CodeFormatting", "CodeFormattingGeneral", SR.OptionsForm_General,
+				CommonHelpKeywords.OptionsTextEditorFormatting, 1);
+			RegisterOptionPage(Guid.Empty, ConfigRes.OptionId_DdlFolder, ConfigRes.OptionPageDdlGlobal, SR.OptionsForm_General,
+				null, 1);
 		}
 
 		public OptionService(Type formType) : this()
@@ -802,17 +816,26 @@ namespace JallaRel.DbTools
 #region IOptionPageFactory Members
 
 		/// <summary>
-		/// Only the two pages registered in the constructor are built here; any other id throws.
+		/// Only the pages registered in the constructor are built here; any other id throws.
 		/// </summary>
 		public IOptionPage CreateOptionPage(string id)
 		{
-#if HIDDEN_TEXTS // see the constructor
 			if (id == ConfigRes.OptionPageDataEditorFormat)
-				return new DataEditorFormatOptionsControl();
-#endif
+				return new DateFormatOptionsControl();
 
 			if (id == ConfigRes.OptionPageOutput)
 				return new EnvOutputOptions();
+
+			switch (id)
+			{
+				case "EnvGeneral": return new EnvGeneralOptions();
+				case "DataEditorGeneral": return new DataEditorGeneralOptions();
+				case "DataEditorColors": return new DataEditorColorsOptions();
+				case "DataEditorPrint": return new DataEditorPrintOptions();
+				case "DbExplorerGeneral": return new DbExplorerGeneralOptions();
+				case "CodeFormattingGeneral": return new CodeFormattingGeneralOptions();
+				case "DdlGlobal": return new GenerateDdlGeneralOptions();
+			}
 
 			throw new NotImplementedException(string.Format("Unknown option page \"{0}\".", id));
 		}

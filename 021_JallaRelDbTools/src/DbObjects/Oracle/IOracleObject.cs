@@ -41,6 +41,10 @@ namespace JallaRel.DbTools.DbObjects.Oracle {
     /// Table organized with clusters
     /// </summary>
     CLUSTERED = 2,
+    /// <summary>
+    /// Global temporary table (its TEMPORARY column is Y)
+    /// </summary>
+    Temporary = 3,
     // Names the Oracle editors (018) give the same modes.
     Normal = NORMAL,
     IndexOrganized = IOT,

@@ -1306,6 +1306,9 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                     if (iotType != null && iotType == "IOT")
                         _tableMode = TableMode.IOT;
                 }
+                int temporaryIndex = OracleColumn.GetIndex(reader, "TEMPORARY");
+                if (_tableMode == TableMode.NORMAL && temporaryIndex >= 0 && reader.GetValue(temporaryIndex).ToString() == "Y")
+                    _tableMode = TableMode.Temporary;
 
                 if (ConnectionSupport.IsSupported("SupportsPartitioning") && !isCluster)
                 {

@@ -41,6 +41,8 @@ namespace JallaRel.DbTools
 		public bool IsFragmentaryExecute { get { return isFragmentaryExecute; } set { isFragmentaryExecute = value; } }
 		public string Moniker { get { return moniker; } set { moniker = value; } }
 		public bool NavigateToError { get { return navigateToError; } set { navigateToError = value; } }
+		/// <summary>A project's deploy sets it when the user chose to ignore all errors: later failed scripts are not asked about.</summary>
+		public bool IgnoreAllErrors { get; set; }
 		public int PageLength { get { return pageLength; } set { pageLength = value; } }
 		public int PageOffset { get { return pageOffset; } set { pageOffset = value; } }
 		public bool TextMode { get { return textMode; } set { textMode = value; } }

@@ -398,9 +398,7 @@ namespace JallaRel.DbTools
 					// view of an existing object.
 					if (objectEditor != null && view.Control == textEditor && firstTextViewOpen)
 					{
-#if PROVIDER_PARTS
 						objectEditor.FullDescribeObject();
-#endif
 						firstTextViewOpen = false;
 					}
 				}
@@ -698,10 +696,8 @@ namespace JallaRel.DbTools
 						ShowSource(dbObject);
 
 					// только если объект существует
-#if PROVIDER_PARTS
 					if (!this.IsNew && myActiveView != null && myActiveView.Control == textEditor)
 						objectEditor.FullDescribeObject();
-#endif
 
 					needReloadData = true;
 					OnActiveViewChanged(myActiveView);
@@ -744,13 +740,9 @@ namespace JallaRel.DbTools
 			// обновляем объект в редакторе объекта
 			if (objectEditor != null)
 			{
-#if PROVIDER_PARTS
 				objectEditor.Loading = true;
-#endif
 				objectEditor.Reload(dbObject);
-#if PROVIDER_PARTS
 				objectEditor.Loading = false;
-#endif
 			}
 		}
 		protected override bool CanShowData()

@@ -31,5 +31,8 @@ namespace JallaRel.DbTools
 		internal static string NewRole { get { return GetString("NewRole"); } }
 		internal static string NewUser { get { return GetString("NewUser"); } }
 		internal static string Privileges { get { return GetString("Privileges"); } }
+		internal static string CreateNewUser { get { return GetString("CreateNewUser"); } }
+		internal static string CreateNewRole { get { return GetString("CreateNewRole"); } }
+		internal static string CreateNewProfile { get { return GetString("CreateNewProfile"); } }
 	}
 }

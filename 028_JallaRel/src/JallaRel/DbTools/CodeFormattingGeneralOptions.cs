@@ -63,12 +63,12 @@ namespace JallaRel.DbTools
         }
 
         /// <summary>
-        /// Assumes ServiceManager.Options is a CodeFormattingOptions; with any other type the cast
+        /// Assumes ServiceManager.Options is a OptionService; with any other type the cast
         /// gives null and the next line throws.
         /// </summary>
         public override void LoadToControls()
         {
-            CodeFormattingOptions p = ServiceManager.Options as CodeFormattingOptions;
+            OptionService p = ServiceManager.Options as OptionService;
 
             // A stored index outside the item range makes SelectedIndex throw
             // ArgumentOutOfRangeException.
@@ -84,7 +84,7 @@ namespace JallaRel.DbTools
         /// </summary>
         public override void ApplyChanges()
         {
-            CodeFormattingOptions p = ServiceManager.Options as CodeFormattingOptions;
+            OptionService p = ServiceManager.Options as OptionService;
 
             p.FormatKeywordCase = cbKeywordCase.SelectedIndex;
             p.FormatIdentifierCase = cbIdentifierCase.SelectedIndex;

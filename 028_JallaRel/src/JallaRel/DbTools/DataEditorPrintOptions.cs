@@ -7,7 +7,7 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// Print options control.
 	/// </summary>
-	public class DataEditorPrintOptions : BaseOptionsControl
+	internal class DataEditorPrintOptions : BaseOptionsControl
 	{
 		#region Fields
 		private System.ComponentModel.IContainer components;
@@ -56,8 +56,8 @@ namespace JallaRel.DbTools
 		public override void LoadToControls() 
 		{
 			// The cast throws InvalidCastException if ServiceManager.Options is not a
-			// CodeFormattingOptions.
-			CodeFormattingOptions op = (CodeFormattingOptions)ServiceManager.Options;
+			// OptionService.
+			OptionService op = (OptionService)ServiceManager.Options;
 			chkAutoWidth.Checked = op.AutoWidth;
 			chkPrintHorLines.Checked = op.PrintHorizontalLines;
 			chkPrintVertLines.Checked = op.PrintVerticalLines;
@@ -70,7 +70,7 @@ namespace JallaRel.DbTools
 		
 		public override void ApplyChanges() 
 		{
-			CodeFormattingOptions op = (CodeFormattingOptions)ServiceManager.Options;
+			OptionService op = (OptionService)ServiceManager.Options;
 			op.AutoWidth = chkAutoWidth.Checked;
 			op.PrintHorizontalLines = chkPrintHorLines.Checked;
 			op.PrintVerticalLines = chkPrintVertLines.Checked;

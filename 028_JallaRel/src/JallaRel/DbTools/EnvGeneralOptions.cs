@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace JallaRel.DbTools
 {
-	public class EnvGeneralOptions : BaseOptionsControl
+	internal class EnvGeneralOptions : BaseOptionsControl
 	{		
 		private System.ComponentModel.IContainer components = null;
 		protected System.Windows.Forms.Label label6;
@@ -36,23 +36,23 @@ namespace JallaRel.DbTools
 
 		public override void LoadToControls()
 		{
-			// The cast assumes ServiceManager.Options is a CodeFormattingOptions; any other type
+			// The cast assumes ServiceManager.Options is a OptionService; any other type
 			// throws InvalidCastException.
-			chkStopOnError.Checked = ((CodeFormattingOptions)ServiceManager.Options).StopOnError;
+			chkStopOnError.Checked = ((OptionService)ServiceManager.Options).StopOnError;
 			// Both pin checkboxes show the inverse of the stored PinDocument flags, so a checked
 			// box means the stored value is false; ApplyChanges inverts them back.
-			chkPinDocumentsByDefault.Checked = !((CodeFormattingOptions)ServiceManager.Options).PinDocumentByDefault;
+			chkPinDocumentsByDefault.Checked = !((OptionService)ServiceManager.Options).PinDocumentByDefault;
 			// Enabled is set before Checked because assigning Checked here raises no handler to
 			// keep the dependent box in sync.
 			chkPinDocumentsDbSourceObject.Enabled = chkPinDocumentsByDefault.Checked;
-			chkPinDocumentsDbSourceObject.Checked = !((CodeFormattingOptions)ServiceManager.Options).PinDocumentDbSourceObject;
+			chkPinDocumentsDbSourceObject.Checked = !((OptionService)ServiceManager.Options).PinDocumentDbSourceObject;
 		}
 
 		public override void ApplyChanges()
 		{
-			((CodeFormattingOptions)ServiceManager.Options).StopOnError = chkStopOnError.Checked;
-			((CodeFormattingOptions)ServiceManager.Options).PinDocumentByDefault = !chkPinDocumentsByDefault.Checked;
-			((CodeFormattingOptions)ServiceManager.Options).PinDocumentDbSourceObject = !chkPinDocumentsDbSourceObject.Checked;
+			((OptionService)ServiceManager.Options).StopOnError = chkStopOnError.Checked;
+			((OptionService)ServiceManager.Options).PinDocumentByDefault = !chkPinDocumentsByDefault.Checked;
+			((OptionService)ServiceManager.Options).PinDocumentDbSourceObject = !chkPinDocumentsDbSourceObject.Checked;
 		}
 
 		private void InitializeResources()

@@ -73,7 +73,7 @@ namespace JallaRel.Odac
 
     /// <summary>Switches server-side tracing of its session on and off: SQL trace with the statistics the
     /// mode asks for, and PL/SQL trace through DBMS_TRACE.</summary>
-    public class TOraTrace : System.ComponentModel.Component
+    public partial class TOraTrace : System.ComponentModel.Component
     {
         internal bool FDesignCreate;
         TOraSession FSession;

@@ -109,7 +109,7 @@ namespace JallaRel.Odac
     /// through DBMS_AQADM.
     /// </summary>
     [TUnitName("JallaRel.Odac.OraAQ")]
-    public class TOraQueueAdmin : Component
+    public partial class TOraQueueAdmin : Component
     {
         internal bool FDesignCreate;
         public TOraSession Session { get; set; }

@@ -47,7 +47,7 @@ namespace JallaRel.Odac
     }
 
     /// <summary>The properties a message is enqueued with, and those the server reports on dequeue.</summary>
-    public class TQueueMessageProperties : TPersistent
+    public partial class TQueueMessageProperties : TPersistent
     {
         internal TQueueMessageState FState;
         internal TDateTime FEnqueueTime;
@@ -123,7 +123,7 @@ namespace JallaRel.Odac
         }
     }
 
-    public class TDequeueOptions : TPersistent
+    public partial class TDequeueOptions : TPersistent
     {
         public string ConsumerName = "";
         public TDequeueMode DequeueMode = TDequeueMode.dqmRemove;

@@ -25,6 +25,7 @@ using JallaRel.Dac.Design.Units;
 using Borland.Vcl.Design.Units;
 using Borland.Vcl.Units;
 using Borland.Vcl.Design.Units;
+using Variant = System.Object; // the Delphi Variant is an object on .NET
 
 namespace JallaRel.Odac.Design.Units
 {

@@ -83,3 +83,45 @@ namespace JallaRel.Sdac.Design.Units
 		};
 	}
 }
+
+namespace JallaRel.Sdac.Design
+{
+	// The design rules' class reference under the names the component editors (MSDesign.cs, TMSQueryEditor.cs) spell.
+	public partial class TMSDesignUtilsAlias
+	{
+		public static class Meta { public static h Instance => h.bl; }
+		public static class MetaTMSDesignUtilsAlias { public static h Instance => h.bl; }
+	}
+}
+
+namespace JallaRel.SDac.Design
+{
+	// The editor forms' class references under the names the component editors spell: each form's own (its nested
+	// class reference, or its ancestor's kind for its type).
+	public partial class TMSConnectionEditorForm
+	{
+		public static class Meta { public static TCREditorForm.MetaTCREditorForm Instance => MetaClass.Instance; }
+		// The connection editor's class reference: builds the form of its class through its (owner, design rules) constructor.
+		public class MetaClass : TDAConnectionEditorForm.MetaTDAConnectionEditorForm
+		{
+			public static new MetaClass Instance = new MetaClass();
+			public MetaClass() { FInstanceTypeHandle = typeof(TMSConnectionEditorForm).TypeHandle; }
+			public override object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner, TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass) =>
+				System.Activator.CreateInstance(InstanceType(), Owner, DADesignUtilsClass);
+			public override object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner, TCRDesignUtilsAlias.h CRDesignUtilsClass) =>
+				__n44d8890f883820620ec58307(Owner, (TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f)CRDesignUtilsClass);
+		}
+	}
+	public partial class TMSCompactConnectionEditorForm
+	{
+		public static new class Meta { public static TCREditorForm.MetaTCREditorForm Instance => MetaClass.Instance; }
+		public new class MetaClass : TMSConnectionEditorForm.MetaClass
+		{
+			public static new MetaClass Instance = new MetaClass();
+			public MetaClass() { FInstanceTypeHandle = typeof(TMSCompactConnectionEditorForm).TypeHandle; }
+		}
+	}
+	public partial class TMSSQLEditorForm { public static class Meta { public static TCREditorForm.MetaTCREditorForm Instance => (TCREditorForm.MetaTCREditorForm)Borland.Delphi.Units.System.MetaOf(typeof(TMSSQLEditorForm)); } }
+	public partial class TMSQueryEditorForm { public static class MetaTMSQueryEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => (TCREditorForm.MetaTCREditorForm)Borland.Delphi.Units.System.MetaOf(typeof(TMSQueryEditorForm)); } }
+	public partial class TMSStoredProcEditorForm { public static class n { public static TCREditorForm.MetaTCREditorForm br => (TCREditorForm.MetaTCREditorForm)Borland.Delphi.Units.System.MetaOf(typeof(TMSStoredProcEditorForm)); } }
+}

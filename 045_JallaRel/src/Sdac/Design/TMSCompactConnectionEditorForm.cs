@@ -18,7 +18,7 @@ namespace JallaRel.SDac.Design
   /// constructors pass their arguments unchanged to TMSConnectionEditorForm.
   /// </summary>
   [TUnitNameAttribute("JallaRel.SDac.Design.MSCompactConnectionEditor")]
-  public class TMSCompactConnectionEditorForm : TMSConnectionEditorForm
+  public partial class TMSCompactConnectionEditorForm : TMSConnectionEditorForm
   {
     public TMSCompactConnectionEditorForm(System.ComponentModel.Component Owner, [TAliasType(typeof(JallaRel.Dac.Design.TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f))] JallaRel.Dac.Design.TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass)
       : base(Owner, DADesignUtilsClass)

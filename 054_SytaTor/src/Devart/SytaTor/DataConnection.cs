@@ -886,7 +886,8 @@ namespace Devart.SytaTor
         {
             get
             {
-                return parentHierarchy;
+                // A connection stands in the hierarchy of the connection service that holds it.
+                return parentHierarchy ?? opService;
             }
 
             set

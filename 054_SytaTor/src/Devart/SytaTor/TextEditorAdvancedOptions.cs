@@ -228,5 +228,17 @@ lbOutlining.Text = OptionsRes.TextEditorAdvancedOptions_lbOutliningText;
 
 		[PersistentAttribute, System.ComponentModel.DefaultValue(false)]
 		public bool SmartVariableAndParameters = false;
+
+		/// <summary>Read by name by the SQL text editor (026) as it paints, follows the mouse and takes typed text.</summary>
+		[PersistentAttribute, System.ComponentModel.DefaultValue(true)]
+		public bool AutoListMembers = true;
+		[PersistentAttribute, System.ComponentModel.DefaultValue(true)]
+		public bool ShowAfterFirstCharTyped = true;
+		[PersistentAttribute, System.ComponentModel.DefaultValue(true)]
+		public bool ShowParameterInfo = true;
+		[PersistentAttribute, System.ComponentModel.DefaultValue(true)]
+		public bool ShowQuickInfo = true;
+		[PersistentAttribute, System.ComponentModel.DefaultValue(true)]
+		public bool DynamicHelpEnabled = true;
 	}
 }

@@ -28,6 +28,8 @@ namespace JallaRel.DbTools.Controls
 
 		private ArrayList hierarchies = new ArrayList();
 		private Hashtable treeNodes = new Hashtable();
+		/// <summary>The tree node under which each nested hierarchy (a connection's objects) shows its top-level nodes.</summary>
+		private Hashtable nestedOwners = new Hashtable();
 		private ArrayList history = new ArrayList();
 		private int historyIndex = -1;
 		private bool navigating;
@@ -402,7 +404,35 @@ namespace JallaRel.DbTools.Controls
 				return;
 			INode node = (INode)treeNode.Tag;
 			treeNode.Nodes.Clear();
-			FillChildren(treeNode.Nodes, node.ParentHierarchy, node);
+			if (node.HasNestedHierarchy)
+				FillChildren(treeNode.Nodes, Nest(node.GetNestedHierarchy(), treeNode), null);
+			else
+				FillChildren(treeNode.Nodes, node.ParentHierarchy, node);
+		}
+
+		/// <summary>Follows a nested hierarchy as AddHierarchy does, with its top-level nodes under the owner's tree node.</summary>
+		private IHierarchy Nest(IHierarchy nested, Node owner)
+		{
+			if (!nestedOwners.Contains(nested))
+			{
+				nestedOwners[nested] = owner;
+				nested.HierarchyWindow = this;
+				nested.NodeAdded += new NodeAddedEventHandler(OnNodeAdded);
+				nested.NodeChanged += new NodeEventHandler(OnNodeChanged);
+				nested.NodeDeleted += new NodeEventHandler(OnNodeDeleted);
+				nested.NodeChildrenRemoved += new NodeEventHandler(OnNodeChildrenChanged);
+				nested.NodeChildrenInvalidated += new NodeEventHandler(OnNodeChildrenChanged);
+				nested.RefreshStarted += new NodeEventHandler(OnRefreshStarted);
+				nested.Refreshed += new EventHandler(OnRefreshed);
+			}
+			return nested;
+		}
+
+		/// <summary>Where a hierarchy's top-level nodes stand: the tree's own, or a nested hierarchy's owner's.</summary>
+		private NodeCollection TopNodes(object hierarchy)
+		{
+			Node owner = nestedOwners[hierarchy] as Node;
+			return owner == null ? Nodes : owner.Nodes;
 		}
 
 		private void RemoveTreeNode(Node treeNode)
@@ -489,7 +519,7 @@ namespace JallaRel.DbTools.Controls
 		{
 			NodeCollection target;
 			if (e.ParentNode == null)
-				target = Nodes;
+				target = TopNodes(sender);
 			else
 			{
 				Node parent = treeNodes[e.ParentNode] as Node;
@@ -523,7 +553,7 @@ namespace JallaRel.DbTools.Controls
 
 		private void OnNodeChildrenChanged(object sender, NodeEventArgs e)
 		{
-			NodeCollection children = e.Node == null ? Nodes : (treeNodes[e.Node] is Node ? ((Node)treeNodes[e.Node]).Nodes : null);
+			NodeCollection children = e.Node == null ? TopNodes(sender) : (treeNodes[e.Node] is Node ? ((Node)treeNodes[e.Node]).Nodes : null);
 			if (children == null)
 				return;
 			for (int i = children.Count - 1; i >= 0; i--)
@@ -531,7 +561,7 @@ namespace JallaRel.DbTools.Controls
 					RemoveTreeNode(children[i]);
 			// The children are asked for again when the node is next opened.
 			if (e.Node == null)
-				FillChildren(Nodes, (IHierarchy)sender, null);
+				FillChildren(children, (IHierarchy)sender, null);
 			else if (!e.Node.IsAlwaysLeaf && children.Count == 0)
 				children.Add(new Node());
 		}

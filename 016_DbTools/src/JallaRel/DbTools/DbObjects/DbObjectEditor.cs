@@ -79,10 +79,11 @@ namespace JallaRel.DbTools.DbObjects
 			get { return localObject; }
 		}
 
-		/// <summary>True while the controls are being filled from the object.</summary>
+		/// <summary>True while the controls are being filled from the object (the document sets it around a Reload).</summary>
 		public bool Loading
 		{
 			get { return loading; }
+			set { loading = value; }
 		}
 
 		#endregion
@@ -186,6 +187,19 @@ namespace JallaRel.DbTools.DbObjects
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Describes the whole object, where the document described only its General part (until its text view is
+		/// first shown). A working copy without edits is then taken again, so that it holds the parts just read.
+		/// </summary>
+		public virtual void FullDescribeObject()
+		{
+			if (dbObject == null || dbObject.IsNotCreated)
+				return;
+			dbObject.Describe(false);
+			if (document == null || !document.Modified)
+				Reload(dbObject);
+		}
 
 		/// <summary>
 		/// The object as it stands in the database (the working copy's original).

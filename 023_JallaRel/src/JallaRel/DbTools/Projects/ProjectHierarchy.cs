@@ -2554,7 +2554,6 @@ namespace JallaRel.DbTools.Projects
 			{
 				if ((bool)ServiceManager.Options.GetValue("StopOnError"))
 					stopDeploy = true;
-#if PROVIDER_PARTS
 				else
 					if ((deployIndex < this.DeployOrder.Count - 1) &&
 						(deployer != null) && !deployer.IgnoreAllErrors)
@@ -2570,7 +2569,6 @@ namespace JallaRel.DbTools.Projects
 					if (result == 0)
 						stopDeploy = true;
 				}
-#endif
 				
 				deployException = null;
 			}

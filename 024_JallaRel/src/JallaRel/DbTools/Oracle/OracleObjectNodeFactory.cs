@@ -30,16 +30,22 @@ namespace JallaRel.DbTools.Oracle
             IContainerObject iContainer = (dbObject is IContainerObject) ? (dbObject as IContainerObject) : null;
 
             if (dbObject == null)
+#if PROVIDER_PARTS // the root node stands on OracleDataConnectionSupport, which is not built
                 return new OracleRootNode((OracleDataConnectionSupport)connectionSupport);
+#else
+                return null;
+#endif
             else if (dbObject is DbObjectCollection)
             {
                 DbObjectCollection dbObjectColection = dbObject as DbObjectCollection;
 
                 // The user types folder is recognised by its display name from GlossaryRes, not by
                 // its type. Changing that resource string changes which collection gets this node.
+#if PROVIDER_PARTS // OracleUserTypesNode (the other generation, on OracleSchemaNode) is not built: a plain folder here
                 if (dbObjectColection.Name == GlossaryRes.UserTypes)
                     return new OracleUserTypesNode(dbObjectColection);
                 else
+#endif
                 {
                     // GetNodeImageIndex() returns Unknown index if there isn't knowh image for desired type
                     int imageIndex = GetNodeImageIndex(dbObjectColection.DbObjectTypeName + "Folder");
@@ -58,7 +64,11 @@ namespace JallaRel.DbTools.Oracle
                 return CreateNodeByReferencedType((dbObject as OracleDependency).ReferencedType, dbObject);
             }
             else if (dbObject is OracleSchema)
+#if PROVIDER_PARTS // OracleSchemaNode is written for the other generation of the node base, and not built
                 return new OracleSchemaNode(iContainer);
+#else
+                return null;
+#endif
             else if (dbObject is OracleTable)
             {
                 // These checks are only reached for objects that are also OracleTable, so a
@@ -152,10 +162,12 @@ namespace JallaRel.DbTools.Oracle
         {
             switch (className)
             {
+#if PROVIDER_PARTS
                 case "Schema":
                     // The dependency is passed as IContainerObject, which is null if it does not
                     // implement that interface.
                     return new OracleSchemaNode(dbObject as IContainerObject);
+#endif
                 // Xml and object tables use the same node as an ordinary table.
                 case "Xml Table":
 					return new OracleTableNode(dbObject as IContainerObject);

@@ -374,7 +374,7 @@ namespace JallaRel.DbTools.Wizards.ProjectWizard
 						projectNode);
 					folder.ParentNode = projectNode;
 					folder.ParentHierarchy = project;
-					projectNode.Add(folder);
+					projectNode.AddItem(folder);
 					// Folders are keyed by object type so Generate can find the folder for each
 					// script it writes.
 					folderList[entry.Key] = folder;

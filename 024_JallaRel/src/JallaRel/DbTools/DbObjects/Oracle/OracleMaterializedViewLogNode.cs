@@ -17,7 +17,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		/// <include file='doc\Oracle.uex' path='docs/doc[@for="OracleMaterializedViewLogNode.OracleMaterializedViewLogNode"]/*'/>
 		public OracleMaterializedViewLogNode(object nodeObject) : base(nodeObject)
 		{
-			this.iconIndex = (int)DbInstanceImage.MaterializedViewLog;
+			this.iconIndex = (int)ImageConsts.MaterializedViewLog;
 			this.confirmDropText = OracleSR.ConfirmDropMaterializedViewLog;
 			
 			canGenerateDdl = true;
@@ -75,6 +75,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			}
 			
 			IFormDesignerService formDesignerService = ServiceManager.FormDesigner;
+#if PROVIDER_PARTS
 			if (formDesignerService != null && formDesignerService.CanSerialize == true)
 			{
 				AdoNetProviderSupport adoNetProviderSupport = (AdoNetProviderSupport)OracleMaterializedViewLog.ConnectionSupport.Factory.CreateObject("AdoNetProviderSupport");
@@ -88,6 +89,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 					dataObject.SetData(DbObjectNode.dragFormat.Name, this);
 				}
 			}
+#endif
 
 			// Without a form designer the drag carries only the log object.
 			if (dataObject == null)

@@ -134,7 +134,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 						if (dbObject is DbUniqueKey && ((DbUniqueKey)dbObject).IsPrimary)
 							OracleTable.PrimaryKey = (DbUniqueKey)dbObject;
 
-						ParentHierarchy.ModifyObject(OracleTable);
+						((HierarchyBase)ParentHierarchy).ModifyObject(OracleTable);
 						ParentHierarchy.UpdateNodeStatus(this);
 
 						// The message is shown in the General pane unless the SQL log pane is
@@ -162,7 +162,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 				if (DbObjectEditorForm.CreateObject(dbIndex, dbIndex.OwnerObject, OracleTable.Indexes))
 				{
-					ParentHierarchy.ModifyObject(OracleTable);
+					((HierarchyBase)ParentHierarchy).ModifyObject(OracleTable);
 					ParentHierarchy.UpdateNodeStatus(this);
 
 					ServiceManager.Output.OutputString("General", String.Format(OracleSR.OracleMaterializedViewEditor_MaterializedViewAltered, OracleTable.FullName), 
@@ -191,7 +191,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			ServiceManager.Wait.Start();
 			try
 			{
-				QueryHelper.OutputTextToSqlLog(SqlType.General, commandText);
+				QueryHelper.OutputTextToSqlLog(SqlType.Ddl, commandText);
 				OracleView.ConnectionSupport.ExecuteNonQuery(commandText);
 			}
 			catch (Exception ex)

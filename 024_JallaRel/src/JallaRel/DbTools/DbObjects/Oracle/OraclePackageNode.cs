@@ -22,7 +22,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		public OraclePackageNode(IContainerObject containerObject) : base(containerObject)
 		{
 			// Icons
-			iconIndex = (int) OracleServerIcons.Package;
+			iconIndex = ImageConsts.Package;
 
 			confirmDropText = OracleSR.ConfirmDropPackage;
 			canGenerateDdl = true;
@@ -103,7 +103,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 					DocumentUtils.GenerateObjectMoniker(OraclePackage.Body));
 
 				if (document != null)
-					ServiceManager.Documents.CloseDocument(document, SaveChanges.Confirm);
+					ServiceManager.Documents.CloseDocument(document, SaveChanges.Prompt);
 			}
 		}
 
@@ -123,6 +123,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				bldr.Serialize(connectionSupport.ConnectionString, "Package", OraclePackage.Name, ref specificDataObject);
 
 			IFormDesignerService formDesigner = ServiceManager.FormDesigner;
+#if PROVIDER_PARTS
             if (formDesigner != null && formDesigner.CanSerialize)
 			{
 				AdoNetProviderSupport adoNetProviderSupport =
@@ -137,6 +138,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 								OraclePackage.ConnectionSupport, OraclePackage));
 				}
 			}
+#endif
 
 			// Every format of the ADO.NET data object is copied onto the provider-specific one, so
 			// a drop target reading either kind finds the same data.
@@ -249,13 +251,13 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			// The new body is marked as not yet created so the form that opens treats it as new
 			// rather than loading it from the server.
 			oraPackageBody.IsNotCreated = true;
-			DocumentUtils.OpenObjectForm(null, oraPackageBody);
+			DocumentUtils.ShowDbObject(null, oraPackageBody);
 		}
 
 		private void OpenBodyClick(object sender, EventArgs e)
 		{
 			if (OraclePackage.Body != null)
-				DocumentUtils.OpenObjectForm(null, OraclePackage.Body);
+				DocumentUtils.ShowDbObject(null, OraclePackage.Body);
 		}
 
 		private void CompileObjectEnventHandler(object sender, EventArgs e)

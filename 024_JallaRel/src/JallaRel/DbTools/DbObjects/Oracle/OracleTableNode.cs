@@ -185,7 +185,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 			OracleTrigger trigger = OracleTable.CreateTrigger(defaultName);
 
-			DocumentUtils.Open(null, trigger);
+			DocumentUtils.ShowDbObject(null, trigger);
 		}
 
 		/// <summary>
@@ -208,7 +208,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 					{
 						if (dbObject is DbUniqueKey && ((DbUniqueKey)dbObject).IsPrimary)
 							OracleTable.PrimaryKey = (DbUniqueKey)dbObject;
-						ParentHierarchy.ModifyObject(OracleTable);
+						((HierarchyBase)ParentHierarchy).ModifyObject(OracleTable);
 						ParentHierarchy.UpdateNodeStatus(this);
 
 						ServiceManager.Output.OutputString("General", String.Format(StringsRes.TableAltered, OracleTable.FullName), 

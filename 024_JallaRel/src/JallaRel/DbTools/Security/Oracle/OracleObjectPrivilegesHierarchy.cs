@@ -81,7 +81,11 @@ namespace JallaRel.DbTools.Security.Oracle
 			{
 				Node n = (Node)node;
 				n.CanDeleteNode = false;
+#if PROVIDER_PARTS // OracleSchemaNode (the other node generation) is not built, so no node is one
 				if (node is DbObjectNode && !(node is OracleSchemaNode))
+#else
+				if (node is DbObjectNode)
+#endif
 					n.IsAlwaysLeaf = nodeObject is IDbTable ? nodeObject is OracleObjectTable :
 						true;
 			}

@@ -41,7 +41,9 @@ namespace JallaRel.DbTools.Security.Oracle
 				// Other Oracle errors are rethrown unchanged.
 				if (ex.Code == 942)
 				{
+#if PROVIDER_PARTS // the flag belongs to the other generation's SecurityHierarchy; 023's has none
 					hasPrivileges = false;			// ORA-00942: table or view does not exist
+#endif
 					throw new DbToolsException(ErrorsRes.NoPrivilegesToManageSecurityObjects, ex);
 				}
 

@@ -1,3 +1,4 @@
+extern alias Part018;
 namespace JallaRel.DbTools.Security.Oracle
 {
 	using System;
@@ -32,7 +33,7 @@ namespace JallaRel.DbTools.Security.Oracle
 		{
 			InitializeComponent();
 
-			HelpKeyword = HelpKeywords.SecurityManager;
+			HelpKeyword = Part018::JallaRel.DbTools.HelpKeywords.SecurityManager;
 
 			btNewUser.Caption = SR.CreateNewUser;
 			btNewRole.Caption = SR.CreateNewRole;
@@ -64,7 +65,12 @@ namespace JallaRel.DbTools.Security.Oracle
 		#region Properties
 		public override Guid Provider
 		{
+#if PROVIDER_PARTS
 			get { return JallaRel.DbTools.Oracle.OracleProviderModule.Instance.Guid; }
+#else
+			// The Guid of the provider module (OracleProviderModule, of the other generation, is not built).
+			get { return new Guid("CF3D7701-0F82-41f6-A83E-A4E9A71BD3AB"); }
+#endif
 		}
 
 		#endregion

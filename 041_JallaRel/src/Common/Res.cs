@@ -1,0 +1,12 @@
+// The common layer's texts by key, under the name OraclePackageBase calls (Res.a); it stands nowhere in
+// the tree, nor do the texts, so a text comes back as its key.
+namespace JallaRel.Common
+{
+	internal static class Res
+	{
+		internal static string a(string key)
+		{
+			return key;
+		}
+	}
+}

@@ -1,0 +1,75 @@
+using System;
+using System.Linq;
+using Borland.Vcl.Design.Units;
+using JallaRel.Dac.Design;
+using JallaRel.Dac.Design.Units;
+using JallaRel.Odac;
+using JallaRel.Odac.Design;
+using JallaRel.Odac.Design.Units;
+using Xunit;
+using WF = System.Windows.Forms;
+
+namespace DelphiParts.Tests
+{
+    // The ODAC design package as the IDE loads it: its registration (once per process, as the IDE installs the package).
+    // The package's start offers the missing database tools in a modal form: each form shown is counted and declined.
+    [Collection("Modal forms")]
+    public class OdacPackageTests
+    {
+        static readonly Lazy<bool> Registered = new Lazy<bool>(() => { OraDesign.Register(); return true; });
+
+        static int DecliningForms(Action Action)
+        {
+            int shown = 0;
+            var timer = new WF.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                var form = WF.Application.OpenForms.Cast<WF.Form>().LastOrDefault();
+                if (form == null) return;
+                shown++;
+                form.Close();
+            };
+            timer.Start();
+            try { Action(); }
+            finally { timer.Dispose(); }
+            return shown;
+        }
+
+        // The registration gives the IDE stand-in each component's editor, editor form and design rules, and the
+        // property editors (a query's SQL is edited in the DAC's SQL editor, a table's SQL is hidden).
+        [Fact]
+        public void RegistrationRegistersTheEditorsWithTheIde()
+        {
+            DecliningForms(() => Assert.True(Registered.Value));
+            Assert.Equal(typeof(TOraSessionEditor),
+                DesignIntf.ComponentEditors.Single(e => e.Key.InstanceType() == typeof(TOraSession)).Value.InstanceType());
+            Assert.Contains(DesignIntf.PropertyEditors, e => e.ComponentClass.InstanceType() == typeof(TOraQuery) &&
+                e.PropertyName == "SQL" && e.EditorClass.InstanceType() == typeof(TDAPropertyEditor));
+            Assert.Contains(DesignIntf.PropertyEditors, e => e.ComponentClass.InstanceType() == typeof(TOraTable) &&
+                e.PropertyName == "SQL" && e.EditorClass == null);
+            TCREditorForm.MetaTCREditorForm form = null;
+            TCRDesignUtilsAlias.h utils = null;
+            Assert.True(CRDesign.FindComponentEditor(new TSmartQuery(null), ref form, ref utils));
+            Assert.Equal(typeof(TSmartQueryEditorForm), form.InstanceType());
+            Assert.Equal(typeof(TOraDesignUtilsAlias), utils.InstanceType());
+        }
+
+        // The registration adds the ODAC menu to the IDE's main menu: the product's items (no Oracle tools here, so none of
+        // theirs); its developer tools item sets the tools' download for the developer tools and offers it.
+        [Fact]
+        public void MenuListsTheProductItemsAndTheToolsItemOffersTheDownload()
+        {
+            DecliningForms(() => Assert.True(Registered.Value));
+            var main = new TDAMenu(null, false);
+            var product = Enumerable.Range(0, main.Count).Select(main.get_Items).Single(i => i.Name == OdacMenu.SCRMenuName).SubMenu;
+            var items = Enumerable.Range(0, product.Count).Select(product.get_Items).Where(i => !i.IsSeparator).ToList();
+            Assert.Equal(new[] { OdacMenu.sFAQName, OdacMenu.SHelpItemName, OdacMenu.SHomePageName, OdacMenu.SOdacPageName,
+                OdacMenu.SOraToolsPageName, OdacMenu.SDBMonitorPageName, OdacMenu.sDeveloperToolsPageName, OdacMenu.SAboutItemName },
+                items.Select(i => i.Name));
+
+            OraDesignUtils.ToolsCheckingParams = null;
+            Assert.Equal(1, DecliningForms(() => items.Single(i => i.Name == OdacMenu.sDeveloperToolsPageName).Click()));
+            Assert.Equal("oradevbds4dac.exe", OraDesignUtils.ToolsCheckingParams[9]);
+        }
+    }
+}

@@ -1,0 +1,100 @@
+extern alias oracle;
+using System.ComponentModel;
+using System.ComponentModel.Design.Serialization;
+using System.Data;
+using oracle::JallaRel.Oracle;
+using Xunit;
+
+namespace Oracle.Tests
+{
+    public class ProviderCoreTests
+    {
+        [Fact]
+        public void ConnectionStringKeepsWhatTheConnectionEditorSets()
+        {
+            var editor = new OracleConnectionStringBuilder();
+            editor.Server = "ora1";
+            editor.UserId = "scott";
+            editor.Password = "tiger";
+            editor.ConnectMode = OracleConnectMode.SysDba;
+            editor.Direct = true;
+            editor.Port = 1522;
+            editor.Sid = "orcl";
+
+            var read = new OracleConnectionStringBuilder(editor.ToString());
+
+            Assert.Equal(new object[] { "ora1", "scott", "tiger", OracleConnectMode.SysDba, true, 1522, "orcl" },
+                new object[] { read.Server, read.UserId, read.Password, read.ConnectMode, read.Direct, read.Port, read.Sid });
+            read.Remove("Port");
+            read.Remove("Connect Mode");
+            Assert.Equal(1521, read.Port);
+            Assert.Equal(OracleConnectMode.Default, read.ConnectMode);
+        }
+
+        [Fact]
+        public void OpenFailsWithTheProvidersOwnError()
+        {
+            var connection = new OracleConnection("Server=ora1;User Id=scott;Password=tiger");
+
+            var error = Assert.Throws<OracleException>(() => connection.Open());
+
+            Assert.Contains("No Oracle client", error.Message);
+            Assert.Equal(ConnectionState.Closed, connection.State);
+        }
+
+        private sealed class EmployeePackage : OraclePackageBase
+        {
+            public EmployeePackage() { sv = "EMP_PKG"; }
+
+            public object RaiseSalary(int id) { return a("RAISE_SALARY", new object[] { id }); }
+        }
+
+        [Fact]
+        public void PackageCallOpensItsConnectionAndReportsTheProvidersError()
+        {
+            var package = new EmployeePackage { Connection = new OracleConnection("Server=ora1;User Id=scott") };
+
+            Assert.Throws<OracleException>(() => package.RaiseSalary(7));
+        }
+
+        [Fact]
+        public void DesignerWritesAParameterAsTheShortestConstructorThatKeepsIt()
+        {
+            var converter = TypeDescriptor.GetConverter(typeof(OracleParameter));
+            var plain = (InstanceDescriptor)converter.ConvertTo(new OracleParameter("id", OracleDbType.Integer), typeof(InstanceDescriptor));
+            var output = new OracleParameter("total", OracleDbType.Number) { Direction = ParameterDirection.Output };
+
+            var call = (InstanceDescriptor)converter.ConvertTo(output, typeof(InstanceDescriptor));
+
+            Assert.Equal(2, plain.Arguments.Count);
+            Assert.Equal(10, call.Arguments.Count);
+            var made = (OracleParameter)call.Invoke();
+            Assert.Equal(new object[] { "total", OracleDbType.Number, ParameterDirection.Output },
+                new object[] { made.ParameterName, made.OracleDbType, made.Direction });
+        }
+
+        [Fact]
+        public void PayloadTypeNameIsUpperCasedUnlessQuoted()
+        {
+            var options = new OracleQueueTableOptions();
+
+            options.PayloadTypeName = "scott.msg_type";
+            Assert.Equal("SCOTT.MSG_TYPE", options.PayloadTypeName);
+            options.PayloadTypeName = "\"Scott\".msg_type";
+            Assert.Equal("\"Scott\".MSG_TYPE", options.PayloadTypeName);
+        }
+
+        [Fact]
+        public void EnqueueOptionsAreWrittenAsTheirConstructorCall()
+        {
+            var options = new OracleQueueEnqueueOptions(OracleQueueVisibility.Immediate, new byte[] { 0x0A, 0xFF },
+                OracleQueueSequenceDeviation.Top, "t", OracleQueueDeliveryMode.Buffered);
+
+            var call = (InstanceDescriptor)TypeDescriptor.GetConverter(options).ConvertTo(options, typeof(InstanceDescriptor));
+
+            var made = (OracleQueueEnqueueOptions)call.Invoke();
+            Assert.Equal(options, made);
+            Assert.Equal("0AFF", made.RelativeMessageId.ToString());
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using JallaRel.DbTools;
+using JallaRel.DbTools.DbObjects;
+using JallaRel.DbTools.DbObjects.Oracle;
+using JallaRel.DbTools.Oracle;
+using JallaRel.DbTools.Security.Oracle;
+using JallaRel.Oracle;
+using Moq;
+using Xunit;
+
+namespace OraclePackage.Tests
+{
+    // The explorer's Oracle node factory: an object gets the node of its type, a dependency the node of the kind it
+    // refers to, and a kind the factory does not know an unknown-object node.
+    public class OraclePackageRestTests
+    {
+        [Fact]
+        public void NodeFactoryPicksTheNodeOfTheObjectOrOfTheKindADependencyRefersTo()
+        {
+            MockServices();
+            var support = new Mock<IDataConnectionSupport> { DefaultValue = DefaultValue.Mock }.Object;
+            var factory = new OracleObjectNodeFactory(null);
+
+            Assert.IsType<OracleSequenceNode>(factory.CreateNode(new OracleSequence("SEQ", "HR", support)));
+            Assert.IsType<OracleSynonymNode>(factory.CreateNode(new OracleDependency("SYN", "HR", "Synonym", 1, support, null)));
+            Assert.IsType<UnknownDbObjectNode>(factory.CreateNode(new OracleDependency("Q", "HR", "Queue", 2, support, null)));
+        }
+
+        // Every IDE service is a bare mock.
+        internal static void MockServices()
+        {
+            foreach (var service in typeof(ServiceManager).GetProperties().Select(p => p.PropertyType).Where(t => t.IsInterface).Distinct())
+            {
+                ServiceManager.RemoveService(service);
+                ServiceManager.AddService(service, ((Mock)System.Activator.CreateInstance(typeof(Mock<>).MakeGenericType(service))).Object);
+            }
+        }
+    }
+
+    // The Oracle security manager's tree: an account that may not read the security dictionary (ORA-00942) gets
+    // the readable "no privileges" error instead of the server's.
+    public class OracleSecurityTreeTests
+    {
+        private class Tree : OracleSecurityHierarchy
+        {
+            public Tree(IDataConnectionSupport support) : base(support) { }
+            public IList Children() { return CreateChildren(null, false, null); }
+        }
+
+        [Fact]
+        public void TableOrViewDoesNotExistBecomesTheNoPrivilegesError()
+        {
+            OraclePackageRestTests.MockServices();
+            Mock.Get(ServiceManager.Providers).Setup(p => p[It.IsAny<object>()]).Returns(new Mock<IDatabaseProvider>().Object);
+            var support = new Mock<DataConnectionSupport>(Guid.Empty) { DefaultValue = DefaultValue.Mock };
+            var ora942 = (OracleException)Activator.CreateInstance(typeof(OracleException), BindingFlags.NonPublic | BindingFlags.Instance,
+                null, new object[] { 942, "ORA-00942: table or view does not exist" }, null);
+            support.Setup(s => s.CreateIDbConnection()).Throws(ora942);
+
+            var error = Assert.Throws<DbToolsException>(() => new Tree(support.Object).Children());
+
+            Assert.Same(ora942, error.InnerException);
+        }
+    }
+}
