@@ -12,7 +12,9 @@ namespace JallaRel.Dac.Design
 	{
 		public static TClass @_TDAPropertyEditor_TypeId => typeof(TDAPropertyEditor);
 		public static class __nf0178d217d83215ca73cd981 { public static TClass __nb235c1e93c71e7796b98d39c => typeof(TDAPropertyEditor); }
+		public static class MetaTDAPropertyEditor { public static TClass Instance => typeof(TDAPropertyEditor); }
 	}
+	public partial class TDATableEditorForm { public static class MetaTDATableEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => __n8c65062d1fca1ddca4927de2.__nb235c1e93c71e7796b98d39c; } }
 	public partial class TDATableNameEditor { public static class __n98a103afee64e4e090f8268e { public static TClass __nb235c1e93c71e7796b98d39c => typeof(TDATableNameEditor); } }
 	public partial class TVariantEditor { public static class __n61fbe862b20e1e770bf44205 { public static TClass __nb235c1e93c71e7796b98d39c => typeof(TVariantEditor); } }
 

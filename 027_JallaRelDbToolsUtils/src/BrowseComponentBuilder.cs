@@ -101,8 +101,10 @@ namespace JallaRel.DbTools.Utils
 			AssemblyBuilder ab = null;
 			// A module cannot define two types with one name. A name already used therefore goes
 			// into the first assembly lacking it, or into a new one.
+			// The names are compared as they stand: a lookup by type name drops the blanks that
+			// make up the names of the connections' browse types.
 			foreach (AssemblyBuilder aBuilder in ht.Keys)
-				if (aBuilder.GetType(typeName, false) == null)
+				if (Array.Find(((ModuleBuilder)ht[aBuilder]).GetTypes(), defined => defined.FullName == typeName) == null)
 				{
 					ab = aBuilder;
 					break;

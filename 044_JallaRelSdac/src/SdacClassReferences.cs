@@ -8,3 +8,9 @@ namespace JallaRel.Sdac
 	public partial class TMSCompactConnection { public static class Meta { public static TClass Instance => typeof(TMSCompactConnection); } }
 	public partial class TMSQuery { public static class __nf0d5b503bfe1e6da321b4f87 { public static TClass __nb235c1e93c71e7796b98d39c => typeof(TMSQuery); } }
 }
+
+namespace JallaRel.Sdac
+{
+	public partial class TMSCompactConnection { public static class MetaTMSCompactConnection { public static TClass Instance => typeof(TMSCompactConnection); } }
+	public partial class TMSServiceBroker { public static class MetaTMSServiceBroker { public static TClass Instance => typeof(TMSServiceBroker); } }
+}

@@ -544,6 +544,7 @@ namespace Borland.Vcl
         List<string> Fit(List<string> r) { while (r.Count < colCount) r.Add(""); while (r.Count > colCount) r.RemoveAt(r.Count - 1); return r; }
         public string get_Cells(int ACol, int ARow) => rows[ARow][ACol];
         public void set_Cells(int ACol, int ARow, string Value) => rows[ARow][ACol] = Value ?? "";
+        public void set_Cells(int ACol, int ARow, object Value) => set_Cells(ACol, ARow, Value?.ToString());
         readonly Dictionary<int, int> widths = new Dictionary<int, int>();
         public int get_ColWidths(int Index) => widths.TryGetValue(Index, out var w) ? w : 64;
         public void set_ColWidths(int Index, int Value) => widths[Index] = Value;

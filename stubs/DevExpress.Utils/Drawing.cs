@@ -32,6 +32,8 @@ namespace DevExpress.Utils.Drawing
         public Rectangle Bounds { get; set; }
         public ObjectState State { get; set; }
         public Paint.XPaint Paint { get { return Cache?.Paint; } }
+        /// <summary>A rectangle of the element as drawn (left to right here, so unchanged).</summary>
+        public Rectangle CalcRectangle(Rectangle r) { return r; }
     }
 
     public class GraphicsInfoArgs : ObjectInfoArgs
@@ -46,18 +48,14 @@ namespace DevExpress.Utils.Drawing
         public AppearanceObject Appearance { get; set; } = new AppearanceObject();
     }
 
-    public class HeaderObjectInfoArgs : StyleObjectInfoArgs
-    {
-        public string Caption { get; set; }
-        public HeaderPositionKind HeaderPosition { get; set; }
-    }
-
     /// <summary>Draws one kind of element from its ObjectInfoArgs.</summary>
     public class ObjectPainter
     {
         public virtual void DrawObject(ObjectInfoArgs e) { }
         public virtual Rectangle GetObjectClientRectangle(ObjectInfoArgs e) { return e.Bounds; }
-        public virtual Size CalcObjectMinBounds(ObjectInfoArgs e) { return Size.Empty; }
+        public virtual Rectangle CalcObjectMinBounds(ObjectInfoArgs e) { return Rectangle.Empty; }
+        public virtual Rectangle CalcObjectBounds(ObjectInfoArgs e) { return e.Bounds; }
+        public virtual Rectangle CalcBoundsByClientRectangle(ObjectInfoArgs e, Rectangle client) { return client; }
         public static void DrawObject(GraphicsCache cache, ObjectPainter painter, ObjectInfoArgs e)
         {
             GraphicsCache prev = e.Cache;
@@ -76,16 +74,6 @@ namespace DevExpress.Utils.Drawing
         }
     }
 
-    public class HeaderObjectPainter : StyleObjectPainter
-    {
-        public override void DrawObject(ObjectInfoArgs e)
-        {
-            base.DrawObject(e);
-            HeaderObjectInfoArgs h = e as HeaderObjectInfoArgs;
-            if (h != null && h.Caption != null && e.Graphics != null) h.Appearance.DrawString(e.Cache, h.Caption, e.Bounds);
-        }
-    }
-
     public class CheckObjectPainter : ObjectPainter
     {
         public override void DrawObject(ObjectInfoArgs e)
@@ -98,6 +86,9 @@ namespace DevExpress.Utils.Drawing
     public class DrawElementInfo
     {
         public DrawElementInfo(ObjectPainter painter, ObjectInfoArgs info) { ElementPainter = painter; ElementInfo = info; }
+        public DrawElementInfo(ObjectPainter painter, ObjectInfoArgs info, HorzAlignment alignment) : this(painter, info) { Alignment = alignment; }
+        /// <summary>Where the element stands in its owner (a header's image left or right of the caption).</summary>
+        public HorzAlignment Alignment { get; }
         public ObjectPainter ElementPainter { get; }
         public ObjectInfoArgs ElementInfo { get; }
     }
@@ -105,6 +96,20 @@ namespace DevExpress.Utils.Drawing
     {
         public DrawElementInfo this[int index] { get { return (DrawElementInfo)List[index]; } }
         public int Add(DrawElementInfo info) { return List.Add(info); }
+        public int Add(ObjectPainter painter, ObjectInfoArgs info) { return Add(new DrawElementInfo(painter, info)); }
+    }
+}
+
+namespace DevExpress.Accessibility
+{
+    /// <summary>A header cell as accessibility clients see it.</summary>
+    public interface IAccessibleGridHeaderCell
+    {
+        Rectangle Bounds { get; }
+        string GetDefaultAction();
+        void DoDefaultAction();
+        string GetName();
+        System.Windows.Forms.AccessibleStates GetState();
     }
 }
 

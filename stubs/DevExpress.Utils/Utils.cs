@@ -102,6 +102,7 @@ namespace DevExpress.Utils
     public class ViewStyle : AppearanceObject
     {
         public ViewStyle() { }
+        public string StyleName { get { return Name; } }
         public ViewStyle(string name, string parent, Font font, Color backColor, Color foreColor) : base(name)
         { Font = font; BackColor = backColor; ForeColor = foreColor; }
         public ViewStyle(string name, string parent, Font font, string element, StyleOptions options, bool useWordWrap, bool useDrawEndEllipsis, bool useDrawFocusRect,
@@ -111,6 +112,9 @@ namespace DevExpress.Utils
         public HorzAlignment HAlignment { get { return TextOptions.HAlignment; } set { TextOptions.HAlignment = value; } }
         public VertAlignment VAlignment { get { return TextOptions.VAlignment; } set { TextOptions.VAlignment = value; } }
     }
+
+    /// <summary>Styles by name.</summary>
+    public class ViewStyleHashtable : System.Collections.DictionaryBase { }
 
     public class ViewStyleEx : ViewStyle
     {

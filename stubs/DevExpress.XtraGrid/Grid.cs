@@ -177,8 +177,21 @@ namespace DevExpress.XtraGrid.Columns
         public ColumnFilterInfo(string filterString, string displayText, object value, ColumnFilterType type) : this(filterString, displayText) { Type = type; Value = value; }
         public ColumnFilterType Type { get; }
         public object Value { get; }
-        public string FilterString { get; } = "";
-        public string DisplayText { get; } = "";
+        public string FilterString { get; private set; } = "";
+        public string DisplayText { get; private set; } = "";
+        public string ValueDisplayText { get; private set; } = "";
+        public void SetFilterString(string filterString) { FilterString = filterString ?? ""; }
+        public void SetDisplayText(string displayText) { DisplayText = displayText ?? ""; }
+        public void SetValueDisplayText(string valueDisplayText) { ValueDisplayText = valueDisplayText ?? ""; }
+        public string GetDisplayText() { return DisplayText == "" ? FilterString : DisplayText; }
+        public object Clone() { return MemberwiseClone(); }
+        /// <summary>Two filters are equal when they are of one type and filter by the same string and value.</summary>
+        public override bool Equals(object obj)
+        {
+            ColumnFilterInfo f = obj as ColumnFilterInfo;
+            return f != null && f.Type == Type && f.FilterString == FilterString && Equals(f.Value, Value);
+        }
+        public override int GetHashCode() { return FilterString.GetHashCode() ^ (int)Type; }
     }
     public enum ColumnFilterType { None, Value, Custom, AutoFilter }
     [TypeConverter(typeof(ExpandableObjectConverter))]
@@ -230,11 +243,21 @@ namespace DevExpress.XtraGrid.Columns
         public ColumnSortMode SortMode { get; set; }
         public ColumnFilterMode FilterMode { get; set; }
         public int GroupIndex { get; set; } = -1;
-        public ColumnFilterInfo FilterInfo { get; set; } = ColumnFilterInfo.Empty;
+        ColumnFilterInfo filterInfo = ColumnFilterInfo.Empty;
+        /// <summary>The column's filter: its entry in the view's ActiveFilter (kept here while the column has no view).</summary>
+        public ColumnFilterInfo FilterInfo
+        {
+            get { if (View == null) return filterInfo; ViewColumnFilterInfo i = View.ActiveFilter[this]; return i == null ? ColumnFilterInfo.Empty : i.Filter; }
+            set { filterInfo = value ?? ColumnFilterInfo.Empty; View?.ActiveFilter.Add(this, filterInfo); }
+        }
         public Type ColumnType { get { DataColumn c = View?.DataColumn(FieldName); return c != null ? c.DataType : typeof(object); } }
         public bool UnboundType { get; set; }
         public int ImageIndex { get; set; } = -1;
         public HorzAlignment ImageAlignment { get; set; }
+        /// <summary>The list the header image (ImageIndex) is taken from: the view's.</summary>
+        public object Images { get { return View?.Images; } }
+        /// <summary>Numbers stand right, other values left.</summary>
+        public HorzAlignment DefaultValueAlignment { get { Type t = ColumnType; return t == typeof(decimal) || (t.IsPrimitive && t != typeof(bool) && t != typeof(char)) ? HorzAlignment.Far : HorzAlignment.Near; } }
         public object Tag { get; set; }
         public void Group() { GroupIndex = 0; }
         public void UnGroup() { GroupIndex = -1; }
@@ -260,6 +283,8 @@ namespace DevExpress.XtraGrid.Columns
         public bool Contains(GridColumn column) { return List.Contains(column); }
         public GridColumn ColumnByFieldName(string fieldName) { foreach (GridColumn c in List) if (string.Equals(c.FieldName, fieldName, StringComparison.OrdinalIgnoreCase)) return c; return null; }
         public GridColumn ColumnByName(string name) { foreach (GridColumn c in List) if (c.Name == name) return c; return null; }
+        /// <summary>This collection's column for one of another view: the same column, else the one of its name, else of its field.</summary>
+        public GridColumn Find(GridColumn column) { if (column == null || Contains(column)) return column; return (string.IsNullOrEmpty(column.Name) ? null : ColumnByName(column.Name)) ?? ColumnByFieldName(column.FieldName); }
         protected override void OnInsertComplete(int index, object value) { ((GridColumn)value).View = view; view?.ColumnsChanged(); }
         protected override void OnRemoveComplete(int index, object value) { view?.ColumnsChanged(); }
         protected override void OnClearComplete() { view?.ColumnsChanged(); }

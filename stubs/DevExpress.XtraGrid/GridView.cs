@@ -259,6 +259,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             menu.Items.Add(new Utils.Menu.DXMenuItem("Best Fit", delegate { BestFitColumns(); }) { BeginGroup = true });
             DoShowGridMenu(new GridMenuEventArgs(GridMenuType.Column, menu, p, true));
         }
+        public Drawing.GridPainter Painter { get; } = new Drawing.GridPainter();
+        public bool CanShowFilterButton(GridColumn column) { return OptionsCustomization.AllowFilter && column.OptionsColumn.AllowFilter; }
         public void ShowCustomization() { }
         public void HideCustomization() { }
         public void ExpandMasterRow(int rowHandle) { }
@@ -377,6 +379,23 @@ namespace DevExpress.XtraGrid
         protected virtual void DoRefreshCore(bool useRowsKeeper) { View?.RefreshData(); }
         public int RowCount { get { return View.RowCount; } }
         public object GetRow(int rowHandle) { return View.GetRow(rowHandle); }
+        public DataControllerFilterHelper FilterHelper { get { return new DataControllerFilterHelper(this); } }
+    }
+    /// <summary>Writes column filters as filter strings.</summary>
+    public class DataControllerFilterHelper
+    {
+        readonly ViewDataController controller;
+        public DataControllerFilterHelper(ViewDataController controller) { this.controller = controller; }
+        /// <summary>"[Field] = value" (a text or date value in quotes, "IsNull([Field])" for no value; "&lt;&gt;" when not equal).</summary>
+        public string CalcColumnFilterStringByValue(int columnHandle, object value, bool equal, bool roundDateTime)
+        {
+            string field = "[" + controller.View.Columns[columnHandle].FieldName + "]";
+            if (value == null || value == DBNull.Value) return (equal ? "" : "Not ") + "IsNull(" + field + ")";
+            if (roundDateTime && value is DateTime) value = ((DateTime)value).Date;
+            string text = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+            if (value is string || value is DateTime || value is char) text = "'" + text.Replace("'", "''") + "'";
+            return field + (equal ? " = " : " <> ") + text;
+        }
     }
     public class CardViewDataController : ViewDataController { public CardViewDataController() { } public CardViewDataController(Views.Base.ColumnView view) : base(view) { } }
 }

@@ -80,20 +80,25 @@ namespace DevExpress.XtraGrid.Views.Base
     public class CustomDrawObjectEventArgs : EventArgs
     {
         public CustomDrawObjectEventArgs(Utils.Drawing.GraphicsCache cache, Rectangle bounds) { Cache = cache; Bounds = bounds; }
+        public CustomDrawObjectEventArgs(Utils.Drawing.GraphicsCache cache, Utils.Drawing.ObjectPainter painter, Utils.Drawing.ObjectInfoArgs info, AppearanceObject appearance)
+            : this(cache, info.Bounds) { Painter = painter; Info = info; Appearance = appearance; }
+        public Utils.Drawing.ObjectPainter Painter { get; }
+        public Utils.Drawing.ObjectInfoArgs Info { get; }
+        public AppearanceObject Appearance { get; }
         public Utils.Drawing.GraphicsCache Cache { get; }
         public Graphics Graphics { get { return Cache.Graphics; } }
         public Rectangle Bounds { get; }
         public bool Handled { get; set; }
     }
 
-    public enum SynchronizationMode { Full, Data, Layout, Columns }
-
-    public class ViewFilter : CollectionBase
+    /// <summary>The styles of a view, by element.</summary>
+    public abstract class BaseStylesInfo
     {
-        public void Add(GridColumn column, ColumnFilterInfo info) { column.FilterInfo = info; List.Add(column); }
-        public new void Clear() { foreach (GridColumn c in List) c.FilterInfo = ColumnFilterInfo.Empty; base.Clear(); }
-        public bool Enabled { get; set; } = true;
+        public abstract ViewStyleHashtable Styles { get; }
+        public abstract void SetStyle(string name, ViewStyle style);
     }
+
+    public enum SynchronizationMode { Full, Data, Layout, Columns }
 
     public class GridColumnSortInfoCollection : CollectionBase
     {
@@ -102,7 +107,7 @@ namespace DevExpress.XtraGrid.Views.Base
     }
 
     /// <summary>Named styles of a view (old style tables).</summary>
-    public class StyleCollection : DictionaryBase
+    public class StyleCollection : ViewStyleHashtable
     {
         public ViewStyle this[string name] { get { return (ViewStyle)Dictionary[name]; } set { Dictionary[name] = value; } }
         public void AddReplace(string name, ViewStyle style) { Dictionary[name] = style; }
@@ -137,6 +142,12 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool IsVisible { get { return IsFocusedView; } }
         public StyleCollection Styles { get; } = new StyleCollection();
         public StyleCollection PrintStyles { get; } = new StyleCollection();
+        /// <summary>The name of the style each element (slot) of the view is drawn with, by the element's name.</summary>
+        public Hashtable ViewStyles { get; } = new Hashtable();
+        /// <summary>The view's own style of this name, else the grid's.</summary>
+        public ViewStyle GetStyleByName(string name) { return Styles[name] ?? GridControl?.Styles[name]; }
+        /// <summary>The style an element is drawn with: the one named for it in ViewStyles, else the one of its own name.</summary>
+        public ViewStyle GetStyleByViewNameCore(string name) { return GetStyleByName(ViewStyles[name] as string ?? name); }
         public virtual bool IsDefaultState { get { return !IsEditing; } }
         public virtual bool IsEditing { get { return false; } }
         internal bool Shown { get { return GridControl != null && GridControl.MainView == this; } }
@@ -211,7 +222,9 @@ namespace DevExpress.XtraGrid.Views.Base
         public GridViewAppearances Appearance { get; } = new GridViewAppearances();
         public GridViewAppearances AppearancePrint { get; } = new GridViewAppearances();
         public ViewFilter ActiveFilter { get; } = new ViewFilter();
-        public bool ActiveFilterEnabled { get { return ActiveFilter.Enabled; } set { ActiveFilter.Enabled = value; } }
+        /// <summary>The images (an ImageList or ImageCollection) the column headers show.</summary>
+        public object Images { get; set; }
+        public bool ActiveFilterEnabled { get; set; } = true;
         public string ActiveFilterString { get; set; } = "";
         public GridColumnSortInfoCollection SortInfo { get; } = new GridColumnSortInfoCollection();
         public object DataSource { get { return GridControl?.DataSource; } }
@@ -506,6 +519,13 @@ namespace DevExpress.XtraGrid.Views.Base
             foreach (int r in GetSelectedRows()) sb.AppendLine(RowText(r, "\t"));
             if (sb.Length > 0) Clipboard.SetText(sb.ToString());
         }
+        public string GetDisplayTextByColumnValue(GridColumn column, object value) { return DisplayText(column, value); }
+        /// <summary>Dates are filtered by their whole value here (not rounded to the day).</summary>
+        public bool IsRoundDateTime(GridColumn column) { return false; }
+        /// <summary>The text the filter panel shows for a column's value filter, as "Caption = value".</summary>
+        public string CalcFilterDisplayText(GridColumn column, bool equal, string displayText, object value) { return column.GetTextCaption() + (equal ? " = " : " <> ") + displayText; }
+        ViewDataController dataController;
+        public ViewDataController DataController { get { return dataController ?? (dataController = new ViewDataController(this)); } }
         string DisplayText(GridColumn column, object value)
         {
             if (column == null) return Convert.ToString(value);

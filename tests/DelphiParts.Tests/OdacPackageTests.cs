@@ -55,7 +55,8 @@ namespace DelphiParts.Tests
         }
 
         // The registration adds the ODAC menu to the IDE's main menu: the product's items (no Oracle tools here, so none of
-        // theirs); its developer tools item sets the tools' download for the developer tools and offers it.
+        // theirs); its developer tools item sets the tools' download for the developer tools and offers it, and its About
+        // item opens the about box.
         [Fact]
         public void MenuListsTheProductItemsAndTheToolsItemOffersTheDownload()
         {
@@ -70,6 +71,24 @@ namespace DelphiParts.Tests
             OraDesignUtils.ToolsCheckingParams = null;
             Assert.Equal(1, DecliningForms(() => items.Single(i => i.Name == OdacMenu.sDeveloperToolsPageName).Click()));
             Assert.Equal("oradevbds4dac.exe", OraDesignUtils.ToolsCheckingParams[9]);
+
+            // The About item opens the about box with the version and the tools' state filled in.
+            string version = null, tools = null;
+            var timer = new WF.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                var form = WF.Application.OpenForms.Cast<WF.Form>().LastOrDefault();
+                if (form == null) return;
+                timer.Stop();
+                version = form.Controls.Find("lbVersion", true).FirstOrDefault()?.Text;
+                tools = form.Controls.Find("lbOraToolsVer", true).FirstOrDefault()?.Text;
+                form.Close();
+            };
+            timer.Start();
+            try { items.Last().Click(); }
+            finally { timer.Dispose(); }
+            Assert.Equal("6.50.0.37 ", version);
+            Assert.Equal("not available", tools);
         }
     }
 }

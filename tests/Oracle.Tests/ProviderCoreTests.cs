@@ -74,6 +74,29 @@ namespace Oracle.Tests
         }
 
         [Fact]
+        public void TypedTimestampTakesAZoneOnlyWhenTheTextGivesOne()
+        {
+            var converter = new TimeStampTzType();
+
+            var zoned = converter.ConvertFrom("2024-05-01 10:30:00 +02:00");
+            var plain = converter.ConvertFrom("2024-05-01 10:30:00");
+
+            Assert.Equal("2024-05-01 10:30:00.0000000 +02:00", converter.ConvertTo(zoned, typeof(string)));
+            Assert.Equal("2024-05-01 10:30:00.0000000", converter.ConvertTo(plain, typeof(string)));
+        }
+
+        [Fact]
+        public void RawValueIsTypedInHexAndGivesItsBytes()
+        {
+            var converter = new OracleRawTypeConverter();
+
+            var raw = converter.ConvertFrom("0AFF");
+
+            Assert.Equal(new byte[] { 0x0A, 0xFF }, converter.ConvertTo(raw, typeof(byte[])));
+            Assert.Throws<System.FormatException>(() => converter.ConvertFrom("ABC"));
+        }
+
+        [Fact]
         public void PayloadTypeNameIsUpperCasedUnlessQuoted()
         {
             var options = new OracleQueueTableOptions();

@@ -1,13 +1,17 @@
 using System;
 using System.Collections;
+using System.Data.SqlClient;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
+using JallaRel.Common.Design;
 using JallaRel.DbTools;
-using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.DbObjects.Oracle;
 using JallaRel.DbTools.Oracle;
 using JallaRel.DbTools.Security.Oracle;
 using JallaRel.Oracle;
+using Microsoft.Win32;
 using Moq;
 using Xunit;
 
@@ -63,6 +67,55 @@ namespace OraclePackage.Tests
             var error = Assert.Throws<DbToolsException>(() => new Tree(support.Object).Children());
 
             Assert.Same(ora942, error.InnerException);
+        }
+    }
+
+    // The older connection support's pool: a borrowed connection is not lent twice, a returned one is lent again,
+    // and a closed pool refuses to start a transaction.
+    public class MultiConnectionTests
+    {
+        [Fact]
+        public void PoolLendsEachConnectionOnceUntilItIsReturned()
+        {
+            var support = new Mock<IDataConnectionSupport>();
+            support.Setup(s => s.CreateIDbConnection()).Returns(() => new SqlConnection());
+            var pool = new MultiConnection(support.Object);
+
+            var first = pool.AcquireConnection();
+            Assert.NotSame(first, pool.AcquireConnection());
+            pool.ReleaseConnection(first, false);
+            Assert.Same(first, pool.AcquireConnection());
+            Assert.Throws<InvalidOperationException>(() => pool.StartTransaction());
+        }
+    }
+
+    // A dialog keeps its bounds in the registry: a saved position comes back, and one whose caption would lie off the
+    // screen is moved to the screen's corner.
+    public class FormStateTests
+    {
+        [Fact]
+        public void FormBoundsComeBackAndAnOffScreenFormMovesToTheCorner()
+        {
+            const string key = @"Software\OraclePackage.Tests\FormState";
+            try
+            {
+                using (var saved = new Form { StartPosition = FormStartPosition.Manual, Bounds = new Rectangle(10, 20, 300, 200) })
+                using (var restored = new Form { StartPosition = FormStartPosition.Manual })
+                {
+                    DesignUtils.FormStateToRegistry(Registry.CurrentUser, key, saved);
+                    DesignUtils.FormStateFromRegistry(Registry.CurrentUser, key, restored);
+                    Assert.Equal(new Rectangle(10, 20, 300, 200), restored.Bounds);
+
+                    saved.Location = new Point(Screen.PrimaryScreen.Bounds.Right + 100, 20);
+                    DesignUtils.FormStateToRegistry(Registry.CurrentUser, key, saved);
+                    DesignUtils.FormStateFromRegistry(Registry.CurrentUser, key, restored);
+                    Assert.Equal(Point.Empty, restored.Location);
+                }
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(@"Software\OraclePackage.Tests", false);
+            }
         }
     }
 }

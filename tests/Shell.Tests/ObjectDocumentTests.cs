@@ -3,6 +3,7 @@ using System.Collections;
 using System.Linq;
 using System.Windows.Forms;
 using JallaRel.DbTools;
+using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.MySql;
 using Xunit;
@@ -69,6 +70,25 @@ namespace Shell.Tests
             length.Connection = connection.ConnectionSupport.LockIDbConnection();
             try { Assert.Equal(40, Convert.ToInt32(length.ExecuteScalar())); }
             finally { connection.ConnectionSupport.UnlockIDbConnection(length.Connection); }
+        }
+
+        /// <summary>In the Database Explorer window the connection opens on its objects (its nested hierarchy), and
+        /// New Table of the Tables folder's menu (as the tree builds it on a right click) opens a new table's document.</summary>
+        [Fact]
+        public void NewTableOfTheExplorersTablesFolderOpensANewTableDocument()
+        {
+            HierarchyControl explorer = (HierarchyControl)ServiceManager.Explorer.HierarchyWindow;
+            Crownwood.DotNetMagic.Controls.Node tables = null;
+            explorer.ExpandNode((INode)connection);
+            for (DateTime end = DateTime.Now.AddSeconds(20); tables == null && DateTime.Now < end; Application.DoEvents())
+                tables = explorer.Nodes.Cast<Crownwood.DotNetMagic.Controls.Node>().Single(n => n.Tag == connection).Nodes
+                    .Cast<Crownwood.DotNetMagic.Controls.Node>().FirstOrDefault(n => n.Text == "Tables");
+            INode folder = (INode)tables.Tag;
+            folder.ParentHierarchy.GetContextMenuItems(folder).Cast<MenuItem>().Single(item => item.Text == "New Table").PerformClick();
+
+            IDbObjectDocument document = ServiceManager.Documents.Cast<IDocument>().OfType<IDbObjectDocument>().Single();
+            Assert.True(((DbObject)document.DbObject).IsNotCreated);
+            Assert.True(document.Modified);
         }
     }
 }

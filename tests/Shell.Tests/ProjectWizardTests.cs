@@ -137,19 +137,20 @@ namespace Shell.Tests
                     Assert.IsType<ProjectImportPage>(page);
                     page = wizard.GetNextPage(page);
                     ObjectSelectControl objects = ((Control)page).Controls.OfType<ObjectSelectControl>().Single();
+                    TreeView tree = objects.Controls.OfType<TreeView>().Single();
                     for (DateTime end = DateTime.Now.AddSeconds(20); !objects.HasNodes && DateTime.Now < end; System.Threading.Thread.Sleep(20))
                         Application.DoEvents();
-                    IHierarchy tree = ((INode)connection).GetNestedHierarchy();
-                    INode tables = ExplorerTests.Children(tree, null).Single(f => f.Text == "Tables");
-                    Assert.True(objects.CheckNode(ExplorerTests.Children(tree, tables).Single(n => n.Text == "proj_t")));
+                    TreeNode tables = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "Tables");
+                    tables.Expand();
+                    tables.Nodes.Cast<TreeNode>().Single(n => n.Text == "proj_t").Checked = true;
+                    Assert.True(page.CanContinue);
                     page = wizard.GetNextPage(page);
                     Assert.IsType<ProjectOptionsPage>(page);
                     Assert.IsType<ProjectProgressPage>(wizard.GetNextPage(page));
                     wizard.Execute();
                     Assert.True(wizard.Succeeded);
                 }
-                string table = Path.Combine(folder, "Shop", "test.proj_t.table.sql");
-                Assert.Contains("proj_t", File.ReadAllText(table));
+                Assert.Contains("proj_t", File.ReadAllText(Path.Combine(folder, "Shop", "test.proj_t.table.sql")));
 
                 projects.OpenProject(path);
                 ProjectHierarchy reopened = (ProjectHierarchy)projects.CurrentProject;

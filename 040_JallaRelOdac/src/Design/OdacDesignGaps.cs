@@ -338,3 +338,71 @@ namespace JallaRel.Odac.Design
 	public partial class TOraUpdateSQLEditorForm { public static class MetaClass { public static TCREditorForm.MetaTCREditorForm Instance => MetaTOraUpdateSQLEditorForm.Instance; } }
 	public partial class TOraErrorHandlerEditorForm { public static class MetaClass { public static TCREditorForm.MetaTCREditorForm Instance => MetaTOraErrorHandlerEditorForm.Instance; } }
 }
+
+namespace JallaRel.Odac.Design
+{
+	// The PL/SQL table parameter value editor's form file (not in the tree): its state fields, class reference instance
+	// and designed controls (the value grid with its null and edit buttons).
+	public partial class TTableParamValueEditor
+	{
+		protected internal bool[] FNulls;
+		protected internal string FLastEditText;
+		protected internal ushort FDataType;
+		public static MetaClass cg;
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			sgValues = new TStringGrid(this) { Parent = this, Align = TAlign.alClient, Name = "sgValues", ColCount = 2 };
+			btNull = new TButton(this) { Parent = this, Name = "btNull", Caption = "N", Width = 16, Height = 16 };
+			btEdit = new TButton(this) { Parent = this, Name = "btEdit", Caption = "...", Width = 16, Height = 16 };
+			btNull.OnClick = btNullClick;
+			btEdit.OnClick = btEditClick;
+		}
+	}
+}
+
+namespace JallaRel.Odac.Design.Units
+{
+	// The unit the table parameter editor's unit initializes; it declares nothing that is called.
+	internal static class OraParamArrayValueEditor { }
+}
+
+namespace JallaRel.Odac.Design
+{
+	// The about box's form file (not in the tree): its designed controls, built before it is first shown, and the events
+	// wired to them.
+	public partial class TOdacAboutForm
+	{
+		public override TModalResult ShowModal()
+		{
+			if (OKBtn == null) CreateFormControls();
+			return base.ShowModal();
+		}
+
+		void CreateFormControls()
+		{
+			Caption = "About ODAC";
+			OnShow = FormShow;
+			TLabel Label(string Name, string Text, int Left, int Top, TNotifyEvent Click = null) =>
+				new TLabel(this) { Parent = this, Name = Name, Caption = Text, Left = Left, Top = Top, OnClick = Click };
+			Image1 = new TImage(this) { Parent = this, Name = "Image1", Left = 8, Top = 8 };
+			Label1 = Label("Label1", "ODAC", 112, 8);
+			lbVersion = Label("lbVersion", "", 112, 32);
+			lbIDE = Label("lbIDE", "", 112, 32);
+			lbEdition = Label("lbEdition", "", 112, 56);
+			Bevel1 = new TBevel(this) { Parent = this, Name = "Bevel1", Left = 8, Top = 80, Width = 320, Height = 2 };
+			lbWeb = Label("lbWeb", "www.vendor.example/odac", 112, 96, lbWebClick);
+			lbMail = Label("lbMail", "odac@vendor.example", 112, 120, lbMailClick);
+			lbForum = Label("lbForum", "vendor.example/forums", 112, 144, lbForumClick);
+			Label7 = Label("Label7", "OraTools", 8, 168);
+			lbOraToolsVer = Label("lbOraToolsVer", "", 112, 168);
+			Label8 = Label("Label8", "DBMonitor", 8, 192);
+			lblDBMonitorVer = Label("lblDBMonitorVer", "", 112, 192);
+			lblDeveloperTools = Label("lblDeveloperTools", "Developer Tools", 8, 216);
+			lblDeveloperToolsVer = Label("lblDeveloperToolsVer", "", 112, 216);
+			Bevel2 = new TBevel(this) { Parent = this, Name = "Bevel2", Left = 8, Top = 240, Width = 320, Height = 2 };
+			OKBtn = new TButton(this) { Parent = this, Name = "OKBtn", Caption = "OK", Left = 248, Top = 252, ModalResult = TModalResult.mrOk };
+		}
+	}
+}

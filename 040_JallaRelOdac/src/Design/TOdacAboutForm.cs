@@ -18,7 +18,7 @@ using JallaRel.Odac.Design.Units;
 namespace JallaRel.Odac.Design
 {
 	[Borland.Delphi.TUnitNameAttribute("JallaRel.Odac.Design.OdacAbout")]
-	public class TOdacAboutForm : Borland.Vcl.TForm
+	public partial class TOdacAboutForm : Borland.Vcl.TForm
 	{
 		public Borland.Vcl.TButton OKBtn;
 		public Borland.Vcl.TImage Image1;

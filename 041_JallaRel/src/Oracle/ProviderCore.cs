@@ -9,6 +9,8 @@ using System.ComponentModel;
 using System.Data;
 using System.Data.Common;
 using System.Globalization;
+using System.Text;
+using System.Text.RegularExpressions;
 
 namespace JallaRel.Oracle
 {
@@ -878,6 +880,218 @@ namespace JallaRel.Oracle
 		{
 			get { return (OracleCommand)base.DeleteCommand; }
 			set { base.DeleteCommand = value; }
+		}
+	}
+
+	// The value types, as the type converters (OracleDbTypeConverter, OracleRawTypeConverter) make them from
+	// the text typed in a property grid; each shows as the text it is parsed from.
+
+	public struct OracleNumber
+	{
+		private readonly decimal value;
+
+		public OracleNumber(decimal value)
+		{
+			this.value = value;
+		}
+
+		public static OracleNumber Parse(string s)
+		{
+			return new OracleNumber(decimal.Parse(s, NumberStyles.Float, CultureInfo.InvariantCulture));
+		}
+
+		public override string ToString()
+		{
+			return value.ToString(CultureInfo.InvariantCulture);
+		}
+	}
+
+	public struct OracleDate
+	{
+		private readonly DateTime value;
+
+		public OracleDate(DateTime value)
+		{
+			this.value = value;
+		}
+
+		public static OracleDate Parse(string s)
+		{
+			return new OracleDate(DateTime.Parse(s, CultureInfo.InvariantCulture));
+		}
+
+		public override string ToString()
+		{
+			return value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+		}
+	}
+
+	/// <summary>
+	/// A TIMESTAMP, TIMESTAMP WITH TIME ZONE or WITH LOCAL TIME ZONE value. Only a text with a zone (+hh:mm,
+	/// -hh:mm or Z at its end) is a TimeStampTZ.
+	/// </summary>
+	public struct OracleTimeStamp
+	{
+		private static readonly Regex Zone = new Regex(@"(Z|[+-]\d{1,2}:\d{2})$");
+		private readonly DateTimeOffset value;
+		private readonly OracleDbType type;
+
+		public OracleTimeStamp(DateTimeOffset value, OracleDbType type)
+		{
+			this.value = value;
+			this.type = type;
+		}
+
+		public static OracleTimeStamp Parse(string s, OracleDbType type)
+		{
+			string text = (s ?? "").Trim();
+			if (type == OracleDbType.TimeStampTZ)
+			{
+				if (!Zone.IsMatch(text))
+					throw new FormatException("A TIMESTAMP WITH TIME ZONE needs its zone: " + s);
+				return new OracleTimeStamp(DateTimeOffset.Parse(text, CultureInfo.InvariantCulture), type);
+			}
+			DateTime local = DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.None);
+			return new OracleTimeStamp(new DateTimeOffset(DateTime.SpecifyKind(local, DateTimeKind.Unspecified), TimeSpan.Zero), type);
+		}
+
+		public override string ToString()
+		{
+			string text = value.ToString("yyyy-MM-dd HH:mm:ss.fffffff", CultureInfo.InvariantCulture);
+			return type == OracleDbType.TimeStampTZ ? text + " " + value.ToString("zzz", CultureInfo.InvariantCulture) : text;
+		}
+	}
+
+	/// <summary>
+	/// INTERVAL DAY TO SECOND, written [+|-]D HH:MI:SS[.FF].
+	/// </summary>
+	public struct OracleIntervalDS
+	{
+		private static readonly Regex Text = new Regex(@"^([+-])?(\d+) (\d{1,2}):(\d{1,2}):(\d{1,2})(\.\d{1,9})?$");
+		private readonly TimeSpan value;
+
+		public OracleIntervalDS(TimeSpan value)
+		{
+			this.value = value;
+		}
+
+		public static OracleIntervalDS Parse(string s)
+		{
+			Match m = Text.Match((s ?? "").Trim());
+			if (!m.Success || int.Parse(m.Groups[3].Value) > 23 || int.Parse(m.Groups[4].Value) > 59 || int.Parse(m.Groups[5].Value) > 59)
+				throw new FormatException("Not an INTERVAL DAY TO SECOND: " + s);
+			double fraction = m.Groups[6].Success ? double.Parse("0" + m.Groups[6].Value, CultureInfo.InvariantCulture) : 0;
+			TimeSpan span = new TimeSpan(int.Parse(m.Groups[2].Value), int.Parse(m.Groups[3].Value), int.Parse(m.Groups[4].Value),
+				int.Parse(m.Groups[5].Value)) + TimeSpan.FromTicks((long)Math.Round(fraction * TimeSpan.TicksPerSecond));
+			return new OracleIntervalDS(m.Groups[1].Value == "-" ? span.Negate() : span);
+		}
+
+		public override string ToString()
+		{
+			TimeSpan span = value.Duration();
+			return (value < TimeSpan.Zero ? "-" : "+") + span.Days.ToString(CultureInfo.InvariantCulture) + " " +
+				span.ToString(@"hh\:mm\:ss\.fffffff", CultureInfo.InvariantCulture);
+		}
+	}
+
+	/// <summary>
+	/// INTERVAL YEAR TO MONTH, written [+|-]Y-M.
+	/// </summary>
+	public struct OracleIntervalYM
+	{
+		private static readonly Regex Text = new Regex(@"^([+-])?(\d+)-(\d{1,2})$");
+		private readonly int months;
+
+		public OracleIntervalYM(int years, int months)
+		{
+			this.months = years * 12 + months;
+		}
+
+		public static OracleIntervalYM Parse(string s)
+		{
+			Match m = Text.Match((s ?? "").Trim());
+			if (!m.Success || int.Parse(m.Groups[3].Value) > 11)
+				throw new FormatException("Not an INTERVAL YEAR TO MONTH: " + s);
+			int sign = m.Groups[1].Value == "-" ? -1 : 1;
+			return new OracleIntervalYM(sign * int.Parse(m.Groups[2].Value), sign * int.Parse(m.Groups[3].Value));
+		}
+
+		public override string ToString()
+		{
+			int total = Math.Abs(months);
+			return (months < 0 ? "-" : "+") + (total / 12).ToString(CultureInfo.InvariantCulture) + "-" + (total % 12).ToString(CultureInfo.InvariantCulture);
+		}
+	}
+
+	/// <summary>
+	/// A RAW value, written as its bytes in hex.
+	/// </summary>
+	public struct OracleBinary
+	{
+		private readonly byte[] value;
+
+		public OracleBinary(byte[] value)
+		{
+			this.value = value;
+		}
+
+		public byte[] Value { get { return value; } }
+
+		public static OracleBinary Parse(string s)
+		{
+			string text = (s ?? "").Trim();
+			if (text.Length % 2 != 0)
+				throw new FormatException("A RAW value has two hex digits a byte: " + s);
+			byte[] bytes = new byte[text.Length / 2];
+			for (int i = 0; i < bytes.Length; i++)
+				bytes[i] = byte.Parse(text.Substring(i * 2, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
+			return new OracleBinary(bytes);
+		}
+
+		public override string ToString()
+		{
+			if (value == null)
+				return "";
+			StringBuilder text = new StringBuilder(value.Length * 2);
+			foreach (byte b in value)
+				text.Append(b.ToString("X2", CultureInfo.InvariantCulture));
+			return text.ToString();
+		}
+	}
+
+	/// <summary>
+	/// A REF, by the text the server gives it; following it needs the server.
+	/// </summary>
+	public sealed class OracleRef
+	{
+		private readonly string text;
+
+		public OracleRef(string text)
+		{
+			this.text = text;
+		}
+
+		public override string ToString()
+		{
+			return text;
+		}
+	}
+
+	/// <summary>
+	/// An XMLType value, by its text.
+	/// </summary>
+	public sealed class OracleXml
+	{
+		private readonly string value;
+
+		public OracleXml(string value)
+		{
+			this.value = value;
+		}
+
+		public override string ToString()
+		{
+			return value;
 		}
 	}
 }

@@ -96,7 +96,7 @@ namespace JallaRel.DbTools
 					{
 						try
 						{
-							JallaRel.Common.DbConnectionBase conn = (JallaRel.Common.DbConnectionBase) GetActiveConnection();
+							DbConnection conn = (DbConnection) GetActiveConnection();
 							if (conn.State == ConnectionState.Open)
 							{
 								// Newlines are flattened so the version fits on one display line.

@@ -115,7 +115,7 @@ namespace JallaRel.Sdac.Design
   /// so they edit their property as plain text using the inherited behaviour.
   /// </summary>
   [TUnitNameAttribute("JallaRel.Sdac.Design.MSDesign")]
-  public class TMSConnectStringPropertyEditor : TStringProperty
+  public partial class TMSConnectStringPropertyEditor : TStringProperty
   {
     public TMSConnectStringPropertyEditor([In]Borland.Vcl.Design.IDesigner ADesigner, int APropCount)
       : base(ADesigner, APropCount)

@@ -13,7 +13,7 @@ namespace JallaRel.Sdac.Design
     /// <summary>
     /// Property editor for the Server properties
     /// </summary>
-    public class TMSServerNamePropertyEditor : TStringProperty
+    public partial class TMSServerNamePropertyEditor : TStringProperty
     {
         public override TPropertyAttributes GetAttributes()
         {
@@ -92,7 +92,7 @@ namespace JallaRel.Sdac.Design
     /// <summary>
     /// Property editor for the Database property.
     /// </summary>
-    public class TMSDatabaseNamePropertyEditor : TStringProperty
+    public partial class TMSDatabaseNamePropertyEditor : TStringProperty
     {
         /// <summary>
         /// Descendants can override this to change the filter or options before the dialog opens.
@@ -272,7 +272,7 @@ namespace JallaRel.Sdac.Design
     /// <summary>
     /// Property editor for the service name properties
     /// </summary>
-    public class TMSServicePropertyEditor : TStringProperty
+    public partial class TMSServicePropertyEditor : TStringProperty
     {
         public override TPropertyAttributes GetAttributes()
         {
@@ -458,7 +458,7 @@ namespace JallaRel.Sdac.Design
     /// <summary>
     /// Property editor for the table name properties
     /// </summary>
-    public class TMSTableNamesEditor : TStringProperty
+    public partial class TMSTableNamesEditor : TStringProperty
     {
         public override TPropertyAttributes GetAttributes()
         {
@@ -518,7 +518,7 @@ namespace JallaRel.Sdac.Design
     /// <summary>
     /// Property editor for the connect dialog property.
     /// </summary>
-    public class TMSConnectDialogPropertyEditor : TComponentProperty
+    public partial class TMSConnectDialogPropertyEditor : TComponentProperty
     {
         internal TGetStrProc FCheckProc;
 
@@ -551,7 +551,7 @@ namespace JallaRel.Sdac.Design
         }
     }
 
-    public class TMSConnectionEditor : TDAConnectionEditor
+    public partial class TMSConnectionEditor : TDAConnectionEditor
     {
         protected internal int FQueryAnalyserIndex;
         protected internal int FManagementStudioIndex;
@@ -624,7 +624,7 @@ namespace JallaRel.Sdac.Design
     /// <summary>
     /// Editor for the TMSCompactConnection component.
     /// </summary>
-    public class TMSCompactConnectionEditor : TDAConnectionEditor
+    public partial class TMSCompactConnectionEditor : TDAConnectionEditor
     {
         protected internal int FManagementStudioIndex;
 
@@ -694,7 +694,7 @@ namespace JallaRel.Sdac.Design
     /// <summary>
     /// Editor for the TMSSQL component.
     /// </summary>
-    public class TMSSQLEditor : TDASQLEditor
+    public partial class TMSSQLEditor : TDASQLEditor
     {
         protected internal override void InitVerbs()
         {

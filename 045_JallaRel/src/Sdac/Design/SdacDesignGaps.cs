@@ -125,3 +125,80 @@ namespace JallaRel.SDac.Design
 	public partial class TMSQueryEditorForm { public static class MetaTMSQueryEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => (TCREditorForm.MetaTCREditorForm)Borland.Delphi.Units.System.MetaOf(typeof(TMSQueryEditorForm)); } }
 	public partial class TMSStoredProcEditorForm { public static class n { public static TCREditorForm.MetaTCREditorForm br => (TCREditorForm.MetaTCREditorForm)Borland.Delphi.Units.System.MetaOf(typeof(TMSStoredProcEditorForm)); } }
 }
+
+namespace JallaRel.Sdac.Design
+{
+	// The class references under the names the MSDesign unit's Register spells (X.MetaX.Instance).
+	public partial class TMSCompactConnectionEditor { public static class MetaTMSCompactConnectionEditor { public static Borland.Delphi.TClass Instance => typeof(TMSCompactConnectionEditor); } }
+	public partial class TMSConnectDialogPropertyEditor { public static class MetaTMSConnectDialogPropertyEditor { public static Borland.Delphi.TClass Instance => typeof(TMSConnectDialogPropertyEditor); } }
+	public partial class TMSConnectStringPropertyEditor { public static class MetaTMSConnectStringPropertyEditor { public static Borland.Delphi.TClass Instance => typeof(TMSConnectStringPropertyEditor); } }
+	public partial class TMSConnectionEditor { public static class MetaTMSConnectionEditor { public static Borland.Delphi.TClass Instance => typeof(TMSConnectionEditor); } }
+	public partial class TMSDatabaseNamePropertyEditor { public static class MetaTMSDatabaseNamePropertyEditor { public static Borland.Delphi.TClass Instance => typeof(TMSDatabaseNamePropertyEditor); } }
+	public partial class TMSQueryEditor { public static class MetaTMSQueryEditor { public static Borland.Delphi.TClass Instance => typeof(TMSQueryEditor); } }
+	public partial class TMSSQLEditor { public static class MetaTMSSQLEditor { public static Borland.Delphi.TClass Instance => typeof(TMSSQLEditor); } }
+	public partial class TMSServerNamePropertyEditor { public static class MetaTMSServerNamePropertyEditor { public static Borland.Delphi.TClass Instance => typeof(TMSServerNamePropertyEditor); } }
+	public partial class TMSServicePropertyEditor { public static class MetaTMSServicePropertyEditor { public static Borland.Delphi.TClass Instance => typeof(TMSServicePropertyEditor); } }
+	public partial class TMSStoredProcEditor { public static class MetaTMSStoredProcEditor { public static Borland.Delphi.TClass Instance => typeof(TMSStoredProcEditor); } }
+	public partial class TMSTableEditor { public static class MetaTMSTableEditor { public static Borland.Delphi.TClass Instance => typeof(TMSTableEditor); } }
+	public partial class TMSTableNamesEditor { public static class MetaTMSTableNamesEditor { public static Borland.Delphi.TClass Instance => typeof(TMSTableNamesEditor); } }
+	public partial class TMSUpdateSQLEditor { public static class MetaTMSUpdateSQLEditor { public static Borland.Delphi.TClass Instance => typeof(TMSUpdateSQLEditor); } }
+	public partial class TMSScriptEditor { public static class MetaTMSScriptEditor { public static Borland.Delphi.TClass Instance => typeof(TMSScriptEditor); } }
+	public partial class TMSDumpEditor { public static class MetaTMSDumpEditor { public static Borland.Delphi.TClass Instance => typeof(TMSDumpEditor); } }
+
+	// The component editors of the update SQL, script and dump components, registered by Register: each offers its
+	// component's editor form, as the query, SQL and stored procedure editors do.
+	[Borland.Delphi.TUnitName("JallaRel.Sdac.Design.MSDesign")]
+	public partial class TMSUpdateSQLEditor : TDAUpdateSQLEditor
+	{
+		public TMSUpdateSQLEditor(System.ComponentModel.Component AComponent, Borland.Vcl.Design.IDesigner ADesigner) : base(AComponent, ADesigner) { }
+		protected internal override void InitVerbs()
+		{
+			base.InitVerbs();
+			AddVerb("MSUpdateSQL E&ditor...", JallaRel.SDac.Design.TMSUpdateSQLEditorForm.MetaTMSUpdateSQLEditorForm.Instance, TMSDesignUtilsAlias.h.bl);
+		}
+	}
+	[Borland.Delphi.TUnitName("JallaRel.Sdac.Design.MSDesign")]
+	public partial class TMSScriptEditor : TDAScriptEditor
+	{
+		public TMSScriptEditor(System.ComponentModel.Component AComponent, Borland.Vcl.Design.IDesigner ADesigner) : base(AComponent, ADesigner) { }
+		protected internal override void InitVerbs()
+		{
+			base.InitVerbs();
+			AddVerb("MSScript E&ditor...", TDAScriptEditorForm.MetaTDAScriptEditorForm.Instance, TMSDesignUtilsAlias.h.bl);
+		}
+	}
+	[Borland.Delphi.TUnitName("JallaRel.Sdac.Design.MSDesign")]
+	public partial class TMSDumpEditor : TDAComponentEditor
+	{
+		public TMSDumpEditor(System.ComponentModel.Component AComponent, Borland.Vcl.Design.IDesigner ADesigner) : base(AComponent, ADesigner) { }
+		protected internal override void InitVerbs()
+		{
+			base.InitVerbs();
+			AddVerb("MSDump E&ditor...", TMSDumpEditorForm.MetaTMSDumpEditorForm.Instance, TMSDesignUtilsAlias.h.bl);
+		}
+	}
+}
+
+namespace JallaRel.SDac.Design
+{
+	// The editor forms' class references under the names Register spells.
+	public partial class TMSConnectionEditorForm { public static class MetaTMSConnectionEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => MetaClass.Instance; } }
+	public partial class TMSCompactConnectionEditorForm { public static class MetaTMSCompactConnectionEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => MetaClass.Instance; } }
+	public partial class TMSSQLEditorForm { public static class MetaTMSSQLEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => Meta.Instance; } }
+	public partial class TMSStoredProcEditorForm { public static class MetaTMSStoredProcEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => n.br; } }
+	public partial class TMSUpdateSQLEditorForm { public static class MetaTMSUpdateSQLEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => (TCREditorForm.MetaTCREditorForm)Borland.Delphi.Units.System.MetaOf(typeof(TMSUpdateSQLEditorForm)); } }
+}
+
+namespace JallaRel.Sdac.Design
+{
+	public partial class TMSDumpEditorForm
+	{
+		public static class MetaTMSDumpEditorForm { public static TCREditorForm.MetaTCREditorForm Instance => MetaClass.Instance; }
+		// The dump editor's class reference: builds the form of its class through its (owner, design rules) constructor.
+		public class MetaClass : TCREditorForm.__n0b3227215f930821141595b5
+		{
+			public static new MetaClass Instance = new MetaClass();
+			public MetaClass() { FInstanceTypeHandle = typeof(TMSDumpEditorForm).TypeHandle; }
+		}
+	}
+}

@@ -14,7 +14,7 @@ using System; using System.ComponentModel; using System.Drawing; using System.Dr
     /// Records MSDesign as the unit this editor belongs to, a name that differs from this file's.
     /// </summary>
     [TUnitName("JallaRel.Sdac.Design.MSDesign")]
-    public class TMSTableEditor : TMSDataSetEditor
+    public partial class TMSTableEditor : TMSDataSetEditor
     {
       
     
@@ -45,7 +45,7 @@ using System; using System.ComponentModel; using System.Drawing; using System.Dr
     }
     
     [TUnitName("JallaRel.Sdac.Design.MSDesign")]
-    public class TMSStoredProcEditor : TMSDataSetEditor
+    public partial class TMSStoredProcEditor : TMSDataSetEditor
     {
       
       /// <summary>

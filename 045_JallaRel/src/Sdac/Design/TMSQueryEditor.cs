@@ -10,7 +10,7 @@ using JallaRel.SDac.Design;
 
 namespace JallaRel.Sdac.Design {
 	[Borland.Delphi.TUnitNameAttribute("JallaRel.Sdac.Design.MSDesign")]
-	public class TMSQueryEditor : TMSDataSetEditor {
+	public partial class TMSQueryEditor : TMSDataSetEditor {
 		protected internal int FQueryAnalyserIndex;
 		protected internal int FManagementStudioIndex;
 		

@@ -62,7 +62,7 @@ namespace DevExpress.XtraGrid.Drawing {
 		public virtual void CreateInnerCollection() {
 			InnerElements.Clear();
 			if(Column == null || View == null) return;
-			if(Column.SortOrder != DevExpress.XtraGrid.Columns.ColumnSortOrder.None) {
+			if(Column.SortOrder != DevExpress.Data.ColumnSortOrder.None) {
 				InnerElements.Add(ElementsPainter.SortedShape, new SortedShapeObjectInfoArgs());
 			}
 			if(View.CanShowFilterButton(Column)) {

@@ -26,15 +26,27 @@ namespace JallaRel.DbTools.Wizards
 		protected override IList CreateChildren(object nodeObject, bool force, IAsyncOperation asyncOperation)
 		{
 			// A null node is the root, so children come from the chosen database rather than the
-			// connection.
+			// connection. As in the base, the shared command holds the connection only while they load.
 			if (nodeObject == null)
+				nodeObject = ((MySqlDataConnectionSupport)this.connectionSupport).GetDatabase(schemaName);
+			System.Data.IDbConnection connection = this.connectionSupport.LockIDbConnection();
+			bool fatal = false;
+			try
 			{
-				MySqlDatabase database = ((MySqlDataConnectionSupport)this.connectionSupport).GetDatabase(schemaName);
-				return ((DbObjectManager)this.connectionSupport.DbObjectManager).CreateChildren(this.command, (IContainerObject)database, force, this.schemaType, asyncOperation);
+				this.command.Connection = connection;
+				return ((DbObjectManager)this.connectionSupport.DbObjectManager).CreateChildren(this.command,
+					(IContainerObject)nodeObject, force, this.schemaType, asyncOperation);
 			}
-
-			return ((DbObjectManager)this.connectionSupport.DbObjectManager).CreateChildren(this.command, 
-				(IContainerObject)nodeObject, force, this.schemaType, asyncOperation);
+			catch (System.Exception ex)
+			{
+				fatal = this.connectionSupport.IsFatalError(ex);
+				throw;
+			}
+			finally
+			{
+				this.connectionSupport.UnlockIDbConnection(connection, fatal);
+				this.command.Connection = null;
+			}
 		}
 
 		protected override INode CreateNode(INode parentNode, object nodeObject)

@@ -142,7 +142,7 @@ namespace JallaRel.DbTools.Oracle
 		/// The root node shows the login user of the connection, which is the schema owner used in
 		/// the queries.
 		/// </summary>
-		protected override void InitRootNode(Crownwood.DotNetMagic.Controls.Node root)
+		protected override void InitRootNode(Node root)
 		{
 			OracleConnection conn = (OracleConnection) connectionSupport.CreateIDbConnection();
 			root.Text = conn.ConnectionOptions.UserID;

@@ -230,7 +230,6 @@ namespace JallaRel.Sdac.Design.Units
 			RunServerToolConnection(ServerTool, MSSQL.Connection, TMSAccessUtils.GetOLEDBSQL(TMSAccessUtils.MetaTMSAccessUtils.Instance, MSSQL));
 		}
 
-#if SDAC_REGISTRATION // Left out: the registration stands on the property/component editors of MSDesign.cs, not built.
 		public static void Register()
 		{
 			DesignIntf.RegisterPropertyEditor(typeof(string), TMSConnection.MetaTMSConnection.Instance, "ConnectString", TMSConnectStringPropertyEditor.MetaTMSConnectStringPropertyEditor.Instance);
@@ -276,7 +275,6 @@ namespace JallaRel.Sdac.Design.Units
 			// handle.
 			MSMenu.Menu.AddItems(WinUtils.HInstance());
 		}
-#endif
 
 		/// <summary>
 		/// Deletes every recorded file but leaves the names in the list. Running it twice retries

@@ -1,24 +1,32 @@
 using System;
 using System.Linq;
+using Borland.Vcl.Design.Units;
 using JallaRel.Sdac;
 using JallaRel.Sdac.Design;
+using JallaRel.Sdac.Design.Units;
 using Xunit;
 using WF = System.Windows.Forms;
 
 namespace DelphiParts.Tests
 {
+    // The SDAC design package as the IDE loads it: its registration (once per process, as the IDE installs the package).
     [Collection("Modal forms")]
-    public class SdacEditorsTests
+    public class SdacPackageTests
     {
+        static readonly Lazy<bool> Registered = new Lazy<bool>(() => { MSDesign.Register(); return true; });
+
         static WF.Control Find(WF.Control Parent, string Name) =>
             Parent.Name == Name ? Parent : Parent.Controls.Cast<WF.Control>().Select(c => Find(c, Name)).FirstOrDefault(c => c != null);
 
-        // The connection's component editor, as the IDE makes it for a TMSConnection, offers the connection editor among
-        // its verbs; running that verb opens the connection editor form on the connection (other forms, such as the
-        // offer of the missing database tools, are declined).
+        // The registration gives the IDE stand-in the connection's component editor; that editor, as the IDE makes it for
+        // a TMSConnection, offers the connection editor among its verbs, and the verb opens the connection editor form on
+        // the connection (other forms, such as the offer of the missing database tools, are declined).
         [Fact]
-        public void ConnectionEditorVerbOpensTheConnectionEditorOnTheConnection()
+        public void RegisteredConnectionEditorVerbOpensTheConnectionEditorOnTheConnection()
         {
+            Assert.True(Registered.Value);
+            Assert.Equal(typeof(TMSConnectionEditor),
+                DesignIntf.ComponentEditors.Single(e => e.Key.InstanceType() == typeof(TMSConnection)).Value.InstanceType());
             var connection = new TMSConnection(null) { Server = "dbhost", Username = "sa" };
             string server = null;
             var timer = new WF.Timer { Interval = 200 };
