@@ -97,6 +97,28 @@ namespace Oracle.Tests
         }
 
         [Fact]
+        public void UpdateTakesAParentRowValueAndMarksTheRowWithTheProvidersError()
+        {
+            var data = new DataSet();
+            var dept = data.Tables.Add("dept");
+            dept.Columns.Add("id", typeof(int));
+            var emp = data.Tables.Add("emp");
+            emp.Columns.Add("dept_id", typeof(int));
+            emp.Columns.Add("name");
+            data.Relations.Add("dept_emp", dept.Columns["id"], emp.Columns["dept_id"]);
+            var row = emp.Rows.Add(null, "Clark");
+            row.SetParentRow(dept.Rows.Add(10));
+            var insert = new OracleCommand("INSERT INTO emp (dept_id, name) VALUES (:dept, :name)", new OracleConnection("Server=ora1"));
+            insert.Parameters.Add(new OracleParameter("dept", OracleDbType.Integer) { SourceColumn = "dept_emp.id" });
+            insert.Parameters.Add(new OracleParameter("name", OracleDbType.VarChar) { SourceColumn = "name" });
+
+            new OracleDataAdapter { InsertCommand = insert, ContinueUpdateOnError = true }.Update(emp);
+
+            Assert.Equal(10, insert.Parameters["dept"].Value);
+            Assert.Contains("No Oracle client", row.RowError);
+        }
+
+        [Fact]
         public void PayloadTypeNameIsUpperCasedUnlessQuoted()
         {
             var options = new OracleQueueTableOptions();

@@ -1,7 +1,7 @@
 using System.Data;
 using System.Data.Common;
 using JallaRel.Common;
-using r = JallaRel.Common.Resources;
+using r = JallaRel.Common.Res;
 
 namespace JallaRel.Oracle
 {

@@ -1,7 +1,8 @@
-// A stand-in for the Oracle provider's core (connection, command, parameters, reader, adapter, transaction,
-// connection string builder, Oracle homes): the provider's core is not in the tree and no Oracle client can be
-// had. It holds what needs no server (connection strings, commands with their text and parameters) with the
-// members its callers call; opening a connection, and so all that needs the server, throws an OracleException.
+// A stand-in for the Oracle provider's core (connection, command, parameters, reader, adapter, command builder,
+// transaction, connection string builder, Oracle homes, LOB, value types): the provider's core is not in the tree
+// and no Oracle client can be had. It holds what needs no server (connection strings, commands with their text and
+// parameters, values parsed from text) with the members its callers call; opening a connection, and so all that
+// needs the server, throws an OracleException.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -844,6 +845,16 @@ namespace JallaRel.Oracle
 				Updating(this, value);
 		}
 
+		protected override RowUpdatingEventArgs CreateRowUpdatingEvent(DataRow dataRow, IDbCommand command, StatementType statementType, DataTableMapping tableMapping)
+		{
+			return new OracleRowUpdatingEventArgs(dataRow, command, statementType, tableMapping);
+		}
+
+		protected override RowUpdatedEventArgs CreateRowUpdatedEvent(DataRow dataRow, IDbCommand command, StatementType statementType, DataTableMapping tableMapping)
+		{
+			return new OracleRowUpdatedEventArgs(dataRow, command, statementType, tableMapping);
+		}
+
 		public OracleDataAdapter()
 		{
 		}
@@ -1056,6 +1067,29 @@ namespace JallaRel.Oracle
 			foreach (byte b in value)
 				text.Append(b.ToString("X2", CultureInfo.InvariantCulture));
 			return text.ToString();
+		}
+	}
+
+	/// <summary>
+	/// An instance of an object type; describing the type needs the server, so making one fails here.
+	/// </summary>
+	public sealed class OracleObject
+	{
+		private readonly Dictionary<string, object> attributes = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+
+		public OracleObject(string typeName, OracleConnection connection)
+		{
+			if (string.IsNullOrEmpty(typeName))
+				throw new ArgumentException("The object type name is empty.", "typeName");
+			if (connection == null)
+				throw new ArgumentNullException("connection");
+			throw OracleConnection.NoClient();
+		}
+
+		public object this[string attributeName]
+		{
+			get { return attributes[attributeName]; }
+			set { attributes[attributeName] = value; }
 		}
 	}
 

@@ -5,7 +5,7 @@ namespace JallaRel.DbTools
   /// type initialization from the prefix plus a dotted topic path, so a key's string is its
   /// identity for lookup.
   /// </summary>
-  class HelpKeywords : JallaRel.DbTools.Utils.CommonHelpKeywords
+  class HelpKeywords : CommonHelpKeywords
   {
     // keyword prefix
     protected const string OraclePrefix = "JallaRel.DbTools.Oracle.";
