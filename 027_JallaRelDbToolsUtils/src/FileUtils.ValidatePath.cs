@@ -11,7 +11,9 @@ namespace JallaRel.DbTools.Utils
 		/// <summary>Create the file's folder when it is not there.</summary>
 		MakeDir = 1,
 		/// <summary>Refuse a file that is already there.</summary>
-		NoOverwrite = 2
+		NoOverwrite = 2,
+		/// <summary>Only tell what the path names: ExistFile, ExistDirectory, or Done for a path that is not there.</summary>
+		AllowNonExisted = 4
 	}
 
 	public static partial class FileUtils
@@ -22,10 +24,17 @@ namespace JallaRel.DbTools.Utils
 		/// </summary>
 		public static ValidatePathResult ValidatePath(ref string path, string defaultFolder, ValidatePathOptions options)
 		{
+			if ((options & ValidatePathOptions.AllowNonExisted) != 0 && !string.IsNullOrEmpty(path) && Directory.Exists(path))
+			{
+				path = Path.GetFullPath(path);
+				return ValidatePathResult.ExistDirectory;
+			}
 			if (string.IsNullOrEmpty(path) || path.IndexOfAny(Path.GetInvalidPathChars()) >= 0
 				|| Path.GetFileName(path).IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || Path.GetFileName(path).Length == 0)
 				return ValidatePathResult.InvalidFileName;
 			path = Path.GetFullPath(Path.IsPathRooted(path) ? path : Path.Combine(defaultFolder ?? "", path));
+			if ((options & ValidatePathOptions.AllowNonExisted) != 0)
+				return File.Exists(path) ? ValidatePathResult.ExistFile : ValidatePathResult.Done;
 			string folder = Path.GetDirectoryName(path);
 			if (!Directory.Exists(folder))
 			{

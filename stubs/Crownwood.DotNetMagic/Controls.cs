@@ -15,6 +15,14 @@ namespace Crownwood.DotNetMagic.Common
     public enum VisualAppearance { MultiDocument, MultiForm, MultiBox }
 }
 
+namespace JallaRel.DbTools.Controls
+{
+    /// <summary>The type of TabControl.SelectedIndexChanged under the name its caller (018) spells; internal, shown to
+    /// 018 alone, since public it would clash with DevExpress.Data's handler of the same name where both are imported.</summary>
+    internal delegate void SelectionChangedEventHandler(Crownwood.DotNetMagic.Controls.TabControl tabControl,
+        Crownwood.DotNetMagic.Controls.TabPage oldPage, Crownwood.DotNetMagic.Controls.TabPage newPage);
+}
+
 namespace Crownwood.DotNetMagic.Docking
 {
     public class StringCollection : System.Collections.Specialized.StringCollection { }
@@ -162,6 +170,7 @@ namespace Crownwood.DotNetMagic.Controls
         public Color ButtonColorExtra { get; set; }
         public TabChangingHandlers SelectionChanging { get; set; }
         public event SelectTabHandler SelectionChanged;
+        internal event JallaRel.DbTools.Controls.SelectionChangedEventHandler SelectedIndexChanged;
         public event EventHandler ClosePressed;
         public event EventHandler PageGotFocus;
         public event CancelEventHandler ContextMenuStripDisplay;
@@ -177,6 +186,7 @@ namespace Crownwood.DotNetMagic.Controls
                 foreach (TabPage p in TabPages) p.Visible = p == selected;
                 UpdateStrip();
                 SelectionChanged?.Invoke(this, old, value);
+                SelectedIndexChanged?.Invoke(this, old, value);
                 if (selected?.StartFocus != null && selected.StartFocus.CanFocus) selected.StartFocus.Focus();
             }
         }

@@ -79,6 +79,7 @@ namespace DelphiParts.Tests
             {
                 var form = WF.Application.OpenForms.Cast<WF.Form>().LastOrDefault();
                 if (form == null) return;
+                if (form.Controls.Find("lbVersion", true).Length == 0) { form.Close(); return; }
                 timer.Stop();
                 version = form.Controls.Find("lbVersion", true).FirstOrDefault()?.Text;
                 tools = form.Controls.Find("lbOraToolsVer", true).FirstOrDefault()?.Text;

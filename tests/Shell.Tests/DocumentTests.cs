@@ -87,6 +87,8 @@ namespace Shell.Tests
             count.Connection = connection.ConnectionSupport.LockIDbConnection();
             try { Assert.Equal(1L, Convert.ToInt64(count.ExecuteScalar())); }
             finally { connection.ConnectionSupport.UnlockIDbConnection(count.Connection); }
+            // The editor shown meanwhile paints and follows the mouse without failing (a failure there ends the shell).
+            Assert.False(Shell.Start().IsDisposed);
         }
     }
 }

@@ -38,13 +38,25 @@ namespace Shell.Tests
             public void ShowWarning(IWin32Window owner, string format, params object[] args) { Error = format; }
         }
 
+        /// <summary>A MariaDB connection support, with the provider module handed out as ExplorerTests does (undone by Restore).</summary>
         private static IDataConnectionSupport MariaDb()
         {
+            shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));
+            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), new ExplorerTests.Providers());
             IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
             support.ConnectionString = "Host=" + ExplorerTests.Env("MYSQL_HOST", "127.0.0.1") + ";Port=" + ExplorerTests.Env("MYSQL_PORT", "3306") +
                 ";User Id=" + ExplorerTests.Env("MYSQL_USER", "test") + ";Password=" + ExplorerTests.Env("MYSQL_PASSWORD", "test") +
                 ";Database=" + ExplorerTests.Env("MYSQL_DATABASE", "test") + ";";
             return support;
+        }
+
+        private static object shellProviders;
+
+        private static void Restore()
+        {
+            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
         }
 
         /// <summary>
@@ -71,63 +83,39 @@ namespace Shell.Tests
             try
             {
                 ProjectHierarchy project = (ProjectHierarchy)projects.CreateProject(provider);
-                System.IO.File.AppendAllText("/tmp/g.log", "1\n");
                 projects.OpenProject(project);
-                System.IO.File.AppendAllText("/tmp/g.log", "2\n");
                 INode fill = project.AddFileItem(project.GetChild(null, 0), Path.Combine(folder, "a_fill.sql"), false, false);
-                System.IO.File.AppendAllText("/tmp/g.log", "3\n");
                 INode make = project.AddFileItem(project.GetChild(null, 0), Path.Combine(folder, "b_make.sql"), false, false);
-                System.IO.File.AppendAllText("/tmp/g.log", "4\n");
                 project.Connection = connection;
-                System.IO.File.AppendAllText("/tmp/g.log", "5\n");
                 project.DeployOrder = new System.Collections.ArrayList { make, fill };
-                System.IO.File.AppendAllText("/tmp/g.log", "6\n");
                 SaveOptions options = SaveOptions.ForceProjectSave;
-                System.IO.File.AppendAllText("/tmp/g.log", "7\n");
                 Assert.True(projects.SaveProject(project, ref options, ref path));
-                System.IO.File.AppendAllText("/tmp/g.log", "8\n");
                 Assert.True(projects.RemoveProject(project));
-                System.IO.File.AppendAllText("/tmp/g.log", "9\n");
 
                 projects.OpenProject(path);
-                System.IO.File.AppendAllText("/tmp/g.log", "10\n");
                 ProjectHierarchy reopened = (ProjectHierarchy)projects.CurrentProject;
-                System.IO.File.AppendAllText("/tmp/g.log", "11\n");
                 ServiceManager.RemoveService(typeof(IMessageService));
-                System.IO.File.AppendAllText("/tmp/g.log", "12\n");
                 ServiceManager.AddService(typeof(IMessageService), answers);
-                System.IO.File.AppendAllText("/tmp/g.log", "13\n");
                 reopened.Deploy();
-                System.IO.File.AppendAllText("/tmp/g.log", "14\n");
                 for (DateTime end = DateTime.Now.AddSeconds(20); reopened.IsDeploying && DateTime.Now < end; System.Threading.Thread.Sleep(20))
                     Application.DoEvents();
-                System.IO.File.AppendAllText("/tmp/g.log", "15\n");
                 Assert.False(reopened.IsDeploying);
-                System.IO.File.AppendAllText("/tmp/g.log", "16\n");
                 Assert.Null(answers.Error);
-                System.IO.File.AppendAllText("/tmp/g.log", "17\n");
                 using (System.Data.IDataReader reader = QueryHelper.ExecuteReader(support, "SELECT id FROM dep_t"))
                 {
                     Assert.True(reader.Read());
-                System.IO.File.AppendAllText("/tmp/g.log", "18\n");
                     Assert.Equal(7, Convert.ToInt32(reader.GetValue(0)));
-                System.IO.File.AppendAllText("/tmp/g.log", "19\n");
                 }
                 Assert.True(projects.RemoveProject(reopened));
-                System.IO.File.AppendAllText("/tmp/g.log", "20\n");
             }
             finally
             {
                 ServiceManager.RemoveService(typeof(IMessageService));
-                System.IO.File.AppendAllText("/tmp/g.log", "21\n");
                 ServiceManager.AddService(typeof(IMessageService), shellMessages);
-                System.IO.File.AppendAllText("/tmp/g.log", "22\n");
                 support.ExecuteNonQuery("DROP TABLE IF EXISTS dep_t");
-                System.IO.File.AppendAllText("/tmp/g.log", "23\n");
                 ServiceManager.Connections.RemoveConnection(connection);
-                System.IO.File.AppendAllText("/tmp/g.log", "24\n");
+                Restore();
                 Directory.Delete(folder, true);
-                System.IO.File.AppendAllText("/tmp/g.log", "25\n");
             }
         }
 
@@ -140,9 +128,6 @@ namespace Shell.Tests
         public void WizardWritesAnImportingProjectThatReopens()
         {
             Shell.Start();
-            object shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));
-            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
-            ServiceManager.AddService(typeof(IDatabaseProviderService), new ExplorerTests.Providers());
             IProjectService projects = ServiceManager.Projects;
             projects.RegisterProjectFactory(new MySqlProjectFactory(MySqlProviderModule.Instance.Guid));
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
@@ -188,8 +173,7 @@ namespace Shell.Tests
             {
                 support.ExecuteNonQuery("DROP TABLE IF EXISTS proj_t");
                 ServiceManager.Connections.RemoveConnection(connection);
-                ServiceManager.RemoveService(typeof(IDatabaseProviderService));
-                ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
+                Restore();
                 if (Directory.Exists(folder))
                     Directory.Delete(folder, true);
             }

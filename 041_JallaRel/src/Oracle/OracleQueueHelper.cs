@@ -176,5 +176,44 @@ namespace JallaRel.Oracle
 		{
 			return DecodeVersion(serverVersion);
 		}
+
+		/// <summary>A value as a grid cell shows it: null for null/DBNull, hex digits for bytes, else its text.</summary>
+		public static string ObjectValueToString(object value)
+		{
+			if (value == null || value is DBNull)
+				return null;
+			byte[] bytes = value as byte[];
+			if (bytes != null)
+				return BitConverter.ToString(bytes).Replace("-", "");
+			IFormattable formattable = value as IFormattable;
+			return formattable != null ? formattable.ToString(null, CultureInfo.CurrentCulture) : value.ToString();
+		}
+
+		/// <summary>The value of an Oracle type that a cell's text stands for (the reverse of ObjectValueToString).</summary>
+		public static object StringValueToObject(string value, OracleDbType type)
+		{
+			switch (type)
+			{
+				case OracleDbType.Number: return decimal.Parse(value, CultureInfo.CurrentCulture);
+				case OracleDbType.Integer: return int.Parse(value, CultureInfo.CurrentCulture);
+				case OracleDbType.Int16: return short.Parse(value, CultureInfo.CurrentCulture);
+				case OracleDbType.Double: return double.Parse(value, CultureInfo.CurrentCulture);
+				case OracleDbType.Float: return float.Parse(value, CultureInfo.CurrentCulture);
+				case OracleDbType.Date:
+				case OracleDbType.TimeStamp:
+				case OracleDbType.TimeStampLTZ:
+				case OracleDbType.TimeStampTZ: return DateTime.Parse(value, CultureInfo.CurrentCulture);
+				case OracleDbType.IntervalDS: return TimeSpan.Parse(value, CultureInfo.CurrentCulture);
+				case OracleDbType.Raw:
+				case OracleDbType.LongRaw:
+					if (value.Length % 2 != 0)
+						throw new FormatException("A RAW value takes an even number of hex digits.");
+					byte[] bytes = new byte[value.Length / 2];
+					for (int i = 0; i < bytes.Length; i++)
+						bytes[i] = byte.Parse(value.Substring(i * 2, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
+					return bytes;
+				default: return value;
+			}
+		}
 	}
 }

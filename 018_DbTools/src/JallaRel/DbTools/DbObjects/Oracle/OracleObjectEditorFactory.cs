@@ -72,9 +72,9 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 					return new OracleCollectionTypeEditor();
 				case "Trigger":
 					return new OracleTriggerEditor();
-#if TABLE_EDITORS // The XML schema and materialized-view log editors are not built (see the csproj): null, as for an unlisted type.
 				case "XmlSchema":
 					return new OracleXmlSchemaEditor();
+#if TABLE_EDITORS // The materialized-view log editor stands nowhere (see the csproj): null, as for an unlisted type.
 				case "Materialized View Log":
 					return new MaterializedViewLogEditor();
 #endif
