@@ -47,6 +47,11 @@ namespace Framework.Tests
             Assert.Equal(CommandStatus.Handled, module.InvokeCommand(Command(ConfigRes.CmdEditCommentCode, ConfigRes.GroupTextEditor)));
             // Comment Code comments the caret's line only.
             Assert.Equal(new[] { "--select * from emp", "where id = 1" }, editor.Text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None));
+
+            // The shell's XML documents ask for the XML editor, which reads its syntax scheme from the assembly.
+            var xml = (ITextEditor)ServiceManager.TextEditors.CreateEditor("XmlEditor");
+            xml.Text = "<a/>";
+            Assert.Equal("<a/>", xml.Text);
         }
     }
 }
