@@ -340,7 +340,6 @@ namespace JallaRel.DbTools
 		
 		void CmdNewBlankProject(ICommand sender, ref CommandStatus state)
 		{
-#if PROVIDER_PARTS
 		    try 
 		    {       
                 JallaRel.DbTools.Wizards.ProjectWizard.ProjectWizard wizard =  
@@ -359,7 +358,6 @@ namespace JallaRel.DbTools
 			{
                 ServiceManager.Messages.ShowError(null, ex);
 			}
-#endif
 		}
 		
 		void CmdNewProject(ICommand sender, ref CommandStatus state)

@@ -195,10 +195,10 @@ namespace JallaRel.DbTools.MySql
                         return pi;
                 case "DdlGenerator":
                     return new MySqlDdlGenerator();
-#if PROVIDER_PARTS
 
                 case "ProjectWizard":
                     return new MySqlProjectWizard();
+#if PROVIDER_PARTS
 
                 case "SchemaExportWizard":
                     return new MySqlSchemaExportWizard();
