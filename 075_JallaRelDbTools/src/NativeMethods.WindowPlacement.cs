@@ -1,14 +1,32 @@
 using System;
+using System.Drawing;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
 
 namespace JallaRel.Common
 {
 	// The user32 window placement that 024's DesignUtils reads to save the normal bounds of a maximized form.
 	public static partial class UnsafeNativeMethods
 	{
-		[DllImport("user32.dll")]
+		/// <summary>Off Windows (no user32) the normal bounds are those the form of the handle would be restored to.</summary>
+		public static bool GetWindowPlacement(IntPtr hWnd, ref NativeMethods.WINDOWPLACEMENT lpwndpl)
+		{
+			if (IsWindows)
+				return NativeGetWindowPlacement(hWnd, ref lpwndpl);
+			Form form = Control.FromHandle(hWnd) as Form;
+			if (form == null)
+				return false;
+			Rectangle r = form.RestoreBounds;
+			lpwndpl.rcNormalPosition_left = r.Left;
+			lpwndpl.rcNormalPosition_top = r.Top;
+			lpwndpl.rcNormalPosition_right = r.Right;
+			lpwndpl.rcNormalPosition_bottom = r.Bottom;
+			return true;
+		}
+
+		[DllImport("user32.dll", EntryPoint = "GetWindowPlacement")]
 		[return: MarshalAs(UnmanagedType.Bool)]
-		public static extern bool GetWindowPlacement(IntPtr hWnd, ref NativeMethods.WINDOWPLACEMENT lpwndpl);
+		private static extern bool NativeGetWindowPlacement(IntPtr hWnd, ref NativeMethods.WINDOWPLACEMENT lpwndpl);
 	}
 
 	public static partial class NativeMethods

@@ -6,17 +6,12 @@ using System.Windows.Forms;
 
 namespace Crownwood.DotNetMagic.Controls
 {
-    /// <summary>A place a dragged page may be dropped: the area under the mouse, the area drawn, the leaf and what a drop does.</summary>
+    /// <summary>A place a dragged page may be dropped (at a side of a leaf), as TargetAreaSides hands it back.</summary>
     public class Target
     {
-        public enum TargetActions { GroupLeft, GroupRight, GroupTop, GroupBottom, ControlLeft, ControlRight, ControlTop, ControlBottom, Transfer }
+        public enum TargetActions { ControlLeft, ControlRight, ControlTop, ControlBottom }
 
-        public Target(Rectangle hotRect, Rectangle drawRect, TabGroupLeaf leaf, TargetActions action)
-        { HotRect = hotRect; DrawRect = drawRect; Leaf = leaf; Action = action; }
-        public Rectangle HotRect { get; }
-        public Rectangle DrawRect { get; }
-        public TabGroupLeaf Leaf { get; }
-        public TargetActions Action { get; }
+        public Target(Rectangle hotRect, Rectangle drawRect, TabGroupLeaf leaf, TargetActions action) { }
     }
 }
 

@@ -86,9 +86,7 @@ namespace DevExpress.Utils.Drawing
     public class DrawElementInfo
     {
         public DrawElementInfo(ObjectPainter painter, ObjectInfoArgs info) { ElementPainter = painter; ElementInfo = info; }
-        public DrawElementInfo(ObjectPainter painter, ObjectInfoArgs info, HorzAlignment alignment) : this(painter, info) { Alignment = alignment; }
-        /// <summary>Where the element stands in its owner (a header's image left or right of the caption).</summary>
-        public HorzAlignment Alignment { get; }
+        public DrawElementInfo(ObjectPainter painter, ObjectInfoArgs info, HorzAlignment alignment) : this(painter, info) { }
         public ObjectPainter ElementPainter { get; }
         public ObjectInfoArgs ElementInfo { get; }
     }

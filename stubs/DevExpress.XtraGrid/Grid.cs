@@ -179,10 +179,9 @@ namespace DevExpress.XtraGrid.Columns
         public object Value { get; }
         public string FilterString { get; private set; } = "";
         public string DisplayText { get; private set; } = "";
-        public string ValueDisplayText { get; private set; } = "";
         public void SetFilterString(string filterString) { FilterString = filterString ?? ""; }
         public void SetDisplayText(string displayText) { DisplayText = displayText ?? ""; }
-        public void SetValueDisplayText(string valueDisplayText) { ValueDisplayText = valueDisplayText ?? ""; }
+        public void SetValueDisplayText(string valueDisplayText) { }
         public string GetDisplayText() { return DisplayText == "" ? FilterString : DisplayText; }
         public object Clone() { return MemberwiseClone(); }
         /// <summary>Two filters are equal when they are of one type and filter by the same string and value.</summary>

@@ -359,7 +359,7 @@ namespace DevExpress.XtraGrid.Scrolling
     }
     public class HCrkScrollBar : HScrollBar
     {
-        /// <summary>Holds the bar's drawing until EndUpdate, which redraws it.</summary>
+        /// <summary>Holds the bar's layout until EndUpdate, which redraws it.</summary>
         public void BeginUpdate() { SuspendLayout(); }
         public void EndUpdate() { ResumeLayout(); Invalidate(); }
     }

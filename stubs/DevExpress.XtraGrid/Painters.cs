@@ -3,8 +3,6 @@
 // element painters a grid view draws with, and a band of a banded view with its header state.
 using System.ComponentModel;
 using System.Drawing;
-using System.Windows.Forms;
-using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
 using DevExpress.XtraGrid.Views.BandedGrid;
 
@@ -20,36 +18,17 @@ namespace DevExpress.Utils.Drawing
             if (h != null && e.Graphics != null) h.Appearance.DrawString(e.Cache, h.Caption, e.Bounds);
         }
     }
-}
 
-namespace DevExpress.Utils.Drawing
-{
     /// <summary>The state of a column's sort mark.</summary>
     public class SortedShapeObjectInfoArgs : ObjectInfoArgs { }
 
-    /// <summary>One image of a list (an ImageList or ImageCollection), or a single image.</summary>
+    /// <summary>A header's image element (one image of a list); nothing here draws a header's inner elements.</summary>
     public class GlyphElementInfoArgs : ObjectInfoArgs
     {
-        public GlyphElementInfoArgs(object images, int imageIndex, Image image) { Images = images; ImageIndex = imageIndex; Image = image; }
-        public object Images { get; }
-        public int ImageIndex { get; }
-        public Image Image { get; }
-        public Image GetImage()
-        {
-            ImageList list = Images as ImageList ?? (ImageList)(Images as ImageCollection);
-            return list != null && ImageIndex >= 0 && ImageIndex < list.Images.Count ? list.Images[ImageIndex] : Image;
-        }
+        public GlyphElementInfoArgs(object images, int imageIndex, Image image) { }
     }
 
-    /// <summary>Draws a glyph's image at the top left of its bounds.</summary>
-    public class GlyphElementPainter : ObjectPainter
-    {
-        public override void DrawObject(ObjectInfoArgs e)
-        {
-            Image image = (e as GlyphElementInfoArgs)?.GetImage();
-            if (image != null && e.Graphics != null) e.Graphics.DrawImage(image, e.Bounds.Location);
-        }
-    }
+    public class GlyphElementPainter : ObjectPainter { }
 }
 
 namespace DevExpress.XtraGrid.Views.Grid.Drawing
@@ -76,8 +55,8 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
 
 namespace DevExpress.XtraGrid.Drawing
 {
-    /// <summary>Where a column header stands: among the columns fixed left, the scrolled ones, or those fixed right.</summary>
-    public enum GridColumnLocation { Left, Center, Right }
+    /// <summary>Where a column header stands: among the scrolled columns (the only place here).</summary>
+    public enum GridColumnLocation { Center }
 
     /// <summary>The state of a column header's filter button.</summary>
     public class GridFilterButtonInfoArgs : ObjectInfoArgs { }

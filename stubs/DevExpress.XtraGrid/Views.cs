@@ -81,10 +81,8 @@ namespace DevExpress.XtraGrid.Views.Base
     {
         public CustomDrawObjectEventArgs(Utils.Drawing.GraphicsCache cache, Rectangle bounds) { Cache = cache; Bounds = bounds; }
         public CustomDrawObjectEventArgs(Utils.Drawing.GraphicsCache cache, Utils.Drawing.ObjectPainter painter, Utils.Drawing.ObjectInfoArgs info, AppearanceObject appearance)
-            : this(cache, info.Bounds) { Painter = painter; Info = info; Appearance = appearance; }
-        public Utils.Drawing.ObjectPainter Painter { get; }
+            : this(cache, info.Bounds) { Info = info; }
         public Utils.Drawing.ObjectInfoArgs Info { get; }
-        public AppearanceObject Appearance { get; }
         public Utils.Drawing.GraphicsCache Cache { get; }
         public Graphics Graphics { get { return Cache.Graphics; } }
         public Rectangle Bounds { get; }

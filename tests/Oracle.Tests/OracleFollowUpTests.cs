@@ -16,16 +16,6 @@ namespace Oracle.Tests
             return (T)editor.Controls.Find(name, true).Single();
         }
 
-        // The in-place XML editor reads its syntax scheme (xml.xml), which is not in the tree: a plain in-place editor
-        // stands in for it.
-        class TextEditors : TextEditorService
-        {
-            public override object CreateEditor(string editorType)
-            {
-                return base.CreateEditor(editorType == "InplaceXmlEditor" ? "InplaceTextEditor" : editorType);
-            }
-        }
-
         static DbObjectEditor Open(DbObject schema)
         {
             ServiceManager.RemoveAllServices();
@@ -42,7 +32,7 @@ namespace Oracle.Tests
             ServiceManager.AddService(typeof(IOptionService), new Mock<IOptionService>().Object);
             ServiceManager.AddService(typeof(ICommandBarService), new Mock<ICommandBarService>().Object);
             ServiceManager.AddService(typeof(IStatusBarService), new Mock<IStatusBarService>().Object);
-            ServiceManager.AddService(typeof(ITextEditorService), new TextEditors());
+            ServiceManager.AddService(typeof(ITextEditorService), new TextEditorService());
 
             var editor = (DbObjectEditor)OracleObjectEditorFactory.Instance.CreateEditor("XmlSchema");
             editor.CreateControl();

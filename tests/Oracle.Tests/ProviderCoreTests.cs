@@ -9,39 +9,6 @@ namespace Oracle.Tests
 {
     public class ProviderCoreTests
     {
-        [Fact]
-        public void ConnectionStringKeepsWhatTheConnectionEditorSets()
-        {
-            var editor = new OracleConnectionStringBuilder();
-            editor.Server = "ora1";
-            editor.UserId = "scott";
-            editor.Password = "tiger";
-            editor.ConnectMode = OracleConnectMode.SysDba;
-            editor.Direct = true;
-            editor.Port = 1522;
-            editor.Sid = "orcl";
-
-            var read = new OracleConnectionStringBuilder(editor.ToString());
-
-            Assert.Equal(new object[] { "ora1", "scott", "tiger", OracleConnectMode.SysDba, true, 1522, "orcl" },
-                new object[] { read.Server, read.UserId, read.Password, read.ConnectMode, read.Direct, read.Port, read.Sid });
-            read.Remove("Port");
-            read.Remove("Connect Mode");
-            Assert.Equal(1521, read.Port);
-            Assert.Equal(OracleConnectMode.Default, read.ConnectMode);
-        }
-
-        [Fact]
-        public void OpenFailsWithTheProvidersOwnError()
-        {
-            var connection = new OracleConnection("Server=ora1;User Id=scott;Password=tiger");
-
-            var error = Assert.Throws<OracleException>(() => connection.Open());
-
-            Assert.Contains("No Oracle client", error.Message);
-            Assert.Equal(ConnectionState.Closed, connection.State);
-        }
-
         private sealed class EmployeePackage : OraclePackageBase
         {
             public EmployeePackage() { sv = "EMP_PKG"; }

@@ -17,12 +17,7 @@ namespace OraclePackage.Tests
 
         public OracleNodesTests()
         {
-            // Every IDE service is a bare mock.
-            foreach (var service in typeof(ServiceManager).GetProperties().Select(p => p.PropertyType).Where(t => t.IsInterface).Distinct())
-            {
-                ServiceManager.RemoveService(service);
-                ServiceManager.AddService(service, ((Mock)System.Activator.CreateInstance(typeof(Mock<>).MakeGenericType(service))).Object);
-            }
+            OraclePackageRestTests.MockServices();
             support.Setup(s => s.Factory.CreateObject("SchemaObjectNameConverter")).Returns(OracleNameConverter.Instance);
         }
 

@@ -158,6 +158,7 @@ namespace Shell.Tests
                     Assert.IsType<ProjectOptionsPage>(page);
                     Assert.IsType<ProjectProgressPage>(wizard.GetNextPage(page));
                     wizard.Execute();
+                    wizard.Project.OnClose(); // the wizard's own copy of the project stops following the shell's documents
                     Assert.True(wizard.Succeeded);
                 }
                 Assert.Contains("proj_t", File.ReadAllText(Path.Combine(folder, "Shop", "test.proj_t.table.sql")));

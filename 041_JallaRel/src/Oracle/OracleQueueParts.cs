@@ -18,26 +18,10 @@ namespace JallaRel.Oracle
 		private string name;
 		private OracleConnection connection;
 
-		public OracleQueue()
-		{
-		}
-
 		public OracleQueue(string name, OracleConnection connection)
 		{
 			this.name = name;
 			this.connection = connection;
-		}
-
-		public string QueueName
-		{
-			get { return name; }
-			set { name = value; }
-		}
-
-		public OracleConnection Connection
-		{
-			get { return connection; }
-			set { connection = value; }
 		}
 	}
 
@@ -53,11 +37,6 @@ namespace JallaRel.Oracle
 			if (value == null)
 				throw new ArgumentNullException("value");
 			this.value = (byte[])value.Clone();
-		}
-
-		public byte[] Value
-		{
-			get { return (byte[])value.Clone(); }
 		}
 
 		public override string ToString()
@@ -88,10 +67,6 @@ namespace JallaRel.Oracle
 		private readonly OracleQueueAgentCollection recipientList = new OracleQueueAgentCollection();
 		private OracleQueueAgent senderId;
 		private OracleQueueDeliveryMode deliveryMode = OracleQueueDeliveryMode.Persistent;
-
-		public OracleQueueMessageProperties()
-		{
-		}
 
 		public OracleQueueMessageProperties(int priority, int delay, int expiration, string correlation,
 			OracleQueueAgent[] recipientList, string exceptionQueue, OracleQueueAgent senderId, OracleQueueDeliveryMode deliveryMode)

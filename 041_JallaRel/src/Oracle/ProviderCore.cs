@@ -1,5 +1,5 @@
 // A stand-in for the Oracle provider's core (connection, command, parameters, reader, adapter, command builder,
-// transaction, connection string builder, Oracle homes, LOB, value types): the provider's core is not in the tree
+// transaction, connection string builder, LOB, value types): the provider's core is not in the tree
 // and no Oracle client can be had. It holds what needs no server (connection strings, commands with their text and
 // parameters, values parsed from text) with the members its callers call; opening a connection, and so all that
 // needs the server, throws an OracleException.
@@ -68,72 +68,8 @@ namespace JallaRel.Oracle
 		}
 	}
 
-	/// <summary>
-	/// An Oracle client installation; none can be found here, so the list of homes is empty.
-	/// </summary>
-	public sealed class OracleHome
-	{
-		private readonly string name;
-
-		internal OracleHome(string name)
-		{
-			this.name = name;
-		}
-
-		public string Name { get { return name; } }
-
-		public string[] GetDataSources()
-		{
-			return new string[0];
-		}
-	}
-
-	public sealed class OracleHomeCollection : ReadOnlyCollectionBase
-	{
-		public OracleHome DefaultHome
-		{
-			get { return Count == 0 ? null : (OracleHome)InnerList[0]; }
-		}
-
-		public OracleHome this[string name]
-		{
-			get
-			{
-				foreach (OracleHome home in InnerList)
-					if (string.Compare(home.Name, name, true, CultureInfo.InvariantCulture) == 0)
-						return home;
-				throw new OracleException(0, "Oracle home '" + name + "' is not found.");
-			}
-		}
-	}
-
-	/// <summary>
-	/// A warning or note the server sends with a call (compilation errors of a stored object among them).
-	/// </summary>
-	public sealed class OracleInfoMessageEventArgs : EventArgs
-	{
-		private readonly int errorCode;
-		private readonly string message;
-		private readonly OracleErrorCollection errors;
-
-		public OracleInfoMessageEventArgs(int errorCode, string message, OracleErrorCollection errors)
-		{
-			this.errorCode = errorCode;
-			this.message = message;
-			this.errors = errors;
-		}
-
-		public int ErrorCode { get { return errorCode; } }
-		public string Message { get { return message; } }
-		public OracleErrorCollection Errors { get { return errors; } }
-	}
-
-	// OraDbEvents.cs (left out) declares it with the other handlers: this one goes when that file is built.
-	public delegate void OracleInfoMessageEventHandler(object sender, OracleInfoMessageEventArgs e);
-
 	public class OracleConnection : DbConnection, ICloneable
 	{
-		private static readonly OracleHomeCollection homes = new OracleHomeCollection();
 		private string connectionString = "";
 		private ConnectionState state = ConnectionState.Closed;
 
@@ -144,14 +80,6 @@ namespace JallaRel.Oracle
 		public OracleConnection(string connectionString)
 		{
 			ConnectionString = connectionString;
-		}
-
-		/// <summary>
-		/// The Oracle client installations of this machine (none: no Oracle client can be had).
-		/// </summary>
-		public static OracleHomeCollection Homes
-		{
-			get { return homes; }
 		}
 
 		public static string[] GetDataSources()

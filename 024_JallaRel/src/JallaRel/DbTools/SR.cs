@@ -35,6 +35,5 @@ namespace JallaRel.DbTools
 		internal static string CreateNewRole { get { return GetString("CreateNewRole"); } }
 		internal static string CreateNewProfile { get { return GetString("CreateNewProfile"); } }
 		internal static string ConnectionEditorForm_EmptyConnectionString { get { return GetString("ConnectionEditorForm_EmptyConnectionString"); } }
-		internal static string DataConnectionEditor_ConnectionNull { get { return GetString("DataConnectionEditor_ConnectionNull"); } }
 	}
 }

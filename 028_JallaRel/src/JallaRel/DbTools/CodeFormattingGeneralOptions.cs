@@ -63,7 +63,7 @@ namespace JallaRel.DbTools
         }
 
         /// <summary>
-        /// Assumes ServiceManager.Options is a OptionService; with any other type the cast
+        /// Assumes ServiceManager.Options is an OptionService; with any other type the cast
         /// gives null and the next line throws.
         /// </summary>
         public override void LoadToControls()

@@ -55,7 +55,7 @@ namespace JallaRel.DbTools
 		/// </summary>
 		public override void LoadToControls() 
 		{
-			// The cast throws InvalidCastException if ServiceManager.Options is not a
+			// The cast throws InvalidCastException if ServiceManager.Options is not an
 			// OptionService.
 			OptionService op = (OptionService)ServiceManager.Options;
 			chkAutoWidth.Checked = op.AutoWidth;

@@ -36,7 +36,7 @@ namespace JallaRel.DbTools
 
 		public override void LoadToControls()
 		{
-			// The cast assumes ServiceManager.Options is a OptionService; any other type
+			// The cast assumes ServiceManager.Options is an OptionService; any other type
 			// throws InvalidCastException.
 			chkStopOnError.Checked = ((OptionService)ServiceManager.Options).StopOnError;
 			// Both pin checkboxes show the inverse of the stored PinDocument flags, so a checked

@@ -146,7 +146,8 @@ namespace JallaRel.Sdac.Design
 	public partial class TMSDumpEditor { public static class MetaTMSDumpEditor { public static Borland.Delphi.TClass Instance => typeof(TMSDumpEditor); } }
 
 	// The component editors of the update SQL, script and dump components, registered by Register: each offers its
-	// component's editor form, as the query, SQL and stored procedure editors do.
+	// component's editor form, as the query, SQL and stored procedure editors do. Their first copy, in JallaRel.Sdac.Design.cs,
+	// is left out with that file: its own Windows/ShellAPI units would hide the VCL stand-in's for the whole package.
 	[Borland.Delphi.TUnitName("JallaRel.Sdac.Design.MSDesign")]
 	public partial class TMSUpdateSQLEditor : TDAUpdateSQLEditor
 	{
@@ -158,7 +159,7 @@ namespace JallaRel.Sdac.Design
 		}
 	}
 	[Borland.Delphi.TUnitName("JallaRel.Sdac.Design.MSDesign")]
-	public partial class TMSScriptEditor : TDAScriptEditor
+	public partial class TMSScriptEditor : TDASQLEditor
 	{
 		public TMSScriptEditor(System.ComponentModel.Component AComponent, Borland.Vcl.Design.IDesigner ADesigner) : base(AComponent, ADesigner) { }
 		protected internal override void InitVerbs()

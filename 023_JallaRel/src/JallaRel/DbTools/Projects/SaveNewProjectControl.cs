@@ -9,7 +9,7 @@ using JallaRel.DbTools.Wizards;
 namespace JallaRel.DbTools.Projects
 {
 	/// <summary>
-	/// The name and location of a new project (the project wizard's name page, 009's SaveNewProjectForm):
+	/// The name and location of a new project (the project wizard's name page):
 	/// the project file is Location\[Name\]Name + the factory's extension. Written from its callers.
 	/// </summary>
 	internal class SaveNewProjectControl : ScalableControl

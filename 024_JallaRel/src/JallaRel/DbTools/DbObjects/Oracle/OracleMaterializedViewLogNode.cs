@@ -75,7 +75,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			}
 			
 			IFormDesignerService formDesignerService = ServiceManager.FormDesigner;
-#if PROVIDER_PARTS
+#if PROVIDER_PARTS // AdoNetProviderSupport is not built (left out with 023's copy)
 			if (formDesignerService != null && formDesignerService.CanSerialize == true)
 			{
 				AdoNetProviderSupport adoNetProviderSupport = (AdoNetProviderSupport)OracleMaterializedViewLog.ConnectionSupport.Factory.CreateObject("AdoNetProviderSupport");

@@ -123,7 +123,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				bldr.Serialize(connectionSupport.ConnectionString, "Package", OraclePackage.Name, ref specificDataObject);
 
 			IFormDesignerService formDesigner = ServiceManager.FormDesigner;
-#if PROVIDER_PARTS
+#if PROVIDER_PARTS // AdoNetProviderSupport and OraclePackageToolBoxItem are not built
             if (formDesigner != null && formDesigner.CanSerialize)
 			{
 				AdoNetProviderSupport adoNetProviderSupport =

@@ -1,4 +1,3 @@
-extern alias Part018;
 namespace JallaRel.DbTools.Security.Oracle
 {
 	using System;
@@ -33,7 +32,7 @@ namespace JallaRel.DbTools.Security.Oracle
 		{
 			InitializeComponent();
 
-			HelpKeyword = Part018::JallaRel.DbTools.HelpKeywords.SecurityManager;
+			HelpKeyword = HelpKeywords.SecurityManager;
 
 			btNewUser.Caption = SR.CreateNewUser;
 			btNewRole.Caption = SR.CreateNewRole;
