@@ -182,16 +182,9 @@ namespace JallaRel.DbTools.Controls
 		public void AddHierarchy(IHierarchy hierarchy)
 		{
 			hierarchies.Add(hierarchy);
-			hierarchy.HierarchyWindow = this;
 			if (ImageList == null)
 				ImageList = hierarchy.Images;
-			hierarchy.NodeAdded += new NodeAddedEventHandler(OnNodeAdded);
-			hierarchy.NodeChanged += new NodeEventHandler(OnNodeChanged);
-			hierarchy.NodeDeleted += new NodeEventHandler(OnNodeDeleted);
-			hierarchy.NodeChildrenRemoved += new NodeEventHandler(OnNodeChildrenChanged);
-			hierarchy.NodeChildrenInvalidated += new NodeEventHandler(OnNodeChildrenChanged);
-			hierarchy.RefreshStarted += new NodeEventHandler(OnRefreshStarted);
-			hierarchy.Refreshed += new EventHandler(OnRefreshed);
+			Listen(hierarchy);
 			FillChildren(Nodes, hierarchy, null);
 			SelectFirstIfNeeded();
 			// The explorers take the sender for the hierarchy added (or removed).
@@ -410,22 +403,28 @@ namespace JallaRel.DbTools.Controls
 				FillChildren(treeNode.Nodes, node.ParentHierarchy, node);
 		}
 
-		/// <summary>Follows a nested hierarchy as AddHierarchy does, with its top-level nodes under the owner's tree node.</summary>
+		/// <summary>Follows a nested hierarchy as AddHierarchy does (Listen), with its top-level nodes under the owner's tree node.</summary>
 		private IHierarchy Nest(IHierarchy nested, Node owner)
 		{
 			if (!nestedOwners.Contains(nested))
 			{
 				nestedOwners[nested] = owner;
-				nested.HierarchyWindow = this;
-				nested.NodeAdded += new NodeAddedEventHandler(OnNodeAdded);
-				nested.NodeChanged += new NodeEventHandler(OnNodeChanged);
-				nested.NodeDeleted += new NodeEventHandler(OnNodeDeleted);
-				nested.NodeChildrenRemoved += new NodeEventHandler(OnNodeChildrenChanged);
-				nested.NodeChildrenInvalidated += new NodeEventHandler(OnNodeChildrenChanged);
-				nested.RefreshStarted += new NodeEventHandler(OnRefreshStarted);
-				nested.Refreshed += new EventHandler(OnRefreshed);
+				Listen(nested);
 			}
 			return nested;
+		}
+
+		/// <summary>Shows the hierarchy in this window and follows its changes.</summary>
+		private void Listen(IHierarchy hierarchy)
+		{
+			hierarchy.HierarchyWindow = this;
+			hierarchy.NodeAdded += new NodeAddedEventHandler(OnNodeAdded);
+			hierarchy.NodeChanged += new NodeEventHandler(OnNodeChanged);
+			hierarchy.NodeDeleted += new NodeEventHandler(OnNodeDeleted);
+			hierarchy.NodeChildrenRemoved += new NodeEventHandler(OnNodeChildrenChanged);
+			hierarchy.NodeChildrenInvalidated += new NodeEventHandler(OnNodeChildrenChanged);
+			hierarchy.RefreshStarted += new NodeEventHandler(OnRefreshStarted);
+			hierarchy.Refreshed += new EventHandler(OnRefreshed);
 		}
 
 		/// <summary>Where a hierarchy's top-level nodes stand: the tree's own, or a nested hierarchy's owner's.</summary>
