@@ -112,7 +112,7 @@ internal class PopupCommandBar : ICommandBar
 	{
 		get
 		{
-			return CommandBarType.ShortcutMenu;
+			return CommandBarType.PopupMenu;
 		}
 	}
 
@@ -121,7 +121,7 @@ internal class PopupCommandBar : ICommandBar
 	{
 		get
 		{
-			return Visibility.Default;
+			return Visibility.Auto;
 		}
 		set
 		{
@@ -203,8 +203,14 @@ internal class PopupCommandBar : ICommandBar
 		// Inserted at the same index as its link so that commands stays in position order.
 		commands.Insert(index, data);
 
-		((CommandEntry)command).AddControl(this, button);
+		((Command)command).OnControlAdded(this, button);
 		return button;		
+	}
+
+	// A popup's button is no command bar control: null.
+	ICommandBarControl ICommandBar.AddControl(ICommand command, CommandBarControlType type, int position)
+	{
+		return AddControl(command, type, position) as ICommandBarControl;
 	}
 
 	// Delete this command bar.
@@ -213,7 +219,7 @@ internal class PopupCommandBar : ICommandBar
 		foreach (BarItemLink link in popupMenu.ItemLinks)
 		{
 			if (link.Item.Tag != null)
-				((CommandEntry)((CommandButtonEntry)link.Item.Tag).Command).RemoveControl2(link);
+				((Command)((CommandButtonEntry)link.Item.Tag).Command).OnControlRemoved(link.Item);
 		}
 		((IList)ServiceManager.CommandBars).Remove(this);
 	}
@@ -221,9 +227,10 @@ internal class PopupCommandBar : ICommandBar
 	// Delete a control from the command bar.
 	public void RemoveControl(object control)
 	{
-		BarItemLink link = (BarItemLink)control;
+		// The command's table holds the button (AddControl registers it); a link names it too.
+		BarItemLink link = control as BarItemLink ?? ((BarItem)control).Links[0];
 		popupMenu.ItemLinks.Remove(link);
-		((CommandEntry)((CommandButtonEntry)link.Item.Tag).Command).RemoveControl2(link);
+		((Command)((CommandButtonEntry)link.Item.Tag).Command).OnControlRemoved(link.Item);
 	}
 
 	// Show the popup.
@@ -280,7 +287,7 @@ internal class PopupCommandBar : ICommandBar
 			item.Hint = command.ToolTip;
 
 			// Update items states of all links
-			for (int i = 0; i < item.Links.Count; i++)
+			for (int i = 0; i < item.Links.Length; i++)
 				item.Links[i].Visible = command.Visible;
 		}
 	}

@@ -814,6 +814,7 @@ namespace DevExpress.XtraBars.ViewInfo
 {
     public class BarPopupCollection : CollectionBase
     {
-        public object this[int index] { get { return List[index]; } }
+        /// <summary>An open popup window; its bounds are in screen coordinates.</summary>
+        public System.Windows.Forms.Control this[int index] { get { return (System.Windows.Forms.Control)List[index]; } }
     }
 }

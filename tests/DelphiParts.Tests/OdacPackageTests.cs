@@ -35,6 +35,16 @@ namespace DelphiParts.Tests
             return shown;
         }
 
+        // The palette registration (OraReg) puts the Oracle components on their page, the session first.
+        [Fact]
+        public void PaletteRegistrationPutsTheOracleComponentsOnTheirPage()
+        {
+            OraReg.Register();
+            var page = Borland.Vcl.Units.Classes.Palette["Oracle Access"];
+            Assert.Equal(typeof(TOraSession), page[0].InstanceType());
+            Assert.Contains(page, c => c.InstanceType() == typeof(TConnectDialog));
+        }
+
         // The registration gives the IDE stand-in each component's editor, editor form and design rules, and the
         // property editors (a query's SQL is edited in the DAC's SQL editor, a table's SQL is hidden).
         [Fact]

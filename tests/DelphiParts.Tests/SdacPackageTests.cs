@@ -18,6 +18,15 @@ namespace DelphiParts.Tests
         static WF.Control Find(WF.Control Parent, string Name) =>
             Parent.Name == Name ? Parent : Parent.Controls.Cast<WF.Control>().Select(c => Find(c, Name)).FirstOrDefault(c => c != null);
 
+        // The palette registration (MSReg) puts the DAC's batch-move component and the SQL Server components on their pages.
+        [Fact]
+        public void PaletteRegistrationPutsTheComponentsOnTheirPages()
+        {
+            MSReg.Register();
+            Assert.Contains(Borland.Vcl.Units.Classes.Palette["Data Access"], c => c.InstanceType() == typeof(JallaRel.Dac.TCRBatchMove));
+            Assert.Contains(Borland.Vcl.Units.Classes.Palette["SQL Server Access"], c => c.InstanceType() == typeof(TMSTransaction));
+        }
+
         // The registration gives the IDE stand-in the connection's component editor; that editor, as the IDE makes it for
         // a TMSConnection, offers the connection editor among its verbs, and the verb opens the connection editor form on
         // the connection (other forms, such as the offer of the missing database tools, are declined).

@@ -124,7 +124,7 @@ namespace JallaRel.DbTools
 			for (int i = InnerList.Count - 1; i >= 0; i--)
 			{
 				ICommandBar bar = (ICommandBar)InnerList[i];
-				if (bar.Type != CommandBarType.MenuContext && bar.Visible)
+				if (bar.Type != CommandBarType.PopupMenu && bar.Visible)
 				{
 					ICommandBarControlCollection controls = bar.Controls;
 					for (int j = controls.Count - 1; j >= 0; j--)
@@ -147,6 +147,107 @@ namespace JallaRel.DbTools
 			popupMenu.ItemLinks.Clear();
 			FillPopupMenu(popupMenu, null, items);
 			popupMenu.ShowPopup(position);
+		}
+
+		/// <summary>
+		/// A bar under parentName (none: a top bar); a bar that opens from a command is made from it.
+		/// A bar of that name that already stands is returned.
+		/// </summary>
+		public virtual ICommandBar AddCommandBar(CommandBarType type, string name, string displayName, string parentName,
+			int position, bool defaultVisible, string commandName, string commandGroup, Guid id)
+		{
+			ICommandBar bar = this[name];
+			if (bar != null)
+				return bar;
+			ICommand command = commandName == null ? null : ServiceManager.Commands.FindCommand(commandName, commandGroup);
+			if (command != null)
+				bar = Add(command, type, parentName, position);
+			else if (string.IsNullOrEmpty(parentName))
+				bar = Add(type, name, displayName ?? name);
+			else
+				bar = Add(type, parentName, name, displayName ?? name, position);
+			if (bar != null && !defaultVisible)
+				bar.Visible = false;
+			return bar;
+		}
+
+		public ICommandBarControl AddBarControl(CommandBarControlType type, string commandName, string commandGroup,
+			string commandBarName, int position, string caption)
+		{
+			ICommandBarControl control = AddBarControl(type, commandName, commandGroup, commandBarName, position);
+			if (control != null && caption != null)
+				control.Caption = caption;
+			return control;
+		}
+
+		public ICommandBarControl AddBarComboBox(CommandBarControlType type, string commandName, string commandGroup,
+			string commandBarName, int position, int width, bool showCaption)
+		{
+			ICommandBarComboBox comboBox = AddBarControl(type, commandName, commandGroup, commandBarName, position) as ICommandBarComboBox;
+			if (comboBox != null)
+			{
+				comboBox.Width = width;
+				comboBox.CaptionVisible = showCaption;
+			}
+			return comboBox;
+		}
+
+		/// <summary>The control of the command on the bar; null when either is unknown.</summary>
+		private ICommandBarControl AddBarControl(CommandBarControlType type, string commandName, string commandGroup,
+			string commandBarName, int position)
+		{
+			ICommand command = ServiceManager.Commands.FindCommand(commandName, commandGroup);
+			ICommandBar bar = this[commandBarName];
+			if (command == null || bar == null)
+				return null;
+			return bar.AddControl(command, type, position);
+		}
+
+		public void RegisterUIContext(string name, string id)
+		{
+			if (!uiContexts.Contains(name))
+				uiContexts[name] = false;
+		}
+
+		/// <summary>Shows or hides the bars tied to the context; while changes are suspended only the last one is kept.</summary>
+		public void SetUIContextActive(string name, bool active)
+		{
+			if (pendingUIContexts != null)
+			{
+				pendingUIContexts[name] = active;
+				return;
+			}
+			uiContexts[name] = active;
+			foreach (DictionaryEntry entry in autoVisibleBars)
+				if ((string)entry.Value == name && this[(string)entry.Key] != null)
+					this[(string)entry.Key].Visible = active;
+		}
+
+		public void SetUIContextChangesSuspense(bool suspend)
+		{
+			Hashtable pending = pendingUIContexts;
+			pendingUIContexts = suspend ? (pending ?? new Hashtable()) : null;
+			if (!suspend && pending != null)
+				foreach (DictionaryEntry entry in pending)
+					SetUIContextActive((string)entry.Key, (bool)entry.Value);
+		}
+
+		public void SetCommandBarAutoVisibility(string commandBarName, string uiContextName)
+		{
+			autoVisibleBars[commandBarName] = uiContextName;
+			ICommandBar bar = this[commandBarName];
+			if (bar != null)
+				bar.Visible = true.Equals(uiContexts[uiContextName]);
+		}
+
+		/// <summary>The context menu of the selected nodes: the items they give.</summary>
+		public void ShowPopup(Point position, IList selectedObjects, ICommandTarget priorCommandTarget)
+		{
+			ArrayList items = new ArrayList();
+			foreach (object selected in selectedObjects)
+				if (selected is INode)
+					((INode)selected).GetContextMenuItems(items);
+			ShowDynamicPopup(position, items);
 		}
 
 		protected virtual void PopupMenuItem_Click(object sender, ItemClickEventArgs e)
@@ -347,9 +448,9 @@ namespace JallaRel.DbTools
 			{
 				links = ((DevExpress.XtraBars.PopupMenu)sender).ItemLinks;
 			}
-			else if (sender is PopupMenuBar)
+			else if (sender is PopupCommandBar)
 			{
-				links = ((PopupMenuBar)sender).NativeMenu.ItemLinks;
+				links = ((PopupCommandBar)sender).PopupMenu.ItemLinks;
 			}
 			else if (sender is BarSubItem)
 			{
@@ -526,5 +627,8 @@ namespace JallaRel.DbTools
 		protected EventHandler onPopupClosed;
 		protected DevExpress.XtraBars.PopupMenu curPopupMenu;
 		protected bool ignoreMouseKeyUp = false;
+		private readonly Hashtable uiContexts = new Hashtable();
+		private readonly Hashtable autoVisibleBars = new Hashtable();
+		private Hashtable pendingUIContexts;
 	}
 }

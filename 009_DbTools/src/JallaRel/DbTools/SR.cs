@@ -27,6 +27,12 @@ namespace JallaRel.DbTools
 			get { return ResourceManager.GetString("ApplyChangesCmdToolTip"); }
 		}
 
+		/// <summary>Put before the name of a toolbar in the host's list of toolbars.</summary>
+		internal static string CommandBarPrefix
+		{
+			get { return ResourceManager.GetString("CommandBarPrefix"); }
+		}
+
 		internal static string AskFileOverwrite
 		{
 			get { return ResourceManager.GetString("AskFileOverwrite"); }

@@ -20,52 +20,52 @@ namespace JallaRel.Odac.Design.Units
             // Every call passes the same page name, so all components share one palette page;
             // changing the text in one call would split that component onto a separate page.
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraSession.__Global.Class });
+                typeof(TOraSession) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraQuery.__Global.Class });
+                typeof(TOraQuery) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TSmartQuery.__Global.Class });
+                typeof(TSmartQuery) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraTable.__Global.Class });
+                typeof(TOraTable) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraStoredProc.__Global.Class });
+                typeof(TOraStoredProc) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraSQL.__Global.Class });
+                typeof(TOraSQL) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraScript.__Global.Class });
+                typeof(TOraScript) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraUpdateSQL.__Global.Class });
+                typeof(TOraUpdateSQL) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraNestedTable.__Global.Class });
+                typeof(TOraNestedTable) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraDataSource.__Global.Class });
+                typeof(TOraDataSource) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraPackage.__Global.Class });
+                typeof(TOraPackage) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraLoader.__Global.Class });
+                typeof(TOraLoader) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraAlerter.__Global.Class });
+                typeof(TOraAlerter) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraTransaction.__Global.Class });
+                typeof(TOraTransaction) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraQueue.__Global.Class });
+                typeof(TOraQueue) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraQueueTable.__Global.Class });
+                typeof(TOraQueueTable) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraQueueAdmin.__Global.Class });
+                typeof(TOraQueueAdmin) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraChangeNotification.__Global.Class });
+                typeof(TOraChangeNotification) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraTrace.__Global.Class });
+                typeof(TOraTrace) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraErrorHandler.__Global.Class });
+                typeof(TOraErrorHandler) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraMetaData.__Global.Class });
+                typeof(TOraMetaData) });
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TOraSQLMonitor.__Global.Class });
+                typeof(TOraSQLMonitor) });
             // The connect dialog is registered last, after the session and data components.
             Borland.Vcl.Units.Classes.RegisterComponents("Oracle Access", new System.Type[] {
-                TConnectDialog.__Global.Class });
+                typeof(TConnectDialog) });
         } // Register
     } // OraReg
 } // JallaRel.Odac.Design.Units

@@ -76,7 +76,7 @@ namespace JallaRel.DbTools.Bds
 					break;
 
 				case CommandBarType.PopupMenu:
-					item = new PopupMenuBar((BarManager)ServiceManager.Globals[ConfigRes.BarManager], name);
+					item = new PopupCommandBar((BarManager)ServiceManager.Globals[ConfigRes.BarManager], name);
 					break;
 			}
 			
@@ -139,11 +139,8 @@ namespace JallaRel.DbTools.Bds
 
 		private void OnTimer(object sender, EventArgs e)
 		{
-			BdsWindowService ws = ServiceManager.Windows as BdsWindowService;
-			// While panels are changing the update is skipped and simply retried on the next tick.
-			if ((ws != null) && !ws.PanelsChanged)
-				this.UpdateCommands();
-			// else - Delay command update
+			// Refreshes the state of the commands shown on the bars.
+			this.UpdateCommands();
 		}
 		//
 		// Private Fields:

@@ -18,6 +18,11 @@ namespace JallaRel.DbTools.Bds
 			this.parent = parentMenu;
 		}
 
+		public ICommandBar ParentBar
+		{
+			get { return this.parent; }
+		}
+
 		public void Dispose()
 		{
 			this.parent	= null;

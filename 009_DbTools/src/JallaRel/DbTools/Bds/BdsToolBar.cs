@@ -135,7 +135,7 @@ namespace JallaRel.DbTools.Bds
 
 		public override CommandBarType Type
 		{
-			get { return CommandBarType.MenuToolBar; }
+			get { return CommandBarType.Toolbar; }
 		}
 
 		public override bool Visible
@@ -160,13 +160,13 @@ namespace JallaRel.DbTools.Bds
 
 			switch (type) 
 			{
-				case CommandBarControlType.TextBox:
+				case CommandBarControlType.ComboBox:
 					controlEx = new BdsToolBarComboBox(this);
 					break;
 				case CommandBarControlType.DropDown:
 					controlEx = new BdsToolBarDropDown(this);
 					break;
-				case CommandBarControlType.PopUp:
+				case CommandBarControlType.Popup:
 					controlEx = new BdsToolBarPopUp(this);
 					break;
 				default:

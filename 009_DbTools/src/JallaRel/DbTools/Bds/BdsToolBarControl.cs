@@ -30,6 +30,11 @@ namespace JallaRel.DbTools.Bds
 		{
 			parentBar = bdsToolBar;
 		}
+
+		public ICommandBar ParentBar
+		{
+			get { return parentBar; }
+		}
 		
 		#endregion
 

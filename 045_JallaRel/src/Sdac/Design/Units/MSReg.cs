@@ -34,7 +34,7 @@ namespace JallaRel.Sdac.Design.Units
       Classes.RegisterComponents(PageName, new TClass[] { TMSSQLMonitor.MetaTMSSQLMonitor.Instance });
       Classes.RegisterComponents(PageName, new TClass[] { TMSConnectDialog.MetaTMSConnectDialog.Instance });
       Classes.RegisterComponents(PageName, new TClass[] { TMSCompactConnection.MetaTMSCompactConnection.Instance });
-      Classes.RegisterComponents(PageName, new TClass[] { TMSTransaction.MetaTMSTransaction.Instance });
+      Classes.RegisterComponents(PageName, new System.Type[] { typeof(TMSTransaction) });
       Classes.RegisterComponents(PageName, new TClass[] { TMSChangeNotification.MetaTMSChangeNotification.Instance });
     }
   }
