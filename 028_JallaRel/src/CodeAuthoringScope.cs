@@ -9,6 +9,9 @@ using VelneNo.Syntax;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Vs;
 using JallaRel.DbTools.Utils;
+using TokenInfo = Microsoft.VisualStudio.Package.TokenInfo;
+using HIDDEN_REGION_TYPES = Microsoft.VisualStudio.TextManager.Interop.HIDDEN_REGION_TYPE;
+using HIDDEN_REGION_STATES = Microsoft.VisualStudio.TextManager.Interop.HIDDEN_REGION_STATE;
 
 /// <summary>
 /// Answers one parse request: completion lists, parameter tips, brace matching and outline regions,
@@ -43,7 +46,7 @@ internal class CodeAuthoringScope : AuthoringScope
 				if(data.NeedShow && data.Provider != null && data.Provider.Count != 0)
 				{
 					declarations = new CompletionDeclarations(data.Provider);
-					((BaseLanguageService)serv).ImageList = data.Provider.Images;
+					((BaseLanguageService)serv).ImageList = (System.Windows.Forms.ImageList)data.Provider.Images;
 				}
 				break;
 			case ParseReason.HighlightBraces:
@@ -82,7 +85,7 @@ internal class CodeAuthoringScope : AuthoringScope
 				if(data.NeedShow && data.Provider != null && data.Provider.Count != 0)
 				{
 					methods = new CompletionMethods(data.Provider);
-					((BaseLanguageService)serv).ImageList = data.Provider.Images;
+					((BaseLanguageService)serv).ImageList = (System.Windows.Forms.ImageList)data.Provider.Images;
 
 					// Parameter tips scan back to the enclosing "(", forward to its ")", then mark
 					// each "," between them as a parameter boundary.
@@ -214,7 +217,7 @@ internal class CodeAuthoringScope : AuthoringScope
 			info.iType = (int)HIDDEN_REGION_TYPES.hrtCollapsible;
 			info.dwBehavior = (uint)HIDDEN_REGION_BEHAVIOR.hrbClientControlled;
 			info.dwState = (int)HIDDEN_REGION_STATES.hrsExpanded;
-			info.dwClient = 0;
+			info.dwClient = IntPtr.Zero;
 			info.tsHiddenText.iStartLine = p.Y;
 			info.tsHiddenText.iEndLine = node.Range.EndPoint.Y;
 			info.tsHiddenText.iStartIndex = p.X;

@@ -48,7 +48,7 @@ internal class CompletionMethods : Microsoft.VisualStudio.Package.Methods
         if (index < 0 || index >= GetCount())
             return 0;
 
-        return ((ListMember)_iccProvider[index]).Params.Length;
+        return ((ListMember)_iccProvider[index]).Params.Count;
     }
     //**********************************************************************
     public override void GetParameterInfo(int index, int parameter, 
@@ -59,7 +59,7 @@ internal class CompletionMethods : Microsoft.VisualStudio.Package.Methods
         if (index < 0 || index >= GetCount() ||
             parameter < 0 || parameter >= ((ListMember)
             _iccProvider[index]).
-            Params.Length)
+            Params.Count)
         {
             name = string.Empty;
             display = string.Empty;
@@ -67,7 +67,7 @@ internal class CompletionMethods : Microsoft.VisualStudio.Package.Methods
             return;
         }
 
-        ParameterMember property = ((ListMember)
+        ParameterMember property = (ParameterMember)((ListMember)
             _iccProvider[index]).Params[parameter];
         name = property.Name;
         description = property.Description;

@@ -12,6 +12,8 @@ using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.TextManager.Interop;
 using MSXML;
 using IServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
+using ITextBufferAdapter = Microsoft.VisualStudio.TextManager.Interop.IVsTextBuffer;
+using IPersistFileFormat = Microsoft.VisualStudio.Shell.Interop.IPersistFileFormat;
 
 [System.Runtime.InteropServices.Guid("C528272C-A6FE-46f2-87A9-276B3F642C09")]
 internal class QueryEditorPane : DocumentViewPaneBase,

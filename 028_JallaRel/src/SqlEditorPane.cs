@@ -9,6 +9,8 @@ using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.TextManager.Interop;
+using ITextBufferAdapter = Microsoft.VisualStudio.TextManager.Interop.IVsTextBuffer;
+using IPersistFileFormat = Microsoft.VisualStudio.Shell.Interop.IPersistFileFormat;
 
 /// <summary>
 /// Editor pane that hosts a document's views inside a Visual Studio window frame. It forwards the

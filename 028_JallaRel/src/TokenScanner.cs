@@ -6,6 +6,7 @@ using Microsoft.VisualStudio.TextManager.Interop;
 using VelneNo.Syntax;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Vs;
+using TokenInfo = Microsoft.VisualStudio.Package.TokenInfo;
 
 /// <summary>
 /// Colorizer scanner that pulls tokens from the buffer's colorizing parser one at a time, starting

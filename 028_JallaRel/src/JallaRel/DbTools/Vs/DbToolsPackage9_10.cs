@@ -26,6 +26,7 @@ using Microsoft.VisualStudio.Debugger.Interop;
 using Microsoft.VisualStudio.TextManager.Interop;
 using JallaRel.DbTools.Common;
 using JallaRel.Common;
+using Process = System.Diagnostics.Process;
 
 namespace JallaRel.DbTools.Vs {
   /// <summary>
@@ -216,7 +217,9 @@ namespace JallaRel.DbTools.Vs {
       UnsafeNativeMethods.SetParent(mf.Handle, UnsafeNativeMethods.GetDesktopWindow());
       ServiceManager.Globals[ConfigRes.MarshalControl] = mf;
 
+#if IMAGE_STRIPS
       ServiceManager.AddService(typeof(IImageRepository), ImageRepositoryFactory.Create());
+#endif
 
       ServiceManager.Globals[ConfigRes.ProductKey] = ConfigRes.ToolsProductRootKey;
       ServiceManager.Globals[ConfigRes.ProvidersKey] = ConfigRes.ToolsProductRootKey + @"DatabaseProviders\Vs10";
@@ -240,10 +243,14 @@ namespace JallaRel.DbTools.Vs {
       Tracer.WriteLine("Initilize 'VsDatabaseProviderService' service...");
       // Services are registered before providers, UI and connections are loaded, since those steps
       // look them up through ServiceManager.
-      ServiceManager.AddService(typeof(IDatabaseProviderService), new PackageProviderFactory(this));
+#if VS_PROVIDERS
+      ServiceManager.AddService(typeof(IDatabaseProviderService), new VsDatabaseProviderService(this));
+#endif
       
       Tracer.WriteLine("Initilize 'VsCommandService' service...");
+#if VS_COMMANDS
       ServiceManager.AddService(typeof(ICommandService), new VsCommandService(this));
+#endif
 
       Tracer.WriteLine("Initilize Module Service...");
       ServiceManager.AddService(typeof(IModuleManager), new ModuleManager());
@@ -251,50 +258,79 @@ namespace JallaRel.DbTools.Vs {
       ServiceManager.AddService(typeof(IFileChangeService), new VsFileChangeService(this));
 
       Tracer.WriteLine("Initilize 'OptionService' service...");
-      ServiceManager.AddService(typeof(IOptionService), new CodeFormattingOptions());
+      ServiceManager.AddService(typeof(IOptionService), new OptionService());
       Tracer.WriteLine("Initilize 'MessageService' service...");
+#if VS_MESSAGES
       ServiceManager.AddService(typeof(IMessageService), new MessageService());
+#endif
       Tracer.WriteLine("Initilize 'AsyncOperationService' service...");
+#if VS_ASYNC
       ServiceManager.AddService(typeof(IAsyncOperationService), new AsyncOperationService2());
+#endif
       Tracer.WriteLine("Initilize 'WaitService' service...");
       ServiceManager.AddService(typeof(IWaitService), new WaitService());
       Tracer.WriteLine("Initilize 'VsWindowService' service...");
-      ServiceManager.AddService(typeof(IWindowService), new DbToolsWindowService(this, barStyle));
+#if VS_WINDOWS
+      ServiceManager.AddService(typeof(IWindowService), new VsWindowService(this, barStyle));
+#endif
       Tracer.WriteLine("Initilize 'VsTextEditorService' service...");
-      ServiceManager.AddService(typeof(ITextEditorService), new TextEditorFactory2());
+#if VS_EDITORS
+      ServiceManager.AddService(typeof(ITextEditorService), new VsTextEditorService());
+#endif
       Tracer.WriteLine("Initilize 'VsCommandBarService' service...");
-      ServiceManager.AddService(typeof(ICommandBarService), new BroadcastMessageListener(this));
+#if VS_COMMANDS
+      ServiceManager.AddService(typeof(ICommandBarService), new VsCommandBarService(this));
+#endif
       Tracer.WriteLine("Initilize 'VsStatusBarService' service...");
-      ServiceManager.AddService(typeof(IStatusBarService), new StatusBarService(this));
+      ServiceManager.AddService(typeof(IStatusBarService), new VsStatusBarService(this));
       Tracer.WriteLine("Initilize 'VsDocumentService' service...");
-      ServiceManager.AddService(typeof(IDocumentService), new DocumentService(this));
+#if VS_EDITORS
+      ServiceManager.AddService(typeof(IDocumentService), new VsDocumentService(this));
+#endif
       Tracer.WriteLine("Initilize 'ExplorerControl' service...");
+#if VS_EXPLORER
       ServiceManager.AddService(typeof(IExplorerService), new ExplorerService());
+#endif
       Tracer.WriteLine("Initilize 'DataConnectionService' service...");
+#if VS_EXPLORER
       ServiceManager.AddService(typeof(IDataConnectionService), new ConnectionManager());
+#endif
       Tracer.WriteLine("Initilize 'DataViewService' service...");
       ServiceManager.AddService(typeof(IDataViewService), new DataViewService());
       Tracer.WriteLine("Initilize 'VsErrorListService' service...");
-      ServiceManager.AddService(typeof(IErrorListService), new ErrorListService(this));
+      ServiceManager.AddService(typeof(IErrorListService), new VsErrorListService(this));
       Tracer.WriteLine("Initilize 'VsOutputService' service...");
-      ServiceManager.AddService(typeof(IOutputService), new OutputService(this));
+#if VS_WINDOWS
+      ServiceManager.AddService(typeof(IOutputService), new VsOutputService(this));
+#endif
       Tracer.WriteLine("Initilize 'VsPropertyBrowserService' service...");
-      ServiceManager.AddService(typeof(IPropertyBrowserService), new PropertyBrowserService(this));
+#if VS_WINDOWS
+      ServiceManager.AddService(typeof(IPropertyBrowserService), new VsPropertyBrowserService(this));
+#endif
       Tracer.WriteLine("Initilize 'VsDebuggerService' service...");
+#if VS_DEBUGGER
       ServiceManager.AddService(typeof(IDebuggerService), new VsDebugSessionManager(this));
+#endif
       Tracer.WriteLine("Initilize 'VsProjectService' service...");
-      ServiceManager.AddService(typeof(IProjectService), new ProjectService(this));
+#if VS_PROJECTS
+      ServiceManager.AddService(typeof(IProjectService), new VsProjectService(this));
+#endif
       Tracer.WriteLine("Initilize 'VsHelpService' service...");
-      ServiceManager.AddService(typeof(IHelpService), new HelpService(this));
+      ServiceManager.AddService(typeof(IHelpService), new VsHelpService(this));
       Tracer.WriteLine("Initilize 'VsFormDesignerService' service...");
       // Designer host needs the DTE; GetDTE can return null if the shell does not provide it.
+#if VS_DESIGNER
       ServiceManager.AddService(typeof(IFormDesignerService), new DesignerHost(GetDTE()));
+#endif
 
       Tracer.WriteLine("Loading providers...");
-      ((DatabaseProviderCollection)ServiceManager.Providers).LoadProviders();
+#if VS_PROVIDERS
+      ((DatabaseProviderService)ServiceManager.Providers).LoadProviders();
+#endif
 
       Tracer.WriteLine("Setup UI...");
 
+#if VS_UI_SETUP
       VsCommandRegistrar.RegisterCommands();
       ShellCommandSetup.RegisterStandardCommands((ICommandTarget)CommandTargetHelper.Default);
       MenuSetup.SetupUI();
@@ -309,26 +345,41 @@ namespace JallaRel.DbTools.Vs {
       
       // Commands are registered after menus and toolbars are set up.
       CommandRegistrar.RegisterCommands();
+#endif
+#if VS_DEBUGGER
       ((VsDebugSessionManager)ServiceManager.Debugger).RegisterDebugCommands();
+#endif
+#if VS_EXPLORER
       ((HierarchyControl)ServiceManager.Explorer.HierarchyWindow).SetupUI();
+#endif
 
       IVsRegisterPriorityCommandTarget regTarget =
         GetService(typeof(SVsRegisterPriorityCommandTarget)) as IVsRegisterPriorityCommandTarget;
       // Priority target sees shell commands before other handlers; the cookie is kept so Dispose
       // can unregister it.
+#if VS_COMMANDS
       regTarget.RegisterPriorityCommandTarget(0, new OleCommandTarget(), out m_dwCteid);
+#endif
 
       Tracer.WriteLine("Loading connections...");
+#if VS_EXPLORER
       ((ConnectionManager)ServiceManager.Connections).LoadConnections();
+#endif
 
       Tracer.WriteLine("Registering 'VsSQLEditorFactory'...");
-      RegisterEditorFactory(new SqlEditorFactory());
+#if VS_EDITORS
+      RegisterEditorFactory(new VsSQLEditorFactory());
+#endif
 
       Tracer.WriteLine("Registering 'VsQueryEditorFactory'...");
-      RegisterEditorFactory(new DataEditorFactory());
+#if VS_EDITORS
+      RegisterEditorFactory(new VsQueryEditorFactory());
+#endif
 
       Tracer.WriteLine("Registering 'VsDbObjectEditorFactory'...");
-      RegisterEditorFactory(new TextEditorFactory());
+#if VS_EDITORS
+      RegisterEditorFactory(new VsDbObjectEditorFactory());
+#endif
 
       Tracer.WriteLine("Proffering 'VsLanguageService' service...");
       Guid guid = typeof(VsLanguageService).GUID;
@@ -364,7 +415,8 @@ namespace JallaRel.DbTools.Vs {
     protected override int QueryClose(out bool canClose) {
       canClose = true;
       try {
-        ServiceManager.Output.Clear();
+        ServiceManager.Output.Clear(ServiceManager.Output.ActivePane);
+#if VS_EDITORS
         while (true) {
           DocumentWindow wnd = ServiceManager.Windows.ActiveDocumentWindow as DocumentWindow;
           if (wnd == null) {
@@ -381,8 +433,11 @@ namespace JallaRel.DbTools.Vs {
           wnd.Document.OnClose();
           wnd.Close();
         }
+#endif
         
+#if VS_EXPLORER
         ((ConnectionManager)ServiceManager.Connections).ResolveOpenTransactions();
+#endif
       }
       catch (Exception ex) {
         ServiceManager.HandleException(this, ex);
@@ -437,18 +492,26 @@ namespace JallaRel.DbTools.Vs {
     // IOleCommandTarget
     public int QueryStatus(ref Guid guidCmdGroup, uint cCmds, OLECMD[] prgCmds, IntPtr pCmdText) {
       if (ServiceManager.Commands == null)
-        return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+        return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP;
 
+#if VS_COMMANDS
       return ((IVsCommandService)ServiceManager.Commands).QueryStatus(
         ref guidCmdGroup, cCmds, prgCmds, pCmdText, null, null);
+#else
+      return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP;
+#endif
     }
 
     public int Exec(ref Guid guidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut) {
       if (ServiceManager.Commands == null)
-        return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+        return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP;
 
+#if VS_COMMANDS
       return ((IVsCommandService)ServiceManager.Commands).Exec(
         ref guidCmdGroup, nCmdID, nCmdexecopt, pvaIn, pvaOut, null, null);
+#else
+      return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP;
+#endif
     }
 
     // IOleComponent
@@ -528,22 +591,24 @@ namespace JallaRel.DbTools.Vs {
     // an object factory or their shell package.
     public int SetData(ref Guid riidKey, object vtData) {
       try {
+#if VS_PROVIDERS
         if (ServiceManager.Providers[riidKey] != null) {
           if (vtData is Exception) {
-            ((DatabaseProviderLoader)ServiceManager.Providers[riidKey]).SetLoadError((Exception)vtData);
+            ((VsDatabaseProvider)ServiceManager.Providers[riidKey]).SetLoadException((Exception)vtData);
             return VSConstants.S_OK;
           }
           if (vtData is IDatabaseProviderObjectFactory) {
-            ((DatabaseProviderLoader)ServiceManager.Providers[riidKey]).
-              SetProviderFactory((IDatabaseProviderObjectFactory)vtData);
+            ((VsDatabaseProvider)ServiceManager.Providers[riidKey]).
+              SetFactory((IDatabaseProviderObjectFactory)vtData);
             return VSConstants.S_OK;
           }
           if (vtData is IVsPackage) {
-            ((DatabaseProviderLoader)ServiceManager.Providers[riidKey]).
-              SetShellPackage((IVsPackage)vtData);
+            ((VsDatabaseProvider)ServiceManager.Providers[riidKey]).
+              SetPackage((IVsPackage)vtData);
             return VSConstants.S_OK;
           }          
         }
+#endif
       }
       catch(Exception ex) {
         Tracer.WriteException(ex);

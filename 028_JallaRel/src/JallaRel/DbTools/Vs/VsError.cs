@@ -25,13 +25,13 @@ namespace JallaRel.DbTools.Vs
 			// Other categories keep the task's default category.
 			switch(error.Category)
 			{
-				case ErrorCategory.Severe:
+				case ErrorCategory.Error:
 					mErrorTask.ErrorCategory = TaskErrorCategory.Error;
 					break;
-				case ErrorCategory.Moderate:
+				case ErrorCategory.Warning:
 					mErrorTask.ErrorCategory = TaskErrorCategory.Warning;
 					break;
-				case ErrorCategory.Message:
+				case ErrorCategory.Info:
 					mErrorTask.ErrorCategory = TaskErrorCategory.Message;
 					break;
 			}

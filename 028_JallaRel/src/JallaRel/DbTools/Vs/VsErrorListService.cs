@@ -4,6 +4,7 @@ using System.Collections;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
+using Task = Microsoft.VisualStudio.Shell.TaskListItem;
 
 namespace JallaRel.DbTools.Vs
 {
@@ -22,7 +23,7 @@ namespace JallaRel.DbTools.Vs
 		public VsErrorListService(DbToolsPackage package)
 			: base (package)
 		{
-			toolWindow = ServiceManager.Windows.CreateToolWindow(null, null, null, Utils.ConfigRes.ErrorListWindowId); 
+			toolWindow = ServiceManager.Windows.CreateToolWindow((System.Windows.Forms.Control)null, null, null, Utils.ConfigRes.ErrorListWindowId); 
 			errors = new ArrayList();
 
 			ServiceManager.Documents.DocumentSaved

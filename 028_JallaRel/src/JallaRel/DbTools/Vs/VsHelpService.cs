@@ -1,4 +1,5 @@
 using Microsoft.VisualStudio.VSHelp;
+using IHelp = Microsoft.VisualStudio.VSHelp.Help;
 using JallaRel.DbTools;
 
 namespace JallaRel.DbTools.Vs

@@ -16,6 +16,7 @@ using JallaRel.DbTools.Vs;
 using VelneNo.Syntax;
 namespace JallaRel.DbTools.Vs
 {
+	using TokenInfo = Microsoft.VisualStudio.Package.TokenInfo;
 	/// <summary>
 	/// Base class for Vs Tool windows panes.
 	/// </summary>
@@ -138,6 +139,7 @@ namespace JallaRel.DbTools.Vs
 			// target.
 			int hr = OLECMDERR_E_UNKNOWNGROUP;
 			// get the Vs command service.
+#if VS_COMMANDS
 			if (ServiceManager.Commands is IVsCommandService)
 			{
 				IVsCommandService cs = (IVsCommandService)ServiceManager.Commands;
@@ -154,6 +156,7 @@ namespace JallaRel.DbTools.Vs
 						pCmdText, target, null);
 				}
 			}
+#endif
 			return hr;
 		}
 		public int Exec(
@@ -166,6 +169,7 @@ namespace JallaRel.DbTools.Vs
 			int hr = OLECMDERR_E_UNKNOWNGROUP;
 
 			// get the Vs command service.
+#if VS_COMMANDS
 			if (ServiceManager.Commands is IVsCommandService)
 			{
 				IVsCommandService cs = (IVsCommandService)ServiceManager.Commands;
@@ -188,6 +192,7 @@ namespace JallaRel.DbTools.Vs
 						null);
 				}
 			}
+#endif
 			return hr;
 		}
 		#endregion
@@ -214,8 +219,8 @@ namespace JallaRel.DbTools.Vs
 			{
 				// F5 refreshes a node only when exactly one node is selected. With no selection or
 				// several, the key is still swallowed so it does not reach the base handling.
-				INode[] nodes = ((IHierarchy)(ServiceManager.Connections)).HierarchyWindow.SelectedNodes;
-				if (nodes != null && nodes.Length == 1)
+				System.Collections.Generic.IList<INode> nodes = ((IHierarchy)(ServiceManager.Connections)).HierarchyWindow.SelectedNodes;
+				if (nodes != null && nodes.Count == 1)
 				{
 					INode toRefresh = nodes[0];
 					if (toRefresh != null && toRefresh.ParentHierarchy != null)
@@ -312,6 +317,7 @@ namespace JallaRel.DbTools.Vs
 
 		}
     }
+#if VS_HIERARCHY // VsHierarchyNode (023) is not built yet
     public class VsInvProjItem : VsHierarchyNode
     {
         #region Overriden Implementation
@@ -459,6 +465,7 @@ namespace JallaRel.DbTools.Vs
         }
         #endregion
     }
+#endif
 
     public class CustomCompletionSet : CompletionSet
     {
@@ -571,11 +578,13 @@ namespace JallaRel.DbTools.Vs
 				return null;
 			return new NavigationDropdownBars(forView, this);
 		}
+#if VS_COMMANDS // SnippetViewFilter reads GuidList, internal to 023
 		public override ViewFilter CreateViewFilter(
 			CodeWindowManager mgr, IVsTextView newView)
 		{
 			return new SnippetViewFilter(mgr, newView);
 		}
+#endif
 		/// <summary>
 		/// Creates the corresponding source instance based on the buffer.
 		/// </summary>
@@ -868,7 +877,7 @@ internal class SourceBuffer : Source
         IVsEnumHiddenRegions enumHidden;
         TextSpan[] ts = new TextSpan[1];
         ts[0] = GetDocumentSpan();
-        session.EnumHiddenRegions(0, 25, ts, out enumHidden);
+        session.EnumHiddenRegions(0, new IntPtr(25), ts, out enumHidden);
 
         // merge existing hidden regions with the new ones
         uint fetched;

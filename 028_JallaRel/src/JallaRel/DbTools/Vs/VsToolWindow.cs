@@ -542,6 +542,8 @@ namespace JallaRel.DbTools.Vs
             }
         }
 
+        public string HelpContext { get; set; }
+
         public virtual Control HostedControl
         {
             get
