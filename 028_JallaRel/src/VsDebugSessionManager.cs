@@ -54,7 +54,7 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
             new CommandHandler(DispatchCommand),
             new CommandHandler(QueryCommandStatus));
 
-        ServiceManager.Output.AddPane("Debug", ButtonCaptions.DebugPaneText(), -1, false);
+        ((VsOutputService)ServiceManager.Output).AddPane("Debug", ButtonCaptions.DebugPaneText(), -1, false);
     }
 
     /// <summary>
@@ -249,7 +249,7 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
             m_debugTarget.DebugEngineId = Guid.Empty;
             m_debugTarget.TargetData = null;
         }
-        m_StepKind = StepKind.Go;
+        m_StepKind = StepKind.Run;
         m_IsDebuggableDocCustomized = false;
         m_DocumentMonikerToDebug = string.Empty;
         m_DataConnectionSupport = null;
@@ -406,7 +406,7 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
         }
         foreach (IStackFrame frame in program.CallStack)
         {
-            if (ActiveConnectableProvider.IsSameTextNoCase(frame.DocumentContext.Document, document))
+            if (JallaRel.DbTools.DocumentUtils.AreMonikersEqual(frame.DocumentContext.Document, document))
             {
                 return true;
             }
@@ -440,7 +440,7 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
         }
         foreach (IStackFrame frame in program.CallStack)
         {
-            if (ActiveConnectableProvider.IsSameTextNoCase(frame.DocumentContext.Document, document))
+            if (JallaRel.DbTools.DocumentUtils.AreMonikersEqual(frame.DocumentContext.Document, document))
             {
                 return frame.DocumentContext.Provider;
             }
@@ -481,8 +481,9 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
     }
 
     /// <summary>
-    /// Creates and binds a temporary breakpoint at the given position, then continues in
-    /// RunToCursor step mode. This only works in break mode with at least one launched program.
+    /// Creates and binds a temporary breakpoint at the given position, then continues in Run step
+    /// mode until that breakpoint stops it. This only works in break mode with at least one
+    /// launched program.
     /// </summary>
     public void RunToCursor(IDebugDocument document, Point position)
     {
@@ -516,7 +517,7 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
                         return;
                     }
                 }
-                SetStepKind(StepKind.RunToCursor);
+                SetStepKind(StepKind.Run);
             }
             else
             {
@@ -554,8 +555,8 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
         // The URL includes whichever port RegisterRemotingService managed to bind.
         string clientUrl = m_channel.GetUrlsForUri(DebugUri)[0];
         string args = null;
-        args = typeof(VsDebugProgramLauncher).GUID.ToString("B")
-            + " " + clientUrl;
+        // The helper (ValneVan.exe) takes the URL as its only argument.
+        args = clientUrl;
         IntPtr bstrArgument = Marshal.StringToBSTR(args);
         Guid debugEngineId = typeof(VsDebugEngine).GUID;
         VsDebugLaunchInfo struc = new VsDebugLaunchInfo();
@@ -604,7 +605,7 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
         else if (target.TargetData is IDbObject)
         {
             m_DocumentMonikerToDebug 
-                = ActiveConnectableProvider.GetMonikerFromName((IDbObject)target.TargetData);
+                = JallaRel.DbTools.DocumentUtils.GenerateObjectMoniker((IDbObject)target.TargetData);
             m_DataConnectionSupport = ((IDbObject)target.TargetData).ConnectionSupport;
         }
         SetStepKind(target.InitialStepKind);
@@ -680,7 +681,7 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
         // A run-to-cursor breakpoint is temporary and is removed at the next break, whatever
         // caused it.
         RemoveRunToBreakpoint();
-        if (e.BreakReason == BreakReasons.EntryPoint && e.DebugProgram.CallStack != null)
+        if (e.BreakReason == BreakReasons.Enter && e.DebugProgram.CallStack != null)
         {
             ServiceManager.Messages.ShowError(null,
                 ButtonCaptions.StartDebugMessageFormat(),
@@ -822,7 +823,7 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
     /// </summary>
     private void QueryCommandStatus(ICommand command, ref CommandStatus status)
     {
-        status = CommandStatus.Unset;
+        status = CommandStatus.Handled;
         if (command.Name == ConfigRes.CmdDebugRun
             || command.Name == ConfigRes.CmdDebugStepInto
             || command.Name == ConfigRes.CmdDebugStepOver)
@@ -872,7 +873,7 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
         {
             if (command.Name == ConfigRes.CmdDebugRestart)
             {
-                status = CommandStatus.Unset;
+                status = CommandStatus.Handled;
                 RestartDebugSession();
             }
             else if (command.Name == ConfigRes.CmdDebugRun
@@ -882,8 +883,8 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
             {
                 if (m_IsDebuggableDocCustomized)
                 {
-                    CodeFormattingOptions options 
-                        = (CodeFormattingOptions)ServiceManager.Options;
+                    OptionService options 
+                        = (OptionService)ServiceManager.Options;
                     bool saveAndRestart = false;
                     if (options.DebugSaveAndRestart)
                     {
@@ -891,7 +892,7 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
                     }
                     else if (!options.DebugContinueWithoutSaving)
                     {
-                        RestartDialog promptDlg = new RestartDialog();
+                        CodeChangesForm promptDlg = new CodeChangesForm();
                         DialogResult result = promptDlg.ShowDialog(
                             ServiceManager.Windows.DialogOwner);
                         if (result == DialogResult.Cancel)
@@ -900,11 +901,11 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
                         }
                         saveAndRestart = result == DialogResult.Yes;
                     }
-                    // Unset status stops the command from going on to the normal handler, because
+                    // Handled status stops the command from going on to the normal handler, because
                     // the session is being replaced.
                     if (saveAndRestart)
                     {
-                        status = CommandStatus.Unset;
+                        status = CommandStatus.Handled;
                         m_SaveBeforeRestart = true;
                         RestartDebugSession();
                     }

@@ -108,9 +108,9 @@ namespace JallaRel.DbTools.Vs
 	        return ret;
         }
 
-        public int GetState(out uint pState)
+        public int GetState(enum_BP_STATE[] pState)
         {
-            pState = _state;
+            pState[0] = (enum_BP_STATE)_state;
 	        return VsDebugConstants.S_OK;
         }
 

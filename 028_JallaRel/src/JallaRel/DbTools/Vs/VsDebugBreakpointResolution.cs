@@ -16,13 +16,13 @@ namespace JallaRel.DbTools.Vs
         }
         #region IDebugBreakpointResolution2 Members
 
-        public int GetBreakpointType(out uint pBPType)
+        public int GetBreakpointType(enum_BP_TYPE[] pBPType)
         {
-            uint requestLocation;
-            int ret = _breakpointRequest.GetLocationType(out requestLocation);
+            enum_BP_LOCATION_TYPE[] requestLocation = new enum_BP_LOCATION_TYPE[1];
+            int ret = _breakpointRequest.GetLocationType(requestLocation);
 
             // Only the low 16 bits of the location type are kept as the breakpoint type.
-            pBPType = requestLocation & 0xffff;
+            pBPType[0] = (enum_BP_TYPE)((uint)requestLocation[0] & 0xffff);
 
             return ret;
         }
@@ -32,8 +32,9 @@ namespace JallaRel.DbTools.Vs
         /// returns is copied. When the request lacks a program or thread, the owning program fills
         /// both.
         /// </summary>
-        public int GetResolutionInfo(uint dwFields, BP_RESOLUTION_INFO[] pBPResolutionInfo)
+        public int GetResolutionInfo(enum_BPRESI_FIELDS fields, BP_RESOLUTION_INFO[] pBPResolutionInfo)
         {
+            uint dwFields = (uint)fields;
             uint requestFields = 0;
             // dwFields starts cleared, so callers see only the fields actually set below.
             pBPResolutionInfo[0].dwFields = 0;
@@ -45,32 +46,32 @@ namespace JallaRel.DbTools.Vs
                 requestFields |= (uint)enum_BPREQI_FIELDS.BPREQI_THREAD;
 
             BP_REQUEST_INFO[] requestInfo = new BP_REQUEST_INFO[1];
-            int ret = _breakpointRequest.GetRequestInfo(requestFields, requestInfo);
+            int ret = _breakpointRequest.GetRequestInfo((enum_BPREQI_FIELDS)requestFields, requestInfo);
             if (ret == VsDebugConstants.S_OK)
             {
-                if ((requestInfo[0].dwFields & (uint)enum_BPREQI_FIELDS.BPREQI_PROGRAM) != 0)
+                if (((uint)requestInfo[0].dwFields & (uint)enum_BPREQI_FIELDS.BPREQI_PROGRAM) != 0)
                 {
                     pBPResolutionInfo[0].pProgram = requestInfo[0].pProgram;
-                    pBPResolutionInfo[0].dwFields |= (int)enum_BPRESI_FIELDS.BPRESI_PROGRAM;
+                    pBPResolutionInfo[0].dwFields |= enum_BPRESI_FIELDS.BPRESI_PROGRAM;
                 }
                 else if (_program != null)
                 {
                     pBPResolutionInfo[0].pProgram = _program;
-                    pBPResolutionInfo[0].dwFields |= (int)enum_BPRESI_FIELDS.BPRESI_PROGRAM;
+                    pBPResolutionInfo[0].dwFields |= enum_BPRESI_FIELDS.BPRESI_PROGRAM;
                 }
 
-                if ((requestInfo[0].dwFields & (uint)enum_BPREQI_FIELDS.BPREQI_THREAD) != 0)
+                if (((uint)requestInfo[0].dwFields & (uint)enum_BPREQI_FIELDS.BPREQI_THREAD) != 0)
                 {
                     pBPResolutionInfo[0].pThread = requestInfo[0].pThread;
-                    pBPResolutionInfo[0].dwFields |= (int)enum_BPRESI_FIELDS.BPRESI_THREAD;
+                    pBPResolutionInfo[0].dwFields |= enum_BPRESI_FIELDS.BPRESI_THREAD;
                 }
                 else if (_program != null)
                 {
                     pBPResolutionInfo[0].pThread = _program;
-                    pBPResolutionInfo[0].dwFields |= (int)enum_BPRESI_FIELDS.BPRESI_THREAD;
+                    pBPResolutionInfo[0].dwFields |= enum_BPRESI_FIELDS.BPRESI_THREAD;
                 }
 
-                if ((requestInfo[0].dwFields & (uint)enum_BPREQI_FIELDS.BPREQI_BPLOCATION) != 0)
+                if (((uint)requestInfo[0].dwFields & (uint)enum_BPREQI_FIELDS.BPREQI_BPLOCATION) != 0)
                 {
                     pBPResolutionInfo[0].bpResLocation.bpType = requestInfo[0].bpLocation.bpLocationType & 0xffff;
                     pBPResolutionInfo[0].bpResLocation.unionmember1 = requestInfo[0].bpLocation.unionmember1;
@@ -79,7 +80,7 @@ namespace JallaRel.DbTools.Vs
                     // The round trip through int keeps the bit pattern of the location's fourth
                     // member while storing it as uint.
                     pBPResolutionInfo[0].bpResLocation.unionmember4 = (uint)(int)requestInfo[0].bpLocation.unionmember4;
-                    pBPResolutionInfo[0].dwFields |= (int)enum_BPRESI_FIELDS.BPRESI_BPRESLOCATION;
+                    pBPResolutionInfo[0].dwFields |= enum_BPRESI_FIELDS.BPRESI_BPRESLOCATION;
                 }
             }
 

@@ -22,7 +22,7 @@ namespace JallaRel.DbTools.Vs
 			return -2147467263;
 		}
 
-		public int GetName(uint gnType, out string pbstrFileName)
+		public int GetName(enum_GETNAME_TYPE gnType, out string pbstrFileName)
 		{
 			// The file name reported is the one returned after the moniker is stored as the last
 			// debug document.

@@ -40,7 +40,7 @@ namespace JallaRel.DbTools.Vs
         /// Records the name given to the IDE so later case-insensitive lookups return the same
         /// spelling.
         /// </summary>
-        public int GetName(uint gnType, out string pbstrFileName)
+        public int GetName(enum_GETNAME_TYPE gnType, out string pbstrFileName)
         {
             pbstrFileName = global::VsDebugSessionManager.StoreLastDebugDocument(m_context.Document);
             return VSConstants.S_OK;
@@ -70,7 +70,7 @@ namespace JallaRel.DbTools.Vs
         }
 
         public int Compare(
-            uint Compare, IDebugDocumentContext2[] rgpDocContextSet, 
+            enum_DOCCONTEXT_COMPARE Compare, IDebugDocumentContext2[] rgpDocContextSet, 
             uint dwDocContextSetLen, out uint pdwDocContext)
         {
             pdwDocContext = 0;

@@ -3,6 +3,7 @@ using JallaRel.DbTools.Utils;
 using Microsoft.VisualStudio.Debugger.Interop;
 using System;
 using System.Threading;
+using Microsoft.VisualStudio;
 
 namespace JallaRel.DbTools.Vs {
   /// <summary>
@@ -31,12 +32,12 @@ namespace JallaRel.DbTools.Vs {
       // Cleared before the completion event so a handler may start a new evaluation on this
       // object.
       m_AsyncThread = null;
-      m_DebugEngine.SendEvent(DebugEvent.EE_Debug_EvalComplete, this, result);
+      m_DebugEngine.SendEvent(DebugEvent.ExpressionEvaluationComplete, this, result);
     }
 
     public int Abort() {
       if (m_AsyncThread == null)
-        return VSConst.E_FAIL;
+        return VSConstants.E_FAIL;
       try {
         m_AsyncThread.Abort();
       }
@@ -45,21 +46,21 @@ namespace JallaRel.DbTools.Vs {
       }
       // After an abort a new EvaluateAsync call is accepted again.
       m_AsyncThread = null;
-      return VSConst.S_OK;
+      return VSConstants.S_OK;
     }
 
-    public int EvaluateAsync(uint dwFlags, IDebugEventCallback2 pExprCallback) {
+    public int EvaluateAsync(enum_EVALFLAGS dwFlags, IDebugEventCallback2 pExprCallback) {
       // A second request while one is running fails rather than starting a parallel thread.
       if (m_AsyncThread != null)
-        return VSConst.E_FAIL;
+        return VSConstants.E_FAIL;
       m_AsyncThread = new Thread(ThreadProc);
       m_AsyncThread.Start();
-      return VSConst.S_OK;
+      return VSConstants.S_OK;
     }
 
-    public int EvaluateSync(uint dwFlags, uint dwTimeout, IDebugEventCallback2 pExprCallback, out IDebugProperty2 ppResult) {
+    public int EvaluateSync(enum_EVALFLAGS dwFlags, uint dwTimeout, IDebugEventCallback2 pExprCallback, out IDebugProperty2 ppResult) {
       ppResult = new VsDebugProperty(m_Frame, m_Code, m_Exp, null);
-      return VSConst.S_OK;
+      return VSConstants.S_OK;
     }
 
     public void Dispose() {

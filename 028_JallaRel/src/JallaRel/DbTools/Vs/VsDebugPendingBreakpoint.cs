@@ -26,23 +26,23 @@ namespace JallaRel.DbTools.Vs
 
 			int retVal = VSConstants.S_OK;
 			// Overwritten by GetLocationType; only file/line locations pass the check below.
-			uint bpType = (uint)enum_BPTYPE.BPT_CODE;
+			enum_BP_LOCATION_TYPE[] bpType = new enum_BP_LOCATION_TYPE[1];
 			BP_REQUEST_INFO[] requestInfo = new BP_REQUEST_INFO[1];
 
-			retVal = m_request.GetLocationType( out bpType );
+			retVal = m_request.GetLocationType( bpType );
 			if ( ( retVal != VSConstants.S_OK ) ||
-				 ( bpType != (uint)enum_BP_LOCATION_TYPE.BPLT_CODE_FILE_LINE ) )
+				 ( bpType[0] != enum_BP_LOCATION_TYPE.BPLT_CODE_FILE_LINE ) )
 				throw new Exception( "PBP: Invalid breakpoint type or location type!" );
 
-			retVal = m_request.GetRequestInfo( (uint)enum_BPREQI_FIELDS.BPREQI_BPLOCATION, requestInfo );
+			retVal = m_request.GetRequestInfo( enum_BPREQI_FIELDS.BPREQI_BPLOCATION, requestInfo );
 			if ( retVal != VSConstants.S_OK )
 				throw new Exception( "PBP: Couldn't retrieve BP request info!" );
 
-			if ( ( requestInfo[0].dwFields & (uint)enum_BPREQI_FIELDS.BPREQI_BPLOCATION ) == 0 )
+			if ( ( requestInfo[0].dwFields & enum_BPREQI_FIELDS.BPREQI_BPLOCATION ) == 0 )
 				throw new Exception( "PBP: There is no 'Location' field in the request!" );
 
 			// The location inside the request info must agree with the type the request reported.
-			if ( requestInfo[0].bpLocation.bpLocationType != bpType )
+			if ( requestInfo[0].bpLocation.bpLocationType != (uint)bpType[0] )
 				throw new Exception( "PBP: Invalid breakpoint type or location type!" );
 
 			Marshal.PtrToStringUni( requestInfo[0].bpLocation.unionmember1 );
@@ -62,7 +62,7 @@ namespace JallaRel.DbTools.Vs
 
 			// The moniker must name a document that is open in the document service. Otherwise no
 			// engine breakpoint can be made.
-			IDocument document = ( (DocumentService)ServiceManager.Documents ).FindDocument( monikerFile );
+			IDocument document = ServiceManager.Documents.FindDocument( monikerFile );
 			if ( document == null )
 				throw new Exception( "PBP: Document was not found!" );
 
@@ -77,7 +77,7 @@ namespace JallaRel.DbTools.Vs
 			// Set up breakpoint request
 			string language = string.Empty;
 
-			if ( DocumentService.HasFileName( document ) )
+			if ( !string.IsNullOrEmpty( document.FileName ) )
 				language = Path.GetExtension( monikerFile ).Trim( '.' ).ToLower();
 			Guid connProviderId = Guid.Empty;
 			// The document must implement IConnectable. Its provider id tells the engine which
@@ -105,20 +105,20 @@ namespace JallaRel.DbTools.Vs
 			// Every member that checks the state returns E_BP_DELETED once Delete has run.
 			int retVal = VsDebugConstants.E_BP_DELETED;
 
-			if ( m_state.state != (uint)enum_PENDING_BP_STATE.PBPS_DELETED )
+			if ( m_state.state != enum_PENDING_BP_STATE.PBPS_DELETED )
 			{
 				// Bind the engine breakpoint only once; later calls reuse its status.
-				if ( m_breakpoint.Status == BreakpointStatus.Unbound )
+				if ( m_breakpoint.Status == BreakpointStatus.Pending )
 					m_breakpoint.Bind();
 
 				// Each call adds one more entry to the bound or error list.
-				if ( m_breakpoint.Status == BreakpointStatus.PendingBound )
+				if ( m_breakpoint.Status == BreakpointStatus.Bound )
 				{
 					// Create new bound bp and add to list
 					m_boundList.Add( new VsDebugBoundBreakpoint( m_engine.DebugProgram, this,
-						m_breakpoint, m_request, m_engine, m_state.state ) );
+						m_breakpoint, m_request, m_engine, (uint)m_state.state ) );
 				}
-				else if ( m_breakpoint.Status == BreakpointStatus.NotBound )
+				else if ( m_breakpoint.Status == BreakpointStatus.Invalid )
 				{
 					// Create new error bp and add to list
 					m_errorList.Add( new VsDebugErrorBreakpoint( m_engine.DebugProgram, this, m_request ) );
@@ -149,7 +149,7 @@ namespace JallaRel.DbTools.Vs
 			ppErrorEnum = null;
 
 			int retVal = VsDebugConstants.E_BP_DELETED;
-			if ( m_state.state != (uint)enum_PENDING_BP_STATE.PBPS_DELETED )
+			if ( m_state.state != enum_PENDING_BP_STATE.PBPS_DELETED )
 				retVal = VSConstants.E_NOTIMPL;
 
 			return retVal;
@@ -159,7 +159,7 @@ namespace JallaRel.DbTools.Vs
 		{
 			int retVal = VsDebugConstants.E_BP_DELETED;
 
-			if ( m_state.state != (uint)enum_PENDING_BP_STATE.PBPS_DELETED )
+			if ( m_state.state != enum_PENDING_BP_STATE.PBPS_DELETED )
 			{
 				// Delete all bound bps
 				for ( int i = 0; i < m_boundList.Count; i++ )
@@ -173,7 +173,7 @@ namespace JallaRel.DbTools.Vs
 				Dispose();
 
 				// Set state BPS_DELETED
-				m_state.state = (uint)enum_PENDING_BP_STATE.PBPS_DELETED;
+				m_state.state = enum_PENDING_BP_STATE.PBPS_DELETED;
 				retVal = VSConstants.S_OK;
 			}
 			
@@ -185,7 +185,7 @@ namespace JallaRel.DbTools.Vs
 			ppEnum = null;
 
 			int retVal = VsDebugConstants.E_BP_DELETED;
-			if ( m_state.state != (uint)enum_PENDING_BP_STATE.PBPS_DELETED )
+			if ( m_state.state != enum_PENDING_BP_STATE.PBPS_DELETED )
 			{
 				// Returns the list of bound bps
 				ppEnum = new VsDebugBreakpointEnumerator( m_boundList );
@@ -195,12 +195,12 @@ namespace JallaRel.DbTools.Vs
 			return retVal;
 		}
 
-		public int EnumErrorBreakpoints( uint bpErrorType, out IEnumDebugErrorBreakpoints2 ppEnum )
+		public int EnumErrorBreakpoints( enum_BP_ERROR_TYPE bpErrorType, out IEnumDebugErrorBreakpoints2 ppEnum )
 		{
 			ppEnum = null;
 
 			int retVal = VsDebugConstants.E_BP_DELETED;
-			if ( m_state.state != (uint)enum_PENDING_BP_STATE.PBPS_DELETED )
+			if ( m_state.state != enum_PENDING_BP_STATE.PBPS_DELETED )
 			{
 				ppEnum = new VsDebugBreakpointEnumerator( m_errorList );
 				retVal = VSConstants.S_OK;
@@ -225,7 +225,7 @@ namespace JallaRel.DbTools.Vs
 		public int SetCondition( BP_CONDITION bpCondition )
 		{
 			int retVal = VsDebugConstants.E_BP_DELETED;
-			if ( m_state.state != (uint)enum_PENDING_BP_STATE.PBPS_DELETED )
+			if ( m_state.state != enum_PENDING_BP_STATE.PBPS_DELETED )
 			{
 				// Condition is not supported, return E_NOTIMPL to disable
 				retVal = VSConstants.E_NOTIMPL;
@@ -237,7 +237,7 @@ namespace JallaRel.DbTools.Vs
 		public int SetPassCount( BP_PASSCOUNT bpPassCount )
 		{
 			int retVal = VsDebugConstants.E_BP_DELETED;
-			if ( m_state.state != (uint)enum_PENDING_BP_STATE.PBPS_DELETED )
+			if ( m_state.state != enum_PENDING_BP_STATE.PBPS_DELETED )
 			{
 				// Pass count is not supported, return E_NOTIMPL to disable
 				retVal = VSConstants.E_NOTIMPL;
@@ -249,13 +249,13 @@ namespace JallaRel.DbTools.Vs
 		public int Enable( int fEnable )
 		{
 			int retVal = VsDebugConstants.E_BP_DELETED;
-			if ( m_state.state != (uint)enum_PENDING_BP_STATE.PBPS_DELETED )
+			if ( m_state.state != enum_PENDING_BP_STATE.PBPS_DELETED )
 			{
 				// Set pending breakpoint state
 				if ( fEnable != 0 )
-					m_state.state = (uint)enum_PENDING_BP_STATE.PBPS_ENABLED;
+					m_state.state = enum_PENDING_BP_STATE.PBPS_ENABLED;
 				else
-					m_state.state = (uint)enum_PENDING_BP_STATE.PBPS_DISABLED;
+					m_state.state = enum_PENDING_BP_STATE.PBPS_DISABLED;
 
 				bool enabled = ( fEnable != 0 ) ? true : false;
 				if ( enabled != m_breakpoint.Enabled )
@@ -276,13 +276,13 @@ namespace JallaRel.DbTools.Vs
 		public int Virtualize( int fVirtualize )
 		{
 			int retVal = VsDebugConstants.E_BP_DELETED;
-			if ( m_state.state != (uint)enum_PENDING_BP_STATE.PBPS_DELETED )
+			if ( m_state.state != enum_PENDING_BP_STATE.PBPS_DELETED )
 			{
 				// Only the virtualized bit changes; other flag bits are kept.
 				if ( fVirtualize != 0 )
-					m_state.Flags |= (uint)enum_PENDING_BP_STATE_INFO_FLAGS.PBP_FLAG_VIRTUALIZED;
+					m_state.Flags |= enum_PENDING_BP_STATE_FLAGS.PBPSF_VIRTUALIZED;
 				else
-					m_state.Flags &= ~(uint)enum_PENDING_BP_STATE_INFO_FLAGS.PBP_FLAG_VIRTUALIZED;
+					m_state.Flags &= ~enum_PENDING_BP_STATE_FLAGS.PBPSF_VIRTUALIZED;
 
 				retVal = VSConstants.S_OK;
 			}

@@ -101,7 +101,7 @@ namespace JallaRel.DbTools.Vs
 				return E_UNEXPECTED;
 			}
 
-			debugProgram.Continue(StepKind.Auto);
+			debugProgram.Continue(StepKind.Run);
 			// The database debugger is told how to continue first, and only then is the engine
 			// released from its synchronize point. Reversing the two would let execution resume
 			// before the step kind is known.
@@ -119,11 +119,11 @@ namespace JallaRel.DbTools.Vs
 			}
 			try
 			{
-				// Reads the step kind staged on the session manager, then resets it to Auto before
+				// Reads the step kind staged on the session manager, then resets it to Run before
 				// continuing, so a staged step applies to this one continue only. Later continues
 				// run freely unless a new step kind is set.
 				StepKind sk = ((VsDebugSessionManager)ServiceManager.Debugger).GetStepKind();
-				((VsDebugSessionManager)ServiceManager.Debugger).SetStepKind(StepKind.Auto);
+				((VsDebugSessionManager)ServiceManager.Debugger).SetStepKind(StepKind.Run);
 				debugProgram.Continue(sk);
 				debugProgram.DebugEngine.ContinueFromSynchronizePoint();
 			}
@@ -135,21 +135,21 @@ namespace JallaRel.DbTools.Vs
 			return S_OK;
 		}
 
-		int IDebugProgram2.Step(IDebugThread2 pThread, uint sk, uint Step)
+		int IDebugProgram2.Step(IDebugThread2 pThread, enum_STEPKIND sk, enum_STEPUNIT Step)
 		{
 			Out("IDebugProgram2.Step");
 			// Step carries no null check on debugProgram, unlike Execute and Continue, so a call
 			// before DebugProgram is set lands in the catch and returns E_FAIL.
 			JallaRel.DbTools.StepKind stepKind;
-			if (sk == (uint)enum_STEPKIND.STEP_OVER)
+			if (sk == enum_STEPKIND.STEP_OVER)
 			{
-				stepKind = StepKind.Step;
+				stepKind = StepKind.StepOver;
 			}
-			else if (sk == (uint)enum_STEPKIND.STEP_INTO)
+			else if (sk == enum_STEPKIND.STEP_INTO)
 			{
 				stepKind = StepKind.StepInto;
 			}
-			else if (sk == (uint)enum_STEPKIND.STEP_OUT)
+			else if (sk == enum_STEPKIND.STEP_OUT)
 			{
 				stepKind = StepKind.StepOut;
 			}
@@ -232,7 +232,7 @@ namespace JallaRel.DbTools.Vs
 			return E_NOTIMPL;
 		}
 
-		int IDebugProgram2.GetDisassemblyStream(uint dwScope, IDebugCodeContext2 pCodeContext, out IDebugDisassemblyStream2 ppDisassemblyStream)
+		int IDebugProgram2.GetDisassemblyStream(enum_DISASSEMBLY_STREAM_SCOPE dwScope, IDebugCodeContext2 pCodeContext, out IDebugDisassemblyStream2 ppDisassemblyStream)
 		{
 			Out("IDebugProgram2.GetDisassemblyStream");
 			ppDisassemblyStream = null;
@@ -280,7 +280,7 @@ namespace JallaRel.DbTools.Vs
 			return S_OK;
 		}
 
-		int IDebugProgram2.WriteDump(uint DUMPTYPE, string pszDumpUrl)
+		int IDebugProgram2.WriteDump(enum_DUMPTYPE DUMPTYPE, string pszDumpUrl)
 		{
 			Out("IDebugProgram2.WriteDump");
 			return E_NOTIMPL;
@@ -320,7 +320,7 @@ namespace JallaRel.DbTools.Vs
 			return E_NOTIMPL;
 		}
 
-		int IDebugProgramNode2.GetHostName(uint dwHostNameType, out string pbstrHostName)
+		int IDebugProgramNode2.GetHostName(enum_GETHOSTNAME_TYPE dwHostNameType, out string pbstrHostName)
 		{
 			pbstrHostName = string.Empty;
 			return E_NOTIMPL;
@@ -347,7 +347,7 @@ namespace JallaRel.DbTools.Vs
 		#endregion
 		#region IDebugThread2 Members
 
-		int IDebugThread2.EnumFrameInfo(uint dwFieldSpec, uint nRadix, out IEnumDebugFrameInfo2 ppEnum)
+		int IDebugThread2.EnumFrameInfo(enum_FRAMEINFO_FLAGS dwFieldSpec, uint nRadix, out IEnumDebugFrameInfo2 ppEnum)
 		{
 			// Builds the stack frames from the database program on every call, so the call stack
 			// always reflects the current break state.
@@ -400,7 +400,7 @@ namespace JallaRel.DbTools.Vs
 			return S_OK;
 		}
 
-		int IDebugThread2.GetThreadProperties(uint dwFields, THREADPROPERTIES[] ptp)
+		int IDebugThread2.GetThreadProperties(enum_THREADPROPERTY_FIELDS dwFields, THREADPROPERTIES[] ptp)
 		{
 			Out("IDebugThread2.GetThreadProperties");
 			return E_NOTIMPL;

@@ -36,7 +36,7 @@ namespace JallaRel.DbTools.Vs
 			prop.bstrFullName = code;
 			prop.bstrName = code;
 			prop.bstrValue = parsed;
-			prop.dwFields = (uint)( enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_VALUE |
+			prop.dwFields = ( enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_VALUE |
 									enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_NAME |
 									enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_FULLNAME |
 									enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_PROP );
@@ -57,8 +57,8 @@ namespace JallaRel.DbTools.Vs
 
 		#region IDebugProperty2 Members
 
-		public int EnumChildren( uint dwFields, uint dwRadix, ref Guid guidFilter,
-									 ulong dwAttribFilter, string pszNameFilter,
+		public int EnumChildren( enum_DEBUGPROP_INFO_FLAGS dwFields, uint dwRadix, ref Guid guidFilter,
+									 enum_DBG_ATTRIB_FLAGS dwAttribFilter, string pszNameFilter,
 									 uint dwTimeout, out IEnumDebugPropertyInfo2 ppEnum )
 		{
 			ppEnum = null;
@@ -101,34 +101,34 @@ namespace JallaRel.DbTools.Vs
 			return VSConstants.S_OK;
 		}
 
-		public int GetPropertyInfo( uint dwFields, uint dwRadix, uint dwTimeout,
+		public int GetPropertyInfo( enum_DEBUGPROP_INFO_FLAGS dwFields, uint dwRadix, uint dwTimeout,
 										IDebugReference2[] rgpArgs, uint dwArgCount,
 										DEBUG_PROPERTY_INFO[] pPropertyInfo )
 		{
 			// Clear the fields first so only those filled below are reported.
 			pPropertyInfo[0].dwFields = 0;
-			if ( ( dwFields & (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_FULLNAME ) != 0 )
+			if ( ( dwFields & enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_FULLNAME ) != 0 )
 			{
 				pPropertyInfo[0].bstrFullName = m_exprCode;
-				pPropertyInfo[0].dwFields |= (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_FULLNAME;
+				pPropertyInfo[0].dwFields |= enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_FULLNAME;
 			}
 
-			if ( ( dwFields & (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_NAME ) != 0 )
+			if ( ( dwFields & enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_NAME ) != 0 )
 			{
 				pPropertyInfo[0].bstrName = m_exprCode;
-				pPropertyInfo[0].dwFields |= (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_NAME;
+				pPropertyInfo[0].dwFields |= enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_NAME;
 			}
 
-			if ( ( dwFields & (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_VALUE ) != 0 )
+			if ( ( dwFields & enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_VALUE ) != 0 )
 			{
 				pPropertyInfo[0].bstrValue = m_exprParsed;
-				pPropertyInfo[0].dwFields |= (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_VALUE;
+				pPropertyInfo[0].dwFields |= enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_VALUE;
 			}
 
-			if ( ( dwFields & (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_PROP ) != 0 )
+			if ( ( dwFields & enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_PROP ) != 0 )
 			{
 				pPropertyInfo[0].pProperty = this;
-				pPropertyInfo[0].dwFields |= (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_PROP;
+				pPropertyInfo[0].dwFields |= enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_PROP;
 			}
 
 			return VSConstants.S_OK;

@@ -11,7 +11,7 @@ namespace JallaRel.DbTools.Vs
 	public class VsDebugPropertyEnumerator : IEnumDebugPropertyInfo2,
 		IDisposable
 	{
-		public VsDebugPropertyEnumerator( ArrayList array, uint flags )
+		public VsDebugPropertyEnumerator( ArrayList array, enum_DEBUGPROP_INFO_FLAGS flags )
 		{
 			m_array = array;
 			m_flags = flags;
@@ -44,29 +44,29 @@ namespace JallaRel.DbTools.Vs
 				DEBUG_PROPERTY_INFO current = (DEBUG_PROPERTY_INFO)m_array[m_currindex];
 				prop.dwFields = 0;
 				// A field is copied only if the item has it and the caller asked for it.
-				if ( ( ( current.dwFields & m_flags ) & (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_FULLNAME ) != 0 )
+				if ( ( ( current.dwFields & m_flags ) & enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_FULLNAME ) != 0 )
 				{
-					prop.dwFields |= (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_FULLNAME;
+					prop.dwFields |= enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_FULLNAME;
 					prop.bstrFullName = current.bstrFullName;
 				}
-				if ( ( ( current.dwFields & m_flags ) & (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_VALUE ) != 0 )
+				if ( ( ( current.dwFields & m_flags ) & enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_VALUE ) != 0 )
 				{
-					prop.dwFields |= (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_VALUE;
+					prop.dwFields |= enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_VALUE;
 					prop.bstrValue = current.bstrValue;
 				}
-				if ( ( ( current.dwFields & m_flags ) & (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_TYPE ) != 0 )
+				if ( ( ( current.dwFields & m_flags ) & enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_TYPE ) != 0 )
 				{
-					prop.dwFields |= (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_TYPE;
+					prop.dwFields |= enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_TYPE;
 					prop.bstrType = current.bstrType;
 				}
-				if ( ( ( current.dwFields & m_flags ) & (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_NAME ) != 0 )
+				if ( ( ( current.dwFields & m_flags ) & enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_NAME ) != 0 )
 				{
-					prop.dwFields |= (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_NAME;
+					prop.dwFields |= enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_NAME;
 					prop.bstrName = current.bstrName;
 				}
-				if ( ( ( current.dwFields & m_flags ) & (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_PROP ) != 0 )
+				if ( ( ( current.dwFields & m_flags ) & enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_PROP ) != 0 )
 				{
-					prop.dwFields |= (uint)enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_PROP;
+					prop.dwFields |= enum_DEBUGPROP_INFO_FLAGS.DEBUGPROP_INFO_PROP;
 					prop.pProperty = current.pProperty;
 				}
 
@@ -108,6 +108,6 @@ namespace JallaRel.DbTools.Vs
 
 		private ArrayList	m_array;
 		private int			m_currindex = 0;
-		private uint		m_flags;
+		private enum_DEBUGPROP_INFO_FLAGS	m_flags;
 	}
 }
