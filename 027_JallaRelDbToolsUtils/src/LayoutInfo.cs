@@ -19,6 +19,8 @@ namespace JallaRel.DbTools.Utils
 		Footer = Position,
 		/// <summary>Older names: a resizable dialog whose place (left edge) and size (bottom) are kept.</summary>
 		FixedLeft = Position,
-		FixedBottom = Size
+		FixedBottom = Size,
+		/// <summary>The name the MySQL service connection dialog gives the position.</summary>
+		Location = Position
 	}
 }

@@ -15,6 +15,11 @@ namespace JallaRel.DbTools
 		// Later styles of the shell; Default is the one a window has when none is chosen.
 		Office2007Blue,
 		MaterialFlat,
+		// The styles the MySQL server tools (health and service manager windows) lay themselves out for.
+		Office,
+		Pure,
+		Flat,
+		Windows,
 		Default = Default2005,
 	}
 }

@@ -360,5 +360,54 @@ namespace JallaRel.DbTools.MySql
 		{
 			get { return GetString("DatabaseDoesNotExist"); }
 		}
+
+		// The server tools' texts (session manager, server health, service manager).
+		public static string CannotLoadService { get { return GetString("CannotLoadService"); } }
+		public static string MySqlServiceManagerCaption { get { return GetString("MySqlServiceManagerCaption"); } }
+		public static string ServerHealthCaption { get { return GetString("ServerHealthCaption"); } }
+		public static string ServiceActionFailed { get { return GetString("ServiceActionFailed"); } }
+		public static string ServiceActionSucceeded { get { return GetString("ServiceActionSucceeded"); } }
+		public static string ServiceAddMenu { get { return GetString("ServiceAddMenu"); } }
+		public static string ServiceAlreadyInState { get { return GetString("ServiceAlreadyInState"); } }
+		public static string ServiceAssociatedConnectionsMenu { get { return GetString("ServiceAssociatedConnectionsMenu"); } }
+		public static string ServiceAttempting { get { return GetString("ServiceAttempting"); } }
+		public static string ServiceControllerStatusContinuePending { get { return GetString("ServiceControllerStatusContinuePending"); } }
+		public static string ServiceControllerStatusPausePending { get { return GetString("ServiceControllerStatusPausePending"); } }
+		public static string ServiceControllerStatusPaused { get { return GetString("ServiceControllerStatusPaused"); } }
+		public static string ServiceControllerStatusRunning { get { return GetString("ServiceControllerStatusRunning"); } }
+		public static string ServiceControllerStatusStartPending { get { return GetString("ServiceControllerStatusStartPending"); } }
+		public static string ServiceControllerStatusStopPending { get { return GetString("ServiceControllerStatusStopPending"); } }
+		public static string ServiceControllerStatusStopped { get { return GetString("ServiceControllerStatusStopped"); } }
+		public static string ServiceControllerStatusUnknown { get { return GetString("ServiceControllerStatusUnknown"); } }
+		public static string ServiceHostText { get { return GetString("ServiceHostText"); } }
+		public static string ServicePropertiesMenu { get { return GetString("ServicePropertiesMenu"); } }
+		public static string ServiceRemoveMenu { get { return GetString("ServiceRemoveMenu"); } }
+		public static string ServiceRestart { get { return GetString("ServiceRestart"); } }
+		public static string ServiceServicesText { get { return GetString("ServiceServicesText"); } }
+		public static string ServiceStart { get { return GetString("ServiceStart"); } }
+		public static string ServiceStop { get { return GetString("ServiceStop"); } }
+		public static string ServiceText { get { return GetString("ServiceText"); } }
+		public static string SessionManagerCommand { get { return GetString("SessionManagerCommand"); } }
+		public static string SessionManagerDatabase { get { return GetString("SessionManagerDatabase"); } }
+		public static string SessionManagerHost { get { return GetString("SessionManagerHost"); } }
+		public static string SessionManagerId { get { return GetString("SessionManagerId"); } }
+		public static string SessionManagerKillQuery { get { return GetString("SessionManagerKillQuery"); } }
+		public static string SessionManagerState { get { return GetString("SessionManagerState"); } }
+		public static string SessionManagerTime { get { return GetString("SessionManagerTime"); } }
+		public static string SessionManagerUser { get { return GetString("SessionManagerUser"); } }
+		public static string VariableGroupCommands { get { return GetString("VariableGroupCommands"); } }
+		public static string VariableGroupGeneral { get { return GetString("VariableGroupGeneral"); } }
+		public static string VariableGroupHandler { get { return GetString("VariableGroupHandler"); } }
+		public static string VariableGroupInnodb { get { return GetString("VariableGroupInnodb"); } }
+		public static string VariableGroupLog { get { return GetString("VariableGroupLog"); } }
+		public static string VariableGroupMemory { get { return GetString("VariableGroupMemory"); } }
+		public static string VariableGroupMiscellaneous { get { return GetString("VariableGroupMiscellaneous"); } }
+		public static string VariableGroupMyIsam { get { return GetString("VariableGroupMyIsam"); } }
+		public static string VariableGroupNetwork { get { return GetString("VariableGroupNetwork"); } }
+		public static string VariableGroupPerformance { get { return GetString("VariableGroupPerformance"); } }
+		public static string VariableGroupSql { get { return GetString("VariableGroupSql"); } }
+		public static string VariableGroupSsl { get { return GetString("VariableGroupSsl"); } }
+		public static string VariableGroupThreads { get { return GetString("VariableGroupThreads"); } }
+		public static string VariablesExportWizard_NameText { get { return GetString("VariablesExportWizard_NameText"); } }
 	}
 }

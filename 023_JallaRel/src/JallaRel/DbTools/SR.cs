@@ -299,6 +299,9 @@ namespace JallaRel.DbTools
 		internal static string SessionManager { get { return ResourceManager.GetString("SessionManager"); } }
 		internal static string SessionManagerKillSession { get { return ResourceManager.GetString("SessionManagerKillSession"); } }
 		internal static string SessionManagerKillUser { get { return ResourceManager.GetString("SessionManagerKillUser"); } }
+		internal static string SessionManager_Refresh { get { return ResourceManager.GetString("SessionManager_Refresh"); } }
+		internal static string SessionManager_KillSession { get { return ResourceManager.GetString("SessionManager_KillSession"); } }
+		internal static string SessionManager_KillUser { get { return ResourceManager.GetString("SessionManager_KillUser"); } }
 		internal static string SmallIcons { get { return ResourceManager.GetString("SmallIcons"); } }
 		internal static string SqlDocument_AskLoadLongStrings { get { return ResourceManager.GetString("SqlDocument_AskLoadLongStrings"); } }
 		internal static string SqlDocument_UnsupportedProvider { get { return ResourceManager.GetString("SqlDocument_UnsupportedProvider"); } }

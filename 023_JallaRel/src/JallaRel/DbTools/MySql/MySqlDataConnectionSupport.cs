@@ -202,20 +202,20 @@ namespace JallaRel.DbTools.MySql
 		}
 #endif
 
-#if PROVIDER_PARTS
 		public override IDbDataTableWrapper CreateDataTable()
 		{
 			MySqlDataTable dataTable = new MySqlDataTableWrapper();
 			dataTable.FetchAll = false;
 			dataTable.ExtendedProperties["ConnectionSupport"] = this;
 			dataTable.ReturnProviderSpecificTypes = true;
+#if PROVIDER_PARTS
 			dataTable.Quoted = true;
+#endif
 			dataTable.RowUpdated += new MySqlRowUpdatedEventHandler(MySqlDataConnectionSupport.MySqlDataTable_RowUpdated);
 			dataTable.RowUpdating += new MySqlRowUpdatingEventHandler(MySqlDataConnectionSupport.MySqlDataTable_RowUpdating);
 			dataTable.FillError += new FillErrorEventHandler(ProcessTableFillError);
 			return (IDbDataTableWrapper)dataTable;
 		}
-#endif
 
 		internal override SecurityHierarchy CreateSecurityHierarchy()
 		{
@@ -1022,7 +1022,6 @@ namespace JallaRel.DbTools.MySql
 		}
 #endif
 
-#if PROVIDER_PARTS
 		private static void MySqlDataTable_RowUpdated(object sender, MySqlRowUpdatedEventArgs e)
 		{
 			// Without cached updates, a connection is locked for each row in RowUpdating and
@@ -1039,9 +1038,7 @@ namespace JallaRel.DbTools.MySql
 				}
 			}
 		}
-#endif
 
-#if PROVIDER_PARTS
 		private static void MySqlDataTable_RowUpdating(object sender, MySqlRowUpdatingEventArgs e)
 		{
 			MySqlDataTable dbTable = (MySqlDataTable)e.Row.Table;
@@ -1058,7 +1055,6 @@ namespace JallaRel.DbTools.MySql
 				}
 			}
 		}
-#endif
 
 #if PROVIDER_PARTS
 		public override void CreateDatabaseObject()

@@ -94,10 +94,8 @@ namespace JallaRel.DbTools.MySql
             ServiceManager.Windows.CreateToolWindow(Info.Id, prefix + SR.SessionManager, ServiceManager.ImageRepository.GetImage(2000), "{8C83D246-9831-48ea-8E08-4DEC47EB33F5}");
             ServiceManager.Windows.CreateToolWindow(Info.Id, prefix + GlossaryRes.SecurityManager, ServiceManager.ImageRepository.GetImage(305), "{74861448-8EBF-4f36-964E-9D5C287B437F}");
             // The server health and service manager captions carry no context prefix.
-#if PROVIDER_PARTS
             ServiceManager.Windows.CreateToolWindow(Info.Id, MySqlSR.ServerHealthCaption, ServiceManager.ImageRepository.GetImage(8007), "{C80845AF-380C-490c-B53A-ADEDE5A6CEBD}");
             ServiceManager.Windows.CreateToolWindow(Info.Id, MySqlSR.MySqlServiceManagerCaption, ServiceManager.ImageRepository.GetImage(8000), "{60B6A4DA-B62B-4fc7-8D0D-3487C1DD2A55}");
-#endif
 
             ServiceManager.Windows.CreateToolWindow(Info.Id, SR.DynamicHelpWindowCaption, ServiceManager.ImageRepository.GetImage(915), ConfigRes.DynamicHelpWindowId);
 
@@ -260,13 +258,13 @@ namespace JallaRel.DbTools.MySql
             // is passed to the base class.
             if (id == "{74861448-8EBF-4f36-964E-9D5C287B437F}")
                 return new JallaRel.DbTools.Security.MySql.MySqlSecurityManager();
-#if PROVIDER_PARTS
             else if (id == "{8C83D246-9831-48ea-8E08-4DEC47EB33F5}")
                 return new MySqlSessionManager();
             else if (id == "{C80845AF-380C-490c-B53A-ADEDE5A6CEBD}")
                 return new MySqlHealthControl();
             else if (id == "{60B6A4DA-B62B-4fc7-8D0D-3487C1DD2A55}")
                 return new MySqlServiceManagerControl();
+#if PROVIDER_PARTS
             else if (id == ConfigRes.DynamicHelpWindowId)
                 return new DatabaseHelpControl();
             else
@@ -358,11 +356,9 @@ namespace JallaRel.DbTools.MySql
         /// </summary>
         override public IOptionPage CreateOptionPage(string id)
         {
-#if PROVIDER_PARTS
             if (id == "MySqlDatabaseProvider")
                 return new MySqlOptionsControl();
             else
-#endif
                 return base.CreateOptionPage(id);
         }
 

@@ -19,7 +19,7 @@ namespace JallaRel.DbTools.MySql {
         /// instead of the thread's UI culture. Later changes go only through Culture.
         /// </summary>
         static MySqlRes() {
-            resourceCulture = JallaRel.DbTools.Utils.ServiceManager.CultureInfo;
+            resourceCulture = ServiceManager.CultureInfo;
         }
 
         /// <summary>
