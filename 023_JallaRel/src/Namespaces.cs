@@ -16,7 +16,6 @@ namespace JallaRel.DbTools.DbEditors.Utils { }
 namespace JallaRel.DbTools.DbEditors.Controls { }
 namespace JallaRel.DbTools.Interfaces { }
 namespace JallaRel.DbTools.Vs.Common { }
-namespace JallaRel.DbTools.Vs.Utils { }
 namespace JallaRel.DbTools.QueryBuilder { }
 namespace JallaRel.DbTools.Export { }
 namespace JallaRel.DbTools.Xml { }

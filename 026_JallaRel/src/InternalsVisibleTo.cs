@@ -1,2 +1,4 @@
 // The common tools (009) use the find helper and the editors' base with the documents they open.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("009_DbTools")]
+// The MySQL package's VS project (023) keeps its icon and overlay pairs as ImageData.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("JallaRel.DbTools.MySql")]

@@ -282,6 +282,14 @@ internal sealed class ModuleManager : IModuleManager
 			ModuleRecord record = Find(moduleId);
 			return record == null ? null : record.module;
 		}
+		set
+		{
+			ModuleRecord record = Find(moduleId);
+			if (record == null)
+				RegisterModule(value.Info, value);
+			else
+				record.module = value;
+		}
 	}
 
 	public ModuleInfo this[int index]

@@ -49,7 +49,8 @@ namespace JallaRel.DbTools
 	[System.Runtime.InteropServices.Guid("6F175181-CB55-4E4A-9308-2C87DD1DE700")]
 	public interface IModuleManager
 	{
-		IModule this[Guid moduleId] { get; }
+		/// <summary>Setting fills the instance of a registered module (a provider package loaded by the IDE), or registers it.</summary>
+		IModule this[Guid moduleId] { get; set; }
 		ModuleInfo this[int index] { get; }
 
 		void RegisterModule(ModuleInfo moduleInfo, IModule module);

@@ -17,6 +17,8 @@ namespace JallaRel.DbTools
 		ShowLineNumbers,
 		AutoSynchronizeSchema,
 		RightGutterVisible,
+		// The text's format, set by the ADO.NET designer support's inplace SQL editor (023).
+		TextFormat,
 		// Names other callers use for the values above.
 		AllowCollapsing = AllowOutlining,
 		BackgroundColor = BackColor,

@@ -41,6 +41,24 @@ namespace JallaRel.MySql
 			}
 		}
 
+		/// <summary>The database the string opens ("" when none is given).</summary>
+		public string Database
+		{
+			get { return ContainsKey("database") ? Convert.ToString(this["database"]) : string.Empty; }
+		}
+
+		/// <summary>The password the string logs in with ("" when none is given).</summary>
+		public string Password
+		{
+			get
+			{
+				foreach (string key in new string[] { "password", "pwd" })
+					if (ContainsKey(key))
+						return Convert.ToString(this[key]);
+				return string.Empty;
+			}
+		}
+
 		/// <summary>The server's port (3306 when none is given).</summary>
 		public int Port
 		{

@@ -16,9 +16,9 @@ using JallaRel.DbTools.Interfaces;
 namespace JallaRel.DbTools
 {
     /// <summary>
-    /// 实现IVsLibrary2接口，为对象浏览器提供工程列表
+    /// 实现IVsLibrary接口，为对象浏览器提供工程列表
     /// </summary>
-    public class VsLibrary : IVsLibrary2, IDisposable
+    public class VsLibrary : IVsLibrary, IDisposable
     {
         #region Fields
 
@@ -39,9 +39,8 @@ namespace JallaRel.DbTools
         public VsLibrary(string name)
         {
             this.m_name = name;
-            UnsafeNativeMethods.CoCreateGuid(ref m_guid);
-            // Unmanaged 16-byte copy of the GUID, because GetGuid hands out a pointer that must
-            // stay valid until Dispose.
+            m_guid = Guid.NewGuid();
+            // Unmanaged 16-byte copy of the GUID, kept until Dispose.
             m_pLibGuid = Marshal.AllocHGlobal(16);
             Marshal.StructureToPtr(m_guid, m_pLibGuid, false);
 
@@ -49,8 +48,8 @@ namespace JallaRel.DbTools
 
             // These handlers are never detached in Dispose, so the project manager keeps this
             // instance alive.
-            ServiceManager.ProjectManager.ProjectAdded += new EventHandler(projectManager_ProjectAdded);
-            ServiceManager.ProjectManager.ProjectRemoved += new EventHandler(projectManager_ProjectRemoved);
+            ServiceManager.ProjectManager.ProjectAdded += new ProjectEventHandler(projectManager_ProjectAdded);
+            ServiceManager.ProjectManager.ProjectRemoved += new ProjectEventHandler(projectManager_ProjectRemoved);
         }
 
         #endregion
@@ -76,18 +75,18 @@ namespace JallaRel.DbTools
 
         #region Methods
 
-        private void projectManager_ProjectAdded(object sender, EventArgs e)
+        private void projectManager_ProjectAdded(IProject project)
         {
             // Only project types that VsProjectList accepts trigger an invalidation.
-            if (m_projects.AddProject(sender as IHierarchy))
+            if (m_projects.AddProject(project as IHierarchy))
             {
                 Invalidate();
             }
         }
 
-        private void projectManager_ProjectRemoved(object sender, EventArgs e)
+        private void projectManager_ProjectRemoved(IProject project)
         {
-            if (m_projects.RemoveProject(sender as IHierarchy))
+            if (m_projects.RemoveProject(project as IHierarchy))
             {
                 Invalidate();
             }
@@ -100,7 +99,7 @@ namespace JallaRel.DbTools
 
         #endregion
 
-        #region IVsLibrary2 Members
+        #region IVsLibrary Members
 
         public int AddBrowseContainer(VSCOMPONENTSELECTORDATA[] pcdComponent, ref uint pgrfOptions, out string pbstrComponentAdded)
         {
@@ -118,10 +117,9 @@ namespace JallaRel.DbTools
             return VSConstants.E_NOTIMPL;
         }
 
-        public int GetGuid(IntPtr ppguidLib)
+        public int GetGuid(out Guid pguidLib)
         {
-            // Writes the address of the owned GUID buffer; callers must not free it.
-            Marshal.WriteIntPtr(ppguidLib, m_pLibGuid);
+            pguidLib = m_guid;
             return VSConstants.S_OK;
         }
 

@@ -5,6 +5,8 @@ using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 using LIB_CHECKSTATE = Microsoft.VisualStudio.Shell.Interop.LIB_CHECKSTATE;
 using LIB_PERSISTTYPE = Microsoft.VisualStudio.Shell.Interop.LIB_PERSISTTYPE;
+using ILibraryManager = Microsoft.VisualStudio.Shell.Interop.IVsLibraryMgr;
+using ILibrary = Microsoft.VisualStudio.Shell.Interop.IVsLibrary;
 
 namespace JallaRel.DbTools
 {
@@ -26,7 +28,7 @@ namespace JallaRel.DbTools
 		{
 			// A new Guid is made for each instance, so the manager identity does not stay the same
 			// across sessions.
-			UnsafeNativeMethods.CoCreateGuid(ref this.libManGuid);
+			this.libManGuid = Guid.NewGuid();
 			library = new VsLibrary("Project Library");
 		}
 

@@ -64,7 +64,7 @@ namespace JallaRel.DbTools
 
 		public void Invalidate()
 		{
-			Invalidate(_VSTREEITEMCHANGESMASK.VSTREEITEMCHANGESMASK_ALL);
+			Invalidate(_VSTREEITEMCHANGESMASK.TCT_TOOMANYCHANGES);
 		}
 
 		/// <summary>
@@ -91,6 +91,7 @@ namespace JallaRel.DbTools
 			type = _LIB_LISTTYPE.LLT_DEFEREXPANSION;
 			category = 0;
 
+#if SYNTAX_PARSER
 			if (!(item is ObjectViewItemNode))
 				return false;
 
@@ -161,6 +162,10 @@ namespace JallaRel.DbTools
 			}
 
 			return true;
+#else
+			// The object view's nodes (the completion repository's objects) need the syntax parser.
+			return false;
+#endif
 		}
 
 		/// <summary>
@@ -439,7 +444,7 @@ namespace JallaRel.DbTools
 		{
 			pplist = null;
 
-			if ((flags & (uint)_LIB_LISTFLAGS.LLF_USESEARCHFILTERS) != 0)
+			if ((flags & (uint)_LIB_LISTFLAGS.LLF_USESEARCHFILTER) != 0)
 				return VSConstants.E_NOTIMPL;
 
 			INode child = GetItem(index);

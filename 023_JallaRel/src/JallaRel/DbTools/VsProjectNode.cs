@@ -86,7 +86,7 @@ namespace JallaRel.DbTools
 		{
 			if (project != null)
 			{
-				project.Repository.RepositoryUpdated -= new RepositoryUpdatedHandler(OnRepositoryChanged);
+				project.Repository.RepositoryUpdated -= new EventHandler(OnRepositoryChanged);
 				project.Reparsed -= new EventHandler(OnRepositoryChanged);
 				project.NodeChanged -= new NodeEventHandler(OnProjectNodeChanged);
 				project.NodeAdded -= new NodeAddedEventHandler(OnProjectNodeAdded);
@@ -111,7 +111,7 @@ namespace JallaRel.DbTools
 				project.NodeDeleted += new NodeEventHandler(OnProjectNodeRemoved);
 
 				project.Reparsed += new EventHandler(OnRepositoryChanged);
-				project.Repository.RepositoryUpdated += new RepositoryUpdatedHandler(OnRepositoryChanged);
+				project.Repository.RepositoryUpdated += new EventHandler(OnRepositoryChanged);
 			}
 		}
 	}

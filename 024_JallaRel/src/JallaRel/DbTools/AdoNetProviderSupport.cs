@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Data.Common;
 using System.Diagnostics;
 using System.Reflection;
 using System.Windows.Forms;
@@ -428,7 +429,7 @@ namespace JallaRel.DbTools
             }
             // Closing raises DocumentClosed, which removes the entries; closure happens after the
             // loop so the list is not changed while it is enumerated.
-            ServiceManager.Documents.CloseDocuments(list, SaveChanges.Discard);
+            ServiceManager.Documents.CloseDocuments(list, SaveChanges.No);
         }
 
         private void FormDesigner_DesignerClosing(object sender, DesignerEventArgs e)
@@ -624,6 +625,7 @@ namespace JallaRel.DbTools
                 IDataConnection dataConnection = GetDataConnection(connection, false);
                 if (dataConnection != null)
                 {
+#if SYNTAX_PARSER
                     SqlSyntaxParser syntaxParser = _factory.CreateObject("SyntaxParser") as SqlSyntaxParser;
                     textEditor.Parser = syntaxParser;
                     // A fixed moniker marks the parser as serving the inplace editor.
@@ -633,6 +635,7 @@ namespace JallaRel.DbTools
                         ((SqlCompletionRepository)syntaxParser.CompletionRepository).CodeCompletionProvider =
                             ((DataConnectionSupport)dataConnection.ConnectionSupport).CompletionProvider;
                     }
+#endif
                     return true;
                 }
             }
@@ -686,7 +689,7 @@ namespace JallaRel.DbTools
                         return;
                     }
                 }
-                DocumentUtils.OpenDbObjectEditor(null, dbObject);
+                DocumentUtils.ShowDbObject(null, dbObject);
             }
         }
 
@@ -786,7 +789,7 @@ namespace JallaRel.DbTools
             }
             // May prompt to register a new connection; with no connection nothing is selected.
             IDataConnection dataConnection = GetDataConnection(dbConnection, true);
-            IToolWindow explorer = ServiceManager.Explorer.Window;
+            IToolWindow explorer = (IToolWindow)ServiceManager.Explorer.Window;
 
             try
             {

@@ -11,11 +11,13 @@ using Microsoft.VisualStudio.Shell.Interop;
 namespace JallaRel.DbTools.MySql
 {
 	#region Options pages
+#if PROVIDER_PARTS
 
 	[ProvideOptionPage(typeof(MySqlOptionsPage),
 		"JallaRel Developer Tools\\Databases", "MySQL", 164, 165, true)
 	] 
 
+#endif
 	#endregion
 
 	#region Tool Windows
@@ -89,7 +91,9 @@ namespace JallaRel.DbTools.MySql
 		{
 			base.RegisterServices();
 			RegisterService(typeof(MySqlDirectSupport));
+#if PROVIDER_PARTS
 			RegisterService(typeof(MySqlDbToolsService));
+#endif
 		}
 
 		/// <summary>
@@ -102,9 +106,11 @@ namespace JallaRel.DbTools.MySql
 			if (serviceType == typeof(MySqlDirectSupport))
 				return MySqlDirectSupport.Instance;
 			else
+#if PROVIDER_PARTS
 			if (serviceType == typeof(MySqlDbToolsService))
 				return MySqlDbToolsService.Instance;
 			else
+#endif
 				return base.ServiceCreator(container, serviceType);
 		}
 

@@ -228,10 +228,12 @@ namespace JallaRel.DbTools.MySql
                         return MyOleDbProviderSupport.Instance;
                     else
                         return MyAdoNetProviderSupport.Instance;
+#endif
 
                 // Unlike AdoNetProviderSupport, this key ignores the configured provider.
                 case "DirectSupport":
                     return MySqlDirectSupport.Instance;
+#if PROVIDER_PARTS
 
                 case "DbToolsService":
                     return MySqlDbToolsService.Instance;

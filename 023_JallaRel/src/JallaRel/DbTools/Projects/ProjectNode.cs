@@ -13,7 +13,6 @@ namespace JallaRel.DbTools.Projects {
 	using JallaRel.DbTools.Vs;
 	using JallaRel.DbTools.Utils;
 	using JallaRel.DbTools.Controls;
-	using JallaRel.DbTools.Vs.Utils;
 
 	/// <summary>
 	/// Root node of a database project in the project tree; it is its own project and cannot be

@@ -12,6 +12,8 @@ namespace JallaRel.DbTools.Vs
     using System.Reflection;
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
+    using ServiceCreatorCallback = System.ComponentModel.Design.ServiceCreatorCallback;
+    using VsObjectManager = Microsoft.VisualStudio.Shell.Interop.IVsObjectManager;
 
     public partial class VsDatabasePackage : Package, IVsInstalledProduct, IOleCommandTarget, IVsDatabasePackage
     {

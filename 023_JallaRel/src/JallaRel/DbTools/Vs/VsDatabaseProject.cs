@@ -24,6 +24,9 @@ namespace JallaRel.DbTools.Vs
 {
     public class VsDatabaseProject : VsProject
     {
+        private const int OLECMDERR_E_NOTSUPPORTED = unchecked((int)0x80040100);
+        private const int OLECMDERR_E_UNKNOWNGROUP = unchecked((int)0x80040104);
+
         Hashtable imageHash = new Hashtable();
         bool imagesDirtyBit = true;
 
@@ -437,7 +440,7 @@ namespace JallaRel.DbTools.Vs
                 ((ProjectNode)projectNode).Rename(filename, fSaveCopy, true);
                 this.Moniker = filename;
             }
-            if (project.OnSave(ProjectSaveMode.ForceSave))
+            if (project.OnSave(ProjectSaveMode.Auto))
             {
                 // The solution is told about a rename only after the save has succeeded.
                 if (oldMoniker != this.Moniker)
@@ -680,7 +683,7 @@ namespace JallaRel.DbTools.Vs
                     return VSConstants.E_FAIL;
 
                 doc.Name = pszItemName;
-                ((Document)doc).Modified = true;
+                ((ConnectedDocument)doc).Modified = true;
                 IDocumentWindow docWin = ServiceManager.Windows.CreateDocumentWindow(doc);
                 project.AddObject(newFile);
                 ServiceManager.Windows.CreateDocumentWindow(doc);
@@ -926,7 +929,7 @@ namespace JallaRel.DbTools.Vs
             INode node = GetNode(GetItem(itemid));
             if (node == null) return VSConstants.E_FAIL;
 
-            dragData = DragDropHelper.GetIDataObject(pDataObject);
+            dragData = new OleDataObject(pDataObject);
             if (dragData == null) return VSConstants.E_FAIL;
 
             DragDropEffects ioEffects;
@@ -989,7 +992,7 @@ namespace JallaRel.DbTools.Vs
 
             // Only a single selected project item can be a drag source, and it may be moved or
             // copied.
-            ppDataObject = DragDropHelper.GetIOleDataObject(((IHierarchyDropSource)it.Node).CreateDataObject());
+            ppDataObject = new OleDataObject(((IHierarchyDropSource)it.Node).CreateDataObject());
             if (ppDataObject == null) return VSConstants.E_FAIL;
 
             pdwOKEffects = (uint)(DragDropEffects.Move | DragDropEffects.Copy);
@@ -1015,14 +1018,14 @@ namespace JallaRel.DbTools.Vs
             // The base class answers first. This code only deals with commands the base reports as
             // unknown or not supported.
             int hr = base.QueryStatus(ref pguidCmdGroup, cCmds, prgCmds, pCmdText);
-            if (hr != VSConstants.OLECMDERR_E_UNKNOWNGROUP && hr != VSConstants.OLECMDERR_E_NOTSUPPORTED)
+            if (hr != OLECMDERR_E_UNKNOWNGROUP && hr != OLECMDERR_E_NOTSUPPORTED)
                 return hr;
 
             // prgCmds[0] is written before cCmds is checked, so the array must never be empty.
             prgCmds[0].cmdf = 0;
 
             if (cCmds < 1)
-                return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+                return OLECMDERR_E_UNKNOWNGROUP;
 
             if (pguidCmdGroup == VsMenus.guidStandardCommandSet97)
             {
@@ -1069,19 +1072,19 @@ namespace JallaRel.DbTools.Vs
                             break;
                         }
                     default:
-                        return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+                        return OLECMDERR_E_UNKNOWNGROUP;
                 }
                 return 0;
             }
 
             if (pguidCmdGroup == VsMenus.guidStandardCommandSet2K)
             {
-                return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+                return OLECMDERR_E_UNKNOWNGROUP;
             }
 
             if (pguidCmdGroup == VsMenus.guidVsUIHierarchyWindowCmds)
             {
-                return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+                return OLECMDERR_E_UNKNOWNGROUP;
             }
 
             if (pguidCmdGroup == GuidList.guidDbToolsCmdSet)
@@ -1145,17 +1148,17 @@ namespace JallaRel.DbTools.Vs
                         break;
 
                     default:
-                        return VSConstants.OLECMDERR_E_NOTSUPPORTED;
+                        return OLECMDERR_E_NOTSUPPORTED;
                 }
                 return VSConstants.S_OK;
             }
-            return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+            return OLECMDERR_E_UNKNOWNGROUP;
         }
 
         public override int Exec(ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
         {
             int hr = base.Exec(ref pguidCmdGroup, nCmdID, nCmdexecopt, pvaIn, pvaOut);
-            if (hr != VSConstants.OLECMDERR_E_UNKNOWNGROUP && hr != VSConstants.OLECMDERR_E_NOTSUPPORTED)
+            if (hr != OLECMDERR_E_UNKNOWNGROUP && hr != OLECMDERR_E_NOTSUPPORTED)
                 return hr;
 
             if (pguidCmdGroup == VsMenus.guidStandardCommandSet97)
@@ -1164,7 +1167,7 @@ namespace JallaRel.DbTools.Vs
                 {
                     ArrayList items = GetSelectedItems();
                     if (items.Count != 1)
-                        return VSConstants.OLECMDERR_E_NOTSUPPORTED;
+                        return OLECMDERR_E_NOTSUPPORTED;
 
                     VsProject project = this;
                     Guid projectType = project.ProjectType;
@@ -1183,14 +1186,14 @@ namespace JallaRel.DbTools.Vs
                 {
                     ArrayList il = GetSelectedItems();
                     if (il.Count != 1)
-                        return VSConstants.OLECMDERR_E_NOTSUPPORTED;
+                        return OLECMDERR_E_NOTSUPPORTED;
 
                     INode node = GetNode(il[0] as VsHierarchyNode);
                     ProjectFolder folder = node as ProjectFolder;
                     if (folder == null && node != null)
                         folder = node.ParentNode as ProjectFolder;
                     if (folder == null)
-                        return VSConstants.OLECMDERR_E_NOTSUPPORTED;
+                        return OLECMDERR_E_NOTSUPPORTED;
                     folder.AddFile(false);
                     return VSConstants.S_OK;
                 }
@@ -1221,12 +1224,12 @@ namespace JallaRel.DbTools.Vs
                 }
                 else
                 {
-                    return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+                    return OLECMDERR_E_UNKNOWNGROUP;
                 }
             }
             else if (pguidCmdGroup == VsMenus.guidStandardCommandSet2K)
             {
-                return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+                return OLECMDERR_E_UNKNOWNGROUP;
             }
             else if (pguidCmdGroup == VsMenus.guidVsUIHierarchyWindowCmds)
             {
@@ -1296,7 +1299,7 @@ namespace JallaRel.DbTools.Vs
                 {
                     return Open(VSConstants.LOGVIEWID_Primary);
                 }
-                return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+                return OLECMDERR_E_UNKNOWNGROUP;
             }
             else if (pguidCmdGroup == GuidList.guidDbToolsCmdSet)
             {
@@ -1333,11 +1336,11 @@ namespace JallaRel.DbTools.Vs
                         break;
 
                     default:
-                        return VSConstants.OLECMDERR_E_NOTSUPPORTED;
+                        return OLECMDERR_E_NOTSUPPORTED;
                 }
                 return VSConstants.S_OK;
             }
-            return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+            return OLECMDERR_E_UNKNOWNGROUP;
         }
         
         public override int ExecCommand(uint itemid, ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
@@ -1360,7 +1363,7 @@ namespace JallaRel.DbTools.Vs
                 }
                 else
                 {
-                    return VSConstants.OLECMDERR_E_NOTSUPPORTED;
+                    return OLECMDERR_E_NOTSUPPORTED;
                 }
             }
             else

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.InteropServices;
+using VsConst = Microsoft.VisualStudio.VSConstants;
 
 namespace JallaRel.DbTools.Vs
 {
@@ -32,27 +33,27 @@ namespace JallaRel.DbTools.Vs
                 Index = -1;
                 ExpandedIndex = -1;
                 Overlay = VSOVERLAYICON.OVERLAYICON_NONE;
-                State = VsStateIcon.STATEICON_NONE;
+                State = VsStateIcon.STATEICON_NOSTATEICON;
             }
             public IconDesc(int ind)
             {
                 Index = ExpandedIndex = ind;
                 Overlay = VSOVERLAYICON.OVERLAYICON_NONE;
-                State = VsStateIcon.STATEICON_NONE;
+                State = VsStateIcon.STATEICON_NOSTATEICON;
             }
             public IconDesc(int ind, int expind)
             {
                 Index = ind;
                 ExpandedIndex = expind;
                 Overlay = VSOVERLAYICON.OVERLAYICON_NONE;
-                State = VsStateIcon.STATEICON_NONE;
+                State = VsStateIcon.STATEICON_NOSTATEICON;
             }
             public IconDesc(int ind, int expind, VSOVERLAYICON overlay)
             {
                 Index = ind;
                 ExpandedIndex = expind;
                 Overlay = overlay;
-                State = VsStateIcon.STATEICON_NONE;
+                State = VsStateIcon.STATEICON_NOSTATEICON;
             }
             public IconDesc(int ind, int expind, VSOVERLAYICON overlay, VsStateIcon state)
             {
@@ -69,7 +70,7 @@ namespace JallaRel.DbTools.Vs
             {
                 Icon = ExpandedIcon = icon;
                 Overlay = VSOVERLAYICON.OVERLAYICON_NONE;
-                State = VsStateIcon.STATEICON_NONE;
+                State = VsStateIcon.STATEICON_NOSTATEICON;
             }
         }
 
@@ -432,7 +433,7 @@ namespace JallaRel.DbTools.Vs
                     // The value is written even when the cookie is nil, but then the property is
                     // reported as unavailable.
                     pvar = (IntPtr)(int)DocCookie;
-                    if (DocCookie == VsConst.VSDOCCOOKIE_NIL)
+                    if (DocCookie == (uint)Constants.VSDOCCOOKIE_NIL)
                         return false;
                     break;
 
@@ -792,8 +793,8 @@ namespace JallaRel.DbTools.Vs
             // only a plain node takes the new id.
             if (item is IVsHierarchy)
             {
-                (item as IVsHierarchy).SetProperty(VsConst.VSITEMID_ROOT, (int)VsHPropID.ParentHierarchy, Root as IVsHierarchy);
-                (item as IVsHierarchy).SetProperty(VsConst.VSITEMID_ROOT, (int)VsHPropID.ParentHierarchyItemid, (int)newid);
+                (item as IVsHierarchy).SetProperty(VsConst.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_ParentHierarchy, Root as IVsHierarchy);
+                (item as IVsHierarchy).SetProperty(VsConst.VSITEMID_ROOT, (int)__VSHPROPID.VSHPROPID_ParentHierarchyItemid, (int)newid);
             }
             else
                 item.ItemId = newid;

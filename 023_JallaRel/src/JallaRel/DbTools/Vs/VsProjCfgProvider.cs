@@ -2,6 +2,8 @@ using System.Collections;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 using System;
+using VsConst = Microsoft.VisualStudio.VSConstants;
+using VSCFGPROPID = Microsoft.VisualStudio.Shell.Interop.__VSCFGPROPID;
 
 namespace JallaRel.DbTools.Vs
 {
@@ -230,9 +232,6 @@ namespace JallaRel.DbTools.Vs
                     break;
                 case (int)VSCFGPROPID.VSCFGPROPID_SupportsPlatformDelete:
                     pvar = CanModifyPlatforms;
-                    break;
-                case (int)VSCFGPROPID.VSCFGPROPID_SupportsCfgMultiSelect:
-                    pvar = false;
                     break;
                 default:
                     return VsConst.E_NOTIMPL;

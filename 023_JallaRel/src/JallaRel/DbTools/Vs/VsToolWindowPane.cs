@@ -3,8 +3,6 @@ using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.OLE.Interop;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using VsCommandID = JallaRel.DbTools.CommandID;
-using VSCommandID = JallaRel.DbTools.CommandID;
 using JallaRel.Common;
 using JallaRel.DbTools;
 

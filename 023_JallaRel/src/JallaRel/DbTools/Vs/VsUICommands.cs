@@ -1,6 +1,5 @@
 using JallaRel.Common;
 using Microsoft.VisualStudio.Shell.Interop;
-using vsXToolbarItemStyle = JallaRel.Common.vsXToolbarItemStyle;
 
 namespace JallaRel.DbTools.Vs
 {

@@ -718,7 +718,7 @@ namespace JallaRel.DbTools.Vs
 				   System.IntPtr pvaIn,
 				   System.IntPtr pvaOut)
 		{
-			return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+			return unchecked((int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP);
 		}
 
 		public virtual int QueryStatus(ref System.Guid pguidCmdGroup,
@@ -726,7 +726,7 @@ namespace JallaRel.DbTools.Vs
 						  OLECMD[] prgCmds,
 						  IntPtr pCmdText)
 		{
-			return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+			return unchecked((int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP);
 		}
 
 		#endregion

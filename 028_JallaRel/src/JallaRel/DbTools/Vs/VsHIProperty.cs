@@ -106,7 +106,9 @@ namespace JallaRel.DbTools.Vs
     BrowseObjectCATID = -2068,
     ExtObjectCATID = -2067,
     CfgPropertyPagesCLSIDList = -2066,
-    PropertyPagesCLSIDList = -2065
+    PropertyPagesCLSIDList = -2065,
+    // The add-in's own property, outside the shell's (negative) range: the IDocument open on a project item.
+    Document = 1
   }
 
   /// <summary>
@@ -119,6 +121,8 @@ namespace JallaRel.DbTools.Vs
     ItemsAppended = 2,
     InvalidateItems = 3,
     PropertyChanged = 4,
-    ItemRenamed = 5
+    ItemRenamed = 5,
+    // The name the MySQL package's project (023) uses.
+    PropChanged = PropertyChanged
   }
 }
