@@ -4,3 +4,5 @@
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("009_DbTools")]
 // The shell tests drive the wizards (DdlWizard, the DDL generator) as the module creates them.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Shell.Tests")]
+// The Oracle package tests reach DesignUtils (linked here from 024) as the package uses it.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("OraclePackage.Tests")]
