@@ -52,7 +52,7 @@ internal class SnippetViewFilter : Microsoft.VisualStudio.Package.ViewFilter
 
 				for(int i = 0; i < ServiceManager.Providers.Count; i++)
 				{
-					if(((PackageBase)ServiceManager.Providers[i]).GetFactory() != null)
+					if(((VsDatabaseProvider)ServiceManager.Providers[i]).Factory != null)
 					{
 						comp = ServiceManager.Providers[i].CreateObject("Factory");
 						if(comp != null)

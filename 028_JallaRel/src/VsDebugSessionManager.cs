@@ -54,7 +54,9 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
             new CommandHandler(DispatchCommand),
             new CommandHandler(QueryCommandStatus));
 
+#if VS_WINDOWS
         ((VsOutputService)ServiceManager.Output).AddPane("Debug", ButtonCaptions.DebugPaneText(), -1, false);
+#endif
     }
 
     /// <summary>

@@ -71,7 +71,25 @@ namespace JallaRel.DbTools
 			Controls.Add(pnAreaAdditional);
 			timerNavigation = new Timer();
 			timerNavigation.Tick += delegate { timerNavigation.Stop(); UpdateAdditional(); };
+			// The window starts on the current connection of its provider and lists its sessions once it is activated.
+			IDataConnection connection = ServiceManager.Connections.CurrentConnection;
+			if (connection != null && connection.Provider == Provider)
+				connectionSupport = connection.ConnectionSupport;
+			ServiceManager.Windows.WindowActivated += OnWindowActivated;
 			UpdateButtons();
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				ServiceManager.Windows.WindowActivated -= OnWindowActivated;
+			base.Dispose(disposing);
+		}
+
+		private void OnWindowActivated(IWindow sender)
+		{
+			if (sender == Window && connectOnActivate && connectionSupport != null && !dataSet.Tables.Contains(tableNameSessions))
+				UpdateManager();
 		}
 
 		public abstract Guid Provider { get; }
@@ -87,7 +105,7 @@ namespace JallaRel.DbTools
 			set { connectOnActivate = value; }
 		}
 
-		/// <summary>A new connection lists its sessions at once when the window may connect (ConnectOnActivate).</summary>
+		/// <summary>A new connection lists its sessions at once when the window shows or may connect (ConnectOnActivate).</summary>
 		public IDataConnectionSupport ConnectionSupport
 		{
 			get { return connectionSupport; }
@@ -95,8 +113,8 @@ namespace JallaRel.DbTools
 			{
 				connectionSupport = value;
 				dgSessions.DataSource = null;
-				dataSet.Clear();
-				if (value != null && connectOnActivate)
+				dataSet.Tables.Clear();
+				if (value != null && (connectOnActivate || Visible && CanFocus))
 					UpdateManager();
 				UpdateButtons();
 			}

@@ -78,9 +78,7 @@ namespace JallaRel.DbTools.MySql
 
             ServiceManager.ImageRepository.AddImageStrip(GetType().Assembly.FullName, "Images.ServiceManager.bmp", 80, Color.Fuchsia);
 
-#if PROVIDER_PARTS
             MySqlCommands.SetupUI(this, Info.CommandGroup);
-#endif
             RegisterCommandHandlers("Variables", Info.CommandGroup, OnShowHealth, null);
 
             // A space is added only when there is a prefix, so "MySQL" yields "MySQL " before the

@@ -243,9 +243,7 @@ namespace JallaRel.DbTools.Vs {
       Tracer.WriteLine("Initilize 'VsDatabaseProviderService' service...");
       // Services are registered before providers, UI and connections are loaded, since those steps
       // look them up through ServiceManager.
-#if VS_PROVIDERS
       ServiceManager.AddService(typeof(IDatabaseProviderService), new VsDatabaseProviderService(this));
-#endif
       
       Tracer.WriteLine("Initilize 'VsCommandService' service...");
 #if VS_COMMANDS
@@ -324,9 +322,7 @@ namespace JallaRel.DbTools.Vs {
 #endif
 
       Tracer.WriteLine("Loading providers...");
-#if VS_PROVIDERS
       ((DatabaseProviderService)ServiceManager.Providers).LoadProviders();
-#endif
 
       Tracer.WriteLine("Setup UI...");
 
@@ -494,24 +490,16 @@ namespace JallaRel.DbTools.Vs {
       if (ServiceManager.Commands == null)
         return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP;
 
-#if VS_COMMANDS
       return ((IVsCommandService)ServiceManager.Commands).QueryStatus(
         ref guidCmdGroup, cCmds, prgCmds, pCmdText, null, null);
-#else
-      return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP;
-#endif
     }
 
     public int Exec(ref Guid guidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut) {
       if (ServiceManager.Commands == null)
         return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP;
 
-#if VS_COMMANDS
       return ((IVsCommandService)ServiceManager.Commands).Exec(
         ref guidCmdGroup, nCmdID, nCmdexecopt, pvaIn, pvaOut, null, null);
-#else
-      return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP;
-#endif
     }
 
     // IOleComponent
@@ -591,7 +579,6 @@ namespace JallaRel.DbTools.Vs {
     // an object factory or their shell package.
     public int SetData(ref Guid riidKey, object vtData) {
       try {
-#if VS_PROVIDERS
         if (ServiceManager.Providers[riidKey] != null) {
           if (vtData is Exception) {
             ((VsDatabaseProvider)ServiceManager.Providers[riidKey]).SetLoadException((Exception)vtData);
@@ -608,7 +595,6 @@ namespace JallaRel.DbTools.Vs {
             return VSConstants.S_OK;
           }          
         }
-#endif
       }
       catch(Exception ex) {
         Tracer.WriteException(ex);

@@ -139,7 +139,6 @@ namespace JallaRel.DbTools.Vs
 			// target.
 			int hr = OLECMDERR_E_UNKNOWNGROUP;
 			// get the Vs command service.
-#if VS_COMMANDS
 			if (ServiceManager.Commands is IVsCommandService)
 			{
 				IVsCommandService cs = (IVsCommandService)ServiceManager.Commands;
@@ -156,7 +155,6 @@ namespace JallaRel.DbTools.Vs
 						pCmdText, target, null);
 				}
 			}
-#endif
 			return hr;
 		}
 		public int Exec(
@@ -169,7 +167,6 @@ namespace JallaRel.DbTools.Vs
 			int hr = OLECMDERR_E_UNKNOWNGROUP;
 
 			// get the Vs command service.
-#if VS_COMMANDS
 			if (ServiceManager.Commands is IVsCommandService)
 			{
 				IVsCommandService cs = (IVsCommandService)ServiceManager.Commands;
@@ -192,7 +189,6 @@ namespace JallaRel.DbTools.Vs
 						null);
 				}
 			}
-#endif
 			return hr;
 		}
 		#endregion
@@ -317,7 +313,7 @@ namespace JallaRel.DbTools.Vs
 
 		}
     }
-#if VS_HIERARCHY // VsHierarchyNode (023) is not built yet
+#if VS_HIERARCHY // on the root DocumentService and DocumentWindow (left out) and IconHandle, which stands nowhere
     public class VsInvProjItem : VsHierarchyNode
     {
         #region Overriden Implementation

@@ -13,6 +13,12 @@ namespace JallaRel.DbTools.Oracle
 	{
 		public static readonly string CmdNewCheckConstraint = "NewCheckConstraint";
 		public static readonly string CmdNewUniqueKey = "NewUniqueKey";
+		// Named by the package's command table (024's VsCommandTable); the last two are the SQL editor's commands, as in 029's ConfigRes.
+		public static readonly string CmdEventMonitor = "EventMonitor";
+		public static readonly string CmdDatabaseUtilityExport = "UtilityExport";
+		public static readonly string CmdDatabaseUtilityImport = "UtilityImport";
+		public static readonly string CmdGotoDeclaration = "GotoDeclaration";
+		public static readonly string CmdToggleDefinition = "ToggleDefinition";
 	}
 }
 

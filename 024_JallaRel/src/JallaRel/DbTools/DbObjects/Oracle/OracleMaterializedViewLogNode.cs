@@ -75,7 +75,6 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			}
 			
 			IFormDesignerService formDesignerService = ServiceManager.FormDesigner;
-#if PROVIDER_PARTS // AdoNetProviderSupport is not built (left out with 023's copy)
 			if (formDesignerService != null && formDesignerService.CanSerialize == true)
 			{
 				AdoNetProviderSupport adoNetProviderSupport = (AdoNetProviderSupport)OracleMaterializedViewLog.ConnectionSupport.Factory.CreateObject("AdoNetProviderSupport");
@@ -89,7 +88,6 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 					dataObject.SetData(DbObjectNode.dragFormat.Name, this);
 				}
 			}
-#endif
 
 			// Without a form designer the drag carries only the log object.
 			if (dataObject == null)

@@ -123,7 +123,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				bldr.Serialize(connectionSupport.ConnectionString, "Package", OraclePackage.Name, ref specificDataObject);
 
 			IFormDesignerService formDesigner = ServiceManager.FormDesigner;
-#if PROVIDER_PARTS // AdoNetProviderSupport and OraclePackageToolBoxItem are not built
+#if PROVIDER_PARTS // OraclePackageToolBoxItem is not built (its OraDirectSupport stands on the other generation)
             if (formDesigner != null && formDesigner.CanSerialize)
 			{
 				AdoNetProviderSupport adoNetProviderSupport =
