@@ -63,7 +63,7 @@ namespace JallaRel.DbTools.Bds
 
       try
       {
-        module = ((IOTAModuleServices)Connect.GetService(typeof(IOTAModuleServices).GUID)).CreateModule(creator);
+        module = BorlandIDE.ModuleServices.CreateModule(creator);
 
         //
         // ensure we frame the editor window
@@ -246,6 +246,14 @@ namespace JallaRel.DbTools.Bds
       }
     }
 
+    public string HelpContext { get; set; }
+
+    /// <summary>The control of the document's views, placed in the editor frame.</summary>
+    public Control HostedControl
+    {
+      get { return documentHostControl; }
+    }
+
     public object SelectedObject
     {
       get
@@ -358,7 +366,7 @@ namespace JallaRel.DbTools.Bds
 
           // yes
           result = (saveResult == DialogResult.Yes && 
-            ((BdsDocumentService)ServiceManager.Documents).SaveDocument(document, false, string.Empty)) ||
+            ((DocumentService)ServiceManager.Documents).SaveDocument(document, false, string.Empty)) ||
           // no
           saveResult == DialogResult.No;
         }
@@ -377,7 +385,7 @@ namespace JallaRel.DbTools.Bds
             }
           }
           else
-            result = ((BdsDocumentService)ServiceManager.Documents).SaveDocument(document, false, string.Empty);
+            result = ((DocumentService)ServiceManager.Documents).SaveDocument(document, false, string.Empty);
         }
       }
       catch(Exception e)

@@ -22,9 +22,14 @@ namespace JallaRel.DbTools.Bds
 			nRtId = Tracer.Enter("BdsPropertyBrowserService");
 
 			// Create the property browser
-			mPropertyBrowserWindow = ((BdsWindowService)ServiceManager.Windows).CreateToolWindow("ObjectInspector", ConfigRes.PropertyBrowserWindowId);
+			mPropertyBrowserWindow = ((BdsWindowService)ServiceManager.Windows).CreateStandardWindow("ObjectInspector", ConfigRes.PropertyBrowserWindowId);
 			Tracer.Leave(nRtId);
 		}
+
+        public void Unload()
+        {
+            Dispose();
+        }
 
         public void Dispose()
         {

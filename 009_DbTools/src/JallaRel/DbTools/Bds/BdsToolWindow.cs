@@ -234,13 +234,15 @@ namespace JallaRel.DbTools.Bds
     {
       get
       {
-        return WindowVisibility.Hide;
+        return WindowVisibility.Never;
       }
       set
       {
         ;
       }
     }
+
+    public string HelpContext { get; set; }
 
     public object SelectedObject
     {

@@ -16,7 +16,7 @@ namespace JallaRel.DbTools.Bds
 	/// Tracks which window holds focus. It sets the active and active document window from that,
 	/// and switches between the host's own edit menus and this tool's edit menus.
 	/// </summary>
-	internal class BdsWindowService : JallaRel.DbTools.Bds.WindowService
+	internal class BdsWindowService : WindowService
 	{
     private IBdsWindowsService bdsWindowsService;
     private IWindow oldActiveWindow;
