@@ -93,8 +93,8 @@ namespace Shell.Tests
             canceller.Start();
             try { executor.Invoke(); }
             catch (Exception) { }
-            canceller.Join();
             TimeSpan ran = DateTime.Now - start;
+            canceller.Join();
             Assert.InRange(ran, TimeSpan.FromSeconds(1.5), TimeSpan.FromSeconds(15));
         }
     }

@@ -361,7 +361,7 @@ namespace JallaRel.DbTools.MySql
 			get { return GetString("DatabaseDoesNotExist"); }
 		}
 
-		// The server tools' texts (session manager, server health, service manager).
+		// The server tools' texts (session manager, server health, service manager): written in MySqlSR.resx from the key names; the originals are not in the tree.
 		public static string CannotLoadService { get { return GetString("CannotLoadService"); } }
 		public static string MySqlServiceManagerCaption { get { return GetString("MySqlServiceManagerCaption"); } }
 		public static string ServerHealthCaption { get { return GetString("ServerHealthCaption"); } }

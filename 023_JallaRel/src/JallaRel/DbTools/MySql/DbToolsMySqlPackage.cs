@@ -11,13 +11,11 @@ using Microsoft.VisualStudio.Shell.Interop;
 namespace JallaRel.DbTools.MySql
 {
 	#region Options pages
-#if PROVIDER_PARTS
 
 	[ProvideOptionPage(typeof(MySqlOptionsPage),
 		"JallaRel Developer Tools\\Databases", "MySQL", 164, 165, true)
 	] 
 
-#endif
 	#endregion
 
 	#region Tool Windows
