@@ -10,6 +10,7 @@ namespace JallaRel.Dac.Design.Units
     /// </summary>
     public sealed class DacReg
     {
+        // The page name is chosen here: the code names no page for the batch-move component.
         private const string PageName = "Data Access";
 
         public static void RegisterCRBatchMove()

@@ -543,8 +543,8 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
     private static string DebugUri = "MyURI";
 
     /// <summary>
-    /// Registers the local channel, passes the launcher's GUID and the channel URL to the engine
-    /// process as arguments, and asks the IDE debugger to launch it as an already-running target
+    /// Registers the local channel, passes the channel URL to the engine process as its argument,
+    /// and asks the IDE debugger to launch it as an already-running target
     /// with this package's engine.
     /// </summary>
     public void StartDebugSession(DebugTarget target)

@@ -14,8 +14,6 @@ namespace JallaRel.DbTools
 	{
 		private VisualStyle style;
 		private IWindow activeWindow;
-		/// <summary>While set, a change of the active window leaves the command bar contexts as they are.</summary>
-		protected bool suppressContextChange;
 
 		public event WindowEventHandler WindowActivated;
 		public event WindowEventHandler WindowDeactivated;
@@ -40,11 +38,8 @@ namespace JallaRel.DbTools
 					return;
 				IWindow oldWindow = activeWindow;
 				activeWindow = value;
-				if (!suppressContextChange)
-				{
-					SetContextActive(oldWindow, false);
-					SetContextActive(value, true);
-				}
+				SetContextActive(oldWindow, false);
+				SetContextActive(value, true);
 				if (oldWindow != null && WindowDeactivated != null)
 					WindowDeactivated(oldWindow);
 				if (value != null && WindowActivated != null)
@@ -129,31 +124,12 @@ namespace JallaRel.DbTools
 				main.Enabled = true;
 		}
 
-		public void Remove(IWindow window)
-		{
-			if (List.Contains(window))
-				List.Remove(window);
-		}
-
-		/// <summary>Drops a window the host has closed.</summary>
-		protected void OnWindowClosed(IWindow window)
-		{
-			Remove(window);
-		}
-
 		/// <summary>Gives a floating tool window the client size its control asks for, where a Windows Forms form holds it.</summary>
 		public void SetFloatingSize(IToolWindow window, Size size)
 		{
 			Form form = window.IsFloating && window.HostedControl != null ? window.HostedControl.FindForm() : null;
 			if (form != null)
 				form.ClientSize = size;
-		}
-
-		/// <summary>A document window's host control tells of a change of the active view.</summary>
-		public void Win32WindowSetActiveView(IDocumentWindow window, IDocumentView view, IDocumentView oldView)
-		{
-			if (WindowActiveViewChanged != null)
-				WindowActiveViewChanged(window, view, oldView);
 		}
 
 		/// <summary>Disposes the windows that can be disposed and empties the list.</summary>

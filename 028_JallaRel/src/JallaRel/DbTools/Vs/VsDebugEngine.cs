@@ -12,6 +12,7 @@ namespace JallaRel.DbTools.Vs
 	/// database engine of the session's target and reports that engine's program events to the IDE.
 	/// </summary>
 	[ComVisible(true)]
+	// The class id is chosen here: the code gives none for the engine.
 	[Guid("AC78E72C-E43F-477E-8222-D3C003316F3E")]
 	public class VsDebugEngine : IDebugEngine2
 	{
