@@ -33,6 +33,12 @@ namespace JallaRel.DbTools
 			get { return ResourceManager.GetString("CommandBarPrefix"); }
 		}
 
+		/// <summary>Put before the caption of a pane the tools add to the host's output window.</summary>
+		internal static string OutputPaneNamePrefix
+		{
+			get { return ResourceManager.GetString("OutputPaneNamePrefix"); }
+		}
+
 		internal static string AskFileOverwrite
 		{
 			get { return ResourceManager.GetString("AskFileOverwrite"); }

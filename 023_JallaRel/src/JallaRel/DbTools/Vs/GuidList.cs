@@ -6,7 +6,7 @@ namespace JallaRel.DbTools.Vs
 	/// Fixed identifiers for the DbTools and MySQL packages, their command sets and the MySQL menu
 	/// group.
 	/// </summary>
-	internal class GuidList
+	public class GuidList
 	{
 		public GuidList()
 		{

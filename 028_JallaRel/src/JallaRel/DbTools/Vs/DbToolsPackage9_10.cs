@@ -353,9 +353,7 @@ namespace JallaRel.DbTools.Vs {
         GetService(typeof(SVsRegisterPriorityCommandTarget)) as IVsRegisterPriorityCommandTarget;
       // Priority target sees shell commands before other handlers; the cookie is kept so Dispose
       // can unregister it.
-#if VS_COMMANDS
       regTarget.RegisterPriorityCommandTarget(0, new OleCommandTarget(), out m_dwCteid);
-#endif
 
       Tracer.WriteLine("Loading connections...");
 #if VS_EXPLORER

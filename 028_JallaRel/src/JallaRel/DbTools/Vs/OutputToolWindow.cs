@@ -154,7 +154,7 @@ namespace JallaRel.DbTools.Vs
             // property browser.
             this.windowFrame = value;
             UpdateStatus();
-            PropertyBrowserService.ShowInPropertyBrowser(windowFrame, selectedObject);
+            VsPropertyBrowserService.UpdateSelectionContainer(windowFrame, selectedObject);
         }
 
         //------------------------------------------------------------------
@@ -177,7 +177,7 @@ namespace JallaRel.DbTools.Vs
             // only when create is true. Returns E_FAIL when no frame results.
             if (this.windowFrame == null)
             {
-                DbToolsWindowService windowService = (DbToolsWindowService)ServiceManager.Windows;
+                WindowService windowService = (WindowService)ServiceManager.Windows;
                 Guid emptyGuid = Guid.Empty;
                 Guid toolClsid = new Guid(this.id);
                 IVsUIShell pUIShell = owner.GetVsService(typeof(SVsUIShell), typeof(IVsUIShell)) as IVsUIShell;
@@ -246,7 +246,7 @@ namespace JallaRel.DbTools.Vs
 
         public WindowVisibility DefaultVisibility
         {
-            get { return WindowVisibility.Right; }
+            get { return WindowVisibility.Layout; }
             set { }
         }
 
@@ -388,7 +388,7 @@ namespace JallaRel.DbTools.Vs
                     else
                     {
                         EnsureCreated(false);
-                        PropertyBrowserService.ShowInPropertyBrowser(this.windowFrame, this.selectedObject);
+                        VsPropertyBrowserService.UpdateSelectionContainer(this.windowFrame, this.selectedObject);
                     }
                 }
             }

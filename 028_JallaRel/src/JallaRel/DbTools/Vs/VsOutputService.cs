@@ -33,7 +33,7 @@ namespace JallaRel.DbTools.Vs
             fOutputWindow = package.GetVsService(typeof(SVsOutputWindow), typeof(IVsOutputWindow)) as IVsOutputWindow;
 
             // Create simple tool window - it's only temporary placeholder
-            fToolWindow = ServiceManager.Windows.CreateToolWindow(null, null, null, ConfigRes.OutputWindowId) as VsToolWindow;
+            fToolWindow = ServiceManager.Windows.CreateToolWindow((System.Windows.Forms.Control)null, null, null, ConfigRes.OutputWindowId) as VsToolWindow;
 
             fPanes = new Hashtable();
             fPanesCaptions = new Hashtable();

@@ -17,6 +17,7 @@ using VelneNo.Syntax;
 namespace JallaRel.DbTools.Vs
 {
 	using TokenInfo = Microsoft.VisualStudio.Package.TokenInfo;
+#if PART028_PANE // repeat of 023's VsToolWindowPane (the same members), which the chain builds once; the panes below derive from it
 	/// <summary>
 	/// Base class for Vs Tool windows panes.
 	/// </summary>
@@ -193,6 +194,7 @@ namespace JallaRel.DbTools.Vs
 		}
 		#endregion
 	}
+#endif
 	/// <summary>
 	/// This class represents the tool window pane for the explorer tool
 	/// </summary>
@@ -208,6 +210,7 @@ namespace JallaRel.DbTools.Vs
 			this.BitmapResourceID = 205;
 		}
 		#region Overriden Package Implementation
+		private const int WM_KEYDOWN = 0x0100; // private in 023's VsToolWindowPane
 		protected override bool PreProcessMessage(ref Message m)
 		{
 			if (m.Msg == WM_KEYDOWN &&
@@ -574,13 +577,11 @@ namespace JallaRel.DbTools.Vs
 				return null;
 			return new NavigationDropdownBars(forView, this);
 		}
-#if VS_COMMANDS // SnippetViewFilter reads GuidList, internal to 023
 		public override ViewFilter CreateViewFilter(
 			CodeWindowManager mgr, IVsTextView newView)
 		{
 			return new SnippetViewFilter(mgr, newView);
 		}
-#endif
 		/// <summary>
 		/// Creates the corresponding source instance based on the buffer.
 		/// </summary>

@@ -104,7 +104,7 @@ namespace JallaRel.DbTools.Vs
 
             if (m_Frame != null)
             {
-                m_Frame.CloseFrame((uint)__FRAMECLOSE.FRAMECLOSE_NoSave | (uint)(__FRAMECLOSE.FRAMECLOSE_Default));
+                m_Frame.CloseFrame((uint)__FRAMECLOSE.FRAMECLOSE_NoSave);
             }
         }
 
@@ -158,7 +158,7 @@ namespace JallaRel.DbTools.Vs
         {
             if (m_Frame == null)
             {
-                VsWindowService vsWinService = (VsWindowService)ServiceManager.Windows;
+                WindowService vsWinService = (WindowService)ServiceManager.Windows;
 
                 Guid CLSID_Nothing = Guid.Empty;
                 // Throws FormatException if the id is not a GUID string.
@@ -260,7 +260,7 @@ namespace JallaRel.DbTools.Vs
             }
 
             // Get frame caption
-            hr = m_Frame.GetProperty((int)__VSFPROPID.VSFPROPID_Title, out pvar);
+            hr = m_Frame.GetProperty((int)__VSFPROPID.VSFPROPID_Caption, out pvar);
             if (hr == VSConstants.S_OK)
                 m_Caption = (string)pvar;
 
@@ -283,7 +283,7 @@ namespace JallaRel.DbTools.Vs
         {
             get
             {
-                return WindowVisibility.VSBar;
+                return WindowVisibility.Layout;
             }
             set
             {
@@ -340,7 +340,7 @@ namespace JallaRel.DbTools.Vs
                 {
                     m_Caption = value;
                     if (m_Frame != null)
-                        m_Frame.SetProperty((int)__VSFPROPID.VSFPROPID_Title, m_Caption);
+                        m_Frame.SetProperty((int)__VSFPROPID.VSFPROPID_Caption, m_Caption);
 
                     // Reads the title back, so the cached caption is whatever the frame accepted.
                     RetrieveConfiguration();
