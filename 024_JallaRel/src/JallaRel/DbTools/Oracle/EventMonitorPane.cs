@@ -1,4 +1,3 @@
-extern alias Part023;
 using System;
 using System.Runtime.InteropServices;
 
@@ -15,7 +14,7 @@ namespace JallaRel.DbTools.Oracle
 	/// implementation of the IVsWindowPane interface.
 	/// </summary>
 	[Guid("EBD84CA5-9008-41f3-BF8C-4E8A8DCF48F7")]
-	public class EventMonitorPane:Part023::JallaRel.DbTools.Vs.VsToolWindowPane {
+	public class EventMonitorPane:JallaRel.DbTools.Vs.VsToolWindowPane {
 		/// <summary>
 		/// Standard constructor for the tool window.
 		/// </summary>

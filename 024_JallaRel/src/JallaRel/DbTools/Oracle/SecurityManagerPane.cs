@@ -1,4 +1,3 @@
-extern alias Part023;
 using System;
 using System.Runtime.InteropServices;
 
@@ -14,7 +13,7 @@ namespace JallaRel.DbTools.Oracle {
 	/// implementation of the IVsWindowPane interface.
 	/// </summary>
 	[Guid("72E2F95C-EFE2-4e36-AE24-FF716EF92EE2")]
-	public class SecurityManagerPane:Part023::JallaRel.DbTools.Vs.VsToolWindowPane {
+	public class SecurityManagerPane:JallaRel.DbTools.Vs.VsToolWindowPane {
 		/// <summary>
 		/// Standard constructor for the tool window.
 		/// </summary>

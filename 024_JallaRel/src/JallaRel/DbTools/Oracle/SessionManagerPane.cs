@@ -1,4 +1,3 @@
-extern alias Part023;
 using System;
 using System.Runtime.InteropServices;
 
@@ -14,7 +13,7 @@ namespace JallaRel.DbTools.Oracle {
 	/// implementation of the IVsWindowPane interface.
 	/// </summary>
 	[Guid("8BFD8DCF-49E0-428b-A443-365F82C567F3")]
-	public class SessionManagerPane:Part023::JallaRel.DbTools.Vs.VsToolWindowPane {
+	public class SessionManagerPane:JallaRel.DbTools.Vs.VsToolWindowPane {
 		/// <summary>
 		/// Standard constructor for the tool window.
 		/// </summary>
