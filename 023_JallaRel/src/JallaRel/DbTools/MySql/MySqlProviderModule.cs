@@ -264,11 +264,9 @@ namespace JallaRel.DbTools.MySql
                 return new MySqlHealthControl();
             else if (id == "{60B6A4DA-B62B-4fc7-8D0D-3487C1DD2A55}")
                 return new MySqlServiceManagerControl();
-#if PROVIDER_PARTS
             else if (id == ConfigRes.DynamicHelpWindowId)
                 return new DatabaseHelpControl();
             else
-#endif
                 return base.CreateToolWindowControl(id);
         }
 
