@@ -5,7 +5,7 @@ using System.Resources;
 // EditorMessages.resx.
 namespace JallaRel.DbTools
 {
-	internal static class OracleSR
+	internal static partial class OracleSR
 	{
 		private static readonly ResourceManager resources =
 			new ResourceManager("JallaRel.DbTools.OracleSR", typeof(OracleSR).Assembly);

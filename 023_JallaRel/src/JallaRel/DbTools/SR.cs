@@ -302,6 +302,7 @@ namespace JallaRel.DbTools
 		internal static string SessionManager_Refresh { get { return ResourceManager.GetString("SessionManager_Refresh"); } }
 		internal static string SessionManager_KillSession { get { return ResourceManager.GetString("SessionManager_KillSession"); } }
 		internal static string SessionManager_KillUser { get { return ResourceManager.GetString("SessionManager_KillUser"); } }
+		internal static string SessionManager_FullSessions { get { return ResourceManager.GetString("SessionManager_FullSessions"); } }
 		internal static string SmallIcons { get { return ResourceManager.GetString("SmallIcons"); } }
 		internal static string SqlDocument_AskLoadLongStrings { get { return ResourceManager.GetString("SqlDocument_AskLoadLongStrings"); } }
 		internal static string SqlDocument_UnsupportedProvider { get { return ResourceManager.GetString("SqlDocument_UnsupportedProvider"); } }

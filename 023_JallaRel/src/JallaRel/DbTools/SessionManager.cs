@@ -12,16 +12,20 @@ namespace JallaRel.DbTools
 	/// The session manager tool window of a provider: the server's sessions in a grid (the columns the provider
 	/// names in columnsSessions), refreshed on demand, the focused session's details below it, and the kill
 	/// commands the provider carries out. Its toolbar and context menu hold Refresh, Kill Session and Kill User;
-	/// a provider inserts its own buttons after them.
+	/// a provider inserts its own buttons after them. A provider that allows full session information gets a toggle
+	/// that lists every column the server gives (fullSessions) instead of the short list.
 	/// </summary>
 	internal abstract class SessionManager : ToolWindowControl, IConnectable
 	{
 		protected static StringCollection columnsSessions = new StringCollection();
 		protected const string tableNameSessions = "Sessions";
+		/// <summary>The key of the sessions table's extended property that tells whether it holds the full information.</summary>
+		protected const string fullSessionsData = "FullSessions";
 
 		protected DataSet dataSet = new DataSet();
 		protected string idColumnName;
 		protected bool inAction;
+		protected bool fullSessions;
 
 		protected BarManager barManager;
 		protected Bar barConnection;
@@ -32,6 +36,7 @@ namespace JallaRel.DbTools
 		protected CustomGridControl dgSessions;
 		protected CustomGridView dgSessionsView;
 		private BarButtonItem btRefresh, btKillSession, btKillUser;
+		private BarCheckItem btFullSessions;
 
 		private IDataConnectionSupport connectionSupport;
 		private bool connectOnActivate;
@@ -54,6 +59,11 @@ namespace JallaRel.DbTools
 				barConnection.LinksPersistInfo.Add(new LinkPersistInfo(item));
 				popupMenu.LinksPersistInfo.Add(new LinkPersistInfo(item));
 			}
+			btFullSessions = new BarCheckItem(barManager);
+			btFullSessions.Caption = SR.SessionManager_FullSessions;
+			btFullSessions.Visibility = BarItemVisibility.Never;
+			btFullSessions.CheckedChanged += delegate { fullSessions = btFullSessions.Checked; UpdateManager(); };
+			barConnection.LinksPersistInfo.Add(new LinkPersistInfo(btFullSessions, true));
 
 			dgSessions = new CustomGridControl();
 			dgSessionsView = new CustomGridView();
@@ -99,6 +109,13 @@ namespace JallaRel.DbTools
 			get { return true; }
 		}
 
+		/// <summary>Whether the toolbar offers the full session information toggle.</summary>
+		public bool AllowFullSessionInformation
+		{
+			get { return btFullSessions.Visibility == BarItemVisibility.Always; }
+			set { btFullSessions.Visibility = value ? BarItemVisibility.Always : BarItemVisibility.Never; }
+		}
+
 		public bool ConnectOnActivate
 		{
 			get { return connectOnActivate; }
@@ -113,6 +130,7 @@ namespace JallaRel.DbTools
 			{
 				connectionSupport = value;
 				dgSessions.DataSource = null;
+				DoClearAdditional();
 				dataSet.Tables.Clear();
 				if (value != null && (connectOnActivate || Visible && CanFocus))
 					UpdateManager();
@@ -130,7 +148,7 @@ namespace JallaRel.DbTools
 
 		protected virtual void UpdateButtons()
 		{
-			btRefresh.Enabled = connectionSupport != null && !inAction;
+			btRefresh.Enabled = btFullSessions.Enabled = connectionSupport != null && !inAction;
 			btKillSession.Enabled = btKillUser.Enabled = connectionSupport != null && !inAction &&
 				dgSessionsView.RowCount > 0 && dgSessionsView.SelectedRowsCount > 0 && dgSessionsView.GroupCount == 0;
 		}
@@ -150,8 +168,9 @@ namespace JallaRel.DbTools
 				DataTable sessions = dataSet.Tables[tableNameSessions];
 				dgSessions.DataSource = sessions;
 				dgSessionsView.PopulateColumns();
+				bool full = true.Equals(sessions.ExtendedProperties[fullSessionsData]);
 				foreach (GridColumn column in dgSessionsView.Columns)
-					column.Visible = false;
+					column.Visible = full;
 				foreach (string name in columnsSessions)
 				{
 					GridColumn column = FindColumn(dgSessionsView.Columns, name);
@@ -166,7 +185,7 @@ namespace JallaRel.DbTools
 			}
 			catch (Exception e)
 			{
-				ServiceManager.HandleException(this, e);
+				ServiceManager.HandleException(this, ProcessError(e));
 			}
 			finally
 			{
@@ -183,11 +202,28 @@ namespace JallaRel.DbTools
 
 		protected virtual void DoUpdateSessions()
 		{
-			if (dataSet.Tables.Contains(tableNameSessions))
-				dataSet.Tables.Remove(tableNameSessions);
+			ClearTable(tableNameSessions);
 		}
 
 		protected abstract void DoUpdateAdditional();
+
+		/// <summary>Empties the session details when the sessions they belong to are gone.</summary>
+		protected virtual void DoClearAdditional()
+		{
+			SetSqlText(string.Empty);
+		}
+
+		/// <summary>The error to report for a failed read; a provider turns its own errors into plainer ones.</summary>
+		protected virtual Exception ProcessError(Exception exception)
+		{
+			return exception;
+		}
+
+		protected void ClearTable(string tableName)
+		{
+			if (dataSet.Tables.Contains(tableName))
+				dataSet.Tables.Remove(tableName);
+		}
 
 		protected virtual void AfterUpdateAdditional()
 		{
@@ -217,6 +253,20 @@ namespace JallaRel.DbTools
 			{
 				connectionSupport.UnlockIDbConnection(connection, fatal);
 			}
+		}
+
+		protected IDataReader ExecuteReader(string sql)
+		{
+			return QueryHelper.ExecuteReader(connectionSupport, sql);
+		}
+
+		/// <summary>The index of the first row whose column holds the value, or -1.</summary>
+		protected static int GetRowIndex(DataTable table, string columnName, object value)
+		{
+			for (int i = 0; i < table.Rows.Count; i++)
+				if (object.Equals(table.Rows[i][columnName], value))
+					return i;
+			return -1;
 		}
 
 		protected void ExecuteNonQuery(string sql)

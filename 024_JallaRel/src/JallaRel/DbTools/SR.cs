@@ -35,5 +35,8 @@ namespace JallaRel.DbTools
 		internal static string CreateNewRole { get { return GetString("CreateNewRole"); } }
 		internal static string CreateNewProfile { get { return GetString("CreateNewProfile"); } }
 		internal static string ConnectionEditorForm_EmptyConnectionString { get { return GetString("ConnectionEditorForm_EmptyConnectionString"); } }
+		internal static string SessionManager { get { return GetString("SessionManager"); } }
+		internal static string SessionManagerKillSession { get { return GetString("SessionManagerKillSession"); } }
+		internal static string SessionManagerKillUser { get { return GetString("SessionManagerKillUser"); } }
 	}
 }

@@ -104,7 +104,7 @@ namespace JallaRel.DbTools.Oracle
 			else
 				dgAdditionalView.BorderStyle = BorderStyles.Default;
 
-			tcAdditional.Style = WinUtils.GetDotNetMagicStyle(ServiceManager.Windows.Style);
+			tcAdditional.Style = (Crownwood.DotNetMagic.Common.VisualStyle)WinUtils.GetDotNetMagicStyle(ServiceManager.Windows.Style);
 			dgAdditionalView.FocusedRowChanged += new DevExpress.XtraGrid.Views.Base.FocusedRowChangedEventHandler(dgAdditionalView_FocusedRowChanged);
 			// The height is changed by one and then set back, which forces the tab control to lay
 			// itself out again with the style applied above.
@@ -129,7 +129,12 @@ namespace JallaRel.DbTools.Oracle
 		{
 			get
 			{
+#if PROVIDER_PARTS
 				return OracleProviderModule.Instance.GetType().GUID;
+#else
+				// The Guid of the provider module (OracleProviderModule, of the other generation, is not built).
+				return new Guid("CF3D7701-0F82-41f6-A83E-A4E9A71BD3AB");
+#endif
 			}
 		}
 
@@ -494,7 +499,7 @@ namespace JallaRel.DbTools.Oracle
 		{
 			// Oracle error 942 (table or view does not exist) is reported as missing privileges to
 			// manage sessions, since these queries read the v$ views.
-			if (exception is OracleException && ((OracleException)exception).Number == 942)
+			if (exception is OracleException && ((OracleException)exception).Code == 942)
 				return new DbToolsException(OracleSR.NoPrivilegesToManageSesessions, exception);
 			return base.ProcessError(exception);
 		}
