@@ -40,16 +40,16 @@ namespace JallaRel.DbTools
         ICommandBar cmdBar = CommandBars[i];
         if (cmdBar.Visible)
         {
-          // A bar already visible and not in any active context is marked AlwaysNotVisible so
+          // A bar already visible and not in any active context is marked Always so
           // Deactivate leaves it alone.
           if (!ExistsInActive(cmdBar))
-            cmdBar.Visibility = Visibility.AlwaysNotVisible;
+            cmdBar.Visibility = Visibility.Always;
         }
         else
         {
           // Hidden bars are shown unless the user hid them while this context was inactive,
-          // recorded as NotVisibleUntilChanged.
-          if (cmdBar.Visibility != Visibility.NotVisibleUntilChanged)
+          // recorded as Never.
+          if (cmdBar.Visibility != Visibility.Never)
             CommandBars[i].Visible = true;
         }
       }
@@ -71,12 +71,12 @@ namespace JallaRel.DbTools
         {
           // Records that the bar was hidden while this context was active, so the next Activate
           // keeps it hidden.
-          cmdBar.Visibility = Visibility.NotVisibleUntilChanged;
+          cmdBar.Visibility = Visibility.Never;
         }
         else
         {
           // A bar still used by another active context stays visible.
-          if (cmdBar.Visibility != Visibility.AlwaysNotVisible)
+          if (cmdBar.Visibility != Visibility.Always)
             if (!ExistsInActive(cmdBar))
               cmdBar.Visible = false;
         }

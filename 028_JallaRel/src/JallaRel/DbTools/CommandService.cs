@@ -151,26 +151,49 @@ namespace JallaRel.DbTools
 			return cmd;
 		}
 
+		public ICommand AddCommand(string commandName, string commandGroup, string category, string displayText,
+			string toolTipText, int imageId, CommandFlags flags)
+		{
+			return AddCommand(commandName, commandGroup, category, displayText, toolTipText, imageId,
+				(flags & CommandFlags.DefaultInvisible) == 0, (flags & CommandFlags.DefaultDisabled) == 0);
+		}
+
+		// The targets here take no argument: the calls with one invoke and update as without.
+		public CommandStatus InvokeCommand(string commandName, string commandGroup, object arg)
+		{
+			return InvokeCommand(commandName, commandGroup);
+		}
+
+		public CommandStatus InvokeCommand(ICommand command, object arg)
+		{
+			return InvokeCommand(command);
+		}
+
+		public CommandStatus UpdateCommand(ICommand command, object arg)
+		{
+			return UpdateCommand(command);
+		}
+
 		public CommandStatus InvokeCommand(string commandName, string commandGroup)
 		{
 			CommandGroup group = groups[commandGroup] as CommandGroup;
 			if (group == null)
-				return CommandStatus.Error;
+				return CommandStatus.ERROR;
 			ICommand cmd = group.FindCommand(commandName);
 			if (cmd != null)
 				return InvokeCommand(cmd);
-			return CommandStatus.NoTarget;
+			return CommandStatus.Unhandled;
 		}
 
 		public CommandStatus InvokeCommand(ICommand command)
 		{
 			if (command == null)
-				return CommandStatus.Error;
+				return CommandStatus.ERROR;
 			ICommandTarget target;
 
 			((Command)command).UpdateStatus |= CommandUpdateStatus.Invalidated;
 			CommandStatus status = UpdateCommandStatus((Command)command, GetTargetChain(command, true), out target);
-			// The target is non-null only if some target in the chain returned ExclusiveTarget.
+			// The target is non-null only if some target in the chain returned Handled.
 			// Otherwise no target's InvokeCommand is called.
 			if (target != null && command.Enabled)
 				status = target.InvokeCommand(command);
@@ -185,7 +208,7 @@ namespace JallaRel.DbTools
 
 		public CommandStatus UpdateCommand(ICommand command)
 		{
-			CommandStatus status = CommandStatus.NoTarget;
+			CommandStatus status = CommandStatus.Unhandled;
 			if (command != null)
 			{
 				ICommandTarget target;
@@ -197,12 +220,12 @@ namespace JallaRel.DbTools
 		}
 
 		/// <summary>
-		/// Walks the chain in order and stops at the first ExclusiveTarget. Any other non-error
+		/// Walks the chain in order and stops at the first Handled. Any other non-error
 		/// status falls through to the next target, and the last one seen is returned.
 		/// </summary>
 		private CommandStatus UpdateCommandStatus(Command command, IList targetChain, out ICommandTarget target)
 		{
-			CommandStatus status = CommandStatus.NoTarget;
+			CommandStatus status = CommandStatus.Unhandled;
 			target = null;
 
 			int i = 0;
@@ -210,20 +233,20 @@ namespace JallaRel.DbTools
 			{
 				target = (ICommandTarget)targetChain[i];
 				status = target.UpdateCommand(command);
-				// A target that reports Error is dropped from the shared chain, so later commands
+				// A target that reports ERROR is dropped from the shared chain, so later commands
 				// of the same group in UpdateCommands skip it.
-				if (status == CommandStatus.Error)
+				if (status == CommandStatus.ERROR)
 					targetChain.RemoveAt(i);
 				else
 				{
-					if (status == CommandStatus.ExclusiveTarget)
+					if (status == CommandStatus.Handled)
 						break;
 					i++;
 				}
 			}
-			// Without an exclusive target, the command falls back to its default Enabled and
+			// Without a handling target, the command falls back to its default Enabled and
 			// Visible values, overriding whatever the targets set.
-			if (status != CommandStatus.ExclusiveTarget)
+			if (status != CommandStatus.Handled)
 			{
 				command.Enabled  = command.DefaultEnabled;
 				command.Visible  = command.DefaultVisible;

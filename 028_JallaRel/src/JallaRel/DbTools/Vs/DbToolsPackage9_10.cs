@@ -246,9 +246,7 @@ namespace JallaRel.DbTools.Vs {
       ServiceManager.AddService(typeof(IDatabaseProviderService), new VsDatabaseProviderService(this));
       
       Tracer.WriteLine("Initilize 'VsCommandService' service...");
-#if VS_COMMANDS
       ServiceManager.AddService(typeof(ICommandService), new VsCommandService(this));
-#endif
 
       Tracer.WriteLine("Initilize Module Service...");
       ServiceManager.AddService(typeof(IModuleManager), new ModuleManager());
@@ -276,9 +274,7 @@ namespace JallaRel.DbTools.Vs {
       ServiceManager.AddService(typeof(ITextEditorService), new VsTextEditorService());
 #endif
       Tracer.WriteLine("Initilize 'VsCommandBarService' service...");
-#if VS_COMMANDS
       ServiceManager.AddService(typeof(ICommandBarService), new VsCommandBarService(this));
-#endif
       Tracer.WriteLine("Initilize 'VsStatusBarService' service...");
       ServiceManager.AddService(typeof(IStatusBarService), new VsStatusBarService(this));
       Tracer.WriteLine("Initilize 'VsDocumentService' service...");
@@ -326,8 +322,8 @@ namespace JallaRel.DbTools.Vs {
 
       Tracer.WriteLine("Setup UI...");
 
-#if VS_UI_SETUP
       VsCommandRegistrar.RegisterCommands();
+#if VS_UI_SETUP
       ShellCommandSetup.RegisterStandardCommands((ICommandTarget)CommandTargetHelper.Default);
       MenuSetup.SetupUI();
       ToolbarSetup.SetupUI();

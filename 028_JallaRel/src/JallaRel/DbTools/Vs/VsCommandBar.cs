@@ -75,7 +75,7 @@ namespace JallaRel.DbTools.Vs
 
 		public Visibility Visibility
 		{
-			get { return Visibility.Full; }
+			get { return Visibility.Visible; }
 			set { /* Nothing */ }
 		}
 
@@ -87,9 +87,9 @@ namespace JallaRel.DbTools.Vs
 		/// <summary>
 		/// Only combo box controls are created; every other type returns null.
 		/// </summary>
-		public object AddControl(ICommand command, CommandBarControlType type, int position)
+		public ICommandBarControl AddControl(ICommand command, CommandBarControlType type, int position)
 		{
-			if (type == CommandBarControlType.ComboBox || type == CommandBarControlType.DropDownComboBox)
+			if (type == CommandBarControlType.ComboBox || type == CommandBarControlType.DropDownCombo)
 				return new VsComboBox(this, command);
 			return null;
 		}
@@ -110,8 +110,8 @@ namespace JallaRel.DbTools.Vs
 		/// </summary>
 		public void ShowPopup(Point position, ICommandTarget priorCommandTarget)
 		{
-			if (_Type != CommandBarType.ContextMenu)
-				throw new NotSupportedException(SR.MethodNotSupported);
+			if (_Type != CommandBarType.PopupMenu)
+				throw new NotSupportedException();
 
 			POINTS[] p = new POINTS[1];
 			// Screen coordinates are cut to 16 bits as the POINTS structure requires.

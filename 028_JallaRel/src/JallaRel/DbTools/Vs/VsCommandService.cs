@@ -106,7 +106,7 @@ namespace JallaRel.DbTools.Vs
                 // ComboBox?
                 foreach (ICommandBarControl ctrl in cmd.Controls.Keys)
                     if (ctrl.Type == CommandBarControlType.ComboBox ||
-                        ctrl.Type == CommandBarControlType.EditableComboBox)
+                        ctrl.Type == CommandBarControlType.EditableCombo)
                     {
                         // Any combo box control bound to the command takes over the whole call,
                         // and the command targets are never asked.
@@ -155,11 +155,11 @@ namespace JallaRel.DbTools.Vs
                     }
                 }
 
-                // Shell status codes: Disconnected maps to unknown group, Unhandled to not
+                // Shell status codes: UnknownGroup maps to unknown group, Unhandled to not
                 // supported, and any other status to E_FAIL.
                 switch (cmdStatus)
                 {
-                    case CommandStatus.Disconnected:
+                    case CommandStatus.UnknownGroup:
                         return OleCmdErrUnknownGroup;
                     case CommandStatus.Unhandled:
                         return OleCmdErrNotSupported;
@@ -228,7 +228,7 @@ namespace JallaRel.DbTools.Vs
 
                 switch (cmdStatus)
                 {
-                    case CommandStatus.Disconnected:
+                    case CommandStatus.UnknownGroup:
                         return OleCmdErrUnknownGroup;
                     case CommandStatus.Unhandled:
                         return OleCmdErrNotSupported;
@@ -373,12 +373,12 @@ namespace JallaRel.DbTools.Vs
                     // after.
                     IntPtr pBound = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(SafeArrayBound)));
                     Marshal.StructureToPtr(bound, pBound, true);
-                    pSafeArray = SafeNativeMethods.SafeArrayCreate((int)VarEnum.VT_BSTR, 1, pBound);
+                    pSafeArray = SafeArrayDescriptor.SafeArrayCreate((int)VarEnum.VT_BSTR, 1, pBound);
                     Marshal.FreeHGlobal(pBound);
 
                     // fill array with combo items
-                    int elemSize = SafeNativeMethods.SafeArrayGetElemsize(pSafeArray);
-                    SafeNativeMethods.SafeArrayAccessData(pSafeArray, ppArray);
+                    int elemSize = SafeArrayDescriptor.SafeArrayGetElemsize(pSafeArray);
+                    SafeArrayDescriptor.SafeArrayAccessData(pSafeArray, ppArray);
                     for (int i = 0; i < count; i++)
                     {
                         // The element address is built through a 32-bit int, so the arithmetic
@@ -387,7 +387,7 @@ namespace JallaRel.DbTools.Vs
                         Marshal.WriteIntPtr(new IntPtr((int)(IntPtr)ppArray[0] + i * elemSize),
                             Marshal.StringToBSTR(comboBox[i]));
                     }
-                    SafeNativeMethods.SafeArrayUnaccessData(pSafeArray);
+                    SafeArrayDescriptor.SafeArrayUnaccessData(pSafeArray);
 
                     // set output
                     vOut.vt = (int)(VarEnum.VT_ARRAY | VarEnum.VT_BSTR);

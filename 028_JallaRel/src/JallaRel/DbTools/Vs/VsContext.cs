@@ -18,8 +18,6 @@ using VSLangProj;
 
 using JallaRel.DbTools;
 using JallaRel.DbTools.Utils;
-using JallaRel.DbTools.Vs.Common;
-using JallaRel.XBars;
 
 using Package = Microsoft.VisualStudio.Shell.Package;
 using OleMenuCommand = Microsoft.VisualStudio.Shell.OleMenuCommand;
@@ -30,7 +28,6 @@ using IServiceProvider = System.IServiceProvider;
 using EnvironmentVariableTarget = System.EnvironmentVariableTarget;
 using DataRow = System.Data.DataRow;
 using DataTable = System.Data.DataTable;
-using IMonitorSelectionService = Microsoft.VisualStudio.Shell.IMonitorSelectionService;
 
 namespace JallaRel.DbTools.Vs
 {
