@@ -1,6 +1,7 @@
 namespace JallaRel.DbTools
 {
-	// The Oracle session manager's (024) column captions and questions.
+	// The Oracle session manager's (024) column captions and questions; OracleSR.resx holds texts made from the
+	// key names (the originals are not in the tree).
 	internal static partial class OracleSR
 	{
 		internal static string UserName { get { return GetString("UserName"); } }

@@ -33,7 +33,7 @@ namespace JallaRel.DbTools
 			get { return ResourceManager.GetString("CommandBarPrefix"); }
 		}
 
-		/// <summary>Put before the caption of a pane the tools add to the host's output window.</summary>
+		/// <summary>Put before the caption of a pane the tools add to the host's output window (the same text as CommandBarPrefix; the original is not in the tree).</summary>
 		internal static string OutputPaneNamePrefix
 		{
 			get { return ResourceManager.GetString("OutputPaneNamePrefix"); }
