@@ -266,7 +266,7 @@ namespace JallaRel.DbTools.Vs
 
 			// Keys are lower-cased when the path compares without case, so lookups in GetItem,
 			// OnItemRemoved and OnItemRenamed must fold the same way.
-			if (global::ActiveConnectableProvider.IgnoresCase(path))
+			if (DocumentUtils.IsDocumentFileBased(path))
 				path = path.ToLower();
 
 			// Items without a moniker are not indexed, and a duplicate path keeps the first node
@@ -301,7 +301,7 @@ namespace JallaRel.DbTools.Vs
 		{
 			string path = item.Moniker;
 
-			if (global::ActiveConnectableProvider.IgnoresCase(path))
+			if (DocumentUtils.IsDocumentFileBased(path))
 				path = path.ToLower();
 
 			// Removing a missing key does nothing in Hashtable, so removing an unindexed item is
@@ -330,7 +330,7 @@ namespace JallaRel.DbTools.Vs
 		{
 			// Case folding is decided by the new moniker alone and applied to both names, so the
 			// old key is found in the same form it was stored.
-			if (global::ActiveConnectableProvider.IgnoresCase(newMoniker))
+			if (DocumentUtils.IsDocumentFileBased(newMoniker))
 			{
 				oldMoniker = oldMoniker.ToLower();
 				newMoniker = newMoniker.ToLower();
@@ -362,7 +362,7 @@ namespace JallaRel.DbTools.Vs
         /// <returns></returns>
         public VsHierarchyNode GetItem(string moniker)
         {
-            if (global::ActiveConnectableProvider.IgnoresCase(moniker))
+            if (DocumentUtils.IsDocumentFileBased(moniker))
                 moniker = moniker.ToLower();
 
             return itemsWithMoniker[moniker] as VsHierarchyNode;
