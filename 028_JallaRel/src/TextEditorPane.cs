@@ -5,6 +5,7 @@ using System.Reflection;
 using JallaRel.DbTools.Data;
 using JallaRel.DbTools.Vs;
 using VelneNo.Common;
+using VsCoreEditorPane = VsTextEditor;
 
 internal sealed class TextEditorPane : VsCoreEditorPane
 {
@@ -19,7 +20,7 @@ internal sealed class TextEditorPane : VsCoreEditorPane
 	public EditBorderStyle BorderStyle = (EditBorderStyle)3;
 
 	public TextEditorPane()
-		: base(true, VsCoreEditorPane.EditorKind.PlainText)
+		: base(true, VsCoreEditorPane.EditorType.Text)
 	{
 		Lines = new TextEditorPane.LineAccessor(this);
 	}
@@ -31,12 +32,12 @@ internal sealed class TextEditorPane : VsCoreEditorPane
 
 	public bool IsReadOnly()
 	{
-		return base.ReadOnly;
+		return ((JallaRel.DbTools.ITextEditor)this).ReadOnly;
 	}
 
 	public void SetReadOnly(bool value)
 	{
-		base.ReadOnly = value;
+		((JallaRel.DbTools.ITextEditor)this).ReadOnly = value;
 	}
 
 	public Point GetCaretPosition()
@@ -94,7 +95,7 @@ internal sealed class TextEditorPane : VsCoreEditorPane
 
 		public int GetLineCount()
 		{
-			return this.m_coreEditor.LineCount;
+			return this.m_coreEditor.GetLineCount2();
 		}
 
 		public string GetLine(int index)

@@ -8,7 +8,8 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Vs;
-using JallaRel.DbTools.Vs.Common;
+using JallaRel.DbTools.Utils;
+using NativeMethods = JallaRel.Common.UnsafeNativeMethods;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Package;
@@ -19,7 +20,7 @@ using System.Xml;
 using IServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
 
 public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IVsTextViewEvents, IVsUserData, 
-	IOleCommandTarget, IMessageFilter
+	IOleCommandTarget, System.Windows.Forms.IMessageFilter
 {
 	event TextCaretEventHandler ITextEditor.CaretPosChanged
 	{
@@ -99,7 +100,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			this.textMarkerDeleted = (TextMarkerEventHandler)Delegate.Remove(this.textMarkerDeleted, value);
 		}
 	}
-	public VsTextEditor(bool isStandalone, VsTextEditor.IEditorContext editorContext)
+	public VsTextEditor(bool isStandalone, VsTextEditor.EditorType editorContext)
 	{
 		this.helpKeyword = string.Empty;
 		this.showSelectionMargin = true;
@@ -205,12 +206,12 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 				{
 					objectWithSite.SetSite(DbToolsPackage.Instance.VsServiceProvider);
 				}
-				BufferUserData t = new BufferUserData();
-				t.ShowNavigationBar = false;
-				t.IsEditorBuffer = true;
+				LanguageProperties t = new LanguageProperties();
+				t.EnableDropDownBars = false;
+				t.EnableNavigationBar = true;
 				// Editor buffers start with the navigation bar hidden. ShowNavigationBar later
-				// changes this same BufferUserData object in place.
-				ComHelper.SetUserData(this.textBuffer, DocumentKinds.BufferSettings, t);
+				// changes this same LanguageProperties object in place.
+				VsHelper.SetUserData(this.textBuffer, VsConfigRes.GuidLangProperties, t);
 			}
 		}
 		this.AdviseTextLinesEvents();
@@ -333,7 +334,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		// application message filter. CloseCodeWindow undoes both only when the cookie is nonzero.
 		if (this.isStandalone)
 		{
-			IVsRegisterPriorityCommandTarget vsRegisterPriorityCommandTarget = (IVsRegisterPriorityCommandTarget)ComHelper.GetService(typeof(SVsRegisterPriorityCommandTarget), this.serviceProvider);
+			IVsRegisterPriorityCommandTarget vsRegisterPriorityCommandTarget = (IVsRegisterPriorityCommandTarget)VsHelper.GetService(typeof(SVsRegisterPriorityCommandTarget), this.serviceProvider);
 			num = vsRegisterPriorityCommandTarget.RegisterPriorityCommandTarget(0u, this, out this.priorityCommandTargetCookie);
 			Application.AddMessageFilter(this);
 			this.filterKeys = (Package.GetGlobalService(typeof(SVsFilterKeys)) as IVsFilterKeys2);
@@ -349,13 +350,13 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		// control. Only then is the document written back into the buffer's user data.
 		if (obj is IDocument)
 		{
-			IDocumentView documentView = ((IDocument)obj).Views[DocumentKinds.EditorView];
+			IDocumentView documentView = ((IDocument)obj).Views[ConfigRes.Text];
 			activeView = (documentView != null && documentView.Control == this);
 		}
-		this.textViewAdapter = new TextViewAdapter(this, this.textView, obj as IDebugDocument, activeView, this.isStandalone, this.editorContext);
+		this.textViewAdapter = new EditorCmdFilter(this, this.textView, obj as IDebugDocument, activeView, this.isStandalone, this.editorContext);
 		if (activeView)
 		{
-			ComHelper.SetUserData(this.textBuffer, iID, obj);
+			VsHelper.SetUserData(this.textBuffer, iID, obj);
 		}
 		this.OnSizeChanged(EventArgs.Empty);
 		return true;
@@ -385,7 +386,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		}
 		if (this.priorityCommandTargetCookie != 0u)
 		{
-			IVsRegisterPriorityCommandTarget vsRegisterPriorityCommandTarget = (IVsRegisterPriorityCommandTarget)ComHelper.GetService(typeof(SVsRegisterPriorityCommandTarget), this.serviceProvider);
+			IVsRegisterPriorityCommandTarget vsRegisterPriorityCommandTarget = (IVsRegisterPriorityCommandTarget)VsHelper.GetService(typeof(SVsRegisterPriorityCommandTarget), this.serviceProvider);
 			vsRegisterPriorityCommandTarget.UnregisterPriorityCommandTarget(this.priorityCommandTargetCookie);
 			this.priorityCommandTargetCookie = 0u;
 			Application.RemoveMessageFilter(this);
@@ -464,7 +465,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		}
 		// Every message that is not swallowed above still goes to the view's own window procedure,
 		// so the editor keeps its normal behaviour.
-		return NativeMethods.CallWindowProc(this.oldWindowProc, hWnd, msg, wParam, lParam);
+		return NativeMethods.CallWindowProcW(this.oldWindowProc, hWnd, msg, wParam, lParam);
 	}
 	public bool RaiseMouseAction(TextMouseEventArgs args)
 	{
@@ -682,7 +683,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		{
 			return;
 		}
-		IList contours = this.parser.Contours;
+		ICollection contours = this.parser.Contours;
 		if (contours == null || contours.Count <= 1)
 		{
 			return;
@@ -749,7 +750,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 	{
 		bool flag = (bool)ServiceManager.Options.GetValue("HighlightSelects");
 		SortedList sortedList = (SortedList)ServiceManager.Options.GetValue("FontColorsOptions");
-		TextElement textElement = (TextElement)sortedList[FontColorKeys.GetSelectHighlightKey()];
+		TextElement textElement = (TextElement)sortedList["Select Marker"];
 		this.UpdateHighlighting(flag);
 	}
 	public override bool Focused
@@ -879,8 +880,8 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 	}
 	public Rectangle ScrollIntoView(Rectangle rect)
 	{
-		this.SetCaretRectangle(rect);
-		return this.GetCaretRectangle();
+		this.Selection = rect;
+		return this.Selection;
 	}
 	IList ITextEditor.Bookmarks
 	{
@@ -937,8 +938,8 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 					ServiceManager.Options.OptionsChanged += new EventHandler(this.OnOptionsChanged);
 					this.parser.TextReparsed += new EventHandler(this.OnTextReparsed);
 					this.HighlightContours();
-					ComHelper.SetUserData(this.GetTextBuffer(), DocumentKinds.SyntaxParser, this.parser);
-					ComHelper.SetUserData(this.GetTextBuffer(), DocumentKinds.SyntaxParserCopy, ((ICloneable)this.parser).Clone());
+					VsHelper.SetUserData(this.GetTextBuffer(), VsConfigRes.GuidParser, this.parser);
+					VsHelper.SetUserData(this.GetTextBuffer(), VsConfigRes.GuidColorizer, ((ICloneable)this.parser).Clone());
 				}
 			}
 		}
@@ -954,8 +955,8 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			this.showNavigationBar = value;
 			if (this.GetTextBuffer() != null)
 			{
-				BufferUserData t = (BufferUserData)ComHelper.GetUserData(this.textBuffer, DocumentKinds.BufferSettings);
-				t.ShowNavigationBar = this.showNavigationBar;
+				LanguageProperties t = (LanguageProperties)VsHelper.GetUserData(this.textBuffer, VsConfigRes.GuidLangProperties);
+				t.EnableDropDownBars = this.showNavigationBar;
 			}
 		}
 	}
@@ -1246,7 +1247,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		{
 			if (this.textMarkers == null)
 			{
-				this.textMarkers = new TextMarkerCollection(this);
+				this.textMarkers = new VsTextMarkerCollection(this);
 			}
 			return this.textMarkers;
 		}
@@ -1263,7 +1264,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			return result;
 		}
 	}
-	Rectangle ITextEditor.Selection
+	public Rectangle Selection
 	{
 		get
 		{
@@ -1309,11 +1310,11 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 	{
 		get
 		{
-			return this.GetCaretRectangle().Location;
+			return this.Selection.Location;
 		}
 		set
 		{
-			this.SetCaretRectangle(new Rectangle(value, Size.Empty));
+			this.Selection = new Rectangle(value, Size.Empty);
 		}
 	}
 	public bool GetShowSelectionMargin()
@@ -1409,18 +1410,18 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 	}
 	public ITextMarker CreateTextMarker(TextMarkerType type, Rectangle range)
 	{
-		TextMarker b = new TextMarker(((ITextEditor)this).TextMarkers as TextMarkerCollection);
+		VsTextMarker b = new VsTextMarker(((ITextEditor)this).TextMarkers as VsTextMarkerCollection);
 		IVsTextLineMarker[] array = new IVsTextLineMarker[1];
 		// The marker object is passed as the client, so marker callbacks reach it. An exception is
 		// thrown when no native marker is created, so the collection never holds a marker without
 		// a native one.
-		int num = (this.GetTextBuffer() as IVsTextLines).CreateLineMarker(TextMarker.ToVsMarkerType(type), range.Y, range.X, range.Bottom, range.Right, b, array);
+		int num = (this.GetTextBuffer() as IVsTextLines).CreateLineMarker(VsTextMarker.ConvertMarkerType(type), range.Y, range.X, range.Bottom, range.Right, b, array);
 		if (num != 0 || array[0] == null)
 		{
 			throw new Exception("Failed to create marker!");
 		}
-		b.SetLineMarker(array[0]);
-		b.SetMarkerType(type);
+		b.Marker = array[0];
+		b.MarkerType = type;
 		(((ITextEditor)this).TextMarkers as IList).Add(b);
 		return b;
 	}
@@ -1436,7 +1437,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			return;
 		}
 		string text = (string)snippet;
-		LanguageService languageService = Package.GetGlobalService(typeof(SnippetLanguageService)) as LanguageService;
+		LanguageService languageService = Package.GetGlobalService(typeof(VsLanguageService)) as LanguageService;
 		if (languageService == null)
 		{
 			return;
@@ -1451,7 +1452,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		{
 			return;
 		}
-		Rectangle rectangle = this.GetCaretRectangle();
+		Rectangle rectangle = this.Selection;
 		TextSpan textSpan = default(TextSpan);
 		textSpan.iStartIndex = rectangle.Left;
 		textSpan.iStartLine = rectangle.Top;
@@ -1467,7 +1468,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		}
 		catch (Exception e)
 		{
-			ErrorLogger.Log(e);
+			Tracer.WriteException(e);
 			return;
 		}
 		XmlNode xmlNode = xmlDocument.GetElementsByTagName("CodeSnippet")[0];
@@ -1517,7 +1518,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		}
 		num = this.textView.SetCaretPos(line, column);
 	}
-	public void RaiseTextMarkerAdding(TextMarker marker)
+	public void RaiseTextMarkerAdding(VsTextMarker marker)
 	{
 		if (this.textMarkerAdding != null)
 		{
@@ -1526,7 +1527,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			this.textMarkerAdding(this, textMarkerEventArgs);
 		}
 	}
-	public void RaiseTextMarkerAdded(TextMarker marker)
+	public void RaiseTextMarkerAdded(VsTextMarker marker)
 	{
 		if (this.textMarkerAdded != null)
 		{
@@ -1535,7 +1536,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			this.textMarkerAdded(this, textMarkerEventArgs);
 		}
 	}
-	public void RaiseTextMarkerDeleted(TextMarker marker)
+	public void RaiseTextMarkerDeleted(VsTextMarker marker)
 	{
 		if (this.textMarkerDeleted != null)
 		{
@@ -1544,7 +1545,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			this.textMarkerDeleted(this, textMarkerEventArgs);
 		}
 	}
-	public void RaiseTextMarkerChanged(TextMarker marker)
+	public void RaiseTextMarkerChanged(VsTextMarker marker)
 	{
 		if (this.textMarkerChanged != null)
 		{
@@ -1762,15 +1763,15 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		{
 			pvtData = this.documentUserData;
 		}
-		else if (riidKey == DocumentKinds.PaneWindowHandle)
+		else if (riidKey == VsConfigRes.GuidWindowHandle)
 		{
 			pvtData = this.paneHandle;
 		}
-		else if (riidKey == DocumentKinds.TextEditor)
+		else if (riidKey == VsConfigRes.GuidControl)
 		{
 			pvtData = this;
 		}
-		else if (riidKey == DocumentKinds.SyntaxParser)
+		else if (riidKey == VsConfigRes.GuidParser)
 		{
 			pvtData = this.parser;
 		}
@@ -1812,7 +1813,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 				this.OnGotFocus(EventArgs.Empty);
 			}
 		}
-		else if (riidKey == DocumentKinds.SyntaxParser)
+		else if (riidKey == VsConfigRes.GuidParser)
 		{
 			// Sets the field directly and skips the Parser setter, so highlighting and option
 			// subscriptions are not wired up on this path.

@@ -270,9 +270,7 @@ namespace JallaRel.DbTools.Vs {
       ServiceManager.AddService(typeof(IWindowService), new VsWindowService(this, barStyle));
 #endif
       Tracer.WriteLine("Initilize 'VsTextEditorService' service...");
-#if VS_EDITORS
       ServiceManager.AddService(typeof(ITextEditorService), new VsTextEditorService());
-#endif
       Tracer.WriteLine("Initilize 'VsCommandBarService' service...");
       ServiceManager.AddService(typeof(ICommandBarService), new VsCommandBarService(this));
       Tracer.WriteLine("Initilize 'VsStatusBarService' service...");

@@ -5,6 +5,7 @@ using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.TextManager.Interop;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
+using VsCoreEditorPane = VsTextEditor;
 
 namespace JallaRel.DbTools.Vs
 {
@@ -20,9 +21,9 @@ namespace JallaRel.DbTools.Vs
         private IDebugDocument FDocument = null;		
         private bool FStandAlone;
         private bool FIsTextView;
-        private VsCoreEditorPane.EditorKind FPaneType;
+        private VsCoreEditorPane.EditorType FPaneType;
 
-        public EditorCmdFilter(ITextEditor textEditor, IVsTextView view, IDebugDocument doc, bool fTextView, bool fStandAlone, VsCoreEditorPane.EditorKind type)
+        public EditorCmdFilter(ITextEditor textEditor, IVsTextView view, IDebugDocument doc, bool fTextView, bool fStandAlone, VsCoreEditorPane.EditorType type)
         {
             FDocument = doc;
             FView = view;
@@ -63,7 +64,7 @@ namespace JallaRel.DbTools.Vs
 
                     // The pane gets the right click first; a true result means it handled the
                     // click and no menu is shown.
-                    if (!((VsCoreEditorPane)FTextEditor).OnMouseAction(new TextMouseEventArgs(System.Windows.Forms.MouseButtons.Right, false, false, (int)pt[0].x, (int)pt[0].y)))
+                    if (!((VsCoreEditorPane)FTextEditor).RaiseMouseAction(new TextMouseEventArgs(System.Windows.Forms.MouseButtons.Right, false, false, (int)pt[0].x, (int)pt[0].y)))
                     {
                         // Dismisses any open completion list before a popup takes focus.
                         FView.UpdateCompletionStatus(null, 0);
@@ -73,9 +74,9 @@ namespace JallaRel.DbTools.Vs
                         }
                         else
                         {
-                            Guid guidSCE_MENU_POPUP = GuidList.TextEditorPopup;
+                            Guid guidSCE_MENU_POPUP = VsMenus.guidSHLMainMenu;
                             IVsUIShell shellService = (IVsUIShell)Package.GetGlobalService(typeof(SVsUIShell));
-                            shellService.ShowContextMenu(0, ref guidSCE_MENU_POPUP, 1, pt, null);
+                            shellService.ShowContextMenu(0, ref guidSCE_MENU_POPUP, VsMenus.IDM_VS_CTXT_CODEWIN, pt, null);
                         }
                     }
                     // Returned even when the pane handled the click, so the next target never
@@ -83,7 +84,7 @@ namespace JallaRel.DbTools.Vs
                     return VSConstants.S_OK;
                 }
                 else if (nCmdID == (uint)VSConstants.VSStd2KCmdID.RETURN)
-                    if (((VsCoreEditorPane)FTextEditor).OnKeyAction(System.Windows.Forms.Keys.Return, false))
+                    if (((VsCoreEditorPane)FTextEditor).RaiseKeyEvent(System.Windows.Forms.Keys.Return, false))
                         return VSConstants.S_OK;
             }
             else if (pguidCmdGroup == VsMenus.guidStandardCommandSet97)
@@ -201,9 +202,9 @@ namespace JallaRel.DbTools.Vs
                     else if (prgCmds[0].cmdID == (int)CmdID.InsertSnippet || prgCmds[0].cmdID == (int)CmdID.SurroundWithSnippet)
                     {
                         prgCmds[0].cmdf = (uint)Microsoft.VisualStudio.OLE.Interop.OLECMDF.OLECMDF_SUPPORTED;
-                        // Snippet commands are enabled only in an Sql2 pane that is editable;
+                        // Snippet commands are enabled only in a SQL pane that is editable;
                         // otherwise hidden.
-                        if (FPaneType != VsCoreEditorPane.EditorKind.Sql2 || FTextEditor.ReadOnly) 
+                        if (FPaneType != VsCoreEditorPane.EditorType.Sql || FTextEditor.ReadOnly) 
                             prgCmds[0].cmdf |= (uint)Microsoft.VisualStudio.OLE.Interop.OLECMDF.OLECMDF_INVISIBLE;
                         else
                             prgCmds[0].cmdf |= (uint)Microsoft.VisualStudio.OLE.Interop.OLECMDF.OLECMDF_ENABLED;
@@ -211,8 +212,8 @@ namespace JallaRel.DbTools.Vs
                     }
                     else if (prgCmds[0].cmdID == (int)CmdID.InsertSql || prgCmds[0].cmdID == (int)CmdID.DesignSql)
                     {
-                        // In an Sql2 pane the next target sets the state of these two.
-                        if (FPaneType != VsCoreEditorPane.EditorKind.Sql2)
+                        // In a SQL pane the next target sets the state of these two.
+                        if (FPaneType != VsCoreEditorPane.EditorType.Sql)
                         {
                             prgCmds[0].cmdf = (uint)(Microsoft.VisualStudio.OLE.Interop.OLECMDF.OLECMDF_SUPPORTED | Microsoft.VisualStudio.OLE.Interop.OLECMDF.OLECMDF_INVISIBLE);
                             return 0;

@@ -1,4 +1,5 @@
 using JallaRel.DbTools.Utils;
+using VsCoreEditorPane = VsTextEditor;
 
 namespace JallaRel.DbTools.Vs
 {
@@ -28,25 +29,25 @@ namespace JallaRel.DbTools.Vs
             else if (editorType == "SqlEditor")
             {
                 VsCoreEditorPane editor = new VsCoreEditorPane(false, VsCoreEditorPane.EditorType.Sql);
-                editor.LanguageId = typeof(VsLanguageService).GUID;
+                editor.SetLanguageServiceId(typeof(VsLanguageService).GUID);
                 return editor;
             }
             else if (editorType == "InplaceSqlEditor")
             {
                 VsCoreEditorPane editor = new VsCoreEditorPane(true, VsCoreEditorPane.EditorType.Sql);
-                editor.LanguageId = typeof(VsLanguageService).GUID;
+                editor.SetLanguageServiceId(typeof(VsLanguageService).GUID);
                 return editor;
             }
             else if (editorType == "XmlEditor")
             {
                 VsCoreEditorPane editor = new VsCoreEditorPane(false, VsCoreEditorPane.EditorType.Xml);
-                editor.LanguageId = VsConfigRes.GuidXmlLangService;
+                editor.SetLanguageServiceId(VsConfigRes.GuidXmlLangService);
                 return editor;
             }
             else if (editorType == "InplaceXmlEditor")
             {
                 VsCoreEditorPane editor = new VsCoreEditorPane(true, VsCoreEditorPane.EditorType.Xml);
-                editor.LanguageId = VsConfigRes.GuidXmlLangService;
+                editor.SetLanguageServiceId(VsConfigRes.GuidXmlLangService);
                 return editor;
             }
 

@@ -54,9 +54,9 @@ namespace JallaRel.DbTools.Vs
                 case TextMarkerType.Bookmark:
                 case TextMarkerType.Breakpoint:
                     return 4;
-                case TextMarkerType.Breakpoint_Invalid:
+                case TextMarkerType.BreakpointInvalid:
                     return 6;
-                case TextMarkerType.Underline:
+                case TextMarkerType.Error:
                     return 9;
                 default:
                     return 0;
@@ -121,7 +121,7 @@ namespace JallaRel.DbTools.Vs
                 if (IsValid)
                 {
                     FMarker.SetType(ConvertMarkerType(FType));
-                    if (FType == TextMarkerType.Underline)
+                    if (FType == TextMarkerType.Error)
                     {
                         // Replaces the whole visual style, so an earlier tooltip flag is dropped
                         // until the tooltip is set again.
@@ -194,7 +194,7 @@ namespace JallaRel.DbTools.Vs
         public int ExecMarkerCommand(IVsTextMarker pMarker, int iItem)
         {
             // This marker offers no commands of its own.
-            return VSConstants.OLECMDERR_E_UNKNOWNGROUP;
+            return (int)Microsoft.VisualStudio.OLE.Interop.Constants.OLECMDERR_E_UNKNOWNGROUP;
         }
 
         public int GetMarkerCommandInfo(IVsTextMarker pMarker, int iItem, string[] pbstrText, uint[] pcmdf)
@@ -216,7 +216,7 @@ namespace JallaRel.DbTools.Vs
         public int OnAfterMarkerChange(IVsTextMarker pMarker)
         {
             // Throws if the marker was deleted, since the owner is cleared then.
-            FOwner.Editor.OnTextMarkerChanged(this);
+            FOwner.Editor.RaiseTextMarkerChanged(this);
             return VSConstants.S_OK;
         }
 

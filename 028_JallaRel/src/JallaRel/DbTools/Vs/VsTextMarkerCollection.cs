@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.VisualStudio.TextManager.Interop;
+using VsCoreEditorPane = VsTextEditor;
 
 namespace JallaRel.DbTools.Vs
 {
@@ -34,16 +35,16 @@ namespace JallaRel.DbTools.Vs
         {
             // The pane is told before and after storing the item; a throw in the first call leaves
             // the list unchanged.
-            FEditor.OnBeforeTextMarkerAdded(value as VsTextMarker);
+            FEditor.RaiseTextMarkerAdding(value as VsTextMarker);
             int res = base.Add(value);
-            FEditor.OnTextMarkerAdded(value as VsTextMarker);
+            FEditor.RaiseTextMarkerAdded(value as VsTextMarker);
             return res;
         }
 
         public override void Remove(object obj)
         {
             base.Remove(obj);
-            FEditor.OnTextMarkerRemoved(obj as VsTextMarker);
+            FEditor.RaiseTextMarkerDeleted(obj as VsTextMarker);
         }
 
         public override void RemoveAt(int index)
@@ -51,7 +52,7 @@ namespace JallaRel.DbTools.Vs
             // The marker is read before removal because the index is no longer valid afterwards.
             VsTextMarker m = this[index] as VsTextMarker;
             base.RemoveAt(index);
-            FEditor.OnTextMarkerRemoved(m);
+            FEditor.RaiseTextMarkerDeleted(m);
         }
 
         #region IDisposable Members
