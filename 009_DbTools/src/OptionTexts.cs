@@ -143,6 +143,7 @@ internal static class ButtonCaptions
 {
 	public static string ShortDateFormat() { return OptionTexts.Get(nameof(ShortDateFormat)); }
 	public static string StartDebugMessageFormat() { return OptionTexts.Get(nameof(StartDebugMessageFormat)); }
+	public static string DebugPaneText() { return OptionTexts.Get(nameof(DebugPaneText)); }
 	public static string LongDateFormat() { return OptionTexts.Get(nameof(LongDateFormat)); }
 	public static string ShortTimeFormat() { return OptionTexts.Get(nameof(ShortTimeFormat)); }
 	public static string LongTimeFormat() { return OptionTexts.Get(nameof(LongTimeFormat)); }

@@ -12,7 +12,7 @@ using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.TextManager.Interop;
 using MSXML;
 using IServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
-using ITextBufferAdapter = Microsoft.VisualStudio.TextManager.Interop.IVsTextBuffer;
+using ITextBufferAdapter = JallaRel.DbTools.Vs.IVsTextLinesNative;
 using IPersistFileFormat = Microsoft.VisualStudio.Shell.Interop.IPersistFileFormat;
 
 [System.Runtime.InteropServices.Guid("C528272C-A6FE-46f2-87A9-276B3F642C09")]
@@ -3014,17 +3014,17 @@ internal class QueryEditorPane : DocumentViewPaneBase,
 	/// The marker is created on the text-view editor's buffer when that editor exists, so it is
 	/// placed in the text view's buffer even while another view is active.
 	/// </summary>
-	public int CreateMarker(int iMarkerType, int iStartLine, int iStartIndex, int iEndLine, int iEndIndex, IVsTextMarkerClient pClient, IntPtr[] ppMarker)
+	public int CreateLineMarker(int iMarkerType, int iStartLine, int iStartIndex, int iEndLine, int iEndIndex, IVsTextMarkerClient pClient, IntPtr[] ppMarker)
 	{
 		if (GetActiveTextEditor()!=null)
 		{
-			return (((VsTextEditor)GetActiveTextEditor()).GetTextBuffer() as ITextBufferAdapter).CreateMarker(iMarkerType, iStartLine, iStartIndex, iEndLine, iEndIndex, pClient, ppMarker);
+			return (((VsTextEditor)GetActiveTextEditor()).GetTextBuffer() as ITextBufferAdapter).CreateLineMarker(iMarkerType, iStartLine, iStartIndex, iEndLine, iEndIndex, pClient, ppMarker);
 		}
 		if (!(TextLines is ITextBufferAdapter))
 		{
 			return VSConstants.E_NOTIMPL;
 		}
-		return ((ITextBufferAdapter)TextLines).CreateMarker(iMarkerType, iStartLine, iStartIndex, iEndLine, iEndIndex, pClient, ppMarker);
+		return ((ITextBufferAdapter)TextLines).CreateLineMarker(iMarkerType, iStartLine, iStartIndex, iEndLine, iEndIndex, pClient, ppMarker);
 	}
 
 	public int CreateLineMarker(int iMarkerType, int iStartLine, int iStartIndex, int iEndLine, int iEndIndex, IVsTextMarkerClient pClient, IVsTextLineMarker[] ppMarker)

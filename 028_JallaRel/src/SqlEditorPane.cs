@@ -9,7 +9,7 @@ using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.TextManager.Interop;
-using ITextBufferAdapter = Microsoft.VisualStudio.TextManager.Interop.IVsTextBuffer;
+using ITextBufferAdapter = JallaRel.DbTools.Vs.IVsTextLinesNative;
 using IPersistFileFormat = Microsoft.VisualStudio.Shell.Interop.IPersistFileFormat;
 
 /// <summary>

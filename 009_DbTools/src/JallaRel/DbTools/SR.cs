@@ -194,6 +194,11 @@ namespace JallaRel.DbTools
 			get { return ResourceManager.GetString("FileInUse"); }
 		}
 
+		internal static string EmptyViewOutline
+		{
+			get { return ResourceManager.GetString("EmptyViewOutline"); }
+		}
+
 		internal static string FirstPageCmdToolTip
 		{
 			get { return ResourceManager.GetString("FirstPageCmdToolTip"); }

@@ -18,6 +18,11 @@ namespace JallaRel.DbTools
 		public event WindowEventHandler WindowActivated;
 		public event WindowEventHandler WindowDeactivated;
 		public event DocumentWindowEventHandler WindowActiveViewChanged;
+		/// <summary>A window's frame closed (the Visual Studio window service, 028, tells it).</summary>
+		public event WindowEventHandler WindowClosed;
+
+		/// <summary>While set, a change of ActiveWindow leaves the command bar contexts as they are.</summary>
+		protected bool suppressContextChange;
 
 		protected WindowService(VisualStyle style)
 		{
@@ -38,8 +43,11 @@ namespace JallaRel.DbTools
 					return;
 				IWindow oldWindow = activeWindow;
 				activeWindow = value;
-				SetContextActive(oldWindow, false);
-				SetContextActive(value, true);
+				if (!suppressContextChange)
+				{
+					SetContextActive(oldWindow, false);
+					SetContextActive(value, true);
+				}
 				if (oldWindow != null && WindowDeactivated != null)
 					WindowDeactivated(oldWindow);
 				if (value != null && WindowActivated != null)
@@ -130,6 +138,26 @@ namespace JallaRel.DbTools
 			Form form = window.IsFloating && window.HostedControl != null ? window.HostedControl.FindForm() : null;
 			if (form != null)
 				form.ClientSize = size;
+		}
+
+		/// <summary>Raises WindowActiveViewChanged: a document window's host (028's DocumentHostControl) switched its view.</summary>
+		public void Win32WindowSetActiveView(IDocumentWindow window, IDocumentView view, IDocumentView oldView)
+		{
+			if (WindowActiveViewChanged != null)
+				WindowActiveViewChanged(window, view, oldView);
+		}
+
+		/// <summary>Takes a closed window off the list.</summary>
+		public void Remove(IWindow window)
+		{
+			if (List.Contains(window))
+				List.Remove(window);
+		}
+
+		protected void OnWindowClosed(IWindow window)
+		{
+			if (WindowClosed != null)
+				WindowClosed(window);
 		}
 
 		/// <summary>Disposes the windows that can be disposed and empties the list.</summary>

@@ -14,7 +14,7 @@ namespace JallaRel.DbTools {
 		/// <summary>
 		/// Shared 14x14 tab icon strip. Fuchsia pixels are drawn as transparent.
 		/// </summary>
-		private static IImageRepository imageRepository = new ImageRepository(new Size(14, 14));
+		private static ImageRepository imageRepository = new ImageRepository(new Size(14, 14));
 
 		static DocumentHostControl() {
 			imageRepository.AddImageStrip(typeof(DocumentHostControl).Assembly.FullName, "Images.ViewsSmall.bmp", 14, Color.Fuchsia);

@@ -183,7 +183,7 @@ namespace JallaRel.DbTools
 
 		private void UpdateWindowCaption()
 		{
-			DataConnectionService connectionService = (DataConnectionService)ServiceManager.Connections;
+			ConnectionManager connectionService = (ConnectionManager)ServiceManager.Connections;
 			if (connectionService.CurrentConnection != null)
 				Window.FullCaption = Window.Caption + " - " + connectionService.CurrentConnection.Name;
 			else
@@ -462,7 +462,7 @@ namespace JallaRel.DbTools
 					{
 						INode newNode = null;
 						string path = "";
-						// The path is taken before SmartRefresh because the refresh replaces the
+						// The path is taken before SetNodeExpanded because the refresh replaces the
 						// nodes.
 						if (connection.GroupObjects)
 						{
@@ -473,7 +473,7 @@ namespace JallaRel.DbTools
 									path = hierarchyControl.GetNodePath(HierarchyWindow.SelectedNodes[0]);
 							}
 						}
-						((DataConnectionService)ServiceManager.Connections).SmartRefresh(connection, connection.IsExpanded);
+						((ConnectionManager)ServiceManager.Connections).SetNodeExpanded(connection, connection.IsExpanded);
 						if (path != "")
 						{
 							// Drops the first '\x01' segment. When switching to show-all,
@@ -504,7 +504,7 @@ namespace JallaRel.DbTools
 					}
 					else
 					{
-						((DataConnectionService)ServiceManager.Connections).SmartRefresh(connection, false);
+						((ConnectionManager)ServiceManager.Connections).SetNodeExpanded(connection, false);
 					}
 				}
 				catch (Exception ex)
@@ -528,7 +528,7 @@ namespace JallaRel.DbTools
 
 		private void SelectionChanged(object sender, EventArgs e)
 		{
-			((DataConnectionService)ServiceManager.Connections).UpdateCurrentConnection();
+			((ConnectionManager)ServiceManager.Connections).UpdateActiveConnection();
 			UpdateWindowCaption();
 			UpdateFilterButton();
 			EnableButtonsOnRefreshStateChanged(!hierarchyControl.Locked);

@@ -16,7 +16,7 @@ namespace JallaRel.DbTools
             // The tool window is created when the service is built, but its hosted control is made
             // through the callback.
             _window = ServiceManager.Windows.CreateToolWindow(new
-                ControlCreatorCallback(ExplorerControlCreator), SR.ExplorerCaption,
+                ControlCreatorCallback(ExplorerControlCreator), GlossaryRes.DatabaseExplorer,
                 ServiceManager.ImageRepository.GetImage(109),
                 ConfigRes.ExplorerWindowId);
         }

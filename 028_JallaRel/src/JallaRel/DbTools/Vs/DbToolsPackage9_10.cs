@@ -304,16 +304,12 @@ namespace JallaRel.DbTools.Vs {
       ServiceManager.AddService(typeof(IDebuggerService), new VsDebugSessionManager(this));
 #endif
       Tracer.WriteLine("Initilize 'VsProjectService' service...");
-#if VS_PROJECTS
       ServiceManager.AddService(typeof(IProjectService), new VsProjectService(this));
-#endif
       Tracer.WriteLine("Initilize 'VsHelpService' service...");
       ServiceManager.AddService(typeof(IHelpService), new VsHelpService(this));
       Tracer.WriteLine("Initilize 'VsFormDesignerService' service...");
       // Designer host needs the DTE; GetDTE can return null if the shell does not provide it.
-#if VS_DESIGNER
-      ServiceManager.AddService(typeof(IFormDesignerService), new DesignerHost(GetDTE()));
-#endif
+      ServiceManager.AddService(typeof(IFormDesignerService), new VsFormDesignerService(GetDTE()));
 
       Tracer.WriteLine("Loading providers...");
       ((DatabaseProviderService)ServiceManager.Providers).LoadProviders();
@@ -406,18 +402,18 @@ namespace JallaRel.DbTools.Vs {
         ServiceManager.Output.Clear(ServiceManager.Output.ActivePane);
 #if VS_EDITORS
         while (true) {
-          DocumentWindow wnd = ServiceManager.Windows.ActiveDocumentWindow as DocumentWindow;
+          VsDocumentWindow wnd = ServiceManager.Windows.ActiveDocumentWindow as VsDocumentWindow;
           if (wnd == null) {
             foreach (IWindow window in ServiceManager.Windows) {
-              if (window is DocumentWindow)
-                wnd = (DocumentWindow)window;
+              if (window is VsDocumentWindow)
+                wnd = (VsDocumentWindow)window;
             }
           }
           // The loop ends only when no document window is found; a window that does not close
           // keeps it running.
           if (wnd == null || wnd.Document == null)
             break;
-          wnd.GetViewHost().Clear();
+          wnd.Editor.Clear();
           wnd.Document.OnClose();
           wnd.Close();
         }

@@ -75,8 +75,8 @@ namespace JallaRel.DbTools.Vs
 			// window opens.
 			if (newDocument)
 			{
-				document.OnSave(docName);
-				VsDocumentService.SaveDocumentData(document);
+				((IPersistFileFormat)document).Save(docName, 0, false);
+				VsDocumentService.MarkDocumentAsNew(document);
 			}
 
 			// Create the document window

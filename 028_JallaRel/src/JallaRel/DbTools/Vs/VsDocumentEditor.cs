@@ -23,6 +23,11 @@ using FILETIME = Microsoft.VisualStudio.OLE.Interop.FILETIME;
 
 namespace JallaRel.DbTools.Vs
 {
+    // The shell's interface, not 075's JallaRel.DbTools.IPersistFileFormat (the enclosing namespace's).
+    using IPersistFileFormat = Microsoft.VisualStudio.Shell.Interop.IPersistFileFormat;
+    using OleConstants = Microsoft.VisualStudio.OLE.Interop.Constants;
+    using _RDTATTRIBUTES = Microsoft.VisualStudio.Shell.Interop.__VSRDTATTRIB;
+
     [Guid("C528272C-A6FE-46f2-87A9-276B3F642C09")]
     internal partial class VsDocumentEditor :
         DocumentHostControl,
@@ -364,12 +369,12 @@ namespace JallaRel.DbTools.Vs
                                 (lastActiveView.CommandBarContext != null) && 
                                 (lastActiveView.CommandBarContext != value.CommandBarContext))
                             {
-                                lastActiveView.CommandBarContext.IsActive = false;
+                                ServiceManager.Commands.Contexts[lastActiveView.CommandBarContext].IsActive = false;
                             }
 		              
                             if(value.CommandBarContext != null)
                             {
-                                value.CommandBarContext.IsActive = true;
+                                ServiceManager.Commands.Contexts[value.CommandBarContext].IsActive = true;
                             }
                         }
 
@@ -560,6 +565,15 @@ namespace JallaRel.DbTools.Vs
             }
             
             _panesToEnable.Add(commandBarContext);
+        }
+
+        /// <summary>
+        /// Between Close and ClosePane, a shell context switched on (by the window taking over)
+        /// is queued, so ClosePane switches it back on after turning off this editor's contexts.
+        /// </summary>
+        private void OnUIContextChanged(ICommandBarContext context, bool active)
+        {
+            AddOwnWindowFramePane(context, active);
         }
 
         #endregion Public Methods
@@ -891,18 +905,18 @@ namespace JallaRel.DbTools.Vs
             {
                 if(view.CommandBarContext != null)
                 {
-                    view.CommandBarContext.IsActive = false;
+                    ServiceManager.Commands.Contexts[view.CommandBarContext].IsActive = false;
                 }
             }
 
             if(ActiveView != null && ActiveView.CommandBarContext != null)  
             {
-                ActiveView.CommandBarContext.IsActive = false;
+                ServiceManager.Commands.Contexts[ActiveView.CommandBarContext].IsActive = false;
             }
 
             Dispose(true);
 
-            ((VsWindowService)ServiceManager.Windows).RemoveVsWindowFrame(_ownWindowFrame, window);
+            ((VsWindowService)ServiceManager.Windows).NotifyFrameClose(_ownWindowFrame, window);
 
             ((VsWindowService)ServiceManager.Windows).UIContextChanged -= new UIContextChangedHandler(OnUIContextChanged);
 
@@ -982,7 +996,7 @@ namespace JallaRel.DbTools.Vs
         /// </summary>
         public int Exec(ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
         {
-            Tracer.Trace("VsDocumentEditor.Exec(group:{0}, id:{1})", pguidCmdGroup, nCmdID);
+            Tracer.WriteLine(string.Format("VsDocumentEditor.Exec(group:{0}, id:{1})", pguidCmdGroup, nCmdID));
 
             if(pguidCmdGroup == VsMenus.guidStandardCommandSet97)
             {
@@ -1030,9 +1044,9 @@ namespace JallaRel.DbTools.Vs
                result != (int)OleConstants.OLECMDERR_E_UNKNOWNGROUP)
             {
                 if(result == (int)VSConstants.S_OK)
-                    Tracer.Trace("VsDocumentEditor executed: OLECMDERR_S_OK");
+                    Tracer.WriteLine("VsDocumentEditor executed: OLECMDERR_S_OK");
                 else
-                    Tracer.Trace("VsDocumentEditor executed:{0}", result);
+                    Tracer.WriteLine(string.Format("VsDocumentEditor executed:{0}", result));
                 return result;
             }
             
@@ -1043,9 +1057,9 @@ namespace JallaRel.DbTools.Vs
                    result != (int)OleConstants.OLECMDERR_E_UNKNOWNGROUP)
                 {
                     if(result == (int)VSConstants.S_OK)
-                        Tracer.Trace("VsDocumentEditor executed: OLECMDERR_S_OK");
+                        Tracer.WriteLine("VsDocumentEditor executed: OLECMDERR_S_OK");
                     else
-                        Tracer.Trace("VsDocumentEditor executed:{0}", result);
+                        Tracer.WriteLine(string.Format("VsDocumentEditor executed:{0}", result));
                     return result;
                 }
             }
@@ -1060,7 +1074,7 @@ namespace JallaRel.DbTools.Vs
         /// </summary>
         public int QueryStatus(ref Guid pguidCmdGroup, uint cCmds, OLECMD[] prgCmds, IntPtr pCmdText)
         {
-            Tracer.Trace("VsDocumentEditor.QueryStatus(group:{0}, id:{1})", pguidCmdGroup, prgCmds[0].cmdID);
+            Tracer.WriteLine(string.Format("VsDocumentEditor.QueryStatus(group:{0}, id:{1})", pguidCmdGroup, prgCmds[0].cmdID));
 
             if(pguidCmdGroup == VsMenus.guidStandardCommandSet97)
             {
@@ -1217,7 +1231,7 @@ namespace JallaRel.DbTools.Vs
 
         public int GetGuidEditorType(out Guid pClassID)
         {
-            pClassID = GuidList.guidDbToolsEditor;
+            pClassID = typeof(VsDbObjectEditorFactory).GUID;
             return VSConstants.S_OK;
         }
 
@@ -1270,7 +1284,7 @@ namespace JallaRel.DbTools.Vs
                 // The cookie is written again, so the new item maps to the same table entry.
                 _docHierarchy.SetProperty(_docItemId, (int)__VSHPROPID.VSHPROPID_ItemDocCookie, _docCookie);
                 
-                ((VsDocumentWindow)document.Window).NotifyPropertiesChanged(_docHierarchy as IVsUIHierarchy, _docItemId);
+                ((VsDocumentWindow)document.Window).SetItem(_docHierarchy as IVsUIHierarchy, _docItemId);
             }
 
             // The new moniker becomes the item's save name, and the window resumes following
@@ -1348,7 +1362,7 @@ namespace JallaRel.DbTools.Vs
                 pClassID = Guid.Empty;
                 return VSConstants.E_NOTIMPL;
             }
-            pClassID = GuidList.guidDbToolsEditor;
+            pClassID = typeof(VsDbObjectEditorFactory).GUID;
             return VSConstants.S_OK;
         }
 
@@ -2194,7 +2208,7 @@ namespace JallaRel.DbTools.Vs
                 
                 if(ActiveView != null && ActiveView.CommandBarContext != null)
                 {
-                    ActiveView.CommandBarContext.IsActive = true;
+                    ServiceManager.Commands.Contexts[ActiveView.CommandBarContext].IsActive = true;
                 }
             }
 
@@ -2245,7 +2259,9 @@ namespace JallaRel.DbTools.Vs
                 
                 if(document != null)
                 {
-                    document.OnClosing(ref abortClosing);
+                    // The document vetoes by throwing OperationAbortedException (caught below).
+                    SaveOptions saveOptions = SaveOptions.Default;
+                    document.OnClosing(ref saveOptions);
                 }
             }
             catch (OperationAbortedException ex)

@@ -12,6 +12,9 @@ using JallaRel.Common;
 
 namespace JallaRel.DbTools.Vs {
 	using CommonRes = JallaRel.DbTools.GlossaryRes;
+	// The shell's interface (the editor's SaveCompleted), not 075's JallaRel.DbTools.IPersistFileFormat,
+	// through which a document saves itself (Save calls the document's OnSave).
+	using IPersistFileFormat = Microsoft.VisualStudio.Shell.Interop.IPersistFileFormat;
 
 	#region Classe VsDocumentService
 
@@ -259,7 +262,7 @@ namespace JallaRel.DbTools.Vs {
 				IDocumentFactory factory = factories[new DocFactoryId(providerId, extension)] as IDocumentFactory;
 				if (factory != null) {
 					try {
-						document = factory.CreateDocument(moniker, view, fCreateNew, hierarchy, item);
+						document = factory.CreateDocument(moniker, ref view, fCreateNew, hierarchy, item);
 					}
 					catch (Exception ex) {
 						Tracer.WriteException(ex);
@@ -316,10 +319,10 @@ namespace JallaRel.DbTools.Vs {
 
 			__FRAMECLOSE closeFrame;
 			switch (saveChanges) {
-				case SaveChanges.Ignore:
+				case SaveChanges.No:
 					closeFrame = __FRAMECLOSE.FRAMECLOSE_NoSave;
 					break;
-				case SaveChanges.Save:
+				case SaveChanges.Yes:
 					closeFrame = __FRAMECLOSE.FRAMECLOSE_SaveIfDirty;
 					break;
 				default:
@@ -382,7 +385,7 @@ namespace JallaRel.DbTools.Vs {
 					return true;
 				}
 				try {
-					document.OnSave(string.Empty);
+					((JallaRel.DbTools.IPersistFileFormat)document).Save(string.Empty, 0, false);
 					if (document.Window != null) {
 						((IPersistFileFormat)((VsDocumentWindow)document.Window).Editor).SaveCompleted(string.Empty);
 					}
@@ -448,7 +451,7 @@ namespace JallaRel.DbTools.Vs {
 			ServiceManager.FileChange.RemoveFile(oldMoniker);
 			try {
 				window.IgnoreDocumentNameChanges = true;
-				document.OnSave(filename);
+				((JallaRel.DbTools.IPersistFileFormat)document).Save(filename, 0, false);
 			}
 			catch (Exception ex) {
 				Tracer.WriteException(ex);
@@ -488,7 +491,7 @@ namespace JallaRel.DbTools.Vs {
 			if (factory != null) {
 				// Hashtable.Add throws if a factory for the same provider and extension is already
 				// registered.
-				factories.Add(new DocFactoryId(factory.Provider, factory.Extension.ToLower()), factory);
+				factories.Add(new DocFactoryId(((DocumentFactory)factory).Provider, ((DocumentFactory)factory).Extension.ToLower()), factory);
 			}
 		}
 
@@ -547,12 +550,12 @@ namespace JallaRel.DbTools.Vs {
 					return null;
 				}
 
-				document = factory.CreateDocument(moniker, view, fCreateNew, hierarchy, item);
+				document = factory.CreateDocument(moniker, ref view, fCreateNew, hierarchy, item);
 				if (newDocName != null) {
 					document.Name = newDocName;
 					// OnSave with the temp path ties the document to the file created above, and
 					// marking it new makes the next save turn into Save As.
-					document.OnSave(moniker);
+					((JallaRel.DbTools.IPersistFileFormat)document).Save(moniker, 0, false);
 					MarkDocumentAsNew(document);
 				}
 			}
@@ -576,8 +579,8 @@ namespace JallaRel.DbTools.Vs {
 			// Only existing documents can have a provider the debugger knows about. A Guid.Empty
 			// answer falls back to the base lookup.
 			if (!createNew) {
-				VsDebuggerService debugger = (VsDebuggerService)ServiceManager.Debugger;
-				Guid docProviderId = debugger.GetDocumentProviderId(moniker);
+				VsDebugSessionManager debugger = (VsDebugSessionManager)ServiceManager.Debugger;
+				Guid docProviderId = debugger.GetDocumentProvider(moniker);
 				if (docProviderId != Guid.Empty) {
 					return docProviderId;
 				}

@@ -208,6 +208,15 @@ namespace JallaRel.DbTools.Vs {
 			}
 		}
 
+		public string HelpContext { get; set; }
+
+		/// <summary>The editor control the frame shows (it hosts the document's views).</summary>
+		public Control HostedControl {
+			get {
+				return editor;
+			}
+		}
+
 		internal VsDocumentEditor Editor {
 			get {
 				return editor;
@@ -227,7 +236,7 @@ namespace JallaRel.DbTools.Vs {
 		}
 
 		public void Close() {
-			if (!ServiceManager.Documents.CloseDocument(document, document.Modified ? SaveChanges.Yes : SaveChanges.Always))
+			if (!ServiceManager.Documents.CloseDocument(document, document.Modified ? SaveChanges.Yes : SaveChanges.Prompt))
 				throw new OperationAbortedException();
 		}
 

@@ -20,12 +20,25 @@ namespace JallaRel.DbTools.Vs
 	{
 		#region private variables
 
-		private EnvDTE._DTE m_dte;
+		private EnvDTE.DTE m_dte;
 		private EnvDTE.WindowEvents m_dteWindowEvents;
 		private _dispWindowEvents_WindowClosingEventHandler m_dispWindowEvents;
 		private static Guid IID_IVsWindowPane    = new Guid("7494682A-37A0-11D2-A273-00C04F8EF4FF");
 
 		#endregion
+
+		/// <summary>
+		/// Watches the IDE's window closings, which end the designers registered from those windows. Without the
+		/// DTE (the shell may give none) no designer is found and no event is watched.
+		/// </summary>
+		public VsFormDesignerService(EnvDTE.DTE dte)
+		{
+			m_dte = dte;
+			if(m_dte == null) return;
+			m_dteWindowEvents = m_dte.Events.get_WindowEvents(null);
+			m_dispWindowEvents = new _dispWindowEvents_WindowClosingEventHandler(this.On_OnWindowClosing);
+			m_dteWindowEvents.WindowClosing += m_dispWindowEvents;
+		}
 
 		#region public methods
 

@@ -75,7 +75,7 @@ namespace JallaRel.DbTools.Vs
 		/// Gathers the explorer selection as nodes, without duplicates; empty when nothing maps to
 		/// a node.
 		/// </summary>
-		public INode[] SelectedNodes
+		public System.Collections.Generic.IList<INode> SelectedNodes
 		{
 			get
 			{
@@ -243,5 +243,7 @@ namespace JallaRel.DbTools.Vs
 
 		public event NodeStateChangeEventHandler NodeStateChanged;
 		public event EventHandler SelectionChanged;
+		// Visual Studio makes the drag data of the solution explorer's items itself.
+		event DataObjectCreatedEventHandler IHierarchyWindow.DataObjectCreated { add { } remove { } }
 	}
 }

@@ -39,7 +39,7 @@ namespace JallaRel.DbTools.Vs
     public static extern int CoCreateGuid(ref System.Guid pGuid);
 
     public VsInvisibleProject(DbToolsPackage package)
-      : base(package, (VsProjCfgProvider) null, string.Empty, false)
+      : base(package, (VsProjectFactory) null, string.Empty, false)
     {
       this.package = package;
       this.Name = "JallaRel DB Objects";
@@ -123,7 +123,7 @@ namespace JallaRel.DbTools.Vs
       pfFound = 0;
       if (pszMkDocument == null || pszMkDocument == string.Empty)
         return -2147024809;
-      string mkDoc = VsDebuggerService.FilterMoniker(pszMkDocument);
+      string mkDoc = VsDebugSessionManager.ResolveLastDebugDocument(pszMkDocument);
       VsInvProjItem item = this.GetItem(mkDoc) as VsInvProjItem;
       if (item == null && !VsDocumentService.IsDocumentFileBased(mkDoc))
       {

@@ -316,7 +316,7 @@ namespace JallaRel.DbTools.Vs
 
 		}
     }
-#if VS_HIERARCHY // on the root DocumentService and DocumentWindow (left out) and IconHandle, which stands nowhere
+#if VS_HIERARCHY // on VsDocumentService and VsDocumentWindow, which wait for VsCoreEditorPane and IVsTextLinesNative
     public class VsInvProjItem : VsHierarchyNode
     {
         #region Overriden Implementation
@@ -341,13 +341,13 @@ namespace JallaRel.DbTools.Vs
                     this.Name = doc.Name;
                     // Name, moniker, dirty and new state are all taken from the document, so they
                     // stay in sync with it each time the document is assigned.
-                    this.documentName = DocumentService.GetMoniker(doc);
+                    this.documentName = VsDocumentService.GetDocumentMoniker(doc);
                     this.NewUnsaved = doc.IsNew;
                     this.Dirty = doc.Modified;
                     // A negative ImageId means there is no image, and the current icon is kept.
                     if (doc.ImageId >= 0)
                     {
-                        this.Icon = new IconHandle(
+                        this.Icon = new IconDesc(
                             ServiceManager.ImageRepository.GetImageIndex(doc.ImageId));
                     }
                     provider = ((doc as IConnectable)).Provider;
@@ -431,7 +431,7 @@ namespace JallaRel.DbTools.Vs
             }
             if (doc.Window == null)
                 return false;
-            WindowFrame = ((DocumentWindow)doc.Window).GetWindowFrame();
+            WindowFrame = ((VsDocumentWindow)doc.Window).Frame;
             return true;
         }
         public override bool Save(VSSAVEFLAGS saveFlags)

@@ -25,7 +25,7 @@ namespace JallaRel.DbTools.Vs
 		IVsMonitorSelection m_vsMonitorSelection;
 		IVsSolution m_vsSolution;
 		uint		m_uVsSolutionEventsCookie;
-		ArrayList	m_projects;
+		ProjectList	m_projects;
 		Hashtable	m_factories = new Hashtable();
 
 		#endregion
@@ -34,10 +34,13 @@ namespace JallaRel.DbTools.Vs
 
 		public VsProjectService(DbToolsPackage package)
 		{
-			m_projects = new ArrayList();
+			m_projects = new ProjectList();
 
 			m_ideWindow = new VsSolutionExplorerWindow(DbToolsPackage.Instance, null/*DockPanel*/, null/*self*/, string.Empty, null, ConfigRes.ProjectManagerWindowId);
+			// The window service lists the window; it comes with the package's VS_WINDOWS lines.
+#if VS_WINDOWS
 			((VsWindowService)ServiceManager.Windows).AddWindow(m_ideWindow);
+#endif
 			m_vsSolution = package.GetVsService(typeof(SVsSolution).GUID) as IVsSolution;
 			// The cookie is the only handle for UnadviseSolutionEvents in Unload, so it must be
 			// kept until then.
@@ -49,7 +52,7 @@ namespace JallaRel.DbTools.Vs
 
 		#region IProjectService Members
 
-		public IWindow Window
+		public IToolWindow Window
 		{
 			get{return m_ideWindow;}
 		}
@@ -85,21 +88,9 @@ namespace JallaRel.DbTools.Vs
 			}
 		}
 
-		public IProject[] Projects
+		public IProjectCollection Projects
 		{
-			get
-			{
-				// Always returns a new array, empty rather than null when no project is tracked,
-				// so callers may change it freely.
-				IProject[] solProjects = new IProject[0];
-				if(m_projects.Count > 0) 
-				{
-					solProjects = new IProject[m_projects.Count];
-					for(int i = 0; i < m_projects.Count; i++) 
-						solProjects[i] = (IProject)m_projects[i];
-				}
-				return solProjects;
-			}
+			get { return m_projects; }
 		}
 
 		public IProject CreateProject(Guid providerId)
@@ -108,6 +99,57 @@ namespace JallaRel.DbTools.Vs
 			IProjectFactory f = m_factories[providerId] as IProjectFactory;
 			if(f == null) return null;
 			return f.CreateProject("temporary" + f.Extension, true);
+		}
+
+		public IProject CreateProject(Guid factoryId, string path, bool createNew)
+		{
+			// Guid.Empty takes the factory of the file's extension; null when none fits.
+			IProjectFactory f = m_factories[factoryId] as IProjectFactory;
+			if(factoryId == Guid.Empty)
+				foreach(IProjectFactory factory in m_factories.Values)
+					if(String.Compare(factory.Extension, System.IO.Path.GetExtension(path), true) == 0)
+						f = factory;
+			return f == null ? null : f.CreateProject(path, createNew);
+		}
+
+		public bool AddProject(IProject project)
+		{
+			if(project == null || m_projects.Contains(project))
+				return false;
+			m_projects.Add(project);
+			if(ProjectAdded != null)
+				ProjectAdded(project);
+			return true;
+		}
+
+		/// <summary>
+		/// Closes the project's element of the solution (null: every project); OnBeforeCloseProject
+		/// then drops it from the list. False when the close failed or was cancelled.
+		/// </summary>
+		public bool RemoveProject(IProject project)
+		{
+			IVsHierarchy hier = project == null ? null : VsProjUtil.Proj2Hier(project, DbToolsPackage.Instance);
+			return m_vsSolution.CloseSolutionElement((uint)__VSSLNSAVEOPTIONS.SLNSAVEOPT_PromptSave, hier, 0) == 0;
+		}
+
+		// Visual Studio asks for the file of a new project itself when the solution saves it.
+		public bool PreSaveProject(IProject project, ref SaveOptions saveOptions, ref string newMoniker)
+		{
+			return true;
+		}
+
+		public bool SaveProject(IProject project, ref SaveOptions saveOptions, ref string newMoniker)
+		{
+			return SaveProject(project, (saveOptions & SaveOptions.SaveAs) != 0 ? ProjectSaveMode.SaveAs : ProjectSaveMode.Auto);
+		}
+
+		// The solution saves and renames its projects' items itself: nothing to keep here.
+		public void OnWorkspaceSaved()
+		{
+		}
+
+		public void OnProjectItemChanged(IProject project, INode item, string prevMoniker)
+		{
 		}
 		
 		/// <summary>
@@ -172,9 +214,8 @@ namespace JallaRel.DbTools.Vs
 			if(project == null) return false;
 
 			uint saveFlags = 0;
-			if(saveMode == ProjectSaveMode.Save)			saveFlags = (uint)__VSSLNSAVEOPTIONS.SLNSAVEOPT_ForceSave;
+			if(saveMode == ProjectSaveMode.Auto)			saveFlags = (uint)__VSSLNSAVEOPTIONS.SLNSAVEOPT_ForceSave;
 			else if(saveMode == ProjectSaveMode.SaveAs)		saveFlags = (uint)__VSSLNSAVEOPTIONS.SLNSAVEOPT_SaveIfDirty;
-			else if(saveMode == ProjectSaveMode.SaveCopyAs)	saveFlags = 0x20;
 
 			// Success is judged by a zero HRESULT; only then is ProjectSaved raised.
 			int res = m_vsSolution.SaveSolutionElement(saveFlags, VsProjUtil.Proj2Hier(project, DbToolsPackage.Instance), 0);
@@ -216,9 +257,12 @@ namespace JallaRel.DbTools.Vs
 			m_projects = null;
 		}
 
-		public event EventHandler ProjectAdded;
-		public event EventHandler ProjectRemoved;
+		public event ProjectEventHandler ProjectAdded;
+		public event ProjectEventHandler ProjectRemoved;
 		public event EventHandler ProjectSaved;
+		// The current project follows the solution explorer's selection, of which the solution tells nothing.
+		public event ProjectEventHandler CurrentProjectChanged;
+		public event ProjectClosingEventHandler ProjectClosing;
 
 		#endregion
 
@@ -242,7 +286,7 @@ namespace JallaRel.DbTools.Vs
 			{
 				m_projects.Add(project);
 				if (ProjectAdded != null)
-					ProjectAdded(project, new EventArgs());
+					ProjectAdded(project);
 			}
 			return VSConstants.S_OK;
 		}
@@ -262,7 +306,7 @@ namespace JallaRel.DbTools.Vs
 			// ProjectRemoved is raised even when the project was not tracked, and the sender may
 			// then be null.
 			if (ProjectRemoved != null)
-				ProjectRemoved(project, new EventArgs());
+				ProjectRemoved(project);
 			return VSConstants.S_OK;
 		}
 
@@ -278,6 +322,11 @@ namespace JallaRel.DbTools.Vs
 
 		int IVsSolutionEvents.OnQueryCloseProject(IVsHierarchy pHierarchy, int fRemoving, ref int pfCancel)
 		{
+			bool cancel = false;
+			if (ProjectClosing != null)
+				ProjectClosing(VsProjUtil.Hier2Proj(pHierarchy), ref cancel);
+			if (cancel)
+				pfCancel = 1;
 			return VSConstants.S_OK;
 		}
 
@@ -292,5 +341,14 @@ namespace JallaRel.DbTools.Vs
 		}
 
 		#endregion
+	}
+
+	/// <summary>The projects of the solution that the service tracks.</summary>
+	internal sealed class ProjectList : ArrayList, IProjectCollection
+	{
+		IProject IProjectCollection.this[int index] { get { return (IProject)this[index]; } }
+		public int Length { get { return Count; } }
+		void IProjectCollection.Add(IProject project) { Add(project); }
+		void IProjectCollection.Remove(IProject project) { Remove(project); }
 	}
 }
