@@ -54,9 +54,7 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
             new CommandHandler(DispatchCommand),
             new CommandHandler(QueryCommandStatus));
 
-#if VS_WINDOWS
         ((VsOutputService)ServiceManager.Output).AddPane("Debug", ButtonCaptions.DebugPaneText(), -1, false);
-#endif
     }
 
     /// <summary>

@@ -189,6 +189,14 @@ namespace JallaRel.DbTools {
 			}
 		}
 
+		/// <summary>
+		/// Takes every view's page off the tab control: the package empties a document's window this
+		/// way before it closes the document at shutdown (QueryClose).
+		/// </summary>
+		public void Clear() {
+			tabControl.TabPages.Clear();
+		}
+
 		protected override bool ProcessTabKey(bool forward) {
 			return SelectNextControl(this, forward, true, true, true);
 		}

@@ -217,9 +217,7 @@ namespace JallaRel.DbTools.Vs {
       UnsafeNativeMethods.SetParent(mf.Handle, UnsafeNativeMethods.GetDesktopWindow());
       ServiceManager.Globals[ConfigRes.MarshalControl] = mf;
 
-#if IMAGE_STRIPS
-      ServiceManager.AddService(typeof(IImageRepository), ImageRepositoryFactory.Create());
-#endif
+      ServiceManager.AddService(typeof(IImageRepository), ImageRepositoryFactory.GetImageRepository());
 
       ServiceManager.Globals[ConfigRes.ProductKey] = ConfigRes.ToolsProductRootKey;
       ServiceManager.Globals[ConfigRes.ProvidersKey] = ConfigRes.ToolsProductRootKey + @"DatabaseProviders\Vs10";
@@ -266,9 +264,7 @@ namespace JallaRel.DbTools.Vs {
       Tracer.WriteLine("Initilize 'WaitService' service...");
       ServiceManager.AddService(typeof(IWaitService), new WaitService());
       Tracer.WriteLine("Initilize 'VsWindowService' service...");
-#if VS_WINDOWS
       ServiceManager.AddService(typeof(IWindowService), new VsWindowService(this, barStyle));
-#endif
       Tracer.WriteLine("Initilize 'VsTextEditorService' service...");
       ServiceManager.AddService(typeof(ITextEditorService), new VsTextEditorService());
       Tracer.WriteLine("Initilize 'VsCommandBarService' service...");
@@ -276,9 +272,7 @@ namespace JallaRel.DbTools.Vs {
       Tracer.WriteLine("Initilize 'VsStatusBarService' service...");
       ServiceManager.AddService(typeof(IStatusBarService), new VsStatusBarService(this));
       Tracer.WriteLine("Initilize 'VsDocumentService' service...");
-#if VS_EDITORS
       ServiceManager.AddService(typeof(IDocumentService), new VsDocumentService(this));
-#endif
       Tracer.WriteLine("Initilize 'ExplorerControl' service...");
 #if VS_EXPLORER
       ServiceManager.AddService(typeof(IExplorerService), new ExplorerService());
@@ -292,13 +286,9 @@ namespace JallaRel.DbTools.Vs {
       Tracer.WriteLine("Initilize 'VsErrorListService' service...");
       ServiceManager.AddService(typeof(IErrorListService), new VsErrorListService(this));
       Tracer.WriteLine("Initilize 'VsOutputService' service...");
-#if VS_WINDOWS
       ServiceManager.AddService(typeof(IOutputService), new VsOutputService(this));
-#endif
       Tracer.WriteLine("Initilize 'VsPropertyBrowserService' service...");
-#if VS_WINDOWS
       ServiceManager.AddService(typeof(IPropertyBrowserService), new VsPropertyBrowserService(this));
-#endif
       Tracer.WriteLine("Initilize 'VsDebuggerService' service...");
 #if VS_DEBUGGER
       ServiceManager.AddService(typeof(IDebuggerService), new VsDebugSessionManager(this));
@@ -351,19 +341,13 @@ namespace JallaRel.DbTools.Vs {
 #endif
 
       Tracer.WriteLine("Registering 'VsSQLEditorFactory'...");
-#if VS_EDITORS
       RegisterEditorFactory(new VsSQLEditorFactory());
-#endif
 
       Tracer.WriteLine("Registering 'VsQueryEditorFactory'...");
-#if VS_EDITORS
       RegisterEditorFactory(new VsQueryEditorFactory());
-#endif
 
       Tracer.WriteLine("Registering 'VsDbObjectEditorFactory'...");
-#if VS_EDITORS
       RegisterEditorFactory(new VsDbObjectEditorFactory());
-#endif
 
       Tracer.WriteLine("Proffering 'VsLanguageService' service...");
       Guid guid = typeof(VsLanguageService).GUID;
@@ -400,7 +384,6 @@ namespace JallaRel.DbTools.Vs {
       canClose = true;
       try {
         ServiceManager.Output.Clear(ServiceManager.Output.ActivePane);
-#if VS_EDITORS
         while (true) {
           VsDocumentWindow wnd = ServiceManager.Windows.ActiveDocumentWindow as VsDocumentWindow;
           if (wnd == null) {
@@ -417,7 +400,6 @@ namespace JallaRel.DbTools.Vs {
           wnd.Document.OnClose();
           wnd.Close();
         }
-#endif
         
 #if VS_EXPLORER
         ((ConnectionManager)ServiceManager.Connections).ResolveOpenTransactions();

@@ -18,6 +18,8 @@ using OLECMDEXECOPT = Microsoft.VisualStudio.OLE.Interop.OLECMDEXECOPT;
 using IServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
 using IDataObject = Microsoft.VisualStudio.OLE.Interop.IDataObject;
 using FILETIME = Microsoft.VisualStudio.OLE.Interop.FILETIME;
+// The editor control of a text view (VsTextEditor's other name, as in the text editor service).
+using VsCoreEditorPane = VsTextEditor;
 
 
 
@@ -1677,7 +1679,7 @@ namespace JallaRel.DbTools.Vs
         {
             if(GetTextViewWithoutResult() != null)
             {
-                IVsCodeWindow textView = (IVsCodeWindow) ((VsCoreEditorPane) GetTextViewWithoutResult()).DocView; 
+                IVsCodeWindow textView = (IVsCodeWindow) ((VsCoreEditorPane) GetTextViewWithoutResult()).GetCodeWindow(); 
                 return textView.GetBuffer(out ppBuffer);
             }
             
@@ -1697,7 +1699,7 @@ namespace JallaRel.DbTools.Vs
         {
             if(GetTextViewWithoutResult() != null)
             {
-                IVsCodeWindow textView = (IVsCodeWindow) ((VsCoreEditorPane) GetTextViewWithoutResult()).DocView; 
+                IVsCodeWindow textView = (IVsCodeWindow) ((VsCoreEditorPane) GetTextViewWithoutResult()).GetCodeWindow(); 
                 return textView.GetEditorCaption(dwReadOnly, out pbstrEditorCaption);
             }
             
@@ -1714,7 +1716,7 @@ namespace JallaRel.DbTools.Vs
         {
             if(GetTextViewWithoutResult() != null)
             {
-                IVsCodeWindow textView = (IVsCodeWindow) ((VsCoreEditorPane) GetTextViewWithoutResult()).DocView; 
+                IVsCodeWindow textView = (IVsCodeWindow) ((VsCoreEditorPane) GetTextViewWithoutResult()).GetCodeWindow(); 
                 return textView.GetLastActiveView(out ppView);
             }
             
@@ -1731,7 +1733,7 @@ namespace JallaRel.DbTools.Vs
         {
             if(GetTextViewWithoutResult() != null)
             {
-                IVsCodeWindow textView = (IVsCodeWindow) ((VsCoreEditorPane) GetTextViewWithoutResult()).DocView; 
+                IVsCodeWindow textView = (IVsCodeWindow) ((VsCoreEditorPane) GetTextViewWithoutResult()).GetCodeWindow(); 
                 return textView.GetPrimaryView(out ppView);
             }
 
@@ -1748,7 +1750,7 @@ namespace JallaRel.DbTools.Vs
         {
             if(GetTextViewWithoutResult() != null)
             {
-                IVsCodeWindow textView = (IVsCodeWindow) ((VsCoreEditorPane) GetTextViewWithoutResult()).DocView; 
+                IVsCodeWindow textView = (IVsCodeWindow) ((VsCoreEditorPane) GetTextViewWithoutResult()).GetCodeWindow(); 
                 return textView.GetSecondaryView(out ppView);
             }
             
@@ -1765,7 +1767,7 @@ namespace JallaRel.DbTools.Vs
         {
             if(GetTextViewWithoutResult() != null)
             {
-                IVsCodeWindow textView = (IVsCodeWindow) ((VsCoreEditorPane) GetTextViewWithoutResult()).DocView; 
+                IVsCodeWindow textView = (IVsCodeWindow) ((VsCoreEditorPane) GetTextViewWithoutResult()).GetCodeWindow(); 
                 return textView.GetViewClassID(out pclsidView);
             }
 
@@ -1835,7 +1837,7 @@ namespace JallaRel.DbTools.Vs
        {
             if(GetTextViewWithoutResult() != null)
             {
-                IVsCodeWindowEx textView = ((VsCoreEditorPane) GetTextViewWithoutResult()).DocView as IVsCodeWindowEx; 
+                IVsCodeWindowEx textView = ((VsCoreEditorPane) GetTextViewWithoutResult()).GetCodeWindow() as IVsCodeWindowEx; 
                 return textView.IsReadOnly();
             }
             
@@ -2558,7 +2560,7 @@ namespace JallaRel.DbTools.Vs
         {
             if(GetTextViewWithoutResult() != null)
             {
-                IVsTextBuffer textView = (IVsTextBuffer) ((VsCoreEditorPane) GetTextViewWithoutResult()).DocData; 
+                IVsTextBuffer textView = (IVsTextBuffer) ((VsCoreEditorPane) GetTextViewWithoutResult()).GetTextBuffer(); 
                 return textView.GetLanguageServiceID(out pguidLangService);
             }
 
@@ -2575,7 +2577,7 @@ namespace JallaRel.DbTools.Vs
         {
             if(GetTextViewWithoutResult() != null)
             {
-                IVsTextBuffer textView = (IVsTextBuffer) ((VsCoreEditorPane) GetTextViewWithoutResult()).DocData; 
+                IVsTextBuffer textView = (IVsTextBuffer) ((VsCoreEditorPane) GetTextViewWithoutResult()).GetTextBuffer(); 
                 return textView.GetLastLineIndex(out piLine, out piIndex);
             }
 
@@ -2592,7 +2594,7 @@ namespace JallaRel.DbTools.Vs
         {
             if(GetTextViewWithoutResult() != null)
             {
-                IVsTextBuffer textView = (IVsTextBuffer) ((VsCoreEditorPane) GetTextViewWithoutResult()).DocData; 
+                IVsTextBuffer textView = (IVsTextBuffer) ((VsCoreEditorPane) GetTextViewWithoutResult()).GetTextBuffer(); 
                 return textView.GetLengthOfLine(iLine, out piLength);
             }
 
@@ -3482,7 +3484,7 @@ namespace JallaRel.DbTools.Vs
         {
             if(GetTextViewWithoutResult() != null)
             {
-                IVsTextLinesNative textView = ((VsCoreEditorPane) GetTextViewWithoutResult()).DocData as IVsTextLinesNative; 
+                IVsTextLinesNative textView = ((VsCoreEditorPane) GetTextViewWithoutResult()).GetTextBuffer() as IVsTextLinesNative; 
                 return textView.CreateLineMarker(iMarkerType, iStartLine, iStartIndex, iEndLine, iEndIndex, pClient, ppMarker);
             }
 

@@ -316,7 +316,6 @@ namespace JallaRel.DbTools.Vs
 
 		}
     }
-#if VS_HIERARCHY // on VsDocumentService and VsDocumentWindow, which wait for VsCoreEditorPane and IVsTextLinesNative
     public class VsInvProjItem : VsHierarchyNode
     {
         #region Overriden Implementation
@@ -464,7 +463,6 @@ namespace JallaRel.DbTools.Vs
         }
         #endregion
     }
-#endif
 
     public class CustomCompletionSet : CompletionSet
     {

@@ -37,10 +37,7 @@ namespace JallaRel.DbTools.Vs
 			m_projects = new ProjectList();
 
 			m_ideWindow = new VsSolutionExplorerWindow(DbToolsPackage.Instance, null/*DockPanel*/, null/*self*/, string.Empty, null, ConfigRes.ProjectManagerWindowId);
-			// The window service lists the window; it comes with the package's VS_WINDOWS lines.
-#if VS_WINDOWS
 			((VsWindowService)ServiceManager.Windows).AddWindow(m_ideWindow);
-#endif
 			m_vsSolution = package.GetVsService(typeof(SVsSolution).GUID) as IVsSolution;
 			// The cookie is the only handle for UnadviseSolutionEvents in Unload, so it must be
 			// kept until then.
