@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using Devart.SytaTor;
 using Devart.SytaTor.Utils;
-using ImageRepository = Devart.SytaTor.Utils.ImageRepository;
+using ImageRepository = JallaRel.DbTools.Utils.ImageRepository;
 
 /// <summary>
 /// Builds the shared 16x16 image repository on first request and fills it from the image strips

@@ -8,11 +8,11 @@ namespace JallaRel.DbTools.Utils {
 	/// <summary>
 	/// An image list filled from image strips (bitmaps of square images side by side) that
 	/// assemblies embed. Image id = strip id * 100 + position in the strip (see ImageConsts); the
-	/// list index of an id is handed out as its strip is added. Written from its callers: 028's
-	/// DocumentHostControl (the views' tab icons) and ImageService. Internal: the shell (054) and
-	/// 018 name their own ImageRepository or ServiceManager.ImageRepository next to this namespace.
+	/// list index of an id is handed out as its strip is added. Written from its callers: 009's
+	/// ImageRepositoryFactory, 028's DocumentHostControl (the views' tab icons) and the shell's (054)
+	/// image strip loader.
 	/// </summary>
-	internal class ImageRepository : IImageRepository {
+	public class ImageRepository : IImageRepository {
 		private readonly ImageList imageList = new ImageList();
 		private readonly Hashtable indexes = new Hashtable();
 
