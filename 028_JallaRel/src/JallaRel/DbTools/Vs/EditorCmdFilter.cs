@@ -74,6 +74,7 @@ namespace JallaRel.DbTools.Vs
                         }
                         else
                         {
+                            // The package's own popup menu id (GuidList.TextEditorPopup) stands nowhere: the shell's code window menu stands in.
                             Guid guidSCE_MENU_POPUP = VsMenus.guidSHLMainMenu;
                             IVsUIShell shellService = (IVsUIShell)Package.GetGlobalService(typeof(SVsUIShell));
                             shellService.ShowContextMenu(0, ref guidSCE_MENU_POPUP, VsMenus.IDM_VS_CTXT_CODEWIN, pt, null);

@@ -2274,9 +2274,8 @@ namespace JallaRel.DbTools.Vs
                 abortClosing = true;
             }
             
-            // An abort comes either from OnClosing setting the flag or from an
-            // OperationAbortedException raised anywhere in the try block, including the closing
-            // event.
+            // An abort comes from an OperationAbortedException raised anywhere in the try block,
+            // including the closing event and OnClosing.
             if(abortClosing)
             {
                 return VSConstants.OLE_E_PROMPTSAVECANCELLED;
