@@ -18,8 +18,6 @@ namespace JallaRel.DbTools
 		public event WindowEventHandler WindowActivated;
 		public event WindowEventHandler WindowDeactivated;
 		public event DocumentWindowEventHandler WindowActiveViewChanged;
-		/// <summary>A window's frame closed (the Visual Studio window service, 028, tells it).</summary>
-		public event WindowEventHandler WindowClosed;
 
 		/// <summary>While set, a change of ActiveWindow leaves the command bar contexts as they are.</summary>
 		protected bool suppressContextChange;
@@ -154,10 +152,9 @@ namespace JallaRel.DbTools
 				List.Remove(window);
 		}
 
+		/// <summary>A window's frame closed (028's VsWindowService tells it); nothing in the tree listens for it.</summary>
 		protected void OnWindowClosed(IWindow window)
 		{
-			if (WindowClosed != null)
-				WindowClosed(window);
 		}
 
 		/// <summary>Disposes the windows that can be disposed and empties the list.</summary>

@@ -726,42 +726,42 @@ namespace JallaRel.DbTools.Vs
                     // Only Ctrl is tested, so Ctrl+Shift+R and Ctrl+Alt+R also map to Execute.
                     if(IsControlPressed)
                     {
-                        cmdId = (uint)CommandId.Execute;
+                        cmdId = (uint)CmdID.Execute;
                     }
                 }
                 else if(kc == Keys.P)
                 {
                     if(IsControlPressed && IsShiftPressed)
                     {
-                        cmdId = (uint)CommandId.Parse;
+                        cmdId = (uint)CmdID.Parameters;
                     }
                 }
                 else if(kc == Keys.H)
                 {
                     if(IsControlPressed && IsAltPressed)
                     {
-                        cmdId = (uint)CommandId.SetNull;
+                        cmdId = (uint)CmdID.History;
                     }
                 }
                 else if(kc == Keys.Up)
                 {
                     if(IsControlPressed && IsShiftPressed)
                     {
-                        cmdId = (uint)CommandId.Move_Record_Up_Batch;
+                        cmdId = (uint)CmdID.PrevSql;
                     }
                 }
                 else if(kc == Keys.Down)
                 {
                     if(IsControlPressed && IsShiftPressed)
                     {
-                        cmdId = (uint)CommandId.Move_Record_Down_Batch;
+                        cmdId = (uint)CmdID.NextSql;
                     }
                 }
                 else if(kc == Keys.Delete)
                 {
                     if(IsControlPressed && IsShiftPressed)
                     {
-                        cmdId = (uint)CommandId.Delete_Record_Batch;
+                        cmdId = (uint)CmdID.ClearResults;
                     }
                 }
 
@@ -2261,7 +2261,6 @@ namespace JallaRel.DbTools.Vs
                 
                 if(document != null)
                 {
-                    // The document vetoes by throwing OperationAbortedException (caught below).
                     SaveOptions saveOptions = SaveOptions.Default;
                     document.OnClosing(ref saveOptions);
                 }
