@@ -1,6 +1,7 @@
 // Stands in for the VCL for .NET Windows, Messages, Types, ActiveX, ComObj, ShellAPI, WinUtils, Registry, SyncObjs,
-// Contnrs and TypInfo units (Borland.Vcl.dll). Parts that carry their own Borland.Vcl.Units.Windows copy use that one
-// (it is internal to them and wins inside the part); this one serves the rest.
+// Contnrs and TypInfo units (Borland.Vcl.dll). Parts that carry their own Windows, ActiveX or ShellAPI unit class (034,
+// 040, 044, 047, 061: the unit linked into their package, internal there) use that one, which wins inside the part
+// (warning CS0436); this one stays public for the many parts that call it.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -282,15 +282,13 @@ namespace JallaRel.Odac.Design.Units
 namespace JallaRel.Dac.Design.Units
 {
 	// Units of the DAC design package whose initialization the Oracle editors run; the DAC package declares no class
-	// for them (they declare nothing that is called).
+	// for them (they declare nothing that is called). CRFrame, DAParamsFrame and DASPCallFrame are the DAC design
+	// package's own (004's DesignUnits.cs, the lower part), so the editors run those.
 	internal static class DAStoredProcEditor { }
-	internal static class CRFrame { }
 	internal static class DASQLFrame { }
-	internal static class DAParamsFrame { }
 	internal static class DAMacrosFrame { }
 	internal static class DAUpdateSQLFrame { }
 	internal static class DASQLGeneratorFrame { }
-	internal static class DASPCallFrame { }
 	internal static class DATableSQLFrame { }
 	internal static class DBToolsIntf { }
 }
