@@ -333,6 +333,7 @@ namespace JallaRel.DbTools
         }
     }
 
+#if PART009_DOCUMENT_VIEW // repeats of 023's DocumentViewCollection and DocumentView (the same members), built there, the chain's lowest part
     // List of IDocumentView.
     class DocumentViewCollection : System.Collections.CollectionBase, IDocumentViewCollection
     {
@@ -448,4 +449,5 @@ namespace JallaRel.DbTools
             set { _visible = value; }
         }
     }
+#endif
 }
