@@ -2,7 +2,7 @@ using System.Resources;
 
 // The Oracle package's own menu texts under the name its explorer nodes give them (SR); the texts are
 // not in the tree, so Resources/SR.resx holds short texts made from the key names. Being this
-// assembly's own class, it also settles which of the two SR classes that 023 and 009 show it is meant.
+// assembly's own class, it is meant here over 023's internal SR (the MySQL package's texts) that 023 shows it.
 namespace JallaRel.DbTools
 {
 	internal static class SR
