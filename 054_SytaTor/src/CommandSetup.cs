@@ -3,6 +3,7 @@ using System.Windows.Forms;
 
 using Devart.SytaTor;
 using Devart.SytaTor.Utils;
+using DocumentUtils = JallaRel.DbTools.Utils.DocumentUtils;
 
 using DevExpress.XtraGrid;
 

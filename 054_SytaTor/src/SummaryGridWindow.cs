@@ -9,6 +9,7 @@ using JallaRel.Data;
 using DevExpress.Data;
 using Devart.SytaTor;
 using Devart.SytaTor.Utils;
+using DocumentUtils = JallaRel.DbTools.Utils.DocumentUtils;
 using JallaRel.DbTools.Controls;
 
 #region SummaryGridWindow

@@ -17,7 +17,7 @@ namespace JallaRel.DbTools
 	/// Helpers for document monikers and file names, and for opening data and object editor
 	/// documents through ServiceManager.
 	/// </summary>
-	internal class DocumentUtils
+	public class DocumentUtils
 	{
 		public static bool AreMonikersEqual(string m1, string m2)
 		{
