@@ -66,7 +66,7 @@ internal class CommandBatch
   {
     MySqlConnection connection = command.Connection;
     int thread = connection.GetOpenDriver().Engine.GetThreadId();
-    MySqlConnection killer = new MySqlConnection(connection.ConnectionString);
+    MySqlConnection killer = (MySqlConnection)connection.Clone();
     try
     {
       killer.Open();

@@ -24,7 +24,7 @@ public abstract class ConnectionBase : Component, IDbConnection
 
   protected ConnectionBase(ConnectionBase source)
   {
-    ConnectionString = source.ConnectionString;
+    ConnectionString = source.connectionString;
   }
 
   public event StateChangeEventHandler StateChange;
@@ -54,7 +54,8 @@ public abstract class ConnectionBase : Component, IDbConnection
   [RefreshProperties(RefreshProperties.All)]
   public virtual string ConnectionString
   {
-    get { return connectionString; }
+    // Once opened, the text follows the options' rule: the password only with Persist Security Info.
+    get { return state == ConnectionState.Closed || connectionStringObject == null ? connectionString : connectionStringObject.ToString(); }
     set
     {
       if (state != ConnectionState.Closed)

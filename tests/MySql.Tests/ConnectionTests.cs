@@ -88,6 +88,26 @@ namespace MySql.Tests
         }
 
         [Fact]
+        public void HidesThePasswordOnceOpenUnlessPersisted()
+        {
+            using (MySqlConnection connection = Server.Open("Pooling=false"))
+            {
+                Assert.DoesNotContain("password=", connection.ConnectionString.ToLowerInvariant());
+                using (MySqlConnection copy = (MySqlConnection)connection.Clone())
+                    copy.Open();
+            }
+            using (MySqlConnection connection = Server.Open("Persist Security Info=true;Pooling=false"))
+                Assert.Contains("password=" + Server.Password, connection.ConnectionString);
+        }
+
+        [Fact]
+        public void EmptyStringSaysHostNotSet()
+        {
+            InvalidOperationException e = Assert.Throws<InvalidOperationException>(() => new MySqlConnection("").Open());
+            Assert.Equal("Host not set", e.Message);
+        }
+
+        [Fact]
         public void PassesServerNotesToInfoMessage()
         {
             using (MySqlConnection connection = Server.Open())
