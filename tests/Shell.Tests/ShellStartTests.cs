@@ -45,5 +45,17 @@ namespace Shell.Tests
                 File.Delete(file);
             }
         }
+
+        /// <summary>Database > New > New connection first builds the connection dialog, which cuts its pager icons from its strip.</summary>
+        [Fact]
+        public void ConnectionDialogCutsItsPagerIcons()
+        {
+            Shell.Start();
+            using (Form form = (Form)Activator.CreateInstance(System.Reflection.Assembly.Load("054_SytaTor").GetType("ConnectionEditorForm"), true))
+            {
+                ImageList images = (ImageList)form.GetType().GetField("imageList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+                Assert.Equal(5, images.Images.Count);
+            }
+        }
     }
 }
