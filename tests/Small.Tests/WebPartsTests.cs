@@ -107,6 +107,8 @@ namespace Small.Tests
             Assert.Equal(200, status);
             Assert.Contains("<img src='images/reddot.gif' width=10 height=5 border='0' /><img src='images/whitedot.gif' width=10", body);
             Assert.Contains("Adventure Works Rating 14 out of a possible 20", body);
+            Assert.Equal(200, WebServer.Send("/brivavan/images/reddot.gif").Status);
+            Assert.Equal(200, WebServer.Send("/brivavan/images/whitedot.gif").Status);
         }
 
         [Fact]

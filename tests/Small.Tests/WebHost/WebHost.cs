@@ -45,12 +45,23 @@ namespace WebHost
         public Reply Reply = new Reply { Status = 200 };
         public ManualResetEvent Done = new ManualResetEvent(false);
         readonly MemoryStream output;
+        readonly string file, info;
 
         public Request(string page, string query, MemoryStream output)
             : base(page, query, TextWriter.Null)
         {
             this.output = output;
+            // SimpleWorkerRequest takes all after the page's first '/' as path info; a file in a folder
+            // (images/reddot.gif) runs to the first name with an extension, the path info after it.
+            int slash = page.IndexOf('/', Math.Max(0, page.IndexOf('.')));
+            file = page.IndexOf('.') < 0 || slash < 0 ? page : page.Substring(0, slash);
+            info = page.Substring(file.Length);
         }
+
+        public override string GetFilePath() { return HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/') + "/" + file; }
+        public override string GetPathInfo() { return info; }
+        public override string GetUriPath() { return GetFilePath() + info; }
+        public override string GetFilePathTranslated() { return Path.Combine(HttpRuntime.AppDomainAppPath, file); }
 
         public override string GetHttpVerbName() { return Verb; }
         public override byte[] GetPreloadedEntityBody() { return Body; }
