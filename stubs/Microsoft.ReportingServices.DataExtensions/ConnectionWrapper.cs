@@ -36,6 +36,11 @@ namespace Microsoft.ReportingServices.DataExtensions
             underlyingConnection.Close();
         }
 
+        public IDbCommand CreateCommand()
+        {
+            return new CommandWrapper(underlyingConnection.CreateCommand());
+        }
+
         public void Dispose()
         {
             underlyingConnection.Dispose();

@@ -1,5 +1,6 @@
 // Stands in for the Reporting Services data processing interfaces (Microsoft.ReportingServices.DataProcessing): the
-// connection a report server opens through a data extension, its credential settings, and a command's type.
+// connection a report server opens through a data extension, its credential settings, and the command, parameters and
+// reader through which it runs a report's query.
 using System;
 
 namespace Microsoft.ReportingServices.DataProcessing
@@ -11,9 +12,39 @@ namespace Microsoft.ReportingServices.DataProcessing
         TableDirect = 512
     }
 
-    public interface IDbCommand
+    public enum CommandBehavior
     {
+        SingleResult = 1,
+        SchemaOnly = 2
+    }
+
+    public interface IDbCommand : IDisposable
+    {
+        string CommandText { get; set; }
         CommandType CommandType { get; set; }
+        IDataParameterCollection Parameters { get; }
+        IDataParameter CreateParameter();
+        IDataReader ExecuteReader(CommandBehavior behavior);
+    }
+
+    public interface IDataParameter
+    {
+        string ParameterName { get; set; }
+        object Value { get; set; }
+    }
+
+    public interface IDataParameterCollection
+    {
+        int Add(IDataParameter parameter);
+    }
+
+    /// <summary>The rows of a query, read forward: the report server reads the fields by position.</summary>
+    public interface IDataReader : IDisposable
+    {
+        int FieldCount { get; }
+        string GetName(int fieldIndex);
+        object GetValue(int fieldIndex);
+        bool Read();
     }
 
     public interface IDbConnection : IDisposable
@@ -22,6 +53,7 @@ namespace Microsoft.ReportingServices.DataProcessing
         string ConnectionString { get; set; }
         void Open();
         void Close();
+        IDbCommand CreateCommand();
     }
 
     /// <summary>The credentials the report server gives a connection before it opens it.</summary>
