@@ -50,8 +50,7 @@ namespace Framework.Tests
 
             // The shell's XML documents ask for the XML editor, which reads its syntax scheme from the assembly.
             var xml = (ITextEditor)ServiceManager.TextEditors.CreateEditor("XmlEditor");
-            xml.Text = "<a/>";
-            Assert.Equal("<a/>", xml.Text);
+            Assert.IsType<VelneNo.Syntax.Parser>(((Control)xml).Controls.OfType<SyntaxEdit>().Single().Lexer);
         }
     }
 }
