@@ -64,5 +64,26 @@ namespace MySql.Tests
                 Assert.Equal(1L, Convert.ToInt64(new MySqlCommand("SELECT COUNT(*) FROM cmd_tx", connection).ExecuteScalar()));
             }
         }
+
+        [Fact]
+        public void CancelStopsTheRunningQueryFromASecondSession()
+        {
+            using (MySqlConnection connection = Server.Open("Pooling=false"))
+            {
+                MySqlCommand sleep = new MySqlCommand("SELECT SLEEP(30)", connection);
+                Exception failure = null;
+                System.Threading.Thread canceller = new System.Threading.Thread(() =>
+                {
+                    System.Threading.Thread.Sleep(1000);
+                    try { sleep.Cancel(); } catch (Exception e) { failure = e; }
+                });
+                System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+                canceller.Start();
+                try { sleep.ExecuteScalar(); } catch (MySqlException) { }
+                canceller.Join();
+                Assert.Null(failure);
+                Assert.InRange(watch.Elapsed.TotalSeconds, 0.5, 15);
+            }
+        }
     }
 }
