@@ -68,6 +68,8 @@ namespace JallaRel.IbDac
 			base.InitParser();
 			this.FSymbolLexems = IBCParser.IBCSymbolLexems;
 			this.FKeywordLexems = IBCParser.IBCKeywordLexems;
+			// TIBCSQL.ParseSQL tests the codes of this table (':' is 3), so listed symbols answer their own codes.
+			FSymbolCodes = true;
 			CommentBegin = "/*";
 			CommentEnd = "*/";
 			// Existing clause entries are copied before overwriting; a longer array is truncated

@@ -34,5 +34,17 @@ namespace JallaRel.IbDac
 				return result;
 			}
 		}
+
+		protected override TParser.__n73a5d83052b67db37e7d5dc5 GetParserClass()
+		{
+			TParser.__n73a5d83052b67db37e7d5dc5 result = TIBCParser.MetaTIBCParser.Instance;
+			return result;
+		}
+
+		protected override TCustomDASQL CreateCommand()
+		{
+			TCustomDASQL result = new TIBCSQL(null);
+			return result;
+		}
 	}
 }

@@ -224,6 +224,8 @@ namespace JallaRel.IbDac
         [global::System.Runtime.InteropServices.ComVisible(false)]
         public partial class MetaTIBCParam : JallaRel.Dac.TDAParam.TDAParamClass
         {
+            public static new MetaTIBCParam Instance;
+
             /// <summary>
             /// Chains this class reference to the TDAParam class reference.
             /// </summary>

@@ -52,5 +52,29 @@ namespace DelphiParts.Tests
             Assert.Equal(1, query.Macros.Count);
             Assert.Equal("cond", query.Macros[0].Name);
         }
+
+        // A query takes its parameters from the ':name' marks of its SQL, as InterBase params.
+        [Fact]
+        public void InterBaseQueryTakesParametersFromItsSQL()
+        {
+            var query = new TIBCQuery(null);
+            query.SQL.Text = "select * from t where a = :p and b = :q";
+            Assert.Equal(2, query.Params.Count);
+            Assert.Equal("P", query.Params[0].Name);
+            Assert.Equal("Q", query.Params[1].Name);
+            Assert.IsType<TIBCParam>(query.Params[1]);
+        }
+
+        // A script is split into its statements with the InterBase parser.
+        [Fact]
+        public void InterBaseScriptSplitsIntoStatements()
+        {
+            var script = new TIBCScript(null);
+            script.SQL.Text = "create table t (a int);\ninsert into t values (:x);\n";
+            var statements = script.Statements;
+            Assert.Equal(2, statements.Count);
+            Assert.Equal("create table t (a int)", statements[0].SQL.Trim());
+            Assert.Equal("insert into t values (:x)", statements[1].SQL.Trim());
+        }
     }
 }
