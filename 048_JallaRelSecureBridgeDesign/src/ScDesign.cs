@@ -254,18 +254,11 @@ namespace Borland.Vcl.Units
 	internal sealed class Windows
 	{
 		
-		[DllImport("kernel32.dll", EntryPoint = "GlobalAddAtom", CharSet = System.Runtime.InteropServices.CharSet.Auto, SetLastError = true)]
-		[System.Security.SuppressUnmanagedCodeSecurity()]
-		internal static extern System.UInt16 GlobalAddAtom([In] global::System.String lpString);
+		internal static System.UInt16 GlobalAddAtom([In] global::System.String lpString) => global::Borland.Vcl.GlobalAtoms.Add(lpString);
 		
-		[DllImport("kernel32.dll", EntryPoint = "GlobalDeleteAtom", CharSet = System.Runtime.InteropServices.CharSet.Ansi, SetLastError = true)]
-		[System.Security.SuppressUnmanagedCodeSecurity()]
-		[return: MarshalAs(UnmanagedType.U2)]
-		internal static extern System.UInt16 GlobalDeleteAtom([MarshalAs(UnmanagedType.U2)] System.UInt16 nAtom);
+		internal static System.UInt16 GlobalDeleteAtom(System.UInt16 nAtom) => global::Borland.Vcl.GlobalAtoms.Delete(nAtom);
 		
-		[DllImport("kernel32.dll", EntryPoint = "GlobalFindAtom", CharSet = System.Runtime.InteropServices.CharSet.Auto, SetLastError = true)]
-		[System.Security.SuppressUnmanagedCodeSecurity()]
-		internal static extern System.UInt16 GlobalFindAtom([In] global::System.String lpString);
+		internal static System.UInt16 GlobalFindAtom([In] global::System.String lpString) => global::Borland.Vcl.GlobalAtoms.Find(lpString);
 		
 		[DllImport("user32.dll", EntryPoint = "PostMessage", CharSet = System.Runtime.InteropServices.CharSet.Auto, SetLastError = true)]
 		[System.Security.SuppressUnmanagedCodeSecurity()]

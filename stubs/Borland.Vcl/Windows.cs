@@ -378,3 +378,14 @@ namespace Borland.Vcl.Units
     }
     public class EPropertyError : Exception { public EPropertyError(string m) : base(m) { } }
 }
+
+namespace Borland.Vcl
+{
+    /// <summary>The process atom table of Units.Windows under a name the parts with their own Windows unit class reach.</summary>
+    public static class GlobalAtoms
+    {
+        public static ushort Add(string lpString) => Units.Windows.GlobalAddAtom(lpString);
+        public static ushort Find(string lpString) => Units.Windows.GlobalFindAtom(lpString);
+        public static ushort Delete(ushort nAtom) => Units.Windows.GlobalDeleteAtom(nAtom);
+    }
+}

@@ -18,6 +18,14 @@ namespace DelphiParts.Tests
             Assert.Equal("Provider=SQLNCLI.1;User ID=sa;Password=pw;Data Source=127.0.0.1;Initial Catalog=pubs", Connection.ConnectString);
         }
 
+        // Connecting stops at the trial check, with its own message (no Delphi IDE has marked the process).
+        [Fact]
+        public void ConnectStopsAtTrialCheck()
+        {
+            var Connection = new TMSConnection(null) { Server = "dbhost", Username = "sa" };
+            Assert.Equal("SDAC trial version requires Delphi IDE", Assert.Throws<System.Exception>(() => Connection.Connect()).Message);
+        }
+
         // A Compact connection reads its file, open mode and sizes from the string and writes back only what differs
         // from the defaults, the file quoted.
         [Fact]

@@ -21,7 +21,7 @@ namespace DelphiParts.Tests
             client.User = Env("SSH_USER", "sshtest");
             client.Password = Env("SSH_PASSWORD", "sshtest");
             client.KeyStorage = new TScFileStorage(null);
-            Assert.ThrowsAny<Exception>(() => client.Connect());
+            Assert.Equal("SecureBridge Trial Edition requires the Delphi IDE", Assert.Throws<Exception>(() => client.Connect()).Message);
             Assert.StartsWith("SSH-2.0-", client.ClientInfo.Version);
             Assert.False(client.Connected);
         }

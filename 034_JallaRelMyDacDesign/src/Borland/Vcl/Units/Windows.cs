@@ -7,21 +7,15 @@ namespace Borland.Vcl.Units
 {
   internal sealed class Windows
   {
-    [DllImport("kernel32.dll", EntryPoint = "GlobalAddAtom", CharSet = CharSet.Auto, SetLastError = true),
-      SuppressUnmanagedCodeSecurity]
-      internal static extern ushort GlobalAddAtom(string lpString);
+    internal static ushort GlobalAddAtom(string lpString) => global::Borland.Vcl.GlobalAtoms.Add(lpString);
     
     /// <summary>
     /// Deleting an atom takes only a numeric handle, so the character set has no effect on this
     /// call.
     /// </summary>
-    [DllImport("kernel32.dll", EntryPoint = "GlobalDeleteAtom", CharSet = CharSet.Ansi, SetLastError = true),
-      SuppressUnmanagedCodeSecurity]
-      internal static extern ushort GlobalDeleteAtom(ushort nAtom);
+    internal static ushort GlobalDeleteAtom(ushort nAtom) => global::Borland.Vcl.GlobalAtoms.Delete(nAtom);
     
-    [DllImport("kernel32.dll", EntryPoint = "GlobalFindAtom", CharSet = CharSet.Auto, SetLastError = true),
-      SuppressUnmanagedCodeSecurity]
-      internal static extern ushort GlobalFindAtom(string lpString);
+    internal static ushort GlobalFindAtom(string lpString) => global::Borland.Vcl.GlobalAtoms.Find(lpString);
     
     /// <summary>
     /// Forces the class constructors of this unit's dependencies to run before _init_, so their

@@ -36,8 +36,7 @@ namespace Borland.Vcl.Units
     [DllImport("KERNEL32.DLL", CharSet=CharSet.Auto, SetLastError=true, ExactSpelling=false, EntryPoint="GetVersionEx")]
     internal static extern LongBool GetVersionEx(ref _OSVERSIONINFO lpVersionInformation);
 
-    [DllImport("KERNEL32.DLL", CharSet=CharSet.Auto, SetLastError=true, ExactSpelling=false, EntryPoint="GlobalFindAtom")]
-    internal static extern ushort GlobalFindAtom(string lpString);
+    internal static ushort GlobalFindAtom(string lpString) => global::Borland.Vcl.GlobalAtoms.Find(lpString);
 
     [DllImport("KERNEL32.DLL", CharSet=CharSet.Ansi, SetLastError=true, ExactSpelling=false, EntryPoint="WaitForSingleObject")]
     internal static extern uint WaitForSingleObject([THandle] System.IntPtr hHandle, uint dwMilliseconds);

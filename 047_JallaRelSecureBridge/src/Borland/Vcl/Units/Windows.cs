@@ -88,8 +88,7 @@ namespace Borland.Vcl.Units
         internal static extern uint GetTickCount();
         [DllImport("kernel32.dll", EntryPoint="GetTimeZoneInformation", SetLastError=true, CharSet=CharSet.Ansi), SuppressUnmanagedCodeSecurity]
         internal static extern uint GetTimeZoneInformation(out _TIME_ZONE_INFORMATION lpTimeZoneInformation);
-        [SuppressUnmanagedCodeSecurity, DllImport("kernel32.dll", EntryPoint="GlobalFindAtom", SetLastError=true, CharSet=CharSet.Auto)]
-        internal static extern ushort GlobalFindAtom(string lpString);
+        internal static ushort GlobalFindAtom(string lpString) => global::Borland.Vcl.GlobalAtoms.Find(lpString);
         [SuppressUnmanagedCodeSecurity, DllImport("kernel32.dll", EntryPoint="QueryPerformanceCounter", SetLastError=true, CharSet=CharSet.Ansi)]
         internal static extern LongBool QueryPerformanceCounter(out long lpPerformanceCount);
         /// <summary>
