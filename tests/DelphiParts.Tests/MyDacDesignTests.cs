@@ -11,6 +11,20 @@ namespace DelphiParts.Tests
     [Collection("Modal forms")]
     public class MyDacDesignTests
     {
+        // The palette registration (MyDacReg) puts the DAC's batch-move component on its page and the MySQL components on
+        // theirs, the connection first; each is made as the IDE makes a component dropped on a form.
+        [Fact]
+        public void PaletteRegistrationPutsTheComponentsOnTheirPages()
+        {
+            JallaRel.MyDac.Design.Units.MyDacReg.Register();
+            Assert.Contains(Borland.Vcl.Units.Classes.Palette["Data Access"], c => c.InstanceType() == typeof(JallaRel.Dac.TCRBatchMove));
+            var page = Borland.Vcl.Units.Classes.Palette["MySQL Access"].Select(c => c.InstanceType()).ToList();
+            Assert.Equal(typeof(TMyConnection), page[0]);
+            Assert.Equal(typeof(TMyConnectDialog), page.Last());
+            foreach (var type in page)
+                Assert.IsType(type, Activator.CreateInstance(type, new object[] { null }));
+        }
+
         static WF.Control Find(WF.Control Parent, string Name) =>
             Parent.Name == Name ? Parent : Parent.Controls.Cast<WF.Control>().Select(c => Find(c, Name)).FirstOrDefault(c => c != null);
 
