@@ -390,8 +390,8 @@ namespace JallaRel.Dac
 					Connection.FServer = OldServer;
 				}
 				// Registry stays null when StoreLogInfo is off and the dialog is cancelled; Free
-				// is expected to accept that.
-				Registry.Free();
+				// accepts that, as Delphi's does.
+				Registry?.Free();
 			}
 			return Result;
 		}

@@ -13,7 +13,7 @@ namespace JallaRel.MyDac
 	/// Login dialog form bound to a connect dialog; each failed connect attempt uses up one retry,
 	/// and the form closes with mrCancel when the retries reach zero.
 	/// </summary>
-	public class TMyConnectForm : TForm
+	public partial class TMyConnectForm : TForm
 	{
 
 		public TPanel Panel;
@@ -38,6 +38,7 @@ namespace JallaRel.MyDac
 		public TMyConnectForm(Component AOwner)
 			: base(AOwner)
 		{
+			CreateControls();
 		}
 
 		public void btConnectClick(object Sender)

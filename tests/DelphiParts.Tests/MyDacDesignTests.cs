@@ -25,6 +25,32 @@ namespace DelphiParts.Tests
                 Assert.IsType(type, Activator.CreateInstance(type, new object[] { null }));
         }
 
+        // The connection's connect dialog shows its form with the connection's user, server, port and database; what is
+        // typed there does not reach the connection when the form is cancelled, and Execute reports no connection.
+        [Fact]
+        public void ConnectDialogShowsTheConnectionAndCancelLeavesItAsItWas()
+        {
+            var connection = new TMyConnection(null) { Username = "test", Server = "127.0.0.1", Port = 3307, Database = "test" };
+            var dialog = new TMyConnectDialog(null) { StoreLogInfo = false };
+            connection.ConnectDialog = dialog;
+            string[] shown = null;
+            var timer = new WF.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                timer.Stop();
+                var form = WF.Application.OpenForms.Cast<WF.Form>().Last();
+                shown = new[] { "edUsername", "edServer", "edPort", "edDatabase" }.Select(n => Find(form, n).Text).ToArray();
+                Find(form, "edUsername").Text = "other";
+                ((WF.Button)Find(form, "btCancel")).PerformClick();
+            };
+            timer.Start();
+            bool connected = dialog.Execute();
+            timer.Dispose();
+            Assert.Equal(new[] { "test", "127.0.0.1", "3307", "test" }, shown);
+            Assert.False(connected);
+            Assert.Equal("test", connection.Username);
+        }
+
         static WF.Control Find(WF.Control Parent, string Name) =>
             Parent.Name == Name ? Parent : Parent.Controls.Cast<WF.Control>().Select(c => Find(c, Name)).FirstOrDefault(c => c != null);
 
