@@ -183,12 +183,17 @@ internal class ConnectionDriver
     get { return warnings; }
   }
 
-  /// <summary>A connection-level failure (lost connection) keeps the driver out of the pool.</summary>
+  /// <summary>
+  /// A connection-level failure (lost connection) keeps the driver out of the pool. The owning
+  /// connection's FatalError tells its listeners of each server or client error.
+  /// </summary>
   internal void OnError(Exception exception)
   {
     MySqlException error = exception as MySqlException;
     if (error != null && (error.Code == 2006 || error.Code == 2013))
       broken = true;
+    if (error != null && Owner != null)
+      Owner.OnFatalError(error.Code);
   }
 
   /// <summary>Ends the statement in progress: pending results are read and dropped.</summary>

@@ -72,6 +72,9 @@ public abstract class DbScript : Component
     }
   }
 
+  /// <summary>Occurs when a statement of the script fails; a handler that sets Ignore goes on with the next one.</summary>
+  public event JallaRel.Data.ScriptErrorEventHandler Error;
+
   /// <summary>Runs every statement of the script in order.</summary>
   public void Execute()
   {
@@ -87,7 +90,18 @@ public abstract class DbScript : Component
       using (IDbCommand command = connection.CreateCommand())
       {
         command.CommandText = sql;
-        command.ExecuteNonQuery();
+        try
+        {
+          command.ExecuteNonQuery();
+        }
+        catch (Exception e)
+        {
+          JallaRel.Data.ScriptErrorEventArgs args = new JallaRel.Data.ScriptErrorEventArgs(e, sql);
+          if (Error != null)
+            Error(this, args);
+          if (!args.Ignore)
+            throw;
+        }
       }
     }
   }

@@ -162,6 +162,12 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
         return cImpl != null && cImpl.IsAlive();
     }
 
+    /// <summary>Asks the server whether this connection's session is still alive (as IsDriverAlive).</summary>
+    public bool Ping()
+    {
+        return IsDriverAlive();
+    }
+
     void SetUsingCharset()
     {
       // Unicode is used only when it is requested and the server version string does not sort
@@ -561,6 +567,23 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
   }
 
   /// <summary>
+  /// Occurs when a statement on this connection fails with a server or client error; the error code
+  /// tells whether the session is lost.
+  /// </summary>
+  public event MySqlErrorEventHandler FatalError
+  {
+    add { Events.AddHandler(EventFatalError, value); }
+    remove { Events.RemoveHandler(EventFatalError, value); }
+  }
+
+  internal void OnFatalError(int errorCode)
+  {
+    MySqlErrorEventHandler handler = (MySqlErrorEventHandler)Events[EventFatalError];
+    if (handler != null)
+      handler(this, new MySqlErrorEventArgs(errorCode));
+  }
+
+  /// <summary>
   /// Adds a handler for messages sent from the server.
   /// </summary>
   public void AddInfoMessageHandler(MySqlInfoMessageEventHandler value)
@@ -921,4 +944,5 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
   /// The key under which info message handlers are stored in Events.
   /// </summary>
   static object EventMessage = new object();
+  static object EventFatalError = new object();
 }

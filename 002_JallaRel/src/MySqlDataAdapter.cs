@@ -199,10 +199,13 @@ public abstract class DbCommandBuilderBase : Component
     set { quoteSuffix = value ?? string.Empty; RefreshSchema(); }
   }
 
-  /// <summary>Identifiers are always quoted (with backticks unless a prefix/suffix is set).</summary>
-  protected bool Quoted
+  private bool quoted = true;
+
+  /// <summary>Whether identifiers are quoted (with backticks unless a prefix/suffix is set); they are unless cleared.</summary>
+  public bool Quoted
   {
-    get { return true; }
+    get { return quoted; }
+    set { quoted = value; RefreshSchema(); }
   }
 
   protected string ActualQuotePrefix

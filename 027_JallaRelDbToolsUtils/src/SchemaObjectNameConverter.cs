@@ -82,6 +82,8 @@ namespace JallaRel.DbTools.Utils
 		AutoQuote				= None,
 		// Names the Oracle model (021) gives: one name (not split at its dots), or a name quoted where needed.
 		NameWithoutSchema		= NoSplit,
+		// Names the MySQL connection support (023) gives for one part of a parsed name: quoted where needed.
+		ParseTableName			= NoSplit,
 		// Names the explorer nodes (023) give: a name quoted where needed; the database of a connection as one name.
 		Quoted					= None,
 		NotNull					= None,
@@ -165,6 +167,16 @@ namespace JallaRel.DbTools.Utils
 			if (name==null || name==String.Empty)
 				return name;
 			return name.Replace(stringQuote,stringQuoteDouble);
+		}
+		/// <summary>
+		/// Takes the quotes off a SQL string literal, so 'it''s' becomes it's; text not in single
+		/// quotes stays as it is.
+		/// </summary>
+		public string ClearStringQuotes(string text)
+		{
+			if (text==null || text.Length<2 || !text.StartsWith(stringQuote) || !text.EndsWith(stringQuote))
+				return text;
+			return text.Substring(1,text.Length-2).Replace(stringQuoteDouble,stringQuote);
 		}
 		public virtual string Validate(string name)
 		{

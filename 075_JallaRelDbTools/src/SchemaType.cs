@@ -25,6 +25,9 @@ namespace JallaRel.DbTools
 		Instance,
 		Cluster,
 		NoSchema,
+		/// <summary>Read by the MySQL provider's New Database (023), which shows a new database in the explorer on any
+		/// connection but a checker's; no connection of the shell is one.</summary>
+		Checker,
 		/// <summary>The MySQL provider's (023) name for it.</summary>
 		ObjectBrowser = MultipleFolders,
 		/// <summary>All objects of all schemas, side by side.</summary>

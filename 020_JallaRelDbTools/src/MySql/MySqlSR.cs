@@ -31,6 +31,12 @@ namespace JallaRel.DbTools.MySql
 			get { return GetString("RestoreFailed"); }
 		}
 
+		/// <summary>The message when a ping finds the connection's session gone (written from the key name).</summary>
+		public static string ConnectionWasLost
+		{
+			get { return GetString("ConnectionWasLost"); }
+		}
+
 		public static string ViewSqlIsEmpty
 		{
 			get { return GetString("ViewSqlIsEmpty"); }

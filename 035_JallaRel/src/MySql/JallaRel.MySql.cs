@@ -53,10 +53,16 @@ namespace JallaRel.MySql {
         Schema = 1,
         Data = 2,
     }
-#if MYSQL_ENGINE_035 // their event data (dump progress, fatal error) belongs to no joined class
+#if MYSQL_ENGINE_035 // its event data (dump progress) belongs to no joined class
     public delegate void MySqlDumpProgressEventHandler(object sender, MySqlDumpProgressEventArgs e);
-    public delegate void MySqlErrorEventHandler(object sender, MySqlErrorEventArgs e);
 #endif
+    public delegate void MySqlErrorEventHandler(object sender, MySqlErrorEventArgs e);
+    /// <summary>The code of the error a statement on a connection failed with (MySqlConnection.FatalError).</summary>
+    public class MySqlErrorEventArgs : System.EventArgs {
+        private readonly int errorCode;
+        public MySqlErrorEventArgs(int errorCode) { this.errorCode = errorCode; }
+        public int ErrorCode { get { return errorCode; } }
+    }
     public delegate void MySqlInfoMessageEventHandler(object sender, MySqlInfoMessageEventArgs e);
     /// <summary>
     /// Public enum values are compiled into callers, so renumbering breaks code built against them.

@@ -27,6 +27,7 @@ namespace JallaRel.MySql
 						return Convert.ToString(this[key]);
 				return string.Empty;
 			}
+			set { Set(value, "user id", "user", "uid"); }
 		}
 
 		/// <summary>The server's host (under any of the names the connection reads for it; "" when none is given).</summary>
@@ -39,12 +40,14 @@ namespace JallaRel.MySql
 						return Convert.ToString(this[key]);
 				return string.Empty;
 			}
+			set { Set(value, "host", "data source", "server"); }
 		}
 
 		/// <summary>The database the string opens ("" when none is given).</summary>
 		public string Database
 		{
 			get { return ContainsKey("database") ? Convert.ToString(this["database"]) : string.Empty; }
+			set { Set(value, "database"); }
 		}
 
 		/// <summary>The password the string logs in with ("" when none is given).</summary>
@@ -57,12 +60,32 @@ namespace JallaRel.MySql
 						return Convert.ToString(this[key]);
 				return string.Empty;
 			}
+			set { Set(value, "password", "pwd"); }
 		}
 
 		/// <summary>The server's port (3306 when none is given).</summary>
 		public int Port
 		{
 			get { return ContainsKey("port") ? Convert.ToInt32(this["port"]) : 3306; }
+			set { Set(value, "port"); }
+		}
+
+		/// <summary>Whether the server runs in the client's process ("Embedded", read as the connection reads it).</summary>
+		public bool Embedded
+		{
+			get
+			{
+				string value = ContainsKey("embedded") ? Convert.ToString(this["embedded"]).Trim().ToLowerInvariant() : "";
+				return value == "true" || value == "yes" || value == "1";
+			}
+		}
+
+		/// <summary>Sets a keyword under its first name, dropping the value given under any other of its names.</summary>
+		private void Set(object value, params string[] keys)
+		{
+			foreach (string key in keys)
+				Remove(key);
+			this[keys[0]] = value;
 		}
 
 		/// <summary>The protocol a "Protocol" value names (case-insensitive; "socket" and "unix" are pipes).</summary>

@@ -134,15 +134,15 @@ namespace JallaRel.DbTools
 
 		private void InitializeHybridComponents()
 		{
-			lbName.Text = CommonRes.AboutForm_lbNameText;
-			btOk.Text = CommonRes.AboutForm_btOkText;
-			lbVersion.Text = CommonRes.AboutForm_lbVersionText;
-			lbWeb.Text = CommonRes.AboutForm_lbWebText;
-			lbEmail.Text = CommonRes.AboutForm_lbEmailText;
-			lbForumAddress.Text = CommonRes.AboutForm_lbForumAddressText;
-			lbOrderAddress.Text = CommonRes.AboutForm_lbOrderAddressText;
-			lbWarning.Text = CommonRes.AboutForm_lbWarningText;
-			lbBeta.Text = CommonRes.AboutForm_lbBetaText;
+			lbName.Text = CommonRes.CommonRes.AboutForm_lbNameText;
+			btOk.Text = CommonRes.CommonRes.AboutForm_btOkText;
+			lbVersion.Text = CommonRes.CommonRes.AboutForm_lbVersionText;
+			lbWeb.Text = CommonRes.CommonRes.AboutForm_lbWebText;
+			lbEmail.Text = CommonRes.CommonRes.AboutForm_lbEmailText;
+			lbForumAddress.Text = CommonRes.CommonRes.AboutForm_lbForumAddressText;
+			lbOrderAddress.Text = CommonRes.CommonRes.AboutForm_lbOrderAddressText;
+			lbWarning.Text = CommonRes.CommonRes.AboutForm_lbWarningText;
+			lbBeta.Text = CommonRes.CommonRes.AboutForm_lbBetaText;
 		}
 
 		private void InitializeComponent()

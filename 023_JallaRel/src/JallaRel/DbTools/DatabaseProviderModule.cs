@@ -404,12 +404,10 @@ namespace JallaRel.DbTools
 
 		public virtual IOptionPage CreateOptionPage(string id)
 		{
-#if PROVIDER_PARTS
 			if (id == ConfigRes.OptionPageDynamicHelp)
 			{
 				return new EnvHelpOptions();
 			}
-#endif
 							
 			// Any id other than the dynamic help page throws, so derived modules must override to
 			// add pages.

@@ -69,7 +69,7 @@ namespace JallaRel.DbTools
     /// joined by underscores. {"range checked", "all"} gives "RangeChecked_All". Empty tokens are
     /// skipped. A missing or empty resource yields the default description.
     /// </summary>
-    public static string GetDescriptionString(string[] tokens)
+    public static string GetDescriptionString(params string[] tokens)
     {
       StringBuilder builder = new StringBuilder();
       foreach (string token in tokens)

@@ -109,8 +109,8 @@ namespace JallaRel.DbTools
 
         private void InitializeAppearance()
         {
-            cbDynamicHelpEnabled.Text = StringSites.DynamicHelpEnabled;
-            lbSettings.Text = StringSites.DynamicHelpSettings;
+            cbDynamicHelpEnabled.Text = OptionsRes.EnvHelpOptions_cbDynamicHelpEnabledText;
+            lbSettings.Text = OptionsRes.EnvHelpOptions_lbSettingsText;
         }
 
     }

@@ -97,7 +97,6 @@ namespace JallaRel.DbTools.MySql
 			}
 		}
 
-#if PROVIDER_PARTS
 		public override void InternalOpen()
 		{
 			try
@@ -116,7 +115,6 @@ namespace JallaRel.DbTools.MySql
 					throw;
 			}
 		}
-#endif
 
 		public void Maintenance(INode chosen)
 		{
@@ -222,7 +220,6 @@ namespace JallaRel.DbTools.MySql
 			return new MySqlSecurityHierarchy(this);
 		}
 
-#if PROVIDER_PARTS
 		public void CreateDatabase()
 		{
 			ServiceManager.Wait.Start();
@@ -283,13 +280,11 @@ namespace JallaRel.DbTools.MySql
 				ServiceManager.Wait.Stop();
 			}
 		}
-#endif
 
-#if PROVIDER_PARTS
 		public override string GetDefaultName()
 		{
 			MySqlConnection l_connection = (MySqlConnection)aib.GetNonExclusiveConnection();
-			string newName = l_connection.Database;
+			string newName = ((IDbConnection)l_connection).Database;
 			if (newName != "")
 				newName += ".";
 			if (l_connection.Host != "")
@@ -298,7 +293,6 @@ namespace JallaRel.DbTools.MySql
 				newName += "localhost";
 			return newName;
 		}
-#endif
 
 		public event MySqlInfoMessageEventHandler InfoMessage
 		{
@@ -306,7 +300,6 @@ namespace JallaRel.DbTools.MySql
 			remove {  MySqlInfoMessage -= value; }
 		}
 
-#if PROVIDER_PARTS
 		public override IDbObject CreateObjectByType(string fullName, bool describe, bool throwError, params string[] types)
 		{
 			IDbObject dbObject = null;
@@ -520,7 +513,6 @@ namespace JallaRel.DbTools.MySql
 			}
 			return dbObject;
 		}
-#endif
 
 		private void DescribeObject(IDbObject dbObject)
 		{
@@ -599,9 +591,7 @@ namespace JallaRel.DbTools.MySql
 			{
 				Open();
 				script = new MySqlScript(commandText, (MySqlConnection)aib.LockConnection());
-#if PROVIDER_PARTS
 				script.Error += new ScriptErrorEventHandler(Script_Error);
-#endif
 				script.Execute();
 			}
 			catch (Exception e)
@@ -638,9 +628,7 @@ namespace JallaRel.DbTools.MySql
 		public override IDbCommandBuilderWrapper CreateCommandBuilder()
 		{
 			MySqlCommandBuilderWrapper builder = new MySqlCommandBuilderWrapper();
-#if PROVIDER_PARTS
 			builder.Quoted = true;
-#endif
 			return builder;
 		}
 
@@ -653,7 +641,6 @@ namespace JallaRel.DbTools.MySql
 		}
 #endif
 
-#if PROVIDER_PARTS
 		public override void Ping()
 		{
 			bool isFatalError = false;
@@ -683,7 +670,6 @@ namespace JallaRel.DbTools.MySql
 					throw new DbToolsException(MySqlSR.ConnectionWasLost);
 			}
 		}
-#endif
 
 		public override bool IsFatalError(Exception e)
 		{
@@ -913,7 +899,6 @@ namespace JallaRel.DbTools.MySql
 #endif
 		}
 
-#if PROVIDER_PARTS
 		public void OnDatabaseDelete(DbObject dbObject)
 		{
 			if (Database == dbObject.Name)
@@ -941,9 +926,7 @@ namespace JallaRel.DbTools.MySql
 				databasesNames = newNames;
 			}
 		}
-#endif
 
-#if PROVIDER_PARTS
 		public override bool LoginEquivalentTo(string connectionString)
 		{
 			MySqlConnectionStringBuilder thisBuilder = new MySqlConnectionStringBuilder(connectionString);
@@ -956,7 +939,6 @@ namespace JallaRel.DbTools.MySql
 				JallaRel.Common.Utils.Compare(theirBuilder.Database, thisBuilder.Database, true) &&
 				theirBuilder.Embedded == thisBuilder.Embedded;
 		}
-#endif
 
 		private void Connection_InfoMessage(object sender, MySqlInfoMessageEventArgs e)
 		{			
@@ -990,9 +972,7 @@ namespace JallaRel.DbTools.MySql
 							command.ExecuteNonQuery();
 						}
 
-#if PROVIDER_PARTS
 						con.FatalError += new MySqlErrorEventHandler(Connection_FatalError);
-#endif
 					}
 					catch (Exception ex)
 					{
@@ -1014,13 +994,11 @@ namespace JallaRel.DbTools.MySql
 			}
 		}
 
-#if PROVIDER_PARTS
 		void Connection_FatalError(object sender, MySqlErrorEventArgs e)
 		{
 			if (IsFatalCode(e.ErrorCode))
 				SyncClose();
 		}
-#endif
 
 		private static void MySqlDataTable_RowUpdated(object sender, MySqlRowUpdatedEventArgs e)
 		{
@@ -1056,12 +1034,10 @@ namespace JallaRel.DbTools.MySql
 			}
 		}
 
-#if PROVIDER_PARTS
 		public override void CreateDatabaseObject()
 		{
 			NewMySqlObjectForm.CreateObject(this, "", null);
 		}
-#endif
 
 		public override void CreateChildren(IList list, IDbCommandWrapper command, bool force, 
 			SchemaType schemaType, IAsyncOperation asyncOperation)

@@ -122,12 +122,15 @@ namespace JallaRel.DbTools.MySql
                 case "ConnectionString":
                     return CreateConnectionString();
 
+                case "DataConnectionPromptDialog":
+                    return CreateDataConnectionPromptDialog();
+
+                case "ExecutionPlan":
+                    return new MySqlExecutionPlan();
+
 #if PROVIDER_PARTS
                 case "DataConnectionEditor":
                     return new MySqlDataConnectionEditor();
-
-                case "DataConnectionPromptDialog":
-                    return CreateDataConnectionPromptDialog();
 
                 case "SyntaxParser":
                     return new MySqlSyntaxParser();
@@ -137,9 +140,6 @@ namespace JallaRel.DbTools.MySql
 
                 case "SqlGenerator":
                     return CreateSqlGenerator();
-
-                case "ExecutionPlan":
-                    return new MySqlExecutionPlan();
 
 #endif
                 case "SqlExecutor":
@@ -183,11 +183,9 @@ namespace JallaRel.DbTools.MySql
                     pi.Beta = false;
                     pi.Trial = true;
 
-#if PROVIDER_PARTS
                     if (objectType == "AboutForm")
                         return new AboutForm(pi);
                     else
-#endif
                         return pi;
                 case "DdlGenerator":
                     return new MySqlDdlGenerator();
@@ -306,12 +304,10 @@ namespace JallaRel.DbTools.MySql
             return new MySqlDataConnectionSupport(this);
         }
 
-#if PROVIDER_PARTS
         object CreateDataConnectionPromptDialog()
         {
             return new MySqlConnectForm();
         }
-#endif
 
         object CreateConnectionString()
         {

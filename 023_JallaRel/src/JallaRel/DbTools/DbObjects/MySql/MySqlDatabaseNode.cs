@@ -159,9 +159,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			MiscUtils.AddSqlToOutput(null, this.MySqlDatabase.GetDropText(null), true);
 			this.MySqlDatabase.Delete();
 			base.OnDelete();
-#if PROVIDER_PARTS
 			((MySqlDataConnectionSupport)this.MySqlDatabase.ConnectionSupport).OnDatabaseDelete(this.MySqlDatabase);
-#endif
 
 			// The message goes to the General pane and focus moves there only when the SQL Log
 			// pane is not already active.

@@ -75,7 +75,12 @@ namespace JallaRel.DbTools.DbObjects.MySql
           }
         }
       }
+#else
+      if (debug)
+        throw new NotSupportedException("Compile");
+#endif
       ServiceManager.Commands.FindCommand("DeployEngine", ConfigRes.GroupStandard); 
+#if PROVIDER_PARTS
       if (debug)
       {
         if (!JallaRel.DbTools.Debugging.MySql.MySqlDebugEngine.HasDebugEngine(dbObject.ConnectionSupport))
@@ -84,17 +89,20 @@ namespace JallaRel.DbTools.DbObjects.MySql
           JallaRel.DbTools.Debugging.MySql.MySqlDebugEngine.DeployDebugEngine(true);
         }
       }
+#endif
       string source = string.Empty;
       if (!debug)
       {
         source = dbObject.GetDdlText(null);
       }
+#if PROVIDER_PARTS
       else
       {
         MySqlSyntaxParser sp = new MySqlSyntaxParser();
         sp.DocumentMoniker = DocumentUtils.GenerateObjectMoniker(dbObject);
         source = sp.GetCompiledSource(dbObject.GetDdlText(null), debug);
       }
+#endif
       string moniker = DocumentUtils.GenerateObjectMoniker(dbObject);
       IDataConnectionSupport cs = dbObject.ConnectionSupport;
       IDocument document = ServiceManager.Documents.FindDocument(moniker);
@@ -141,9 +149,6 @@ namespace JallaRel.DbTools.DbObjects.MySql
         ServiceManager.Messages.ShowMessage(null, 
           DbSourceObjectNode.GetCompileMessageBoxText(dbObject, debug, false, false));
       }
-#else
-      throw new NotSupportedException("Compile");
-#endif
     }
 
     private void mnStepIntoClick(object sender, EventArgs e)

@@ -109,9 +109,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		private void NewDatabaseClick(object sender, EventArgs ea)
 		{
 			MySqlDataConnectionSupport connectionSupport = (MySqlDataConnectionSupport)this.NodeObject;
-#if PROVIDER_PARTS
 			connectionSupport.CreateDatabase();
-#endif
 		}
 
 		private void SchemaExportClick(object sender, EventArgs ea)
