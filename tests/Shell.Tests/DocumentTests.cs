@@ -23,7 +23,7 @@ namespace Shell.Tests
         static DocumentTests()
         {
             Shell.Start();
-            Shell.PastTrialForm(() => ServiceManager.Providers[MySqlProviderModule.Instance.Guid].CreateObject("Factory"));
+            Shell.LoadMySqlModule();
         }
 
         public DocumentTests()

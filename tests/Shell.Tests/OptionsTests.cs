@@ -8,7 +8,7 @@ namespace Shell.Tests
 {
     public class OptionsTests
     {
-        private static Control Find(Control parent, string name)
+        internal static Control Find(Control parent, string name)
         {
             foreach (Control control in parent.Controls)
             {
@@ -19,7 +19,7 @@ namespace Shell.Tests
             return null;
         }
 
-        private static TreeNode FindNode(TreeNodeCollection nodes, string text)
+        internal static TreeNode FindNode(TreeNodeCollection nodes, string text)
         {
             foreach (TreeNode node in nodes)
             {

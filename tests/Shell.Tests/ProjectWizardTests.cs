@@ -17,7 +17,7 @@ namespace Shell.Tests
     public class ProjectWizardTests
     {
         /// <summary>The shell's message boxes answered Yes (the deploy asks before it runs); an error shown is kept.</summary>
-        private class Answers : IMessageService
+        internal class Answers : IMessageService
         {
             public string Error;
             public string DefaultCaption { get; set; }

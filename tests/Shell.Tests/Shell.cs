@@ -30,6 +30,17 @@ namespace Shell.Tests
             return mainForm;
         }
 
+        private static bool mySqlModuleLoaded;
+
+        /// <summary>The shell loads the MySQL module for its provider, setting up its UI (commands, option pages) on the way;
+        /// the load stops at the module's trial check (once per run: the module registers its commands once).</summary>
+        public static void LoadMySqlModule()
+        {
+            if (!mySqlModuleLoaded)
+                PastTrialForm(() => ServiceManager.Providers[JallaRel.DbTools.MySql.MySqlProviderModule.Instance.Guid].CreateObject("Factory"));
+            mySqlModuleLoaded = true;
+        }
+
         /// <summary>Runs a load that ends at the MySQL module's trial check, closing the trial window with its own button.</summary>
         public static void PastTrialForm(Action load)
         {

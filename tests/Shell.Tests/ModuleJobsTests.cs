@@ -1,0 +1,176 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.MySql;
+using Xunit;
+using static Shell.Tests.ExplorerTests;
+
+namespace Shell.Tests
+{
+    /// <summary>
+    /// The MySQL module's commands on a MariaDB connection of the shell, behind the module's trial check (the module is
+    /// handed out as ExplorerTests.Providers does, its UI set up by the shell's load that stops at the check).
+    /// </summary>
+    public class ModuleJobsTests : IDisposable
+    {
+        private readonly object shellProviders, shellMessages;
+        private readonly IDataConnection connection;
+
+        static ModuleJobsTests()
+        {
+            Shell.Start();
+            Shell.LoadMySqlModule();
+        }
+
+        public ModuleJobsTests()
+        {
+            Shell.Start();
+            shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));
+            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), new Providers());
+            shellMessages = ServiceManager.GetService(typeof(IMessageService));
+            ServiceManager.RemoveService(typeof(IMessageService));
+            ServiceManager.AddService(typeof(IMessageService), new ProjectWizardTests.Answers());
+            Type factory = Type.GetType("JallaRel.DbTools.MySql.MySqlDocumentFactory, JallaRel.DbTools.MySql");
+            ServiceManager.Documents.RegisterDocumentFactory((IDocumentFactory)Activator.CreateInstance(factory, MySqlProviderModule.Instance.Guid, ""));
+            IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
+            support.ConnectionString = ConnectionString;
+            support.ExecuteNonQuery("DROP PROCEDURE IF EXISTS jobs_proc; CREATE PROCEDURE jobs_proc() SELECT 1");
+            connection = ServiceManager.Connections.AddConnection(support);
+        }
+
+        public void Dispose()
+        {
+            ServiceManager.Documents.CloseDocuments(ServiceManager.Documents.Cast<IDocument>().ToList(), SaveChanges.No);
+            connection.ConnectionSupport.ExecuteNonQuery("DROP PROCEDURE IF EXISTS jobs_proc");
+            ServiceManager.Connections.RemoveConnection(connection);
+            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
+            ServiceManager.RemoveService(typeof(IMessageService));
+            ServiceManager.AddService(typeof(IMessageService), shellMessages);
+        }
+
+        private static string ConnectionString
+        {
+            get
+            {
+                return "Host=" + Env("MYSQL_HOST", "127.0.0.1") + ";Port=" + Env("MYSQL_PORT", "3306") + ";User Id=" +
+                    Env("MYSQL_USER", "test") + ";Password=" + Env("MYSQL_PASSWORD", "test") + ";Database=" + Env("MYSQL_DATABASE", "test") + ";";
+            }
+        }
+
+        /// <summary>Runs a job that shows a modal form of that type; once it shows, act works on it (and closes it).</summary>
+        internal static void WhileShown(string formType, Action<Form> act, Action job)
+        {
+            Exception failed = null;
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == formType);
+                if (form == null)
+                    return;
+                timer.Stop();
+                try { act(form); }
+                catch (Exception e) { failed = e; form.Close(); }
+            };
+            timer.Start();
+            try { job(); }
+            finally { timer.Dispose(); }
+            if (failed != null)
+                throw new Exception("On the form", failed);
+        }
+
+        internal static T Field<T>(object owner, string name)
+        {
+            for (Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (field != null)
+                    return (T)field.GetValue(owner);
+            }
+            throw new MissingFieldException(name);
+        }
+
+        private object Scalar(string sql)
+        {
+            IDbCommandWrapper command = connection.ConnectionSupport.CreateCommand(sql);
+            command.Connection = connection.ConnectionSupport.LockIDbConnection();
+            try { return command.ExecuteScalar(); }
+            finally { connection.ConnectionSupport.UnlockIDbConnection(command.Connection); }
+        }
+
+        /// <summary>The Compile command of a routine's object document (as a host's Compile command runs it on the active
+        /// document) saves the routine again from its text, with the session's sql_mode cleared for the save and put back.</summary>
+        [Fact]
+        public void CompileOfARoutineSavesItAgain()
+        {
+            IHierarchy tree = ((INode)connection).GetNestedHierarchy();
+            INode procedures = Children(tree, null).Single(f => f.Text == "Procedures");
+            Children(tree, procedures).Single(n => n.Text == "jobs_proc").OnDoubleClick();
+            IDbObjectDocument document = ServiceManager.Documents.Cast<IDocument>().OfType<IDbObjectDocument>().Single();
+            connection.ConnectionSupport.ExecuteNonQuery("SET SESSION sql_mode = 'ANSI_QUOTES'");
+
+            document.Compile(false, true);
+
+            Assert.Equal("", Scalar("SELECT sql_mode FROM information_schema.routines WHERE routine_schema = DATABASE() AND routine_name = 'jobs_proc'"));
+            Assert.Equal("ANSI_QUOTES", Scalar("SELECT @@SESSION.sql_mode"));
+        }
+
+        /// <summary>The module's Help > About command (run by the module's command target, as the shell does for a loaded
+        /// module) shows the about box with the module's product information.</summary>
+        [Fact]
+        public void AboutCommandShowsTheProductInformation()
+        {
+            string shown = null;
+            ICommand about = ServiceManager.Commands.FindCommand("MySQLAbout", MySqlProviderModule.Instance.Info.CommandGroup);
+            WhileShown("AboutForm", form => { shown = Field<Label>(form, "lbName").Text; form.Close(); },
+                () => Assert.Equal(CommandStatus.Handled, ((ICommandTarget)MySqlProviderModule.Instance).InvokeCommand(about, null)));
+            Assert.Equal("MyDeveloper Tools", shown);
+        }
+
+        /// <summary>Tools > Options > Environment > Help, the page the module registers: made by the module as the options
+        /// dialog asks it once the module is loaded, it shows the dynamic help option.</summary>
+        [Fact]
+        public void OptionsHelpPageShowsTheDynamicHelpOption()
+        {
+            using (Control page = (Control)((IOptionProvider)MySqlProviderModule.Instance).CreateOptionPage("DynamicHelp"))
+            {
+                ((IOptionPage)page).LoadToControls();
+                CheckBox enabled = (CheckBox)OptionsTests.Find(page, "cbDynamicHelpEnabled");
+                Assert.Equal("Enable dynamic help", enabled.Text);
+                Assert.Equal(ServiceManager.Options.GetValue("DynamicHelpEnabled"), enabled.Checked);
+            }
+        }
+
+        /// <summary>The connection's object summary (the shell's Summary window, when not showing all objects) asks the
+        /// module for the connection's database by name.</summary>
+        [Fact]
+        public void FindDatabaseGivesTheConnectionsDatabase()
+        {
+            IDbObject database = connection.ConnectionSupport.FindDatabase(connection.ConnectionSupport.Database, null);
+            Assert.Equal("MySqlDatabase", database.GetType().Name);
+            Assert.Equal(Env("MYSQL_DATABASE", "test"), database.Name);
+        }
+
+        /// <summary>Ping finds the connection's session alive; once the server has ended it, Ping reports the connection
+        /// lost.</summary>
+        [Fact]
+        public void PingReportsALostConnection()
+        {
+            IDataConnectionSupport support = connection.ConnectionSupport;
+            support.Ping();
+            object id = Scalar("SELECT CONNECTION_ID()");
+            IDataConnectionSupport other = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
+            other.ConnectionString = ConnectionString;
+            other.ExecuteNonQuery("KILL " + Convert.ToInt64(id));
+            other.Dispose();
+
+            DbToolsException lost = Assert.Throws<DbToolsException>(() => support.Ping());
+            Assert.Equal("The connection to the server was lost.", lost.Message);
+        }
+    }
+}
