@@ -21,6 +21,8 @@ namespace JallaRel.DbTools.Utils
 		FixedLeft = Position,
 		FixedBottom = Size,
 		/// <summary>The name the MySQL service connection dialog gives the position.</summary>
-		Location = Position
+		Location = Position,
+		/// <summary>The name the project's connection dialog gives a dialog whose place and size are kept.</summary>
+		Options = Position | Size
 	}
 }

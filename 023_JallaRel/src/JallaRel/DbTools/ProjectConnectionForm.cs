@@ -35,12 +35,12 @@ namespace JallaRel.DbTools
     {
       InitializeComponent();
       localizeComponents();
-      JallaRel.DbTools.Utils.WinUtils.SetDevExpressControlsStyle(this, 
+      WinUtils.SetDevExpressControlsStyle(this, 
         ServiceManager.Windows.Style);
 
       LayoutInfo = Utils.LayoutInfo.Options;
 
-      HelpKeyword = Utils.CommonHelpKeywords.ProjectConnectionForm;
+      HelpKeyword = CommonHelpKeywords.ProjectConnectionForm;
     }
     
     /// <summary>

@@ -1117,11 +1117,7 @@ namespace JallaRel.DbTools
 		/// </summary>
 		private void Heditor()
 		{
-#if PROVIDER_PARTS
 			EditHistoryResult result = SqlHistoryForm.EditHistory(ref sqlHistory);
-#else
-			EditHistoryResult result = EditHistoryResult.Cancel;
-#endif
 			if (result == EditHistoryResult.Cancel)
 				return;
 

@@ -188,9 +188,7 @@ namespace JallaRel.DbTools.Projects
             DataConnectionSupport support = ((DataConnectionSupport)DataConnection.ConnectionSupport);
             IDbObject obj;
             obj = support.DescribeDatabaseObject(FullName, true, type);
-#if PROVIDER_PARTS
-            DocumentUtils.OpenDbObjectInDesigner((IDbObjectNode)null, obj);
-#endif
+            DocumentUtils.ShowDbObject((IDbObjectNode)null, obj);
           }
           catch (Exception e)
           {

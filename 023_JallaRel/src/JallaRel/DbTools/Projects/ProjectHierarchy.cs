@@ -395,9 +395,7 @@ namespace JallaRel.DbTools.Projects
 		
 		public void ChangeDeployOrder()
 		{
-#if PROVIDER_PARTS
 			modified = DeployOrderForm.ChangeOrder(this) || modified;			
-#endif
 		}
 
 		/// <summary>
@@ -646,10 +644,8 @@ namespace JallaRel.DbTools.Projects
 			IDataConnection connection = connectionNode != null ?
 				connectionNode.NodeObject as IDataConnection : null;
 				
-#if PROVIDER_PARTS
 			if (ProjectConnectionForm.Show(factory.Provider, ref connection))
 				this.Connection = connection;
-#endif
 		}
 
 		public INode AddFileItem(INode folder, string fileName, bool openDocument, bool isNew)
