@@ -48,6 +48,8 @@ namespace JallaRel.Common
 		AddKeywords = DoNotChangeUpCase,
 		SpecialVarNames = DoNotChangeUpCase,
 		AllowDecimalsStartingWithDot = DoNotChangeUpCase,
+		/// <summary>The MySQL dynamic help's text: it runs over many lines (blanks always skipped) and keeps its words' case.</summary>
+		MultiLine = DoNotChangeUpCase,
 		/// <summary>Identifiers keep their case and quoted strings give their text without quotes
 		/// (how 025's Grammar reads its rules).</summary>
 		ExtractKeyword = 8 | DoNotChangeUpCase,

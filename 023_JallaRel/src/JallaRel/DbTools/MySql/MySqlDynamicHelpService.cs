@@ -197,7 +197,8 @@ namespace JallaRel.DbTools.MySql
 			do
 			{
 				t = lexer.GetNextToken();
-				if ( SqlKeywords.Keywords.Contains(t.Value.ToString() ))
+				// The keywords are the server's help keywords (the provider's keyword table stands nowhere).
+				if ( cache.help_keyword.ContainsKey(t.Value.ToString().ToUpper()) )
 				{
 					rich.SelectionStart  = t.StartPosition;
 					rich.SelectionLength = t.EndPosition - t.StartPosition;

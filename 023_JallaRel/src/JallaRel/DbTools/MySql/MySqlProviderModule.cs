@@ -209,9 +209,11 @@ namespace JallaRel.DbTools.MySql
 
                 case "ObjectFindProvider":
                     return MySqlObjectFindProvider.Instance;
+#endif
 
                 case "DynamicHelpService":
                     return MySqlDynamicHelpService.Instance;
+#if PROVIDER_PARTS
 
                 case "AdoNetProviderSupport":
                     // The cast assumes the group registered as "MySqlOptions" is the one built by
