@@ -213,7 +213,6 @@ namespace JallaRel.DbTools.MySql
 
                 case "DynamicHelpService":
                     return MySqlDynamicHelpService.Instance;
-#if PROVIDER_PARTS
 
                 case "AdoNetProviderSupport":
                     // The cast assumes the group registered as "MySqlOptions" is the one built by
@@ -228,7 +227,6 @@ namespace JallaRel.DbTools.MySql
                         return MyOleDbProviderSupport.Instance;
                     else
                         return MyAdoNetProviderSupport.Instance;
-#endif
 
                 // Unlike AdoNetProviderSupport, this key ignores the configured provider.
                 case "DirectSupport":
