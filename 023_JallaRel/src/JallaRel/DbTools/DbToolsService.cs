@@ -1,8 +1,9 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Data.Common;
 using JallaRel.Common;
-using SR = JallaRel.DbTools.MySql.SRDescriptions;
+using SR = JallaRel.DbTools.SR;
 using ConfigRes = JallaRel.DbTools.Utils.ConfigRes;
 
 namespace JallaRel.DbTools
@@ -208,7 +209,7 @@ namespace JallaRel.DbTools
         protected virtual void OpenDbObjectEditor(IDataConnectionSupport connection, string[] objectTypes, string fullName)
         {
             IDbObject dbObject = ((DataConnectionSupport)connection).DescribeDatabaseObject(fullName, true, objectTypes);
-            DocumentUtils.DesignDatabaseObject(null, dbObject);
+            DocumentUtils.ShowDbObject(null, dbObject);
         }
 
         /// <summary>
