@@ -130,7 +130,11 @@ namespace Shell.Tests
                 Assert.Equal(new[] { "b.sql", "a.sql" }, hierarchy.DeployOrder.Cast<ProjectFile>().Select(file => file.Name).ToArray());
                 Assert.Equal(new[] { true, false }, hierarchy.DeployOrder.Cast<ProjectFile>().Select(file => file.Deployable).ToArray());
 
-                OnDialog("ProjectConnectionForm", form => Field<Button>(form, "btOk").PerformClick(), hierarchy.PromptAndSetConnection);
+                OnDialog("ProjectConnectionForm", form =>
+                {
+                    Field<ListBox>(form, "lbxSelection").SelectedItem = connection;
+                    Field<Button>(form, "btOk").PerformClick();
+                }, hierarchy.PromptAndSetConnection);
                 Assert.Same(connection, hierarchy.Connection);
             }
             finally
