@@ -207,6 +207,7 @@ namespace JallaRel.DbTools.MySql
 
                 case "ObjectFindProvider":
                     return MySqlObjectFindProvider.Instance;
+#endif
 
                 case "DynamicHelpService":
                     return MySqlDynamicHelpService.Instance;
@@ -224,7 +225,6 @@ namespace JallaRel.DbTools.MySql
                         return MyOleDbProviderSupport.Instance;
                     else
                         return MyAdoNetProviderSupport.Instance;
-#endif
 
                 // Unlike AdoNetProviderSupport, this key ignores the configured provider.
                 case "DirectSupport":
