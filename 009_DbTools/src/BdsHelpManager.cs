@@ -20,7 +20,7 @@ internal class BdsHelpManager : IHelpService {
 	/// </summary>
 	public void ReleaseHelpService() {
 		if (bdsHelpService != null) {
-			Marshal.ReleaseComObject(bdsHelpService);
+			JallaRel.Common.UnsafeNativeMethods.ReleaseComObject(bdsHelpService);
 			bdsHelpService = null;
 		}
 		GC.SuppressFinalize(this);

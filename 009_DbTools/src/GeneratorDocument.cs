@@ -7,7 +7,12 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
 using Borland.Studio.ToolsAPI;
+using JallaRel.DbTools;
 
+// Only the module creator (EmptySource, TextModuleCreator) is built: the Borland add-in's document window
+// (Bds/BdsDocumentWindow) hands it to the IDE. The rest of the file repeats the older command-bar generation
+// (CommandBarCollection2, CommandEntry), which stands on classes that stand nowhere.
+#if GENERATOR_DOCUMENT_REPEATS
 using DevExpress.XtraBars;
 using DevExpress.Utils;
 using DevExpress.LookAndFeel;
@@ -18,12 +23,12 @@ using JallaRel.XData;
 using JallaRel.XEditors;
 using JallaRel.XGrid;
 using JallaRel.XPrinting;
-using JallaRel.DbTools;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.Editors;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.TextEditor;
 using JallaRel.DbTools.CommonRes;
+#endif
 
 /// <summary>
 /// Empty source for a new text module: Source is null and Age is 0, so no initial content is
@@ -150,6 +155,7 @@ internal class TextModuleCreator : ICreatorBase, ISourceCreator
 }
 
 
+#if GENERATOR_DOCUMENT_REPEATS
 /// <summary>
 /// Base for command bar collections: owns the bar manager's context menu, the shortcut manager and
 /// a low-level keyboard hook that is active only while a popup menu is showing.
@@ -911,3 +917,4 @@ internal class CommandEntry : ICommand
 
     #endregion
 }
+#endif

@@ -15,6 +15,7 @@ internal static class OptionTexts
 internal static class ResourceStrings
 {
 	public static string ErrorListWindow { get { return OptionTexts.Get(nameof(ErrorListWindow)); } }
+	public static string CodeTemplatesWindowCaption() { return OptionTexts.Get(nameof(CodeTemplatesWindowCaption)); }
 	public static string FolderBrowserDescription() { return OptionTexts.Get(nameof(FolderBrowserDescription)); }
 	public static string NoDatabaseProviderFound() { return OptionTexts.Get(nameof(NoDatabaseProviderFound)); }
 	public static string PlainText() { return OptionTexts.Get(nameof(PlainText)); }

@@ -62,6 +62,15 @@ namespace JallaRel.DbTools
             documentFactories.Add(new FactoryId(Guid.Empty, "snippet"), defaultFactory);
         }
 
+        /// <summary>
+        /// The name of the file system through which the Borland IDE reads the documents it is handed
+        /// (TextModuleCreator.FileSystem); the older generation's FileSystemServiceHandler serves it as "CRLBFS".
+        /// </summary>
+        internal string IDString
+        {
+            get { return "CRLBFS"; }
+        }
+
         #region ITextSearchProvider Members
 
         /// <summary>

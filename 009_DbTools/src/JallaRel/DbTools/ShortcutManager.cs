@@ -55,6 +55,24 @@ namespace JallaRel.DbTools
 			return context != null ? context : contexts["Global"];
 		}
 
+		/// <summary>
+		/// Reads the user's schemes kept in the config folder (ShortcutSchemes\*.xml, as ShortcutScheme.Save writes
+		/// them). Which scheme was active is kept nowhere in the tree: the first one read becomes active when none is.
+		/// </summary>
+		internal void LoadShortcuts()
+		{
+			string folder = System.IO.Path.Combine((string)ServiceManager.Globals[Utils.ConfigRes.ConfigFolder], "ShortcutSchemes");
+			if (!System.IO.Directory.Exists(folder))
+				return;
+			foreach (string file in System.IO.Directory.GetFiles(folder, "*.xml"))
+			{
+				IShortcutScheme scheme = schemes.Add(System.IO.Path.GetFileNameWithoutExtension(file), string.Empty);
+				scheme.Load(false);
+				if (activeScheme == null)
+					ActiveScheme = scheme;
+			}
+		}
+
 		private ShortcutSchemeCollection schemes;
 		private ShortcutContextCollection contexts;
 		private IShortcutScheme activeScheme;

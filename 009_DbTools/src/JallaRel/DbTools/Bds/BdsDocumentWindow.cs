@@ -54,7 +54,7 @@ namespace JallaRel.DbTools.Bds
         }
       }
 
-      DocumentCreator creator = new DocumentCreator(document, GetName(true));
+      TextModuleCreator creator = new TextModuleCreator(document, GetName(true));
       int frame;
 
       // The frame is brought to the top before the module exists; the call is repeated if no frame
@@ -91,13 +91,13 @@ namespace JallaRel.DbTools.Bds
         editorNotifierIndex = editor.AddNotifier(this);
         // The editor is released straight after registering; Destroyed looks it up again through
         // the module to remove the notifier.
-        Marshal.ReleaseComObject(editor);
+        UnsafeNativeMethods.ReleaseComObject(editor);
         notifierIndex = module.AddNotifier(this);
 
         // ensure all is painted correctly
-        NativeManager.SendMessage(documentHostControl.Handle, NativeConstants.WM_SIZE, 0, 0);
-        NativeManager.SendMessage(documentHostControl.Handle, NativeConstants.WM_NCPAINT, 0, 0);
-        NativeManager.SendMessage(documentHostControl.Handle, NativeConstants.WM_SIZE, 0, 0);
+        UnsafeNativeMethods.SendMessage(documentHostControl.Handle, UnsafeNativeMethods.WM_SIZE, 0, 0);
+        UnsafeNativeMethods.SendMessage(documentHostControl.Handle, UnsafeNativeMethods.WM_NCPAINT, 0, 0);
+        UnsafeNativeMethods.SendMessage(documentHostControl.Handle, UnsafeNativeMethods.WM_SIZE, 0, 0);
       }
       catch
       {
@@ -133,7 +133,7 @@ namespace JallaRel.DbTools.Bds
       {
         nativeWindow.RegisterEvents(null);
         nativeWindow.Close();
-        Marshal.ReleaseComObject(nativeWindow);
+        UnsafeNativeMethods.ReleaseComObject(nativeWindow);
         nativeWindow = null;
       }
     }

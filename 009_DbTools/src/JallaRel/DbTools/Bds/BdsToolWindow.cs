@@ -125,7 +125,7 @@ namespace JallaRel.DbTools.Bds
         // Detaches the callbacks before releasing the COM object so the native side cannot call
         // back into a released wrapper.
         toolWindow.RegisterEvents(null);
-        Marshal.ReleaseComObject(toolWindow);
+        UnsafeNativeMethods.ReleaseComObject(toolWindow);
         toolWindow = null;
       }
     }

@@ -69,7 +69,7 @@ namespace JallaRel.DbTools.Bds
           ((BdsToolWindow)window).Dispose();
 
       base.Unload();
-      Marshal.ReleaseComObject(bdsWindowsService);
+      UnsafeNativeMethods.ReleaseComObject(bdsWindowsService);
       bdsWindowsService = null;
       GC.SuppressFinalize(this);
     }

@@ -20,12 +20,11 @@ using JallaRel.Common;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.Data;
-using JallaRel.DbTools.TextEditor;
 
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.CommonRes;
 using JallaRel.DbTools.Common;
-using JallaRel.DbTools.XObjects;
+using JallaRel.DbTools.CodeTemplates;
 
 namespace JallaRel.DbTools.Bds
 {
@@ -148,8 +147,10 @@ namespace JallaRel.DbTools.Bds
                     _dataSources.Clear();
                 }
 
+                int taskId2;
+#if BDS_EXPLORER
                 // close all connections
-                int taskId2 = Tracer.Begin("Closing connections");
+                taskId2 = Tracer.Begin("Closing connections");
 
                 foreach (IDataConnection conn in ServiceManager.Connections)
                 {
@@ -157,6 +158,7 @@ namespace JallaRel.DbTools.Bds
                 }
 
                 Tracer.End(taskId2);
+#endif
 
                 // clean up
                 BarManager barManager = (BarManager)ServiceManager.Globals[ConfigRes.BarManager];
@@ -177,7 +179,7 @@ namespace JallaRel.DbTools.Bds
                 {
                     // Releases the COM reference to the host so the IDE can unload; _bds is nulled
                     // so GetService returns null afterwards.
-                    Marshal.ReleaseComObject(_bds);
+                    UnsafeNativeMethods.ReleaseComObject(_bds);
                     _bds = null;
                     GC.SuppressFinalize(this);
                 }
@@ -197,10 +199,10 @@ namespace JallaRel.DbTools.Bds
 
         public void DocumentDeactivated()
         {
-            ((DocumentCollection)ServiceManager.Documents).ActiveDocument = null;
-            ((WindowManager)ServiceManager.Windows).ActiveWindow = null;
-            WindowManager.SetEditMenusVisible(true);
-            ((WindowManager)ServiceManager.Windows).ResetFocusTracking();
+            ((DocumentService)ServiceManager.Documents).ActiveDocument = null;
+            ((BdsWindowService)ServiceManager.Windows).ActiveWindow = null;
+            BdsWindowService.EditorMenusVisible(true);
+            ((BdsWindowService)ServiceManager.Windows).DiscardFocusChanges();
         }
 
         /// <summary>
@@ -271,7 +273,7 @@ namespace JallaRel.DbTools.Bds
 
                 if (editor != null)
                 {
-                    IntPtr hWindow = msg.hwnd;
+                    IntPtr hWindow = msg.hWnd;
                     StringBuilder sb = new StringBuilder(32);
 
                     // Walks up to 4 ancestors of the target window; the window itself (i = 0) is
@@ -333,7 +335,7 @@ namespace JallaRel.DbTools.Bds
 
             // The W or A dispatch must match the window's character set, or characters from
             // TranslateMessage get garbled.
-            bool unicodeWindow = UnsafeNativeMethods.IsWindowUnicode(msg.hwnd);
+            bool unicodeWindow = UnsafeNativeMethods.IsWindowUnicode(msg.hWnd);
 
             UnsafeNativeMethods.TranslateMessage(ref msg);
 
@@ -367,6 +369,16 @@ namespace JallaRel.DbTools.Bds
 
             return null;
         }
+        /// <remarks>
+        /// Built in 009 on the newer Borland classes (BdsWindowService, BdsCommandBarService, BdsToolWindow,
+        /// 026's TextEditorModule, DocumentService, CommandService, OptionService, ShortcutManager). Lines under
+        /// #if stay out: BDS_PART028_SERVICES, services built only above this part (028's message, wait, data view,
+        /// form designer services and windows; the output service is left out) or nowhere (a Borland status bar
+        /// service, ProjectManager2's generation); BDS_EXPLORER, the explorer and its connection manager (028's,
+        /// left out: its DataConnection stands in 054); BDS_COMMAND_SETUP, CommandSetup (its texts are hidden);
+        /// BDS_TOOLS_MODULE, ToolsModule, MenuBuilder, ToolbarBuilder and ContextMenuSetup, which stand nowhere and
+        /// whose work is known only by their names.
+        /// </remarks>
         /// <summary>
         /// Registration order matters: Globals comes first, since everything after reads it; the
         /// image repository comes before the BarManager; the module manager comes before providers
@@ -431,51 +443,68 @@ namespace JallaRel.DbTools.Bds
             DatabaseProviderCollection dbProviderService = new DatabaseProviderCollection();
             ServiceManager.AddService(typeof(IDatabaseProviderService), dbProviderService);
             Tracer.WriteLine("Initialize Command Service...");
-            ServiceManager.AddService(typeof(ICommandService), new CommandManager());
+            ServiceManager.AddService(typeof(ICommandService), new CommandService());
             Tracer.WriteLine("Initilize Module Service...");
             ServiceManager.AddService(typeof(IModuleManager), new ModuleManager());
             Tracer.WriteLine("Initialize File Change Service...");
             ServiceManager.AddService(typeof(IFileChangeService), new FileChangeService(marshalControl));
             Tracer.WriteLine("Initialize Option Service...");
-            ServiceManager.AddService(typeof(IOptionService), new OptionsService());
+            ServiceManager.AddService(typeof(IOptionService), new OptionService());
+#if BDS_PART028_SERVICES
             Tracer.WriteLine("Initialize Message Service...");
             ServiceManager.AddService(typeof(IMessageService), new MessageService());
             Tracer.WriteLine("Initialize Wait Service...");
             ServiceManager.AddService(typeof(IWaitService), new WaitService());
+#endif
             Tracer.WriteLine("Initialize Window Service...");
             ServiceManager.AddService(typeof(IWindowService),
-                new WindowManager(VisualStyle.WindowsXP, _bds.BdsWindowsService));
+                new BdsWindowService(VisualStyle.Office2003, _bds.BdsWindowsService));
             Tracer.WriteLine("Initialize Command Bar Service...");
-            ServiceManager.AddService(typeof(ICommandBarService), new CommandBarManager());
+            ServiceManager.AddService(typeof(ICommandBarService), new BdsCommandBarService());
             Tracer.WriteLine("Initialize Document Service...");
             ServiceManager.AddService(typeof(IDocumentService), new DocumentService());
+#if BDS_EXPLORER
             Tracer.WriteLine("Initialize Explorer Service...");
             ServiceManager.AddService(typeof(IExplorerService), new ExplorerService());
             Tracer.WriteLine("Initialize Data Connection Service...");
             ServiceManager.AddService(typeof(IDataConnectionService), new ConnectionAdapter());
+#endif
+#if BDS_PART028_SERVICES
             Tracer.WriteLine("Initialize Data View Service...");
             ServiceManager.AddService(typeof(IDataViewService), new DataViewService());
+#endif
             Tracer.WriteLine("Initilize Error List Service...");
             ServiceManager.AddService(typeof(IErrorListService), new ErrorListService());
+#if BDS_PART028_SERVICES
             Tracer.WriteLine("Initialize Output Service...");
             ServiceManager.AddService(typeof(IOutputService), new OutputService());
+#endif
             Tracer.WriteLine("Initialize Property Browser Service...");
-            ServiceManager.AddService(typeof(IPropertyBrowserService), new PropertyBrowserService());
+            ServiceManager.AddService(typeof(IPropertyBrowserService), new BdsPropertyBrowserService());
+#if BDS_PART028_SERVICES
             Tracer.WriteLine("Initialize Status Bar Service...");
             ServiceManager.AddService(typeof(IStatusBarService), new StatusBarService());
             Tracer.WriteLine("Initialize Asynchronous Operation Service...");
             ServiceManager.AddService(typeof(IAsyncOperationService), new AsyncOperationService());
             Tracer.WriteLine("Initialize Project Service...");
             ServiceManager.AddService(typeof(IProjectService), new ProjectManager2());
+#endif
             Tracer.WriteLine("Initialize Help Service...");
             ServiceManager.AddService(typeof(IHelpService), new BdsHelpManager(_bds.BdsHelpService));
+#if BDS_PART028_SERVICES
             Tracer.WriteLine("Initialize Form Designer Service...");
             ServiceManager.AddService(typeof(IFormDesignerService), new FormDesignerService());
+#endif
 
             Tracer.WriteLine("Register native modules...");
 
-            ((ModuleManager)ServiceManager.Modules).RegisterModule(EditorModule.GetModuleInfo(), null);
+            TextEditorModule editorModule = new TextEditorModule();
+            ((ModuleManager)ServiceManager.Modules).RegisterModule(editorModule.Info, null);
+            // The editor module serves the text editors when first asked for, as the shell registers it.
+            ServiceManager.RegisterService(typeof(ITextEditorService), editorModule.Info.Id);
+#if BDS_TOOLS_MODULE
             ((ModuleManager)ServiceManager.Modules).RegisterModule(ToolsModule.GetModuleInfo(), null);
+#endif
 
             Tracer.WriteLine("Loading providers...");
 
@@ -488,18 +517,28 @@ namespace JallaRel.DbTools.Bds
 
             Tracer.WriteLine("Setup UI...");
 
+#if BDS_COMMAND_SETUP
             // setup command targets
             CommandSetup.RegisterStandardCommands(CommandTargetHelper.Default);
-            EditorModule.SetupUI();
+#endif
+            editorModule.SetupUI();
+#if BDS_TOOLS_MODULE
             ToolsModule.SetupUI();
 
             MenuBuilder.SetupCommands();
             ToolbarBuilder.SetupUI();
+#endif
+#if BDS_PART028_SERVICES
             StoredCodeCommandBar.SetupUI(CommandTargetHelper.Default);
-
+#endif
+#if BDS_EXPLORER
             ConnectionAdapter.SetupCommands(CommandTargetHelper.Default);
+#endif
+#if BDS_TOOLS_MODULE
             ContextMenuSetup.AddContextMenuHandler(CommandTargetHelper.Default);
+#endif
 
+#if BDS_PART028_SERVICES
             ServiceManager.Windows.CreateToolWindow(new ControlCreatorCallback(
                 OutlineWindowFactory.CreateControl), ResourceStrings.StructureWindowCaption(),
                 ServiceManager.ImageRepository.GetImage(1713), ConfigRes.OutlineWindowId);
@@ -511,14 +550,17 @@ namespace JallaRel.DbTools.Bds
             ServiceManager.Windows.CreateToolWindow(new ControlCreatorCallback(
                 FindResultsWindowFactory.CreateFindObjectResultsWindowControl), ResourceStrings.FindObjectResultsWindowCaption(),
                 ServiceManager.ImageRepository.GetImage(304), ConfigRes.FindObjectResultsWindowId);
+#endif
 
             ServiceManager.Windows.CreateToolWindow(new ControlCreatorCallback(
-                CodeTemplatesControl.CreateControl), ResourceStrings.CodeTemplatesWindowCaption(),
+                CodeTemplatesControl.ShowControlCallback), ResourceStrings.CodeTemplatesWindowCaption(),
                 ServiceManager.ImageRepository.GetImage(138), ConfigRes.CodeTemplatesWindowId);
 
+#if BDS_PART028_SERVICES
             FindObjectWindowFactory.SetFindObjectWindowId(ServiceManager.Windows.CreateToolWindow(new ControlCreatorCallback(
                 FindObjectWindowFactory.CreateControl), ResourceStrings.FindObjectWindowCaption(),
                 ServiceManager.ImageRepository.GetImage(303), ConfigRes.FindObjectWindowId));
+#endif
 
             // loading modules
             for (int i = ((ICollection)ServiceManager.Providers).Count - 1; i >= 0; i--)
@@ -541,6 +583,7 @@ namespace JallaRel.DbTools.Bds
                 }
             }
 
+#if BDS_EXPLORER
             // setup objects explorer
             ServiceManager.AddService(typeof(HierarchyService),
                 GetService(typeof(HierarchyService).GUID));
@@ -549,11 +592,14 @@ namespace JallaRel.DbTools.Bds
             // before it is ever shown.
             marshalControl.Parent = (Control)
               ServiceManager.Explorer.HierarchyWindow;
+#endif
             marshalControl.CreateControl();
+#if BDS_EXPLORER
             ((HierarchyControl)ServiceManager.Explorer.HierarchyWindow).SetupUI();
+#endif
 
             // load custom shortcuts
-            ((DefaultShortcutManager)ServiceManager.CommandBars.ShortcutManager).LoadShortcuts();
+            ((ShortcutManager)ServiceManager.CommandBars.ShortcutManager).LoadShortcuts();
 
             Tracer.WriteLine("Common BDS package initializing finished (step 1).");
         }
@@ -569,14 +615,18 @@ namespace JallaRel.DbTools.Bds
                 Tracer.WriteLine("Common BDS package initializing started (step 2)...");
 
                 ServiceManager.MainWindow = BorlandIDE.UIService.GetDialogOwnerWindow();
-                ((CommandBarManager)ServiceManager.CommandBars).RefreshCommandBars();
+                ((BdsCommandBarService)ServiceManager.CommandBars).Initialize();
+#if BDS_PART028_SERVICES
                 ((OutputService)ServiceManager.Output).SetupUI();
-                ((WindowManager)ServiceManager.Windows).InitializeCommandBars();
+#endif
+                ((BdsWindowService)ServiceManager.Windows).Initialize();
 
+#if BDS_EXPLORER
                 Tracer.WriteLine("Loading connections...");
 
                 // load connections
                 ((ConnectionAdapter)ServiceManager.Connections).LoadConnections();
+#endif
 
                 Tracer.WriteLine("Common BDS package initializing finished (step 2).");
             }

@@ -238,9 +238,9 @@ namespace JallaRel.DbTools.Common
         Type type = asm.GetType("System.Windows.Forms.NativeWindow");
         FieldInfo fi = type.GetField("wndProcFlags",
           BindingFlags.NonPublic | BindingFlags.Static);
-        // Sets a private field of NativeWindow by reflection; this fails if that internal field is
-        // absent.
-        fi.SetValue(null, (byte) 1);
+        // Sets a private field of NativeWindow by reflection; Mono's Windows Forms has no such field.
+        if (fi != null)
+          fi.SetValue(null, (byte) 1);
 
         devartPublicKey = typeof(UnhandledExceptionHelper).Assembly.GetName()
           .GetPublicKeyToken();

@@ -187,6 +187,9 @@ Guid("E8CCAFB7-156E-4d11-A71B-814C9F82947A"),
     /// </summary>
     [return: MarshalAs(UnmanagedType.Interface)]
     object GetService(ref Guid sid);
+
+    /// <summary>Whether the key is bound to one of the IDE's own shortcuts (the add-in's Connect asks it).</summary>
+    bool IsShortcut(Keys key);
   }
 
   [
