@@ -16,7 +16,7 @@ namespace JallaRel.MySql.Addin
 {
 	class AboutForm : Form
 	{
-    IIdeHost m_Ide;
+    IIde m_Ide;
     const string s_NotAvailable = "not available";
     const string s_NotSupported = "not supported";
 
@@ -65,7 +65,7 @@ namespace JallaRel.MySql.Addin
             {
               obj = dbMonitor;
               string version;
-              ((IDbMonitorInfo)obj).GetDbMonitorVersion(out version);
+              ((JallaRel.Dac.IDBMonitor)obj).GetVersion(out version);
               lbEspressoVer.Text = version;
             }
             catch
@@ -91,7 +91,7 @@ namespace JallaRel.MySql.Addin
       lbMail.Links.Add(0, lbMail.Text.Length, "mailto:mysqlnet@vendor.example");
     }
 
-    internal IIdeHost GetIde()
+    internal IIde GetIde()
     {
       return m_Ide;
     }
@@ -100,7 +100,7 @@ namespace JallaRel.MySql.Addin
     /// The tools version is set only when an IDE is given and it has the model. Only assemblies
     /// already loaded are searched, so otherwise the label keeps its designer text.
     /// </summary>
-    internal void SetIde(IIdeHost value)
+    internal void SetIde(IIde value)
     {
       m_Ide = value;
       if (m_Ide != null && DatabaseTools.HasEspressoModel(m_Ide, MySqlDbToolsProviderHelper.Instance.DatabaseModelGuid))

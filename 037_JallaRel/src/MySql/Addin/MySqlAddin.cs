@@ -66,7 +66,7 @@ namespace JallaRel.MySql.Addin
 
     override internal void ShowHelpTopic()
     {
-      Microsoft.VisualStudio.Help.Interop.IHelp help = ApplicationObject.GetObject("Help") as Microsoft.VisualStudio.Help.Interop.IHelp;
+      Microsoft.VisualStudio.VSHelp.Help help = ApplicationObject.GetObject("Help") as Microsoft.VisualStudio.VSHelp.Help;
       // Help opens only when the host returns an IHelp object. Otherwise nothing happens.
       if (help != null)
         help.DisplayTopicFromURL("ms-help://" + "JallaRel.MySql" + "/" + "MyDirect" + "/" + "Overview.html");
