@@ -51,6 +51,11 @@ namespace DelphiParts.Tests
                 Assert.True(row.Binds[1].IsNull);
                 Assert.Null(api.mysql_fetch_row(result));
                 api.mysql_free_result(result);
+                sql = "SHOW SESSION STATUS LIKE 'Ssl_cipher'";
+                Assert.Equal(0, api.mysql_real_query(my, sql, (uint)sql.Length));
+                result = api.mysql_use_result(my);
+                Assert.NotEqual(0, ((TMySqlBinds)api.mysql_fetch_row(result)).Binds[1].Length);
+                api.mysql_free_result(result);
             }
             finally { api.mysql_close(my); }
         }
