@@ -588,11 +588,11 @@ namespace JallaRel.DbTools.Bds
             ServiceManager.AddService(typeof(HierarchyService),
                 GetService(typeof(HierarchyService).GUID));
             ((ExplorerWindow)ServiceManager.Explorer.Window).SetupControl();
-            // CreateControl forces the window handle so marshalling through this control works
-            // before it is ever shown.
             marshalControl.Parent = (Control)
               ServiceManager.Explorer.HierarchyWindow;
 #endif
+            // CreateControl forces the window handle so marshalling through this control works
+            // before it is ever shown.
             marshalControl.CreateControl();
 #if BDS_EXPLORER
             ((HierarchyControl)ServiceManager.Explorer.HierarchyWindow).SetupUI();
