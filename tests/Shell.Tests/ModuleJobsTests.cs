@@ -36,7 +36,8 @@ namespace Shell.Tests
             ServiceManager.RemoveService(typeof(IMessageService));
             ServiceManager.AddService(typeof(IMessageService), new ProjectWizardTests.Answers());
             Type factory = Type.GetType("JallaRel.DbTools.MySql.MySqlDocumentFactory, JallaRel.DbTools.MySql");
-            ServiceManager.Documents.RegisterDocumentFactory((IDocumentFactory)Activator.CreateInstance(factory, MySqlProviderModule.Instance.Guid, ""));
+            foreach (string extension in new[] { "", "sql" })
+                ServiceManager.Documents.RegisterDocumentFactory((IDocumentFactory)Activator.CreateInstance(factory, MySqlProviderModule.Instance.Guid, extension));
             IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
             support.ConnectionString = ConnectionString;
             support.ExecuteNonQuery("DROP PROCEDURE IF EXISTS jobs_proc; CREATE PROCEDURE jobs_proc() SELECT 1");
@@ -171,6 +172,44 @@ namespace Shell.Tests
 
             DbToolsException lost = Assert.Throws<DbToolsException>(() => support.Ping());
             Assert.Equal("The connection to the server was lost.", lost.Message);
+        }
+
+        /// <summary>A statement failing on a session the server has ended (a fatal error) closes the connection.</summary>
+        [Fact]
+        public void FatalErrorClosesTheConnection()
+        {
+            IDataConnectionSupport support = connection.ConnectionSupport;
+            object id = Scalar("SELECT CONNECTION_ID()");
+            IDataConnectionSupport other = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
+            other.ConnectionString = ConnectionString;
+            other.ExecuteNonQuery("KILL " + Convert.ToInt64(id));
+            other.Dispose();
+
+            Assert.ThrowsAny<Exception>(() => support.ExecuteNonQuery("SELECT 1"));
+            Assert.False(support.IsOpen);
+        }
+
+        /// <summary>The module's connect prompt, given a connection whose password is wrong, connects with the password typed
+        /// in.</summary>
+        [Fact]
+        public void ConnectPromptConnectsWithTheGivenLogin()
+        {
+            IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
+            support.ConnectionString = ConnectionString.Replace("Password=", "Password=wrong");
+            IDataConnection prompted = ServiceManager.Connections.AddConnection(support);
+            try
+            {
+                IDataConnectionPromptDialog prompt = (IDataConnectionPromptDialog)MySqlProviderModule.Instance.CreateObject("DataConnectionPromptDialog");
+                DialogResult result = DialogResult.None;
+                WhileShown("MySqlConnectForm", form =>
+                {
+                    Field<TextBox>(form, "edPassword").Text = Env("MYSQL_PASSWORD", "test");
+                    Field<Button>(form, "btConnect").PerformClick();
+                }, () => result = prompt.ShowDialog(support));
+                Assert.Equal(DialogResult.OK, result);
+                Assert.True(support.IsOpen);
+            }
+            finally { ServiceManager.Connections.RemoveConnection(prompted); }
         }
     }
 }
