@@ -19,5 +19,26 @@ namespace MySql.Tests
                 Assert.Equal("a;b,c", Convert.ToString(new MySqlCommand("SELECT GROUP_CONCAT(note ORDER BY id) FROM sc_log", connection).ExecuteScalar()));
             }
         }
+
+        /// <summary>A failing statement raises Error with its text; a handler that sets Ignore lets the script go on,
+        /// otherwise the error ends it.</summary>
+        [Fact]
+        public void ErrorHandlerDecidesWhetherTheScriptGoesOn()
+        {
+            using (MySqlConnection connection = Server.Open())
+            {
+                string failed = null;
+                MySqlScript script = new MySqlScript("DROP TABLE IF EXISTS sc_err;\nSELECT * FROM sc_missing;\nCREATE TABLE sc_err (id INT)", connection);
+                script.Error += (sender, e) => { failed = e.Text; e.Ignore = true; };
+                script.Execute();
+                Assert.Equal("SELECT * FROM sc_missing", failed);
+                Assert.Equal(0L, Convert.ToInt64(new MySqlCommand("SELECT COUNT(*) FROM sc_err", connection).ExecuteScalar()));
+
+                script = new MySqlScript("SELECT * FROM sc_missing;\nDROP TABLE sc_err", connection);
+                script.Error += (sender, e) => { };
+                Assert.ThrowsAny<Exception>(() => script.Execute());
+                new MySqlCommand("DROP TABLE sc_err", connection).ExecuteNonQuery();
+            }
+        }
     }
 }

@@ -211,5 +211,14 @@ namespace Shell.Tests
             }
             finally { ServiceManager.Connections.RemoveConnection(prompted); }
         }
+
+        /// <summary>A host reuses a connection whose login is equivalent: the same user, server, port and database, whatever
+        /// the other settings; another database is another login.</summary>
+        [Fact]
+        public void LoginEquivalentToComparesTheLogin()
+        {
+            Assert.True(connection.ConnectionSupport.LoginEquivalentTo("Pooling=false;" + ConnectionString.ToLowerInvariant()));
+            Assert.False(connection.ConnectionSupport.LoginEquivalentTo(ConnectionString.Replace("Database=", "Database=other")));
+        }
     }
 }
