@@ -19,6 +19,7 @@ namespace Shell.Tests
     {
         private readonly object shellProviders, shellMessages;
         private readonly IDataConnection connection;
+        private readonly ProjectWizardTests.Answers answers = new ProjectWizardTests.Answers();
 
         static ModuleJobsTests()
         {
@@ -34,7 +35,7 @@ namespace Shell.Tests
             ServiceManager.AddService(typeof(IDatabaseProviderService), new Providers());
             shellMessages = ServiceManager.GetService(typeof(IMessageService));
             ServiceManager.RemoveService(typeof(IMessageService));
-            ServiceManager.AddService(typeof(IMessageService), new ProjectWizardTests.Answers());
+            ServiceManager.AddService(typeof(IMessageService), answers);
             Type factory = Type.GetType("JallaRel.DbTools.MySql.MySqlDocumentFactory, JallaRel.DbTools.MySql");
             foreach (string extension in new[] { "", "sql" })
                 ServiceManager.Documents.RegisterDocumentFactory((IDocumentFactory)Activator.CreateInstance(factory, MySqlProviderModule.Instance.Guid, extension));
@@ -94,6 +95,12 @@ namespace Shell.Tests
                     return (T)field.GetValue(owner);
             }
             throw new MissingFieldException(name);
+        }
+
+        /// <summary>The nodes of a tree down to that depth.</summary>
+        private static System.Collections.Generic.IEnumerable<INode> Find(IHierarchy tree, INode node, int depth)
+        {
+            return depth == 0 ? new INode[0] : Children(tree, node).SelectMany(child => new[] { child }.Concat(Find(tree, child, depth - 1)));
         }
 
         private object Scalar(string sql)
@@ -219,6 +226,40 @@ namespace Shell.Tests
         {
             Assert.True(connection.ConnectionSupport.LoginEquivalentTo("Pooling=false;" + ConnectionString.ToLowerInvariant()));
             Assert.False(connection.ConnectionSupport.LoginEquivalentTo(ConnectionString.Replace("Database=", "Database=other")));
+        }
+
+        /// <summary>A table linked into a MySQL project: its item's Find in Database Explorer finds the table through the
+        /// module and selects its node in the explorer.</summary>
+        [Fact]
+        public void FindInDatabaseExplorerSelectsTheLinkedTable()
+        {
+            connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS jobs_table; CREATE TABLE jobs_table (id INT)");
+            Guid provider = MySqlProviderModule.Instance.Guid;
+            ServiceManager.Projects.RegisterProjectFactory(new JallaRel.DbTools.Projects.MySql.MySqlProjectFactory(provider));
+            IProject project = ServiceManager.Projects.CreateProject(provider);
+            ServiceManager.Projects.OpenProject(project);
+            try
+            {
+                IHierarchy tree = ((INode)connection).GetNestedHierarchy();
+                INode table = Children(tree, Children(tree, null).Single(f => f.Text == "Tables")).Single(n => n.Text == "jobs_table");
+                ((JallaRel.DbTools.Projects.ProjectHierarchy)project).AddDbObjectLink(table.NodeObject);
+                INode item = Find((IHierarchy)project, null, 3).Single(n => n.GetType().Name == "ObjectItem");
+                // The connection is open in the Database Explorer window.
+                JallaRel.DbTools.Controls.HierarchyControl explorer = (JallaRel.DbTools.Controls.HierarchyControl)ServiceManager.Explorer.HierarchyWindow;
+                explorer.ExpandNode((INode)connection);
+                for (DateTime end = DateTime.Now.AddSeconds(20); tree.HierarchyWindow == null && DateTime.Now < end; Application.DoEvents()) { }
+                ArrayList items = new ArrayList();
+                item.GetContextMenuItems(items);
+                ((MenuItem)items[0]).PerformClick();
+
+                Assert.Null(answers.Error);
+                Assert.Equal("jobs_table", table.ParentHierarchy.HierarchyWindow.SelectedNodes.Single().Text);
+            }
+            finally
+            {
+                ServiceManager.Projects.RemoveProject(project);
+                connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS jobs_table");
+            }
         }
     }
 }
