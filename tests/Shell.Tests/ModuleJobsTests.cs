@@ -19,6 +19,7 @@ namespace Shell.Tests
     {
         private readonly object shellProviders, shellMessages;
         private readonly IDataConnection connection;
+        private readonly ProjectWizardTests.Answers answers = new ProjectWizardTests.Answers();
 
         static ModuleJobsTests()
         {
@@ -34,9 +35,10 @@ namespace Shell.Tests
             ServiceManager.AddService(typeof(IDatabaseProviderService), new Providers());
             shellMessages = ServiceManager.GetService(typeof(IMessageService));
             ServiceManager.RemoveService(typeof(IMessageService));
-            ServiceManager.AddService(typeof(IMessageService), new ProjectWizardTests.Answers());
+            ServiceManager.AddService(typeof(IMessageService), answers);
             Type factory = Type.GetType("JallaRel.DbTools.MySql.MySqlDocumentFactory, JallaRel.DbTools.MySql");
-            ServiceManager.Documents.RegisterDocumentFactory((IDocumentFactory)Activator.CreateInstance(factory, MySqlProviderModule.Instance.Guid, ""));
+            foreach (string extension in new[] { "", "sql" })
+                ServiceManager.Documents.RegisterDocumentFactory((IDocumentFactory)Activator.CreateInstance(factory, MySqlProviderModule.Instance.Guid, extension));
             IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
             support.ConnectionString = ConnectionString;
             support.ExecuteNonQuery("DROP PROCEDURE IF EXISTS jobs_proc; CREATE PROCEDURE jobs_proc() SELECT 1");
@@ -93,6 +95,12 @@ namespace Shell.Tests
                     return (T)field.GetValue(owner);
             }
             throw new MissingFieldException(name);
+        }
+
+        /// <summary>The nodes of a tree down to that depth.</summary>
+        private static System.Collections.Generic.IEnumerable<INode> Find(IHierarchy tree, INode node, int depth)
+        {
+            return depth == 0 ? new INode[0] : Children(tree, node).SelectMany(child => new[] { child }.Concat(Find(tree, child, depth - 1)));
         }
 
         private object Scalar(string sql)
@@ -171,6 +179,87 @@ namespace Shell.Tests
 
             DbToolsException lost = Assert.Throws<DbToolsException>(() => support.Ping());
             Assert.Equal("The connection to the server was lost.", lost.Message);
+        }
+
+        /// <summary>A statement failing on a session the server has ended (a fatal error) closes the connection.</summary>
+        [Fact]
+        public void FatalErrorClosesTheConnection()
+        {
+            IDataConnectionSupport support = connection.ConnectionSupport;
+            object id = Scalar("SELECT CONNECTION_ID()");
+            IDataConnectionSupport other = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
+            other.ConnectionString = ConnectionString;
+            other.ExecuteNonQuery("KILL " + Convert.ToInt64(id));
+            other.Dispose();
+
+            Assert.ThrowsAny<Exception>(() => support.ExecuteNonQuery("SELECT 1"));
+            Assert.False(support.IsOpen);
+        }
+
+        /// <summary>The module's connect prompt, given a connection whose password is wrong, connects with the password typed
+        /// in.</summary>
+        [Fact]
+        public void ConnectPromptConnectsWithTheGivenLogin()
+        {
+            IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
+            support.ConnectionString = ConnectionString.Replace("Password=", "Password=wrong");
+            IDataConnection prompted = ServiceManager.Connections.AddConnection(support);
+            try
+            {
+                IDataConnectionPromptDialog prompt = (IDataConnectionPromptDialog)MySqlProviderModule.Instance.CreateObject("DataConnectionPromptDialog");
+                DialogResult result = DialogResult.None;
+                WhileShown("MySqlConnectForm", form =>
+                {
+                    Field<TextBox>(form, "edPassword").Text = Env("MYSQL_PASSWORD", "test");
+                    Field<Button>(form, "btConnect").PerformClick();
+                }, () => result = prompt.ShowDialog(support));
+                Assert.Equal(DialogResult.OK, result);
+                Assert.True(support.IsOpen);
+            }
+            finally { ServiceManager.Connections.RemoveConnection(prompted); }
+        }
+
+        /// <summary>A host reuses a connection whose login is equivalent: the same user, server, port and database, whatever
+        /// the other settings; another database is another login.</summary>
+        [Fact]
+        public void LoginEquivalentToComparesTheLogin()
+        {
+            Assert.True(connection.ConnectionSupport.LoginEquivalentTo("Pooling=false;" + ConnectionString.ToLowerInvariant()));
+            Assert.False(connection.ConnectionSupport.LoginEquivalentTo(ConnectionString.Replace("Database=", "Database=other")));
+        }
+
+        /// <summary>A table linked into a MySQL project: its item's Find in Database Explorer finds the table through the
+        /// module and selects its node in the explorer.</summary>
+        [Fact]
+        public void FindInDatabaseExplorerSelectsTheLinkedTable()
+        {
+            connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS jobs_table; CREATE TABLE jobs_table (id INT)");
+            Guid provider = MySqlProviderModule.Instance.Guid;
+            ServiceManager.Projects.RegisterProjectFactory(new JallaRel.DbTools.Projects.MySql.MySqlProjectFactory(provider));
+            IProject project = ServiceManager.Projects.CreateProject(provider);
+            ServiceManager.Projects.OpenProject(project);
+            try
+            {
+                IHierarchy tree = ((INode)connection).GetNestedHierarchy();
+                INode table = Children(tree, Children(tree, null).Single(f => f.Text == "Tables")).Single(n => n.Text == "jobs_table");
+                ((JallaRel.DbTools.Projects.ProjectHierarchy)project).AddDbObjectLink(table.NodeObject);
+                INode item = Find((IHierarchy)project, null, 3).Single(n => n.GetType().Name == "ObjectItem");
+                // The connection is open in the Database Explorer window.
+                JallaRel.DbTools.Controls.HierarchyControl explorer = (JallaRel.DbTools.Controls.HierarchyControl)ServiceManager.Explorer.HierarchyWindow;
+                explorer.ExpandNode((INode)connection);
+                for (DateTime end = DateTime.Now.AddSeconds(20); tree.HierarchyWindow == null && DateTime.Now < end; Application.DoEvents()) { }
+                ArrayList items = new ArrayList();
+                item.GetContextMenuItems(items);
+                ((MenuItem)items[0]).PerformClick();
+
+                Assert.Null(answers.Error);
+                Assert.Equal("jobs_table", table.ParentHierarchy.HierarchyWindow.SelectedNodes.Single().Text);
+            }
+            finally
+            {
+                ServiceManager.Projects.RemoveProject(project);
+                connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS jobs_table");
+            }
         }
     }
 }
