@@ -180,6 +180,12 @@ namespace JallaRel.Common
 			return value == null || value.Length == 0;
 		}
 
+		/// <summary>No value: null or a database null.</summary>
+		public static bool IsNull(object value)
+		{
+			return value == null || value is DBNull;
+		}
+
 		public static string ToLowerInvariant(string value)
 		{
 			return value == null ? null : value.ToLowerInvariant();

@@ -11,7 +11,7 @@ using DevExpress.LookAndFeel;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Mask;
 
-internal class ParameterEditor : UserControl
+internal class ParametersControl : UserControl
 {
     private const string ParameterNamePrefix = "Param";
     private DevExpress.XtraEditors.SimpleButton btMoveDown;
@@ -22,14 +22,14 @@ internal class ParameterEditor : UserControl
     protected Button AddButton;
     protected Label ParameterNameLabel;
     protected GroupBox DetailsGroup;
-    protected Label SizeLabel;
-    protected DevExpress.XtraEditors.TextEdit SizeEdit;
+    protected Label lbSize;
+    protected DevExpress.XtraEditors.TextEdit edSize;
     protected CheckBox NullCheckBox;
     protected Label ValueLabel;
     private Label lbDataType1;
-    protected Label DirectionLabel;
+    protected Label lbDirection;
     protected TextBox ValueTextBox;
-    protected ComboBox DirectionComboBox;
+    protected ComboBox cbDirection;
     private ComboBox cbDataType1;
     private ContextMenu contextMenu;
     private MenuItem miNew;
@@ -47,13 +47,11 @@ internal class ParameterEditor : UserControl
     private bool fOutputMode;
     private bool fLabelEditing;
     private int buttonsGap;
-    protected bool Modified;
     protected bool AllowAddRemove;
-    protected IDbConnection Connection;
     private bool fEnableEditing = true;
     private string fStatusText = "";
 
-    public ParameterEditor()
+    public ParametersControl()
         : base()
     {
         InitializeComponent();
@@ -78,21 +76,18 @@ internal class ParameterEditor : UserControl
 
         Array directions = Enum.GetValues(typeof(ParameterDirection));
         for (int i = 0; i < directions.Length; i++)
-            DirectionComboBox.Items.Add(directions.GetValue(i));
+            cbDirection.Items.Add(directions.GetValue(i));
 
         ParameterNameLabel.SendToBack();
         ParameterNameLabel.BackColor = Color.Transparent;
 
         Modified = false;
 
-        JallaRel.DbTools.Utils.WinUtils.SetDevExpressControlsStyle(this, ServiceManager.Windows.Style);
-        SetEditable(false);
+        WinUtils.SetDevExpressControlsStyle(this, ServiceManager.Windows.Style);
+        EditableCollection = false;
     }
 
-    public bool IsModified()
-    {
-        return Modified;
-    }
+    public bool Modified { get; protected set; }
 
     /// <summary>
     /// Compares the focused control's name because the Cancel button belongs to the parent form,
@@ -104,39 +99,23 @@ internal class ParameterEditor : UserControl
             && ParentForm.ActiveControl.Name == "btCancel";
     }
 
-    public IDbConnection GetConnection()
+    public IDbConnection Connection { get; set; }
+
+    public bool EditingLabel
     {
-        return Connection;
+        get { return fLabelEditing; }
     }
 
-    public void SetConnection(IDbConnection value)
+    public bool AfterExecute
     {
-        Connection = value;
+        get { return fOutputMode; }
+        set { fOutputMode = value; }
     }
 
-    public bool IsLabelEditing()
+    public ArrayList Parameters
     {
-        return fLabelEditing;
-    }
-
-    public bool IsOutputMode()
-    {
-        return fOutputMode;
-    }
-
-    public void SetOutputMode(bool value)
-    {
-        fOutputMode = value;
-    }
-
-    public ArrayList GetParameters()
-    {
-        return fParamArray;
-    }
-
-    public void SetParameters(ArrayList value)
-    {
-        fParamArray = value;
+        get { return fParamArray; }
+        set { fParamArray = value; }
     }
 
     public IDbDataParameter GetParameter(int index)
@@ -147,23 +126,22 @@ internal class ParameterEditor : UserControl
             return null;
     }
 
-    public string GetStatusText()
+    public string HelpKeyword
     {
-        return fStatusText;
+        get { return fStatusText; }
+        set { fStatusText = value; }
     }
 
-    public void SetStatusText(string value)
+    public IDbDataParameter SelectedParameter
     {
-        fStatusText = value;
-    }
-
-    public IDbDataParameter GetSelectedParameter()
-    {
-        int i = GetSelectedIndex();
-        if (i != -1)
-            return GetParameter(i);
-        else
-            return null;
+        get
+        {
+            int i = GetSelectedIndex();
+            if (i != -1)
+                return GetParameter(i);
+            else
+                return null;
+        }
     }
 
     public int GetSelectedIndex()
@@ -184,36 +162,35 @@ internal class ParameterEditor : UserControl
         }
     }
 
-    public bool IsEditable()
+    public bool EditableCollection
     {
-        return fEnableEditing;
-    }
-
-    public void SetEditable(bool value)
-    {
-        // Applies only on a real change, so the list height is adjusted once per toggle and does
-        // not drift.
-        if (fEnableEditing != value)
+        get { return fEnableEditing; }
+        set
         {
-            fEnableEditing = value;
-            ParameterList.LabelEdit = value;
-            AddButton.Visible = value;
-            RemoveButton.Visible = value;
-            // The gap (Remove button height plus the space above it) is measured on first use,
-            // while the buttons still hold their designer positions, and then reused for every
-            // toggle.
-            if (buttonsGap == 0)
-                buttonsGap = RemoveButton.Height + (RemoveButton.Top - ParameterList.Bottom);
+            // Applies only on a real change, so the list height is adjusted once per toggle and does
+            // not drift.
+            if (fEnableEditing != value)
+            {
+                fEnableEditing = value;
+                ParameterList.LabelEdit = value;
+                AddButton.Visible = value;
+                RemoveButton.Visible = value;
+                // The gap (Remove button height plus the space above it) is measured on first use,
+                // while the buttons still hold their designer positions, and then reused for every
+                // toggle.
+                if (buttonsGap == 0)
+                    buttonsGap = RemoveButton.Height + (RemoveButton.Top - ParameterList.Bottom);
 
-            if (value)
-            {
-                ParameterList.ContextMenu = this.contextMenu;
-                ParameterList.Height = ParameterList.Height - buttonsGap;
-            }
-            else
-            {
-                ParameterList.ContextMenu = null;
-                ParameterList.Height = ParameterList.Height + buttonsGap;
+                if (value)
+                {
+                    ParameterList.ContextMenu = this.contextMenu;
+                    ParameterList.Height = ParameterList.Height - buttonsGap;
+                }
+                else
+                {
+                    ParameterList.ContextMenu = null;
+                    ParameterList.Height = ParameterList.Height + buttonsGap;
+                }
             }
         }
     }
@@ -230,7 +207,7 @@ internal class ParameterEditor : UserControl
         // is shortened again to make room for it.
         if (fEditLocked)
         {
-            SetEditable(false);
+            EditableCollection = false;
             if (AllowAddRemove)
             {
                 RemoveButton.Enabled = true;
@@ -244,9 +221,9 @@ internal class ParameterEditor : UserControl
     {
         // With no selection editing counts as allowed; otherwise only Input and InputOutput
         // parameters take a value.
-        return (GetSelectedParameter() == null)
-            || (GetSelectedParameter().Direction == ParameterDirection.Input)
-            || (GetSelectedParameter().Direction == ParameterDirection.InputOutput);
+        return (SelectedParameter == null)
+            || (SelectedParameter.Direction == ParameterDirection.Input)
+            || (SelectedParameter.Direction == ParameterDirection.InputOutput);
     }
 
     public virtual bool CheckParametersValid()
@@ -262,7 +239,7 @@ internal class ParameterEditor : UserControl
         bool enabled = fParamArray.Count > 0;
 
         EnableControls(enabled);
-        RemoveButton.Enabled = enabled && (IsEditable()
+        RemoveButton.Enabled = enabled && (EditableCollection
             || (IsEditLocked() && AllowAddRemove));
 
         if (enabled)
@@ -276,7 +253,7 @@ internal class ParameterEditor : UserControl
             {
                 ParameterList.Items.Add(GetParameter(i).ParameterName);
                 if (firstDirectionIndex < 0)
-                    if (IsOutputMode())
+                    if (AfterExecute)
                     {
                         if (GetParameter(i).Direction == ParameterDirection.Output ||
                             GetParameter(i).Direction == ParameterDirection.InputOutput ||
@@ -304,9 +281,9 @@ internal class ParameterEditor : UserControl
                 // IsUpdating suppresses the change handlers, so clearing the editors here does not
                 // write back to a parameter or set Modified when the list is empty.
                 cbDataType1.SelectedIndex = -1;
-                DirectionComboBox.SelectedIndex = -1;
+                cbDirection.SelectedIndex = -1;
                 ValueTextBox.Text = "";
-                SizeEdit.Text = "";
+                edSize.Text = "";
                 NullCheckBox.Checked = false;
             }
             finally
@@ -344,19 +321,19 @@ internal class ParameterEditor : UserControl
     protected virtual void ParameterDbTypeChanged(Enum dbType)
     {
         bool isReturnValue = false;
-        if (DirectionComboBox.SelectedIndex > -1)
+        if (cbDirection.SelectedIndex > -1)
             isReturnValue =
-                (ParameterDirection)DirectionComboBox.Items[DirectionComboBox.SelectedIndex] ==
+                (ParameterDirection)cbDirection.Items[cbDirection.SelectedIndex] ==
                     ParameterDirection.ReturnValue;
         ValueTextBox.Enabled = ((DbType)dbType) != DbType.Object && !isReturnValue;
         ValueButton.Enabled = ValueTextBox.Enabled;
         ValueLabel.Enabled = ValueTextBox.Enabled;
         NullCheckBox.Enabled = ValueTextBox.Enabled;
-        DirectionLabel.Enabled = ValueTextBox.Enabled;
-        DirectionComboBox.Enabled = ValueTextBox.Enabled;
+        lbDirection.Enabled = ValueTextBox.Enabled;
+        cbDirection.Enabled = ValueTextBox.Enabled;
 
-        SizeLabel.Enabled = false;
-        SizeEdit.Enabled = false;
+        lbSize.Enabled = false;
+        edSize.Enabled = false;
     }
 
     protected virtual void EnableControls(bool enable)
@@ -365,10 +342,10 @@ internal class ParameterEditor : UserControl
         cbDataType1.Enabled = enable;
         lbDataType1.Enabled = enable;
 
-        DirectionComboBox.Enabled = enable;
-        DirectionLabel.Enabled = enable;
-        SizeEdit.Enabled = enable;
-        SizeLabel.Enabled = enable;
+        cbDirection.Enabled = enable;
+        lbDirection.Enabled = enable;
+        edSize.Enabled = enable;
+        lbSize.Enabled = enable;
         RemoveButton.Enabled = enable;
         btMoveUp.Enabled = enable;
         btMoveDown.Enabled = enable;
@@ -384,16 +361,16 @@ internal class ParameterEditor : UserControl
         {
             cbDataType1.SelectedIndex =
                 cbDataType1.Items.IndexOf(GetDbType(index));
-            DirectionComboBox.SelectedIndex =
-                DirectionComboBox.Items.IndexOf(GetParameter(index).Direction);
+            cbDirection.SelectedIndex =
+                cbDirection.Items.IndexOf(GetParameter(index).Direction);
             DisplayValue(GetParameter(index));
 
             // A Size of zero shows as an empty box, the same form ParseSizeText writes back for
             // zero.
             if (GetParameter(index).Size == 0)
-                SizeEdit.Text = "";
+                edSize.Text = "";
             else
-                SizeEdit.Text = GetParameter(index).Size.ToString();
+                edSize.Text = GetParameter(index).Size.ToString();
 
             // When the value editors are disabled (for example an Output or ReturnValue parameter)
             // the null flag is shown cleared rather than reflecting the stored value.
@@ -414,7 +391,7 @@ internal class ParameterEditor : UserControl
 
     protected virtual Form CreateParamValueEditor()
     {
-        return new ValueEditorBase();
+        return new ParameterValueEditorForm();
     }
 
     protected virtual void DisplayValue(IDbDataParameter parameter)
@@ -456,7 +433,7 @@ internal class ParameterEditor : UserControl
         catch
         {
             ServiceManager.Messages.ShowError(this, String.Format(
-                ResourceStrings2.InvalidNumericConstant, control.Text));
+                ParameterEditorStrings.InvalidNumericConstant, control.Text));
             if (this.Parent is System.Windows.Forms.Form)
                 ((System.Windows.Forms.Form)this.Parent).DialogResult =
                     DialogResult.None;
@@ -535,15 +512,15 @@ internal class ParameterEditor : UserControl
         this.ParameterNameLabel = new Label();
         this.DetailsGroup = new GroupBox();
         this.ValueButton = new Button();
-        this.SizeEdit = new DevExpress.XtraEditors.TextEdit();
+        this.edSize = new DevExpress.XtraEditors.TextEdit();
         this.ValueTextBox = new TextBox();
         this.NullCheckBox = new CheckBox();
-        this.DirectionComboBox = new ComboBox();
+        this.cbDirection = new ComboBox();
         this.cbDataType1 = new ComboBox();
         this.lbDataType1 = new Label();
-        this.DirectionLabel = new Label();
+        this.lbDirection = new Label();
         this.ValueLabel = new Label();
-        this.SizeLabel = new Label();
+        this.lbSize = new Label();
         this.contextMenu = new ContextMenu();
         this.miNew = new MenuItem();
         this.miRename = new MenuItem();
@@ -639,15 +616,15 @@ internal class ParameterEditor : UserControl
         this.DetailsGroup.Anchor = AnchorStyles.Top | AnchorStyles.Bottom;
         this.DetailsGroup.Controls.AddRange(new Control[] {
             this.ValueButton,
-            this.SizeEdit,
+            this.edSize,
             this.NullCheckBox,
             this.ValueTextBox,
-            this.DirectionComboBox,
+            this.cbDirection,
             this.cbDataType1,
             this.lbDataType1,
-            this.DirectionLabel,
+            this.lbDirection,
             this.ValueLabel,
-            this.SizeLabel });
+            this.lbSize });
         this.DetailsGroup.FlatStyle = FlatStyle.System;
         this.DetailsGroup.Location = new Point(201, 0);
         this.DetailsGroup.Name = "groupBox";
@@ -665,20 +642,20 @@ internal class ParameterEditor : UserControl
         this.ValueButton.TabIndex = 4;
         this.ValueButton.Click += new EventHandler(this.ValueButton_Click);
         // 
-        // SizeEdit
+        // edSize
         // 
-        this.SizeEdit.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-        this.SizeEdit.Enabled = false;
-        this.SizeEdit.Location = new Point(152, 130);
-        this.SizeEdit.Name = "edSize";
-        this.SizeEdit.Size = new Size(110, 21);
-        this.SizeEdit.TabIndex = 9;
-        this.SizeEdit.Text = "";
-        this.SizeEdit.Properties.Mask.EditMask = "\\d{0,10}";
-        this.SizeEdit.Properties.Mask.MaskType = MaskType.RegEx;
-        this.SizeEdit.Properties.Mask.ShowPlaceHolders = false;
-        this.SizeEdit.TextChanged += new EventHandler(this.SizeEdit_TextChanged);
-        this.SizeEdit.Leave += new EventHandler(this.SizeEdit_Leave);
+        this.edSize.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+        this.edSize.Enabled = false;
+        this.edSize.Location = new Point(152, 130);
+        this.edSize.Name = "edSize";
+        this.edSize.Size = new Size(110, 21);
+        this.edSize.TabIndex = 9;
+        this.edSize.Text = "";
+        this.edSize.Properties.Mask.EditMask = "\\d{0,10}";
+        this.edSize.Properties.Mask.MaskType = MaskType.RegEx;
+        this.edSize.Properties.Mask.ShowPlaceHolders = false;
+        this.edSize.TextChanged += new EventHandler(this.SizeEdit_TextChanged);
+        this.edSize.Leave += new EventHandler(this.SizeEdit_Leave);
         // 
         // ValueTextBox
         // 
@@ -700,16 +677,16 @@ internal class ParameterEditor : UserControl
         this.NullCheckBox.TabIndex = 7;
         this.NullCheckBox.Click += new EventHandler(this.NullCheckBox_Click);
         // 
-        // DirectionComboBox
+        // cbDirection
         // 
-        this.DirectionComboBox.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-        this.DirectionComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
-        this.DirectionComboBox.DropDownWidth = 72;
-        this.DirectionComboBox.Location = new Point(152, 37);
-        this.DirectionComboBox.Name = "cbDirection";
-        this.DirectionComboBox.Size = new Size(110, 21);
-        this.DirectionComboBox.TabIndex = 2;
-        this.DirectionComboBox.SelectedIndexChanged += new EventHandler(this.DirectionComboBox_SelectedIndexChanged);
+        this.cbDirection.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+        this.cbDirection.DropDownStyle = ComboBoxStyle.DropDownList;
+        this.cbDirection.DropDownWidth = 72;
+        this.cbDirection.Location = new Point(152, 37);
+        this.cbDirection.Name = "cbDirection";
+        this.cbDirection.Size = new Size(110, 21);
+        this.cbDirection.TabIndex = 2;
+        this.cbDirection.SelectedIndexChanged += new EventHandler(this.DirectionComboBox_SelectedIndexChanged);
         // 
         // cbDataType1
         // 
@@ -730,14 +707,14 @@ internal class ParameterEditor : UserControl
         this.lbDataType1.Size = new Size(0, 17);
         this.lbDataType1.TabIndex = 0;
         // 
-        // DirectionLabel
+        // lbDirection
         // 
-        this.DirectionLabel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-        this.DirectionLabel.AutoSize = true;
-        this.DirectionLabel.Location = new Point(152, 21);
-        this.DirectionLabel.Name = "lbDirection";
-        this.DirectionLabel.Size = new Size(0, 17);
-        this.DirectionLabel.TabIndex = 2;
+        this.lbDirection.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+        this.lbDirection.AutoSize = true;
+        this.lbDirection.Location = new Point(152, 21);
+        this.lbDirection.Name = "lbDirection";
+        this.lbDirection.Size = new Size(0, 17);
+        this.lbDirection.TabIndex = 2;
         // 
         // ValueLabel
         // 
@@ -747,14 +724,14 @@ internal class ParameterEditor : UserControl
         this.ValueLabel.Size = new Size(0, 17);
         this.ValueLabel.TabIndex = 4;
         // 
-        // SizeLabel
+        // lbSize
         // 
-        this.SizeLabel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-        this.SizeLabel.AutoSize = true;
-        this.SizeLabel.Location = new Point(152, 117);
-        this.SizeLabel.Name = "lbSize";
-        this.SizeLabel.Size = new Size(0, 17);
-        this.SizeLabel.TabIndex = 8;
+        this.lbSize.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+        this.lbSize.AutoSize = true;
+        this.lbSize.Location = new Point(152, 117);
+        this.lbSize.Name = "lbSize";
+        this.lbSize.Size = new Size(0, 17);
+        this.lbSize.TabIndex = 8;
         // 
         // contextMenu
         // 
@@ -827,9 +804,9 @@ internal class ParameterEditor : UserControl
         ValueButton.Text = ParameterEditorStrings.ValueButton;
         NullCheckBox.Text = ParameterEditorStrings.NullCheckBox;
         lbDataType1.Text = ParameterEditorStrings.DataTypeLabel;
-        DirectionLabel.Text = ParameterEditorStrings.DirectionLabel;
+        lbDirection.Text = ParameterEditorStrings.DirectionLabel;
         ValueLabel.Text = ParameterEditorStrings.ValueLabel;
-        SizeLabel.Text = ParameterEditorStrings.SizeLabel;
+        lbSize.Text = ParameterEditorStrings.SizeLabel;
         miNew.Text = ParameterEditorStrings.NewMenuItem;
         miRename.Text = ParameterEditorStrings.RenameMenuItem;
         miDelete.Text = ParameterEditorStrings.DeleteMenuItem;
@@ -848,10 +825,10 @@ internal class ParameterEditor : UserControl
         if (GetSelectedIndex() != -1)
             SelectedParameterChanged(GetSelectedIndex());
 
-        btMoveUp.Enabled = IsEditable() && GetSelectedIndex() > 0;
-        btMoveDown.Enabled = IsEditable() && GetSelectedIndex() >= 0 &&
+        btMoveUp.Enabled = EditableCollection && GetSelectedIndex() > 0;
+        btMoveDown.Enabled = EditableCollection && GetSelectedIndex() >= 0 &&
             GetSelectedIndex() < ParameterList.Items.Count - 1;
-        RemoveButton.Enabled = (IsEditable() || (IsEditLocked() &&
+        RemoveButton.Enabled = (EditableCollection || (IsEditLocked() &&
             AllowAddRemove)) && GetSelectedIndex() >= 0;
     }
 
@@ -860,7 +837,7 @@ internal class ParameterEditor : UserControl
         if (IsUpdating)
             return;
 
-        IDataParameter param = GetSelectedParameter();
+        IDataParameter param = SelectedParameter;
         // Assumes a data type is selected; the handler only runs with a selected parameter because
         // IsUpdating blocks it while the list is being filled or cleared.
         Enum dbType = (Enum)cbDataType1.Items[cbDataType1.SelectedIndex];
@@ -895,8 +872,8 @@ internal class ParameterEditor : UserControl
 
         Enum dbType = (Enum)cbDataType1.Items[cbDataType1.SelectedIndex];
 
-        GetSelectedParameter().Direction = (ParameterDirection)
-            DirectionComboBox.Items[DirectionComboBox.SelectedIndex];
+        SelectedParameter.Direction = (ParameterDirection)
+            cbDirection.Items[cbDirection.SelectedIndex];
 
         ParameterDbTypeChanged(dbType);
 
@@ -913,8 +890,8 @@ internal class ParameterEditor : UserControl
 
         // Any text edit resets Size to zero, so a size typed before the value is lost; set the
         // value first, then the size.
-        SizeEdit.Text = "";
-        GetSelectedParameter().Size = 0;
+        edSize.Text = "";
+        SelectedParameter.Size = 0;
 
         Modified = true;
     }
@@ -922,9 +899,9 @@ internal class ParameterEditor : UserControl
     private void ValueTextBox_Leave(object sender, EventArgs e)
     {
         if (ValueTextBox.Text == "")
-            SetValue(GetSelectedParameter(), null);
+            SetValue(SelectedParameter, null);
         else
-            SetValue(GetSelectedParameter(), ValueTextBox.Text);
+            SetValue(SelectedParameter, ValueTextBox.Text);
     }
 
     private void SizeEdit_TextChanged(object sender, EventArgs e)
@@ -939,7 +916,7 @@ internal class ParameterEditor : UserControl
         // Skipped while the Cancel button has focus, so cancelling the dialog does not raise a
         // parse error for a bad size.
         if (!IsCancelActive())
-            GetSelectedParameter().Size = ParseSizeText(sender as Control);
+            SelectedParameter.Size = ParseSizeText(sender as Control);
     }
 
     private void NullCheckBox_Click(object sender, EventArgs e)
@@ -948,7 +925,7 @@ internal class ParameterEditor : UserControl
         // Reloading the editors shows the now empty value.
         if (NullCheckBox.Checked)
         {
-            this.SetValue(GetSelectedParameter(), null);
+            this.SetValue(SelectedParameter, null);
             SelectedParameterChanged(GetSelectedIndex());
             Modified = true;
         }
@@ -1010,7 +987,7 @@ internal class ParameterEditor : UserControl
 
     private void btMoveUp_Click(object sender, EventArgs e)
     {
-        IDataParameter child = GetSelectedParameter();
+        IDataParameter child = SelectedParameter;
         int curIndex = GetSelectedIndex();
 
         // The array and the list are updated in step so their indices keep matching. Moving up
@@ -1028,7 +1005,7 @@ internal class ParameterEditor : UserControl
 
     private void btMoveDown_Click(object sender, EventArgs e)
     {
-        IDataParameter child = GetSelectedParameter();
+        IDataParameter child = SelectedParameter;
         int curIndex = GetSelectedIndex();
 
         fParamArray.Remove(child);
@@ -1072,7 +1049,7 @@ internal class ParameterEditor : UserControl
         if (IsParameterNameUsed(e.Label, e.Item))
         {
             ServiceManager.Messages.ShowWarning(this,
-                ResourceStrings2.ParameterNameExists, e.Label);
+                ParameterEditorStrings.ParameterNameExists, e.Label);
             e.CancelEdit = true;
             return;
         }
@@ -1146,11 +1123,11 @@ internal class ParameterEditor : UserControl
 
     private void ValueButton_Click(Object sender, EventArgs e)
     {
-        ValueEditorBase paramValueForm = (ValueEditorBase)CreateParamValueEditor();
-        paramValueForm.SetParameter(GetSelectedParameter());
+        ParameterValueEditorForm paramValueForm = (ParameterValueEditorForm)CreateParamValueEditor();
+        paramValueForm.Parameter = SelectedParameter;
         if (paramValueForm.ShowDialog(this) == DialogResult.OK)
         {
-            DisplayValue(GetSelectedParameter());
+            DisplayValue(SelectedParameter);
             Modified = true;
         }
     }

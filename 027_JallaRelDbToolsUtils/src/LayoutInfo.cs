@@ -21,6 +21,10 @@ namespace JallaRel.DbTools.Utils
 		FixedLeft = Position,
 		FixedBottom = Size,
 		/// <summary>The name the MySQL service connection dialog gives the position.</summary>
-		Location = Position
+		Location = Position,
+		/// <summary>The names the parameter dialogs give: a resizable dialog (its state kept too, as its twin's
+		/// BoundsSize | WindowState says), and a value editor whose place and size are kept.</summary>
+		AutoSize = Position | Size | WindowState,
+		BOTH = Position | Size
 	}
 }

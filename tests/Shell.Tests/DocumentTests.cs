@@ -13,7 +13,7 @@ namespace Shell.Tests
     /// The MySQL module's SQL documents in the shell, behind the module's trial check (the module is handed out as
     /// ExplorerTests.Providers does, and its document factories registered as its start does after the check).
     /// </summary>
-    public class DocumentTests : IDisposable
+    public partial class DocumentTests : IDisposable
     {
         private readonly object shellProviders;
         private readonly IDataConnection connection;

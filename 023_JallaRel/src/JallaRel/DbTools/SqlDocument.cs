@@ -1227,7 +1227,6 @@ namespace JallaRel.DbTools
 
 					doc.SqlExecutor.Sql = doc.Sql;
 
-#if PROVIDER_PARTS
 					ParametersControl ctrl = (ParametersControl)doc.ConnectionSupport.Factory.CreateObject("ParametersEditor");
 
 					ctrl.EditableCollection = true;
@@ -1238,7 +1237,6 @@ namespace JallaRel.DbTools
 						// Parameter changes dirty the document so they are saved to .qry files.
 						doc.DiagramModified = true;
 					}
-#endif
 
 				} catch (Exception x) {
 					fatalError = doc.ConnectionSupport.IsFatalError(x);

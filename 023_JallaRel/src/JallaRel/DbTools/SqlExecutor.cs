@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using System.Data.Common;
 using System.Drawing;
+using System.Windows.Forms;
 
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.Utils;
@@ -32,6 +33,7 @@ namespace JallaRel.DbTools
 		private Rectangle fragmentRange;
 		private SqlType sqlType = SqlType.Statement;
 		private readonly Hashtable values = new Hashtable();
+		private ArrayList storedProcedureParameters;
 
 		public event ShowDataEventHandler ShowData;
 		public event StatementExecuteEventHandler StatementExecuting;
@@ -50,6 +52,8 @@ namespace JallaRel.DbTools
 		public SqlType SqlType { get { return sqlType; } set { sqlType = value; } }
 		public Rectangle FragmentRange { get { return fragmentRange; } set { fragmentRange = value; } }
 		public string FragmentText { get { return fragmentText; } set { fragmentText = value; } }
+		/// <summary>The explorer's and the object document's Execute turn it off: their runs don't echo the SQL.</summary>
+		public bool PutSqlToOutput { get; set; } = true;
 
 		/// <summary>The parameters of the text are those of the provider's command for it.</summary>
 		public string Sql
@@ -91,6 +95,131 @@ namespace JallaRel.DbTools
 		{
 			Sql = newDdl;
 			Invoke();
+		}
+
+		/// <summary>
+		/// Runs a stored procedure (Execute on its explorer node or in its document): the values of its IN parameters
+		/// are asked (those given last time filled in), the rows it returns go to the data view and its OUT values are
+		/// shown in the parameters dialog.
+		/// </summary>
+		public void ExecuteStoredProcedure(DbStoredProcedure storedProcedure)
+		{
+			DataConnectionSupport support = (DataConnectionSupport)connectionSupport;
+			IDbCommandWrapper procedureCommand = null;
+			IDataReader reader = null;
+			bool fatal = false;
+			ServiceManager.Wait.Start();
+			try
+			{
+				try
+				{
+					support.Open();
+					procedureCommand = support.CreateCommand("");
+					procedureCommand.ParameterCheck = false;
+					procedureCommand.CommandType = CommandType.StoredProcedure;
+					procedureCommand.CommandText = storedProcedure.GetExecutableName();
+					procedureCommand.FetchAll = true;
+					procedureCommand.Connection = support.LockIDbConnection();
+					procedureCommand.CreateParameters();
+					if (procedureCommand.Parameters.Count > 0)
+					{
+						// On repeated runs the values entered last time are put into the new parameters before the dialog shows them.
+						if (storedProcedureParameters == null)
+							storedProcedureParameters = new ArrayList();
+						else
+							CopyParameters(procedureCommand.Parameters, storedProcedureParameters);
+						foreach (IDbDataParameter parameter in procedureCommand.Parameters)
+						{
+							if (parameter.Direction == ParameterDirection.Input || parameter.Direction == ParameterDirection.InputOutput)
+							{
+								ParametersControl editor = (ParametersControl)support.Factory.CreateObject("ParametersEditor");
+								editor.SetEditLocked(true);
+								// Cancel returns without running; finally still unlocks the connection.
+								if (new ParametersForm(procedureCommand.Parameters, editor).ShowDialog(ServiceManager.MainWindow) == DialogResult.Cancel)
+									return;
+								break;
+							}
+						}
+						storedProcedureParameters.Clear();
+						foreach (ICloneable parameter in procedureCommand.Parameters)
+							storedProcedureParameters.Add(parameter.Clone());
+					}
+
+					long start = MiscUtils.StartTiming();
+					reader = procedureCommand.ExecuteReader();
+					double time = Math.Round(MiscUtils.FinishTiming(start), 3);
+					bool showMessage = true;
+					if (reader.FieldCount > 0)
+					{
+						DataSet dataSet = support.CreateDataSet();
+						if (!OpenMultipleCursors(dataSet, (DbParameterCollection)procedureCommand.Parameters, reader))
+						{
+							JallaRel.Common.DbDataTable table = new JallaRel.Common.DbDataTable();
+							table.SelectCommand = procedureCommand as DbCommand;
+							table.TableName = GlossaryRes.Table;
+							table.Load(reader);
+							table.ExtendedProperties["ReadOnly"] = true;
+							dataSet.Tables.Add(table);
+						}
+						IDataView dataView = ServiceManager.DataView.DefaultDataView;
+						((IConnectable)dataView).ConnectionSupport = connectionSupport;
+						dataView.ViewData(dataSet);
+						ServiceManager.DataView.Window.Activate();
+						showMessage = false;
+					}
+					reader.Close();
+					foreach (IDataParameter parameter in procedureCommand.Parameters)
+					{
+						if (parameter.Direction != ParameterDirection.Input)
+						{
+							ParametersControl editor = (ParametersControl)support.Factory.CreateObject("ParametersEditor");
+							editor.AfterExecute = true;
+							new ParametersForm(procedureCommand.Parameters, editor).ShowDialog(ServiceManager.MainWindow);
+							showMessage = false;
+							break;
+						}
+					}
+
+					// Times under a millisecond print a "less than" text instead of 0.
+					string message = time < 0.001
+						? string.Format(storedProcedure.IsFunction ? DocumentsRes.ExecutedFormat : DocumentsRes.ProcedureExecutedFormat,
+							storedProcedure.FullName, DocumentsRes.LessThanMillisecond)
+						: string.Format(DocumentsRes.ExecutedFormat, storedProcedure.Name, time);
+					ServiceManager.Output.OutputString(OutputPane, message, activateOutput);
+					if (showMessage)
+						ServiceManager.Messages.ShowMessage(ServiceManager.MainWindow, message);
+				}
+				catch (Exception e)
+				{
+					fatal = support.IsFatalError(e);
+					// Only system and tools errors are reported (and thrown again); the others end the run quietly.
+					if (e is SystemException || e is DbToolsException)
+					{
+						string errorMessage = string.Format(DocumentsRes.ExecutionErrorFormat, storedProcedure.Name);
+						string text = e is InvalidCastException ? DocumentsRes.InvalidCastMessage : e.Message;
+						ServiceManager.Output.OutputString(OutputPane, errorMessage + " " + text, true);
+						throw new DbToolsException(errorMessage + "\n\n" + text, e);
+					}
+				}
+			}
+			finally
+			{
+				if (reader != null)
+					reader.Close();
+				if (procedureCommand != null && procedureCommand.Connection != null)
+					support.UnlockIDbConnection(procedureCommand.Connection, fatal);
+				ServiceManager.Wait.Stop();
+			}
+		}
+
+		private static void CopyParameters(IDataParameterCollection newParameters, IList values)
+		{
+			for (int i = 0; i < values.Count; i++)
+			{
+				int pos = newParameters.IndexOf(((IDataParameter)values[i]).ParameterName);
+				if (pos > -1)
+					newParameters[pos] = ((ICloneable)values[i]).Clone();
+			}
 		}
 
 		protected virtual void SetAdditionalProperies(DataSet dataSet)

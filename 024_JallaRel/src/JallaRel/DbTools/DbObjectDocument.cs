@@ -880,9 +880,7 @@ namespace JallaRel.DbTools
 						throw new OperationAbortedException();
 				}
 
-#if PROVIDER_PARTS
 				this.SqlExecutor.ExecuteStoredProcedure(storedProcedure);
-#endif
 			}
 		}
 		/// <summary>

@@ -102,13 +102,11 @@ namespace JallaRel.DbTools.DbObjects
 		private void OnExecuteClick(object sender, EventArgs e)
 		{
 			IDataConnectionSupport connectionSupport = DbStoredProcedure.ConnectionSupport;
-#if PROVIDER_PARTS
 			SqlExecutor execution = (SqlExecutor)connectionSupport.Factory.CreateObject("SqlExecutor");
 			// Execution output does not echo the SQL text.
 			execution.PutSqlToOutput = false;
 			execution.ConnectionSupport = connectionSupport;
 			execution.ExecuteStoredProcedure(DbStoredProcedure);
-#endif
 		}
 	}
 }

@@ -145,12 +145,10 @@ namespace JallaRel.DbTools.MySql
                 case "SqlExecutor":
                     return new MySqlExecutor();
 
-#if PROVIDER_PARTS
                 case "ParametersEditor":
                     MySqlParametersControl paramsControl = new MySqlParametersControl();
                     paramsControl.HelpKeyword = HelpKeywords.ParametersEditor;
                     return paramsControl;
-#endif
 
                 case "ObjectEditorFactory":
                     return MySqlObjectEditorFactory.Instance;

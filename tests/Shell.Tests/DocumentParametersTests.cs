@@ -1,0 +1,89 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.MySql;
+using Xunit;
+using static Shell.Tests.ExplorerTests;
+
+namespace Shell.Tests
+{
+    public partial class DocumentTests
+    {
+        /// <summary>Answers the next parameters dialogs as a user would: types into the selected parameter's value box
+        /// and presses the dialog's button; returns what each showed for the selected parameter.</summary>
+        static string[] AnswerParameterDialogs(Action run, params string[] values)
+        {
+            string[] shown = new string[values.Length];
+            int next = 0;
+            Timer answer = new Timer { Interval = 200 };
+            answer.Tick += delegate
+            {
+                ParametersForm form = Application.OpenForms.OfType<ParametersForm>().FirstOrDefault(f => f.Visible);
+                if (form == null || next == values.Length)
+                    return;
+                ParametersControl pane = form.Controls.OfType<ParametersControl>().Single();
+                TextBox value = (TextBox)typeof(ParametersControl).GetField("ValueTextBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pane);
+                shown[next] = value.Text;
+                if (values[next] != null)
+                {
+                    value.Focus();
+                    value.Text = values[next];
+                }
+                string button = values[next++] != null ? "btOK" : "btCancel";
+                ((Button)typeof(ParametersForm).GetField(button, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).PerformClick();
+            };
+            answer.Start();
+            try { run(); }
+            finally { answer.Dispose(); }
+            Assert.Equal(values.Length, next);
+            return shown;
+        }
+
+        /// <summary>Execute on a procedure's node asks its IN value, runs it, shows its rows in the data view and its
+        /// OUT value in the parameters dialog.</summary>
+        [Fact]
+        public void ExecuteOnAProcedureNodeAsksItsInValueAndShowsItsRowsAndOutValue()
+        {
+            connection.ConnectionSupport.ExecuteNonQuery("DROP PROCEDURE IF EXISTS document_double; CREATE PROCEDURE document_double(IN a INT, OUT b INT) " +
+                "BEGIN SET b = a * 2; SELECT a + 1 AS next_one; END");
+            try
+            {
+                IHierarchy tree = ((INode)connection).GetNestedHierarchy();
+                INode node = Children(tree, Children(tree, null).Single(f => f.Text == "Procedures")).Single(n => n.Text == "document_double");
+                System.Collections.ArrayList items = new System.Collections.ArrayList();
+                node.GetContextMenuItems(items);
+                MenuItem execute = items.Cast<MenuItem>().Single(item => item.Text == "Execute");
+
+                string[] shown = AnswerParameterDialogs(execute.PerformClick, "20", null);
+
+                Assert.Equal("40", shown[1]);
+                Control view = ((IToolWindow)ServiceManager.DataView.Window).HostedControl;
+                Assert.Equal(21L, Convert.ToInt64(Grid(view).Rows[0].Cells[0].Value));
+            }
+            finally
+            {
+                connection.ConnectionSupport.ExecuteNonQuery("DROP PROCEDURE IF EXISTS document_double");
+            }
+        }
+
+        /// <summary>The SQL document's Parameters command edits the parameters of its text; Execute runs it with them.</summary>
+        [Fact]
+        public void ParametersOfASqlTextAreAskedInThePaneAndUsedByExecute()
+        {
+            ISqlDocument document = (ISqlDocument)MySqlProviderModule.Instance.CreateObject("SqlEditor");
+            ServiceManager.Documents.ActiveDocument = document;
+            document.Sql = "UPDATE document_rows SET name = :p WHERE id = 1";
+            AnswerParameterDialogs(() => ServiceManager.Commands.InvokeCommand("Parameters", "Document"), "four");
+            Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand("Execute", "Document"));
+            for (DateTime end = DateTime.Now.AddSeconds(20); !document.AsyncSqlOperation.IsDone && DateTime.Now < end; )
+                Application.DoEvents();
+            IDbCommandWrapper count = connection.ConnectionSupport.CreateCommand("SELECT name FROM document_rows WHERE id = 1");
+            count.Connection = connection.ConnectionSupport.LockIDbConnection();
+            try { Assert.Equal("four", count.ExecuteScalar()); }
+            finally { connection.ConnectionSupport.UnlockIDbConnection(count.Connection); }
+        }
+    }
+}
