@@ -317,12 +317,24 @@ public abstract partial class CloseTarget : CommandBuilder
   }
 
   /// <summary>
+  /// The routine named by a stored procedure's command text: the tools name one "name:proc" or "name:func"
+  /// (DbStoredProcedure.GetExecutableName), and the kind is no part of its name.
+  /// </summary>
+  internal static string RoutineName(string text)
+  {
+    int colon = text.LastIndexOf(':');
+    string kind = colon > 0 ? text.Substring(colon + 1) : null;
+    return kind == "proc" || kind == "func" ? text.Substring(0, colon) : text;
+  }
+
+  /// <summary>
   /// Fills Parameters with the stored procedure's parameters as the server lists them
   /// (information_schema.PARAMETERS); a function's result comes first as the return value.
   /// </summary>
   public void DeriveParameters(string procedureName)
   {
     CheckConnection();
+    procedureName = RoutineName(procedureName);
     string schema = null;
     string name = MySqlTypeHelper.UnquoteIdentifier(procedureName);
     int dot = procedureName.IndexOf('.');

@@ -336,6 +336,7 @@ public class MySqlCommand : CloseTarget, ICloneable
         // 10.x counts as later than 5.x.
         if (MySqlTypeHelper.ParseVersionNumber(connection.ServerVersion) < 50000)
             throw new NotSupportedException("Stored procedures are not supported in server " + connection.ServerVersion);
+        storedProcedureSyntax = RoutineName(storedProcedureSyntax);
 
         // When parameters are derived, the user's parameters are held aside so that
         // DeriveParameters starts from an empty collection. They are then appended after the

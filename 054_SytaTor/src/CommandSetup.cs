@@ -75,6 +75,8 @@ internal class CommandSetup
     cmdService.AddCommand("FindNext", "Standard", "Edit", SR.EditFindNextCmdText, SR.EditFindNextCmdToolTip, -1, CommandFlags.CmdSetDefined);
     // Runs the active SQL document's text; its provider module handles it.
     cmdService.AddCommand("Execute", "Document", "Sql", null, null, -1, CommandFlags.CmdSetDefined);
+    // Edits the parameters of the active SQL document's text (its provider module handles it too).
+    cmdService.AddCommand("Parameters", "Document", "Sql", null, null, -1, CommandFlags.CmdSetDefined);
 
     // Guid.Empty means the bar belongs to no package.
     cmdBarService.AddCommandBar(CommandBarType.MenuBar, "Standard", SR.Standard, null, 10, true, null, null, Guid.Empty);

@@ -12,9 +12,9 @@ namespace Shell.Tests
 {
     public partial class DocumentTests
     {
-        /// <summary>Answers the next parameters dialogs as a user would: types into the selected parameter's value box
-        /// and presses the dialog's button; returns what each showed for the selected parameter.</summary>
-        static string[] AnswerParameterDialogs(Action run, params string[] values)
+        /// <summary>Answers the next parameters dialogs as a user would (adding a parameter first if asked): types into
+        /// the selected parameter's value box and presses the dialog's button; returns what each showed for it.</summary>
+        static string[] AnswerParameterDialogs(Action run, bool add, params string[] values)
         {
             string[] shown = new string[values.Length];
             int next = 0;
@@ -24,7 +24,10 @@ namespace Shell.Tests
                 ParametersForm form = Application.OpenForms.OfType<ParametersForm>().FirstOrDefault(f => f.Visible);
                 if (form == null || next == values.Length)
                     return;
+                form.Activate();
                 ParametersControl pane = form.Controls.OfType<ParametersControl>().Single();
+                if (add)
+                    ((Button)typeof(ParametersControl).GetField("AddButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pane)).PerformClick();
                 TextBox value = (TextBox)typeof(ParametersControl).GetField("ValueTextBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pane);
                 shown[next] = value.Text;
                 if (values[next] != null)
@@ -32,8 +35,10 @@ namespace Shell.Tests
                     value.Focus();
                     value.Text = values[next];
                 }
-                string button = values[next++] != null ? "btOK" : "btCancel";
-                ((Button)typeof(ParametersForm).GetField(button, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).PerformClick();
+                Button button = (Button)typeof(ParametersForm).GetField(values[next++] != null ? "btOK" : "btCancel",
+                    BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                button.Focus();
+                button.PerformClick();
             };
             answer.Start();
             try { run(); }
@@ -57,7 +62,7 @@ namespace Shell.Tests
                 node.GetContextMenuItems(items);
                 MenuItem execute = items.Cast<MenuItem>().Single(item => item.Text == "Execute");
 
-                string[] shown = AnswerParameterDialogs(execute.PerformClick, "20", null);
+                string[] shown = AnswerParameterDialogs(execute.PerformClick, false, "20", null);
 
                 Assert.Equal("40", shown[1]);
                 Control view = ((IToolWindow)ServiceManager.DataView.Window).HostedControl;
@@ -69,14 +74,15 @@ namespace Shell.Tests
             }
         }
 
-        /// <summary>The SQL document's Parameters command edits the parameters of its text; Execute runs it with them.</summary>
+        /// <summary>The SQL document's Parameters command edits the parameters of its text (one added in the pane gets the
+        /// name Param1); Execute runs the text with them.</summary>
         [Fact]
         public void ParametersOfASqlTextAreAskedInThePaneAndUsedByExecute()
         {
             ISqlDocument document = (ISqlDocument)MySqlProviderModule.Instance.CreateObject("SqlEditor");
             ServiceManager.Documents.ActiveDocument = document;
-            document.Sql = "UPDATE document_rows SET name = :p WHERE id = 1";
-            AnswerParameterDialogs(() => ServiceManager.Commands.InvokeCommand("Parameters", "Document"), "four");
+            document.Sql = "UPDATE document_rows SET name = :Param1 WHERE id = 1";
+            AnswerParameterDialogs(() => ServiceManager.Commands.InvokeCommand("Parameters", "Document"), true, "four");
             Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand("Execute", "Document"));
             for (DateTime end = DateTime.Now.AddSeconds(20); !document.AsyncSqlOperation.IsDone && DateTime.Now < end; )
                 Application.DoEvents();

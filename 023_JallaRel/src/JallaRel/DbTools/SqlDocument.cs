@@ -671,14 +671,14 @@ namespace JallaRel.DbTools
 
 						for (int i = 0; i < SqlExecutor.Parameters.Count; i++) {
 							subNode = doc.CreateNode(XmlNodeType.Element, "Parameter", "");
-							((XmlElement)subNode).SetAttribute("Name", SqlExecutor.Parameters[i].ParameterName);
-							((XmlElement)subNode).SetAttribute("Direction", SqlExecutor.Parameters[i].Direction.ToString());
+							((XmlElement)subNode).SetAttribute("Name", ((IDbDataParameter)SqlExecutor.Parameters[i]).ParameterName);
+							((XmlElement)subNode).SetAttribute("Direction", ((IDbDataParameter)SqlExecutor.Parameters[i]).Direction.ToString());
 							// Uses the same reflection lookup as Load so the provider-specific
 							// type enum round-trips by name.
-							PropertyDescriptor prop = GetEnumProperty(SqlExecutor.Parameters[i]);
-							((XmlElement)subNode).SetAttribute("DbType", prop.GetValue(SqlExecutor.Parameters[i]).ToString());
+							PropertyDescriptor prop = GetEnumProperty(((IDbDataParameter)SqlExecutor.Parameters[i]));
+							((XmlElement)subNode).SetAttribute("DbType", prop.GetValue(((IDbDataParameter)SqlExecutor.Parameters[i])).ToString());
 							// Value is written as text; Load reads it back as a string.
-							subNode.InnerText = SqlExecutor.Parameters[i].Value.ToString();
+							subNode.InnerText = ((IDbDataParameter)SqlExecutor.Parameters[i]).Value.ToString();
 							parsNode.AppendChild(subNode);
 						}
 					}

@@ -70,9 +70,9 @@ namespace JallaRel.DbTools
 			}
 		}
 
-		public System.Data.Common.DbParameterCollection Parameters
+		public IDataParameterCollection Parameters
 		{
-			get { return paramCommand != null ? paramCommand.Parameters as System.Data.Common.DbParameterCollection : null; }
+			get { return paramCommand != null ? paramCommand.Parameters : null; }
 		}
 
 		public IDbDataParameter CreateParameter()
@@ -155,7 +155,8 @@ namespace JallaRel.DbTools
 						if (!OpenMultipleCursors(dataSet, (DbParameterCollection)procedureCommand.Parameters, reader))
 						{
 							JallaRel.Common.DbDataTable table = new JallaRel.Common.DbDataTable();
-							table.SelectCommand = procedureCommand as DbCommand;
+							// The data view doesn't run the call again: its select command has no text.
+							table.SelectCommand = new StatementCommand { CommandText = "" };
 							table.TableName = GlossaryRes.Table;
 							table.Load(reader);
 							table.ExtendedProperties["ReadOnly"] = true;
