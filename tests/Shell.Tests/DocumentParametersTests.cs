@@ -24,20 +24,23 @@ namespace Shell.Tests
                 ParametersForm form = Application.OpenForms.OfType<ParametersForm>().FirstOrDefault(f => f.Visible);
                 if (form == null || next == values.Length)
                     return;
-                form.Activate();
                 ParametersControl pane = form.Controls.OfType<ParametersControl>().Single();
-                if (add)
+                if (add && pane.Parameters.Count == 0)
+                {
+                    // The new parameter's name is edited first; the next tick goes on.
                     ((Button)typeof(ParametersControl).GetField("AddButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pane)).PerformClick();
+                    return;
+                }
                 TextBox value = (TextBox)typeof(ParametersControl).GetField("ValueTextBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pane);
                 shown[next] = value.Text;
                 if (values[next] != null)
                 {
-                    value.Focus();
+                    // Typed in, then left (for the button) as a click elsewhere leaves it.
                     value.Text = values[next];
+                    typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, new object[] { EventArgs.Empty });
                 }
                 Button button = (Button)typeof(ParametersForm).GetField(values[next++] != null ? "btOK" : "btCancel",
                     BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-                button.Focus();
                 button.PerformClick();
             };
             answer.Start();
