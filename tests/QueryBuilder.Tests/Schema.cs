@@ -72,12 +72,12 @@ namespace QueryBuilder.Tests
     }
 
     /// <summary>
-    /// A provider's parser: SqlParser over the SELECT grammar of this project, with the lexer
+    /// A provider's parser: SqlParser over the MySQL module's SELECT grammar resource, with the lexer
     /// settings of a MySQL dialect.
     /// </summary>
     internal class SelectParser : SqlParser
     {
-        static readonly Grammar grammar = new Grammar(typeof(SelectParser).Assembly.GetManifestResourceStream("Select.grammar"));
+        static readonly Grammar grammar = new Grammar(typeof(JallaRel.DbTools.MySql.MySqlProviderModule).Assembly.GetManifestResourceStream("Grammar.txt"));
         readonly Lexer lexer;
 
         public SelectParser()

@@ -94,5 +94,51 @@ namespace Shell.Tests
             try { Assert.Equal("four", count.ExecuteScalar()); }
             finally { connection.ConnectionSupport.UnlockIDbConnection(count.Connection); }
         }
+    
+        class BlankImages : IImageRepository
+        {
+            public IImageRepository Shell;
+            public ImageList Images { get { return Shell.Images; } }
+            public ImageList ImageList { get { return Shell.ImageList; } }
+            public void AddImageStrip(string assemblyName, string resourceName, int stripId, System.Drawing.Color transparentColor) { }
+            public System.Drawing.Image GetImage(int imageId) { return new System.Drawing.Bitmap(16, 16); }
+            public int GetImageIndex(int imageId) { return Shell.GetImageIndex(imageId); }
+        }
+
+        static CheckedListBox Columns(Control control)
+        {
+            return control as CheckedListBox ?? control.Controls.Cast<Control>().Select(Columns).FirstOrDefault(list => list != null);
+        }
+
+        /// <summary>A SELECT opened in the Design view shows its table with its columns; a column ticked there comes back
+        /// in the SQL text.</summary>
+        [Fact]
+        public void DesignViewShowsTheTablesColumnsAndATickedColumnComesBackInTheSql()
+        {
+            ISqlDocument document = (ISqlDocument)MySqlProviderModule.Instance.CreateObject("SqlEditor");
+            ServiceManager.Documents.ActiveDocument = document;
+            document.Sql = "SELECT id FROM document_rows";
+            // The Design tab: its view is opened, then shown. Its editors take their button images from the host's image
+            // strips, which no installer registered here: blank images stand in for them.
+            IImageRepository shellImages = (IImageRepository)ServiceManager.GetService(typeof(IImageRepository));
+            ServiceManager.RemoveService(typeof(IImageRepository));
+            ServiceManager.AddService(typeof(IImageRepository), new BlankImages { Shell = shellImages });
+            try { document.OpenView(document.Views["Design"]); }
+            finally
+            {
+                ServiceManager.RemoveService(typeof(IImageRepository));
+                ServiceManager.AddService(typeof(IImageRepository), shellImages);
+            }
+            document.Window.ActiveView = document.Views["Design"];
+            CheckedListBox columns = Columns(document.Views["Design"].Control);
+            Assert.Equal(new[] { "id", "name" }, columns.Items.Cast<object>().Skip(1).Select(item => item.ToString()).ToArray());
+            Assert.Equal(new[] { "id" }, columns.CheckedItems.Cast<object>().Select(item => item.ToString()).ToArray());
+
+            columns.SetItemChecked(2, true);
+            document.Window.ActiveView = document.Views["Text"];
+
+            Assert.Equal("SELECT document_rows.id, document_rows.name FROM test.document_rows",
+                System.Text.RegularExpressions.Regex.Replace(document.Sql, @"\s+", " "));
+        }
     }
 }

@@ -880,9 +880,7 @@ namespace JallaRel.DbTools
 					((SqlParser)SelectParser).ConnectionSupport = ConnectionSupport;
 					((SqlParser)SelectParser).SelectStatement = statement;
 
-#if PROVIDER_PARTS
 					statement.CopyTo(oldSelectStatement);
-#endif
 					// Trailing whitespace and semicolons are removed before parsing, e.g. "SELECT
 					// 1;\r\n" becomes "SELECT 1".
 					sqlText = sqlText.TrimEnd(' ', '\t', '\r', '\n', ';');
@@ -891,9 +889,7 @@ namespace JallaRel.DbTools
 					abort = x is OperationAbortedException;
 
 					// Restore last valid state
-#if PROVIDER_PARTS
 					oldSelectStatement.CopyTo((QueryBuilder.SelectStatement)selectStatement);
-#endif
 
 					ParserException pe = (x as ParserException);
 					if (pe != null) {

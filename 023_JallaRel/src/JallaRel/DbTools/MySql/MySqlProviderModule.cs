@@ -132,12 +132,14 @@ namespace JallaRel.DbTools.MySql
                 case "SyntaxParser":
                     return new MySqlSyntaxParser();
 
+#endif
                 case "SelectParser":
                     return CreateSelectParser();
 
                 case "SqlGenerator":
                     return CreateSqlGenerator();
 
+#if PROVIDER_PARTS
                 case "ExecutionPlan":
                     return new MySqlExecutionPlan();
 
@@ -316,7 +318,6 @@ namespace JallaRel.DbTools.MySql
             return new MySqlConnectionStringBuilder();
         }
 
-#if PROVIDER_PARTS
         object CreateSelectParser()
         {
             return new JallaRel.DbTools.Parser.MySql.MySqlParser();
@@ -326,7 +327,6 @@ namespace JallaRel.DbTools.MySql
         {
             return new MySqlGenerator();
         }
-#endif
 
         void OnShowHealth(ICommand command, ref CommandStatus status)
         {

@@ -169,6 +169,42 @@ namespace JallaRel.DbTools.QueryBuilder
 			}
 		}
 
+		/// <summary>
+		/// Makes target a copy of this statement (the SQL document keeps one to put back when a new text fails
+		/// to parse): its lists take the same items, its WHERE and HAVING the same conditions.
+		/// </summary>
+		public void CopyTo(SelectStatement target)
+		{
+			target.Clear();
+			target.Distinct = Distinct;
+			Copy(SelectList, target.SelectList);
+			Copy(FromList, target.FromList);
+			Copy(Joins, target.Joins);
+			Copy(Into, target.Into);
+			target.Into.Modifier = Into.Modifier;
+			target.Into.Option = Into.Option;
+			CopyCriterion(Where, target.Where);
+			CopyCriterion(Having, target.Having);
+			Copy(GroupByList, target.GroupByList);
+			Copy(OrderByList, target.OrderByList);
+		}
+
+		private static void Copy(System.Collections.IList source, System.Collections.IList target)
+		{
+			foreach (object item in source)
+				target.Add(item);
+		}
+
+		private static void CopyCriterion(Criterion source, Criterion target)
+		{
+			target.LeftExpr = source.LeftExpr;
+			target.RightExpr = source.RightExpr;
+			target.Relation = source.Relation;
+			target.Negation = source.Negation;
+			Copy(source.Criteria, target.Criteria);
+			target.Criteria.LogicalOperation = source.Criteria.LogicalOperation;
+		}
+
 		/// <summary>Writes the statement's structure to the trace (a debugging aid).</summary>
 		[Conditional("DEBUG")]
 		public void ShowSelectStruct()
