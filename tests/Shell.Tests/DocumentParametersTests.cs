@@ -77,6 +77,31 @@ namespace Shell.Tests
             }
         }
 
+        /// <summary>Cancel in the dialog that asks a procedure's IN values runs nothing.</summary>
+        [Fact]
+        public void CancelOnAProceduresInValuesRunsNothing()
+        {
+            connection.ConnectionSupport.ExecuteNonQuery("DROP PROCEDURE IF EXISTS document_add; CREATE PROCEDURE document_add(IN a INT) " +
+                "INSERT INTO document_rows VALUES (a, 'added')");
+            try
+            {
+                IHierarchy tree = ((INode)connection).GetNestedHierarchy();
+                INode node = Children(tree, Children(tree, null).Single(f => f.Text == "Procedures")).Single(n => n.Text == "document_add");
+                System.Collections.ArrayList items = new System.Collections.ArrayList();
+                node.GetContextMenuItems(items);
+                AnswerParameterDialogs(items.Cast<MenuItem>().Single(item => item.Text == "Execute").PerformClick, false, (string)null);
+
+                IDbCommandWrapper count = connection.ConnectionSupport.CreateCommand("SELECT COUNT(*) FROM document_rows");
+                count.Connection = connection.ConnectionSupport.LockIDbConnection();
+                try { Assert.Equal(2L, Convert.ToInt64(count.ExecuteScalar())); }
+                finally { connection.ConnectionSupport.UnlockIDbConnection(count.Connection); }
+            }
+            finally
+            {
+                connection.ConnectionSupport.ExecuteNonQuery("DROP PROCEDURE IF EXISTS document_add");
+            }
+        }
+
         /// <summary>The SQL document's Parameters command edits the parameters of its text (one added in the pane gets the
         /// name Param1); Execute runs the text with them.</summary>
         [Fact]
