@@ -23,6 +23,10 @@ namespace JallaRel.DbTools.Utils
 		/// <summary>The name the MySQL service connection dialog gives the position.</summary>
 		Location = Position,
 		/// <summary>The name the project's connection dialog gives a dialog whose place and size are kept.</summary>
-		Options = Position | Size
+		Options = Position | Size,
+		/// <summary>The names the parameter dialogs give: a resizable dialog (its state kept too, as its twin's
+		/// BoundsSize | WindowState says), and a value editor whose place and size are kept.</summary>
+		AutoSize = Position | Size | WindowState,
+		BOTH = Position | Size
 	}
 }

@@ -671,14 +671,14 @@ namespace JallaRel.DbTools
 
 						for (int i = 0; i < SqlExecutor.Parameters.Count; i++) {
 							subNode = doc.CreateNode(XmlNodeType.Element, "Parameter", "");
-							((XmlElement)subNode).SetAttribute("Name", SqlExecutor.Parameters[i].ParameterName);
-							((XmlElement)subNode).SetAttribute("Direction", SqlExecutor.Parameters[i].Direction.ToString());
+							((XmlElement)subNode).SetAttribute("Name", ((IDbDataParameter)SqlExecutor.Parameters[i]).ParameterName);
+							((XmlElement)subNode).SetAttribute("Direction", ((IDbDataParameter)SqlExecutor.Parameters[i]).Direction.ToString());
 							// Uses the same reflection lookup as Load so the provider-specific
 							// type enum round-trips by name.
-							PropertyDescriptor prop = GetEnumProperty(SqlExecutor.Parameters[i]);
-							((XmlElement)subNode).SetAttribute("DbType", prop.GetValue(SqlExecutor.Parameters[i]).ToString());
+							PropertyDescriptor prop = GetEnumProperty(((IDbDataParameter)SqlExecutor.Parameters[i]));
+							((XmlElement)subNode).SetAttribute("DbType", prop.GetValue(((IDbDataParameter)SqlExecutor.Parameters[i])).ToString());
 							// Value is written as text; Load reads it back as a string.
-							subNode.InnerText = SqlExecutor.Parameters[i].Value.ToString();
+							subNode.InnerText = ((IDbDataParameter)SqlExecutor.Parameters[i]).Value.ToString();
 							parsNode.AppendChild(subNode);
 						}
 					}
@@ -880,9 +880,7 @@ namespace JallaRel.DbTools
 					((SqlParser)SelectParser).ConnectionSupport = ConnectionSupport;
 					((SqlParser)SelectParser).SelectStatement = statement;
 
-#if PROVIDER_PARTS
 					statement.CopyTo(oldSelectStatement);
-#endif
 					// Trailing whitespace and semicolons are removed before parsing, e.g. "SELECT
 					// 1;\r\n" becomes "SELECT 1".
 					sqlText = sqlText.TrimEnd(' ', '\t', '\r', '\n', ';');
@@ -891,9 +889,7 @@ namespace JallaRel.DbTools
 					abort = x is OperationAbortedException;
 
 					// Restore last valid state
-#if PROVIDER_PARTS
 					oldSelectStatement.CopyTo((QueryBuilder.SelectStatement)selectStatement);
-#endif
 
 					ParserException pe = (x as ParserException);
 					if (pe != null) {
@@ -1223,7 +1219,6 @@ namespace JallaRel.DbTools
 
 					doc.SqlExecutor.Sql = doc.Sql;
 
-#if PROVIDER_PARTS
 					ParametersControl ctrl = (ParametersControl)doc.ConnectionSupport.Factory.CreateObject("ParametersEditor");
 
 					ctrl.EditableCollection = true;
@@ -1234,7 +1229,6 @@ namespace JallaRel.DbTools
 						// Parameter changes dirty the document so they are saved to .qry files.
 						doc.DiagramModified = true;
 					}
-#endif
 
 				} catch (Exception x) {
 					fatalError = doc.ConnectionSupport.IsFatalError(x);

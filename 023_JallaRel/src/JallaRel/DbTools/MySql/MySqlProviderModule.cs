@@ -135,22 +135,20 @@ namespace JallaRel.DbTools.MySql
                 case "SyntaxParser":
                     return new MySqlSyntaxParser();
 
+#endif
                 case "SelectParser":
                     return CreateSelectParser();
 
                 case "SqlGenerator":
                     return CreateSqlGenerator();
 
-#endif
                 case "SqlExecutor":
                     return new MySqlExecutor();
 
-#if PROVIDER_PARTS
                 case "ParametersEditor":
                     MySqlParametersControl paramsControl = new MySqlParametersControl();
                     paramsControl.HelpKeyword = HelpKeywords.ParametersEditor;
                     return paramsControl;
-#endif
 
                 case "ObjectEditorFactory":
                     return MySqlObjectEditorFactory.Instance;
@@ -314,7 +312,6 @@ namespace JallaRel.DbTools.MySql
             return new MySqlConnectionStringBuilder();
         }
 
-#if PROVIDER_PARTS
         object CreateSelectParser()
         {
             return new JallaRel.DbTools.Parser.MySql.MySqlParser();
@@ -324,7 +321,6 @@ namespace JallaRel.DbTools.MySql
         {
             return new MySqlGenerator();
         }
-#endif
 
         void OnShowHealth(ICommand command, ref CommandStatus status)
         {

@@ -1,0 +1,169 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.MySql;
+using Xunit;
+using static Shell.Tests.ExplorerTests;
+
+namespace Shell.Tests
+{
+    public partial class DocumentTests
+    {
+        /// <summary>Answers the next parameters dialogs as a user would (adding a parameter first if asked): types into
+        /// the selected parameter's value box and presses the dialog's button; returns what each showed for it.</summary>
+        static string[] AnswerParameterDialogs(Action run, bool add, params string[] values)
+        {
+            string[] shown = new string[values.Length];
+            int next = 0;
+            Timer answer = new Timer { Interval = 200 };
+            answer.Tick += delegate
+            {
+                ParametersForm form = Application.OpenForms.OfType<ParametersForm>().FirstOrDefault(f => f.Visible);
+                if (form == null || next == values.Length)
+                    return;
+                ParametersControl pane = form.Controls.OfType<ParametersControl>().Single();
+                if (add && pane.Parameters.Count == 0)
+                {
+                    // The new parameter's name is edited first; the next tick goes on.
+                    ((Button)typeof(ParametersControl).GetField("AddButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pane)).PerformClick();
+                    return;
+                }
+                TextBox value = (TextBox)typeof(ParametersControl).GetField("ValueTextBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pane);
+                shown[next] = value.Text;
+                if (values[next] != null)
+                {
+                    // Typed in, then left (for the button) as a click elsewhere leaves it.
+                    value.Text = values[next];
+                    typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, new object[] { EventArgs.Empty });
+                }
+                Button button = (Button)typeof(ParametersForm).GetField(values[next++] != null ? "btOK" : "btCancel",
+                    BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                button.PerformClick();
+            };
+            answer.Start();
+            try { run(); }
+            finally { answer.Dispose(); }
+            Assert.Equal(values.Length, next);
+            return shown;
+        }
+
+        /// <summary>Execute on a procedure's node asks its IN value, runs it, shows its rows in the data view and its
+        /// OUT value in the parameters dialog.</summary>
+        [Fact]
+        public void ExecuteOnAProcedureNodeAsksItsInValueAndShowsItsRowsAndOutValue()
+        {
+            connection.ConnectionSupport.ExecuteNonQuery("DROP PROCEDURE IF EXISTS document_double; CREATE PROCEDURE document_double(IN a INT, OUT b INT) " +
+                "BEGIN SET b = a * 2; SELECT a + 1 AS next_one; END");
+            try
+            {
+                IHierarchy tree = ((INode)connection).GetNestedHierarchy();
+                INode node = Children(tree, Children(tree, null).Single(f => f.Text == "Procedures")).Single(n => n.Text == "document_double");
+                System.Collections.ArrayList items = new System.Collections.ArrayList();
+                node.GetContextMenuItems(items);
+                MenuItem execute = items.Cast<MenuItem>().Single(item => item.Text == "Execute");
+
+                string[] shown = AnswerParameterDialogs(execute.PerformClick, false, "20", null);
+
+                Assert.Equal("40", shown[1]);
+                Control view = ((IToolWindow)ServiceManager.DataView.Window).HostedControl;
+                Assert.Equal(21L, Convert.ToInt64(Grid(view).Rows[0].Cells[0].Value));
+            }
+            finally
+            {
+                connection.ConnectionSupport.ExecuteNonQuery("DROP PROCEDURE IF EXISTS document_double");
+            }
+        }
+
+        /// <summary>Cancel in the dialog that asks a procedure's IN values runs nothing.</summary>
+        [Fact]
+        public void CancelOnAProceduresInValuesRunsNothing()
+        {
+            connection.ConnectionSupport.ExecuteNonQuery("DROP PROCEDURE IF EXISTS document_add; CREATE PROCEDURE document_add(IN a INT) " +
+                "INSERT INTO document_rows VALUES (a, 'added')");
+            try
+            {
+                IHierarchy tree = ((INode)connection).GetNestedHierarchy();
+                INode node = Children(tree, Children(tree, null).Single(f => f.Text == "Procedures")).Single(n => n.Text == "document_add");
+                System.Collections.ArrayList items = new System.Collections.ArrayList();
+                node.GetContextMenuItems(items);
+                AnswerParameterDialogs(items.Cast<MenuItem>().Single(item => item.Text == "Execute").PerformClick, false, (string)null);
+
+                IDbCommandWrapper count = connection.ConnectionSupport.CreateCommand("SELECT COUNT(*) FROM document_rows");
+                count.Connection = connection.ConnectionSupport.LockIDbConnection();
+                try { Assert.Equal(2L, Convert.ToInt64(count.ExecuteScalar())); }
+                finally { connection.ConnectionSupport.UnlockIDbConnection(count.Connection); }
+            }
+            finally
+            {
+                connection.ConnectionSupport.ExecuteNonQuery("DROP PROCEDURE IF EXISTS document_add");
+            }
+        }
+
+        /// <summary>The SQL document's Parameters command edits the parameters of its text (one added in the pane gets the
+        /// name Param1); Execute runs the text with them.</summary>
+        [Fact]
+        public void ParametersOfASqlTextAreAskedInThePaneAndUsedByExecute()
+        {
+            ISqlDocument document = (ISqlDocument)MySqlProviderModule.Instance.CreateObject("SqlEditor");
+            ServiceManager.Documents.ActiveDocument = document;
+            document.Sql = "UPDATE document_rows SET name = :Param1 WHERE id = 1";
+            AnswerParameterDialogs(() => ServiceManager.Commands.InvokeCommand("Parameters", "Document"), true, "four");
+            Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand("Execute", "Document"));
+            for (DateTime end = DateTime.Now.AddSeconds(20); !document.AsyncSqlOperation.IsDone && DateTime.Now < end; )
+                Application.DoEvents();
+            IDbCommandWrapper count = connection.ConnectionSupport.CreateCommand("SELECT name FROM document_rows WHERE id = 1");
+            count.Connection = connection.ConnectionSupport.LockIDbConnection();
+            try { Assert.Equal("four", count.ExecuteScalar()); }
+            finally { connection.ConnectionSupport.UnlockIDbConnection(count.Connection); }
+        }
+    
+        class BlankImages : IImageRepository
+        {
+            public IImageRepository Shell;
+            public ImageList Images { get { return Shell.Images; } }
+            public ImageList ImageList { get { return Shell.ImageList; } }
+            public void AddImageStrip(string assemblyName, string resourceName, int stripId, System.Drawing.Color transparentColor) { }
+            public System.Drawing.Image GetImage(int imageId) { return new System.Drawing.Bitmap(16, 16); }
+            public int GetImageIndex(int imageId) { return Shell.GetImageIndex(imageId); }
+        }
+
+        static CheckedListBox Columns(Control control)
+        {
+            return control as CheckedListBox ?? control.Controls.Cast<Control>().Select(Columns).FirstOrDefault(list => list != null);
+        }
+
+        /// <summary>A SELECT opened in the Design view shows its table with its columns; a column ticked there comes back
+        /// in the SQL text.</summary>
+        [Fact]
+        public void DesignViewShowsTheTablesColumnsAndATickedColumnComesBackInTheSql()
+        {
+            ISqlDocument document = (ISqlDocument)MySqlProviderModule.Instance.CreateObject("SqlEditor");
+            ServiceManager.Documents.ActiveDocument = document;
+            document.Sql = "SELECT id FROM document_rows";
+            // The Design tab: its view is opened, then shown. Its editors take their button images from the host's image
+            // strips, which no installer registered here: blank images stand in for them.
+            IImageRepository shellImages = (IImageRepository)ServiceManager.GetService(typeof(IImageRepository));
+            ServiceManager.RemoveService(typeof(IImageRepository));
+            ServiceManager.AddService(typeof(IImageRepository), new BlankImages { Shell = shellImages });
+            try { document.OpenView(document.Views["Design"]); }
+            finally
+            {
+                ServiceManager.RemoveService(typeof(IImageRepository));
+                ServiceManager.AddService(typeof(IImageRepository), shellImages);
+            }
+            document.Window.ActiveView = document.Views["Design"];
+            CheckedListBox columns = Columns(document.Views["Design"].Control);
+            Assert.Equal(new[] { "id", "name" }, columns.Items.Cast<object>().Skip(1).Select(item => item.ToString()).ToArray());
+            Assert.Equal(new[] { "id" }, columns.CheckedItems.Cast<object>().Select(item => item.ToString()).ToArray());
+
+            columns.SetItemChecked(2, true);
+            document.Window.ActiveView = document.Views["Text"];
+
+            Assert.Equal("SELECT document_rows.id, document_rows.name FROM test.document_rows",
+                System.Text.RegularExpressions.Regex.Replace(document.Sql, @"\s+", " "));
+        }
+    }
+}
