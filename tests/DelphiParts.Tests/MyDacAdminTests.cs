@@ -7,7 +7,7 @@ namespace DelphiParts.Tests
     public class MyDacAdminTests
     {
         static TMyConnection Connection() =>
-            new TMyConnection(null) { Server = "127.0.0.1", Username = "test", Password = "test", Database = "test" };
+            new TMyConnection(null) { Server = "127.0.0.1", Username = "test", Password = "test", Database = "test", LoginPrompt = false };
 
         // A MySQL script splits at ';' and, after a DELIMITER line, at the new delimiter (so a routine body keeps
         // its ';'); the DELIMITER lines are the script's own and are not sent. Running it against a connection

@@ -37,8 +37,9 @@ namespace DelphiParts.Tests
             var timer = new WF.Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
+                var form = WF.Application.OpenForms.Cast<WF.Form>().LastOrDefault(f => Find(f, "edPort") != null);
+                if (form == null) return;
                 timer.Stop();
-                var form = WF.Application.OpenForms.Cast<WF.Form>().Last();
                 shown = new[] { "edUsername", "edServer", "edPort", "edDatabase" }.Select(n => Find(form, n).Text).ToArray();
                 Find(form, "edUsername").Text = "other";
                 ((WF.Button)Find(form, "btCancel")).PerformClick();
