@@ -37,6 +37,13 @@ namespace JallaRel.DbTools.Forms.Dockable { }
 namespace JallaRel.DbTools.Design { }
 namespace JallaRel.DbTools.Commands { }
 namespace JallaRel.DbTools.DbUtils { }
+namespace JallaRel.DbTools.Editor { }
+namespace JallaRel.DbTools.DbObjects.Oracle { }
+namespace JallaRel.DbTools.LocalRes { }
+namespace ToolsIF { }
+namespace Borland.Studio.ToolsAPI { }
+namespace Borland.Studio.ToolsAPI.Design { }
+namespace Borland.Studio.VCL.Design { }
 // Namespaces of this part whose classes are not all built yet (see the project file).
 namespace JallaRel.DbTools.Wizards.SchemaExport { }
 namespace JallaRel.DbTools.Wizards.ProjectWizard { }

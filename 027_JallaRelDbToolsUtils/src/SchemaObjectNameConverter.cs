@@ -82,6 +82,11 @@ namespace JallaRel.DbTools.Utils
 		AutoQuote				= None,
 		// Names the Oracle model (021) gives: one name (not split at its dots), or a name quoted where needed.
 		NameWithoutSchema		= NoSplit,
+		// Names the MySQL completion (023) gives: a name bare of quotes, one name (not a parent's), as written.
+		MustNotBeDelimited		= RemoveQuotes,
+		MustNotBeParent			= NoSplit,
+		MustBeReal				= None,
+		IncludeAny				= None,
 		// Names the explorer nodes (023) give: a name quoted where needed; the database of a connection as one name.
 		Quoted					= None,
 		NotNull					= None,

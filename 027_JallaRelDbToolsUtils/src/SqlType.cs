@@ -17,6 +17,8 @@ namespace JallaRel.DbTools.Utils
 		Statement = InternalOperation,
 		// The SQL documents (023) log their SQL as SqlDocument.
 		Sql = SqlDocument,
+		// The completion's catalog queries (023).
+		Browse = InternalOperation,
 		// The explorer nodes (023) log their DDL like the object editors.
 		Ddl = SchemaObjectEditor,
 		/// <summary>Not logged: the object documents' own runs (no "SqlLogNone" option exists).</summary>

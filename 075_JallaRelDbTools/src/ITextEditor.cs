@@ -13,7 +13,7 @@ namespace JallaRel.DbTools
 	{
 		string Text { get; set; }
 		string SelectedText { get; }
-		Rectangle Selection { get; }
+		Rectangle Selection { get; set; }
 		Point CaretPosition { get; set; }
 		bool IsEmpty { get; }
 		bool Modified { get; set; }

@@ -11,5 +11,12 @@ namespace JallaRel.DbTools
 		None,
 		UpperCase = Upper,
 		LowerCase = Lower,
+		// Names the SQL parser (023) and its completion list give.
+		UpCase = Upper,
+		DownCase = Lower,
+		Mixed = Pascal,
+		ToUpper = Upper,
+		ToLower = Lower,
+		NoChange = None,
 	}
 }

@@ -17,7 +17,7 @@ namespace VelneNo.Syntax
 
     public static class SyntaxConsts
     {
-        public const int DefaultCompletionDelay = 500;
+        public static int DefaultCompletionDelay = 500;
         public const string DefaultBoldTag = "<b>";
         public const string DefaultBoldEndTag = "</b>";
         public const string DefaultSnippetDelimiter = "$";
@@ -78,6 +78,7 @@ namespace VelneNo.Syntax
         public bool HasAttributes { get { return attributes != null && attributes.Count > 0; } }
         public ISyntaxAttribute FindAttribute(string name) { if (attributes != null) foreach (ISyntaxAttribute a in attributes) if (a.Name == name) return a; return null; }
         public ISyntaxAttribute AddAttribute(string name, object value, Point position) { SyntaxAttribute a = new SyntaxAttribute(name, value) { Position = position }; AttributeList.Add(a); return a; }
+        public ISyntaxAttribute AddAttribute(ISyntaxAttribute attribute) { AttributeList.Add(attribute); return attribute; }
         public virtual ISyntaxNode[] Childs
         {
             get { if (childs == null) return new ISyntaxNode[0]; ISyntaxNode[] a = new ISyntaxNode[childs.Count]; childs.CopyTo(a); return a; }
@@ -87,16 +88,19 @@ namespace VelneNo.Syntax
         public virtual int AddChild(ISyntaxNode node) { if (childs == null) childs = new SyntaxNodes(); node.Parent = this; return childs.Add(node); }
         public virtual void AddChildren(ISyntaxNodes nodes) { foreach (ISyntaxNode n in nodes) AddChild(n); }
         public void Clear() { childs?.Clear(); }
-        /// <summary>The deepest node under this one whose range holds the position (comparer: orders positions).</summary>
+        /// <summary>The child whose range holds the position (the comparer compares a node with a position: 0 inside); null when none.</summary>
         public virtual ISyntaxNode FindNode(Point position, IComparer comparer)
         {
-            ISyntaxNode found = this;
+            ISyntaxNode found = null;
             foreach (ISyntaxNode c in Childs)
-                if (Cmp(comparer, position, c.Range.StartPoint) >= 0 && (c.Range.EndPoint == c.Range.StartPoint || Cmp(comparer, position, c.Range.EndPoint) <= 0))
-                    found = c is SyntaxNode ? ((SyntaxNode)c).FindNode(position, comparer) : c;
+                if (Holds(comparer, c, position)) found = c;
             return found;
         }
-        static int Cmp(IComparer comparer, Point a, Point b) { return comparer != null ? comparer.Compare(a, b) : Common.Range.Compare(a, b); }
+        internal static bool Holds(IComparer comparer, ISyntaxNode node, Point p)
+        {
+            if (comparer != null) return comparer.Compare(node, p) == 0;
+            return Common.Range.Compare(p, node.Range.StartPoint) >= 0 && (node.Range.EndPoint == node.Range.StartPoint || Common.Range.Compare(p, node.Range.EndPoint) <= 0);
+        }
         public override string ToString() { return Name; }
     }
 
@@ -126,6 +130,13 @@ namespace VelneNo.Syntax
             if (p.Y > y) return new Point(p.X, p.Y + dy);
             if (p.Y == y && p.X >= x) return new Point(p.X + dx, p.Y + dy);
             return p;
+        }
+        /// <summary>The deepest node whose range holds the position, by the comparer; null when none.</summary>
+        public ISyntaxNode FindNode(Point position, IComparer comparer)
+        {
+            ISyntaxNode found = null;
+            for (ISyntaxNode n = root.FindNode(position, comparer); n != null; n = n.FindNode(position, comparer)) found = n;
+            return found;
         }
         /// <summary>The deepest node whose range holds the position.</summary>
         public ISyntaxNode FindNode(Point position)
@@ -246,7 +257,6 @@ namespace VelneNo.Syntax
         SyntaxTree tree;
         ICodeCompletionRepository repository;
         readonly Hashtable lexerProcs = new Hashtable();
-        readonly Stack states = new Stack();
         public SyntaxTree SyntaxTree { get { if (tree == null) CreateSyntaxTree(); return tree; } set { tree = value; } }
         protected virtual void CreateSyntaxTree() { tree = new SyntaxTree(); }
         protected Stack Stack { get; } = new Stack();
@@ -258,18 +268,54 @@ namespace VelneNo.Syntax
         public void SetFileName(string fileName) { FileName = fileName; }
         public ICodeCompletionRepository CompletionRepository { get { return repository ?? (repository = CreateRepository()); } set { repository = value; } }
         public virtual ICodeCompletionRepository CreateRepository() { return new CodeCompletionRepository(); }
+        /// <summary>The lexer step for a state (the fallback), for a first character, a list or a range of them.</summary>
         public void RegisterLexerProc(int state, LexerProc proc) { lexerProcs[state] = proc; }
         public void RegisterLexerProc(int state, char[] chars, LexerProc proc) { foreach (char c in chars) lexerProcs[state + ":" + c] = proc; }
+        public void RegisterLexerProc(int state, char ch, LexerProc proc) { lexerProcs[state + ":" + ch] = proc; }
+        public void RegisterLexerProc(int state, char first, char last, LexerProc proc) { for (char c = first; c <= last; c++) lexerProcs[state + ":" + c] = proc; }
         protected virtual void InitLexer() { }
         protected virtual void InitStyles() { }
         protected virtual int GetLexerStyle(int token) { return -1; }
-        protected virtual void LexSpace() { }
+        protected virtual void LexSpace() { while (currentPos < source.Length && char.IsWhiteSpace(source[currentPos])) currentPos++; }
         public virtual string GetSingleLineComment() { return "--"; }
-        public virtual int ParseText(int state, int line, string str, ref short[] colorData) { return state; }
-        /// <summary>Keeps the reading position (and the given tag) to come back to with RestoreState.</summary>
+        /// <summary>Colours a line: each character gets the style (GetLexerStyle) of the token it belongs to; returns the state at its end.</summary>
+        public virtual int ParseText(int state, int line, string str, ref short[] colorData)
+        {
+            if (colorData == null || colorData.Length != str.Length) colorData = new short[str.Length];
+            int pos = 0, len = 0, token = 0;
+            while (pos < str.Length)
+            {
+                state = ParseText(state, line, str, ref pos, ref len, ref token);
+                if (len <= 0) break;
+                short style = (short)GetLexerStyle(token);
+                for (int i = pos; i < pos + len && i < str.Length; i++) colorData[i] = style;
+                pos += len;
+            }
+            return state;
+        }
+        /// <summary>Keeps the reading position (and the given tag) on the lexer stack, to come back to with RestoreState.</summary>
         public void SaveState() { SaveState(null); }
-        public void SaveState(object tag) { states.Push(new object[] { CurrentPosition, tag }); }
-        public void RestoreState() { if (states.Count == 0) return; Point p = (Point)((object[])states.Pop())[0]; Reset(p.Y, p.X, 0); }
+        public void SaveState(object tag) { Stack.Push(new object[] { lineIndex, currentPos, tokenPos, Token, State, TokenPosition, source, tag }); }
+        public void RestoreState()
+        {
+            if (Stack.Count == 0) return;
+            object[] a = (object[])Stack.Pop();
+            lineIndex = (int)a[0]; currentPos = (int)a[1]; tokenPos = (int)a[2]; Token = (int)a[3]; State = (int)a[4]; TokenPosition = (Point)a[5]; source = (string)a[6];
+        }
+        /// <summary>The next token, read without moving on.</summary>
+        public int PeekToken() { string s; return PeekToken(out s); }
+        public int PeekToken(out string tokenString)
+        {
+            SaveState();
+            try { int t = NextToken(); tokenString = TokenString; return t; }
+            finally { RestoreState(); }
+        }
+        /// <summary>Reads on past the current token when it is a blank or a comment.</summary>
+        public void m()
+        {
+            int style = GetLexerStyle(Token);
+            if (style == 4 || style == 5) NextToken();
+        }
         public virtual void Reset() { Reset(0, 0, 0); }
         public virtual CodeCompletionType GetCompletionType(CodeCompletionArgs e) { return e.CompletionType; }
         public virtual ISyntaxNode GetNodeForCodeCompletion(Point position) { return SyntaxTree.FindNode(position); }
@@ -306,9 +352,25 @@ namespace VelneNo.Syntax
         public LexScheme Scheme { get; set; } = new LexScheme();
         public int CurrentLine { get { return lineIndex; } }
         public Point CurrentPosition { get { return new Point(currentPos, lineIndex); } }
-        public string TokenString { get; protected set; } = "";
+        /// <summary>The text from the token's start to the reading position.</summary>
+        public string TokenString { get { int end = Math.Min(currentPos, source.Length); return end > tokenPos ? source.Substring(tokenPos, end - tokenPos) : ""; } }
         public Point TokenPosition { get; protected set; }
-        public virtual int ParseText(int state, int line, string text, ref int pos, ref int length, ref int token) { pos = text.Length; length = 0; token = -1; return state; }
+        /// <summary>
+        /// Reads one token of a line from pos: the step registered for the state and the character there (else the state's
+        /// own step) reads it. Gives its start (pos), length and id (token); returns the state after it.
+        /// </summary>
+        public virtual int ParseText(int state, int line, string text, ref int pos, ref int length, ref int token)
+        {
+            source = text ?? ""; lineIndex = line; State = state; currentPos = tokenPos = pos;
+            if (pos >= source.Length) { length = 0; token = -1; return State; }
+            LexerProc proc = (lexerProcs[state + ":" + source[pos]] ?? lexerProcs[state]) as LexerProc;
+            token = proc != null ? proc() : 0;
+            if (currentPos <= tokenPos) currentPos = tokenPos + 1;
+            if (currentPos > source.Length) currentPos = source.Length;
+            pos = tokenPos; length = currentPos - tokenPos;
+            Token = token; TokenPosition = new Point(tokenPos, lineIndex);
+            return State;
+        }
         public virtual void ResetDefaultState() { }
         public virtual void Reset(int line, int pos, int state)
         {
@@ -316,45 +378,36 @@ namespace VelneNo.Syntax
             source = Strings != null && line >= 0 && line < Strings.Count ? Strings[line] : "";
         }
         protected LexerProc GetLexerProc(int state) { return lexerProcs[state] as LexerProc; }
-        /// <summary>Reads a number at the reading position; returns its token id (1).</summary>
+        /// <summary>Reads on over the digits (and a decimal point) of a number.</summary>
         protected int LexNum()
         {
-            tokenPos = currentPos;
             while (currentPos < source.Length && (char.IsDigit(source[currentPos]) || source[currentPos] == '.')) currentPos++;
-            TokenString = source.Substring(tokenPos, currentPos - tokenPos); TokenPosition = new Point(tokenPos, lineIndex);
-            return Token = 1;
+            return 2;
         }
-        /// <summary>Reads an identifier at the reading position; returns its token id (0).</summary>
+        /// <summary>Reads on over the characters of a word.</summary>
         protected int LexIdent()
         {
-            tokenPos = currentPos;
             while (currentPos < source.Length && (char.IsLetterOrDigit(source[currentPos]) || source[currentPos] == '_' || source[currentPos] == '$' || source[currentPos] == '#')) currentPos++;
-            TokenString = source.Substring(tokenPos, currentPos - tokenPos); TokenPosition = new Point(tokenPos, lineIndex);
-            return Token = 0;
+            return 1;
         }
-        /// <summary>Reads the next word (or one delimiter character) from the current position; -1 at the end.</summary>
+        /// <summary>Reads the next token from the reading position, line after line (the lexer state goes on to the next line); -1 at the end.</summary>
         public virtual int NextToken()
         {
             if (Strings == null) return -1;
             while (lineIndex < Strings.Count)
             {
-                source = Strings[lineIndex];
-                IWordBreak wb = Strings as IWordBreak;
-                while (currentPos < source.Length && char.IsWhiteSpace(source[currentPos])) currentPos++;
+                source = Strings[lineIndex] ?? "";
                 if (currentPos < source.Length)
                 {
-                    tokenPos = currentPos;
-                    if (IsDelim(wb, source[currentPos])) currentPos++; else while (currentPos < source.Length && !IsDelim(wb, source[currentPos])) currentPos++;
-                    TokenString = source.Substring(tokenPos, currentPos - tokenPos);
-                    TokenPosition = new Point(tokenPos, lineIndex);
-                    return Token = 0;
+                    int pos = currentPos, len = 0, token = 0;
+                    State = ParseText(State, lineIndex, source, ref pos, ref len, ref token);
+                    return token;
                 }
-                lineIndex++; currentPos = 0;
+                lineIndex++; currentPos = tokenPos = 0;
             }
-            TokenString = "";
+            tokenPos = currentPos = source.Length;
             return Token = -1;
         }
-        static bool IsDelim(IWordBreak wb, char c) { return wb != null ? wb.IsDelimiter(c) : char.IsWhiteSpace(c) || char.IsPunctuation(c) || char.IsSymbol(c); }
     }
 
     /// <summary>A parser that also answers code-completion requests.</summary>
@@ -400,6 +453,7 @@ namespace VelneNo.Syntax
         int SelIndex { get; set; }
         string GetText(int index);
         string GetDescription(int index);
+        void Sort();
         int GetImageIndex(int index);
         bool ColumnVisible(int index);
         event EventHandler ClosePopup;
@@ -416,6 +470,7 @@ namespace VelneNo.Syntax
         string displayText;
         public virtual string DisplayText { get { return displayText ?? (string.IsNullOrEmpty(ParamText) ? Name : Name + ParamText); } set { displayText = value; } }
         public IList Params { get; } = new ArrayList();
+        public IParameterMember[] Parameters { get; set; }
         public int Overloads { get; set; }
         public int CurrentParamIndex { get; set; }
         public virtual string DataType { get; set; }
@@ -429,7 +484,10 @@ namespace VelneNo.Syntax
     /// <summary>A list of members for the completion box, kept sorted by name when asked.</summary>
     public class ListMembers : ArrayList, IListMembers
     {
-        public new IListMember this[int index] { get { return (IListMember)base[index]; } }
+        public new IListMember this[int index] { get { return (IListMember)base[index]; } set { base[index] = value; } }
+        public object GetListMember(int index) { return base[index]; }
+        public bool UseIndent { get; set; } = true;
+        public bool UseHtmlFormatting { get; set; } = true;
         public int SelIndex { get; set; } = -1;
         public object Images { get; set; }
         public bool ShowDescriptions { get; set; }
@@ -450,8 +508,12 @@ namespace VelneNo.Syntax
     public class ParameterMember : IParameterMember
     {
         public string Name { get; set; }
-        public string Text { get { return Name; } set { Name = value; } }
+        string text;
+        /// <summary>The text the parameter list shows (the name when none is set).</summary>
+        public string Text { get { return text ?? Name; } set { text = value; } }
         public string Description { get; set; }
+        public string DataType { get; set; }
+        public string Qualifier { get; set; }
     }
 
     public class ParameterInfo : ArrayList, IParameterInfo
@@ -460,6 +522,7 @@ namespace VelneNo.Syntax
         public object Images { get; set; }
         public int CurrentParamIndex { get; set; }
         public int ParamCount { get { return Count; } }
+        public object GetListMember(int index) { return this[index]; }
         public virtual string GetText(int index) { return ((IParameterMember)this[index]).Name; }
         public virtual string GetDescription(int index) { return ((IParameterMember)this[index]).Description; }
         public virtual int GetImageIndex(int index) { return -1; }

@@ -26,6 +26,9 @@ namespace JallaRel.DbTools.MySql
 		}
 
 		/// <summary>The message when an object's old definition could not be put back: {0} the object, {1} the error.</summary>
+		/// <summary>A routine compiled for debugging has no body block to put the debug calls in.</summary>
+		public static string CompileDebugError { get { return GetString("CompileDebugError"); } }
+
 		public static string RestoreFailed
 		{
 			get { return GetString("RestoreFailed"); }

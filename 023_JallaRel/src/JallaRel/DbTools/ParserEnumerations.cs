@@ -32,6 +32,6 @@ namespace JallaRel.DbTools
     /// <summary>
     /// Caret position relative to a token, ordered from before it to after it.
     /// </summary>
-    BeforeToken, OnTokenStart, OnToken, AfterToken
+    BeforeToken, OnTokenStart, OnToken, AfterToken, Unknown
   }
 }

@@ -19,6 +19,10 @@ namespace JallaRel.DbTools
 		}
 
 		internal static string About { get { return ResourceManager.GetString("About"); } }
+		internal static string CompletionDescription_Alias { get { return ResourceManager.GetString("CompletionDescription_Alias"); } }
+		internal static string CompletionDescription_UnsignedAlias { get { return ResourceManager.GetString("CompletionDescription_UnsignedAlias"); } }
+		internal static string CompletionDescription_Method { get { return ResourceManager.GetString("CompletionDescription_Method"); } }
+		internal static string CompletionDescription_Body { get { return ResourceManager.GetString("CompletionDescription_Body"); } }
 		internal static string DbObject_CompileDebugMenu { get { return ResourceManager.GetString("DbObject_CompileDebugMenu"); } }
 		internal static string DbObject_CompileMenu { get { return ResourceManager.GetString("DbObject_CompileMenu"); } }
 		internal static string DbObject_MenuDebug { get { return ResourceManager.GetString("DbObject_MenuDebug"); } }

@@ -323,7 +323,7 @@ namespace JallaRel.DbTools
         /// OnTokenStart, and one on the same line past its end is AfterToken; on other lines only
         /// the row is compared.
         /// </summary>
-        internal CaretPlace CheckCaretPosition(Point pos)
+        internal CaretPlace GetCaretPlace(Point pos)
         {
             Point tokenPosition = this.TokenPosition;
             if (tokenPosition.Y == pos.Y)
@@ -480,7 +480,7 @@ namespace JallaRel.DbTools
                             break;
 
                         case TextCase.Mixed:
-                            tokenString = SqlListMembers.ToCamelCase(tokenString);
+                            tokenString = SqlListMembers.MakeMixedCase(tokenString);
                             break;
                     }
                     this.source = this.source.Remove(this.tokenPos, tokenString.Length);
@@ -518,14 +518,14 @@ namespace JallaRel.DbTools
                         {
                             if (smartIdentifierCase)
                             {
-                                detectedIdentifierCase = SqlListMembers.GetTextCase(this.TokenString);
+                                detectedIdentifierCase = SqlListMembers.GetCaseType(this.TokenString);
                             }
                         }
                         else if (SqlKeywords.IsKeyword(this.Token) && (detectedKeywordCase == TextCase.None))
                         {
                             if (smartKeywordCase)
                             {
-                                detectedKeywordCase = SqlListMembers.GetTextCase(this.TokenString);
+                                detectedKeywordCase = SqlListMembers.GetCaseType(this.TokenString);
                             }
                         }
                         if (((detectedKeywordCase != TextCase.None) && (detectedIdentifierCase != TextCase.None)) || (!smartKeywordCase && (detectedIdentifierCase != TextCase.None)) || (!smartIdentifierCase && (detectedKeywordCase != TextCase.None)))
@@ -2767,7 +2767,7 @@ namespace JallaRel.DbTools
             CaretPlace place = CaretPlace.BeforeToken;
             while (index < parent.ChildCount)
             {
-                place = this.CheckCaretPosition(parent.ChildList[index].Range.StartPoint);
+                place = this.GetCaretPlace(parent.ChildList[index].Range.StartPoint);
                 if (place != CaretPlace.BeforeToken)
                 {
                     break;
@@ -3029,7 +3029,7 @@ namespace JallaRel.DbTools
                 do
                 {
                     int num = this.NextToken();
-                    place = this.CheckCaretPosition(position);
+                    place = this.GetCaretPlace(position);
                     if (place == CaretPlace.BeforeToken)
                     {
                         break;

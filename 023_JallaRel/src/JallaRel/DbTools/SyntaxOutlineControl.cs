@@ -163,7 +163,7 @@ namespace JallaRel.DbTools
       BeginUpdate();
       try
       {
-        SyntaxTree tree = referencedEditor.Parser.SyntaxTree as SyntaxTree;
+        SyntaxTree tree = ((VelneNo.Syntax.Parser)referencedEditor.Parser).SyntaxTree;
         ISyntaxNode root = tree.Root;
         // An empty document clears the whole tree, so the root node is rebuilt from scratch.
         if (root.ChildCount == 0)

@@ -82,6 +82,15 @@ namespace JallaRel.DbTools
   public const long StatementScope    = Variable | Constant | Parameter | Alias | Column | Function | Procedure | ArrayType | TableType | UserType | Cursor;
   public const long TableMembers      = Table | View | MaterializedView;
   public const long Types             = ObjectType | ArrayType | TableType | UserType;
+  // Names the MySQL part's completion (023) gives: no kind in particular, a keyword, every kind, a name standing for
+  // another object (its RealCompletion), the objects only a script declares, and the code templates' kind (the
+  // value its CompletionHelper registers their image under).
+  public const long Any               = None;
+  public const long SqlKeyword        = Keyword;
+  public const long AllObjectsMask    = All;
+  public const long Command           = Synonym;
+  public const long ScriptObjectsMask = Variable | Constant | Parameter | Alias | Cursor;
+  public const long SqlTemplate       = 8387230210669507685L;
 
   private long _current;
   private long _types;

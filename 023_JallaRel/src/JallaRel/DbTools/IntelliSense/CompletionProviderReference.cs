@@ -115,7 +115,7 @@ namespace JallaRel.DbTools.IntelliSense
 			{
 				// Only reached when no shared provider matches; the new one is kept in the static
 				// list for later connections with the same login.
-				provider = (DbCompletionProvider)((JallaRel.DbTools.Data.DataConnectionSupport)
+				provider = (DbCompletionProvider)((JallaRel.DbTools.DataConnectionSupport)
 					csInterface).CreateCompletionProvider();
 				providers.Add(provider);
 			}

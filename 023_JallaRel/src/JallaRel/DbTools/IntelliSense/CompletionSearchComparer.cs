@@ -69,7 +69,7 @@ namespace JallaRel.DbTools.IntelliSense
     {
       string text1 = (x as CodeCompletion).DisplayText;
       string text2 = y.ToString();
-      int type = (x as CodeCompletion).Type;
+      long type = (x as CodeCompletion).Type;
 
       // Reset for each call, while m_MatchCount carries over, so a sequence of calls can find the
       // item with the longest common prefix.

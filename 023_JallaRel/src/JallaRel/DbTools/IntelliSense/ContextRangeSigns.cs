@@ -186,7 +186,7 @@ namespace JallaRel.DbTools.IntelliSense
           else if(iter == "ParentKeywords")
             m_useParentKeywords = true;
           else
-            completions = CompletionContext.FormCodeCompletion(iter);
+            completions = CompletionContext.GetCodeCompletions(iter);
 
           if(completions != null)
           {

@@ -296,7 +296,7 @@ namespace JallaRel.DbTools.IntelliSense
 		protected virtual void CheckCancelRequest()
 		{
 			if (updateCache.CancelRequested)
-				throw(new OperationAbortedException());
+				throw(new JallaRel.DbTools.OperationAbortedException());
 		}
 		
 		// Change current database by completion provider and raise corresponding event

@@ -41,14 +41,14 @@ namespace JallaRel.DbTools.IntelliSense {
 			m_templateManager = ServiceManager.GetService(typeof(ICodeTemplateManager)) as ICodeTemplateManager;
 			m_databaseChanged = new EventHandler(ActiveProviderDatabaseChanged);
 			m_documentSaved = new DocumentSavedEventHandler(Documents_DocumentSaved);
-			IDocumentManager manager = ServiceManager.Documents;
+			IDocumentService manager = ServiceManager.Documents;
 			// The handler is kept in a field so Dispose can unsubscribe the same delegate; without
 			// Dispose the document manager keeps this repository alive.
 			manager.DocumentSaved += m_documentSaved;
 		}
 
 		public void Dispose() {
-			IDocumentManager manager = ServiceManager.Documents;
+			IDocumentService manager = ServiceManager.Documents;
 			manager.DocumentSaved -= m_documentSaved;
 		}
 
@@ -79,9 +79,11 @@ namespace JallaRel.DbTools.IntelliSense {
 
 
 		// Methods
+#if PROVIDER_PARTS
 		public override ICodeSnippetsProvider GetCodeSnippets(string language) {
 			return new SnippetsProvider(null, ProviderId);
 		}
+#endif
 
 		public void AddProvider(string moniker, IDbCompletionProvider provider) {
 			m_localProviders[moniker] = provider;
@@ -207,7 +209,7 @@ namespace JallaRel.DbTools.IntelliSense {
 			// separately. A null pattern becomes one empty part.
 			String[] patterns = pattern.Split(SqlSyntaxScheme.Instance.MemberAccess);
 			for (int i = 0; i < patterns.Length; i++) {
-				patterns[i] = MiscUtils.MakePattern(patterns[i], wrapPattern);
+				patterns[i] = JallaRel.DbTools.Utils.MiscUtils.MakePattern(patterns[i], wrapPattern);
 			}
 			DbListMemberCollection ret = new DbListMemberCollection();
 			foreach (CompletionProvider provider in m_localProviders.Values) {
@@ -221,7 +223,7 @@ namespace JallaRel.DbTools.IntelliSense {
 
 		public void OnRepositoryUpdated() {
 			if (RepositoryUpdated != null) {
-				RepositoryUpdated();
+				RepositoryUpdated(this, EventArgs.Empty);
 			}
 		}
 
@@ -249,7 +251,7 @@ namespace JallaRel.DbTools.IntelliSense {
 		}
 
 
-		public event RepositoryUpdatedHandler RepositoryUpdated;
+		public event EventHandler RepositoryUpdated;
 		// Methods
 		public override object GetMemberType(string text, ISyntaxNode node, ref string name, ref Point position, ref Point endPos, out StaticScope scope) {
 			name = string.Empty;

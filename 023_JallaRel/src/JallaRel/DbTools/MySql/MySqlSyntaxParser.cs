@@ -821,7 +821,7 @@ namespace JallaRel.DbTools.MySql
                     start = true;
                 else if (start)
                 {
-                    name = ParseObjectName();
+                    name = ReadQualifiedName();
                     start = false;
                 }
             }
@@ -841,7 +841,7 @@ namespace JallaRel.DbTools.MySql
             {
                 if (first && SqlSyntaxScheme.IsIdentifier(token, true))
                 {
-                    name = ParseObjectName();
+                    name = ReadQualifiedName();
                     if (name == null)
                         break;
 
@@ -882,7 +882,7 @@ namespace JallaRel.DbTools.MySql
 					start = true;
 				else if (start)
 				{
-					string name = ParseObjectName();
+					string name = ReadQualifiedName();
 					if (name != null)
 						AddLocalCompletion(node, new CodeCompletion(GetSchemaName(name),
 							SqlSyntaxScheme.GetName(name), TableCompletion, null));
@@ -899,7 +899,7 @@ namespace JallaRel.DbTools.MySql
             {
                 if (ok)
                 {
-                    string name = ParseObjectName();
+                    string name = ReadQualifiedName();
 					if (name != null)
 						AddLocalCompletion(node, new CodeCompletion(GetSchemaName(name),
 							SqlSyntaxScheme.GetName(name), TableCompletion, null));
@@ -1142,7 +1142,7 @@ namespace JallaRel.DbTools.MySql
                     if (named)
                         alias = GetSimpleIdentifier();
                     else
-                        name = ParseObjectName();
+                        name = ReadQualifiedName();
 
                     named = true;
                 }
@@ -1174,7 +1174,7 @@ namespace JallaRel.DbTools.MySql
                         alias = GetSimpleIdentifier();
                     else
                     {
-                        ParseObjectName();
+                        ReadQualifiedName();
                         named = true;
                     }
                 }

@@ -15,6 +15,9 @@ using System.Collections.Generic;
 
 namespace JallaRel.DbTools.IntelliSense
 {
+#if PARAMINFO_024
+    // Left out where the MySQL part builds this file: its ContextRangeSigns.cs holds ParamInfo, the same class
+    // with the fields the completion repository reads (Method, Display, Methods).
     #region Class Parameters Info 
     [DebuggerDisplay("{MethodName}")]
     internal class ParamInfo
@@ -110,6 +113,7 @@ namespace JallaRel.DbTools.IntelliSense
 	}
 
 	#endregion
+#endif
 
 	#region Class CodeCompletionInfo
 	/// <summary>

@@ -11,9 +11,12 @@ namespace JallaRel.DbTools.IntelliSense
 		Disabled = 2,
 	}
 
+#if UPDATECACHE_024
+	// Left out where the MySQL part builds this file: its DbCompletionProvider.cs holds the same delegate.
 	/// <summary>
 	/// Takes no arguments; whatever cache it refreshes comes from the object the delegate is bound
 	/// to.
 	/// </summary>
 	public delegate void UpdateCacheDelegate();
+#endif
 }

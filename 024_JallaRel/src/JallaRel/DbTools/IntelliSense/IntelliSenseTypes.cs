@@ -20,5 +20,7 @@ namespace JallaRel.DbTools.IntelliSense
 		Matched = 0,
 		Waiting = 1,
 		CheckIdentifier = 2,
+		// The 023 completion's name: the context requires nothing.
+		Undefined = 3,
 	}
 }

@@ -14,7 +14,7 @@ namespace JallaRel.DbTools.IntelliSense
 
 		bool m_maxMatch;
 		bool m_convertFormat;
-		CompletionList m_cmpList;
+		DbListMemberCollection m_cmpList;
 		int m_matchIndex = -1;
 		string m_charCase = string.Empty;
 
@@ -23,7 +23,7 @@ namespace JallaRel.DbTools.IntelliSense
 		/// </summary>
 		public SqlListMembers()
 		{
-			m_cmpList = new CompletionList();
+			m_cmpList = new DbListMemberCollection();
 			UseIndent = false;
 			UseHtmlFormatting = false;
 		}
@@ -61,7 +61,7 @@ namespace JallaRel.DbTools.IntelliSense
 			}
 		}
 
-		internal CompletionList FromListItems
+		internal DbListMemberCollection FromListItems
 		{
 			get { return m_cmpList; }
 		}
@@ -75,7 +75,7 @@ namespace JallaRel.DbTools.IntelliSense
 		/// <inheritdoc cref="VelneNo.Syntax.ListMembers.Add"/>
 		public override int Add(object value)
 		{
-			CompletionItem info = value as CompletionItem;
+			CodeCompletion info = value as CodeCompletion;
 			int index = m_cmpList.IndexOf(info.Name, info.Parent, 128L);
 			// A member with the same name and parent as one already in m_cmpList is rejected, and
 			// -1 is returned in place of an index.
@@ -92,7 +92,7 @@ namespace JallaRel.DbTools.IntelliSense
 			try
 			{
 				TextCase charCase = TextCase.NoChange;
-				CompletionItem info = GetListMember(index) as CompletionItem;
+				CodeCompletion info = GetListMember(index) as CodeCompletion;
 				if (info.Name == string.Empty) return string.Empty;
 				// Quoted identifiers are returned exactly as written, because changing their case
 				// would change their meaning.
@@ -148,7 +148,7 @@ namespace JallaRel.DbTools.IntelliSense
 			if (!Sortable || Count == 0)
 				return;
 
-			IComparer comparer = new CompletionItemComparer();
+			IComparer comparer = new DbListMemberComparer();
 
 			// Work out the nearly sorted chunks of the members and merge them.
 			// If there are too many chunks, the whole list is sorted instead,
@@ -229,7 +229,7 @@ namespace JallaRel.DbTools.IntelliSense
 
 					// the last member should be returned now,
 					// so we put it in our collection instance
-					this[currentIndex] = lastMember;
+					this[currentIndex] = (IListMember)lastMember;
 					// should increment the itemIndex to move the list ahead
 					currentIndex++;
 				}
@@ -267,7 +267,7 @@ namespace JallaRel.DbTools.IntelliSense
 			int index = -1;
 			long minType = MaxTypeValue;
 
-			foreach (CompletionItem item in this)
+			foreach (CodeCompletion item in this)
 			{
 				index++;
 				int compareResult = cmpr.Compare(item, m_charCase);
@@ -361,7 +361,7 @@ namespace JallaRel.DbTools.IntelliSense
 				// singular stays true only for a single full or maximal match.
 				while (middle < Count)
 				{
-					CompletionItem member = this[middle] as CompletionItem;
+					CodeCompletion member = this[middle] as CodeCompletion;
 					if (cmpr.Compare(member, name) != 0)
 						break;
 					if (m_matchIndex > -1 && !cmpr.FullMatch)

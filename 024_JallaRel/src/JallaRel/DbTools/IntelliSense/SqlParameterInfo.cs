@@ -25,7 +25,7 @@ namespace JallaRel.DbTools.IntelliSense
 			if (column != 2)
 				return base.GetColumnText(index, column);
 
-			CompletionItem info = GetListMember(index) as CompletionItem;
+			CodeCompletion info = GetListMember(index) as CodeCompletion;
 			string text = info.FullName;
 			// A negative CurrentParamIndex shows the whole signature in bold, marked with the
 			// default bold tags.

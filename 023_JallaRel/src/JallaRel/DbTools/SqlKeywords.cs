@@ -1,0 +1,182 @@
+using System;
+using System.Collections;
+
+namespace JallaRel.DbTools
+{
+  /// <summary>
+  /// The SQL parsers' keyword table (MySQL): every word of MySQL's keyword, function and data type lists maps to an
+  /// id made of class flags (bits 16-25) and the word's index in one alphabetical list (low 16 bits); the delimiters
+  /// take the ids 100-109 in ASCII order. The parsers and the completion name the ids of the words they treat
+  /// specially by number (SELECT is 0x1E00000 | 594), so those words keep these values.
+  /// </summary>
+  public class SqlKeywords
+  {
+    public const int Command = 0x10000;
+    public const int DataType = 0x20000;
+    public const int Function = 0x40000;
+    public const int Object = 0x80000;
+    public const int Program = 0x200000;
+    public const int Reserved = 0x400000;
+    public const int Start = 0x800000;
+    public const int Statement = 0x1000000;
+    public const int Compound = 0x2000000;
+
+    /// <summary>Upper-case word to its boxed id.</summary>
+    public static readonly Hashtable Keywords = new Hashtable();
+    /// <summary>Delimiter character to its boxed id (it fits a byte: the scheme keeps it in its character map).</summary>
+    public static readonly Hashtable Delimiters = new Hashtable();
+
+    static SqlKeywords()
+    {
+      string signs = "()*,./:;=@";
+      for (int i = 0; i < signs.Length; i++)
+        Delimiters[signs[i]] = 100 + i;
+
+      Add(DataType,
+        "BIT:147 BOOL:154 BOOLEAN:155 DATETIME:225 ENUM:281 FIXED:305 GEOMETRY:324 LINESTRING:404 NCHAR:480 " +
+        "NVARCHAR:494 POINT:520 POLYGON:521 SERIAL:597 TEXT:677 TIME:680 TIMESTAMP:682");
+      Add(Function,
+        "ABS:110 ACOS:112 ADDDATE:115 ADDTIME:116 AES_DECRYPT:117 ASIN:131 ATAN:133 ATAN2:134 AVG:136 " +
+        "BENCHMARK:141 BIN:144 BIT_AND:148 BIT_COUNT:149 BIT_LENGTH:150 BIT_OR:151 CAST:165 CEIL:166 " +
+        "CEILING:167 CHARACTER_LENGTH:173 CHAR_LENGTH:175 COMPRESS:190 CONCAT:192 CONCAT_WS:193 CONV:202 " +
+        "CONVERT_TZ:204 COS:205 COT:206 COUNT:207 CRC32:208 CURDATE:212 CURTIME:218 DATEDIFF:224 DATE_ADD:226 " +
+        "DATE_FORMAT:227 DATE_SUB:228 DAY:229 DAYNAME:230 DAYOFMONTH:231 DAYOFWEEK:232 DECODE:241 DEGREES:245 " +
+        "DES_DECRYPT:251 DES_ENCRYPT:252 ELT:272 ENCODE:275 ENCRYPT:276 EXP:291 EXPORT_SET:294 EXTRACT:296 " +
+        "FIELD:300 FIND_IN_SET:303 FLOOR:309 FORMAT:314 FOUND_ROWS:316 FROM_DAYS:319 FROM_UNIXTIME:320 " +
+        "GET_FORMAT:325 GET_LOCK:326 GREATEST:330 GROUP_CONCAT:333 HEX:338 HOUR:341 IFNULL:347 INET_ATON:353 " +
+        "INET_NTOA:354 ISNULL:376 IS_FREE_LOCK:378 IS_USED_LOCK:379 LAST_DAY:389 LAST_INSERT_ID:390 LCASE:391 " +
+        "LEAST:393 LENGTH:397 LN:406 LOAD_FILE:408 LOG:414 LOG10:415 LOG2:416 LOWER:423 LPAD:425 LTRIM:426 " +
+        "MAKEDATE:427 MAKETIME:428 MAKE_SET:429 MASTER_POS_WAIT:431 MAX:433 MD5:436 MICROSECOND:443 MID:444 " +
+        "MIN:446 MINUTE:447 MONTH:455 MONTHNAME:456 NAME_CONST:458 NOW:489 NULLIF:492 OCT:495 ORD:504 " +
+        "PASSWORD:516 PERIOD_ADD:517 QUARTER:533 QUOTE:536 RADIANS:537 RAND:538 RELEASE_LOCK:551 REVERSE:570 " +
+        "ROUND:577 ROW_COUNT:581 RPAD:583 RTRIM:584 SECOND:589 SEC_TO_TIME:592 SHA:602 SHA1:603 SIGN:607 " +
+        "SIN:610 SLEEP:612 SOUNDEX:617 SPACE:619 SQRT:632 STD:638 STDDEV:639 STDDEV_POP:640 STDDEV_SAMP:641 " +
+        "STRCMP:655 STR_TO_DATE:656 SUBDATE:657 SUBSTR:659 SUBSTRING:660 SUBSTRING_INDEX:661 SUBTIME:662 " +
+        "SUM:663 SYSDATE:666 SYSTEM_USER:667 TAN:673 TIMEDIFF:681 TIMESTAMPADD:683 TIMESTAMPDIFF:684 " +
+        "TIME_FORMAT:685 TIME_TO_SEC:686 TO_DAYS:691 TRIM:696 UCASE:701 UNCOMPRESS:703 UNHEX:706 " +
+        "UNIX_TIMESTAMP:710 UUID:725 VARIANCE:732 VAR_POP:734 VAR_SAMP:735 VERSION:736 WEEK:739 WEEKDAY:740 " +
+        "WEEKOFYEAR:741 YEARWEEK:751");
+      Add(DataType | Function,
+        "DATE:223 YEAR:750");
+      Add(Program,
+        "UNTIL:714");
+      Add(DataType | Reserved,
+        "BIGINT:143 BINARY:145 BLOB:152 CHARACTER:172 DEC:238 DECIMAL:239 DOUBLE:263 FLOAT:306 FLOAT4:307 " +
+        "FLOAT8:308 INT:365 INT1:366 INT2:367 INT3:368 INT4:369 INT8:370 INTEGER:371 LONG:419 LONGBLOB:420 " +
+        "LONGTEXT:421 MEDIUMBLOB:438 MEDIUMINT:439 MEDIUMTEXT:440 NUMERIC:493 REAL:544 SMALLINT:613 " +
+        "TINYBLOB:687 TINYINT:688 TINYTEXT:689 VARBINARY:728 VARCHAR:729 VARCHARACTER:730");
+      Add(DataType | Function | Reserved,
+        "CHAR:171");
+      Add(Program | Reserved,
+        "CONTINUE:201 CURSOR:217 ELSEIF:271 END:277 EXIT:290 FOR:311 ROW:579 UNDO:705");
+      Add(Program | Start,
+        "CLOSE:179 OPEN:498");
+      Add(Program | Reserved | Start,
+        "CASE:164 DECLARE:240 FETCH:299 IF:346 ITERATE:380 LEAVE:394 RETURN:568 WHILE:744");
+      Add(Statement,
+        "ACTION:113 AFTER:118 AGAINST:119 AGGREGATE:120 ALGORITHM:121 ANY:126 AT:132 AUTO_INCREMENT:135 " +
+        "AVG_ROW_LENGTH:137 BLOCK:153 BTREE:157 BYTE:159 CACHE:160 CASCADED:163 CHAIN:168 CHANGED:170 " +
+        "CLIENT:178 CODE:180 COLUMNS:184 COMMENT:185 COMMITTED:187 COMPACT:188 COMPLETION:189 COMPRESSED:191 " +
+        "CONCURRENT:194 CONNECTION:196 CONSISTENT:197 CONTAINS:199 CONTEXT:200 CUBE:211 DATAFILE:222 " +
+        "DEFINER:244 DELAY_KEY_WRITE:247 DIRECTORY:254 DISABLE:255 DISCARD:256 DISK:257 DUMPFILE:266 " +
+        "DUPLICATE:267 DYNAMIC:268 ENABLE:273 ENDS:278 ENGINE:279 ENGINES:280 ERRORS:282 ESCAPE:283 " +
+        "EVENTS:286 EVERY:287 EXPANSION:292 EXTENDED:295 FAST:298 FIELDS:301 FILE:302 FIRST:304 FOUND:315 " +
+        "FULL:321 GLOBAL:327 GRANTS:329 HASH:335 HOSTS:340 IDENTIFIED:345 INDEXES:352 INSERT_METHOD:363 " +
+        "INVOKER:374 ISOLATION:377 LANGUAGE:387 LAST:388 LESS:398 LEVEL:399 LIST:405 LOCAL:409 LOCKS:413 " +
+        "LOGFILE:417 LOGS:418 MASTER:430 MAXVALUE:434 MAX_ROWS:435 MEDIUM:437 MEMORY:441 MERGE:442 " +
+        "MIN_ROWS:450 MODE:452 MODIFY:454 NAMES:457 NATIONAL:459 NEW:481 NEXT:482 NO:483 NONE:484 OFFSET:496 " +
+        "OPTIONS:502 OWNER:510 PACK_KEYS:511 PARSER:512 PARTIAL:513 PARTITION:514 PARTITIONS:515 PLUGIN:518 " +
+        "PLUGINS:519 PRESERVE:524 PREV:525 PRIVILEGES:527 PROCESSLIST:529 PROFILE:530 PROFILES:531 QUERY:534 " +
+        "QUICK:535 READ_ONLY:542 REBUILD:545 RECOVER:546 REDUNDANT:547 RELOAD:552 REMOVE:553 REORGANIZE:555 " +
+        "REPEATABLE:561 REPLICATION:563 RESUME:567 RETURNS:569 ROLLUP:576 ROUTINE:578 ROWS:580 ROW_FORMAT:582 " +
+        "SCHEDULE:586 SECURITY:591 SERIALIZABLE:598 SESSION:600 SHARE:604 SHUTDOWN:606 SIGNED:608 SIMPLE:609 " +
+        "SLAVE:611 SNAPSHOT:614 SOME:615 SONAME:616 SOUNDS:618 SQL_BUFFER_RESULT:627 SQL_CACHE:628 " +
+        "SQL_NO_CACHE:630 STARTS:636 STATUS:637 STOP:642 STORAGE:643 SUBPARTITION:658 SUPER:664 SUSPEND:665 " +
+        "TABLES:671 TEMPORARY:674 TEMPTABLE:675 THAN:678 TRANSACTION:693 TRIGGERS:695 TYPE:699 TYPES:700 " +
+        "UNCOMMITTED:702 UNDEFINED:704 UNKNOWN:711 USE_FRM:719 VALUE:726 VARIABLES:731 WARNINGS:738 WORK:746");
+      Add(Function | Statement,
+        "ASCII:129 CHARSET:174 COLLATION:182");
+      Add(Object | Statement,
+        "EVENT:285 SERVER:599 TABLESPACE:672");
+      Add(Function | Object | Statement,
+        "USER:718");
+      Add(Reserved | Statement,
+        "ACCESSIBLE:111 ADD:114 ALL:122 AND:125 AS:127 ASC:128 ASENSITIVE:130 BEFORE:138 BETWEEN:142 BOTH:156 " +
+        "BY:158 CASCADE:162 CHANGE:169 CHECK:176 COLLATE:181 COLUMN:183 CONDITION:195 CONSTRAINT:198 " +
+        "CROSS:210 DATA:219 DATABASES:221 DAY_HOUR:233 DAY_MICROSECOND:234 DAY_MINUTE:235 DAY_SECOND:236 " +
+        "DELAYED:246 DESC:249 DETERMINISTIC:253 DISTINCT:258 DISTINCTROW:259 DIV:260 DUAL:265 EACH:269 " +
+        "ENCLOSED:274 ESCAPED:284 EXISTS:289 FALSE:297 FORCE:312 FOREIGN:313 FROM:318 FULLTEXT:322 HAVING:336 " +
+        "HIGH_PRIORITY:339 HOUR_MICROSECOND:342 HOUR_MINUTE:343 HOUR_SECOND:344 IGNORE:348 INFILE:355 " +
+        "INNER:357 INOUT:360 INSENSITIVE:361 INTO:373 IS:375 JOIN:383 KEY:384 KEYS:385 LEADING:392 LIKE:400 " +
+        "LIMIT:401 LINEAR:402 LINES:403 LOW_PRIORITY:424 MATCH:432 MIDDLEINT:445 MINUTE_MICROSECOND:448 " +
+        "MINUTE_SECOND:449 MODIFIES:453 NATURAL:479 NOT:488 NO_WRITE_TO_BINLOG:490 NULL:491 ON:497 OPTION:500 " +
+        "OPTIONALLY:501 OR:503 ORDER:506 OUT:507 OUTER:508 OUTFILE:509 PRECISION:522 PRIMARY:526 RANGE:539 " +
+        "READ:540 READS:541 READ_WRITE:543 REFERENCES:548 REGEXP:549 RELEASE:550 REQUIRE:564 RESTRICT:566 " +
+        "RLIKE:574 SCHEMAS:588 SECOND_MICROSECOND:590 SENSITIVE:595 SEPARATOR:596 SPATIAL:620 SPECIFIC:621 " +
+        "SQL:622 SQLEXCEPTION:623 SQLSTATE:624 SQLWARNING:625 SQL_BIG_RESULT:626 SQL_CALC_FOUND_ROWS:629 " +
+        "SQL_SMALL_RESULT:631 SSL:633 STARTING:635 STRAIGHT_JOIN:654 TERMINATED:676 TO:690 TRAILING:692 " +
+        "TRUE:697 UNION:708 UNIQUE:709 UNSIGNED:713 USAGE:716 USING:721 VALUES:727 VARYING:733 WHEN:742 " +
+        "WHERE:743 WITH:745 WRITE:747 XOR:749 YEAR_MONTH:752 ZEROFILL:753");
+      Add(Function | Reserved | Statement,
+        "CONVERT:203 CURRENT_DATE:213 CURRENT_TIME:214 CURRENT_TIMESTAMP:215 CURRENT_USER:216 DEFAULT:243 " +
+        "IN:350 INTERVAL:372 LEFT:396 LOCALTIME:410 LOCALTIMESTAMP:411 MOD:451 RIGHT:573 UTC_DATE:722 " +
+        "UTC_TIME:723 UTC_TIMESTAMP:724");
+      Add(Object | Reserved | Statement,
+        "FUNCTION:323 GROUP:332 INDEX:351 PROCEDURE:528 TABLE:670 TRIGGER:694 VIEW:737");
+      Add(Function | Object | Reserved | Statement,
+        "DATABASE:220 SCHEMA:587");
+      Add(Start | Statement,
+        "BINLOG:146 INSTALL:364 UNINSTALL:707 XA:748");
+      Add(Program | Start | Statement,
+        "CHECKSUM:177 COMMIT:186 DEALLOCATE:237 EXECUTE:288 FLUSH:310 HELP:337 PREPARE:523 REPAIR:556 " +
+        "RESET:565 ROLLBACK:575 SAVEPOINT:585 START:634");
+      Add(Function | Program | Start | Statement,
+        "TRUNCATE:698");
+      Add(Reserved | Start | Statement,
+        "LOAD:407 LOCK:412 UNLOCK:712 USE:717");
+      Add(Program | Reserved | Start | Statement,
+        "ALTER:123 ANALYZE:124 CALL:161 CREATE:209 DELETE:248 DESCRIBE:250 DROP:264 EXPLAIN:293 GRANT:328 " +
+        "HANDLER:334 INSERT:362 KILL:386 OPTIMIZE:499 PURGE:532 RENAME:554 REVOKE:571 SELECT:594 SHOW:605 " +
+        "UPDATE:715");
+      Add(DataType | Program | Reserved | Start | Statement,
+        "SET:601");
+      Add(Function | Program | Reserved | Start | Statement,
+        "REPLACE:562");
+      Add(Program | Reserved | Compound,
+        "ELSE:270 THEN:679");
+      Add(Program | Reserved | Start | Compound,
+        "BEGIN:140 LOOP:422");
+      Add(Function | Program | Reserved | Start | Compound,
+        "REPEAT:560");
+      Add(Program | Reserved | Start | Statement | Compound,
+        "DO:262");
+    }
+
+    /// <summary>Adds words given as WORD:index with the class flags they share.</summary>
+    private static void Add(int flags, string words)
+    {
+      foreach (string entry in words.Split(' '))
+      {
+        int colon = entry.IndexOf(':');
+        Keywords[entry.Substring(0, colon)] = flags | int.Parse(entry.Substring(colon + 1));
+      }
+    }
+
+    private static bool Is(int token, int flag)
+    {
+      return (token > 0) && ((token & flag) != 0);
+    }
+
+    public static bool IsKeyword(int token) { return token > 0xFFFF; }
+    public static bool IsDelimiter(int token) { return Delimiters.ContainsValue(token); }
+    public static bool IsCommand(int token) { return Is(token, Command); }
+    public static bool IsDataType(int token) { return Is(token, DataType); }
+    public static bool IsFunction(int token) { return Is(token, Function); }
+    public static bool IsObject(int token) { return Is(token, Object); }
+    public static bool IsProgram(int token) { return Is(token, Program); }
+    public static bool IsReserved(int token) { return Is(token, Reserved); }
+    public static bool IsStart(int token) { return Is(token, Start); }
+    public static bool IsStatement(int token) { return Is(token, Statement); }
+    public static bool IsCompound(int token) { return Is(token, Compound); }
+  }
+}
