@@ -229,7 +229,7 @@ namespace VelneNo.Syntax
         public bool IsFixedSize { get { return false; } }
         public object SyncRoot { get { return this; } }
         public bool IsSynchronized { get { return false; } }
-        public void CopyTo(Array array, int index) { items.CopyTo(array, index); }
+        public void CopyTo(Array array, int index) { for (int i = 0; i < Count; i++) array.SetValue(this[i], index + i); }
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
         /// <summary>All lines joined by new lines; setting it splits the text into lines.</summary>
         public string Text

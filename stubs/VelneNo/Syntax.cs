@@ -257,6 +257,8 @@ namespace VelneNo.Syntax
         SyntaxTree tree;
         ICodeCompletionRepository repository;
         readonly Hashtable lexerProcs = new Hashtable();
+        /// <summary>A parser sets up its lexer steps and its styles when it is made.</summary>
+        public Parser() { InitLexer(); InitStyles(); }
         public SyntaxTree SyntaxTree { get { if (tree == null) CreateSyntaxTree(); return tree; } set { tree = value; } }
         protected virtual void CreateSyntaxTree() { tree = new SyntaxTree(); }
         protected Stack Stack { get; } = new Stack();
@@ -340,7 +342,8 @@ namespace VelneNo.Syntax
         public char[] CodeCompletionChars { get; set; } = new[] { '.' };
         public ICodeSnippetsProvider CodeSnippets { get; } = new CodeSnippetsProvider();
         public event EventHandler TextReparsed;
-        public virtual void ReparseText() { SyntaxTree.Clear(); OnTextReparsed(); }
+        /// <summary>A parser that builds a tree parses the text and then calls this, which tells the listeners.</summary>
+        public virtual void ReparseText() { OnTextReparsed(); }
         protected void OnTextReparsed() { TextReparsed?.Invoke(this, EventArgs.Empty); }
         /// <summary>Reads a lexer scheme file (its styles are kept; the words are parsed by NextToken).</summary>
         public virtual void LoadScheme(string fileName) { }
@@ -396,14 +399,14 @@ namespace VelneNo.Syntax
             if (Strings == null) return -1;
             while (lineIndex < Strings.Count)
             {
-                source = Strings[lineIndex] ?? "";
                 if (currentPos < source.Length)
                 {
                     int pos = currentPos, len = 0, token = 0;
                     State = ParseText(State, lineIndex, source, ref pos, ref len, ref token);
                     return token;
                 }
-                lineIndex++; currentPos = tokenPos = 0;
+                if (++lineIndex < Strings.Count) source = Strings[lineIndex] ?? "";
+                currentPos = tokenPos = 0;
             }
             tokenPos = currentPos = source.Length;
             return Token = -1;
