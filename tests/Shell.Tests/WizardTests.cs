@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Devart.SytaTor;
 using Devart.SytaTor.Wizards;
 using JallaRel.DbTools;
+using JallaRel.DbTools.MySql;
 using Xunit;
 
 namespace Shell.Tests
@@ -69,10 +70,12 @@ namespace Shell.Tests
         [Fact]
         public void SqlFormattingWizardRewritesTheChosenFiles()
         {
-            Services.Register();
+            Shell.Start();
             string file = Path.GetTempFileName();
             File.WriteAllText(file, "select 1 from dual");
-            SqlFormattingWizard wizard = new SqlFormattingWizard(new UpperCaseLanguage());
+            // The MySQL module's language service, as the shell asks its factory for it; its formatter puts keywords in
+            // the case the formatting options give (upper by default).
+            SqlFormattingWizard wizard = new SqlFormattingWizard((ILanguageService)MySqlProviderModule.Instance.CreateObject("LanguageService"));
             using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(ServiceManager.Shell.RegistryRoot + @"Dialogs\WizardsSqlFormattingWizard"))
                 key.SetValue("ShowMessage", 0);
             wizard.SetProperty("WizardPropertySourceIsFiles", true);
@@ -80,13 +83,6 @@ namespace Shell.Tests
             wizard.Execute();
             Assert.Null(wizard.Error);
             Assert.Equal("SELECT 1 FROM DUAL", File.ReadAllText(file));
-        }
-
-        private class UpperCaseLanguage : ILanguageService, ICodeFormatter
-        {
-            public ICodeFormatter CreateFormatter() { return this; }
-            public object CreateSource() { return null; }
-            public string FormatText(string text) { return text.ToUpperInvariant(); }
         }
     }
 }

@@ -240,5 +240,12 @@ lbOutlining.Text = OptionsRes.TextEditorAdvancedOptions_lbOutliningText;
 		public bool ShowQuickInfo = true;
 		[PersistentAttribute, System.ComponentModel.DefaultValue(true)]
 		public bool DynamicHelpEnabled = true;
+
+		/// <summary>Read by name by the SQL parser (023) as it formats: the case of keywords and of identifiers
+		/// (TextCase: 0 upper, 1 lower, 2 mixed, 3 as written).</summary>
+		[PersistentAttribute, System.ComponentModel.DefaultValue(0)]
+		public int FormatKeywordCase = 0;
+		[PersistentAttribute, System.ComponentModel.DefaultValue(3)]
+		public int FormatIdentifierCase = 3;
 	}
 }

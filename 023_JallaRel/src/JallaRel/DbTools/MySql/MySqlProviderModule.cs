@@ -122,15 +122,18 @@ namespace JallaRel.DbTools.MySql
                 case "ConnectionString":
                     return CreateConnectionString();
 
+                case "SyntaxParser":
+                    return new MySqlSyntaxParser();
+
+                case "LanguageService":
+                    return new MySqlLanguageService();
+
 #if PROVIDER_PARTS
                 case "DataConnectionEditor":
                     return new MySqlDataConnectionEditor();
 
                 case "DataConnectionPromptDialog":
                     return CreateDataConnectionPromptDialog();
-
-                case "SyntaxParser":
-                    return new MySqlSyntaxParser();
 
                 case "SelectParser":
                     return CreateSelectParser();
