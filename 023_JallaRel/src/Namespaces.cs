@@ -40,6 +40,8 @@ namespace JallaRel.DbTools.DbUtils { }
 namespace JallaRel.DbTools.Editor { }
 namespace JallaRel.DbTools.DbObjects.Oracle { }
 namespace JallaRel.DbTools.LocalRes { }
+namespace JallaRel.DbTools.Base { }
+namespace JallaRel.ComponentModel.Design { }
 namespace ToolsIF { }
 namespace Borland.Studio.ToolsAPI { }
 namespace Borland.Studio.ToolsAPI.Design { }

@@ -334,7 +334,7 @@ namespace VelneNo.Editor
         readonly ArrayList notifiers = new ArrayList();
         int updateCount;
         Point position;
-        public TextSource() { BookMarks = new BookMarks { Source = this }; lines.Changed += delegate { fmtPending = true; if (updateCount == 0) OnTextChanged(); }; }
+        public TextSource() { BookMarks = new BookMarks { Source = this }; lines.Changed += delegate { fmtPending = true; if (updateCount == 0) { Reparse(); OnTextChanged(); } }; }
         public TextSource(IContainer container) : this() { container?.Add(this); }
         public ISyntaxStrings Lines { get { return lines; } }
         public string Text { get { return lines.Text; } set { lines.Text = value; } }
@@ -354,8 +354,24 @@ namespace VelneNo.Editor
         public bool Modified { get; set; }
         public bool ReadOnly { get; set; }
         public NotifyState State { get; set; }
-        public Syntax.ISyntaxParser Lexer { get; set; }
+        Syntax.ISyntaxParser lexer;
+        /// <summary>The parser over the text: it reads these lines; when it is set and when the text changes, each line gets
+        /// its colours (ColorData: the lexer style of each character) and the parser its tree.</summary>
+        public Syntax.ISyntaxParser Lexer { get { return lexer; } set { lexer = value; if (lexer != null) lexer.Strings = lines; Reparse(); } }
         public Syntax.ISyntaxParser Parser { get { return Lexer; } set { Lexer = value; } }
+        void Reparse()
+        {
+            Syntax.Parser p = lexer as Syntax.Parser;
+            if (p == null) return;
+            int state = 0;
+            for (int i = 0; i < lines.Count; i++)
+            {
+                short[] data = lines.GetItem(i).ColorData;
+                state = p.ParseText(state, i, lines[i], ref data);
+                lines.GetItem(i).ColorData = data;
+            }
+            p.ReparseText();
+        }
         public ISyntaxEdit ActiveEdit { get; set; }
         public IBookMarks BookMarks { get; }
         public LineStyleList LineStyles { get; } = new LineStyleList();
@@ -382,7 +398,7 @@ namespace VelneNo.Editor
         public virtual void FormatText() { Lexer?.ReparseText(); }
         public void BeginUpdate(UpdateReason reason) { updateCount++; }
         public void BeginUpdate() { BeginUpdate(UpdateReason.Other); }
-        public void EndUpdate() { if (updateCount > 0 && --updateCount == 0) { OnTextChanged(); Notify(); } }
+        public void EndUpdate() { if (updateCount > 0 && --updateCount == 0) { Reparse(); OnTextChanged(); Notify(); } }
         protected virtual void OnTextChanged() { Modified = true; State |= NotifyState.TextChanged; TextChanged?.Invoke(this, EventArgs.Empty); }
         public void Notify()
         {

@@ -90,5 +90,23 @@ namespace Shell.Tests
             // The editor shown meanwhile paints and follows the mouse without failing (a failure there ends the shell).
             Assert.False(Shell.Start().IsDisposed);
         }
+
+        /// <summary>The SQL editor's parser colours its text (a keyword, a name, a string, a comment) and outlines its
+        /// statements, a routine's body with its blocks.</summary>
+        [Fact]
+        public void SqlEditorColoursItsTextAndOutlinesARoutine()
+        {
+            ISqlDocument document = (ISqlDocument)MySqlProviderModule.Instance.CreateObject("SqlEditor");
+            ServiceManager.Documents.ActiveDocument = document;
+            ITextEditor editor = (ITextEditor)document.Views["Text"].Control;
+            editor.Text = "SELECT name FROM document_rows WHERE name = 'one'; -- rows\nCREATE PROCEDURE p()\nBEGIN\n  IF 1 THEN SELECT 1; END IF;\nEND;";
+            VelneNo.Syntax.ISyntaxStrings lines = ((VelneNo.Editor.TextSource)editor.Source).Lines;
+            Assert.Equal(new[] { 7, 1, 3, 4 }, new[] { 0, 7, 45, 52 }.Select(x => lines.GetLexStyle(new System.Drawing.Point(x, 0))));
+            VelneNo.Syntax.ISyntaxNode root = ((VelneNo.Syntax.Parser)editor.Parser).SyntaxTree.Root;
+            Assert.Equal(new[] { "SELECT", "/**/", "p" }, root.Childs.Select(n => n.Name));
+            VelneNo.Syntax.ISyntaxNode block = root.Childs[2].Childs.Single();
+            Assert.Equal("BEGIN", block.Name);
+            Assert.Equal("THEN", block.Childs.Single(n => n.Name == "IF").Childs.Single().Name);
+        }
     }
 }

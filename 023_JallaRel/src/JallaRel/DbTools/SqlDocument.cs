@@ -173,7 +173,7 @@ namespace JallaRel.DbTools
 				base.CreateViewControl(view);
 
 				if (view.Name == ConfigRes.Text) {
-#if PROVIDER_PARTS
+#if SYNTAX_PARSER
 					SqlSyntaxParser sqlParser = (SqlSyntaxParser)
 						factory.CreateObject("SyntaxParser");
 
@@ -187,7 +187,7 @@ namespace JallaRel.DbTools
 
 						DataConnectionSupport ds = (DataConnectionSupport)ConnectionSupport;
 						((IDbCompletionRepository)sqlParser.CompletionRepository).CodeCompletionProvider =
-							(ds == null) ? (ICodeCompletionProvider)null : ds.CompletionProvider;
+							(ds == null) ? (IDbCompletionProvider)null : ds.CompletionProvider;
 					}
 					sqlParser.DocumentMoniker = Moniker;
 #endif
@@ -199,7 +199,7 @@ namespace JallaRel.DbTools
 					loading = false;
 					// The parser is attached after the text is set, so the first parse sees the
 					// full document.
-#if PROVIDER_PARTS
+#if SYNTAX_PARSER
 					textEditor.Parser = sqlParser;
 #endif
 				}

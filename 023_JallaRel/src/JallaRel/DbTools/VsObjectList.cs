@@ -91,7 +91,7 @@ namespace JallaRel.DbTools
 			type = _LIB_LISTTYPE.LLT_DEFEREXPANSION;
 			category = 0;
 
-#if SYNTAX_PARSER
+#if PROVIDER_PARTS
 			if (!(item is ObjectViewItemNode))
 				return false;
 

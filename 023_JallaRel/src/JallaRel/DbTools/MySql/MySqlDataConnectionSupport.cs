@@ -644,7 +644,7 @@ namespace JallaRel.DbTools.MySql
 			return builder;
 		}
 
-#if PROVIDER_PARTS
+#if SYNTAX_PARSER
 		public override object CreateCompletionProvider()
 		{
 			MySqlCompletionProvider completionProvider = new MySqlCompletionProvider();

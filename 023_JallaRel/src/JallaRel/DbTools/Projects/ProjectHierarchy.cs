@@ -197,7 +197,7 @@ namespace JallaRel.DbTools.Projects
 			if (this.Connection != null)
 				completionRepository.CodeCompletionProvider =
 					(this.Connection.ConnectionSupport as DataConnectionSupport).CompletionProvider;
-			completionRepository.RepositoryUpdated += new RepositoryUpdatedHandler(RepositoryUpdated);
+			completionRepository.RepositoryUpdated += new EventHandler(RepositoryUpdated);
 			
 			parser = ServiceManager.Providers[factory.Provider].CreateObject("SyntaxParser") as SqlSyntaxParser;
 			parser.CompletionRepository = completionRepository;
@@ -588,7 +588,7 @@ namespace JallaRel.DbTools.Projects
 		public void OnClose()
 		{
 #if SYNTAX_PARSER
-			completionRepository.RepositoryUpdated -= new RepositoryUpdatedHandler(RepositoryUpdated);
+			completionRepository.RepositoryUpdated -= new EventHandler(RepositoryUpdated);
 #endif
 			ServiceManager.Connections.NodeDeleted -= new NodeEventHandler(ConnectionNodeDeleted);
 			ServiceManager.Connections.NodeChanged -= new NodeEventHandler(ConnectionNodeChanged);
@@ -672,7 +672,7 @@ namespace JallaRel.DbTools.Projects
 
 		public IProjectView CreateViewHierarchy()
 		{
-#if SYNTAX_PARSER
+#if PROVIDER_PARTS
 			return new ObjectViewHierarchy(ServiceManager.ImageRepository.Images,
 				completionRepository, this.GetChild(null, 0) as ProjectNode);
 #else
@@ -2499,11 +2499,26 @@ namespace JallaRel.DbTools.Projects
 		/// clears it and the end of a full reparse sets it again. Results arriving one by one
 		/// therefore do not refresh until the queue is done.
 		/// </summary>
-		private void RepositoryUpdated()
+		private void RepositoryUpdated(object sender, EventArgs e)
 		{
 			if (needRefresh)
 				this.StartRefresh(null);
 		}
+
+#if SYNTAX_PARSER
+		/// <summary>
+		/// The object a script file of the project creates, as its background parse found it (the first the file's
+		/// completion provider holds), or null before the parse or for a file that creates none.
+		/// </summary>
+		internal CodeCompletion GetObjectInfos(string path)
+		{
+			IDbCompletionProvider provider = completionRepository.LocalProviders[path] as IDbCompletionProvider;
+			if (provider != null)
+				foreach (CodeCompletion completion in provider.Search("*", CompletionType.DbObject, false))
+					return completion;
+			return null;
+		}
+#endif
 
 #if SYNTAX_PARSER
 		/// <summary>
