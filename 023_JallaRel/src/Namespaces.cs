@@ -40,8 +40,6 @@ namespace JallaRel.DbTools.DbUtils { }
 namespace JallaRel.DbTools.Editor { }
 namespace JallaRel.DbTools.DbObjects.Oracle { }
 namespace JallaRel.DbTools.LocalRes { }
-namespace JallaRel.DbTools.Base { }
-namespace JallaRel.ComponentModel.Design { }
 namespace ToolsIF { }
 namespace Borland.Studio.ToolsAPI { }
 namespace Borland.Studio.ToolsAPI.Design { }

@@ -128,6 +128,8 @@ namespace Shell.Tests
                 generator.AddObjectInfo(table.Owner, table.ObjectType, new[] { table });
                 generator.SchemaType = support.SchemaType;
                 string script = generator.GenerateDDL().Script;
+                // The script comes formatted: the module's formatter puts the server's lower-case type names in upper case.
+                Assert.Contains("VARCHAR(20)", script);
                 support.ExecuteNonQuery("DROP TABLE ddl_t");
                 support.ExecuteNonQuery(script);
                 using (System.Data.IDataReader reader = QueryHelper.ExecuteReader(support, "SHOW CREATE TABLE ddl_t"))

@@ -1,3 +1,6 @@
+// The project's background parser and completion repository stay out for now: the repository's updates refresh the
+// project tree, and that refresh fails on a node without an object (HierarchyBase.GetObjectId).
+#undef SYNTAX_PARSER
 using System;
 using System.IO;
 using System.Xml;
@@ -2504,21 +2507,6 @@ namespace JallaRel.DbTools.Projects
 			if (needRefresh)
 				this.StartRefresh(null);
 		}
-
-#if SYNTAX_PARSER
-		/// <summary>
-		/// The object a script file of the project creates, as its background parse found it (the first the file's
-		/// completion provider holds), or null before the parse or for a file that creates none.
-		/// </summary>
-		internal CodeCompletion GetObjectInfos(string path)
-		{
-			IDbCompletionProvider provider = completionRepository.LocalProviders[path] as IDbCompletionProvider;
-			if (provider != null)
-				foreach (CodeCompletion completion in provider.Search("*", CompletionType.DbObject, false))
-					return completion;
-			return null;
-		}
-#endif
 
 #if SYNTAX_PARSER
 		/// <summary>
