@@ -84,5 +84,15 @@ namespace Shell.Tests
             Assert.Null(wizard.Error);
             Assert.Equal("SELECT 1 FROM DUAL", File.ReadAllText(file));
         }
+
+        /// <summary>The module's formatter changes the case of keywords only: strings, quoted names, names and comments
+        /// keep theirs (names are kept as written by default).</summary>
+        [Fact]
+        public void SqlFormatterLeavesStringsQuotedNamesAndCommentsAsWritten()
+        {
+            Shell.Start();
+            ICodeFormatter formatter = ((ILanguageService)MySqlProviderModule.Instance.CreateObject("LanguageService")).CreateFormatter();
+            Assert.Equal("SELECT `select`, 'from', name FROM t -- from", formatter.FormatText("select `select`, 'from', name from t -- from"));
+        }
     }
 }
