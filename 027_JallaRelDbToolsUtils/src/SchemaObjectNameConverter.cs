@@ -84,6 +84,11 @@ namespace JallaRel.DbTools.Utils
 		NameWithoutSchema		= NoSplit,
 		// Names the MySQL connection support (023) gives for one part of a parsed name: quoted where needed.
 		ParseTableName			= NoSplit,
+		// Names the MySQL completion (023) gives: a name bare of quotes, one name (not a parent's), as written.
+		MustNotBeDelimited		= RemoveQuotes,
+		MustNotBeParent			= NoSplit,
+		MustBeReal				= None,
+		IncludeAny				= None,
 		// Names the explorer nodes (023) give: a name quoted where needed; the database of a connection as one name.
 		Quoted					= None,
 		NotNull					= None,

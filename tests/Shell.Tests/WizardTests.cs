@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Devart.SytaTor;
 using Devart.SytaTor.Wizards;
 using JallaRel.DbTools;
+using JallaRel.DbTools.MySql;
 using Xunit;
 
 namespace Shell.Tests
@@ -69,10 +70,12 @@ namespace Shell.Tests
         [Fact]
         public void SqlFormattingWizardRewritesTheChosenFiles()
         {
-            Services.Register();
+            Shell.Start();
             string file = Path.GetTempFileName();
             File.WriteAllText(file, "select 1 from dual");
-            SqlFormattingWizard wizard = new SqlFormattingWizard(new UpperCaseLanguage());
+            // The MySQL module's language service, as the shell asks its factory for it; its formatter puts keywords in
+            // the case the formatting options give (upper by default).
+            SqlFormattingWizard wizard = new SqlFormattingWizard((ILanguageService)MySqlProviderModule.Instance.CreateObject("LanguageService"));
             using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(ServiceManager.Shell.RegistryRoot + @"Dialogs\WizardsSqlFormattingWizard"))
                 key.SetValue("ShowMessage", 0);
             wizard.SetProperty("WizardPropertySourceIsFiles", true);
@@ -82,11 +85,14 @@ namespace Shell.Tests
             Assert.Equal("SELECT 1 FROM DUAL", File.ReadAllText(file));
         }
 
-        private class UpperCaseLanguage : ILanguageService, ICodeFormatter
+        /// <summary>The module's formatter changes the case of keywords only: strings, quoted names, names and comments
+        /// keep theirs (names are kept as written by default).</summary>
+        [Fact]
+        public void SqlFormatterLeavesStringsQuotedNamesAndCommentsAsWritten()
         {
-            public ICodeFormatter CreateFormatter() { return this; }
-            public object CreateSource() { return null; }
-            public string FormatText(string text) { return text.ToUpperInvariant(); }
+            Shell.Start();
+            ICodeFormatter formatter = ((ILanguageService)MySqlProviderModule.Instance.CreateObject("LanguageService")).CreateFormatter();
+            Assert.Equal("SELECT `select`, 'from', name FROM t -- from", formatter.FormatText("select `select`, 'from', name from t -- from"));
         }
     }
 }

@@ -128,12 +128,15 @@ namespace JallaRel.DbTools.MySql
                 case "ExecutionPlan":
                     return new MySqlExecutionPlan();
 
+                case "SyntaxParser":
+                    return new MySqlSyntaxParser();
+
+                case "LanguageService":
+                    return new MySqlLanguageService();
+
 #if PROVIDER_PARTS
                 case "DataConnectionEditor":
                     return new MySqlDataConnectionEditor();
-
-                case "SyntaxParser":
-                    return new MySqlSyntaxParser();
 
 #endif
                 case "SelectParser":
