@@ -18,7 +18,7 @@ internal abstract class CommandBarBase : CollectionBase, ICommandBarService
 	private static readonly object[] StandardMenus =
 	{
 		"CRFileMenu", "&File", 100, "CREditMenu", "&Edit", 200, "CRViewMenu", "&View", 300,
-		"CRDatabaseMenu", "&Database", 600, "CRToolsMenu", "&Tools", 700, "CRWindowMenu", "&Window", 800,
+		"CRDebugMenu", "&Debug", 560, "CRDatabaseMenu", "&Database", 600, "CRToolsMenu", "&Tools", 700, "CRWindowMenu", "&Window", 800,
 		"CRHelpMenu", "&Help", 900
 	};
 

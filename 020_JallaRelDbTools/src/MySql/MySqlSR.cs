@@ -193,6 +193,52 @@ namespace JallaRel.DbTools.MySql
 			get { return GetString("DebugIncorrectServerVersion"); }
 		}
 
+		// The debugger's texts (023's Debugging/MySql): written from their key names; the originals are not in the tree.
+		public static string DebugEngineUpdate
+		{
+			get { return GetString("DebugEngineUpdate"); }
+		}
+
+		public static string DebugUnknownVariable
+		{
+			get { return GetString("DebugUnknownVariable"); }
+		}
+
+		public static string DeployDebugEngine
+		{
+			get { return GetString("DeployDebugEngine"); }
+		}
+
+		public static string DeployDebugEngineCmdText
+		{
+			get { return GetString("DeployDebugEngineCmdText"); }
+		}
+
+		public static string DeployDebugEngineCmdTooltip
+		{
+			get { return GetString("DeployDebugEngineCmdTooltip"); }
+		}
+
+		public static string DeployDebugEngineRestrict
+		{
+			get { return GetString("DeployDebugEngineRestrict"); }
+		}
+
+		public static string DeployDebugSuccess
+		{
+			get { return GetString("DeployDebugSuccess"); }
+		}
+
+		public static string MySqlDE
+		{
+			get { return GetString("MySqlDE"); }
+		}
+
+		public static string TargetSession_EmptyCommand
+		{
+			get { return GetString("TargetSession_EmptyCommand"); }
+		}
+
 		public static string EventDropped
 		{
 			get { return GetString("EventDropped"); }

@@ -274,13 +274,11 @@ namespace JallaRel.DbTools.MySql
         {
             // The debug engine and its commands are set up only when a debugger service is already
             // registered. This happens before the base services are published.
-#if PROVIDER_PARTS
             if (ServiceManager.IsServiceRegistered(typeof(IDebuggerService)))
             {
                 ServiceManager.RegisterService(typeof(JallaRel.DbTools.Debugging.MySql.MySqlDebugEngine), Guid);
                 JallaRel.DbTools.Debugging.MySql.MySqlDebugEngine.SetupUI(this, Info.CommandGroup);
             }
-#endif
 
             base.PublishServices();
         }
@@ -288,11 +286,9 @@ namespace JallaRel.DbTools.MySql
         override public object GetService(Guid serviceId)
         {
             // Each request for the debug engine's GUID returns a new engine instance.
-#if PROVIDER_PARTS
             if (serviceId == typeof(JallaRel.DbTools.Debugging.MySql.MySqlDebugEngine).GUID)
                 return new JallaRel.DbTools.Debugging.MySql.MySqlDebugEngine();
             else
-#endif
             return base.GetService(serviceId);
         }
 

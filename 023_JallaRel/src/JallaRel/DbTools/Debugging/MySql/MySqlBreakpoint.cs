@@ -10,7 +10,7 @@ namespace JallaRel.DbTools.Debugging.MySql
 	{
 		private MySqlDebugEngine _engine;
 		private int _breakpointNo = - 1;
-		private BreakpointStatus _status = BreakpointStatus.Deleted;
+		private BreakpointStatus _status = BreakpointStatus.Pending;
 		private BreakpointRequest _breakpointRequest;
 		private bool _enabled = true;
 
@@ -106,9 +106,9 @@ namespace JallaRel.DbTools.Debugging.MySql
 					_status = BreakpointStatus.Bound;
 				}
 			}
-			catch (JallaRel.DbTools.Debugging.DebugException)
+			catch (DebugException)
 			{
-				_status = BreakpointStatus.Error;
+				_status = BreakpointStatus.Invalid;
 			}
 		}
 
@@ -118,13 +118,13 @@ namespace JallaRel.DbTools.Debugging.MySql
 			{
 				// Only live breakpoints with a number above zero are unbound; the status becomes
 				// Deleted even if unbinding throws.
-				if (_status != BreakpointStatus.Deleted && _enabled && _breakpointNo > 0 &&
-					_status != BreakpointStatus.Error)
+				if (_status != BreakpointStatus.Pending && _enabled && _breakpointNo > 0 &&
+					_status != BreakpointStatus.Invalid)
 					_engine.UnbindBreakpoint(this);
 			}
 			finally
 			{
-				_status = BreakpointStatus.Deleted;
+				_status = BreakpointStatus.Pending;
 			}
 		}
 

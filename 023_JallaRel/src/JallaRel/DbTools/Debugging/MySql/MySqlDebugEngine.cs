@@ -12,8 +12,6 @@ using JallaRel.MySql;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.MySql;
-using Resources=JallaRel.DbTools.Resources;
-using Common=JallaRel.DbTools.Controls.Common;
 
 namespace JallaRel.DbTools.Debugging.MySql
 {
@@ -74,14 +72,14 @@ namespace JallaRel.DbTools.Debugging.MySql
       //-----------------------------------------------------------------------------------
       // SetupUI
       //-----------------------------------------------------------------------------------
-      public static void SetupUI(Common.ICommandTarget commandTarget, string commandGroup)
+      public static void SetupUI(ICommandTarget commandTarget, string commandGroup)
       {
-         Common.ICommandBar commandBar = ServiceManager.CommandBars[ConfigRes.DebugMenuBar];
-         Common.ICommand command = ServiceManager.Commands.AddCommand("DeployEngine", commandGroup, ConfigRes.CategoryDebug, MySqlSR.DeployDebugEngineCmdText, MySqlSR.DeployDebugEngineCmdTooltip, -1, false, false);
+         ICommandBar commandBar = ServiceManager.CommandBars[ConfigRes.DebugMenuBar];
+         ICommand command = ServiceManager.Commands.AddCommand("DeployEngine", commandGroup, ConfigRes.CategoryDebug, MySqlSR.DeployDebugEngineCmdText, MySqlSR.DeployDebugEngineCmdTooltip, -1, false, false);
 
          commandBar.AddControl(command, true);
          commandTarget.RegisterCommandHandlers(command.Name, command.Group, 
-            new Common.CommandHandler(DeployDebugEngineHandler), new Common.CommandHandler(UpdateDeployDebugEngine));
+            new CommandHandler(DeployDebugEngineHandler), new CommandHandler(UpdateDeployDebugEngine));
       }
       
       //-----------------------------------------------------------------------------------
@@ -186,7 +184,7 @@ namespace JallaRel.DbTools.Debugging.MySql
          System.Data.IDataReader debugReader = null;
          try
          {
-            debugReader = JallaRel.DbTools.Utils.QueryHelper.ExecuteReader(support, "SELECT cr_debug.GET_VERSION()");
+            debugReader = QueryHelper.ExecuteReader(support, "SELECT cr_debug.GET_VERSION()");
             if (debugReader.Read())
             {
                // A reader with no row, or a version below Version, counts as having no usable
@@ -213,7 +211,7 @@ namespace JallaRel.DbTools.Debugging.MySql
       //-------------------------------------------------------------------------------
       public static bool HasDebugSessions(IDataConnectionSupport support)
       {
-         System.Data.IDataReader reader = JallaRel.DbTools.Utils.QueryHelper.ExecuteReader(support, "SHOW FULL PROCESSLIST");
+         System.Data.IDataReader reader = QueryHelper.ExecuteReader(support, "SHOW FULL PROCESSLIST");
          ArrayList sessions = new ArrayList();
          try
          {
@@ -233,7 +231,7 @@ namespace JallaRel.DbTools.Debugging.MySql
          }
          try
          {
-            reader = JallaRel.DbTools.Utils.QueryHelper.ExecuteReader(support, "SELECT proc_id FROM cr_debug.debuggings");
+            reader = QueryHelper.ExecuteReader(support, "SELECT proc_id FROM cr_debug.debuggings");
             if (reader != null && !reader.IsClosed)
             {
                while (reader.Read())
@@ -253,7 +251,7 @@ namespace JallaRel.DbTools.Debugging.MySql
          {
             // A missing table (1146) or missing column (1054) means the schema is absent or out of
             // date, so there are no active sessions.
-            if (e.Number != 1146 && e.Number != 1054) // Tables not found; Procs not synced
+            if (e.Code != 1146 && e.Code != 1054) // Tables not found; Procs not synced
                throw;
          }
          finally
@@ -269,7 +267,7 @@ namespace JallaRel.DbTools.Debugging.MySql
       public void OnProgramLaunched(MySqlDebugProgram debugProgram)
       {
          // Sent synchronously, so handlers finish before launch goes on.
-         Invoke(ProgramLaunched, new object[] {this, new DebugProgramEventArgs(debugProgram, BreakReasons.Entry)});
+         Invoke(ProgramLaunched, new object[] {this, new DebugProgramEventArgs(debugProgram, BreakReasons.Enter)});
       }
 
       public void OnProgramBreak(MySqlDebugProgram debugProgram, BreakReasons breakReason, string message)
@@ -287,7 +285,7 @@ namespace JallaRel.DbTools.Debugging.MySql
          if(this.fEnabled)
          {
             Control marshalControl = (Control)ServiceManager.Globals[ConfigRes.MarshalControl];
-            marshalControl.BeginInvoke(ProgramTerminated, new object[] {this, new DebugProgramEventArgs(debugProgram, BreakReasons.Entry)});
+            marshalControl.BeginInvoke(ProgramTerminated, new object[] {this, new DebugProgramEventArgs(debugProgram, BreakReasons.Enter)});
          }
       }
       public void OnInterpreterError(MySqlDebugProgram debugProgram, System.Exception exception, IDebugDocument debugDocument)
@@ -326,6 +324,7 @@ namespace JallaRel.DbTools.Debugging.MySql
             }
          }
             
+#if PROVIDER_PARTS
          ParametersControl pc = (ParametersControl)ServiceManager.Connections.CurrentConnection.ConnectionSupport.Factory.CreateObject("ParametersEditor");
          pc.EditableCollection    = false;
          pc.Connection            = command.Connection;
@@ -336,6 +335,9 @@ namespace JallaRel.DbTools.Debugging.MySql
          if (result) 
             fLastParameters = (System.Data.IDbCommand)command.Clone();
          return result;
+#else
+         return false;
+#endif
       }
       //-----------------------------------------------------------------------------------
       // DeployDebugEngine
@@ -350,8 +352,8 @@ namespace JallaRel.DbTools.Debugging.MySql
          
          // Cancel is offered only when the caller wants to be able to abort. Cancel is index 2 and
          // throws.
-         string[] buttons            = (!abortOperation) ? new string[] {Resources.GlossaryRes.YesButton, Resources.GlossaryRes.NoButton} :
-                                           new string[] {Resources.GlossaryRes.YesButton, Resources.GlossaryRes.NoButton, SR.CancelButton}; 
+         string[] buttons            = (!abortOperation) ? new string[] {GlossaryRes.YesButton, GlossaryRes.NoButton} :
+                                           new string[] {GlossaryRes.YesButton, GlossaryRes.NoButton, SR.CancelButton}; 
             
          // The default button is No when updating an existing engine and Yes when deploying a new
          // one.
@@ -366,7 +368,7 @@ namespace JallaRel.DbTools.Debugging.MySql
                   string sql_mode = string.Empty;
                   try
                   {
-                     reader = JallaRel.DbTools.Utils.QueryHelper.ExecuteReader(conn, "SELECT @@sql_mode");
+                     reader = QueryHelper.ExecuteReader(conn, "SELECT @@sql_mode");
                      if (reader.Read())
                      {
                         sql_mode = reader[0].ToString();
@@ -407,7 +409,7 @@ namespace JallaRel.DbTools.Debugging.MySql
       //-----------------------------------------------------------------------------------
       // Event Handlers     
       //-----------------------------------------------------------------------------------
-      private static void DeployDebugEngineHandler(Common.ICommand command, ref Common.CommandStatus commandStatus)      
+      private static void DeployDebugEngineHandler(ICommand command, ref CommandStatus commandStatus)      
       {
          try 
          {
@@ -424,7 +426,7 @@ namespace JallaRel.DbTools.Debugging.MySql
       //-------------------------------------------------------------------------------
       // Update commands
       //-------------------------------------------------------------------------------
-      private static void UpdateDeployDebugEngine(Common.ICommand command, ref Common.CommandStatus commandStatus)
+      private static void UpdateDeployDebugEngine(ICommand command, ref CommandStatus commandStatus)
       {
          bool enable = false;
          IDataConnection currentConn = ServiceManager.Connections.CurrentConnection;

@@ -6,7 +6,6 @@ using System.Threading;
 using JallaRel.MySql;
 using JallaRel.DbTools.Data.MySql;
 using JallaRel.DbTools.MySql;
-using Common=JallaRel.DbTools.Controls.Common;
 
 namespace JallaRel.DbTools.Debugging.MySql
 {
@@ -37,7 +36,7 @@ namespace JallaRel.DbTools.Debugging.MySql
          MySqlConnectionStringBuilder cs = new MySqlConnectionStringBuilder(fConnection.ConnectionString);
          // Pooling is off so that closing or killing this connection really ends the server
          // session and never hands a session that was in debug mode back to a pool.
-         cs.Pooling = false;
+         cs["Pooling"] = false;
          fConnection.ConnectionString = cs.ToString();
 
          fStatementCommand             = fConnection.CreateCommand();
@@ -46,7 +45,8 @@ namespace JallaRel.DbTools.Debugging.MySql
          fStatementCommand.CommandTimeout = 0;
          
          fInternalCommand              = fConnection.CreateCommand();
-         fInternalCommand.ParameterCheck = true;
+         // ParameterCheck (the tools' name for the provider's AutoDeriveParameters) is left off: the calls below
+         // derive their parameters themselves, and a second derivation would add them twice.
       }
       //-----------------------------------------------------------------------------------
       // Property
@@ -93,7 +93,7 @@ namespace JallaRel.DbTools.Debugging.MySql
          fInternalCommand.CommandText = "cr_debug.DEBUG_ON";
          // DEBUG_ON is called as a stored procedure with derived parameters. Its first parameter
          // is read back after the call as the int result.
-         MySqlCommandBuilder.DeriveParametersInternal(fInternalCommand);
+         fInternalCommand.DeriveParameters(fInternalCommand.CommandText);
          fInternalCommand.ExecuteNonQuery();
 
          // This throws if DEBUG_ON declares no parameters or returns a value that is not an int.
@@ -129,7 +129,7 @@ namespace JallaRel.DbTools.Debugging.MySql
                // the server.
                MySqlConnection conn = (MySqlConnection)fConnection.Clone();
                conn.Open();
-               conn.Kill(fConnection);   // Connection blocked, we kill it
+               conn.Cancel(fConnection);   // Connection blocked, we kill it
                conn.Close();
             }
          }
@@ -148,7 +148,7 @@ namespace JallaRel.DbTools.Debugging.MySql
          fStatementCommand.CommandType = CommandType.StoredProcedure;
          fStatementCommand.CommandText = fCommandText;
          // deriving parameters
-         MySqlCommandBuilder.DeriveParametersInternal(fStatementCommand);
+         fStatementCommand.DeriveParameters(fStatementCommand.CommandText);
          // The dialog appears only when the routine takes input. Cancelling it raises
          // ExecutionFinished with a null result and stops the run.
          if (HasInputParameters(true))
@@ -190,7 +190,7 @@ namespace JallaRel.DbTools.Debugging.MySql
       public void Commit()
       {
          if (fConnection.State == ConnectionState.Open)
-            fConnection.Commit();
+            fConnection.CommitTransaction();
       }
       
       private void ExecuteStatement()
@@ -253,6 +253,7 @@ namespace JallaRel.DbTools.Debugging.MySql
          {
             // With false, the check looks for output, input-output or return-value parameters.
             // Results are shown read-only after the run.
+#if PROVIDER_PARTS
             if (HasInputParameters(false)) 
             {
                ParametersControl pc = (ParametersControl)ServiceManager.Connections.CurrentConnection.ConnectionSupport.Factory.CreateObject("ParametersEditor");
@@ -261,6 +262,7 @@ namespace JallaRel.DbTools.Debugging.MySql
                ParametersForm paramForm = new ParametersForm(fStatementCommand.Parameters, pc);
                paramForm.ShowDialog(ServiceManager.MainWindow);
             }
+#endif
          }
       }
       
