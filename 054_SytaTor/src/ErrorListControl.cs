@@ -96,9 +96,9 @@ partial class ErrorListControl : ToolWindowControl, IClipboardUser
         ViewStyleEx memoWordWrapStyle = new ViewStyleEx("memoWordWrap", string.Empty, WinUtils.FontTahoma, string.Empty, StyleOptions.UseWordWrap, true, true, false, HorzAlignment.Default, VertAlignment.Default, null, SystemColors.Window, SystemColors.WindowText, Color.Empty, LinearGradientMode.Horizontal);
         gridControl.Styles.AddReplace("memoWordWrap", memoWordWrapStyle);
         this.HelpKeyword = CommonHelpKeywords.ErrorList;
-        errorImage = ServiceManager.Images.ImageList.Images[ServiceManager.Images.GetImageIndex(121)];
-        warningImage = ServiceManager.Images.ImageList.Images[ServiceManager.Images.GetImageIndex(124)];
-        informationImage = ServiceManager.Images.ImageList.Images[ServiceManager.Images.GetImageIndex(125)];
+        errorImage = ServiceManager.Images.GetImage(121);
+        warningImage = ServiceManager.Images.GetImage(124);
+        informationImage = ServiceManager.Images.GetImage(125);
 
         ErrorListService list = (ErrorListService)ServiceManager.ErrorList;
         list.ErrorAdded += new ErrorListEventHandler(AddError);

@@ -111,7 +111,12 @@ internal static class Program
 		ServiceManager.AddService(typeof(IImageRepository), delegate(Guid id) { return ImageRepositoryLoader.GetRepository(); });
 		ServiceManager.AddService(typeof(IStatusBarService), delegate(Guid id) { return new AppStatusBarService(); });
 		ServiceManager.AddService(typeof(IOutputService), delegate(Guid id) { return new OutputService(); });
-		ServiceManager.AddService(typeof(IErrorListService), delegate(Guid id) { return new ErrorListService(); });
+		// The error list looks up its window as it is made, so the window comes first (as the explorer's does).
+		ServiceManager.AddService(typeof(IErrorListService), delegate(Guid id)
+		{
+			ServiceManager.Windows.CreateToolWindow(delegate { return new ErrorListControl(); }, ConfigRes.ErrorList, null, ConfigRes.ErrorListWindowId);
+			return new ErrorListService();
+		});
 		ServiceManager.AddService(typeof(IDataConnectionService), delegate(Guid id) { return new DataConnectionService(); });
 		// The data window and the LOB viewer (028's data view service) are made when first asked for.
 		ServiceManager.AddService(typeof(IDataViewService), delegate(Guid id) { return new JallaRel.DbTools.DataViewService(); });

@@ -13,7 +13,7 @@ namespace JallaRel.DbTools
 	/// its connection, the executor that runs its SQL (the data it returns is shown in the data view) and the errors
 	/// it reports to the error list.
 	/// </summary>
-	internal class ConnectedDocument : IConnectedDocument, IConnectable, IErrorProvider, IDisposable, IPersistFileFormat
+	internal class ConnectedDocument : IConnectedDocument, IConnectable, IErrorProvider, IDisposable, IPersistFileFormat, IDebugDocument
 	{
 		protected IDatabaseProviderObjectFactory factory;
 		protected DocumentViewCollection views = new DocumentViewCollection();

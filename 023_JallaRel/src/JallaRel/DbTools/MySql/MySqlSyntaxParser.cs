@@ -1613,9 +1613,9 @@ namespace JallaRel.DbTools.MySql
         /// </summary>
         private void InsertString(string str, StringBuilder buffer, Point position, ref int extOffset)
         {
-            // The offset is computed with a two-character terminator, so it matches the buffer
-            // built from Strings.Text only when that text joins lines with CRLF.
-            int strPos = TextPointToAbsolutePosition(Strings, position, "\r\n") + extOffset;
+            // The offset is computed with the terminator Strings.Text joins its lines with, so it
+            // matches the buffer built from that text.
+            int strPos = TextPointToAbsolutePosition(Strings, position, Environment.NewLine) + extOffset;
 
             if (strPos >= buffer.Length)
                 buffer.Append(str);

@@ -62,7 +62,6 @@ namespace JallaRel.DbTools.DbObjects.MySql
     /// </summary>
     public static void Compile(DbObject dbObject, bool debug, bool showMessage)
     {
-#if PROVIDER_PARTS
       if (debug)
       {
         // Functions and triggers need a server on which the debug engine can debug functions;
@@ -141,9 +140,6 @@ namespace JallaRel.DbTools.DbObjects.MySql
         ServiceManager.Messages.ShowMessage(null, 
           DbSourceObjectNode.GetCompileMessageBoxText(dbObject, debug, false, false));
       }
-#else
-      throw new NotSupportedException("Compile");
-#endif
     }
 
     private void mnStepIntoClick(object sender, EventArgs e)

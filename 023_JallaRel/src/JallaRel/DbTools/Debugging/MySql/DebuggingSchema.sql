@@ -13,6 +13,7 @@ DROP TABLE IF EXISTS cr_debug.watches;
 CREATE TABLE cr_debug.debuggings (
   debug_id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
   proc_id BIGINT NOT NULL,
+  debugger_id BIGINT,
   step_kind INT NOT NULL DEFAULT 0,
   stop_depth INT NOT NULL DEFAULT 0,
   run_no INT NOT NULL DEFAULT 0
@@ -49,12 +50,16 @@ DROP FUNCTION IF EXISTS cr_debug.GET_VERSION;
 CREATE FUNCTION cr_debug.GET_VERSION() RETURNS INT DETERMINISTIC
   RETURN 10022;
 
--- The session becomes a debug session; its id is the debugger's to ATTACH.
+-- The session becomes a debug session (once: called again, it keeps the one it has); its id is the debugger's
+-- to ATTACH.
 DROP PROCEDURE IF EXISTS cr_debug.DEBUG_ON;
 CREATE PROCEDURE cr_debug.DEBUG_ON(OUT debug_id INT)
 BEGIN
-  INSERT INTO cr_debug.debuggings (proc_id) VALUES (CONNECTION_ID());
-  SET debug_id = LAST_INSERT_ID();
+  SET debug_id = (SELECT MAX(d.debug_id) FROM cr_debug.debuggings d WHERE d.proc_id = CONNECTION_ID());
+  IF debug_id IS NULL THEN
+    INSERT INTO cr_debug.debuggings (proc_id) VALUES (CONNECTION_ID());
+    SET debug_id = LAST_INSERT_ID();
+  END IF;
   SET @debug_id = debug_id;
   SET @cr_depth = 0;
 END;
@@ -70,7 +75,10 @@ END;
 
 DROP PROCEDURE IF EXISTS cr_debug.ATTACH;
 CREATE PROCEDURE cr_debug.ATTACH(IN debug_id INT)
+BEGIN
   SET @debug_id = debug_id;
+  UPDATE cr_debug.debuggings d SET d.debugger_id = CONNECTION_ID() WHERE d.debug_id = debug_id;
+END;
 
 DROP PROCEDURE IF EXISTS cr_debug.DETACH;
 CREATE PROCEDURE cr_debug.DETACH()
@@ -80,10 +88,11 @@ BEGIN
 END;
 
 DROP PROCEDURE IF EXISTS cr_debug.SET_BREAKPOINT;
-CREATE PROCEDURE cr_debug.SET_BREAKPOINT(IN db_name VARCHAR(64), IN routine_name VARCHAR(64), IN line_no INT, OUT id INT)
+-- Answers the breakpoint's id.
+CREATE PROCEDURE cr_debug.SET_BREAKPOINT(IN db_name VARCHAR(64), IN routine_name VARCHAR(64), IN line_no INT)
 BEGIN
   INSERT INTO cr_debug.breakpoints (debug_id, db_name, routine_name, line_no) VALUES (@debug_id, db_name, routine_name, line_no);
-  SET id = LAST_INSERT_ID();
+  SELECT LAST_INSERT_ID();
 END;
 
 -- Lets the routine go on until the next stop the step kind makes (stepping over or out: in the frame it is in now).
@@ -94,14 +103,15 @@ CREATE PROCEDURE cr_debug.CONTINUE(IN step_kind INT)
          stop_depth = IFNULL((SELECT MAX(c.stack_depth) FROM cr_debug.callstack c WHERE c.debug_id = @debug_id), 0)
    WHERE debug_id = @debug_id;
 
--- Waits at most @timeout seconds for the routine: state 1 it stopped, 2 its debug session ended, 0 it still runs.
+-- Waits at most @timeout seconds for the routine and answers its state: 1 it stopped, 2 its debug session ended,
+-- 0 it still runs.
 DROP PROCEDURE IF EXISTS cr_debug.SYNCHRONIZE;
-CREATE PROCEDURE cr_debug.SYNCHRONIZE(OUT state INT)
+CREATE PROCEDURE cr_debug.SYNCHRONIZE()
 BEGIN
+  DECLARE state INT;
   DECLARE wait_end DATETIME(6) DEFAULT NOW(6) + INTERVAL IFNULL(@timeout, 1) SECOND;
   DECLARE target BIGINT;
   DECLARE run INT;
-  SET state = NULL;
   WHILE state IS NULL DO
     SET target = (SELECT proc_id FROM cr_debug.debuggings WHERE debug_id = @debug_id);
     SET run = (SELECT run_no FROM cr_debug.debuggings WHERE debug_id = @debug_id);
@@ -115,6 +125,7 @@ BEGIN
       DO SLEEP(0.02);
     END IF;
   END WHILE;
+  SELECT state;
 END;
 
 -- A routine starts: its frame goes on the call stack of a debug session.
@@ -152,7 +163,9 @@ BEGIN
         SELECT 1 FROM cr_debug.breakpoints b JOIN cr_debug.callstack c ON c.debug_id = b.debug_id AND c.stack_depth = depth
          WHERE b.debug_id = @debug_id AND b.db_name = c.db_name AND b.routine_name = c.routine_name AND b.line_no = line_from) THEN
       UPDATE cr_debug.callstack c SET c.stop_no = run WHERE c.debug_id = @debug_id AND c.stack_depth = depth;
-      WHILE IFNULL((SELECT d.run_no FROM cr_debug.debuggings d WHERE d.debug_id = @debug_id), run + 1) = run DO
+      -- A debugger that is gone (its session ended) lets the routine go on too.
+      WHILE EXISTS (SELECT 1 FROM cr_debug.debuggings d JOIN information_schema.PROCESSLIST p ON p.ID = d.debugger_id
+                     WHERE d.debug_id = @debug_id AND d.run_no = run) DO
         DO SLEEP(0.02);
       END WHILE;
     END IF;

@@ -10,18 +10,6 @@ using JallaRel.DbTools.MySql;
 
 namespace JallaRel.DbTools.Debugging.MySql
 {
-   /// <summary>
-   /// Kinds of the stored units the debugger runs (MySqlTargetSession) and that ENTER_MODULE records for a frame
-   /// (the syntax parser names an instrumented procedure Sub).
-   /// </summary>
-   public enum UnitType
-   {
-      Procedure,
-      Function,
-      Trigger,
-      Sub
-   }
-
    internal delegate void ExecutionFinishedEventHandler(object sender, TargetEventArgs e);
 
    /// <summary>
@@ -240,6 +228,9 @@ namespace JallaRel.DbTools.Debugging.MySql
       //-----------------------------------------------------------------------------------
       public void BindBreakpoint(IBreakpoint breakpoint)
       {
+         // The debugger binds its breakpoints again at every break; one bound here stays as it is.
+         if (breakpoints.Contains(breakpoint))
+            return;
          MySqlBreakpoint mySqlBreakpoint = (MySqlBreakpoint)breakpoint;
          string[] moniker = DocumentUtils.SplitMoniker(breakpoint.BreakpointRequest.Document, MySqlNameConverter.Instance.IdentQuote);
          if (moniker == null)
@@ -249,13 +240,9 @@ namespace JallaRel.DbTools.Debugging.MySql
          command.Parameters.Add("db_name", name[0]);
          command.Parameters.Add("routine_name", name[1]);
          command.Parameters.Add("line_no", breakpoint.Position.Y);
-         MySqlParameter id = command.Parameters.Add("id", MySqlType.Int);
-         id.Direction = ParameterDirection.Output;
          lock (control)
-            command.ExecuteNonQuery();
-         mySqlBreakpoint.BreakpointNo = Convert.ToInt32(id.Value);
-         if (!breakpoints.Contains(breakpoint))
-            breakpoints.Add(breakpoint);
+            mySqlBreakpoint.BreakpointNo = Convert.ToInt32(command.ExecuteScalar());
+         breakpoints.Add(breakpoint);
       }
 
       public void UnbindBreakpoint(IBreakpoint breakpoint)
@@ -343,12 +330,8 @@ namespace JallaRel.DbTools.Debugging.MySql
       //-----------------------------------------------------------------------------------
       private int Synchronize()
       {
-         MySqlCommand command = CreateCommand(DebugSql.Synchronize, CommandType.StoredProcedure);
-         MySqlParameter state = command.Parameters.Add("state", MySqlType.Int);
-         state.Direction = ParameterDirection.Output;
          lock (control)
-            command.ExecuteNonQuery();
-         return Convert.ToInt32(state.Value);
+            return Convert.ToInt32(CreateCommand(DebugSql.Synchronize, CommandType.StoredProcedure).ExecuteScalar());
       }
 
       private MySqlCommand CreateCommand(string sql, CommandType commandType)

@@ -1,0 +1,164 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.DbObjects.MySql;
+using JallaRel.DbTools.Debugging.MySql;
+using JallaRel.DbTools.MySql;
+using JallaRel.DbTools.Utils;
+using Xunit;
+using static Shell.Tests.ExplorerTests;
+
+namespace Shell.Tests
+{
+    /// <summary>
+    /// The MySQL routine debugger in the shell, behind the MySQL module's trial check: the shell's load of the module
+    /// registers its debug engine with the debugger module (listed in Modules.xml); the engine is then handed out as
+    /// the module gives it, its documents' factory registered as its start does after the check.
+    /// </summary>
+    public class RoutineDebuggerTests
+    {
+        const string Procedure = "CREATE PROCEDURE dbg_loop()\r\nBEGIN\r\n  DECLARE i INT DEFAULT 0;\r\n  DECLARE total INT DEFAULT 0;\r\n" +
+            "  WHILE i < 4 DO\r\n    SET i = i + 1;\r\n    SET total = total + i;\r\n  END WHILE;\r\n" +
+            "  INSERT INTO dbg_result VALUES (total);\r\nEND";
+
+        /// <summary>Clicks the button of that text on the next message box the shell shows.</summary>
+        static Timer Answer(string button)
+        {
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    foreach (Button b in form.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>().Prepend(c)).OfType<Button>())
+                        if (b.Text.Replace("&", "") == button.Replace("&", ""))
+                        {
+                            b.PerformClick();
+                            return;
+                        }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        static void WaitFor(Func<bool> condition)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(30); !condition(); System.Threading.Thread.Sleep(20))
+            {
+                Assert.True(DateTime.Now < end, "timed out");
+                Application.DoEvents();
+            }
+        }
+
+        static object Scalar(IDataConnectionSupport support, string sql)
+        {
+            using (IDataReader reader = QueryHelper.ExecuteReader(support, sql))
+                return reader.Read() ? reader.GetValue(0) : null;
+        }
+
+        static int LineOf(string text, string statement)
+        {
+            return Array.FindIndex(text.Replace("\r\n", "\n").Split('\n'), line => line.Trim() == statement);
+        }
+
+        [Fact]
+        public void StepIntoStopsAtTheBreakpointShowsTheFramesAndWatchesAndContinueEndsTheRoutine()
+        {
+            Shell.Start();
+            Shell.PastTrialForm(() => ServiceManager.Providers[MySqlProviderModule.Instance.Guid].CreateObject("Factory"));
+            // The module registered its engine for the shell's debugger service.
+            Assert.True(ServiceManager.IsServiceRegistered(typeof(MySqlDebugEngine)));
+            ServiceManager.RemoveService(typeof(MySqlDebugEngine));
+            ServiceManager.AddService(typeof(MySqlDebugEngine), MySqlProviderModule.Instance.GetService(typeof(MySqlDebugEngine).GUID));
+            object shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));
+            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), new Providers());
+            Type factory = Type.GetType("JallaRel.DbTools.MySql.MySqlDocumentFactory, JallaRel.DbTools.MySql");
+            ServiceManager.Documents.RegisterDocumentFactory((IDocumentFactory)Activator.CreateInstance(factory, MySqlProviderModule.Instance.Guid, ""));
+            IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
+            support.ConnectionString = "Host=" + Env("MYSQL_HOST", "127.0.0.1") + ";Port=" + Env("MYSQL_PORT", "3306") + ";User Id=" +
+                Env("MYSQL_USER", "test") + ";Password=" + Env("MYSQL_PASSWORD", "test") + ";Database=" + Env("MYSQL_DATABASE", "test") + ";";
+            support.ExecuteNonQuery("DROP TABLE IF EXISTS dbg_result; CREATE TABLE dbg_result (total INT); DROP PROCEDURE IF EXISTS dbg_loop");
+            support.ExecuteNonQuery(Procedure);
+            IDataConnection connection = ServiceManager.Connections.AddConnection(support);
+            IDebuggerService debugger = ServiceManager.Debugger;
+            try
+            {
+                // Deploy Debug Engine (the Debug menu's command the engine set up; its handler is the module's, which the
+                // shell binds after the check) creates the cr_debug schema.
+                using (Answer(GlossaryRes.YesButton))
+                using (Answer(GlossaryRes.OkButton))
+                    Assert.Equal(CommandStatus.Handled, ((ICommandTarget)MySqlProviderModule.Instance).InvokeCommand(
+                        ServiceManager.Commands.FindCommand("DeployEngine", MySqlProviderModule.Instance.Info.CommandGroup)));
+                Assert.True(MySqlDebugEngine.HasDebugEngine(support));
+
+                IHierarchy tree = ((INode)connection).GetNestedHierarchy();
+                INode node = Children(tree, Children(tree, null).Single(f => f.Text == "Procedures")).Single(n => n.Text == "dbg_loop");
+                ArrayList items = new ArrayList();
+                node.GetContextMenuItems(items);
+                MenuItem debug = items.Cast<MenuItem>().Single(item => item.Text == "Debug");
+                using (Answer(GlossaryRes.OkButton))
+                    debug.MenuItems.Cast<MenuItem>().Single(item => item.Text == MySqlSR.MySqlDbObject_CompileDebugMenu).PerformClick();
+                string text = (string)Scalar(support, "SELECT ROUTINE_DEFINITION FROM information_schema.ROUTINES WHERE ROUTINE_SCHEMA = DATABASE() AND ROUTINE_NAME = 'dbg_loop'");
+                Assert.Contains("cr_debug.TRACE", text);
+
+                // The routine's document (opened as a double click in the explorer does) is where the debugger shows it.
+                Assert.True(node.OnDoubleClick());
+                debugger.Watches.Add("total");
+                // Step Into runs it and stops at its first statement.
+                debug.MenuItems.Cast<MenuItem>().Single(item => item.Text == "Step Into").PerformClick();
+                WaitFor(() => debugger.BreakMode);
+                IStackFrame frame = (IStackFrame)((DebuggerService)debugger).CallStack[0];
+                Assert.NotNull(((IDebugDocument)ServiceManager.Documents.FindDocument(frame.DocumentContext.Document)).Window);
+                // Lines are those of the routine's text as the object model gives it (the debug calls left out).
+                MySqlProcedure routine = new MySqlProcedure("dbg_loop", Env("MYSQL_DATABASE", "test"), false, support);
+                routine.Describe(true);
+                string ddl = routine.GetDdlText(null);
+                Assert.DoesNotContain("cr_debug", ddl);
+                Assert.Equal(LineOf(ddl, "WHILE i < 4 DO"), frame.DocumentContext.StatementRange.Y);
+
+                // A breakpoint on the loop's second statement, set in the routine's document.
+                int first = LineOf(ddl, "SET i = i + 1;"), second = LineOf(ddl, "SET total = total + i;");
+                debugger.Breakpoints.Add(new BreakpointRequest(typeof(MySqlDebugEngine).GUID, frame.DocumentContext.Document,
+                    MySqlProviderModule.Instance.Guid, new Point(0, second)), false);
+
+                // Continue runs to the breakpoint: there the call stack (what its window lists) holds the routine's frame,
+                // and the watch the value the loop gave total.
+                ICommand run = ServiceManager.Commands.FindCommand(ConfigRes.CmdDebugRun, ConfigRes.GroupDebugger) ??
+                    ServiceManager.Commands.AddCommand(ConfigRes.CmdDebugRun, ConfigRes.GroupDebugger, ConfigRes.CategoryDebug, "Run", "Run", -1);
+                ICommandTarget module = (ICommandTarget)ServiceManager.Modules.LoadModule(new Guid(ConfigRes.ModuleDebugId));
+                for (int pass = 1; pass <= 2; pass++)
+                {
+                    module.InvokeCommand(run);
+                    WaitFor(() => debugger.BreakMode);
+                    frame = (IStackFrame)((DebuggerService)debugger).CallStack.Cast<IStackFrame>().Single();
+                    Assert.Equal(second, frame.DocumentContext.StatementRange.Y);
+                    Assert.EndsWith(".dbg_loop Line " + (second + 1), frame.Name);
+                    Assert.True(debugger.Watches[0].IsCorrect);
+                    Assert.Equal(((pass - 1) * pass / 2).ToString(), debugger.Watches[0].Value);
+                }
+                Assert.NotEqual(first, second);
+
+                // Without the breakpoint, Continue runs the routine to its end with the right result.
+                debugger.Breakpoints.Clear();
+                module.InvokeCommand(run);
+                WaitFor(() => !debugger.HasDebugSession);
+                Assert.Equal(10, Convert.ToInt32(Scalar(support, "SELECT total FROM dbg_result")));
+            }
+            finally
+            {
+                if (debugger.HasDebugSession)
+                    debugger.TerminateDebugSession(false);
+                ServiceManager.Documents.CloseDocuments(ServiceManager.Documents.Cast<IDocument>().ToList(), SaveChanges.No);
+                foreach (Watch watch in debugger.Watches.Cast<Watch>().ToList())
+                    debugger.Watches.Remove(watch);
+                support.ExecuteNonQuery("DROP TABLE IF EXISTS dbg_result; DROP PROCEDURE IF EXISTS dbg_loop");
+                ServiceManager.Connections.RemoveConnection(connection);
+                ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+                ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
+            }
+        }
+    }
+}
