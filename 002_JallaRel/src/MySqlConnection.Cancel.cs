@@ -11,4 +11,13 @@ public partial class MySqlConnection
     int thread = connection.GetOpenDriver().Engine.GetThreadId();
     new MySqlCommand("KILL QUERY " + thread.ToString(CultureInfo.InvariantCulture), this).ExecuteNonQuery();
   }
+
+  /// <summary>
+  /// Ends the other connection's session on the server (KILL): a statement it runs ends with it.
+  /// </summary>
+  public void Kill(MySqlConnection connection)
+  {
+    int thread = connection.GetOpenDriver().Engine.GetThreadId();
+    new MySqlCommand("KILL " + thread.ToString(CultureInfo.InvariantCulture), this).ExecuteNonQuery();
+  }
 }

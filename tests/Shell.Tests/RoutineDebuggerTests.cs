@@ -19,7 +19,7 @@ namespace Shell.Tests
     /// registers its debug engine with the debugger module (listed in Modules.xml); the engine is then handed out as
     /// the module gives it, its documents' factory registered as its start does after the check.
     /// </summary>
-    public class RoutineDebuggerTests
+    public class RoutineDebuggerTests : IDisposable
     {
         const string Procedure = "CREATE PROCEDURE dbg_loop()\r\nBEGIN\r\n  DECLARE i INT DEFAULT 0;\r\n  DECLARE total INT DEFAULT 0;\r\n" +
             "  WHILE i < 4 DO\r\n    SET i = i + 1;\r\n    SET total = total + i;\r\n  END WHILE;\r\n" +
@@ -63,102 +63,133 @@ namespace Shell.Tests
             return Array.FindIndex(text.Replace("\r\n", "\n").Split('\n'), line => line.Trim() == statement);
         }
 
-        [Fact]
-        public void StepIntoStopsAtTheBreakpointShowsTheFramesAndWatchesAndContinueEndsTheRoutine()
+        private readonly object shellProviders;
+        private readonly IDataConnectionSupport support;
+        private readonly IDataConnection connection;
+        private readonly IDebuggerService debugger;
+        private readonly INode node;
+        private readonly MenuItem debug;
+
+        static RoutineDebuggerTests()
         {
             Shell.Start();
             Shell.PastTrialForm(() => ServiceManager.Providers[MySqlProviderModule.Instance.Guid].CreateObject("Factory"));
+        }
+
+        /// <summary>Deploy Debug Engine, then Compile for Debug on the procedure's node.</summary>
+        public RoutineDebuggerTests()
+        {
+            Shell.Start();
             // The module registered its engine for the shell's debugger service.
             Assert.True(ServiceManager.IsServiceRegistered(typeof(MySqlDebugEngine)));
             ServiceManager.RemoveService(typeof(MySqlDebugEngine));
             ServiceManager.AddService(typeof(MySqlDebugEngine), MySqlProviderModule.Instance.GetService(typeof(MySqlDebugEngine).GUID));
-            object shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));
+            shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));
             ServiceManager.RemoveService(typeof(IDatabaseProviderService));
             ServiceManager.AddService(typeof(IDatabaseProviderService), new Providers());
             Type factory = Type.GetType("JallaRel.DbTools.MySql.MySqlDocumentFactory, JallaRel.DbTools.MySql");
             ServiceManager.Documents.RegisterDocumentFactory((IDocumentFactory)Activator.CreateInstance(factory, MySqlProviderModule.Instance.Guid, ""));
-            IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
+            support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
             support.ConnectionString = "Host=" + Env("MYSQL_HOST", "127.0.0.1") + ";Port=" + Env("MYSQL_PORT", "3306") + ";User Id=" +
                 Env("MYSQL_USER", "test") + ";Password=" + Env("MYSQL_PASSWORD", "test") + ";Database=" + Env("MYSQL_DATABASE", "test") + ";";
             support.ExecuteNonQuery("DROP TABLE IF EXISTS dbg_result; CREATE TABLE dbg_result (total INT); DROP PROCEDURE IF EXISTS dbg_loop");
             support.ExecuteNonQuery(Procedure);
-            IDataConnection connection = ServiceManager.Connections.AddConnection(support);
-            IDebuggerService debugger = ServiceManager.Debugger;
-            try
+            connection = ServiceManager.Connections.AddConnection(support);
+            debugger = ServiceManager.Debugger;
+
+            // Deploy Debug Engine (the Debug menu's command the engine set up; its handler is the module's, which the
+            // shell binds after the check) creates the cr_debug schema.
+            using (Answer(GlossaryRes.YesButton))
+            using (Answer(GlossaryRes.OkButton))
+                Assert.Equal(CommandStatus.Handled, ((ICommandTarget)MySqlProviderModule.Instance).InvokeCommand(
+                    ServiceManager.Commands.FindCommand("DeployEngine", MySqlProviderModule.Instance.Info.CommandGroup)));
+            Assert.True(MySqlDebugEngine.HasDebugEngine(support));
+
+            IHierarchy tree = ((INode)connection).GetNestedHierarchy();
+            node = Children(tree, Children(tree, null).Single(f => f.Text == "Procedures")).Single(n => n.Text == "dbg_loop");
+            ArrayList items = new ArrayList();
+            node.GetContextMenuItems(items);
+            debug = items.Cast<MenuItem>().Single(item => item.Text == "Debug");
+            using (Answer(GlossaryRes.OkButton))
+                debug.MenuItems.Cast<MenuItem>().Single(item => item.Text == MySqlSR.MySqlDbObject_CompileDebugMenu).PerformClick();
+            string text = (string)Scalar(support, "SELECT ROUTINE_DEFINITION FROM information_schema.ROUTINES WHERE ROUTINE_SCHEMA = DATABASE() AND ROUTINE_NAME = 'dbg_loop'");
+            Assert.Contains("cr_debug.TRACE", text);
+        }
+
+        public void Dispose()
+        {
+            if (debugger.HasDebugSession)
+                debugger.TerminateDebugSession(false);
+            ServiceManager.Documents.CloseDocuments(ServiceManager.Documents.Cast<IDocument>().ToList(), SaveChanges.No);
+            foreach (Watch watch in debugger.Watches.Cast<Watch>().ToList())
+                debugger.Watches.Remove(watch);
+            support.ExecuteNonQuery("DROP TABLE IF EXISTS dbg_result; DROP PROCEDURE IF EXISTS dbg_loop");
+            ServiceManager.Connections.RemoveConnection(connection);
+            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
+        }
+
+        [Fact]
+        public void StepIntoStopsAtTheBreakpointShowsTheFramesAndWatchesAndContinueEndsTheRoutine()
+        {
+            // The routine's document (opened as a double click in the explorer does) is where the debugger shows it.
+            Assert.True(node.OnDoubleClick());
+            debugger.Watches.Add("total");
+            // Step Into runs it and stops at its first statement.
+            debug.MenuItems.Cast<MenuItem>().Single(item => item.Text == "Step Into").PerformClick();
+            WaitFor(() => debugger.BreakMode);
+            IStackFrame frame = (IStackFrame)((DebuggerService)debugger).CallStack[0];
+            Assert.NotNull(((IDebugDocument)ServiceManager.Documents.FindDocument(frame.DocumentContext.Document)).Window);
+            // Lines are those of the routine's text as the object model gives it (the debug calls left out).
+            MySqlProcedure routine = new MySqlProcedure("dbg_loop", Env("MYSQL_DATABASE", "test"), false, support);
+            routine.Describe(true);
+            string ddl = routine.GetDdlText(null);
+            Assert.DoesNotContain("cr_debug", ddl);
+            Assert.Equal(LineOf(ddl, "WHILE i < 4 DO"), frame.DocumentContext.StatementRange.Y);
+
+            // A breakpoint on the loop's second statement, set in the routine's document.
+            int second = LineOf(ddl, "SET total = total + i;");
+            debugger.Breakpoints.Add(new BreakpointRequest(typeof(MySqlDebugEngine).GUID, frame.DocumentContext.Document,
+                MySqlProviderModule.Instance.Guid, new Point(0, second)), false);
+
+            // Continue runs to the breakpoint: there the call stack (what its window lists) holds the routine's frame,
+            // and the watch the value the loop gave total.
+            ICommand run = ServiceManager.Commands.FindCommand(ConfigRes.CmdDebugRun, ConfigRes.GroupDebugger) ??
+                ServiceManager.Commands.AddCommand(ConfigRes.CmdDebugRun, ConfigRes.GroupDebugger, ConfigRes.CategoryDebug, "Run", "Run", -1);
+            ICommandTarget module = (ICommandTarget)ServiceManager.Modules.LoadModule(new Guid(ConfigRes.ModuleDebugId));
+            for (int pass = 1; pass <= 2; pass++)
             {
-                // Deploy Debug Engine (the Debug menu's command the engine set up; its handler is the module's, which the
-                // shell binds after the check) creates the cr_debug schema.
-                using (Answer(GlossaryRes.YesButton))
-                using (Answer(GlossaryRes.OkButton))
-                    Assert.Equal(CommandStatus.Handled, ((ICommandTarget)MySqlProviderModule.Instance).InvokeCommand(
-                        ServiceManager.Commands.FindCommand("DeployEngine", MySqlProviderModule.Instance.Info.CommandGroup)));
-                Assert.True(MySqlDebugEngine.HasDebugEngine(support));
-
-                IHierarchy tree = ((INode)connection).GetNestedHierarchy();
-                INode node = Children(tree, Children(tree, null).Single(f => f.Text == "Procedures")).Single(n => n.Text == "dbg_loop");
-                ArrayList items = new ArrayList();
-                node.GetContextMenuItems(items);
-                MenuItem debug = items.Cast<MenuItem>().Single(item => item.Text == "Debug");
-                using (Answer(GlossaryRes.OkButton))
-                    debug.MenuItems.Cast<MenuItem>().Single(item => item.Text == MySqlSR.MySqlDbObject_CompileDebugMenu).PerformClick();
-                string text = (string)Scalar(support, "SELECT ROUTINE_DEFINITION FROM information_schema.ROUTINES WHERE ROUTINE_SCHEMA = DATABASE() AND ROUTINE_NAME = 'dbg_loop'");
-                Assert.Contains("cr_debug.TRACE", text);
-
-                // The routine's document (opened as a double click in the explorer does) is where the debugger shows it.
-                Assert.True(node.OnDoubleClick());
-                debugger.Watches.Add("total");
-                // Step Into runs it and stops at its first statement.
-                debug.MenuItems.Cast<MenuItem>().Single(item => item.Text == "Step Into").PerformClick();
-                WaitFor(() => debugger.BreakMode);
-                IStackFrame frame = (IStackFrame)((DebuggerService)debugger).CallStack[0];
-                Assert.NotNull(((IDebugDocument)ServiceManager.Documents.FindDocument(frame.DocumentContext.Document)).Window);
-                // Lines are those of the routine's text as the object model gives it (the debug calls left out).
-                MySqlProcedure routine = new MySqlProcedure("dbg_loop", Env("MYSQL_DATABASE", "test"), false, support);
-                routine.Describe(true);
-                string ddl = routine.GetDdlText(null);
-                Assert.DoesNotContain("cr_debug", ddl);
-                Assert.Equal(LineOf(ddl, "WHILE i < 4 DO"), frame.DocumentContext.StatementRange.Y);
-
-                // A breakpoint on the loop's second statement, set in the routine's document.
-                int first = LineOf(ddl, "SET i = i + 1;"), second = LineOf(ddl, "SET total = total + i;");
-                debugger.Breakpoints.Add(new BreakpointRequest(typeof(MySqlDebugEngine).GUID, frame.DocumentContext.Document,
-                    MySqlProviderModule.Instance.Guid, new Point(0, second)), false);
-
-                // Continue runs to the breakpoint: there the call stack (what its window lists) holds the routine's frame,
-                // and the watch the value the loop gave total.
-                ICommand run = ServiceManager.Commands.FindCommand(ConfigRes.CmdDebugRun, ConfigRes.GroupDebugger) ??
-                    ServiceManager.Commands.AddCommand(ConfigRes.CmdDebugRun, ConfigRes.GroupDebugger, ConfigRes.CategoryDebug, "Run", "Run", -1);
-                ICommandTarget module = (ICommandTarget)ServiceManager.Modules.LoadModule(new Guid(ConfigRes.ModuleDebugId));
-                for (int pass = 1; pass <= 2; pass++)
-                {
-                    module.InvokeCommand(run);
-                    WaitFor(() => debugger.BreakMode);
-                    frame = (IStackFrame)((DebuggerService)debugger).CallStack.Cast<IStackFrame>().Single();
-                    Assert.Equal(second, frame.DocumentContext.StatementRange.Y);
-                    Assert.EndsWith(".dbg_loop Line " + (second + 1), frame.Name);
-                    Assert.True(debugger.Watches[0].IsCorrect);
-                    Assert.Equal(((pass - 1) * pass / 2).ToString(), debugger.Watches[0].Value);
-                }
-                Assert.NotEqual(first, second);
-
-                // Without the breakpoint, Continue runs the routine to its end with the right result.
-                debugger.Breakpoints.Clear();
                 module.InvokeCommand(run);
-                WaitFor(() => !debugger.HasDebugSession);
-                Assert.Equal(10, Convert.ToInt32(Scalar(support, "SELECT total FROM dbg_result")));
+                WaitFor(() => debugger.BreakMode);
+                frame = (IStackFrame)((DebuggerService)debugger).CallStack.Cast<IStackFrame>().Single();
+                Assert.Equal(second, frame.DocumentContext.StatementRange.Y);
+                Assert.EndsWith(".dbg_loop Line " + (second + 1), frame.Name);
+                Assert.True(debugger.Watches[0].IsCorrect);
+                Assert.Equal(((pass - 1) * pass / 2).ToString(), debugger.Watches[0].Value);
             }
-            finally
-            {
-                if (debugger.HasDebugSession)
-                    debugger.TerminateDebugSession(false);
-                ServiceManager.Documents.CloseDocuments(ServiceManager.Documents.Cast<IDocument>().ToList(), SaveChanges.No);
-                foreach (Watch watch in debugger.Watches.Cast<Watch>().ToList())
-                    debugger.Watches.Remove(watch);
-                support.ExecuteNonQuery("DROP TABLE IF EXISTS dbg_result; DROP PROCEDURE IF EXISTS dbg_loop");
-                ServiceManager.Connections.RemoveConnection(connection);
-                ServiceManager.RemoveService(typeof(IDatabaseProviderService));
-                ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
-            }
+
+            // Without the breakpoint, Continue runs the routine to its end with the right result.
+            debugger.Breakpoints.Clear();
+            module.InvokeCommand(run);
+            WaitFor(() => !debugger.HasDebugSession);
+            Assert.Equal(10, Convert.ToInt32(Scalar(support, "SELECT total FROM dbg_result")));
+        }
+
+        // The sessions debugged routines run in.
+        const string Running = "SELECT COUNT(*) FROM information_schema.PROCESSLIST p JOIN cr_debug.debuggings d ON p.ID = d.proc_id";
+
+        /// <summary>Stop in break ends the session: the routine waiting at its statement is stopped on the server.</summary>
+        [Fact]
+        public void StopInBreakStopsTheRoutineOnTheServer()
+        {
+            Assert.True(node.OnDoubleClick());
+            debug.MenuItems.Cast<MenuItem>().Single(item => item.Text == "Step Into").PerformClick();
+            WaitFor(() => debugger.BreakMode);
+            Assert.Equal(1L, Convert.ToInt64(Scalar(support, Running)));
+            Assert.True(debugger.TerminateDebugSession(false));
+            WaitFor(() => !debugger.HasDebugSession);
+            Assert.Equal(0L, Convert.ToInt64(Scalar(support, Running)));
+            Assert.Equal(0L, Convert.ToInt64(Scalar(support, "SELECT COUNT(*) FROM dbg_result")));
         }
     }
 }

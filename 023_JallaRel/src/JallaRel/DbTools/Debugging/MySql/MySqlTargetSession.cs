@@ -129,7 +129,7 @@ namespace JallaRel.DbTools.Debugging.MySql
                // the server.
                MySqlConnection conn = (MySqlConnection)fConnection.Clone();
                conn.Open();
-               conn.Cancel(fConnection);   // Connection blocked, we kill it
+               conn.Kill(fConnection);   // Connection blocked, we kill it
                conn.Close();
             }
          }
