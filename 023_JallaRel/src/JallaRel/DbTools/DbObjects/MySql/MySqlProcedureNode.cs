@@ -62,7 +62,6 @@ namespace JallaRel.DbTools.DbObjects.MySql
     /// </summary>
     public static void Compile(DbObject dbObject, bool debug, bool showMessage)
     {
-#if PROVIDER_PARTS
       if (debug)
       {
         // Functions and triggers need a server on which the debug engine can debug functions;
