@@ -324,7 +324,6 @@ namespace JallaRel.DbTools.Debugging.MySql
             }
          }
             
-#if PROVIDER_PARTS
          ParametersControl pc = (ParametersControl)ServiceManager.Connections.CurrentConnection.ConnectionSupport.Factory.CreateObject("ParametersEditor");
          pc.EditableCollection    = false;
          pc.Connection            = command.Connection;
@@ -335,9 +334,6 @@ namespace JallaRel.DbTools.Debugging.MySql
          if (result) 
             fLastParameters = (System.Data.IDbCommand)command.Clone();
          return result;
-#else
-         return false;
-#endif
       }
       //-----------------------------------------------------------------------------------
       // DeployDebugEngine

@@ -253,7 +253,6 @@ namespace JallaRel.DbTools.Debugging.MySql
          {
             // With false, the check looks for output, input-output or return-value parameters.
             // Results are shown read-only after the run.
-#if PROVIDER_PARTS
             if (HasInputParameters(false)) 
             {
                ParametersControl pc = (ParametersControl)ServiceManager.Connections.CurrentConnection.ConnectionSupport.Factory.CreateObject("ParametersEditor");
@@ -262,7 +261,6 @@ namespace JallaRel.DbTools.Debugging.MySql
                ParametersForm paramForm = new ParametersForm(fStatementCommand.Parameters, pc);
                paramForm.ShowDialog(ServiceManager.MainWindow);
             }
-#endif
          }
       }
       
