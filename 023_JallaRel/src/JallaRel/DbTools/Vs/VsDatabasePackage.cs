@@ -24,10 +24,9 @@ namespace JallaRel.DbTools.Vs
         private bool _loadErrorFatal;
         private long _timestamp;
 
-        [DllImport("kernel32.dll")]
-        private static extern short QueryPerformanceCounter(ref long A_0);
-        [DllImport("kernel32.dll")]
-        private static extern short QueryPerformanceFrequency(ref long A_0);
+        // The counter of 075 (the one Stopwatch reads), which also answers where kernel32 is absent.
+        private static short QueryPerformanceCounter(ref long A_0) { return (short)JallaRel.Common.UnsafeNativeMethods.QueryPerformanceCounter(ref A_0); }
+        private static short QueryPerformanceFrequency(ref long A_0) { return (short)JallaRel.Common.UnsafeNativeMethods.QueryPerformanceFrequency(ref A_0); }
         private double ErrorElapsedTime
         {
             get
