@@ -258,9 +258,7 @@ namespace JallaRel.DbTools.Vs {
       ServiceManager.AddService(typeof(IMessageService), new MessageService());
 #endif
       Tracer.WriteLine("Initilize 'AsyncOperationService' service...");
-#if VS_ASYNC
-      ServiceManager.AddService(typeof(IAsyncOperationService), new AsyncOperationService2());
-#endif
+      ServiceManager.AddService(typeof(IAsyncOperationService), new AsyncOperationService());
       Tracer.WriteLine("Initilize 'WaitService' service...");
       ServiceManager.AddService(typeof(IWaitService), new WaitService());
       Tracer.WriteLine("Initilize 'VsWindowService' service...");
