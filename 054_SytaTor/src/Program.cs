@@ -98,7 +98,7 @@ internal static class Program
 		ServiceManager.AddService(typeof(IGlobalsService), new GlobalsService());
 		ServiceManager.AddService(typeof(IModuleManager), new ModuleManager(moduleRegistrations));
 		ServiceManager.AddService(typeof(IDatabaseProviderService), new DatabaseProviderService(moduleRegistrations));
-		ServiceManager.AddService(typeof(IMessageService), new MessageService());
+		ServiceManager.AddService(typeof(IMessageService), new Devart.SytaTor.MessageService());
 		ServiceManager.AddService(typeof(IOptionService), new OptionsProvider());
 		ServiceManager.AddService(typeof(IFileChangeService), new FileChangeService());
 		ServiceManager.AddService(typeof(IAsyncOperationService), new JallaRel.DbTools.AsyncOperationService());

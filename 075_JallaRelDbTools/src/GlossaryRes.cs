@@ -33,6 +33,13 @@ namespace JallaRel.DbTools {
             }
         }
         
+        /// <summary>The help button's caption (no text of it stands in the tree: written from its name).</summary>
+        public static string HelpButton {
+            get {
+                return ResourceManager.GetString("HelpButton", resourceCulture);
+            }
+        }
+        
         public static string AbortButton {
             get {
                 return ResourceManager.GetString("AbortButton", resourceCulture);

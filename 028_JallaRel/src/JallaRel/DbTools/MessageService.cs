@@ -72,14 +72,14 @@ namespace JallaRel.DbTools
         // Button Captions
         private static string[] abortRetryIgnoreButtons = new string[]  
             {
-                ButtonCaptions.AbortButton, 
-                ButtonCaptions.RetryButton, 
-                ButtonCaptions.IgnoreButton};
-        private static string[] okButtons = new string[] {ButtonCaptions.OkButton};
-        private static string[] okCancelButtons = new string[] {ButtonCaptions.OkButton, ButtonCaptions.CancelButton};
-        private static string[] retryCancelButtons = new string[] {ButtonCaptions.RetryButton, ButtonCaptions.CancelButton};
+                GlossaryRes.AbortButton, 
+                GlossaryRes.RetryButton, 
+                GlossaryRes.IgnoreButton};
+        private static string[] okButtons = new string[] {GlossaryRes.OkButton};
+        private static string[] okCancelButtons = new string[] {GlossaryRes.OkButton, GlossaryRes.CancelButton};
+        private static string[] retryCancelButtons = new string[] {GlossaryRes.RetryButton, GlossaryRes.CancelButton};
         private static string[] yesNoButtons = new string[] {GlossaryRes.YesButton, GlossaryRes.NoButton};
-        private static string[] yesNoCancelButtons = new string[] {GlossaryRes.YesButton, GlossaryRes.NoButton, ButtonCaptions.CancelButton};
+        private static string[] yesNoCancelButtons = new string[] {GlossaryRes.YesButton, GlossaryRes.NoButton, GlossaryRes.CancelButton};
 
         /// <summary>
         /// Inner class encapsulating all the logic to display custom message box.
@@ -182,7 +182,7 @@ namespace JallaRel.DbTools
                 {
                     string[] sa = new string[buttonTexts.Length + 1];
                     Array.Copy(buttonTexts, sa, buttonTexts.Length);
-                    sa[sa.Length - 1] = ButtonCaptions.HelpButton;
+                    sa[sa.Length - 1] = GlossaryRes.HelpButton;
                     buttonTexts = sa;
                 }
 

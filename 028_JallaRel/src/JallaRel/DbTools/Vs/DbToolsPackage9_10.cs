@@ -254,9 +254,7 @@ namespace JallaRel.DbTools.Vs {
       Tracer.WriteLine("Initilize 'OptionService' service...");
       ServiceManager.AddService(typeof(IOptionService), new OptionService());
       Tracer.WriteLine("Initilize 'MessageService' service...");
-#if VS_MESSAGES
       ServiceManager.AddService(typeof(IMessageService), new MessageService());
-#endif
       Tracer.WriteLine("Initilize 'AsyncOperationService' service...");
       ServiceManager.AddService(typeof(IAsyncOperationService), new AsyncOperationService());
       Tracer.WriteLine("Initilize 'WaitService' service...");
