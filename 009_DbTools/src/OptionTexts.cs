@@ -163,4 +163,26 @@ internal static class ButtonCaptions
 	public static string Users() { return OptionTexts.Get(nameof(Users)); }
 	public static string Global() { return OptionTexts.Get(nameof(Global)); }
 	public static string Data() { return OptionTexts.Get(nameof(Data)); }
+	// The Visual Studio package's connection service (028's ConnectionManager): no text of these stands in the tree,
+	// they are written from their names.
+	public static string CnnBar_TitleConnection { get { return OptionTexts.Get(nameof(CnnBar_TitleConnection)); } }
+	public static string Cmd_PinToSchema { get { return OptionTexts.Get(nameof(Cmd_PinToSchema)); } }
+	public static string Cmd_UnpinSchema { get { return OptionTexts.Get(nameof(Cmd_UnpinSchema)); } }
+	public static string Cmd_BeginTransaction_Label { get { return OptionTexts.Get(nameof(Cmd_BeginTransaction_Label)); } }
+	public static string Cmd_BeginTransaction_ToolTip { get { return OptionTexts.Get(nameof(Cmd_BeginTransaction_ToolTip)); } }
+	public static string Cmd_CommitTransaction_Label { get { return OptionTexts.Get(nameof(Cmd_CommitTransaction_Label)); } }
+	public static string Cmd_CommitTransaction_ToolTip { get { return OptionTexts.Get(nameof(Cmd_CommitTransaction_ToolTip)); } }
+	public static string Cmd_RollbackTransaction_Label { get { return OptionTexts.Get(nameof(Cmd_RollbackTransaction_Label)); } }
+	public static string Cmd_RollbackTransaction_ToolTip { get { return OptionTexts.Get(nameof(Cmd_RollbackTransaction_ToolTip)); } }
+	public static string Cnn_AddConnectionMenu { get { return OptionTexts.Get(nameof(Cnn_AddConnectionMenu)); } }
+	public static string Cnn_TransactionStarted { get { return OptionTexts.Get(nameof(Cnn_TransactionStarted)); } }
+	public static string Cnn_TransactionCommitted { get { return OptionTexts.Get(nameof(Cnn_TransactionCommitted)); } }
+	public static string Cnn_TransactionRolledBack { get { return OptionTexts.Get(nameof(Cnn_TransactionRolledBack)); } }
+	public static string Cnn_TransactionOnClose { get { return OptionTexts.Get(nameof(Cnn_TransactionOnClose)); } }
+	public static string Cnn_NoInstalledProviders { get { return OptionTexts.Get(nameof(Cnn_NoInstalledProviders)); } }
+	public static string Cnn_MustInstallProvider { get { return OptionTexts.Get(nameof(Cnn_MustInstallProvider)); } }
+	public static string Cnn_ConnectionCreated { get { return OptionTexts.Get(nameof(Cnn_ConnectionCreated)); } }
+	public static string Cnn_ConnectionNameChanged { get { return OptionTexts.Get(nameof(Cnn_ConnectionNameChanged)); } }
+	public static string Cnn_ConnectionModified { get { return OptionTexts.Get(nameof(Cnn_ConnectionModified)); } }
+	public static string Cnn_ConnectionRemoved { get { return OptionTexts.Get(nameof(Cnn_ConnectionRemoved)); } }
 }

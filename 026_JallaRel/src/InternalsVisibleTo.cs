@@ -2,3 +2,5 @@
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("009_DbTools")]
 // The MySQL package's VS project (023) keeps its icon and overlay pairs as ImageData.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("JallaRel.DbTools.MySql")]
+// The Visual Studio package's connection service (028) orders the saved connections by number.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("028_JallaRel")]

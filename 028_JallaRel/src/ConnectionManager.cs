@@ -11,8 +11,16 @@ using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.Data;
 using JallaRel.DbTools;
+using DataConnection = Devart.SytaTor.DataConnection;
+using JallaRel.Common;
+using SchemaType = JallaRel.DbTools.SchemaType;
+using OperationAbortedException = JallaRel.DbTools.OperationAbortedException;
 
-[DataConnectionEditorForm(typeof(ConnectionEditorForm))]
+// The editor form (IdeConnectionEditorForm) is left out until its texts stand (see the csproj): without it the
+// service creates and modifies no connection through a form.
+#if VS_CONNECTION_EDITOR
+[DataConnectionEditorForm(typeof(IdeConnectionEditorForm))]
+#endif
 internal class ConnectionManager : CollectionBase, IDataConnectionService, IHierarchyDropTarget
 {
 
@@ -35,7 +43,9 @@ internal class ConnectionManager : CollectionBase, IDataConnectionService, IHier
 
         documentsBar = ServiceManager.CommandBars.Add(CommandBarType.ToolBar,
           ConfigRes.Connection, ButtonCaptions.CnnBar_TitleConnection);
+#if VS_UI_SETUP
         CommandBarStyler.Apply(documentsBar);
+#endif
 
 
         ICommand command;
@@ -204,7 +214,7 @@ internal class ConnectionManager : CollectionBase, IDataConnectionService, IHier
 			fCurrentProvider = ServiceManager.Providers[0];
 		}
 
-		ServiceManager.Explorer.HierarchyWindow.AddHierarchy(this);
+		((HierarchyControl)ServiceManager.Explorer.HierarchyWindow).AddHierarchy(this);
 
         fAddMenuItem = new ContextMenuItem(ButtonCaptions.Cnn_AddConnectionMenu, 0xce, new EventHandler(this.AddConnectionClick));
         fRefreshMenuItem = new ContextMenuItem(StringsRes.RefreshCaption, 0xcf, true, new EventHandler(this.RefreshClick));
@@ -247,7 +257,7 @@ internal class ConnectionManager : CollectionBase, IDataConnectionService, IHier
 
 	public IDataConnection AddConnection(IDataConnectionSupport connection)
 	{
-		IDataConnection dataConnection = new DataConnection(connection); 
+		IDataConnection dataConnection = new DataConnection(this, connection); 
 		dataConnection.ParentHierarchy = this;
         List.Add(dataConnection);
 		return dataConnection;
@@ -262,7 +272,7 @@ internal class ConnectionManager : CollectionBase, IDataConnectionService, IHier
 	{
 		int res;
 
-		foreach (JallaRel.DbTools.DataConnection conn in this)
+		foreach (DataConnection conn in this)
 		{
 			if (conn.InTransaction)
 			{
@@ -271,7 +281,7 @@ internal class ConnectionManager : CollectionBase, IDataConnectionService, IHier
         string safeCaption = Application.SafeTopLevelCaptionFormat;
 
 				res = messages.ShowCustomMessage(null, text, safeCaption,  
-          new string[]{GlossaryRes.YesButton, GlossaryRes.NoButton, ButtonCaptions.CancelButton},  // buttons
+          new string[]{GlossaryRes.YesButton, GlossaryRes.NoButton, GlossaryRes.CancelButton},  // buttons
           0, 2, MessageBoxIcon.Question);
 
 				if (res == 0) //yes
@@ -290,6 +300,24 @@ internal class ConnectionManager : CollectionBase, IDataConnectionService, IHier
 		}
 	}
 
+
+  // The shell's form of the call (a provider chosen first; it passes none): this generation's editor form lets
+  // the user choose the provider.
+  public IDataConnection PromptAndAddConnection(Guid provider)
+  {
+      return PromptAndAddConnection();
+  }
+
+  // The connection service's hierarchy has no properties by name, as the project's other hierarchies.
+  public object GetProperty(string propertyName)
+  {
+      throw new NotSupportedException();
+  }
+
+  public void SetProperty(string propertyName, object propertyValue)
+  {
+      throw new NotSupportedException();
+  }
 
   public virtual IDataConnection PromptAndAddConnection()
   {
@@ -375,7 +403,7 @@ internal class ConnectionManager : CollectionBase, IDataConnectionService, IHier
               {
                   IDocument[] docs = new IDocument[docList.Count];
                   docList.CopyTo(docs);
-                  ServiceManager.Documents.CloseDocuments(docs, SaveChanges.Ignore);
+                  ServiceManager.Documents.CloseDocuments(docs, SaveChanges.No);
               }
           }
 
@@ -472,7 +500,7 @@ internal class ConnectionManager : CollectionBase, IDataConnectionService, IHier
                       {
                           try
                           {
-                              conn = new DataConnection(cnnKey);
+                              conn = new DataConnection(this, cnnKey);
                               conn.ParentHierarchy = this;
                               List.Add(conn);
 
@@ -603,11 +631,11 @@ internal class ConnectionManager : CollectionBase, IDataConnectionService, IHier
   public void UpdateActiveConnection()
   {
       INode node = null;
-      if (HierarchyWindow.SelectedNodes.Length > 0)
+      if (HierarchyWindow.SelectedNodes.Count > 0)
           node = HierarchyWindow.SelectedNodes[0];
 
       if (node != null)
-          node = HierarchyWindow.GetTopLevelNode(node);
+          node = ((HierarchyControl)HierarchyWindow).GetTopLevelNode(node);
 
       if (node != null)
       {
@@ -698,10 +726,10 @@ internal class ConnectionManager : CollectionBase, IDataConnectionService, IHier
 
   protected override void OnInsertComplete(int index, object value)
   {
-      DatabaseProviderCollection providers = (DatabaseProviderCollection)ServiceManager.Providers;
+      DatabaseProviderService providers = (DatabaseProviderService)ServiceManager.Providers;
       // Connections whose provider is not installed are never announced to the tree, and a move
       // made by MoveConnection raises no add event.
-      if (!fMoving && providers.FindProviderById(((IDataConnection)value).Provider) != null)
+      if (!fMoving && providers.GetProvider(((IDataConnection)value).Provider) != null)
       {
           INode previous = null;
           if (index > 0)
@@ -712,7 +740,7 @@ internal class ConnectionManager : CollectionBase, IDataConnectionService, IHier
               for (int i = index - 1; i >= 0 && previous == null; i--)
               {
                   previous = (INode)List[i];
-                  if (providers.FindProviderById(((IDataConnection)previous).Provider) == null)
+                  if (providers.GetProvider(((IDataConnection)previous).Provider) == null)
                       previous = null;
               }
           }

@@ -17,9 +17,6 @@ internal sealed class DataConnectionService : IDataConnectionService
 	private IDataConnection currentConnection;
 	private bool loaded;
 
-	/// <summary>While set, connections do not report their state changes (during a refresh).</summary>
-	internal bool FBlackNotifications;
-
 	public event EventHandler CurrentConnectionChanged;
 	public event NodeAddedEventHandler NodeAdded;
 	public event NodeAddedEventHandler NodeMoved;
@@ -125,7 +122,7 @@ internal sealed class DataConnectionService : IDataConnectionService
 
 	public void SmartRefresh(DataConnection connection, bool reopen, bool expand)
 	{
-		FBlackNotifications = true;
+		DataConnection.FBlackNotifications = true;
 		try
 		{
 			if (!reopen && connection.IsOpen)
@@ -136,7 +133,7 @@ internal sealed class DataConnectionService : IDataConnectionService
 		}
 		finally
 		{
-			FBlackNotifications = false;
+			DataConnection.FBlackNotifications = false;
 		}
 	}
 

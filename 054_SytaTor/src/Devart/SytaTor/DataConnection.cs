@@ -10,7 +10,10 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using Devart.SytaTor.Utils;
 using JallaRel.DbTools;
+using JallaRel.DbTools.Utils;
 using JallaRel.Data;
+using SchemaType = JallaRel.DbTools.SchemaType;
+using OperationAbortedException = JallaRel.DbTools.OperationAbortedException;
 
 namespace Devart.SytaTor
 {
@@ -38,6 +41,10 @@ namespace Devart.SytaTor
         private bool groupObjects = true;
         private bool suppressConnectForm = false;
         private EventHandler stateChangeEvent;
+        // Set by the shell's connection service (054) while it refreshes a connection: its state changes are then not
+        // announced. It stands here, beside the connection, since the Visual Studio package's service (028) holds the
+        // connections too.
+        internal static bool FBlackNotifications;
         #endregion
         
         #region Encription strings
@@ -296,7 +303,7 @@ namespace Devart.SytaTor
 
         private void OnStateChange(object sender, EventArgs ea)
         {
-            if (((DataConnectionService)opService).FBlackNotifications)
+            if (FBlackNotifications)
                 return;
 
             if (ParentHierarchy != null)
