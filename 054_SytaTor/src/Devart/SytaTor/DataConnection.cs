@@ -199,7 +199,9 @@ namespace Devart.SytaTor
         {
             string[] removeValues;
 
-            if (ServiceManager.Shell.IdeType == "STUDIO")
+            // The shell gives its IDE type by its shell service, the Visual Studio package (028) in its globals.
+            string ideType = ServiceManager.Shell != null ? ServiceManager.Shell.IdeType : (string)ServiceManager.Globals[ConfigRes.IdeType];
+            if (ideType == "STUDIO")
                 removeValues = new string[3] { "Password", "Pwd", "Pooling" };
             else
                 removeValues = new string[2] { "Password", "Pwd" };

@@ -35,8 +35,8 @@ namespace JallaRel.DbTools.Vs
       }
     }
 
-    [DllImport("ole32.dll")]
-    public static extern int CoCreateGuid(ref System.Guid pGuid);
+    // 075's, which also answers where ole32 is absent (Mono).
+    public static int CoCreateGuid(ref System.Guid pGuid) { return JallaRel.Common.UnsafeNativeMethods.CoCreateGuid(ref pGuid); }
 
     public VsInvisibleProject(DbToolsPackage package)
       : base(package, (VsProjectFactory) null, string.Empty, false)

@@ -44,8 +44,8 @@ namespace JallaRel.DbTools.Vs
 
         #region Private methods
 
-        [System.Runtime.InteropServices.DllImport("ole32.dll")]
-        public static extern int CoCreateGuid(ref Guid pGuid);
+        // 075's, which also answers where ole32 is absent (Mono).
+        public static int CoCreateGuid(ref Guid pGuid) { return JallaRel.Common.UnsafeNativeMethods.CoCreateGuid(ref pGuid); }
 
         private bool GetPaneBlockStart(string paneName)
         {
