@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using JallaRel.DbTools;
 using JallaRel.DbTools.MySql;
@@ -142,6 +144,37 @@ namespace VsParts.Tests
                 ServiceManager.Connections.RemoveConnection(connection);
                 support.ExecuteNonQuery("DROP TABLE IF EXISTS vs_explorer_listed");
             }
+
+            // The MySQL package: the host loads the common package for it, its provider's module is registered as
+            // the provider's registry entry registers it; its load ends at the module's trial check (the trial window,
+            // closed with its own button), and the common package is told of the load error.
+            ((ModuleManager)ServiceManager.Modules).RegisterModule(new ModuleInfo { Id = mySql, Name = "MySQL", CommandGroup = "MySQLDatabase" }, null);
+            var mySqlSite = HostSite();
+            var shell = Plain<IVsShell>();
+            IVsPackage common = package;
+            shell.Setup(v => v.LoadPackage(ref It.Ref<Guid>.IsAny, out common)).Returns(VSConstants.S_OK);
+            mySqlSite.Add<SVsShell, IVsShell>(shell);
+            mySqlSite.Add<SVsRegisterProjectTypes, IVsRegisterProjectTypes>(Plain<IVsRegisterProjectTypes>());
+            mySqlSite.Add<SVsObjectManager, IVsObjectManager>(Plain<IVsObjectManager>());
+            bool trialShown = false;
+            var closer = new Timer { Interval = 200 };
+            closer.Tick += delegate
+            {
+                Form trial = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.GetType().Name == "TrialForm");
+                if (trial != null)
+                {
+                    closer.Stop();
+                    trialShown = true;
+                    ((Button)trial.GetType().GetField("btClose", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(trial)).PerformClick();
+                }
+            };
+            closer.Start();
+            hr = ((IVsPackage)new DbToolsMySqlPackage()).SetSite(mySqlSite);
+            closer.Dispose();
+
+            Assert.Equal(VSConstants.S_OK, hr);
+            Assert.True(trialShown);
+            Assert.Throws<OperationAbortedException>(() => ServiceManager.Providers[mySql].CreateObject("DataConnectionSupport"));
         }
     }
 }
