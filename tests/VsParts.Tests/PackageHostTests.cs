@@ -26,7 +26,6 @@ namespace VsParts.Tests
         sealed class Site : IServiceProvider
         {
             public readonly Dictionary<Guid, object> Services = new Dictionary<Guid, object>();
-            public readonly List<Guid> Refused = new List<Guid>();
 
             public void Add<TService, TInterface>(Mock<TInterface> mock) where TInterface : class
             {
@@ -40,7 +39,6 @@ namespace VsParts.Tests
                     service = this;
                 else if (!Services.TryGetValue(guidService, out service))
                 {
-                    Refused.Add(guidService);
                     ppvObject = IntPtr.Zero;
                     return VSConstants.E_NOINTERFACE;
                 }
