@@ -116,10 +116,14 @@ namespace VsParts.Tests
         {
             var site = HostSite();
             var package = new DbToolsPackage();
+            // The IDE's main window, which the package finds among the process's top-level windows.
+            var ide = new Form();
+            ide.Show();
             int hr = ((IVsPackage)package).SetSite(site);
 
             Assert.Equal(VSConstants.S_OK, hr);
             Assert.Same(package, DbToolsPackage.Instance);
+            Assert.Equal(ide.Handle, ServiceManager.MainWindow.Handle);
             Assert.IsType<ConnectionManager>(ServiceManager.Connections);
 
             Guid mySql = MySqlProviderModule.Instance.Guid;
@@ -173,6 +177,7 @@ namespace VsParts.Tests
             Assert.Equal(VSConstants.S_OK, hr);
             Assert.True(trialShown);
             Assert.Throws<OperationAbortedException>(() => ServiceManager.Providers[mySql].CreateObject("DataConnectionSupport"));
+            ide.Dispose();
         }
     }
 }
