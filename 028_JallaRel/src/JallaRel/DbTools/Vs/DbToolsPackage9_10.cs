@@ -254,13 +254,9 @@ namespace JallaRel.DbTools.Vs {
       Tracer.WriteLine("Initilize 'OptionService' service...");
       ServiceManager.AddService(typeof(IOptionService), new OptionService());
       Tracer.WriteLine("Initilize 'MessageService' service...");
-#if VS_MESSAGES
       ServiceManager.AddService(typeof(IMessageService), new MessageService());
-#endif
       Tracer.WriteLine("Initilize 'AsyncOperationService' service...");
-#if VS_ASYNC
-      ServiceManager.AddService(typeof(IAsyncOperationService), new AsyncOperationService2());
-#endif
+      ServiceManager.AddService(typeof(IAsyncOperationService), new AsyncOperationService());
       Tracer.WriteLine("Initilize 'WaitService' service...");
       ServiceManager.AddService(typeof(IWaitService), new WaitService());
       Tracer.WriteLine("Initilize 'VsWindowService' service...");
