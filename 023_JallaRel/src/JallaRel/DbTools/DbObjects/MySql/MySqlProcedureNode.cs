@@ -74,12 +74,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
           }
         }
       }
-#else
-      if (debug)
-        throw new NotSupportedException("Compile");
-#endif
       ServiceManager.Commands.FindCommand("DeployEngine", ConfigRes.GroupStandard); 
-#if PROVIDER_PARTS
       if (debug)
       {
         if (!JallaRel.DbTools.Debugging.MySql.MySqlDebugEngine.HasDebugEngine(dbObject.ConnectionSupport))
@@ -88,20 +83,17 @@ namespace JallaRel.DbTools.DbObjects.MySql
           JallaRel.DbTools.Debugging.MySql.MySqlDebugEngine.DeployDebugEngine(true);
         }
       }
-#endif
       string source = string.Empty;
       if (!debug)
       {
         source = dbObject.GetDdlText(null);
       }
-#if PROVIDER_PARTS
       else
       {
         MySqlSyntaxParser sp = new MySqlSyntaxParser();
         sp.DocumentMoniker = DocumentUtils.GenerateObjectMoniker(dbObject);
         source = sp.GetCompiledSource(dbObject.GetDdlText(null), debug);
       }
-#endif
       string moniker = DocumentUtils.GenerateObjectMoniker(dbObject);
       IDataConnectionSupport cs = dbObject.ConnectionSupport;
       IDocument document = ServiceManager.Documents.FindDocument(moniker);
