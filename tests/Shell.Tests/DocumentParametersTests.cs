@@ -162,7 +162,7 @@ namespace Shell.Tests
             columns.SetItemChecked(2, true);
             document.Window.ActiveView = document.Views["Text"];
 
-            Assert.Equal("SELECT document_rows.id, document_rows.name FROM test.document_rows",
+            Assert.Equal("SELECT document_rows.id, document_rows.name FROM document_rows",
                 System.Text.RegularExpressions.Regex.Replace(document.Sql, @"\s+", " "));
         }
     }
