@@ -236,18 +236,20 @@ internal class OptionsDialog : SizeableDialog
 		// the failure label instead.
 		if (node.isEnable && node.pageControl == null && !node.hasPageControlFailure)
 		{
-			IOptionProvider flOptionProvider = ServiceManager.Modules.LoadModule(node.item.ObjectGuid) as IOptionProvider;
-			if (flOptionProvider != null)
+			IOptionProvider flOptionProvider = null;
+			try
 			{
-				try
+				// A module that fails to load (e.g. stopped at its trial check) fails only its pages.
+				flOptionProvider = ServiceManager.Modules.LoadModule(node.item.ObjectGuid) as IOptionProvider;
+				if (flOptionProvider != null)
 				{
 					node.controlProvider = flOptionProvider.CreateOptionPage(node.item.name);
 					node.pageControl = node.controlProvider as Control;
 				}
-				catch( Exception flException )
-				{
-					ServiceManager.HandleException(flOptionProvider, flException);
-				}
+			}
+			catch( Exception flException )
+			{
+				ServiceManager.HandleException((object)flOptionProvider ?? this, flException);
 			}
 
 			// A provider that returns something other than a Control counts as a failure too.

@@ -261,5 +261,36 @@ namespace Shell.Tests
                 connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS jobs_table");
             }
         }
+
+        /// <summary>The shell's New Object command on the current (MySQL) connection opens the module's New Object form,
+        /// its types shown with the shell's images; a table named there opens as a new table's document, and Save creates it.</summary>
+        [Fact]
+        public void NewObjectCreatesATable()
+        {
+            connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS jobs_new");
+            ServiceManager.Connections.GetType().GetMethod("SetCurrentConnection").Invoke(ServiceManager.Connections, new object[] { connection });
+            try
+            {
+                WhileShown("NewMySqlObjectForm", form =>
+                {
+                    // The name box opens once the form's timer has loaded the default names.
+                    for (DateTime end = DateTime.Now.AddSeconds(20); !Field<TextBox>(form, "edName").Enabled && DateTime.Now < end; Application.DoEvents()) { }
+                    Assert.True(Field<TextBox>(form, "edName").Enabled);
+                    Field<TextBox>(form, "edName").Text = "jobs_new";
+                    Field<Button>(form, "btCreate").PerformClick();
+                }, () => ServiceManager.Commands.InvokeCommand("NewObject", "Standard"));
+                Assert.Null(answers.Error);
+                IDbObjectDocument document = ServiceManager.Documents.Cast<IDocument>().OfType<IDbObjectDocument>().Single();
+                // Its one column, as typed into the Design view.
+                JallaRel.DbTools.DbObjects.DbObjectEditor editor = (JallaRel.DbTools.DbObjects.DbObjectEditor)document.Views["Design"].Control;
+                JallaRel.DbTools.DbObjects.DbTable table = (JallaRel.DbTools.DbObjects.DbTable)editor.LocalObject;
+                table.Columns.Add(new JallaRel.DbTools.DbObjects.MySql.MySqlColumn("id", table) { DataType = (JallaRel.DbTools.DbObjects.MySql.MySqlColumnType)"int" });
+                editor.OnDbObjectChanged();
+                ServiceManager.Documents.ActiveDocument = document;
+                Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand("Save", "Standard"));
+                Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM information_schema.tables WHERE table_schema = DATABASE() AND table_name = 'jobs_new'")));
+            }
+            finally { connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS jobs_new"); }
+        }
     }
 }

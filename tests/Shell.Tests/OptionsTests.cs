@@ -56,5 +56,23 @@ namespace Shell.Tests
             ServiceManager.AddService(typeof(IOptionService), Activator.CreateInstance(shell.GetType("OptionsProvider"), true));
             Assert.Equal(value, ServiceManager.Options.GetValue("Document", "StopOnError"));
         }
+
+        /// <summary>Environment > Help, the page of the MySQL module, whose load stopped at its trial check: the dialog
+        /// stays open and shows the failure text in the page's place.</summary>
+        [Fact]
+        public void PageOfAModuleStoppedAtItsTrialCheckShowsTheFailureText()
+        {
+            Shell.Start();
+            Shell.LoadMySqlModule();
+            using (Form dialog = (Form)Activator.CreateInstance(Assembly.Load("054_SytaTor").GetType("OptionsDialog")))
+            {
+                dialog.Show();
+                TreeView tree = (TreeView)Find(dialog, "treeView");
+                tree.SelectedNode = FindNode(FindNode(tree.Nodes, "Environment").Nodes, "Help");
+                Label failure = ModuleJobsTests.Field<Label>(dialog, "lbFailureMessage");
+                Assert.True(failure.Visible);
+                Assert.Same(Find(dialog, "pageArea"), failure.Parent);
+            }
+        }
     }
 }

@@ -23,7 +23,17 @@ namespace Shell.Tests
                 Assembly shell = Assembly.Load("054_SytaTor");
                 object commandLine = Activator.CreateInstance(shell.GetType("CommandLineParser"), '/');
                 MethodInfo start = shell.GetType("Program").GetMethod("Start", BindingFlags.Static | BindingFlags.NonPublic);
-                mainForm = (Form)start.Invoke(null, new[] { commandLine });
+                // As the installer does, the image strips the module's forms use are registered (as 009's
+                // ImageRepositoryFactory names them) for the shell's loader, which reads them once as the shell starts.
+                string images = @"Software\SytaTor\Resources\Images\";
+                foreach (string strip in new[] { "0 009_DbTools Nodes", "2 JallaRel.DbTools Connection", "4 JallaRel.DbTools DocumentCommands", "5 009_DbTools SqlDocument" })
+                    using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(images + strip.Split(' ')[0]))
+                    {
+                        key.SetValue("ResourceAssembly", strip.Split(' ')[1]);
+                        key.SetValue("ResourceName", "Images." + strip.Split(' ')[2] + ".bmp");
+                    }
+                try { mainForm = (Form)start.Invoke(null, new[] { commandLine }); }
+                finally { Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(images); }
                 mainForm.Show();
             }
             Application.DoEvents();

@@ -625,8 +625,8 @@ namespace JallaRel.DbTools
     private void edName_TextChanged(object sender, System.EventArgs e) 
     {
       // This assumes a type is selected. Any text other than the selected type's default stops
-      // default names from being applied.
-      if (this.edName.Text != (string)this.lvObjectType.SelectedItems[0].Tag)
+      // default names from being applied; a default not loaded yet (no Tag) shows as the empty box.
+      if (this.edName.Text != ((string)this.lvObjectType.SelectedItems[0].Tag ?? ""))
         this.applyDefaultName = false;
 
       UpdateControlsState();
