@@ -52,9 +52,13 @@ namespace Shell.Tests
                 stopOnError.Checked = value;
                 ((Button)Find(dialog, "btOK")).PerformClick();
             }
+            object options = ServiceManager.Options;
             ServiceManager.RemoveService(typeof(IOptionService));
             ServiceManager.AddService(typeof(IOptionService), Activator.CreateInstance(shell.GetType("OptionsProvider"), true));
             Assert.Equal(value, ServiceManager.Options.GetValue("Document", "StopOnError"));
+            // The shell's own service, with the pages its modules registered, goes back for the tests that follow.
+            ServiceManager.RemoveService(typeof(IOptionService));
+            ServiceManager.AddService(typeof(IOptionService), options);
         }
 
         /// <summary>Environment > Help, the page of the MySQL module, whose load stopped at its trial check: the dialog
