@@ -52,9 +52,31 @@ namespace Shell.Tests
                 stopOnError.Checked = value;
                 ((Button)Find(dialog, "btOK")).PerformClick();
             }
+            object options = ServiceManager.Options;
             ServiceManager.RemoveService(typeof(IOptionService));
             ServiceManager.AddService(typeof(IOptionService), Activator.CreateInstance(shell.GetType("OptionsProvider"), true));
             Assert.Equal(value, ServiceManager.Options.GetValue("Document", "StopOnError"));
+            // The shell's own service, with the pages its modules registered, goes back for the tests that follow.
+            ServiceManager.RemoveService(typeof(IOptionService));
+            ServiceManager.AddService(typeof(IOptionService), options);
+        }
+
+        /// <summary>Environment > Help, the page of the MySQL module, whose load stopped at its trial check: the dialog
+        /// stays open and shows the failure text in the page's place.</summary>
+        [Fact]
+        public void PageOfAModuleStoppedAtItsTrialCheckShowsTheFailureText()
+        {
+            Shell.Start();
+            Shell.LoadMySqlModule();
+            using (Form dialog = (Form)Activator.CreateInstance(Assembly.Load("054_SytaTor").GetType("OptionsDialog")))
+            {
+                dialog.Show();
+                TreeView tree = (TreeView)Find(dialog, "treeView");
+                tree.SelectedNode = FindNode(FindNode(tree.Nodes, "Environment").Nodes, "Help");
+                Label failure = ModuleJobsTests.Field<Label>(dialog, "lbFailureMessage");
+                Assert.True(failure.Visible);
+                Assert.Same(Find(dialog, "pageArea"), failure.Parent);
+            }
         }
     }
 }
