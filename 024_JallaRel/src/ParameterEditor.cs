@@ -61,17 +61,14 @@ internal class ParametersControl : UserControl
         ParameterNameLabel.SendToBack();
 
         // The images are cloned before MakeTransparent so the shared repository images are not
-        // changed. (Where the host registers no arrow strip, the buttons stay without images.)
-        if (ServiceManager.ImageRepository.GetImage(1203) != null)
-        {
-            btMoveUp.Image =
-                (Image)ServiceManager.ImageRepository.GetImage(1203).Clone();
-            ((Bitmap)btMoveUp.Image).MakeTransparent(Color.Fuchsia);
+        // changed.
+        btMoveUp.Image =
+            (Image)ServiceManager.ImageRepository.GetImage(1203).Clone();
+        ((Bitmap)btMoveUp.Image).MakeTransparent(Color.Fuchsia);
 
-            btMoveDown.Image =
-                (Image)ServiceManager.ImageRepository.GetImage(1202).Clone();
-            ((Bitmap)btMoveDown.Image).MakeTransparent(Color.Fuchsia);
-        }
+        btMoveDown.Image =
+            (Image)ServiceManager.ImageRepository.GetImage(1202).Clone();
+        ((Bitmap)btMoveDown.Image).MakeTransparent(Color.Fuchsia);
 
         Array dbTypes = GetDbTypeValues();
         for (int i = 0; i < dbTypes.Length; i++)

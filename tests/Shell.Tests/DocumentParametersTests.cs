@@ -120,16 +120,6 @@ namespace Shell.Tests
             finally { connection.ConnectionSupport.UnlockIDbConnection(count.Connection); }
         }
     
-        class BlankImages : IImageRepository
-        {
-            public IImageRepository Shell;
-            public ImageList Images { get { return Shell.Images; } }
-            public ImageList ImageList { get { return Shell.ImageList; } }
-            public void AddImageStrip(string assemblyName, string resourceName, int stripId, System.Drawing.Color transparentColor) { }
-            public System.Drawing.Image GetImage(int imageId) { return new System.Drawing.Bitmap(16, 16); }
-            public int GetImageIndex(int imageId) { return Shell.GetImageIndex(imageId); }
-        }
-
         static CheckedListBox Columns(Control control)
         {
             return control as CheckedListBox ?? control.Controls.Cast<Control>().Select(Columns).FirstOrDefault(list => list != null);
@@ -143,17 +133,8 @@ namespace Shell.Tests
             ISqlDocument document = (ISqlDocument)MySqlProviderModule.Instance.CreateObject("SqlEditor");
             ServiceManager.Documents.ActiveDocument = document;
             document.Sql = "SELECT id FROM document_rows";
-            // The Design tab: its view is opened, then shown. Its editors take their button images from the host's image
-            // strips, which no installer registered here: blank images stand in for them.
-            IImageRepository shellImages = (IImageRepository)ServiceManager.GetService(typeof(IImageRepository));
-            ServiceManager.RemoveService(typeof(IImageRepository));
-            ServiceManager.AddService(typeof(IImageRepository), new BlankImages { Shell = shellImages });
-            try { document.OpenView(document.Views["Design"]); }
-            finally
-            {
-                ServiceManager.RemoveService(typeof(IImageRepository));
-                ServiceManager.AddService(typeof(IImageRepository), shellImages);
-            }
+            // The Design tab: its view is opened, then shown.
+            document.OpenView(document.Views["Design"]);
             document.Window.ActiveView = document.Views["Design"];
             CheckedListBox columns = Columns(document.Views["Design"].Control);
             Assert.Equal(new[] { "id", "name" }, columns.Items.Cast<object>().Skip(1).Select(item => item.ToString()).ToArray());

@@ -26,7 +26,7 @@ namespace Shell.Tests
                 // As the installer does, the image strips the module's forms use are registered (as 009's
                 // ImageRepositoryFactory names them) for the shell's loader, which reads them once as the shell starts.
                 string images = @"Software\SytaTor\Resources\Images\";
-                foreach (string strip in new[] { "0 009_DbTools Nodes", "2 JallaRel.DbTools Connection", "4 JallaRel.DbTools DocumentCommands", "5 009_DbTools SqlDocument" })
+                foreach (string strip in new[] { "0 009_DbTools Nodes", "2 JallaRel.DbTools Connection", "4 JallaRel.DbTools DocumentCommands", "5 009_DbTools SqlDocument", "12 009_DbTools Arrows" })
                     using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(images + strip.Split(' ')[0]))
                     {
                         key.SetValue("ResourceAssembly", strip.Split(' ')[1]);
