@@ -41,6 +41,10 @@ internal static class Program
 	internal static MainForm Start(CommandLineParser commandLine)
 	{
 		RegisterServices(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Modules.xml"));
+		// The folder of the settings files (shortcut schemes, the dynamic help's cache), named as the registry root.
+		string configFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SytaTor");
+		ServiceManager.Globals[JallaRel.DbTools.Utils.ConfigRes.ConfigFolder] = configFolder;
+		Directory.CreateDirectory(configFolder);
 
 		MainForm mainForm = new MainForm();
 		ServiceManager.MarshalingControl = mainForm;

@@ -151,26 +151,17 @@ namespace Shell.Tests
         [Fact]
         public void DynamicHelpAnswersFromTheServersHelpTables()
         {
-            // The folder of the settings, which the IDE hosts (028's package, 009's BDS add-in) set at their start.
-            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            ServiceManager.Globals[ConfigRes.ConfigFolder] = folder;
-            try
-            {
-                connection.ConnectionSupport.Open();
-                IDatabaseHelpService help = (IDatabaseHelpService)MySqlProviderModule.Instance.CreateObject("DynamicHelpService");
-                help.UpdateHelp(connection.ConnectionSupport);
-                Assert.True(File.Exists(Path.Combine(folder, "DynamicHelp.xml")));
-                HelpTopic topic = help.GetHelpTopics("select", null).Cast<HelpTopic>().Single(t => t.Name == "SELECT");
-                // The description shown in the editor's hint ends before its first empty line.
-                Assert.Equal("Syntax\n------", help.GetShortDescription(topic));
-                Assert.Equal("Data Manipulation", topic.Category);
-            }
-            finally
-            {
-                ServiceManager.Globals[ConfigRes.ConfigFolder] = null;
-                Directory.Delete(folder, true);
-            }
+            // The folder of the settings, which the shell's start sets (and makes), as the IDE hosts do.
+            string cache = Path.Combine((string)ServiceManager.Globals[ConfigRes.ConfigFolder], "DynamicHelp.xml");
+            File.Delete(cache);
+            connection.ConnectionSupport.Open();
+            IDatabaseHelpService help = (IDatabaseHelpService)MySqlProviderModule.Instance.CreateObject("DynamicHelpService");
+            help.UpdateHelp(connection.ConnectionSupport);
+            Assert.True(File.Exists(cache));
+            HelpTopic topic = help.GetHelpTopics("select", null).Cast<HelpTopic>().Single(t => t.Name == "SELECT");
+            // The description shown in the editor's hint ends before its first empty line.
+            Assert.Equal("Syntax\n------", help.GetShortDescription(topic));
+            Assert.Equal("Data Manipulation", topic.Category);
         }
     }
 }

@@ -50,6 +50,11 @@ namespace JallaRel.Common
 		AllowDecimalsStartingWithDot = DoNotChangeUpCase,
 		/// <summary>The MySQL dynamic help's text: it runs over many lines (blanks always skipped) and keeps its words' case.</summary>
 		MultiLine = DoNotChangeUpCase,
+		// Flags of the MySQL module's reading of the embedded server's parameters (023): words keep their case, the
+		// given inline comments are recognised (and skipped: this lexer gives no comment tokens).
+		MySqlSyntax = DoNotChangeUpCase,
+		RecognizeInlineComments = UseComments,
+		EmitComments = None,
 		/// <summary>Identifiers keep their case and quoted strings give their text without quotes
 		/// (how 025's Grammar reads its rules).</summary>
 		ExtractKeyword = 8 | DoNotChangeUpCase,

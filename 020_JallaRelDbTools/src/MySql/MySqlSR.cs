@@ -415,5 +415,9 @@ namespace JallaRel.DbTools.MySql
 		public static string VariableGroupSsl { get { return GetString("VariableGroupSsl"); } }
 		public static string VariableGroupThreads { get { return GetString("VariableGroupThreads"); } }
 		public static string VariablesExportWizard_NameText { get { return GetString("VariablesExportWizard_NameText"); } }
+		// The connection editor page's texts (023), written from their key names.
+		public static string BrowseDataFolder { get { return GetString("BrowseDataFolder"); } }
+		public static string BrowseInstallationFolder { get { return GetString("BrowseInstallationFolder"); } }
+		public static string MySqlDataConnectionEditor_DirectoryNotFound { get { return GetString("MySqlDataConnectionEditor_DirectoryNotFound"); } }
 	}
 }

@@ -45,6 +45,9 @@ namespace JallaRel.DbTools
 		public bool IsOpen { get { return aib.IsOpen; } }
 		public bool InTransaction { get { return transaction != null; } }
 		public bool PromptForPassword { get; set; }
+		/// <summary>The seconds a command of the connection may run (0: no limit), kept with the connection.</summary>
+		[Persistent]
+		public int ExecutionTimeout { get; set; }
 		public SchemaType SchemaType { get { return schemaType; } set { schemaType = value; } }
 		[Browsable(false)]
 		public IDbObjectManager DbObjectManager { get { return dbObjectManager; } }
@@ -238,9 +241,10 @@ namespace JallaRel.DbTools
 			return CreateObjectByType(name, false, false, "Database");
 		}
 
-		/// <summary>Sets a command up for this connection: inside a transaction it runs on it.</summary>
+		/// <summary>Sets a command up for this connection: its timeout; inside a transaction it runs on it.</summary>
 		protected IDbCommandWrapper TuneCommand(IDbCommandWrapper command)
 		{
+			command.CommandTimeout = ExecutionTimeout;
 			if (transaction != null)
 			{
 				command.Connection = transactionConnection;

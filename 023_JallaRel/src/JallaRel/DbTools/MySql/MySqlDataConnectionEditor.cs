@@ -132,7 +132,7 @@ namespace JallaRel.DbTools.MySql
 			if (ServiceManager.DesignMode == false)
 			{
 				WinUtils.SetDevExpressControlsStyle(this, ServiceManager.Windows.Style);
-				this.tcConfProtocol.Style = (VisualStyle)WinUtils.GetDotNetMagicStyle(ServiceManager.Windows.Style);
+				this.tcConfProtocol.Style = (Crownwood.DotNetMagic.Common.VisualStyle)WinUtils.GetDotNetMagicStyle(ServiceManager.Windows.Style);
 				this.tcGeneral.Style = this.tcConfProtocol.Style;
 			}
 
@@ -232,8 +232,10 @@ namespace JallaRel.DbTools.MySql
 					// so unsaved edits are used.
 					FillProps();
 					m_PredefConn.ConnectionString = m_Props.ConnectionString;
-					// Called with an empty string before Open; it is left as it stands.
+#if PROVIDER_PARTS
+					// A hidden member, called with an empty string before Open; what stands for it is not known.
 					m_PredefConn.f("");
+#endif
 					m_PredefConn.Open();
 					MySqlCommand command = new MySqlCommand("SHOW DATABASES", m_PredefConn);
 					MySqlDataReader reader = command.ExecuteReader();
@@ -337,7 +339,7 @@ namespace JallaRel.DbTools.MySql
 					m_Props.Remove("SSH Password");
 					m_Props.Remove("SSH Port");
 
-					m_Props.Protocol = MySqlProtocol.SSL;
+					m_Props.Protocol = MySqlProtocol.Ssl;
 					m_Props.SslCACert = "file://" + edAutorityPath.Text;
 					m_Props.SslCert = "file://" +edCertPath.Text;
 					m_Props.SslKey = "file://" + edKeyPath.Text;
@@ -351,7 +353,7 @@ namespace JallaRel.DbTools.MySql
 					m_Props.Remove("SSL Key");
 					m_Props.Remove("SSL Cipher List");
 
-					m_Props.Protocol = MySqlProtocol.SSH;
+					m_Props.Protocol = MySqlProtocol.Ssh;
 					m_Props.SshHost = edHostSSH.Text;
 					m_Props.SshUser = edUserSSH.Text;
 					m_Props.SshPassword = edPasswordSSH.Text;
@@ -364,16 +366,16 @@ namespace JallaRel.DbTools.MySql
 
 		private void LoadSecureUIProps()
 		{
-			// Socket is the protocol read as "no secure channel"; any other value turns the secure
-			// options on, and anything that is not SSL loads as SSH.
-			if (m_Props.Protocol == MySqlProtocol.Socket)
+			// Tcp, the protocol of a string without one, is read as "no secure channel"; any other
+			// value turns the secure options on, and anything that is not SSL loads as SSH.
+			if (m_Props.Protocol == MySqlProtocol.Tcp)
 			{
 				chkUseSecure.Checked = false;
 				return;
 			}
 
 			chkUseSecure.Checked = true;
-			if (m_Props.Protocol == MySqlProtocol.SSL)
+			if (m_Props.Protocol == MySqlProtocol.Ssl)
 			{
 				btUseSSL.Checked = true;
 				btUseSSH.Checked = false;

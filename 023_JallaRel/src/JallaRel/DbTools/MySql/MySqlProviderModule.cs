@@ -128,10 +128,10 @@ namespace JallaRel.DbTools.MySql
                 case "ExecutionPlan":
                     return new MySqlExecutionPlan();
 
-#if PROVIDER_PARTS
                 case "DataConnectionEditor":
                     return new MySqlDataConnectionEditor();
 
+#if PROVIDER_PARTS
                 case "SyntaxParser":
                     return new MySqlSyntaxParser();
 

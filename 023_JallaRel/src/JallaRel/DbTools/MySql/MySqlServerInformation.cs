@@ -411,7 +411,6 @@ namespace JallaRel.DbTools.MySql
         /// <param name="serverParameters">The server's parameters as declared on ldata.</param>
         /// <param name="baseDir">The base dir of server.</param>
         /// <param name="dataDir">The data dir of server.</param>
-#if PROVIDER_PARTS
         public static void GetEmbeddedParameters(string serverParameters, out string baseDir, out string dataDir)
         {
             // Both outputs stay "" when their keyword is absent.
@@ -462,7 +461,6 @@ namespace JallaRel.DbTools.MySql
                 currToken = lexer_GetNextToken(lexer);
             }
         }
-#endif
 
         private static Token lexer_GetNextToken(Lexer lexer)
         {
