@@ -41,7 +41,9 @@ internal static class Program
 	internal static MainForm Start(CommandLineParser commandLine)
 	{
 		RegisterServices(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Modules.xml"));
-		// The folder of the settings files (shortcut schemes, the dynamic help's cache), named as the registry root.
+		// The key of the settings (dialogs' layouts, recent lists) and the folder of the settings files (shortcut
+		// schemes, the dynamic help's cache), named as the registry root.
+		ServiceManager.Globals[JallaRel.DbTools.Utils.ConfigRes.ProductKey] = ShellProductInfo.RegistryRoot;
 		string configFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SytaTor");
 		ServiceManager.Globals[JallaRel.DbTools.Utils.ConfigRes.ConfigFolder] = configFolder;
 		Directory.CreateDirectory(configFolder);

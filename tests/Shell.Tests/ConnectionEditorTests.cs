@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.MySql;
+using Xunit;
+using static Shell.Tests.ExplorerTests;
+
+namespace Shell.Tests
+{
+    /// <summary>
+    /// The shell's New connection dialog with the MySQL module's connection page, on the test server, behind the
+    /// module's trial check (the provider list hands out the module as ExplorerTests does).
+    /// </summary>
+    public class ConnectionEditorTests
+    {
+        private static object Field(object owner, string name)
+        {
+            return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        /// <summary>The page's fields, its SSH tunnel's too, make the new connection's string, which opens through the tunnel.</summary>
+        [Fact]
+        public void NewConnectionPageFillsTheStringThatOpensThroughTheTunnel()
+        {
+            Shell.Start();
+            Shell.LoadMySqlModule();
+            object shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));
+            Providers providers = new Providers();
+            providers.Add(providers);
+            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), providers);
+            string database = Env("MYSQL_DATABASE", "test"), page = null;
+            IDataConnection connection = null;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += delegate
+            {
+                Form[] open = Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToArray();
+                Form message = open.FirstOrDefault(f => f.GetType() == typeof(Form) || f.GetType().Name.Contains("MessageBox"));
+                Form dialog = open.FirstOrDefault(f => f.GetType().Name == "ConnectionEditorForm");
+                if (message != null)
+                {
+                    // The page's question on saving a connection with no database open: OK goes on (an error box closes).
+                    if (message.AcceptButton != null && message.GetType() == typeof(Form))
+                        ((Button)message.AcceptButton).PerformClick();
+                    else
+                        message.Close();
+                }
+                else if (dialog != null)
+                {
+                    if (page != null)
+                    {
+                        // Still open after OK: a failure was shown.
+                        dialog.Close();
+                        return;
+                    }
+                    object editor = Field(dialog, "editor");
+                    page = editor.GetType().Name;
+                    ((Control)Field(editor, "cbHost")).Text = Env("MYSQL_HOST", "127.0.0.1");
+                    ((DevExpress.XtraEditors.SpinEdit)Field(editor, "edPort")).Value = int.Parse(Env("MYSQL_PORT", "3306"));
+                    ((Control)Field(editor, "edUser")).Text = Env("MYSQL_USER", "test");
+                    ((Control)Field(editor, "edPassword")).Text = Env("MYSQL_PASSWORD", "test");
+                    ((Control)Field(editor, "cbDatabase")).Text = database;
+                    ((CheckBox)Field(editor, "chkUseSecure")).Checked = true;
+                    ((RadioButton)Field(editor, "btUseSSH")).Checked = true;
+                    ((Control)Field(editor, "edHostSSH")).Text = "127.0.0.1";
+                    ((DevExpress.XtraEditors.SpinEdit)Field(editor, "edPortSSH")).Value = int.Parse(Env("SSH_PORT", "2222"));
+                    ((Control)Field(editor, "edUserSSH")).Text = Env("SSH_USER", "sshtest");
+                    ((Control)Field(editor, "edPasswordSSH")).Text = Env("SSH_PASSWORD", "sshtest");
+                    // Clicked after this tick: the question it asks is answered by a later tick (Mono runs no tick inside another).
+                    dialog.BeginInvoke((Action)((Button)Field(dialog, "okButton")).PerformClick);
+                }
+            };
+            timer.Start();
+            try
+            {
+                connection = ServiceManager.Connections.PromptAndAddConnection(providers.Guid);
+                timer.Stop();
+                Assert.Equal("MySqlDataConnectionEditor", page);
+                Assert.NotNull(connection);
+                MySqlConnectionStringBuilder built = new MySqlConnectionStringBuilder(connection.ConnectionSupport.ConnectionString);
+                Assert.Equal(MySqlProtocol.Ssh, built.Protocol);
+                Assert.Equal(Env("SSH_USER", "sshtest"), built.SshUser);
+                connection.ConnectionSupport.Open();
+                Assert.Equal(database, connection.ConnectionSupport.Database);
+            }
+            finally
+            {
+                timer.Dispose();
+                if (connection != null)
+                    ServiceManager.Connections.RemoveConnection(connection);
+                ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+                ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
+            }
+        }
+    }
+}
