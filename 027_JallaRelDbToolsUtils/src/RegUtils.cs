@@ -22,19 +22,26 @@ namespace JallaRel.DbTools.Utils
 
 		public static void LoadRegistryWindowInfo(string keyPath, Form form, LayoutInfo layoutInfo, RegistryInfoHandler handler)
 		{
+			SizeF scale = GetScale(form);
+			LoadRegistryWindowInfo(keyPath, form, layoutInfo, scale.Width, scale.Height, handler);
+		}
+
+		/// <summary>Restores the size multiplied by the scaling the size was saved divided by.</summary>
+		public static void LoadRegistryWindowInfo(string keyPath, Form form, LayoutInfo layoutInfo,
+			float scaleX, float scaleY, RegistryInfoHandler handler)
+		{
 			using (RegistryKey key = Registry.CurrentUser.OpenSubKey(keyPath))
 			{
 				// Nothing saved yet: the form keeps its designed layout.
 				if (key == null)
 					return;
-				SizeF scale = GetScale(form);
 				if ((layoutInfo & LayoutInfo.Position) != 0 && key.GetValue("Left") is int && key.GetValue("Top") is int)
 				{
 					form.StartPosition = FormStartPosition.Manual;
 					form.Location = new Point((int)key.GetValue("Left"), (int)key.GetValue("Top"));
 				}
 				if ((layoutInfo & LayoutInfo.Size) != 0 && key.GetValue("Width") is int && key.GetValue("Height") is int)
-					form.Size = new Size((int)((int)key.GetValue("Width") * scale.Width), (int)((int)key.GetValue("Height") * scale.Height));
+					form.Size = new Size((int)Math.Round((int)key.GetValue("Width") * scaleX), (int)Math.Round((int)key.GetValue("Height") * scaleY));
 				if ((layoutInfo & LayoutInfo.WindowState) != 0 && 1.Equals(key.GetValue("Maximized")))
 					form.WindowState = FormWindowState.Maximized;
 				if (handler != null)
@@ -62,8 +69,8 @@ namespace JallaRel.DbTools.Utils
 				}
 				if ((layoutInfo & LayoutInfo.Size) != 0)
 				{
-					key.SetValue("Width", (int)(bounds.Width / scaleX));
-					key.SetValue("Height", (int)(bounds.Height / scaleY));
+					key.SetValue("Width", (int)Math.Round(bounds.Width / scaleX));
+					key.SetValue("Height", (int)Math.Round(bounds.Height / scaleY));
 				}
 				if ((layoutInfo & LayoutInfo.WindowState) != 0)
 					key.SetValue("Maximized", form.WindowState == FormWindowState.Maximized ? 1 : 0);

@@ -57,5 +57,22 @@ namespace Shell.Tests
                 Assert.Equal(5, images.Images.Count);
             }
         }
+
+        /// <summary>A dialog comes back at the size it was closed with (kept unscaled by the font's scaling, rescaled on load).</summary>
+        [Fact]
+        public void DialogOpensAtTheSizeItClosedWith()
+        {
+            Shell.Start();
+            System.Drawing.Size[] sizes = new System.Drawing.Size[3];
+            for (int i = 0; i < sizes.Length; i++)
+                using (Form form = (Form)Activator.CreateInstance(System.Reflection.Assembly.Load("054_SytaTor").GetType("ConnectionEditorForm"), true))
+                {
+                    form.Show();
+                    Application.DoEvents();
+                    sizes[i] = form.Size;
+                    form.Close();
+                }
+            Assert.Equal(sizes[1], sizes[2]);
+        }
     }
 }

@@ -149,7 +149,7 @@ namespace JallaRel.DbTools.Controls
 			{
 				// Name is part of the key, so renaming a dialog loses its saved layout.
 				RegUtils.LoadRegistryWindowInfo(ServiceManager.Globals[ConfigRes.ProductKey] + @"Dialogs\" + Name, this, 
-					layoutInfo, new RegUtils.RegistryInfoHandler(LoadRegistryAdditionalInfo));
+					layoutInfo, scaleX, scaleY, new RegUtils.RegistryInfoHandler(LoadRegistryAdditionalInfo));
 			}
 			if (visible)
 				Visible = true;
