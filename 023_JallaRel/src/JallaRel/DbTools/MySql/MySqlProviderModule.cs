@@ -134,11 +134,9 @@ namespace JallaRel.DbTools.MySql
                 case "LanguageService":
                     return new MySqlLanguageService();
 
-#if PROVIDER_PARTS
                 case "DataConnectionEditor":
                     return new MySqlDataConnectionEditor();
 
-#endif
                 case "SelectParser":
                     return CreateSelectParser();
 
