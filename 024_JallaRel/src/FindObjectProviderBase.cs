@@ -4,9 +4,13 @@ using System.Text;
 using System.Text.RegularExpressions;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Utils;
+using JallaRel.DbTools.Wizards;
 using System.Windows.Forms;
 
-internal abstract class FindObjectProviderBase : IDbObjectFindProvider
+namespace JallaRel.DbTools
+{
+// The MySQL and Oracle modules' DbObjectFindProvider: built in 023 under the name and members its callers use.
+internal abstract class DbObjectFindProvider : IDbObjectFindProvider
 {
 	private string fFindWhat;
 	private string fNameWhat;
@@ -15,32 +19,33 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 	private int fFindTypes;
 
 	private IDataConnectionSupport fDataConnection;
-	private Control fMainControl;
 	private IFindObjectResultsControl resultsControl;
 	private bool noMessages = false;
 	private AsyncExceptionEventHandler asyncExceptionHandler;
-	protected DdlScriptGenerator ddlGenerator;
+	protected DdlGenerator ddlGenerator;
 	protected DelegateAddItem addItemDelegate;
-	protected FindCommandContext asyncOperation;
-	protected string namePattern;
-	protected string findPattern;
-	protected string sqlPattern;
+	protected FindObjectOperation operation;
+	protected string objectSearchPattern;
+	protected string dataSearchPattern;
+	protected string dataSearchPatternConverted;
 
 	public abstract FindObjectType GetSearchObjectTypes();
 	public abstract string[] GetAvailableDatabases();
 
-	protected FindObjectProviderBase()
+	protected DbObjectFindProvider()
 	{
 	}
 
 
-	protected IFindObjectResultsControl GetResultsControl()
+	protected IFindObjectResultsControl ResultsControl
 	{
+		get {
 		if (resultsControl==null)
 		{
 			resultsControl = (IFindObjectResultsControl)ServiceManager.Windows.FindToolWindow(ConfigRes.FindObjectResultsWindowId).HostedControl;
 		}
 		return resultsControl;
+		}
 	}
 
 	public IDataConnectionSupport ConnectionSupport
@@ -56,8 +61,8 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 		{
 			// Changing the search text invalidates the cached patterns; SearchOperation rebuilds
 			// them.
-			fFindWhat = value;findPattern = string.Empty; 
-			sqlPattern = string.Empty; 
+			fFindWhat = value;dataSearchPattern = string.Empty; 
+			dataSearchPatternConverted = string.Empty; 
 		}
 	}
 
@@ -67,7 +72,7 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 		set
 		{
 			fNameWhat = value;
-			namePattern = string.Empty;
+			objectSearchPattern = string.Empty;
 		}
 	}
 	public string[] OwnerObjects
@@ -88,50 +93,65 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 		set{ fFindTypes = value; }
 	}
 
+	public void StartSearch(string searchMode)
+	{
+		IFindObjectResultsControl results = ResultsControl;
+		results.Clear();
+		results.SearchMode = searchMode;
+		results.DataMask = fFindWhat;
+		addItemDelegate = new DelegateAddItem(results.AddResult);
+		operation = new FindObjectOperation(new FindObjectDelegate(SearchOperation), searchMode);
+		operation.ConnectionSupport = fDataConnection;
+		operation.Done += new AsyncOperationEventHandler(onOperationComplete);
+		operation.Failed += new AsyncExceptionEventHandler(onAsyncException);
+		RaiseOperationStart();
+		operation.Start();
+	}
+
 	public void CancelOperation()
 	{
 		if (ddlGenerator != null)
 			ddlGenerator.Abort();
-		if (this.asyncOperation!=null)
-			asyncOperation.Cancel();
+		if (this.operation!=null)
+			operation.Cancel();
 	}			
 
 	protected virtual void SearchOperation()
 	{
-		namePattern = fNameWhat;
-		findPattern = fFindWhat;
+		objectSearchPattern = fNameWhat;
+		dataSearchPattern = fFindWhat;
 		string test = fNameWhat;
 		// A name filter made only of asterisks, or empty, matches every name.
 		if (test.Trim('*') == string.Empty)
-			namePattern = "^.*$";
+			objectSearchPattern = "^.*$";
 		else
-		if (asyncOperation.Name == ResourceStrings2.FindSources)
+		if (operation.SearchMode == SR.FindObjectForm_ObjectType_Source)
 		{
-			namePattern = MiscUtils.GetRegexpPattern(namePattern,FindOptions.UseWildCards,FindOptions.MatchWholeWord,true);
+			objectSearchPattern = MiscUtils.GetRegexpPattern(objectSearchPattern,FindOptions.UseWildCards,FindOptions.MatchWholeWord,true);
 		}
 		else
 		{
-			bool wildCardExist = MiscUtils.WildCardExist(namePattern);
-			namePattern = MiscUtils.GetRegexpPattern(namePattern,true,wildCardExist,true);
+			bool wildCardExist = MiscUtils.WildCardExist(objectSearchPattern);
+			objectSearchPattern = MiscUtils.GetRegexpPattern(objectSearchPattern,true,wildCardExist,true);
 		}
 
 		// Upper-casing happens before both patterns are built, so the regex and the SQL pattern
 		// always see the same text.
 		if (!FindOptions.MatchCase)
-			findPattern = findPattern.ToUpper();
+			dataSearchPattern = dataSearchPattern.ToUpper();
 		// The SQL LIKE pattern is built from the already upper-cased text, so it pairs with the
 		// UPPER({0}) form of GetSubCondition when case is ignored. Single quotes are doubled
 		// because the pattern is inlined inside '...'.
-		sqlPattern = MiscUtils.GetSqlPattern(findPattern,FindOptions.UseWildCards,false).Replace("'", "''");
-		findPattern = MiscUtils.GetRegexpPattern(findPattern,FindOptions.UseWildCards,FindOptions.MatchWholeWord,true);
+		dataSearchPatternConverted = MiscUtils.GetSqlPattern(dataSearchPattern,FindOptions.UseWildCards,false).Replace("'", "''");
+		dataSearchPattern = MiscUtils.GetRegexpPattern(dataSearchPattern,FindOptions.UseWildCards,FindOptions.MatchWholeWord,true);
 		
 		// The DDL generator is created only for text searches; RunDdlSearch depends on
 		// ddlGenerator being set up here first.
-		if (asyncOperation.Name == ResourceStrings2.FindText)
+		if (operation.SearchMode == SR.FindObjectForm_ObjectType_Source)
 			InitLazyAccess();
 	}
 
-	protected void RunDdlSearch()
+	protected void FullTextSearch()
 	{
 		int objectCounter = 0;
 		char[] newLineArray = new char[] {'\n'};
@@ -142,8 +162,8 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 
 		try 
 		{
-			IDdlScript allobjects = ddlGenerator.GenerateDDL();
-			if (allobjects == null || asyncOperation.CancelRequested) 
+			IDdlCollection allobjects = ddlGenerator.GenerateDDL();
+			if (allobjects == null || operation.CancelRequested) 
 				return;
 			
 			for (int y = 0; y < allobjects.Count; y++) 
@@ -169,13 +189,13 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 					objectCounter ++;
 					// Each DDL line is matched after trimming newline, carriage return and NUL
 					// characters, so Windows line endings do not take part in the match.
-					Match ddlMatch = System.Text.RegularExpressions.Regex.Match(strToSearch.Trim(newLineArrayExt),findPattern,options);
-					asyncOperation.BeginSearch(strObjType,strObjOwner,ddlMatch.Success);
+					Match ddlMatch = System.Text.RegularExpressions.Regex.Match(strToSearch.Trim(newLineArrayExt),dataSearchPattern,options);
+					operation.StatusBarText(strObjType,strObjOwner,ddlMatch.Success);
 					// Every match on a line adds its own result, so a line with three hits is
 					// reported three times.
 					while (ddlMatch.Success) 
 					{
-						if (asyncOperation.CancelRequested) 
+						if (operation.CancelRequested) 
 							return;
 						AddResult(strObjType, null, strObjOwner, strObjName, objectCounter, strToSearch.Trim(newLineArrayExt));
 						ddlMatch = ddlMatch.NextMatch();
@@ -190,7 +210,7 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 		}
 	}
 
-	protected bool IsFullMatch(string textString, string pattern, bool ignoreCase)
+	protected bool IsMatch(string textString, string pattern, bool ignoreCase)
 	{
 		Match match;
 		if (ignoreCase)
@@ -208,7 +228,7 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 		return str;
 	}
 		
-	protected string BuildOwnerCondition(string owner, string[] arrOwners, SchemaObjectNameConverter conv)
+	protected virtual string GetSchemaSearchString(string owner, string[] arrOwners)
 	{
 		bool queryStarted = false;
 		StringBuilder strbuld = new StringBuilder();
@@ -221,7 +241,7 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 			queryStarted = false;
 			foreach(string str in arrOwners)
 			{
-				strbuld.Append(AppendInClause(ref queryStarted, owner, "'" + conv.DoubleStringQuote(str) + "'"));
+				strbuld.Append(AppendInClause(ref queryStarted, owner, "'" + str + "'"));
 			}
 		}
 		sqlsub = strbuld.ToString();
@@ -243,21 +263,21 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 		return result;
 	}
 
-	protected void SearchColumnData(string owner, string objToSearch, string type)
+	protected void LookForData(string owner, string objToSearch, string type)
 	{
 		IDataReader dr = null;
 		DataTable schemaTable = null;
 		SchemaObjectNameConverter connectionConv = (SchemaObjectNameConverter)fDataConnection.Factory.CreateObject("SchemaObjectNameConverter");
-		string objectValidated = connectionConv.Validate(objToSearch,ValidateOptions.Quote | ValidateOptions.IfNeeded);
+		string objectValidated = connectionConv.Validate(objToSearch,ValidateOptions.QuoteIfNeeded);
 		string fullName = connectionConv.Build(connectionConv.Validate(owner), objectValidated);
 		
 		try
 		{
 			// Names containing "xml" in any case are skipped. The first query asks only for the
 			// schema, to learn the column types.
-			if (!asyncOperation.CancelRequested && fullName.ToLower().IndexOf("xml") < 0)
+			if (!operation.CancelRequested && fullName.ToLower().IndexOf("xml") < 0)
 			{
-				dr = QueryHelper.ExecuteReader(SqlType.DbCommand,this.ConnectionSupport,asyncOperation.Command,
+				dr = QueryHelper.ExecuteReader(this.ConnectionSupport,operation.Command,
 					string.Format(ConfigRes.SelectAllFrom,fullName),
 					CommandBehavior.SchemaOnly);
 				schemaTable = dr.GetSchemaTable(); 
@@ -281,19 +301,19 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
  
 		// If no column passes CheckColumnType the filter is empty and the object is not queried
 		// for data.
-		string subCondition = BuildColumnFilter(sqlPattern,schemaTable.Rows,schemaTable.Columns.IndexOf("ColumnName"));
+		string subCondition = BuildColumnFilter(dataSearchPatternConverted,schemaTable.Rows,schemaTable.Columns.IndexOf("ColumnName"));
 		if (subCondition == string.Empty)
 			return;
  
 		try
 		{
-			if (asyncOperation.CancelRequested)
+			if (operation.CancelRequested)
 				return;
 
-			dr = QueryHelper.ExecuteReader(ConnectionSupport,asyncOperation.Command,
+			dr = QueryHelper.ExecuteReader(ConnectionSupport,operation.Command,
 				string.Format(ConfigRes.SelectAllFrom, fullName) + subCondition);
 			
-			if (dr == null || asyncOperation.CancelRequested)
+			if (dr == null || operation.CancelRequested)
 				return;
 
 			schemaTable = dr.GetSchemaTable();
@@ -309,7 +329,7 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 				for (int i = 0;i < dr.FieldCount; i++)
 				{
 					targetVal = string.Empty;
-					if (asyncOperation.CancelRequested)
+					if (operation.CancelRequested)
 						return;
 
 					// The schema row at index i is read as describing field i of the reader.
@@ -320,15 +340,15 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 						if (!FindOptions.MatchCase)
 							op |= RegexOptions.IgnoreCase;
                         
-						Match match = System.Text.RegularExpressions.Regex.Match(targetVal,findPattern, op);
+						Match match = System.Text.RegularExpressions.Regex.Match(targetVal,dataSearchPattern, op);
 					
 						if (match.Success)
 						{	
 							colName =  Convert.ToString(schemaTable.Rows[i]["ColumnName"]);
-							schemaName = String.Format(GetSubCondition(Convert.ToInt32(schemaTable.Rows[i]["ProviderType"])),connectionConv.Validate(colName,ValidateOptions.Quote | ValidateOptions.IfNeeded),sqlPattern);
-							if (asyncOperation.CancelRequested)
+							schemaName = String.Format(GetSubCondition(Convert.ToInt32(schemaTable.Rows[i]["ProviderType"])),connectionConv.Validate(colName,ValidateOptions.QuoteIfNeeded),dataSearchPatternConverted);
+							if (operation.CancelRequested)
 								return;
-							asyncOperation.BeginSearch(owner,objToSearch,true);
+							operation.StatusBarText(owner,objToSearch,true);
 							// counter grows once per row that has any match, so the line number
 							// here is the index of the matching row among matched rows.
 							AddResult(owner,objectValidated,colName,"Column",counter,schemaName,targetVal);
@@ -338,7 +358,7 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 				}
 				if (found)
 					counter++;
-				if (asyncOperation.CancelRequested)
+				if (operation.CancelRequested)
 					return;
 			}
 		}
@@ -367,7 +387,7 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 			if (CheckColumnType(propVal))
 			{
 				sb.Append(setOr ? " OR " : " ");
-				sb.AppendFormat(GetSubCondition(propVal),connectionConv.Validate(drCol[propName] as string,ValidateOptions.Quote | ValidateOptions.IfNeeded),value);
+				sb.AppendFormat(GetSubCondition(propVal),connectionConv.Validate(drCol[propName] as string,ValidateOptions.QuoteIfNeeded),value);
 				setOr = true;
 			}
 		}
@@ -383,9 +403,9 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 
 	protected void AddResult(string owner, string schema, string type, string findObject, int line, string searchString, string fullDDLString)
 	{
-		// Results are marshalled to the UI thread through fMainControl, which must already have a
+		// Results are marshalled to the UI thread through the results window, which must already have a
 		// handle.
-		fMainControl.Invoke(addItemDelegate, new object[] {
+		((Control)ResultsControl).Invoke(addItemDelegate, new object[] {
 			new FindObjectResult(ConnectionSupport, 
 			owner , schema, type, findObject, line, searchString, 
 			fullDDLString.TrimEnd(new char[]{'\n', '\0'}))
@@ -409,10 +429,9 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 	{
 		if (ddlGenerator == null)
 		{
-			ddlGenerator = (DdlScriptGenerator)fDataConnection.Factory.CreateObject("DdlGenerator");
-			ddlGenerator.ShowMessages = false;
+			ddlGenerator = (DdlGenerator)fDataConnection.Factory.CreateObject("DdlGenerator");
 			ddlGenerator.AnalyseDependencies = false;
-			ddlGenerator.Error += new ResultEventHandler(onDdlGeneratorError);
+			ddlGenerator.Error += new DdlErrorEventHandler(onDdlGeneratorError);
 		}
 		ddlGenerator.ConnectionSupport = fDataConnection;
 	}
@@ -468,11 +487,11 @@ internal abstract class FindObjectProviderBase : IDbObjectFindProvider
 		RaiseOperationStop();
 	}
 
-	private void onDdlGeneratorError(object sender, ObjectErrorEventArgs e)
+	private void onDdlGeneratorError(object sender, DdlErrorEventArgs e)
 	{
-		// DDL generation errors are retried silently, with no message.
-		e.Retry = true;
-		e.Action = ExecutionState.Idle;
+		// DDL generation errors are passed over silently, with no message.
+		e.Handled = true;
 	}
 
+}
 }

@@ -41,8 +41,8 @@ namespace JallaRel.DbTools.MySql
 			// FindObjectType is a flag set, and the result is the union of every type this
 			// provider can search.
 			FindObjectType objectTypes = 0;
-			objectTypes |= FindObjectType.Tables | FindObjectType.Views | FindObjectType.StoredProcedures | FindObjectType.Functions;
-			objectTypes |= FindObjectType.Triggers | FindObjectType.Indexes | FindObjectType.PrimaryKeys | FindObjectType.Columns | FindObjectType.Udf | FindObjectType.Events;
+			objectTypes |= FindObjectType.Table | FindObjectType.View | FindObjectType.Procedure | FindObjectType.Function;
+			objectTypes |= FindObjectType.Trigger | FindObjectType.Index | FindObjectType.Constraint | FindObjectType.Column | FindObjectType.Udf | FindObjectType.Event;
 			return objectTypes;
 		}
 
@@ -97,7 +97,7 @@ namespace JallaRel.DbTools.MySql
 			// columns and index
 			if (operation.SearchMode != SR.FindObjectForm_ObjectType_Data)
 			{
-				if (MiscUtils.GetBit((int)FindObjectType.Columns, FindTypes) || MiscUtils.GetBit((int)FindObjectType.Indexes, FindTypes) || MiscUtils.GetBit((int)FindObjectType.PrimaryKeys, FindTypes))
+				if (MiscUtils.GetBit((int)FindObjectType.Column, FindTypes) || MiscUtils.GetBit((int)FindObjectType.Index, FindTypes) || MiscUtils.GetBit((int)FindObjectType.Constraint, FindTypes))
 				{
 					foreach (string owner in this.OwnerObjects)
 					{
@@ -114,7 +114,7 @@ namespace JallaRel.DbTools.MySql
 							// Builds "db.table" with both parts validated, and this string is
 							// substituted into SHOW FULL COLUMNS and SHOW INDEX.
 							string arrStr = String.Format("{0}.{1}", q, MySqlNameConverter.Instance.Validate(arr[1], ValidateOptions.None));
-							if (MiscUtils.GetBit((int)FindObjectType.Columns, FindTypes))
+							if (MiscUtils.GetBit((int)FindObjectType.Column, FindTypes))
 							{
 								if (operation.SearchMode == SR.FindObjectForm_ObjectType_Name)
 								{
@@ -125,7 +125,7 @@ namespace JallaRel.DbTools.MySql
 							if (operation.CancelRequested)
 								return;
 
-							if (MiscUtils.GetBit((int)FindObjectType.Indexes, FindTypes) || MiscUtils.GetBit((int)FindObjectType.PrimaryKeys, FindTypes))
+							if (MiscUtils.GetBit((int)FindObjectType.Index, FindTypes) || MiscUtils.GetBit((int)FindObjectType.Constraint, FindTypes))
 							{
 								// look for indexes
 								if (operation.SearchMode == SR.FindObjectForm_ObjectType_Name)
@@ -146,7 +146,7 @@ namespace JallaRel.DbTools.MySql
 					if (operation.CancelRequested)
 						return;
 					
-					if (MiscUtils.GetBit((int)FindObjectType.Tables, FindTypes) || (MiscUtils.GetBit((int)FindObjectType.Views, FindTypes)))
+					if (MiscUtils.GetBit((int)FindObjectType.Table, FindTypes) || (MiscUtils.GetBit((int)FindObjectType.View, FindTypes)))
 					{
 						string query = string.Empty;
 						string ownerConv = string.Empty;
@@ -154,11 +154,11 @@ namespace JallaRel.DbTools.MySql
 						{
 							// Inside this branch at least one bit is set, so equal bits mean both
 							// Tables and Views were requested.
-							if (MiscUtils.GetBit((int)FindObjectType.Tables, FindTypes) == MiscUtils.GetBit((int)FindObjectType.Views, FindTypes))
+							if (MiscUtils.GetBit((int)FindObjectType.Table, FindTypes) == MiscUtils.GetBit((int)FindObjectType.View, FindTypes))
 							{
 								query = @"SELECT t.table_name, CASE t.table_type WHEN 'VIEW' THEN 'VIEW' WHEN 'BASE TABLE' THEN 'TABLE' WHEN 'SYSTEM VIEW' THEN 'TABLE' WHEN 'TEMPORARY' THEN 'TABLE' ELSE IF(t.create_options IS NULL, 'VIEW', 'TABLE') END AS object_type FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') ORDER BY t.table_name";
 							}
-							else if (MiscUtils.GetBit((int)FindObjectType.Tables, FindTypes))
+							else if (MiscUtils.GetBit((int)FindObjectType.Table, FindTypes))
 							{
 								query = @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name";
 							}
@@ -183,14 +183,14 @@ namespace JallaRel.DbTools.MySql
 						return;
 					
 					// foreign keys
-					if (MiscUtils.GetBit((int)FindObjectType.PrimaryKeys, FindTypes) && ((MySqlDataConnectionSupport)ConnectionSupport).ServerVersionNumber >= 50030)
+					if (MiscUtils.GetBit((int)FindObjectType.Constraint, FindTypes) && ((MySqlDataConnectionSupport)ConnectionSupport).ServerVersionNumber >= 50030)
 					{
 						LookForInfo(new string[1] { owner }, MySqlNameConverter.Instance.DoubleStringQuote(owner), "SELECT CONSTRAINT_NAME, TABLE_NAME FROM information_schema.key_column_usage where CONSTRAINT_SCHEMA = '{0}' and REFERENCED_TABLE_SCHEMA is not null");
 					}
 
 					if (ConnectionSupport.IsSupported("SupportsStoredProcs"))
 					{
-						if (MiscUtils.GetBit((int)FindObjectType.StoredProcedures, FindTypes))
+						if (MiscUtils.GetBit((int)FindObjectType.Procedure, FindTypes))
 						{
 							LookForInfo(new string[1] { owner }, MySqlNameConverter.Instance.DoubleStringQuote(owner), "SELECT name FROM mysql.proc WHERE type = 'PROCEDURE' AND LOWER(db) = LOWER('{0}') ORDER BY name");
 						}
@@ -199,7 +199,7 @@ namespace JallaRel.DbTools.MySql
 							return;
 
 						// functions
-						if (MiscUtils.GetBit((int)FindObjectType.Functions, FindTypes))
+						if (MiscUtils.GetBit((int)FindObjectType.Function, FindTypes))
 						{
 							LookForInfo(new string[1] { owner }, MySqlNameConverter.Instance.DoubleStringQuote(owner), "SELECT name FROM mysql.proc WHERE type = 'FUNCTION' AND LOWER(db) = LOWER('{0}') ORDER BY name");
 						}
@@ -210,7 +210,7 @@ namespace JallaRel.DbTools.MySql
 						// triggers
 						if (ConnectionSupport.IsSupported("SupportsTriggers"))
 						{
-							if (MiscUtils.GetBit((int)FindObjectType.Triggers, FindTypes))
+							if (MiscUtils.GetBit((int)FindObjectType.Trigger, FindTypes))
 							{
 								LookForInfo(new string[1] { owner }, MySqlNameConverter.Instance.DoubleStringQuote(owner), @"SELECT trigger_name FROM information_schema.triggers WHERE LOWER(trigger_schema) = LOWER('{0}') ORDER BY trigger_name");
 							}
@@ -221,7 +221,7 @@ namespace JallaRel.DbTools.MySql
 						// events
 						if (ConnectionSupport.IsSupported("SupportsEvents"))
 						{
-							if (MiscUtils.GetBit((int)FindObjectType.Events, FindTypes))
+							if (MiscUtils.GetBit((int)FindObjectType.Event, FindTypes))
 							{
 								LookForInfo(new string[1] { owner }, MySqlNameConverter.Instance.DoubleStringQuote(owner), @"SELECT event_name FROM information_schema.events WHERE LOWER(event_schema) = LOWER('{0}') ORDER BY event_name");
 							}
@@ -244,7 +244,7 @@ namespace JallaRel.DbTools.MySql
 				// the trigger call.
 				string ownerString = GetSchemaSearchString("db", OwnerObjects);
 
-				if (MiscUtils.GetBit((int)FindObjectType.Tables, FindTypes))
+				if (MiscUtils.GetBit((int)FindObjectType.Table, FindTypes))
 				{
 					foreach (string owner in this.OwnerObjects)
 					{
@@ -254,7 +254,7 @@ namespace JallaRel.DbTools.MySql
 				
 				if (ConnectionSupport.IsSupported("SupportsStoredProcs"))
 				{
-					if (MiscUtils.GetBit((int)FindObjectType.Views, FindTypes))
+					if (MiscUtils.GetBit((int)FindObjectType.View, FindTypes))
 					{
 						foreach (string owner in this.OwnerObjects)
 						{
@@ -263,21 +263,21 @@ namespace JallaRel.DbTools.MySql
 					}
 					if (ConnectionSupport.IsSupported("SupportsEvents"))
 					{
-						if (MiscUtils.GetBit((int)FindObjectType.Events, FindTypes))
+						if (MiscUtils.GetBit((int)FindObjectType.Event, FindTypes))
 						{
 							// Events get their own filter on the Event_Schema column.
 							LookForDdlSourceStatement(GetSchemaSearchString("Event_Schema", OwnerObjects), objectSearchPattern, dataSearchPattern, "Event");
 						}
 					}
-					if (MiscUtils.GetBit((int)FindObjectType.Functions, FindTypes))
+					if (MiscUtils.GetBit((int)FindObjectType.Function, FindTypes))
 					{
 						LookForDdlSourceStatement(ownerString, objectSearchPattern, dataSearchPattern, "Function");
 					}
-					if (MiscUtils.GetBit((int)FindObjectType.StoredProcedures, FindTypes))
+					if (MiscUtils.GetBit((int)FindObjectType.Procedure, FindTypes))
 					{
 						LookForDdlSourceStatement(ownerString, objectSearchPattern, dataSearchPattern, "Procedure");
 					}
-					if (MiscUtils.GetBit((int)FindObjectType.Triggers, FindTypes) && ConnectionSupport.IsSupported("SupportsTriggers"))
+					if (MiscUtils.GetBit((int)FindObjectType.Trigger, FindTypes) && ConnectionSupport.IsSupported("SupportsTriggers"))
 					{
 						ownerString = GetSchemaSearchString("TRIGGER_SCHEMA", OwnerObjects);
 						LookForDdlSourceStatement(ownerString, objectSearchPattern, dataSearchPattern, "Trigger");
@@ -287,7 +287,7 @@ namespace JallaRel.DbTools.MySql
 
 			if (operation.SearchMode == SR.FindObjectForm_ObjectType_Data)
 			{
-				if ((MiscUtils.GetBit((int)FindObjectType.Tables, FindTypes) || (MiscUtils.GetBit((int)FindObjectType.Views, FindTypes))))
+				if ((MiscUtils.GetBit((int)FindObjectType.Table, FindTypes) || (MiscUtils.GetBit((int)FindObjectType.View, FindTypes))))
 				{
 					this.FindDataOperation();
 				}
@@ -434,20 +434,20 @@ namespace JallaRel.DbTools.MySql
 						{
 							if (MySqlDatabase.IsTable(ConnectionSupport, reader))
 							{
-								if (MiscUtils.GetBit((int)FindObjectType.Tables, FindTypes))
+								if (MiscUtils.GetBit((int)FindObjectType.Table, FindTypes))
 									AddResult(ownerTable[0], null, filterString, "Table", 0, "");
 							}
 							else
 							{
-								if (MiscUtils.GetBit((int)FindObjectType.Views, FindTypes))
+								if (MiscUtils.GetBit((int)FindObjectType.View, FindTypes))
 									AddResult(ownerTable[0], null, filterString, "View", 0, "");
 							}
 						}
 
-						if (baseCmdText == @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name" && MiscUtils.GetBit((int)FindObjectType.Tables, FindTypes))
+						if (baseCmdText == @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name" && MiscUtils.GetBit((int)FindObjectType.Table, FindTypes))
 							AddResult(ownerTable[0], null, filterString, "Table", 0, "");
 
-						if (baseCmdText == @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type = 'VIEW' OR t.table_type NOT IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') AND t.create_options IS NULL) ORDER BY t.table_name" && MiscUtils.GetBit((int)FindObjectType.Views, FindTypes))
+						if (baseCmdText == @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type = 'VIEW' OR t.table_type NOT IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') AND t.create_options IS NULL) ORDER BY t.table_name" && MiscUtils.GetBit((int)FindObjectType.View, FindTypes))
 							AddResult(ownerTable[0], null, filterString, "View", 0, "");
 
 						// The combined query is only issued when both Tables and Views are
@@ -457,12 +457,12 @@ namespace JallaRel.DbTools.MySql
 						{
 							if (reader.GetString(reader.GetOrdinal("object_type")) == "TABLE")
 							{
-								if (MiscUtils.GetBit((int)FindObjectType.Tables, FindTypes))
+								if (MiscUtils.GetBit((int)FindObjectType.Table, FindTypes))
 									AddResult(ownerTable[0], null, filterString, "Table", 0, "");
 							}
 							else
 							{
-								if (MiscUtils.GetBit((int)FindObjectType.Views, FindTypes))
+								if (MiscUtils.GetBit((int)FindObjectType.View, FindTypes))
 									AddResult(ownerTable[0], null, filterString, "View", 0, "");
 							}
 						}
@@ -489,10 +489,10 @@ namespace JallaRel.DbTools.MySql
 						{
 							// MySQL always names the primary key index "PRIMARY", so that name
 							// separates primary keys from ordinary and unique indexes.
-							if (MiscUtils.GetBit((int)FindObjectType.Indexes, FindTypes) && filterString != "PRIMARY")
+							if (MiscUtils.GetBit((int)FindObjectType.Index, FindTypes) && filterString != "PRIMARY")
 								AddResult(ownerTable[0], ownerTable[1], MySqlNameConverter.Instance.Validate(filterString), filter ? "UniqueKey" : "Index", 0, "");
 
-							if (MiscUtils.GetBit((int)FindObjectType.PrimaryKeys, FindTypes) && filterString == "PRIMARY")
+							if (MiscUtils.GetBit((int)FindObjectType.Constraint, FindTypes) && filterString == "PRIMARY")
 								AddResult(ownerTable[0], ownerTable[1], MySqlNameConverter.Instance.Validate(filterString), "Primary", 0, "");
 						}
 
@@ -677,12 +677,12 @@ namespace JallaRel.DbTools.MySql
 			ArrayList tables = new ArrayList();
 			foreach (string owner in this.OwnerObjects)
 			{
-				if (MiscUtils.GetBit((int)FindObjectType.Tables, FindTypes))
+				if (MiscUtils.GetBit((int)FindObjectType.Table, FindTypes))
 				{
 					this.AddMatchingTables(tables, owner, true, false);
 				}
 
-				if (MiscUtils.GetBit((int)FindObjectType.Views, FindTypes))
+				if (MiscUtils.GetBit((int)FindObjectType.View, FindTypes))
 				{
 					this.AddMatchingTables(tables, owner, false, true);
 				}

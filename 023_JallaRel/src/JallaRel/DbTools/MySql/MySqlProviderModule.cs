@@ -201,11 +201,9 @@ namespace JallaRel.DbTools.MySql
 #endif
                 case "DdlWizard":
                     return new DdlWizard(ConfigRes.OptionGroupDdlGlobal, true);
-#if PROVIDER_PARTS
 
                 case "ObjectFindProvider":
                     return MySqlObjectFindProvider.Instance;
-#endif
 
                 case "DynamicHelpService":
                     return MySqlDynamicHelpService.Instance;
