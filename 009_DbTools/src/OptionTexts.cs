@@ -163,4 +163,66 @@ internal static class ButtonCaptions
 	public static string Users() { return OptionTexts.Get(nameof(Users)); }
 	public static string Global() { return OptionTexts.Get(nameof(Global)); }
 	public static string Data() { return OptionTexts.Get(nameof(Data)); }
+	// The find-object window and its results (028); the search modes' texts are those of the MySQL module's SR.
+	public static string Start() { return OptionTexts.Get(nameof(Start)); }
+	public static string Stop() { return OptionTexts.Get(nameof(Stop)); }
+	public static string FindOptions() { return OptionTexts.Get(nameof(FindOptions)); }
+	public static string LookOptions() { return OptionTexts.Get(nameof(LookOptions)); }
+	public static string InvalidWildcards() { return OptionTexts.Get(nameof(InvalidWildcards)); }
+	public static string SelectSchema() { return OptionTexts.Get(nameof(SelectSchema)); }
+	public static string SelectObject() { return OptionTexts.Get(nameof(SelectObject)); }
+	public static string FindInData() { return OptionTexts.Get(nameof(FindInData)); }
+	public static string FindInText() { return OptionTexts.Get(nameof(FindInText)); }
+	public static string FindByName() { return OptionTexts.Get(nameof(FindByName)); }
+	public static string FindObjectResults { get { return OptionTexts.Get(nameof(FindObjectResults)); } }
+	public static string DdlObject { get { return OptionTexts.Get(nameof(DdlObject)); } }
+	public static string FindObjectResultsObjectMask { get { return OptionTexts.Get(nameof(FindObjectResultsObjectMask)); } }
+	public static string DdlContains { get { return OptionTexts.Get(nameof(DdlContains)); } }
+	public static string FindObjectResultsDataMask { get { return OptionTexts.Get(nameof(FindObjectResultsDataMask)); } }
+	public static string DdlData { get { return OptionTexts.Get(nameof(DdlData)); } }
+	public static string FindObjectResultsData { get { return OptionTexts.Get(nameof(FindObjectResultsData)); } }
+	public static string FindObjectResultsCount { get { return OptionTexts.Get(nameof(FindObjectResultsCount)); } }
+	public static string FindObjectResultsMatchingCount { get { return OptionTexts.Get(nameof(FindObjectResultsMatchingCount)); } }
+	public static string FindObjectResultsCanceled { get { return OptionTexts.Get(nameof(FindObjectResultsCanceled)); } }
+	public static string FindObjectResultsFullCaption { get { return OptionTexts.Get(nameof(FindObjectResultsFullCaption)); } }
+}
+
+// The find-object window's labels (028's FindObjectForm).
+internal static class FindObjectLabels
+{
+	public static string Start() { return OptionTexts.Get(nameof(Start)); }
+	public static string FindOptions() { return OptionTexts.Get(nameof(FindOptions)); }
+	public static string TextSearch() { return OptionTexts.Get(nameof(TextSearch)); }
+	public static string DataSearch() { return OptionTexts.Get(nameof(DataSearch)); }
+	public static string FullTextSearch() { return OptionTexts.Get(nameof(FullTextSearch)); }
+	public static string FindWhat() { return OptionTexts.Get(nameof(FindWhat)); }
+	public static string LookIn() { return OptionTexts.Get(nameof(LookIn)); }
+	public static string Owner() { return OptionTexts.Get(nameof(Owner)); }
+	public static string AllDatabases() { return OptionTexts.Get(nameof(AllDatabases)); }
+	public static string ObjectName() { return OptionTexts.Get(nameof(ObjectName)); }
+	public static string ObjectType() { return OptionTexts.Get(nameof(ObjectType)); }
+	public static string SelectAll() { return OptionTexts.Get(nameof(SelectAll)); }
+	public static string SourceObjects() { return OptionTexts.Get(nameof(SourceObjects)); }
+	public static string MatchCase() { return OptionTexts.Get(nameof(MatchCase)); }
+	public static string MatchWholeWord() { return OptionTexts.Get(nameof(MatchWholeWord)); }
+	public static string UseWildCards() { return OptionTexts.Get(nameof(UseWildCards)); }
+	public static string OutputAsText() { return OptionTexts.Get(nameof(OutputAsText)); }
+	public static string Title() { return OptionTexts.Get(nameof(Title)); }
+}
+
+// The find-object results window's texts (028's FindObjectResultsControl).
+internal static class ShellRes
+{
+	public static string FindObjectResults_MenuEdit { get { return OptionTexts.Get(nameof(FindObjectResults_MenuEdit)); } }
+	public static string FindObjectResults_MenuGoToObject { get { return OptionTexts.Get(nameof(FindObjectResults_MenuGoToObject)); } }
+	public static string FindObjectResults_MenuDrop { get { return OptionTexts.Get(nameof(FindObjectResults_MenuDrop)); } }
+	public static string FindObjectResults_ColumnOwner { get { return OptionTexts.Get(nameof(FindObjectResults_ColumnOwner)); } }
+	public static string FindObjectResults_ColumnName { get { return OptionTexts.Get(nameof(FindObjectResults_ColumnName)); } }
+	public static string FindObjectResults_ColumnText { get { return OptionTexts.Get(nameof(FindObjectResults_ColumnText)); } }
+	public static string FindObjectResults_BdDrop { get { return OptionTexts.Get(nameof(FindObjectResults_BdDrop)); } }
+	public static string FindObjectResults_BtGotoObject { get { return OptionTexts.Get(nameof(FindObjectResults_BtGotoObject)); } }
+	public static string FindObjectResults_BtEdit { get { return OptionTexts.Get(nameof(FindObjectResults_BtEdit)); } }
+	public static string FindObjectResults_BtClearAll { get { return OptionTexts.Get(nameof(FindObjectResults_BtClearAll)); } }
+	public static string FindObjectResults_BtSearchCancel { get { return OptionTexts.Get(nameof(FindObjectResults_BtSearchCancel)); } }
+	public static string FindObjectResults_MenuClearAll { get { return OptionTexts.Get(nameof(FindObjectResults_MenuClearAll)); } }
 }

@@ -73,7 +73,7 @@ class FindObjectForm : ToolWindowControl, IFindObjectControl
 
   public FindObjectForm()
   {
-    HelpKeyword = JallaRel.DbTools.Utils.CommonHelpKeywords.FindObjects;
+    HelpKeyword = CommonHelpKeywords.FindObjects;
     providers = new Hashtable();
     gripperSizeChanged = new EventHandler(gripper_SizeChanged);
     InitializeComponent();
@@ -118,10 +118,13 @@ class FindObjectForm : ToolWindowControl, IFindObjectControl
   public static void SetDefaultWindow(IToolWindow value)
   {
     toolWindow = value;
+    // IToolWindow.DefaultVisibility and WindowVisibility.Maximized (an older 075's) stand nowhere.
+#if TOOL_WINDOW_VISIBILITY
     if (toolWindow != null)
     {
       toolWindow.DefaultVisibility = WindowVisibility.Maximized;
     }
+#endif
   }
 
   public override Size FloatingSize
@@ -350,7 +353,7 @@ class FindObjectForm : ToolWindowControl, IFindObjectControl
     AddItem(FindObjectType.ArrayType, findTypes, GlossaryRes.ArrayTypes, 16);
     AddItem(FindObjectType.ObjectType, findTypes, GlossaryRes.ObjectTypes, 16);
     AddItem(FindObjectType.TableType, findTypes, GlossaryRes.TableTypes, 16);
-    AddItem(FindObjectType.TypeBody, findTypes, GlossaryRes.TypeBodies, 32);
+    AddItem(FindObjectType.ObjectTypeBody, findTypes, GlossaryRes.TypeBodies, 32);
     AddItem(FindObjectType.MaterializedView, findTypes, GlossaryRes.MaterializedViews, 28);
     AddItem(FindObjectType.MaterializedViewLog, findTypes, GlossaryRes.MaterializedViewLogs, 29);
     AddItem(FindObjectType.Column, findTypes, GlossaryRes.Columns, 4);

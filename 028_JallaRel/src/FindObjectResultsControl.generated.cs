@@ -101,7 +101,7 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 			barAndDockingController.PaintStyleName = WinUtils.GetDevExpressStyle(vs);
 			barAndDockingController.LookAndFeel.UseDefaultLookAndFeel = false;
 			barAndDockingController.LookAndFeel.Style = LookAndFeelStyle.Style3D;
-			if (vs == VisualStyle.Win2K)
+			if (vs == VisualStyle.Office2000)
 			{
 				viewGrid.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
 			}
@@ -125,15 +125,24 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 		this.contextMenu.Manager = bm;
 
 		miGotoObject.Manager = bm;
+		// VsImage (the image ids of these buttons and menu items) stands nowhere.
+#if VS_IMAGES
 		miGotoObject.ImageIndex = ServiceManager.ImageRepository.GetImageIndex((int)VsImage.GotoSource);
+#endif
 
 		miEdit.Manager = bm;
+#if VS_IMAGES
 		miEdit.ImageIndex = ServiceManager.ImageRepository.GetImageIndex((int)VsImage.Edit);
+#endif
 
 		miDrop.Manager = bm;
+#if VS_IMAGES
 		miDrop.ImageIndex = ServiceManager.ImageRepository.GetImageIndex((int)VsImage.Drop);
+#endif
 
+#if VS_IMAGES
 		miClearAll.ImageIndex = ServiceManager.ImageRepository.GetImageIndex((int)VsImage.ClearAllResults);
+#endif
 
 		this.contextMenu.AddItem(this.miEdit);
 		this.contextMenu.AddItem(this.miGotoObject);
@@ -143,11 +152,13 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 
 		barManager.Images = ServiceManager.ImageRepository.Images;
 
+#if VS_IMAGES
 		btDrop.ImageIndex = ServiceManager.ImageRepository.GetImageIndex((int)VsImage.Drop);
 		btGotoObject.ImageIndex = ServiceManager.ImageRepository.GetImageIndex((int)VsImage.GotoSource);
 		btEdit.ImageIndex = ServiceManager.ImageRepository.GetImageIndex((int)VsImage.Edit);
 		btClearAll.ImageIndex = ServiceManager.ImageRepository.GetImageIndex((int)VsImage.ClearAllResults);
 		btSearchCancel.ImageIndex = ServiceManager.ImageRepository.GetImageIndex((int)VsImage.CancelSearch);
+#endif
 
 		ServiceManager.AsyncOperationService.OperationRegistered +=
 			new AsyncOperationEventHandler(OnOperationRegistered);				
@@ -197,7 +208,7 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 
 	private void Edit()
 	{
-		if (DisplayMode == DisplayMode.Text)
+		if (DisplayMode == DisplayMode.TextView)
 		{
 			CreateMarker();
 		}
@@ -309,7 +320,7 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 
 	private void miGotoObject_Click(object sender, ItemClickEventArgs e)
 	{
-		if (DisplayMode == DisplayMode.Text)
+		if (DisplayMode == DisplayMode.TextView)
 		{
 			CreateMarker();
 		}
@@ -318,7 +329,7 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 
 	private void miEdit_Click(object sender, ItemClickEventArgs e)
 	{
-		if (DisplayMode == DisplayMode.Text)
+		if (DisplayMode == DisplayMode.TextView)
 		{
 			CreateMarker();
 		}
@@ -443,7 +454,7 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 			if (this.displayMode != value)
 			{
 				this.displayMode = value;
-				if (this.displayMode == DisplayMode.Grid)
+				if (this.displayMode == DisplayMode.GridView)
 				{
 					SetDisplayStyle();
 					this.gridControl.Visible = true;
@@ -514,7 +525,7 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 			// matched text is shown.
 			if (findResult.Location == -1 || findResult.MatchData == string.Empty)
 			{
-				if (this.DisplayMode == DisplayMode.Text)
+				if (this.DisplayMode == DisplayMode.TextView)
 				{
 					string text = string.Format("{0} {1}.{2}",
 						findResult.ObjectType, owner, findResult.Name);
@@ -524,7 +535,7 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 			}
 			else
 			{
-				if (this.DisplayMode == DisplayMode.Text)
+				if (this.DisplayMode == DisplayMode.TextView)
 				{
 					// Location is zero-based and shown one-based: location 4 prints as "(5)".
 					string text = string.Format("{0} {1}.{2}({3}):{4}",
@@ -600,7 +611,7 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 	/// </summary>
 	private void SetDisplayStyle()
 	{
-		if (DisplayMode == DisplayMode.Grid)
+		if (DisplayMode == DisplayMode.GridView)
 		{
 			gridControl.DataSource = dataTable;
 			viewGrid.PopulateColumns(this.dataTable);
@@ -640,7 +651,7 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 
 	private void btGotoObject_ItemClick(object sender, ItemClickEventArgs e)
 	{
-		if (DisplayMode == DisplayMode.Text)
+		if (DisplayMode == DisplayMode.TextView)
 		{
 			CreateMarker();
 		}
@@ -685,7 +696,7 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 			btClearAll.Enabled = false;
 			string text = "";
 
-			if (this.DisplayMode == DisplayMode.Text)
+			if (this.DisplayMode == DisplayMode.TextView)
 			{
 				text = String.Format(ButtonCaptions.FindObjectResultsObjectMask, ObjectMask);
 
@@ -726,7 +737,7 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 			{					
 				this.btClearAll.Enabled = true;
 			}
-			if (this.DisplayMode == DisplayMode.Text)
+			if (this.DisplayMode == DisplayMode.TextView)
 			{
 				string text = "";
 				text = string.Format(ButtonCaptions.FindObjectResultsCount, resultCount.ToString());
@@ -746,7 +757,7 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 			}
 			this.findOperation = null;
 			
-			if (this.DisplayMode == DisplayMode.Text && this.ResultCount > 0)
+			if (this.DisplayMode == DisplayMode.TextView && this.ResultCount > 0)
 			{
 				this.teTextResults.CaretPosition = new Point(0, 1);
 			}
@@ -876,10 +887,10 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 
 		btGotoObject.Enabled = enabled &&
 			(owner == connectionSupport.Database ||
-			connectionSupport.SchemaType != SchemaType.None ||
+			connectionSupport.SchemaType != JallaRel.DbTools.SchemaType.None ||
 			findResult.ObjectType == "Udf");
 		btDrop.Enabled = enabled && this.SearchMode != ButtonCaptions.DdlData
-			&& this.DisplayMode == DisplayMode.Grid && MiscUtils.IsEmpty(findResult.OwnerObject);
+			&& this.DisplayMode == DisplayMode.GridView && MiscUtils.IsEmpty(findResult.OwnerObject);
 		btEdit.Enabled = enabled;
 	}
 
@@ -894,7 +905,7 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 	private int GetMarkerPosition()
 	{
 		int row = teTextResults.CaretPosition.Y;
-		int count = teTextResults.GetProperty(TextEditorProperty.LineCount);
+		int count = teTextResults.GetProperty(TextEditorProperty.LinesCount);
 		if (row == 0)
 		{
 			// First line is used for the search header
@@ -923,7 +934,7 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 	{
 		DataRow row = null;
 
-		if (DisplayMode == DisplayMode.Text)
+		if (DisplayMode == DisplayMode.TextView)
 		{
 			// In text mode the selected result is found from the caret line, not from a grid
 			// focus; an index outside the table yields no selection.
@@ -954,12 +965,12 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 	/// </summary>
 	private void AppendText(string text)
 	{
-		bool caretAtEnd = teTextResults.CaretPosition.Y == teTextResults.GetProperty(TextEditorProperty.LineCount) - 1;
+		bool caretAtEnd = teTextResults.CaretPosition.Y == teTextResults.GetProperty(TextEditorProperty.LinesCount) - 1;
 
 		teTextResults.Append(text + System.Environment.NewLine);
 		if (caretAtEnd)
 		{
-			teTextResults.CaretPosition = new Point(0, teTextResults.GetProperty(TextEditorProperty.LineCount) - 1);
+			teTextResults.CaretPosition = new Point(0, teTextResults.GetProperty(TextEditorProperty.LinesCount) - 1);
 		}
 	}
 
@@ -1003,7 +1014,7 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 			objectMarker.Delete();
 		}
 		objectMarker = teTextResults.CreateTextMarker(
-			TextMarkerType.Line, rect);
+			TextMarkerType.SelectedLine, rect);
 	}
 
 	#endregion Private methods

@@ -633,7 +633,7 @@ namespace DevExpress.XtraEditors
         {
             readonly CheckedListBoxControl owner;
             internal CheckedItemCollection(CheckedListBoxControl owner) { this.owner = owner; }
-            public object this[int index] { get { return List[index]; } }
+            public CheckedListBoxItem this[int index] { get { return (CheckedListBoxItem)List[index]; } }
             public int Add(object value) { return List.Add(value as CheckedListBoxItem ?? new CheckedListBoxItem(value)); }
             public int Add(object value, bool isChecked) { return List.Add(new CheckedListBoxItem(value, isChecked)); }
             public int Add(object value, CheckState state, bool enabled) { return List.Add(new CheckedListBoxItem(value, null, state) { Enabled = enabled }); }
