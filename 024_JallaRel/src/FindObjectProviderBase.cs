@@ -95,6 +95,8 @@ internal abstract class DbObjectFindProvider : IDbObjectFindProvider
 
 	public void StartSearch(string searchMode)
 	{
+		// The results window is shown first: the results are handed to it on its own thread.
+		ServiceManager.Windows.FindToolWindow(ConfigRes.FindObjectResultsWindowId).Activate();
 		IFindObjectResultsControl results = ResultsControl;
 		results.Clear();
 		results.SearchMode = searchMode;

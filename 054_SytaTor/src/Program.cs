@@ -61,6 +61,10 @@ internal static class Program
 		DataViewCommands.RegisterDataViewCommands();
 		DataViewCommands.BindCommandHandlers(commands.Handlers);
 		ShellOptionPages.Register();
+		// The find-object window (the explorer's Find Object opens it) and its results window, made as 028's
+		// CommandRegistrar makes them; the results window takes its caption at the first search.
+		ServiceManager.Windows.CreateToolWindow(new ControlCreatorCallback(FindObjectResultsControl.CreateControl), string.Empty, null, ConfigRes.FindObjectResultsWindowId);
+		FindObjectForm.SetDefaultWindow(ServiceManager.Windows.CreateToolWindow(new ControlCreatorCallback(FindObjectForm.Create), ConfigRes.FindObject, null, ConfigRes.FindObjectWindowId));
 		modules.LoadStartupModules();
 
 		foreach (Argument argument in commandLine.Arguments)

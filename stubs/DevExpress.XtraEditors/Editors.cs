@@ -462,8 +462,10 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>The panel that a popup container edit shows as its drop-down.</summary>
-    public class PopupContainerControl : Panel
+    public class PopupContainerControl : Panel, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { SuspendLayout(); }
+        public void EndInit() { ResumeLayout(); }
         public PopupContainerEdit OwnerEdit { get; internal set; }
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
     }
@@ -573,8 +575,10 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>A list box of items with check boxes; ItemCheck is raised on each change.</summary>
-    public class CheckedListBoxControl : BaseControl
+    public class CheckedListBoxControl : BaseControl, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { BeginUpdate(); }
+        public void EndInit() { EndUpdate(); }
         readonly CheckedListBox box = new CheckedListBox { Dock = DockStyle.Fill, IntegralHeight = false };
         readonly CheckedItemCollection items;
         public CheckedListBoxControl()

@@ -228,6 +228,46 @@ namespace Shell.Tests
             Assert.False(connection.ConnectionSupport.LoginEquivalentTo(ConnectionString.Replace("Database=", "Database=other")));
         }
 
+        /// <summary>Find Object from a database's node in the explorer (of a server connection): a search by part of a
+        /// table's name lists the table in the results window, and opening the result (Go to Object) selects the table's
+        /// node in the Database Explorer.</summary>
+        [Fact]
+        public void FindObjectListsATableByPartOfItsNameAndSelectsIt()
+        {
+            connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS jobs_found_table; CREATE TABLE jobs_found_table (id INT)");
+            IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
+            support.ConnectionString = ConnectionString.Replace("Database=" + Env("MYSQL_DATABASE", "test") + ";", "");
+            IDataConnection server = ServiceManager.Connections.AddConnection(support);
+            try
+            {
+                IHierarchy tree = ((INode)server).GetNestedHierarchy();
+                JallaRel.DbTools.Controls.HierarchyControl explorer = (JallaRel.DbTools.Controls.HierarchyControl)ServiceManager.Explorer.HierarchyWindow;
+                explorer.ExpandNode((INode)server);
+                for (DateTime end = DateTime.Now.AddSeconds(20); tree.HierarchyWindow == null && DateTime.Now < end; Application.DoEvents()) { }
+                ArrayList items = new ArrayList();
+                Children(tree, null).Single(n => n.Text == Env("MYSQL_DATABASE", "test")).GetContextMenuItems(items);
+                items.Cast<MenuItem>().Single(item => item.Text == "Find Object").PerformClick();
+
+                Control form = ServiceManager.Windows.FindToolWindow(JallaRel.DbTools.Utils.ConfigRes.FindObjectWindowId).HostedControl;
+                Field<DevExpress.XtraEditors.MRUEdit>(form, "FindWhatBox").EditValue = "found_t";
+                Field<Button>(form, "StartButton").PerformClick();
+                IFindObjectResultsControl results = (IFindObjectResultsControl)ServiceManager.Windows.FindToolWindow(JallaRel.DbTools.Utils.ConfigRes.FindObjectResultsWindowId).HostedControl;
+                for (DateTime end = DateTime.Now.AddSeconds(20); Field<Button>(form, "StartButton").Text != "Start" && DateTime.Now < end; Application.DoEvents()) { }
+
+                Assert.Null(answers.Error);
+                IFindObjectResult found = Enumerable.Range(0, results.ResultCount).Select(i => results[i]).Single();
+                Assert.Equal("jobs_found_table", found.Name);
+                found.Navigate();
+                Assert.Null(answers.Error);
+                Assert.Equal("jobs_found_table", tree.HierarchyWindow.SelectedNodes.Cast<INode>().Single().Text);
+            }
+            finally
+            {
+                ServiceManager.Connections.RemoveConnection(server);
+                connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS jobs_found_table");
+            }
+        }
+
         /// <summary>A table linked into a MySQL project: its item's Find in Database Explorer finds the table through the
         /// module and selects its node in the explorer.</summary>
         [Fact]
