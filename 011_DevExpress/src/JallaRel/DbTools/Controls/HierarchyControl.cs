@@ -541,6 +541,9 @@ namespace JallaRel.DbTools.Controls
 			treeNode.ImageIndex = e.Node.IconIndex;
 			treeNode.SelectedImageIndex = e.Node.IconIndex;
 			treeNode.Tooltip = e.Node.ToolTip;
+			// A node the hierarchy marks expanded (ExpandPath, to have its next step ready) is opened here, loading its children.
+			if (e.Node.IsExpanded && !treeNode.IsExpanded)
+				treeNode.Expand();
 		}
 
 		private void OnNodeDeleted(object sender, NodeEventArgs e)
