@@ -1,8 +1,6 @@
 namespace JallaRel.DbTools
 {
-#if PROVIDER_PARTS
   public delegate void DelegateAddItem(IFindObjectResult findResult);
-#endif
 
   public interface IExecutionPlan
   {
