@@ -347,8 +347,40 @@ namespace VelneNo.Syntax
         protected void OnTextReparsed() { TextReparsed?.Invoke(this, EventArgs.Empty); }
         /// <summary>Reads a lexer scheme file (its styles are kept; the words are parsed by NextToken).</summary>
         public virtual void LoadScheme(string fileName) { }
-        /// <summary>Answers a completion request at a position (none here; parsers that complete override it).</summary>
-        public virtual void CodeCompletion(string text, Point position, CodeCompletionArgs e) { }
+        /// <summary>
+        /// Answers a completion request at a position: the parser names the kind of request, finds (and reparses) the node
+        /// there, and the repository names the member before the caret and fills a member list, which the request hands back
+        /// to show. Parameter and quick info are not answered here.
+        /// </summary>
+        public virtual void CodeCompletion(string text, Point position, CodeCompletionArgs e)
+        {
+            CodeCompletionType type = GetCompletionType(e);
+            CodeCompletionRepository repository = CompletionRepository as CodeCompletionRepository;
+            ISyntaxNode node;
+            if (type == CodeCompletionType.ParameterInfo || type == CodeCompletionType.QuickInfo || repository == null || !ReparseBlock(position, out node, type) || node == null)
+                return;
+            string name = null;
+            Point start = position, end = position;
+            StaticScope scope;
+            object member = type == CodeCompletionType.SpecialListMembers ?
+                repository.GetSpecialMemberType(text, node, ref name, ref start, ref end, out scope) :
+                repository.GetMemberType(text, node, ref name, ref start, ref end, out scope);
+            if (member == null)
+                return;
+            IListMembers members = CreateListMembers();
+            int selIndex = -1;
+            repository.FillMembers(node, position, members, member, name, scope, ref selIndex);
+            if (members.Count == 0)
+                return;
+            SortMembers(members);
+            if (selIndex < 0 && !string.IsNullOrEmpty(name))
+                FindMember(name, members, out selIndex);
+            members.SelIndex = Math.Max(selIndex, 0);
+            e.StartPosition = start;
+            e.EndPosition = end;
+            e.Provider = members;
+            e.NeedShow = true;
+        }
         public virtual void LoadScheme(System.IO.Stream stream) { }
         public virtual void LoadScheme(System.IO.TextReader reader) { }
         public IStringList Strings { get; set; }

@@ -108,5 +108,33 @@ namespace Shell.Tests
             Assert.Equal("BEGIN", block.Name);
             Assert.Equal("THEN", block.Childs.Single(n => n.Name == "IF").Childs.Single().Name);
         }
+
+        static VelneNo.Editor.SyntaxEdit Edit(Control control)
+        {
+            return control as VelneNo.Editor.SyntaxEdit ?? control.Controls.Cast<Control>().Select(Edit).FirstOrDefault(edit => edit != null);
+        }
+
+        /// <summary>Completion in the SQL editor: Ctrl+Space after FROM lists the connection's tables; the '.' typed after
+        /// a table's alias lists the table's columns.</summary>
+        [Fact]
+        public void SqlEditorCompletesTablesAfterFromAndColumnsAfterAnAlias()
+        {
+            ISqlDocument document = (ISqlDocument)MySqlProviderModule.Instance.CreateObject("SqlEditor");
+            ServiceManager.Documents.ActiveDocument = document;
+            VelneNo.Editor.SyntaxEdit edit = Edit(document.Views["Text"].Control);
+            edit.Text = "select * from ";
+            edit.Position = new System.Drawing.Point(14, 0);
+            ListBox list = ((VelneNo.Editor.CodeCompletionBox)edit.CodeCompletionBox).ListBox;
+            // The connection's provider loads the server's objects in the background; Ctrl+Space is pressed again until then.
+            for (DateTime end = DateTime.Now.AddSeconds(20); !list.Items.Contains("document_rows") && DateTime.Now < end; Application.DoEvents())
+                edit.CompleteWord();
+            Assert.Contains("document_rows", list.Items.Cast<string>());
+
+            edit.Text = "select t. from document_rows t";
+            edit.Position = new System.Drawing.Point(9, 0);
+            // What the editor runs after the text box took the typed '.'.
+            edit.GetType().GetMethod("InternalProcessKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(edit, new object[] { '.' });
+            Assert.Equal(new[] { "id", "name" }, list.Items.Cast<string>().OrderBy(x => x));
+        }
     }
 }

@@ -1466,7 +1466,7 @@ namespace JallaRel.DbTools
 				if (sqlExecutor != null) {
 					sqlExecutor.ConnectionSupport = support;
 				}
-#if PROVIDER_PARTS
+#if SYNTAX_PARSER
 				SqlSyntaxParser parser = textEditor != null ? textEditor.Parser as SqlSyntaxParser : null;
 				if (parser != null) {
 					SqlCompletionRepository sqlRepo = null;

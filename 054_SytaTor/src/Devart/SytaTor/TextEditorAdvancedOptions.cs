@@ -224,7 +224,7 @@ lbOutlining.Text = OptionsRes.TextEditorAdvancedOptions_lbOutliningText;
 		public bool SmartBuiltins = false;
 
 		[PersistentAttribute, System.ComponentModel.DefaultValue(true)]
-		public bool SmartIdentifiers = true;
+		public bool SmartIdentifierCase = true;
 
 		[PersistentAttribute, System.ComponentModel.DefaultValue(false)]
 		public bool SmartVariableAndParameters = false;

@@ -69,7 +69,7 @@ namespace Devart.SytaTor
 			chkSortColumns.Checked = _options.SortColumns;
 			chkBreakLine.Checked = _options.BreakAfterCommit;
 			chkSpaceCommit.Checked = _options.CommittedBySpace;
-			chkSmartIdentifiers.Checked = _options.SmartIdentifiers;
+			chkSmartIdentifiers.Checked = _options.SmartIdentifierCase;
 			chkSmartKeywords.Checked = _options.SmartKeywords;
 			chkSmartBuiltIns.Checked = _options.SmartBuiltins;
 			chkSmartVarParams.Checked = _options.SmartVariableAndParameters;
@@ -85,7 +85,7 @@ namespace Devart.SytaTor
 			_options.SortColumns = chkSortColumns.Checked;
 			_options.BreakAfterCommit = chkBreakLine.Checked;
 			_options.CommittedBySpace = chkSpaceCommit.Checked;
-			_options.SmartIdentifiers = chkSmartIdentifiers.Checked;
+			_options.SmartIdentifierCase = chkSmartIdentifiers.Checked;
 			_options.SmartKeywords = chkSmartKeywords.Checked;
 			_options.SmartBuiltins = chkSmartBuiltIns.Checked;
 			_options.SmartVariableAndParameters = chkSmartVarParams.Checked;

@@ -100,15 +100,35 @@ namespace JallaRel.DbTools
 			}
 		}
 
+		/// <summary>The connection's completion provider: a reference that, while the connection is open, joins the
+		/// provider (CreateCompletionProvider's) serving the same login, which loads the server's objects.</summary>
 		[Browsable(false)]
 		public IDbCompletionProvider CompletionProvider
 		{
 			get
 			{
 				if (completionProvider == null)
-					completionProvider = CreateCompletionProvider();
+				{
+					completionProvider = new IntelliSense.CompletionProviderReference(this);
+					UpdateCompletionProvider();
+				}
 				return completionProvider as IDbCompletionProvider;
 			}
+		}
+
+		void UpdateCompletionProvider()
+		{
+			IntelliSense.CompletionProviderReference reference = completionProvider as IntelliSense.CompletionProviderReference;
+			if (reference == null)
+				return;
+			if (IsOpen)
+			{
+				reference.UpdateProvider();
+				reference.CurrentDatabase = Database;
+				reference.StartCacheUpdate();
+			}
+			else
+				reference.ReleaseProvider();
 		}
 
 		[Browsable(false)]
@@ -175,6 +195,7 @@ namespace JallaRel.DbTools
 
 		protected virtual void OnConnectionStateChange()
 		{
+			UpdateCompletionProvider();
 			if (StateChange != null)
 				StateChange(this, EventArgs.Empty);
 		}

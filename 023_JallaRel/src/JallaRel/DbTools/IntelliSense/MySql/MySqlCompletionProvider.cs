@@ -204,12 +204,13 @@ namespace JallaRel.DbTools.IntelliSense.MySql
 
 					while (reader.Read())
 					{
-						if (type == CompletionType.Table && reader.GetString(1) == string.Empty)
+						// A view's engine is NULL, which GetString does not read.
+						if (type == CompletionType.Table && Convert.ToString(reader[1]) == string.Empty)
 						{
 							continue;
 						}
 
-						if (type == CompletionType.View && reader.GetString(1) != string.Empty)
+						if (type == CompletionType.View && Convert.ToString(reader[1]) != string.Empty)
 						{
 							continue;
 						}
