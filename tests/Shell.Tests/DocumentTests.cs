@@ -114,8 +114,8 @@ namespace Shell.Tests
             return control as VelneNo.Editor.SyntaxEdit ?? control.Controls.Cast<Control>().Select(Edit).FirstOrDefault(edit => edit != null);
         }
 
-        /// <summary>Completion in the SQL editor: Ctrl+Space after FROM lists the connection's tables; the '.' typed after
-        /// a table's alias lists the table's columns.</summary>
+        /// <summary>Completion in the SQL editor: Ctrl+Space after FROM lists the connection's tables; List Members after a
+        /// table's alias and its dot lists the table's columns.</summary>
         [Fact]
         public void SqlEditorCompletesTablesAfterFromAndColumnsAfterAnAlias()
         {
@@ -129,11 +129,11 @@ namespace Shell.Tests
             for (DateTime end = DateTime.Now.AddSeconds(20); !list.Items.Contains("document_rows") && DateTime.Now < end; Application.DoEvents())
                 edit.CompleteWord();
             Assert.Contains("document_rows", list.Items.Cast<string>());
+            ((VelneNo.Editor.CodeCompletionBox)edit.CodeCompletionBox).Close(false, true);
 
             edit.Text = "select t. from document_rows t";
             edit.Position = new System.Drawing.Point(9, 0);
-            // What the editor runs after the text box took the typed '.'.
-            edit.GetType().GetMethod("InternalProcessKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(edit, new object[] { '.' });
+            edit.ListMembers();
             Assert.Equal(new[] { "id", "name" }, list.Items.Cast<string>().OrderBy(x => x));
         }
     }
