@@ -1,3 +1,6 @@
+// The project's background parser and completion repository stay out for now: the repository's updates refresh the
+// project tree, and that refresh fails on a node without an object (HierarchyBase.GetObjectId).
+#undef SYNTAX_PARSER
 using System;
 using System.IO;
 using System.Xml;
@@ -197,7 +200,7 @@ namespace JallaRel.DbTools.Projects
 			if (this.Connection != null)
 				completionRepository.CodeCompletionProvider =
 					(this.Connection.ConnectionSupport as DataConnectionSupport).CompletionProvider;
-			completionRepository.RepositoryUpdated += new RepositoryUpdatedHandler(RepositoryUpdated);
+			completionRepository.RepositoryUpdated += new EventHandler(RepositoryUpdated);
 			
 			parser = ServiceManager.Providers[factory.Provider].CreateObject("SyntaxParser") as SqlSyntaxParser;
 			parser.CompletionRepository = completionRepository;
@@ -586,7 +589,7 @@ namespace JallaRel.DbTools.Projects
 		public void OnClose()
 		{
 #if SYNTAX_PARSER
-			completionRepository.RepositoryUpdated -= new RepositoryUpdatedHandler(RepositoryUpdated);
+			completionRepository.RepositoryUpdated -= new EventHandler(RepositoryUpdated);
 #endif
 			ServiceManager.Connections.NodeDeleted -= new NodeEventHandler(ConnectionNodeDeleted);
 			ServiceManager.Connections.NodeChanged -= new NodeEventHandler(ConnectionNodeChanged);
@@ -668,7 +671,7 @@ namespace JallaRel.DbTools.Projects
 
 		public IProjectView CreateViewHierarchy()
 		{
-#if SYNTAX_PARSER
+#if PROVIDER_PARTS
 			return new ObjectViewHierarchy(ServiceManager.ImageRepository.Images,
 				completionRepository, this.GetChild(null, 0) as ProjectNode);
 #else
@@ -2495,7 +2498,7 @@ namespace JallaRel.DbTools.Projects
 		/// clears it and the end of a full reparse sets it again. Results arriving one by one
 		/// therefore do not refresh until the queue is done.
 		/// </summary>
-		private void RepositoryUpdated()
+		private void RepositoryUpdated(object sender, EventArgs e)
 		{
 			if (needRefresh)
 				this.StartRefresh(null);
