@@ -75,6 +75,15 @@ public abstract class DbScript : Component
   /// <summary>Occurs when a statement of the script fails; a handler that sets Ignore goes on with the next one.</summary>
   public event JallaRel.Data.ScriptErrorEventHandler Error;
 
+  /// <summary>Occurs before each statement of the script runs, with its text and its offset in the script.</summary>
+  public event JallaRel.Data.ScriptProgressEventHandler Progress;
+
+  /// <summary>Reads the script's text from a reader.</summary>
+  public void Open(TextReader reader)
+  {
+    ScriptText = reader.ReadToEnd();
+  }
+
   /// <summary>Runs every statement of the script in order.</summary>
   public void Execute()
   {
@@ -87,6 +96,8 @@ public abstract class DbScript : Component
         sql = sql.Substring(0, sql.Length - 1);
       if (sql.Length == 0)
         continue;
+      if (Progress != null)
+        Progress(this, new JallaRel.Data.ScriptProgressEventArgs(sql, JallaRel.Common.SqlStatementType.Unknown, statement.StartIndex));
       using (IDbCommand command = connection.CreateCommand())
       {
         command.CommandText = sql;
@@ -97,6 +108,7 @@ public abstract class DbScript : Component
         catch (Exception e)
         {
           JallaRel.Data.ScriptErrorEventArgs args = new JallaRel.Data.ScriptErrorEventArgs(e, sql);
+          args.LineNumber = statement.StartLine;
           if (Error != null)
             Error(this, args);
           if (!args.Ignore)

@@ -226,7 +226,14 @@ namespace JallaRel.MySql
 
     public bool HasRows
     {
-      get { return current != null && (hasRow || current.RowCount != 0); }
+      get
+      {
+        // A streamed result counts its rows only once all are read: its first row is read ahead
+        // and given again by the next Read.
+        if (current != null && !hasRow && rowsRead == 0 && current.RowCount <= 0 && Read())
+          repeatRow = true;
+        return current != null && (hasRow || current.RowCount > 0);
+      }
     }
 
     internal ColumnDefinition GetColumn(int i)

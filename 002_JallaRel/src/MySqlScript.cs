@@ -24,10 +24,16 @@ public class MySqlScript : DbScript
   /// <param name="query">Query to be executed.</param>
   /// <param name="connection">Connection object to use.</param>
   public MySqlScript(string query, MySqlConnection connection)
-    : base(new Tokenizer(query, DialectSettings.acz, DialectSettings.ada, (ParseOptions.ᜀ | ParseOptions.ᜁ | ParseOptions.ᜆ)))
+    : base(new Tokenizer(query, DialectSettings.acz, DialectSettings.ada, (ParseOptions.ᜀ | ParseOptions.ᜁ | ParseOptions.ᜆ | ParseOptions.BackslashEscapes)))
   {
     Connection = connection;
     ConnectionString = query;
+  }
+
+  /// <summary>Sets the connection the script's statements run on.</summary>
+  public void SetCommand(MySqlConnection connection)
+  {
+    Connection = connection;
   }
 
   protected override void Dispose(bool disposing)

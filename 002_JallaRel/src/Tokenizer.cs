@@ -502,7 +502,7 @@ internal sealed partial class Tokenizer
 			// a skipped line comment in the same pass.
 			if (TryConsume(blockCommentStart))
 			{
-				bool skipBlock = (options & ParseOptions.SkipComments) != 0;
+				bool skipBlock = (options & ParseOptions.SkipComments) != 0 && PeekChar() != '!';
 				skipped = true;
 				if (skipBlock)
 				{

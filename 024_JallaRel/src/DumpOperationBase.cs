@@ -7,13 +7,21 @@ using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.Wizards;
 
-internal abstract class DumpOperationBase : IErrorProvider
+namespace JallaRel.DbTools.Data
 {
-	protected TextTransformer ScriptWriter;
-	protected IOptionGroup OptionGroup;
+/// <summary>
+/// The base of the schema dumps (MySqlDump, OracleDump): writes a database's objects and rows to a
+/// script file (Backup) and runs such a file (Restore), reporting progress and errors through its
+/// Progress and Error events.
+/// </summary>
+internal abstract class Dump : IErrorProvider
+{
+	protected IOptionGroup options;
 	protected Exception PendingException;
 	protected bool IsAborted;
-	protected IDataConnectionSupport DataConnection;
+	protected IDataConnectionSupport connectionSupport;
+	protected string database;
+	protected SqlFormatter sqlFormatter;
 	protected string CurrentOperation;
 	
 	public abstract void Backup( string fileName, ObjectFilterCollection objectsCollection );
@@ -30,13 +38,26 @@ internal abstract class DumpOperationBase : IErrorProvider
 	}
 
 	private DumpMode fDumpMode = DumpMode.All;
-	public DumpMode GetMode()
+	public DumpMode Mode
 	{
-		return fDumpMode;
+		get { return fDumpMode; }
+		set { fDumpMode = value; }
 	}
-	public void SetMode( DumpMode value )
+
+	private bool fExportAll;
+	/// <summary>
+	/// Dump every object of the database instead of the ones the caller's filters name.
+	/// </summary>
+	public bool ExportAll
 	{
-		fDumpMode = value;
+		get { return fExportAll; }
+		set { fExportAll = value; }
+	}
+
+	public string Database
+	{
+		get { return database; }
+		set { database = value; }
 	}
 
 	public string GetCurrentOperation()
@@ -49,78 +70,58 @@ internal abstract class DumpOperationBase : IErrorProvider
 	}
 	public virtual IOptionGroup Options
 	{
-		get { return OptionGroup; }
-		set { OptionGroup = value; }
+		get { return options; }
+		set { options = value; }
 	}
 	public virtual  IDataConnectionSupport ConnectionSupport
 	{
-		get { return DataConnection; }
-		set { DataConnection = value; }
+		get { return connectionSupport; }
+		set { connectionSupport = value; }
 	}
 
 	public virtual void Abort()
 	{
 		IsAborted = true;
-		// Sets the flag before throwing so that later RaiseProgress and AddError calls also bail
+		// Sets the flag before throwing so that later OnProgress and AddError calls also bail
 		// out instead of reporting again.
 		throw new OperationAbortedException();
 	}
 
-	private DumpProgressEventHandler dumpProgress;
+	public event DumpProgressEventHandler Progress;
 
-	public void AddProgressHandler( DumpProgressEventHandler handler )
-	{
-		dumpProgress += handler;
-	}
+	public event DumpErrorEventHandler Error;
 
-	public void RemoveProgressHandler( DumpProgressEventHandler handler )
-	{
-		dumpProgress -= handler;
-	}
-
-	private ItemEventHandler errorHandler;
-
-	public void AddErrorHandler( ItemEventHandler handler )
-	{
-		errorHandler += handler;
-	}
-
-	public void RemoveErrorHandler( ItemEventHandler handler )
-	{
-		errorHandler -= handler;
-	}
-
-    protected void RaiseProgress( string operation, string objectName, string title, string text, int currentRow, int totalRows )
+    protected void OnProgress( string operation, string objectName, string title, string text, int currentRow, int totalRows )
     {
-        RaiseProgress( operation, objectName, title, text, currentRow, totalRows, 0, 0 );
+        OnProgress( operation, objectName, title, text, currentRow, totalRows, 0, 0 );
     }
-	protected void RaiseProgress( string operation, string objectName, string title, string text, int currentRow, int totalRows, int percentDone, int percentTotal )
+	protected void OnProgress( string operation, string objectName, string title, string text, int currentRow, int totalRows, int percentDone, int percentTotal )
 	{
 		// Checked before the handler test, so an aborted run stops at the next progress report
 		// even when nobody listens for progress.
 		if ( IsAborted ) 
 			throw new OperationAbortedException();
-		if ( dumpProgress == null )
+		if ( Progress == null )
 			return;
 
-        dumpProgress( this, new DumpProgressEventArgs( operation, objectName, title, text, currentRow, totalRows, percentDone, percentTotal ) );
+        Progress( this, new DumpProgressEventArgs( operation, objectName, title, text, currentRow, totalRows, percentDone, percentTotal ) );
 	}
 
     /// <summary>
-    /// An OperationAbortedException is passed through as Running without asking the user, since the
+    /// An OperationAbortedException is passed through as Abort without asking the user, since the
     /// abort was already chosen.
     /// </summary>
-    protected ExecutionState HandleOperationError(object sender, ObjectErrorEventArgs2 e)
+    protected DdlErrorDialogResult OnError(object sender, DumpErrorEventArgs e)
     {
-        if (e.Error is OperationAbortedException)
-            return ExecutionState.Running;
+        if (e.Exception is OperationAbortedException)
+            return e.DialogResult = DdlErrorDialogResult.Abort;
 
-        if( errorHandler != null )
+        if( Error != null )
         {
-            // A registered handler replaces the dialog entirely; it is expected to set e.Level,
-            // and whatever level it leaves is returned.
-            errorHandler( sender, e );
-            return e.Level;
+            // A registered handler replaces the dialog entirely; it is expected to set
+            // e.DialogResult, and whatever result it leaves is returned.
+            Error( sender, e );
+            return e.DialogResult;
         }
         else
             return DefaultHandler( e );
@@ -148,34 +149,31 @@ internal abstract class DumpOperationBase : IErrorProvider
 	}
 	
 	/// <summary>
-	/// Maps the dialog buttons to levels: Yes (0) gives Stopped, Yes to all (2) gives Paused, No to
-	/// all (3) gives Idle, and No (1) or closing the dialog gives Running.
+	/// Maps the dialog buttons to results: Yes (0) gives Ignore, Yes to all (2) gives IgnoreAll, and
+	/// No (1), No to all (3) or closing the dialog gives Abort.
 	/// </summary>
-	private ExecutionState DefaultHandler(ObjectErrorEventArgs2 e)
+	private DdlErrorDialogResult DefaultHandler(DumpErrorEventArgs e)
 	{
 		IMessageService ms = ServiceManager.Messages;
-		string text = string.Format( "Error occured while {0} with message \r\n '{1}' \r\n Do you wish to ignore error and continue operation?", GetLocalizedOperation( e.OwnerName, e.ObjectName ), e.Error.Message );
+		string text = string.Format( "Error occured while {0} with message \r\n '{1}' \r\n Do you wish to ignore error and continue operation?", GetLocalizedOperation( e.Operation, e.ObjectName ), e.Exception.Message );
 		string caption = ServiceManager.Messages.DefaultCaption;
 		int result = ms.ShowCustomMessage( null, text, caption,
-			new string[] { GlossaryRes.YesButton, GlossaryRes.NoButton, ResourceStrings2.YesToAllButton, ResourceStrings2.NoToAllButton },
+			new string[] { GlossaryRes.YesButton, GlossaryRes.NoButton, GlossaryRes.YesToAllButton, GlossaryRes.NoToAllButton },
 			0, 1, MessageBoxIcon.Exclamation );
 		
 		switch (result)
 		{
 			case 0:
-				e.Level = ExecutionState.Stopped;
+				e.DialogResult = DdlErrorDialogResult.Ignore;
 				break;
 			case 2:
-				e.Level = ExecutionState.Paused;
-				break;
-			case 3:
-				e.Level = ExecutionState.Idle;
+				e.DialogResult = DdlErrorDialogResult.IgnoreAll;
 				break;
 			default:
-				e.Level = ExecutionState.Running;
+				e.DialogResult = DdlErrorDialogResult.Abort;
 				break;
 		}
-		return e.Level;
+		return e.DialogResult;
 	}
 	
 	//
@@ -191,14 +189,14 @@ internal abstract class DumpOperationBase : IErrorProvider
 		if ( PendingException == null )
 			PendingException = new Exception( description );
 		CorrectErrorPos( ref line, ref column );
-		ObjectErrorEventArgs2 e = new ObjectErrorEventArgs2( "Restore", null, PendingException, ExecutionState.Stopped, line, column );
-		HandleOperationError( this, e );
+		DumpErrorEventArgs e = new DumpErrorEventArgs( "Restore", null, PendingException, DdlErrorDialogResult.Ignore, line, column );
+		OnError( this, e );
 		PendingException = null;
-		// Running means the user refused to continue, so the restore is aborted here and this call
+		// Abort means the user refused to continue, so the restore is aborted here and this call
 		// throws instead of returning an error.
-		if ( e.Level == ExecutionState.Running )
+		if ( e.DialogResult == DdlErrorDialogResult.Abort )
 			Abort();
-		return new global::JallaRel.DbTools.Utils.Error( this, category, description, moniker, line, column, character );
+		return new global::JallaRel.DbTools.Error( this, category, description, moniker, line, column, character );
 	}
 
 
@@ -212,4 +210,5 @@ internal abstract class DumpOperationBase : IErrorProvider
 		// do nothing, all errors are deleted at the end of run
 	}
 
+}
 }

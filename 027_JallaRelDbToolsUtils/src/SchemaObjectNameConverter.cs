@@ -105,6 +105,9 @@ namespace JallaRel.DbTools.Utils
 		OnlyIfNeeded			= None,
 		OnlyCase				= None,
 		ExceptionIfEmpty		= None,
+		// Names the schema dump (023) gives: one name (a table's, a routine's, a column's), quoted where needed.
+		Snake					= NoSplit,
+		Named					= None,
 		AllowSystemIdentifiers	= None,
 		AllowNonuppercasedIdentifiers	= None,
 		NormalizeInvalidChars	= None,

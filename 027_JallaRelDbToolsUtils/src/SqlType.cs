@@ -21,6 +21,8 @@ namespace JallaRel.DbTools.Utils
 		Browse = InternalOperation,
 		// The explorer nodes (023) log their DDL like the object editors.
 		Ddl = SchemaObjectEditor,
+		// The schema dump's (023) row counts.
+		Normal = InternalOperation,
 		/// <summary>Not logged: the object documents' own runs (no "SqlLogNone" option exists).</summary>
 		None
 	}

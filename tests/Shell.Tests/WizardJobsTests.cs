@@ -29,7 +29,7 @@ namespace Shell.Tests
         }
 
         /// <summary>Runs a job on a MariaDB connection added to the shell, with the provider module handed out as ExplorerTests does.</summary>
-        private static void WithConnection(string setUp, string cleanUp, Action<IDataConnection> job)
+        internal static void WithConnection(string setUp, string cleanUp, Action<IDataConnection> job)
         {
             Shell.Start();
             object shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));

@@ -29,6 +29,9 @@ namespace JallaRel.Data
         private readonly Exception exception;
         private readonly string text;
         public bool Ignore;
+        // Where the failing statement starts in the script (0 when not known).
+        public int LineNumber;
+        public int LinePosition;
 
         public ScriptErrorEventArgs(Exception exception, string text)
         {

@@ -78,6 +78,85 @@ namespace JallaRel.MySql
 				string value = ContainsKey("embedded") ? Convert.ToString(this["embedded"]).Trim().ToLowerInvariant() : "";
 				return value == "true" || value == "yes" || value == "1";
 			}
+			set { Set(value, "embedded"); }
+		}
+
+		/// <summary>The options the connection reads from the string (its defaults for the keywords not given).</summary>
+		private MySqlConnectionOptions Options
+		{
+			get { return new MySqlConnectionOptions(ConnectionString); }
+		}
+
+		public bool Unicode
+		{
+			get { return Options.Unicode(); }
+			set { Set(value, "unicode"); }
+		}
+
+		public int ConnectionTimeout
+		{
+			get { return Options.ConnectionTimeout(); }
+			set { Set(value, "connection timeout", "connect timeout"); }
+		}
+
+		public string ServerParameters
+		{
+			get { return Options.ServerParameters(); }
+			set { Set(value, "server parameters"); }
+		}
+
+		public MySqlProtocol Protocol
+		{
+			get { return Options.Protocol(); }
+			set { Set(value, "protocol"); }
+		}
+
+		public string SslCACert
+		{
+			get { return Options.SslCaCert(); }
+			set { Set(value, "ssl ca cert"); }
+		}
+
+		public string SslCert
+		{
+			get { return Options.SslCert(); }
+			set { Set(value, "ssl cert"); }
+		}
+
+		public string SslKey
+		{
+			get { return Options.SslKey(); }
+			set { Set(value, "ssl key"); }
+		}
+
+		public string SslCipherList
+		{
+			get { return Options.SslCipherList(); }
+			set { Set(value, "ssl cipher list", "ssl ciphers", "ssl cipher"); }
+		}
+
+		public string SshHost
+		{
+			get { return Options.SshHost(); }
+			set { Set(value, "ssh host"); }
+		}
+
+		public string SshUser
+		{
+			get { return Options.SshUser(); }
+			set { Set(value, "ssh user"); }
+		}
+
+		public string SshPassword
+		{
+			get { return Options.SshPassword(); }
+			set { Set(value, "ssh password"); }
+		}
+
+		public int SshPort
+		{
+			get { return Options.SshPort(); }
+			set { Set(value, "ssh port"); }
 		}
 
 		/// <summary>Sets a keyword under its first name, dropping the value given under any other of its names.</summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
-using System.Data.Common;
+using JallaRel.Data;
 using System.IO;
 using System.Text;
 
@@ -225,7 +225,7 @@ namespace JallaRel.DbTools.Data.MySql
 		{
 			try
 			{
-				if (connection.Database != newDatabase)
+				if (((IDbConnection)connection).Database != newDatabase)
 					connection.ChangeDatabase(newDatabase);
 			}
 			catch (Exception e)
@@ -264,7 +264,7 @@ namespace JallaRel.DbTools.Data.MySql
 			{
 				// A kept connection is switched back to the database it started on before it is
 				// unlocked, so the next user of the shared connection sees the original database.
-				try { if (!discardConnection && connection.Database != mCurrentDatabase) ChangeDatabase(connection, mCurrentDatabase, true); }
+				try { if (!discardConnection && ((IDbConnection)connection).Database != mCurrentDatabase) ChangeDatabase(connection, mCurrentDatabase, true); }
 				finally { connectionSupport.UnlockIDbConnection(connection, discardConnection); }
 			}
 		}
@@ -781,7 +781,7 @@ namespace JallaRel.DbTools.Data.MySql
 			bool tableHasData;
 			string fullTableName;
 			string query;
-			MySqlDataReader reader;
+			IDataReader reader;
 			MySqlBinaryString binaryString;
 
 			foreach (string tableName in filter.ObjectNames)
@@ -809,11 +809,11 @@ namespace JallaRel.DbTools.Data.MySql
 
 						try
 						{
-							reader = (MySqlDataReader)QueryHelper.ExecuteReader(ConnectionSupport, query);
+							reader = QueryHelper.ExecuteReader(ConnectionSupport, query);
 
 							if (reader.Read())
 							{
-								binaryString = reader.GetBytes(1);
+								binaryString = new MySqlBinaryString(GetBytes(reader, 1));
 								binaryString.SetEncoding(mIsUnicode ? Encoding.UTF8 : Encoding.Default);
 								mTextWriter.Write(sqlFormatter.FormatText(binaryString.ToString() + ";\r\n\r\n"));
 							}
@@ -874,8 +874,8 @@ namespace JallaRel.DbTools.Data.MySql
 				// update the status of the total number of records in the table
 				UpdateStatus(fullTableName, sendNotifies ? "Table Data" : "tables", ++mProcessedObjects, 0, totalRecords);
 				// Dumping the data of the table
-				cm.CommandText = fullTableName;
-				cm.CommandType = CommandType.TableDirect;
+				// The provider takes no TableDirect command; its text form reads the same rows.
+				cm.CommandText = "SELECT * FROM " + fullTableName;
 				reader = cm.ExecuteReader();
 
 				if (reader.HasRows)
@@ -1109,7 +1109,7 @@ namespace JallaRel.DbTools.Data.MySql
 
 							if (!IncludeDatabase && IncludeDrop)
 								mTextWriter.Write(sqlFormatter.FormatText(string.Format("DROP {0} IF EXISTS {1};\r\n", filter.ObjectType.ToUpper(), name)));
-							MySqlBinaryString binaryString = ((MySqlDataReader)reader).GetBytes(index);
+							MySqlBinaryString binaryString = new MySqlBinaryString(GetBytes(reader, index));
 							binaryString.SetEncoding(mIsUnicode ? Encoding.UTF8 : Encoding.Default);
 							mTextWriter.Write(sqlFormatter.FormatText(binaryString.ToString()));
 							mTextWriter.Write(sqlFormatter.FormatText(separator));
@@ -1254,7 +1254,7 @@ namespace JallaRel.DbTools.Data.MySql
 				}
 			}
 
-			UpdateStatus(string.Empty, string.Empty, 0, args.Offset, mTotalBytes);
+			UpdateStatus(string.Empty, string.Empty, 0, args.Position, mTotalBytes);
 		}
 
 		//------------------- RESTORE -------------------
@@ -1381,6 +1381,17 @@ namespace JallaRel.DbTools.Data.MySql
 				builder.Append(s[i]);
 			}
 			return builder.ToString();
+		}
+
+		/// <summary>
+		/// A value's bytes as the server sent them (the connection support's readers wrap the
+		/// provider's, so they are read through IDataReader).
+		/// </summary>
+		private static byte[] GetBytes(IDataReader reader, int i)
+		{
+			byte[] bytes = new byte[reader.GetBytes(i, 0, null, 0, 0)];
+			reader.GetBytes(i, 0, bytes, 0, bytes.Length);
+			return bytes;
 		}
 
 		/// <summary>
