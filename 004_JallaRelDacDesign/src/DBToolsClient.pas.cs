@@ -68,5 +68,7 @@ namespace JallaRel.Dac.Design
 
     // The debugger verb under the name the product component editors spell.
     dbtDebugger = dbtDebugSql,
+    // The query builder's verb under the name the MyDAC query editor spells.
+    dbtDesignQuery = dbtQueryBuilder,
   }
 }

@@ -212,6 +212,7 @@ namespace JallaRel.Dac.Design.Units
 	public static class DAQueryEditor { }
 	public static class DAUpdateSQLEditor { }
 	public static class DATableEditor { }
+	public static class DAScriptEditor { }
 	public static class DADataEditor { }
 	public static class DAConnectionEditor { }
 	public static class DAParamValueEditor { }
@@ -290,6 +291,8 @@ namespace JallaRel.Dac.Design
 	{
 		// What the stored procedure call is generated for (a SQL or query component, by SQL or by procedure).
 		public TDASPCallFrameMode Mode;
+		// The connection the call is generated for: the edited component's own, as the design rules find it.
+		protected internal TCustomDAConnection UsedConnection() => Editor.DADesignUtilsClass.UsedConnection(Editor.LocalComponent);
 	}
 
 	public partial class TDAParamValueEditor

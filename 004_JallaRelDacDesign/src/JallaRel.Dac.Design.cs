@@ -382,7 +382,7 @@ namespace JallaRel.Dac.Design
 			return result;
 		}
 
-		public TNeedToCheckDbTools CheckDevTools([In] Guid[] ClassIDs, [In] string ProviderKey, [In] TDADesignUtilsAlias.k DADesignUtils, out long ServiceVersion, [DefaultParameterValue(false)] bool UseNewRegPath)
+		public TNeedToCheckDbTools CheckDevTools([In] Guid[] ClassIDs, [In] string ProviderKey, [In] TDADesignUtilsAlias.k DADesignUtils, out long ServiceVersion, [Optional, DefaultParameterValue(false)] bool UseNewRegPath)
 		{
 			TNeedToCheckDbTools result = TNeedToCheckDbTools.ncNoAddin;
 			ServiceVersion = 0;

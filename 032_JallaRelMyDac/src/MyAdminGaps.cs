@@ -30,6 +30,8 @@ namespace JallaRel.MyDac
   public partial class TMyServerControlUtils
   {
     public class dl : __na21253d601aa31a4612b438b { public dl() { FInstanceTypeHandle = typeof(TMyServerControlUtils).TypeHandle; } }
+    /// <summary>The class reference under the name the design utilities (034) spell.</summary>
+    public class __nde3847c0f6ebf175154238a1 : dl { public static dl __nb235c1e93c71e7796b98d39c = new dl(); }
   }
 
   /// <summary>TMyBackup's state: its connection and internal query, the tables, the file options of a text backup.</summary>
@@ -117,4 +119,6 @@ namespace JallaRel.MyDac.Units
   }
   /// <summary>Unit MyServerControl.</summary>
   public sealed class MyServerControl { }
+  /// <summary>Unit MyScript.</summary>
+  public sealed class MyScript { }
 }

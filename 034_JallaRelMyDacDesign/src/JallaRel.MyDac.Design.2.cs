@@ -13,7 +13,7 @@ namespace JallaRel.MyDac.Design
 	[TUnitName("JallaRel.MyDac.Design.MyServerControlEditor")]
 	public partial class TMyServerControlEditorForm : TCRTabEditorForm
 	{
-		public TMyServerControlEditorForm(Component Owner, TDADesignUtilsClass DADesignUtilsClass)
+		public TMyServerControlEditorForm(Component Owner, TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass)
 			: base(Owner, DADesignUtilsClass)
 		{
 		}
@@ -418,6 +418,7 @@ namespace JallaRel.MyDac.Design
 		}		
 		
 	}
+#if MYDAC_DESIGN_SHELLS // empty repeats of MyMenu.cs's classes, which are built
 	[TUnitName("JallaRel.MyDac.Design.MyMenu")]
 	public class TMyMenu : TDAProductMenu
 	{
@@ -438,4 +439,5 @@ namespace JallaRel.MyDac.Design
 	public class TMyConnectionList : TDAConnectionList
 	{
 	}
+#endif
 }

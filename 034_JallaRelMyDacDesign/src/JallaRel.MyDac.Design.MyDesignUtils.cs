@@ -4,7 +4,7 @@ using Borland.Vcl.Units;
 using Borland.Vcl.Design;
 using JallaRel.Dac;
 using JallaRel.Dac.Design;
-using JallaRel.Dac.Design.Units.DBToolsClient;
+using static JallaRel.Dac.Design.Units.DBToolsClient;
 using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
@@ -14,7 +14,7 @@ using static JallaRel.MyDac.Design.Units.MyDesignUtils;
 namespace JallaRel.MyDac.Design
 {
 	[TUnitName("JallaRel.MyDac.Design.MyDesignUtils")]
-	public class TMyDesignUtilsAlias : TDADesignUtilsAlias
+	public partial class TMyDesignUtilsAlias : TDADesignUtilsAlias
 	{
 		[CLSCompliant(false)]
 		[ComVisible(false)]
@@ -184,7 +184,7 @@ namespace JallaRel.MyDac.Design
 					// Database, Port, four SSL values, Embedded, Server Parameters, Direct and
 					// Unicode. GetDBToolsConnectionList must put or skip values in exactly this
 					// order.
-					MySqlService = DBTools.CreateDBToolsService(this, MySqlServiceCLSIDs, "MySql", "Host=;User Id=;Password=;Database=;Port=3306;SSL CA Cert=;SSL Cert=;SSL Key=;SSL Cipher List=;Embedded=False;Server Parameters=;Direct=True;Unicode=False;", "Bds5\\{59F90733-4D68-4fdf-82A7-F0FCBF5460AA}", out MySqlServiceVersion, out MySqlServiceNeedToCheck);
+					MySqlService = DBTools.CreateDBToolsService(TMyDBToolsServiceClass.Instance, this, MySqlServiceCLSIDs, "MySql", "Host=;User Id=;Password=;Database=;Port=3306;SSL CA Cert=;SSL Cert=;SSL Key=;SSL Cipher List=;Embedded=False;Server Parameters=;Direct=True;Unicode=False;", "Bds5\\{59F90733-4D68-4fdf-82A7-F0FCBF5460AA}", out MySqlServiceVersion, out MySqlServiceNeedToCheck);
 					// From here the flag is true only when creation returned null. After one
 					// failed attempt the service is never requested again in this process.
 					MySqlServiceFault = MySqlService == null;
@@ -193,7 +193,7 @@ namespace JallaRel.MyDac.Design
 						// One field type may map to several tools type ids, and one id may be
 						// reached from several field types. For example, ftDateTime is added for
 						// both 5 and 13, and 17 comes from both ftLargeint and ftBoolean.
-						TDBToolsService s = MySqlService as TDBToolsService;
+						TCustomDBToolsService s = MySqlService as TCustomDBToolsService;
 						s.AddParamTypeMap(TFieldType.ftString, 15);
 						s.AddParamTypeMap(TFieldType.ftWideString, 15);
 						s.AddParamTypeMap(TFieldType.ftBlob, 2);
@@ -295,7 +295,7 @@ namespace JallaRel.MyDac.Design
 					// is filled through the cached service.
 					if (MySqlService == null) { Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669("Assertion failure", "D:\\Projects\\Delphi\\Mydac\\Source\\Design\\MyDesignUtils.pas", 435); }
 				}
-				TDBToolsService conList = MySqlService as TDBToolsService;
+				TCustomDBToolsService conList = MySqlService as TCustomDBToolsService;
 				// With a null connection nothing is put, so the service receives no values for
 				// this call.
 				if (Connection != null)
@@ -320,10 +320,10 @@ namespace JallaRel.MyDac.Design
 					if (embedded)
 						conList.SkipConnectionParams(1);
 					else
-						conList.PutConnectionParam(myConnection.@Server, TCompareFlag.cfCurrent);
-					conList.PutConnectionParam(connection.@Username, TCompareFlag.cfFact);
-					conList.PutConnectionParam(connection.@Password, TCompareFlag.cfServer);
-					conList.PutConnectionParam(connection.@Database, TCompareFlag.cfCurrent);
+						conList.PutConnectionParam(myConnection.@Server, TCompareFlag.cfNormal);
+					conList.PutConnectionParam(connection.@Username, TCompareFlag.cfCaseSensitive);
+					conList.PutConnectionParam(connection.@Password, TCompareFlag.cfNone);
+					conList.PutConnectionParam(connection.@Database, TCompareFlag.cfNormal);
 					// Skipping 5 covers the Port slot and the four SSL slots together, keeping
 					// Embedded in the tenth position.
 					if (embedded)
@@ -331,15 +331,15 @@ namespace JallaRel.MyDac.Design
 					else
 					{
 						// The port is sent as decimal text, for example 3306 becomes "3306".
-						conList.PutConnectionParam(SysUtils.IntToStr(myConnection.@Port), TCompareFlag.cfCurrent);
-						conList.PutConnectionParam(myConnection.@SSLOptions.@CACert, TCompareFlag.cfCurrent);
-						conList.PutConnectionParam(myConnection.@SSLOptions.@Cert, TCompareFlag.cfCurrent);
-						conList.PutConnectionParam(myConnection.@SSLOptions.@Key, TCompareFlag.cfCurrent);
-						conList.PutConnectionParam(myConnection.@SSLOptions.@ChipherList, TCompareFlag.cfCurrent);
+						conList.PutConnectionParam(SysUtils.IntToStr(myConnection.@Port), TCompareFlag.cfNormal);
+						conList.PutConnectionParam(myConnection.@SSLOptions.@CACert, TCompareFlag.cfNormal);
+						conList.PutConnectionParam(myConnection.@SSLOptions.@Cert, TCompareFlag.cfNormal);
+						conList.PutConnectionParam(myConnection.@SSLOptions.@Key, TCompareFlag.cfNormal);
+						conList.PutConnectionParam(myConnection.@SSLOptions.@ChipherList, TCompareFlag.cfNormal);
 					}
 					// BoolToStr with true gives "True" or "False", matching the spelling used in
 					// the template.
-					conList.PutConnectionParam(SysUtils.BoolToStr(embedded, true), TCompareFlag.cfCurrent);
+					conList.PutConnectionParam(SysUtils.BoolToStr(embedded, true), TCompareFlag.cfNormal);
 					if (Connection is TMyEmbConnection)
 					{
 						// The server parameters are joined with ";" and no separator is added
@@ -359,22 +359,22 @@ namespace JallaRel.MyDac.Design
 							}
 							while (i <= stmp);
 						}
-						conList.PutConnectionParam(sParams, TCompareFlag.cfCurrent);
+						conList.PutConnectionParam(sParams, TCompareFlag.cfNormal);
 					}
 					else
 					if (myConnection.@Embedded)
-						conList.PutConnectionParam("", TCompareFlag.cfCurrent);
+						conList.PutConnectionParam("", TCompareFlag.cfNormal);
 					else
 						conList.SkipConnectionParams(1);
 					// Direct is reported only for non-embedded connections. Otherwise its slot is
 					// skipped to keep Unicode last.
 					if (!embedded)
-						conList.PutConnectionParam(SysUtils.BoolToStr(myConnection.@Options.@Direct, true), TCompareFlag.cfCurrent);
+						conList.PutConnectionParam(SysUtils.BoolToStr(myConnection.@Options.@Direct, true), TCompareFlag.cfNormal);
 					else
 						conList.SkipConnectionParams(1);
 					// Unicode is read from the common connection options, so it is sent for every
 					// connection type.
-					conList.PutConnectionParam(SysUtils.BoolToStr(connection.@Options.@UseUnicode, true), TCompareFlag.cfCurrent);
+					conList.PutConnectionParam(SysUtils.BoolToStr(connection.@Options.@UseUnicode, true), TCompareFlag.cfNormal);
 				}
 			}
 

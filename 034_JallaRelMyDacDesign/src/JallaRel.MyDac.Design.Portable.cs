@@ -13,7 +13,7 @@ namespace JallaRel.MyDac.Design {
   /// Represents the [TMyConnectionOptionsCharsetEditor] component.
   /// </summary>
   [TUnitNameAttribute("JallaRel.MyDac.Design.MyDesign")]
-  public class TMyConnectionOptionsCharsetEditor : TStringProperty {
+  public partial class TMyConnectionOptionsCharsetEditor : TStringProperty {
     
     public TMyConnectionOptionsCharsetEditor(
                 [System.Runtime.InteropServices.In()] IDesigner ADesigner, 
@@ -40,7 +40,7 @@ namespace JallaRel.MyDac.Design {
       int stop_1;
       // Component 0 is the options object, and its connection comes from FOwner. With no owning
       // connection the drop-down stays empty.
-      Connection = ((TCustomMyConnection)(TDBAccessUtils.FOwner(TDBAccessUtils.SelfClass, ((TCustomMyConnectionOptions)(this.GetComponent(0))))));
+      Connection = ((TCustomMyConnection)(TDBAccessUtils.FOwner(TDBAccessUtils.MetaTDBAccessUtils.Instance, ((TCustomMyConnectionOptions)(this.GetComponent(0))))));
       if (Connection != null) {
         CharsetNames = new TStringList();
         try {
@@ -75,7 +75,7 @@ namespace JallaRel.MyDac.Design {
   /// Represents the [TMyServerNamePropertyEditor] component.
   /// </summary>
   [TUnitNameAttribute("JallaRel.MyDac.Design.MyDesign")]
-  public class TMyServerNamePropertyEditor : TStringProperty {
+  public partial class TMyServerNamePropertyEditor : TStringProperty {
     
     public TMyServerNamePropertyEditor(
                 [System.Runtime.InteropServices.In()] IDesigner ADesigner, 
@@ -100,10 +100,10 @@ namespace JallaRel.MyDac.Design {
       int I_1;
       int stop_1;
       // Saved before the try so the finally can always put the cursor back.
-      OldCursor = Screen.Cursor;
+      OldCursor = Borland.Vcl.Units.Forms.Screen.Cursor;
       try {
         // The wait cursor stays up while the server list is gathered.
-        Screen.Cursor = TCursor.crSQLWait;
+        Borland.Vcl.Units.Forms.Screen.Cursor = TCursor.crSQLWait;
         ServerList = new TStringList();
         // Unlike the charset list, servers are passed on in the order GetServerList gives them.
         JallaRel.MyDac.Units.MyAccess.GetServerList(ServerList);
@@ -115,7 +115,7 @@ namespace JallaRel.MyDac.Design {
         }
       }
       finally {
-        Screen.Cursor = OldCursor;
+        Borland.Vcl.Units.Forms.Screen.Cursor = OldCursor;
         ServerList.Free();
       }
     }
@@ -133,7 +133,7 @@ namespace JallaRel.MyDac.Design {
   /// Represents the [TPemFileNameProperty] component.
   /// </summary>
   [TUnitNameAttribute("JallaRel.MyDac.Design.MyDesign")]
-  public class TPemFileNameProperty : TStringProperty {
+  public partial class TPemFileNameProperty : TStringProperty {
     
     public TPemFileNameProperty(
                 [System.Runtime.InteropServices.In()] IDesigner ADesigner, 
@@ -181,7 +181,7 @@ namespace JallaRel.MyDac.Design {
   /// Represents the [TMyLoaderTableNameEditor] component.
   /// </summary>
   [TUnitNameAttribute("JallaRel.MyDac.Design.MyDesign")]
-  public class TMyLoaderTableNameEditor : TStringProperty {
+  public partial class TMyLoaderTableNameEditor : TStringProperty {
     
     public TMyLoaderTableNameEditor(
                 [System.Runtime.InteropServices.In()] IDesigner ADesigner, 
@@ -233,7 +233,7 @@ namespace JallaRel.MyDac.Design {
   /// listing the connection's tables.
   /// </summary>
   [TUnitNameAttribute("JallaRel.MyDac.Design.MyDesign")]
-  public class TMyTableNamesEditor : TStringProperty {
+  public partial class TMyTableNamesEditor : TStringProperty {
     
     public TMyTableNamesEditor(
                 [System.Runtime.InteropServices.In()] IDesigner ADesigner, 
@@ -257,9 +257,9 @@ namespace JallaRel.MyDac.Design {
       TMyNamesForm Form;
       Component component = ((Component)(this.GetComponent(0)));
       // Without a connection there is nothing to list, so no form opens.
-      TCustomDAConnection _connection = TMyDesignUtilsAlias.MyDesignUtils.GetConnection(component);
+      TCustomDAConnection _connection = TMyDesignUtilsAlias.f.bo.GetConnection(component);
       if (_connection != null) {
-        Form = new TMyNamesForm(null, ((TDADesignUtilsAlias.TDADesignUtils)(TMyDesignUtilsAlias.MyDesignUtils)));
+        Form = new TMyNamesForm(null, ((TDADesignUtilsAlias.TDADesignUtils)(TMyDesignUtilsAlias.f.bo)));
         try {
           Form.Connection = _connection;
           Form.Mode = TNamesMode.nmTables;

@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 using Borland.Vcl;
 using Borland.Vcl.Design;
 
-public class TMyStoredProcNamesEditor : TStringProperty
+public partial class TMyStoredProcNamesEditor : TStringProperty
 {
     public override TPropertyAttributes GetAttributes() {
         TPropertyAttributes Result = TPropertyAttributes.paDialog;
@@ -52,7 +52,7 @@ public class TMyStoredProcNamesEditor : TStringProperty
         RuntimeHelpers.RunClassConstructor(typeof(JallaRel.MyDac.Design.Units.MyDesign).TypeHandle);
     }
 }
-public class TMyTableOptionsHandlerIndexEditor : TStringProperty
+public partial class TMyTableOptionsHandlerIndexEditor : TStringProperty
 {
     public override TPropertyAttributes GetAttributes() {
         TPropertyAttributes Result = TPropertyAttributes.paValueList;
@@ -72,7 +72,7 @@ public class TMyTableOptionsHandlerIndexEditor : TStringProperty
         RuntimeHelpers.RunClassConstructor(typeof(JallaRel.MyDac.Design.Units.MyDesign).TypeHandle);
     }
 }
-public class TMyConnectDialogPropertyEditor : TComponentProperty
+public partial class TMyConnectDialogPropertyEditor : TComponentProperty
 {
     internal TGetStrProc FCheckProc;
     internal void CheckComponent(string Value) {

@@ -10,13 +10,10 @@ namespace JallaRel.Dac.Design.Native { }
 
 namespace JallaRel.MyDac.Design
 {
-	// The frames the query and stored procedure editors add as tabs, with their class references. Their bodies (the MySQL
-	// data types, the call generator) stand in MyMenu.cs, left out with the menu (TMyBuilder): the frames are the DAC's
-	// own until then; drop these when MyMenu.cs builds.
-	[TUnitName("JallaRel.MyDac.Design.MySPCallFrame")]
-	public class TMySPCallFrame : TDASPCallFrame
+	// The class references the query and stored procedure editors name for the frames they add as tabs (the frames'
+	// bodies are in MyMenu.cs).
+	public partial class TMySPCallFrame
 	{
-		public TMySPCallFrame(Component AOwner) : base(AOwner) { }
 		public new class Meta : TDASPCallFrame.__n9abb57621a7a9a1c89975021
 		{
 			public static Meta Instance = new Meta(typeof(TMySPCallFrame));
@@ -24,10 +21,8 @@ namespace JallaRel.MyDac.Design
 		}
 	}
 
-	[TUnitName("JallaRel.MyDac.Design.MyParamsFrame")]
-	public class TMyParamsFrame : TDAParamsFrame
+	public partial class TMyParamsFrame
 	{
-		public TMyParamsFrame(Component AOwner) : base(AOwner) { }
 		public new class Meta : TDAParamsFrame.__n6612461db8282018ef4e69bf
 		{
 			public static Meta Instance = new Meta(typeof(TMyParamsFrame));
@@ -54,7 +49,77 @@ namespace JallaRel.MyDac.Design.Units
 {
 	/// <summary>The dump editor's unit: nothing of its own to set up.</summary>
 	public static class MyDumpEditor { }
-	public static class MyConnectionEditor { }
+	/// <summary>The server control editor's unit: nothing of its own to set up.</summary>
+	public static class MyServerControlEditor { }
+}
+
+namespace JallaRel.MyDac.Design
+{
+	// The server control editor's form file (not in the tree): the tables page with its table names and the check,
+	// repair, analyze and optimize controls, and the status, variables and process list pages, each a grid on the
+	// editor's one data source; its class reference builds the form through its (owner, design rules) constructor.
+	public partial class TMyServerControlEditorForm
+	{
+		protected internal TMyServerControl FServerControl;
+		public TDataSource DataSource;
+		public TTabSheet shTables, shStatus, shVariables, shProcessList;
+		public TDBGrid DBGridTables, DBGridStatus, DBGridVariables, DBGridProcessList;
+		public TComboBox cbTableNames;
+		public TCheckBox cbCheckQuick, cbCheckFast, cbCheckChanged, cbCheckMedium, cbCheckExtended, cbQuick, cbExtended, cbUseFrm, cbFullProcessList;
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			DataSource = new TDataSource(this) { Name = "DataSource" };
+			TDBGrid Grid(TTabSheet Sheet, string Name) =>
+				new TDBGrid(this) { Parent = Sheet, Name = Name, Align = TAlign.alClient, DataSource = DataSource };
+			shTables = AddSheet("shTables", "Tables");
+			var panel = new TPanel(this) { Parent = shTables, Name = "pnTables", Align = TAlign.alTop, Height = 110 };
+			cbTableNames = new TComboBox(this) { Parent = panel, Name = "cbTableNames", Left = 8, Top = 8, Width = 300 };
+			int left = 8;
+			TCheckBox Box(string Name, string Caption, int Top)
+			{
+				var b = new TCheckBox(this) { Parent = panel, Name = Name, Caption = Caption, Left = left, Top = Top };
+				left += 80;
+				return b;
+			}
+			cbCheckQuick = Box("cbCheckQuick", "Quick", 36); cbCheckFast = Box("cbCheckFast", "Fast", 36);
+			cbCheckChanged = Box("cbCheckChanged", "Changed", 36); cbCheckMedium = Box("cbCheckMedium", "Medium", 36);
+			cbCheckExtended = Box("cbCheckExtended", "Extended", 36);
+			left = 8;
+			cbQuick = Box("cbQuick", "Quick", 60); cbExtended = Box("cbExtended", "Extended", 60); cbUseFrm = Box("cbUseFrm", "Use frm", 60);
+			left = 8;
+			foreach (var (name, caption, click) in new (string, string, TNotifyEvent)[] { ("btCheck", "Check", btCheckClick),
+				("btRepair", "Repair", btRepairClick), ("btAnalyze", "Analyze", btAnalyzeClick), ("btOptimize", "Optimize", btOptimizeClick) })
+			{
+				new TButton(this) { Parent = panel, Name = name, Caption = caption, Left = left, Top = 84 }.OnClick = click;
+				left += 80;
+			}
+			DBGridTables = Grid(shTables, "DBGridTables");
+			shStatus = AddSheet("shStatus", "Status");
+			DBGridStatus = Grid(shStatus, "DBGridStatus");
+			shVariables = AddSheet("shVariables", "Variables");
+			DBGridVariables = Grid(shVariables, "DBGridVariables");
+			shProcessList = AddSheet("shProcessList", "Process List");
+			var bar = new TPanel(this) { Parent = shProcessList, Name = "pnProcessList", Align = TAlign.alTop, Height = 32 };
+			cbFullProcessList = new TCheckBox(this) { Parent = bar, Name = "cbFullProcessList", Caption = "Full", Left = 8, Top = 8 };
+			new TButton(this) { Parent = bar, Name = "btKill", Caption = "Kill", Left = 100, Top = 4 }.OnClick = btKillClick;
+			new TButton(this) { Parent = bar, Name = "btRefreshPL", Caption = "Refresh", Left = 180, Top = 4 }.OnClick = btRefreshPLClick;
+			DBGridProcessList = Grid(shProcessList, "DBGridProcessList");
+			cbTableNames.OnExit = cbTableNamesExit;
+			cbTableNames.OnDropDown = cbTableNamesDropDown;
+			cbFullProcessList.OnClick = cbFullProcessListClick;
+			OnClose = FormClose;
+		}
+
+		public class Meta : TCRTabEditorForm.TCRTabEditorFormClass
+		{
+			public static new Meta Instance = new Meta();
+			public Meta() { FInstanceTypeHandle = typeof(TMyServerControlEditorForm).TypeHandle; }
+			public override object __n44d8890f883820620ec58307(Component Owner, TCRDesignUtilsAlias.h CRDesignUtilsClass) =>
+				new TMyServerControlEditorForm(Owner, (TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f)CRDesignUtilsClass);
+		}
+	}
 }
 
 namespace JallaRel.MyDac.Design
@@ -165,5 +230,43 @@ namespace JallaRel.MyDac.Design
 			cbEmbedded.OnClick = cbEmbeddedClick;
 			cbExisting.OnChange = cbExistingChange;
 		}
+	}
+}
+
+namespace JallaRel.MyDac.Design
+{
+	// The class references under the names the menu and the component editors spell.
+	public partial class TMyDesignUtilsAlias
+	{
+		public class f : MetaClass { public static f bo = new f(); }
+		public static class Instance { public static f ClassRef => f.bo; }
+		public static class MetaTMyDesignUtilsAlias { public static f Instance => f.bo; }
+	}
+
+	// The class reference of the database tools service the MySQL design rules ask the tools for: the tools' MySQL
+	// service stands in their JallaRel.DbTools namespace, as the Oracle one does (040).
+	internal class TMyDBToolsServiceClass : TCustomDBToolsService.m
+	{
+		public static readonly TMyDBToolsServiceClass Instance = new TMyDBToolsServiceClass();
+		protected internal override string GetNamespace() => "JallaRel.DbTools";
+		protected internal override bool UseNewRegPath() => false;
+	}
+	public partial class TMyMenu
+	{
+		public class b : TDAProductMenu.__nebf931d6606381819081a1cb { }
+		bool Disposed_;
+	}
+}
+
+namespace JallaRel.MyDac.Design.Units
+{
+	public sealed partial class MyDesignUtils
+	{
+		/// <summary>What the tools download offer shows and where it looks for the tools, as the design rules set it (as 040's).</summary>
+		public static string[] ToolsCheckingParams;
+
+		public static void SetToolsCheckingParams(string DownloadCaption, string ProductName, string ToolsName, string AskIncompatible,
+			string AskNoAddin, string RegistryKey, string ProductKey, string ToolsKey, string Url, string FileName, string AtomName, string Edition) =>
+			ToolsCheckingParams = new[] { DownloadCaption, ProductName, ToolsName, AskIncompatible, AskNoAddin, RegistryKey, ProductKey, ToolsKey, Url, FileName, AtomName, Edition };
 	}
 }

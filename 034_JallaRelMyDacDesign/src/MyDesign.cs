@@ -13,7 +13,7 @@ namespace JallaRel.MyDac.Design {
   using Borland.Vcl.Design;
   
   [Borland.Delphi.TUnitNameAttribute("JallaRel.MyDac.Design.MyDesign")]
-  public class TMyConnectionEditor
+  public partial class TMyConnectionEditor
     : TDAConnectionEditor {
     
     /// <summary>
@@ -21,7 +21,7 @@ namespace JallaRel.MyDac.Design {
     /// </summary>
     protected internal override void InitVerbs() {
       base.InitVerbs();
-      this.AddVerb("Connection Editor...", TMyConnectionEditorForm.h.bq, TMyDesignUtilsAlias.f.bo);
+      this.AddVerb("Connection Editor...", TMyConnectionEditorForm.__Class.__instance, TMyDesignUtilsAlias.f.bo);
       // The convert verb needs a designer. The label names the class the component will become.
       if (this.Designer != null) {
         string s;
@@ -46,7 +46,7 @@ namespace JallaRel.MyDac.Design {
           DADesign.ConvertToClass(this.Designer, this.Component, TMyEmbConnection.__n30262dc188cc74442709943d.__nb235c1e93c71e7796b98d39c);
         }
         else {
-          DADesign.ConvertToClass(this.Designer, this.Component, TMyConnection.__nb8c8090af8c90834af5a9678.__nb235c1e93c71e7796b98d39c);
+          DADesign.ConvertToClass(this.Designer, this.Component, typeof(TMyConnection));
         }
       }
     }
@@ -69,7 +69,7 @@ namespace JallaRel.MyDac.Design {
     
     protected internal override void InitVerbs() {
       base.InitVerbs();
-      this.AddVerb("MyCommand E&ditor...", TMyCommandEditorForm.k.bt, TMyDesignUtilsAlias.f.bo);
+      this.AddVerb("MyCommand E&ditor...", TMyCommandEditorForm.__Class.__instance, TMyDesignUtilsAlias.f.bo);
       this.AddDBToolsVerbs(TDBToolsVerbs.dbtEditSql | TDBToolsVerbs.dbtExecuteSql);
     }
     
@@ -103,7 +103,7 @@ namespace JallaRel.MyDac.Design {
       // These verbs are added before base.InitVerbs, so the editor-specific entries come first in
       // the menu.
       this.AddVerb("Fields &Editor...", this.ShowFieldsEditor);
-      this.AddVerb("MyQuery E&ditor...", TMyQueryEditorForm.l.bu, TMyDesignUtilsAlias.f.bo);
+      this.AddVerb("MyQuery E&ditor...", TMyQueryEditorForm.Meta.Instance, TMyDesignUtilsAlias.f.bo);
       this.AddVerb("Data Editor...", this.ShowDataEditor);
       this.AddVerb("SQLBuilder...", ShowMyBuilder);
       this.AddDBToolsVerbs(TDBToolsVerbs.dbtEditSql | TDBToolsVerbs.dbtQueryBuilder | TDBToolsVerbs.dbtExecuteSql | TDBToolsVerbs.dbtDesignQuery);
@@ -160,11 +160,11 @@ namespace JallaRel.MyDac.Design {
     
     protected internal override void InitVerbs() {
       this.AddVerb("Fields &Editor...", this.ShowFieldsEditor);
-      this.AddVerb("MyStoredProc E&ditor...", TMyStoredProcEditorForm.m.bv, TMyDesignUtilsAlias.f.bo);
+      this.AddVerb("MyStoredProc E&ditor...", TMyStoredProcEditorForm.Meta.Instance, TMyDesignUtilsAlias.f.bo);
       this.AddVerb("Data Editor...", this.ShowDataEditor);
       // Compile and debug verbs are offered only when DB tools exist and report a service version
       // above this threshold. Otherwise only find and execute are added.
-      if (JallaRel.Dac.Design.TDADesignUtilsAlias.DBToolsAvailable(this.FDADesignUtilsClass) && (this.FDADesignUtilsClass.GetDBToolsServiceVersion() > 562949955715072L)) {
+      if (JallaRel.Dac.Design.TDADesignUtilsAlias.DBToolsAvailable(this.DADesignUtilsClass) && (this.DADesignUtilsClass.GetDBToolsServiceVersion() > 562949955715072L)) {
         this.AddDBToolsVerbs(TDBToolsVerbs.dbtFindInDatabaseExplorer | TDBToolsVerbs.dbtExecuteSql | TDBToolsVerbs.dbtCompile | TDBToolsVerbs.dbtCompileDebug);
       }
       else {
@@ -188,7 +188,7 @@ namespace JallaRel.MyDac.Design {
     
     protected internal override void InitVerbs() {
       base.InitVerbs();
-      this.AddVerb("MyUpdateSQL E&ditor...", TMyUpdateSQLEditorForm.n.bw, TMyDesignUtilsAlias.f.bo);
+      this.AddVerb("MyUpdateSQL E&ditor...", TMyUpdateSQLEditorForm.Meta.Instance, TMyDesignUtilsAlias.f.bo);
     }
     
     static TMyUpdateSQLEditor() {
@@ -213,7 +213,7 @@ namespace JallaRel.MyDac.Design {
     
     protected internal override void InitVerbs() {
       base.InitVerbs();
-      this.AddVerb("MyServerControl E&ditor...", TMyServerControlEditorForm.q.ca, TMyDesignUtilsAlias.f.bo);
+      this.AddVerb("MyServerControl E&ditor...", TMyServerControlEditorForm.Meta.Instance, TMyDesignUtilsAlias.f.bo);
     }
     
     public TMyServerControlEditor(Component Component, IDesigner aDesigner)
@@ -234,7 +234,7 @@ namespace JallaRel.MyDac.Design {
     /// verb.
     /// </summary>
     public override int GetVerbCount() {
-      TCurrentStatus Status;
+      TCRServiceStatus Status;
       int result;
       int I;
       result = 1;
@@ -245,10 +245,10 @@ namespace JallaRel.MyDac.Design {
           // visited.
           for (I = this.FServiceNames.Count - 1; I >= 0; --I) {
             // Each service's status is stored as an integer in the Objects slot beside its name.
-            Status = ((TCurrentStatus)(int)this.FServiceNames.get_Objects(I));
+            Status = ((TCRServiceStatus)(int)this.FServiceNames.get_Objects(I));
             // Services in any other state are dropped, because only running or stopped services
             // can be toggled by a Start or Stop verb.
-            if ((Status != TCurrentStatus.csRunning) && (Status != TCurrentStatus.csStopped)) {
+            if ((Status != TCRServiceStatus.ssRunning) && (Status != TCRServiceStatus.ssStopped)) {
               this.FServiceNames.Delete(I);
             }
           }
@@ -261,7 +261,7 @@ namespace JallaRel.MyDac.Design {
     }
     
     public override string GetVerb(int Index) {
-      TCurrentStatus Status;
+      TCRServiceStatus Status;
       string result;
       string S;
       if (Index == 0) {
@@ -270,7 +270,7 @@ namespace JallaRel.MyDac.Design {
       else {
         // Verb N maps to service N-1, since verb 0 is the editor. This relies on FServiceNames
         // still holding the list built by the last GetVerbCount call.
-        Status = ((TCurrentStatus)(int)this.FServiceNames.get_Objects(Index - 1));
+        Status = ((TCRServiceStatus)(int)this.FServiceNames.get_Objects(Index - 1));
         S = this.FServiceNames.get_Strings(Index - 1) + " at ";
         // An empty or blank server name is shown as localhost. For example, service "MySQL" on
         // server "db1" is shown as "Stop MySQL at db1" when it is running.
@@ -281,7 +281,7 @@ namespace JallaRel.MyDac.Design {
         else {
           S += "localhost";
         }
-        if (Status == TCurrentStatus.csRunning) {
+        if (Status == TCRServiceStatus.ssRunning) {
           result = "Stop " + S;
         }
         else {
@@ -292,15 +292,15 @@ namespace JallaRel.MyDac.Design {
     }
     
     public override void ExecuteVerb(int Index) {
-      TCurrentStatus Status;
+      TCRServiceStatus Status;
       if (Index == 0) {
         base.ExecuteVerb(Index);
       }
       else {
         // The status read here is the one cached when the menu was built, so the action matches
         // the verb label even if the service has changed state since then.
-        Status = ((TCurrentStatus)(int)this.FServiceNames.get_Objects(Index - 1));
-        if (Status == TCurrentStatus.csRunning) {
+        Status = ((TCRServiceStatus)(int)this.FServiceNames.get_Objects(Index - 1));
+        if (Status == TCRServiceStatus.ssRunning) {
           (this.Component as TMyServerControl).ServiceStop(this.FServiceNames.get_Strings(Index - 1));
         }
         else {
@@ -339,7 +339,7 @@ namespace JallaRel.MyDac.Design {
     
     protected internal override void InitVerbs() {
       base.InitVerbs();
-      this.AddVerb("MyDump E&ditor...", TMyDumpEditorForm.p.bz, TMyDesignUtilsAlias.f.bo);
+      this.AddVerb("MyDump E&ditor...", TMyDumpEditorForm.Meta.Instance, TMyDesignUtilsAlias.f.bo);
     }
     
     static TMyDumpEditor() {
@@ -359,7 +359,7 @@ namespace JallaRel.MyDac.Design {
     /// Editing is handed to the default editor rather than to a component-specific form.
     /// </summary>
     public override void Edit() {
-      new TDefaultEditor(this.Component, this.Designer).Edit();
+      new TComponentEditor(this.Component, this.Designer).Edit();
     }
     
     static TMyBackupEditor() {

@@ -36,7 +36,7 @@ namespace JallaRel.MyDac.Design
 
 		internal void DBMonitorItemClick(object Sender, EventArgs E)
 		{
-			ShellAPI.ShellExecute(IntPtr.Zero, "open", DBMonitorClient.WhereMonitor(), "", "", ShellAPI.SW_SHOW);
+			ShellAPI.ShellExecute(IntPtr.Zero, "open", DBMonitorClient.WhereMonitor(), "", "", Windows.SW_SHOW);
 		}
 
 		internal void DBMonitorPageItemClick(object Sender, EventArgs E)
@@ -79,7 +79,7 @@ namespace JallaRel.MyDac.Design
 			FMyBuilder = new TMyBuilder(null);
 		}
 
-		public override void Destroy()
+		public void Destroy()
 		{
 			// Disposed_ makes a second Destroy call a no-op, so FMyBuilder is never freed twice
 			// and the base teardown runs only once.
@@ -89,7 +89,7 @@ namespace JallaRel.MyDac.Design
 				// frees it. It is released before the base class tears down the menu.
 				FMyBuilder.Free();
 
-				base.Destroy();
+				base.Free();
 				Disposed_ = true;
 			}
 		}
@@ -330,9 +330,9 @@ namespace JallaRel.MyDac.Design
 	{
 
 		[return: Borland.Delphi.TAliasType(typeof(TCustomDAConnection.__nca2a4b6048112cb43c0bcb91))]
-		protected internal override TCustomDAConnection.__nca2a4b6048112cb43c0bcb91 GetConnectionType()
+		protected internal override TCustomDAConnection.TCustomDAConnectionClass GetConnectionType()
 		{
-			TCustomDAConnection.__nca2a4b6048112cb43c0bcb91 Result = TCustomMyConnection.__n566d6a5023a5a14338140bf1.__nb235c1e93c71e7796b98d39c;
+			TCustomDAConnection.TCustomDAConnectionClass Result = TCustomMyConnection.cf.lh;
 			return Result;
 		}
 
@@ -372,7 +372,7 @@ namespace JallaRel.MyDac.Design
 					Atom = "CheckForMyBuilder atom";
 				}
 
-				Download.SetToolsCheckingParams(Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(MyDesignUtils), "JallaRel.MyDac.Design.MyDesignUtils:sMyBuilderDownloadCaption"),
+				MyDesignUtils.SetToolsCheckingParams(Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(MyDesignUtils), "JallaRel.MyDac.Design.MyDesignUtils:sMyBuilderDownloadCaption"),
 					  Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(MyDesignUtils), "JallaRel.MyDac.Design.MyDesignUtils:sMyBuilderName"),
 					  Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(MyDesignUtils), "JallaRel.MyDac.Design.MyDesignUtils:sMydacVersion"),
 					  AskIncompatibleMessage,
@@ -397,9 +397,10 @@ namespace JallaRel.MyDac.Design
 
 
 	[Borland.Delphi.TUnitName("JallaRel.MyDac.Design.MySPCallFrame")]
-	public class TMySPCallFrame: TDASPCallFrame
+	public partial class TMySPCallFrame: TDASPCallFrame
 	{
-		protected internal override string CreateProcCall(string SPName,
+		// 004's stored procedure call frame declares no call generator to override (the frame is the DAC's own there).
+		protected internal virtual string CreateProcCall(string SPName,
 				TDAParams SPParams)
 		{
 			// The frame's connection is cast to the MySQL connection type, so the frame is only
@@ -418,7 +419,7 @@ namespace JallaRel.MyDac.Design
 	// ****************************************
 
 	[Borland.Delphi.TUnitName("JallaRel.MyDac.Design.MyParamsFrame")]
-	public class TMyParamsFrame: TDAParamsFrame
+	public partial class TMyParamsFrame: TDAParamsFrame
 	{
 		public TMyParamsFrame(System.ComponentModel.Component AOwner):
 				base(AOwner)

@@ -11,7 +11,7 @@ namespace JallaRel.MyDac.Design.Units
 	/// This is the design-time helper for MyDAC. When the type is first used, it checks the
 	/// installed developer tools and stores the version found.
 	/// </summary>
-	public sealed class MyDesignUtils
+	public sealed partial class MyDesignUtils
 	{
 		public const string MydacVersion = "5.20.0.12";
 

@@ -83,97 +83,97 @@ namespace JallaRel.MyDac.Design.Units
       // Property editors are keyed by property type, component class and property name, so each
       // entry only affects that exact property on that class and its descendants.
       DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyEmbConnection.MetaTMyEmbConnection.Instance, "Params", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(string), TCustomMyConnectionOptions.MetaTCustomMyConnectionOptions.Instance, "Charset", TMyConnectionOptionsCharsetEditor.MetaTMyConnectionOptionsCharsetEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(TCustomConnectDialog), TMyEmbConnection.MetaTMyEmbConnection.Instance, "ConnectDialog", TMyConnectDialogPropertyEditor.MetaTMyConnectDialogPropertyEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TCustomMyConnectionOptions), "Charset", typeof(TMyConnectionOptionsCharsetEditor));
+      DesignIntf.RegisterPropertyEditor(typeof(TCustomConnectDialog), TMyEmbConnection.MetaTMyEmbConnection.Instance, "ConnectDialog", typeof(TMyConnectDialogPropertyEditor));
       // Key, Cert and CACert all share TPemFileNameProperty, so a change to that editor reaches
       // all three SSL file settings at once.
-      DesignIntf.RegisterPropertyEditor(typeof(string), TMyConnectionSSLOptions.MetaTMyConnectionSSLOptions.Instance, "Key", TPemFileNameProperty.MetaTPemFileNameProperty.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(string), TMyConnectionSSLOptions.MetaTMyConnectionSSLOptions.Instance, "Cert", TPemFileNameProperty.MetaTPemFileNameProperty.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(string), TMyConnectionSSLOptions.MetaTMyConnectionSSLOptions.Instance, "CACert", TPemFileNameProperty.MetaTPemFileNameProperty.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TMyConnectionSSLOptions), "Key", typeof(TPemFileNameProperty));
+      DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TMyConnectionSSLOptions), "Cert", typeof(TPemFileNameProperty));
+      DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TMyConnectionSSLOptions), "CACert", typeof(TPemFileNameProperty));
       // A null editor class hides the property from the Object Inspector; the same is done below
       // for TrimFixedChar, the loader's Debug flag, the column DataType and the stored procedure
       // SQL.
-      DesignIntf.RegisterPropertyEditor(typeof(bool), TMyConnection.MetaTMyConnection.Instance, "Embedded", null);
-      DesignIntf.RegisterPropertyEditor(typeof(string), TMyConnection.MetaTMyConnection.Instance, "Server", TMyServerNamePropertyEditor.MetaTMyServerNamePropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(TCustomConnectDialog), TMyConnection.MetaTMyConnection.Instance, "ConnectDialog", TMyConnectDialogPropertyEditor.MetaTMyConnectDialogPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyQuery.MetaTMyQuery.Instance, "SQL", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyQuery.MetaTMyQuery.Instance, "SQLDelete", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyQuery.MetaTMyQuery.Instance, "SQLInsert", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyQuery.MetaTMyQuery.Instance, "SQLRefresh", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyQuery.MetaTMyQuery.Instance, "SQLUpdate", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(bool), TMyDataSetOptions.MetaTMyDataSetOptions.Instance, "TrimFixedChar", null);
-      DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyCommand.MetaTMyCommand.Instance, "SQL", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyScript.MetaTMyScript.Instance, "SQL", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(string), TMyLoader.MetaTMyLoader.Instance, "TableName", TMyLoaderTableNameEditor.MetaTMyLoaderTableNameEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(bool), TMyLoader.MetaTMyLoader.Instance, "Debug", null);
-      DesignIntf.RegisterPropertyEditor(typeof(TDAColumnDataType), TMyColumn.MetaTMyColumn.Instance, "DataType", null);
+      DesignIntf.RegisterPropertyEditor(typeof(bool), typeof(TMyConnection), "Embedded", null);
+      DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TMyConnection), "Server", typeof(TMyServerNamePropertyEditor));
+      DesignIntf.RegisterPropertyEditor(typeof(TCustomConnectDialog), typeof(TMyConnection), "ConnectDialog", typeof(TMyConnectDialogPropertyEditor));
+      DesignIntf.RegisterPropertyEditor(typeof(TStrings), typeof(TMyQuery), "SQL", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(TStrings), typeof(TMyQuery), "SQLDelete", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(TStrings), typeof(TMyQuery), "SQLInsert", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(TStrings), typeof(TMyQuery), "SQLRefresh", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(TStrings), typeof(TMyQuery), "SQLUpdate", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(bool), typeof(TMyDataSetOptions), "TrimFixedChar", null);
+      DesignIntf.RegisterPropertyEditor(typeof(TStrings), typeof(TMyCommand), "SQL", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(TStrings), typeof(TMyScript), "SQL", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TMyLoader), "TableName", typeof(TMyLoaderTableNameEditor));
+      DesignIntf.RegisterPropertyEditor(typeof(bool), typeof(TMyLoader), "Debug", null);
+      DesignIntf.RegisterPropertyEditor(typeof(TDAColumnDataType), typeof(TMyColumn), "DataType", null);
       // Unlike TMyQuery, the stored procedure's SQL text gets no editor here while its SQLDelete,
       // SQLInsert, SQLRefresh and SQLUpdate still use TDAPropertyEditor.
-      DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyStoredProc.MetaTMyStoredProc.Instance, "SQL", null);
-      DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyStoredProc.MetaTMyStoredProc.Instance, "SQLDelete", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyStoredProc.MetaTMyStoredProc.Instance, "SQLInsert", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyStoredProc.MetaTMyStoredProc.Instance, "SQLRefresh", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyStoredProc.MetaTMyStoredProc.Instance, "SQLUpdate", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyUpdateSQL.MetaTMyUpdateSQL.Instance, "InsertSQL", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyUpdateSQL.MetaTMyUpdateSQL.Instance, "ModifySQL", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyUpdateSQL.MetaTMyUpdateSQL.Instance, "DeleteSQL", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(TStrings), TMyUpdateSQL.MetaTMyUpdateSQL.Instance, "RefreshSQL", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(string), TMyServerControl.MetaTMyServerControl.Instance, "TableNames", TMyTableNamesEditor.MetaTMyTableNamesEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(string), TMyDump.MetaTMyDump.Instance, "TableNames", TMyTableNamesEditor.MetaTMyTableNamesEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(string), TMyDump.MetaTMyDump.Instance, "StoredProcNames", TMyStoredProcNamesEditor.MetaTMyStoredProcNamesEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(string), TMyBackup.MetaTMyBackup.Instance, "TableNames", TMyTableNamesEditor.MetaTMyTableNamesEditor.Instance);
-      DesignIntf.RegisterPropertyEditor(typeof(string), TMyTableOptions.MetaTMyTableOptions.Instance, "HandlerIndex", TMyTableOptionsHandlerIndexEditor.MetaTMyTableOptionsHandlerIndexEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(TStrings), typeof(TMyStoredProc), "SQL", null);
+      DesignIntf.RegisterPropertyEditor(typeof(TStrings), typeof(TMyStoredProc), "SQLDelete", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(TStrings), typeof(TMyStoredProc), "SQLInsert", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(TStrings), typeof(TMyStoredProc), "SQLRefresh", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(TStrings), typeof(TMyStoredProc), "SQLUpdate", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(TStrings), typeof(TMyUpdateSQL), "InsertSQL", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(TStrings), typeof(TMyUpdateSQL), "ModifySQL", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(TStrings), typeof(TMyUpdateSQL), "DeleteSQL", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(TStrings), typeof(TMyUpdateSQL), "RefreshSQL", TDAPropertyEditor.MetaTDAPropertyEditor.Instance);
+      DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TMyServerControl), "TableNames", typeof(TMyTableNamesEditor));
+      DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TMyDump), "TableNames", typeof(TMyTableNamesEditor));
+      DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TMyDump), "StoredProcNames", typeof(TMyStoredProcNamesEditor));
+      DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TMyBackup), "TableNames", typeof(TMyTableNamesEditor));
+      DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TMyTableOptions), "HandlerIndex", typeof(TMyTableOptionsHandlerIndexEditor));
       // DARegisterComponentEditor pairs each component class with its editor, its editor form and
       // the shared design utilities alias; registering on TCustomMyConnection lets descendants of
       // that class reach the same editor.
-      DADesign.DARegisterComponentEditor(TCustomMyConnection.MetaTCustomMyConnection.Instance,
-        TMyConnectionEditor.MetaTMyConnectionEditor.Instance,
-        TMyConnectionEditorForm.MetaTMyConnectionEditorForm.Instance,
+      DADesign.DARegisterComponentEditor(typeof(TCustomMyConnection),
+        typeof(TMyConnectionEditor),
+        TMyConnectionEditorForm.__Class.__instance,
         TMyDesignUtilsAlias.MetaTMyDesignUtilsAlias.Instance);
-      DADesign.DARegisterComponentEditor(TMyCommand.MetaTMyCommand.Instance,
-        TMyCommandEditor.MetaTMyCommandEditor.Instance,
-        TMyCommandEditorForm.MetaTMyCommandEditorForm.Instance,
+      DADesign.DARegisterComponentEditor(typeof(TMyCommand),
+        typeof(TMyCommandEditor),
+        TMyCommandEditorForm.__Class.__instance,
         TMyDesignUtilsAlias.MetaTMyDesignUtilsAlias.Instance);
-      DADesign.DARegisterComponentEditor(TMyQuery.MetaTMyQuery.Instance,
-        TMyQueryEditor.MetaTMyQueryEditor.Instance,
-        TMyQueryEditorForm.MetaTMyQueryEditorForm.Instance,
+      DADesign.DARegisterComponentEditor(typeof(TMyQuery),
+        typeof(TMyQueryEditor),
+        TMyQueryEditorForm.Meta.Instance,
         TMyDesignUtilsAlias.MetaTMyDesignUtilsAlias.Instance);
-      DADesign.DARegisterComponentEditor(TMyTable.MetaTMyTable.Instance,
-        TMyTableEditor.MetaTMyTableEditor.Instance,
+      DADesign.DARegisterComponentEditor(typeof(TMyTable),
+        typeof(TMyTableEditor),
         TDATableEditorForm.MetaTDATableEditorForm.Instance,
         TMyDesignUtilsAlias.MetaTMyDesignUtilsAlias.Instance);
-      DADesign.DARegisterComponentEditor(TMyStoredProc.MetaTMyStoredProc.Instance,
-        TMyStoredProcEditor.MetaTMyStoredProcEditor.Instance,
-        TMyStoredProcEditorForm.MetaTMyStoredProcEditorForm.Instance,
+      DADesign.DARegisterComponentEditor(typeof(TMyStoredProc),
+        typeof(TMyStoredProcEditor),
+        TMyStoredProcEditorForm.Meta.Instance,
         TMyDesignUtilsAlias.MetaTMyDesignUtilsAlias.Instance);
-      DADesign.DARegisterComponentEditor(TMyUpdateSQL.MetaTMyUpdateSQL.Instance,
-        TMyUpdateSQLEditor.MetaTMyUpdateSQLEditor.Instance,
-        TMyUpdateSQLEditorForm.MetaTMyUpdateSQLEditorForm.Instance,
+      DADesign.DARegisterComponentEditor(typeof(TMyUpdateSQL),
+        typeof(TMyUpdateSQLEditor),
+        TMyUpdateSQLEditorForm.Meta.Instance,
         TMyDesignUtilsAlias.MetaTMyDesignUtilsAlias.Instance);
-      DADesign.DARegisterComponentEditor(TMyScript.MetaTMyScript.Instance,
-        TMyScriptEditor.MetaTMyScriptEditor.Instance,
+      DADesign.DARegisterComponentEditor(typeof(TMyScript),
+        typeof(TMyScriptEditor),
         TDAScriptEditorForm.MetaTDAScriptEditorForm.Instance,
         TMyDesignUtilsAlias.MetaTMyDesignUtilsAlias.Instance);
-      DADesign.DARegisterComponentEditor(TMyServerControl.MetaTMyServerControl.Instance,
-        TMyServerControlEditor.MetaTMyServerControlEditor.Instance,
-        TMyServerControlEditorForm.MetaTMyServerControlEditorForm.Instance,
+      DADesign.DARegisterComponentEditor(typeof(TMyServerControl),
+        typeof(TMyServerControlEditor),
+        TMyServerControlEditorForm.Meta.Instance,
         TMyDesignUtilsAlias.MetaTMyDesignUtilsAlias.Instance);
       // The backup editor is registered with a null form class, unlike the other DA registrations
       // here.
-      DADesign.DARegisterComponentEditor(TMyBackup.MetaTMyBackup.Instance,
-        TMyBackupEditor.MetaTMyBackupEditor.Instance,
+      DADesign.DARegisterComponentEditor(typeof(TMyBackup),
+        typeof(TMyBackupEditor),
         null,
         TMyDesignUtilsAlias.MetaTMyDesignUtilsAlias.Instance);
       // The loader and builder go through the plain IDE registration, so they get no editor form
       // or design utilities alias.
-      DesignIntf.RegisterComponentEditor(TMyLoader.MetaTMyLoader.Instance, TMyLoaderEditor.MetaTMyLoaderEditor.Instance);
-      DesignIntf.RegisterComponentEditor(TMyBuilder.MetaTMyBuilder.Instance, TMyBuilderEditor.MetaTMyBuilderEditor.Instance);
-      DADesign.DARegisterComponentEditor(TMyDump.MetaTMyDump.Instance,
-        TMyDumpEditor.MetaTMyDumpEditor.Instance,
-        TMyDumpEditorForm.MetaTMyDumpEditorForm.Instance,
+      DesignIntf.RegisterComponentEditor(typeof(TMyLoader), typeof(TMyLoaderEditor));
+      DesignIntf.RegisterComponentEditor(typeof(TMyBuilder), typeof(TMyBuilderEditor));
+      DADesign.DARegisterComponentEditor(typeof(TMyDump),
+        typeof(TMyDumpEditor),
+        TMyDumpEditorForm.Meta.Instance,
         TMyDesignUtilsAlias.MetaTMyDesignUtilsAlias.Instance);
       // The data source reuses the common TCRDataSourceEditor rather than a MySQL-specific one.
-      DesignIntf.RegisterComponentEditor(TMyDataSource.MetaTMyDataSource.Instance, TCRDataSourceEditor.MetaTCRDataSourceEditor.Instance);
+      DesignIntf.RegisterComponentEditor(typeof(TMyDataSource), TCRDataSourceEditor.MetaTCRDataSourceEditor.Instance);
       // Menu items are added last, after all editors are registered, using this module's instance
       // handle.
       MyMenu.Menu.AddItems(WinUtils.HInstance());

@@ -16,6 +16,8 @@ namespace Borland.Vcl.Units
     internal static ushort GlobalDeleteAtom(ushort nAtom) => global::Borland.Vcl.GlobalAtoms.Delete(nAtom);
     
     internal static ushort GlobalFindAtom(string lpString) => global::Borland.Vcl.GlobalAtoms.Find(lpString);
+    /// <summary>ShowWindow's "show" command, as the menu hands it to ShellExecute.</summary>
+    internal const int SW_SHOW = 5;
     
     /// <summary>
     /// Forces the class constructors of this unit's dependencies to run before _init_, so their
