@@ -27,17 +27,22 @@ namespace DelphiParts.Tests
             TCREditorForm.MetaTCREditorForm form = null;
             TCRDesignUtilsAlias.h utils = null;
             bool found = CRDesign.FindComponentEditor(new TMyQuery(null), ref form, ref utils);
+            var main = new TDAMenu(null, false);
+            var product = Enumerable.Range(0, main.Count).Select(main.get_Items).Single(i => i.Name == "sCRMenuName").SubMenu;
             AppDomain.CurrentDomain.SetData("read", new[] {
                 DesignIntf.ComponentEditors.Single(e => e.Key.InstanceType() == typeof(TCustomMyConnection)).Value.InstanceType().Name,
                 DesignIntf.ComponentEditors.Single(e => e.Key.InstanceType() == typeof(TMyServerControl)).Value.InstanceType().Name,
                 DesignIntf.PropertyEditors.Single(e => e.ComponentClass.InstanceType() == typeof(TMyQuery) && e.PropertyName == "SQL").EditorClass.InstanceType().Name,
                 DesignIntf.PropertyEditors.Single(e => e.ComponentClass.InstanceType() == typeof(TMyStoredProc) && e.PropertyName == "SQL").EditorClass?.InstanceType().Name ?? "hidden",
                 found + " " + form.InstanceType().Name + " " + utils.InstanceType().Name,
+                string.Join(",", Enumerable.Range(0, product.Count).Select(product.get_Items).Where(i => !i.IsSeparator).Select(i => i.Name)),
                 Borland.Vcl.GlobalAtoms.Find("6F6E8410-3681-42AA-B6C1-1FF9606C385D") != 0 ? "marked" : "unmarked" });
         }
 
-        // The registration gives the IDE stand-in each component's editor with its editor form and design rules, and the
-        // property editors (a query's SQL is edited in the DAC's SQL editor, a stored procedure's SQL is hidden).
+        // The registration gives the IDE stand-in each component's editor with its editor form and design rules, the
+        // property editors (a query's SQL is edited in the DAC's SQL editor, a stored procedure's SQL is hidden), and adds
+        // the MyDAC menu with the product's items (its texts are hidden resources the tree lacks: the items keep their
+        // key names; no query builder or monitor here, so no items of theirs).
         [Fact]
         public void RegistrationRegistersTheEditorsWithTheIde()
         {
@@ -46,7 +51,8 @@ namespace DelphiParts.Tests
             {
                 domain.DoCallBack(RegisterAndRead);
                 Assert.Equal(new[] { "TMyConnectionEditor", "TMyServerControlEditor", "TDAPropertyEditor", "hidden",
-                    "True TMyQueryEditorForm TMyDesignUtilsAlias", "marked" }, (string[])domain.GetData("read"));
+                    "True TMyQueryEditorForm TMyDesignUtilsAlias",
+                    "sHelpItemName,sFAQName,sHomePageName,sMydacPageName,sDBMonitorPageName,sDeveloperToolsPageName,sAboutItemName", "marked" }, (string[])domain.GetData("read"));
             }
             finally { AppDomain.Unload(domain); }
             Assert.Equal(0, Borland.Vcl.GlobalAtoms.Find("6F6E8410-3681-42AA-B6C1-1FF9606C385D"));
