@@ -106,6 +106,7 @@ namespace JallaRel.MyDac.Design
 			new TButton(this) { Parent = bar, Name = "btKill", Caption = "Kill", Left = 100, Top = 4 }.OnClick = btKillClick;
 			new TButton(this) { Parent = bar, Name = "btRefreshPL", Caption = "Refresh", Left = 180, Top = 4 }.OnClick = btRefreshPLClick;
 			DBGridProcessList = Grid(shProcessList, "DBGridProcessList");
+			PageControl.ActivePage = shTables;
 			cbTableNames.OnExit = cbTableNamesExit;
 			cbTableNames.OnDropDown = cbTableNamesDropDown;
 			cbFullProcessList.OnClick = cbFullProcessListClick;

@@ -24,6 +24,21 @@ namespace DelphiParts.Tests
             timer.Start();
             try { MyDesign.Register(); }
             finally { timer.Dispose(); }
+            // The server control's registered editor opens its editor form on the component (as the IDE runs its first
+            // verb); the form shows the component's table names.
+            string shown = null;
+            timer = new WF.Timer { Interval = 300 };
+            timer.Tick += (s, e) =>
+            {
+                var form = WF.Application.OpenForms.Cast<WF.Form>().LastOrDefault();
+                if (form == null) return;
+                timer.Stop();
+                shown = form.Controls.Find("cbTableNames", true).Single().Text;
+                form.Close();
+            };
+            timer.Start();
+            try { new TMyServerControlEditor(new TMyServerControl(null) { TableNames = "a;b" }, null).ExecuteVerb(0); }
+            finally { timer.Dispose(); }
             TCREditorForm.MetaTCREditorForm form = null;
             TCRDesignUtilsAlias.h utils = null;
             bool found = CRDesign.FindComponentEditor(new TMyQuery(null), ref form, ref utils);
@@ -36,13 +51,14 @@ namespace DelphiParts.Tests
                 DesignIntf.PropertyEditors.Single(e => e.ComponentClass.InstanceType() == typeof(TMyStoredProc) && e.PropertyName == "SQL").EditorClass?.InstanceType().Name ?? "hidden",
                 found + " " + form.InstanceType().Name + " " + utils.InstanceType().Name,
                 string.Join(",", Enumerable.Range(0, product.Count).Select(product.get_Items).Where(i => !i.IsSeparator).Select(i => i.Name)),
+                shown,
                 Borland.Vcl.GlobalAtoms.Find("6F6E8410-3681-42AA-B6C1-1FF9606C385D") != 0 ? "marked" : "unmarked" });
         }
 
         // The registration gives the IDE stand-in each component's editor with its editor form and design rules, the
         // property editors (a query's SQL is edited in the DAC's SQL editor, a stored procedure's SQL is hidden), and adds
         // the MyDAC menu with the product's items (its texts are hidden resources the tree lacks: the items keep their
-        // key names; no query builder or monitor here, so no items of theirs).
+        // key names; no query builder or monitor here, so no items of theirs). The server control's editor opens its form.
         [Fact]
         public void RegistrationRegistersTheEditorsWithTheIde()
         {
@@ -52,7 +68,7 @@ namespace DelphiParts.Tests
                 domain.DoCallBack(RegisterAndRead);
                 Assert.Equal(new[] { "TMyConnectionEditor", "TMyServerControlEditor", "TDAPropertyEditor", "hidden",
                     "True TMyQueryEditorForm TMyDesignUtilsAlias",
-                    "sHelpItemName,sFAQName,sHomePageName,sMydacPageName,sDBMonitorPageName,sDeveloperToolsPageName,sAboutItemName", "marked" }, (string[])domain.GetData("read"));
+                    "sHelpItemName,sFAQName,sHomePageName,sMydacPageName,sDBMonitorPageName,sDeveloperToolsPageName,sAboutItemName", "a, b", "marked" }, (string[])domain.GetData("read"));
             }
             finally { AppDomain.Unload(domain); }
             Assert.Equal(0, Borland.Vcl.GlobalAtoms.Find("6F6E8410-3681-42AA-B6C1-1FF9606C385D"));
