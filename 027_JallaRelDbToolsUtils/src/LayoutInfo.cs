@@ -27,6 +27,10 @@ namespace JallaRel.DbTools.Utils
 		/// <summary>The names the parameter dialogs give: a resizable dialog (its state kept too, as its twin's
 		/// BoundsSize | WindowState says), and a value editor whose place and size are kept.</summary>
 		AutoSize = Position | Size | WindowState,
-		BOTH = Position | Size
+		BOTH = Position | Size,
+		/// <summary>The duplicate dialogs' names: a dialog of fixed height whose place is kept, and a resizable
+		/// one whose place and state are kept but not its size.</summary>
+		WithoutVertFlags = Position,
+		WithoutFormSize = Position | WindowState
 	}
 }

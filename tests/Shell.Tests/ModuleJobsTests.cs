@@ -292,5 +292,31 @@ namespace Shell.Tests
             }
             finally { connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS jobs_new"); }
         }
+
+        /// <summary>Duplicate on a table's node in the Database Explorer asks the copy's name, shows its DDL, and OK there
+        /// creates the copy on the server with the table's data.</summary>
+        [Fact]
+        public void DuplicateCreatesACopyOfATable()
+        {
+            connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS dup_src, dup_copy; CREATE TABLE dup_src (id INT); INSERT INTO dup_src VALUES (7)");
+            try
+            {
+                IHierarchy tree = ((INode)connection).GetNestedHierarchy();
+                INode table = Children(tree, Children(tree, null).Single(f => f.Text == "Tables")).Single(n => n.Text == "dup_src");
+                ArrayList items = new ArrayList();
+                table.GetContextMenuItems(items);
+                MenuItem duplicate = items.OfType<MenuItem>().Single(i => i.Text == "Duplicate");
+                WhileShown("DuplicateDdlForm", form => Field<Button>(form, "btOk").PerformClick(),
+                    () => WhileShown("DuplicateObjectForm", form =>
+                    {
+                        Field<TextBox>(form, "edName").Text = "dup_copy";
+                        Field<CheckBox>(form, "chkCopyData").Checked = true;
+                        Field<Button>(form, "btOk").PerformClick();
+                    }, duplicate.PerformClick));
+                Assert.Null(answers.Error);
+                Assert.Equal(7, Convert.ToInt32(Scalar("SELECT id FROM dup_copy")));
+            }
+            finally { connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS dup_src, dup_copy"); }
+        }
     }
 }

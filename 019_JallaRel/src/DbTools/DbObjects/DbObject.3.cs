@@ -14,8 +14,8 @@ namespace JallaRel.DbTools.DbObjects
 	public delegate void CreateObjectsDelegate(IList list, IDbCommandWrapper command, SchemaType schemaType, IAsyncOperation asyncOperation);
 
 	public enum DbObjectState { Invalid, Current, Modified,
-		// Names the MySQL model (020) gives the same states: gone from the server, or found unchanged.
-		Unknown = Invalid, Deleted = Invalid, Exists = Current, Existing = Current, NotModified = Current,
+		// Names the MySQL model (020) and its package (023) give the same states: gone from the server, or found unchanged.
+		Unknown = Invalid, NotExists = Invalid, Deleted = Invalid, Exists = Current, Existing = Current, NotModified = Current,
 		// Names the Oracle model (021) gives them: not found, found as stored, found changed.
 		Nonexistent = Invalid, NotExisted = Invalid, NotExisting = Invalid, NonExist = Invalid, NotCached = Invalid, None = Invalid,
 		BrokenObject = Invalid, NotDefined = Invalid, Fresh = Current, Valid = Current, Actual = Current, Exist = Current,

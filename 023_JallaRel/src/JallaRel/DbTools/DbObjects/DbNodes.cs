@@ -290,9 +290,7 @@ namespace JallaRel.DbTools.DbObjects
 
         protected virtual void Duplicate()
         {
-#if PROVIDER_PARTS
             DuplicateObjectForm.Show(DbObject);
-#endif
         }
 
         private void DuplicateMenuItem_Click(object sender, EventArgs e)

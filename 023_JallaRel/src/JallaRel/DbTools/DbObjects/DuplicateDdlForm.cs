@@ -148,10 +148,10 @@ namespace JallaRel.DbTools.DbObjects
 
         void InitAmbientProperties()
         {
-            btOk!.Text = CommonRes.DuplicateDdlForm_btOkText;
-            btCancel!.Text = CommonRes.DuplicateDdlForm_btCancelText;
-            btHelp!.Text = CommonRes.DuplicateDdlForm_btHelpText;
-            this.Text = CommonRes.DuplicateDdlForm_Text;
+            btOk!.Text = CommonRes.CommonRes.DuplicateDdlForm_btOkText;
+            btCancel!.Text = CommonRes.CommonRes.DuplicateDdlForm_btCancelText;
+            btHelp!.Text = CommonRes.CommonRes.DuplicateDdlForm_btHelpText;
+            this.Text = CommonRes.CommonRes.DuplicateDdlForm_Text;
         }
 
         /// <summary>

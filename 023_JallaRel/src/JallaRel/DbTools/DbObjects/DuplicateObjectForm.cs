@@ -309,13 +309,13 @@ namespace JallaRel.DbTools.DbObjects
 
         void InitAmbientProperties()
         {
-            lbSchema!.Text = CommonRes.DuplicateObjectForm_lbSchemaText;
-            lbName!.Text = CommonRes.DuplicateObjectForm_lbNameText;
-            btOk!.Text = CommonRes.DuplicateObjectForm_btOkText;
-            btCancel!.Text = CommonRes.DuplicateObjectForm_btCancelText;
-            chkCopyData!.Text = CommonRes.DuplicateObjectForm_chkCopyDataText;
-            chkShowDdl!.Text = CommonRes.DuplicateObjectForm_chkShowDdlText;
-            this.Text = CommonRes.DuplicateObjectForm_Text;
+            lbSchema!.Text = CommonRes.CommonRes.DuplicateObjectForm_lbSchemaText;
+            lbName!.Text = CommonRes.CommonRes.DuplicateObjectForm_lbNameText;
+            btOk!.Text = CommonRes.CommonRes.DuplicateObjectForm_btOkText;
+            btCancel!.Text = CommonRes.CommonRes.DuplicateObjectForm_btCancelText;
+            chkCopyData!.Text = CommonRes.CommonRes.DuplicateObjectForm_chkCopyDataText;
+            chkShowDdl!.Text = CommonRes.CommonRes.DuplicateObjectForm_chkShowDdlText;
+            this.Text = CommonRes.CommonRes.DuplicateObjectForm_Text;
         }
 
         /// <summary>
