@@ -25,6 +25,7 @@ namespace JallaRel.DbTools
 		Default = Handled,
 		Ok = Handled,
 		Enabled = Handled,
+		csEnabled = Handled,
 		COMMAND_NOT_IMPLEMENTED = Unhandled,
 		Unsupported = Unhandled,
 		Unavailable = Unhandled,

@@ -18,7 +18,8 @@ namespace JallaRel.DbTools
 		Document,	// Start debugging document name
 		File,		// Start debugging the file name
 		Process,	// Start debugging a process
-		ExistingObject	// Start debugging a stored object of the database (TargetData is the object)
+		ExistingObject,	// Start debugging a stored object of the database (TargetData is the object)
+		TargetFile = ExistingObject	// The design-time tools service's name (023): it hands the object itself
 	}
 	#endregion
 

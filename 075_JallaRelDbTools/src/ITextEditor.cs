@@ -24,6 +24,8 @@ namespace JallaRel.DbTools
 		ICodeSyntaxParser Parser { get; set; }
 		ICommandBar PopupMenu { get; set; }
 		string HelpKeyword { get; set; }
+		// The editor's window, which 023's DbToolsService hands the design-time host to embed (every editor is a control).
+		IntPtr Handle { get; }
 		bool ShowNavigationBar { get; set; }
 		IList Bookmarks { get; }
 		int LinesCount { get; }

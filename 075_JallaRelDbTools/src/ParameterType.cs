@@ -10,5 +10,10 @@ namespace JallaRel.DbTools
 		InputOutput,
 		Output,
 		ReturnValue,
+		// The Delphi side's names (023's DbToolsService reads the design-time components' parameters by them).
+		ptInput = Input,
+		ptInputOutput = InputOutput,
+		ptOutput = Output,
+		ptResult = ReturnValue,
 	}
 }

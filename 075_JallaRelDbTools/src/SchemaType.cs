@@ -48,5 +48,7 @@ namespace JallaRel.DbTools
 		Schema = ExtraSchema,
 		NormalSchema = Unknown,
 		Model = Unknown,
+		/// <summary>The Delphi side's name (023's DbToolsService): only the connected database's (user's) objects.</summary>
+		stUserSchema = CurrentUser,
 	}
 }

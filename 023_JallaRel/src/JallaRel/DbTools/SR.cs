@@ -252,11 +252,13 @@ namespace JallaRel.DbTools
 		internal static string NoCodeTemplates { get { return ResourceManager.GetString("NoCodeTemplates"); } }
 		internal static string NoConnection { get { return ResourceManager.GetString("NoConnection"); } }
 		internal static string NoSuitableConnection { get { return ResourceManager.GetString("NoSuitableConnection"); } }
+		internal static string NothingToDebug { get { return ResourceManager.GetString("NothingToDebug"); } }
 		internal static string NothingToExecute { get { return ResourceManager.GetString("NothingToExecute"); } }
 		internal static string Object { get { return ResourceManager.GetString("Object"); } }
 		internal static string ObjectDropped { get { return ResourceManager.GetString("ObjectDropped"); } }
 		internal static string ObjectDuplicatedTo { get { return ResourceManager.GetString("ObjectDuplicatedTo"); } }
 		internal static string ObjectExists { get { return ResourceManager.GetString("ObjectExists"); } }
+		internal static string ObjectNameIsNotSpecified { get { return ResourceManager.GetString("ObjectNameIsNotSpecified"); } }
 		internal static string ObjectPage_Caption { get { return ResourceManager.GetString("ObjectPage_Caption"); } }
 		internal static string ObjectPage_Description { get { return ResourceManager.GetString("ObjectPage_Description"); } }
 		internal static string ObjectRenamed { get { return ResourceManager.GetString("ObjectRenamed"); } }

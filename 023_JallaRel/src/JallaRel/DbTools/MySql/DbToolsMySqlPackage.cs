@@ -89,9 +89,7 @@ namespace JallaRel.DbTools.MySql
 		{
 			base.RegisterServices();
 			RegisterService(typeof(MySqlDirectSupport));
-#if PROVIDER_PARTS
 			RegisterService(typeof(MySqlDbToolsService));
-#endif
 		}
 
 		/// <summary>
@@ -104,11 +102,9 @@ namespace JallaRel.DbTools.MySql
 			if (serviceType == typeof(MySqlDirectSupport))
 				return MySqlDirectSupport.Instance;
 			else
-#if PROVIDER_PARTS
 			if (serviceType == typeof(MySqlDbToolsService))
 				return MySqlDbToolsService.Instance;
 			else
-#endif
 				return base.ServiceCreator(container, serviceType);
 		}
 

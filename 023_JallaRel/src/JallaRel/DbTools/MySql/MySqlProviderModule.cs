@@ -228,11 +228,9 @@ namespace JallaRel.DbTools.MySql
                 // Unlike AdoNetProviderSupport, this key ignores the configured provider.
                 case "DirectSupport":
                     return MySqlDirectSupport.Instance;
-#if PROVIDER_PARTS
 
                 case "DbToolsService":
                     return MySqlDbToolsService.Instance;
-#endif
 
                 case "SqlEditor":
                     return ServiceManager.Documents.CreateDocument(DocumentUtils.GenerateSqlMoniker(string.Empty, ConfigRes.Text),
