@@ -293,6 +293,17 @@ namespace Shell.Tests
             finally { connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS jobs_new"); }
         }
 
+        /// <summary>Runs Duplicate from the context menu of table dup_src's node in the Database Explorer.</summary>
+        private void DuplicateTable(Action<Form> onForm, Action<Form> onDdl)
+        {
+            IHierarchy tree = ((INode)connection).GetNestedHierarchy();
+            INode table = Children(tree, Children(tree, null).Single(f => f.Text == "Tables")).Single(n => n.Text == "dup_src");
+            ArrayList items = new ArrayList();
+            table.GetContextMenuItems(items);
+            MenuItem duplicate = items.OfType<MenuItem>().Single(i => i.Text == "Duplicate");
+            WhileShown("DuplicateDdlForm", onDdl, () => WhileShown("DuplicateObjectForm", onForm, duplicate.PerformClick));
+        }
+
         /// <summary>Duplicate on a table's node in the Database Explorer asks the copy's name, shows its DDL, and OK there
         /// creates the copy on the server with the table's data.</summary>
         [Fact]
@@ -301,20 +312,35 @@ namespace Shell.Tests
             connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS dup_src, dup_copy; CREATE TABLE dup_src (id INT); INSERT INTO dup_src VALUES (7)");
             try
             {
-                IHierarchy tree = ((INode)connection).GetNestedHierarchy();
-                INode table = Children(tree, Children(tree, null).Single(f => f.Text == "Tables")).Single(n => n.Text == "dup_src");
-                ArrayList items = new ArrayList();
-                table.GetContextMenuItems(items);
-                MenuItem duplicate = items.OfType<MenuItem>().Single(i => i.Text == "Duplicate");
-                WhileShown("DuplicateDdlForm", form => Field<Button>(form, "btOk").PerformClick(),
-                    () => WhileShown("DuplicateObjectForm", form =>
-                    {
-                        Field<TextBox>(form, "edName").Text = "dup_copy";
-                        Field<CheckBox>(form, "chkCopyData").Checked = true;
-                        Field<Button>(form, "btOk").PerformClick();
-                    }, duplicate.PerformClick));
+                DuplicateTable(form =>
+                {
+                    Field<TextBox>(form, "edName").Text = "dup_copy";
+                    Field<CheckBox>(form, "chkCopyData").Checked = true;
+                    Field<Button>(form, "btOk").PerformClick();
+                }, form => Field<Button>(form, "btOk").PerformClick());
                 Assert.Null(answers.Error);
                 Assert.Equal(7, Convert.ToInt32(Scalar("SELECT id FROM dup_copy")));
+            }
+            finally { connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS dup_src, dup_copy"); }
+        }
+
+        /// <summary>A copy named as an existing table is refused: the error is shown and the dialog stays open.</summary>
+        [Fact]
+        public void DuplicateRefusesAnExistingName()
+        {
+            connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS dup_src, dup_copy; CREATE TABLE dup_src (id INT); CREATE TABLE dup_copy (id INT)");
+            bool open = false;
+            try
+            {
+                DuplicateTable(form =>
+                {
+                    Field<TextBox>(form, "edName").Text = "dup_copy";
+                    Field<Button>(form, "btOk").PerformClick();
+                    open = form.DialogResult == DialogResult.None;
+                    form.Close();
+                }, form => form.Close());
+                Assert.True(open);
+                Assert.EndsWith("already exists.", answers.Error);
             }
             finally { connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS dup_src, dup_copy"); }
         }
