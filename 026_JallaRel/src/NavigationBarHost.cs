@@ -64,6 +64,9 @@ internal class NavigationBarHost : TextEditorControl {
 				base.Parser = value;
 				if ( Parser != null )
 					Parser.TextReparsed += reparsedHandler;
+				// The editor follows the user's options (its completion characters among them) once it has a parser.
+				if ( ServiceManager.Options != null )
+					syntaxEdit.ApplyOptions();
 			}
 		}
 	}

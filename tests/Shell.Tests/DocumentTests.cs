@@ -114,8 +114,8 @@ namespace Shell.Tests
             return control as VelneNo.Editor.SyntaxEdit ?? control.Controls.Cast<Control>().Select(Edit).FirstOrDefault(edit => edit != null);
         }
 
-        /// <summary>Completion in the SQL editor: Ctrl+Space after FROM lists the connection's tables; List Members after a
-        /// table's alias and its dot lists the table's columns.</summary>
+        /// <summary>Completion in the SQL editor: Ctrl+Space after FROM lists the connection's tables; the dot typed after a
+        /// table's alias opens the list of the table's columns by itself.</summary>
         [Fact]
         public void SqlEditorCompletesTablesAfterFromAndColumnsAfterAnAlias()
         {
@@ -131,9 +131,12 @@ namespace Shell.Tests
             Assert.Contains("document_rows", list.Items.Cast<string>());
             ((VelneNo.Editor.CodeCompletionBox)edit.CodeCompletionBox).Close(false, true);
 
-            edit.Text = "select t. from document_rows t";
-            edit.Position = new System.Drawing.Point(9, 0);
-            edit.ListMembers();
+            edit.Text = "select t from document_rows t";
+            edit.Position = new System.Drawing.Point(8, 0);
+            TextBoxBase box = edit.Controls.OfType<TextBoxBase>().Single();
+            typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(box, new object[] { Message.Create(box.Handle, 0x102 /* WM_CHAR */, (IntPtr)'.', IntPtr.Zero) });
+            for (DateTime end = DateTime.Now.AddSeconds(5); !list.Items.Contains("id") && DateTime.Now < end; Application.DoEvents()) { }
             Assert.Equal(new[] { "id", "name" }, list.Items.Cast<string>().OrderBy(x => x));
         }
     }

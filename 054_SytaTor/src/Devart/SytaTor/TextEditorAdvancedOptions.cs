@@ -240,6 +240,10 @@ lbOutlining.Text = OptionsRes.TextEditorAdvancedOptions_lbOutliningText;
 		public bool ShowQuickInfo = true;
 		[PersistentAttribute, System.ComponentModel.DefaultValue(true)]
 		public bool DynamicHelpEnabled = true;
+		/// <summary>Read by name by the SQL text editor (026) as it applies the options: its styles' colours by style
+		/// name, with the select marker's (whose default is that of the text editor options of 009).</summary>
+		public System.Collections.SortedList FontColorsOptions = new System.Collections.SortedList { { "Select Marker",
+			new TextElement(System.Drawing.FontStyle.Regular, System.Drawing.Color.Lavender, System.Drawing.Color.Transparent, "Select Marker", true, true) } };
 
 		/// <summary>Read by name by the SQL parser (023) as it formats: the case of keywords and of identifiers
 		/// (TextCase: 0 upper, 1 lower, 2 mixed, 3 as written).</summary>
