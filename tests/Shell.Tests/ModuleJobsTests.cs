@@ -120,6 +120,11 @@ namespace Shell.Tests
             INode procedures = Children(tree, null).Single(f => f.Text == "Procedures");
             Children(tree, procedures).Single(n => n.Text == "jobs_proc").OnDoubleClick();
             IDbObjectDocument document = ServiceManager.Documents.Cast<IDocument>().OfType<IDbObjectDocument>().Single();
+            // The connection's background load of its objects (for completion) holds a session of its pool while it
+            // runs: once it is done, the statements below take one session, the one the mode is set on.
+            object sessions = typeof(DataConnectionSupport).GetField("aib", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(connection.ConnectionSupport);
+            IList locked = (IList)sessions.GetType().GetField("locked", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sessions);
+            for (int i = 0; i < 200 && locked.Count > 0; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
             connection.ConnectionSupport.ExecuteNonQuery("SET SESSION sql_mode = 'ANSI_QUOTES'");
 
             document.Compile(false, true);
