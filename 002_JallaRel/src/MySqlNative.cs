@@ -28,6 +28,10 @@ internal static partial class MySqlNative
 
   internal static class Api
   {
+    // The client library sets itself up in its first mysql_init, which is not safe while two threads open their first
+    // connections at once (a window and a connection's background load of its objects): it is set up here, once.
+    static Api() { mysql_server_init(0, IntPtr.Zero, IntPtr.Zero); }
+    [DllImport(Library, EntryPoint = "mysql_server_init")] static extern int mysql_server_init(int argc, IntPtr argv, IntPtr groups);
     [DllImport(Library, EntryPoint = "mysql_init")] public static extern IntPtr mysql_init(IntPtr mysql);
     [DllImport(Library, EntryPoint = "mysql_ssl_set")] public static extern int mysql_ssl_set(IntPtr mysql, string key, string cert, string ca, string capath, string cipher);
     [DllImport(Library, EntryPoint = "mysql_real_connect")] public static extern IntPtr mysql_real_connect(IntPtr mysql, string host, string user, string passwd, string db, int port, string unixSocket, int clientFlag);

@@ -4,6 +4,7 @@ using Xunit;
 namespace DelphiParts.Tests
 {
     // The SQL Server components' offline jobs (no SQL Server OLE DB provider can be had here).
+    [Collection("Modal forms")]
     public class SdacTests
     {
         // A connection string is read into the connection's settings and written back from them.

@@ -69,7 +69,10 @@ namespace Shell.Tests
 
                 Assert.Equal("40", shown[1]);
                 Control view = ((IToolWindow)ServiceManager.DataView.Window).HostedControl;
-                Assert.Equal(21L, Convert.ToInt64(Grid(view).Rows[0].Cells[0].Value));
+                // The data view takes the result's rows in as the shell idles.
+                Func<object> first = () => Grid(view).Rows.Count > 0 ? Grid(view).Rows[0].Cells[0].Value : null;
+                for (int i = 0; i < 100 && !Equals(21L, Convert.ToInt64(first() ?? 0)); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
+                Assert.Equal(21L, Convert.ToInt64(first()));
             }
             finally
             {
