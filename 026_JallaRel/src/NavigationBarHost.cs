@@ -34,6 +34,13 @@ internal class NavigationBarHost : TextEditorControl {
 			RegisterCommandHandlers(ConfigRes.CmdEditMoveToNavigationBar, ConfigRes.GroupTextEditor, new CommandHandler(MoveToNavigationBar), new CommandHandler(MoveToNavigationBarStatus));
 		}
 		reparsedHandler = new EventHandler(Parser_TextReparsed);
+		// As the XML editor does, the options are applied again whenever they change.
+		if (ServiceManager.Options != null)
+			ServiceManager.Options.OptionsChanged += new EventHandler(OptionsChanged);
+	}
+
+	void OptionsChanged(object sender, EventArgs e) {
+		syntaxEdit.ApplyOptions();
 	}
 
 	bool canNavigate;
@@ -45,6 +52,8 @@ internal class NavigationBarHost : TextEditorControl {
 				timer = null;
 			}
 			Parser = null;
+			if (ServiceManager.IsServiceLoaded(typeof(IOptionService)))
+				ServiceManager.Options.OptionsChanged -= new EventHandler(OptionsChanged);
 			if ( components != null ) {
 				components.Dispose();
 				components = null;

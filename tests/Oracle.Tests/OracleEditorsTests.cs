@@ -51,6 +51,9 @@ namespace Oracle.Tests
                 ServiceManager.AddService(typeof(IWindowService), new Mock<IWindowService>().Object);
                 var options = new Mock<IOptionService>();
                 options.Setup(o => o.GetValue("DateEditFormat")).Returns("yyyy-MM-dd HH:mm");
+                // The SQL editors apply the editor options once they have a parser.
+                options.Setup(o => o.GetValue(It.IsIn("AutoListMembers", "ShowParameterInfo", "HighlightSelects"))).Returns(true);
+                options.Setup(o => o.GetValue("FontColorsOptions")).Returns(new System.Collections.SortedList { { "Select Marker", new TextElement() } });
                 ServiceManager.AddService(typeof(IOptionService), options.Object);
                 ServiceManager.AddService(typeof(ICommandBarService), new Mock<ICommandBarService>().Object);
                 ServiceManager.AddService(typeof(IStatusBarService), new Mock<IStatusBarService>().Object);
