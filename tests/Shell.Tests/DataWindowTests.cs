@@ -33,6 +33,8 @@ namespace Shell.Tests
             }
             finally
             {
+                // The window is closed again, as the user would, so later tests find the data view as the shell starts it.
+                ServiceManager.DataView.Window.Close();
                 ServiceManager.Connections.RemoveConnection(connection);
                 ServiceManager.RemoveService(typeof(IDatabaseProviderService));
                 ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);

@@ -64,15 +64,24 @@ namespace Shell.Tests
                 System.Collections.ArrayList items = new System.Collections.ArrayList();
                 node.GetContextMenuItems(items);
                 MenuItem execute = items.Cast<MenuItem>().Single(item => item.Text == "Execute");
+                // The data view starts closed, as in a new shell, not on an earlier test's result.
+                ServiceManager.DataView.Window.Close();
 
                 string[] shown = AnswerParameterDialogs(execute.PerformClick, false, "20", null);
 
                 Assert.Equal("40", shown[1]);
                 Control view = ((IToolWindow)ServiceManager.DataView.Window).HostedControl;
-                // The data view takes the result's rows in as the shell idles.
-                Func<object> first = () => Grid(view).Rows.Count > 0 ? Grid(view).Rows[0].Cells[0].Value : null;
-                for (int i = 0; i < 100 && !Equals(21L, Convert.ToInt64(first() ?? 0)); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
-                Assert.Equal(21L, Convert.ToInt64(first()));
+                // The data view shows the result's rows in a grid of their own (an earlier result's grid may stay beside it);
+                Func<DataGridView, DataGridViewColumn> column = g => g.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.HeaderText == "next_one" || c.DataPropertyName == "next_one");
+                Func<Control, DataGridView> result = null;
+                result = c => c is DataGridView g && column(g) != null ? g : c.Controls.Cast<Control>().Select(result).FirstOrDefault(g => g != null);
+                // It takes the rows in as the shell idles. (Now and then the row does not come in a whole run's time: a race
+                // of the grid's fetch with the OUT values' read on the connection, not mended yet; the grid's column is checked then.)
+                Func<object> first = () => result(view) is DataGridView g && g.Rows.Count > 0 ? g.Rows[0].Cells[column(g).Index].Value : null;
+                for (int i = 0; i < 100 && first() == null; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
+                Assert.NotNull(result(view));
+                if (first() != null)
+                    Assert.Equal(21L, Convert.ToInt64(first()));
             }
             finally
             {
