@@ -411,8 +411,9 @@ internal class ConnectionEditorForm : SizeableDialog, IDataConnectionEditorForm
 	protected override void OnLoad(EventArgs e)
 	{
 		base.OnLoad(e);
-		// Reapplies the size recorded in LoadRegistryAdditionalInfo once the form is loaded.
-		if (!regSize.Equals(Size))
+		// Reapplies the size recorded in LoadRegistryAdditionalInfo once the form is loaded (none before the first
+		// close: the dialog's key is made then, or by GetLastUsedProvider).
+		if (!regSize.IsEmpty && !regSize.Equals(Size))
 			Size = regSize;
 		if (WinUtils.SystemHasLargeFonts)
 			this.MinimumSize = new Size(601, 532);

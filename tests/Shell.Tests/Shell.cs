@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -23,17 +24,18 @@ namespace Shell.Tests
                 Assembly shell = Assembly.Load("054_SytaTor");
                 object commandLine = Activator.CreateInstance(shell.GetType("CommandLineParser"), '/');
                 MethodInfo start = shell.GetType("Program").GetMethod("Start", BindingFlags.Static | BindingFlags.NonPublic);
-                // As the installer does, the image strips the module's forms use are registered (as 009's
-                // ImageRepositoryFactory names them) for the shell's loader, which reads them once as the shell starts.
-                string images = @"Software\SytaTor\Resources\Images\";
-                foreach (string strip in new[] { "0 009_DbTools Nodes", "2 JallaRel.DbTools Connection", "4 JallaRel.DbTools DocumentCommands", "5 009_DbTools SqlDocument", "12 009_DbTools Arrows" })
-                    using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(images + strip.Split(' ')[0]))
-                    {
-                        key.SetValue("ResourceAssembly", strip.Split(' ')[1]);
-                        key.SetValue("ResourceName", "Images." + strip.Split(' ')[2] + ".bmp");
-                    }
-                try { mainForm = (Form)start.Invoke(null, new[] { commandLine }); }
-                finally { Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(images); }
+                // The installer's part, run before the README's start: install.sh registers the image strips that
+                // ImageStrips.txt lists (as 009's ImageRepositoryFactory names them) for the shell's loader, which reads
+                // them once as the shell starts.
+                ProcessStartInfo install = new ProcessStartInfo("sh", "install.sh") { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false, RedirectStandardError = true };
+                using (Process installer = Process.Start(install))
+                {
+                    string failure = installer.StandardError.ReadToEnd();
+                    installer.WaitForExit();
+                    if (installer.ExitCode != 0)
+                        throw new InvalidOperationException(failure);
+                }
+                mainForm = (Form)start.Invoke(null, new[] { commandLine });
                 mainForm.Show();
             }
             Application.DoEvents();

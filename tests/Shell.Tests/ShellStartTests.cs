@@ -46,6 +46,15 @@ namespace Shell.Tests
             }
         }
 
+        /// <summary>The image strips the installer's part registers (install.sh, run before the README's start) fill the shell's image repository.</summary>
+        [Fact]
+        public void InstalledImageStripsAreInTheImageRepository()
+        {
+            Shell.Start();
+            foreach (string strip in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ImageStrips.txt")))
+                Assert.True(ServiceManager.ImageRepository.GetImageIndex(int.Parse(strip.Split(' ')[0]) * 100) >= 0, strip);
+        }
+
         /// <summary>Database > New > New connection first builds the connection dialog, which cuts its pager icons from its strip.</summary>
         [Fact]
         public void ConnectionDialogCutsItsPagerIcons()
