@@ -35,4 +35,6 @@ GRANT ALL ON test.* TO 'test'@'127.0.0.1'; GRANT ALL ON test.* TO 'test'@'localh
 GRANT ALL ON test.* TO 'test'@'127.0.0.1' WITH GRANT OPTION; GRANT ALL ON test.* TO 'test'@'localhost' WITH GRANT OPTION;
 GRANT CREATE USER, RELOAD ON *.* TO 'test'@'127.0.0.1'; GRANT CREATE USER, RELOAD ON *.* TO 'test'@'localhost';
 GRANT SELECT ON mysql.* TO 'test'@'127.0.0.1'; GRANT SELECT ON mysql.* TO 'test'@'localhost';
+-- The schema export/import wizards' test makes, fills and drops databases of its own (test_schw_*).
+GRANT ALL ON \`test\\_schw\\_%\`.* TO 'test'@'127.0.0.1'; GRANT ALL ON \`test\\_schw\\_%\`.* TO 'test'@'localhost';
 FLUSH PRIVILEGES;"

@@ -8,15 +8,18 @@ using JallaRel.DbTools.Data;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.Wizards;
-using JallaRel.DbTools.Wizards.SchemaExport;
 
+namespace JallaRel.DbTools.Wizards.SchemaExport
+{
 /// <summary>
 /// Drives a page-by-page schema export wizard: builds pages lazily as the user moves forward,
-/// validates the connection page, runs the dump and relays its progress and errors.
+/// validates the connection page, runs the dump and relays its progress and errors. The base of
+/// the schema export wizards (MySqlSchemaExportWizard): the provider gives the dump, the options
+/// page and the data hierarchy.
 /// </summary>
-internal abstract class SchemaExportWizardBase : IWizard
+internal abstract class SchemaExportWizard : IWizard
 {
-    public abstract DbNodeFactoryBase CreateDataHierarchy(IDataConnectionSupport connectionSupport, string databaseName);
+    public abstract DataHierarchy CreateDataHierarchy(IDataConnectionSupport connectionSupport, string databaseName);
     protected abstract string GetOutput( DumpProgressEventArgs e );
 
     #region Private Variable Declarations
@@ -35,11 +38,12 @@ internal abstract class SchemaExportWizardBase : IWizard
     private bool               allowFinish        = true;
     private bool               allowPrevious      = true;
 
-    protected DumpOperationBase dumpEngine;
-    protected Type finalPageType;
-    protected bool offerSkip = true;
+    protected Dump dump;
+    protected Type optionsPageType;
+    protected bool allowRetry = true;
+    protected bool separateOutput;
     protected string databaseName = string.Empty;
-    protected Guid wizardId = Guid.Empty;
+    protected Guid provider = Guid.Empty;
     protected bool useObjectNameText = true;
 
     private IOptionGroup options;
@@ -53,7 +57,7 @@ internal abstract class SchemaExportWizardBase : IWizard
 
     protected string caption = ResourceStrings2.WizardCaption();
 
-    public SchemaExportWizardBase()
+    public SchemaExportWizard()
     {
         this.objectFilters = new ObjectFilterCollection();
     }
@@ -88,14 +92,10 @@ internal abstract class SchemaExportWizardBase : IWizard
 
     #region IWizard public implementation and Events
 
-    public bool GetPagesDirty()
+    public bool ChangeSequence
     {
-        return pagesDirty;
-    }
-
-    public void SetPagesDirty(bool value)
-    {
-        pagesDirty = value;
+        get { return pagesDirty; }
+        set { pagesDirty = value; }
     }
 
     public bool GetConfirmReplace()
@@ -108,43 +108,37 @@ internal abstract class SchemaExportWizardBase : IWizard
         confirmReplace = value;
     }
 
-    public string GetConnectionName()
+    public string ConnectionName
     {
-        return dumpEngine.ConnectionSupport.DataConnection.Name;
-    }
-
-    public void SetConnectionName(string value)
-    {
-        if ( value != dumpEngine.ConnectionSupport.DataConnection.Name )
+        get { return dump.ConnectionSupport.DataConnection.Name; }
+        set
         {
-            foreach ( IDataConnection Connection in ServiceManager.Connections )
-                if (Connection.Name == value)
-                {
-                    dumpEngine.ConnectionSupport = Connection.ConnectionSupport;
-                    break;
-                }
+            if ( value != dump.ConnectionSupport.DataConnection.Name )
+            {
+                foreach ( IDataConnection Connection in ServiceManager.Connections )
+                    if (Connection.Name == value)
+                    {
+                        dump.ConnectionSupport = Connection.ConnectionSupport;
+                        break;
+                    }
+            }
         }
     }
 
-    public string GetDatabaseName()
+    public string DatabaseName
     {
-        return databaseName;
+        get { return databaseName; }
+        set
+        {
+            dump.Database = value;
+            databaseName = value;
+        }
     }
 
-    public void SetDatabaseName(string value)
+    public bool DataOnly
     {
-        dumpEngine.SetCurrentOperation(value);
-        databaseName = value;
-    }
-
-    public bool GetDataOnly()
-    {
-        return dataOnly;
-    }
-
-    public void SetDataOnly(bool value)
-    {
-        dataOnly = value;
+        get { return dataOnly; }
+        set { dataOnly = value; }
     }
 
     public bool GetAllowPrevious()
@@ -164,61 +158,47 @@ internal abstract class SchemaExportWizardBase : IWizard
 		get { return name; }
 	}
 
-    public ObjectFilterCollection GetObjectFilters()
+    public ObjectFilterCollection ObjectsCollection
     {
-        return this.objectFilters;
+        get { return this.objectFilters; }
     }
 
-    public bool GetMetadataOnly()
+    public bool StructureOnly
     {
-        return metadataOnly;
+        get { return metadataOnly; }
+        set { metadataOnly = value; }
     }
 
-    public void SetMetadataOnly(bool value)
+    /// <summary>The object page builds its tree again on its next visit.</summary>
+    public bool UpdateObjectTree
     {
-        metadataOnly = value;
+        get { return allowNext; }
+        set { allowNext = value; }
     }
 
-    public bool GetAllowNext()
+    /// <summary>The data page builds its tree again on its next visit.</summary>
+    public bool UpdateTableTree
     {
-        return allowNext;
+        get { return allowFinish; }
+        set { allowFinish = value; }
     }
 
-    public void SetAllowNext(bool value)
+    public bool WaitAsyncOperation
     {
-        allowNext = value;
-    }
-
-    public bool GetAllowFinish()
-    {
-        return allowFinish;
-    }
-
-    public void SetAllowFinish(bool value)
-    {
-        allowFinish = value;
-    }
-
-    public bool GetHold()
-    {
-        return hold;
-    }
-
-    public void SetHold(bool value)
-    {
-        hold = value;
+        get { return hold; }
+        set { hold = value; }
     }
 
     public string GetDatabase()
     {
-        if (dumpEngine.ConnectionSupport != null)
-            return dumpEngine.ConnectionSupport.Database;
+        if (dump.ConnectionSupport != null)
+            return dump.ConnectionSupport.Database;
         return string.Empty;
     }
 
     public Guid GetWizardId()
     {
-        return wizardId;
+        return provider;
     }
 
     public string GetOutputFileName()
@@ -231,9 +211,9 @@ internal abstract class SchemaExportWizardBase : IWizard
         outputFileName = value;
     }
 
-    public string GetErrorMessage()
+    public string ExportErrorMessage
     {
-        return errorMessage;
+        get { return errorMessage; }
     }
 
     public bool NeedShowWizard
@@ -243,7 +223,8 @@ internal abstract class SchemaExportWizardBase : IWizard
 
     public IOptionGroup GetOptionGroupInstance()
     {
-        if ( this.options == null )
+        // A wizard whose dump takes its options from its own page (MySQL) names no group.
+        if ( this.options == null && OptionGroupName != string.Empty )
             this.options = (OptionGroup) ServiceManager.Options.GetOptionGroup(OptionGroupName);
 
         return this.options;
@@ -255,17 +236,13 @@ internal abstract class SchemaExportWizardBase : IWizard
     }
 
     /// <summary>
-    /// Transaction use is stored as the dump engine's busy flag; ModePage routing below reads it
-    /// back to jump straight to the final page.
+    /// Every object is dumped (the dump's own flag); ModePage routing below reads it back to jump
+    /// straight to the options page.
     /// </summary>
-    public bool GetUseTransaction()
+    public bool ExportAll
     {
-        return dumpEngine.GetIsBusy();
-    }
-
-    public void SetUseTransaction(bool value)
-    {
-        dumpEngine.SetIsBusy(value);
+        get { return dump.ExportAll; }
+        set { dump.ExportAll = value; }
     }
 
     public virtual string OptionGroupName
@@ -280,13 +257,13 @@ internal abstract class SchemaExportWizardBase : IWizard
     {
         if ( dbObject == null )
         {
-            dumpEngine.ConnectionSupport = ServiceManager.Connections.CurrentConnection.ConnectionSupport;
-            this.SetDatabaseName(dumpEngine.ConnectionSupport.Database);
+            dump.ConnectionSupport = ServiceManager.Connections.CurrentConnection.ConnectionSupport;
+            this.DatabaseName = dump.ConnectionSupport.Database;
             return;
         }
 
-        this.SetDatabaseName(dbObject.Name);
-        dumpEngine.ConnectionSupport = dbObject.ConnectionSupport;
+        this.DatabaseName = dbObject.Name;
+        dump.ConnectionSupport = dbObject.ConnectionSupport;
     }
 
     public IWizardPage GetNextPage( IWizardPage currentPage )
@@ -314,25 +291,25 @@ internal abstract class SchemaExportWizardBase : IWizard
             else if ( currentPage is ModePage )
             {
                 // When this flag is set the object and data selection pages are skipped.
-                if (GetUseTransaction())
-                    nextPage = (IWizardPage) Activator.CreateInstance(finalPageType);
-                else if (GetMetadataOnly())
+                if (ExportAll)
+                    nextPage = (IWizardPage) Activator.CreateInstance(optionsPageType);
+                else if (StructureOnly)
                     nextPage = new ObjectPage();
-                else if (GetDataOnly())
+                else if (DataOnly)
                     nextPage = new DataPage();
                 else
                     nextPage = new ObjectPage();
             }
             else if ( currentPage is ObjectPage )
             {
-                if (!GetMetadataOnly())
+                if (!StructureOnly)
                     nextPage = new DataPage();
                 else
-                    nextPage = (IWizardPage) Activator.CreateInstance(finalPageType);
+                    nextPage = (IWizardPage) Activator.CreateInstance(optionsPageType);
             }
             else if ( currentPage is DataPage )
-                nextPage = (IWizardPage) Activator.CreateInstance(finalPageType);
-            else if (currentPage.GetType() == finalPageType)
+                nextPage = (IWizardPage) Activator.CreateInstance(optionsPageType);
+            else if (currentPage.GetType() == optionsPageType)
                 nextPage = new BackupProgressPage();
             else if ( currentPage is BackupProgressPage)
                 nextPage = new BackupFinishPage();
@@ -386,7 +363,7 @@ internal abstract class SchemaExportWizardBase : IWizard
 
         else
 
-            if ( currentPage.GetType() == this.finalPageType )
+            if ( currentPage.GetType() == this.optionsPageType )
         {
             // Interior is combined here, not replaced, so the final settings page keeps both
             // flags.
@@ -403,7 +380,7 @@ internal abstract class SchemaExportWizardBase : IWizard
             nextButtonText = ResourceStrings2.FinishButton();
         }
 
-        if (GetHold())
+        if (WaitAsyncOperation)
             sequence |= UISequenceStep.Hold;
 
         UISequenceState result;
@@ -425,30 +402,32 @@ internal abstract class SchemaExportWizardBase : IWizard
 
         try
         {
-            ServiceManager.Output.Window.Activate();
-            ServiceManager.Output.OutputString("General", String.Format(ResourceStrings2.DumpStarted(), GetDatabaseName()), true);
+            // The shell's output service may have no tool window of its own (054's has none); the text still goes to it.
+            if (ServiceManager.Output.Window != null)
+                ServiceManager.Output.Window.Activate();
+            ServiceManager.Output.OutputString("General", String.Format(ResourceStrings2.DumpStarted(), DatabaseName), true);
 
-            dumpEngine.Options = GetOptionGroupInstance();
+            dump.Options = GetOptionGroupInstance();
 
             if (dataOnly)
-                dumpEngine.SetMode(DumpMode.Data);
+                dump.Mode = DumpMode.Data;
             else if (metadataOnly)
-                dumpEngine.SetMode(DumpMode.Metadata);
+                dump.Mode = DumpMode.Metadata;
             else
-                dumpEngine.SetMode(DumpMode.All);
+                dump.Mode = DumpMode.All;
 
             // The output file is made writable before the dump so an existing read-only file can
             // be overwritten.
             FileUtils.ClearReadOnlyAttribute(GetOutputFileName());
-            dumpEngine.AddProgressHandler(new DumpProgressEventHandler(this.ConnectionSupport_DumpProgress));
-            dumpEngine.AddErrorHandler(new ItemEventHandler(this.ConnectionSupport_BeginError));
+            dump.Progress += new DumpProgressEventHandler(this.ConnectionSupport_DumpProgress);
+            dump.Error += new DumpErrorEventHandler(this.ConnectionSupport_BeginError);
             
-            dumpEngine.Backup(GetOutputFileName(), this.objectFilters);
+            dump.Backup(GetOutputFileName(), this.objectFilters);
 
             // Handlers are only removed on normal completion; after an abort or another exception
             // they stay attached to the engine.
-            dumpEngine.RemoveErrorHandler(new ItemEventHandler(this.ConnectionSupport_BeginError));
-            dumpEngine.RemoveProgressHandler(new DumpProgressEventHandler(this.ConnectionSupport_DumpProgress));
+            dump.Error -= new DumpErrorEventHandler(this.ConnectionSupport_BeginError);
+            dump.Progress -= new DumpProgressEventHandler(this.ConnectionSupport_DumpProgress);
         }
         catch (OperationAbortedException ex)
         {
@@ -456,7 +435,7 @@ internal abstract class SchemaExportWizardBase : IWizard
         }
         finally
         {
-            ServiceManager.Output.OutputString("General", String.Format(ResourceStrings2.DumpFinished(), GetDatabaseName()), false);
+            ServiceManager.Output.OutputString("General", String.Format(ResourceStrings2.DumpFinished(), DatabaseName), false);
         }
     }
 
@@ -468,7 +447,7 @@ internal abstract class SchemaExportWizardBase : IWizard
         {
             errorMessage = ResourceStrings2.OperationAborted();
             if (inProgress)
-                dumpEngine.Abort();
+                dump.Abort();
         }
     }
 
@@ -482,7 +461,7 @@ internal abstract class SchemaExportWizardBase : IWizard
 
     }
 
-    public void OpenBackupDocument()
+    public void OpenResultFile()
     {
         try
         {
@@ -497,7 +476,10 @@ internal abstract class SchemaExportWizardBase : IWizard
             }
 
             if (document == null)
-                DocumentHelper.CreateTextDocument(GetOutputFileName(), GetWizardId(), false, null, null);
+            {
+                document = ServiceManager.Documents.CreateDocument(GetOutputFileName(), GetWizardId(), ConfigRes.Text, false, null, null);
+                ServiceManager.Windows.CreateDocumentWindow(document).Activate();
+            }
             else
                 ((IWindow)document.Window).Activate();
         }
@@ -529,7 +511,7 @@ internal abstract class SchemaExportWizardBase : IWizard
 
         if (args.GroupName != "Table Data")
         {
-            if (!unchanged && args.ObjectName != GetDatabaseName() && !MiscUtils.IsEmpty(args.GroupName))
+            if (!unchanged && args.ObjectName != DatabaseName && !MiscUtils.IsEmpty(args.GroupName))
                 ServiceManager.Output.OutputString("General", output);
 
             if (useObjectNameText)
@@ -540,7 +522,7 @@ internal abstract class SchemaExportWizardBase : IWizard
             if (!unchanged)
                 ServiceManager.Output.OutputString("General", String.Format(ResourceStrings2.TableDataObjectText(), args.ObjectName));
 
-            output = String.Format(ResourceStrings2.TableDataProgressText(), GetDatabaseName());
+            output = String.Format(ResourceStrings2.TableDataProgressText(), DatabaseName);
             groupNameEx = String.Format(ResourceStrings2.TableDataObjectText(), args.ObjectName);
         }
 
@@ -588,7 +570,7 @@ internal abstract class SchemaExportWizardBase : IWizard
                 }
 
                 if (this.confirmReplace)
-                    this.confirmReplace = !(FileUtils.ValidatePath(ref this.outputFileName, null, ValidatePathOptions.CreatePath | ValidatePathOptions.PromptForCreate | ValidatePathOptions.RequireAbsolutePath) == ValidatePathResult.Success);
+                    this.confirmReplace = !(FileUtils.ValidatePath(ref this.outputFileName, null, ValidatePathOptions.MakeDir) == ValidatePathResult.OK);
 
                 if (this.confirmReplace)
                     return false;
@@ -604,7 +586,7 @@ internal abstract class SchemaExportWizardBase : IWizard
 
             try
             {
-                dumpEngine.ConnectionSupport.Open();
+                dump.ConnectionSupport.Open();
             }
             catch (DbToolsException exc)
             {
@@ -614,7 +596,7 @@ internal abstract class SchemaExportWizardBase : IWizard
 
             // An open transaction must be committed or rolled back before exporting; cancel keeps
             // the user on this page.
-            if (!ConfirmTransactionEnd(dumpEngine.ConnectionSupport))
+            if (!ConfirmTransactionEnd(dump.ConnectionSupport))
                 return false;
         }
 
@@ -652,27 +634,26 @@ internal abstract class SchemaExportWizardBase : IWizard
 
     #region Error Handling
 
-    private void ConnectionSupport_BeginError( object sender, ObjectErrorEventArgs2 args )
+    private void ConnectionSupport_BeginError( object sender, DumpErrorEventArgs args )
     {
-        ServiceManager.Output.OutputString( "General", args.Error.Message, true );
+        ServiceManager.Output.OutputString( "General", args.Exception.Message, true );
 
-        if (dumpEngine.ConnectionSupport.IsFatalError(args.Error))
+        if (dump.ConnectionSupport.IsFatalError(args.Exception))
         {
-            this.errorMessage = args.Error.Message;
-            ServiceManager.Messages.ShowError(null, args.Error.Message);
+            this.errorMessage = args.Exception.Message;
+            ServiceManager.Messages.ShowError(null, args.Exception.Message);
 
-            // A fatal error sets Running, the same result as choosing No in the error dialog,
+            // A fatal error aborts, the same result as choosing No in the error dialog,
             // recording the message.
-            args.Level = ExecutionState.Running;
+            args.DialogResult = DdlErrorDialogResult.Abort;
             return;
         }
 
-        // Once Abort All is chosen, or the engine reports Idle, later errors get no prompt.
-        this.abortAll = this.abortAll || args.Level == ExecutionState.Idle;
+        // Once Abort All is chosen, later errors get no prompt.
         if (this.abortAll)
             return;
 
-        args.Level = AskOverwriteAction(args.Error.Message, ref this.errorMessage, ref this.abortAll, this.offerSkip);
+        args.DialogResult = AskOverwriteAction(args.Exception.Message, ref this.errorMessage, ref this.abortAll, this.allowRetry);
     }
 
     public static bool ConfirmTransactionEnd(IDataConnectionSupport connectionSupport)
@@ -691,7 +672,7 @@ internal abstract class SchemaExportWizardBase : IWizard
         return true;
     }
 
-    public static ExecutionState AskOverwriteAction(string error, ref string message, ref bool abort, bool showButtonSkip)
+    public static DdlErrorDialogResult AskOverwriteAction(string error, ref string message, ref bool abort, bool showButtonSkip)
     {
         string[] buttons;
         int buttonPressed;
@@ -703,23 +684,24 @@ internal abstract class SchemaExportWizardBase : IWizard
 
         buttonPressed = ServiceManager.Messages.ShowCustomMessage(null, String.Format(ResourceStrings2.BackupError(), error), ServiceManager.Messages.DefaultCaption, buttons, 0, 1, MessageBoxIcon.Exclamation);
 
-        // Mapping of pressed button to state: Yes gives Stopped, No records the error and gives
-        // Running, Abort All gives Idle, Skip gives Paused. Without the Skip button, index 2 is
+        // Mapping of pressed button to result: Yes goes on, No records the error and aborts,
+        // Abort All aborts, Skip ignores the error. Without the Skip button, index 2 is
         // Abort All, hence the showButtonSkip test.
         if (buttonPressed == 0)
-            return ExecutionState.Stopped;
+            return DdlErrorDialogResult.Ignore;
         else if (buttonPressed == 1)
         {
             message = error; 
-            return ExecutionState.Running;
+            return DdlErrorDialogResult.Abort;
         }
         else if (buttonPressed == 3 || showButtonSkip == false)
         {
             abort = true;
-            return ExecutionState.Idle;
+            return DdlErrorDialogResult.Abort;
         }
 
-        return ExecutionState.Paused;
+        return DdlErrorDialogResult.Ignore;
     }
     #endregion
+}
 }

@@ -22,7 +22,7 @@ namespace Shell.Tests
         }
 
         /// <summary>The value of the last of the statements, run on one of the connection's sessions.</summary>
-        private static object Scalar(IDataConnectionSupport support, params string[] statements)
+        internal static object Scalar(IDataConnectionSupport support, params string[] statements)
         {
             IDbConnection connection = support.LockIDbConnection();
             try

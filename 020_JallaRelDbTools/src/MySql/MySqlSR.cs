@@ -328,6 +328,17 @@ namespace JallaRel.DbTools.MySql
 			get { return GetString("Udf_Edit"); }
 		}
 
+		/// <summary>The schema export wizard's options page (023).</summary>
+		public static string OptionPage_Caption
+		{
+			get { return GetString("OptionPage_Caption"); }
+		}
+
+		public static string OptionPage_Description
+		{
+			get { return GetString("OptionPage_Description"); }
+		}
+
 		public static string MaintenanceWizard_Caption
 		{
 			get { return GetString("MaintenanceWizard_Caption"); }

@@ -1228,8 +1228,9 @@ namespace JallaRel.MySql
 				{
 					while (reader.Read())
 					{
-						// Only rows whose second column is empty are taken as views.
-						if (reader.GetString(1).Length == 0)
+						// Only rows whose second column (the engine) is empty are taken as views; the
+						// server gives a view's engine as NULL.
+						if (reader.IsDBNull(1) || reader.GetString(1).Length == 0)
 						{
 							DataRow newRow = viewsTable.Rows.Add(rowValues);
 

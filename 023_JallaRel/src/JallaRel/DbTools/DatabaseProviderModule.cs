@@ -284,20 +284,16 @@ namespace JallaRel.DbTools
         
         void OnSchemaExportExec(ICommand sender, ref CommandStatus state)
         {
-#if PROVIDER_PARTS
             var cs = (DataConnectionSupport)ServiceManager.Connections.CurrentConnection.ConnectionSupport;
             
             cs.ExportSchema();
-#endif
         }
         
         void OnSchemaImportExec(ICommand sender, ref CommandStatus state)
         {
-#if PROVIDER_PARTS
             var cs = (DataConnectionSupport)ServiceManager.Connections.CurrentConnection.ConnectionSupport;
             
             cs.ImportSchema();
-#endif
         }
 		void OnToolsSecurityManagerExec(ICommand sender, ref CommandStatus status)
 		{

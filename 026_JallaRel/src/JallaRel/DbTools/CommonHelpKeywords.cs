@@ -98,6 +98,19 @@ namespace JallaRel.DbTools
 		public static readonly string DdlObjectPage = Prefix + "DdlObjectPage";
 		public static readonly string DdlProgressPage = Prefix + "DdlProgressPage";
 
+		/// <summary>
+		/// Schema export (backup) and import (restore) wizard pages.
+		/// </summary>
+		public static readonly string BackupConnectionPage = Prefix + "BackupConnectionPage";
+		public static readonly string BackupModePage = Prefix + "BackupModePage";
+		public static readonly string BackupObjectPage = Prefix + "BackupObjectPage";
+		public static readonly string BackupDataPage = Prefix + "BackupDataPage";
+		public static readonly string BackupProgressPage = Prefix + "BackupProgressPage";
+		public static readonly string BackupFinishPage = Prefix + "BackupFinishPage";
+		public static readonly string RestoreFilePage = Prefix + "RestoreFilePage";
+		public static readonly string RestoreProgressPage = Prefix + "RestoreProgressPage";
+		public static readonly string RestoreFinishPage = Prefix + "RestoreFinishPage";
+
 		public static readonly string LobViewToolWindow = Prefix + "LobViewToolWindow";
 		public static readonly string LobViewForm = Prefix + "LobViewForm";
 		public static readonly string FindReplaceForm = Prefix + "FindReplaceForm";

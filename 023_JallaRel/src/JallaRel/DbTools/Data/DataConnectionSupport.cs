@@ -412,6 +412,34 @@ namespace JallaRel.DbTools
 			throw new NotSupportedException("CreateDatabaseObject");
 		}
 
+		/// <summary>The provider's schema export wizard on the current connection and its database.</summary>
+		public void ExportSchema()
+		{
+			ExportSchema(null);
+		}
+
+		/// <summary>The provider's schema export wizard on the given database (null: the current connection's).</summary>
+		public void ExportSchema(DbObject database)
+		{
+			Wizards.SchemaExport.SchemaExportWizard wizard = (Wizards.SchemaExport.SchemaExportWizard)Factory.CreateObject("SchemaExportWizard");
+			wizard.SetDbObject(database);
+			Wizards.WizardForm.Execute(wizard);
+		}
+
+		/// <summary>The provider's schema import wizard on the current connection and its database.</summary>
+		public void ImportSchema()
+		{
+			ImportSchema(null);
+		}
+
+		/// <summary>The provider's schema import wizard into the given database (null: the current connection's).</summary>
+		public void ImportSchema(DbObject database)
+		{
+			Wizards.SchemaExport.SchemaImportWizard wizard = (Wizards.SchemaExport.SchemaImportWizard)Factory.CreateObject("SchemaImportWizard");
+			wizard.SetDbObject(database);
+			Wizards.WizardForm.Execute(wizard);
+		}
+
 		public abstract IDbConnection CreateIDbConnection();
 		public abstract IDbCommandWrapper CreateCommand(string commandText);
 		public abstract IDbDataAdapterWrapper CreateDataAdapter();

@@ -191,7 +191,6 @@ namespace JallaRel.DbTools.MySql
 
                 case "ProjectWizard":
                     return new MySqlProjectWizard();
-#if PROVIDER_PARTS
 
                 case "SchemaExportWizard":
                     return new MySqlSchemaExportWizard();
@@ -199,7 +198,6 @@ namespace JallaRel.DbTools.MySql
                 case "SchemaImportWizard":
                     return new MySqlSchemaImportWizard();
 
-#endif
                 case "DdlWizard":
                     return new DdlWizard(ConfigRes.OptionGroupDdlGlobal, true);
 

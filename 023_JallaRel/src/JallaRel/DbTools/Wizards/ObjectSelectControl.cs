@@ -17,6 +17,7 @@ namespace JallaRel.DbTools.Controls
 		private readonly SortedList selected = new SortedList();
 		private readonly ArrayList expandedPaths = new ArrayList();
 		private bool updating;
+		private bool modified;
 
 		public ObjectSelectControl()
 		{
@@ -54,6 +55,9 @@ namespace JallaRel.DbTools.Controls
 
 		public bool HasNodes { get { return tree.Nodes.Count > 0; } }
 
+		/// <summary>The user has ticked or cleared a node since the tree was built or SelectRootObjects chose its objects.</summary>
+		public bool Modified { get { return modified; } }
+
 		public void InitializeTree(IHierarchy hierarchy)
 		{
 			if (this.hierarchy != null)
@@ -62,6 +66,7 @@ namespace JallaRel.DbTools.Controls
 				this.hierarchy.NodeChildrenInvalidated -= new NodeEventHandler(hierarchy_NodeChildrenInvalidated);
 			}
 			this.hierarchy = hierarchy;
+			modified = false;
 			ClearObjects();
 			tree.Nodes.Clear();
 			hierarchy.Refreshed += new EventHandler(hierarchy_Refreshed);
@@ -90,6 +95,31 @@ namespace JallaRel.DbTools.Controls
 			{
 				updating = false;
 			}
+			OnSelectedObjectsChanged();
+		}
+
+		/// <summary>Ticks the objects of the tree's top level whose names are given and clears the others.</summary>
+		public void SelectRootObjects(string[] names)
+		{
+			updating = true;
+			try
+			{
+				foreach (TreeNode treeNode in tree.Nodes)
+				{
+					INode node = (INode)treeNode.Tag;
+					if (node == null || !IsObject(node))
+						continue;
+					IDbObject dbObject = (IDbObject)node.NodeObject;
+					bool check = Array.IndexOf(names, UseFullName ? dbObject.FullName : dbObject.Name) >= 0;
+					treeNode.Checked = check;
+					Select(node, check);
+				}
+			}
+			finally
+			{
+				updating = false;
+			}
+			modified = false;
 			OnSelectedObjectsChanged();
 		}
 
@@ -295,6 +325,7 @@ namespace JallaRel.DbTools.Controls
 		{
 			if (updating)
 				return;
+			modified = true;
 			INode node = (INode)e.Node.Tag;
 			if (IsObject(node))
 				Select(node, e.Node.Checked);

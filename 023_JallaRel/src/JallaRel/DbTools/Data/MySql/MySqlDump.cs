@@ -1095,9 +1095,14 @@ namespace JallaRel.DbTools.Data.MySql
 				string compositeName = GetTableNameComposition(filter.ObjectNames[i]);
 				string strsql = (sql + compositeName);
 
+				MySqlConnection connection = null;
 				try
 				{
-					using (IDataReader reader = QueryHelper.ExecuteReader(ConnectionSupport, strsql))
+					// Read on a connection switched to the dumped database: the server names a
+					// view's tables without their database only there, so the script runs into
+					// another database too.
+					connection = OpenConnection(false);
+					using (IDataReader reader = new MySqlCommand(strsql, connection).ExecuteReader())
 					{
 						if (filter.ObjectType == "Event")
 							index = reader.GetOrdinal("Create Event");
@@ -1120,6 +1125,7 @@ namespace JallaRel.DbTools.Data.MySql
 				{
 					ProcessBackupDatabaseException("Unknown", null, de);
 				}
+				finally { CloseConnection(connection, false); }
 				UpdateStatus(compositeName, collectionName, ++mProcessedObjects, 0, 0);
 			}
 		}

@@ -242,16 +242,12 @@ namespace JallaRel.DbTools.DbObjects.MySql
 
 		private void SchemaExportClick(object sender, EventArgs ea)
 		{
-#if PROVIDER_PARTS
 			((DataConnectionSupport)this.MySqlDatabase.ConnectionSupport).ExportSchema(this.MySqlDatabase);
-#endif
 		}
 
 		private void SchemaImportClick(object sender, EventArgs ea)
 		{
-#if PROVIDER_PARTS
 			((DataConnectionSupport)this.MySqlDatabase.ConnectionSupport).ImportSchema(this.MySqlDatabase);
-#endif
 		}
 
 		private void FindObjectClick(object sender, EventArgs ea)

@@ -115,17 +115,13 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		private void SchemaExportClick(object sender, EventArgs ea)
 		{
 			DataConnectionSupport connectionSupport = (DataConnectionSupport)this.NodeObject;
-#if PROVIDER_PARTS
 			connectionSupport.ExportSchema();
-#endif
 		}
 
 		private void SchemaImportClick(object sender, EventArgs ea)
 		{
 			DataConnectionSupport connectionSupport = (DataConnectionSupport)this.NodeObject;
-#if PROVIDER_PARTS
 			connectionSupport.ImportSchema();
-#endif
 		}
 
 		private void FindObjectClick(object sender, EventArgs ea)

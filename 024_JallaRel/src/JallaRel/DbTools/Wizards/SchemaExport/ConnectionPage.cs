@@ -12,7 +12,7 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 {
 	/// <summary>
 	/// Shared page for backup and restore; the mode comes from the wizard type, and
-	/// SchemaExportWizardBase means backup.
+	/// SchemaExportWizard means backup.
 	/// </summary>
 	public class ConnectionPage : ScalableControl, IWizardPage
 	{
@@ -89,19 +89,19 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 			if ( loaded ) return;
 			myWizard = wizard;
 			
-			backupMode = wizard is SchemaExportWizardBase;
+			backupMode = wizard is SchemaExportWizard;
 			
 			Guid provider = Guid.Empty;
 			if ( backupMode )
 			{
-				provider = ((SchemaExportWizardBase)myWizard).GetWizardId();
+				provider = ((SchemaExportWizard)myWizard).GetWizardId();
 				fCaption = ResourceStrings2.BackupConnectionCaption;
 				fDescription = ResourceStrings2.BackupConnectionDescription;
 			}
 			else
 			{
-				provider = ((RestoreWizard)myWizard).Provider;
-				cbDatabases.Enabled = ((RestoreWizard)myWizard).AllowDatabaseSelection;
+				provider = ((SchemaImportWizard)myWizard).Provider;
+				cbDatabases.Enabled = ((SchemaImportWizard)myWizard).AllowDatabaseSelection;
 				fCaption = ResourceStrings2.RestoreConnectionCaption;
 				fDescription = ResourceStrings2.RestoreConnectionDescription;
 			}
@@ -116,26 +116,26 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 
 			if ( backupMode )
 			{
-				SchemaExportWizardBase wiz = wizard as SchemaExportWizardBase;
+				SchemaExportWizard wiz = wizard as SchemaExportWizard;
 				if ( ServiceManager.Connections.CurrentConnection != null && 
 					cbConnections.Properties.Items.Contains( ServiceManager.Connections.CurrentConnection.Name ) )
-					wiz.SetConnectionName( ServiceManager.Connections.CurrentConnection.Name );
+					wiz.ConnectionName = ServiceManager.Connections.CurrentConnection.Name;
 				else if ( cbConnections.Properties.Items.Count > 0 )
-					wiz.SetConnectionName( cbConnections.Properties.Items[0].ToString() );
+					wiz.ConnectionName = cbConnections.Properties.Items[0].ToString();
 
 				//if not defined, set to current database
-				if (wiz.GetDatabaseName() == string.Empty)
-					wiz.SetDatabaseName( GetDefaultDatabase() );
+				if (wiz.DatabaseName == string.Empty)
+					wiz.DatabaseName = GetDefaultDatabase();
 				// Default output file is <database>.sql in the export folder, or database.sql when
 				// no database name is set.
-				wiz.SetOutputFileName( Path.Combine( wiz.GetExportFolder(), wiz.GetDatabaseName() == string.Empty ? "database.sql": wiz.GetDatabaseName() + ".sql" ) );
+				wiz.SetOutputFileName( Path.Combine( wiz.GetExportFolder(), wiz.DatabaseName == string.Empty ? "database.sql": wiz.DatabaseName + ".sql" ) );
 				dir = Path.GetDirectoryName( wiz.GetOutputFileName() );
 			}
 			else
 			{
 				// A restore cannot continue until a file name has been typed or browsed.
 				SetCanContinue( false );
-				dir = ((RestoreWizard)wizard).BackupDirectory;
+				dir = ((SchemaImportWizard)wizard).BackupDirectory;
 			}
 
 			// Set before the SelectedIndex assignment so that its change event fills the database
@@ -147,26 +147,26 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 
 		private string GetDatabase()
 		{
-			if (myWizard is SchemaExportWizardBase)
-				return ((SchemaExportWizardBase)myWizard).GetDatabaseName();
+			if (myWizard is SchemaExportWizard)
+				return ((SchemaExportWizard)myWizard).DatabaseName;
 			else 
-				return ((RestoreWizard)myWizard).Database;
+				return ((SchemaImportWizard)myWizard).Database;
 		}
 
 		private string GetDefaultDatabase()
 		{
-			if (myWizard is SchemaExportWizardBase)
-				return ((SchemaExportWizardBase)myWizard).GetDatabase();
+			if (myWizard is SchemaExportWizard)
+				return ((SchemaExportWizard)myWizard).GetDatabase();
 			else
-				return((RestoreWizard)myWizard).GetDefaultDatabase();
+				return((SchemaImportWizard)myWizard).GetDefaultDatabase();
 		}
 		
 		public void SaveState( IWizard wizard )
 		{
-			backupMode = wizard is SchemaExportWizardBase;
+			backupMode = wizard is SchemaExportWizard;
 			if ( backupMode )
 			{
-				SchemaExportWizardBase wiz = wizard as SchemaExportWizardBase;
+				SchemaExportWizard wiz = wizard as SchemaExportWizard;
 				// After the user has edited the file name by hand, going back is disabled.
 				if ( first )
 					wiz.SetCanGoBack( false );
@@ -178,19 +178,19 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 					wiz.SetConfirmReplace( true );
 				// A change of connection or database invalidates the chosen object filters, so
 				// they are cleared and navigation is re-enabled.
-				if ( wiz.GetConnectionName() != cbConnections.Text || wiz.GetDatabaseName() != cbDatabases.Text )
+				if ( wiz.ConnectionName != cbConnections.Text || wiz.DatabaseName != cbDatabases.Text )
 				{
-					wiz.SetAllowNext( true );
-					wiz.SetAllowFinish( true );
-					wiz.GetObjectFilters().Clear();
+					wiz.UpdateObjectTree = true;
+					wiz.UpdateTableTree = true;
+					wiz.ObjectsCollection.Clear();
 				}
-				wiz.SetConnectionName( cbConnections.Text );
-				wiz.SetDatabaseName( cbDatabases.Text );
+				wiz.ConnectionName = cbConnections.Text;
+				wiz.DatabaseName = cbDatabases.Text;
 				wiz.SetOutputFileName( myFileName.Text );
 			}
 			else
 			{
-				RestoreWizard wiz = wizard as RestoreWizard;
+				SchemaImportWizard wiz = wizard as SchemaImportWizard;
 				wiz.Connection = cbConnections.Text;
 				wiz.FileName = myFileName.Text;
 				wiz.Database = cbDatabases.Text;
@@ -233,16 +233,16 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 		{
 			get 
 			{ 
-				if ( myWizard is SchemaExportWizardBase )
-					return ((SchemaExportWizardBase)myWizard).GetConnectionName();
-				return ((RestoreWizard)myWizard).Connection;
+				if ( myWizard is SchemaExportWizard )
+					return ((SchemaExportWizard)myWizard).ConnectionName;
+				return ((SchemaImportWizard)myWizard).Connection;
 			}
 			set
 			{
-				if ( myWizard is SchemaExportWizardBase )
-					((SchemaExportWizardBase)myWizard).SetConnectionName( value );
+				if ( myWizard is SchemaExportWizard )
+					((SchemaExportWizard)myWizard).ConnectionName = value;
 				else 
-					((RestoreWizard)myWizard).Connection = value;
+					((SchemaImportWizard)myWizard).Connection = value;
 			}
 		}
 
@@ -271,10 +271,10 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 						cbDatabases.Text = database;
 						return;
 					}
-					if ( myWizard is SchemaExportWizardBase )
-						cbDatabases.Properties.Items.AddRange( ((SchemaExportWizardBase)myWizard).GetDatabases( conn ) );
+					if ( myWizard is SchemaExportWizard )
+						cbDatabases.Properties.Items.AddRange( ((SchemaExportWizard)myWizard).GetDatabases( conn ) );
 					else
-						cbDatabases.Properties.Items.AddRange( ((RestoreWizard)myWizard).GetDatabases( conn ) );
+						cbDatabases.Properties.Items.AddRange( ((SchemaImportWizard)myWizard).GetDatabases( conn ) );
 
 					// Keeps the previous choice if the new connection has it; otherwise tries the
 					// default database, then the first entry.

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Xml;
 
 using JallaRel.DbTools.Controls;
-using JallaRel.DbTools.Oracle;
 using JallaRel.DbTools.Utils;
 
 namespace JallaRel.DbTools.Wizards.SchemaExport
@@ -25,10 +24,10 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 		/// </summary>
 		private ObjectSelectControl ocSelect;
 
-		private DbNodeFactoryBase hierarchy;
+		private DataHierarchy hierarchy;
 
 		private IDataConnection connection;
-		private SchemaExportWizardBase wizard;
+		private SchemaExportWizard wizard;
 
 		private EventHandler hierarchyRefreshedHandler;
 		private NodeEventHandler hierarchyNodeEvent;
@@ -131,21 +130,21 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 		/// </summary>
 		public void LoadState(IWizard wizard)
 		{
-			this.wizard = wizard as SchemaExportWizardBase;
+			this.wizard = wizard as SchemaExportWizard;
 
 			if(this.wizard == null)
 				return;
 
-			if(this.wizard.GetAllowFinish())
+			if(this.wizard.UpdateTableTree)
 			{
 				// Cleared so a rebuild does not reapply the filter until the new hierarchy reports
 				// its first refresh.
 				refreshOnSelect = false;
 				this.wizard.SetAllowPrevious(true);
-				this.wizard.SetAllowFinish(false);
+				this.wizard.UpdateTableTree = false;
 				
 				foreach(IDataConnection conn in ServiceManager.Connections)
-					if(conn.Name == this.wizard.GetConnectionName())
+					if(conn.Name == this.wizard.ConnectionName)
 					{
 						connection = conn;
 						break;
@@ -161,14 +160,14 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 
 					// The wizard supplies the hierarchy type, so each database server can give its
 					// own data tree.
-					hierarchy = this.wizard.CreateDataHierarchy(connection.ConnectionSupport, this.wizard.GetDatabaseName());
+					hierarchy = this.wizard.CreateDataHierarchy(connection.ConnectionSupport, this.wizard.DatabaseName);
 
 					hierarchy.RefreshStarted += hierarchyNodeEvent;
 					hierarchy.Refreshed += hierarchyRefreshedHandler;
 					hierarchy.AsyncError += exceptionHandler;
 
 					ocSelect.InitializeTree(hierarchy);
-					this.wizard.SetAllowFinish(false);
+					this.wizard.UpdateTableTree = false;
 				}
 				catch(Exception e)
 				{
@@ -185,20 +184,20 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 		/// </summary>
 		public void SaveState(IWizard wizard)
 		{
-			SchemaExportWizardBase w = wizard as SchemaExportWizardBase;
+			SchemaExportWizard w = wizard as SchemaExportWizard;
 
 			if(w == null)
 				return;
 
 			// evezem az objektumok listáját tartalmazó filtereket, ebbe nem lehet beleszólni
-			w.SetHold(true);
+			w.WaitAsyncOperation = true;
 			// azonnal hívódjon meg a szűrő változására az OnCanContinueChanged
 			OnImmediateChanges(EventArgs.Empty);
 
 			ocSelect.StopRefresh(true);
 
 			// a filterek már írhatóak
-			w.SetHold(false);
+			w.WaitAsyncOperation = false;
 
 			// hanyagoljunk az OnCanContinueChanged-től
 			OnImmediateChanges(EventArgs.Empty);
@@ -214,13 +213,13 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 				objNameList = (SortedList)item.Value;
 				
 				// ha az adott típus nincs a szűrőkben, akkor felvesszük
-				filter = w.GetObjectFilters()["Table Data"];
+				filter = w.ObjectsCollection["Table Data"];
 
 				if(filter == null)
 				{
 					filter = new ObjectFilter();
 					filter.ObjectType = "Table Data";
-					w.GetObjectFilters().Add(filter);
+					w.ObjectsCollection.Add(filter);
 				}
 
 				// SortedList értékei beleteszem az objektum filterébe
@@ -277,7 +276,7 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 				changingFilters = true;
 				wizard.SetAllowPrevious(false);
 				
-				ObjectFilter filter = wizard.GetObjectFilters()["Table"];
+				ObjectFilter filter = wizard.ObjectsCollection["Table"];
 				if (filter != null)
 				ocSelect.SelectRootObjects(filter.ObjectNames);
 
