@@ -183,12 +183,9 @@ internal sealed class EditorCommandBinder
 		ActiveEditor.UncommentSelection();
 	}
 
-	/// <summary>
-	/// Bound to the toggle-bookmark command but calls FormatText.
-	/// </summary>
 	private static void ToggleBookmarkHandler(ICommand cmd, ref CommandStatus status)
 	{
-		ActiveEditor.FormatText();
+		ActiveEditor.ToggleBookmark();
 	}
 	private static void UpdateHasParserHandler2(ICommand cmd, ref CommandStatus status)
 	{

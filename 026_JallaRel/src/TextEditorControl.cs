@@ -274,6 +274,9 @@ internal class TextEditorControl : ToolWindowControl, ITextEditor, IStatusBarUse
     this.syntaxEdit.FormatText();
   }
   //bookmarks
+  public void ToggleBookmark() {
+    this.syntaxEdit.Source.BookMarks.ToggleBookMark();
+  }
   public void GoToPreviousBookmark() {
     this.syntaxEdit.Source.BookMarks.GotoPrevBookMark();   
   }

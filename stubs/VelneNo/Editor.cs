@@ -187,6 +187,7 @@ namespace VelneNo.Editor
     {
         void GotoNextBookMark();
         void GotoPrevBookMark();
+        void ToggleBookMark();
         void ClearAllBookMarks();
         void SetBookMark(Point position, int index);
         IBookMark FindByIndex(int index);
@@ -208,6 +209,15 @@ namespace VelneNo.Editor
         /// <summary>Moves the caret to the next bookmark below it (wrapping to the first).</summary>
         public void GotoNextBookMark() { Goto(1); }
         public void GotoPrevBookMark() { Goto(-1); }
+        /// <summary>Takes away the bookmark on the caret's line, or sets one there (under the first free index).</summary>
+        public void ToggleBookMark()
+        {
+            Point p = Source.Position;
+            foreach (IBookMark b in this) if (b.Line == p.Y) { Remove(b); return; }
+            int index = 0;
+            while (FindByIndex(index) != null) index++;
+            SetBookMark(p, index);
+        }
         void Goto(int dir)
         {
             if (Source == null || Count == 0) return;
