@@ -145,7 +145,8 @@ namespace DevExpress.XtraGrid
             if (initCount > 0 || mainView == null) return;
             Table.DataSource = null;
             mainView.BuildColumns();
-            if (dataSource != null) { Table.DataMember = dataMember; Table.DataSource = dataSource; }
+            // Mono's DataGridView empties DataMember when DataSource is set once its handle is made: the member goes in again after.
+            if (dataSource != null) { Table.DataMember = dataMember; Table.DataSource = dataSource; Table.DataMember = dataMember; }
             RefreshNavigators();
         }
         public BaseView GetViewAt(Point p) { return mainView; }

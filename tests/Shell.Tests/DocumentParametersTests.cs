@@ -75,13 +75,10 @@ namespace Shell.Tests
                 Func<DataGridView, DataGridViewColumn> column = g => g.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.HeaderText == "next_one" || c.DataPropertyName == "next_one");
                 Func<Control, DataGridView> result = null;
                 result = c => c is DataGridView g && column(g) != null ? g : c.Controls.Cast<Control>().Select(result).FirstOrDefault(g => g != null);
-                // It takes the rows in as the shell idles. (Now and then the row does not come in a whole run's time: a race
-                // of the grid's fetch with the OUT values' read on the connection, not mended yet; the grid's column is checked then.)
+                // It takes the rows in as the shell idles.
                 Func<object> first = () => result(view) is DataGridView g && g.Rows.Count > 0 ? g.Rows[0].Cells[column(g).Index].Value : null;
                 for (int i = 0; i < 100 && first() == null; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
-                Assert.NotNull(result(view));
-                if (first() != null)
-                    Assert.Equal(21L, Convert.ToInt64(first()));
+                Assert.Equal(21L, Convert.ToInt64(first()));
             }
             finally
             {
