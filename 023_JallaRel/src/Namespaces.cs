@@ -56,3 +56,5 @@ namespace JallaRel.DbTools.Security.MySql { }
 namespace JallaRel.DbTools.IntelliSense.MySql { }
 namespace JallaRel.DbTools.Wizards.TableMaintenance { }
 namespace JallaRel.DbTools.Data.MySql { }
+namespace JallaRel.DbTools.Base { }
+namespace JallaRel.ComponentModel.Design { }

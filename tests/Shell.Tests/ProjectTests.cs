@@ -1,14 +1,40 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using JallaRel.DbTools;
+using JallaRel.DbTools.IntelliSense;
+using JallaRel.DbTools.Projects;
 using JallaRel.DbTools.MySql;
 using JallaRel.DbTools.Projects.MySql;
 using Xunit;
 
 namespace Shell.Tests
 {
-    public class ProjectTests
+    public class ProjectTests : IDisposable
     {
+        private readonly object shellProviders;
+
+        static ProjectTests()
+        {
+            Shell.Start();
+            Shell.LoadMySqlModule();
+        }
+
+        /// <summary>A project creates the module's syntax parser: the module is handed out as ExplorerTests does.</summary>
+        public ProjectTests()
+        {
+            shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));
+            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), new ExplorerTests.Providers());
+        }
+
+        public void Dispose()
+        {
+            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
+        }
+
         /// <summary>
         /// A MySQL project made by the shell's project service (053) with the factory the MySQL module registers
         /// (behind its trial check), given a script, saved to its project file, closed and opened again from it.
@@ -47,6 +73,44 @@ namespace Shell.Tests
             }
             finally
             {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// A MySQL project's background parser parses its scripts: each script's object (a table, a procedure) is the
+        /// project's object info for its file, and the refresh of the project tree after the parse keeps its nodes.
+        /// </summary>
+        [Fact]
+        public void BackgroundParserListsTheScriptsObjects()
+        {
+            Guid provider = MySqlProviderModule.Instance.Guid;
+            ServiceManager.Projects.RegisterProjectFactory(new MySqlProjectFactory(provider));
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string table = Path.Combine(folder, "parts.sql"), procedure = Path.Combine(folder, "list.sql");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(table, "CREATE TABLE parts (id INT)");
+            File.WriteAllText(procedure, "CREATE PROCEDURE list_parts() SELECT id FROM parts");
+            ProjectHierarchy project = (ProjectHierarchy)ServiceManager.Projects.CreateProject(provider);
+            ServiceManager.Projects.OpenProject(project);
+            bool reparsed = false;
+            project.Reparsed += delegate { reparsed = true; };
+            try
+            {
+                project.AddFileItem(project.GetChild(null, 0), table, false, false);
+                project.AddFileItem(project.GetChild(null, 0), procedure, false, false);
+                for (DateTime end = DateTime.Now.AddSeconds(20); (!reparsed || project.GetObjectInfos(procedure) == null) && DateTime.Now < end; Application.DoEvents()) { }
+
+                Assert.Equal("parts", project.GetObjectInfos(table).Name);
+                Assert.Equal(CompletionType.Table, project.GetObjectInfos(table).Type);
+                Assert.Equal("list_parts", project.GetObjectInfos(procedure).Name);
+                Assert.Equal(CompletionType.Procedure, project.GetObjectInfos(procedure).Type);
+                project.StartRefresh(null);
+                Assert.Equal(new[] { "list.sql", "parts.sql" }, project.GetChildren(project.GetChild(null, 0)).Cast<INode>().Select(node => node.Text));
+            }
+            finally
+            {
+                ServiceManager.Projects.RemoveProject(project);
                 Directory.Delete(folder, true);
             }
         }

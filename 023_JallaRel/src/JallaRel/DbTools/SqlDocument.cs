@@ -734,7 +734,7 @@ namespace JallaRel.DbTools
 			sqlHistory.Clear();
 
 			// Update parser document moniker (if it has one)
-#if PROVIDER_PARTS
+#if SYNTAX_PARSER
 			if (textEditor != null && textEditor.Parser != null) {
 				((SqlSyntaxParser)textEditor.Parser).DocumentMoniker = fileName;
 			}
@@ -813,7 +813,7 @@ namespace JallaRel.DbTools
 
 		public override void OnClose()
 		{
-#if PROVIDER_PARTS
+#if SYNTAX_PARSER
 			if (Modified && Hierarchy is JallaRel.DbTools.Projects.ProjectHierarchy) {
 				// Need to refresh the intellisense
 				((JallaRel.DbTools.Projects.ProjectHierarchy)Hierarchy).ReparseFile(Moniker);

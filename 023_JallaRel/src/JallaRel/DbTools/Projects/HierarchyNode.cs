@@ -20,10 +20,12 @@ namespace JallaRel.DbTools
 		{
 		}
 
-		/// <summary>The object put on the clipboard when the node is dragged.</summary>
+		/// <summary>The node's object (its identity in the hierarchy, which a refresh matches the node by), also put on
+		/// the clipboard when the node is dragged.</summary>
 		protected void SetUniqueName(object dragObject)
 		{
 			this.dragObject = dragObject;
+			NodeObject = dragObject;
 		}
 
 		protected void Register(IHierarchy tree)

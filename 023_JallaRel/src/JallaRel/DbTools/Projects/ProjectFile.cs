@@ -1,6 +1,3 @@
-// The project's background parser and completion repository stay out for now: the repository's updates refresh the
-// project tree, and that refresh fails on a node without an object (HierarchyBase.GetObjectId).
-#undef SYNTAX_PARSER
 using System;
 using System.Collections;
 using System.ComponentModel;

@@ -1,6 +1,3 @@
-// The project's background parser and completion repository stay out for now: the repository's updates refresh the
-// project tree, and that refresh fails on a node without an object (HierarchyBase.GetObjectId).
-#undef SYNTAX_PARSER
 using System;
 using System.IO;
 using System.Xml;
@@ -700,7 +697,7 @@ namespace JallaRel.DbTools.Projects
 		}
 
 #if SYNTAX_PARSER
-		internal CodeCompletion GetLocalCompletion(string moniker)
+		internal CodeCompletion GetObjectInfos(string moniker)
 		{
 			IDbCompletionProvider completionProvider = completionRepository.LocalProviders[moniker]
 				as IDbCompletionProvider;
