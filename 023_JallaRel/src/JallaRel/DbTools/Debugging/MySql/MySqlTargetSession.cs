@@ -100,6 +100,9 @@ namespace JallaRel.DbTools.Debugging.MySql
          return (int)fInternalCommand.Parameters[0].Value;
       }
 
+      // Called on the statement's thread after the run, while the program may already end (DEBUG_OFF lets it): it holds
+      // the lock ExecuteStatement holds, so Terminate finds the connection busy and doesn't close it under the call.
+      [MethodImpl(MethodImplOptions.Synchronized)]
       public void DebugOff()
       {
          // CommandType stays StoredProcedure from Initialize, so Initialize must run before
