@@ -402,9 +402,7 @@ internal abstract class SchemaExportWizard : IWizard
 
         try
         {
-            // The shell's output service may have no tool window of its own (054's has none); the text still goes to it.
-            if (ServiceManager.Output.Window != null)
-                ServiceManager.Output.Window.Activate();
+            ServiceManager.Output.Window.Activate();
             ServiceManager.Output.OutputString("General", String.Format(ResourceStrings2.DumpStarted(), DatabaseName), true);
 
             dump.Options = GetOptionGroupInstance();

@@ -122,7 +122,8 @@ internal class OutputService : IOutputService, ICacheable
 {
 	internal const string OutputSubKey = "Output";
 
-	protected Hashtable panes = new Hashtable();
+	// Keyed as the registry's names are, without regard to case (Mono hands subkey names back in lower case).
+	protected Hashtable panes = new Hashtable(StringComparer.OrdinalIgnoreCase);
 	protected ArrayList OrderedPanes = new ArrayList();
 	protected IToolWindow ToolWindow = null;
 	private bool _loaded = false;
@@ -457,4 +458,157 @@ internal class OutputService : IOutputService, ICacheable
 	}
 
 	#endregion
+}
+
+/// <summary>
+/// The shell's output service: each pane (LogOutputPane) keeps the text written to it, and the output tool window
+/// shows the active pane's text, with the panes to choose from in its list.
+/// </summary>
+internal sealed class AppOutputService : OutputService
+{
+	private delegate void OutputStringHandler(string paneName, string text, bool activatePane);
+
+	private string activePane = null;
+
+	/// <summary>
+	/// The panes are read from the machine registry (the installer's entries) through the service's cache, which
+	/// also runs Initialize; then the user's active pane.
+	/// </summary>
+	public AppOutputService()
+	{
+		using (MemoryStream cache = new MemoryStream())
+		{
+			SaveToCache(cache);
+			cache.Position = 0;
+			LoadFromCache(cache);
+		}
+		LoadPaneState();
+	}
+
+	protected override OutputPane CreateOutputPane(string name, string caption, int iconIndex, int position, bool showTime)
+	{
+		return new LogOutputPane(this, name, caption, iconIndex, position, showTime);
+	}
+
+	/// <summary>
+	/// Creates the output tool window; its control is made when the window is first shown.
+	/// </summary>
+	protected override void Initialize()
+	{
+		ToolWindow = ServiceManager.Windows.CreateToolWindow(delegate { return new OutputWindowControl(this); }, ConfigRes.Output, null, ConfigRes.OutputWindowId);
+	}
+
+	internal ArrayList Panes
+	{
+		get { return OrderedPanes; }
+	}
+
+	private OutputWindowControl WindowControl
+	{
+		get { return ToolWindow != null && ToolWindow.IsControlCreated ? ToolWindow.HostedControl as OutputWindowControl : null; }
+	}
+
+	public override string ActivePane
+	{
+		get { return activePane; }
+		set
+		{
+			activePane = value;
+			if (WindowControl != null)
+				WindowControl.ShowPane(GetPane(value) as LogOutputPane);
+		}
+	}
+
+	/// <summary>
+	/// Text for a pane the registry does not list is dropped. Calls from worker threads are passed to the UI thread.
+	/// </summary>
+	public override void OutputString(string paneName, string text, bool activatePane)
+	{
+		Control marshal = ServiceManager.MarshalingControl;
+		if (marshal != null && marshal.InvokeRequired)
+		{
+			marshal.BeginInvoke(new OutputStringHandler(OutputString), new object[] { paneName, text, activatePane });
+			return;
+		}
+
+		LogOutputPane pane = GetPane(paneName) as LogOutputPane;
+		if (pane == null)
+			return;
+
+		if (pane.GetShowTime() && ((CommonOptionGroup)ServiceManager.Options.GetOptionGroup("Common")).ShowEventTime)
+			pane.GetTextBuffer().Append(DateTime.Now.ToLongTimeString()).Append(' ');
+		pane.GetTextBuffer().Append(text).Append(Environment.NewLine);
+
+		if (activatePane || string.Compare(paneName, activePane, true) == 0)
+			ActivePane = paneName;
+	}
+
+	public override void OutputErrorString(string paneName, string text, IError error)
+	{
+		OutputString(paneName, text, false);
+	}
+
+	public override void Clear(string paneName)
+	{
+		LogOutputPane pane = GetPane(paneName) as LogOutputPane;
+		if (pane == null)
+			return;
+
+		pane.GetTextBuffer().Length = 0;
+		if (string.Compare(paneName, activePane, true) == 0)
+			ActivePane = paneName;
+	}
+
+	public override void Unload()
+	{
+		SavePaneState();
+		base.Unload();
+	}
+}
+
+/// <summary>
+/// The output tool window: the list of panes and the read-only text of the chosen one.
+/// </summary>
+internal class OutputWindowControl : ToolWindowControl
+{
+	private readonly AppOutputService service;
+	private readonly ComboBox paneList = new ComboBox();
+	private readonly TextBox text = new TextBox();
+
+	public OutputWindowControl(AppOutputService service)
+	{
+		this.service = service;
+
+		text.Dock = DockStyle.Fill;
+		text.Multiline = true;
+		text.ReadOnly = true;
+		text.ScrollBars = ScrollBars.Both;
+		text.WordWrap = false;
+		paneList.Dock = DockStyle.Top;
+		paneList.DropDownStyle = ComboBoxStyle.DropDownList;
+		paneList.DisplayMember = "Caption";
+		foreach (OutputPane pane in service.Panes)
+			paneList.Items.Add(pane);
+		paneList.SelectedIndexChanged += delegate
+		{
+			OutputPane pane = paneList.SelectedItem as OutputPane;
+			if (pane != null && string.Compare(pane.GetName(), service.ActivePane, true) != 0)
+				service.ActivePane = pane.GetName();
+		};
+		Controls.Add(text);
+		Controls.Add(paneList);
+
+		ShowPane(service.GetPane(service.ActivePane) as LogOutputPane);
+	}
+
+	/// <summary>
+	/// Shows the pane's text scrolled to its end.
+	/// </summary>
+	public void ShowPane(LogOutputPane pane)
+	{
+		paneList.SelectedItem = pane;
+		text.Text = pane == null ? string.Empty : pane.GetTextBuffer().ToString();
+		text.SelectionStart = text.TextLength;
+		text.ScrollToCaret();
+	}
 }

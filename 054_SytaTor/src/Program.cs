@@ -120,7 +120,7 @@ internal static class Program
 		ServiceManager.AddService(typeof(IDocumentService), new DocumentService());
 		ServiceManager.AddService(typeof(IImageRepository), delegate(Guid id) { return ImageRepositoryLoader.GetRepository(); });
 		ServiceManager.AddService(typeof(IStatusBarService), delegate(Guid id) { return new AppStatusBarService(); });
-		ServiceManager.AddService(typeof(IOutputService), delegate(Guid id) { return new OutputService(); });
+		ServiceManager.AddService(typeof(IOutputService), delegate(Guid id) { return new AppOutputService(); });
 		// The error list looks up its window as it is made, so the window comes first (as the explorer's does).
 		ServiceManager.AddService(typeof(IErrorListService), delegate(Guid id)
 		{

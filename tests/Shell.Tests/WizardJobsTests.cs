@@ -14,20 +14,6 @@ namespace Shell.Tests
     /// <summary>The MySQL provider's wizards, driven page by page as the wizard form does, against the MariaDB test server.</summary>
     public class WizardJobsTests
     {
-        /// <summary>The output window's General pane, as the wizards write to it.</summary>
-        private class Output : IOutputService
-        {
-            public readonly List<string> Lines = new List<string>();
-            public string ActivePane { get; set; }
-            public IWindow Window { get { return null; } }
-            public object GetPane(string paneName) { return null; }
-            public void OutputString(string paneName, string text) { Lines.Add(text); }
-            public void OutputString(string paneName, string text, bool activatePane) { Lines.Add(text); }
-            public void OutputErrorString(string paneName, string text, IError error) { Lines.Add(text); }
-            public void Clear(string paneName) { }
-            public void Unload() { }
-        }
-
         /// <summary>Runs a job on a MariaDB connection added to the shell, with the provider module handed out as ExplorerTests does.</summary>
         internal static void WithConnection(string setUp, string cleanUp, Action<IDataConnection> job)
         {
@@ -66,7 +52,7 @@ namespace Shell.Tests
             Assert.True(page.CanContinue);
         }
 
-        private static INode Node(IDataConnection connection, string folder, string name)
+        internal static INode Node(IDataConnection connection, string folder, string name)
         {
             IHierarchy tree = ((INode)connection).GetNestedHierarchy();
             INode[] folders = ExplorerTests.Children(tree, null);
@@ -83,31 +69,17 @@ namespace Shell.Tests
             WithConnection("DROP TABLE IF EXISTS maint_t; CREATE TABLE maint_t (id INT PRIMARY KEY); INSERT INTO maint_t VALUES (1)",
                 "DROP TABLE IF EXISTS maint_t", connection =>
             {
-                Output output = new Output();
-                object shellOutput = ServiceManager.GetService(typeof(IOutputService));
-                ServiceManager.RemoveService(typeof(IOutputService));
-                ServiceManager.AddService(typeof(IOutputService), output);
-                try
+                using (TableMaintenanceWizard wizard = new TableMaintenanceWizard(Node(connection, "Tables", "maint_t"), connection.ConnectionSupport))
                 {
-                    using (TableMaintenanceWizard wizard = new TableMaintenanceWizard(Node(connection, "Tables", "maint_t"), connection.ConnectionSupport))
-                    {
-                        IWizardPage tables = wizard.GetNextPage(null);
-                        WaitFor(tables);
-                        tables.SaveState(wizard);
-                        Assert.Equal("maint_t", ((INode)Assert.Single(wizard.Nodes)).Text);
-                        wizard.Operation = MaintenanceOperation.Check;
-                        wizard.CheckMode = CheckMode.Extended;
-                        wizard.Execute();
-                    }
+                    IWizardPage tables = wizard.GetNextPage(null);
+                    WaitFor(tables);
+                    tables.SaveState(wizard);
+                    Assert.Equal("maint_t", ((INode)Assert.Single(wizard.Nodes)).Text);
+                    wizard.Operation = MaintenanceOperation.Check;
+                    wizard.CheckMode = CheckMode.Extended;
+                    wizard.Execute();
                 }
-                finally
-                {
-                    ServiceManager.RemoveService(typeof(IOutputService));
-                    if (shellOutput != null)
-                        ServiceManager.AddService(typeof(IOutputService), shellOutput);
-                }
-                string line = Assert.Single(output.Lines);
-                Assert.EndsWith("maint_t\tcheck\tstatus\tOK", line);
+                Assert.EndsWith("maint_t\tcheck\tstatus\tOK" + Environment.NewLine, OutputWindowTests.Text());
             });
         }
             /// <summary>
