@@ -33,21 +33,25 @@ namespace Shell.Tests
             ServiceManager.AddService(typeof(IDatabaseProviderService), providers);
             string database = Env("MYSQL_DATABASE", "test"), page = null;
             IDataConnection connection = null;
-            Timer timer = new Timer { Interval = 100 };
+            // Message boxes are answered by a timer of their own: Mono runs no tick of a timer inside its own, and the
+            // page's fields may pump messages, so the OK click can run inside the dialog timer's tick.
+            Timer answer = new Timer { Interval = 100 }, timer = new Timer { Interval = 100 };
+            answer.Tick += delegate
+            {
+                Form message = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && (f.GetType() == typeof(Form) || f.GetType().Name.Contains("MessageBox")));
+                // The page's question on saving a connection with no database open: OK goes on (an error box closes).
+                if (message != null && message.AcceptButton != null && message.GetType() == typeof(Form))
+                    ((Button)message.AcceptButton).PerformClick();
+                else if (message != null)
+                    message.Close();
+            };
             timer.Tick += delegate
             {
                 Form[] open = Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToArray();
-                Form message = open.FirstOrDefault(f => f.GetType() == typeof(Form) || f.GetType().Name.Contains("MessageBox"));
                 Form dialog = open.FirstOrDefault(f => f.GetType().Name == "ConnectionEditorForm");
-                if (message != null)
-                {
-                    // The page's question on saving a connection with no database open: OK goes on (an error box closes).
-                    if (message.AcceptButton != null && message.GetType() == typeof(Form))
-                        ((Button)message.AcceptButton).PerformClick();
-                    else
-                        message.Close();
-                }
-                else if (dialog != null)
+                if (open.Any(f => f.GetType() == typeof(Form) || f.GetType().Name.Contains("MessageBox")))
+                    return;
+                if (dialog != null)
                 {
                     if (page != null)
                     {
@@ -73,10 +77,12 @@ namespace Shell.Tests
                 }
             };
             timer.Start();
+            answer.Start();
             try
             {
                 connection = ServiceManager.Connections.PromptAndAddConnection(providers.Guid);
                 timer.Stop();
+                answer.Stop();
                 Assert.Equal("MySqlDataConnectionEditor", page);
                 Assert.NotNull(connection);
                 MySqlConnectionStringBuilder built = new MySqlConnectionStringBuilder(connection.ConnectionSupport.ConnectionString);
@@ -88,6 +94,7 @@ namespace Shell.Tests
             finally
             {
                 timer.Dispose();
+                answer.Dispose();
                 if (connection != null)
                     ServiceManager.Connections.RemoveConnection(connection);
                 ServiceManager.RemoveService(typeof(IDatabaseProviderService));
