@@ -31,6 +31,8 @@ namespace JallaRel.DbTools.Utils
 		/// <summary>The duplicate dialogs' names: a dialog of fixed height whose place is kept, and a resizable
 		/// one whose place and state are kept but not its size.</summary>
 		WithoutVertFlags = Position,
-		WithoutFormSize = Position | WindowState
+		WithoutFormSize = Position | WindowState,
+		/// <summary>The connection editor's name: a dialog centred on its owner whose size is kept, not its place.</summary>
+		CenterOwner = Size
 	}
 }

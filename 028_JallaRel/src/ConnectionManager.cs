@@ -16,11 +16,7 @@ using JallaRel.Common;
 using SchemaType = JallaRel.DbTools.SchemaType;
 using OperationAbortedException = JallaRel.DbTools.OperationAbortedException;
 
-// The editor form (IdeConnectionEditorForm) is left out until its texts stand (see the csproj): without it the
-// service creates and modifies no connection through a form.
-#if VS_CONNECTION_EDITOR
 [DataConnectionEditorForm(typeof(IdeConnectionEditorForm))]
-#endif
 internal class ConnectionManager : CollectionBase, IDataConnectionService, IHierarchyDropTarget
 {
 

@@ -20,6 +20,8 @@ namespace JallaRel.DbTools
 		Pure,
 		Flat,
 		Windows,
+		// The connection editor's name for the plain Windows look.
+		System = Windows,
 		Default = Default2005,
 	}
 }

@@ -23,7 +23,7 @@ namespace VsParts.Tests
     /// </summary>
     public class PackageHostTests
     {
-        sealed class Site : IServiceProvider
+        internal sealed class Site : IServiceProvider
         {
             public readonly Dictionary<Guid, object> Services = new Dictionary<Guid, object>();
 
@@ -47,12 +47,12 @@ namespace VsParts.Tests
             }
         }
 
-        static Mock<T> Plain<T>() where T : class
+        internal static Mock<T> Plain<T>() where T : class
         {
             return new Mock<T> { DefaultValue = DefaultValue.Mock };
         }
 
-        static Site HostSite()
+        internal static Site HostSite()
         {
             var site = new Site();
             var cmdLine = Plain<IVsAppCommandLine>();
@@ -84,14 +84,14 @@ namespace VsParts.Tests
             return site;
         }
 
-        static string Env(string name, string fallback)
+        internal static string Env(string name, string fallback)
         {
             string value = Environment.GetEnvironmentVariable(name);
             return string.IsNullOrEmpty(value) ? fallback : value;
         }
 
         /// <summary>The children of a node as the explorer gets them: loaded in the background, handed over on the UI thread.</summary>
-        static INode[] Children(IHierarchy tree, INode node)
+        internal static INode[] Children(IHierarchy tree, INode node)
         {
             IList children = null;
             for (DateTime end = DateTime.Now.AddSeconds(20); children == null && DateTime.Now < end; )
@@ -106,7 +106,7 @@ namespace VsParts.Tests
         }
 
         /// <summary>
-        /// The common package sited as Visual Studio does: Initialize completes with the Database Explorer's
+        /// The common package sited as Visual Studio does (VsHost): Initialize completes with the Database Explorer's
         /// connection service. The MySQL provider is listed as its registry entry lists it, its factory answered by
         /// the host under the provider's id (the module as the tests start it, behind its trial check); a MariaDB
         /// connection added to the explorer lists its tables.
@@ -114,21 +114,17 @@ namespace VsParts.Tests
         [Fact]
         public void PackagesInitializeInTheHost()
         {
-            var site = HostSite();
-            var package = new DbToolsPackage();
-            // The IDE's main window, which the package finds among the process's top-level windows.
-            var ide = new Form();
-            ide.Show();
-            int hr = ((IVsPackage)package).SetSite(site);
+            var package = VsHost.Package;
+            var ide = VsHost.Ide;
+            int hr = VsHost.SiteResult;
 
             Assert.Equal(VSConstants.S_OK, hr);
             Assert.Same(package, DbToolsPackage.Instance);
             Assert.Equal(ide.Handle, ServiceManager.MainWindow.Handle);
             Assert.IsType<ConnectionManager>(ServiceManager.Connections);
 
-            Guid mySql = MySqlProviderModule.Instance.Guid;
-            site.Services[mySql] = MySqlProviderModule.Instance;
-            ((DatabaseProviderService)ServiceManager.Providers).Add(new VsDatabaseProvider(package, mySql, mySql) { DisplayName = "MySQL" });
+            Guid mySql = VsHost.MySql;
+            VsHost.ListMySql();
             IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[mySql].CreateObject("DataConnectionSupport");
             support.ConnectionString = "Host=" + Env("MYSQL_HOST", "127.0.0.1") + ";Port=" + Env("MYSQL_PORT", "3306") + ";User Id=" +
                 Env("MYSQL_USER", "test") + ";Password=" + Env("MYSQL_PASSWORD", "test") + ";Database=" + Env("MYSQL_DATABASE", "test") + ";";
@@ -177,7 +173,6 @@ namespace VsParts.Tests
             Assert.Equal(VSConstants.S_OK, hr);
             Assert.True(trialShown);
             Assert.Throws<OperationAbortedException>(() => ServiceManager.Providers[mySql].CreateObject("DataConnectionSupport"));
-            ide.Dispose();
         }
     }
 }

@@ -14,6 +14,7 @@ using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.Data;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.CommonRes;
+using DataConnection = Devart.SytaTor.DataConnection;
 
 namespace JallaRel.DbTools
 {
@@ -319,7 +320,7 @@ namespace JallaRel.DbTools
         {
             try
             {
-                Text = CommonRes.IdeConnectionEditorForm_Text + " - " + prov.DisplayName;
+                Text = CommonRes.CommonRes.IdeConnectionEditorForm_Text + " - " + prov.DisplayName;
 
                 IDataConnectionEditor dataConnEditor =
                                         (IDataConnectionEditor)prov.CreateObject("DataConnectionEditor");
@@ -347,7 +348,7 @@ namespace JallaRel.DbTools
                     IDataConnectionSupport dataConnSupport =
                                             (IDataConnectionSupport)prov.CreateObject("DataConnectionSupport");
 
-                    dataConnEditor.LoadProperties(new DataConnection(dataConnSupport));
+                    dataConnEditor.LoadProperties(new DataConnection(ServiceManager.Connections, dataConnSupport));
                 }
 
                 //Attach to Conn string changed event(to enable/disable OK button)
@@ -671,19 +672,19 @@ namespace JallaRel.DbTools
         //--------------------//
         private void InitializeForm()
         {
-            btOK.Text            = CommonRes.IdeConnectionEditorForm_btOKText;
-            btCancel.Text        = CommonRes.IdeConnectionEditorForm_btCancelText;
+            btOK.Text            = CommonRes.CommonRes.IdeConnectionEditorForm_btOKText;
+            btCancel.Text        = CommonRes.CommonRes.IdeConnectionEditorForm_btCancelText;
 
-            tpDataSource.Title = CommonRes.IdeConnectionEditorForm_tpDataSourceTitle;
-            lbProvider.Text    = CommonRes.IdeConnectionEditorForm_lbProviderText;
+            tpDataSource.Title = CommonRes.CommonRes.IdeConnectionEditorForm_tpDataSourceTitle;
+            lbProvider.Text    = CommonRes.CommonRes.IdeConnectionEditorForm_lbProviderText;
 
-            tpConnection.Title = CommonRes.IdeConnectionEditorForm_tpConnectionTitle;
+            tpConnection.Title = CommonRes.CommonRes.IdeConnectionEditorForm_tpConnectionTitle;
 
-            tpAll.Title        = CommonRes.IdeConnectionEditorForm_tpAllTitle;
-            propertyGrid.Text     = CommonRes.IdeConnectionEditorForm_propertyGridText;
+            tpAll.Title        = CommonRes.CommonRes.IdeConnectionEditorForm_tpAllTitle;
+            propertyGrid.Text     = CommonRes.CommonRes.IdeConnectionEditorForm_propertyGridText;
 
-            btTestConnection.Text = CommonRes.IdeConnectionEditorForm_btTestConnectionText;
-            this.Text             = CommonRes.IdeConnectionEditorForm_Text;
+            btTestConnection.Text = CommonRes.CommonRes.IdeConnectionEditorForm_btTestConnectionText;
+            this.Text             = CommonRes.CommonRes.IdeConnectionEditorForm_Text;
         }
 		
         
@@ -752,14 +753,14 @@ namespace JallaRel.DbTools
                 ActiveControl = null;
                 string realConnectionString = dataConnectionEditor.ConnectionString.ToString();
                 if (realConnectionString == "")
-                    throw new DbToolsException(SR.ConnectionEditorForm_EmptyConnectionString);
+                    throw new DbToolsException(Devart.SytaTor.SR.ConnectionEditorForm_EmptyConnectionString);
                     
                 
                 IDatabaseProvider provider = (IDatabaseProvider)ServiceManager.Providers[selectedProviderIndex];
                 // A new connection object is made when creating, or when the provider was
                 // switched, so settings are never saved into another provider's connection.
                 if (dataConnection == null || (provider.Guid != dataConnection.Provider))
-                    dataConnection = new DataConnection((IDataConnectionSupport)provider.CreateObject("DataConnectionSupport"));
+                    dataConnection = new DataConnection(ServiceManager.Connections, (IDataConnectionSupport)provider.CreateObject("DataConnectionSupport"));
                 
                 dataConnectionEditor.SaveProperties(dataConnection);
                 DialogResult = DialogResult.OK;
@@ -790,7 +791,7 @@ namespace JallaRel.DbTools
             {
                 string realConnectionString = dataConnectionEditor.ConnectionString.ToString();
                 if (realConnectionString == "")
-                    throw new System.InvalidOperationException(SR.ConnectionEditorForm_EmptyConnectionString);
+                    throw new System.InvalidOperationException(Devart.SytaTor.SR.ConnectionEditorForm_EmptyConnectionString);
             
                 // The test uses a fresh provider connection with the edited string and does not
                 // touch dataConnection.
@@ -799,7 +800,7 @@ namespace JallaRel.DbTools
                 IDbConnection conn = support.CreateIDbConnection();
                 conn.ConnectionString = realConnectionString;
                 conn.Open();  
-                ServiceManager.Messages.ShowMessage(this, SR.SuccessfullyConnected);
+                ServiceManager.Messages.ShowMessage(this, Devart.SytaTor.SR.SuccessfullyConnected);
             }
             catch (Exception exc)
             {

@@ -216,6 +216,7 @@ namespace JallaRel.DbTools.Vs {
       UnsafeNativeMethods.SetWindowLong(mf.Handle, UnsafeNativeMethods.GWL_EXSTYLE, (int)UnsafeNativeMethods.WindowStylesEx.WS_EX_TOOLWINDOW);
       UnsafeNativeMethods.SetParent(mf.Handle, UnsafeNativeMethods.GetDesktopWindow());
       ServiceManager.Globals[ConfigRes.MarshalControl] = mf;
+      ServiceManager.MarshalingControl = mf;
 
       ServiceManager.AddService(typeof(IImageRepository), ImageRepositoryFactory.GetImageRepository());
 
