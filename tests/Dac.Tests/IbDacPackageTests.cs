@@ -15,13 +15,12 @@ namespace Dac.Tests
     [Collection("Modal forms")]
     public class IbDacPackageTests
     {
-        static readonly Lazy<bool> Registered = new Lazy<bool>(() => { IBCDesign.Register(); return true; });
+        static IbDacPackageTests() { IBCDesign.Register(); }
 
         // The registration gives the IDE stand-in each component's editor, editor form and property editors.
         [Fact]
         public void RegistrationRegistersTheEditorsWithTheIde()
         {
-            Assert.True(Registered.Value);
             Assert.Equal(typeof(TIBCConnectionEditor),
                 DesignIntf.ComponentEditors.Single(e => e.Key.InstanceType() == typeof(TIBCConnection)).Value.InstanceType());
             Assert.Contains(DesignIntf.PropertyEditors, e => e.ComponentClass.InstanceType() == typeof(TIBCConnection) &&
@@ -38,7 +37,6 @@ namespace Dac.Tests
         [Fact]
         public void MenuListsTheProductItemsAndAboutOpensTheAboutBox()
         {
-            Assert.True(Registered.Value);
             var main = new TDAMenu(null, false);
             var product = Enumerable.Range(0, main.Count).Select(main.get_Items).Single(i => i.Name == IBCMenu.sCRMenuName).SubMenu;
             var items = Enumerable.Range(0, product.Count).Select(product.get_Items).Where(i => !i.IsSeparator).ToList();

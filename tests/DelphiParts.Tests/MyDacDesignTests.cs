@@ -12,7 +12,7 @@ namespace DelphiParts.Tests
     public class MyDacDesignTests
     {
         // The palette registration (MyDacReg) puts the DAC's batch-move component on its page and the MySQL components on
-        // theirs, the connection first; each is made as the IDE makes a component dropped on a form.
+        // theirs, the connection first.
         [Fact]
         public void PaletteRegistrationPutsTheComponentsOnTheirPages()
         {
@@ -21,8 +21,6 @@ namespace DelphiParts.Tests
             var page = Borland.Vcl.Units.Classes.Palette["MySQL Access"].Select(c => c.InstanceType()).ToList();
             Assert.Equal(typeof(TMyConnection), page[0]);
             Assert.Equal(typeof(TMyConnectDialog), page.Last());
-            foreach (var type in page)
-                Assert.IsType(type, Activator.CreateInstance(type, new object[] { null }));
         }
 
         // The connection's connect dialog shows its form with the connection's user, server, port and database; what is

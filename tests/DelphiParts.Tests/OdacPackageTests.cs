@@ -16,7 +16,7 @@ namespace DelphiParts.Tests
     [Collection("Modal forms")]
     public class OdacPackageTests
     {
-        static readonly Lazy<bool> Registered = new Lazy<bool>(() => { OraDesign.Register(); return true; });
+        static OdacPackageTests() { DecliningForms(OraDesign.Register); }
 
         static int DecliningForms(Action Action)
         {
@@ -50,7 +50,6 @@ namespace DelphiParts.Tests
         [Fact]
         public void RegistrationRegistersTheEditorsWithTheIde()
         {
-            DecliningForms(() => Assert.True(Registered.Value));
             Assert.Equal(typeof(TOraSessionEditor),
                 DesignIntf.ComponentEditors.Single(e => e.Key.InstanceType() == typeof(TOraSession)).Value.InstanceType());
             Assert.Contains(DesignIntf.PropertyEditors, e => e.ComponentClass.InstanceType() == typeof(TOraQuery) &&
@@ -70,7 +69,6 @@ namespace DelphiParts.Tests
         [Fact]
         public void MenuListsTheProductItemsAndTheToolsItemOffersTheDownload()
         {
-            DecliningForms(() => Assert.True(Registered.Value));
             var main = new TDAMenu(null, false);
             var product = Enumerable.Range(0, main.Count).Select(main.get_Items).Single(i => i.Name == OdacMenu.SCRMenuName).SubMenu;
             var items = Enumerable.Range(0, product.Count).Select(product.get_Items).Where(i => !i.IsSeparator).ToList();

@@ -15,12 +15,11 @@ namespace DelphiParts.Tests
     {
         // The package's start marks the process with the IDE's atom, as the IDE's load does; the mark is taken away again,
         // so that the other tests stay behind the SDAC trial check (SdacTests runs in the same collection, not alongside).
-        static readonly Lazy<bool> Registered = new Lazy<bool>(() =>
+        static SdacPackageTests()
         {
             MSDesign.Register();
             Borland.Vcl.GlobalAtoms.Delete(Borland.Vcl.GlobalAtoms.Find("EC31E0F6A84A-404D-BD7F-DF2AAFBB6A31"));
-            return true;
-        });
+        }
 
         static WF.Control Find(WF.Control Parent, string Name) =>
             Parent.Name == Name ? Parent : Parent.Controls.Cast<WF.Control>().Select(c => Find(c, Name)).FirstOrDefault(c => c != null);
@@ -40,7 +39,6 @@ namespace DelphiParts.Tests
         [Fact]
         public void RegisteredConnectionEditorVerbOpensTheConnectionEditorOnTheConnection()
         {
-            Assert.True(Registered.Value);
             Assert.Equal(typeof(TMSConnectionEditor),
                 DesignIntf.ComponentEditors.Single(e => e.Key.InstanceType() == typeof(TMSConnection)).Value.InstanceType());
             var connection = new TMSConnection(null) { Server = "dbhost", Username = "sa" };

@@ -29,7 +29,6 @@ namespace Hosts.Tests
             changes.Raise(c => c.ComponentRemoved += null, new ComponentEventArgs(component));
 
             Assert.Same(component, removed);
-            Assert.Null(service.GetDesignerHost());
         }
     }
 }

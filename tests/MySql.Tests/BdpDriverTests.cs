@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Text;
 using Borland.Data.Common;
 using Borland.Data.Schema;
@@ -12,6 +13,8 @@ namespace MySql.Tests
         [Fact]
         public void RunsQueryThroughDriverInterfaces()
         {
+            using (var setup = Server.Open())
+                Server.Run(setup, "CREATE TABLE IF NOT EXISTS bdp_listed (id INT)");
             ISQLConnection connection = new MySqlConnection3();
             ((ConnectionBase2)connection).SetOptions("Pooling=false");
             Assert.Equal(0, connection.Connect(Server.Database, Server.User, Server.Password, Server.Host));
@@ -32,7 +35,7 @@ namespace MySql.Tests
                 cursor.Release();
                 command.Release();
                 DataTable tables = connection.GetMetaData().GetTables(Server.Database, TableType.Table);
-                Assert.NotNull(tables);
+                Assert.Contains(tables.Rows.Cast<DataRow>(), row => (string)row["Name"] == "bdp_listed");
             }
             finally
             {

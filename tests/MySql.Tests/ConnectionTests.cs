@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using JallaRel.MySql;
 using Xunit;
 
@@ -55,7 +56,15 @@ namespace MySql.Tests
                 ";SSH User=" + (Environment.GetEnvironmentVariable("SSH_USER") ?? "sshtest") +
                 ";SSH Password=" + (Environment.GetEnvironmentVariable("SSH_PASSWORD") ?? "sshtest") + ";Pooling=false";
             using (MySqlConnection connection = Server.Open(ssh))
-                Assert.Equal(1, Convert.ToInt32(new MySqlCommand("SELECT 1", connection).ExecuteScalar()));
+            {
+                string peer = (string)new MySqlCommand("SELECT HOST FROM information_schema.PROCESSLIST WHERE ID = CONNECTION_ID()", connection).ExecuteScalar();
+                // The client socket the server sees (its port) belongs to sshd's session, which runs as the SSH user, not to this process's user.
+                string port = ":" + int.Parse(peer.Substring(peer.LastIndexOf(':') + 1)).ToString("X4");
+                string[] socket = File.ReadAllLines("/proc/net/tcp").Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                    .Single(f => f[1].EndsWith(port));
+                string self = File.ReadAllLines("/proc/self/status").Single(l => l.StartsWith("Uid:")).Split('\t')[1];
+                Assert.NotEqual(self, socket[7]);
+            }
         }
 
         [Fact]

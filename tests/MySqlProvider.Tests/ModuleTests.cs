@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using JallaRel.DbTools;
@@ -27,16 +26,6 @@ namespace MySqlProvider.Tests
             Form mainForm = StartShell();
             try
             {
-                // The shell's module manager, reading a registration of the provider module as Modules.xml gives it.
-                string registrations = Path.GetTempFileName();
-                File.WriteAllText(registrations, "<Modules><Module Id=\"59F90733-4D68-4fdf-82A7-F0FCBF5460AA\" Name=\"MySQL\" " +
-                    "Assembly=\"JallaRel.DbTools.MySql\" Provider=\"59F90733-4D68-4fdf-82A7-F0FCBF5460AA\" /></Modules>");
-                Type managerType = Assembly.Load("054_SytaTor").GetType("ModuleManager");
-                IModuleManager modules = (IModuleManager)Activator.CreateInstance(managerType, registrations);
-                File.Delete(registrations);
-                ServiceManager.RemoveService(typeof(IModuleManager));
-                ServiceManager.AddService(typeof(IModuleManager), modules);
-
                 MySqlProviderModule module = MySqlProviderModule.Instance;
 
                 // No installer wrote trial data: the check finds the trial ended, shows the trial form (closed here
@@ -53,6 +42,7 @@ namespace MySqlProvider.Tests
                         }
                 };
                 closer.Start();
+                // The shell's module manager loads it from the shell's Modules.xml entry.
                 Assert.Throws<OperationAbortedException>(() => ServiceManager.Modules.LoadModule(module.Info.Id));
                 // The shell's load set up the module's UI before the check.
                 Assert.NotNull(ServiceManager.Commands.FindCommand("MySQL" + ConfigRes.CmdNewSqlEditor, module.Info.CommandGroup));

@@ -14,14 +14,21 @@ namespace Oracle.Tests
             public EmployeePackage() { sv = "EMP_PKG"; }
 
             public object RaiseSalary(int id) { return a("RAISE_SALARY", new object[] { id }); }
+
+            public OracleCommand Command { get { return sx; } }
         }
 
+        /// <summary>The package's calls run on the command it made on its connection; the call opens that connection first.</summary>
         [Fact]
         public void PackageCallOpensItsConnectionAndReportsTheProvidersError()
         {
-            var package = new EmployeePackage { Connection = new OracleConnection("Server=ora1;User Id=scott") };
+            var connection = new OracleConnection("Server=ora1;User Id=scott");
+            var package = new EmployeePackage { Connection = connection };
 
-            Assert.Throws<OracleException>(() => package.RaiseSalary(7));
+            var error = Assert.Throws<OracleException>(() => package.RaiseSalary(7));
+
+            Assert.Same(connection, package.Command.Connection);
+            Assert.StartsWith("No Oracle client", error.Message);
         }
 
         [Fact]

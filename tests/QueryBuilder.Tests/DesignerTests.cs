@@ -65,7 +65,7 @@ namespace QueryBuilder.Tests
         public void BuilderShowsAParsedStatementAndReportsItsChanges()
         {
             Services();
-            var parser = new SelectParser();
+            var parser = Schema.Parser();
             parser.Parse("SELECT c.name FROM customers c INNER JOIN orders o ON c.id = o.customer_id");
             using (Form form = new Form())
             {

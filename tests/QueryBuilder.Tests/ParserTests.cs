@@ -7,7 +7,7 @@ namespace QueryBuilder.Tests
     {
         static SelectStatement Parse(string sql)
         {
-            var parser = new SelectParser();
+            var parser = Schema.Parser();
             Assert.True(parser.Parse(sql));
             return parser.SelectStatement;
         }
@@ -43,13 +43,13 @@ namespace QueryBuilder.Tests
         [Fact]
         public void ColumnOfTwoTablesIsAmbiguous()
         {
-            Assert.Throws<JallaRel.DbTools.Parser.ParserException>(() => new SelectParser().Parse("SELECT id FROM customers, orders"));
+            Assert.Throws<JallaRel.DbTools.Parser.ParserException>(() => Schema.Parser().Parse("SELECT id FROM customers, orders"));
         }
 
         [Fact]
         public void UnparsedTextAtTheEndIsAnError()
         {
-            Assert.Throws<JallaRel.DbTools.Parser.ParserException>(() => new SelectParser().Parse("SELECT * FROM customers WHERE"));
+            Assert.Throws<JallaRel.DbTools.Parser.ParserException>(() => Schema.Parser().Parse("SELECT * FROM customers WHERE"));
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using JallaRel.Common;
 using JallaRel.DbTools;
+using JallaRel.DbTools.MySql;
 using JallaRel.DbTools.Parser;
 using Moq;
 
@@ -47,9 +48,15 @@ namespace QueryBuilder.Tests
                     IDbTable table;
                     return Tables.TryGetValue(name.Substring(name.LastIndexOf('.') + 1), out table) ? table : null;
                 });
-            var names = new Mock<JallaRel.DbTools.Utils.ISchemaObjectNameConverter>();
-            names.Setup(n => n.ClearQuotes(It.IsAny<string>())).Returns((string text) => text.Trim('`'));
-            Connection.Setup(c => c.Factory.CreateObject("SchemaObjectNameConverter")).Returns(names.Object);
+            Connection.Setup(c => c.Factory).Returns(MySqlProviderModule.Instance);
+        }
+
+        /// <summary>The MySQL module's parser on this database, as an SQL document makes it (CreateObject("SelectParser")).</summary>
+        public static SqlParser Parser()
+        {
+            SqlParser parser = (SqlParser)MySqlProviderModule.Instance.CreateObject("SelectParser");
+            parser.ConnectionSupport = Connection.Object;
+            return parser;
         }
 
         static IDbTable Table(string name, params string[] columnNames)
@@ -69,28 +76,5 @@ namespace QueryBuilder.Tests
             table.SetupGet(t => t.ConnectionSupport).Returns(() => Connection.Object);
             return table.Object;
         }
-    }
-
-    /// <summary>
-    /// A provider's parser: SqlParser over the MySQL module's SELECT grammar resource, with the lexer
-    /// settings of a MySQL dialect.
-    /// </summary>
-    internal class SelectParser : SqlParser
-    {
-        static readonly Grammar grammar = new Grammar(typeof(JallaRel.DbTools.MySql.MySqlProviderModule).Assembly.GetManifestResourceStream("Grammar.txt"));
-        readonly Lexer lexer;
-
-        public SelectParser()
-        {
-            lexer = new Lexer("", grammar.LexerSymbols, grammar.LexerKeywords, LexerBehavior.ReturnStringTokensAsScanned | LexerBehavior.UseCommentBlock | LexerBehavior.UseLineComments | LexerBehavior.CaseSensitive);
-            lexer.IdentQuote = "`";
-            lexer.InlineComments = new string[] { "-- ", "#" };
-            lexer.StringQuote = "'\"";
-            mainSelect = new JallaRel.DbTools.QueryBuilder.SelectStatement();
-            ConnectionSupport = Schema.Connection.Object;
-        }
-
-        public override Grammar Grammar { get { return grammar; } }
-        protected override Lexer Lexer { get { return lexer; } }
     }
 }

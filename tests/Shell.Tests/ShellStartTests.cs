@@ -72,16 +72,19 @@ namespace Shell.Tests
         public void DialogOpensAtTheSizeItClosedWith()
         {
             Shell.Start();
-            System.Drawing.Size[] sizes = new System.Drawing.Size[3];
-            for (int i = 0; i < sizes.Length; i++)
+            System.Drawing.Size closed = System.Drawing.Size.Empty, opened = System.Drawing.Size.Empty;
+            for (int i = 0; i < 2; i++)
                 using (Form form = (Form)Activator.CreateInstance(System.Reflection.Assembly.Load("054_SytaTor").GetType("ConnectionEditorForm"), true))
                 {
                     form.Show();
                     Application.DoEvents();
-                    sizes[i] = form.Size;
+                    opened = form.Size;
+                    if (i == 0)
+                        // The user drags the dialog to another size (one of two, so that a size kept from an earlier run differs).
+                        form.Size = closed = form.Size.Width == 760 ? new System.Drawing.Size(780, 620) : new System.Drawing.Size(760, 600);
                     form.Close();
                 }
-            Assert.Equal(sizes[1], sizes[2]);
+            Assert.Equal(closed, opened);
         }
     }
 }

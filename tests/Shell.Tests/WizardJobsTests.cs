@@ -61,7 +61,8 @@ namespace Shell.Tests
 
         /// <summary>
         /// Maintenance of a table chosen in the explorer: the tables page ticks it, Check with the extended mode runs
-        /// CHECK TABLE on it and the server's verdict reaches the output window.
+        /// CHECK TABLE on it and the server's verdict reaches the output window (its General pane, the shell's
+        /// output service with the panes the installer's part registers from OutputPanes.txt).
         /// </summary>
         [Fact]
         public void MaintenanceChecksTheChosenTable()
@@ -79,7 +80,12 @@ namespace Shell.Tests
                     wizard.CheckMode = CheckMode.Extended;
                     wizard.Execute();
                 }
-                Assert.EndsWith("maint_t\tcheck\tstatus\tOK" + Environment.NewLine, OutputWindowTests.Text());
+                // View output shows the window on the General pane, which ends with the verdict.
+                Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand("Output", "Standard"));
+                Assert.True(ServiceManager.Output.Window.Visible);
+                Assert.Equal("General", ServiceManager.Output.ActivePane);
+                Assert.EndsWith("maint_t\tcheck\tstatus\tOK" + Environment.NewLine,
+                    ((IToolWindow)ServiceManager.Output.Window).HostedControl.Controls.OfType<TextBox>().Single().Text);
             });
         }
             /// <summary>

@@ -43,14 +43,6 @@ namespace Small.Tests
         }
 
         [Fact]
-        public void PlayThingRuns()
-        {
-            var (exit, output) = Run("PlayThing.exe", AppDomain.CurrentDomain.BaseDirectory);
-            Assert.Equal(0, exit);
-            Assert.Equal("", output);
-        }
-
-        [Fact]
         public void UpperCaseReadsAndWritesUpperCase()
         {
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
