@@ -1,7 +1,9 @@
 using System.Collections;
 using System.Data;
+using System.Linq;
 using JallaRel.DbTools;
 using JallaRel.DbTools.DbObjects;
+using JallaRel.DbTools.DbObjects.Oracle;
 using JallaRel.DbTools.Utils;
 using Moq;
 using SchemaType = JallaRel.DbTools.SchemaType;
@@ -11,29 +13,14 @@ namespace Framework.Tests
 {
     public class DbObjectModelTests
     {
-        // Loads its parameters the way a provider's procedure does: a catalog query run
-        // through the command wrapper, one DbParameter per row.
-        class Procedure : DbStoredProcedure
-        {
-            public Procedure(IDataConnectionSupport support) : base("P1", "SCOTT", false, support) { }
-
-            protected override void CreateParameters(IList list, IDbCommandWrapper command,
-                SchemaType schemaType, IAsyncOperation asyncOperation)
-            {
-                IDataReader reader = GetSchemaInfo("select name, type, mode from params", command, asyncOperation);
-                while (reader.Read())
-                    list.Add(new DbParameter(reader, ConnectionSupport));
-                reader.Close();
-            }
-        }
-
         [Fact]
         public void ObjectsAreLoadedThroughTheCommandWrapper()
         {
+            // The server's catalog rows of the procedure's arguments.
             var rows = new DataTable();
-            rows.Columns.Add("name");
-            rows.Columns.Add("type");
-            rows.Columns.Add("mode");
+            rows.Columns.Add("argument_name");
+            rows.Columns.Add("data_type");
+            rows.Columns.Add("in_out");
             rows.Rows.Add("A", "INT", "IN");
             rows.Rows.Add("B", "VARCHAR", "OUT");
             var connection = new Mock<IDbConnection>().Object;
@@ -46,31 +33,26 @@ namespace Framework.Tests
                 .Returns(() => rows.CreateDataReader());
 
             var list = new ArrayList();
-            new Procedure(support.Object).CreateChildren(list, command.Object, false, SchemaType.CurrentUser, null);
+            new OracleProcedure("P1", "SCOTT", false, support.Object).CreateChildren(list, command.Object, false, SchemaType.CurrentUser, null);
 
-            Assert.Equal(new[] { "A", "B" }, new[] { ((DbParameter)list[0]).Name, ((DbParameter)list[1]).Name });
-            Assert.Equal(ParameterDirection.Output, ((DbParameter)list[1]).Direction);
-            Assert.Equal("select name, type, mode from params", command.Object.CommandText);
+            DbParameter[] parameters = list.OfType<DbParameter>().ToArray();
+            Assert.Equal(new[] { "A", "B" }, parameters.Select(p => p.Name));
+            Assert.Equal(ParameterDirection.Output, parameters[1].Direction);
+            Assert.Contains("'P1'", command.Object.CommandText);
             // The shared connection is given back and the command freed for the next query.
             support.Verify(s => s.UnlockIDbConnection(connection, false), Times.Once());
             Assert.Null(command.Object.Connection);
-        }
-
-        class NameConverter : SchemaObjectNameConverter
-        {
-            protected override bool IsCharValid(char c, int position, bool ignoreCase) { return char.IsLetterOrDigit(c) || c == '_'; }
-            protected override string ToDefaultCase(string text) { return text.ToUpper(); }
         }
 
         [Fact]
         public void SourceHeaderLosesItsCreatePrefixAndMayNotRenameTheObject()
         {
             var support = new Mock<IDataConnectionSupport>();
-            support.Setup(s => s.Factory.CreateObject("SchemaObjectNameConverter")).Returns(new NameConverter());
-            var procedure = new Procedure(support.Object);
+            support.Setup(s => s.Factory.CreateObject("SchemaObjectNameConverter")).Returns(OracleNameConverter.Instance);
+            var procedure = new OracleProcedure("P1", "SCOTT", false, support.Object);
 
-            procedure.SourceText = "create or replace procedure scott.p1 -- body follows\n as begin null; end;";
-            Assert.Equal("procedure scott.p1 -- body follows\n as begin null; end;", procedure.SourceText);
+            procedure.SourceText = "create or replace procedure SCOTT.P1 -- body follows\n as begin null; end;";
+            Assert.Equal("procedure SCOTT.P1 -- body follows\n as begin null; end;", procedure.SourceText);
 
             Assert.Throws<DbToolsException>(() => procedure.SourceText = "CREATE PROCEDURE SCOTT.P2 AS BEGIN NULL; END;");
         }

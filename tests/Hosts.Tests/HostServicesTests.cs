@@ -36,25 +36,14 @@ namespace Hosts.Tests
             return modules;
         }
 
-        static ModuleInfo TextEditorInfo()
-        {
-            ModuleInfo info = new ModuleInfo();
-            info.Id = TextEditorId;
-            info.Name = "Text editor";
-            info.AssemblyFile = "JallaRel.DbTools.TextEditor";
-            info.ClassName = typeof(TextEditorModule).FullName;
-            info.CommandGroup = "TextEditor";
-            info.LoadBehaviour = ModuleLoadBehaviour.OnStartup;
-            return info;
-        }
-
         [Fact]
         public void ModuleManagerLoadsTheTextEditorModuleFromItsAssemblyOnce()
         {
             var commands = new Mock<ICommandService> { DefaultValue = DefaultValue.Mock };
             ModuleManager modules = StartHost(commands);
 
-            modules.RegisterModule(TextEditorInfo(), null);
+            // As the Borland host's Connect registers it: the module's own Info, the module made on the first load.
+            modules.RegisterModule(new TextEditorModule().Info, null);
             Assert.False(modules.IsModuleLoaded(TextEditorId));
 
             IModule module = modules.LoadModule(TextEditorId);

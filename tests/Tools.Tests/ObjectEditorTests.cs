@@ -2,6 +2,7 @@ using System.Linq;
 using System.Windows.Forms;
 using JallaRel.DbTools;
 using JallaRel.DbTools.DbObjects;
+using JallaRel.DbTools.DbObjects.Oracle;
 using Moq;
 using Xunit;
 
@@ -9,51 +10,33 @@ namespace Tools.Tests
 {
     public class ObjectEditorTests
     {
-        /// <summary>
-        /// A model object that renames by script: the object the editor is given.
-        /// </summary>
-        class Sequence : DbObject
-        {
-            public Sequence(string name, IDataConnectionSupport connection) : base(name, "app", connection) { }
-            public override bool CanRename { get { return true; } }
-            public override object Clone()
-            {
-                Sequence copy = new Sequence(Name, ConnectionSupport);
-                CopyTo(copy);
-                return copy;
-            }
-            public override string GetDdlText(IOptionGroup options) { return "CREATE SEQUENCE " + Name; }
-            public override string GetAlterText(IDbObject originalObject, IOptionGroup options)
-            {
-                return originalObject.Name == Name ? string.Empty : "RENAME " + originalObject.Name + " TO " + Name;
-            }
-        }
-
         [Fact]
         public void EditorAppliesAChangeToTheObjectAndDropsAReloadedOne()
         {
             ServiceManager.RemoveAllServices();
             var connection = new Mock<IDataConnectionSupport>();
-            var sequence = new Sequence("seq", connection.Object);
+            connection.Setup(c => c.Factory.CreateObject("SchemaObjectNameConverter")).Returns(OracleNameConverter.Instance);
+            // The Oracle model's trigger, which renames by script.
+            var trigger = new OracleTrigger("AUDIT_BI", "APP", connection.Object);
             var editor = new DbObjectEditor();
             editor.CreateControl();
-            editor.Initialize(sequence, new Mock<IDbObjectDocument>().Object);
+            editor.Initialize(trigger, new Mock<IDbObjectDocument>().Object);
             int changes = 0;
             editor.DbObjectChanged += (s, e) => changes++;
             TextBox name = editor.Controls.Find("edName", true).OfType<TextBox>().Single();
 
             // Typing a name changes only the working copy until the change is applied.
-            name.Text = "orders_seq";
+            name.Text = "ORDERS_BI";
             Assert.Equal(1, changes);
-            Assert.Equal("seq", sequence.Name);
+            Assert.Equal("AUDIT_BI", trigger.Name);
             Assert.True(editor.ApplyChanges());
-            connection.Verify(c => c.ExecuteNonQuery("RENAME seq TO orders_seq"));
-            Assert.Equal("orders_seq", sequence.Name);
+            connection.Verify(c => c.ExecuteNonQuery("ALTER TRIGGER APP.AUDIT_BI RENAME TO ORDERS_BI;\r\n\r\n"));
+            Assert.Equal("ORDERS_BI", trigger.Name);
 
             // A change given up (the document reloads its object) never reaches the database.
-            name.Text = "other_seq";
-            editor.Reload(sequence);
-            Assert.Equal("orders_seq", name.Text);
+            name.Text = "OTHER_BI";
+            editor.Reload(trigger);
+            Assert.Equal("ORDERS_BI", name.Text);
             Assert.False(editor.ApplyChanges());
             connection.Verify(c => c.ExecuteNonQuery(It.IsAny<string>()), Times.Once());
         }
