@@ -30,7 +30,7 @@ namespace MySqlEditors.Tests
             using (var connection = Server.Open())
             {
                 Server.Run(connection, "DROP TABLE IF EXISTS me_item", "CREATE TABLE me_item (id INT PRIMARY KEY, note VARCHAR(20))");
-                var database = new MySqlDatabase(Server.Database, Server.Support(connection));
+                var database = new MySqlDatabase(Server.Database, Server.Support());
                 var tables = new ArrayList();
                 database.Tables.CreateChildren(tables, null, true, SchemaType.CurrentUser, null);
                 var table = tables.Cast<MySqlTable>().Single(t => t.Name == "me_item");

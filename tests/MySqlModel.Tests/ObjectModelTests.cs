@@ -37,7 +37,7 @@ namespace MySqlModel.Tests
                     "CREATE TABLE mm_parent (id INT PRIMARY KEY, name VARCHAR(20)) ENGINE=InnoDB",
                     "CREATE TABLE mm_child (id INT NOT NULL AUTO_INCREMENT PRIMARY KEY, parent_id INT, note VARCHAR(30), " +
                     "INDEX ix_note (note(10)), CONSTRAINT fk_parent FOREIGN KEY (parent_id) REFERENCES mm_parent (id) ON DELETE CASCADE) ENGINE=InnoDB");
-                var database = new MySqlDatabase(Server.Database, Server.Support(connection));
+                var database = new MySqlDatabase(Server.Database, Server.Support());
 
                 var child = Find<MySqlTable>(database.Tables, "mm_child");
                 Assert.Contains("mm_parent", Names(Children(database.Tables)));
@@ -66,7 +66,7 @@ namespace MySqlModel.Tests
                 Server.Run(connection, "DROP VIEW IF EXISTS mm_view", "DROP TABLE IF EXISTS mm_item",
                     "CREATE TABLE mm_item (id INT PRIMARY KEY, price DECIMAL(8,2))",
                     "CREATE VIEW mm_view AS SELECT id, price * 2 AS doubled FROM mm_item WHERE price > 1");
-                var database = new MySqlDatabase(Server.Database, Server.Support(connection));
+                var database = new MySqlDatabase(Server.Database, Server.Support());
 
                 var view = Find<MySqlView>(database.Views, "mm_view");
                 view.Describe(true);
@@ -83,7 +83,7 @@ namespace MySqlModel.Tests
             {
                 Server.Run(connection, "DROP PROCEDURE IF EXISTS mm_proc",
                     "CREATE PROCEDURE mm_proc(IN amount DECIMAL(10,2), OUT total INT) BEGIN SET total = amount * 2; END");
-                var database = new MySqlDatabase(Server.Database, Server.Support(connection));
+                var database = new MySqlDatabase(Server.Database, Server.Support());
 
                 var procedure = Find<MySqlProcedure>(database.Procedures, "mm_proc");
                 procedure.Describe(true);
@@ -108,7 +108,7 @@ namespace MySqlModel.Tests
                 Server.Run(connection, "DROP TABLE IF EXISTS mm_audit",
                     "CREATE TABLE mm_audit (id INT PRIMARY KEY, changed INT DEFAULT 0)",
                     "CREATE TRIGGER mm_audit_bu BEFORE UPDATE ON mm_audit FOR EACH ROW SET NEW.changed = OLD.changed + 1");
-                var database = new MySqlDatabase(Server.Database, Server.Support(connection));
+                var database = new MySqlDatabase(Server.Database, Server.Support());
 
                 var trigger = Find<MySqlTrigger>(database.Triggers, "mm_audit_bu");
                 var fromTable = Find<MySqlTrigger>(Find<MySqlTable>(database.Tables, "mm_audit").Triggers, "mm_audit_bu");
@@ -130,13 +130,13 @@ namespace MySqlModel.Tests
                     "CREATE TABLE mm_customer (id INT UNSIGNED PRIMARY KEY) ENGINE=InnoDB",
                     "CREATE TABLE mm_order (id INT PRIMARY KEY, customer_id INT UNSIGNED NOT NULL, code CHAR(8), UNIQUE INDEX ux_code (code), " +
                     "CONSTRAINT fk_customer FOREIGN KEY (customer_id) REFERENCES mm_customer (id) ON UPDATE CASCADE) ENGINE=InnoDB");
-                var support = Server.Support(connection);
+                var support = Server.Support();
                 var table = Find<MySqlTable>(new MySqlDatabase(Server.Database, support).Tables, "mm_order");
                 table.Describe(true);
                 string script = table.GetDdlText(null);
 
                 Server.Run(connection, "DROP TABLE mm_order", script);
-                var copy = Find<MySqlTable>(new MySqlDatabase(Server.Database, Server.Support(connection)).Tables, "mm_order");
+                var copy = Find<MySqlTable>(new MySqlDatabase(Server.Database, Server.Support()).Tables, "mm_order");
                 copy.Describe(true);
 
                 Assert.Equal(new[] { "id", "customer_id", "code" }, Names(copy.Columns));

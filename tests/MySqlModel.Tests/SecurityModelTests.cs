@@ -13,7 +13,7 @@ namespace MySqlModel.Tests
         {
             using (var connection = Server.Open())
             {
-                var security = new MySqlSecurity(Server.Support(connection));
+                var security = new MySqlSecurity(Server.Support());
                 var users = new ArrayList();
                 security.CreateChildren(users, null, true, SchemaType.CurrentUser, null);
 

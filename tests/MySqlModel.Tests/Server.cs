@@ -1,16 +1,28 @@
 using System;
-using System.Collections.Generic;
-using System.Data;
+using System.Collections;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Data.MySql;
-using JallaRel.DbTools.DbObjects;
+using JallaRel.DbTools.MySql;
 using Moq;
 
 namespace MySqlModel.Tests
 {
+    /// <summary>The host's provider list, holding the MySQL module as its provider's object factory (the module's trial check stops the host's own load).</summary>
+    internal class Providers : ArrayList, IDatabaseProviderService, IDatabaseProvider
+    {
+        public IDatabaseProvider this[object index] { get { return this; } }
+        public Guid Guid { get { return MySqlProviderModule.Instance.Guid; } }
+        public Guid ModuleId { get { return Guid; } }
+        public string DisplayName { get { return "MySQL"; } }
+        public object CreateObject(string objectType)
+        {
+            return objectType == "Factory" ? MySqlProviderModule.Instance : MySqlProviderModule.Instance.CreateObject(objectType);
+        }
+    }
+
     /// <summary>
-    /// The test server (MariaDB on loopback unless the environment says otherwise) and the host's part: the data
-    /// connection the model asks for commands, its connection, server version and provider properties.
+    /// The test server (MariaDB on loopback unless the environment says otherwise) and the MySQL module's data
+    /// connection on it, which the model asks for commands, its connection, server version and provider properties.
     /// </summary>
     internal static class Server
     {
@@ -22,10 +34,12 @@ namespace MySqlModel.Tests
 
         public static readonly string Database = Env("MYSQL_DATABASE", "test");
 
+        static readonly string ConnectionString = "Host=" + Env("MYSQL_HOST", "127.0.0.1") + ";Port=" + Env("MYSQL_PORT", "3306") +
+            ";User Id=" + Env("MYSQL_USER", "test") + ";Password=" + Env("MYSQL_PASSWORD", "test") + ";Database=" + Database + ";";
+
         public static MySqlConnection Open()
         {
-            var connection = new MySqlConnection("Host=" + Env("MYSQL_HOST", "127.0.0.1") + ";Port=" + Env("MYSQL_PORT", "3306") +
-                ";User Id=" + Env("MYSQL_USER", "test") + ";Password=" + Env("MYSQL_PASSWORD", "test") + ";Database=" + Database + ";");
+            var connection = new MySqlConnection(ConnectionString);
             connection.Open();
             return connection;
         }
@@ -39,30 +53,17 @@ namespace MySqlModel.Tests
         static Server()
         {
             ServiceManager.AddService(typeof(IWaitService), new Mock<IWaitService>().Object);
+            ServiceManager.AddService(typeof(IDatabaseProviderService), new Providers());
         }
 
-        public static IDataConnectionSupport Support(MySqlConnection connection)
+        /// <summary>The MySQL module's data connection on the test server, as the module makes it for a connection.</summary>
+        public static IDataConnectionSupport Support()
         {
-            string[] version = connection.ServerVersion.Split('-')[0].Split('.');
-            var properties = new Dictionary<string, object> {
-                { "Unicode", true }, { "LowerCaseTableNames", false }, { "DefaultTableStorage", "InnoDB" },
-                { "SystemPrivileges", new string[0] }, { "DatabasePrivileges", new string[0] } };
-            var support = new Mock<IDataConnectionSupport>();
-            support.SetupGet(s => s.IsOpen).Returns(true);
-            support.SetupGet(s => s.Database).Returns(Database);
-            support.SetupGet(s => s.ServerVersion).Returns(connection.ServerVersion);
-            support.SetupGet(s => s.ServerVersionNumber).Returns(int.Parse(version[0]) * 10000 + int.Parse(version[1]) * 100 + int.Parse(version[2]));
-            support.Setup(s => s.IsSupported(It.IsAny<string>())).Returns(true);
-            support.Setup(s => s.GetProperty(It.IsAny<string>())).Returns((string name) => properties[name]);
-            support.Setup(s => s.GetProperty("CharsetByCollation", It.IsAny<object[]>()))
-                .Returns((string name, object[] args) => ((string)args[0]).Split('_')[0]);
-            support.Setup(s => s.LockIDbConnection()).Returns(connection);
-            support.Setup(s => s.CreateCommand(It.IsAny<string>())).Returns((string text) => new MySqlCommandWrapper(text, null));
-            support.Setup(s => s.ExecuteNonQuery(It.IsAny<string>())).Callback((string text) => Run(connection, text));
-            support.Setup(s => s.Factory.CreateObject("SchemaObjectNameConverter")).Returns(MySqlNameConverter.Instance);
-            var manager = new DbObjectManager(support.Object);
-            support.SetupGet(s => s.DbObjectManager).Returns(manager);
-            return support.Object;
+            var support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
+            support.ConnectionString = ConnectionString;
+            // Opened, as the host opens a connection before it lists its objects.
+            support.Open();
+            return support;
         }
     }
 }
