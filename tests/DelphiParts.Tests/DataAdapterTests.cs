@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using Borland.Vcl;
+using JallaRel.Dac;
 using JallaRel.MyDac;
 using JallaRel.Odac;
 using JallaRel.Sdac;
@@ -10,9 +11,12 @@ namespace DelphiParts.Tests
 {
     public class DataAdapterTests
     {
-        static MemTable People()
+        /// <summary>The DAC's in-memory dataset (003's TVirtualTable) with three people.</summary>
+        static TVirtualTable People()
         {
-            var t = new MemTable(defs => { defs.Add("ID", TFieldType.ftInteger); defs.Add("NAME", TFieldType.ftString, 20); });
+            var t = new TVirtualTable();
+            t.FieldDefs.Add("ID", TFieldType.ftInteger, 0);
+            t.FieldDefs.Add("NAME", TFieldType.ftString, 20);
             t.Open();
             foreach (var (id, name) in new[] { (1, "Ann"), (2, "Bob"), (3, "Cid") }) { t.Append(); t.FieldByName("ID").Value = id; t.FieldByName("NAME").Value = name; t.Post(); }
             return t;
