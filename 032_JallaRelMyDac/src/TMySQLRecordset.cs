@@ -2494,9 +2494,9 @@ namespace JallaRel.MyDac
 
         while (true)
         {
-          byte c = ValueArr[i];
           if (i == End)
             break;
+          byte c = ValueArr[i];
 
           Result = Result * 10 + (c - '0');
           i++;
@@ -2545,9 +2545,9 @@ namespace JallaRel.MyDac
 
         while (true)
         {
-          byte c = ValueArr[i];
           if (i == End)
             break;
+          byte c = ValueArr[i];
 
           Result = Result * 10 + (c - '0');
           i++;
