@@ -1,65 +1,53 @@
 using System.Collections.Generic;
-using JallaRel.Dac;
 using JallaRel.Dac.Units;
+using JallaRel.MyDac;
 using Xunit;
 
 namespace Dac.Tests
 {
     public class RecordSetTests
     {
-        // A server family's command and record set, as a client library writes them: the command runs the
-        // statement, the record set reads the rows of the cursor in batches.
-        class RowsCommand : TCRCommand
-        {
-            public class Meta : __ne24cc889a3b1db99dd7c14a1 { public Meta() { FInstanceTypeHandle = typeof(RowsCommand).TypeHandle; } }
-            public int Executed;
-            public override void Execute(int Iters) { Executed++; SetCursorState(TCursorState.csExecuted); }
-        }
+        static string Env(string name, string fallback) => System.Environment.GetEnvironmentVariable(name) is string v && v != "" ? v : fallback;
 
-        class BatchRecordSet : TCRRecordSet
-        {
-            public int Next = 1, Last = 5, Fetches;
-            protected override void CreateCommand() => SetCommand(new RowsCommand());
-            protected override void InternalInitFields() =>
-                Fields.Add(new TFieldDesc { Name = "ID", DataType = MemData.dtInteger, Size = 4, FieldNo = 1 });
-            protected override bool Fetch(bool FetchBack)
-            {
-                Fetches++;
-                if (Next > Last) return false;
-                nint buf = default;
-                AllocRecBuf(ref buf);
-                for (int i = 0; i < 2 && Next <= Last; i++, Next++)
-                {
-                    InitRecord(buf);
-                    PutFieldAsVariant(1, buf, Next);
-                    AppendRecord(buf);
-                }
-                FreeRecBuf(buf);
-                return true;
-            }
-        }
-
+        // MyDAC's record set on the test server (MariaDB), with its session on the direct client as the components set it up:
+        // told to fetch two rows at a time, it holds the first batch after Open and fetches the rest while the cursor walks.
         [Fact]
         public void Record_set_executes_its_command_and_fetches_rows_in_batches_while_the_cursor_walks()
         {
-            var rs = new BatchRecordSet();
-            rs.Open();
-            Assert.Equal(1, ((RowsCommand)rs.GetCommand()).Executed);
-            Assert.Equal(1, rs.Fetches);
-
-            var ids = new List<int>();
-            nint buf = default;
-            rs.AllocRecBuf(ref buf);
-            rs.SetToBegin();
-            for (rs.GetNextRecord(buf); !rs.Eof; rs.GetNextRecord(buf))
+            var conn = new TMySQLConnection();
+            conn.SetProp(1010, new TMySQLAPIDirect());
+            conn.SetProp(1011, (int)TMyProtocol.mpSSL);
+            conn.SetProp(1000, Env("MYSQL_DATABASE", "test"));
+            conn.SetProp(1002, int.Parse(Env("MYSQL_PORT", "3306")));
+            conn.SetServer(Env("MYSQL_HOST", "127.0.0.1"));
+            conn.SetUsername(Env("MYSQL_USER", "test"));
+            conn.SetPassword(Env("MYSQL_PASSWORD", "test"));
+            conn.Connect("");
+            var rs = new TMySQLRecordset();
+            try
             {
-                object v = null;
-                rs.GetFieldAsVariant(1, buf, ref v);
-                ids.Add(System.Convert.ToInt32(v));
+                rs.SetConnection(conn);
+                rs.SetProp(CRAccess.prFetchRows, 2);
+                rs.SetProp(CRAccess.prFetchAll, false);
+                rs.SetSQL("select 1 as id union all select 2 union all select 3 union all select 4 union all select 5");
+                rs.Open();
+                Assert.Equal(2, rs.RecordCount);
+
+                var ids = new List<int>();
+                nint buf = default;
+                rs.AllocRecBuf(ref buf);
+                rs.SetToBegin();
+                for (rs.GetNextRecord(buf); !rs.Eof; rs.GetNextRecord(buf))
+                {
+                    object v = null;
+                    rs.GetFieldAsVariant(1, buf, ref v);
+                    ids.Add(System.Convert.ToInt32(v));
+                }
+                rs.FreeRecBuf(buf);
+                Assert.Equal(new[] { 1, 2, 3, 4, 5 }, ids);
+                Assert.Equal(5, rs.RecordCount);
             }
-            rs.FreeRecBuf(buf);
-            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, ids);
-            Assert.Equal(4, rs.Fetches);
+            finally { rs.Close(); conn.Disconnect(); }
         }
     }
 }
