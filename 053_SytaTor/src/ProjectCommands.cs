@@ -40,8 +40,8 @@ internal sealed class ProjectCommands
     commands.AddCommand("AddExFile", "Project", "Project", ProjectsSR.ProjectAddExFileCmdText, ProjectsSR.ProjectAddExFileCmdTooltip, 100, CommandFlags.RequiredProject);
     commands.AddCommand("AddFolder", "Project", "Project", ProjectsSR.AddFolderCmdText, ProjectsSR.AddFolderCmdTooltip, 128, CommandFlags.RequiredProject);
     commands.AddCommand("Exclude", "Project", "Project", ProjectsSR.ProjectExcludeCmdText, ProjectsSR.ProjectExcludeCmdTooltip, -1, CommandFlags.RequiredProject);
-    // This command is registered with an empty text and an empty tooltip.
-    commands.AddCommand("ProjectProperties", "Project", "Project", "", "", 2600, CommandFlags.NotRequiredDefaultEnv | CommandFlags.RequiredProject | CommandFlags.MultipleEnvironments);
+    // No project in the tree gives this command a text, so it carries the hierarchies' Properties caption.
+    commands.AddCommand("ProjectProperties", "Project", "Project", StringsRes.PropertiesCaption, StringsRes.PropertiesCaption, 2600, CommandFlags.NotRequiredDefaultEnv | CommandFlags.RequiredProject | CommandFlags.MultipleEnvironments);
     commands.AddCommand("SortAlphabetically", "Project", "Project", ProjectsSR.SortAlphabetically_CmdText, ProjectsSR.SortAlphabetically_CmdToolTip, -1, CommandFlags.None);
     commands.AddCommand("SortByObjectType", "Project", "Project", ProjectsSR.SortByObjectType_CmdText, ProjectsSR.SortByObjectType_CmdToolTip, -1, CommandFlags.None);
     commands.AddCommand("GroupByObjectType", "Project", "Project", ProjectsSR.GroupByObjectType_CmdText, ProjectsSR.GroupByObjectType_CmdToolTip, -1, CommandFlags.None);

@@ -363,7 +363,10 @@ internal abstract class XtraCommandBar : ICommandBarHost
 	{
 		ICommandBarControl control = AddControl(command, CommandBarControlType.Button, -1);
 		if (control is ICommandBarItem)
+		{
+			((ICommandBarItem)control).UpdateState(true);
 			((ICommandBarItem)control).SetBeginGroup(beginGroup);
+		}
 		return control;
 	}
 
