@@ -28,11 +28,24 @@ internal sealed class ShellOptionPages : IModule, IOptionProvider
 		new object[] { "SchemaComparer", "SchemaComparerGeneral", "General", typeof(SchemaComparerGeneralOptions) },
 	};
 
-	/// <summary>Registers the shell as a module and its pages with the options service.</summary>
+	/// <summary>Id and caption of each folder (a heading, with no page of its own) that the pages go in.</summary>
+	private static readonly string[][] folders =
+	{
+		new string[] { ConfigRes.OptionId_EnvironmentFolder, "Environment" },
+		new string[] { "TextEditor", "Text Editor" },
+		new string[] { ConfigRes.OptionId_DataEditorFolder, "Data Editor" },
+		new string[] { ConfigRes.OptionId_DbExplorerFolder, "Database Explorer" },
+		new string[] { "SchemaComparer", "Schema Comparer" },
+		new string[] { ConfigRes.OptionId_Databases, "Databases" },
+	};
+
+	/// <summary>Registers the shell as a module and its folders and pages with the options service.</summary>
 	public static void Register()
 	{
 		ShellOptionPages module = new ShellOptionPages();
 		ServiceManager.Modules.RegisterModule(module.Info, module);
+		foreach (string[] folder in folders)
+			ServiceManager.Options.RegisterOptionPage(Guid.Empty, null, folder[0], folder[1], null, -1);
 		for (int i = 0; i < pages.Length; i++)
 			ServiceManager.Options.RegisterOptionPage(module.Info.Id, (string)pages[i][0], (string)pages[i][1], (string)pages[i][2], null, i * 10);
 	}
