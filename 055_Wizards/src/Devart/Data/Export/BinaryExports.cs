@@ -274,12 +274,14 @@ namespace Devart.Data.Export.Odbc
             using (OdbcConnection connection = new OdbcConnection(connectionString))
             {
                 connection.Open();
-                string name = table.TableName.Length > 0 ? table.TableName : "ExportedData";
-                StringBuilder create = new StringBuilder("CREATE TABLE [" + name + "] (");
-                StringBuilder insert = new StringBuilder("INSERT INTO [" + name + "] VALUES (");
+                // Names are quoted with the quote character the driver reports.
+                OdbcCommandBuilder quoter = new OdbcCommandBuilder();
+                string name = quoter.QuoteIdentifier(table.TableName.Length > 0 ? table.TableName : "ExportedData", connection);
+                StringBuilder create = new StringBuilder("CREATE TABLE " + name + " (");
+                StringBuilder insert = new StringBuilder("INSERT INTO " + name + " VALUES (");
                 for (int i = 0; i < table.Columns.Count; i++)
                 {
-                    create.Append(i > 0 ? ", [" : "[").Append(table.Columns[i].ColumnName).Append("] ").Append(SqlType(table.Columns[i].DataType));
+                    create.Append(i > 0 ? ", " : "").Append(quoter.QuoteIdentifier(table.Columns[i].ColumnName, connection)).Append(" ").Append(SqlType(table.Columns[i].DataType));
                     insert.Append(i > 0 ? ", ?" : "?");
                 }
                 using (OdbcCommand command = new OdbcCommand(create.Append(")").ToString(), connection))
