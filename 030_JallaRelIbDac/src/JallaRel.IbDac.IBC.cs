@@ -574,7 +574,7 @@ public partial class TIBCArrayType : TObjectType
       else
         FADType = TARRAYDESCType.adGDS;
       // Status vector for client API calls, read by Check to build the error.
-      FStatusVector = Marshal.AllocHGlobal(80);
+      FStatusVector = Marshal.AllocHGlobal(20 * IntPtr.Size);
       // The handles are kept in unmanaged cells so their addresses can be passed to the client
       // API, and the setters rewrite the cell in place.
       FDbHandle = Marshal.AllocHGlobal(sizeof(IntPtr));

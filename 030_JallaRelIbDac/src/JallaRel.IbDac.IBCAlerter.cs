@@ -109,9 +109,9 @@ namespace JallaRel.IbDac
             FParent = Owner;
             FEventGroup = EventGroup;
             FIConnection = TIBCUtils.GetIConnection(TIBCUtils.MetaTIBCUtils.Instance, FParent.FConnection);
-            // The status vector is allocated at 80 bytes so it can hold the 15 per-event counts
+            // The status vector holds 20 ISC_STATUS (pointer-sized) entries, room also for the 15 per-event counts
             // that CheckEvents reads.
-            FStatusVector = Marshal.AllocHGlobal(80);
+            FStatusVector = Marshal.AllocHGlobal(20 * IntPtr.Size);
             FDatabaseHandle = Marshal.AllocHGlobal(IntPtr.Size);
             // The client API takes the database handle by reference, so it is copied into
             // unmanaged memory.

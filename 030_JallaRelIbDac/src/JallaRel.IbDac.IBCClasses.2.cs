@@ -354,8 +354,8 @@ using JallaRel.Dac;
                         if (FXSQLVARType == TXSQLVARType.vtGDS6) 
                         {
                             // Slot i starts after the 20-byte header. For example, with vtGDS6
-                            // slot 2 is at FXSQLDA + 20 + 2 * 152 = FXSQLDA + 324.
-                            FXSQLVARs[i].SetXSQLVAR(FXSQLDA + 20 + i * 152, FXSQLVARType);
+                            // slot 2 is at FXSQLDA + 20 + 2 * 152 = FXSQLDA + 324 (24 + 2 * 160 in a 64-bit process).
+                            FXSQLVARs[i].SetXSQLVAR(FXSQLDA + 20 + Units.IBCClasses.PtrPad + i * (152 + 2 * Units.IBCClasses.PtrPad), FXSQLVARType);
                         }
                         else
                         {
@@ -688,7 +688,7 @@ using JallaRel.Dac;
             }
             else
             {
-                result = System.Runtime.InteropServices.Marshal.ReadIntPtr(FXSQLVAR, 12);
+                result = System.Runtime.InteropServices.Marshal.ReadIntPtr(FXSQLVAR, 12 + Units.IBCClasses.PtrPad);
             }
             return result;
         }
@@ -702,13 +702,14 @@ using JallaRel.Dac;
             }
             else
             {
-                System.Runtime.InteropServices.Marshal.WriteIntPtr(FXSQLVAR, 12, Value);
+                System.Runtime.InteropServices.Marshal.WriteIntPtr(FXSQLVAR, 12 + Units.IBCClasses.PtrPad, Value);
             }
         }
         
         /// <summary>
         /// Each name field has its 16-bit length just before its text: vtGDS7 at 20/22, 90/92,
-        /// 160/162 and 230/232, and vtGDS6 at 16/18, 50/52, 84/86 and 118/120. The lengths must be
+        /// 160/162 and 230/232, and vtGDS6 at 16/18, 50/52, 84/86 and 118/120 (each 2 * PtrPad later in a
+        /// 64-bit process, as sqlind is PtrPad later). The lengths must be
         /// kept consistent with the text that follows.
         /// </summary>
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -721,7 +722,7 @@ using JallaRel.Dac;
             }
             else
             {
-                result = System.Runtime.InteropServices.Marshal.ReadInt16(FXSQLVAR, 16);
+                result = System.Runtime.InteropServices.Marshal.ReadInt16(FXSQLVAR, 16 + 2 * Units.IBCClasses.PtrPad);
             }
             return result;
         }
@@ -735,7 +736,7 @@ using JallaRel.Dac;
             }
             else
             {
-                System.Runtime.InteropServices.Marshal.WriteInt16(FXSQLVAR, 16, Value);
+                System.Runtime.InteropServices.Marshal.WriteInt16(FXSQLVAR, 16 + 2 * Units.IBCClasses.PtrPad, Value);
             }
         }
         
@@ -752,7 +753,7 @@ using JallaRel.Dac;
             }
             else
             {
-                result = ReadStringValue(18);
+                result = ReadStringValue(18 + 2 * Units.IBCClasses.PtrPad);
             }
             return result;
         }
@@ -766,7 +767,7 @@ using JallaRel.Dac;
             }
             else
             {
-                WriteStringValue(18, Value);
+                WriteStringValue(18 + 2 * Units.IBCClasses.PtrPad, Value);
             }
         }
         
@@ -780,7 +781,7 @@ using JallaRel.Dac;
             }
             else
             {
-                result = System.Runtime.InteropServices.Marshal.ReadInt16(FXSQLVAR, 50);
+                result = System.Runtime.InteropServices.Marshal.ReadInt16(FXSQLVAR, 50 + 2 * Units.IBCClasses.PtrPad);
             }
             return result;
         }
@@ -794,7 +795,7 @@ using JallaRel.Dac;
             }
             else
             {
-                System.Runtime.InteropServices.Marshal.WriteInt16(FXSQLVAR, 50, Value);
+                System.Runtime.InteropServices.Marshal.WriteInt16(FXSQLVAR, 50 + 2 * Units.IBCClasses.PtrPad, Value);
             }
         }
         
@@ -808,7 +809,7 @@ using JallaRel.Dac;
             }
             else
             {
-                result = ReadStringValue(52);
+                result = ReadStringValue(52 + 2 * Units.IBCClasses.PtrPad);
             }
             return result;
         }
@@ -822,7 +823,7 @@ using JallaRel.Dac;
             }
             else
             {
-                WriteStringValue(52, Value);
+                WriteStringValue(52 + 2 * Units.IBCClasses.PtrPad, Value);
             }
         }
         
@@ -836,7 +837,7 @@ using JallaRel.Dac;
             }
             else
             {
-                result = System.Runtime.InteropServices.Marshal.ReadInt16(FXSQLVAR, 84);
+                result = System.Runtime.InteropServices.Marshal.ReadInt16(FXSQLVAR, 84 + 2 * Units.IBCClasses.PtrPad);
             }
             return result;
         }
@@ -850,7 +851,7 @@ using JallaRel.Dac;
             }
             else
             {
-                System.Runtime.InteropServices.Marshal.WriteInt16(FXSQLVAR, 84, Value);
+                System.Runtime.InteropServices.Marshal.WriteInt16(FXSQLVAR, 84 + 2 * Units.IBCClasses.PtrPad, Value);
             }
         }
         
@@ -864,7 +865,7 @@ using JallaRel.Dac;
             }
             else
             {
-                result = ReadStringValue(86);
+                result = ReadStringValue(86 + 2 * Units.IBCClasses.PtrPad);
             }
             return result;
         }
@@ -878,7 +879,7 @@ using JallaRel.Dac;
             }
             else
             {
-                WriteStringValue(86, Value);
+                WriteStringValue(86 + 2 * Units.IBCClasses.PtrPad, Value);
             }
         }
         
@@ -892,7 +893,7 @@ using JallaRel.Dac;
             }
             else
             {
-                result = System.Runtime.InteropServices.Marshal.ReadInt16(FXSQLVAR, 118);
+                result = System.Runtime.InteropServices.Marshal.ReadInt16(FXSQLVAR, 118 + 2 * Units.IBCClasses.PtrPad);
             }
             return result;
         }
@@ -906,7 +907,7 @@ using JallaRel.Dac;
             }
             else
             {
-                System.Runtime.InteropServices.Marshal.WriteInt16(FXSQLVAR, 118, Value);
+                System.Runtime.InteropServices.Marshal.WriteInt16(FXSQLVAR, 118 + 2 * Units.IBCClasses.PtrPad, Value);
             }
         }
         
@@ -920,7 +921,7 @@ using JallaRel.Dac;
             }
             else
             {
-                result = ReadStringValue(120);
+                result = ReadStringValue(120 + 2 * Units.IBCClasses.PtrPad);
             }
             return result;
         }
@@ -934,7 +935,7 @@ using JallaRel.Dac;
             }
             else
             {
-                WriteStringValue(120, Value);
+                WriteStringValue(120 + 2 * Units.IBCClasses.PtrPad, Value);
             }
         }
         

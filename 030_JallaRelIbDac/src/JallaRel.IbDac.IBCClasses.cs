@@ -62,9 +62,9 @@ namespace JallaRel.IbDac
 
     public TGDSConnection()
     {
-      // Status vector of 20 ints filled by every native call. The handle cell is a pointer-sized
+      // Status vector of 20 ISC_STATUS (pointer-sized) entries filled by every native call. The handle cell is a pointer-sized
       // slot the client library writes into.
-      FStatusVector = Marshal.AllocHGlobal(20 * sizeof(int));
+      FStatusVector = Marshal.AllocHGlobal(20 * IntPtr.Size);
       FDatabaseHandle = Marshal.AllocHGlobal(IntPtr.Size);
       Marshal.WriteIntPtr(FDatabaseHandle, IntPtr.Zero);
       FDPB = new byte[0];

@@ -119,7 +119,7 @@ namespace JallaRel.IbDac
 			// version; 7.0 and later use the GDS7 layout.
 			if((FInXSQLDA == null) || (IBCCall.GDSVersion < 7.0 && FInXSQLDA.FXSQLVARType == TXSQLVARType.vtGDS7) || (IBCCall.GDSVersion >= 7.0 && FInXSQLDA.FXSQLVARType == TXSQLVARType.vtGDS))
 			{
-				FInXSQLDA.Free();
+				FInXSQLDA?.Free();
 				if(IBCCall.GDSVersion >= 7.0)
 					FInXSQLDA = new TSQLDA(TXSQLVARType.vtGDS7);
 				else
@@ -130,7 +130,7 @@ namespace JallaRel.IbDac
 
 			if((FOutXSQLDA == null) || (IBCCall.GDSVersion < 7.0 && FOutXSQLDA.FXSQLVARType == TXSQLVARType.vtGDS7) || (IBCCall.GDSVersion >= 7.0 && FOutXSQLDA.FXSQLVARType == TXSQLVARType.vtGDS))
 			{
-				FOutXSQLDA.Free();
+				FOutXSQLDA?.Free();
 				if(IBCCall.GDSVersion >= 7.0)
 					FOutXSQLDA = new TSQLDA(TXSQLVARType.vtGDS7);
 				else
@@ -212,8 +212,8 @@ namespace JallaRel.IbDac
 			FParsedSQLType = 0;
 			FIntegerPrecision = IBCClasses.IntegerPrecision;
 			FFloatPrecision = IBCClasses.FloatPrecision;
-			// Status vector of 20 entries of 4 bytes each, as the client API calls expect.
-			FStatusVector = Marshal.AllocHGlobal(20 * 4);
+			// Status vector of 20 ISC_STATUS entries, pointer-sized as the client API calls expect.
+			FStatusVector = Marshal.AllocHGlobal(20 * IntPtr.Size);
 			FState = JallaRel.Dac.TCursorState.csInactive;
 			// The statement handle lives in unmanaged memory so the client API can write the
 			// handle through this pointer.
@@ -245,8 +245,8 @@ namespace JallaRel.IbDac
 				{
 					MemUtils.FreeGCHandle(FGCHandle);
 				}
-				FInXSQLDA.Free();
-				FOutXSQLDA.Free();
+				FInXSQLDA?.Free();
+				FOutXSQLDA?.Free();
 				Marshal.FreeHGlobal(FStmtHandle);
 				Marshal.FreeHGlobal(FStatusVector);
 				Marshal.FreeHGlobal(FCursor);
@@ -1230,6 +1230,7 @@ namespace JallaRel.IbDac
 					if((FSQLType == StmtPutSegment) || (FSQLType == StmtGetSegment) || (FSQLType == StmtStartTransaction))
 						IBCError.RaiseError(IBCConsts.SWrongSQLType);
 					base.Prepare();
+					SetCursorState(JallaRel.Dac.TCursorState.csPrepared);
 				}
 				catch
 				{

@@ -158,6 +158,7 @@ public partial class TGDSRecordSet : TCRRecordSet
       FFetchBlock = Marshal.AllocHGlobal(FFetchBlockItemSize * FFetchRows);
   }
   internal void FreeFetchBlock() {
+    FreeRow();
     if (FFetchBlock != IntPtr.Zero)
       Marshal.FreeHGlobal(FFetchBlock);
     FFetchBlock = IntPtr.Zero;
@@ -266,7 +267,7 @@ public partial class TGDSRecordSet : TCRRecordSet
       // The descriptor area is rebuilt when none exists or its XSQLVAR layout does not match the
       // loaded client version.
       if ((FFieldXSQLDA == null) || ((IBCCall.GDSVersion < 7) && (FFieldXSQLDA.FXSQLVARType == TXSQLVARType.vtGDS7)) || ((IBCCall.GDSVersion >= 7) && (FFieldXSQLDA.FXSQLVARType == TXSQLVARType.vtGDS))) {
-        FFieldXSQLDA.Free();
+        FFieldXSQLDA?.Free();
         if (IBCCall.GDSVersion >= 7)
           FFieldXSQLDA = new TSQLDA(TXSQLVARType.vtGDS7);
         else
@@ -460,12 +461,18 @@ public partial class TGDSRecordSet : TCRRecordSet
   }
   
   // public
+  /// <summary>TCRRecordSet.Dispose frees the command before Destroy runs, so the record set is closed first.</summary>
+  public override void Dispose() {
+    if (!Disposed_)
+      Close();
+    base.Dispose();
+  }
   public override void Destroy() {
     if (Disposed_ == false) {
       Close();
       FreeFetchBlock();
       FFetchedRows = 0;
-      FFieldXSQLDA.Free();
+      FFieldXSQLDA?.Free();
       if (FGCHandle != IntPtr.Zero)
         MemUtils.FreeGCHandle(FGCHandle);
       // FFieldXSQLDA and the fetch block are released before the base destroy; Disposed_ keeps a

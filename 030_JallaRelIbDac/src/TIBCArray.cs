@@ -1031,7 +1031,7 @@ namespace JallaRel.IbDac
 				DescType = TARRAYDESCType.adGDS7;
 			else
 				DescType = TARRAYDESCType.adGDS;
-			FStatusVector = Marshal.AllocHGlobal(80);
+			FStatusVector = Marshal.AllocHGlobal(20 * IntPtr.Size);
 			FDbHandle = Marshal.AllocHGlobal(sizeof(IntPtr));
 			Marshal.WriteIntPtr(FDbHandle, DbHandle);
 			FTrHandle = Marshal.AllocHGlobal(sizeof(IntPtr));

@@ -379,8 +379,8 @@ namespace JallaRel.IbDac
     Marshal.WriteInt64(FID, 0);
     FHandle = Marshal.AllocHGlobal(sizeof(IntPtr));
     Marshal.WriteIntPtr(FHandle, IntPtr.Zero);
-    // 80-byte status vector, read by Check and by the segment check in Read.
-    FStatusVector = Marshal.AllocHGlobal(80);
+    // Status vector of 20 ISC_STATUS (pointer-sized) entries, read by Check and by the segment check in Read.
+    FStatusVector = Marshal.AllocHGlobal(20 * IntPtr.Size);
     FDbHandle = Marshal.AllocHGlobal(sizeof(IntPtr));
     FTrHandle = Marshal.AllocHGlobal(sizeof(IntPtr));
 

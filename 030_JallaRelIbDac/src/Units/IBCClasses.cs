@@ -132,8 +132,14 @@ public sealed class IBCClasses {
   }
 
   /// <summary>
+  /// What the XSQLDA's two pointers (sqldata, sqlind) add to the vtGDS layout in a 64-bit process: the
+  /// variables start 4 bytes later (8-byte aligned) and each is 8 bytes longer (160, not 152).
+  /// </summary>
+  public static readonly int PtrPad = System.IntPtr.Size - 4;
+
+  /// <summary>
   /// Byte size of a descriptor with n variables: a 20-byte header plus 300 bytes per variable for
-  /// vtGDS7, or 152 per variable otherwise. With n = 3 under vtGDS7 this is 320 + 2 * 300 = 920.
+  /// vtGDS7, or 152 per variable otherwise (widened by PtrPad). With n = 3 under vtGDS7 this is 320 + 2 * 300 = 920.
   /// With n = 0 it is still the 20-byte header.
   /// </summary>
   public static int XSQLDA_LENGTH (int n, TXSQLVARType XSQLVARType) {
@@ -141,7 +147,7 @@ public sealed class IBCClasses {
     if (XSQLVARType == TXSQLVARType.vtGDS7)
       result = 320 + (n - 1) * 300;
     else
-      result = 172 + (n - 1) * 152;
+      result = 172 + 3 * PtrPad + (n - 1) * (152 + 2 * PtrPad);
     return result;
   }
 

@@ -1,0 +1,167 @@
+using System;
+using JallaRel.Dac.Units;
+using JallaRel.IbDac;
+using Xunit;
+
+namespace DelphiParts.Tests
+{
+    /// <summary>
+    /// The InterBase DAC's session layer beneath TIBCConnection's trial check, on the Firebird server of
+    /// .ci/servers/firebird.sh, through IBCCall's binding of the client library (libfbclient).
+    /// </summary>
+    public class IbDacServerTests
+    {
+        static string Env(string name, string fallback) => Environment.GetEnvironmentVariable(name) is string v && v != "" ? v : fallback;
+
+        static TGDSConnection Connect(string password = null)
+        {
+            var conn = new TGDSConnection();
+            conn.SetDatabase(Env("FB_HOST", "127.0.0.1") + "/" + Env("FB_PORT", "3050") + ":" + Env("FB_DATABASE", "test"));
+            conn.SetUsername(Env("FB_USER", "test"));
+            conn.SetPassword(password ?? Env("FB_PASSWORD", "test"));
+            conn.Connect("");
+            return conn;
+        }
+
+        /// <summary>Runs a job in a started transaction of a new session; what the job leaves open is rolled back.</summary>
+        static void Session(Action<TGDSConnection, TGDSTransaction> job)
+        {
+            var conn = Connect();
+            var tr = new TGDSTransaction();
+            try
+            {
+                tr.AddConnection(conn);
+                tr.StartTransaction();
+                job(conn, tr);
+            }
+            finally
+            {
+                if (tr.GetInTransaction()) tr.Rollback();
+                conn.Disconnect();
+            }
+        }
+
+        /// <summary>Runs a statement in the transaction, its parameters in order (null: NULL).</summary>
+        static void Exec(TGDSConnection conn, TGDSTransaction tr, string sql, params object[] values)
+        {
+            var cmd = new TGDSCommand();
+            cmd.SetConnection(conn);
+            cmd.SetTransaction(tr);
+            cmd.SetSQL(sql);
+            foreach (object v in values)
+            {
+                var p = cmd.AddParam();
+                p.SetDataType(v is string ? MemData.dtString : v is int ? MemData.dtInteger : MemData.dtUnknown);
+                if (v is string text) p.SetSize(text.Length);
+                if (v == null) p.SetNull(true); else p.SetValue(v);
+            }
+            cmd.Execute();
+            cmd.Free();
+        }
+
+        /// <summary>Reads the rows of a select, field by field (DBNull for NULL).</summary>
+        static System.Collections.Generic.List<object[]> Select(TGDSConnection conn, TGDSTransaction tr, string sql)
+        {
+            var rs = new TGDSRecordSet();
+            var rows = new System.Collections.Generic.List<object[]>();
+            try
+            {
+                rs.SetConnection(conn);
+                rs.SetTransaction(tr);
+                rs.SetSQL(sql);
+                rs.Open();
+                IntPtr buf = IntPtr.Zero;
+                rs.AllocRecBuf(ref buf);
+                for (rs.GetNextRecord(buf); !rs.Eof; rs.GetNextRecord(buf))
+                {
+                    var row = new object[rs.Fields.Count];
+                    for (int i = 0; i < row.Length; i++)
+                    {
+                        object v = null;
+                        if (rs.GetNull((ushort)(i + 1), buf)) v = DBNull.Value; else rs.GetFieldAsVariant((ushort)(i + 1), buf, ref v);
+                        row[i] = v;
+                    }
+                    rows.Add(row);
+                }
+                rs.FreeRecBuf(buf);
+            }
+            finally { rs.Free(); }
+            return rows;
+        }
+
+        // TGDSConnection logs in and reads the server's facts (database dialect, server kind and version).
+        [Fact]
+        public void ConnectionLogsIn()
+        {
+            var conn = Connect();
+            try
+            {
+                object dialect = null;
+                conn.GetProp(56 /* prSQLDialect */, ref dialect);
+                Assert.Equal(3, Convert.ToInt32(dialect));
+                Assert.True(conn.IsFBServer());
+                Assert.Equal(3, conn.GetMajorServerVersion());
+            }
+            finally { conn.Disconnect(); }
+        }
+
+        // A wrong password ends in EIBCError with the server's code (isc_login).
+        [Fact]
+        public void WrongPasswordEndsInServerError()
+        {
+            var e = Assert.Throws<EIBCError>(() => Connect("not-" + Env("FB_PASSWORD", "test")));
+            Assert.Equal(335544472, e.ErrorNumber);
+            Assert.Contains("password", e.Message);
+        }
+
+        // TGDSCommand runs DDL and an INSERT whose parameters are a string with a quote, an integer and NULL.
+        [Fact]
+        public void CommandRunsDdlAndInsertWithParameters()
+        {
+            Session((conn, tr) =>
+            {
+                Exec(conn, tr, "recreate table ibc_cmd (s varchar(20), n integer, z integer)");
+                tr.Commit();
+                tr.StartTransaction();
+                Exec(conn, tr, "insert into ibc_cmd (s, n, z) values (?, ?, ?)", "it's", 7, null);
+                var rows = Select(conn, tr, "select count(*) from ibc_cmd where s = 'it''s' and n = 7 and z is null");
+                Assert.Equal(1, Convert.ToInt32(rows[0][0]));
+            });
+        }
+
+        // TGDSRecordSet fetches the rows of a select back by field, NULL included.
+        [Fact]
+        public void RecordSetFetchesRowsByField()
+        {
+            Session((conn, tr) =>
+            {
+                var rows = Select(conn, tr, "select 'ab' as s, 1 as n from rdb$database union all select null, 2 from rdb$database");
+                Assert.Equal(2, rows.Count);
+                Assert.Equal("ab 1", rows[0][0] + " " + rows[0][1]);
+                Assert.Equal(DBNull.Value, rows[1][0]);
+                Assert.Equal(2, Convert.ToInt32(rows[1][1]));
+            });
+        }
+
+        // A TGDSTransaction's rollback undoes the row it wrote; a commit keeps it.
+        [Fact]
+        public void TransactionRollbackUndoesCommitKeeps()
+        {
+            Session((conn, tr) =>
+            {
+                Exec(conn, tr, "recreate table ibc_tr (n integer)");
+                tr.Commit();
+                tr.StartTransaction();
+                Exec(conn, tr, "insert into ibc_tr values (?)", 1);
+                tr.Rollback();
+                tr.StartTransaction();
+                Exec(conn, tr, "insert into ibc_tr values (?)", 2);
+                tr.Commit();
+                tr.StartTransaction();
+                var rows = Select(conn, tr, "select n from ibc_tr");
+                Assert.Single(rows);
+                Assert.Equal(2, Convert.ToInt32(rows[0][0]));
+            });
+        }
+    }
+}
