@@ -5,7 +5,8 @@ using JallaRel.IbDac;
 
 namespace JallaRel.IbDac.Units {
     /// <summary>
-    /// The InterBase/Firebird client library: loads it (gds32.dll, or libfbclient on other systems) and binds the
+    /// The InterBase/Firebird client library: loads it (gds32.dll; under Mono the dllmap of JallaRel.IbDac.dll.config
+    /// names the library it is elsewhere, as for a DllImport) and binds the
     /// isc_* entry points the GDS classes call to the T&lt;name&gt; delegates of CALLS.cs and IBCCall.2.cs.
     /// </summary>
     public sealed class IBCCall {
@@ -14,7 +15,7 @@ namespace JallaRel.IbDac.Units {
             blr_text = 14, blr_text2 = 15, blr_double = 27, blr_timestamp = 35, blr_varying = 37, blr_varying2 = 38, blr_cstring = 40;
 
         /// <summary>The client library to load; set before the first connect to use another one.</summary>
-        public static string GDSDLL = Environment.OSVersion.Platform == PlatformID.Win32NT ? "gds32.dll" : "libfbclient.so.2";
+        public static string GDSDLL = "gds32.dll";
         public static bool GDSInited;
         public static double GDSVersion;
         public static string GDSVersionSt = "";
@@ -62,12 +63,8 @@ namespace JallaRel.IbDac.Units {
         public static Tisc_get_client_major_version isc_get_client_major_version;
         public static Tisc_get_client_minor_version isc_get_client_minor_version;
 
-        [DllImport("kernel32", EntryPoint = "LoadLibrary", CharSet = CharSet.Ansi)] static extern IntPtr LoadLibraryW32(string name);
         [DllImport("kernel32", EntryPoint = "GetProcAddress", CharSet = CharSet.Ansi)] static extern IntPtr GetProcAddressW32(IntPtr lib, string name);
-        [DllImport("kernel32", EntryPoint = "FreeLibrary")] static extern bool FreeLibraryW32(IntPtr lib);
-        [DllImport("libdl.so.2")] static extern IntPtr dlopen(string name, int flags);
         [DllImport("libdl.so.2")] static extern IntPtr dlsym(IntPtr lib, string name);
-        [DllImport("libdl.so.2")] static extern int dlclose(IntPtr lib);
 
         static bool Windows => Environment.OSVersion.Platform == PlatformID.Win32NT;
 
@@ -75,7 +72,7 @@ namespace JallaRel.IbDac.Units {
         public static void LoadGDS() {
             if (hLib != IntPtr.Zero)
                 return;
-            hLib = Windows ? LoadLibraryW32(GDSDLL) : dlopen(GDSDLL, 2 /* RTLD_NOW */);
+            hLib = Borland.Vcl.Units.Windows.LoadLibrary(GDSDLL);
             if (hLib == IntPtr.Zero)
                 IBCError.RaiseError("Cannot load client library: " + GDSDLL);
             foreach (FieldInfo f in typeof(IBCCall).GetFields(BindingFlags.Public | BindingFlags.Static)) {
@@ -95,7 +92,7 @@ namespace JallaRel.IbDac.Units {
 
         public static void FreeGDS() {
             if (hLib != IntPtr.Zero) {
-                if (Windows) FreeLibraryW32(hLib); else dlclose(hLib);
+                Borland.Vcl.Units.Windows.FreeLibrary(hLib);
                 hLib = IntPtr.Zero;
             }
             GDSInited = false;
