@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using JallaRel.Dac.Units;
 using JallaRel.IbDac;
 using Xunit;
@@ -51,9 +52,10 @@ namespace DelphiParts.Tests
             foreach (object v in values)
             {
                 var p = cmd.AddParam();
-                p.SetDataType(v is string ? MemData.dtString : v is int ? MemData.dtInteger : MemData.dtUnknown);
+                p.SetDataType(v is string ? MemData.dtString : v is int ? MemData.dtInteger : v is TIBCBlob ? MemData.dtBlob : v is TIBCArray ? MemData.dtArray : MemData.dtUnknown);
                 if (v is string text) p.SetSize(text.Length);
-                if (v == null) p.SetNull(true); else p.SetValue(v);
+                if (v is JallaRel.Dac.TSharedObject obj) p.SetObject(obj);
+                else if (v == null) p.SetNull(true); else p.SetValue(v);
             }
             cmd.Execute();
             cmd.Free();
@@ -140,6 +142,45 @@ namespace DelphiParts.Tests
                 Assert.Equal("ab 1", rows[0][0] + " " + rows[0][1]);
                 Assert.Equal(DBNull.Value, rows[1][0]);
                 Assert.Equal(2, Convert.ToInt32(rows[1][1]));
+            });
+        }
+
+        // A BLOB parameter (TIBCBlob) is written in segments before the INSERT, and the fetch reads it back whole.
+        [Fact]
+        public void BlobIsWrittenAndReadBack()
+        {
+            Session((conn, tr) =>
+            {
+                Exec(conn, tr, "recreate table ibc_blob (b blob sub_type 0)");
+                tr.Commit();
+                tr.StartTransaction();
+                var text = new System.Text.StringBuilder();
+                for (int i = 0; text.Length < 40000; i++) text.Append(i).Append(' ');
+                var blob = new TIBCBlob(IntPtr.Zero, IntPtr.Zero);
+                blob.AsString = text.ToString();
+                Exec(conn, tr, "insert into ibc_blob values (?)", blob);
+                var rows = Select(conn, tr, "select b from ibc_blob");
+                Assert.Equal(text.ToString(), rows[0][0]);
+            });
+        }
+
+        // An array column (TIBCArray): the array an INSERT's parameter wrote is read back by the fetch, item by item.
+        [Fact]
+        public void ArrayColumnIsRead()
+        {
+            Session((conn, tr) =>
+            {
+                Exec(conn, tr, "recreate table ibc_arr (a integer [1:3])");
+                tr.Commit();
+                tr.StartTransaction();
+                var arr = new TIBCArray(conn.GetDatabaseHandle(), tr.GetTransactionHandle(), "IBC_ARR", "A");
+                arr.Cached = true;
+                arr.GetArrayInfo();
+                for (int i = 1; i <= 3; i++)
+                    arr.SetItemAsInteger(new[] { i }, i * 10);
+                Exec(conn, tr, "insert into ibc_arr values (?)", arr);
+                var items = (Array)Select(conn, tr, "select a from ibc_arr")[0][0];
+                Assert.Equal("10 20 30", string.Join(" ", items.Cast<object>()));
             });
         }
 
