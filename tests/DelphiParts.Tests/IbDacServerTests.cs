@@ -184,6 +184,45 @@ namespace DelphiParts.Tests
             });
         }
 
+        // An event posted on the server reaches TIBCAlerter's event calls (isc_event_block, isc_que_events, the callback
+        // and isc_event_counts) with its count; the component's connection is logged in beneath its trial check.
+        [Fact]
+        public void PostedEventReachesAlerter()
+        {
+            var ibc = new TIBCConnection(null);
+            ibc.Database = Env("FB_HOST", "127.0.0.1") + "/" + Env("FB_PORT", "3050") + ":" + Env("FB_DATABASE", "test");
+            Assert.NotNull(ibc.DatabaseInfo);
+            var native = TIBCUtils.GetIConnection(TIBCUtils.MetaTIBCUtils.Instance, ibc);
+            native.SetUsername(Env("FB_USER", "test"));
+            native.SetPassword(Env("FB_PASSWORD", "test"));
+            native.Connect("");
+            var alerter = new TIBCAlerter(null) { Connection = ibc };
+            alerter.Events.Add("IBC_EVT");
+            var fired = new System.Threading.ManualResetEventSlim();
+            string name = null;
+            alerter.OnEvent = (sender, eventName, count) => { name = eventName + " " + count; fired.Set(); };
+            try
+            {
+                alerter.Active = true;
+                // The first notification only gives the counts so far; an event posted before it is counted in them.
+                for (int i = 0; i < 10 && !fired.IsSet; i++)
+                {
+                    Session((conn, tr) =>
+                    {
+                        Exec(conn, tr, "execute block as begin post_event 'IBC_EVT'; end");
+                        tr.Commit();
+                    });
+                    fired.Wait(1000);
+                }
+                Assert.Equal("IBC_EVT 1", name);
+            }
+            finally
+            {
+                alerter.Active = false;
+                native.Disconnect();
+            }
+        }
+
         // A TGDSTransaction's rollback undoes the row it wrote; a commit keeps it.
         [Fact]
         public void TransactionRollbackUndoesCommitKeeps()
