@@ -223,6 +223,22 @@ namespace DelphiParts.Tests
             }
         }
 
+        // The pool: a connection handed back is handed out again for the same parameters, still logged in.
+        [Fact]
+        public void PoolHandsOutReturnedConnectionAgain()
+        {
+            var p = new TIBCConnectionParameters { Database = Env("FB_HOST", "127.0.0.1") + "/" + Env("FB_PORT", "3050") + ":" + Env("FB_DATABASE", "test"),
+                Charset = "", SQLDialect = 3, Role = "" };
+            p.Username = Env("FB_USER", "test"); p.Password = Env("FB_PASSWORD", "test");
+            var first = (TGDSConnection)TIBCConnectionPoolManager.GetConnection(p);
+            Assert.True(first.GetConnected());
+            first.ReturnToPool();
+            var second = TIBCConnectionPoolManager.GetConnection(p);
+            Assert.Same(first, second);
+            Assert.True(second.CheckIsValid());
+            second.Disconnect();
+        }
+
         // A TGDSTransaction's rollback undoes the row it wrote; a commit keeps it.
         [Fact]
         public void TransactionRollbackUndoesCommitKeeps()
