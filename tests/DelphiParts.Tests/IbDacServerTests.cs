@@ -160,7 +160,9 @@ namespace DelphiParts.Tests
                 blob.AsString = text.ToString();
                 Exec(conn, tr, "insert into ibc_blob values (?)", blob);
                 var rows = Select(conn, tr, "select b from ibc_blob");
-                Assert.Equal(text.ToString(), rows[0][0]);
+                var read = (string)rows[0][0];
+                Assert.Equal(text.Length, read.Length);
+                Assert.True(read == text.ToString(), "the blob read back differs from the one written");
             });
         }
 
