@@ -19,7 +19,7 @@ namespace MySqlModel.Tests
             using (var connection = Server.Open())
             {
                 Server.Run(connection, "DROP PROCEDURE IF EXISTS w31_msg_proc", "CREATE PROCEDURE w31_msg_proc() BEGIN END");
-                var database = new MySqlDatabase(Server.Database, Server.Support(connection));
+                var database = new MySqlDatabase(Server.Database, Server.Support());
                 var list = new ArrayList();
                 database.Procedures.CreateChildren(list, null, true, SchemaType.CurrentUser, null);
                 var procedure = list.Cast<MySqlProcedure>().Single(p => p.Name == "w31_msg_proc");
