@@ -77,7 +77,7 @@ namespace JallaRel.DbTools.Controls
 			set { allowHasNoSelection = value; SelectFirstIfNeeded(); }
 		}
 
-		/// <summary>Whether a double click runs the node's default action (its OnDoubleClick).</summary>
+		/// <summary>Kept for the windows that set it: a double click runs the node's action (its OnDoubleClick) either way.</summary>
 		public bool AllowDefaultAction
 		{
 			get { return allowDefaultAction; }
@@ -366,6 +366,13 @@ namespace JallaRel.DbTools.Controls
 			IList children = hierarchy.GetChildren(parent);
 			if (children == null)
 				return;
+			// Loading the children ends in their invalidation (the hierarchy's ready nodes), which has already filled this
+			// collection again, or given it a placeholder: those go, so each child stands once.
+			for (int i = target.Count - 1; i >= 0; i--)
+				if (target[i].Tag == null)
+					target.Remove(target[i]);
+				else if (children.Contains(target[i].Tag))
+					RemoveTreeNode(target[i]);
 			foreach (INode child in children)
 				target.Add(CreateTreeNode(child));
 		}
@@ -495,7 +502,9 @@ namespace JallaRel.DbTools.Controls
 		private void OnNodeDoubleClick(TreeControl tc, Crownwood.DotNetMagic.Controls.NodeEventArgs e)
 		{
 			INode node = e.Node == null ? null : e.Node.Tag as INode;
-			if (allowDefaultAction && node != null)
+			// The node's own action runs whatever AllowDefaultAction says (every window sets it off, and Go to Definition
+			// in the Object View or a script's opening in the Project Explorer is that action).
+			if (node != null)
 				node.OnDoubleClick();
 		}
 
