@@ -91,10 +91,10 @@ namespace JallaRel.DbTools
 			type = _LIB_LISTTYPE.LLT_DEFEREXPANSION;
 			category = 0;
 
-#if PROVIDER_PARTS
 			if (!(item is ObjectViewItemNode))
 				return false;
 
+#if PROVIDER_PARTS
 			switch (((ObjectViewItemNode)item).Object.Type)
 			{
 				case DbObjectType.Table:
@@ -163,7 +163,7 @@ namespace JallaRel.DbTools
 
 			return true;
 #else
-			// The object view's nodes (the completion repository's objects) need the syntax parser.
+			// The object view nodes' list types and categories name DbObjectType, which stands nowhere.
 			return false;
 #endif
 		}

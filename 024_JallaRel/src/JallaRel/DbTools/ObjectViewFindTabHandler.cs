@@ -6,7 +6,6 @@ using VelneNo.Common;
 using VelneNo.Syntax;
 using VelneNo.Editor;
 
-using JallaRel.DbTools.Debugger;
 using JallaRel.XBars;
 using JallaRel.XUtils;
 using JallaRel.XGrid;

@@ -9,21 +9,21 @@ namespace JallaRel.DbTools
 		{
 			get
 			{
-				return this.ProjectNode.IconIndex;
+				return ((INode)this.ProjectNode).IconIndex;
 			}
 		}
 		public override string Text
 		{
 			get
 			{
-				return this.ProjectNode.Text;
+				return ((INode)this.ProjectNode).Text;
 			}
 		}
 		public override string ToolTip
 		{
 			get
 			{
-				return this.ProjectNode.ToolTip;
+				return ((INode)this.ProjectNode).ToolTip;
 			}
 		}
 		public ProjectNode ProjectNode
@@ -36,7 +36,7 @@ namespace JallaRel.DbTools
 		public ObjectViewProjectRootNode(object nodeObject): base(nodeObject)
 		{
 			// Leaf state is copied once, when the node is built.
-			base.IsAlwaysLeaf = ProjectNode.IsAlwaysLeaf;
+			base.IsAlwaysLeaf = ((INode)this.ProjectNode).IsAlwaysLeaf;
 			// The project hierarchy's change events are mirrored, so this node redraws whenever
 			// its project node changes.
 			this.ProjectNode.ParentHierarchy.NodeChanged += new NodeEventHandler(this.ObjectViewProjectRootNode_OnSchemaNodeChanged);

@@ -668,12 +668,8 @@ namespace JallaRel.DbTools.Projects
 
 		public IProjectView CreateViewHierarchy()
 		{
-#if PROVIDER_PARTS
 			return new ObjectViewHierarchy(ServiceManager.ImageRepository.Images,
 				completionRepository, this.GetChild(null, 0) as ProjectNode);
-#else
-			return null;
-#endif
 		}
 
 		public INode GetFileByMoniker(string moniker, bool useShortName)

@@ -120,7 +120,9 @@ namespace Devart.SytaTor.Projects
 		{
 			if (ProjectRemoved != null)
 				ProjectRemoved(project);
-			OnCurrentProjectChanged(CurrentProject);
+			// The current project is now the one left open, if any (the Object View shows a project).
+			if (CurrentProject != null)
+				OnCurrentProjectChanged(CurrentProject);
 		}
 
 		protected virtual void OnCurrentProjectChanged(IProject project)

@@ -73,6 +73,9 @@ namespace Devart.SytaTor.Projects {
 			// comes from CreateToolWindowControl.
 			ServiceManager.Windows.CreateToolWindow(typeof(ProjectsModule).GUID, ProjectsSR.ViewProjectManagerCmdText,
 				ServiceManager.ImageRepository.GetImage(136), ConfigRes.ProjectManagerWindowId);
+			// The Object View, which the View menu's Object View command activates.
+			ServiceManager.Windows.CreateToolWindow(typeof(ProjectsModule).GUID, ProjectsSR.ViewObjectViewCmdText,
+				ServiceManager.ImageRepository.GetImage(2404), ConfigRes.ObjectViewWindowId);
 			ServiceManager.GetService(typeof(IProjectService));
 		}
 
