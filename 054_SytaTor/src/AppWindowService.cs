@@ -313,11 +313,13 @@ internal sealed class AppToolWindow : IToolWindow
 	private readonly AppWindowService service;
 	private readonly ControlCreatorCallback creator;
 	private readonly TabPage page;
+	private readonly string caption;
 	private Control control;
 
 	public AppToolWindow(AppWindowService service, string id, string caption, ControlCreatorCallback creator)
 	{
 		this.service = service;
+		this.caption = caption;
 		this.creator = creator;
 		Id = id;
 		page = new TabPage(caption);
@@ -326,9 +328,10 @@ internal sealed class AppToolWindow : IToolWindow
 
 	public string Id { get; private set; }
 
+	/// <summary>The window's own caption; FullCaption may add to it (the Object View: the project's name).</summary>
 	public string Caption
 	{
-		get { return page.Title; }
+		get { return caption; }
 	}
 
 	public string FullCaption
