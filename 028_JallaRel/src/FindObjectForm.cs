@@ -610,6 +610,8 @@ class FindObjectForm : ToolWindowControl, IFindObjectControl
       cbOwner.Refresh();
 
       lvListView.Items.Clear();
+      // The emptied list is refilled as for a first provider, whose types Select All checks.
+      chkSelectAll.Checked = false;
     }
   }
 

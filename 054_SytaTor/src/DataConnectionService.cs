@@ -281,6 +281,16 @@ internal sealed class DataConnectionService : IDataConnectionService
 			RemoveConnection((IDataConnection)node);
 	}
 
+	/// <summary>A connection is removed once its node has confirmed it.</summary>
+	public bool DeleteObject(object nodeObject)
+	{
+		IDataConnection connection = nodeObject as IDataConnection;
+		if (connection == null || !((INode)connection).ConfirmDeleteNode())
+			return false;
+		RemoveConnection(connection);
+		return true;
+	}
+
 	public void ClearHierarchy()
 	{
 		foreach (IDataConnection connection in Connections)

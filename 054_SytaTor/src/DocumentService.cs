@@ -168,6 +168,9 @@ internal sealed class DocumentService : CollectionBase, IDocumentService
 			ActiveDocument = Count > 0 ? this[Count - 1] : null;
 		if (DocumentClosed != null)
 			DocumentClosed(this, new DocumentEventArgs(document));
+		// A closed document lets go of what it listens to (an object document of its object's hierarchy).
+		if (document is IDisposable)
+			((IDisposable)document).Dispose();
 		return true;
 	}
 

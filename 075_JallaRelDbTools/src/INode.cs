@@ -52,6 +52,8 @@ namespace JallaRel.DbTools
 		INode ExpandPath(string path, bool expand, bool exactPath);
 		IList GetContextMenuItems(INode node);
 		void DeleteNode(INode node);
+		/// <summary>Deletes the node of the object, once the node has confirmed it; false when it was not deleted.</summary>
+		bool DeleteObject(object nodeObject);
 		void ClearHierarchy();
 		void UpdateNodeStatus(INode node);
 		object GetProperty(string propertyName);

@@ -78,5 +78,53 @@ namespace Shell.Tests
             for (DateTime end = DateTime.Now.AddSeconds(10); objects.Properties.Items.Count == 0 && DateTime.Now < end; Application.DoEvents()) { }
             Assert.Contains(objects.Properties.Items.Cast<DevExpress.XtraEditors.Controls.ImageComboBoxItem>(), item => item.Description.Contains("nav_p"));
         }
+            private object Scalar(string sql)
+        {
+            IDbCommandWrapper command = connection.ConnectionSupport.CreateCommand(sql);
+            command.Connection = connection.ConnectionSupport.LockIDbConnection();
+            try { return command.ExecuteScalar(); }
+            finally { connection.ConnectionSupport.UnlockIDbConnection(command.Connection); }
+        }
+
+        /// <summary>Find Object on a table of a MariaDB database: the result's Edit opens the table's object document,
+        /// its Drop asks and drops the table.</summary>
+        [Fact]
+        public void FindObjectResultEditsAndDropsATable()
+        {
+            connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS joins_found_t; CREATE TABLE joins_found_t (id INT)");
+            IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
+            support.ConnectionString = Server;
+            IDataConnection server = ServiceManager.Connections.AddConnection(support);
+            try
+            {
+                IHierarchy tree = ((INode)server).GetNestedHierarchy();
+                ((JallaRel.DbTools.Controls.HierarchyControl)ServiceManager.Explorer.HierarchyWindow).ExpandNode((INode)server);
+                for (DateTime end = DateTime.Now.AddSeconds(20); tree.HierarchyWindow == null && DateTime.Now < end; Application.DoEvents()) { }
+                System.Collections.ArrayList items = new System.Collections.ArrayList();
+                Children(tree, null).Single(n => n.Text == Env("MYSQL_DATABASE", "test")).GetContextMenuItems(items);
+                items.Cast<MenuItem>().Single(item => item.Text == "Find Object").PerformClick();
+                Control form = ServiceManager.Windows.FindToolWindow(JallaRel.DbTools.Utils.ConfigRes.FindObjectWindowId).HostedControl;
+                Field<DevExpress.XtraEditors.MRUEdit>(form, "FindWhatBox").EditValue = "joins_found";
+                Field<Button>(form, "StartButton").PerformClick();
+                for (DateTime end = DateTime.Now.AddSeconds(20); Field<Button>(form, "StartButton").Text != "Start" && DateTime.Now < end; Application.DoEvents()) { }
+                IFindObjectResultsControl results = (IFindObjectResultsControl)ServiceManager.Windows.FindToolWindow(JallaRel.DbTools.Utils.ConfigRes.FindObjectResultsWindowId).HostedControl;
+                IFindObjectResult found = Enumerable.Range(0, results.ResultCount).Select(i => results[i]).Single();
+
+                found.Edit();
+                Assert.Null(answers.Error);
+                IDbObjectDocument document = ServiceManager.Documents.Cast<IDocument>().OfType<IDbObjectDocument>().Single();
+                Assert.Equal("joins_found_t", document.DbObject.Name);
+                ServiceManager.Documents.CloseDocuments(ServiceManager.Documents.Cast<IDocument>().ToList(), SaveChanges.No);
+
+                Assert.True(found.Drop());
+                Assert.Null(answers.Error);
+                Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM information_schema.tables WHERE table_schema = DATABASE() AND table_name = 'joins_found_t'")));
+            }
+            finally
+            {
+                ServiceManager.Connections.RemoveConnection(server);
+                connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS joins_found_t");
+            }
+        }
     }
 }

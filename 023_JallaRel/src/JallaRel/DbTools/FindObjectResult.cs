@@ -121,12 +121,8 @@ namespace JallaRel.DbTools
       if (dbObject == null)
         return false;
 
-#if PROVIDER_PARTS
       IHierarchy hierarchy = dbObject.ConnectionSupport.Hierarchy;
       return hierarchy.DeleteObject(dbObject);
-#else
-      throw new NotSupportedException();
-#endif
     }
 
     public void Navigate()
@@ -227,22 +223,18 @@ namespace JallaRel.DbTools
         Match match = Regex.Match(matchData,
           MiscUtils.GetRegexpPattern(resultsControl.DataMask, useWildCards, findProvider.FindOptions.MatchWholeWord, false),
           options);
-#if PROVIDER_PARTS
         if (match.Success)
           editor.Selection = new Rectangle(match.Index, location - 1, match.Length, 0);
-#endif
       }
-#if PROVIDER_PARTS
       else
       {
         if (dbObject.OwnerObject != null)
         {
-          DocumentUtils.EditObject(null, dbObject.OwnerObject);
+          DocumentUtils.ShowDbObject(null, dbObject.OwnerObject);
           return;
         }
-        DocumentUtils.EditObject(null, dbObject);
+        DocumentUtils.ShowDbObject(null, dbObject);
       }
-#endif
     }
 
     private DbObject GetDbObject()
