@@ -126,5 +126,37 @@ namespace Shell.Tests
                 connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS joins_found_t");
             }
         }
+
+        /// <summary>With the "text data view" option on (Environment > Output), a SQL editor's query sends its rows as text to
+        /// the output window's Text Result pane.</summary>
+        [Fact]
+        public void TextModeWritesTheRowsToTheTextResultPane()
+        {
+            connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS joins_text_t; CREATE TABLE joins_text_t (id INT, name VARCHAR(10)); " +
+                "INSERT INTO joins_text_t VALUES (1, 'first'), (2, 'second')");
+            ServiceManager.Options.SetValue("Document", "TextDataViewMode", true);
+            try
+            {
+                ISqlDocument document = (ISqlDocument)MySqlProviderModule.Instance.CreateObject("SqlEditor");
+                ServiceManager.Documents.ActiveDocument = document;
+                document.Sql = "SELECT id, name FROM joins_text_t ORDER BY id";
+                Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand("Execute", "Document"));
+                for (DateTime end = DateTime.Now.AddSeconds(20); !document.AsyncSqlOperation.IsDone && DateTime.Now < end; )
+                    Application.DoEvents();
+                for (DateTime end = DateTime.Now.AddSeconds(2); DateTime.Now < end; )
+                    Application.DoEvents();
+
+                Assert.Equal("Text Result", ServiceManager.Output.ActivePane);
+                string[] lines = OutputWindowTests.Text().Split('\n').Select(line => line.TrimEnd()).ToArray();
+                Assert.Contains(lines, line => line.StartsWith("id") && line.Contains("name"));
+                Assert.Contains("1           first", lines);
+                Assert.Contains("2           second", lines);
+            }
+            finally
+            {
+                ServiceManager.Options.SetValue("Document", "TextDataViewMode", false);
+                connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS joins_text_t");
+            }
+        }
     }
 }

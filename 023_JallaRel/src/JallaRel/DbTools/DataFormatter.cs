@@ -5,8 +5,6 @@ using System.Data;
 
 namespace JallaRel.DbTools
 {
-    using SR = JallaRel.DbTools.SR;
-
     /// <summary>
     /// Lays out a data reader as fixed-width text; FormatHeader must run before FormatRecord
     /// because it fills the column offsets.

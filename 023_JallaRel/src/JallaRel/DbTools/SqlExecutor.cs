@@ -19,6 +19,7 @@ namespace JallaRel.DbTools
 	internal class SqlExecutor : AsyncUIOperation, IAsyncSqlOperation
 	{
 		private const string OutputPane = "General";
+		private const string TextOutputPane = "Text Result";
 
 		protected IDbCommandWrapper paramCommand;
 		protected IDbCommandWrapper command;
@@ -263,6 +264,15 @@ namespace JallaRel.DbTools
 				ServiceManager.ErrorList.Window.Activate();
 		}
 
+		/// <summary>In text mode a statement's rows go to the output's Text Result pane, laid out by DataFormatter.</summary>
+		private void WriteTextResult(IDataReader reader)
+		{
+			DataFormatter formatter = new DataFormatter(reader);
+			ServiceManager.Output.OutputString(TextOutputPane, formatter.FormatHeader(), activateOutput);
+			while (!CancelRequested && reader.Read())
+				ServiceManager.Output.OutputString(TextOutputPane, formatter.FormatRecord(), activateOutput);
+		}
+
 		protected override void DoWork()
 		{
 			DataConnectionSupport support = (DataConnectionSupport)connectionSupport;
@@ -292,7 +302,9 @@ namespace JallaRel.DbTools
 					using (IDataReader reader = pageLength > 0
 						? command.ExecutePageReader(CommandBehavior.Default, pageOffset, pageLength) : command.ExecuteReader())
 					{
-						if (reader.FieldCount > 0)
+						if (textMode && reader.FieldCount > 0)
+							WriteTextResult(reader);
+						else if (reader.FieldCount > 0)
 						{
 							if (result == null)
 								result = support.CreateDataSet();
