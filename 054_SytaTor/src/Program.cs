@@ -46,6 +46,8 @@ internal static class Program
 		// The key of the settings (dialogs' layouts, recent lists) and the folder of the settings files (shortcut
 		// schemes, the dynamic help's cache), named as the registry root.
 		ServiceManager.Globals[JallaRel.DbTools.Utils.ConfigRes.ProductKey] = ShellProductInfo.RegistryRoot;
+		// The key of the providers' folders (Add New Item's templates), as the IDE hosts name theirs.
+		ServiceManager.Globals[JallaRel.DbTools.Utils.ConfigRes.ProvidersKey] = ShellProductInfo.RegistryRoot + "DatabaseProviders";
 		string configFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SytaTor");
 		ServiceManager.Globals[JallaRel.DbTools.Utils.ConfigRes.ConfigFolder] = configFolder;
 		Directory.CreateDirectory(configFolder);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using JallaRel.DbTools;
@@ -156,6 +157,41 @@ namespace Shell.Tests
             {
                 ServiceManager.Options.SetValue("Document", "TextDataViewMode", false);
                 connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS joins_text_t");
+            }
+        }
+            /// <summary>Add New File on the folder of a saved MySQL project: the Add New Item dialog offers a new SQL file, which
+        /// lands in the project's folder and opens.</summary>
+        [Fact]
+        public void AddNewItemAddsASqlFileToTheProjectAndOpensIt()
+        {
+            IProjectService projects = ServiceManager.Projects;
+            projects.RegisterProjectFactory(new JallaRel.DbTools.Projects.MySql.MySqlProjectFactory(MySqlProviderModule.Instance.Guid));
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string path = Path.Combine(folder, "Items.mydev");
+            Directory.CreateDirectory(folder);
+            IProject project = projects.CreateProject(MySqlProviderModule.Instance.Guid);
+            projects.OpenProject(project);
+            try
+            {
+                SaveOptions options = SaveOptions.ForceProjectSave;
+                Assert.True(projects.SaveProject(project, ref options, ref path));
+                System.Collections.ArrayList items = new System.Collections.ArrayList();
+                project.GetChild(null, 0).GetContextMenuItems(items);
+                string name = null;
+                WhileShown("AddNewFileForm", form => { name = Field<TextBox>(form, "edName").Text; Field<Button>(form, "btOK").PerformClick(); },
+                    items.Cast<MenuItem>().Single(item => item.Text == "Add New File").PerformClick);
+
+                Assert.Null(answers.Error);
+                Assert.Equal("Sql1.sql", name);
+                Assert.Contains(project.GetChildren(project.GetChild(null, 0)).Cast<INode>(), node => node.Text == name);
+                IDocument document = ServiceManager.Documents.FindDocument(name);
+                Assert.Same(document.Window, ServiceManager.Windows.ActiveDocumentWindow);
+            }
+            finally
+            {
+                ServiceManager.Documents.CloseDocuments(ServiceManager.Documents.Cast<IDocument>().ToList(), SaveChanges.No);
+                projects.RemoveProject(project);
+                Directory.Delete(folder, true);
             }
         }
     }

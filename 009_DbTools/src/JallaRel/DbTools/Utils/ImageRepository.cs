@@ -9,8 +9,8 @@ namespace JallaRel.DbTools.Utils {
 	/// An image list filled from image strips (bitmaps of square images side by side) that
 	/// assemblies embed. Image id = strip id * 100 + position in the strip (see ImageConsts); the
 	/// list index of an id is handed out as its strip is added. Written from its callers: 009's
-	/// ImageRepositoryFactory, 028's DocumentHostControl (the views' tab icons) and the shell's (054)
-	/// image strip loader.
+	/// ImageRepositoryFactory, 028's DocumentHostControl (the views' tab icons), the shell's (054)
+	/// image strip loader and 023's Add New Item dialog (AddNewFileForm).
 	/// </summary>
 	public class ImageRepository : IImageRepository {
 		private readonly ImageList imageList = new ImageList();

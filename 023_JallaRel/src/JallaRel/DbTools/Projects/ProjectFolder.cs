@@ -103,7 +103,12 @@ namespace JallaRel.DbTools.Projects
       }
       else
       {
-        // new file
+        // new file: the shell asks for it in the Add New Item dialog, Visual Studio's project by its New File command
+        if (((ProjectHierarchy) ParentHierarchy).VsProject == null)
+        {
+          AddNewFileForm.AddFileToProject((IProject) ParentHierarchy, this);
+          return;
+        }
 #if PROVIDER_PARTS
         Guid sguid = 
           typeof(Microsoft.VisualStudio.VSConstants.VSStd97CmdID).GUID;
