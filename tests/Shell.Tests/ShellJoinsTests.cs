@@ -159,8 +159,8 @@ namespace Shell.Tests
                 connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS joins_text_t");
             }
         }
-            /// <summary>Add New File on the folder of a saved MySQL project: the Add New Item dialog offers a new SQL file, which
-        /// lands in the project's folder and opens.</summary>
+            /// <summary>Project > Add New File on a saved MySQL project: the Add New Item dialog offers a new SQL file, which lands
+        /// in the project's folder and opens.</summary>
         [Fact]
         public void AddNewItemAddsASqlFileToTheProjectAndOpensIt()
         {
@@ -175,11 +175,11 @@ namespace Shell.Tests
             {
                 SaveOptions options = SaveOptions.ForceProjectSave;
                 Assert.True(projects.SaveProject(project, ref options, ref path));
-                System.Collections.ArrayList items = new System.Collections.ArrayList();
-                project.GetChild(null, 0).GetContextMenuItems(items);
+                // The project's folder is selected in the Project Explorer.
+                project.HierarchyWindow.SelectNode(project.GetChild(null, 0), false);
                 string name = null;
                 WhileShown("AddNewFileForm", form => { name = Field<TextBox>(form, "edName").Text; Field<Button>(form, "btOK").PerformClick(); },
-                    items.Cast<MenuItem>().Single(item => item.Text == "Add New File").PerformClick);
+                    () => Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand("AddNewFile", "Project")));
 
                 Assert.Null(answers.Error);
                 Assert.Equal("Sql1.sql", name);
