@@ -148,7 +148,7 @@ namespace Shell.Tests
                     Application.DoEvents();
 
                 Assert.Equal("Text Result", ServiceManager.Output.ActivePane);
-                string[] lines = OutputWindowTests.Text().Split('\n').Select(line => line.TrimEnd()).ToArray();
+                string[] lines = ((IToolWindow)ServiceManager.Output.Window).HostedControl.Controls.OfType<TextBox>().Single().Text.Split('\n').Select(line => line.TrimEnd()).ToArray();
                 Assert.Contains(lines, line => line.StartsWith("id") && line.Contains("name"));
                 Assert.Contains("1           first", lines);
                 Assert.Contains("2           second", lines);
