@@ -68,15 +68,7 @@ namespace JallaRel.Dac.Design
 	}
 
 	// The instances of the class references DADesignUtils.cs sets up (each static constructor stores its own).
-	// TDownloadForm.cs stays out (it stands on the Download and HelpUtils units, whose texts are hidden): the form its
-	// class reference makes is a plain form until that file comes in; drop these constructors then.
-	public partial class TDownloadForm
-	{
-		public partial class l { public static l fb; }
-		public TDownloadForm(Component AOwner) : base(AOwner) { }
-		public TDownloadForm(Component AOwner, bool ProVersionNotice) : base(AOwner) { }
-		public TDownloadForm(Component AOwner, int Dummy, Borland.Vcl.TCustomForm.__n0be0df517a220723ab663310 Marker) : base(AOwner, Dummy, Marker) { }
-	}
+	public partial class TDownloadForm { public partial class l { public static l fb; } }
 	public partial class TCustomDBToolsService { public partial class m { public static m fc; } }
 	public partial class TDBToolsDesignNotification { public partial class q { public static q fg; } }
 	public partial class TSqlSourceList { public partial class r { public static r fh; } }

@@ -184,11 +184,29 @@ namespace JallaRel.Dac.Design.Units
 	}
 
 	/// <summary>
-	/// The Download unit, in part: offering the database tools when they are missing. Its texts are hidden (the
-	/// download form's file is left out), so the offer is the download form's class reference shown as it is.
+	/// The Download unit, in part: offering the database tools when they are missing, in the download form. The
+	/// products' design rules set what the form shows and where it points (SetToolsCheckingParams).
 	/// </summary>
 	public static class Download
 	{
+		public static string DialogCaptionStr = "", DeveloperProjectNameStr = "", ToolsNameStr = "", UrlStr = "", UrlExeStr = "",
+			HelpTopicStr = "", HelpProjectStr = "";
+
+		/// <summary>The download offer's texts and addresses: the caption, the tools' name, the edition offered (the
+		/// developer edition's name, or none), the download page (without scheme) and the installer file on it; the
+		/// product and tools keys name the help collection and its topic.</summary>
+		public static void SetToolsCheckingParams(string DownloadCaption, string ProductName, string ToolsName, string AskIncompatible,
+			string AskNoAddin, string RegistryKey, string ProductKey, string ToolsKey, string Url, string FileName, string AtomName, string Edition)
+		{
+			DialogCaptionStr = DownloadCaption;
+			ToolsNameStr = ToolsName;
+			DeveloperProjectNameStr = Edition;
+			UrlStr = Url;
+			UrlExeStr = "http://" + Url + "/" + FileName;
+			HelpProjectStr = ProductKey;
+			HelpTopicStr = ToolsKey;
+		}
+
 		static bool Ask(bool Incompatible)
 		{
 			TForm form = TDownloadForm.l.fb.__n44d8890f883820620ec58307(null, Incompatible) as TForm;
@@ -201,6 +219,12 @@ namespace JallaRel.Dac.Design.Units
 		public static bool DownloadTools(bool Incompatible) => Ask(Incompatible);
 		/// <summary>True when the tools are not to be checked for: the offer was declined.</summary>
 		public static bool NoCheckForTools(bool Incompatible, TForm Owner) => !Ask(Incompatible);
+	}
+
+	/// <summary>The LangTable unit: the design package's resource strings ("Unit:Name"), as the System unit reads them.</summary>
+	public static class LangTable
+	{
+		public static string LoadResString(string Key) => Borland.Delphi.Units.System.LoadResString(typeof(LangTable), Key);
 	}
 
 	// Units whose initialization the design classes run; they declare nothing else that is called.

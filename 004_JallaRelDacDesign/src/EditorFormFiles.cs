@@ -226,6 +226,36 @@ namespace JallaRel.Dac.Design
 		}
 	}
 
+	public partial class TDownloadForm
+	{
+		protected internal void CreateFormControls()
+		{
+			BorderStyle = TFormBorderStyle.bsDialog;
+			ClientWidth = 420;
+			ClientHeight = 150;
+			OnShow = FormShow;
+			OnMouseMove = FormMouseMove;
+			Image = new TImage(this) { Parent = this, Name = "Image", Left = 8, Top = 8, Width = 32, Height = 32 };
+			lblText1 = new TLabel(this) { Parent = this, Name = "lblText1", Left = 52, Top = 10 };
+			lblProduct = new TLabel(this) { Parent = this, Name = "lblProduct", Left = 52, Top = 10, Cursor = TCursor.crHandPoint };
+			lblProduct.OnMouseMove = lblProductMouseMove;
+			lblProduct.OnClick = lblProductClick;
+			lblText2 = new TLabel(this) { Parent = this, Name = "lblText2", Left = 52, Top = 10 };
+			lblText3 = new TLabel(this) { Parent = this, Name = "lblText3", Left = 52, Top = 28 };
+			lblText3Wrap = new TLabel(this) { Parent = this, Name = "lblText3Wrap", Left = 52, Top = 28, Width = 360, Height = 44,
+				AutoSize = false, WordWrap = true, Visible = false };
+			lblQuestion = new TLabel(this) { Parent = this, Name = "lblQuestion", Left = 52, Top = 54 };
+			chkDontAsk = new TCheckBox(this) { Parent = this, Name = "chkDontAsk", Left = 52, Top = 78, Width = 200, Caption = "Don't ask again" };
+			Bevel1 = new TBevel(this) { Parent = this, Name = "Bevel1", Left = 8, Top = 106, Width = 404, Height = 2 };
+			OKBtn = new TButton(this) { Parent = this, Name = "OKBtn", Left = 172, Top = 116, Caption = "OK", Default = true };
+			OKBtn.OnClick = OKBtnClick;
+			CancelBtn = new TButton(this) { Parent = this, Name = "CancelBtn", Left = 252, Top = 116, Caption = "Cancel",
+				Cancel = true, ModalResult = TModalResult.mrCancel };
+			btHelp = new TButton(this) { Parent = this, Name = "btHelp", Left = 332, Top = 116, Caption = "Help" };
+			btHelp.OnClick = btHelpClick;
+		}
+	}
+
 	/// <summary>A label as the DAC editor forms show texts such as the version (DAStaticText).</summary>
 	public class TDAStaticText : TLabel
 	{

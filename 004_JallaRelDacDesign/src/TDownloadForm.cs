@@ -109,6 +109,7 @@ namespace JallaRel.Dac.Design
 		public TDownloadForm(System.ComponentModel.Component AOwner, bool ProVersionNotice) : base(AOwner )
 		{
 			FProVersionNotice = ProVersionNotice;
+			CreateFormControls();
 		}
 
 		static TDownloadForm()
@@ -119,8 +120,8 @@ namespace JallaRel.Dac.Design
 /// <summary>
 /// Constructors required by the VCL form creation scheme.
 /// </summary>
-public TDownloadForm(System.ComponentModel.Component AOwner) : base(AOwner){}
+public TDownloadForm(System.ComponentModel.Component AOwner) : base(AOwner){ CreateFormControls(); }
 [TIdentifierAttribute("CreateNew")]
-public TDownloadForm(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValueAttribute(0)] int Dummy, [System.Runtime.InteropServices.InAttribute][System.Runtime.InteropServices.DefaultParameterValueAttribute((TCustomForm.TCreateNew)0)] TCustomForm.TCreateNew ACreateNew) : base(AOwner, Dummy, ACreateNew){}
+public TDownloadForm(System.ComponentModel.Component AOwner, [System.Runtime.InteropServices.DefaultParameterValueAttribute(0)] int Dummy, [System.Runtime.InteropServices.InAttribute][System.Runtime.InteropServices.DefaultParameterValueAttribute((TCustomForm.__n0be0df517a220723ab663310)0)] TCustomForm.__n0be0df517a220723ab663310 ACreateNew) : base(AOwner, Dummy, ACreateNew){}
 }
 }

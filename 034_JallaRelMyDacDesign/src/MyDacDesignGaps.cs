@@ -258,16 +258,3 @@ namespace JallaRel.MyDac.Design
 		bool Disposed_;
 	}
 }
-
-namespace JallaRel.MyDac.Design.Units
-{
-	public sealed partial class MyDesignUtils
-	{
-		/// <summary>What the tools download offer shows and where it looks for the tools, as the design rules set it (as 040's).</summary>
-		public static string[] ToolsCheckingParams;
-
-		public static void SetToolsCheckingParams(string DownloadCaption, string ProductName, string ToolsName, string AskIncompatible,
-			string AskNoAddin, string RegistryKey, string ProductKey, string ToolsKey, string Url, string FileName, string AtomName, string Edition) =>
-			ToolsCheckingParams = new[] { DownloadCaption, ProductName, ToolsName, AskIncompatible, AskNoAddin, RegistryKey, ProductKey, ToolsKey, Url, FileName, AtomName, Edition };
-	}
-}

@@ -372,7 +372,7 @@ namespace JallaRel.MyDac.Design
 					Atom = "CheckForMyBuilder atom";
 				}
 
-				MyDesignUtils.SetToolsCheckingParams(Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(MyDesignUtils), "JallaRel.MyDac.Design.MyDesignUtils:sMyBuilderDownloadCaption"),
+				Download.SetToolsCheckingParams(Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(MyDesignUtils), "JallaRel.MyDac.Design.MyDesignUtils:sMyBuilderDownloadCaption"),
 					  Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(MyDesignUtils), "JallaRel.MyDac.Design.MyDesignUtils:sMyBuilderName"),
 					  Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(MyDesignUtils), "JallaRel.MyDac.Design.MyDesignUtils:sMydacVersion"),
 					  AskIncompatibleMessage,

@@ -39,6 +39,7 @@ namespace Borland.Vcl
     [Flags] public enum TMsgDlgButtons { mbYes = 1, mbNo = 2, mbOK = 4, mbCancel = 8, mbAbort = 16, mbRetry = 32, mbIgnore = 64, mbAll = 128, mbNoToAll = 256, mbYesToAll = 512, mbHelp = 1024 }
     public delegate void TKeyEvent(object Sender, ref ushort Key, TShiftState Shift);
     public delegate void TKeyPressEvent(object Sender, ref char Key);
+    public delegate void TMouseMoveEvent(object Sender, TShiftState Shift, int X, int Y);
     public delegate void TCloseEvent(object Sender, ref TCloseAction Action);
     public delegate void TCloseQueryEvent(object Sender, ref bool CanClose);
     public delegate void TTabChangingEvent(object Sender, ref bool AllowChange);
@@ -100,7 +101,8 @@ namespace Borland.Vcl
         protected internal WF.Control FControl;
         TWinControl parent; TFont font; TAlign align;
         internal static readonly System.Runtime.CompilerServices.ConditionalWeakTable<WF.Control, TControl> Owners = new System.Runtime.CompilerServices.ConditionalWeakTable<WF.Control, TControl>();
-        public TControl(Component AOwner) : base(AOwner) { FControl = CreateNative(); Owners.Add(FControl, this); FControl.Click += (s, e) => Click(); FControl.DoubleClick += (s, e) => OnDblClick?.Invoke(this); }
+        public TControl(Component AOwner) : base(AOwner) { FControl = CreateNative(); Owners.Add(FControl, this); FControl.Click += (s, e) => Click(); FControl.DoubleClick += (s, e) => OnDblClick?.Invoke(this);
+            FControl.MouseMove += (s, e) => OnMouseMove?.Invoke(this, (e.Button == WF.MouseButtons.Left ? TShiftState.ssLeft : 0) | (e.Button == WF.MouseButtons.Right ? TShiftState.ssRight : 0), e.X, e.Y); }
         protected internal virtual WF.Control CreateNative() => new WF.Control();
         public WF.Control NativeControl => FControl;
         protected internal override void SetName(string NewName) { base.SetName(NewName); FControl.Name = NewName ?? ""; }
@@ -127,6 +129,7 @@ namespace Borland.Vcl
             set { align = value; FControl.Dock = value == TAlign.alTop ? WF.DockStyle.Top : value == TAlign.alBottom ? WF.DockStyle.Bottom : value == TAlign.alLeft ? WF.DockStyle.Left : value == TAlign.alRight ? WF.DockStyle.Right : value == TAlign.alClient ? WF.DockStyle.Fill : WF.DockStyle.None; }
         }
         public TNotifyEvent OnClick, OnDblClick;
+        public TMouseMoveEvent OnMouseMove;
         protected internal virtual void Click() => OnClick?.Invoke(this);
         TSizeConstraints constraints;
         public TSizeConstraints Constraints => constraints ??= new TSizeConstraints(FControl);

@@ -78,9 +78,9 @@ namespace DelphiParts.Tests
                 OdacMenu.SOraToolsPageName, OdacMenu.SDBMonitorPageName, OdacMenu.sDeveloperToolsPageName, OdacMenu.SAboutItemName },
                 items.Select(i => i.Name));
 
-            OraDesignUtils.ToolsCheckingParams = null;
+            Download.UrlExeStr = null;
             Assert.Equal(1, DecliningForms(() => items.Single(i => i.Name == OdacMenu.sDeveloperToolsPageName).Click()));
-            Assert.Equal("oradevbds4dac.exe", OraDesignUtils.ToolsCheckingParams[9]);
+            Assert.EndsWith("/oradevbds4dac.exe", Download.UrlExeStr);
 
             // The About item opens the about box with the version and the tools' state filled in.
             string version = null, tools = null;

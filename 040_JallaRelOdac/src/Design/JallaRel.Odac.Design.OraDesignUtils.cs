@@ -595,7 +595,7 @@ namespace JallaRel.Odac.Design
 				{
 					// This branch passes sOdacVersion before sDevToolsName, and the other branch
 					// passes them the other way round.
-					JallaRel.Odac.Design.Units.OraDesignUtils.SetToolsCheckingParams(
+					JallaRel.Dac.Design.Units.Download.SetToolsCheckingParams(
 						Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.Odac.Design.Units.OraDesignUtils), "JallaRel.Odac.Design.OraDesignUtils:sDevToolsDownloadCaption"),
 						Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.Odac.Design.Units.OraDesignUtils), "JallaRel.Odac.Design.OraDesignUtils:sOdacVersion"),
 						Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.Odac.Design.Units.OraDesignUtils), "JallaRel.Odac.Design.OraDesignUtils:sDevToolsName"),
@@ -605,7 +605,7 @@ namespace JallaRel.Odac.Design
 				}
 				else
 				{
-					JallaRel.Odac.Design.Units.OraDesignUtils.SetToolsCheckingParams(
+					JallaRel.Dac.Design.Units.Download.SetToolsCheckingParams(
 						Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.Odac.Design.Units.OraDesignUtils), "JallaRel.Odac.Design.OraDesignUtils:sDevToolsDownloadCaption"),
 						Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.Odac.Design.Units.OraDesignUtils), "JallaRel.Odac.Design.OraDesignUtils:sDevToolsName"),
 						Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.Odac.Design.Units.OraDesignUtils), "JallaRel.Odac.Design.OraDesignUtils:sOdacVersion"),

@@ -267,16 +267,6 @@ namespace JallaRel.Odac.Design.Units
 	public static class OraSPCallFrame { }
 	public static class OraTableSQLFrame { }
 	public static class OraSQLGeneratorFrame { }
-
-	public sealed partial class OraDesignUtils
-	{
-		/// <summary>What the tools download offer shows and where it looks for the tools, as the design rules set it.</summary>
-		public static string[] ToolsCheckingParams;
-
-		public static void SetToolsCheckingParams(string DownloadCaption, string ProductName, string ToolsName, string AskIncompatible,
-			string AskNoAddin, string RegistryKey, string ProductKey, string ToolsKey, string Url, string FileName, string AtomName, string Edition) =>
-			ToolsCheckingParams = new[] { DownloadCaption, ProductName, ToolsName, AskIncompatible, AskNoAddin, RegistryKey, ProductKey, ToolsKey, Url, FileName, AtomName, Edition };
-	}
 }
 
 namespace JallaRel.Dac.Design.Units

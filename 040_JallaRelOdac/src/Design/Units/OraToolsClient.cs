@@ -615,7 +615,7 @@ namespace JallaRel.Odac.Design.Units {
 					try {
 						// The download and compatibility prompts are configured before the
 						// registry check, so they are set even when the add-in is not registered.
-						OraDesignUtils.SetToolsCheckingParams(Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sOraToolsDownloadCaption), Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sOraToolsName), Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sOdacVersion), Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sAskIncompatible), Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sAskNoAddin), "Software\\JallaRel\\Odac", "Odac", "UsingOraToolsAddin", "www.tools-vendor.example/oratools", "oratoolsadd.exe", "CheckForOraTools atom", "");
+						JallaRel.Dac.Design.Units.Download.SetToolsCheckingParams(Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sOraToolsDownloadCaption), Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sOraToolsName), Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sOdacVersion), Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sAskIncompatible), Borland.Delphi.Units.System.TResStringRec(typeof(OraToolsClient), sAskNoAddin), "Software\\JallaRel\\Odac", "Odac", "UsingOraToolsAddin", "www.tools-vendor.example/oratools", "oratoolsadd.exe", "CheckForOraTools atom", "");
 						Reg.RootKey = Borland.Vcl.Units.Windows.HKEY_CLASSES_ROOT;
 						if (Reg.OpenKey(((("CLSID\\{" 
 										+ (Borland.Vcl.Units.SysUtils.GUIDToString(OraToolsIntf.Class_OraTools) + "}")) 
