@@ -22,6 +22,85 @@ namespace JallaRel.Dac
 			base.InternalOpen();
 		}
 
+		/// <summary>From a data set: its fields (the open data set's fields, else its field definitions) and, when it
+		/// is open, its records; the table is left open.</summary>
+		public override void Assign(System.MarshalByRefObject Source)
+		{
+			if (!(Source is TDataSet src)) { base.Assign(Source); return; }
+			Close();
+			FIRecordSet.ClearFields();
+			FieldDefs.Clear();
+			if (src.Active)
+				for (int i = 0; i < src.Fields.Count; i++)
+					FieldDefs.Add(src.Fields[i].FieldName, src.Fields[i].DataType, src.Fields[i].Size, src.Fields[i].Required);
+			else
+				for (int i = 0; i < src.FieldDefs.Count; i++)
+					FieldDefs.Add(src.FieldDefs[i].Name, src.FieldDefs[i].DataType, src.FieldDefs[i].Size, src.FieldDefs[i].Required);
+			Open();
+			if (!src.Active) return;
+			var keep = src.GetBookmark();
+			src.DisableControls();
+			DisableControls();
+			try
+			{
+				for (src.First(); !src.Eof; src.Next())
+				{
+					Append();
+					for (int i = 0; i < src.Fields.Count; i++)
+						if (!src.Fields[i].IsNull) Fields[i].Value = src.Fields[i].Value;
+					Post();
+				}
+				First();
+			}
+			finally { src.GotoBookmark(keep); src.EnableControls(); EnableControls(); }
+		}
+
+		/// <summary>Deletes all the records; the fields stay.</summary>
+		public void Clear()
+		{
+			DisableControls();
+			try { for (First(); !IsEmpty;) Delete(); }
+			finally { EnableControls(); }
+		}
+
+		/// <summary>Writes the records to a file in the format SaveToXML writes (the one format LoadFromFile reads).</summary>
+		public void SaveToFile(string FileName) => SaveToXML(FileName);
+
+		/// <summary>Reads the records a file written by SaveToFile or SaveToXML holds in place of the table's own (a
+		/// table without fields takes the file's columns as string fields); each value is set as text.</summary>
+		public void LoadFromFile(string FileName)
+		{
+			var data = new System.Data.DataSet();
+			data.ReadXml(FileName);
+			var table = data.Tables[0];
+			if (FieldDefs.Count == 0 && Fields.Count == 0)
+			{
+				Close();
+				FIRecordSet.ClearFields();
+				foreach (System.Data.DataColumn c in table.Columns)
+				{
+					int size = 1;
+					foreach (System.Data.DataRow r in table.Rows) if (!r.IsNull(c)) size = System.Math.Max(size, ((string)r[c]).Length);
+					FieldDefs.Add(c.ColumnName, TFieldType.ftString, size);
+				}
+			}
+			Open();
+			DisableControls();
+			try
+			{
+				Clear();
+				foreach (System.Data.DataRow r in table.Rows)
+				{
+					Append();
+					foreach (System.Data.DataColumn c in table.Columns)
+						if (!r.IsNull(c)) FieldByName(c.ColumnName).AsString = (string)r[c];
+					Post();
+				}
+				First();
+			}
+			finally { EnableControls(); }
+		}
+
 		/// <summary>One field descriptor for each field definition, in the record layout TData expects.</summary>
 		protected internal virtual void CreateFieldDescs()
 		{

@@ -255,7 +255,7 @@ namespace JallaRel.Dac.Design
 	}
 
 	// The virtual table's design editors VTDesign registers: its Fields property takes the fields editor, and its
-	// component editor opens the data editor of a data set.
+	// component editor opens the virtual table's data editor.
 	public class TVTFieldsEditor : TDAFieldsEditor
 	{
 		public TVTFieldsEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount) { }
@@ -270,6 +270,13 @@ namespace JallaRel.Dac.Design
 	public class TVirtualTableEditor : TCRDataSetEditor
 	{
 		public TVirtualTableEditor(Component AComponent, IDesigner ADesigner) : base(AComponent, ADesigner) { }
+		// The virtual table's own data editor (no design rules are registered for the virtual table: the base ones serve).
+		protected internal override void InitVerbs()
+		{
+			FCRDesignUtilsClass ??= TCRDesignUtilsAlias.h.ey;
+			AddVerb("Data Editor...", TVTDataEditorForm.cc.hp, FCRDesignUtilsClass);
+			base.InitVerbs();
+		}
 		public static class VirtualTableEditorMembers { public static readonly TCRDataSetEditor.ac EditorClass = new Meta(); }
 		class Meta : TCRDataSetEditor.ac
 		{

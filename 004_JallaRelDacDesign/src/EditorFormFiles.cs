@@ -461,6 +461,32 @@ namespace JallaRel.Dac.Design
 		public class y : TCRDataEditorFormClass { public static TCRDataEditorFormClass fn => TCRDataEditorFormClass.Instance; }
 	}
 
+	public partial class TVTDataEditorForm
+	{
+		public TVirtualTable LocalDataSet;
+		public TOpenDialog OpenDialog;
+		public TSaveDialog SaveDialog;
+		public TButton btLoadFromFile, btSaveToFile, btClear;
+
+		public new partial class cc { public static cc hp; }
+
+		protected internal override void CreateFormControls()
+		{
+			base.CreateFormControls();
+			DataSource.OnDataChange = DataSourceDataChange;
+			var buttons = (TPanel)FindComponent("BtnPanel");
+			btLoadFromFile = new TButton(this) { Parent = buttons, Align = TAlign.alLeft, Name = "btLoadFromFile", Caption = "Load from file..." };
+			btSaveToFile = new TButton(this) { Parent = buttons, Align = TAlign.alLeft, Name = "btSaveToFile", Caption = "Save to file..." };
+			btClear = new TButton(this) { Parent = buttons, Align = TAlign.alLeft, Name = "btClear", Caption = "Clear" };
+			btLoadFromFile.OnClick = btLoadFromFileClick;
+			btSaveToFile.OnClick = btSaveToFileClick;
+			btClear.OnClick = btClearClick;
+			const string Filter = "Virtual table data (*.vtd)|*.vtd|XML (*.xml)|*.xml";
+			OpenDialog = new TOpenDialog(this) { Name = "OpenDialog", Filter = Filter };
+			SaveDialog = new TSaveDialog(this) { Name = "SaveDialog", Filter = Filter };
+		}
+	}
+
 	public partial class TDADualListEditorForm
 	{
 		public TPanel Panel2, PanelButtons;

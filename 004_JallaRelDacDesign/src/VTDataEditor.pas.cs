@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using Borland.Delphi;
 using Borland.Vcl;
 using Borland.Vcl.Units;
-using JallaRel.DbTools.Interfaces;
 namespace JallaRel.Dac.Design
 {
 	using Units;

@@ -106,13 +106,17 @@ namespace Borland.Vcl
             Reload();
         }
         /// <summary>Reads every record of the dataset into the grid rows and keeps the dataset's current record.</summary>
+        bool reloading;
+        /// <summary>Reads the rows again; the data set's change its own walk sets off (EnableControls) reads nothing more.</summary>
         protected internal virtual void Reload()
         {
+            if (reloading) return;
             View.Rows.Clear();
             var ds = DataLink.DataSet;
             if (ds == null || !ds.Active || View.ColumnCount == 0) return;
             var keep = ds.GetBookmark();
             ds.DisableControls();
+            reloading = true;
             try
             {
                 ds.First();
@@ -125,7 +129,7 @@ namespace Borland.Vcl
                 }
                 if (keep != null) ds.GotoBookmark(keep);
             }
-            finally { ds.EnableControls(); }
+            finally { ds.EnableControls(); reloading = false; }
         }
         public class __n52750580a5ebd5a018771f00 : TControl.__n4ca8c4fc9c8d6b046098b255
         {
