@@ -28,7 +28,8 @@ namespace JallaRel.DbTools
 		EditableCombo,
 		ListCombo,
 		ListBox,
-		MruCombo = MruEdit
+		MruCombo = MruEdit,
+		cbcMenuItem = MenuItem
 	}
 	#endregion
 }

@@ -26,6 +26,7 @@ namespace JallaRel.DbTools
 		Ok = Handled,
 		Enabled = Handled,
 		csEnabled = Handled,
+		csDefault = Handled,
 		COMMAND_NOT_IMPLEMENTED = Unhandled,
 		Unsupported = Unhandled,
 		Unavailable = Unhandled,

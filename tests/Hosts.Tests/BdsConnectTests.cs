@@ -54,6 +54,7 @@ namespace Hosts.Tests
             ui.Setup(u => u.GetDialogOwnerWindow()).Returns(main);
             BorlandIDE.Services.AddService(typeof(IOTAModuleServices), modules.Object);
             BorlandIDE.Services.AddService(typeof(IOTAUIService), ui.Object);
+            BorlandIDE.Services.AddService(typeof(IOTAMessageService), new Mock<IOTAMessageService>().Object);
             // The MySQL provider as its installer registers it for this IDE; its module stops at the trial check.
             string providerKey = ConfigRes.ToolsProductRootKey + @"DatabaseProviders\BDS7\{59F90733-4D68-4fdf-82A7-F0FCBF5460AA}";
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(providerKey))
@@ -110,6 +111,7 @@ namespace Hosts.Tests
                 Registry.LocalMachine.DeleteSubKeyTree(providerKey);
                 BorlandIDE.Services.RemoveService(typeof(IOTAModuleServices));
                 BorlandIDE.Services.RemoveService(typeof(IOTAUIService));
+                BorlandIDE.Services.RemoveService(typeof(IOTAMessageService));
                 commandTargets.SetValue(null, null);
                 ServiceManager.MainWindow = null;
                 main.Dispose();

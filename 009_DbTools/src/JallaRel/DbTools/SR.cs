@@ -39,6 +39,12 @@ namespace JallaRel.DbTools
 			get { return ResourceManager.GetString("OutputPaneNamePrefix"); }
 		}
 
+		/// <summary>The View menu item that shows an output pane: {0} is the pane's caption.</summary>
+		internal static string OutputPaneMenuItemFormat
+		{
+			get { return ResourceManager.GetString("OutputPaneMenuItemFormat"); }
+		}
+
 		internal static string AskFileOverwrite
 		{
 			get { return ResourceManager.GetString("AskFileOverwrite"); }

@@ -12,7 +12,7 @@ namespace JallaRel.DbTools.Bds
 	/// IDesignerHelperService returns the designer host of the actived designer
 	/// if it is supported in the current editor. Otherwise, returns null.
 	/// </summary>
-	internal class BdsFormDesignerService : BaseFormDesignerService, IDisposable
+	internal class BdsFormDesignerService : FormDesignerServiceBase, IDisposable
 	{
 		public BdsFormDesignerService()
 		{
@@ -39,10 +39,10 @@ namespace JallaRel.DbTools.Bds
 		{
             // A designer host is registered once; repeated calls return without adding a second
             // notifier.
-            foreach ( DesignerNotifier notifier in designerNotifiers )
+            foreach ( DesignerHostWatcher notifier in designerHosts )
                 if ( notifier.DesignerHost == designerHost )
                     return;
-            designerNotifiers.Add(new DesignerNotifier(designerHost));
+            designerHosts.Add(new DesignerHostWatcher(designerHost));
 			
 			// Fix the IDE problem since it doesn't notify the designer when closing
 			if (ModuleServices != null)
@@ -64,11 +64,11 @@ namespace JallaRel.DbTools.Bds
 					module.CurrentEditor.Closed -= new EventHandler(OnDesignerClosing);
 			}
 		
-            for (int iDesigner = 0; iDesigner < designerNotifiers.Count; iDesigner++ )
+            for (int iDesigner = 0; iDesigner < designerHosts.Count; iDesigner++ )
             {
-                if ( ((DesignerNotifier)designerNotifiers[iDesigner]).DesignerHost == designerHost )
+                if ( ((DesignerHostWatcher)designerHosts[iDesigner]).DesignerHost == designerHost )
                 {
-                    designerNotifiers.RemoveAt( iDesigner );
+                    designerHosts.RemoveAt( iDesigner );
                     // Stops after the first match, as registration keeps only one notifier per
                     // host.
                     break;
@@ -102,14 +102,14 @@ namespace JallaRel.DbTools.Bds
 			{
 				IDesignerHost designerHost = dotNetModule.DesignerHost;
 			
-				foreach ( DesignerNotifier notifier in designerNotifiers )
+				foreach ( DesignerHostWatcher notifier in designerHosts )
 				{
 					if ( notifier.DesignerHost == designerHost )
 					{
-						((BdsFormDesignerService)ServiceManager.FormDesigner).OnDesignerClosing( new DesignerEventArgs(notifier.DesignerHost ));
+						((BdsFormDesignerService)ServiceManager.FormDesigner).RaiseDesignerClosing( new DesignerEventArgs(notifier.DesignerHost ));
                         // Removing inside foreach is allowed only because the method returns at
                         // once afterwards.
-                        designerNotifiers.Remove(notifier);
+                        designerHosts.Remove(notifier);
 						return;
 					}			
 				}

@@ -49,7 +49,7 @@ namespace JallaRel.DbTools.Bds
 			m_owWindow = new BdsOutputWindow();
 
 			// register output window
-			((BdsWindowService)ServiceManager.Windows).AddWindow(m_owWindow);
+			((BdsWindowService)ServiceManager.Windows).AddToolWindow(m_owWindow);
 
 			// setup the menu
 			m_cbViewMenu = ServiceManager.CommandBars[ConfigRes.ViewMenuBar];

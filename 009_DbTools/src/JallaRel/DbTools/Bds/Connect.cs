@@ -372,8 +372,8 @@ namespace JallaRel.DbTools.Bds
         /// <remarks>
         /// Built in 009 on the newer Borland classes (BdsWindowService, BdsCommandBarService, BdsToolWindow,
         /// 026's TextEditorModule, DocumentService, CommandService, OptionService, ShortcutManager). Lines under
-        /// #if stay out: BDS_PART028_SERVICES, services built only above this part (028's message, wait, data view,
-        /// form designer services and windows; the output service is left out) or nowhere (a Borland status bar
+        /// #if stay out: BDS_PART028_SERVICES, services built only above this part (028's message, wait and data view
+        /// services and windows) or nowhere (a Borland status bar
         /// service, ProjectManager2's generation); BDS_EXPLORER, the explorer and its connection manager (028's,
         /// left out: its DataConnection stands in 054); BDS_COMMAND_SETUP, CommandSetup (its texts are hidden);
         /// BDS_TOOLS_MODULE, ToolsModule, MenuBuilder, ToolbarBuilder and ContextMenuSetup, which stand nowhere and
@@ -475,10 +475,8 @@ namespace JallaRel.DbTools.Bds
 #endif
             Tracer.WriteLine("Initilize Error List Service...");
             ServiceManager.AddService(typeof(IErrorListService), new ErrorListService());
-#if BDS_PART028_SERVICES
             Tracer.WriteLine("Initialize Output Service...");
-            ServiceManager.AddService(typeof(IOutputService), new OutputService());
-#endif
+            ServiceManager.AddService(typeof(IOutputService), new BdsOutputService());
             Tracer.WriteLine("Initialize Property Browser Service...");
             ServiceManager.AddService(typeof(IPropertyBrowserService), new BdsPropertyBrowserService());
 #if BDS_PART028_SERVICES
@@ -491,10 +489,8 @@ namespace JallaRel.DbTools.Bds
 #endif
             Tracer.WriteLine("Initialize Help Service...");
             ServiceManager.AddService(typeof(IHelpService), new BdsHelpManager(_bds.BdsHelpService));
-#if BDS_PART028_SERVICES
             Tracer.WriteLine("Initialize Form Designer Service...");
-            ServiceManager.AddService(typeof(IFormDesignerService), new FormDesignerService());
-#endif
+            ServiceManager.AddService(typeof(IFormDesignerService), new BdsFormDesignerService());
 
             Tracer.WriteLine("Register native modules...");
 
@@ -616,9 +612,7 @@ namespace JallaRel.DbTools.Bds
 
                 ServiceManager.MainWindow = BorlandIDE.UIService.GetDialogOwnerWindow();
                 ((BdsCommandBarService)ServiceManager.CommandBars).Initialize();
-#if BDS_PART028_SERVICES
-                ((OutputService)ServiceManager.Output).SetupUI();
-#endif
+                ((BdsOutputService)ServiceManager.Output).Initialize();
                 ((BdsWindowService)ServiceManager.Windows).Initialize();
 
 #if BDS_EXPLORER
