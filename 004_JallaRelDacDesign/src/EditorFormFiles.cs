@@ -242,8 +242,8 @@ namespace JallaRel.Dac.Design
 			lblProduct.OnClick = lblProductClick;
 			lblText2 = new TLabel(this) { Parent = this, Name = "lblText2", Left = 52, Top = 10 };
 			lblText3 = new TLabel(this) { Parent = this, Name = "lblText3", Left = 52, Top = 28 };
-			lblText3Wrap = new TLabel(this) { Parent = this, Name = "lblText3Wrap", Left = 52, Top = 28, Width = 360, Height = 44,
-				AutoSize = false, WordWrap = true, Visible = false };
+			lblText3Wrap = new TLabel(this) { Parent = this, Name = "lblText3Wrap", AutoSize = false, Left = 52, Top = 28, Width = 360,
+				Height = 44, WordWrap = true, Visible = false };
 			lblQuestion = new TLabel(this) { Parent = this, Name = "lblQuestion", Left = 52, Top = 54 };
 			chkDontAsk = new TCheckBox(this) { Parent = this, Name = "chkDontAsk", Left = 52, Top = 78, Width = 200, Caption = "Don't ask again" };
 			Bevel1 = new TBevel(this) { Parent = this, Name = "Bevel1", Left = 8, Top = 106, Width = 404, Height = 2 };
@@ -474,10 +474,12 @@ namespace JallaRel.Dac.Design
 		{
 			base.CreateFormControls();
 			DataSource.OnDataChange = DataSourceDataChange;
+			ClientWidth = 460;
+			// Left-aligned controls line up from the last one made.
 			var buttons = (TPanel)FindComponent("BtnPanel");
-			btLoadFromFile = new TButton(this) { Parent = buttons, Align = TAlign.alLeft, Name = "btLoadFromFile", Caption = "Load from file..." };
-			btSaveToFile = new TButton(this) { Parent = buttons, Align = TAlign.alLeft, Name = "btSaveToFile", Caption = "Save to file..." };
 			btClear = new TButton(this) { Parent = buttons, Align = TAlign.alLeft, Name = "btClear", Caption = "Clear" };
+			btSaveToFile = new TButton(this) { Parent = buttons, Align = TAlign.alLeft, Name = "btSaveToFile", Caption = "Save..." };
+			btLoadFromFile = new TButton(this) { Parent = buttons, Align = TAlign.alLeft, Name = "btLoadFromFile", Caption = "Load..." };
 			btLoadFromFile.OnClick = btLoadFromFileClick;
 			btSaveToFile.OnClick = btSaveToFileClick;
 			btClear.OnClick = btClearClick;
