@@ -7,3 +7,4 @@ namespace JallaRel.DbTools.Impl.Forms.Debugging { }
 namespace JallaRel.XUtils.Collections { }
 namespace JallaRel.XEditors { }
 namespace JallaRel.Vs { }
+namespace Borland.Studio.ToolsAPI { }

@@ -6,7 +6,7 @@ using Devart.SytaTor;
 /// <summary>
 /// Represents a collection of command bars.
 /// </summary>
-internal class CommandBarCollection : CollectionBase, ICommandBarCollection
+internal class CommandBarCollection : CollectionBase, ICommandBarCollection, JallaRel.DbTools.ICommandBarCollection
 {
 	#region Constructor
 	/// <summary>

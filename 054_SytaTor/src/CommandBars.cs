@@ -101,7 +101,7 @@ internal abstract class CommandBarBase : CollectionBase, ICommandBarService
 	}
 
 	/// <summary>
-	/// A menu bar is the shell's toolbar of that name; a popup under a parent is a submenu of it,
+	/// A menu bar is the shell's toolbar of that name, under a parent a submenu of it, as a popup under a parent is;
 	/// without a parent a context menu. A bar that opens from a command (commandName) is attached
 	/// to the controls of that command. An unknown parent gives null.
 	/// </summary>
@@ -116,7 +116,7 @@ internal abstract class CommandBarBase : CollectionBase, ICommandBarService
 		if (!string.IsNullOrEmpty(parentName) && parentBar == null)
 			return null;
 		if (type == CommandBarType.MenuBar)
-			type = CommandBarType.Toolbar;
+			type = parentBar == null ? CommandBarType.Toolbar : CommandBarType.Menu;
 		else if (type == CommandBarType.Popup)
 			type = parentBar == null ? CommandBarType.PopupMenu : CommandBarType.Menu;
 		ICommandBar bar = CreateCommandBar(type, name, displayName ?? name, command, parentName, position, id, parentBar, defaultVisible);
@@ -359,11 +359,15 @@ internal abstract class XtraCommandBar : ICommandBarHost
 		}
 	}
 
+	/// <summary>The control takes the command's caption, image and state, as AddBarControl's does.</summary>
 	public object AddControl(ICommand command, bool beginGroup)
 	{
 		ICommandBarControl control = AddControl(command, CommandBarControlType.Button, -1);
 		if (control is ICommandBarItem)
+		{
 			((ICommandBarItem)control).SetBeginGroup(beginGroup);
+			((ICommandBarItem)control).UpdateState(true);
+		}
 		return control;
 	}
 

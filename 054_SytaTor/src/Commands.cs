@@ -151,13 +151,22 @@ internal sealed class CommandService : ICommandService, IService
 		}
 	}
 
+	/// <summary>Its bars and state are those of the command bar service's UI context of its name, made when first asked for.</summary>
 	private sealed class NamedContext : ICommandBarContext
 	{
 		public string Name { get; set; }
 		public string Id { get; set; }
-		public bool IsActive { get; set; }
-		public JallaRel.DbTools.ICommandBarCollection CommandBars { get { return null; } }
-		public JallaRel.DbTools.ICommandBarCollection ToolsBarsLayout { get { return null; } }
+		private IToolbarSet Set
+		{
+			get
+			{
+				ContextCollection sets = ((CommandBarBase)ServiceManager.CommandBars).ContextCollection;
+				return sets[Name] ?? sets.CreateContext(Name, Guid.Empty);
+			}
+		}
+		public bool IsActive { get { return Set.IsActive; } set { Set.IsActive = value; } }
+		public JallaRel.DbTools.ICommandBarCollection CommandBars { get { return (JallaRel.DbTools.ICommandBarCollection)Set.CommandBars; } }
+		public JallaRel.DbTools.ICommandBarCollection ToolsBarsLayout { get { return (JallaRel.DbTools.ICommandBarCollection)Set.ToolsBarsLayout; } }
 	}
 
 	public ICommandBarContextCollection ActiveContexts

@@ -399,6 +399,13 @@ internal class OutputService : IOutputService, ICacheable
 	{
 	}
 
+	/// <summary>A pane the installer did not register is added after the others; a registered one keeps its entry.</summary>
+	public virtual void AddPane(string paneName, string caption, int iconIndex, bool showTime)
+	{
+		if (GetPane(paneName) == null)
+			OrderedPanes.Add(panes[paneName] = CreateOutputPane(paneName, caption, iconIndex, -1, showTime));
+	}
+
 	public virtual void Unload()
 	{
 		ToolWindow = null;

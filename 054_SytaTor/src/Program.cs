@@ -16,8 +16,6 @@ internal static class Program
 	internal static readonly Guid ProjectsModuleId = new Guid("3A8B0E94-DF3A-4b19-9ED6-4C543155EFDB");
 	/// <summary>The text editor module (026), which provides the text editor service.</summary>
 	internal static readonly Guid TextEditorModuleId = new Guid("A400785A-ABFC-4e69-AC95-047527AEF76A");
-	/// <summary>The debugger module (022), which provides the debugger service.</summary>
-	internal static readonly Guid DebuggerModuleId = new Guid("33AF1542-2A3D-4687-BD6E-3BD5DAE9066D");
 
 	[STAThread]
 	private static void Main()
@@ -136,7 +134,6 @@ internal static class Program
 			return new ExplorerService();
 		});
 		ServiceManager.RegisterService(typeof(ITextEditorService), TextEditorModuleId);
-		ServiceManager.RegisterService(typeof(IDebuggerService), DebuggerModuleId);
 		ServiceManager.RegisterService(typeof(IProjectService), ProjectsModuleId);
 		ServiceManager.RegisterService(typeof(IProjectUpdateManager), ProjectsModuleId);
 	}

@@ -363,6 +363,8 @@ internal sealed class ModuleManager : IModuleManager
 			}
 			record.module.Attach();
 			record.isInitialized = true;
+			// The module's commands reach it (its handlers) through its command group, as 009's module manager has it.
+			ServiceManager.Commands.RegisterCommandGroup(record.module.Info.CommandGroup, record.Id);
 		}
 		catch (Exception ex)
 		{

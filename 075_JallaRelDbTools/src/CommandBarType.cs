@@ -21,7 +21,11 @@ namespace JallaRel.DbTools
 		PopupMenu,
 		ListBox,
 		Bar,
-		Toolbar = ToolBar
+		Toolbar = ToolBar,
+		// The names the debugger's and text editor's set-up (DebuggerUI, TextEditorUI) give a toolbar and a submenu.
+		DockingWindow = ToolBar,
+		Docking = ToolBar,
+		SubMenu = Menu
 	}
 	#endregion
 }

@@ -45,6 +45,7 @@ namespace JallaRel.DbTools
 		void OutputString(string paneName, string text, bool activatePane);
 		void OutputErrorString(string paneName, string text, IError error);
 		void Clear(string paneName);
+		void AddPane(string paneName, string caption, int iconIndex, bool showTime);
 	}
 
 	/// <summary>

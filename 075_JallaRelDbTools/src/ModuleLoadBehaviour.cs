@@ -13,5 +13,7 @@ namespace JallaRel.DbTools
 		public const int AfterCommandTargetRegistering = OnStartup;
 		/// <summary>A database provider listed in the registry (009's provider list): loaded at startup.</summary>
 		public const int Always = OnStartup;
+		/// <summary>The debugger's (009's DebuggerUI; 028's copy of it gives 1).</summary>
+		public const int Projects = OnStartup;
 	}
 }

@@ -49,6 +49,7 @@ namespace JallaRel.DbTools
 
 		public void SetupUI()
 		{
+			TextEditorUI.SetupUI();
 		}
 
 		public IToolWindowControl CreateToolWindowControl(string id)

@@ -61,7 +61,7 @@ namespace JallaRel.DbTools
       ICommandBar mnuEditAdvanced = ServiceManager.CommandBars[ConfigRes.EditAdvancedMenuBar];
 
       // The positions 2520 and 2540 order the Bookmarks and Code Completion submenus inside the
-      // Edit menu. These two submenus receive no commands here.
+      // Edit menu; they hold the bookmark and code completion commands.
       ICommandBar mnuEditBookmarks = ServiceManager.CommandBars.Add(
         CommandBarType.SubMenu,
         ConfigRes.EditMenuBar,
@@ -138,6 +138,7 @@ namespace JallaRel.DbTools
         1909);
 
       tbText.AddControl(cmd, false);
+      mnuEditCodeCompletion.AddControl(cmd, false);
 
       cmd = ServiceManager.Commands.AddCommand(
         ConfigRes.CmdEditParameterInfo,
@@ -148,6 +149,7 @@ namespace JallaRel.DbTools
         1910);
 
       tbText.AddControl(cmd, false);
+      mnuEditCodeCompletion.AddControl(cmd, false);
 
       cmd = ServiceManager.Commands.AddCommand(
         ConfigRes.CmdEditQuickInfo,
@@ -158,6 +160,7 @@ namespace JallaRel.DbTools
         1911);
 
       tbText.AddControl(cmd, false);
+      mnuEditCodeCompletion.AddControl(cmd, false);
 
       cmd = ServiceManager.Commands.AddCommand(
         ConfigRes.CmdEditCompleteWord,
@@ -168,6 +171,7 @@ namespace JallaRel.DbTools
         1912);
 
       tbText.AddControl(cmd, false);
+      mnuEditCodeCompletion.AddControl(cmd, false);
 
       // Insert Template belongs to the text editor group but the SQL category, and it appears in
       // both popups.
@@ -234,6 +238,7 @@ namespace JallaRel.DbTools
         1905);
 
       tbText.AddControl(cmd, true);
+      mnuEditBookmarks.AddControl(cmd, false);
       mnuTextEditor.AddControl(cmd, false);
 
       cmd = ServiceManager.Commands.AddCommand(
@@ -245,6 +250,7 @@ namespace JallaRel.DbTools
         1906);
 
       tbText.AddControl(cmd, false);
+      mnuEditBookmarks.AddControl(cmd, false);
 
       cmd = ServiceManager.Commands.AddCommand(
         ConfigRes.CmdEditNextBookmark,
@@ -255,6 +261,7 @@ namespace JallaRel.DbTools
         1907);
 
       tbText.AddControl(cmd, false);
+      mnuEditBookmarks.AddControl(cmd, false);
 
       cmd = ServiceManager.Commands.AddCommand(
         ConfigRes.CmdEditClearBookmarks,
@@ -265,6 +272,7 @@ namespace JallaRel.DbTools
         1908);
 
       tbText.AddControl(cmd, false);
+      mnuEditBookmarks.AddControl(cmd, false);
 
       // SQL Editor commands
       cmd = ServiceManager.Commands.AddCommand(

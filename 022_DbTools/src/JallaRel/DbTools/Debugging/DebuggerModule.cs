@@ -47,7 +47,10 @@ namespace JallaRel.DbTools.Debugging
 			}
 		}
 
-		public void SetupUI() {}
+		public void SetupUI()
+		{
+			DebuggerUI.SetupUI();
+		}
 
 		/// <summary>
 		/// Returns null for any window id the module does not own.
