@@ -1,9 +1,11 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using DevExpress.XtraBars;
 using JallaRel.DbTools;
 using JallaRel.DbTools.DbObjects.MySql;
 using JallaRel.DbTools.Debugging.MySql;
@@ -50,6 +52,43 @@ namespace Shell.Tests
                 Assert.True(DateTime.Now < end, "timed out");
                 Application.DoEvents();
             }
+        }
+
+        static IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(child => Descendants(child).Prepend(child));
+        }
+
+        /// <summary>Opens the shell's Debug menu (and its Windows submenu, for a window's command) as a user does, which
+        /// updates its items, and clicks the item of the program's command.</summary>
+        static void ClickDebugMenu(string command)
+        {
+            ToolStripMenuItem strip = Descendants(Shell.Start()).OfType<ToolStrip>().SelectMany(bar => bar.Items.OfType<ToolStripMenuItem>()).Single(item => item.Text == "&Debug");
+            BarManager bars = (BarManager)ServiceManager.Globals["BarManager"];
+            BarCustomContainerItem menu = (BarCustomContainerItem)bars.MainMenu.ItemLinks.Cast<BarItemLink>().Single(link => link.Caption == "&Debug").Item;
+            // The shell brings its main menu's items up to date when it is idle.
+            WaitFor(() => { Application.RaiseIdle(EventArgs.Empty); return menu.Enabled; });
+            strip.ShowDropDown();
+            BarItem item = menu.ItemLinks.Cast<BarItemLink>().Select(link => link.Item).FirstOrDefault(i => i.Name == command);
+            if (item == null)
+            {
+                BarSubItem windows = menu.ItemLinks.Cast<BarItemLink>().Select(link => link.Item).OfType<BarSubItem>().Single();
+                strip.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == windows.Caption).ShowDropDown();
+                item = windows.ItemLinks.Cast<BarItemLink>().Select(link => link.Item).Single(i => i.Name == command);
+            }
+            strip.HideDropDown();
+            Assert.True(item.Enabled);
+            item.PerformClick();
+            Application.DoEvents();
+        }
+
+        /// <summary>The rows a debugger window (opened from Debug > Windows) lists, each row's cells joined.</summary>
+        static string[] WindowList(string command, string windowId)
+        {
+            ClickDebugMenu(command);
+            DataGridView grid = Descendants(ServiceManager.Windows.FindToolWindow(windowId).HostedControl).OfType<DataGridView>().Single();
+            return grid.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow)
+                .Select(row => string.Join("|", row.Cells.Cast<DataGridViewCell>().Select(cell => Convert.ToString(cell.Value)))).ToArray();
         }
 
         static object Scalar(IDataConnectionSupport support, string sql)
@@ -147,30 +186,33 @@ namespace Shell.Tests
             Assert.DoesNotContain("cr_debug", ddl);
             Assert.Equal(LineOf(ddl, "WHILE i < 4 DO"), frame.DocumentContext.StatementRange.Y);
 
+            // Debug > Step Over goes on to the loop's first statement.
+            ClickDebugMenu(ConfigRes.CmdDebugStepOver);
+            WaitFor(() => debugger.BreakMode);
+            frame = (IStackFrame)((DebuggerService)debugger).CallStack[0];
+            Assert.Equal(LineOf(ddl, "SET i = i + 1;"), frame.DocumentContext.StatementRange.Y);
+
             // A breakpoint on the loop's second statement, set in the routine's document.
             int second = LineOf(ddl, "SET total = total + i;");
             debugger.Breakpoints.Add(new BreakpointRequest(typeof(MySqlDebugEngine).GUID, frame.DocumentContext.Document,
                 MySqlProviderModule.Instance.Guid, new Point(0, second)), false);
 
-            // Continue runs to the breakpoint: there the call stack (what its window lists) holds the routine's frame,
-            // and the watch the value the loop gave total.
-            ICommand run = ServiceManager.Commands.FindCommand(ConfigRes.CmdDebugRun, ConfigRes.GroupDebugger) ??
-                ServiceManager.Commands.AddCommand(ConfigRes.CmdDebugRun, ConfigRes.GroupDebugger, ConfigRes.CategoryDebug, "Run", "Run", -1);
-            ICommandTarget module = (ICommandTarget)ServiceManager.Modules.LoadModule(new Guid(ConfigRes.ModuleDebugId));
+            // Debug > Continue (the Run command) runs to the breakpoint: there the Call Stack window lists the routine's
+            // frame, and the Watches window the value the loop gave total.
             for (int pass = 1; pass <= 2; pass++)
             {
-                module.InvokeCommand(run);
+                ClickDebugMenu(ConfigRes.CmdDebugRun);
                 WaitFor(() => debugger.BreakMode);
                 frame = (IStackFrame)((DebuggerService)debugger).CallStack.Cast<IStackFrame>().Single();
                 Assert.Equal(second, frame.DocumentContext.StatementRange.Y);
-                Assert.EndsWith(".dbg_loop Line " + (second + 1), frame.Name);
-                Assert.True(debugger.Watches[0].IsCorrect);
-                Assert.Equal(((pass - 1) * pass / 2).ToString(), debugger.Watches[0].Value);
+                Assert.Contains(WindowList(ConfigRes.CmdDebugCallStack, ConfigRes.CallStackWindowId),
+                    row => row.Contains(".dbg_loop Line " + (second + 1) + "|"));
+                Assert.Contains("|total|" + ((pass - 1) * pass / 2) + "|", WindowList(ConfigRes.CmdDebugWatches, ConfigRes.WatchesWindowId).Single(row => row.Contains("|total|")));
             }
 
             // Without the breakpoint, Continue runs the routine to its end with the right result.
             debugger.Breakpoints.Clear();
-            module.InvokeCommand(run);
+            ClickDebugMenu(ConfigRes.CmdDebugRun);
             WaitFor(() => !debugger.HasDebugSession);
             Assert.Equal(10, Convert.ToInt32(Scalar(support, "SELECT total FROM dbg_result")));
         }
@@ -178,7 +220,7 @@ namespace Shell.Tests
         // The sessions debugged routines run in.
         const string Running = "SELECT COUNT(*) FROM information_schema.PROCESSLIST p JOIN cr_debug.debuggings d ON p.ID = d.proc_id";
 
-        /// <summary>Stop in break ends the session: the routine waiting at its statement is stopped on the server.</summary>
+        /// <summary>Debug > Stop in break ends the session: the routine waiting at its statement is stopped on the server.</summary>
         [Fact]
         public void StopInBreakStopsTheRoutineOnTheServer()
         {
@@ -186,7 +228,7 @@ namespace Shell.Tests
             debug.MenuItems.Cast<MenuItem>().Single(item => item.Text == "Step Into").PerformClick();
             WaitFor(() => debugger.BreakMode);
             Assert.Equal(1L, Convert.ToInt64(Scalar(support, Running)));
-            Assert.True(debugger.TerminateDebugSession(false));
+            ClickDebugMenu(ConfigRes.CmdDebugStop);
             WaitFor(() => !debugger.HasDebugSession);
             Assert.Equal(0L, Convert.ToInt64(Scalar(support, Running)));
             Assert.Equal(0L, Convert.ToInt64(Scalar(support, "SELECT COUNT(*) FROM dbg_result")));
