@@ -4,3 +4,5 @@
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("JallaRel.DbTools.MySql")]
 // The Visual Studio package's connection service (028) orders the saved connections by number.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("028_JallaRel")]
+// The shell (054) sets up the text editor's bars and commands (TextEditorUI) as it starts.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("054_SytaTor")]

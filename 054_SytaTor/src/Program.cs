@@ -72,6 +72,9 @@ internal static class Program
 		ServiceManager.Windows.CreateToolWindow(new ControlCreatorCallback(FindObjectResultsControl.CreateControl), string.Empty, null, ConfigRes.FindObjectResultsWindowId);
 		FindObjectForm.SetDefaultWindow(ServiceManager.Windows.CreateToolWindow(new ControlCreatorCallback(FindObjectForm.Create), ConfigRes.FindObject, null, ConfigRes.FindObjectWindowId));
 		modules.LoadStartupModules();
+		// The text editor's bars and commands (026's TextEditorUI), as the shell's own: its SQL editor menu takes the
+		// debugger module's commands.
+		TextEditorUI.SetupUI();
 
 		foreach (Argument argument in commandLine.Arguments)
 			if (argument.Name.Length == 0 && argument.Values != null)

@@ -49,7 +49,6 @@ namespace JallaRel.DbTools
 
 		public void SetupUI()
 		{
-			TextEditorUI.SetupUI();
 		}
 
 		public IToolWindowControl CreateToolWindowControl(string id)
