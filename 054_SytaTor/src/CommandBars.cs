@@ -359,14 +359,13 @@ internal abstract class XtraCommandBar : ICommandBarHost
 		}
 	}
 
-	/// <summary>The control takes the command's caption, image and state, as AddBarControl's does.</summary>
 	public object AddControl(ICommand command, bool beginGroup)
 	{
 		ICommandBarControl control = AddControl(command, CommandBarControlType.Button, -1);
 		if (control is ICommandBarItem)
 		{
-			((ICommandBarItem)control).SetBeginGroup(beginGroup);
 			((ICommandBarItem)control).UpdateState(true);
+			((ICommandBarItem)control).SetBeginGroup(beginGroup);
 		}
 		return control;
 	}
