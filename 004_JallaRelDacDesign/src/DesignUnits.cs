@@ -184,11 +184,29 @@ namespace JallaRel.Dac.Design.Units
 	}
 
 	/// <summary>
-	/// The Download unit, in part: offering the database tools when they are missing. Its texts are hidden (the
-	/// download form's file is left out), so the offer is the download form's class reference shown as it is.
+	/// The Download unit, in part: offering the database tools when they are missing, in the download form. The
+	/// products' design rules set what the form shows and where it points (SetToolsCheckingParams).
 	/// </summary>
 	public static class Download
 	{
+		public static string DialogCaptionStr = "", DeveloperProjectNameStr = "", ToolsNameStr = "", UrlStr = "", UrlExeStr = "",
+			HelpTopicStr = "", HelpProjectStr = "";
+
+		/// <summary>The download offer's texts and addresses: the caption, the tools' name, the edition offered (the
+		/// developer edition's name, or none), the download page (without scheme) and the installer file on it; the
+		/// product and tools keys name the help collection and its topic.</summary>
+		public static void SetToolsCheckingParams(string DownloadCaption, string ProductName, string ToolsName, string AskIncompatible,
+			string AskNoAddin, string RegistryKey, string ProductKey, string ToolsKey, string Url, string FileName, string AtomName, string Edition)
+		{
+			DialogCaptionStr = DownloadCaption;
+			ToolsNameStr = ToolsName;
+			DeveloperProjectNameStr = Edition;
+			UrlStr = Url;
+			UrlExeStr = "http://" + Url + "/" + FileName;
+			HelpProjectStr = ProductKey;
+			HelpTopicStr = ToolsKey;
+		}
+
 		static bool Ask(bool Incompatible)
 		{
 			TForm form = TDownloadForm.l.fb.__n44d8890f883820620ec58307(null, Incompatible) as TForm;
@@ -201,6 +219,12 @@ namespace JallaRel.Dac.Design.Units
 		public static bool DownloadTools(bool Incompatible) => Ask(Incompatible);
 		/// <summary>True when the tools are not to be checked for: the offer was declined.</summary>
 		public static bool NoCheckForTools(bool Incompatible, TForm Owner) => !Ask(Incompatible);
+	}
+
+	/// <summary>The LangTable unit: the design package's resource strings ("Unit:Name"), as the System unit reads them.</summary>
+	public static class LangTable
+	{
+		public static string LoadResString(string Key) => Borland.Delphi.Units.System.LoadResString(typeof(LangTable), Key);
 	}
 
 	// Units whose initialization the design classes run; they declare nothing else that is called.
@@ -231,7 +255,7 @@ namespace JallaRel.Dac.Design
 	}
 
 	// The virtual table's design editors VTDesign registers: its Fields property takes the fields editor, and its
-	// component editor opens the data editor of a data set.
+	// component editor opens the virtual table's data editor.
 	public class TVTFieldsEditor : TDAFieldsEditor
 	{
 		public TVTFieldsEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount) { }
@@ -246,6 +270,13 @@ namespace JallaRel.Dac.Design
 	public class TVirtualTableEditor : TCRDataSetEditor
 	{
 		public TVirtualTableEditor(Component AComponent, IDesigner ADesigner) : base(AComponent, ADesigner) { }
+		// The virtual table's own data editor (no design rules are registered for the virtual table: the base ones serve).
+		protected internal override void InitVerbs()
+		{
+			FCRDesignUtilsClass ??= TCRDesignUtilsAlias.h.ey;
+			AddVerb("Data Editor...", TVTDataEditorForm.cc.hp, FCRDesignUtilsClass);
+			base.InitVerbs();
+		}
 		public static class VirtualTableEditorMembers { public static readonly TCRDataSetEditor.ac EditorClass = new Meta(); }
 		class Meta : TCRDataSetEditor.ac
 		{

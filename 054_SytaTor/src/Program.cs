@@ -16,8 +16,6 @@ internal static class Program
 	internal static readonly Guid ProjectsModuleId = new Guid("3A8B0E94-DF3A-4b19-9ED6-4C543155EFDB");
 	/// <summary>The text editor module (026), which provides the text editor service.</summary>
 	internal static readonly Guid TextEditorModuleId = new Guid("A400785A-ABFC-4e69-AC95-047527AEF76A");
-	/// <summary>The debugger module (022), which provides the debugger service.</summary>
-	internal static readonly Guid DebuggerModuleId = new Guid("33AF1542-2A3D-4687-BD6E-3BD5DAE9066D");
 
 	[STAThread]
 	private static void Main()
@@ -46,6 +44,8 @@ internal static class Program
 		// The key of the settings (dialogs' layouts, recent lists) and the folder of the settings files (shortcut
 		// schemes, the dynamic help's cache), named as the registry root.
 		ServiceManager.Globals[JallaRel.DbTools.Utils.ConfigRes.ProductKey] = ShellProductInfo.RegistryRoot;
+		// The key of the providers' folders (Add New Item's templates), as the IDE hosts name theirs.
+		ServiceManager.Globals[JallaRel.DbTools.Utils.ConfigRes.ProvidersKey] = ShellProductInfo.RegistryRoot + "DatabaseProviders";
 		string configFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SytaTor");
 		ServiceManager.Globals[JallaRel.DbTools.Utils.ConfigRes.ConfigFolder] = configFolder;
 		Directory.CreateDirectory(configFolder);
@@ -74,6 +74,9 @@ internal static class Program
 		ServiceManager.Windows.CreateToolWindow(new ControlCreatorCallback(FindObjectResultsControl.CreateControl), string.Empty, null, ConfigRes.FindObjectResultsWindowId);
 		FindObjectForm.SetDefaultWindow(ServiceManager.Windows.CreateToolWindow(new ControlCreatorCallback(FindObjectForm.Create), ConfigRes.FindObject, null, ConfigRes.FindObjectWindowId));
 		modules.LoadStartupModules();
+		// The text editor's bars and commands (026's TextEditorUI), as the shell's own: its SQL editor menu takes the
+		// debugger module's commands.
+		TextEditorUI.SetupUI();
 
 		foreach (Argument argument in commandLine.Arguments)
 			if (argument.Name.Length == 0 && argument.Values != null)
@@ -136,7 +139,6 @@ internal static class Program
 			return new ExplorerService();
 		});
 		ServiceManager.RegisterService(typeof(ITextEditorService), TextEditorModuleId);
-		ServiceManager.RegisterService(typeof(IDebuggerService), DebuggerModuleId);
 		ServiceManager.RegisterService(typeof(IProjectService), ProjectsModuleId);
 		ServiceManager.RegisterService(typeof(IProjectUpdateManager), ProjectsModuleId);
 	}
