@@ -207,6 +207,100 @@ internal static class ButtonCaptions
 	public static string FindObjectResultsMatchingCount { get { return OptionTexts.Get(nameof(FindObjectResultsMatchingCount)); } }
 	public static string FindObjectResultsCanceled { get { return OptionTexts.Get(nameof(FindObjectResultsCanceled)); } }
 	public static string FindObjectResultsFullCaption { get { return OptionTexts.Get(nameof(FindObjectResultsFullCaption)); } }
+	// The Visual Studio package's command set-up (028's ShellCommandSetup, StoredCodeCommandBar, CommandRegistrar): no text
+	// of these stands in the tree, they are written from their names.
+	public static string AddConnDesc { get { return OptionTexts.Get(nameof(AddConnDesc)); } }
+	public static string AddConnText { get { return OptionTexts.Get(nameof(AddConnText)); } }
+	public static string AddExistingFileDesc { get { return OptionTexts.Get(nameof(AddExistingFileDesc)); } }
+	public static string AddExistingFileText { get { return OptionTexts.Get(nameof(AddExistingFileText)); } }
+	public static string AddFolderDesc { get { return OptionTexts.Get(nameof(AddFolderDesc)); } }
+	public static string AddFolderText { get { return OptionTexts.Get(nameof(AddFolderText)); } }
+	public static string AddNewFileDesc { get { return OptionTexts.Get(nameof(AddNewFileDesc)); } }
+	public static string AddNewFileText { get { return OptionTexts.Get(nameof(AddNewFileText)); } }
+	public static string BuilderToolbar() { return OptionTexts.Get(nameof(BuilderToolbar)); }
+	public static string CancelDesc { get { return OptionTexts.Get(nameof(CancelDesc)); } }
+	public static string CancelText { get { return OptionTexts.Get(nameof(CancelText)); } }
+	public static string CodeMenuCaption() { return OptionTexts.Get(nameof(CodeMenuCaption)); }
+	public static string CodeTemplatesDesc { get { return OptionTexts.Get(nameof(CodeTemplatesDesc)); } }
+	public static string CodeTemplatesText { get { return OptionTexts.Get(nameof(CodeTemplatesText)); } }
+	public static string CompileObjectCommandText() { return OptionTexts.Get(nameof(CompileObjectCommandText)); }
+	public static string CompileObjectCommandTooltip() { return OptionTexts.Get(nameof(CompileObjectCommandTooltip)); }
+	public static string CompileObjectDebugCommandText() { return OptionTexts.Get(nameof(CompileObjectDebugCommandText)); }
+	public static string CompileObjectDebugCommandTooltip() { return OptionTexts.Get(nameof(CompileObjectDebugCommandTooltip)); }
+	public static string CopyDesc { get { return OptionTexts.Get(nameof(CopyDesc)); } }
+	public static string CopyText { get { return OptionTexts.Get(nameof(CopyText)); } }
+	public static string CutDesc { get { return OptionTexts.Get(nameof(CutDesc)); } }
+	public static string CutText { get { return OptionTexts.Get(nameof(CutText)); } }
+	public static string DataViewDesc { get { return OptionTexts.Get(nameof(DataViewDesc)); } }
+	public static string DataViewText { get { return OptionTexts.Get(nameof(DataViewText)); } }
+	public static string DeleteDesc { get { return OptionTexts.Get(nameof(DeleteDesc)); } }
+	public static string DeleteText { get { return OptionTexts.Get(nameof(DeleteText)); } }
+	public static string DeployDesc { get { return OptionTexts.Get(nameof(DeployDesc)); } }
+	public static string DeployOrderDesc { get { return OptionTexts.Get(nameof(DeployOrderDesc)); } }
+	public static string DeployOrderText { get { return OptionTexts.Get(nameof(DeployOrderText)); } }
+	public static string DeployText { get { return OptionTexts.Get(nameof(DeployText)); } }
+	public static string Edit { get { return OptionTexts.Get(nameof(Edit)); } }
+	public static string ExcludeDesc { get { return OptionTexts.Get(nameof(ExcludeDesc)); } }
+	public static string ExcludeText { get { return OptionTexts.Get(nameof(ExcludeText)); } }
+	public static string ExitDesc { get { return OptionTexts.Get(nameof(ExitDesc)); } }
+	public static string ExitText { get { return OptionTexts.Get(nameof(ExitText)); } }
+	public static string ExplorerDesc { get { return OptionTexts.Get(nameof(ExplorerDesc)); } }
+	public static string ExplorerText { get { return OptionTexts.Get(nameof(ExplorerText)); } }
+	public static string ExportDesc { get { return OptionTexts.Get(nameof(ExportDesc)); } }
+	public static string ExportText { get { return OptionTexts.Get(nameof(ExportText)); } }
+	public static string File { get { return OptionTexts.Get(nameof(File)); } }
+	public static string FileNew { get { return OptionTexts.Get(nameof(FileNew)); } }
+	public static string FileReopenFiles { get { return OptionTexts.Get(nameof(FileReopenFiles)); } }
+	public static string FileReopenProjects { get { return OptionTexts.Get(nameof(FileReopenProjects)); } }
+	public static string FindObjectDesc { get { return OptionTexts.Get(nameof(FindObjectDesc)); } }
+	public static string FindObjectResultsDesc { get { return OptionTexts.Get(nameof(FindObjectResultsDesc)); } }
+	public static string FindObjectResultsText { get { return OptionTexts.Get(nameof(FindObjectResultsText)); } }
+	public static string FindObjectsText { get { return OptionTexts.Get(nameof(FindObjectsText)); } }
+	public static string GetFindObject() { return OptionTexts.Get(nameof(GetFindObject)); }
+	public static string GetFindObjectResults() { return OptionTexts.Get(nameof(FindObjectResults)); }
+	public static string LobDesc { get { return OptionTexts.Get(nameof(LobDesc)); } }
+	public static string LobText { get { return OptionTexts.Get(nameof(LobText)); } }
+	public static string MainMenu { get { return OptionTexts.Get(nameof(MainMenu)); } }
+	public static string MoveToProjectText { get { return OptionTexts.Get(nameof(MoveToProjectText)); } }
+	public static string NewConnDesc { get { return OptionTexts.Get(nameof(NewConnDesc)); } }
+	public static string NewConnText { get { return OptionTexts.Get(nameof(NewConnText)); } }
+	public static string NewObjectDesc { get { return OptionTexts.Get(nameof(NewObjectDesc)); } }
+	public static string NewObjectText { get { return OptionTexts.Get(nameof(NewObjectText)); } }
+	public static string NewQueryDesc { get { return OptionTexts.Get(nameof(NewQueryDesc)); } }
+	public static string NewQueryText { get { return OptionTexts.Get(nameof(NewQueryText)); } }
+	public static string NewSqlDesc { get { return OptionTexts.Get(nameof(NewSqlDesc)); } }
+	public static string NewSqlText { get { return OptionTexts.Get(nameof(NewSqlText)); } }
+	public static string OpenDesc { get { return OptionTexts.Get(nameof(OpenDesc)); } }
+	public static string OpenText { get { return OptionTexts.Get(nameof(OpenText)); } }
+	public static string Output { get { return OptionTexts.Get(nameof(Output)); } }
+	public static string PasteDesc { get { return OptionTexts.Get(nameof(PasteDesc)); } }
+	public static string PasteText { get { return OptionTexts.Get(nameof(PasteText)); } }
+	public static string PrintDesc { get { return OptionTexts.Get(nameof(PrintDesc)); } }
+	public static string PrintText { get { return OptionTexts.Get(nameof(PrintText)); } }
+	public static string ProjectToolbarText { get { return OptionTexts.Get(nameof(ProjectToolbarText)); } }
+	public static string RedoDesc { get { return OptionTexts.Get(nameof(RedoDesc)); } }
+	public static string RedoText { get { return OptionTexts.Get(nameof(RedoText)); } }
+	public static string RefreshDesc { get { return OptionTexts.Get(nameof(RefreshDesc)); } }
+	public static string RefreshText { get { return OptionTexts.Get(nameof(RefreshText)); } }
+	public static string RenameDesc { get { return OptionTexts.Get(nameof(RenameDesc)); } }
+	public static string RenameText { get { return OptionTexts.Get(nameof(RenameText)); } }
+	public static string SaveAllDesc { get { return OptionTexts.Get(nameof(SaveAllDesc)); } }
+	public static string SaveAllText { get { return OptionTexts.Get(nameof(SaveAllText)); } }
+	public static string SaveAsDesc { get { return OptionTexts.Get(nameof(SaveAsDesc)); } }
+	public static string SaveAsText { get { return OptionTexts.Get(nameof(SaveAsText)); } }
+	public static string SaveText { get { return OptionTexts.Get(nameof(SaveText)); } }
+	public static string SelectAllDesc { get { return OptionTexts.Get(nameof(SelectAllDesc)); } }
+	public static string SelectAllText { get { return OptionTexts.Get(nameof(SelectAllText)); } }
+	public static string SqlLog { get { return OptionTexts.Get(nameof(SqlLog)); } }
+	public static string Standard { get { return OptionTexts.Get(nameof(Standard)); } }
+	public static string StopRefreshDesc { get { return OptionTexts.Get(nameof(StopRefreshDesc)); } }
+	public static string StopRefreshText { get { return OptionTexts.Get(nameof(StopRefreshText)); } }
+	public static string TextResult { get { return OptionTexts.Get(nameof(TextResult)); } }
+	public static string UndoDesc { get { return OptionTexts.Get(nameof(UndoDesc)); } }
+	public static string UndoText { get { return OptionTexts.Get(nameof(UndoText)); } }
+	public static string View { get { return OptionTexts.Get(nameof(View)); } }
+	public static string ViewDesign() { return OptionTexts.Get(nameof(ViewDesign)); }
+	public static string ViewPlan() { return OptionTexts.Get(nameof(ViewPlan)); }
 }
 
 // The find-object window's labels (028's FindObjectForm).

@@ -225,7 +225,7 @@ internal sealed class CommandRegistrar
     cmd.Enabled = cmd.Visible =
       activeWindow.Document != null
       && (!activeWindow.Document.IsNew)
-      && DocumentService.HasFileName(activeWindow.Document);
+      && JallaRel.DbTools.Vs.VsDocumentService.IsDocumentFileBased(activeWindow.Document);
 
     status = CommandStatus.Handled;
     return;
@@ -315,7 +315,7 @@ internal sealed class CommandRegistrar
             null,
             null
         );
-        var window = (DocumentWindow)ServiceManager.Windows.CreateDocumentWindow(futureFile);
+        var window = (JallaRel.DbTools.Vs.VsDocumentWindow)ServiceManager.Windows.CreateDocumentWindow(futureFile);
       }
     }
     catch (OperationCanceledException ex)

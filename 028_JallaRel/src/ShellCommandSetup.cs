@@ -714,10 +714,10 @@ internal class ShellCommandSetup
 		{
 			// First priority - toolwindows
 
-			if (toolWin.HostedControl is DataViewToolWindow)
+			if (toolWin.HostedControl is DataViewControl)
 			{
-				DataViewToolWindow gridCtrl = (DataViewToolWindow)toolWin.HostedControl;
-				grid = gridCtrl.GetGrid();
+				DataViewControl gridCtrl = (DataViewControl)toolWin.HostedControl;
+				grid = gridCtrl.GridControl;
 			}
 		}
 		else if (ServiceManager.Documents.ActiveDocument != null)
@@ -734,8 +734,8 @@ internal class ShellCommandSetup
 			}
 			else
 			{
-				DataViewToolWindow gridCtrl = ServiceManager.Documents.ActiveDocument.Window.ActiveView.Control as DataViewToolWindow;
-				if (gridCtrl != null) grid = gridCtrl.GetGrid();
+				DataViewControl gridCtrl = ServiceManager.Documents.ActiveDocument.Window.ActiveView.Control as DataViewControl;
+				if (gridCtrl != null) grid = gridCtrl.GridControl;
 			}
 		}
 

@@ -28,6 +28,8 @@ namespace JallaRel.DbTools
 		EditableCombo,
 		ListCombo,
 		ListBox,
+		// A control that begins a group (a separator before it).
+		Separator,
 		MruCombo = MruEdit,
 		cbcMenuItem = MenuItem
 	}

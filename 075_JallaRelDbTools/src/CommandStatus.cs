@@ -31,6 +31,7 @@ namespace JallaRel.DbTools
 		Unsupported = Unhandled,
 		Unavailable = Unhandled,
 		NotSupported = Unhandled,
+		Ignored = Unhandled,
 		handled = Handled,
 		ERROR = UnknownGroup
 	}

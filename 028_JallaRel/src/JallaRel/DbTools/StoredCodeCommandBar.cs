@@ -103,7 +103,7 @@ namespace JallaRel.DbTools
 
             bool enabled = false;
 
-            if (doc != null && doc.Debuggable)
+            if (doc is IDebugDocument && ((IDebugDocument)doc).Debuggable)
             {
                 // The command is enabled only when no debug session is running, or the debugger
                 // service is not loaded, and the document is saved or modified. A new, unmodified

@@ -304,21 +304,24 @@ namespace JallaRel.DbTools.Vs {
       Tracer.WriteLine("Setup UI...");
 
       VsCommandRegistrar.RegisterCommands();
-#if VS_UI_SETUP
       ShellCommandSetup.RegisterStandardCommands((ICommandTarget)CommandTargetHelper.Default);
+      // MenuSetup, ToolbarSetup, ShortcutSetup, ResourceSetup and CodeEditorSetup stand nowhere (VS_UI_SETUP).
+#if VS_UI_SETUP
       MenuSetup.SetupUI();
       ToolbarSetup.SetupUI();
       ShortcutSetup.SetupUI();
       ResourceSetup.SetupUI();
+#endif
 
       StoredCodeCommandBar.SetupUI(CommandTargetHelper.Default);
 
       ConnectionManager.SetupUI((ICommandTarget)CommandTargetHelper.Default);
+#if VS_UI_SETUP
       CodeEditorSetup.SetupUI((ICommandTarget)CommandTargetHelper.Default);
+#endif
       
       // Commands are registered after menus and toolbars are set up.
       CommandRegistrar.RegisterCommands();
-#endif
 #if VS_DEBUGGER
       ((VsDebugSessionManager)ServiceManager.Debugger).RegisterDebugCommands();
 #endif
