@@ -102,13 +102,13 @@ namespace JallaRel.DbTools.Utils
 			return string.IsNullOrEmpty(forbidden) || string.Compare(name, forbidden, true) != 0;
 		}
 
-		/// <summary>The extension of the file, with its dot ("" when none, and for a database object's moniker
-		/// "type:name(connection)", whose documents the providers make under the empty extension).</summary>
+		/// <summary>The extension of the file, without its dot, as the document factories are keyed ("" when none, and for
+		/// a database object's moniker "type:name(connection)", whose documents the providers make under the empty extension).</summary>
 		public static string GetExtension(string path)
 		{
 			if (path != null && path.EndsWith(")") && path.IndexOf(':') > 1 && path.IndexOf(':') < path.IndexOf('('))
 				return string.Empty;
-			return Path.GetExtension(path) ?? string.Empty;
+			return (Path.GetExtension(path) ?? string.Empty).TrimStart('.');
 		}
 
 		public static int GetFileLength(string path)

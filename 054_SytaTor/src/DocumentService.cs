@@ -70,7 +70,7 @@ internal sealed class DocumentService : CollectionBase, IDocumentService
 
 	public IDocument CreateDocument(string moniker, Guid provider, string view, bool createNew, IHierarchy hierarchy, INode item)
 	{
-		IDocumentFactory factory = (IDocumentFactory)(factories[provider + "." + FileUtils.GetExtension(moniker).TrimStart('.')]
+		IDocumentFactory factory = (IDocumentFactory)(factories[provider + "." + FileUtils.GetExtension(moniker)]
 			?? factories[provider] ?? factories[typeof(FileDocumentFactory).GUID]);
 		IDocument document = factory.CreateDocument(moniker, ref view, createNew, hierarchy, item);
 		if (document != null)
