@@ -413,7 +413,7 @@ internal sealed class AppToolWindow : IToolWindow
 /// <summary>
 /// A document window: a tab of the document manager showing the document's active view.
 /// </summary>
-internal sealed class AppDocumentWindow : IDocumentWindow
+internal sealed class AppDocumentWindow : IDocumentWindow, IDisposable
 {
 	private readonly AppWindowService service;
 	private readonly IDocument document;
@@ -516,6 +516,12 @@ internal sealed class AppDocumentWindow : IDocumentWindow
 	public void OnDocumentClosed()
 	{
 		service.Close(this, Page);
+	}
+
+	/// <summary>The document disposes its window as it is disposed: the window's tab page goes with it.</summary>
+	public void Dispose()
+	{
+		Page.Dispose();
 	}
 
 	public void Activate()
