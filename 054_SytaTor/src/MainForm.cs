@@ -492,11 +492,11 @@ internal sealed class MainForm : Form, Devart.SytaTor.IMainForm
 		this._backgroundControl.Name = "backgroundControl";
 		this._backgroundControl.TabIndex = 0;
 		this._backgroundControl.Controls.AddRange(new System.Windows.Forms.Control[] {
+			this._dockingInnerControl,
 			this.barDockControlLeft,
 			this.barDockControlRight,
 			this.barDockControlBottom,
 			this.barDockControlTop,
-			this._dockingInnerControl,
 			this._dockingOuterControl});
 		// 
 		// MainForm
