@@ -8,7 +8,7 @@ using Xunit;
 namespace Shell.Tests
 {
     /// <summary>The shell's main window lays an open document out below its menu and tool bars (the MySQL module's SQL
-    /// document, behind the module's trial check, as ShellJoinsTests opens it).</summary>
+    /// document, behind the module's trial check, as ModuleJobsTests opens it).</summary>
     public class MainFormLayoutTests
     {
         static MainFormLayoutTests()

@@ -15,7 +15,7 @@ namespace Shell.Tests
     /// The MySQL module's commands on a MariaDB connection of the shell, behind the module's trial check (the module is
     /// handed out as ExplorerTests.Providers does, its UI set up by the shell's load that stops at the check).
     /// </summary>
-    public class ModuleJobsTests : IDisposable
+    public partial class ModuleJobsTests : IDisposable
     {
         private readonly object shellProviders, shellMessages;
         private readonly IDataConnection connection;

@@ -6,7 +6,6 @@ using JallaRel.DbTools;
 using JallaRel.DbTools.MySql;
 using Xunit;
 using static Shell.Tests.ExplorerTests;
-using static Shell.Tests.ModuleJobsTests;
 
 namespace Shell.Tests
 {
@@ -14,35 +13,8 @@ namespace Shell.Tests
     /// The MySQL module's SQL editor, Find Object results, Add New Item and text results in the shell, behind the module's
     /// trial check (the module handed out as ExplorerTests.Providers does, its SQL documents registered as its start does).
     /// </summary>
-    public class ShellJoinsTests : IDisposable
+    public partial class ModuleJobsTests
     {
-        private readonly object shellProviders, shellMessages;
-        private readonly IDataConnection connection;
-        private readonly ProjectWizardTests.Answers answers = new ProjectWizardTests.Answers();
-
-        static ShellJoinsTests()
-        {
-            Shell.Start();
-            Shell.LoadMySqlModule();
-        }
-
-        public ShellJoinsTests()
-        {
-            Shell.Start();
-            shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));
-            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
-            ServiceManager.AddService(typeof(IDatabaseProviderService), new Providers());
-            shellMessages = ServiceManager.GetService(typeof(IMessageService));
-            ServiceManager.RemoveService(typeof(IMessageService));
-            ServiceManager.AddService(typeof(IMessageService), answers);
-            Type factory = Type.GetType("JallaRel.DbTools.MySql.MySqlDocumentFactory, JallaRel.DbTools.MySql");
-            foreach (string extension in new[] { "", "sql" })
-                ServiceManager.Documents.RegisterDocumentFactory((IDocumentFactory)Activator.CreateInstance(factory, MySqlProviderModule.Instance.Guid, extension));
-            IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
-            support.ConnectionString = Server + "Database=" + Env("MYSQL_DATABASE", "test") + ";";
-            connection = ServiceManager.Connections.AddConnection(support);
-        }
-
         private static string Server
         {
             get
@@ -50,16 +22,6 @@ namespace Shell.Tests
                 return "Host=" + Env("MYSQL_HOST", "127.0.0.1") + ";Port=" + Env("MYSQL_PORT", "3306") + ";User Id=" +
                     Env("MYSQL_USER", "test") + ";Password=" + Env("MYSQL_PASSWORD", "test") + ";";
             }
-        }
-
-        public void Dispose()
-        {
-            ServiceManager.Documents.CloseDocuments(ServiceManager.Documents.Cast<IDocument>().ToList(), SaveChanges.No);
-            ServiceManager.Connections.RemoveConnection(connection);
-            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
-            ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
-            ServiceManager.RemoveService(typeof(IMessageService));
-            ServiceManager.AddService(typeof(IMessageService), shellMessages);
         }
 
         /// <summary>The SQL editor shows its navigation bar: its objects list holds the text's routine.</summary>
@@ -78,13 +40,6 @@ namespace Shell.Tests
             // The bar is filled once the parser has parsed the text.
             for (DateTime end = DateTime.Now.AddSeconds(10); objects.Properties.Items.Count == 0 && DateTime.Now < end; Application.DoEvents()) { }
             Assert.Contains(objects.Properties.Items.Cast<DevExpress.XtraEditors.Controls.ImageComboBoxItem>(), item => item.Description.Contains("nav_p"));
-        }
-            private object Scalar(string sql)
-        {
-            IDbCommandWrapper command = connection.ConnectionSupport.CreateCommand(sql);
-            command.Connection = connection.ConnectionSupport.LockIDbConnection();
-            try { return command.ExecuteScalar(); }
-            finally { connection.ConnectionSupport.UnlockIDbConnection(command.Connection); }
         }
 
         /// <summary>Find Object on a table of a MariaDB database: the result's Edit opens the table's object document,
