@@ -75,11 +75,11 @@ namespace JallaRel.IbDac
             FEventBufferLen = 0;
         }
 
-        internal void UpdateResultBuffer(short Length, IntPtr Updated)
+        internal void UpdateResultBuffer(byte[] Updated)
         {
             // The notification delivers the updated counts. They are copied into the result buffer
             // so that the counts call can compare them with the event buffer.
-            MemUtils.CopyBuffer(Updated, FResultBuffer, (uint)Length);
+            Marshal.Copy(Updated, 0, FResultBuffer, Updated.Length);
         }
 
         internal void CheckEvents()
@@ -127,7 +127,8 @@ namespace JallaRel.IbDac
         public virtual void Dispose()
         {
             // Dispose runs only once. It cancels the events before freeing the memory the server
-            // may still reference.
+            // may still reference, under the lock the notification's work holds while it uses that memory.
+            lock (this)
             if (!Disposed_)
             {
                 UnRegisterEvents();

@@ -74,8 +74,9 @@ namespace JallaRel.IbDac
 namespace JallaRel.IbDac.Units
 {
 	/// <summary>
-	/// The event unit: the native callback the client library calls when an event group's events fire. It hands the group
-	/// the updated counts and, off the library's thread, raises the group's events and queues the group again.
+	/// The event unit: the native callback the client library calls when an event group's events fire. It copies the updated
+	/// counts and, off the library's thread and under the group's lock (which Dispose takes too, so the group's buffers are
+	/// not freed in between), hands them to the group, raises the group's events and queues the group again.
 	/// </summary>
 	public sealed class IBCAlerter
 	{
@@ -87,13 +88,18 @@ namespace JallaRel.IbDac.Units
 			var group = MemUtils.GetGCHandleTarget(P) as TIBCEventGroup;
 			if (group == null || Updated == IntPtr.Zero || group.Disposed_)
 				return;
-			group.UpdateResultBuffer(Length, Updated);
+			var counts = new byte[Length];
+			Marshal.Copy(Updated, counts, 0, Length);
 			ThreadPool.QueueUserWorkItem(_ =>
 			{
-				if (group.Disposed_)
-					return;
-				group.CheckEvents();
-				group.QueueEvents();
+				lock (group)
+				{
+					if (group.Disposed_)
+						return;
+					group.UpdateResultBuffer(counts);
+					group.CheckEvents();
+					group.QueueEvents();
+				}
 			});
 		}
 	}
