@@ -52,6 +52,7 @@ namespace DelphiParts.Tests
             string file = Path.Combine(Path.GetTempPath(), "w35-vt-" + Guid.NewGuid().ToString("N") + ".vtd");
             string caption = null, opened = null, cleared = null, loaded = null;
             int step = 0;
+            bool dialogShown = false;
             TVTDataEditorForm vcl = null;
             var timer = new WF.Timer { Interval = 300 };
             timer.Tick += (s, e) =>
@@ -81,11 +82,19 @@ namespace DelphiParts.Tests
                 }
                 else if (step == 1 || step == 3)
                 {
-                    // The file dialog: its Save (Open) button takes the file name set before it was shown.
+                    // The file dialog: its Save (Open) button takes the file name set before it was shown; it is clicked
+                    // until the dialog has gone (a click before the dialog runs its loop is lost).
                     var button = forms.Select(f => Find(f, c => c is WF.Button b && (b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open"))).LastOrDefault(b => b != null);
-                    if (button == null) return;
-                    step++;
-                    ((WF.Button)button).PerformClick();
+                    if (button != null)
+                    {
+                        dialogShown = true;
+                        ((WF.Button)button).PerformClick();
+                    }
+                    else if (dialogShown)
+                    {
+                        dialogShown = false;
+                        step++;
+                    }
                 }
                 else if (step == 4)
                 {
