@@ -80,37 +80,12 @@ namespace JallaRel.DbTools
 
 		public static CommandStatus InvokeCommand(this ICommandTarget target, ICommand command, object arg)
 		{
-			CommandStatus status = target.InvokeCommand(command);
-			return status == CommandStatus.UnknownGroup && command.Group == ProjectGroup ? target.InvokeCommand(new StandardCommand(command)) : status;
+			return target.InvokeCommand(command);
 		}
 
 		public static CommandStatus UpdateCommand(this ICommandTarget target, ICommand command, object arg)
 		{
-			CommandStatus status = target.UpdateCommand(command);
-			return status == CommandStatus.UnknownGroup && command.Group == ProjectGroup ? target.UpdateCommand(new StandardCommand(command)) : status;
-		}
-
-		/// <summary>The later shell's projects module (053) sends its project commands in this group; a project of the
-		/// earlier kind (023's) knows them in the Standard group.</summary>
-		private const string ProjectGroup = "Project";
-
-		/// <summary>A command as the earlier kind names it: in the Standard group, its state the command's own.</summary>
-		private sealed class StandardCommand : ICommand
-		{
-			private readonly ICommand command;
-			public StandardCommand(ICommand command) { this.command = command; }
-			public string Name { get { return command.Name; } }
-			public string Text { get { return command.Text; } set { command.Text = value; } }
-			public string ToolTip { get { return command.ToolTip; } set { command.ToolTip = value; } }
-			public string Category { get { return command.Category; } }
-			public string Group { get { return "Standard"; } }
-			public bool Enabled { get { return command.Enabled; } set { command.Enabled = value; } }
-			public bool Checked { get { return command.Checked; } set { command.Checked = value; } }
-			public bool Visible { get { return command.Visible; } set { command.Visible = value; } }
-			public int ImageId { get { return command.ImageId; } }
-			public CommandBarControlTable Controls { get { return command.Controls; } }
-			public System.Drawing.Image Icon { get { return command.Icon; } }
-			public CommandFlags Flags { get { return command.Flags; } }
+			return target.UpdateCommand(command);
 		}
 
 		private static CommandHandler Wrap(Devart.SytaTor.CommandHandler handler)

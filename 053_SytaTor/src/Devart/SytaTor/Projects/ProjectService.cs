@@ -1477,6 +1477,8 @@ namespace Devart.SytaTor.Projects
 			if(target != null)
 			{
 				status = target.UpdateCommand(command, arg);
+				if(status == CommandStatus.UnknownGroup)
+					status = target.UpdateCommand(new StandardGroupCommand(command), arg);
 			}
 			if(status == CommandStatus.NotSupported)
 			{
@@ -1493,6 +1495,8 @@ namespace Devart.SytaTor.Projects
 			if(target != null)
 			{
 				status = target.InvokeCommand(command, arg);
+				if(status == CommandStatus.UnknownGroup)
+					status = target.InvokeCommand(new StandardGroupCommand(command), arg);
 			}
 			if(status == CommandStatus.NotSupported)
 			{
@@ -1502,5 +1506,25 @@ namespace Devart.SytaTor.Projects
 		}
 		#endregion
 		#endregion
+
+		/// <summary>A project command as a project that knows no Project group (023's, which registers its project commands
+		/// in the Standard group) is handed it: the same command, in the Standard group.</summary>
+		private sealed class StandardGroupCommand : ICommand
+		{
+			private readonly ICommand command;
+			public StandardGroupCommand(ICommand command) { this.command = command; }
+			public string Name { get { return command.Name; } }
+			public string Text { get { return command.Text; } set { command.Text = value; } }
+			public string ToolTip { get { return command.ToolTip; } set { command.ToolTip = value; } }
+			public string Category { get { return command.Category; } }
+			public string Group { get { return "Standard"; } }
+			public bool Enabled { get { return command.Enabled; } set { command.Enabled = value; } }
+			public bool Checked { get { return command.Checked; } set { command.Checked = value; } }
+			public bool Visible { get { return command.Visible; } set { command.Visible = value; } }
+			public int ImageId { get { return command.ImageId; } }
+			public CommandBarControlTable Controls { get { return command.Controls; } }
+			public System.Drawing.Image Icon { get { return command.Icon; } }
+			public CommandFlags Flags { get { return command.Flags; } }
+		}
 	}
 }
