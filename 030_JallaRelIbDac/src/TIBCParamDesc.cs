@@ -40,7 +40,8 @@ public partial class TIBCParamDesc : TParamDesc
 		switch (FDataType)
 		{
 		case 1:
-			FAddSize = 3;
+			// FSize counts characters; their ANSI bytes (UTF-8 under Mono) take up to 3 each.
+			FAddSize = FSize * 2 + 3;
 			break;
 		case 25:
 			FAddSize = 4;
@@ -105,7 +106,7 @@ public partial class TIBCParamDesc : TParamDesc
 		{
 			// The value buffer is FSize plus FAddSize bytes and zero-filled, so string types keep
 			// room for a length prefix and terminator; for example type 1 with FSize 10 allocates
-			// 13 bytes.
+			// 33 bytes.
 			FValue = Marshal.AllocHGlobal(FSize + FAddSize);
 			MemUtils.FillChar(FValue, FSize + FAddSize, 0);
 		}
@@ -424,10 +425,11 @@ public partial class TIBCParamDesc : TParamDesc
 			}
 			if (FLen > 0)
 			{
-				IntPtr intPtr = Marshal.StringToHGlobalAnsi(Value);
+				IntPtr intPtr = Marshal.StringToHGlobalAnsi(Value.Substring(0, FLen));
+				FLen = MemUtils.StrLen(intPtr);
 				MemUtils.CopyBuffer(intPtr, FValue, (uint)FLen);
 				Marshal.FreeHGlobal(intPtr);
-				// The terminator is written at offset FLen, inside the 3 extra bytes AllocBuffer
+				// The terminator is written at offset FLen (bytes), inside the extra bytes AllocBuffer
 				// reserves for type 1.
 				Marshal.WriteByte(FValue, FLen, 0);
 				SetNull(Value: false);

@@ -116,7 +116,8 @@ namespace DelphiParts.Tests
             Assert.Contains("password", e.Message);
         }
 
-        // TGDSCommand runs DDL and an INSERT whose parameters are a string with a quote, an integer and NULL.
+        // TGDSCommand runs DDL and an INSERT whose parameters are a string with a quote and non-ASCII letters (its size
+        // counts characters, its bytes are more), an integer and NULL.
         [Fact]
         public void CommandRunsDdlAndInsertWithParameters()
         {
@@ -125,9 +126,9 @@ namespace DelphiParts.Tests
                 Exec(conn, tr, "recreate table ibc_cmd (s varchar(20), n integer, z integer)");
                 tr.Commit();
                 tr.StartTransaction();
-                Exec(conn, tr, "insert into ibc_cmd (s, n, z) values (?, ?, ?)", "it's", 7, null);
-                var rows = Select(conn, tr, "select count(*) from ibc_cmd where s = 'it''s' and n = 7 and z is null");
-                Assert.Equal(1, Convert.ToInt32(rows[0][0]));
+                Exec(conn, tr, "insert into ibc_cmd (s, n, z) values (?, ?, ?)", "it's Großglockner", 7, null);
+                var rows = Select(conn, tr, "select s from ibc_cmd where n = 7 and z is null");
+                Assert.Equal("it's Großglockner", rows[0][0]);
             });
         }
 
