@@ -147,13 +147,14 @@ namespace JallaRel.IbDac
 			{
 				if(FSQLType == StmtSelect || FSQLType == StmtUpdate || FSQLType == StmtDelete || FSQLType == StmtExecProcedure || FSQLType == StmtSelectForUpdate)
 				{
-					IntPtr inBuf = Marshal.AllocHGlobal(1);
+					IntPtr inBuf = Marshal.AllocHGlobal(2);
 					// 16384 bytes limits the plan text that can be read; the reply has a 1-byte
 					// tag and a 2-byte length before the text.
 					IntPtr outBuf = Marshal.AllocHGlobal(16384);
 					try
 					{
 						Marshal.WriteByte(inBuf, isc_info_sql_get_plan);
+						Marshal.WriteByte(inBuf, 1, IBCConsts.isc_info_end);
 						this.Check(IBCCall.isc_dsql_sql_info(FStatusVector, FStmtHandle, 2, inBuf,16384, outBuf));
 						if(Marshal.ReadByte(outBuf) == isc_info_sql_get_plan)
 						{
@@ -1420,6 +1421,23 @@ namespace JallaRel.IbDac
 					break;
 				default:
 					result = base.SetProp(Prop, Value);
+					break;
+			}
+
+			return result;
+		}
+
+		// The dataset's Plan asks for prPlan (83).
+		public override bool GetProp(Int32 Prop, [Borland.Vcl.Variant()] ref object Value)
+		{
+			bool result = true;
+			switch(Prop)
+			{
+				case 83:
+					Value = GetPlan();
+					break;
+				default:
+					result = base.GetProp(Prop, ref Value);
 					break;
 			}
 

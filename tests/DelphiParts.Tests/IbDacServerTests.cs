@@ -132,6 +132,24 @@ namespace DelphiParts.Tests
             });
         }
 
+        // A prepared SELECT's plan comes back from the server through the command's prPlan, which the dataset's Plan reads.
+        [Fact]
+        public void PreparedSelectGivesItsPlan()
+        {
+            Session((conn, tr) =>
+            {
+                var cmd = new TGDSCommand();
+                cmd.SetConnection(conn);
+                cmd.SetTransaction(tr);
+                cmd.SetSQL("select * from rdb$database");
+                cmd.Prepare();
+                object plan = null;
+                cmd.GetProp(83 /* prPlan */, ref plan);
+                cmd.Free();
+                Assert.Equal("PLAN (RDB$DATABASE NATURAL)", plan);
+            });
+        }
+
         // TGDSRecordSet fetches the rows of a select back by field, NULL included.
         [Fact]
         public void RecordSetFetchesRowsByField()
