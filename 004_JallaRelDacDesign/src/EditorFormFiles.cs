@@ -244,14 +244,17 @@ namespace JallaRel.Dac.Design
 			lblText3 = new TLabel(this) { Parent = this, Name = "lblText3", Left = 52, Top = 28 };
 			lblText3Wrap = new TLabel(this) { Parent = this, Name = "lblText3Wrap", AutoSize = false, Left = 52, Top = 28, Width = 360,
 				Height = 44, WordWrap = true, Visible = false };
-			lblQuestion = new TLabel(this) { Parent = this, Name = "lblQuestion", Left = 52, Top = 54 };
-			chkDontAsk = new TCheckBox(this) { Parent = this, Name = "chkDontAsk", Left = 52, Top = 78, Width = 200, Caption = "Don't ask again" };
-			Bevel1 = new TBevel(this) { Parent = this, Name = "Bevel1", Left = 8, Top = 106, Width = 404, Height = 2 };
-			OKBtn = new TButton(this) { Parent = this, Name = "OKBtn", Left = 172, Top = 116, Caption = "OK", Default = true };
+			// The question, the check box, the bevel and the buttons keep to the bottom edge, below the wrapping third line
+			// that the developer edition notice makes room for.
+			lblQuestion = new TLabel(this) { Parent = this, Name = "lblQuestion", Left = 52, Top = 54, Anchors = TAnchors.akLeft | TAnchors.akBottom };
+			chkDontAsk = new TCheckBox(this) { Parent = this, Name = "chkDontAsk", Left = 52, Top = 78, Width = 200, Caption = "Don't ask again",
+				Anchors = TAnchors.akLeft | TAnchors.akBottom };
+			Bevel1 = new TBevel(this) { Parent = this, Name = "Bevel1", Left = 8, Top = 106, Width = 404, Height = 2, Anchors = TAnchors.akLeft | TAnchors.akBottom };
+			OKBtn = new TButton(this) { Parent = this, Name = "OKBtn", Left = 172, Top = 116, Caption = "OK", Default = true, Anchors = TAnchors.akLeft | TAnchors.akBottom };
 			OKBtn.OnClick = OKBtnClick;
 			CancelBtn = new TButton(this) { Parent = this, Name = "CancelBtn", Left = 252, Top = 116, Caption = "Cancel",
-				Cancel = true, ModalResult = TModalResult.mrCancel };
-			btHelp = new TButton(this) { Parent = this, Name = "btHelp", Left = 332, Top = 116, Caption = "Help" };
+				Cancel = true, ModalResult = TModalResult.mrCancel, Anchors = TAnchors.akLeft | TAnchors.akBottom };
+			btHelp = new TButton(this) { Parent = this, Name = "btHelp", Left = 332, Top = 116, Caption = "Help", Anchors = TAnchors.akLeft | TAnchors.akBottom };
 			btHelp.OnClick = btHelpClick;
 		}
 	}

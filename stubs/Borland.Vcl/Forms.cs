@@ -134,7 +134,13 @@ namespace Borland.Vcl
         TSizeConstraints constraints;
         public TSizeConstraints Constraints => constraints ??= new TSizeConstraints(FControl);
         public int HelpContext { get; set; }
-        public TAnchors Anchors { get; set; } = TAnchors.akLeft | TAnchors.akTop;
+        TAnchors anchors = TAnchors.akLeft | TAnchors.akTop;
+        /// <summary>The parent's edges the control keeps its distance to as the parent is resized (an aligned control follows its Align).</summary>
+        public TAnchors Anchors
+        {
+            get => anchors;
+            set { anchors = value; if (align == TAlign.alNone) FControl.Anchor = (value.HasFlag(TAnchors.akLeft) ? WF.AnchorStyles.Left : 0) | (value.HasFlag(TAnchors.akTop) ? WF.AnchorStyles.Top : 0) | (value.HasFlag(TAnchors.akRight) ? WF.AnchorStyles.Right : 0) | (value.HasFlag(TAnchors.akBottom) ? WF.AnchorStyles.Bottom : 0); }
+        }
         public TRect BoundsRect { get => new TRect(Left, Top, Left + Width, Top + Height); set => FControl.SetBounds(value.Left, value.Top, value.Right - value.Left, value.Bottom - value.Top); }
         public TPoint ClientToScreen(TPoint Point) { var p = FControl.PointToScreen(new System.Drawing.Point(Point.X, Point.Y)); return new TPoint(p.X, p.Y); }
         public TPoint ScreenToClient(TPoint Point) { var p = FControl.PointToClient(new System.Drawing.Point(Point.X, Point.Y)); return new TPoint(p.X, p.Y); }

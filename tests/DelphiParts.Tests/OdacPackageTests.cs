@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Borland.Vcl.Design.Units;
 using JallaRel.Dac.Design;
@@ -12,10 +13,12 @@ using WF = System.Windows.Forms;
 namespace DelphiParts.Tests
 {
     // The ODAC design package as the IDE loads it: its registration (once per process, as the IDE installs the package).
-    // The package's start offers the missing database tools in a modal form: each form shown is counted and declined.
+    // The package's start offers the missing database tools in a modal form: each form shown is counted and declined
+    // with its own Cancel button, and its visible controls that lie outside it or over another are kept.
     [Collection("Modal forms")]
     public class OdacPackageTests
     {
+        static readonly List<string> Misplaced = new List<string>();
         static OdacPackageTests() { DecliningForms(OraDesign.Register); }
 
         static int DecliningForms(Action Action)
@@ -27,7 +30,10 @@ namespace DelphiParts.Tests
                 var form = WF.Application.OpenForms.Cast<WF.Form>().LastOrDefault();
                 if (form == null) return;
                 shown++;
-                form.Close();
+                var controls = form.Controls.Cast<WF.Control>().Where(c => c.Visible).ToList();
+                Misplaced.AddRange(controls.Where(c => !form.ClientRectangle.Contains(c.Bounds) ||
+                    controls.Any(o => o != c && o.Bounds.IntersectsWith(c.Bounds))).Select(c => c.Name));
+                ((WF.Button)form.Controls.Find("CancelBtn", true)[0]).PerformClick();
             };
             timer.Start();
             try { Action(); }
@@ -64,8 +70,8 @@ namespace DelphiParts.Tests
         }
 
         // The registration adds the ODAC menu to the IDE's main menu: the product's items (no Oracle tools here, so none of
-        // theirs); its developer tools item sets the tools' download for the developer tools and offers it, and its About
-        // item opens the about box.
+        // theirs); its developer tools item sets the tools' download for the developer tools and offers it (the developer
+        // edition notice's layout), and its About item opens the about box. The start's offer and this one lie in their forms.
         [Fact]
         public void MenuListsTheProductItemsAndTheToolsItemOffersTheDownload()
         {
@@ -79,6 +85,7 @@ namespace DelphiParts.Tests
             Download.UrlExeStr = null;
             Assert.Equal(1, DecliningForms(() => items.Single(i => i.Name == OdacMenu.sDeveloperToolsPageName).Click()));
             Assert.EndsWith("/oradevbds4dac.exe", Download.UrlExeStr);
+            Assert.Empty(Misplaced);
 
             // The About item opens the about box with the version and the tools' state filled in.
             string version = null, tools = null;
