@@ -161,12 +161,12 @@ namespace Shell.Tests
                     wizard.Project.OnClose(); // the wizard's own copy of the project stops following the shell's documents
                     Assert.True(wizard.Succeeded);
                 }
-                Assert.Contains("proj_t", File.ReadAllText(Path.Combine(folder, "Shop", "test.proj_t.table.sql")));
+                Assert.Contains("proj_t", File.ReadAllText(Path.Combine(folder, "Shop", ExplorerTests.Env("MYSQL_DATABASE", "test") + ".proj_t.table.sql")));
 
                 projects.OpenProject(path);
                 ProjectHierarchy reopened = (ProjectHierarchy)projects.CurrentProject;
                 Assert.Equal("Shop", reopened.Name);
-                Assert.Equal(new[] { "PreDeployment.sql", "test.proj_t.table.sql", "PostDeployment.sql" },
+                Assert.Equal(new[] { "PreDeployment.sql", ExplorerTests.Env("MYSQL_DATABASE", "test") + ".proj_t.table.sql", "PostDeployment.sql" },
                     reopened.DeployOrder.Cast<INode>().Select(f => f.Text));
                 Assert.True(projects.RemoveProject(reopened));
             }
