@@ -275,7 +275,8 @@ public class UnexpectedError
 		foreach (Assembly asm in System.AppDomain.CurrentDomain.GetAssemblies())
 		{
 			AssemblyName asmName = asm.GetName();
-			env.AppendFormat("{0} {1} {2} {3}", asmName.FullName, asmName.Version, asmName.CodeBase.Replace("file:///", string.Empty), Environment.NewLine);
+			// An assembly emitted in memory has no code base.
+			env.AppendFormat("{0} {1} {2} {3}", asmName.FullName, asmName.Version, (asmName.CodeBase ?? string.Empty).Replace("file:///", string.Empty), Environment.NewLine);
 		}
 	}
 	
