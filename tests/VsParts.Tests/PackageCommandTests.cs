@@ -1,4 +1,7 @@
 using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.Vs;
@@ -22,24 +25,67 @@ namespace VsParts.Tests
             return ((IOleCommandTarget)VsHost.Package).Exec(ref cmdSet, id, 0, IntPtr.Zero, IntPtr.Zero);
         }
 
+        /// <summary>The frame the shell creates for a tool window (docked, with its caption) when the package asks for it.</summary>
+        static Mock<IVsWindowFrame> ToolWindowFrame(string windowId, string caption)
+        {
+            var frame = new Mock<IVsWindowFrame> { DefaultValue = DefaultValue.Mock };
+            object docked = (int)VSFRAMEMODE.VSFM_Dock;
+            object text = caption;
+            frame.Setup(f => f.GetProperty((int)__VSFPROPID.VSFPROPID_FrameMode, out docked)).Returns(VSConstants.S_OK);
+            frame.Setup(f => f.GetProperty((int)__VSFPROPID.VSFPROPID_Caption, out text)).Returns(VSConstants.S_OK);
+            var uiShell = Mock.Get((IVsUIShell)VsHost.Site.Services[typeof(SVsUIShell).GUID]);
+            Guid window = new Guid(windowId);
+            IVsWindowFrame created = frame.Object;
+            uiShell.Setup(u => u.FindToolWindow((uint)__VSFINDTOOLWIN.FTW_fForceCreate, ref window, out created)).Returns(VSConstants.S_OK);
+            return frame;
+        }
+
         /// <summary>Find Object (id 293): the shell is asked for the Find Object window's frame, which is shown on the find form.</summary>
         [Fact]
         public void FindObjectOpensItsWindow()
         {
-            var frame = new Mock<IVsWindowFrame> { DefaultValue = DefaultValue.Mock };
-            object docked = (int)VSFRAMEMODE.VSFM_Dock;
-            object caption = "Find Object";
-            frame.Setup(f => f.GetProperty((int)__VSFPROPID.VSFPROPID_FrameMode, out docked)).Returns(VSConstants.S_OK);
-            frame.Setup(f => f.GetProperty((int)__VSFPROPID.VSFPROPID_Caption, out caption)).Returns(VSConstants.S_OK);
-            var uiShell = Mock.Get((IVsUIShell)VsHost.Site.Services[typeof(SVsUIShell).GUID]);
-            Guid findObject = new Guid(ConfigRes.FindObjectWindowId);
-            IVsWindowFrame created = frame.Object;
-            uiShell.Setup(u => u.FindToolWindow((uint)__VSFINDTOOLWIN.FTW_fForceCreate, ref findObject, out created)).Returns(VSConstants.S_OK);
+            var frame = ToolWindowFrame(ConfigRes.FindObjectWindowId, "Find Object");
 
             Assert.Equal(VSConstants.S_OK, Exec(293));
 
             frame.Verify(f => f.Show(), Times.Once());
             Assert.IsType<FindObjectForm>(((IToolWindow)ServiceManager.Windows.FindToolWindow(ConfigRes.FindObjectWindowId)).HostedControl);
+        }
+
+        static object Field(object owner, string name)
+        {
+            return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        /// <summary>
+        /// An exception in a command's handler (Data Window, id 290: the host's frame fails to show) ends in 011's error
+        /// report form, whose report holds the exception's message; the form's Don't Send button closes it.
+        /// </summary>
+        [Fact]
+        public void CommandErrorOpensTheErrorReport()
+        {
+            ToolWindowFrame(ConfigRes.DataWindowId, "Data Window").Setup(f => f.Show()).Throws(new InvalidOperationException("The frame can't be shown"));
+            string report = null;
+            var closer = new Timer { Interval = 200 };
+            closer.Tick += delegate
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "ErrorReportForm");
+                if (form == null)
+                    return;
+                closer.Stop();
+                report = ((TextBox)Field(Field(form, "frmContents"), "edReportText")).Text;
+                ((Button)Field(form, "btDontSend")).PerformClick();
+            };
+            closer.Start();
+            try
+            {
+                Assert.Equal(VSConstants.S_OK, Exec(290));
+            }
+            finally
+            {
+                closer.Dispose();
+            }
+            Assert.Contains("Message: The frame can't be shown", report);
         }
     }
 }
