@@ -46,7 +46,7 @@ namespace Shell.Tests
         /// <summary>
         /// The View menu's Object View of a MySQL project (the shell's window on the project's ObjectViewHierarchy): empty
         /// while the project has no scripts; once a script holding a table and a procedure is parsed, its objects in the
-        /// order the nodes rank their kinds (the table, with its column, before the procedure, though "list_parts" comes
+        /// order the nodes rank their kinds (the table, with its columns in order, before the procedure, though "list_parts" comes
         /// first by name); the search box's pattern leaves the objects it matches.
         /// </summary>
         [Fact]
@@ -57,7 +57,7 @@ namespace Shell.Tests
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             string script = Path.Combine(folder, "objects.sql");
             Directory.CreateDirectory(folder);
-            File.WriteAllText(script, "CREATE TABLE parts (id INT);\nCREATE PROCEDURE list_parts() SELECT id FROM parts;\n");
+            File.WriteAllText(script, "CREATE TABLE parts (id INT, name VARCHAR(20), price DECIMAL(8,2));\nCREATE PROCEDURE list_parts() SELECT id FROM parts;\n");
             ProjectHierarchy project = (ProjectHierarchy)ServiceManager.Projects.CreateProject(provider);
             ServiceManager.Projects.OpenProject(project);
             bool reparsed = false;
@@ -76,7 +76,7 @@ namespace Shell.Tests
                 for (DateTime end = DateTime.Now.AddSeconds(20); (!reparsed || root.Nodes.Count < 2) && DateTime.Now < end; Application.DoEvents()) { }
                 Assert.Equal(new[] { "parts", "list_parts" }, Texts(root.Nodes));
                 root.Nodes[0].Expand();
-                Assert.Equal(new[] { "id" }, Texts(root.Nodes[0].Nodes));
+                Assert.Equal(new[] { "id", "name", "price" }, Texts(root.Nodes[0].Nodes));
 
                 object search = view.GetType().GetField("cbSearch", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
                 search.GetType().GetProperty("EditValue").SetValue(search, "list");
