@@ -20,7 +20,11 @@ namespace Shell.Tests
             return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
-        /// <summary>The page's fields, its SSH tunnel's too, make the new connection's string, which opens through the tunnel.</summary>
+        /// <summary>
+        /// The page's fields, its SSH tunnel's too, make the new connection's string, which opens through the tunnel. OK with
+        /// the Database field empty asks whether to save the connection so, and Cancel keeps the page open; OK with a database
+        /// asks nothing.
+        /// </summary>
         [Fact]
         public void NewConnectionPageFillsTheStringThatOpensThroughTheTunnel()
         {
@@ -33,16 +37,22 @@ namespace Shell.Tests
             ServiceManager.AddService(typeof(IDatabaseProviderService), providers);
             string database = Env("MYSQL_DATABASE", "test"), page = null;
             IDataConnection connection = null;
+            var asked = new System.Collections.Generic.List<string>();
+            int oks = 0;
+            bool keptOpen = false;
             // Message boxes are answered by a timer of their own: Mono runs no tick of a timer inside its own, and the
             // page's fields may pump messages, so the OK click can run inside the dialog timer's tick.
             Timer answer = new Timer { Interval = 100 }, timer = new Timer { Interval = 100 };
             answer.Tick += delegate
             {
                 Form message = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && (f.GetType() == typeof(Form) || f.GetType().Name.Contains("MessageBox")));
-                // The page's question on saving a connection with no database open: OK goes on (an error box closes).
-                if (message != null && message.AcceptButton != null && message.GetType() == typeof(Form))
-                    ((Button)message.AcceptButton).PerformClick();
-                else if (message != null)
+                if (message == null)
+                    return;
+                // Each box's text is kept; the page's question is answered Cancel (an error box closes).
+                asked.Add(string.Join(" ", message.Controls.OfType<Label>().Select(l => l.Text)));
+                if (message.CancelButton != null)
+                    ((Button)message.CancelButton).PerformClick();
+                else
                     message.Close();
             };
             timer.Tick += delegate
@@ -53,19 +63,27 @@ namespace Shell.Tests
                     return;
                 if (dialog != null)
                 {
+                    object editor = Field(dialog, "editor");
+                    Action ok = () => { ((Button)Field(dialog, "okButton")).PerformClick(); oks++; };
                     if (page != null)
                     {
-                        // Still open after OK: a failure was shown.
-                        dialog.Close();
+                        // Still open once the first OK is done (its question answered Cancel): OK again with the database.
+                        // Still open after that: a failure was shown.
+                        if (oks == 1 && !keptOpen)
+                        {
+                            keptOpen = true;
+                            ((Control)Field(editor, "cbDatabase")).Text = database;
+                            dialog.BeginInvoke(ok);
+                        }
+                        else if (oks == 2)
+                            dialog.Close();
                         return;
                     }
-                    object editor = Field(dialog, "editor");
                     page = editor.GetType().Name;
                     ((Control)Field(editor, "cbHost")).Text = Env("MYSQL_HOST", "127.0.0.1");
                     ((DevExpress.XtraEditors.SpinEdit)Field(editor, "edPort")).Value = int.Parse(Env("MYSQL_PORT", "3306"));
                     ((Control)Field(editor, "edUser")).Text = Env("MYSQL_USER", "test");
                     ((Control)Field(editor, "edPassword")).Text = Env("MYSQL_PASSWORD", "test");
-                    ((Control)Field(editor, "cbDatabase")).Text = database;
                     ((CheckBox)Field(editor, "chkUseSecure")).Checked = true;
                     ((RadioButton)Field(editor, "btUseSSH")).Checked = true;
                     ((Control)Field(editor, "edHostSSH")).Text = "127.0.0.1";
@@ -73,7 +91,7 @@ namespace Shell.Tests
                     ((Control)Field(editor, "edUserSSH")).Text = Env("SSH_USER", "sshtest");
                     ((Control)Field(editor, "edPasswordSSH")).Text = Env("SSH_PASSWORD", "sshtest");
                     // Clicked after this tick: the question it asks is answered by a later tick (Mono runs no tick inside another).
-                    dialog.BeginInvoke((Action)((Button)Field(dialog, "okButton")).PerformClick);
+                    dialog.BeginInvoke(ok);
                 }
             };
             timer.Start();
@@ -84,6 +102,8 @@ namespace Shell.Tests
                 timer.Stop();
                 answer.Stop();
                 Assert.Equal("MySqlDataConnectionEditor", page);
+                Assert.Equal(new[] { "No database is chosen for the connection. Save it as it is?" }, asked);
+                Assert.True(keptOpen);
                 Assert.NotNull(connection);
                 MySqlConnectionStringBuilder built = new MySqlConnectionStringBuilder(connection.ConnectionSupport.ConnectionString);
                 Assert.Equal(MySqlProtocol.Ssh, built.Protocol);

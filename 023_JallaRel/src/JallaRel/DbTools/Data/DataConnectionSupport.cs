@@ -75,9 +75,18 @@ namespace JallaRel.DbTools
 			}
 		}
 
+		/// <summary>The connection's current database; while it is closed, the one its connection string names.</summary>
 		public string Database
 		{
-			get { return IsOpen ? aib.GetNonExclusiveConnection().Database : string.Empty; }
+			get
+			{
+				if (IsOpen)
+					return aib.GetNonExclusiveConnection().Database;
+				System.Data.Common.DbConnectionStringBuilder builder = new System.Data.Common.DbConnectionStringBuilder();
+				builder.ConnectionString = ConnectionString;
+				object database;
+				return builder.TryGetValue("Database", out database) ? Convert.ToString(database) : string.Empty;
+			}
 		}
 
 		[Browsable(false)]
