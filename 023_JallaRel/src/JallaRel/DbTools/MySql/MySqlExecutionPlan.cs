@@ -48,9 +48,7 @@ namespace JallaRel.DbTools.MySql
 
     protected override void GetPlanItems(IDataReader reader)
     {
-      // Only the first three characters reach the items, so "5.0.45" becomes "5.0". Shorter
-      // versions throw.
-      string serverVersion = ((MySqlDataConnectionSupport)ConnectionSupport).ServerVersion.Substring(0, 3);
+      string serverVersion = ((MySqlDataConnectionSupport)ConnectionSupport).ServerVersion;
       items.Clear();
       int index = 0;
       items.Add(new MySqlPlanItem(reader, index++, serverVersion));

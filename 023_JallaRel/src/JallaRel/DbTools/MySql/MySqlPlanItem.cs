@@ -89,9 +89,7 @@ namespace JallaRel.DbTools.MySql
         }
 
         private void CreateItem(IDataReader reader) {
-            // Version is compared as a string, ordinal by culture rules, so "10.0" sorts before
-            // "4.1".
-            if (version.CompareTo("4.1") < 0 && reader.FieldCount == 1) { // simple select
+            if (MySqlServerInformation.GetServerVersionNumber(version) < 40100 && reader.FieldCount == 1) { // simple select
                 extra = reader.GetString(reader.GetOrdinal("Comment"));
             }
             else {
@@ -104,7 +102,7 @@ namespace JallaRel.DbTools.MySql
                 keyReference = reader.GetString(reader.GetOrdinal("ref"));
                 extra = reader.GetString(reader.GetOrdinal("Extra"));
             }
-            if (version.CompareTo("4.1") < 0)
+            if (MySqlServerInformation.GetServerVersionNumber(version) < 40100)
                 type = "SIMPLE";
             else
                 type = reader.GetString(reader.GetOrdinal("select_type"));
@@ -116,7 +114,7 @@ namespace JallaRel.DbTools.MySql
         }
 
         private void BuildDescription() {
-            if (version.CompareTo("4.1") < 0) {
+            if (MySqlServerInformation.GetServerVersionNumber(version) < 40100) {
                 description = MySqlPlanSR.SimpleSelect;
                 return;
             }
