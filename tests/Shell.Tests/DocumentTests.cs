@@ -109,6 +109,21 @@ namespace Shell.Tests
             Assert.Equal("THEN", block.Childs.Single(n => n.Name == "IF").Childs.Single().Name);
         }
 
+        /// <summary>The SQL editor's Plan view, opened as its window opens a view, shows the server's plan of the editor's
+        /// statement: a UNION's rows under their select types.</summary>
+        [Fact]
+        public void ExecutionPlanShowsTheSelectTypesOfAUnion()
+        {
+            ISqlDocument document = (ISqlDocument)MySqlProviderModule.Instance.CreateObject("SqlEditor");
+            ServiceManager.Documents.ActiveDocument = document;
+            document.Sql = "SELECT id FROM document_rows UNION SELECT id + 1 FROM document_rows";
+            document.OpenView(document.Views["Plan"]);
+            TreeView tree = (TreeView)typeof(ExecutionPlanControl).GetField("treeView", System.Reflection.BindingFlags.Instance |
+                System.Reflection.BindingFlags.NonPublic).GetValue(document.Views["Plan"].Control);
+            Assert.Equal(new[] { "PRIMARY SELECT from \"document_rows\"", "UNION SELECT from \"document_rows\"", "UNION RESULT SELECT from \"<union1,2>\"" },
+                tree.Nodes[0].Nodes.Cast<TreeNode>().Select(node => node.Text));
+        }
+
         static VelneNo.Editor.SyntaxEdit Edit(Control control)
         {
             return control as VelneNo.Editor.SyntaxEdit ?? control.Controls.Cast<Control>().Select(Edit).FirstOrDefault(edit => edit != null);
