@@ -79,6 +79,9 @@ internal class CommandSetup
     cmdService.AddCommand("History", "Document", "Sql", null, null, -1, CommandFlags.CmdSetDefined);
     // Edits the parameters of the active SQL document's text (its provider module handles it too).
     cmdService.AddCommand("Parameters", "Document", "Sql", null, null, -1, CommandFlags.CmdSetDefined);
+    // Shows the plan of the active SQL document's statement in its Plan view, made anew (its provider module handles both).
+    cmdService.AddCommand("ExecutionPlan", "Document", "Sql", null, null, -1, CommandFlags.CmdSetDefined);
+    cmdService.AddCommand("RefreshPlan", "Document", "Sql", null, null, -1, CommandFlags.CmdSetDefined);
 
     // Guid.Empty means the bar belongs to no package.
     cmdBarService.AddCommandBar(CommandBarType.MenuBar, "Standard", SR.Standard, null, 10, true, null, null, Guid.Empty);

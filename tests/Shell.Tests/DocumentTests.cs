@@ -109,7 +109,7 @@ namespace Shell.Tests
             Assert.Equal("THEN", block.Childs.Single(n => n.Name == "IF").Childs.Single().Name);
         }
 
-        /// <summary>The SQL editor's Plan view, opened as its window opens a view, shows the server's plan of the editor's
+        /// <summary>The shell's Execution Plan command shows the SQL editor's Plan view with the server's plan of the editor's
         /// statement: a UNION's rows under their select types.</summary>
         [Fact]
         public void ExecutionPlanShowsTheSelectTypesOfAUnion()
@@ -117,7 +117,8 @@ namespace Shell.Tests
             ISqlDocument document = (ISqlDocument)MySqlProviderModule.Instance.CreateObject("SqlEditor");
             ServiceManager.Documents.ActiveDocument = document;
             document.Sql = "SELECT id FROM document_rows UNION SELECT id + 1 FROM document_rows";
-            document.OpenView(document.Views["Plan"]);
+            Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand("ExecutionPlan", "Document"));
+            Assert.Same(document.Views["Plan"], document.Window.ActiveView);
             TreeView tree = (TreeView)typeof(ExecutionPlanControl).GetField("treeView", System.Reflection.BindingFlags.Instance |
                 System.Reflection.BindingFlags.NonPublic).GetValue(document.Views["Plan"].Control);
             Assert.Equal(new[] { "PRIMARY SELECT from \"document_rows\"", "UNION SELECT from \"document_rows\"", "UNION RESULT SELECT from \"<union1,2>\"" },
