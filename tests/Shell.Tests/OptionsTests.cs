@@ -51,6 +51,8 @@ namespace Shell.Tests
                 value = !stopOnError.Checked;
                 stopOnError.Checked = value;
                 ((Button)Find(dialog, "btOK")).PerformClick();
+                // Closed as the modal dialog closes on OK: it leaves its modal mode, so the main window is enabled again.
+                dialog.Close();
             }
             object options = ServiceManager.Options;
             ServiceManager.RemoveService(typeof(IOptionService));
@@ -76,6 +78,7 @@ namespace Shell.Tests
                 Label failure = ModuleJobsTests.Field<Label>(dialog, "lbFailureMessage");
                 Assert.True(failure.Visible);
                 Assert.Same(Find(dialog, "pageArea"), failure.Parent);
+                dialog.Close();
             }
         }
     }
