@@ -29,9 +29,9 @@ namespace Shell.Tests
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".sql");
             File.WriteAllText(file, "select 1");
             Shell.Start();
+            IDocument document = ServiceManager.Documents.CreateDocument(file, Guid.Empty, "Text", false, null, null);
             try
             {
-                IDocument document = ServiceManager.Documents.CreateDocument(file, Guid.Empty, "Text", false, null, null);
                 ITextEditor editor = (ITextEditor)document.Views["Text"].Control;
                 Assert.Equal("select 1", editor.Text);
                 editor.Text = "select 2";
@@ -42,6 +42,9 @@ namespace Shell.Tests
             }
             finally
             {
+                // Closed unactivated: left open, it would be the document the shell activates when a later test closes the
+                // active one, and that first activation ends the shell at its trial check.
+                ServiceManager.Documents.CloseDocument(document, SaveChanges.No);
                 File.Delete(file);
             }
         }
