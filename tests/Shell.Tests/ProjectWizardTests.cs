@@ -161,12 +161,13 @@ namespace Shell.Tests
                     wizard.Project.OnClose(); // the wizard's own copy of the project stops following the shell's documents
                     Assert.True(wizard.Succeeded);
                 }
-                Assert.Contains("proj_t", File.ReadAllText(Path.Combine(folder, "Shop", "test.proj_t.table.sql")));
+                string script = support.Database + ".proj_t.table.sql";
+                Assert.Contains("proj_t", File.ReadAllText(Path.Combine(folder, "Shop", script)));
 
                 projects.OpenProject(path);
                 ProjectHierarchy reopened = (ProjectHierarchy)projects.CurrentProject;
                 Assert.Equal("Shop", reopened.Name);
-                Assert.Equal(new[] { "PreDeployment.sql", "test.proj_t.table.sql", "PostDeployment.sql" },
+                Assert.Equal(new[] { "PreDeployment.sql", script, "PostDeployment.sql" },
                     reopened.DeployOrder.Cast<INode>().Select(f => f.Text));
                 Assert.True(projects.RemoveProject(reopened));
             }
