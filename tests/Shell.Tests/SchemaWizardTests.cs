@@ -50,13 +50,15 @@ namespace Shell.Tests
             Shell.Start();
             Shell.LoadMySqlModule();
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".sql");
-            const string drop = "DROP DATABASE IF EXISTS test_schw_src; DROP DATABASE IF EXISTS test_schw_dst";
-            WizardJobsTests.WithConnection(drop + "; CREATE DATABASE test_schw_src; CREATE DATABASE test_schw_dst; " +
-                "CREATE TABLE test_schw_src.t (id INT PRIMARY KEY, name VARCHAR(20)); INSERT INTO test_schw_src.t VALUES (1, 'it''s'), (2, NULL); " +
-                "CREATE VIEW test_schw_src.v AS SELECT name FROM test_schw_src.t WHERE id = 1", drop, connection =>
+            // Named after the run's database, so that runs on other databases of the server don't drop them under this one.
+            string src = "test_schw_src_" + ExplorerTests.Env("MYSQL_DATABASE", "test"), dst = "test_schw_dst_" + ExplorerTests.Env("MYSQL_DATABASE", "test");
+            string drop = "DROP DATABASE IF EXISTS " + src + "; DROP DATABASE IF EXISTS " + dst;
+            WizardJobsTests.WithConnection(drop + "; CREATE DATABASE " + src + "; CREATE DATABASE " + dst + "; " +
+                "CREATE TABLE " + src + ".t (id INT PRIMARY KEY, name VARCHAR(20)); INSERT INTO " + src + ".t VALUES (1, 'it''s'), (2, NULL); " +
+                "CREATE VIEW " + src + ".v AS SELECT name FROM " + src + ".t WHERE id = 1", drop, connection =>
             {
                 IDataConnectionSupport support = connection.ConnectionSupport;
-                support.ExecuteNonQuery("CREATE PROCEDURE test_schw_src.p(OUT n INT) BEGIN SELECT COUNT(*) INTO n FROM t; END");
+                support.ExecuteNonQuery("CREATE PROCEDURE " + src + ".p(OUT n INT) BEGIN SELECT COUNT(*) INTO n FROM t; END");
                 ServiceManager.Connections.GetType().GetMethod("SetCurrentConnection").Invoke(ServiceManager.Connections, new object[] { connection });
                 ProjectWizardTests.Answers answers = new ProjectWizardTests.Answers();
                 object shellMessages = ServiceManager.GetService(typeof(IMessageService));
@@ -68,7 +70,7 @@ namespace Shell.Tests
                     {
                         if (page.GetType().Name == "ConnectionPage")
                         {
-                            Choose(page, "cbDatabases", "test_schw_src");
+                            Choose(page, "cbDatabases", src);
                             ModuleJobsTests.Field<TextBox>(page, "myFileName").Text = file;
                         }
                         else if (page.GetType().Name == "ModePage")
@@ -84,7 +86,7 @@ namespace Shell.Tests
                     {
                         if (page.GetType().Name == "ConnectionPage")
                         {
-                            Choose(page, "cbDatabases", "test_schw_dst");
+                            Choose(page, "cbDatabases", dst);
                             ModuleJobsTests.Field<TextBox>(page, "myFileName").Text = file;
                         }
                         else
@@ -99,10 +101,10 @@ namespace Shell.Tests
                     File.Delete(file);
                 }
 
-                support.ExecuteNonQuery("DROP DATABASE test_schw_src");
-                Assert.Equal("1:it's,2:", Convert.ToString(SchemaDumpTests.Scalar(support, "SELECT GROUP_CONCAT(id, ':', IFNULL(name, '') ORDER BY id) FROM test_schw_dst.t")));
-                Assert.Equal("it's", Convert.ToString(SchemaDumpTests.Scalar(support, "SELECT name FROM test_schw_dst.v")));
-                Assert.Equal(2L, Convert.ToInt64(SchemaDumpTests.Scalar(support, "CALL test_schw_dst.p(@schw_n)", "SELECT @schw_n")));
+                support.ExecuteNonQuery("DROP DATABASE " + src);
+                Assert.Equal("1:it's,2:", Convert.ToString(SchemaDumpTests.Scalar(support, "SELECT GROUP_CONCAT(id, ':', IFNULL(name, '') ORDER BY id) FROM " + dst + ".t")));
+                Assert.Equal("it's", Convert.ToString(SchemaDumpTests.Scalar(support, "SELECT name FROM " + dst + ".v")));
+                Assert.Equal(2L, Convert.ToInt64(SchemaDumpTests.Scalar(support, "CALL " + dst + ".p(@schw_n)", "SELECT @schw_n")));
             });
         }
     }

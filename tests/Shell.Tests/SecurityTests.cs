@@ -29,10 +29,12 @@ namespace Shell.Tests
             IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
             support.ConnectionString = "Host=" + ExplorerTests.Env("MYSQL_HOST", "127.0.0.1") + ";Port=" + ExplorerTests.Env("MYSQL_PORT", "3306") +
                 ";User Id=" + ExplorerTests.Env("MYSQL_USER", "test") + ";Password=" + ExplorerTests.Env("MYSQL_PASSWORD", "test") + ";Database=" + database + ";";
+            // An account named after the run's database, so that runs on other databases of the server don't drop it under this one.
+            string probe = "sec_probe_" + database;
             Control manager = null;
             try
             {
-                support.ExecuteNonQuery("DROP USER IF EXISTS 'sec_probe'@'localhost'; CREATE USER 'sec_probe'@'localhost'");
+                support.ExecuteNonQuery("DROP USER IF EXISTS '" + probe + "'@'localhost'; CREATE USER '" + probe + "'@'localhost'");
                 manager = (Control)MySqlProviderModule.Instance.CreateToolWindowControl(SecurityManagerId);
                 manager.CreateControl();
                 ((IConnectable)manager).ConnectionSupport = support;
@@ -42,9 +44,9 @@ namespace Shell.Tests
                 for (DateTime end = DateTime.Now.AddSeconds(20); editor == null && DateTime.Now < end; editor = All(manager).OfType<DbObjectEditor>().SingleOrDefault())
                 {
                     Application.DoEvents();
-                    ((ISecurityManager)manager).SelectPath("sec_probe@localhost");
+                    ((ISecurityManager)manager).SelectPath(probe + "@localhost");
                 }
-                Assert.Equal("sec_probe", editor.LocalObject.Name);
+                Assert.Equal(probe, editor.LocalObject.Name);
                 ICommand save = ServiceManager.Commands.FindCommand(ConfigRes.CmdSaveFile, ConfigRes.GroupStandard);
 
                 IPrivilegeGroup user = (IPrivilegeGroup)editor.LocalObject;
@@ -52,17 +54,17 @@ namespace Shell.Tests
                 user.ObjectPrivileges.Add(new Privilege("Select", "Databases", string.Empty, database, false));
                 editor.OnDbObjectChanged();
                 ((ICommandTarget)manager).InvokeCommand(save);
-                Assert.Contains("GRANT SELECT ON `" + database + "`.*", Grants(support));
+                Assert.Contains("GRANT SELECT ON `" + database + "`.*", Grants(support, probe));
 
                 user = (IPrivilegeGroup)editor.LocalObject;
                 user.ObjectPrivileges.RemoveAt(user.ObjectPrivileges.Find(new Privilege("Select", "Databases", string.Empty, database, false)));
                 editor.OnDbObjectChanged();
                 ((ICommandTarget)manager).InvokeCommand(save);
-                Assert.DoesNotContain("GRANT SELECT ON `" + database + "`.*", Grants(support));
+                Assert.DoesNotContain("GRANT SELECT ON `" + database + "`.*", Grants(support, probe));
             }
             finally
             {
-                support.ExecuteNonQuery("DROP USER IF EXISTS 'sec_probe'@'localhost'");
+                support.ExecuteNonQuery("DROP USER IF EXISTS '" + probe + "'@'localhost'");
                 if (manager != null)
                     manager.Dispose();
                 ServiceManager.RemoveService(typeof(IDatabaseProviderService));
@@ -75,10 +77,10 @@ namespace Shell.Tests
             return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(All(child)));
         }
 
-        private static string Grants(IDataConnectionSupport support)
+        private static string Grants(IDataConnectionSupport support, string account)
         {
             string grants = string.Empty;
-            using (System.Data.IDataReader reader = QueryHelper.ExecuteReader(support, "SHOW GRANTS FOR 'sec_probe'@'localhost'"))
+            using (System.Data.IDataReader reader = QueryHelper.ExecuteReader(support, "SHOW GRANTS FOR '" + account + "'@'localhost'"))
                 while (reader.Read())
                     grants += reader.GetString(0) + "\n";
             return grants;
