@@ -341,7 +341,8 @@ namespace DevExpress.XtraEditors
             string t = Text;
             if (string.IsNullOrEmpty(t)) return;
             Properties.Items.BeginUpdate();
-            Properties.Items.Remove(t);
+            if (Properties.Items.Contains(t))
+                Properties.Items.Remove(t);
             Properties.Items.Insert(0, t);
             while (Properties.MaxItemCount > 0 && Properties.Items.Count > Properties.MaxItemCount) Properties.Items.RemoveAt(Properties.Items.Count - 1);
             Properties.Items.EndUpdate();
