@@ -163,6 +163,8 @@ internal sealed class AppWindowService : IAppWindowService, IService
 		windows.Add(window);
 		document.Window = window;
 		documentManager.Tabs.TabPages.Add(window.Page);
+		// The document's initial view is active from the start, as the IDE hosts' windows make it.
+		window.OnViewOpen(document.Views[document.InitialView]);
 		return window;
 	}
 

@@ -349,6 +349,34 @@ namespace Shell.Tests
             WhileShown("DuplicateDdlForm", onDdl, () => WhileShown("DuplicateObjectForm", onForm, duplicate.PerformClick));
         }
 
+        /// <summary>DDL Wizard on a table's node in the Database Explorer: Generate on its objects page runs the progress
+        /// page, which closes the wizard when done, and the table's DDL is in a new SQL document.</summary>
+        [Fact]
+        public void DdlWizardWritesATablesDdlToADocument()
+        {
+            connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS ddl_wiz; CREATE TABLE ddl_wiz (id INT PRIMARY KEY, name VARCHAR(20))");
+            try
+            {
+                IHierarchy tree = ((INode)connection).GetNestedHierarchy();
+                INode table = Children(tree, Children(tree, null).Single(f => f.Text == "Tables")).Single(n => n.Text == "ddl_wiz");
+                ArrayList items = new ArrayList();
+                table.GetContextMenuItems(items);
+                string[] pages = new string[2];
+                WhileShown("WizardForm", form =>
+                {
+                    pages[0] = Field<Control>(form, "m_currentPage").GetType().Name;
+                    Field<Button>(form, "btNext").PerformClick();
+                    pages[1] = Field<Control>(form, "m_currentPage").GetType().Name;
+                }, items.OfType<MenuItem>().Single(i => i.Text == "DDL Wizard...").PerformClick);
+                Assert.Null(answers.Error);
+                Assert.Equal(new[] { "DdlObjectPage", "DdlProgressPage" }, pages);
+                IDocument document = ServiceManager.Documents.Cast<IDocument>().Single();
+                Assert.Matches(@"^CREATE TABLE `\w+`\.`ddl_wiz` \(\s+id INT\(11\),\s+name VARCHAR\(20\) DEFAULT NULL,\s+PRIMARY KEY \(id\)\s+\)",
+                    ((ITextEditor)document.Views["Text"].Control).Text);
+            }
+            finally { connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS ddl_wiz"); }
+        }
+
         /// <summary>Duplicate on a table's node in the Database Explorer asks the copy's name, shows its DDL, and OK there
         /// creates the copy on the server with the table's data.</summary>
         [Fact]

@@ -11,6 +11,12 @@ namespace Devart.SytaTor
         private bool appendDdlToActiveDocument;
 		private bool showDdlOptions = true;
 
+        /// <summary>The callers name this group ConfigRes.OptionGroupDdlGlobal.</summary>
+        public override string Id
+        {
+            get { return ConfigRes.OptionGroupDdlGlobal; }
+        }
+
 		[System.ComponentModel.Category("Global")]
 		[System.ComponentModel.DefaultValue(false)]
 		[StringResource(typeof(SR), "DdlOption_AppendDdlToActiveDocument")]

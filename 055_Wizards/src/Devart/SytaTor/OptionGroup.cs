@@ -5,8 +5,9 @@ using Microsoft.Win32;
 namespace Devart.SytaTor
 {
 	/// <summary>
-	/// Base of the shell's option groups: the options are the group's public fields, those marked
-	/// [Persistent] are kept in the registry under the shell's root ("Options\" + Id). The group is
+	/// Base of the shell's option groups: the options are the group's public fields (or properties,
+	/// as DdlGlobalOptionGroup holds them), those marked [Persistent] are kept in the registry under
+	/// the shell's root ("Options\" + Id). The group is
 	/// made by the option service from its type, so the id is the class name without the
 	/// "OptionGroup" ending (DocumentOptionGroup is "Document").
 	/// (The older base in 023/028 takes its id in the constructor; those parts are not built.)
@@ -34,12 +35,17 @@ namespace Devart.SytaTor
 
 		public object GetValue(string optionName)
 		{
-			return GetField(optionName).GetValue(this);
+			PropertyInfo property = GetType().GetProperty(optionName, BindingFlags.Public | BindingFlags.Instance);
+			return property != null ? property.GetValue(this, null) : GetField(optionName).GetValue(this);
 		}
 
 		public void SetValue(string optionName, object value)
 		{
-			GetField(optionName).SetValue(this, value);
+			PropertyInfo property = GetType().GetProperty(optionName, BindingFlags.Public | BindingFlags.Instance);
+			if (property != null)
+				property.SetValue(this, value, null);
+			else
+				GetField(optionName).SetValue(this, value);
 		}
 
 		public void Load()
