@@ -72,7 +72,7 @@ namespace VsParts.Tests
                 Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "ErrorReportForm");
                 if (form == null)
                     return;
-                closer.Stop();
+                // Clicked at each tick until the form has gone: a click before the dialog is shown is lost.
                 report = ((TextBox)Field(Field(form, "frmContents"), "edReportText")).Text;
                 ((Button)Field(form, "btDontSend")).PerformClick();
             };
