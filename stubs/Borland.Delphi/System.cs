@@ -216,13 +216,14 @@ namespace Borland.Delphi.Units
         public static object ExceptionObject { get => _exceptObject; set => _exceptObject = value; }
 
         /// <summary>Reads a resource string "Unit:Name" from the resources of the caller's assembly; the name itself when absent.</summary>
-        public static string LoadResString(Type unit, string key)
+        public static string LoadResString(Type unit, string key) => LoadResString(unit?.Assembly, unit?.FullName, key);
+
+        static string LoadResString(Assembly asm, string unitName, string key)
         {
             int p = key?.IndexOf(':') ?? -1;
-            string baseName = p > 0 ? key.Substring(0, p) : unit?.FullName, name = p >= 0 ? key.Substring(p + 1) : key;
+            string baseName = p > 0 ? key.Substring(0, p) : unitName, name = p >= 0 ? key.Substring(p + 1) : key;
             try
             {
-                var asm = unit?.Assembly;
                 if (asm != null && Array.IndexOf(asm.GetManifestResourceNames(), baseName + ".resources") >= 0)
                 {
                     var s = new global::System.Resources.ResourceManager(baseName, asm).GetString(name);
@@ -231,6 +232,20 @@ namespace Borland.Delphi.Units
             }
             catch (global::System.Resources.MissingManifestResourceException) { }
             return name;
+        }
+
+        /// <summary>
+        /// The text of a resource key "Unit:Name" (Unit a dotted name) that a caller holds as a text, read from the loaded
+        /// assembly that embeds "Unit.resources"; any other string is given as it is.
+        /// </summary>
+        public static string ResolveResString(string s)
+        {
+            var m = global::System.Text.RegularExpressions.Regex.Match(s ?? "", @"^(\w+(?:\.\w+)+):\w+$");
+            if (!m.Success) return s;
+            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                if (!asm.IsDynamic && Array.IndexOf(asm.GetManifestResourceNames(), m.Groups[1].Value + ".resources") >= 0)
+                    return LoadResString(asm, null, s);
+            return s;
         }
         public static string __n1ed976cf218efd4876055e6d(Type unit, string key) => LoadResString(unit, key);
         public static string LoadResourceString(Type unit, string key) => LoadResString(unit, key);
