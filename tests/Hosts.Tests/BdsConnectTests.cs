@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -117,6 +118,55 @@ namespace Hosts.Tests
                 main.Dispose();
                 File.Delete(file);
             }
+        }
+
+        static object Field(object owner, string name)
+        {
+            return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        /// <summary>
+        /// An exception in one of the add-in's own handlers (EndInitialize: the IDE's UI service fails to give its main
+        /// window) ends in 011's error report form, whose report holds the exception's message; the form's Don't Send
+        /// button closes it.
+        /// </summary>
+        [Fact]
+        public void EndInitializeErrorOpensTheErrorReport()
+        {
+            FieldInfo commandTargets = typeof(JallaRel.DbTools.Utils.CommandTargetHelper).GetField("fDefault", BindingFlags.Static | BindingFlags.NonPublic);
+            commandTargets.SetValue(null, null);
+            ServiceManager.RemoveAllServices();
+            var bds = new Mock<IBdsServices> { DefaultValue = DefaultValue.Mock };
+            var ui = new Mock<IOTAUIService>();
+            ui.Setup(u => u.GetDialogOwnerWindow()).Throws(new InvalidOperationException("The IDE's main window can't be had"));
+            BorlandIDE.Services.AddService(typeof(IOTAUIService), ui.Object);
+            string report = null;
+            var closer = new Timer { Interval = 200 };
+            closer.Tick += delegate
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "ErrorReportForm");
+                if (form == null)
+                    return;
+                // Clicked at each tick until the form has gone: a click before the dialog is shown is lost.
+                report = ((TextBox)Field(Field(form, "frmContents"), "edReportText")).Text;
+                ((Button)Field(form, "btDontSend")).PerformClick();
+            };
+            closer.Start();
+            try
+            {
+                Connect connect = new Connect();
+                connect.StartInitialize(bds.Object);
+                connect.EndInitialize();
+                connect.FinalizeConnection();
+            }
+            finally
+            {
+                closer.Dispose();
+                BorlandIDE.Services.RemoveService(typeof(IOTAUIService));
+                commandTargets.SetValue(null, null);
+                ServiceManager.MainWindow = null;
+            }
+            Assert.Contains("Message: The IDE's main window can't be had", report);
         }
     }
 }
