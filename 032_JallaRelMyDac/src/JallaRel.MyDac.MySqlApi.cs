@@ -420,7 +420,7 @@ namespace JallaRel.MyDac
 						this.FClientStructVer = TClientStructVer.cv411;
 						break;
 					default:
-						throw new Exception(MyConsts.SInvalidClientVersion);
+						throw new Exception(Borland.Delphi.Units.System.LoadResString(typeof(MyConsts), MyConsts.SInvalidClientVersion));
 				}
 			}
 		}
@@ -516,7 +516,7 @@ namespace JallaRel.MyDac
 						}
 						break;
 					default:
-						throw new Exception(MyConsts.SInvalidClientVersion);
+						throw new Exception(Borland.Delphi.Units.System.LoadResString(typeof(MyConsts), MyConsts.SInvalidClientVersion));
 				}
 			}
 			return result;

@@ -1045,7 +1045,7 @@ public class TCustomMyStoredProc : TCustomMyDataSet
 		{
 			if (string.IsNullOrEmpty(StoredProcName))
 			{
-				Borland.Vcl.Units.Db.DatabaseError(JallaRel.Dac.Units.DAConsts.SStoredProcNotDefined, null);
+				Borland.Vcl.Units.Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(JallaRel.Dac.Units.DAConsts), JallaRel.Dac.Units.DAConsts.SStoredProcNotDefined), null);
 			}
 			
 			// The connection is held open for the metadata lookup in CreateProcCall and released

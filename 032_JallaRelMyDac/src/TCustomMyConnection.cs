@@ -247,7 +247,7 @@ namespace JallaRel.MyDac
 				if ((TComponentHelper.get_ComponentState(this) & (TComponentState.csDesigning | TComponentState.csUpdating)) != 0)
 					Close();
 				else
-					Db.DatabaseError(MyConsts.SConnectionOpen, this);
+					Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(MyConsts), MyConsts.SConnectionOpen), this);
 			}
 		}
 
@@ -324,9 +324,9 @@ namespace JallaRel.MyDac
 		protected internal void CheckPrepareSupport()
 		{
 			if (!IConnection().IsClient41)
-				Db.DatabaseError(MyConsts.SPrepareNotSupportedC, (Component)null);
+				Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(MyConsts), MyConsts.SPrepareNotSupportedC), (Component)null);
 			if (!IConnection().IsServer41)
-				Db.DatabaseError(MyConsts.SPrepareNotSupportedS, (Component)null);
+				Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(MyConsts), MyConsts.SPrepareNotSupportedS), (Component)null);
 		}
 
 		protected override bool IsCaseSensitive()

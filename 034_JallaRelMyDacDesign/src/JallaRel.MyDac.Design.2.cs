@@ -103,7 +103,7 @@ namespace JallaRel.MyDac.Design
 		public void btKillClick(Object Sender)
 		{
 			// Any answer other than No proceeds, including closing the dialog without choosing.
-			if (Dialogs.MessageDlg(MyConsts.SAreYouSureKill, TMsgDlgType.mtConfirmation, TMsgDlgButtons.mbYes | TMsgDlgButtons.mbNo, 0) != (int)TModalResult.mrNo)
+			if (Dialogs.MessageDlg(Borland.Delphi.Units.System.LoadResString(typeof(MyConsts), MyConsts.SAreYouSureKill), TMsgDlgType.mtConfirmation, TMsgDlgButtons.mbYes | TMsgDlgButtons.mbNo, 0) != (int)TModalResult.mrNo)
 			{
 				// Widths are saved before the kill because refreshing the list rebuilds the
 				// columns. That rebuild happens through PageControlChange, which reloads them
