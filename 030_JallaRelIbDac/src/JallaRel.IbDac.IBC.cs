@@ -131,7 +131,7 @@ public partial class TCustomIBCTable : TCustomIBCQuery
       if (!Result)
       {
         if (UsedConnection() == null)
-          Db.DatabaseError(DAConsts.SConnectionNotDefined, null);
+          Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SConnectionNotDefined), null);
         DataSet = UsedConnection().CreateDataSet() as TCustomIBCDataSet;
         try
         {
@@ -175,7 +175,7 @@ public partial class TCustomIBCTable : TCustomIBCQuery
       if (base.SQL.Text == "")
       {
         if (TableName == "")
-          Db.DatabaseError(DAConsts.STableNameNotDefined, null);
+          Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.STableNameNotDefined), null);
         int i;
         string Str = "", s;
         string TabName = "";
@@ -221,7 +221,7 @@ public partial class TCustomIBCTable : TCustomIBCQuery
     public void EmptyTable()
     {
       if (TableName == "")
-        Db.DatabaseError(DAConsts.STableNameNotDefined, null);
+        Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.STableNameNotDefined), null);
       BeginConnection(true);
       try
       {
@@ -248,7 +248,7 @@ public partial class TCustomIBCTable : TCustomIBCQuery
     public void DeleteTable()
     {
       if (TableName == "")
-        Db.DatabaseError(DAConsts.STableNameNotDefined, null);
+        Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.STableNameNotDefined), null);
       BeginConnection(true);
       try
       {

@@ -1941,7 +1941,7 @@ namespace JallaRel.IbDac
 			bool NewTransaction = default;
 			if (UsedConnection() == null)
 			{
-				Db.DatabaseError(DAConsts.SConnectionNotDefined, null);
+				Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SConnectionNotDefined), null);
 			}
 
 			AutoCommit = this.AutoCommit;
@@ -2189,7 +2189,7 @@ namespace JallaRel.IbDac
 					Field = Data.FieldByName(FieldName);
 					if (Field.DataType != dtBlob)
 					{
-						Db.DatabaseError(DAConsts.SNeedBlobType, null);
+						Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SNeedBlobType), null);
 					}
 
 					Data.GetField(Field.FieldNo, RecBuf, Buffer, ref WasNull);

@@ -512,7 +512,7 @@ namespace JallaRel.IbDac
 						if(paramDesc.GetNull())
 							sqlVar.sqltype = SQLText + 1;
 						else
-							throw new System.Exception(SysUtils.Format(DAConsts.SUnknownParamDataType, new object[] { paramDesc.GetName() }));
+							throw new System.Exception(SysUtils.Format(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SUnknownParamDataType), new object[] { paramDesc.GetName() }));
 						break;
 					case dtString:
 					case dtFixedChar:

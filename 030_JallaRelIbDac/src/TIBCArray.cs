@@ -536,7 +536,7 @@ namespace JallaRel.IbDac
 
 				default:
 				{
-					throw new Exception(DAConsts.SDataTypeNotSupported);
+					throw new Exception(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SDataTypeNotSupported));
 				}
 
 			}

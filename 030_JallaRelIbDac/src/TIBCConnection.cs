@@ -1096,7 +1096,7 @@ namespace JallaRel.IbDac {
 		{
 			Disconnect();
 			if(Pooling || ((Source != null)&&Source.Pooling))
-				throw new Exception(DAConsts.SCannotPerformIfPooling);
+				throw new Exception(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotPerformIfPooling));
 			if (Source != null) {
 				Username = Source.Username;
 				Password = Source.Password;
@@ -1353,7 +1353,7 @@ namespace JallaRel.IbDac {
 		{
 			int i;
 			if(!Connected)
-				Db.DatabaseError(DAConsts.SConnectionIsClosed, null);
+				Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SConnectionIsClosed), null);
 			for(i = 0; i <= FTransactions.Count - 1; ++i)
 				FTransactions[i].CloseTransaction(false);
 			FIConnection.DropDatabase();

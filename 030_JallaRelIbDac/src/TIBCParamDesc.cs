@@ -99,7 +99,7 @@ public partial class TIBCParamDesc : TParamDesc
 			break;
 		default:
 			// An unrecognised data type only asserts; no buffer sizes are set for it.
-			Borland.Delphi.Units.System._Assert(Dac.Units.DAConsts.SUnknownDataType, "D:\\Projects\\Delphi\\IBDAC\\Source\\IBCClasses.pas", 4207);
+			Borland.Delphi.Units.System._Assert(Borland.Delphi.Units.System.LoadResString(typeof(Dac.Units.DAConsts), Dac.Units.DAConsts.SUnknownDataType), "D:\\Projects\\Delphi\\IBDAC\\Source\\IBCClasses.pas", 4207);
 			break;
 		}
 		if (FSize > 0 || FAddSize > 0)

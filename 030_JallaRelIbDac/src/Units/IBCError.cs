@@ -59,7 +59,7 @@ namespace JallaRel.IbDac.Units {
         public static void RaiseError(String Msg) {
             // Always throws, so control never returns to the caller. The plain Exception carries
             // no server code, so callers can only tell it apart from EIBCError by type.
-            throw new Exception(Msg);
+            throw new Exception(Borland.Delphi.Units.System.ResolveResString(Msg));
         }
         
         /// <summary>
