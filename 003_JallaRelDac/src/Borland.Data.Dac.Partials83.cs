@@ -342,7 +342,7 @@ namespace JallaRel.Dac
             TMacro result;
             result = FindMacro(Value);
             if (result == null)
-                Db.DatabaseErrorFmt(DAConsts.SMacroNotFound, new object[] { Value }, FOwner as Component);
+                Db.DatabaseErrorFmt(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SMacroNotFound), new object[] { Value }, FOwner as Component);
             return result;
         }
 

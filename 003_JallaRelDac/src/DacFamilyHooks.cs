@@ -204,7 +204,7 @@ namespace JallaRel.Dac
 	{
 		/// <summary>Makes the pool of one set of connection parameters (the families make their own kind).</summary>
 		protected internal virtual TCRConnectionPool CreateCRConnectionPool(TCRConnectionParameters ConnectionParameters) =>
-			throw new NotSupportedException(DAConsts.SOperationNotSupported);
+			throw new NotSupportedException(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SOperationNotSupported));
 
 		/// <summary>A connection from the pool of these parameters; the pool is made on first use.</summary>
 		protected internal virtual TCRConnection InternalGetConnection(TCRConnectionParameters ConnectionParameters)

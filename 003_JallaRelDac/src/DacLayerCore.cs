@@ -197,7 +197,7 @@ namespace JallaRel.Dac
 		public virtual void SetSQL(string Value) => FSQL = Value;
 		public virtual string GetSQL() => FSQL;
 		/// <summary>Builds the SQL that calls a stored procedure; a server family's command overrides it.</summary>
-		public virtual string CreateProcCall(string Name, bool NeedDescribe, bool IsQuery) => throw new NotSupportedException(JallaRel.Dac.Units.DAConsts.SOperationNotSupported);
+		public virtual string CreateProcCall(string Name, bool NeedDescribe, bool IsQuery) => throw new NotSupportedException(Borland.Delphi.Units.System.LoadResString(typeof(JallaRel.Dac.Units.DAConsts), JallaRel.Dac.Units.DAConsts.SOperationNotSupported));
 		public virtual void Prepare() { }
 		public virtual void Unprepare() { }
 		public virtual bool GetPrepared() => false;

@@ -118,7 +118,7 @@ namespace JallaRel.Dac {
                     Result = VTablesInfo.IndexByAlias(VName);
                 }
                 if (Result == -1) {
-                    string SBadUpdatingTable = DAConsts.SBadUpdatingTable;
+                    string SBadUpdatingTable = Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SBadUpdatingTable);
                     object[] tmpArgs = new object[1];
                     tmpArgs[0] = VName;
                     Borland.Vcl.Units.Db.DatabaseErrorFmt(SBadUpdatingTable, tmpArgs, (Component)null);
@@ -298,7 +298,7 @@ namespace JallaRel.Dac {
                         }
                         KeyFieldDescs = NewArray;
                         if (CheckKeyFields) {
-                            string SKeyFieldNotFound = DAConsts.SKeyFieldNotFound;
+                            string SKeyFieldNotFound = Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SKeyFieldNotFound);
                             object[] tmpArgs = new object[2];
                             tmpArgs[0] = FDataSet.Name;
                             tmpArgs[1] = FieldName;
@@ -635,7 +635,7 @@ namespace JallaRel.Dac {
         }
         
         public virtual bool OpenNext() {
-            throw new Exception(DAConsts.SOperationNotSupported);
+            throw new Exception(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SOperationNotSupported));
         }
         
         public virtual bool NeedParamValuesOnPrepare() {

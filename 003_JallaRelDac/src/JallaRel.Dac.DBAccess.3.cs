@@ -519,14 +519,14 @@ namespace JallaRel.Dac {
 			else {
 				int S = ((KeyAndDataFields.DataFieldDescs == null) || (KeyAndDataFields.DataFieldDescs.Length == 0)) ? 0 : KeyAndDataFields.DataFieldDescs.Length;
 				if (S == 0)
-					Db.DatabaseError(DAConsts.SNoKeyFields, null);
+					Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SNoKeyFields), null);
 				for (int C = 0; C <= S - 1; C++) {
 					TCRFieldDesc F = KeyAndDataFields.DataFieldDescs[C];
 					if (IsBlobDataType(F.DataType) == false)
 						AddFieldToCondition(SB, F, StatementType, ModifiedFieldsOnly, Index);
 				}
 				if (SB.Length == 0)
-					Db.DatabaseError(DAConsts.SNoKeyFields, null);
+					Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SNoKeyFields), null);
 			}
 		}
 		
@@ -567,7 +567,7 @@ namespace JallaRel.Dac {
 		/// </summary>
 		public virtual string GenerateSQLforUpdTable(TCRTableInfo TableInfo, TKeyAndDataFields KeyAndDataFields, TStatementType StatementType, bool ModifiedFieldsOnly, TDAParams Params, int Index = -1) {
 			if (string.IsNullOrEmpty(TableInfo.TableName))
-				Db.DatabaseError(DAConsts.SBadTableInfoName, null);
+				Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SBadTableInfoName), null);
 			Clear();
 			FTableInfo = TableInfo;
 			FParams = Params;
@@ -595,7 +595,7 @@ namespace JallaRel.Dac {
 						break;
 					case TStatementType.stQuery:
 					default:
-						Db.DatabaseError(DAConsts.SBadStatementType, null);
+						Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SBadStatementType), null);
 						break;
 				}
 				return AssembleSB(StatementType);

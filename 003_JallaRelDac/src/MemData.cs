@@ -889,7 +889,7 @@ namespace JallaRel.Dac {
 		public TAttribute AttributeByName(string Name) {
 			TAttribute attribute = FindAttribute(Name);
 			if (attribute == null) {
-				string msg = SysUtils.Format(DAConsts.SAttributeNotFount, new object[] { Name });
+				string msg = SysUtils.Format(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SAttributeNotFount), new object[] { Name });
 				throw new Exception(msg);
 			}
 			return attribute;
@@ -999,7 +999,7 @@ namespace JallaRel.Dac {
 		/// </summary>
 		public void CheckValid() {
 			if (FRefCount == 0) {
-				throw new Exception(DAConsts.SInvalidSharedObject);
+				throw new Exception(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SInvalidSharedObject));
 			}
 		}
 

@@ -59,7 +59,7 @@ namespace JallaRel.Dac
 			return null;
 		}
 		public TFieldDesc FieldByName(string Name) =>
-			FindField(Name) ?? throw new Exception(Borland.Vcl.Units.SysUtils.Format(DAConsts.SFieldNotFound, new object[] { Name }));
+			FindField(Name) ?? throw new Exception(Borland.Vcl.Units.SysUtils.Format(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SFieldNotFound), new object[] { Name }));
 	}
 
 	/// <summary>An attribute of an object type.</summary>

@@ -277,7 +277,7 @@ namespace JallaRel.Dac
         {
             if (221 != this.Test)
             {
-                throw new Exception(DAConsts.SInvalidBlob);
+                throw new Exception(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SInvalidBlob));
             }
         }
 
@@ -285,7 +285,7 @@ namespace JallaRel.Dac
         {
             if (false == this.FNeedRollback)
             {
-                throw new Exception(DAConsts.SBlobMustBeCached);
+                throw new Exception(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SBlobMustBeCached));
             }
         }
 
@@ -325,7 +325,7 @@ namespace JallaRel.Dac
             {
                 if (this.Size > 0)
                 {
-                    MemData.DataError(DAConsts.SCannotChangeIsUnicode);
+                    MemData.DataError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotChangeIsUnicode));
                 }
 
                 this.FIsUnicode = (bool)Value;

@@ -119,7 +119,7 @@ namespace JallaRel.Dac
 
 		internal void FilterError()
 		{
-			throw new System.Exception(DAConsts.SIllegalFilter);
+			throw new System.Exception(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SIllegalFilter));
 		}
 
 		/// <summary>
@@ -302,7 +302,7 @@ namespace JallaRel.Dac
 					TFieldDesc2 = FindField(StrValue);
 					if (TFieldDesc2 == null)
 					{
-						string format = DAConsts.SFieldNotFound;
+						string format = Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SFieldNotFound);
 						object[] value2 = new object[1];
 						StrValue3 = StrValue;
 						value2[0] = (object)StrValue3;
@@ -329,7 +329,7 @@ namespace JallaRel.Dac
 					TFieldDesc2 = FindField(StrValue);
 					if (TFieldDesc2 == null)
 					{
-						string format2 = DAConsts.SFieldNotFound;
+						string format2 = Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SFieldNotFound);
 						object[] value3 = new object[1];
 						StrValue3 = StrValue;
 						value3[0] = (object)StrValue3;
@@ -1542,7 +1542,7 @@ namespace JallaRel.Dac
 						break;
 					}
 					default:
-						throw new EConvertError(DAConsts.SCannotConvertType + " " + SysUtils.IntToStr((int)TFieldDesc2.DataType));
+						throw new EConvertError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotConvertType) + " " + SysUtils.IntToStr((int)TFieldDesc2.DataType));
 				}
 			}
 			finally
@@ -1609,7 +1609,7 @@ namespace JallaRel.Dac
 						Marshal.WriteInt16(destination, Convert.ToInt16(Value));
 						break;
 					}
-					throw new EConvertError(DAConsts.SCannotConvertType);
+					throw new EConvertError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotConvertType));
 				}
 				case 4:
 				{
@@ -1624,7 +1624,7 @@ namespace JallaRel.Dac
 					}
 					else
 					{
-						throw new EConvertError(DAConsts.SCannotConvertType);
+						throw new EConvertError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotConvertType));
 					}
 					break;
 				}
@@ -1652,7 +1652,7 @@ namespace JallaRel.Dac
 							Marshal.WriteInt64(destination, BitConverter.DoubleToInt64Bits(MemData.SetScale(SysUtils.StrToFloat(Convert.ToString(Value)), Fields[FieldNo - 1].Scale)));
 							break;
 						default:
-							throw new EConvertError(DAConsts.SCannotConvertType);
+							throw new EConvertError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotConvertType));
 					}
 					break;
 				}
@@ -1682,14 +1682,14 @@ namespace JallaRel.Dac
 						break;
 					}
 					// Accepts only integer-kind variant types. Others throw a conversion error.
-					throw new EConvertError(DAConsts.SCannotConvertType);
+					throw new EConvertError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotConvertType));
 				}
 				case 10:
 				{
 					int varType5 = Variants.VarType(Value);
 					if (varType5 != 11)
 					{
-						throw new EConvertError(DAConsts.SCannotConvertType);
+						throw new EConvertError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotConvertType));
 					}
 					Marshal.WriteInt16(destination, Convert.ToBoolean(Value) ? ((short)1) : ((short)0));
 					break;
@@ -1699,7 +1699,7 @@ namespace JallaRel.Dac
 					int varType6 = Variants.VarType(Value);
 					if (varType6 != 20)
 					{
-						throw new EConvertError(DAConsts.SCannotConvertType);
+						throw new EConvertError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotConvertType));
 					}
 					long value2 = Convert.ToInt64(Value);
 					Marshal.WriteInt64(destination, value2);
@@ -1788,7 +1788,7 @@ namespace JallaRel.Dac
 						Marshal.WriteInt32(destination, value3);
 						break;
 					}
-					throw new EConvertError(DAConsts.SCannotConvertType);
+					throw new EConvertError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotConvertType));
 				}
 				case 25:
 				{
@@ -1885,7 +1885,7 @@ namespace JallaRel.Dac
 					break;
 				}
 				default:
-					throw new EConvertError(DAConsts.SCannotConvertType);
+					throw new EConvertError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotConvertType));
 			}
 			// Reached only after a successful write, so a failed conversion leaves the null flag
 			// untouched.
@@ -2459,7 +2459,7 @@ namespace JallaRel.Dac
 		{
 			if (!IsBlobFieldType(Fields[FieldNo - 1].DataType))
 			{
-				throw new System.Exception(DAConsts.SNeedBlobType);
+				throw new System.Exception(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SNeedBlobType));
 			}
 			TSharedObject tSharedObject = InternalGetObject(FieldNo, RecBuf);
 			if (tSharedObject == null)
@@ -2473,7 +2473,7 @@ namespace JallaRel.Dac
 		{
 			if (!IsBlobFieldType(Fields[FieldNo - 1].DataType))
 			{
-				throw new System.Exception(DAConsts.SNeedBlobType);
+				throw new System.Exception(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SNeedBlobType));
 			}
 			Marshal.WriteIntPtr(RecBuf, Fields[FieldNo - 1].Offset, Obj.GCHandle);
 		}

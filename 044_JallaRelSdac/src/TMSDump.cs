@@ -87,7 +87,7 @@ namespace JallaRel.Sdac
         DumpInfo.Query = Borland.Vcl.Units.SysUtils.Trim(DumpInfo.Query);
         if (DumpInfo.Query != "" && (this.FTables.Count > 1))
         {
-          throw new Exception(DAConsts.SWrongTblCount);
+          throw new Exception(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SWrongTblCount));
         }
         DumpInfo.MSQuery = null;
         // BeginUpdate and EndUpdate bracket the whole rebuild, so listeners on FSQL see one change
@@ -100,7 +100,7 @@ namespace JallaRel.Sdac
           {
             // The header reads the server and client versions, server and database from the
             // connection, so it must come after BeginConnection.
-            AddLineToSQL(Borland.Vcl.Units.SysUtils.Format(DAConsts.SBHCaption, new object[] { "Sdac", "4.30.0.13", "MS SQL", Connection.ServerVersion, "MS SQL", Connection.ClientVersion, Borland.Vcl.Units.SysUtils.DateTimeToStr(Borland.Vcl.Units.SysUtils.Now()), Connection.Server, Connection.Database }));
+            AddLineToSQL(Borland.Vcl.Units.SysUtils.Format(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SBHCaption), new object[] { "Sdac", "4.30.0.13", "MS SQL", Connection.ServerVersion, "MS SQL", Connection.ClientVersion, Borland.Vcl.Units.SysUtils.DateTimeToStr(Borland.Vcl.Units.SysUtils.Now()), Connection.Server, Connection.Database }));
           }
           // One query object is reused for every table. It fetches all rows, moves forward only
           // and skips the record count, since rows are only read once in order.
@@ -301,7 +301,7 @@ namespace JallaRel.Sdac
       // inserts, then IDENTITY_INSERT OFF.
       if (Self.Options.GenerateHeader)
       {
-        Self.AddLineToSQL(DAConsts.SBHTableData, new object[] { TableName });
+        Self.AddLineToSQL(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SBHTableData), new object[] { TableName });
       }
       if (Self.Options.AddDrop)
       {

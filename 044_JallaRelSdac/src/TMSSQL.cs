@@ -88,7 +88,7 @@ namespace JallaRel.Sdac
 		{
 			if (SQL.Count == 0)
 			{
-				Db.DatabaseError(JallaRel.Dac.Units.DAConsts.SEmptySQLStatement
+				Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(JallaRel.Dac.Units.DAConsts), JallaRel.Dac.Units.DAConsts.SEmptySQLStatement)
 					, this);
 			}
 			WriteParams(true);

@@ -791,7 +791,7 @@ namespace JallaRel.Sdac
 
 			if (FConnection == null)
 			{
-				Db.DatabaseError(DAConsts.SConnectionNotDefined, null);
+				Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SConnectionNotDefined), null);
 			}
 
 			FConnection.Connect("");

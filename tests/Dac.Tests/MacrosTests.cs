@@ -1,3 +1,4 @@
+using Borland.Vcl;
 using JallaRel.Dac;
 using Xunit;
 
@@ -15,6 +16,16 @@ namespace Dac.Tests
             string sql = "select * from &tbl where id = 1";
             macros.Expand(ref sql);
             Assert.Equal("select * from emp where id = 1", sql);
+        }
+
+        [Fact]
+        public void MacroByName_of_a_macro_the_data_set_lacks_raises_a_message_that_names_it()
+        {
+            var dataSet = new TCustomDADataSet(null);
+
+            var error = Assert.Throws<EDatabaseError>(() => dataSet.Macros.MacroByName("nope"));
+
+            Assert.Equal("Macro 'nope' not found", error.Message);
         }
     }
 }
