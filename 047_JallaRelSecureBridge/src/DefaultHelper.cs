@@ -104,7 +104,7 @@ namespace JallaRel.SecureBridge
             if (data[0] != pType)
             {
                 throw new EScError(
-                    Units.ScConsts.SInvalidPadd + Borland.Vcl.Units.SysUtils.IntToStr(pType)
+                    Borland.Delphi.Units.System.LoadResString(typeof(Units.ScConsts), Units.ScConsts.SInvalidPadd) + Borland.Vcl.Units.SysUtils.IntToStr(pType)
                     );
             }
             for (index = 1; index < ((data == null) ? 0 : data.Length); index++)

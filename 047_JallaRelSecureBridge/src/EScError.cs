@@ -20,7 +20,7 @@ namespace JallaRel.SecureBridge
         [TMethodAttribute(4u)]
         public static new Exception CreateFmt(EScErrorFactory Self, [In] String Msg, [In] params object[] Args)
         {
-            return ExceptionHelper.CreateFmt((ClassReference)Self, Msg, Args);
+            return ExceptionHelper.CreateFmt((ClassReference)Self, Borland.Delphi.Units.System.ResolveResString(Msg), Args);
         }
 
         [TMethodAttribute(4u)]
@@ -143,13 +143,13 @@ namespace JallaRel.SecureBridge
 
         public EScError(string message)
             :
-            base(message)
+            base(Borland.Delphi.Units.System.ResolveResString(message))
         {
         }
 
         public EScError(string message, Exception innerException)
             :
-            base(message, innerException)
+            base(Borland.Delphi.Units.System.ResolveResString(message), innerException)
         {
         }
         #endregion

@@ -37,7 +37,7 @@ namespace JallaRel.SecureBridge
                 FSshPort = 22;
             }
             if (string.IsNullOrEmpty(FSshHost)) {
-                FSshHost = ScConsts.SSH_LOCAL_HOST;
+                FSshHost = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SSH_LOCAL_HOST);
             }
             // The accepted socket must be supplied through the constructor; this override never
             // creates one.
@@ -65,7 +65,7 @@ namespace JallaRel.SecureBridge
             }
             TCustomStreamEventHandler h = new TStreamEventHandler();
             // Opens a server-initiated forwarded channel rather than a client direct port forward.
-            TSshChannel result = FConn.ForwardedPort(h, RemoteHost, RemotePort, ScConsts.SSH_LOCAL_HOST, 4000);
+            TSshChannel result = FConn.ForwardedPort(h, RemoteHost, RemotePort, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SSH_LOCAL_HOST), 4000);
             return result;
         }
     }

@@ -161,7 +161,7 @@ namespace JallaRel.SecureBridge
 			Channel = null;
 
 			try {
-				if (string.CompareOrdinal(RequestType, ScConsts.Sdirect_tcpip) == 0 || string.CompareOrdinal(RequestType, ScConsts.Sforwarded_tcpip) == 0) {
+				if (string.CompareOrdinal(RequestType, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Sdirect_tcpip)) == 0 || string.CompareOrdinal(RequestType, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Sforwarded_tcpip)) == 0) {
 					string RemoteHost;
 					int RemotePort;
 					string LocalHost;
@@ -171,13 +171,13 @@ namespace JallaRel.SecureBridge
 					RemotePort = Reader.ReadInt32();
 					LocalHost = Encoding.ASCII.GetString(Reader.ReadString());
 					LocalPort = Reader.ReadInt32();
-					Result_ = Receiver.CheckPortForwardingRequest(string.CompareOrdinal(RequestType, ScConsts.Sforwarded_tcpip) == 0, RemoteHost, RemotePort, LocalHost, LocalPort);
+					Result_ = Receiver.CheckPortForwardingRequest(string.CompareOrdinal(RequestType, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Sforwarded_tcpip)) == 0, RemoteHost, RemotePort, LocalHost, LocalPort);
 					try {
 						if (Result_.Allowed) {
 							Channel = new TSsh2Channel(this, Result_.Channel, Result_.ChannelInfo, ChannelType.ctForwardedRemoteToLocal, ChannelNumber, RecvWindowSize, MaxPacketsize);
 							Result_.Channel.OnChannelReady();
 							SendChannelOpenConfirmation(this, ChannelNumber, Channel.LocalChannelID, FParam.WindowSize, FParam.MaxPacketSize);
-							Receiver.EstablishPortForwarding(string.CompareOrdinal(RequestType, ScConsts.Sforwarded_tcpip) == 0, LocalPort, Result_.Channel, Channel);
+							Receiver.EstablishPortForwarding(string.CompareOrdinal(RequestType, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Sforwarded_tcpip)) == 0, LocalPort, Result_.Channel, Channel);
 						}
 						else {
 							SendChannelOpenFailure(this, ChannelNumber, Result_.Reason_Code, Result_.Reason_Message);
@@ -187,7 +187,7 @@ namespace JallaRel.SecureBridge
 						Result_.Free();
 					}
 				}
-				else if (string.CompareOrdinal(RequestType, ScConsts.Ssession) == 0 && FConnectionSide == ConnectionSide.csServer) {
+				else if (string.CompareOrdinal(RequestType, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Ssession)) == 0 && FConnectionSide == ConnectionSide.csServer) {
 					TCustomStreamEventHandler EventHandler;
 					TScSSHChannelInfo ChannelInfo;
 					
@@ -222,7 +222,7 @@ namespace JallaRel.SecureBridge
 			Result_ = null;
 			TSSH2DataStream Packet = new TSSH2DataStream();
 			try {
-				if (string.CompareOrdinal(RequestType, ScConsts.Stcpip_forward) == 0) {
+				if (string.CompareOrdinal(RequestType, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Stcpip_forward)) == 0) {
 					BindHost = Encoding.ASCII.GetString(Reader.ReadString());
 					BindPort = Reader.ReadInt32();
 					Result_ = Receiver.CheckRemotePortForwardingRequest(BindHost, BindPort);
@@ -234,7 +234,7 @@ namespace JallaRel.SecureBridge
 						Packet.WritePacketType(82);
 					}
 				}
-				else if (string.CompareOrdinal(RequestType, ScConsts.Scancel_tcpip_forward) == 0) {
+				else if (string.CompareOrdinal(RequestType, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Scancel_tcpip_forward)) == 0) {
 					BindHost = Encoding.ASCII.GetString(Reader.ReadString());
 					BindPort = Reader.ReadInt32();
 					if (Receiver.CheckCancelRemotePortForwardingRequest(BindHost, BindPort)) {
@@ -336,7 +336,7 @@ namespace JallaRel.SecureBridge
 		{
 			FServerAliveCount++;
 			if (FServerAliveCount > Param.AliveCountMax) {
-				Disconnect(ScConsts.STimeoutSession);
+				Disconnect(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.STimeoutSession));
 				ResetAliveCount();
 			}
 			else {
@@ -416,7 +416,7 @@ namespace JallaRel.SecureBridge
 		{
 			AuthenticationResult Result;
 			
-			RequestService(this, ScConsts.Sssh_userauth);
+			RequestService(this, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Sssh_userauth));
 			SendUserAuthRequest(this, true);
 			Result = SendUserAuthRequest(this, false);
 
@@ -493,8 +493,8 @@ namespace JallaRel.SecureBridge
 					Request = new TSSH2DataStream();
 					Request.WritePacketType(50);
 					Request.Write(FParam.UserName);
-					Request.Write(ScConsts.Sssh_connection);
-					Request.Write(ScConsts.Skeyboard_interactive);
+					Request.Write(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Sssh_connection));
+					Request.Write(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Skeyboard_interactive));
 					Request.Write("");
 					Request.Write("");
 					
@@ -520,7 +520,7 @@ namespace JallaRel.SecureBridge
 				TSSH2DataStream Data = new TSSH2DataStream();
 				try {
 					Data.WritePacketType(90);
-					Data.Write(ScConsts.Sdirect_tcpip);
+					Data.Write(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Sdirect_tcpip));
 					Data.Write(Result.LocalChannelID);
 					Data.Write(FParam.WindowSize);
 					Data.Write(FParam.MaxPacketSize);
@@ -551,7 +551,7 @@ namespace JallaRel.SecureBridge
 				TSSH2DataStream Data = new TSSH2DataStream();
 				try {
 					Data.WritePacketType(90);
-					Data.Write(ScConsts.Sforwarded_tcpip);
+					Data.Write(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Sforwarded_tcpip));
 					Data.Write(Result.LocalChannelID);
 					Data.Write(FParam.WindowSize);
 					Data.Write(FParam.MaxPacketSize);
@@ -580,7 +580,7 @@ namespace JallaRel.SecureBridge
 			TSSH2DataStream Data = new TSSH2DataStream();
 			try {
 				Data.WritePacketType(80);
-				Data.Write(ScConsts.Stcpip_forward);
+				Data.Write(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Stcpip_forward));
 				Data.Write(true);
 				Data.Write(Allowed_Host);
 				Data.Write(Bind_Port);
@@ -597,7 +597,7 @@ namespace JallaRel.SecureBridge
 			TSSH2DataStream Data = new TSSH2DataStream();
 			try {
 				Data.WritePacketType(80);
-				Data.Write(ScConsts.Scancel_tcpip_forward);
+				Data.Write(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Scancel_tcpip_forward));
 				Data.Write(true);
 				Data.Write(Host);
 				Data.Write(Port);
@@ -618,7 +618,7 @@ namespace JallaRel.SecureBridge
 				TSSH2DataStream Data = new TSSH2DataStream();
 				try {
 					Data.WritePacketType(90);
-					Data.Write(ScConsts.Ssession);
+					Data.Write(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Ssession));
 					Data.Write(Result.LocalChannelID);
 					Data.Write(FParam.WindowSize);
 					Data.Write(FParam.MaxPacketSize);
@@ -812,7 +812,7 @@ namespace JallaRel.SecureBridge
 			TSSH2DataStream Packet = new TSSH2DataStream();
 			try {
 				Packet.WritePacketType(80);
-				Packet.Write(ScConsts.SKeepaliveCom);
+				Packet.Write(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SKeepaliveCom));
 				Packet.Write(true);
 				InternalTransmitPacket(Packet.Data, 0, Packet.DataLength);
 			}
@@ -905,7 +905,7 @@ namespace JallaRel.SecureBridge
 			TSSH2DataStream Packet;
 			TSSH2DataStream SendData = null;
 			TSSH2DataStream Signstr = null;
-			string ConnectionService = ScConsts.Sssh_connection;
+			string ConnectionService = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Sssh_connection);
 			AuthenticationResult Result;
 		
 			Packet = new TSSH2DataStream();
@@ -914,10 +914,10 @@ namespace JallaRel.SecureBridge
 				Packet.Write(Self.FParam.UserName);
 				Packet.Write(ConnectionService);
 				if (First) {
-					Packet.Write(ScConsts.SNone);
+					Packet.Write(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SNone));
 				}
 				else if (Self.FParam.AuthenticationType == AuthenticationType.atPassword) {
-					Packet.Write(ScConsts.Spassword);
+					Packet.Write(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Spassword));
 					Packet.Write(false);
 					Packet.Write(Self.FParam.Password);
 				}
@@ -931,14 +931,14 @@ namespace JallaRel.SecureBridge
 					SendData.WritePacketType(50);
 					SendData.Write(Self.FParam.UserName);
 					SendData.Write(ConnectionService);
-					SendData.Write(ScConsts.Spublickey);
+					SendData.Write(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Spublickey));
 					SendData.Write(true);
 					SendData.Write(CipherFactory.PublicKeyAlgorithmToSSH2Name(CipherFactory.CipherFactoryActivator.Instance, Self.FParam.ClientKey.Algorithm));
 					SendData.WriteAsString(TScKeyUtils.GetSSHKeyData(TScKeyUtils.KeyUtilsFactory.Instance, Self.FParam.ClientKey));
 					Signstr = new TSSH2DataStream();
 					Signstr.Write(CipherFactory.PublicKeyAlgorithmToSSH2Name(CipherFactory.CipherFactoryActivator.Instance, Self.FParam.ClientKey.Algorithm));
 					Signstr.WriteAsString(Self.FParam.ClientKey.Sign(SendData.ToByteArray()));
-					Packet.Write(ScConsts.Spublickey);
+					Packet.Write(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Spublickey));
 					Packet.Write(true);
 					Packet.Write(CipherFactory.PublicKeyAlgorithmToSSH2Name(CipherFactory.CipherFactoryActivator.Instance, Self.FParam.ClientKey.Algorithm));
 					Packet.WriteAsString(TScKeyUtils.GetSSHKeyData(TScKeyUtils.KeyUtilsFactory.Instance, Self.FParam.ClientKey));

@@ -132,7 +132,7 @@ namespace JallaRel.SecureBridge
                 if (N == 0) {
                     tryCounter++;
                     if (tryCounter == NumTry)
-                        throw new SocketException(JallaRel.SecureBridge.Units.ScConsts.SCannotWriteData);
+                        throw new SocketException(Borland.Delphi.Units.System.LoadResString(typeof(JallaRel.SecureBridge.Units.ScConsts), JallaRel.SecureBridge.Units.ScConsts.SCannotWriteData));
                     Borland.Vcl.Units.SysUtils.Sleep((uint)SleepTime);
                 }
                 else {

@@ -497,7 +497,7 @@ namespace JallaRel.SecureBridge
 			if (IntLen == 0)
 				return result;
 			Data = State.Reader.Read(IntLen);
-			Ciph = CipherFactory.SSH2NameToAlgorithm(CipherFactory.CipherFactoryActivator.Instance, ScConsts.KEY_CIPHER_NAME);
+			Ciph = CipherFactory.SSH2NameToAlgorithm(CipherFactory.CipherFactoryActivator.Instance, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.KEY_CIPHER_NAME));
 			Key = PBKDF2DeriveBytes(Password, Salt, Iterations, CipherFactory.GetKeySize(CipherFactory.CipherFactoryActivator.Instance, Ciph));
 			Dec = CipherFactory.CreateCipher(CipherFactory.CipherFactoryActivator.Instance, SSHProtocol.sshUnknown, Ciph, Key, iv);
 			Dec.CreateDecryptor().TransformBlock(Data, 0, Data != null ? Data.Length : 0, ref Data, 0);
@@ -543,12 +543,12 @@ namespace JallaRel.SecureBridge
 					return result;
 				Data = Reader.ReadString();
 				Str = System.Text.Encoding.ASCII.GetString(Data);
-				Ciph = CipherFactory.SSH2NameToAlgorithm(CipherFactory.CipherFactoryActivator.Instance, ScConsts.STripleDES);
-				if (0 == String.CompareOrdinal(Str, ScConsts.SNone))
+				Ciph = CipherFactory.SSH2NameToAlgorithm(CipherFactory.CipherFactoryActivator.Instance, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.STripleDES));
+				if (0 == String.CompareOrdinal(Str, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SNone)))
 				{
 					Dec = null;
 				}
-				else if (0 == String.CompareOrdinal(Str, ScConsts.STripleDES))
+				else if (0 == String.CompareOrdinal(Str, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.STripleDES)))
 				{
 					IV = new byte[CipherFactory.GetBlockSize(CipherFactory.CipherFactoryActivator.Instance, Ciph)];
 					ScDECUtil.ArrayClear(ref IV, 0, IV != null ? IV.Length : 0);
@@ -806,7 +806,7 @@ namespace JallaRel.SecureBridge
 				try
 				{
 					EncodePrivateKeyInfo(Writer);
-					Ciph = CipherFactory.SSH2NameToAlgorithm(CipherFactory.CipherFactoryActivator.Instance, ScConsts.KEY_CIPHER_NAME);
+					Ciph = CipherFactory.SSH2NameToAlgorithm(CipherFactory.CipherFactoryActivator.Instance, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.KEY_CIPHER_NAME));
 					WriteEndPaddingBlock(Writer, Ciph);
 					Data = Writer.ToByteArray();
 					Iterations = 2048;
@@ -932,11 +932,11 @@ namespace JallaRel.SecureBridge
 					_with16.Write(Str);
 					if (string.IsNullOrEmpty(Password))
 					{
-						Str = ScConsts.SNone;
+						Str = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SNone);
 					}
 					else
 					{
-						Str = ScConsts.STripleDES;
+						Str = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.STripleDES);
 					}
 					_with16.Write(Str);
 					_with16.WriteAsString(Data);
@@ -997,14 +997,14 @@ namespace JallaRel.SecureBridge
 				{
 					if (FAlgorithm == TScAsymmetricAlgorithm.aaRSA)
 					{
-						Str = ScConsts.RSA_TYPE_HEADER;
+						Str = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.RSA_TYPE_HEADER);
 						_with17.Write(Str);
 						_with17.WriteAsBigInteger(FRSAData.PublicExponent);
 						_with17.WriteAsBigInteger(FRSAData.PublicModulus);
 					}
 					else
 					{
-						Str = ScConsts.DSA_TYPE_HEADER;
+						Str = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.DSA_TYPE_HEADER);
 						_with17.Write(Str);
 						_with17.WriteAsBigInteger(FDSAData.Prime);
 						_with17.WriteAsBigInteger(FDSAData.SubPrime);
@@ -1151,7 +1151,7 @@ namespace JallaRel.SecureBridge
 				{
 					if (KeyList == null)
 					{
-						throw new EScError(ScConsts.SKeyNotReady + " - " + ScConsts.SNotStorage);
+						throw new EScError(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SKeyNotReady) + " - " + Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SNotStorage));
 					}
 					KeyList.Storage.Load(this);
 				}
@@ -1769,41 +1769,41 @@ namespace JallaRel.SecureBridge
 			IsPrivateKey = true;
 			State.BeginStreamPosition = (int)State.Stream.Position;
 			Line = Borland.Vcl.Units.SysUtils.Trim(TStreamUtils.ReadLine(TStreamUtils.StreamUtilsFactory.PemIndent, State.Stream));
-			if (0 == String.CompareOrdinal(Borland.Vcl.Units.StrUtils.LeftStr(Line, ScConsts.RSA_TYPE_HEADER?.Length ?? 0), ScConsts.RSA_TYPE_HEADER))
+			if (0 == String.CompareOrdinal(Borland.Vcl.Units.StrUtils.LeftStr(Line, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.RSA_TYPE_HEADER)?.Length ?? 0), Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.RSA_TYPE_HEADER)))
 			{
 				FKeyFormat = TScKeyFormat.kfDefault;
 				IsPrivateKey = false;
 				FAlgorithm = TScAsymmetricAlgorithm.aaRSA;
 			}
-			else if (0 == String.CompareOrdinal(Borland.Vcl.Units.StrUtils.LeftStr(Line, ScConsts.DSA_TYPE_HEADER?.Length ?? 0), ScConsts.DSA_TYPE_HEADER))
+			else if (0 == String.CompareOrdinal(Borland.Vcl.Units.StrUtils.LeftStr(Line, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.DSA_TYPE_HEADER)?.Length ?? 0), Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.DSA_TYPE_HEADER)))
 			{
 				FKeyFormat = TScKeyFormat.kfDefault;
 				IsPrivateKey = false;
 				FAlgorithm = TScAsymmetricAlgorithm.aaDSA;
 			}
-			else if (0 == String.CompareOrdinal(Line, ScConsts.pem_rsa_privheader))
+			else if (0 == String.CompareOrdinal(Line, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.pem_rsa_privheader)))
 			{
 				FKeyFormat = TScKeyFormat.kfDefault;
 				FAlgorithm = TScAsymmetricAlgorithm.aaRSA;
 			}
-			else if (0 == String.CompareOrdinal(Line, ScConsts.pem_dsa_privheader))
+			else if (0 == String.CompareOrdinal(Line, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.pem_dsa_privheader)))
 			{
 				FKeyFormat = TScKeyFormat.kfDefault;
 				FAlgorithm = TScAsymmetricAlgorithm.aaDSA;
 			}
-			else if (0 == String.CompareOrdinal(Line, ScConsts.pemp8header))
+			else if (0 == String.CompareOrdinal(Line, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.pemp8header)))
 			{
 				FKeyFormat = TScKeyFormat.kfPKCS8;
 			}
-			else if (0 == String.CompareOrdinal(Line, ScConsts.pemp8encheader))
+			else if (0 == String.CompareOrdinal(Line, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.pemp8encheader)))
 			{
 				FKeyFormat = TScKeyFormat.kfPKCS8enc;
 			}
-			else if (0 == String.CompareOrdinal(Line, ScConsts.secshheader))
+			else if (0 == String.CompareOrdinal(Line, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.secshheader)))
 			{
 				FKeyFormat = TScKeyFormat.kfIETF;
 			}
-			else if (0 == String.CompareOrdinal(Line, ScConsts.secshpubheader))
+			else if (0 == String.CompareOrdinal(Line, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.secshpubheader)))
 			{
 				FKeyFormat = TScKeyFormat.kfIETF;
 				IsPrivateKey = false;
@@ -1825,10 +1825,10 @@ namespace JallaRel.SecureBridge
 			{
 				StreamPos = (int)State.Stream.Position;
 				Line = TStreamUtils.ReadLine(TStreamUtils.StreamUtilsFactory.PemIndent, State.Stream);
-				if (0 == String.CompareOrdinal(Borland.Vcl.Units.StrUtils.LeftStr(Line, ScConsts.PROC_TYPE?.Length ?? 0), ScConsts.PROC_TYPE))
+				if (0 == String.CompareOrdinal(Borland.Vcl.Units.StrUtils.LeftStr(Line, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.PROC_TYPE)?.Length ?? 0), Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.PROC_TYPE)))
 				{
 					Line = TStreamUtils.ReadLine(TStreamUtils.StreamUtilsFactory.PemIndent, State.Stream);
-					if (0 == String.CompareOrdinal(Borland.Vcl.Units.StrUtils.LeftStr(Line, ScConsts.SALT_LINE?.Length ?? 0), ScConsts.SALT_LINE))
+					if (0 == String.CompareOrdinal(Borland.Vcl.Units.StrUtils.LeftStr(Line, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SALT_LINE)?.Length ?? 0), Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SALT_LINE)))
 					{
 						SaltStr = Borland.Vcl.Units.StrUtils.MidStr(Line, Borland.Delphi.Units.System.Pos(",", Line) + 1, Line?.Length ?? 0);
 						SaltStr = Borland.Vcl.Units.SysUtils.Trim(SaltStr);
@@ -1839,7 +1839,7 @@ namespace JallaRel.SecureBridge
 						}
 						Line = TStreamUtils.ReadLine(TStreamUtils.StreamUtilsFactory.PemIndent, State.Stream);
 					}
-					Ciph = CipherFactory.SSH2NameToAlgorithm(CipherFactory.CipherFactoryActivator.Instance, ScConsts.KEY_CIPHER_NAME);
+					Ciph = CipherFactory.SSH2NameToAlgorithm(CipherFactory.CipherFactoryActivator.Instance, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.KEY_CIPHER_NAME));
 					Key = PasswordToKey(Salt, Password, CipherFactory.GetKeySize(CipherFactory.CipherFactoryActivator.Instance, Ciph), 1, false);
 					Dec = CipherFactory.CreateCipher(CipherFactory.CipherFactoryActivator.Instance, SSHProtocol.sshUnknown, Ciph, Key, Salt);
 				}
@@ -1852,9 +1852,9 @@ namespace JallaRel.SecureBridge
 			{
 				StreamPos = (int)State.Stream.Position;
 				Line = TStreamUtils.ReadLine(TStreamUtils.StreamUtilsFactory.PemIndent, State.Stream);
-				if (0 == String.CompareOrdinal(Borland.Vcl.Units.StrUtils.LeftStr(Line, ScConsts.COMMENT_LINE?.Length ?? 0), ScConsts.COMMENT_LINE))
+				if (0 == String.CompareOrdinal(Borland.Vcl.Units.StrUtils.LeftStr(Line, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.COMMENT_LINE)?.Length ?? 0), Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.COMMENT_LINE)))
 				{
-					Comment = Borland.Vcl.Units.SysUtils.Trim(Borland.Vcl.Units.StrUtils.MidStr(Line, (ScConsts.COMMENT_LINE?.Length ?? 0) + 1, Line?.Length ?? 0));
+					Comment = Borland.Vcl.Units.SysUtils.Trim(Borland.Vcl.Units.StrUtils.MidStr(Line, (Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.COMMENT_LINE)?.Length ?? 0) + 1, Line?.Length ?? 0));
 				}
 				else
 				{
@@ -2009,36 +2009,36 @@ namespace JallaRel.SecureBridge
 					case TScKeyFormat.kfDefault:
 						if (FAlgorithm == TScAsymmetricAlgorithm.aaRSA)
 						{
-							Header = ScConsts.pem_rsa_privheader;
-							Footer = ScConsts.pem_rsa_privfooter;
+							Header = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.pem_rsa_privheader);
+							Footer = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.pem_rsa_privfooter);
 						}
 						else
 						{
-							Header = ScConsts.pem_dsa_privheader;
-							Footer = ScConsts.pem_dsa_privfooter;
+							Header = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.pem_dsa_privheader);
+							Footer = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.pem_dsa_privfooter);
 						}
 						EncodePrivateKey(Writer);
 						break;
 					case TScKeyFormat.kfPKCS8:
-						Header = ScConsts.pemp8header;
-						Footer = ScConsts.pemp8footer;
+						Header = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.pemp8header);
+						Footer = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.pemp8footer);
 						EncodePrivateKeyInfo(Writer);
 						break;
 					case TScKeyFormat.kfPKCS8enc:
-						Header = ScConsts.pemp8encheader;
-						Footer = ScConsts.pemp8encfooter;
+						Header = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.pemp8encheader);
+						Footer = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.pemp8encfooter);
 						EncodePrivateEncKeyInfo(Writer, Args.Password);
 						break;
 					case TScKeyFormat.kfIETF:
 						if (PublicKeyOnly)
 						{
-							Header = ScConsts.secshpubheader;
-							Footer = ScConsts.secshpubfooter;
+							Header = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.secshpubheader);
+							Footer = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.secshpubfooter);
 						}
 						else
 						{
-							Header = ScConsts.secshheader;
-							Footer = ScConsts.secshfooter;
+							Header = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.secshheader);
+							Footer = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.secshfooter);
 						}
 						if (PublicKeyOnly)
 						{
@@ -2128,13 +2128,13 @@ namespace JallaRel.SecureBridge
 			{
 				if (FAlgorithm == TScAsymmetricAlgorithm.aaRSA)
 				{
-					Stream.WriteAsString(System.Text.Encoding.ASCII.GetBytes(ScConsts.RSA_TYPE_HEADER));
+					Stream.WriteAsString(System.Text.Encoding.ASCII.GetBytes(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.RSA_TYPE_HEADER)));
 					Stream.WriteAsBigInteger(FRSAData.PublicExponent);
 					Stream.WriteAsBigInteger(FRSAData.PublicModulus);
 				}
 				else
 				{
-					Stream.WriteAsString(System.Text.Encoding.ASCII.GetBytes(ScConsts.DSA_TYPE_HEADER));
+					Stream.WriteAsString(System.Text.Encoding.ASCII.GetBytes(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.DSA_TYPE_HEADER)));
 					Stream.WriteAsBigInteger(FDSAData.Prime);
 					Stream.WriteAsBigInteger(FDSAData.SubPrime);
 					Stream.WriteAsBigInteger(FDSAData.Generator);
@@ -2335,11 +2335,11 @@ namespace JallaRel.SecureBridge
 			{
 				if (Self.FAlgorithm == TScAsymmetricAlgorithm.aaDSA)
 				{
-					Header = ScConsts.DSA_TYPE_HEADER;
+					Header = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.DSA_TYPE_HEADER);
 				}
 				else
 				{
-					Header = ScConsts.RSA_TYPE_HEADER;
+					Header = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.RSA_TYPE_HEADER);
 				}
 				if (0 != String.CompareOrdinal(System.Text.Encoding.ASCII.GetString(Reader.ReadString()), Header))
 				{
@@ -2489,9 +2489,9 @@ namespace JallaRel.SecureBridge
 			TScSymmetricAlgorithm Ciph;
 			TSymmetricAlgorithm Enc;
 			byte[] Data, Key, Salt;
-			TStreamUtils.WriteLine(TStreamUtils.StreamUtilsFactory.PemIndent, Args.Stream, ScConsts.PROC_TYPE);
-			Args.Stream.WriteBuffer(System.Text.Encoding.ASCII.GetBytes(ScConsts.SALT_LINE), ScConsts.SALT_LINE?.Length ?? 0);
-			Ciph = CipherFactory.SSH2NameToAlgorithm(CipherFactory.CipherFactoryActivator.Instance, ScConsts.KEY_CIPHER_NAME);
+			TStreamUtils.WriteLine(TStreamUtils.StreamUtilsFactory.PemIndent, Args.Stream, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.PROC_TYPE));
+			Args.Stream.WriteBuffer(System.Text.Encoding.ASCII.GetBytes(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SALT_LINE)), Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SALT_LINE)?.Length ?? 0);
+			Ciph = CipherFactory.SSH2NameToAlgorithm(CipherFactory.CipherFactoryActivator.Instance, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.KEY_CIPHER_NAME));
 			Self.WriteEndPaddingBlock(Writer, Ciph);
 			Data = Writer.ToByteArray();
 			Salt = new byte[CipherFactory.GetBlockSize(CipherFactory.CipherFactoryActivator.Instance, Ciph)];

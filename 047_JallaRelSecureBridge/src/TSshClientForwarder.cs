@@ -69,7 +69,7 @@ namespace JallaRel.SecureBridge
                     FSshPort = 22;
                 }
                 if (string.IsNullOrEmpty(FSshHost)) {
-                    FSshHost = ScConsts.SSH_LOCAL_HOST;
+                    FSshHost = Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SSH_LOCAL_HOST);
                 }
             }
             
@@ -111,7 +111,7 @@ namespace JallaRel.SecureBridge
             TCustomStreamEventHandler h = new TStreamEventHandler();
             // The originator is reported as the local host, and 4000 is passed as the originator
             // port.
-            TSshChannel result = FConn.ForwardPort(h, RemoteHost, RemotePort, ScConsts.SSH_LOCAL_HOST, 4000);
+            TSshChannel result = FConn.ForwardPort(h, RemoteHost, RemotePort, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SSH_LOCAL_HOST), 4000);
             return result;
         }
 
