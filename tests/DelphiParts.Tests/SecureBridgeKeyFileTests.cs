@@ -1,0 +1,64 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using JallaRel.SecureBridge;
+using Xunit;
+
+namespace DelphiParts.Tests
+{
+    // Key files go both ways between the part and OpenSSH's ssh-keygen and OpenSSL.
+    public class SecureBridgeKeyFileTests
+    {
+        static string Run(string tool, string args)
+        {
+            var start = new ProcessStartInfo(tool, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            using (var p = Process.Start(start))
+            {
+                string output = p.StandardOutput.ReadToEnd(), error = p.StandardError.ReadToEnd();
+                p.WaitForExit();
+                Assert.True(p.ExitCode == 0, tool + " " + args + ": " + error);
+                return output.Trim();
+            }
+        }
+
+        static string TempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "sbkeys_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        // A key that ssh-keygen made is read; its public key is written as the OpenSSH line and as the SSH2 file
+        // (RFC 4716), and its private key as PEM: OpenSSH and OpenSSL read each back as the same key.
+        [Fact]
+        public void KeyFromSshKeygenExportsPublicAndPrivateKeyFilesTheToolsRead()
+        {
+            string dir = TempDir(), original = Path.Combine(dir, "id_rsa");
+            try
+            {
+                Run("ssh-keygen", "-q -t rsa -b 2048 -m PEM -N \"\" -C user@host -f " + original);
+                var key = new TScKey();
+                key.ImportFrom(original, "");
+                Assert.Equal(TScAsymmetricAlgorithm.aaRSA, key.Algorithm);
+
+                string openSsh = Path.Combine(dir, "exported.pub"), ssh2 = Path.Combine(dir, "exported_ssh2.pub"), priv = Path.Combine(dir, "exported.pem");
+                key.ExportTo(openSsh, true, "");
+                key.ExportTo(ssh2, true, "", TScSymmetricAlgorithm.saTripleDES, TScKeyFormat.kfIETF);
+                key.ExportTo(priv, false, "");
+
+                string fingerprint = Run("ssh-keygen", "-l -f " + original + ".pub").Split(' ')[1];
+                Assert.StartsWith("ssh-rsa AAAA", File.ReadAllText(openSsh));
+                Assert.Equal(fingerprint, Run("ssh-keygen", "-l -f " + openSsh).Split(' ')[1]);
+                Assert.StartsWith("---- BEGIN SSH2 PUBLIC KEY ----\r\n", File.ReadAllText(ssh2));
+                string[] originalLine = File.ReadAllText(original + ".pub").Split(' ');
+                Assert.Equal(originalLine[0] + " " + originalLine[1], Run("ssh-keygen", "-i -m RFC4716 -f " + ssh2));
+                Assert.StartsWith("-----BEGIN RSA PRIVATE KEY-----\r\n", File.ReadAllText(priv));
+                Assert.Equal(Run("openssl", "pkey -pubout -in " + original), Run("openssl", "pkey -pubout -in " + priv));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
