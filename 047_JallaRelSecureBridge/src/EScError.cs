@@ -15,7 +15,8 @@ namespace JallaRel.SecureBridge
         /// <summary>
         /// Delphi class methods receive the class reference as Self, so the exception built here is
         /// of whatever class Self stands for, which may be a descendant of EScError rather than
-        /// EScError itself. Msg is used as a format string and filled in from Args.
+        /// EScError itself. Msg, or the text of the resource key it holds, is used as a format string and filled in
+        /// from Args.
         /// </summary>
         [TMethodAttribute(4u)]
         public static new Exception CreateFmt(EScErrorFactory Self, [In] String Msg, [In] params object[] Args)
