@@ -15,12 +15,13 @@ namespace JallaRel.SecureBridge
         /// <summary>
         /// Delphi class methods receive the class reference as Self, so the exception built here is
         /// of whatever class Self stands for, which may be a descendant of EScError rather than
-        /// EScError itself. Msg is used as a format string and filled in from Args.
+        /// EScError itself. Msg, or the text of the resource key it holds, is used as a format string and filled in
+        /// from Args.
         /// </summary>
         [TMethodAttribute(4u)]
         public static new Exception CreateFmt(EScErrorFactory Self, [In] String Msg, [In] params object[] Args)
         {
-            return ExceptionHelper.CreateFmt((ClassReference)Self, Msg, Args);
+            return ExceptionHelper.CreateFmt((ClassReference)Self, Borland.Delphi.Units.System.ResolveResString(Msg), Args);
         }
 
         [TMethodAttribute(4u)]
@@ -143,13 +144,13 @@ namespace JallaRel.SecureBridge
 
         public EScError(string message)
             :
-            base(message)
+            base(Borland.Delphi.Units.System.ResolveResString(message))
         {
         }
 
         public EScError(string message, Exception innerException)
             :
-            base(message, innerException)
+            base(Borland.Delphi.Units.System.ResolveResString(message), innerException)
         {
         }
         #endregion
