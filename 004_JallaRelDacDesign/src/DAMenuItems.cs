@@ -46,11 +46,12 @@ namespace JallaRel.Dac.Design
 			while (Items.Count > 0 && Items[Items.Count - 1].IsSeparator) Items.RemoveAt(Items.Count - 1);
 		}
 
-		/// <summary>Adds an item at Index (at the end for -1); an item of the same name is replaced.</summary>
+		/// <summary>Adds an item at Index (at the end for -1); an item of the same name is replaced. The products hand their
+		/// resource keys ("Unit:Name") as captions: the item shows the key's text.</summary>
 		public TDAMenuItem Add(string Caption, string Name, TDAMenuClickEvent OnClick, int Index)
 		{
 			Items.RemoveAll(i => Name != "" && i.Name == Name);
-			var item = new TDAMenuItem { Caption = Caption, Name = Name, OnClick = OnClick };
+			var item = new TDAMenuItem { Caption = Borland.Delphi.Units.System.ResolveResString(Caption), Name = Name, OnClick = OnClick };
 			if (Index < 0 || Index > Items.Count) Items.Add(item); else Items.Insert(Index, item);
 			return item;
 		}

@@ -190,16 +190,20 @@ namespace JallaRel.Dac.Design.Units
 	public static class Download
 	{
 		public static string DialogCaptionStr = "", DeveloperProjectNameStr = "", ToolsNameStr = "", UrlStr = "", UrlExeStr = "",
-			HelpTopicStr = "", HelpProjectStr = "";
+			HelpTopicStr = "", HelpProjectStr = "", ProductNameStr = "", AskIncompatibleStr = "", AskNoAddinStr = "";
 
-		/// <summary>The download offer's texts and addresses: the caption, the tools' name, the edition offered (the
-		/// developer edition's name, or none), the download page (without scheme) and the installer file on it; the
-		/// product and tools keys name the help collection and its topic.</summary>
-		public static void SetToolsCheckingParams(string DownloadCaption, string ProductName, string ToolsName, string AskIncompatible,
+		/// <summary>The download offer's texts and addresses: the caption, the name of what is offered (the tools), the
+		/// product that asks, the questions for incompatible and for missing tools, the edition offered (the developer
+		/// edition's name, or none), the download page (without scheme) and the installer file on it; the product and
+		/// tools keys name the help collection and its topic.</summary>
+		public static void SetToolsCheckingParams(string DownloadCaption, string ToolsName, string ProductName, string AskIncompatible,
 			string AskNoAddin, string RegistryKey, string ProductKey, string ToolsKey, string Url, string FileName, string AtomName, string Edition)
 		{
 			DialogCaptionStr = DownloadCaption;
 			ToolsNameStr = ToolsName;
+			ProductNameStr = ProductName;
+			AskIncompatibleStr = AskIncompatible;
+			AskNoAddinStr = AskNoAddin;
 			DeveloperProjectNameStr = Edition;
 			UrlStr = Url;
 			UrlExeStr = "http://" + Url + "/" + FileName;
@@ -207,18 +211,21 @@ namespace JallaRel.Dac.Design.Units
 			HelpTopicStr = ToolsKey;
 		}
 
-		static bool Ask(bool Incompatible)
+		/// <summary>Shows the offer: the developer edition notice, or the question for incompatible or missing tools.</summary>
+		static bool Ask(bool ProVersionNotice, bool Incompatible)
 		{
-			TForm form = TDownloadForm.l.fb.__n44d8890f883820620ec58307(null, Incompatible) as TForm;
+			TDownloadForm form = TDownloadForm.l.fb.__n44d8890f883820620ec58307(null, ProVersionNotice) as TDownloadForm;
+			form.FQuestion = Incompatible ? AskIncompatibleStr : AskNoAddinStr;
 			try { return form.ShowModal() == TModalResult.mrYes; }
 			finally { form.Free(); }
 		}
 
-		public static void CheckForTools(bool Incompatible) => Ask(Incompatible);
-		/// <summary>Offers the tools' download (the menu's developer tools item); true when it was taken.</summary>
-		public static bool DownloadTools(bool Incompatible) => Ask(Incompatible);
+		public static void CheckForTools(bool Incompatible) => Ask(false, Incompatible);
+		/// <summary>Offers the tools' download (the menu's developer tools item) in the developer edition notice's layout
+		/// when ProVersionNotice is set; true when it was taken.</summary>
+		public static bool DownloadTools(bool ProVersionNotice) => Ask(ProVersionNotice, false);
 		/// <summary>True when the tools are not to be checked for: the offer was declined.</summary>
-		public static bool NoCheckForTools(bool Incompatible, TForm Owner) => !Ask(Incompatible);
+		public static bool NoCheckForTools(bool Incompatible, TForm Owner) => !Ask(false, Incompatible);
 	}
 
 	/// <summary>The LangTable unit: the design package's resource strings ("Unit:Name"), as the System unit reads them.</summary>

@@ -129,10 +129,11 @@ namespace JallaRel.Dac.Design
         public TDAProductMenu([In] string ACRMenuName, [In] string AAboutCaption, [In] string AAboutName, [In] string AServerMenuCaption, [In, DefaultParameterValue("")] string AProductMenuCaption) : base(null, true)
         {
             FCRMenuName = ACRMenuName;
-            FAboutCaption = AAboutCaption;
+            // The products hand resource keys as captions; Prepare shows and compares the keys' texts.
+            FAboutCaption = Borland.Delphi.Units.System.ResolveResString(AAboutCaption);
             FAboutName = AAboutName;
-            FServerMenuCaption = AServerMenuCaption;
-            FProductMenuCaption = AProductMenuCaption;
+            FServerMenuCaption = Borland.Delphi.Units.System.ResolveResString(AServerMenuCaption);
+            FProductMenuCaption = Borland.Delphi.Units.System.ResolveResString(AProductMenuCaption);
         }
 
         public TDAProductMenu() : base(null, true)

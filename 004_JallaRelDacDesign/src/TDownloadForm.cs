@@ -27,6 +27,8 @@ namespace JallaRel.Dac.Design
     public TLabel lblText2;
     public TLabel lblText3Wrap;
 		internal bool FProVersionNotice;
+		/// <summary>The question the Download unit passes: the one for incompatible tools or the one for missing tools.</summary>
+		internal string FQuestion = "";
 
 		public void FormShow(object Sender)
 		{
@@ -41,6 +43,9 @@ namespace JallaRel.Dac.Design
 				OKBtn.ModalResult = TModalResult.mrNone;
 			else
 				OKBtn.ModalResult = TModalResult.mrYes;
+			// The offer: the tools' name, and the question about them that the product set.
+			lblProduct.Caption = JallaRel.Dac.Design.Units.Download.ToolsNameStr;
+			lblQuestion.Caption = SysUtils.Format(FQuestion, new object[]{JallaRel.Dac.Design.Units.Download.ToolsNameStr, JallaRel.Dac.Design.Units.Download.ProductNameStr});
 			if (FProVersionNotice)
 			{
 				lblText3.Visible = false;
@@ -61,6 +66,13 @@ namespace JallaRel.Dac.Design
 				lblText2.Left = lblProduct.Left + lblProduct.Width;
 				lblText3Wrap.Caption = SysUtils.Format(LangTable.LoadResString("JallaRel.Dac.Design.Download:sDeveloperEdition3"), new object[]{JallaRel.Dac.Design.Units.Download.ToolsNameStr});
 				lblQuestion.Caption = SysUtils.Format(LangTable.LoadResString("JallaRel.Dac.Design.Download:sDeveloperEditionQuestion"), new object[]{JallaRel.Dac.Design.Units.Download.ToolsNameStr});
+			}
+			else
+			{
+				// The question wraps below the tools' name, where the notice's third line stands.
+				lblText3.Visible = false;
+				lblQuestion.AutoSize = false;
+				lblQuestion.BoundsRect = lblText3Wrap.BoundsRect;
 			}
 		}
 

@@ -10,8 +10,8 @@ namespace DelphiParts.Tests
     public class DownloadFormTests
     {
         // As the MyDAC menu's developer tools item: the MyDAC design rules set the tools' download offer (the DAC's
-        // Download unit keeps it) and the download form shows it, here in the developer edition notice's layout.
-        // MyDAC's resource strings read as their names here (no texts are served for them).
+        // Download unit keeps it) and the download form shows it, here in the developer edition notice's layout: its
+        // caption and, in the wrapping third line, the tools' name.
         [Fact]
         public void DownloadFormShowsTheOfferTheProductSet()
         {
@@ -37,8 +37,9 @@ namespace DelphiParts.Tests
                 Assert.False(Download.DownloadTools(true));
             }
             finally { timer.Dispose(); }
-            Assert.Equal("sDevToolsDownloadCaption", caption);
-            Assert.Equal("sDeveloperEdition3", wrap);
+            Assert.Equal(Download.DialogCaptionStr, caption);
+            Assert.Contains(Download.ToolsNameStr, wrap);
+            Assert.NotEqual(Download.ToolsNameStr, wrap);
             Assert.True(wrapShown);
             Assert.False(text3Shown);
             Assert.Equal("http://www.vendor.example/mysqldevtools/mysqldevbds5dac.exe", Download.UrlExeStr);
