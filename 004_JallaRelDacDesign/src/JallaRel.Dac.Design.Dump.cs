@@ -48,7 +48,7 @@ namespace JallaRel.Dac.Design
 
     public void btRestoreClick(object Sender)
     {
-      if (Dialogs.MessageDlg(DAConsts.SAreYouSureRestore,
+      if (Dialogs.MessageDlg(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SAreYouSureRestore),
         TMsgDlgType.mtConfirmation, TMsgDlgButtons.mbYes | TMsgDlgButtons.mbNo, 0) != Controls.mrNo)
       {
         using (TDADumpProgressForm form = new TDADumpProgressForm((Component)null))

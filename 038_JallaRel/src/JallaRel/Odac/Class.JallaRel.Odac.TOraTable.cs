@@ -154,7 +154,7 @@ namespace JallaRel.Odac
             if (SQL.Count == 0)
             {
                 if (DelphiSystem.StrComp(TableName, "") == 0)
-                    Db.DatabaseError(DAConsts.STableNameNotDefined, null);
+                    Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.STableNameNotDefined), null);
                 // This makes sure FDataSetService exists before its key lookup and SQL generator
                 // are used below.
                 CheckDataSetService();
@@ -247,7 +247,7 @@ namespace JallaRel.Odac
         public void EmptyTable()
         {
             if (DelphiSystem.StrComp(TableName, "") == 0)
-                Db.DatabaseError(DAConsts.STableNameNotDefined, null);
+                Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.STableNameNotDefined), null);
             // The connection opened here is always released in the finally block, even when the
             // truncate or refresh fails.
             BeginConnection(true);

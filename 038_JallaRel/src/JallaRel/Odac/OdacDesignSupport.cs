@@ -136,7 +136,7 @@ namespace JallaRel.Odac
         /// <summary>Reads the queue's table, retries, retry delay, retention and comment from the catalog.</summary>
         public void ReadQueueProperties()
         {
-            if (string.IsNullOrEmpty(QueueName)) throw new Exception(OraConsts.SQueueNameNotDefined);
+            if (string.IsNullOrEmpty(QueueName)) throw new Exception(Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SQueueNameNotDefined));
             SplitName(out string Owner, out string Name);
             TOraQuery Query = new TOraQuery(null);
             try
@@ -161,7 +161,7 @@ namespace JallaRel.Odac
         /// <summary>Creates the queue in its queue table: an exception queue when ExceptionQueue is set.</summary>
         public void CreateQueue(bool ExceptionQueue)
         {
-            if (string.IsNullOrEmpty(QueueName)) throw new Exception(OraConsts.SQueueNameNotDefined);
+            if (string.IsNullOrEmpty(QueueName)) throw new Exception(Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SQueueNameNotDefined));
             TOraSQL SQL = new TOraSQL(null);
             try
             {

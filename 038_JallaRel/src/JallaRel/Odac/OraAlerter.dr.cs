@@ -78,7 +78,7 @@ namespace JallaRel.Odac
 		  if (!JallaRel.Odac.Units.OraCall.OCIInited)
 		    JallaRel.Odac.Units.OraCall.InitOCI();
 		  if (FSession == null)
-		    Borland.Vcl.Units.Db.DatabaseError(JallaRel.Dac.Units.DAConsts.SConnectionNotDefined, null);
+		    Borland.Vcl.Units.Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(JallaRel.Dac.Units.DAConsts), JallaRel.Dac.Units.DAConsts.SConnectionNotDefined), null);
 		  JallaRel.Dac.TDBAccessUtils.InternalConnect(JallaRel.Dac.TDBAccessUtils.dj.ld, (JallaRel.Dac.TCustomDAConnection)FSession);
 		  if (!FSession.Connected)
 		    JallaRel.Odac.Units.OraError.RaiseError(JallaRel.Dac.Units.DAConsts.SConnectionIsClosed);

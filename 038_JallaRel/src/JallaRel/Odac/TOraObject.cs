@@ -1078,7 +1078,7 @@ namespace JallaRel.Odac
 
         default:
         {
-          DelphiSystem._Assert(DAConsts.SUnknownDataType, "D:\\Projects\\Delphi\\Odac\\Source\\OraObjects.pas", 1947);
+          DelphiSystem._Assert(DelphiSystem.LoadResString(typeof(DAConsts), DAConsts.SUnknownDataType), "D:\\Projects\\Delphi\\Odac\\Source\\OraObjects.pas", 1947);
           break;
         }
       }
@@ -1419,7 +1419,7 @@ namespace JallaRel.Odac
                   default:
                   {
                     ElemPtr = IntPtr.Zero;
-                    DelphiSystem._Assert(DAConsts.SUnknownDataType, "D:\\Projects\\Delphi\\Odac\\Source\\OraObjects.pas", 1520);
+                    DelphiSystem._Assert(DelphiSystem.LoadResString(typeof(DAConsts), DAConsts.SUnknownDataType), "D:\\Projects\\Delphi\\Odac\\Source\\OraObjects.pas", 1520);
                     break;
                   }
                 }

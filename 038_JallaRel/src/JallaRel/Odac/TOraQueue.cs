@@ -72,7 +72,7 @@ namespace JallaRel.Odac
           // No row means the queue is not visible under this schema and name, and the lookup
           // fails.
           if (Cursor.IsEmpty)
-            throw new System.Exception(SysUtils.Format(OraConsts.SQueueNotFound, new object[] { Schema, Table }));
+            throw new System.Exception(SysUtils.Format(Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SQueueNotFound), new object[] { Schema, Table }));
           string payloadType;
           payloadType = Cursor.FieldByName("TYPE").AsString;
           if (payloadType == "RAW")
@@ -80,7 +80,7 @@ namespace JallaRel.Odac
           else if (payloadType == "OBJECT")
             FPayloadTypeName = Cursor.FieldByName("OBJECT_TYPE").AsString;
           else
-            throw new System.Exception(SysUtils.Format(OraConsts.SUnknownPayloadType, new object[] { payloadType }));
+            throw new System.Exception(SysUtils.Format(Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SUnknownPayloadType), new object[] { payloadType }));
         }
         finally
         {
@@ -243,7 +243,7 @@ namespace JallaRel.Odac
     protected internal void BeginConnection()
     {
       if (UsedConnection() is null)
-        Db.DatabaseError(OraConsts.SSessionNotDefined, null);
+        Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SSessionNotDefined), null);
       TDBAccessUtils.InternalConnect(TDBAccessUtils.MetaClass.Instance, UsedConnection());
     }
 
@@ -314,7 +314,7 @@ namespace JallaRel.Odac
           Cursor.ParamByName("ELEM_TYPE_NAME").AsString = Name;
           Cursor.Open();
           if (Cursor.IsEmpty)
-            throw new System.Exception(SysUtils.Format(OraConsts.SPayloadArrayTypeNotFound, new object[] { Schema, Name }));
+            throw new System.Exception(SysUtils.Format(Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SPayloadArrayTypeNotFound), new object[] { Schema, Name }));
           FPayloadArrayTypeName = "\"" + Cursor.FieldByName("OWNER").AsString + "\".\"" + Cursor.FieldByName("TYPE_NAME").AsString + "\"";
         }
         finally
@@ -1137,7 +1137,7 @@ namespace JallaRel.Odac
         {
           CheckOracleVersion();
           if (FOracleVersion < 10200)
-            throw new System.Exception(OraConsts.SEnqueueArrayNotSupported);
+            throw new System.Exception(Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SEnqueueArrayNotSupported));
           CheckPayloadArrayType();
           // Both collections are extended to the array length before the block assigns elements
           // 1..N into them.
@@ -1295,7 +1295,7 @@ namespace JallaRel.Odac
           // Fewer enqueued messages than supplied is treated as a failure. In that case no ids are
           // returned or written to the messages.
           if (FSQL.ParamByName("RESULT").AsInteger != MessageArray.Length)
-            throw new System.Exception(OraConsts.SMessagesNotEnqueued);
+            throw new System.Exception(Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SMessagesNotEnqueued));
           Result = new string[MessageArray.Length];
           for (i = 0; i <= MessageArray.Length - 1; i++)
           {
@@ -1334,7 +1334,7 @@ namespace JallaRel.Odac
         {
           CheckOracleVersion();
           if (FOracleVersion < 10200)
-            throw new System.Exception(OraConsts.SEnqueueArrayNotSupported);
+            throw new System.Exception(Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SEnqueueArrayNotSupported));
           CheckPayloadType();
           CheckPayloadArrayType();
           FSQL.SQL.Text = "DECLARE\r\n  dequeue_options dbms_aq.dequeue_options_t;\r\n  message_properties dbms_aq.message_properties_array_t;\r\n  payloads " + FPayloadArrayTypeName + ";\r\n" + "  msgids dbms_aq.msgid_array_t;\r\n" + "BEGIN\r\n" + "  dequeue_options.consumer_name      := :consumer_name;\r\n" + "  dequeue_options.dequeue_mode       := :dequeue_mode;\r\n" + "  dequeue_options.navigation         := :navigation;\r\n" + "  dequeue_options.visibility         := :visibility;\r\n" + "  dequeue_options.wait               := :wait;\r\n" + "  dequeue_options.correlation        := :correlation;\r\n" + "  dequeue_options.deq_condition      := :deq_condition;\r\n" + "  dequeue_options.transformation     := :transformation;";

@@ -124,7 +124,7 @@ namespace JallaRel.Odac {
 		/// </summary>
 		protected internal void BeginConnection() {
 			if (UsedConnection() == null)
-				Db.DatabaseError(OraConsts.SSessionNotDefined, null);
+				Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SSessionNotDefined), null);
 
 			TDBAccessUtils.InternalConnect(TDBAccessUtils.MetaClass.Instance, this.UsedConnection());
 		}
@@ -334,7 +334,7 @@ namespace JallaRel.Odac {
 
 		public void ReadQueueTableProperties() {
 			if (string.IsNullOrEmpty(this.FQueueTableName))
-				throw new Exception(OraConsts.SQueueTableNameNotDefined);
+				throw new Exception(Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SQueueTableNameNotDefined));
 
 			BeginConnection();
 			try {
@@ -382,7 +382,7 @@ namespace JallaRel.Odac {
 					// reports the upper-cased names that were searched for.
 					if (Query.IsEmpty)
 						throw ExceptionHelper.CreateFmt(Borland.Delphi.Units.System.ClassOf(typeof(Exception).TypeHandle),
-							OraConsts.SQueueTableNotFound, new object[] { AOwner, AQueueTableName });
+							Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SQueueTableNotFound), new object[] { AOwner, AQueueTableName });
 
 					string vs;
 					vs = Query.FieldByName("TYPE").AsString;
@@ -396,7 +396,7 @@ namespace JallaRel.Odac {
 					}
 					else {
 						throw ExceptionHelper.CreateFmt(Borland.Delphi.Units.System.ClassOf(typeof(Exception).TypeHandle),
-							OraConsts.SUnknownPayloadType, new object[] { vs });
+							Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SUnknownPayloadType), new object[] { vs });
 					}
 					vs = Query.FieldByName("SORT_ORDER").AsString;
 					// These strings must match the catalog's text exactly, including the comma
@@ -412,7 +412,7 @@ namespace JallaRel.Odac {
 						this.FSortList = TQueueSortList.qslEnqueueTimePriority;
 					else
 						throw ExceptionHelper.CreateFmt(Borland.Delphi.Units.System.ClassOf(typeof(Exception).TypeHandle),
-							OraConsts.SUnknownSortOrder, new object[] { vs });
+							Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SUnknownSortOrder), new object[] { vs });
 					vs = Query.FieldByName("RECIPIENTS").AsString;
 					if (string.Equals(vs, "SINGLE", StringComparison.Ordinal))
 						this.FMultipleConsumers = false;
@@ -420,7 +420,7 @@ namespace JallaRel.Odac {
 						this.FMultipleConsumers = true;
 					else
 						throw ExceptionHelper.CreateFmt(Borland.Delphi.Units.System.ClassOf(typeof(Exception).TypeHandle),
-							OraConsts.SUnknownRecipientsType, new object[] { vs });
+							Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SUnknownRecipientsType), new object[] { vs });
 					vs = Query.FieldByName("MESSAGE_GROUPING").AsString;
 					if (string.Equals(vs, "NONE", StringComparison.Ordinal))
 						this.FMessageGrouping = TQueueMessageGrouping.qmgNone;
@@ -428,7 +428,7 @@ namespace JallaRel.Odac {
 						this.FMessageGrouping = TQueueMessageGrouping.qmgTransactional;
 					else {
 						throw ExceptionHelper.CreateFmt(Borland.Delphi.Units.System.ClassOf(typeof(Exception).TypeHandle),
-							OraConsts.SUnknownMessageGrouping, new object[] { vs });
+							Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SUnknownMessageGrouping), new object[] { vs });
 					}
 					vs = Query.FieldByName("COMPATIBLE").AsString ?? "";
 					// The catalog value may carry more digits than this code distinguishes. It is
@@ -450,7 +450,7 @@ namespace JallaRel.Odac {
 							this.FCompatible = TQueueCompatible.qc81;
 						else {
 							throw ExceptionHelper.CreateFmt(Borland.Delphi.Units.System.ClassOf(typeof(Exception).TypeHandle),
-								OraConsts.SUnknownCompatibility, new object[] { vs });
+								Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SUnknownCompatibility), new object[] { vs });
 						}
 					}
 					this.FPrimaryInstance = Query.FieldByName("PRIMARY_INSTANCE").AsInteger;
@@ -465,7 +465,7 @@ namespace JallaRel.Odac {
 							this.FSecure = true;
 						else {
 							throw ExceptionHelper.CreateFmt(Borland.Delphi.Units.System.ClassOf(typeof(Exception).TypeHandle),
-								OraConsts.SUnknownSecurityValue, new object[] { vs });
+								Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SUnknownSecurityValue), new object[] { vs });
 						}
 					}
 					else
@@ -600,7 +600,7 @@ namespace JallaRel.Odac {
 				// is added only from 10200 up, and the DELIVERY_MODE bind is guarded by the same
 				// check.
 				if (this.FOracleVersion < 10000)
-					throw new Exception(OraConsts.SPurgeNotSupported);
+					throw new Exception(Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SPurgeNotSupported));
 
 				FSQL.SQL.Text =
 					"DECLARE\r\n" +

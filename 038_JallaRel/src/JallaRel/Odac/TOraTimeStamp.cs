@@ -248,7 +248,7 @@ namespace JallaRel.Odac
             // A non-zero result from OCIDateTimeCheck is a bit mask of invalid fields, so any bit
             // raises.
             if (Valid != 0)
-                throw new Exception(OraConsts.SInvalidTimeStamp);
+                throw new Exception(Borland.Delphi.Units.System.LoadResString(typeof(OraConsts), OraConsts.SInvalidTimeStamp));
         }
 
         internal void SetFormat([In] string AFormat)

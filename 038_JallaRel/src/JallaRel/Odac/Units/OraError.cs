@@ -29,11 +29,12 @@ namespace JallaRel.Odac.Units
         }
 
         /// <summary>
-        /// Always throws a plain exception that carries no error code.
+        /// Always throws a plain exception that carries no error code. Callers may hand a resource key ("Unit:Name")
+        /// as the message: the exception carries the key's text.
         /// </summary>
         public static void RaiseError(string Msg)
         {
-            throw new System.Exception(Msg);
+            throw new System.Exception(global::Borland.Delphi.Units.System.ResolveResString(Msg));
         }
 
         /// <summary>
