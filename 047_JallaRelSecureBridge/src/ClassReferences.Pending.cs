@@ -1,5 +1,5 @@
 // The class references (Delphi metaclasses) that the part's classes take as the Self of their class methods, declared
-// nowhere in the part, for the SSL/TLS and CryptoAPI classes whose files are still out of the build (kept out with them): written from their callers (the class each one refers to, and the static names they read it by).
+// nowhere in the part, for the SSL/TLS and CryptoAPI classes whose files are still out of the build (kept out with them): written from their callers (the class each one refers to, and the static names they read it by); and the CryptoAPI key container that the ScCryptoAPIStorage unit opens.
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -84,13 +84,24 @@ namespace JallaRel.SecureBridge.Units
 {
 	partial class ScCryptoAPIStorage
 	{
-		[CLSCompliant(false)]
-		[ComVisible(false)]
-		public partial class CryptoServiceContext : ClassReference
+		/// <summary>The CryptoAPI key container ContainerHandle opens (CryptAcquireContext, made when missing); Free releases it.</summary>
+		internal sealed class CryptoServiceContext : IDisposable
 		{
-			public static CryptoServiceContext Instance;
-			public CryptoServiceContext() { this.FInstanceTypeHandle = typeof(ScCryptoAPIStorage).TypeHandle; }
-			static CryptoServiceContext() { Instance = new CryptoServiceContext(); RuntimeHelpers.RunClassConstructor(typeof(ScCryptoAPIStorage).TypeHandle); }
+			[DllImport("advapi32.dll", EntryPoint = "CryptAcquireContextW", CharSet = CharSet.Unicode, SetLastError = true)]
+			private static extern bool CryptAcquireContext(out uint Handle, string Container, string Provider, uint ProviderType, uint Flags);
+			[DllImport("advapi32.dll", SetLastError = true)]
+			private static extern bool CryptReleaseContext(uint Handle, uint Flags);
+			public readonly uint Handle;
+
+			public CryptoServiceContext(string Container, string Provider, int ProviderType, bool MachineKeySet)
+			{
+				uint Flags = MachineKeySet ? 32u : 0u;
+				string Name = Provider == "" ? null : Provider;
+				if (!CryptAcquireContext(out Handle, Container, Name, (uint)ProviderType, Flags) && !CryptAcquireContext(out Handle, Container, Name, (uint)ProviderType, Flags | 8u))
+					throw new EScError(new System.ComponentModel.Win32Exception(Marshal.GetLastWin32Error()).Message);
+			}
+
+			public void Dispose() { CryptReleaseContext(Handle, 0); }
 		}
 	}
 }

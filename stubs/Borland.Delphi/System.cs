@@ -37,7 +37,7 @@ namespace Borland.Delphi
     /// <summary>TObject's methods, for classes that do not derive from a Delphi base.</summary>
     public static class TObjectHelper
     {
-        public static void Free(object Self) { (Self as IDisposable)?.Dispose(); }
+        public static void Free(this object Self) { (Self as IDisposable)?.Dispose(); }
         public static __na21253d601aa31a4612b438b ClassType(object Self) =>
             Units.System.GetMetaFromObject(Self) as __na21253d601aa31a4612b438b ?? new __na21253d601aa31a4612b438b(Self.GetType());
         public static string ClassName(TClass Self) => Self?.InstanceType()?.Name;

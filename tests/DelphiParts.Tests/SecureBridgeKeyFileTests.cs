@@ -60,5 +60,33 @@ namespace DelphiParts.Tests
                 Directory.Delete(dir, true);
             }
         }
+
+        // A certificate that openssl made is read from PEM and written as PEM and as DER: openssl reads both as the
+        // same certificate.
+        [Fact]
+        public void CertificateFromOpensslExportsAsPemAndDerThatOpensslReads()
+        {
+            string dir = TempDir(), original = Path.Combine(dir, "cert.pem");
+            try
+            {
+                Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 2 -subj /CN=host.example -keyout " + Path.Combine(dir, "key.pem") + " -out " + original);
+                var certificate = new TScCertificate(null);
+                certificate.ImportFrom(original);
+
+                string pem = Path.Combine(dir, "exported.pem"), der = Path.Combine(dir, "exported.cer");
+                certificate.ExportTo(pem, TScCertificateFormat.cfPEM);
+                certificate.ExportTo(der, TScCertificateFormat.cfCER);
+
+                string fingerprint = Run("openssl", "x509 -noout -fingerprint -sha256 -in " + original);
+                Assert.StartsWith("-----BEGIN CERTIFICATE-----\r\n", File.ReadAllText(pem));
+                Assert.Equal(fingerprint, Run("openssl", "x509 -noout -fingerprint -sha256 -in " + pem));
+                Assert.Equal(fingerprint, Run("openssl", "x509 -noout -fingerprint -sha256 -inform DER -in " + der));
+                certificate.Dispose();
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }

@@ -16,6 +16,12 @@ namespace JallaRel.SecureBridge.Units
 		/// <summary>The IDE's project output folder at design time; at run time the current folder.</summary>
 		public static string CurrentProjectOutputDir = Environment.CurrentDirectory;
 
+		/// <summary>The ScCryptoAPIStorage unit initializes with ScBridge and sets itself as BaseStorage.</summary>
+		static ScBridge()
+		{
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(ScCryptoAPIStorage).TypeHandle);
+		}
+
 		/// <summary>DigestInfo prefix of a SHA-1 hash (PKCS #1).</summary>
 		public static readonly byte[] SHA1_ASN_ID = { 0x30, 0x21, 0x30, 0x09, 0x06, 0x05, 0x2B, 0x0E, 0x03, 0x02, 0x1A, 0x05, 0x00, 0x04, 0x14 };
 		/// <summary>AlgorithmIdentifier rsaEncryption (1.2.840.113549.1.1.1) with NULL parameters.</summary>
