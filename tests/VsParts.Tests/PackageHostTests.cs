@@ -147,11 +147,11 @@ namespace VsParts.Tests
             // the provider's registry entry registers it; its load ends at the module's trial check (the trial window,
             // closed with its own button), and the common package is told of the load error.
             ((ModuleManager)ServiceManager.Modules).RegisterModule(new ModuleInfo { Id = mySql, Name = "MySQL", CommandGroup = "MySQLDatabase" }, null);
-            var mySqlSite = HostSite();
-            var shell = Plain<IVsShell>();
+            // Visual Studio hands every package the same services (a site of its own would leave the window service
+            // asking another shell for the windows the later tests open).
+            var mySqlSite = VsHost.Site;
             IVsPackage common = package;
-            shell.Setup(v => v.LoadPackage(ref It.Ref<Guid>.IsAny, out common)).Returns(VSConstants.S_OK);
-            mySqlSite.Add<SVsShell, IVsShell>(shell);
+            Mock.Get((IVsShell)mySqlSite.Services[typeof(SVsShell).GUID]).Setup(v => v.LoadPackage(ref It.Ref<Guid>.IsAny, out common)).Returns(VSConstants.S_OK);
             mySqlSite.Add<SVsRegisterProjectTypes, IVsRegisterProjectTypes>(Plain<IVsRegisterProjectTypes>());
             mySqlSite.Add<SVsObjectManager, IVsObjectManager>(Plain<IVsObjectManager>());
             bool trialShown = false;
