@@ -232,16 +232,38 @@ namespace JallaRel.SecureBridge
 			LegalKeySizes[0] = new TKeySizes(40, 128, 8);
 		}
 
-		/// <summary>CAST-128's S-boxes (ScCipher.Cast128_Data) are published tables the tree does not hold; rather than
-		/// pass data through unciphered, coding fails.</summary>
+		// One block at a time CAST-128 (RFC 2144) hands on to BouncyCastle's CAST5 engine, which pads a key shorter than
+		// 128 bits with zeros and takes 12 rounds for keys of 80 bits or less; TSymmetricAlgorithm keeps the chaining.
+		private Org.BouncyCastle.Crypto.Engines.Cast5Engine FEncoder, FDecoder;
+
+		protected internal override void Init(byte[] Key, int Size, uint[] IVector)
+		{
+			InitBegin(ref Size);
+			byte[] key = new byte[Size];
+			Buffer.BlockCopy(Key, 0, key, 0, Size);
+			FEncoder = new Org.BouncyCastle.Crypto.Engines.Cast5Engine();
+			FEncoder.Init(true, new Org.BouncyCastle.Crypto.Parameters.KeyParameter(key));
+			FDecoder = new Org.BouncyCastle.Crypto.Engines.Cast5Engine();
+			FDecoder.Init(false, new Org.BouncyCastle.Crypto.Parameters.KeyParameter(key));
+			InitEnd(IVector);
+		}
+
+		private void Code(Org.BouncyCastle.Crypto.Engines.Cast5Engine Engine, uint[] Data, int Offset)
+		{
+			byte[] block = new byte[8];
+			Buffer.BlockCopy(Data, Offset * 4, block, 0, 8);
+			Engine.ProcessBlock(block, 0, block, 0);
+			Buffer.BlockCopy(block, 0, Data, Offset * 4, 8);
+		}
+
 		protected internal override void Encode(uint[] Data, int Offset, [System.Runtime.InteropServices.DefaultParameterValue(0)] int DataSize)
 		{
-			throw new NotSupportedException("CAST-128 S-box tables are not in the tree");
+			Code(FEncoder, Data, Offset);
 		}
 
 		protected internal override void Decode(uint[] Data, int Offset, [System.Runtime.InteropServices.DefaultParameterValue(0)] int DataSize)
 		{
-			throw new NotSupportedException("CAST-128 S-box tables are not in the tree");
+			Code(FDecoder, Data, Offset);
 		}
 	}
 

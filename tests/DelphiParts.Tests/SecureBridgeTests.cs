@@ -97,6 +97,42 @@ namespace DelphiParts.Tests
             Assert.Equal("fedcba9876543210", Hex(data));
         }
 
+        // cast128-cbc as the SSH client makes it: openssl's CAST5-CBC gives the same cipher text, and it deciphers back.
+        [Fact]
+        public void Cast128CbcCipherFromTheFactoryEncryptsAsOpensslAndDecryptsBack()
+        {
+            byte[] key = { 0x01, 0x23, 0x45, 0x67, 0x12, 0x34, 0x56, 0x78, 0x23, 0x45, 0x67, 0x89, 0x34, 0x56, 0x78, 0x9A };
+            byte[] iv = { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08 };
+            byte[] plain = Encoding.ASCII.GetBytes("an SSH packet of 24 byte");
+            string file = System.IO.Path.GetTempFileName();
+            try
+            {
+                System.IO.File.WriteAllBytes(file, plain);
+                var start = new System.Diagnostics.ProcessStartInfo("openssl", "enc -cast5-cbc -provider legacy -provider default -K " + Hex(key) + " -iv " + Hex(iv) + " -nopad -in " + file) { UseShellExecute = false, RedirectStandardOutput = true };
+                var expected = new System.IO.MemoryStream();
+                using (var p = System.Diagnostics.Process.Start(start))
+                {
+                    p.StandardOutput.BaseStream.CopyTo(expected);
+                    p.WaitForExit();
+                    Assert.Equal(0, p.ExitCode);
+                }
+                Assert.Equal(plain.Length, expected.Length);
+
+                byte[] data = (byte[])plain.Clone();
+                var enc = CipherFactory.CreateCipher(CipherFactory.CipherFactoryActivator.Instance, SSHProtocol.pSSH2, TScSymmetricAlgorithm.saCast128, key, iv);
+                enc.CreateEncryptor().TransformBlock(data, 0, data.Length, ref data, 0);
+                Assert.Equal(Hex(expected.ToArray()), Hex(data));
+
+                var dec = CipherFactory.CreateCipher(CipherFactory.CipherFactoryActivator.Instance, SSHProtocol.pSSH2, TScSymmetricAlgorithm.saCast128, key, iv);
+                dec.CreateDecryptor().TransformBlock(data, 0, data.Length, ref data, 0);
+                Assert.Equal(plain, data);
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+            }
+        }
+
         static byte[] PHash(System.Security.Cryptography.HMAC hmac, byte[] seed, int length)
         {
             var output = new System.Collections.Generic.List<byte>();
