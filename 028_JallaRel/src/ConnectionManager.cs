@@ -464,6 +464,10 @@ internal class ConnectionManager : CollectionBase, IDataConnectionService, IHier
 			((IDataConnection) connection).ConnectionSupport.Dispose();
 	
     List.Remove(((IDataConnection) connection));
+    // The tree raises no selection change when its selected node goes and none is left: the
+    // removed connection stops being the current one here.
+    if (connection == fCurrentConnection)
+        UpdateActiveConnection();
 		SaveConnections();
     ServiceManager.Output.OutputString("General", string.Format(ButtonCaptions.Cnn_ConnectionRemoved, connection.Name));
 	}
