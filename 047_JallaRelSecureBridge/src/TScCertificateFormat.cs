@@ -164,7 +164,9 @@ namespace JallaRel.SecureBridge
         ptRegistry,
         ptSystem,
         ptSystemRegistry,
-        ptPhysical
+        ptPhysical,
+        cptCurrentUserStore,
+        cptLocalSystemStore
     }
 
     [TUnitName("JallaRel.SecureBridge.ScSSHUtil")]

@@ -21,6 +21,32 @@ namespace JallaRel.SecureBridge
 		{
 		}
 
+		TScCertProviderType FCertProviderType = TScCertProviderType.cptCurrentUserStore;
+		string FCertStoreName = "MY", FProviderName = "";
+
+		/// <summary>Which certificate store the storage opens: the current user's or the local system's.</summary>
+		public TScCertProviderType CertProviderType { get { return FCertProviderType; } set { FCertProviderType = value; Invalidate(); } }
+		/// <summary>The store's name (MY, Root, Trust, CA: ScCryptoAPIStorage.ListSystemStoreNames).</summary>
+		public string CertStoreName { get { return FCertStoreName; } set { FCertStoreName = value; Invalidate(); } }
+		/// <summary>The cryptographic service provider that holds the keys.</summary>
+		public string ProviderName { get { return FProviderName; } set { FProviderName = value; Invalidate(); } }
+
+		[DllImport("advapi32.dll", EntryPoint = "CryptEnumProvidersW", CharSet = CharSet.Unicode, SetLastError = true)]
+		private static extern bool CryptEnumProviders(uint Index, IntPtr Reserved, uint Flags, out uint ProviderType, StringBuilder Name, ref uint NameLength);
+
+		/// <summary>Lists the names of the cryptographic service providers installed on the system.</summary>
+		public void GetProviderNames(TStrings List)
+		{
+			List.Clear();
+			uint Type, Length = 0;
+			for (uint i = 0; CryptEnumProviders(i, IntPtr.Zero, 0, out Type, null, ref Length); i++)
+			{
+				StringBuilder Name = new StringBuilder((int)Length);
+				if (CryptEnumProviders(i, IntPtr.Zero, 0, out Type, Name, ref Length))
+					List.Add(Name.ToString());
+			}
+		}
+
 		[CLSCompliant(false)]
 		[ComVisible(false)]
 		public partial class Meta : TScStorage.StorageClass

@@ -18,10 +18,9 @@ namespace JallaRel.SecureBridge.Design
 	public partial class TScFrame
 	{
 		/// <summary>Class reference of a frame: its virtual constructor makes one owned by the editor form.</summary>
-		public class g : __na21253d601aa31a4612b438b
+		public class g : Borland.Vcl.TWinControl.__n5ba6374a88a2a02f3be7817a
 		{
 			public g() { FInstanceTypeHandle = typeof(TScFrame).TypeHandle; }
-			public virtual object __n44d8890f883820620ec58307(Component AOwner) => System.Activator.CreateInstance(InstanceType(), AOwner);
 		}
 	}
 
@@ -31,6 +30,49 @@ namespace JallaRel.SecureBridge.Design
 		{
 			public static readonly MetaClass Instance = new MetaClass();
 			public MetaClass() { FInstanceTypeHandle = typeof(TScKeysFrame).TypeHandle; }
+		}
+	}
+
+	public partial class TScUsersFrame
+	{
+		public class MetaClass : TScFrame.g
+		{
+			public static readonly MetaClass Instance = new MetaClass();
+			public MetaClass() { FInstanceTypeHandle = typeof(TScUsersFrame).TypeHandle; }
+		}
+	}
+
+	public partial class TScCertificatesFrame
+	{
+		public class MetaClass : TScFrame.g
+		{
+			public static readonly MetaClass Instance = new MetaClass();
+			public MetaClass() { FInstanceTypeHandle = typeof(TScCertificatesFrame).TypeHandle; }
+		}
+	}
+
+	internal partial class TScUserItem
+	{
+		protected internal bool Disposed_;
+		public static class MetaClass { public static readonly TClass Instance = typeof(TScUserItem); }
+	}
+
+	public partial class TScEditorForm
+	{
+		/// <summary>Class reference of the editor forms (ClassName names each form's class).</summary>
+		public class e : Borland.Vcl.TControl.__n4ca8c4fc9c8d6b046098b255
+		{
+			public e() { FInstanceTypeHandle = typeof(TScEditorForm).TypeHandle; }
+		}
+	}
+
+	public partial class TDAMemo
+	{
+		/// <summary>Class reference of the memo that replaces the forms' plain memos.</summary>
+		public class f : Borland.Vcl.TWinControl.__n5ba6374a88a2a02f3be7817a
+		{
+			public static readonly f bb = new f();
+			public f() { FInstanceTypeHandle = typeof(TDAMemo).TypeHandle; }
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace JallaRel.SecureBridge.Design
 	// TScUsersFrame
 	//===========================================================================
 	[Borland.Delphi.TUnitName("JallaRel.SecureBridge.Design.ScUsersFrame")]
-	public class TScUsersFrame : TScColFrame
+	public partial class TScUsersFrame : TScColFrame
 	{
 		//------------------------------------------------------
 		//	Properties (auto-generated)
@@ -215,7 +215,7 @@ namespace JallaRel.SecureBridge.Design
 				& TScUserAuthentications.uaOSAuthentication) != 0;
 			edPassword.Enabled = cbPassword.Checked;
 			edFingerPrint.Text = UserItem.FFingerPrint;
-			cbAlgorithm.ItemIndex = cbAlgorithm.Items.IndexOf(CipherFactory.PublicKeyAlgorithmToName(CipherFactory.MetaClass.Instance, UserItem.FKey.Algorithm));
+			cbAlgorithm.ItemIndex = cbAlgorithm.Items.IndexOf(CipherFactory.PublicKeyAlgorithmToName(CipherFactory.CipherFactoryActivator.Instance, UserItem.FKey.Algorithm));
 			cbBitCount.Text = Borland.Vcl.Units.SysUtils.IntToStr(UserItem.FKey.BitCount);
 		}
 		protected internal override void ControlsToItem(TCollectionItem Item)
@@ -229,7 +229,7 @@ namespace JallaRel.SecureBridge.Design
 			TScUser User;
 			TScUserItem UserItem = (TScUserItem) Item;
 			UserItem.FPassword = edPassword.Text;
-			UserItem.FAuthentications = TScUserAuthentications.None;
+			UserItem.FAuthentications = 0;
 			if (cbPublicKey.Checked)
 			{
 				UserItem.FAuthentications = UserItem.FAuthentications 
@@ -391,7 +391,7 @@ namespace JallaRel.SecureBridge.Design
 	// TScStorageForm
 	//===========================================================================
 	[Borland.Delphi.TUnitName("JallaRel.SecureBridge.Design.ScStorageEditor")]
-	public class TScStorageForm : TScTabEditorForm
+	public partial class TScStorageForm : TScTabEditorForm
 	{
 		//------------------------------------------------------
 		//	Properties (auto-generated)
@@ -556,7 +556,7 @@ namespace JallaRel.SecureBridge.Design
 		[Borland.Delphi.TIdentifier("CreateNew")]
 		public TScStorageForm(System.ComponentModel.Component AOwner, 
 			[DefaultParameterValue(0)] int Dummy, 
-			[In] [DefaultParameterValue(Borland.Vcl.TCustomForm.FormStyleKind.fsNormal)] Borland.Vcl.TCustomForm.FormStyleKind Style
+			[In] [DefaultParameterValue(default(Borland.Vcl.TCustomForm.__n0be0df517a220723ab663310))] Borland.Vcl.TCustomForm.__n0be0df517a220723ab663310 Style
 			) : base(AOwner, Dummy, Style)
 		{
 		}
@@ -674,7 +674,7 @@ namespace JallaRel.SecureBridge.Design
 		[return: Borland.Delphi.TAliasType(typeof(Borland.Delphi.TClass))]
 		protected internal override Borland.Delphi.TClass GetClientType()
 		{
-			Borland.Delphi.TClass Result = TScSSHClient.MetaClass.Instance;
+			Borland.Delphi.TClass Result = typeof(TScSSHClient);
 			return Result;
 		}
 	}
@@ -694,7 +694,11 @@ namespace JallaRel.SecureBridge.Design
 			{
 				// Only SSH clients, SSH servers and SSL clients get a storage link; every other
 				// inserted component is ignored.
-				if (AItem is TScSSHClient || AItem is TScSSHServer || AItem is TScSSLClient)
+				if (AItem is TScSSHClient || AItem is TScSSHServer
+#if SSL_CLIENT
+					|| AItem is TScSSLClient
+#endif
+					)
 				{
 					FItem = AItem;
 				}
@@ -714,7 +718,11 @@ namespace JallaRel.SecureBridge.Design
 			}
 			// SSH servers and SSL clients expose the link as "Storage", while SSH clients use
 			// "KeyStorage".
-			if (FItem is TScSSHServer || FItem is TScSSLClient)
+			if (FItem is TScSSHServer
+#if SSL_CLIENT
+				|| FItem is TScSSLClient
+#endif
+				)
 			{
 				Result = "Storage";
 			}
@@ -741,7 +749,7 @@ namespace JallaRel.SecureBridge.Design
 		[return: Borland.Delphi.TAliasType(typeof(Borland.Delphi.TClass))]
 		protected internal override Borland.Delphi.TClass GetClientType()
 		{
-			Borland.Delphi.TClass Result = TScStorage.MetaClass.Instance;
+			Borland.Delphi.TClass Result = typeof(TScStorage);
 			return Result;
 		}
 	}

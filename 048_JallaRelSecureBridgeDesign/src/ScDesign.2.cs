@@ -32,7 +32,9 @@ namespace JallaRel.SecureBridge.Design {
       TStrings ListStoredKeys = new TStringList();
       TScSSHClient SSHClient = null;
       TScSSHServer SSHServer = null;
+#if SSL_CLIENT
       TScSSLClient SSLClient = null;
+#endif
       try {
         // Only the first selected component is consulted. A component with no storage assigned
         // yields an empty drop-down.
@@ -48,6 +50,7 @@ namespace JallaRel.SecureBridge.Design {
             SSHServer.Storage.Keys.GetKeyNames(ListStoredKeys);
           }
         }
+#if SSL_CLIENT
         else if ((GetComponent(0) is TScSSLClient) ) {
           SSLClient = (GetComponent(0) as TScSSLClient);
           if ((SSLClient.Storage != null) ) {
@@ -55,6 +58,7 @@ namespace JallaRel.SecureBridge.Design {
             SSLClient.Storage.Certificates.GetCertificateNames(ListStoredKeys);
           }
         }
+#endif
         for (i = 0; i <= (ListStoredKeys.Count - 1); i++) {
           Proc(ListStoredKeys[i]);
         }

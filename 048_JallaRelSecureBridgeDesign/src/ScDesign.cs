@@ -46,6 +46,9 @@ namespace JallaRel.SecureBridge.Design
 		{
 		}
 		
+		/// <summary>The class of the components the list offers.</summary>
+		protected internal abstract Borland.Delphi.TClass GetClientType();
+
 		public TScClientList()
 		{
 			this.Items = new TStringList();

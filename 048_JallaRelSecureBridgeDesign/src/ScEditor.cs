@@ -426,6 +426,7 @@ namespace JallaRel.SecureBridge.Design
 
 		public TScEditorForm(System.ComponentModel.Component Owner) : base(Owner)
 		{
+			CreateFormControls();
 			// Each editor class gets its own registry folder, named after its runtime class name.
 			FolderName = Borland.Vcl.TControl.ClassName((Borland.Vcl.TControl.__n4ca8c4fc9c8d6b046098b255)(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(this) as TScEditorForm.e));
 			ConfirmCancel = false;

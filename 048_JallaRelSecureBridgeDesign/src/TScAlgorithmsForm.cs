@@ -71,8 +71,10 @@ namespace JallaRel.SecureBridge.Design
                 }
                 else
                 {
+#if SSL_CLIENT
                     if (FCollection is TScSSLCipherSuites)
                         ((TScSSLCipherSuites)FCollection).AsString = Algs;
+#endif
                 }
             }
             return Result;
@@ -95,18 +97,20 @@ namespace JallaRel.SecureBridge.Design
                 {
                     // Each ordinal is narrowed to byte before the cast, so this relies on the enum
                     // fitting in a byte.
-                    Items.Add(CipherFactory.AlgorithmToSSH2Name(CipherFactory.__n5b1306746cf7707196639850.__nb235c1e93c71e7796b98d39c, (TScSymmetricAlgorithm)(byte)I));
+                    Items.Add(CipherFactory.AlgorithmToSSH2Name(CipherFactory.CipherFactoryActivator.Instance, (TScSymmetricAlgorithm)(byte)I));
                 }
                 else
                 {
                     if (Equals(FCurType, typeof(TScAsymmetricAlgorithm)))
                     {
-                        Items.Add(CipherFactory.PublicKeyAlgorithmToSSH2Name(CipherFactory.__n5b1306746cf7707196639850.__nb235c1e93c71e7796b98d39c, (TScAsymmetricAlgorithm)(byte)I));
+                        Items.Add(CipherFactory.PublicKeyAlgorithmToSSH2Name(CipherFactory.CipherFactoryActivator.Instance, (TScAsymmetricAlgorithm)(byte)I));
                     }
                     else
                     {
+#if SSL_CLIENT
                         if (Equals(FCurType, typeof(TScSSLCipherAlgorithm)))
                             Items.Add(TCipherSuites.CipherAlgorithmToName(TCipherSuites.__n46c3284cf030d8f6328733a6.__nb235c1e93c71e7796b98d39c, (TScSSLCipherAlgorithm)(byte)I));
+#endif
                     }
                 }
             }
@@ -134,8 +138,10 @@ namespace JallaRel.SecureBridge.Design
                     }
                     else
                     {
+#if SSL_CLIENT
                         if (FCollection is TScSSLCipherSuites)
                             Items.Add(((TScSSLCipherSuiteItem)(object)((Borland.Vcl.TCollection)(TScSSLCipherSuites)FCollection).get_Items(I)).AsString);
+#endif
                     }
                 }
             }

@@ -13,7 +13,7 @@ namespace JallaRel.SecureBridge.Design
     /// currently show (-1 when none).
     /// </summary>
     [TUnitNameAttribute("JallaRel.SecureBridge.Design.ScColFrame")]
-    public class TScColFrame : TScFrame
+    public partial class TScColFrame : TScFrame
     {
         private const TColor clWindow = (TColor)(-16777211);
         private const TColor clBtnFace = (TColor)(-16777201);

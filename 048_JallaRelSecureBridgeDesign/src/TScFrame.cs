@@ -124,6 +124,7 @@ namespace JallaRel.SecureBridge.Design
 		public TScFrame(System.ComponentModel.Component AOwner) :
 			base(AOwner)
 		{
+			CreateFormControls();
 		}
 	}
 }

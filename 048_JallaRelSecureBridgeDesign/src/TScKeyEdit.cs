@@ -52,15 +52,15 @@ namespace JallaRel.SecureBridge.Design
                         switch (filterIndex)
                         {
                             case 1:
-                                keyFormat = TScKeyFormat.SSH;
+                                keyFormat = TScKeyFormat.kfDefault;
                                 extension = ".ssl";
                                 break;
                             case 2:
-                                keyFormat = TScKeyFormat.PKCS8;
+                                keyFormat = TScKeyFormat.kfPKCS8;
                                 extension = ".pem";
                                 break;
                             case 3:
-                                keyFormat = TScKeyFormat.IETF;
+                                keyFormat = TScKeyFormat.kfIETF;
                                 extension = ".ietf";
                                 break;
                             default:
@@ -74,11 +74,11 @@ namespace JallaRel.SecureBridge.Design
                         switch (filterIndex)
                         {
                             case 1:
-                                keyFormat = TScKeyFormat.SSH;
+                                keyFormat = TScKeyFormat.kfDefault;
                                 extension = ".pub";
                                 break;
                             case 2:
-                                keyFormat = TScKeyFormat.IETF;
+                                keyFormat = TScKeyFormat.kfIETF;
                                 extension = ".ietfpub";
                                 break;
                             default:
@@ -89,7 +89,7 @@ namespace JallaRel.SecureBridge.Design
                     // The extension always comes from the chosen format and overrides whatever the
                     // user typed: "key.txt" saved as PKCS8 becomes "key.pem". Export uses an empty
                     // password and AES128.
-                    Key.ExportTo(SysUtils.ChangeFileExt(Q1.FileName, extension), PublicOnly, "", TScSymmetricAlgorithm.AES128, keyFormat, "");
+                    Key.ExportTo(SysUtils.ChangeFileExt(Q1.FileName, extension), PublicOnly, "", TScSymmetricAlgorithm.saAES128, keyFormat, "");
                     flag = true;
                 }
             }

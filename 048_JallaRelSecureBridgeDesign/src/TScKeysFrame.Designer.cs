@@ -131,7 +131,7 @@ namespace JallaRel.SecureBridge.Design
 			Modified = false;
 			if (LEdit.FReady)
 			{
-				if (CipherFactory.PublicKeyAlgorithmToName(CipherFactory.StaticClass, LEdit.FAlgorithm) != cbAlgorithm.Items[cbAlgorithm.ItemIndex] || 
+				if (CipherFactory.PublicKeyAlgorithmToName(CipherFactory.CipherFactoryActivator.Instance, LEdit.FAlgorithm) != cbAlgorithm.Items[cbAlgorithm.ItemIndex] || 
 					cbBitCount.Text != SysUtils.IntToStr(LEdit.FBitCount))
 						Modified = true;
 			}
@@ -157,7 +157,7 @@ namespace JallaRel.SecureBridge.Design
 					Forms.Screen.Cursor = TCursor.crHourGlass;
 
 					if (cbAlgorithm.ItemIndex > -1)
-						LAlgorithm = CipherFactory.NameToPublicKeyAlgorithm(CipherFactory.StaticClass, cbAlgorithm.Items[cbAlgorithm.ItemIndex]);
+						LAlgorithm = CipherFactory.NameToPublicKeyAlgorithm(CipherFactory.CipherFactoryActivator.Instance, cbAlgorithm.Items[cbAlgorithm.ItemIndex]);
 					else
 						LAlgorithm = TScAsymmetricAlgorithm.aaRSA;
 					if (cbBitCount.Text != "")
@@ -289,7 +289,7 @@ namespace JallaRel.SecureBridge.Design
 			edFingerPrint.Text = LEdit.FFingerPrint;
 			
 			cbIsPrivate.Checked = LEdit.FIsPrivate;
-			cbAlgorithm.ItemIndex = cbAlgorithm.Items.IndexOf(CipherFactory.PublicKeyAlgorithmToName(CipherFactory.StaticClass, LEdit.FAlgorithm));
+			cbAlgorithm.ItemIndex = cbAlgorithm.Items.IndexOf(CipherFactory.PublicKeyAlgorithmToName(CipherFactory.CipherFactoryActivator.Instance, LEdit.FAlgorithm));
 			if (cbAlgorithm.ItemIndex == -1)
 				AssertFailure("Assertion failure", "D:\\Projects\\Delphi\\SecureBridge\\Source\\Design\\ScKeysFrame.pas", 277);
 			cbBitCount.Text = SysUtils.IntToStr(LEdit.FBitCount);
@@ -301,10 +301,10 @@ namespace JallaRel.SecureBridge.Design
 
 			SetKeyName();
 			LEdit = (TScKeyEditor)Item;
-			if ((CipherFactory.PublicKeyAlgorithmToName(CipherFactory.StaticClass, LEdit.FAlgorithm) != cbAlgorithm.Items[cbAlgorithm.ItemIndex]) || (cbBitCount.Text != SysUtils.IntToStr(LEdit.FBitCount)))
+			if ((CipherFactory.PublicKeyAlgorithmToName(CipherFactory.CipherFactoryActivator.Instance, LEdit.FAlgorithm) != cbAlgorithm.Items[cbAlgorithm.ItemIndex]) || (cbBitCount.Text != SysUtils.IntToStr(LEdit.FBitCount)))
 			{
 				if (cbAlgorithm.ItemIndex > -1)
-					LEdit.FAlgorithm = CipherFactory.NameToPublicKeyAlgorithm(CipherFactory.StaticClass, cbAlgorithm.Items[cbAlgorithm.ItemIndex]);
+					LEdit.FAlgorithm = CipherFactory.NameToPublicKeyAlgorithm(CipherFactory.CipherFactoryActivator.Instance, cbAlgorithm.Items[cbAlgorithm.ItemIndex]);
 				if (cbBitCount.Text != "")
 					LEdit.FBitCount = SysUtils.StrToInt(cbBitCount.Text);
 				else

@@ -6,7 +6,7 @@ using JallaRel.SecureBridge.Design;
 
 namespace JallaRel.SecureBridge.Design
 {
-    internal class UserItem : Borland.Vcl.TCollectionItem
+    internal partial class TScUserItem : Borland.Vcl.TCollectionItem
     {
         protected internal string FUserName;
         protected internal string FNewUserName;
@@ -28,7 +28,7 @@ namespace JallaRel.SecureBridge.Design
                 FKey.Assign(User.Key);
                 if (User.Key.Ready)
                 {
-                    User.Key.GetFingerprint(TScHashAlgorithm.halgMD5, out FFingerPrint);
+                    User.Key.GetFingerprint(TScHashAlgorithm.haMD5, out FFingerPrint);
                 }
                 else
                 {
@@ -45,13 +45,13 @@ namespace JallaRel.SecureBridge.Design
             {
                 // Compares the original name, ignoring case. The first match wins, and this item
                 // itself is also searched.
-                if (SysUtils.AnsiCompareText(((UserItem) (base.Collection[i])).FUserName, AName) == 0)
+                if (SysUtils.AnsiCompareText(((TScUserItem) (base.Collection[i])).FUserName, AName) == 0)
                     return i;
             }
             return -1;
         }
 
-        public UserItem(Borland.Vcl.TCollection Collection) : base(Collection)
+        public TScUserItem(Borland.Vcl.TCollection Collection) : base(Collection)
         {
             FKey = new TScKey(null);
         }
@@ -67,7 +67,7 @@ namespace JallaRel.SecureBridge.Design
             }
         }
 
-        static UserItem()
+        static TScUserItem()
         {
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(JallaRel.SecureBridge.Design.Units.ScUsersFrame).TypeHandle);
         }

@@ -898,6 +898,8 @@ namespace Borland.Vcl
             public CollectionClass(Type t) : base(t) { }
         }
         public TCollection(Type ItemClass) { itemType = ItemClass ?? typeof(TCollectionItem); }
+        /// <summary>The persistent that owns the collection (its GetOwner).</summary>
+        public MarshalByRefObject Owner() => GetOwner();
         public Type ItemClass => itemType;
         public int Count => FItems.Count;
         public TCollectionItem this[int Index] { get => get_Items(Index); set => set_Items(Index, value); }

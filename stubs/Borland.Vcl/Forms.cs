@@ -580,6 +580,7 @@ namespace Borland.Vcl
         public TLVChangeEvent OnChange;
     }
 
+    [Flags] public enum TSelectDirOpts { sdAllowCreate = 1, sdPerformCreate = 2, sdPrompt = 4 }
     [Flags] public enum TOpenOptions { ofReadOnly = 1, ofOverwritePrompt = 2, ofHideReadOnly = 4, ofNoChangeDir = 8, ofShowHelp = 16, ofNoValidate = 32, ofAllowMultiSelect = 64, ofExtensionDifferent = 128, ofPathMustExist = 256, ofFileMustExist = 512, ofCreatePrompt = 1024, ofShareAware = 2048, ofNoReadOnlyReturn = 4096, ofNoTestFileCreate = 8192, ofEnableSizing = 16384 }
     public enum TOpenOption { ofReadOnly, ofOverwritePrompt, ofHideReadOnly, ofNoChangeDir, ofShowHelp, ofNoValidate, ofAllowMultiSelect, ofExtensionDifferent, ofPathMustExist, ofFileMustExist, ofCreatePrompt, ofShareAware, ofNoReadOnlyReturn, ofNoTestFileCreate, ofEnableSizing }
     /// <summary>A file-open dialog over the Windows Forms one.</summary>

@@ -13,6 +13,17 @@ namespace Borland.Vcl.Units
             return p == null || AKinds == 0 || (KindOf(p.PropertyType) & AKinds) != 0 ? p : null;
         }
 
+        /// <summary>A class's public properties whose kind is one of Kinds, by name when SortList.</summary>
+        public static MemberInfo[] GetPropList(Type TypeInfo, TTypeKinds Kinds, bool SortList)
+        {
+            var List = Array.FindAll(TypeInfo.GetProperties(BindingFlags.Instance | BindingFlags.Public), p => p.GetIndexParameters().Length == 0 && (KindOf(p.PropertyType) & Kinds) != 0);
+            if (SortList) Array.Sort(List, (a, b) => string.CompareOrdinal(a.Name, b.Name));
+            return List;
+        }
+        public static bool IsStoredProp(object Instance, MemberInfo PropInfo) => PropInfo is PropertyInfo p && p.CanRead && p.CanWrite;
+        public static Delegate GetMethodProp(object Instance, MemberInfo PropInfo) => GetMethodProp(Instance, PropInfo.Name);
+        public static void SetMethodProp(object Instance, MemberInfo PropInfo, Delegate Value) => SetMethodProp(Instance, PropInfo.Name, Value);
+
         internal static TTypeKinds KindOf(Type T)
         {
             if (T == typeof(string)) return TTypeKinds.tkString | TTypeKinds.tkLString | TTypeKinds.tkWString;

@@ -14,7 +14,7 @@ using Borland.Delphi;
 namespace Borland.Vcl
 {
     [StructLayout(LayoutKind.Sequential)] public partial struct TPoint { public int X, Y; public TPoint(int x, int y) { X = x; Y = y; } }
-    [StructLayout(LayoutKind.Sequential)] public struct TRect { public int Left, Top, Right, Bottom; public TRect(int l, int t, int r, int b) { Left = l; Top = t; Right = r; Bottom = b; } }
+    [StructLayout(LayoutKind.Sequential)] public struct TRect { public int Left, Top, Right, Bottom; public TRect(int l, int t, int r, int b) { Left = l; Top = t; Right = r; Bottom = b; } public TPoint TopLeft => new TPoint(Left, Top); }
     [StructLayout(LayoutKind.Sequential)] public struct tagMSG { public IntPtr hwnd; public uint message; public IntPtr wParam, lParam; public uint time; public TPoint pt; }
     [StructLayout(LayoutKind.Sequential)] public struct TMessage { public uint Msg; public IntPtr WParam, LParam, Result; }
     [StructLayout(LayoutKind.Sequential)] public struct _RTL_CRITICAL_SECTION { public IntPtr DebugInfo; public int LockCount, RecursionCount; public IntPtr OwningThread, LockSemaphore, SpinCount; }

@@ -15,6 +15,8 @@ namespace JallaRel.SecureBridge.Units
 		public static TScStorage.StorageClass BaseStorage = TScStorage.StorageClass.rz;
 		/// <summary>The IDE's project output folder at design time; at run time the current folder.</summary>
 		public static string CurrentProjectOutputDir = Environment.CurrentDirectory;
+		/// <summary>The rekey limits the object inspector offers (none, or the data after which keys are renewed).</summary>
+		public static readonly string[] ListReKeyLimit = { "", "100M", "1G", "4G" };
 
 		/// <summary>The ScCryptoAPIStorage unit initializes with ScBridge and sets itself as BaseStorage.</summary>
 		static ScBridge()

@@ -31,7 +31,9 @@ namespace JallaRel.SecureBridge.Design.Units
 			RuntimeHelpers.RunClassConstructor(typeof(JallaRel.SecureBridge.Units.ScSSHClient).TypeHandle);
 			RuntimeHelpers.RunClassConstructor(typeof(JallaRel.SecureBridge.Units.ScSSHChannel).TypeHandle);
 			RuntimeHelpers.RunClassConstructor(typeof(JallaRel.SecureBridge.Units.ScSSHServer).TypeHandle);
+#if SSL_CLIENT
 			RuntimeHelpers.RunClassConstructor(typeof(JallaRel.SecureBridge.Units.ScSSLClient).TypeHandle);
+#endif
 			RuntimeHelpers.RunClassConstructor(typeof(JallaRel.SecureBridge.Units.ScCryptoAPIStorage).TypeHandle);
 			InitializeUnit();
 		}
@@ -48,35 +50,37 @@ namespace JallaRel.SecureBridge.Design.Units
 			// A one-element array because RegisterComponents takes an array of component classes;
 			// the eight could equally go in a single eight-element array and one call.
 			__na21253d601aa31a4612b438b[]	TMP7163 = new __na21253d601aa31a4612b438b[0+1];
-			TMP7163[0] = TScSSHClient.__n39d9409b68dead13fc961308.__nb235c1e93c71e7796b98d39c;
+			TMP7163[0] = new __na21253d601aa31a4612b438b(typeof(TScSSHClient));
 			Borland.Vcl.Units.Classes.RegisterComponents( TMP7162, TMP7163);
 			string TMP7164 = "SecureBridge";
 			__na21253d601aa31a4612b438b[]	TMP7165 = new __na21253d601aa31a4612b438b[0+1];
-			TMP7165[0] = TScSSHChannel.__nc234c3d7834add42ceaa5ed6.__nb235c1e93c71e7796b98d39c;
+			TMP7165[0] = new __na21253d601aa31a4612b438b(typeof(TScSSHChannel));
 			Borland.Vcl.Units.Classes.RegisterComponents( TMP7164, TMP7165);
 			string TMP7166 = "SecureBridge";
 			__na21253d601aa31a4612b438b[]	TMP7167 = new __na21253d601aa31a4612b438b[0+1];
-			TMP7167[0] = TScSSHShell.__n20a3c6ad9d2f90d46e410196.__nb235c1e93c71e7796b98d39c;
+			TMP7167[0] = new __na21253d601aa31a4612b438b(typeof(TScSSHShell));
 			Borland.Vcl.Units.Classes.RegisterComponents( TMP7166, TMP7167);
 			string TMP7168 = "SecureBridge";
 			__na21253d601aa31a4612b438b[]	TMP7169 = new __na21253d601aa31a4612b438b[0+1];
-			TMP7169[0] = TScSSHServer.__n213f4acd6e539499011a8482.__nb235c1e93c71e7796b98d39c;
+			TMP7169[0] = new __na21253d601aa31a4612b438b(typeof(TScSSHServer));
 			Borland.Vcl.Units.Classes.RegisterComponents( TMP7168, TMP7169);
+#if SSL_CLIENT
 			string TMP7170 = "SecureBridge";
 			__na21253d601aa31a4612b438b[]	TMP7171 = new __na21253d601aa31a4612b438b[0+1];
-			TMP7171[0] = TScSSLClient.__n47303f962ff92a52fdc50c6e.__nb235c1e93c71e7796b98d39c;
+			TMP7171[0] = new __na21253d601aa31a4612b438b(typeof(TScSSLClient));
 			Borland.Vcl.Units.Classes.RegisterComponents( TMP7170, TMP7171);
+#endif
 			string TMP7172 = "SecureBridge";
 			__na21253d601aa31a4612b438b[]	TMP7173 = new __na21253d601aa31a4612b438b[0+1];
-			TMP7173[0] = TScFileStorage.__n097e993066bcc833dade5e88.__nb235c1e93c71e7796b98d39c;
+			TMP7173[0] = new __na21253d601aa31a4612b438b(typeof(TScFileStorage));
 			Borland.Vcl.Units.Classes.RegisterComponents( TMP7172, TMP7173);
 			string TMP7174 = "SecureBridge";
 			__na21253d601aa31a4612b438b[]	TMP7175 = new __na21253d601aa31a4612b438b[0+1];
-			TMP7175[0] = TScRegStorage.__nd7e5a8b3618db7498969ba6d.__nb235c1e93c71e7796b98d39c;
+			TMP7175[0] = new __na21253d601aa31a4612b438b(typeof(TScRegStorage));
 			Borland.Vcl.Units.Classes.RegisterComponents( TMP7174, TMP7175);
 			string TMP7176 = "SecureBridge";
 			__na21253d601aa31a4612b438b[]	TMP7177 = new __na21253d601aa31a4612b438b[0+1];
-			TMP7177[0] = TScCryptoAPIStorage.__n3d60dbdab9c642e69a3cec21.__nb235c1e93c71e7796b98d39c;
+			TMP7177[0] = new __na21253d601aa31a4612b438b(typeof(TScCryptoAPIStorage));
 			Borland.Vcl.Units.Classes.RegisterComponents( TMP7176, TMP7177);
 		}
 		/// <summary>
@@ -101,6 +105,7 @@ namespace JallaRel.SecureBridge.Design
 		public TWinControl[] MemoArr;
 	}
 
+#if SC_DESIGN_SKELETONS // empty repeats of the classes whose full copies are built
 	/// <summary>
 	/// The TUnitName attribute records the source unit each type belongs to, so several units'
 	/// types can share this one namespace.
@@ -148,10 +153,53 @@ namespace JallaRel.SecureBridge.Design
 	{
 	}
 
+#endif
+
+	/// <summary>
+	/// The object inspector's editor of an SSH client's cipher and host key algorithm lists: opens the algorithms form
+	/// on the collection, and tells the designer of a change the form saved.
+	/// </summary>
 	[TUnitName("JallaRel.SecureBridge.Design.ScCollectionEditor")]
 	public class TScCollectionEditor : TStringProperty
 	{
+		public TScCollectionEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount)
+		{
+		}
+
+		public override TPropertyAttributes GetAttributes() => TPropertyAttributes.paDialog | TPropertyAttributes.paReadOnly;
+
+		public override string GetValue() => "(" + GetPropType().Name + ")";
+
+		public override void Edit()
+		{
+			TScAlgorithmsForm Form = new TScAlgorithmsForm(null);
+			try
+			{
+				Form.Collection = (TScCollection)GetObjectValue();
+				if (Form.Collection is TScSSHHostKeyAlgorithms)
+					Form.FCurType = typeof(TScAsymmetricAlgorithm);
+#if SSL_CLIENT
+				else if (Form.Collection is TScSSLCipherSuites)
+					Form.FCurType = typeof(TScSSLCipherAlgorithm);
+#endif
+				else
+					Form.FCurType = typeof(TScSymmetricAlgorithm);
+				if (Form.ShowModal() == (int)TModalResult.mrOk)
+					Modified();
+			}
+			finally
+			{
+				Form.Free();
+			}
+		}
+
+		static TScCollectionEditor()
+		{
+			RuntimeHelpers.RunClassConstructor(typeof(ScCollectionEditor).TypeHandle);
+		}
 	}
+
+#if SC_DESIGN_SKELETONS
 
 	[TUnitName("JallaRel.SecureBridge.Design.ScCollectionEditor")]
 	public class TScAlgorithmsForm : TScDualListEditorForm
@@ -221,5 +269,5 @@ namespace JallaRel.SecureBridge.Design
 	public class TScPathEditor : TStringProperty
 	{
 	}
-
+#endif
 }

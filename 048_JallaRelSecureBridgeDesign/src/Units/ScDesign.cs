@@ -27,9 +27,11 @@ namespace JallaRel.SecureBridge.Design.Units
       DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TScSSHServer), "KeyNameRSA", typeof(TKeyNameEditor));
       DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TScSSHServer), "KeyNameDSA", typeof(TKeyNameEditor));
       // A null component class applies this editor to CipherSuites on any component that has one.
+#if SSL_CLIENT
       DesignIntf.RegisterPropertyEditor(typeof(TScSSLCipherSuites), null, "CipherSuites", typeof(TScCollectionEditor));
       DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TScSSLClient), "CertName", typeof(TKeyNameEditor));
       DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TScSSLClient), "CACertName", typeof(TKeyNameEditor));
+#endif
 
       DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TScCryptoAPIStorage), "ProviderName", typeof(TProviderNameEditor));
       DesignIntf.RegisterPropertyEditor(typeof(string), typeof(TScCryptoAPIStorage), "CertStoreName", typeof(TCertStoreNameEditor));

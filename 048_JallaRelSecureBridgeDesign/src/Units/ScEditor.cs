@@ -112,7 +112,7 @@ namespace JallaRel.SecureBridge.Design.Units
                                        {
                                            if (NewObj == null)
                                                Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669("Assertion failure", "D:\\Projects\\Delphi\\SecureBridge\\Source\\Design\\ScEditor.pas", 248);
-                                           (Borland.Delphi.Units.System.__n9fc26ddb90bb0e00129ae1f8((object)NewObj, typeof(TPersistentHelper)) as Borland.Vcl.__n55dcf512b8b3d981086a5e3e).Assign(Obj);
+                                           (NewObj as TPersistent).Assign(Obj);
                                        }
                                        // PropInfo is fetched again because the earlier one was
                                        // taken from the old control.
@@ -140,7 +140,7 @@ namespace JallaRel.SecureBridge.Design.Units
                     Control.Parent = NewParent;
                     // Set after Parent, because tab order counts among the controls of that
                     // parent.
-                    Control.TabOrder = (TTabOrder)(short)NewTabOrder;
+                    Control.TabOrder = NewTabOrder;
                     if (Control is TMemo)
                         (Control as TMemo).Lines.Text = Text;
                     if (ActiveControl)
@@ -174,7 +174,7 @@ namespace JallaRel.SecureBridge.Design.Units
         public static void SetLines(TWinControl Memo, TStrings Value)
         {
             if (Memo is TMemo)
-                (Memo as TMemo).Lines = Value;
+                (Memo as TMemo).Lines.Assign(Value);
             else if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(TControl.ClassName((TControl.__n4ca8c4fc9c8d6b046098b255)(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc((object)Memo)
                 as TWinControl.__n5ba6374a88a2a02f3be7817a)), "TSynMemo") == 0)
                 TypInfo.SetObjectProp((object)Memo, "Lines", (object)Value);

@@ -68,8 +68,8 @@ namespace Borland.Vcl.Units
         [SuppressUnmanagedCodeSecurity, DllImport("kernel32.dll", EntryPoint="GetCurrentProcess", SetLastError=true, CharSet=CharSet.Ansi)]
         [return: THandle]
         internal static extern nint GetCurrentProcess();
-        [SuppressUnmanagedCodeSecurity, DllImport("kernel32.dll", EntryPoint="GetCurrentThreadId", SetLastError=true, CharSet=CharSet.Ansi)]
-        internal static extern uint GetCurrentThreadId();
+        /// <summary>The calling thread's id (the managed id: kernel32 can't be had off Windows).</summary>
+        internal static uint GetCurrentThreadId() => (uint)global::System.Threading.Thread.CurrentThread.ManagedThreadId;
         [DllImport("kernel32.dll", EntryPoint="GetExitCodeProcess", SetLastError=true, CharSet=CharSet.Ansi), SuppressUnmanagedCodeSecurity]
         internal static extern LongBool GetExitCodeProcess([THandle] nint hProcess, out uint lpExitCode);
         /// <summary>
