@@ -57,12 +57,12 @@ namespace JallaRel.SecureBridge.Design
 	internal class TScCertificateItem : TCollectionItem
 	{
 		protected internal string FCertName;
-		protected internal string FSubject, FIssuer, FNotAfter, FFingerPrint;
+		/// <summary>Whether the certificate is read from the storage (an added one is not until imported).</summary>
+		protected internal bool FReady;
 
 		protected internal void SetFromCertificate(TScCertificate Cert)
 		{
 			FCertName = Cert.CertName;
-			FSubject = FIssuer = FNotAfter = FFingerPrint = "";
 			try
 			{
 				Cert.Ready = true;
@@ -70,13 +70,7 @@ namespace JallaRel.SecureBridge.Design
 			catch (System.Exception)
 			{
 			}
-			if (Cert.Ready)
-			{
-				FSubject = Cert.Subject;
-				FIssuer = Cert.Issuer;
-				FNotAfter = Cert.NotAfter.ToString();
-				Cert.GetFingerprint(TScHashAlgorithm.haSHA1, out FFingerPrint);
-			}
+			FReady = Cert.Ready;
 		}
 
 		protected internal int IndexOf(string AName)
@@ -95,7 +89,8 @@ namespace JallaRel.SecureBridge.Design
 	[TUnitName("JallaRel.SecureBridge.Design.ScCertificatesFrame")]
 	public partial class TScCertificatesFrame : TScColFrame
 	{
-		public TEdit edCertName, edSubject, edIssuer, edNotAfter, edFingerPrint;
+		public TEdit edCertName;
+		public TCheckBox cbReady;
 		public TButton btImport, btExport;
 		protected internal TCollection FItems;
 
@@ -107,10 +102,7 @@ namespace JallaRel.SecureBridge.Design
 		{
 			base.CreateFormControls();
 			edCertName = AddRow(PanelItem, "Name", new TEdit(this) { Name = "edCertName" });
-			edSubject = AddRow(PanelItem, "Subject", new TEdit(this) { Name = "edSubject" });
-			edIssuer = AddRow(PanelItem, "Issuer", new TEdit(this) { Name = "edIssuer" });
-			edNotAfter = AddRow(PanelItem, "Valid to", new TEdit(this) { Name = "edNotAfter" });
-			edFingerPrint = AddRow(PanelItem, "Fingerprint", new TEdit(this) { Name = "edFingerPrint" });
+			cbReady = AddRow(PanelItem, "", new TCheckBox(this) { Name = "cbReady", Caption = "Certificate loaded" });
 			btImport = AddRow(PanelItem, "", new TButton(this) { Name = "btImport", Caption = "Import..." });
 			btExport = AddRow(PanelItem, "", new TButton(this) { Name = "btExport", Caption = "Export..." });
 			lbItemName.OnClick = lbItemNameClick;
@@ -220,10 +212,7 @@ namespace JallaRel.SecureBridge.Design
 		{
 			TScCertificateItem CertItem = (TScCertificateItem)Item;
 			edCertName.Text = CertItem.FCertName;
-			edSubject.Text = CertItem.FSubject;
-			edIssuer.Text = CertItem.FIssuer;
-			edNotAfter.Text = CertItem.FNotAfter;
-			edFingerPrint.Text = CertItem.FFingerPrint;
+			cbReady.Checked = CertItem.FReady;
 		}
 
 		protected internal override void ControlsToItem(TCollectionItem Item)
@@ -236,10 +225,10 @@ namespace JallaRel.SecureBridge.Design
 			bool Enable = !Storage.ReadOnly;
 			btNew.Enabled = Enable;
 			edCertName.ReadOnly = !Enable;
-			edSubject.ReadOnly = edIssuer.ReadOnly = edNotAfter.ReadOnly = edFingerPrint.ReadOnly = true;
 			btDelete.Enabled = btImport.Enabled = FCurItem != null && Enable;
-			btExport.Enabled = FCurItem != null && CurItem.FFingerPrint != "";
+			btExport.Enabled = FCurItem != null && CurItem.FReady;
 			base.UpdateControlsState();
+			cbReady.Enabled = false;
 		}
 
 		protected internal override void DoActivate()

@@ -60,7 +60,8 @@ namespace Borland.Vcl.Design
         public string GetStrValue() => Convert.ToString(Read(0));
         public void SetStrValue(string Value) => WriteAll(Value);
         public int GetOrdValue() => Convert.ToInt32(Read(0));
-        public void SetOrdValue(int Value) => WriteAll(Convert.ChangeType(Value, GetPropType()));
+        /// <summary>Writes the ordinal's bits, as the VCL does (an unsigned property takes a negative value's bit pattern).</summary>
+        public void SetOrdValue(int Value) => WriteAll(GetPropType() == typeof(uint) ? unchecked((uint)Value) : Convert.ChangeType(Value, GetPropType()));
         public long GetInt64Value() => Convert.ToInt64(Read(0));
         public void SetInt64Value(long Value) => WriteAll(Value);
         public object GetObjectValue() => Read(0);
