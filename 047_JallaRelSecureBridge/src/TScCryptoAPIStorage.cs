@@ -1,8 +1,9 @@
 // TScCryptoAPIStorage, the certificate back end that the ScCryptoAPIStorage unit sets as ScBridge.BaseStorage and that
 // no file of the part declares; written from its callers. Its class methods build, duplicate and free the CryptoAPI
 // certificate contexts TScCertificate reads (CERT_CONTEXT with its encoded bytes and CERT_INFO), decoding the
-// certificate with System.Security.Cryptography.X509Certificates. The Windows certificate store side of the
-// component is not written: nothing built calls it.
+// certificate with System.Security.Cryptography.X509Certificates. The store kind, store and provider names are what the
+// design package's editors read. The Windows store side (loading, saving and listing the storage's keys, held in a
+// provider's key containers, and certificates) is not written: the key containers can't be had off Windows.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -31,20 +32,17 @@ namespace JallaRel.SecureBridge
 		/// <summary>The cryptographic service provider that holds the keys.</summary>
 		public string ProviderName { get { return FProviderName; } set { FProviderName = value; Invalidate(); } }
 
-		[DllImport("advapi32.dll", EntryPoint = "CryptEnumProvidersW", CharSet = CharSet.Unicode, SetLastError = true)]
-		private static extern bool CryptEnumProviders(uint Index, IntPtr Reserved, uint Flags, out uint ProviderType, StringBuilder Name, ref uint NameLength);
-
-		/// <summary>Lists the names of the cryptographic service providers installed on the system.</summary>
+		/// <summary>
+		/// Lists the cryptographic service providers installed on the system, from the registry key CryptoAPI
+		/// enumerates them from (none where no provider is registered).
+		/// </summary>
 		public void GetProviderNames(TStrings List)
 		{
 			List.Clear();
-			uint Type, Length = 0;
-			for (uint i = 0; CryptEnumProviders(i, IntPtr.Zero, 0, out Type, null, ref Length); i++)
-			{
-				StringBuilder Name = new StringBuilder((int)Length);
-				if (CryptEnumProviders(i, IntPtr.Zero, 0, out Type, Name, ref Length))
-					List.Add(Name.ToString());
-			}
+			using (Microsoft.Win32.RegistryKey Key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Cryptography\Defaults\Provider"))
+				if (Key != null)
+					foreach (string Name in Key.GetSubKeyNames())
+						List.Add(Name);
 		}
 
 		[CLSCompliant(false)]
