@@ -1,8 +1,9 @@
 // TScCryptoAPIStorage, the certificate back end that the ScCryptoAPIStorage unit sets as ScBridge.BaseStorage and that
 // no file of the part declares; written from its callers. Its class methods build, duplicate and free the CryptoAPI
 // certificate contexts TScCertificate reads (CERT_CONTEXT with its encoded bytes and CERT_INFO), decoding the
-// certificate with System.Security.Cryptography.X509Certificates. The Windows certificate store side of the
-// component is not written: nothing built calls it.
+// certificate with System.Security.Cryptography.X509Certificates. The store kind, store and provider names are what the
+// design package's editors read. The Windows store side (loading, saving and listing the storage's keys, held in a
+// provider's key containers, and certificates) is not written: the key containers can't be had off Windows.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -19,6 +20,29 @@ namespace JallaRel.SecureBridge
 	{
 		public TScCryptoAPIStorage(Component AOwner) : base(AOwner)
 		{
+		}
+
+		TScCertProviderType FCertProviderType = TScCertProviderType.cptCurrentUserStore;
+		string FCertStoreName = "MY", FProviderName = "";
+
+		/// <summary>Which certificate store the storage opens: the current user's or the local system's.</summary>
+		public TScCertProviderType CertProviderType { get { return FCertProviderType; } set { FCertProviderType = value; Invalidate(); } }
+		/// <summary>The store's name (MY, Root, Trust, CA: ScCryptoAPIStorage.ListSystemStoreNames).</summary>
+		public string CertStoreName { get { return FCertStoreName; } set { FCertStoreName = value; Invalidate(); } }
+		/// <summary>The cryptographic service provider that holds the keys.</summary>
+		public string ProviderName { get { return FProviderName; } set { FProviderName = value; Invalidate(); } }
+
+		/// <summary>
+		/// Lists the cryptographic service providers installed on the system, from the registry key CryptoAPI
+		/// enumerates them from (none where no provider is registered).
+		/// </summary>
+		public void GetProviderNames(TStrings List)
+		{
+			List.Clear();
+			using (Microsoft.Win32.RegistryKey Key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Cryptography\Defaults\Provider"))
+				if (Key != null)
+					foreach (string Name in Key.GetSubKeyNames())
+						List.Add(Name);
 		}
 
 		[CLSCompliant(false)]
