@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Borland.Vcl.Design;
@@ -18,18 +17,6 @@ namespace DelphiParts.Tests
     [Collection("Modal forms")]
     public class SecureBridgeDesignTests
     {
-        static string Run(string tool, string args)
-        {
-            var start = new ProcessStartInfo(tool, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            using (var p = Process.Start(start))
-            {
-                string output = p.StandardOutput.ReadToEnd(), error = p.StandardError.ReadToEnd();
-                p.WaitForExit();
-                Assert.True(p.ExitCode == 0, tool + " " + args + ": " + error);
-                return output.Trim();
-            }
-        }
-
         static string[] InDomain(CrossAppDomainDelegate Job, string Dir)
         {
             var domain = AppDomain.CreateDomain("SecureBridge design package", null, AppDomain.CurrentDomain.SetupInformation);
@@ -95,11 +82,11 @@ namespace DelphiParts.Tests
             Directory.CreateDirectory(Path.Combine(dir, "storage"));
             try
             {
-                Run("ssh-keygen", "-q -t rsa -b 2048 -m PEM -N \"\" -f " + Path.Combine(dir, "id_rsa"));
+                SecureBridgeKeyFileTests.Run("ssh-keygen", "-q -t rsa -b 2048 -m PEM -N \"\" -f " + Path.Combine(dir, "id_rsa"));
                 string[] read = InDomain(ExportPublicKeyFromTheStorageEditor, dir);
                 Assert.Equal("sshkey", read[0]);
-                Assert.Equal(Run("ssh-keygen", "-l -f " + Path.Combine(dir, "id_rsa.pub")).Split(' ')[1],
-                    Run("ssh-keygen", "-l -f " + Path.Combine(dir, "exported.pub")).Split(' ')[1]);
+                Assert.Equal(SecureBridgeKeyFileTests.Run("ssh-keygen", "-l -f " + Path.Combine(dir, "id_rsa.pub")).Split(' ')[1],
+                    SecureBridgeKeyFileTests.Run("ssh-keygen", "-l -f " + Path.Combine(dir, "exported.pub")).Split(' ')[1]);
             }
             finally { Directory.Delete(dir, true); }
         }

@@ -9,7 +9,7 @@ namespace DelphiParts.Tests
     // Key files go both ways between the part and OpenSSH's ssh-keygen and OpenSSL.
     public class SecureBridgeKeyFileTests
     {
-        static string Run(string tool, string args)
+        internal static string Run(string tool, string args)
         {
             var start = new ProcessStartInfo(tool, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             using (var p = Process.Start(start))
