@@ -478,11 +478,10 @@ namespace JallaRel.Dac.Design
 			base.CreateFormControls();
 			DataSource.OnDataChange = DataSourceDataChange;
 			ClientWidth = 460;
-			// Left-aligned controls line up from the last one made.
 			var buttons = (TPanel)FindComponent("BtnPanel");
-			btClear = new TButton(this) { Parent = buttons, Align = TAlign.alLeft, Name = "btClear", Caption = "Clear" };
-			btSaveToFile = new TButton(this) { Parent = buttons, Align = TAlign.alLeft, Name = "btSaveToFile", Caption = "Save..." };
 			btLoadFromFile = new TButton(this) { Parent = buttons, Align = TAlign.alLeft, Name = "btLoadFromFile", Caption = "Load..." };
+			btSaveToFile = new TButton(this) { Parent = buttons, Align = TAlign.alLeft, Name = "btSaveToFile", Caption = "Save..." };
+			btClear = new TButton(this) { Parent = buttons, Align = TAlign.alLeft, Name = "btClear", Caption = "Clear" };
 			btLoadFromFile.OnClick = btLoadFromFileClick;
 			btSaveToFile.OnClick = btSaveToFileClick;
 			btClear.OnClick = btClearClick;

@@ -106,7 +106,7 @@ namespace Borland.Vcl
         protected internal virtual WF.Control CreateNative() => new WF.Control();
         public WF.Control NativeControl => FControl;
         protected internal override void SetName(string NewName) { base.SetName(NewName); FControl.Name = NewName ?? ""; }
-        public TWinControl Parent { get => parent; set { parent = value; FControl.Parent = value?.FControl; } }
+        public TWinControl Parent { get => parent; set { parent = value; FControl.Parent = value?.FControl; KeepAlignOrder(); } }
         public virtual string Caption { get => FControl.Text; set => FControl.Text = value ?? ""; }
         public virtual string Text { get => FControl.Text; set => FControl.Text = value ?? ""; }
         public int Left { get => FControl.Left; set => FControl.Left = value; }
@@ -126,7 +126,24 @@ namespace Borland.Vcl
         public TAlign Align
         {
             get => align;
-            set { align = value; FControl.Dock = value == TAlign.alTop ? WF.DockStyle.Top : value == TAlign.alBottom ? WF.DockStyle.Bottom : value == TAlign.alLeft ? WF.DockStyle.Left : value == TAlign.alRight ? WF.DockStyle.Right : value == TAlign.alClient ? WF.DockStyle.Fill : WF.DockStyle.None; }
+            set { align = value; FControl.Dock = value == TAlign.alTop ? WF.DockStyle.Top : value == TAlign.alBottom ? WF.DockStyle.Bottom : value == TAlign.alLeft ? WF.DockStyle.Left : value == TAlign.alRight ? WF.DockStyle.Right : value == TAlign.alClient ? WF.DockStyle.Fill : WF.DockStyle.None; KeepAlignOrder(); }
+        }
+        /// <summary>
+        /// Places an aligned control among its aligned siblings as the VCL aligns them: top and bottom first, then left
+        /// and right, then the client, each kind in the order the controls came. Windows Forms docks from the last child
+        /// to the first, so the docking order is kept in reverse at the end of the parent's list.
+        /// </summary>
+        void KeepAlignOrder()
+        {
+            var Parent = FControl.Parent;
+            if (Parent == null || FControl.Dock == WF.DockStyle.None) return;
+            int Rank(WF.Control c) => c.Dock == WF.DockStyle.Fill ? 2 : c.Dock == WF.DockStyle.Left || c.Dock == WF.DockStyle.Right ? 1 : 0;
+            var Order = new List<WF.Control>();
+            for (int i = Parent.Controls.Count - 1; i >= 0; i--)
+                if (Parent.Controls[i] != FControl && Parent.Controls[i].Dock != WF.DockStyle.None) Order.Add(Parent.Controls[i]);
+            Order.Insert(Order.FindLastIndex(c => Rank(c) <= Rank(FControl)) + 1, FControl);
+            for (int i = 0; i < Order.Count; i++)
+                Parent.Controls.SetChildIndex(Order[i], Parent.Controls.Count - 1 - i);
         }
         public TNotifyEvent OnClick, OnDblClick;
         public TMouseMoveEvent OnMouseMove;

@@ -58,9 +58,16 @@ namespace DelphiParts.Tests
             ScDesign.Register();
             var editorClass = DesignIntf.ComponentEditors.Single(e => e.Key.InstanceType() == typeof(TScFileStorage)).Value;
             var editor = (TComponentEditor)Activator.CreateInstance(editorClass.InstanceType(), storage, null);
-            string listed = null;
+            string listed = null, overlaps = null;
             var timer = Steps(
-                form => { listed = string.Join(",", ((WF.ListBox)Find(form, "lbItemName")).Items.Cast<string>()); ClickLater(Find(form, "btExportPublic")); },
+                form =>
+                {
+                    var list = Find(form, "lbItemName");
+                    listed = string.Join(",", ((WF.ListBox)list).Items.Cast<string>());
+                    // The key's fields stand beside the list, not under it.
+                    overlaps = string.Join(",", new[] { "edKeyName", "btExportPublic" }.Where(n => list.RectangleToScreen(list.ClientRectangle).IntersectsWith(Find(form, n).RectangleToScreen(Find(form, n).ClientRectangle))));
+                    ClickLater(Find(form, "btExportPublic"));
+                },
                 dialog =>
                 {
                     // The save dialog: the file name box and its Save button.
@@ -70,7 +77,7 @@ namespace DelphiParts.Tests
                 form => ((WF.Button)Find(form, "btCancel")).PerformClick());
             try { editor.ExecuteVerb(0); }
             finally { timer.Dispose(); }
-            AppDomain.CurrentDomain.SetData("read", new[] { listed });
+            AppDomain.CurrentDomain.SetData("read", new[] { listed, overlaps });
         }
 
         // The storage editor on a file storage whose folder holds a key that ssh-keygen made lists the key on its Keys
@@ -85,6 +92,7 @@ namespace DelphiParts.Tests
                 SecureBridgeKeyFileTests.Run("ssh-keygen", "-q -t rsa -b 2048 -m PEM -N \"\" -f " + Path.Combine(dir, "id_rsa"));
                 string[] read = InDomain(ExportPublicKeyFromTheStorageEditor, dir);
                 Assert.Equal("sshkey", read[0]);
+                Assert.Equal("", read[1]);
                 Assert.Equal(SecureBridgeKeyFileTests.Run("ssh-keygen", "-l -f " + Path.Combine(dir, "id_rsa.pub")).Split(' ')[1],
                     SecureBridgeKeyFileTests.Run("ssh-keygen", "-l -f " + Path.Combine(dir, "exported.pub")).Split(' ')[1]);
             }
