@@ -158,12 +158,13 @@ namespace JallaRel.SecureBridge
 			return n | (NBig.One << (Bits - 1));
 		}
 
-		/// <summary>A random odd number of Bits bits that passes Confidence Miller-Rabin rounds.</summary>
+		/// <summary>A random odd number of Bits bits that passes Confidence Miller-Rabin rounds. Its top two bits are set, so
+		/// that the product of two such primes has the full bit count of the two.</summary>
 		public static RBigInteger GenPseudoPrime(BigIntegerFactory Self, int Bits, int Confidence, TScRandom Rand)
 		{
 			while (true)
 			{
-				NBig n = RandomBits(Bits, Rand) | 1;
+				NBig n = RandomBits(Bits, Rand) | (NBig.One << (Bits - 2)) | 1;
 				if (IsProbablePrime(n, Confidence, Rand))
 					return FromBig(n);
 			}

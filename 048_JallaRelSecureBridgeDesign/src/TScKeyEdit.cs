@@ -88,8 +88,8 @@ namespace JallaRel.SecureBridge.Design
                     }
                     // The extension always comes from the chosen format and overrides whatever the
                     // user typed: "key.txt" saved as PKCS8 becomes "key.pem". Export uses an empty
-                    // password and AES128.
-                    Key.ExportTo(SysUtils.ChangeFileExt(Q1.FileName, extension), PublicOnly, "", TScSymmetricAlgorithm.saAES128, keyFormat, "");
+                    // password, so the key is not enciphered; 3DES is the one cipher ExportTo takes.
+                    Key.ExportTo(SysUtils.ChangeFileExt(Q1.FileName, extension), PublicOnly, "", TScSymmetricAlgorithm.saTripleDES, keyFormat, "");
                     flag = true;
                 }
             }

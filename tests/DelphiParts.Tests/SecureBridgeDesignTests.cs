@@ -49,7 +49,14 @@ namespace DelphiParts.Tests
             timer.Start();
         }
 
-        static void ExportPublicKeyFromTheStorageEditor()
+        // The save dialog: the file name box and its Save button.
+        static void SaveAs(WF.Form Dialog, string FileName)
+        {
+            Dialog.Controls.OfType<WF.ComboBox>().Where(c => c.GetType() == typeof(WF.ComboBox)).ElementAt(1).Text = FileName;
+            Dialog.Controls.OfType<WF.Button>().Single(b => b.Text == "Save").PerformClick();
+        }
+
+        static void ExportKeysFromTheStorageEditor()
         {
             string dir = (string)AppDomain.CurrentDomain.GetData("dir");
             var storage = new TScFileStorage(null) { Path = Path.Combine(dir, "storage") };
@@ -68,12 +75,9 @@ namespace DelphiParts.Tests
                     overlaps = string.Join(",", new[] { "edKeyName", "btExportPublic" }.Where(n => list.RectangleToScreen(list.ClientRectangle).IntersectsWith(Find(form, n).RectangleToScreen(Find(form, n).ClientRectangle))));
                     ClickLater(Find(form, "btExportPublic"));
                 },
-                dialog =>
-                {
-                    // The save dialog: the file name box and its Save button.
-                    dialog.Controls.OfType<WF.ComboBox>().Where(c => c.GetType() == typeof(WF.ComboBox)).ElementAt(1).Text = Path.Combine(dir, "exported");
-                    dialog.Controls.OfType<WF.Button>().Single(b => b.Text == "Save").PerformClick();
-                },
+                dialog => SaveAs(dialog, Path.Combine(dir, "exported")),
+                form => ClickLater(Find(form, "btExportPrivate")),
+                dialog => SaveAs(dialog, Path.Combine(dir, "exported_private")),
                 form => ((WF.Button)Find(form, "btCancel")).PerformClick());
             try { editor.ExecuteVerb(0); }
             finally { timer.Dispose(); }
@@ -81,20 +85,25 @@ namespace DelphiParts.Tests
         }
 
         // The storage editor on a file storage whose folder holds a key that ssh-keygen made lists the key on its Keys
-        // tab; its Export public writes the OpenSSH public key file, which ssh-keygen reads as the original key.
+        // tab; its Export public writes the OpenSSH public key file and its Export private the SSH private key file,
+        // which ssh-keygen reads as the original key.
         [Fact]
-        public void StorageEditorListsTheKeyAndExportsItsPublicKey()
+        public void StorageEditorListsTheKeyAndExportsItsPublicAndPrivateKeys()
         {
             string dir = Path.Combine(Path.GetTempPath(), "sbdesign_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "storage"));
             try
             {
                 SecureBridgeKeyFileTests.Run("ssh-keygen", "-q -t rsa -b 2048 -m PEM -N \"\" -f " + Path.Combine(dir, "id_rsa"));
-                string[] read = InDomain(ExportPublicKeyFromTheStorageEditor, dir);
+                string[] read = InDomain(ExportKeysFromTheStorageEditor, dir);
                 Assert.Equal("sshkey", read[0]);
                 Assert.Equal("", read[1]);
                 Assert.Equal(SecureBridgeKeyFileTests.Run("ssh-keygen", "-l -f " + Path.Combine(dir, "id_rsa.pub")).Split(' ')[1],
                     SecureBridgeKeyFileTests.Run("ssh-keygen", "-l -f " + Path.Combine(dir, "exported.pub")).Split(' ')[1]);
+                string exportedPrivate = Path.Combine(dir, "exported_private.ssl");
+                SecureBridgeKeyFileTests.Run("chmod", "600 " + exportedPrivate);
+                Assert.Equal(string.Join(" ", File.ReadAllText(Path.Combine(dir, "id_rsa.pub")).Split(' ').Take(2)),
+                    SecureBridgeKeyFileTests.Run("ssh-keygen", "-y -f " + exportedPrivate));
             }
             finally { Directory.Delete(dir, true); }
         }

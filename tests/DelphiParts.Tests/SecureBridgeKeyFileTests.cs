@@ -61,6 +61,29 @@ namespace DelphiParts.Tests
             }
         }
 
+        // Generated RSA keys have a modulus of the bit count asked for: ssh-keygen reads each exported public key as
+        // 1024 bits (it refuses an RSA key of fewer).
+        [Fact]
+        public void GeneratedRsaKeysHaveTheFullBitCount()
+        {
+            string dir = TempDir();
+            try
+            {
+                for (int i = 0; i < 20; i++)
+                {
+                    var key = new TScKey();
+                    key.Generate(TScAsymmetricAlgorithm.aaRSA, 1024);
+                    string file = Path.Combine(dir, "key" + i + ".pub");
+                    key.ExportTo(file, true, "");
+                    Assert.Equal("1024", Run("ssh-keygen", "-l -f " + file).Split(' ')[0]);
+                }
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
         // A certificate that openssl made is read from PEM and written as PEM and as DER: openssl reads both as the
         // same certificate.
         [Fact]
