@@ -15,6 +15,7 @@ namespace Shell.Tests
     internal static class Shell
     {
         private static Form mainForm;
+        private static Exception uiEventError;
 
         public static Form Start()
         {
@@ -35,10 +36,18 @@ namespace Shell.Tests
                     if (installer.ExitCode != 0)
                         throw new InvalidOperationException(failure);
                 }
+                // Main hands an exception out of a window's event to the shell's handler, and the shell goes on; with no
+                // handler Mono ends the application, so every later test met a disposed main window. Here it is kept, and
+                // the next start fails with it.
+                Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e) { uiEventError = e.Exception; };
                 mainForm = (Form)start.Invoke(null, new[] { commandLine });
                 mainForm.Show();
             }
             Application.DoEvents();
+            Exception error = uiEventError;
+            uiEventError = null;
+            if (error != null)
+                throw new InvalidOperationException("A window's event of the shell failed: " + error.Message, error);
             return mainForm;
         }
 
