@@ -80,7 +80,14 @@ namespace BusObjectCS
 
 			pDataSet = new System.Data.DataSet();
             // Callers read the result from the table named "ProdTypes", one row per distinct type.
-            pSqlDataAdapter.Fill(pDataSet, "ProdTypes");
+            try
+            {
+                pSqlDataAdapter.Fill(pDataSet, "ProdTypes");
+            }
+            finally
+            {
+                pConn.Close();
+            }
 
 			// return resulting dataset
             return pDataSet;
@@ -106,7 +113,14 @@ namespace BusObjectCS
 			pSqlDataAdapter.SelectCommand.Parameters.AddWithValue("@productType", productType ?? "");
 			pDataSet = new System.Data.DataSet();
 
-			pSqlDataAdapter.Fill(pDataSet, "AveragePrice");
+			try
+			{
+				pSqlDataAdapter.Fill(pDataSet, "AveragePrice");
+			}
+			finally
+			{
+				pConn.Close();
+			}
 			dt = pDataSet.Tables["AveragePrice"];
 			
 			// AVG over zero matching rows still returns one row, holding NULL, so an unknown or
