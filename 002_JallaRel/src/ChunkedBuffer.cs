@@ -39,9 +39,17 @@ internal class ChunkedBuffer
 		{
 			if(chunks.Count>1)
 			{
-				chunks.Dequeue();
-				readChunk=(byte[])chunks.Peek();
-				readPosition=0;
+				System.Threading.Monitor.Enter(lockObject=syncRoot);
+				try
+				{
+					chunks.Dequeue();
+					readChunk=(byte[])chunks.Peek();
+					readPosition=0;
+				}
+				finally
+				{
+					System.Threading.Monitor.Exit(lockObject);
+				}
 			}
 			else
 			{
@@ -111,9 +119,9 @@ internal class ChunkedBuffer
 	public ManualResetEvent DataReady()
 	{
 		// Null means data is already waiting, so the caller should read instead of waiting.
+		dataEvent.Reset();
 		if (Available() > 0)
 			return null;
-		dataEvent.Reset();
 		return dataEvent;
 	}
 
