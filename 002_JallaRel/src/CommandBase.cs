@@ -57,7 +57,7 @@ public abstract partial class CommandBase : ISQLCommand
             IDbDataParameter dbDataParameter = command.CreateParameter();
             if (TranslateSql)
             {
-                dbDataParameter.ParameterName = ((!MarkerPrefixed) ? "p" : (ParameterMarker + "p")) + (paramNumber + 1);
+                dbDataParameter.ParameterName = ((!MarkerPrefixed) ? "p" : (ParameterMarker + "p")) + (command.Parameters.Count + 1);
             }
             command.Parameters.Add(dbDataParameter);
         }
