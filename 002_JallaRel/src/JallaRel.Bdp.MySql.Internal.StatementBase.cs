@@ -35,16 +35,16 @@ internal abstract class StatementBase : Command
     }
     int bindOffset = 0;
     int length;
-    int dataAddress = (int) this.BufferPointer;
+    nint dataAddress = this.BufferPointer;
     byte[] bytes = new byte[this.Parameters.Length * bindSize + 8];
     for (int index = 0; index < this.Parameters.Length; ++index)
     {
       length = this.Lengths[index];
       // The three pointers address this slot's length, null flag and value, at offsets +0, +4 and
       // +8.
-      StatementBase.WriteInt32(bytes, bindOffset, dataAddress);
-      StatementBase.WriteInt32(bytes, bindOffset + 4, dataAddress + 4);
-      StatementBase.WriteInt32(bytes, bindOffset + 8, dataAddress + 8);
+      StatementBase.WriteInt32(bytes, bindOffset, (int) dataAddress);
+      StatementBase.WriteInt32(bytes, bindOffset + 4, (int) (dataAddress + 4));
+      StatementBase.WriteInt32(bytes, bindOffset + 8, (int) (dataAddress + 8));
       int extraOffset = 0;
       // From server version 50003 an extra zeroed 4-byte field comes before the type, shifting the
       // type and length by 4.
