@@ -53,7 +53,8 @@ public class MySqlCommand2: CommandBase, ISQLCommand
 			byMySQLConnectionCommand.CommandType = System.Data.CommandType.StoredProcedure;
 			byMySQLConnectionCommand.CommandText = stBuilder.ToString();
 			byMySQLConnectionCommand.CreateStoreProcedure();
-			stBuilder = new StringBuilder(byMySQLConnectionCommand.SqlCreate_);
+			stBuilder.Length = 0;
+			stBuilder.Append(byMySQLConnectionCommand.SqlCreate_);
 		}
 		return 0;
 	}

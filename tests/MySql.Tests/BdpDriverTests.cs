@@ -42,5 +42,26 @@ namespace MySql.Tests
                 connection.Disconnect();
             }
         }
+
+        /// <summary>The driver asks for a stored procedure's call text in the builder it hands over.</summary>
+        [Fact]
+        public void GivesTheStoredProcedureCallTextBack()
+        {
+            ISQLConnection connection = new MySqlConnection3();
+            ((ConnectionBase2)connection).SetOptions("Pooling=false");
+            Assert.Equal(0, connection.Connect(Server.Database, Server.User, Server.Password, Server.Host));
+            try
+            {
+                CommandBase command = (CommandBase)connection.CreateCommand();
+                StringBuilder text = new StringBuilder("bdp_proc");
+                Assert.Equal(0, command.GetStoredProcedureSQL(text, null));
+                Assert.StartsWith("call ", text.ToString());
+                command.Release();
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
     }
 }
