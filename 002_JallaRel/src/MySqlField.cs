@@ -39,7 +39,7 @@ internal struct ColumnRecord
   /// </summary>
   internal ColumnDefinition ToColumnDefinition()
   {
-    return new ColumnDefinition(this.ColumnName, string.Empty, this.TableName, string.Empty, string.Empty, this.DataType, this.DefaultValue, 0, this.Length, this.Precision, this.Scale, 0);
+    return new ColumnDefinition(this.ColumnName, string.Empty, this.TableName, string.Empty, string.Empty, this.DataType, this.DefaultValue, this.Length, this.Precision, this.Scale, 0, this.Ordinal);
   }
 }
 
@@ -57,7 +57,7 @@ internal struct ViewColumnRecord
   public FieldType DataType;
   internal ColumnDefinition ToColumnDefinition()
   {
-    return new ColumnDefinition(this.ColumnName, string.Empty, this.TableName, string.Empty, string.Empty, this.DataType, this.DefaultValue, this.Length, this.Precision, this.Scale, this.Ordinal, 0);
+    return new ColumnDefinition(this.ColumnName, string.Empty, this.TableName, string.Empty, string.Empty, this.DataType, this.DefaultValue, this.Length, this.Precision, this.Scale, 0, this.Ordinal);
   }
 }
 
