@@ -389,17 +389,17 @@ internal class MySqlSchemaProvider : DataTableProvider
                         // "out" is checked before "inout" and "in", and the offset skips the
                         // keyword plus one space. For "inout x int" the "in" branch applies,
                         // giving offset 3.
-                        if (definition.IndexOf("out") == 0)
+                        if (definition.IndexOf("out ") == 0)
                         {
                             row["Direction"] = "out";
                             offset += 4;
                         }
-                        else if (definition.IndexOf("inout") == 0)
+                        else if (definition.IndexOf("inout ") == 0)
                         {
                             row["Direction"] = "inout";
                             offset += 6;
                         }
-                        else if (definition.IndexOf("in") == 0)
+                        else if (definition.IndexOf("in ") == 0)
                         {
                             offset += 3;
                         }
@@ -431,17 +431,17 @@ internal class MySqlSchemaProvider : DataTableProvider
                     }
                     definition = paramList.Substring(start, paramList.Length - start);
                     row["Direction"] = "in";
-                    if (definition.IndexOf("out") == 0)
+                    if (definition.IndexOf("out ") == 0)
                     {
                         row["Direction"] = "out";
                         offset += 4;
                     }
-                    else if (definition.IndexOf("inout") == 0)
+                    else if (definition.IndexOf("inout ") == 0)
                     {
                         row["Direction"] = "inout";
                         offset += 6;
                     }
-                    else if (definition.IndexOf("in") == 0)
+                    else if (definition.IndexOf("in ") == 0)
                     {
                         offset += 3;
                     }
@@ -933,7 +933,7 @@ internal class MySqlSchemaProvider : DataTableProvider
                 while (reader.Read())
                 {
                     // Rows whose second column is empty are treated as views.
-                    if (reader.GetString(1).Length == 0)
+                    if (reader.IsDBNull(1) || reader.GetString(1).Length == 0)
                     {
                         System.Data.DataRow row = table.Rows.Add(values);
                         row["Database"] = ((restrictions == null || restrictions.Length < 1) ? "MySql" : restrictions[0]);
@@ -1159,21 +1159,21 @@ internal class MySqlSchemaProvider : DataTableProvider
                     token = tokenizer.Next();
                 }
             }
-            // The modifier words are compared case-sensitively against uppercase text, so they
-            // match only if the definition carries them in uppercase.
+            // The modifier words are compared against uppercase text without regard to the case
+            // in which the definition carries them.
             while (token.Kind != TokenKind.EndOfText)
             {
                 if (token.Kind == TokenKind.Identifier)
                 {
-                    if (token.Value.ToString() == "UNSIGNED")
+                    if (token.Value.ToString().ToUpperInvariant() == "UNSIGNED")
                     {
                         isUnsigned = true;
                     }
-                    else if (token.Value.ToString() == "ZEROFILL")
+                    else if (token.Value.ToString().ToUpperInvariant() == "ZEROFILL")
                     {
                         isZeroFill = true;
                     }
-                    else if (token.Value.ToString() == "BINARY")
+                    else if (token.Value.ToString().ToUpperInvariant() == "BINARY")
                     {
                         isBinary = true;
                     }

@@ -39,5 +39,19 @@ namespace MySql.Tests
                 Assert.Equal("pid", columns.Rows[0]["Name"]);
             }
         }
+
+        [Fact]
+        public void ListsRoutineArgumentsNamedLikeADirection()
+        {
+            using (MySqlConnection connection = Server.Open())
+            {
+                Server.Run(connection, "DROP PROCEDURE IF EXISTS sch_args");
+                Server.Run(connection, "CREATE PROCEDURE sch_args(inventory INT, OUT outcome INT UNSIGNED) SET outcome = inventory");
+                DataTable arguments = connection.GetSchema("Arguments", new string[] { Server.Database, "sch_args" });
+                Assert.Equal(new object[] { "inventory", "in", false, "outcome", "out", true },
+                    new object[] { arguments.Rows[0]["Name"], arguments.Rows[0]["Direction"], arguments.Rows[0]["IsUnsigned"],
+                        arguments.Rows[1]["Name"], arguments.Rows[1]["Direction"], arguments.Rows[1]["IsUnsigned"] });
+            }
+        }
     }
 }

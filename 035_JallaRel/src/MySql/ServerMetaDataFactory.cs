@@ -470,7 +470,7 @@ namespace JallaRel.MySql
 					byte[] bytes = (byte[]) reader["param_list"];
 					// param_list arrives as bytes. It is decoded with the system default encoding
 					// and lowercased before the direction words are matched.
-					string fieldList = Utils.ToLowerInvariant(System.Text.Encoding.Default.GetString(bytes, 0, bytes.Length)).Trim();
+					string fieldList = Utils.ToLowerInvariant(System.Text.Encoding.Default.GetString(bytes, 0, bytes.Length)).Replace('\t', ' ').Trim();
 
 					if (fieldList != string.Empty)
 					{
@@ -490,17 +490,17 @@ namespace JallaRel.MySql
 							// "out " is 4, "inout " is 6, "in " is 3. "out" is tested before
 							// "inout", and "inout" is tested before "in", because "inout" also
 							// starts with "in".
-							if (filedDefinition.IndexOf("out") == 0)
+							if (filedDefinition.IndexOf("out ") == 0)
 							{
 								newRow["Direction"] = "out";
 								offset += 4;
 							}
-							else if (filedDefinition.IndexOf("inout") == 0)
+							else if (filedDefinition.IndexOf("inout ") == 0)
 							{
 								newRow["Direction"] = "inout";
 								offset += 6;
 							}
-							else if (filedDefinition.IndexOf("in") == 0)
+							else if (filedDefinition.IndexOf("in ") == 0)
 								offset += 3;
 
 							// For "in p decimal(10,2)" the offset is 3 and the next space is at
@@ -538,17 +538,17 @@ namespace JallaRel.MySql
 							pos++;
 						filedDefinition = fieldList.Substring(pos, fieldList.Length - pos).Trim();
 						newRow["Direction"] = "in";
-						if (filedDefinition.IndexOf("out") == 0)
+						if (filedDefinition.IndexOf("out ") == 0)
 						{
 							newRow["Direction"] = "out";
 							offset += 4;
 						}
-						else if (filedDefinition.IndexOf("inout") == 0)
+						else if (filedDefinition.IndexOf("inout ") == 0)
 						{
 							newRow["Direction"] = "inout";
 							offset += 6;
 						}
-						else if (filedDefinition.IndexOf("in") == 0)
+						else if (filedDefinition.IndexOf("in ") == 0)
 							offset += 3;
 
 						int endpos2 = filedDefinition[offset] == '`' ? filedDefinition.IndexOf("`", offset + 1) : filedDefinition.Replace('\t', ' ').IndexOf(" ", offset + 1);
