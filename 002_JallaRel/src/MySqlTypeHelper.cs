@@ -665,7 +665,7 @@ internal class MySqlTypeHelper
 		if (numChars == len) 
 			return Encoding.Default.GetBytes(value);
 
-		byte[] outBytes = new byte[numChars];
+		byte[] outBytes = new byte[numChars - len + Encoding.Default.GetByteCount(value)];
 
 		int charPtr = 0, bytePtr = 0;
 		while (charPtr < len) 
@@ -702,7 +702,9 @@ internal class MySqlTypeHelper
 					outBytes[bytePtr++] = (byte)'\"';
 					break;
 				default:
-					outBytes[bytePtr++] = (byte)baseChar;
+					int charCount = (Char.IsHighSurrogate((char)baseChar) && charPtr < len && Char.IsLowSurrogate(value[charPtr])) ? 2 : 1;
+					bytePtr += Encoding.Default.GetBytes(value, charPtr - 1, charCount, outBytes, bytePtr);
+					charPtr += charCount - 1;
 					break;
 			}
 		}
@@ -857,7 +859,7 @@ internal class MySqlTypeHelper
 	}
 
 	/// <summary>
-	/// Same escaping as the string overload, with the same byte cast on the escaping path.
+	/// Same escaping as the string overload, with the same encoding on the escaping path.
 	/// </summary>
 	public static byte[] EscapeToBytes(char[] value)
 	{
@@ -884,7 +886,7 @@ internal class MySqlTypeHelper
 		}
 		if (numBytes == len)
 			return Encoding.Default.GetBytes(value);
-		byte[] outBytes = new byte[numBytes];
+		byte[] outBytes = new byte[numBytes - len + Encoding.Default.GetByteCount(value)];
 		int charPtr = 0, bytePtr = 0;
 		while (charPtr < len)
 		{
@@ -920,7 +922,9 @@ internal class MySqlTypeHelper
 					outBytes[bytePtr++] = (byte)'\"';
 					break;
 				default:
-					outBytes[bytePtr++] = (byte)baseChar;
+					int charCount = (Char.IsHighSurrogate((char)baseChar) && charPtr < len && Char.IsLowSurrogate(value[charPtr])) ? 2 : 1;
+					bytePtr += Encoding.Default.GetBytes(value, charPtr - 1, charCount, outBytes, bytePtr);
+					charPtr += charCount - 1;
 					break;
 			}
 		}
