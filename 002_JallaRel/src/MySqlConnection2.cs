@@ -202,7 +202,8 @@ internal class MySqlConnection2 : DbConnectionBase
 
     public override void ChangeUser(string user, string password, string database)
     {
-        MySqlNative.EmbeddedApi.mysql_change_user(connectionHandle, user, password, database);
+        if (MySqlNative.EmbeddedApi.mysql_change_user(connectionHandle, user, password, database) != 0)
+            ThrowError(connectionHandle);
     }
 
     /// <summary>

@@ -206,7 +206,8 @@ using JallaRel.MySql;
 
     public override void ChangeUser(string user, string passwd, string db)
     {
-      MySqlNative.Api.mysql_change_user(_handle, user, passwd, db);
+      if (MySqlNative.Api.mysql_change_user(_handle, user, passwd, db) != 0)
+        NativeConnection.ThrowLastError(_handle);
     }
 
     /// <summary>

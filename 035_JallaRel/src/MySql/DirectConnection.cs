@@ -197,7 +197,8 @@ namespace JallaRel.MySql
 
 		public override void ChangeUser(string userID, string password, string database)
 		{
-			NativeMethods.DirectNativeMethods.mysql_change_user(_handle, userID, password, database);
+			if (NativeMethods.DirectNativeMethods.mysql_change_user(_handle, userID, password, database) != 0)
+				ThrowLastError(_handle);
 		}
 
 		public static void ThrowLastError(IntPtr handle)

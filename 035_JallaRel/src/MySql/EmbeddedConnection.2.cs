@@ -206,7 +206,8 @@ namespace JallaRel.MySql
 
         public override void ChangeUser(string user, string password, string db)
         {
-			MySqlNative.EmbeddedLibrary.mysql_change_user(mysql, user, password, db);
+			if (MySqlNative.EmbeddedLibrary.mysql_change_user(mysql, user, password, db) != 0)
+				ThrowLastError(mysql);
 		}
 
 		/// <summary>

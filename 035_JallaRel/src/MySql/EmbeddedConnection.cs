@@ -222,7 +222,8 @@ namespace JallaRel.MySql
 
 		public override void ChangeUser(string userID, string password, string database)
 		{
-			NativeMethods.EmbeddedNativeMethods.mysql_change_user(_handle, userID, password, database);
+			if (NativeMethods.EmbeddedNativeMethods.mysql_change_user(_handle, userID, password, database) != 0)
+				ThrowLastError(_handle);
 		}
 
 		public static void ThrowLastError(IntPtr handle)

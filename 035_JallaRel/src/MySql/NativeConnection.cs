@@ -176,7 +176,8 @@ namespace JallaRel.MySql
 
         public override void ChangeUser(string user, string password, string db)
         {
-			MySqlNative.ClientLibrary.mysql_change_user(mysql, user, password, db);
+			if (MySqlNative.ClientLibrary.mysql_change_user(mysql, user, password, db) != 0)
+				ThrowLastError(mysql);
 		}
 
 		public static void ThrowLastError(IntPtr mysql)
