@@ -177,9 +177,10 @@ internal class TcpChannel :  Channel
 
     public override int Write(byte[] data, int offset, int maxLength)
     {
-		// Up to three tries 10 ms apart. Failure returns 0 and does not throw, so callers must
-		// check the count. Either all of maxLength is reported or nothing.
-		int retry = 3;
+		// A single try, since a failed write may already have sent part of the packet. Failure
+		// returns 0 and does not throw, so callers must check the count. Either all of maxLength is
+		// reported or nothing.
+		int retry = 1;
 		int delay = 10;  //10ms
 		int bytesSent = 0;
 

@@ -144,12 +144,12 @@ internal class NetworkConnection : Channel
 
     public override int Send(byte[] buffer, int offset, int count)
     {
-        int retries = 3;
+        int retries = 1;
         int interval = 10;
         if (stream != null)
         {
-            // Up to three attempts, 10 ms apart. Returns count on success and 0 when every attempt
-            // fails or the stream is closed.
+            // A single attempt, since a failed write may already have sent part of the buffer.
+            // Returns count on success and 0 when the attempt fails or the stream is closed.
             for (int i = 0; i < retries; i++)
             {
                 try

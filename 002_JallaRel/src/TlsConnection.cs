@@ -229,7 +229,8 @@ internal class TlsConnection : Channel
 	public override int Write(byte[] buffer, int offset, int count)
 	{
 		SecureStream securedStream = _socket.GetStream();
-		int sleepcountmax = 3;
+		// A single attempt, since a failed write may already have sent part of the buffer.
+		int sleepcountmax = 1;
 		int sleeptime = 10;
 		if (securedStream != null)
 		{

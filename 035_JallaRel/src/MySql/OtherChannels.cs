@@ -485,7 +485,8 @@ namespace JallaRel.MySql
 
 		public override int Read(byte[] buffer, int offset, int count)
 		{
-			int tryCount = 3;
+			// A single attempt, since a failed write may already have sent part of the buffer.
+			int tryCount = 1;
 			int sleepTime = 10;
 
 			if (_connection != null)
@@ -742,7 +743,8 @@ namespace JallaRel.MySql
 		{
 			SslDataStream dataStream = sock.GetDataStream();
 
-			int tryCount = 3;
+			// A single attempt, since a failed write may already have sent part of the buffer.
+			int tryCount = 1;
 			int sleepTime = 10;
 
 			if (dataStream != null)
