@@ -318,7 +318,7 @@ internal class PacketStream
 
     public void WriteString(string value)
     {
-        int end = GetLength() + value.Length + 1;
+        int end = GetLength() + Encoding.Default.GetByteCount(value) + 1;
         SetLength2(end);
         byte[] bytes = GetBuffer();
         Encoding.Default.GetBytes(value, 0, value.Length, bytes, GetPosition());
@@ -684,7 +684,8 @@ internal class PacketStream
         while (length != total)
         {
             int chunk = Math.Min(length - total, bufferSize);
-            read = Transport.Read(buffer, 0, chunk);
+            ReadFromWire(buffer, 0, chunk);
+            read = chunk;
             if (read != chunk)
                 throw new MySqlException(2013);
 

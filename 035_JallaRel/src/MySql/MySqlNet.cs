@@ -333,9 +333,8 @@ namespace JallaRel.MySql
 
 		public void WriteString( string value )
 		{
-			// The string is followed by a zero terminator. The length counts chars, so it is
-			// correct only when Encoding.Default writes one byte per char.
-			int newLength = Length + value.Length + 1;
+			// The string is followed by a zero terminator; the length counts the encoded bytes.
+			int newLength = Length + Encoding.Default.GetByteCount(value) + 1;
 			Length = newLength;
 
 			byte[] buf = buffer.GetBuffer();

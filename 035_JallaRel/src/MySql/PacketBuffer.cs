@@ -504,7 +504,7 @@ namespace JallaRel.MySql
 
 		public void WriteStringNul(string value)
 		{
-			int end = Length + value.Length + 1;
+			int end = Length + Encoding.Default.GetByteCount(value) + 1;
 			SetLength2(end);
 			byte[] buffer = m_uncompressedPacketBuffer.GetBuffer();
 			Encoding.Default.GetBytes(value, 0, value.Length, buffer, Position);
