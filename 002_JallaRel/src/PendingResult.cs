@@ -47,6 +47,8 @@ internal class PendingResult : IAsyncResult
 				{
 					if (m_pData != null)
 						Monitor.Enter(m_pData);	
+					if (m_pEvent != null)
+						m_pEvent.Set();
 				}
 			}
 			
