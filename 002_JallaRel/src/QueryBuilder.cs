@@ -490,7 +490,7 @@ internal partial class QueryBuilder
                         }
                     }
                     // Derived classes consume trailing tokens one at a time until they return
-                    // false. The base version returns true, so it loops without end.
+                    // false. The base version returns false, so it consumes nothing.
                     do
                     {
                     }
@@ -507,7 +507,7 @@ internal partial class QueryBuilder
 
     protected virtual bool TryConsumeToken(object reader)
     {
-        return true;
+        return false;
     }
 
     protected virtual bool ParseGroupOrOrder(object reader, bool isGroupBy, int start)
@@ -637,8 +637,8 @@ internal partial class QueryBuilder
         span.End = span.Start + clause.Length - 1;
         span.AcceptChanges();
         offset += clause.Length;
-        // Moves position past the inserted text by the running offset, not just by this clause.
-        position += offset;
+        // Moves position past the inserted text of this clause.
+        position += clause.Length;
     }
 
     /// <summary>
@@ -760,7 +760,7 @@ internal partial class QueryBuilder
                         offset -= (span.End - span.Start);
                         if (position >= span.Start)
                         {
-                            position -= span.Start - span.End;
+                            position -= span.End - span.Start;
                         }
                         QueryBuilder.ShiftSpans(items, span.Start - span.End, -1, span.Start);
                         QueryBuilder.ShiftSpans(removed, span.Start - span.End, -1, span.Start);
@@ -855,7 +855,7 @@ internal partial class QueryBuilder
                     // it.
                     if (whereSpan.End + 1 < text.Length && !IsDelimiter(text[whereSpan.End + 1]))
                     {
-                        text.Insert(whereSpan.End, " ");
+                        text.Insert(whereSpan.End + 1, " ");
                         offset++;
                     }
                 }
