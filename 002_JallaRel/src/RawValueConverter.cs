@@ -94,6 +94,7 @@ internal partial class RawValueConverter
         {
             case DbType.AnsiString:
                 return Boolean.Parse(ParseText(data, offset, length));
+            case DbType.Boolean:
             case DbType.String:
             case DbType.AnsiStringFixedLength:
                 return ReadBoolean(data, offset, length);
@@ -939,7 +940,7 @@ internal partial class RawValueConverter
             midEnd--;
         }
 
-        uint high = 0;
+        ulong high = 0;
         int h;
 
         for (h = offset; h < highEnd; h++)
@@ -1002,8 +1003,8 @@ internal partial class RawValueConverter
 
         // pointPos becomes the decimal scale, the count of digits after the point. For "12.345"
         // with end at 6 and the point at 2, the scale is 6 - 2 - 1 = 3. When there is no point the
-        // scale is 0; a point at index 0 also gives a scale of 0.
-        if (pointPos > 0)
+        // scale is 0.
+        if (pointPos >= 0)
         {
             pointPos = end - pointPos - 1;
         } else
@@ -1084,9 +1085,10 @@ internal partial class RawValueConverter
                     {
                         String text = value.ToString();
                         int count = System.Text.Encoding.Unicode.GetBytes(text, 0, text.Length, data, offset);
-                        // Unicode text also gets only one zero byte, not the two-byte terminator
-                        // that the Unicode readers scan for.
+                        // Unicode text gets the two-byte zero terminator that the Unicode readers
+                        // scan for.
                         data[offset + count] = 0;
+                        data[offset + count + 1] = 0;
                     }
                     else
                     {

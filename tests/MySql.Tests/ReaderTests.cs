@@ -79,5 +79,17 @@ namespace MySql.Tests
                 Assert.Equal(1L, Convert.ToInt64(new MySqlCommand("SELECT 1", connection).ExecuteScalar()));
             }
         }
+
+        [Fact]
+        public void ReadsDecimalsOfTwentyEightDigits()
+        {
+            using (MySqlConnection connection = Server.Open())
+            using (MySqlDataReader reader = new MySqlCommand("SELECT CAST('5000000000123456789012345678' AS DECIMAL(28,0)), CAST('1234567.5' AS DECIMAL(8,1))", connection).ExecuteReader())
+            {
+                Assert.True(reader.Read());
+                Assert.Equal(5000000000123456789012345678m, reader.GetDecimal(0));
+                Assert.Equal(1234567.5m, reader.GetDecimal(1));
+            }
+        }
     }
 }
