@@ -70,8 +70,8 @@ internal partial class ReaderWrapper : IDisposable
 				// cancels the connection's open result.
 				foreach (StatementEntry entry in results)
 				{
-					if (entry.Statement != null && record != null)
-						record.Reset();
+					if (entry.Statement != null && entry.Record != null)
+						entry.Record.Reset();
 
 					if (connection != null)
 						connection.CancelResult();
