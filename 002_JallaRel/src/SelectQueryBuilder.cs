@@ -378,6 +378,7 @@ internal sealed class SelectQueryBuilder : QueryBuilder
     public override void Reset()
     {
         base.Reset();
+        limit = null;
     }
 
     protected override bool IsClauseKeyword(int code)
