@@ -107,7 +107,7 @@ internal partial class SshSessionChannel : LogTarget
 			readBuffer.ReadInt32();
 			return;
 		}
-		if (mode != 0)
+		if (mode == 1)
 		{
 			if (transferMode == TransferMode.Streamed)
 			{
