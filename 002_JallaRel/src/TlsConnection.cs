@@ -218,7 +218,7 @@ internal class TlsConnection : Channel
 		int length = 0;
 		try
 		{
-			length = securedStream.Read(buffer, 0, count);
+			length = securedStream.Read(buffer, offset, count);
 		}
 		catch
 		{
