@@ -165,7 +165,11 @@ internal sealed partial class Tokenizer
 		{
 			bufferLength = 0;
 		}
-		bufferLength += reader.Read(chars, bufferLength, 8192 - bufferLength);
+		int read;
+		while (bufferLength < 8192 && (read = reader.Read(chars, bufferLength, 8192 - bufferLength)) > 0)
+		{
+			bufferLength += read;
+		}
 		// The new string is built from the whole 8192-char array, so slots past bufferLength hold
 		// NUL chars. Reads must stay under bufferLength.
 		buffer = new string(chars);
@@ -703,11 +707,11 @@ internal sealed partial class Tokenizer
 				while (char.IsLetterOrDigit(c) || c == '_' || c == '$');
 			}
 			string name = TokenText();
-			if ((options & ParseOptions.UpperCase) != 0)
+			if ((options & ParseOptions.UpperCase) != 0 && name != null)
 			{
 				name = name.ToUpper();
 			}
-			else if ((options & ParseOptions.LowerCase) != 0)
+			else if ((options & ParseOptions.LowerCase) != 0 && name != null)
 			{
 				name = name.ToLower();
 			}
@@ -780,7 +784,10 @@ internal sealed partial class Tokenizer
 				{
 					// If the text does not convert to a decimal, the raw string is kept as the
 					// token value.
-					number = System.Convert.ToDecimal(number);
+					NumberFormatInfo format = (NumberFormatInfo)NumberFormatInfo.InvariantInfo.Clone();
+					if (!string.IsNullOrEmpty(decimalSeparator))
+						format.NumberDecimalSeparator = decimalSeparator;
+					number = decimal.Parse((string)number, NumberStyles.AllowDecimalPoint, format);
 				}
 			}
 			catch
@@ -816,14 +823,14 @@ internal sealed partial class Tokenizer
 			object keyword;
 			if ((options & ParseOptions.UpperCase) != 0)
 			{
-				word = word.ToUpper();
+				word = word.ToUpperInvariant();
 				keyword = keywords[word];
 			}
 			else
 			{
 				// Keyword lookup always uses upper case, so keyword tables must hold upper-case
 				// keys.
-				keyword = keywords[word.ToUpper()];
+				keyword = keywords[word.ToUpperInvariant()];
 				if ((options & ParseOptions.LowerCase) != 0)
 				{
 					word = word.ToLower();

@@ -40,5 +40,26 @@ namespace MySql.Tests
                 new MySqlCommand("DROP TABLE sc_err", connection).ExecuteNonQuery();
             }
         }
+
+        /// <summary>A routine body keeps its inner ';' under a culture whose upper case of "i" is not "I".</summary>
+        [Fact]
+        public void KeepsARoutineBodyWholeUnderTurkishCulture()
+        {
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            try
+            {
+                using (MySqlConnection connection = Server.Open())
+                {
+                    MySqlScript script = new MySqlScript("drop procedure if exists sc_tr;\ncreate procedure sc_tr() begin select 1; select 2; end", connection);
+                    script.Execute();
+                    Assert.Equal(2, script.Statements.Count);
+                }
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }

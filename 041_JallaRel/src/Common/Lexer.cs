@@ -372,7 +372,7 @@ namespace JallaRel.Common
                     {
                         // Text that does not convert, for example 30 digits which overflow
                         // decimal, is kept as a string.
-                        converted = Convert.ToDecimal(query.Substring(start, pos - start));
+                        converted = Convert.ToDecimal(query.Substring(start, pos - start), System.Globalization.CultureInfo.InvariantCulture);
                     }
                     catch
                     {
@@ -396,12 +396,12 @@ namespace JallaRel.Common
                 if ((flags & FetchFlag.UpperCaseIdentifiers) != 0)
                 {
                     //标识符转换成大写  2004-7-24
-                    s = s.ToUpper();
+                    s = s.ToUpperInvariant();
                     level = keywords[s];
                 }
                 else
                 {
-                    level = keywords[s.ToUpper()];
+                    level = keywords[s.ToUpperInvariant()];
                 }
                 TextType stype = TextType.Keyword;
                 if (level == null)

@@ -315,7 +315,7 @@ namespace JallaRel.DbTools
 
     public int GetKeywordInfo(string keyword)
     {
-      object tag = SqlKeywords.Keywords[keyword.ToUpper()];
+      object tag = SqlKeywords.Keywords[keyword.ToUpperInvariant()];
 
       if ( tag == null ) 
         return 1;
