@@ -65,11 +65,26 @@ internal partial class WeakEventList : IEnumerable
 	public void Trim()
 	{
 		WeakEntry[] current = entries;
-		// Past 100 slots the array is replaced by 15 empty slots, which drops every current
-		// subscriber, not just the dead ones.
+		// Past 100 slots the array is rebuilt with only the live subscribers; dead ones are dropped.
 		if (current.Length > 100)
 		{
-			entries = new WeakEntry[15];
+			int live = 0;
+			for (int j = 0; j < current.Length; j++)
+			{
+				if (current[j].GetTarget() != null)
+					live++;
+			}
+			int size = 15;
+			while (size < live)
+				size += 15;
+			WeakEntry[] trimmed = new WeakEntry[size];
+			int k = 0;
+			for (int j = 0; j < current.Length; j++)
+			{
+				if (current[j].GetTarget() != null)
+					trimmed[k++] = current[j];
+			}
+			entries = trimmed;
 		}
 	}
 	
@@ -113,10 +128,10 @@ internal partial class WeakEventList : IEnumerable
 
 		public bool Notify(int eventId, int notifyKind, object argument, WeakEventList list)
 		{
-			// An entry with no reference returns true, which ends NotifyAll at the first cleared
+			// An entry with no reference returns false, so NotifyAll moves on past a cleared
 			// slot.
 			if (IsAlive() == false)
-				return true;
+				return false;
 			if (notifyKind == 0 || notifyKind == kind)
 			{
 				object target = GetTarget();
