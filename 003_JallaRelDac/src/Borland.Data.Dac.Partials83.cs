@@ -518,7 +518,7 @@ namespace JallaRel.Dac
             int EndPos;
             TDateTime result;
             string SaveValue = SysUtils.Trim(FValue);
-            string S = FValue;
+            string S = SaveValue;
             int len = (S == null) ? 0 : S.Length;
             if (len > 0 && SaveValue[0] == '\'')
                 StartPos = 2;
@@ -577,7 +577,7 @@ namespace JallaRel.Dac
             int EndPos;
             string result;
             string SaveValue = SysUtils.Trim(FValue);
-            string S = FValue;
+            string S = SaveValue;
             int len = (S == null) ? 0 : S.Length;
             if (len > 0 && SaveValue[0] == '\'')
                 StartPos = 2;

@@ -19,6 +19,15 @@ namespace Dac.Tests
         }
 
         [Fact]
+        public void AsString_of_a_blank_macro_value_is_empty()
+        {
+            var macros = new TMacros(null);
+            macros.Scan("select * from &tbl");
+            macros.MacroByName("tbl").Value = "  ";
+            Assert.Equal("", macros.MacroByName("tbl").AsString);
+        }
+
+        [Fact]
         public void MacroByName_of_a_macro_the_data_set_lacks_raises_a_message_that_names_it()
         {
             var dataSet = new TCustomDADataSet(null);
