@@ -174,9 +174,9 @@ using Borland.Delphi;
       else
       if ((I = Value.IndexOf(@"."[0])+1) != 0)
       result =
-        NormalizeName(Value.Substring(0, I - 1), QuoteNames)
+        NormalizeName(Value.Substring(0, I - 1), LeftQ, RightQ, QuoteNames)
         + @"."
-        + NormalizeName(Value.Substring(I, (Value?.Length??0)-I), QuoteNames);
+        + NormalizeName(Value.Substring(I, (Value?.Length??0)-I), LeftQ, RightQ, QuoteNames);
       else if(QuoteNames || QuotesNeeded(Value))
       result = Quote(this,Value,LeftQ,RightQ);
       else

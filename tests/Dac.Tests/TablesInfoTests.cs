@@ -24,5 +24,11 @@ namespace Dac.Tests
             Assert.Null(tables.FindByName("salgrade"));
             tables.Free();
         }
+
+        [Fact]
+        public void NormalizeName_quotes_each_part_of_a_dotted_name_with_the_quote_characters_given()
+        {
+            Assert.Equal("dbo.[my table]", TCRTableInfo.TCRTableInfoClass.Instance.NormalizeName("dbo.my table", '[', ']'));
+        }
     }
 }
