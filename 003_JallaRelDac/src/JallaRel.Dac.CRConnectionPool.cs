@@ -180,6 +180,8 @@ namespace JallaRel.Dac
         {
             if (!this.Disposed_)
             {
+                this.Terminate();
+                base.Destroy();
                 this.FEvent.Free();
                 this.Disposed_ = true;
             }
