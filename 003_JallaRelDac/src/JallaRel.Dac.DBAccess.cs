@@ -1669,12 +1669,17 @@ namespace JallaRel.Dac
             JallaRel.Dac.TCustomDADataSet[] Datasets;
             Datasets = new JallaRel.Dac.TCustomDADataSet[DataSetCount];
             int iend_loopvar_0;
+            int n = 0;
             iend_loopvar_0 = DataSetCount - 1;
             i = 0;
             if (i <= iend_loopvar_0)
                 do
-                    Datasets[i] = get_DataSets(i) as JallaRel.Dac.TCustomDADataSet;
+                {
+                    if (get_DataSets(i) is JallaRel.Dac.TCustomDADataSet)
+                        Datasets[n++] = get_DataSets(i) as JallaRel.Dac.TCustomDADataSet;
+                }
                 while (++i != iend_loopvar_0 + 1);
+            System.Array.Resize(ref Datasets, n);
             ApplyUpdates(Datasets);
         }
 
