@@ -548,7 +548,15 @@ namespace JallaRel.Dac
 					// Controls stay disabled for the whole run and are re-enabled in the outer
 					// finally, so bound controls are not refreshed after every statement.
 					DataSet.DisableControls();
-					TDBAccessUtils.InternalConnect(TDBAccessUtils.du.mb, TDBAccessUtils.UsedConnection(TDBAccessUtils.du.mb, DataSet));
+					try
+					{
+						TDBAccessUtils.InternalConnect(TDBAccessUtils.du.mb, TDBAccessUtils.UsedConnection(TDBAccessUtils.du.mb, DataSet));
+					}
+					catch
+					{
+						DataSet.EnableControls();
+						throw;
+					}
 				}
 				else
 				{

@@ -943,7 +943,15 @@ namespace JallaRel.Dac
                     // Controls are disabled for the whole script and re-enabled in the outer
                     // finally, even when a statement throws.
                     DataSet.DisableControls();
-                    TDBAccessUtils.InternalConnect(TDBAccessUtils.dj.ld, TDBAccessUtils.UsedConnection(TDBAccessUtils.dj.ld, DataSet));
+                    try
+                    {
+                        TDBAccessUtils.InternalConnect(TDBAccessUtils.dj.ld, TDBAccessUtils.UsedConnection(TDBAccessUtils.dj.ld, DataSet));
+                    }
+                    catch
+                    {
+                        DataSet.EnableControls();
+                        throw;
+                    }
                 }
                 else
                 {
