@@ -302,6 +302,8 @@ namespace JallaRel.Dac {
         // The read has to run before the chain is handed over, because Read walks FFirstPiece.
         this.Read(0, (uint)Size, (IntPtr)APiece + sizeof(TPieceHeader));
         Dest.FFirstPiece = FFirstPiece;
+        for (PPieceHeader ADestPiece = FFirstPiece; (IntPtr)ADestPiece != IntPtr.Zero; ADestPiece = ADestPiece.Next)
+          ADestPiece.Blob = Dest.GetHashCode();
         FFirstPiece = (PPieceHeader)IntPtr.Zero;
         this.AppendPiece(APiece);
       }
@@ -367,7 +369,7 @@ namespace JallaRel.Dac {
                 APieceState.Dest += 2;
               }
             } else AFindSize = 0;
-          }
+          } else AFindSize = 0;
           // Used holds the source bytes still left to convert; ReallocDestPiece uses it to size
           // the next output piece.
           APieceState.Used -= ACurPiece.Used;
@@ -429,7 +431,7 @@ namespace JallaRel.Dac {
               Marshal.WriteInt16(APieceState.Dest, (short) LastWord);
               APieceState.Dest += 2;
             } else AFindSize = 0;
-          }
+          } else AFindSize = 0;
           APieceState.Used -= ACurPiece.Used;
           PPieceHeader APiece = ACurPiece;
           ACurPiece = ACurPiece.Next;
@@ -496,7 +498,7 @@ namespace JallaRel.Dac {
                 APieceState.Dest += 1;
               }
             } else AFindSize = 0;
-          }
+          } else AFindSize = 0;
           APieceState.Used -= ACurPiece.Used;
           var APiece = ACurPiece;
           ACurPiece = ACurPiece.Next;
@@ -550,7 +552,7 @@ namespace JallaRel.Dac {
               Marshal.WriteByte(APieceState.Dest, (byte) LastByte);
               APieceState.Dest += 1;
             } else AFindSize = 0;
-          }
+          } else AFindSize = 0;
           APieceState.Used -= ACurPiece.Used;
           PPieceHeader APiece = ACurPiece;
           ACurPiece = ACurPiece.Next;

@@ -15,5 +15,19 @@ namespace Dac.Tests
             Assert.Equal(text, blob.AsString);
             blob.Free();
         }
+
+        [Fact]
+        public void A_cancelled_change_gives_back_the_long_text_and_its_pieces_stay_usable()
+        {
+            var text = new string('x', 70000);
+            var blob = new TBlob(false);
+            blob.AsString = text;
+            blob.EnableRollback();
+            blob.AsString = "new";
+            blob.Cancel();
+            blob.Defrag();
+            Assert.Equal(text, blob.AsString);
+            blob.Free();
+        }
     }
 }
