@@ -71,11 +71,16 @@ public partial class TCustomConnectDialog : System.ComponentModel.Component, Bor
 	}
 
 	/// <summary>
-	/// The Value argument is not read: every label is reset to the English texts, and FLabelSet is
-	/// not assigned here.
+	/// Stores Value in FLabelSet. Unless Value is lsCustom, every label is reset to the English
+	/// texts.
 	/// </summary>
 	protected internal virtual void SetLabelSet([System.Runtime.InteropServices.In] TLabelSet Value)
 	{
+		FLabelSet = Value;
+		if (Value == TLabelSet.lsCustom)
+		{
+			return;
+		}
 		FCaption = "Connect";
 		FUsernameLabel = "Username";
 		FPasswordLabel = "Password";

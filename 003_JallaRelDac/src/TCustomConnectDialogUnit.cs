@@ -112,10 +112,14 @@ namespace JallaRel.Dac
 		}
 
 		/// <summary>
-		/// Always loads the English texts whatever Value is, and FLabelSet is not changed here.
+		/// Stores Value in FLabelSet. Unless Value is lsCustom, every label is reset to the English
+		/// texts.
 		/// </summary>
 		protected internal virtual void SetLabelSet(TLabelSet Value)
 		{
+			FLabelSet = Value;
+			if (Value == TLabelSet.lsCustom)
+				return;
 			FCaption = "Connect";
 			FUsernameLabel = "Username";
 			FPasswordLabel = "Password";

@@ -25,12 +25,14 @@ namespace JallaRel.IbDac
         }
 
         /// <summary>
-        /// The base class resets its own labels. The database and protocol labels are reset here to
-        /// match.
+        /// The base class resets its own labels. Unless Value is lsCustom, the database and protocol labels
+        /// are reset here to match.
         /// </summary>
         protected override void SetLabelSet(TLabelSet Value)
         {
             base.SetLabelSet(Value);
+            if (Value == TLabelSet.lsCustom)
+                return;
             FDatabaseLabel = "Database";
             FProtocolLabel = "Protocol";
         }

@@ -74,6 +74,8 @@ namespace JallaRel.MyDac
 		protected override void SetLabelSet(TLabelSet Value)
 		{
 			base.SetLabelSet(Value);
+			if (Value == TLabelSet.lsCustom)
+				return;
 			FDatabaseLabel = "Database";
 			FPortLabel = "Port";
 		}
