@@ -1031,14 +1031,23 @@ namespace JallaRel.Dac
 			if (!this.Prepared)
 			{
 				this.BeginConnection(true);
-				if (!this.FLockDebug)
+				try
 				{
-					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor((object)this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta) || this.Debug)
+					if (!this.FLockDebug)
 					{
-						JallaRel.Dac.TCustomDASQLMonitor.SQLPrepare((object)this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, this.FinalSQL, this.FParams, ref BeginTime, true);
+						if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor((object)this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta) || this.Debug)
+						{
+							JallaRel.Dac.TCustomDASQLMonitor.SQLPrepare((object)this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta, this, this.FinalSQL, this.FParams, ref BeginTime, true);
+						}
 					}
+					this.InternalPrepare();
 				}
-				this.InternalPrepare();
+				catch
+				{
+					if (!this.Prepared)
+						this.EndConnection();
+					throw;
+				}
 				if (!this.FLockDebug)
 				{
 					if (JallaRel.Dac.TCustomDASQLMonitor.HasMonitor((object)this.UsedConnection().SQLMonitorClass() as JallaRel.Dac.TCustomDASQLMonitor.Meta) || this.Debug)

@@ -1280,10 +1280,19 @@ namespace JallaRel.Dac
 		    if (!(Prepared))
 		    {
 		        BeginConnection(true);
-		        if (!(FLockDebug))
-		            if ((TCustomDASQLMonitor.HasMonitor(UsedConnection().SQLMonitorClass() as TCustomDASQLMonitor.dg) || Debug))
-		                TCustomDASQLMonitor.SQLPrepare(UsedConnection().SQLMonitorClass() as TCustomDASQLMonitor.dg, this, FinalSQL, FParams, ref MessageID, true);
-		        InternalPrepare();
+		        try
+		        {
+		            if (!(FLockDebug))
+		                if ((TCustomDASQLMonitor.HasMonitor(UsedConnection().SQLMonitorClass() as TCustomDASQLMonitor.dg) || Debug))
+		                    TCustomDASQLMonitor.SQLPrepare(UsedConnection().SQLMonitorClass() as TCustomDASQLMonitor.dg, this, FinalSQL, FParams, ref MessageID, true);
+		            InternalPrepare();
+		        }
+		        catch
+		        {
+		            if (!(Prepared))
+		                EndConnection();
+		            throw;
+		        }
 		        if (!(FLockDebug))
 		            if ((TCustomDASQLMonitor.HasMonitor(UsedConnection().SQLMonitorClass() as TCustomDASQLMonitor.dg) || Debug))
 		                TCustomDASQLMonitor.SQLPrepare(UsedConnection().SQLMonitorClass() as TCustomDASQLMonitor.dg, this, FinalSQL, FParams, ref MessageID, false);
