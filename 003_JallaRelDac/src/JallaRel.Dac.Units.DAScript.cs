@@ -455,11 +455,17 @@ namespace JallaRel.Dac
 		/// </summary>
 		protected internal void Flush(out bool BreakExec)
 		{
-			if (FBuffer.Length != 0)
-				InternalExecute(FBuffer.ToString(), out BreakExec, null);
-			else
-				BreakExec = false;
-			FBuffer.Length = 0;
+			try
+			{
+				if (FBuffer.Length != 0)
+					InternalExecute(FBuffer.ToString(), out BreakExec, null);
+				else
+					BreakExec = false;
+			}
+			finally
+			{
+				FBuffer.Length = 0;
+			}
 		}
 
 		protected internal TDATransaction Transaction

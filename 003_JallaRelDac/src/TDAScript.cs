@@ -1616,12 +1616,18 @@ namespace JallaRel.Dac
         protected internal void Flush(out bool BreakExec)
         {
             BreakExec = false;
-            if (FBuffer.Length != 0)
+            try
             {
-                InternalExecute(FBuffer.ToString(), out BreakExec, null);
+                if (FBuffer.Length != 0)
+                {
+                    InternalExecute(FBuffer.ToString(), out BreakExec, null);
+                }
             }
-            // The buffer is cleared even when the batch failed, so a failed batch is never resent.
-            FBuffer.Length = 0;
+            finally
+            {
+                // The buffer is cleared even when the batch failed, so a failed batch is never resent.
+                FBuffer.Length = 0;
+            }
         }
         protected internal TDAParams GetParams()
         {
