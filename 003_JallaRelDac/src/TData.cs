@@ -1570,17 +1570,18 @@ namespace JallaRel.Dac
 				case 1:
 				{
 					string text2 = Convert.ToString(Value);
-					// Truncates to Size characters, and the terminator is written at the byte
-					// length. The encoded byte count can differ from the character count for
-					// multi-byte code pages.
-					int size1 = Fields[FieldNo - 1].Size;
+					// Truncates to Size - 1 characters and, as the encoded byte count can exceed the
+					// character count for multi-byte code pages, to Size - 1 bytes, keeping one byte
+					// for the terminator, which is written at the byte length.
+					int size1 = Fields[FieldNo - 1].Size - 1;
 					if (text2.Length > size1)
 					{
 						text2 = text2.Substring(0, size1);
 					}
 					array = System.Text.Encoding.Default.GetBytes(text2);
-					Marshal.Copy(array, 0, destination, array.Length);
-					Marshal.WriteByte(destination, (int)array.Length, 0);
+					int count1 = System.Math.Min(array.Length, size1);
+					Marshal.Copy(array, 0, destination, count1);
+					Marshal.WriteByte(destination, count1, 0);
 					break;
 				}
 				case 2:

@@ -44,6 +44,26 @@ namespace Dac.Tests
         }
 
         [Fact]
+        public void A_string_longer_than_its_field_is_cut_and_leaves_the_next_field_as_it_was()
+        {
+            var data = new TMemData { AutoInitFields = false };
+            data.Fields.Add(new TFieldDesc { Name = "CODE", DataType = MemData.dtString, Size = 4, Length = 3, FieldNo = 1 });
+            data.Fields.Add(new TFieldDesc { Name = "ID", DataType = MemData.dtInteger, Size = 4, FieldNo = 2 });
+            data.InitFields();
+            nint buf = default;
+            data.AllocRecBuf(ref buf);
+            data.InitRecord(buf);
+            data.PutFieldAsVariant(2, buf, 7);
+            data.PutFieldAsVariant(1, buf, "abcdef");
+            object code = null, id = null;
+            data.GetFieldAsVariant(1, buf, ref code);
+            data.GetFieldAsVariant(2, buf, ref id);
+            data.FreeRecBuf(buf);
+            Assert.Equal("abc", code);
+            Assert.Equal(7, id);
+        }
+
+        [Fact]
         public void Records_are_appended_edited_deleted_filtered_and_sorted_in_memory()
         {
             var data = People();
