@@ -194,10 +194,10 @@ namespace JallaRel.Dac.Design
 		protected internal void ShowFieldsEditor()
 		{
 			bool needcreate;
-			// An attached TDSDesigner is freed so that a fresh fields editor gets created.
+			// An attached designer that is not a TDSDesigner is freed so that a fresh fields editor gets created.
 			if (((TDataSet)Component).Designer == null)
 				needcreate = true;
-			else if (((TDataSet)Component).Designer is TDSDesigner)
+			else if (!(((TDataSet)Component).Designer is TDSDesigner))
 			{
 				((TDataSet)Component).Designer.Free();
 				needcreate = true;
