@@ -495,8 +495,8 @@ public partial class TDADatasetOrSQLProperty // : TComponentProperty
 
       // Any other component is listed only if it is an instance of the shared SQL class or the
       // shared dataset class.
-      if (!SQLClass.InstanceType().IsInstanceOfType(SelectedComponent)
-        && !DataSetClass.InstanceType().IsInstanceOfType(SelectedComponent))
+      if (!(SQLClass != null && SQLClass.InstanceType().IsInstanceOfType(SelectedComponent))
+        && !(DataSetClass != null && DataSetClass.InstanceType().IsInstanceOfType(SelectedComponent)))
         return;
     }
 
