@@ -418,6 +418,7 @@ namespace JallaRel.Dac.Design
 					// above.
 					if (UseNewRegPath)
 					{
+						Reg.RootKey = unchecked((IntPtr)(int)2147483650u);
 						string module = "";
 						if (Reg.OpenKeyReadOnly("SOFTWARE\\Devart\\sytaTor Fusion\\Delphi 2007\\" + "DatabaseProviders\\" + ProviderKey) && Reg.ValueExists("Module"))
 						{
@@ -551,6 +552,8 @@ namespace JallaRel.Dac.Design
 			// The "_dbt" suffix is how HasDACSqlEditorFrame later finds this frame, so the two
 			// must match.
 			NewControl.Name = Name_ + "_dbt";
+			FLastMemo = Memo;
+			FLastDACSqlEditorFrame = Frame;
 			(NewControl as TCustomDACSqlEditorFrame).EndInit();
 		}
 
