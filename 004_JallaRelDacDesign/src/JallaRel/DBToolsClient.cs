@@ -45,8 +45,9 @@ namespace JallaRel
             FSqlSourceList.Free();
             for (int I_ = FModuleList.Count - 1; I_ >= 0; I_--)
             {
-              (FModuleList[I_] as TModuleNotifier).Free();
+              TModuleNotifier aModuleNotifier = FModuleList[I_] as TModuleNotifier;
               FModuleList.Delete(I_);
+              aModuleNotifier.Free();
             }
             FModuleList.Free();
             Disposed_ = true;
