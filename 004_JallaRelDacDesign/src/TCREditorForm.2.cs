@@ -183,7 +183,7 @@ namespace JallaRel.Dac.Design
     {
       if (!Disposed_)
       {
-        if (OldMessageProcessing != null)
+        if ((OldMessageProcessing != null) || ((Application.OnMessage != null) && (Application.OnMessage.Target == this)))
           Application.OnMessage=OldMessageProcessing;
 
         base.Destroy();

@@ -275,7 +275,7 @@ namespace JallaRel.Dac.Design
 			// Guards against running the teardown twice; subclasses set the same flag.
 			if (!Disposed_)
 			{
-				if (OldMessageProcessing != null)
+				if ((OldMessageProcessing != null) || ((Forms.Application.OnMessage != null) && (Forms.Application.OnMessage.Target == this)))
 				{
 					Forms.Application.OnMessage = OldMessageProcessing;
 				}

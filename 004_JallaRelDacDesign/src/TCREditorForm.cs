@@ -140,7 +140,7 @@ namespace JallaRel.Dac.Design
             // Guards against a second Destroy restoring the message handler twice.
             if (!Disposed_)
             {
-                if (OldMessageProcessing != null)
+                if ((OldMessageProcessing != null) || ((Forms.Application.OnMessage != null) && (Forms.Application.OnMessage.Target == this)))
                     Forms.Application.OnMessage = OldMessageProcessing;
 
                 base.Destroy();
@@ -407,7 +407,7 @@ namespace JallaRel.Dac.Design
 
                 if ((Key == VK_F4 && Shift == scAlt)
                     || (Key == VK_ESCAPE && Shift == 0)
-                    || (Key >= 'a' && Key <= 'z' && Shift == scAlt)
+                    || (Key >= 'A' && Key <= 'Z' && Shift == scAlt)
                     || (Key == VK_TAB && (Shift == scCtrl || Shift == 0)))
                     return false;
             }

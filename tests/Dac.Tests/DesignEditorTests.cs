@@ -70,5 +70,23 @@ namespace Dac.Tests
             Assert.Equal("create table t (a int);", shown.Trim());
             Assert.Equal("drop table t;", script.SQL.Text.Trim());
         }
+
+        // An editor hooks the application's messages while it is shown; once it is closed and freed the hook is gone.
+        [Fact]
+        public void A_closed_editor_leaves_no_message_hook_behind()
+        {
+            var app = Borland.Vcl.Units.Forms.Application;
+            app.OnMessage = null;
+            var timer = new WF.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                timer.Stop();
+                ((WF.Button)Find(WF.Application.OpenForms.Cast<WF.Form>().Last(), "btCancel")).PerformClick();
+            };
+            timer.Start();
+            CRDesign.ShowEditor(JallaRel.Dac.Design.TDAScriptEditorForm.MetaTDAScriptEditorForm.Instance, TIBCDesignUtils.MetaTIBCDesignUtils.br, new TIBCScript(null) { Name = "IBCScript2" }, null, "");
+            timer.Dispose();
+            Assert.Null(app.OnMessage);
+        }
     }
 }
