@@ -649,7 +649,7 @@ namespace JallaRel.Dac.Design
         if (GetKeyState(VK_MENU) < 0)
           Shift = (UInt16)(Shift | (1 << 15));
         
-        if (((Key == VK_F4) && (Shift == (1 << 15))) || ((Key == VK_ESCAPE) && (Shift == 0)) || ((Key >= 97) && (Key <= 122) && (Shift == (1 << 15))) || ((Key == VK_TAB) && ((Shift == (1 << 14)) || (Shift == 0))))
+        if (((Key == VK_F4) && (Shift == (1 << 15))) || ((Key == VK_ESCAPE) && (Shift == 0)) || ((Key >= 65) && (Key <= 90) && (Shift == (1 << 15))) || ((Key == VK_TAB) && ((Shift == (1 << 14)) || (Shift == 0))))
           return Result;
       }
 

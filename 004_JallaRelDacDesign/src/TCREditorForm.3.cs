@@ -598,9 +598,9 @@ namespace JallaRel.Dac.Design
 				{
 					shift = (ushort)(shift + 0x8000);
 				}
-				// Alt+F4, a bare Escape, Alt with codes 97 to 122, and Tab or Ctrl+Tab are left to
+				// Alt+F4, a bare Escape, Alt with codes 65 to 90, and Tab or Ctrl+Tab are left to
 				// the form instead of the editor.
-				if ((Key == 115 && shift == 0x8000) || (Key == 27 && shift == 0) || (Key >= 97 && Key <= 122 && shift == 0x8000) || (Key == 9 && (shift == 0x4000 || shift == 0)))
+				if ((Key == 115 && shift == 0x8000) || (Key == 27 && shift == 0) || (Key >= 65 && Key <= 90 && shift == 0x8000) || (Key == 9 && (shift == 0x4000 || shift == 0)))
 				{
 					return false;
 				}
