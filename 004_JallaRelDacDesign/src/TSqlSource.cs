@@ -184,6 +184,8 @@ namespace JallaRel.Dac.Design
                     Param.ParamType = TParamType.ptResult;
                     break;
             }
+            if (FParameterSetted != null && Index >= 0 && Index < FParameterSetted.Length)
+                FParameterSetted[Index] = true;
             // Once every slot up to FParameterCount has been written since the count was last set,
             // drop any extra params left beyond that count, so the collection ends up holding
             // exactly what the tool sent.
