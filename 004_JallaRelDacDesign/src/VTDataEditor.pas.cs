@@ -19,7 +19,10 @@ namespace JallaRel.Dac.Design
 		{
 			OpenDialog.FilterIndex = LoadDefaultExt();
 			if (OpenDialog.Execute())
+			{
 				LocalDataSet.LoadFromFile(OpenDialog.FileName);
+				Modified = true;
+			}
 		}
 
 		public void btSaveToFileClick(System.Object Sender)
