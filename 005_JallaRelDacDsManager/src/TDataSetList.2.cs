@@ -391,7 +391,8 @@ using System.Reflection;
 							VARParentDataSet = ((TFieldDefs)((TFieldDef)Persistent).Collection).DataSet;
 							if (VARParentDataSet != null) {
 								DataSetAttr = GetOrInsertDataSetAttr(ADesigner, VARParentDataSet);
-								InternalUpdateFieldDefs(DataSetAttr, false, false);
+								if (DataSetAttr != null)
+									InternalUpdateFieldDefs(DataSetAttr, false, false);
 							}
 						}
 						if ((Persistent is Borland.Vcl.TDataSet || (Persistent is TCustomDASQL || Persistent is TDAScript))) {
@@ -456,17 +457,19 @@ using System.Reflection;
 						}
 						if (Persistent is Borland.Vcl.TField) {
 							DataSetAttr = GetOrInsertDataSetAttr(ADesigner, ((Borland.Vcl.TField)Persistent).DataSet);
-							FieldAttr = DataSetAttr.FieldAttrByObject( (Component)Persistent);
-							FieldIndex = ((Borland.Vcl.TField)Persistent).Index;
-							// A field with no entry yet is added (action 0). A known field whose
-							// position or field name changed is refreshed (action 1).
-							if (FieldAttr == null) {
-								DoRefreshChildObject(this, (Component)Persistent, TComponentHelper.get_Name((Component)Persistent), 0);
-							}
-							else if (FieldAttr.FIndex != FieldIndex || !StrEqual(FieldAttr.FieldName, ((Borland.Vcl.TField)Persistent).FieldName))
-							{
-								FieldAttr.FieldName = ((Borland.Vcl.TField)Persistent).FieldName;
-								DoRefreshChildObject(this, (Component)Persistent, TComponentHelper.get_Name((Component)Persistent), 1);
+							if (DataSetAttr != null) {
+								FieldAttr = DataSetAttr.FieldAttrByObject( (Component)Persistent);
+								FieldIndex = ((Borland.Vcl.TField)Persistent).Index;
+								// A field with no entry yet is added (action 0). A known field whose
+								// position or field name changed is refreshed (action 1).
+								if (FieldAttr == null) {
+									DoRefreshChildObject(this, (Component)Persistent, TComponentHelper.get_Name((Component)Persistent), 0);
+								}
+								else if (FieldAttr.FIndex != FieldIndex || !StrEqual(FieldAttr.FieldName, ((Borland.Vcl.TField)Persistent).FieldName))
+								{
+									FieldAttr.FieldName = ((Borland.Vcl.TField)Persistent).FieldName;
+									DoRefreshChildObject(this, (Component)Persistent, TComponentHelper.get_Name((Component)Persistent), 1);
+								}
 							}
 						}
 						// Renaming a form changes FormName on every entry the form owns. If
@@ -1500,7 +1503,7 @@ using System.Reflection;
 		private void RefreshDataSetFields(MarshalByRefObject Persistent, TDataSetAttr DataSetAttr)
 		{
 			int I;
-			int stop1 = DataSetAttr.FieldCount - 1;
+			int stop1 = ((Borland.Vcl.TDataSet)Persistent).FieldList.Count - 1;
 			I=0;
 			if (stop1 >= I) {
 				stop1++;
