@@ -160,14 +160,20 @@ namespace JallaRel.Dac.DsManager {
 		}
 		/// <summary>
 		/// Swaps two colours: the bottom-left pixel's colour becomes white and existing white
-		/// becomes that colour. Order matters; doing the second replace first would turn both back
-		/// into one colour. If the corner pixel is already white, the two passes cancel out.
+		/// becomes that colour. Each pixel is examined once, so the two colours are exchanged
+		/// rather than merged. If the corner pixel is already white, nothing changes.
 		/// </summary>
 		private static void ApplyTransparency([System.Runtime.InteropServices.In] TIDEControlItem Self, int X, int Y) {
 			// The bottom-left pixel is taken as the image's background colour.
 			Borland.Vcl.TColor Mask = Self.FBitmap.Canvas.get_Pixels(0, Self.FBitmap.Height - 1);
-			TIDEControlItem.ReplaceColor(Self, (TColor)0xFFFFFF, Mask);
-			TIDEControlItem.ReplaceColor(Self, Mask, (TColor)0xFFFFFF);
+			for (int px = 0; px < Self.FBitmap.Width; px++)
+				for (int py = 0; py < Self.FBitmap.Height; py++) {
+					Borland.Vcl.TColor pixel = Self.FBitmap.Canvas.get_Pixels(px, py);
+					if (pixel == Mask)
+						Self.FBitmap.Canvas.set_Pixels(px, py, (TColor)0xFFFFFF);
+					else if (pixel == (TColor)0xFFFFFF)
+						Self.FBitmap.Canvas.set_Pixels(px, py, Mask);
+				}
 		}
 		[System.Runtime.InteropServices.ComVisibleAttribute(false)]
 		[System.CLSCompliantAttribute(false)]
