@@ -1167,6 +1167,20 @@ internal class ToolBarCommandBar : CommandBarBase, IDisposable
             _menuItem.AddSeparator();
     }
 
+    private void RebuildToolBar()
+    {
+        if (_menuItem == null) return;
+        IBdsToolBarService service = ((
+            CommandBarManager)
+            ServiceManager.CommandBars).GetToolBarService();
+        if (service == null) return;
+        RemoveChildren(false);
+        isVisible = _menuItem.Visible;
+        service.RemoveToolBar(_menuItem);
+        _menuItem = null;
+        Create();
+    }
+
     private void RemoveChildren(bool dispose)
     {
         for (int i = controlItems.Count - 1; i >= 0; i--)
@@ -1276,7 +1290,7 @@ internal class ToolBarCommandBar : CommandBarBase, IDisposable
         {
             // An explicit position may fall between existing controls, so all children are rebuilt
             // in order.
-            RecreateChildren();
+            RebuildToolBar();
         }
 
         if (command != null)
@@ -1289,6 +1303,7 @@ internal class ToolBarCommandBar : CommandBarBase, IDisposable
     {
         if (!controlItems.RemoveEntry(control)) return;
         ((ToolBarControlBase)control).Delete(true);
+        RebuildToolBar();
     }
 
     public override void UpdateControlState(

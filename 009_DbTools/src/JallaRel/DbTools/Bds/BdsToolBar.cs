@@ -210,6 +210,9 @@ namespace JallaRel.DbTools.Bds
 			if (barItems.RemoveControl(control))
 			{
 				((BdsToolBarControl)control).Delete(true);
+				// Delete leaves the native control on the bar; the rebuild takes it (and a separator
+				// it leaves) off.
+				RecreateControls();
 			}
 		}
 
