@@ -419,9 +419,8 @@ internal class CodeTemplateManagerControl : ToolWindowBase, ICodeTemplateManager
 		if (hierarchyControl.GetSelectedNodes().Length > 0)
 			node = hierarchyControl.GetSelectedNodes()[0];
 		IWindow propertiesWindow = ServiceManager.Windows.FindToolWindow(DataFormatNames.PropertiesWindowId);
-		if (propertiesWindow == null)
-			return;
-		propertiesWindow.SelectedObject = node == null ? null : node.GetBrowseObject();
+		if (propertiesWindow != null)
+			propertiesWindow.SelectedObject = node == null ? null : node.GetBrowseObject();
 		UpdateButtons();
 	}
 
