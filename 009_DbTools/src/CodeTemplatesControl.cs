@@ -86,7 +86,8 @@ internal class CodeTemplatesControl : JallaRel.DbTools.Controls.ToolWindowContro
 		// raises OnProviderChanged.
 		edChooseProvider.EditValueChanged += new EventHandler(OnProviderChanged);
 		edChooseProvider.EditValue = DefaultProviderNode();
-		hierarchyControl.AddHierarchy((IHierarchy)edChooseProvider.EditValue);
+		if ((object)edChooseProvider.EditValue == null)
+			hierarchyControl.AddHierarchy((IHierarchy)edChooseProvider.EditValue);
 		JallaRel.DbTools.ServiceManager.Documents.DocumentActivated += new JallaRel.DbTools.DocumentEventHandler(OnDocumentActivated);
 
 		foreach (JallaRel.DbTools.IDatabaseProvider current in JallaRel.DbTools.ServiceManager.Providers)
@@ -130,6 +131,7 @@ internal class CodeTemplatesControl : JallaRel.DbTools.Controls.ToolWindowContro
 	{
 		if (disposing)
 		{
+			JallaRel.DbTools.ServiceManager.Documents.DocumentActivated -= new JallaRel.DbTools.DocumentEventHandler(OnDocumentActivated);
 			if (barManager != null)
 			{
 				((System.ComponentModel.Component)barManager).Dispose();
@@ -356,11 +358,9 @@ internal class CodeTemplatesControl : JallaRel.DbTools.Controls.ToolWindowContro
 	{
 		if ((object)CurrentProviderNode() != null)
 		{
-			if (CurrentProviderNode().f().Exists)
-			{
-				((DevExpress.XtraBars.BarItem)btRefresh).Enabled = true;
-				((DevExpress.XtraBars.BarItem)btNewFolder).Enabled = true;
-			}
+			bool folderExists = CurrentProviderNode().f().Exists;
+			((DevExpress.XtraBars.BarItem)btRefresh).Enabled = folderExists;
+			((DevExpress.XtraBars.BarItem)btNewFolder).Enabled = folderExists;
 		}
 		else
 		{

@@ -326,11 +326,9 @@ namespace JallaRel.DbTools.CodeTemplates
 		{						
 	   	 	if(CurrentHierarchy != null)
             {
-                if (CurrentHierarchy.RootTemplateCollection.Exists)
-                {
-                    btRefresh.Enabled = true;
-                    btNewFolder.Enabled = true;
-                }
+                // A provider without a snippet folder turns them off again.
+                btRefresh.Enabled = CurrentHierarchy.RootTemplateCollection.Exists;
+                btNewFolder.Enabled = CurrentHierarchy.RootTemplateCollection.Exists;
             } 
             else 
             {
