@@ -412,6 +412,7 @@ internal class ComboBarControl : CommandBarControlBase, ICommandBarComboBox
 			items = null;
 
 			((IComboBarNative)commandBarItem).SetSelectedIndex(selectedIndex);
+			((IComboBarNative)commandBarItem).SetEditText(text);
 		}
 	}
 

@@ -53,6 +53,8 @@ namespace JallaRel.DbTools.Bds
         items = null;
 
         SelectedIndex = selIndex;
+        // The edit text set while no native control stood (or kept by Delete) goes on it too.
+        Text = text;
       }
     }
 
@@ -71,6 +73,7 @@ namespace JallaRel.DbTools.Bds
           items.Add(this[i]);
  
         selIndex = SelectedIndex;
+        text = Text;
       }
 
       base.Delete(dispose);
