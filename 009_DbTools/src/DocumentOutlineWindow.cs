@@ -117,14 +117,18 @@ internal sealed class DocumentOutlineWindow : ToolWindowBase
 
 	private void OnDocumentClosed(object sender, DocumentEventArgs e)
 	{
-		// Only acts for the shown document. Every control tagged with it is removed, and the index
-		// advances only when nothing was removed.
+		// Clears the outline when the shown document closes. Every control tagged with the closed
+		// document is removed, and the index advances only when nothing was removed.
 		if (activeDocument == e.Document && e.Document.Window != null)
 		{
 			SetOutline(null);
+			activeDocument = null;
+		}
+		if (activeDocument != e.Document)
+		{
 			for (int i = 0; i < Controls.Count; )
 			{
-				if (Controls[i].Tag == activeDocument)
+				if (Controls[i].Tag == e.Document)
 				{
 					Controls.RemoveAt(i);
 				}
@@ -133,7 +137,6 @@ internal sealed class DocumentOutlineWindow : ToolWindowBase
 					i++;
 				}
 			}
-			activeDocument = null;
 		}
 	}
 
