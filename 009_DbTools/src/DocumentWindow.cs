@@ -403,10 +403,10 @@ class DocumentWindow : IDocumentWindow, IBdsWindowEvents, ISaveHandler, IRenameE
             }
         }
 
-        // When the host destroys the window on its own, the document is closed here with changes
-        // saved.
+        // When the host destroys the window on its own, the document is closed here without a
+        // further prompt; the save decision was already made in ConfirmClose.
         if (!_suppressDocStateChanged)
-            ServiceManager.Documents.CloseDocument(_documentClass, SaveChanges.Save);
+            ServiceManager.Documents.CloseDocument(_documentClass, SaveChanges.DontAsk);
 
         WindowManager.SetEditMenusVisible(true);
         _module = null;

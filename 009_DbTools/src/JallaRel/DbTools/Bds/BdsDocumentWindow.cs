@@ -454,8 +454,10 @@ namespace JallaRel.DbTools.Bds
         }
       }
 
+      // The save was asked for (OnSave) before the IDE destroys the window; a discarded change
+      // is not written now.
       if (!inCloseDocument)
-        ServiceManager.Documents.CloseDocument(document, SaveChanges.Yes);
+        ServiceManager.Documents.CloseDocument(document, SaveChanges.No);
 
       BdsWindowService.EditorMenusVisible(true);
       module = null;
