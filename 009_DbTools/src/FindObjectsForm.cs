@@ -105,8 +105,8 @@ internal partial class FindObjectsForm : ToolWindowBase, IFindObjectControl
 			_strInitialDatabase = value;
 			m_lstOwners.Clear();
 
-			// A null value also takes this branch and is added to the owner list as an entry.
-			if (value != string.Empty)
+			// A null value is treated the same as an empty one.
+			if (!string.IsNullOrEmpty(value))
 			{
 				m_lstOwners.Add(value);
 				m_databaseDescription = GetCheckedDatabasesNames();
@@ -1216,7 +1216,7 @@ internal partial class FindObjectsForm : ToolWindowBase, IFindObjectControl
 
 			Provider.StartSearch(sCaption);
 		}
-		else
+		else if (Provider != null)
 		{
 			Provider.CancelOperation();
 		}

@@ -155,7 +155,7 @@ class FindObjectForm : ToolWindowControl, IFindObjectControl
       // A non-empty value becomes the only selection. An empty value falls back to the
       // connection's current database, or to an empty selection. The connection is read only while
       // the panel is visible and focusable, or when ConnectOnActivate is set.
-      if (value != string.Empty)
+      if (!string.IsNullOrEmpty(value))
       {
         selectedDatabases.Add(value);
         text = getOwnersText();
@@ -1147,7 +1147,7 @@ class FindObjectForm : ToolWindowControl, IFindObjectControl
       }
       objectFind.StartSearch(findMode);
     }
-    else
+    else if (objectFind != null)
       objectFind.CancelOperation();
   }
 
