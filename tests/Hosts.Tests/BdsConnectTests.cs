@@ -120,6 +120,38 @@ namespace Hosts.Tests
             }
         }
 
+        /// <summary>
+        /// A button put before another rebuilds the IDE's tool bar: each button, and the separator between their
+        /// groups, stands on it once.
+        /// </summary>
+        [Fact]
+        public void ToolBarRebuiltForAnInsertedButtonShowsEachButtonOnce()
+        {
+            ServiceManager.RemoveAllServices();
+            var shown = new System.Collections.Generic.List<string>();
+            var bar = new Mock<IBdsToolBar>();
+            bar.Setup(b => b.AddControl(It.IsAny<int>())).Returns(() => { shown.Add("button"); return new Mock<IBdsToolBarButton>().Object; });
+            bar.Setup(b => b.AddSeparator()).Callback(() => shown.Add("|"));
+            bar.Setup(b => b.Clear()).Callback(() => shown.Clear());
+            var toolBars = new Mock<IBdsToolBarService> { DefaultValue = DefaultValue.Mock };
+            toolBars.Setup(t => t.AddToolBar(It.IsAny<string>(), It.IsAny<string>())).Returns(bar.Object);
+            var bds = new Mock<IBdsServices> { DefaultValue = DefaultValue.Mock };
+            bds.SetupGet(b => b.BdsToolBarService).Returns(toolBars.Object);
+            ServiceManager.AddService(typeof(IGlobalsService), new GlobalsService());
+            ServiceManager.Globals[BdsConfigRes.BdsServices] = bds.Object;
+            ServiceManager.Globals[ConfigRes.BarManager] = new DevExpress.XtraBars.BarManager();
+            var commandBars = new BdsCommandBarService();
+            ServiceManager.AddService(typeof(ICommandBarService), commandBars);
+            commandBars.Initialize();
+            ICommandBar toolBar = commandBars.Add(CommandBarType.Toolbar, "Sql", "SQL");
+
+            toolBar.AddControl(null, CommandBarControlType.Button, 200);
+            toolBar.AddControl(null, CommandBarControlType.Button, 100);
+
+            Assert.Equal(new[] { "button", "|", "button" }, shown);
+            ServiceManager.RemoveAllServices();
+        }
+
         static object Field(object owner, string name)
         {
             return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);

@@ -55,6 +55,11 @@ namespace JallaRel.DbTools.Bds
 			if (_bdsToolBar == null)
 				return;
 
+			// The controls keep their state first (a combo box its items); then the native bar is
+			// emptied, separators too, so nothing shows twice.
+			DeleteNativeControls(false);
+			_bdsToolBar.Clear();
+
 			int prevGroup = 0;
 			int curGroup = 0;
 			for (int i = 0; i < barItems.Count; i++)
