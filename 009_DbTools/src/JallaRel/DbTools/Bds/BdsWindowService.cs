@@ -61,8 +61,13 @@ namespace JallaRel.DbTools.Bds
 
     public override void Unload()
     {
+      // The static focus event would keep the unloaded service and start its timer again.
+      UnhandledExceptionHelper.FocusChanged -= new EventHandler(UnhandledException_FocusChanged);
       if (focusTimer != null)
+      {
         StopFocusTimer();
+        focusTimer.Dispose();
+      }
 
       foreach(object window in InnerList)
         if (window is BdsToolWindow)

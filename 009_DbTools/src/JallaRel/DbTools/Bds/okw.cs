@@ -65,9 +65,11 @@ namespace JallaRel.DbTools.Bds
 
 		public override void Unload()
 		{
+			UnhandledExceptionHelper.FocusChanged -= UnhandledExceptionHelper_FocusChanged;
 			if (timer != null)
 			{
 				timer_Tick();
+				timer.Dispose();
 			}
 
 			foreach (object o in InnerList)
