@@ -36,5 +36,26 @@ namespace Hosts.Tests
             Assert.Equal(2, matched);
             Directory.Delete(root, true);
         }
+
+        [Fact]
+        public void TemplateReadBackFromTheIndexLoadsFromItsSnippetFile()
+        {
+            ServiceManager.RemoveService(typeof(IGlobalsService));
+            ServiceManager.AddService(typeof(IGlobalsService), new Mock<IGlobalsService>().Object);
+            string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string snippet = Path.Combine(root, "Queries", "selectall.snippet");
+            Directory.CreateDirectory(Path.GetDirectoryName(snippet));
+            File.WriteAllText(snippet, "<?xml version=\"1.0\"?><CodeSnippets><CodeSnippet Format=\"1.0.0\"><Header>" +
+                "<Title>Select all</Title><Shortcut>sel</Shortcut></Header><Snippet>" +
+                "<Code Language=\"SQL (JallaRel)\">SELECT * FROM t</Code></Snippet></CodeSnippet></CodeSnippets>");
+            new CodeTemplateHierarchy(null, root, null);
+
+            int matched;
+            var template = (ICodeTemplate)new CodeTemplateHierarchy(null, root, null).FindTemplates(new[] { "sel" }, out matched);
+            template.Load(false);
+
+            Assert.True(template.IsValid);
+            Directory.Delete(root, true);
+        }
     }
 }

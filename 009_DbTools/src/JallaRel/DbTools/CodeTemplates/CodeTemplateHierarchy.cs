@@ -218,7 +218,7 @@ namespace JallaRel.DbTools.CodeTemplates
 		{
 			// Example: with rootDir "C:\S", the path "C:\S\A\" becomes ".\A". The path must lie
 			// under rootDir.
-			return "." + Path.GetFullPath(path.Trim('\\', '/')).Substring(this.rootDir.Length);
+			return "." + Path.GetFullPath(path.TrimEnd('\\', '/')).Substring(this.rootDir.Length);
 		}
 		#endregion
 
