@@ -63,8 +63,9 @@ namespace JallaRel.DbTools.CodeTemplates
 			edChooseProvider.Edit = providersCombo;
 			edChooseProvider.EditValueChanged += new EventHandler(provider_EditValueChanged);
 			// Setting EditValue raises provider_EditValueChanged, which clears and repopulates the
-			// tree; the explicit AddHierarchy afterwards covers the hierarchy being set here.
+			// tree; the explicit clear and AddHierarchy afterwards cover the case where no change is raised.
 			edChooseProvider.EditValue = DefaultHierarchy;
+			hierarchyControl.ClearHierarchies();
 			hierarchyControl.AddHierarchy(edChooseProvider.EditValue as IHierarchy);
 
 			ServiceManager.Documents.DocumentActivated += 
@@ -104,6 +105,9 @@ namespace JallaRel.DbTools.CodeTemplates
 		{			
 			if (disposing)
 			{
+				ServiceManager.Documents.DocumentActivated -=
+					new DocumentEventHandler(Documents_DocumentActivated);
+
 				if (barManager != null)
 				{
 					barManager.Dispose();
