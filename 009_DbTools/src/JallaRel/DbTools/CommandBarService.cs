@@ -414,7 +414,7 @@ namespace JallaRel.DbTools
 			string context = manager.GetActiveContext().Name;
 			IShortcutTable table = null;
 
-			if (context != "Global")
+			if (context != "Global" && manager.ActiveScheme != null)
 			{
 				table = (IShortcutTable)manager.ActiveScheme.ShortcutTables[context];
 			}
