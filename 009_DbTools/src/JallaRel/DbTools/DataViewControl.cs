@@ -1343,7 +1343,7 @@ namespace JallaRel.DbTools
 
 		public void ExportData()
 		{
-			if (!PaginalMode)
+			if (!PaginalMode && EditTable != null)
 			{
 				IDbDataTableWrapper table = (IDbDataTableWrapper)EditTable;
 				if (!table.IsFetchFinished)
