@@ -123,12 +123,12 @@ namespace JallaRel.DbTools
                 else
                 {
                     first = doc == document;
-                    // Wraps the index back to the start, so a start document near the end of the
-                    // list still visits the earlier documents. With Count 3 and the start at index
-                    // 2, the walk goes to 0 and then 1.
-                    if (i == Count - 1)
-                        i = -1;
                 }
+                // Wraps the index back to the start, so a start document near the end of the
+                // list still visits the earlier documents. With Count 3 and the start at index
+                // 2, the walk goes to 0 and then 1.
+                if (i == Count - 1)
+                    i = -1;
             }
             return null;
         }
@@ -309,6 +309,8 @@ namespace JallaRel.DbTools
                             SR.SaveReadOnlyFile, CommonHelpKeywords.SaveReadOnly,
                             new string[] { SR.SaveAsButton, SR.OverwriteButton, SR.CancelButton },
                             0, 2, MessageBoxIcon.Warning);
+                        if (!document.IsNew)
+                            ServiceManager.FileChange.IgnoreFile(document.FileName, false);
                         switch (result)
                         {
                             case 0:
