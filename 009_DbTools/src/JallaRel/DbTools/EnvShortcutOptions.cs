@@ -91,6 +91,7 @@ namespace JallaRel.DbTools
                 {
                     sheme.DeleteFile();
                 }
+                btReset.Tag = null;
             }
 
             // save all changed schemes
@@ -142,6 +143,7 @@ namespace JallaRel.DbTools
                 }
             }
             m_dirtyordered.Clear();
+            btReset.Tag = null;
 		}
 
         protected override bool ProcessDialogKey (Keys keyData) 
