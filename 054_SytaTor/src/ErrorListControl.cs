@@ -287,6 +287,8 @@ partial class ErrorListControl : ToolWindowControl, IClipboardUser
             }
 
             miWordWrap.Checked = Convert.ToBoolean((string)subKey.GetValue(ErrorListControl.WordWrapValue));
+            if (!miWordWrap.Checked && textEdit != null)
+                gridView.Columns[(int)ColumnIndex.Description].ColumnEdit = textEdit;
         }
     }
 
@@ -381,7 +383,7 @@ partial class ErrorListControl : ToolWindowControl, IClipboardUser
         InitializeUpdate();
         // Focus is checked before removal, because afterwards the handle points to a different
         // row.
-        bool isRowFocused = gridView.FocusedRowHandle == errorIndex;
+        bool isRowFocused = gridView.FocusedRowHandle == gridView.GetRowHandle(errorIndex);
         DataRow dataRow = dataTable.Rows[errorIndex];
         // The counters mirror the categories used in AddErrorRow, so each removal undoes exactly
         // one increment.
@@ -403,8 +405,7 @@ partial class ErrorListControl : ToolWindowControl, IClipboardUser
     }
 
     /// <summary>
-    /// Only the Column cell is refreshed. It assumes the last grid row and the last table row are
-    /// the same entry.
+    /// Only the Column cell of the last table row is refreshed.
     /// </summary>
     public void RefreshLastRow()
     {
@@ -413,13 +414,13 @@ partial class ErrorListControl : ToolWindowControl, IClipboardUser
         if (err != null)
         {
             this.ds.Tables[0].Rows[(this.gridView.RowCount - 1)][(int)ColumnIndex.Column] = (err.Column <= 0) ? (object)DBNull.Value : err.Column.ToString();
-            this.gridView.RefreshRow(this.gridView.RowCount - 1);
+            this.gridView.RefreshRow(this.gridView.GetRowHandle(count));
         }
     }
 
     /// <summary>
-    /// The table index is used directly as the grid row handle. Errors that are not in the table
-    /// are ignored.
+    /// The table index is mapped to its grid row handle, which differs once the grid is sorted.
+    /// Errors that are not in the table are ignored.
     /// </summary>
     public void SelectError(IError error)
     {
@@ -427,9 +428,10 @@ partial class ErrorListControl : ToolWindowControl, IClipboardUser
         if (index < 0)
             return;
 
-        this.gridView.FocusedRowHandle = index;
+        int handle = this.gridView.GetRowHandle(index);
+        this.gridView.FocusedRowHandle = handle;
         this.gridView.ClearSelection();
-        this.gridView.SelectRow(index);
+        this.gridView.SelectRow(handle);
     }
     #endregion public methods
 

@@ -275,7 +275,7 @@ namespace JallaRel.DbTools
 		public void RemoveErrorAt(int index)
 		{
 			// Read before removal, because removing the row moves the focus to another row.
-			bool isFocused = gridView.FocusedRowHandle == index;
+			bool isFocused = gridView.FocusedRowHandle == gridView.GetRowHandle(index);
 			
 			errorsTable.Rows.RemoveAt(index);
 			dataSet.AcceptChanges();
@@ -293,7 +293,7 @@ namespace JallaRel.DbTools
 				// Rewrites the column cell from the current error, since its Column may have
 				// changed after the row was filled.
 				dataSet.Tables[0].Rows[gridView.RowCount-1][4] = (error.Column > 0) ? (object)error.Column.ToString() : DBNull.Value;
-				gridView.RefreshRow(gridView.RowCount - 1);
+				gridView.RefreshRow(gridView.GetRowHandle(index));
 			}
 		}
 
@@ -303,10 +303,11 @@ namespace JallaRel.DbTools
 			if (index < 0)
 				return;
 		
-			// Relies on table row indexes matching grid row handles.
-			gridView.FocusedRowHandle = index;
+			// Maps the table row index to its grid row handle, which differs once the grid is sorted.
+			int handle = gridView.GetRowHandle(index);
+			gridView.FocusedRowHandle = handle;
 			gridView.ClearSelection();
-			gridView.SelectRow(index);
+			gridView.SelectRow(handle);
 		}
 		
 		#endregion
@@ -345,6 +346,8 @@ namespace JallaRel.DbTools
 				
 				// A missing value is read as null, which Convert.ToBoolean turns into false.
 				miWordWrap.Checked = Convert.ToBoolean((string)rk.GetValue(wordwrap));
+				if (!miWordWrap.Checked && noWrapEditor != null)
+					gridView.Columns[1].ColumnEdit = noWrapEditor;
 			}
 		}
 
