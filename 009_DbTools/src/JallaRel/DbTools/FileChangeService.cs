@@ -387,6 +387,8 @@ namespace JallaRel.DbTools
 				currentlyProcessedEvents.Add(eventArgs);
 			}
 			
+			try
+			{
 			// send it
 			if (delegateToUse != null && marshalControl != null)
 			{
@@ -398,10 +400,14 @@ namespace JallaRel.DbTools
 				}
 			}
 			
+			}
+			finally
+			{
 			// forget it
 			lock(currentlyProcessedEvents.SyncRoot)
 			{
 				currentlyProcessedEvents.Remove(eventArgs);
+			}
 			}
 		}
 		
