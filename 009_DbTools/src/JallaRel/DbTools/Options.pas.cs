@@ -358,6 +358,11 @@ namespace JallaRel.DbTools
 
     private void cbFontFamily_DrawItem(object sender, DrawItemEventArgs e)
     {
+		if (e.Index < 0)
+		{
+		  e.DrawBackground();
+		  return;
+		}
 		WinUtils.FixFPU();
 		// e.Font is the combo's own font; only the weight changes to mark fixed-pitch families.
 		Font fnt = new Font(e.Font.Name, e.Font.Size, System.Drawing.FontStyle.Regular);
@@ -373,7 +378,7 @@ namespace JallaRel.DbTools
       Color col = Color.FromKnownColor(KnownColor.WindowText);
       if ((e.State & DrawItemState.Focus) != 0)
         col = Color.FromKnownColor(KnownColor.HighlightText);
-      // e.Index can be -1 when the box draws with no item, which would make this indexing throw.
+      // e.Index of -1, when the box draws with no item, returns early above, so this indexing is safe.
       e.Graphics.DrawString((string)cbFontFamily.Items[e.Index], fnt, new SolidBrush(col), e.Bounds, StringFormat.GenericDefault);
       fnt.Dispose();
     }
