@@ -147,7 +147,7 @@ namespace JallaRel.DbTools.Projects
           return false;
         }
         // then save project file (if necessary)
-        if (project.Modified || saveMode == ProjectSaveMode.SaveAs || project.IsNew)
+        if (!projectOnly && (project.Modified || saveMode == ProjectSaveMode.SaveAs || project.IsNew))
         {
           // To avoid updating FileSystemWatcher on every file save operation FileChange.IgnoreFile method is used.
           project.ProjectPath = fullPath;
