@@ -42,5 +42,45 @@ namespace Hosts.Tests
             Assert.Same(command.Object, again.ShortcutTables["Global"].FindEntry(Shortcut.CtrlE, Shortcut.None).Command);
             Directory.Delete(folder, true);
         }
+
+        /// <summary>
+        /// An empty service manager whose config folder is a new temporary one and whose command service finds the
+        /// given commands in the Sql group.
+        /// </summary>
+        static string StartSchemes(params ICommand[] found)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            ServiceManager.RemoveAllServices();
+            var globals = new Mock<IGlobalsService>();
+            globals.Setup(g => g["ConfigFolder"]).Returns(folder);
+            ServiceManager.AddService(typeof(IGlobalsService), globals.Object);
+            var commands = new Mock<ICommandService>();
+            foreach (ICommand command in found)
+                commands.Setup(c => c.FindCommand(command.Name, "Sql")).Returns(command);
+            ServiceManager.AddService(typeof(ICommandService), commands.Object);
+            return folder;
+        }
+
+        static ICommand Command(string name)
+        {
+            var command = new Mock<ICommand>();
+            command.SetupGet(c => c.Name).Returns(name);
+            command.SetupGet(c => c.Group).Returns("Sql");
+            return command.Object;
+        }
+
+        [Fact]
+        public void ChordTakingAnotherCommandsKeyLeavesThatCommandWithoutAShortcut()
+        {
+            ICommand execute = Command("Execute"), format = Command("Format");
+            StartSchemes(execute, format);
+            IShortcutScheme scheme = new ShortcutManager().Schemes.Add("Mine", "My keys");
+            scheme.AssignCommandShortcut("Execute", "Sql", "Global", Shortcut.CtrlK, Shortcut.None);
+
+            scheme.AssignCommandShortcut("Format", "Sql", "Global", Shortcut.CtrlK, Shortcut.CtrlF);
+
+            Assert.Null(scheme.ShortcutTables["Global"].FindEntry(execute));
+            Assert.Same(format, scheme.ShortcutTables["Global"].FindEntry(format).Command);
+        }
     }
 }

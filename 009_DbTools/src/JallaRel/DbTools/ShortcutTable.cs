@@ -150,7 +150,15 @@ namespace JallaRel.DbTools
 				{
 					// The index is not advanced after a removal, because the next entry has
 					// shifted into slot i.
+					IShortcutTableEntry removed = this[i];
 					this.RemoveAt(i);
+
+					IShortcutTableEntry cacheEntry = FindCacheEntry(removed.Command);
+
+					if (cacheEntry == null)
+						caches.Remove(removed.Command);
+					else
+						caches[removed.Command] = cacheEntry;
 					continue;
 				}
 
@@ -177,7 +185,11 @@ namespace JallaRel.DbTools
 			if (contextName == null || contextName == "")
 				throw new XmlException("Shortcut context name is missing.");
 
+			bool isEmpty = reader.IsEmptyElement;
 			reader.ReadStartElement();
+
+			if (isEmpty)
+				return;
 
 			while (reader.IsStartElement("Shortcut"))
 			{
