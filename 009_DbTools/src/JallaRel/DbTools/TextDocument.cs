@@ -208,14 +208,15 @@ namespace JallaRel.DbTools
         {
             if (view.Control == null)
             {
+                // A document not loaded yet has no text: the new editor keeps its empty one.
+                string text = Text ?? string.Empty;
                 _editor = (ITextEditor)ServiceManager.TextEditors.CreateEditor(EditorType);
                 _editor.TextChanged += new System.EventHandler(_editor_TextChanged);
                 ((DocumentView)view).Control = (Control)_editor;
                 _editor.Document = this;
                 _changing = true;
-                // Text still reads the buffered string here, because the editor's text is empty
-                // until this assignment.
-                _editor.Text = Text;
+                // The text read before the new editor was created is copied into it here.
+                _editor.Text = text;
                 _changing = false;
             }
             view.Visible = true;

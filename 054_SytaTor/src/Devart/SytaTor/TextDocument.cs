@@ -208,14 +208,16 @@ namespace Devart.SytaTor
 			// Creates the editor only once per view, so OpenView can call this again safely.
 			if (view.Control == null)
 			{
+				string text = this.Text ?? string.Empty;
 				textEditor = (ITextEditor)ServiceManager.TextEditors.CreateEditor(EditorType);
 				textEditor.TextChanged += new EventHandler(textEditor_TextChanged);
 				((DocumentView)view).Control = (Control)textEditor;
 				textEditor.Document = this;
 				raisingtTextChanged = true;
 				// The editor's Document is set first, and the text change is suppressed, so
-				// attaching the view does not mark the document as modified.
-				textEditor.Text = this.Text;
+				// attaching the view does not mark the document as modified. The text was read
+				// before the editor was created, while it still stood in the field.
+				textEditor.Text = text;
 				raisingtTextChanged = false;
 			}
 			view.Visible = true;
