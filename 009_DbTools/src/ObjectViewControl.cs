@@ -460,11 +460,12 @@ internal class ObjectViewControl : ToolWindowControl
 
 	private void OnProjectRemoved(object sender, EventArgs e)
 	{
-		// _hierarchy is cleared before ClearSearch, so a deferred refresh is not started on the
+		// The deferred refresh is dropped before ClearSearch, so it is not started on the
 		// removed project. ClearSearch only calls StartRefresh on _hierarchy while a search is
 		// active.
-		this._hierarchy = null;
+		this.forceRefresh = false;
 		ClearSearch();
+		this._hierarchy = null;
 		this.cbSearch.EditValue = null;
 		this.treeViewInternal.ClearHierarchies();
 		this.btStartSearch.Enabled = false;
