@@ -124,7 +124,7 @@ internal class ProjectManager2 : IProjectService {
 			if (!SaveDocuments(documentsToSave, Path.GetDirectoryName(projectPath)))
 				return false;
 
-			if (project.Modified || saveMode == ProjectSaveMode.SaveAs || project.IsNew) {
+			if (!saveProjectDocuments && (project.Modified || saveMode == ProjectSaveMode.SaveAs || project.IsNew)) {
 				project.ProjectPath = projectPath;
 
 				// A SaveAs path was never watched, so it is removed, while an existing path is
