@@ -373,10 +373,12 @@ internal class ShortcutScheme : IShortcutScheme
 		try
 		{
 			stream = this.GetResource();
-			// Asking for defaults on a scheme with no resource is an error. In the other case a
-			// null stream goes on to LoadFrom.
+			// Asking for defaults on a scheme with no resource is an error. In the other case the
+			// tables read so far are kept.
 			if (loadDefault && stream == null)
 				throw new InvalidOperationException();
+			if (stream == null)
+				return;
 
 			LoadFrom(stream);
 		}
@@ -611,9 +613,13 @@ internal class ShortcutSchemeCollection : CollectionBase, IShortcutSchemeCollect
 	public IShortcutScheme Add(string name, string displayName, IShortcutScheme originalScheme)
 	{
 		CheckName(name);
-		// The clone is renamed after it is created, but its fileName still points to the original
-		// scheme's file.
-		ShortcutScheme cloned = (ShortcutScheme)((ICloneable)originalScheme).Clone();
+		// The tables are copied into a scheme built under the new name, so its fileName points
+		// to a file of its own.
+		ShortcutScheme copy = (ShortcutScheme)((ICloneable)originalScheme).Clone();
+		ShortcutScheme cloned = new ShortcutScheme(name, displayName, manager);
+		IList list = (IList)cloned.ShortcutTables;
+		foreach (object t in (IEnumerable)copy.ShortcutTables)
+			list.Add(t);
 		cloned.SetSchemeName(name);
 		cloned.RenameScheme(displayName);
 		List.Add(cloned);

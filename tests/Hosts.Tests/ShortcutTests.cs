@@ -82,5 +82,25 @@ namespace Hosts.Tests
             Assert.Null(scheme.ShortcutTables["Global"].FindEntry(execute));
             Assert.Same(format, scheme.ShortcutTables["Global"].FindEntry(format).Command);
         }
+
+        [Fact]
+        public void SchemeCopiedFromAnotherIsSavedToItsOwnFile()
+        {
+            string folder = StartSchemes(Command("Execute"));
+            ShortcutManager manager = new ShortcutManager();
+            IShortcutScheme mine = manager.Schemes.Add("Mine", "My keys");
+            mine.AssignCommandShortcut("Execute", "Sql", "Global", Shortcut.CtrlE, Shortcut.None);
+            mine.Save();
+
+            IShortcutScheme copy = manager.Schemes.Add("Copy", "My copy", mine);
+            copy.RemoveCommandShortcut("Execute", "Sql", "Global", Shortcut.CtrlE, Shortcut.None);
+            copy.Save();
+
+            IShortcutScheme again = new ShortcutManager().Schemes.Add("Mine", "");
+            again.Load(false);
+            Assert.Equal("My keys", again.DisplayName);
+            Assert.NotNull(again.ShortcutTables["Global"].FindEntry(Shortcut.CtrlE, Shortcut.None));
+            Directory.Delete(folder, true);
+        }
     }
 }

@@ -46,11 +46,11 @@ namespace JallaRel.DbTools
 		{
 			ValidateNewScheme(name);
 
-			// The clone keeps the original's file path, so saving the copy writes to the
-			// original's file.
-			ShortcutScheme scheme = (ShortcutScheme)((ICloneable)originalScheme).Clone();
-			scheme.Name = name;
-			scheme.DisplayName = displayName;
+			// The copy is made under the new name, so it is saved to a file of its own, not to the
+			// original's; its tables are clones of the original's.
+			ShortcutScheme scheme = new ShortcutScheme(name, displayName, this.manager);
+			foreach (ShortcutTable table in originalScheme.ShortcutTables)
+				((IList)scheme.ShortcutTables).Add(table.Clone());
 			List.Add(scheme);
 
 			return scheme;
