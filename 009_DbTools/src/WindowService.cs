@@ -46,10 +46,10 @@ internal class WindowService : WindowListBase
 	/// <include file='doc.xml' path='doc/member[@name="WindowService.CreateNamedToolWindow(System.String)"]/*' />
 	public ToolWindow CreateNamedToolWindow(string id)
 	{
-		// The id only names the hidden native window. The managed wrapper gets no control,
-		// caption, icon or id.
+		// The id names the hidden native window and the managed wrapper. The managed wrapper gets
+		// no control, caption or icon.
 		ToolWindow window = new ToolWindow(
-			nativeWindowService.CreateHiddenWindow(id), (Control) null, null, null, null);
+			nativeWindowService.CreateHiddenWindow(id), (Control) null, null, null, id);
 		List.Add(window);
 		return window;
 	}
