@@ -19,7 +19,7 @@ namespace DevExpress.XtraGrid.Views.Base {
 	public class ViewColumnFilterInfo : ISerializable {		
 		/// <summary>
 		/// Only the filter and a column name are written, by GetObjectData. The view link and the
-		/// resolved column are rebuilt after loading, through ViewFilter.OnInsertComplete and
+		/// resolved column are rebuilt after loading, through ViewFilter.OnDeserialize and
 		/// RestoreColumn.
 		/// </summary>
 		[NonSerialized]
@@ -269,10 +269,10 @@ namespace DevExpress.XtraGrid.Views.Base {
 				string res = string.Empty;
 				if(Count == 0) return res;
 				foreach(ViewColumnFilterInfo info in this) {
-					// Filter strings are joined unparenthesized. Example: "[A] = 1" and "[B] > 2"
-					// give "[A] = 1 AND [B] > 2".
+					// Each filter string is parenthesized. Example: "[A] = 1" and "[B] > 2"
+					// give "([A] = 1) AND ([B] > 2)".
 					if(res.Length > 0) res += " AND ";
-					res += info.Filter.FilterString;
+					res += "(" + info.Filter.FilterString + ")";
 				}
 				return res;
 			} 
@@ -297,7 +297,7 @@ namespace DevExpress.XtraGrid.Views.Base {
 			// Iterates backwards so RemoveAt does not shift unvisited items. Items whose column
 			// name matches no column are dropped.
 			for(int i = Count - 1; i >= 0; i--) {
-				if(!this[i].RestoreColumn(columns)) RemoveAt(i);
+				if(!this[i].RestoreColumn(columns)) RemoveAt(i); else this[i].viewFilter = this;
 			}
 		}
 		protected internal void Assign(ViewFilter filter, GridColumnCollection columns) {
