@@ -170,6 +170,10 @@ namespace DevExpress.XtraPrinting.Design {
         if(components != null) {
           components.Dispose();
         }
+        if(this.designerHost != null) {
+          designerHost.TransactionClosed -= new DesignerTransactionCloseEventHandler(OnTransactionClosed);
+          designerHost = null;
+        }
         if(this.barManager != null) {
           barManager.ItemClick -= new ItemClickEventHandler(barManager_ItemClick);
           barManager.Dispose();
