@@ -128,6 +128,7 @@ namespace DevExpress.XtraPrinting.Native {
       document.PrinterSettings.PrintToFile = (dialog.Flags & PD_PRINTTOFILE) == PD_PRINTTOFILE;
       document.PrinterSettings.FromPage = dialog.nFromPage;
       document.PrinterSettings.ToPage = dialog.nToPage;
+      document.PrinterSettings.Copies = dialog.nCopies;
       return true;
     }
   }
