@@ -411,11 +411,33 @@ namespace JallaRel.DbTools.Common
           }
 
           // After creation, only controls from assemblies with this assembly's public key token
-          // stay tracked, through the second table; the creation-time entry is dropped.
+          // stay tracked, through the second table; the creation-time subclassing is undone.
           Control control = Control.FromHandle(hWnd);
+          if (subClassedWindowsU.Contains(hWnd))
+          {
+            IntPtr oldProc = (IntPtr) subClassedWindowsU[hWnd];
+            if (UnsafeNativeMethods.IsWindowUnicode(hWnd))
+            {
+              if (IntPtr.Size == 8)
+                UnsafeNativeMethods.SetWindowLongPtrW(hWnd,
+                  UnsafeNativeMethods.GWLP_WNDPROC, oldProc);
+              else
+                UnsafeNativeMethods.SetWindowLongW(hWnd,
+                  UnsafeNativeMethods.GWLP_WNDPROC, oldProc.ToInt32());
+            }
+            else
+            {
+              if (IntPtr.Size == 8)
+                UnsafeNativeMethods.SetWindowLongPtrA(hWnd,
+                  UnsafeNativeMethods.GWLP_WNDPROC, oldProc);
+              else
+                UnsafeNativeMethods.SetWindowLongA(hWnd,
+                  UnsafeNativeMethods.GWLP_WNDPROC, oldProc.ToInt32());
+            }
+            subClassedWindowsU.Remove(hWnd);
+          }
           if (IsDevartAssembly(control))
             TrackWindowMessages(hWnd);
-          subClassedWindowsU.Remove(hWnd);
         }
 
         return result;
