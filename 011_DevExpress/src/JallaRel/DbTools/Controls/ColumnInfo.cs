@@ -53,13 +53,15 @@ namespace JallaRel.DbTools.Controls
 				return false;
 			
 			c.Width = width;
-			// A negative group index means ungrouped; grouping is applied only for non-negative
-			// indexes.
+			// A negative group index means ungrouped; grouping is applied for non-negative
+			// indexes and removed otherwise.
 			if (groupIndex >= 0)
 			{
 				c.GroupIndex = groupIndex;
 				c.Group();
 			}
+			else
+				c.GroupIndex = -1;
 			c.FilterInfo = filterInfo;
 			// The stored filter is handed to the column and dropped, so a second Update sets a
 			// null filter.
