@@ -278,7 +278,9 @@ namespace JallaRel.DbTools
         String display = (this.Properties as RepositoryItemDateTimeEdit)
           .GetDisplayText(this.EditValue);
 
-        if (display != null && display != String.Empty)
+        if (display != null && display != String.Empty && this.EditValue != DBNull.Value &&
+          !(this.EditValue is INullable && ((INullable)this.EditValue).IsNull) &&
+          (this.Properties as RepositoryItemDateTimeEdit).IsValueRepresentable(this.EditValue))
         {
           DateTime date = (this.Properties as RepositoryItemDateTimeEdit)
             .ToDateTime(this.EditValue);
