@@ -157,8 +157,9 @@ namespace JallaRel.Common
 							}
 						}
 					}
+					bool removed = list.Count != dependency._schemaInfoList.Length;
 					dependency._schemaInfoList = (DependencyUnit[]) list.ToArray(typeof(DependencyUnit));
-					if (dependency._schemaInfoList.Length == 0)
+					if (removed && dependency._schemaInfoList.Length == 0)
 					{
 						if (dependency._timeoutTimer != null)
 						{
@@ -292,7 +293,10 @@ namespace JallaRel.Common
 					if (openState[command.Connection] == null)
 					{
 						openState[command.Connection] = command.Connection.State;
-						command.Connection.Open();
+						if (command.Connection.State == ConnectionState.Closed)
+						{
+							command.Connection.Open();
+						}
 					}
 				}
 
