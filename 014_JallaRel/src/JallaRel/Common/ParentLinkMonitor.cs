@@ -275,12 +275,12 @@ namespace JallaRel.Common
 				for (int i = 0; i < newArray.Length; i++)
 				{
 					// if item has changed
-					if (newArray[i] != oldArray[i])
+					if (!Equals(newArray[i], oldArray[i]))
 						return false;
 				}
 				return true;
 			}
-			return newMasterValue == old_master_data_value;
+			return Equals(newMasterValue, old_master_data_value);
 		}
 
 		/// <summary>
@@ -335,12 +335,12 @@ namespace JallaRel.Common
 					break;
 				case ListChangedType.ItemAdded:
 					// new master has been added, and it is the current position
-					if (e.NewIndex == masterMgr.Position)
+					if (masterMgr != null && e.NewIndex == masterMgr.Position)
 						found = true;
 					break;
 				case ListChangedType.ItemChanged:
 					// if the master item changed, we need to update as well
-					if (e.NewIndex == masterMgr.Position)
+					if (masterMgr != null && e.NewIndex == masterMgr.Position)
 						found = true;
 					break;
 				case ListChangedType.PropertyDescriptorChanged:
