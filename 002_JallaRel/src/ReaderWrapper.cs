@@ -513,7 +513,7 @@ internal partial class ReaderWrapper : IDisposable
 
 	public bool HasCurrentRow
 	{
-		get{return results != null && record != null;}
+		get{return record != null;}
 	}
 
 	public bool Failed

@@ -710,7 +710,7 @@ namespace JallaRel.MySql
 
 		public bool HasResult
 		{
-			get {return resList != null && result != null;}
+			get {return result != null;}
 		}
 
 		public bool HasError
