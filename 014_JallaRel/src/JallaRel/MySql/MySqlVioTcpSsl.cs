@@ -188,8 +188,9 @@ namespace JallaRel.MySql
 				{
 					read = stream.Read(buffer, offset, Math.Min(MaxSslBufferLength, count));
 				}
-				catch
+				catch(Exception ex)
 				{
+					throw new MySqlException(2013, ex);
 				}
 
 				totalRead += read;
@@ -235,7 +236,7 @@ namespace JallaRel.MySql
 			int res = 0;
 			try
 			{
-				res = stream.Read(buffer, 0, count);
+				res = stream.Read(buffer, offset, count);
 			}
 			catch
 			{
@@ -253,8 +254,8 @@ namespace JallaRel.MySql
                     try {
 						stream.Write(buffer, offset, count);
 						return count;	
-                    } catch {
-                        System.Threading.Thread.Sleep(eachReadTimeout);
+                    } catch(Exception ex) {
+                        throw new MySqlException(2013, ex);
                     }
                 }
             }
@@ -335,7 +336,7 @@ namespace JallaRel.MySql
 
 			client.GetStream().SetSecurityOptions(options);
 
-			IsSecure = isSecure;
+			this.isSecure = isSecure;
 		}
 
 		private void ValidateCertificate(SessionContext session, Certificate certificate
@@ -345,7 +346,7 @@ namespace JallaRel.MySql
 
 		private void SelectCertificate(SessionContext session, HandshakeInfo info, CertificateSink sink)
 		{
-			sink.Add(cert);
+			sink.Add(cert != null ? cert : clientCert);
 		}
 
 		private CipherSuites ParseCipherList(string nameOfAlg)
