@@ -85,7 +85,7 @@ internal sealed class TripleDesCbc : SymmetricAlgorithm
 
 	public override void GenerateKey()
 	{
-		KeyValue = ArrayUtil.GenerateByteSequence(KeySize);
+		Key = ArrayUtil.GenerateByteSequence(KeySize);
 	}
 
 	public override byte[] Key
@@ -159,7 +159,7 @@ internal sealed class TripleDesCbc : SymmetricAlgorithm
 		if (!IsValidKeyLength(key))
 			throw new CryptographicException("Specified key is not a valid size for this algorithm.");
 
-		if (key.Length == 24 && Compare(key, 8, 16, 8))
+		if (Compare(key, 0, 8, 8) || (key.Length == 24 && Compare(key, 8, 16, 8)))
 			return true;
 
 		return false;
