@@ -389,10 +389,10 @@ namespace JallaRel.Common
 
 		private PropertyDescriptorCollection BuildPropertyCollection(Hashtable propertyDescriptors)
 		{
-			ICollection keys = this.Keys;
+			ICollection keys = propertyDescriptors.Keys;
 			// The first array is sized to all keys. Keys with no descriptor are skipped, and the
-			// result is trimmed to num entries. The order follows Keys, not the order in which
-			// descriptors were added.
+			// result is trimmed to num entries. The order follows the table's keys, not the order
+			// in which descriptors were added.
 			PropertyDescriptor[] array = new PropertyDescriptor[checked((uint)keys.Count)];
 			object[] array2 = new object[checked((uint)keys.Count)];
 			keys.CopyTo(array2, 0);
