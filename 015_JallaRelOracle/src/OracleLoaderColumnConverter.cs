@@ -50,10 +50,9 @@ namespace JallaRel.Oracle
 					arguments[0] = column.Name;
 					arguments[1] = column.OracleDbType;
 					arguments[2] = column.Size;
-					// Both byte arguments are always written as zero, so any precision or scale on
-					// the column is not kept in generated code.
-					arguments[3] = (byte)0;
-					arguments[4] = (byte)0;
+					// The two byte arguments carry the column's precision and scale.
+					arguments[3] = (byte)column.Precision;
+					arguments[4] = (byte)column.Scale;
 					arguments[5] = column.DateFormat;
 					return new InstanceDescriptor(constructor, (ICollection)arguments);
 				}

@@ -45,11 +45,10 @@ namespace JallaRel.Oracle
 
         if (ci != null)
         {
-          // The two byte arguments are always passed as zero, so whatever the column holds in
-          // those positions is not carried into the serialized form.
+          // The two byte arguments carry the column's precision and scale.
           object[] paramObjs = new object[6] 
             {
-              column.Name, column.OracleDbType, column.Size, (byte)0, (byte)0, column.DateFormat};
+              column.Name, column.OracleDbType, column.Size, (byte)column.Precision, (byte)column.Scale, column.DateFormat};
 
           return new InstanceDescriptor(ci, paramObjs);
         }
