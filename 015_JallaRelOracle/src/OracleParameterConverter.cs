@@ -101,11 +101,10 @@ namespace JallaRel.Oracle
 					// rather than trying a shorter overload.
 					if (ctor != null)
 					{
-						// Scale and precision are always written as zero here, not read from the
-						// parameter.
+						// Scale and precision are read from the parameter.
 						ctorValues = new object[12] {parameter.ParameterName, parameter.OracleDbType,
-							parameter.Size, parameter.Direction, parameter.IsNullable, (byte)0,
-							(byte)0, parameter.SourceColumn, parameter.SourceVersion, paramValue,
+							parameter.Size, parameter.Direction, parameter.IsNullable, (byte)parameter.Precision,
+							(byte)parameter.Scale, parameter.SourceColumn, parameter.SourceVersion, paramValue,
 							parameter.ArrayLength, parameter.ObjectTypeName};
 
 						return new InstanceDescriptor(ctor, ctorValues);
@@ -132,10 +131,10 @@ namespace JallaRel.Oracle
 
 					if (ctor != null)
 					{
-						// As above, scale and precision are emitted as zero.
+						// As above, scale and precision are read from the parameter.
 						ctorValues = new object[10] {parameter.ParameterName, parameter.OracleDbType,
-							parameter.Size, parameter.Direction, parameter.IsNullable, (byte)0,
-							(byte)0, parameter.SourceColumn, parameter.SourceVersion,
+							parameter.Size, parameter.Direction, parameter.IsNullable, (byte)parameter.Precision,
+							(byte)parameter.Scale, parameter.SourceColumn, parameter.SourceVersion,
 							paramValue};
 
 						return new InstanceDescriptor(ctor, ctorValues);

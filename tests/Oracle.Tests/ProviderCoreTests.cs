@@ -48,6 +48,17 @@ namespace Oracle.Tests
         }
 
         [Fact]
+        public void DesignerKeepsAParametersPrecisionAndScale()
+        {
+            var parameter = new OracleParameter("amount", OracleDbType.Number) { Precision = 10, Scale = 2 };
+
+            var call = (InstanceDescriptor)TypeDescriptor.GetConverter(parameter).ConvertTo(parameter, typeof(InstanceDescriptor));
+
+            var made = (OracleParameter)call.Invoke();
+            Assert.Equal(new byte[] { 10, 2 }, new[] { made.Precision, made.Scale });
+        }
+
+        [Fact]
         public void TypedTimestampTakesAZoneOnlyWhenTheTextGivesOne()
         {
             var converter = new TimeStampTzType();
