@@ -96,6 +96,7 @@ namespace JallaRel.Oracle
 				defines = null;
 				state = OracleStmtState.None;
 				cursorId = 0;
+				all7Packet = null;
 			}
 		}
 
