@@ -89,6 +89,13 @@ namespace JallaRel.Oracle
 			get {
 				return conn;
 			}
+			set {
+				if (conn != null)
+					conn.StateChange -= new StateChangeEventHandler(conn_StateChange);
+				conn = value;
+				if (conn != null)
+					conn.StateChange += new StateChangeEventHandler(conn_StateChange);
+			}
 		}
 
 		private bool enabled;
@@ -418,14 +425,14 @@ namespace JallaRel.Oracle
 				if (dr.Read())
 				{
 					spid = dr.GetString(0);
-					traceid = dr.GetString(1);
+					traceid = dr.IsDBNull(1) ? "" : dr.GetString(1);
 					// If no row is read, spid and traceid stay empty strings.
 					if (traceid == null)
 						traceid = "";
 				}
 			}
 
-			cmd.CommandText = "SELECT value FROM v$parameter WHERE name = 'service_names'";
+			cmd.CommandText = "SELECT value FROM v$parameter WHERE name = 'instance_name'";
 			string sid = (string)cmd.ExecuteScalar();
 
 			cmd.CommandText = "SELECT value FROM v$parameter WHERE name = 'user_dump_dest'";
@@ -452,9 +459,9 @@ namespace JallaRel.Oracle
 
 			string sql;
 			if (value)
-				sql = "ALTER SYSTEM SET timed_statistics = TRUE";
+				sql = "ALTER SESSION SET timed_statistics = TRUE";
 			else
-				sql = "ALTER SYSTEM SET timed_statistics = FALSE";
+				sql = "ALTER SESSION SET timed_statistics = FALSE";
 
 			OracleCommand cmd = new OracleCommand(sql, conn);
 			cmd.ExecuteNonQuery();
@@ -486,11 +493,11 @@ namespace JallaRel.Oracle
 			string sql;
 			if (value == UnlimitedTraceFileSize)
 			{
-				sql = "ALTER SYSTEM SET max_dump_file_size = UNLIMITED";
+				sql = "ALTER SESSION SET max_dump_file_size = UNLIMITED";
 			}
 			else
 			{
-				sql = "ALTER SYSTEM SET max_dump_file_size = " + value.ToString();
+				sql = "ALTER SESSION SET max_dump_file_size = " + value.ToString();
 			}
 
 			OracleCommand cmd = new OracleCommand(sql, conn);

@@ -134,8 +134,7 @@ namespace JallaRel.Oracle
 			// 10046 event is switched on, so that the trace file opens already named and sized.
 			if ((sqlTraceMode & SqlTraceMode.TimedStatistics) != 0)
 			{
-				// This issues ALTER SYSTEM, not ALTER SESSION, so it changes the setting for the
-				// whole instance and needs the matching privilege.
+				// This issues ALTER SESSION, so it changes the setting for this session only.
 				OracleTimedStatistics(timedStatistics);
 			}
 			
@@ -200,10 +199,10 @@ namespace JallaRel.Oracle
 
 			// The same command object is reused with new text; the reader above has been disposed
 			// by then, so the connection is free again.
-			command.CommandText = "SELECT value FROM v$parameter WHERE name = 'service_names'";
+			command.CommandText = "SELECT value FROM v$parameter WHERE name = 'instance_name'";
 
-			// service_names stands in for the SID part of the name and is lowercased below. If the
-			// session row was not found, spid stays empty.
+			// instance_name is the SID part of the name and is lowercased below. If the session row
+			// was not found, spid stays empty.
 			string sid = (string)command.ExecuteScalar();
 
 			command.CommandText = "SELECT value FROM v$parameter WHERE name = 'user_dump_dest'";
@@ -239,11 +238,11 @@ namespace JallaRel.Oracle
 			
 			if (flag)
 			{
-				sql = "ALTER SYSTEM SET timed_statistics = TRUE";
+				sql = "ALTER SESSION SET timed_statistics = TRUE";
 			}
 			else
 			{
-				sql = "ALTER SYSTEM SET timed_statistics = FALSE";
+				sql = "ALTER SESSION SET timed_statistics = FALSE";
 			}
 
 			OracleCommand command = new OracleCommand(sql, oracleConnection);
@@ -270,7 +269,7 @@ namespace JallaRel.Oracle
 		private void OracleMaximunTraceFileSize(int size)
 		{
 			// Zero leaves the database default alone, -1 maps to UNLIMITED, and any other value is
-			// sent as a plain number. Like timed_statistics this uses ALTER SYSTEM.
+			// sent as a plain number. Like timed_statistics this uses ALTER SESSION.
 			if (size != DefaultTraceFileSize)
 			{
 				CheckConnection();
@@ -279,11 +278,11 @@ namespace JallaRel.Oracle
 				
 				if (size == UnlimitedTraceFileSize)
 				{
-					sql = "ALTER SYSTEM SET max_dump_file_size = UNLIMITED";
+					sql = "ALTER SESSION SET max_dump_file_size = UNLIMITED";
 				}
 				else
 				{
-					sql = "ALTER SYSTEM SET max_dump_file_size = " + size.ToString();
+					sql = "ALTER SESSION SET max_dump_file_size = " + size.ToString();
 				}
 
 				OracleCommand command = new OracleCommand(sql, oracleConnection);
