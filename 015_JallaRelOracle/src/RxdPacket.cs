@@ -320,7 +320,10 @@ namespace JallaRel.Oracle
 								}
 
 								nData = recv.Get_SB2();
-								oOracleBuffer.Indicator = nData;
+								if (oOracleBuffer != null)
+								{
+									oOracleBuffer.Indicator = nData;
+								}
 							}
 						}
 						else if (recv.Get_UB1() != 0)
@@ -387,7 +390,8 @@ namespace JallaRel.Oracle
 											{
 												String utf16 = Encoding.UTF8.GetString(
 													abStringData, 0, abStringData.Length);
-												nColSize = utf16.Length;
+												byte[] abAnsi = Encoding.Default.GetBytes(utf16);
+												nColSize = abAnsi.Length;
 
 												if (nColSize >= oOraBind.colSize)
 												{
@@ -399,15 +403,13 @@ namespace JallaRel.Oracle
 													}
 												}
 
-												nColSize = Encoding.ASCII.GetBytes(utf16, 0,
-													nColSize, values, nDataIndex);
+												Buffer.BlockCopy(abAnsi, 0, values, nDataIndex, nColSize);
 											}
 
 											// Null-terminate
 											if (oOraBind.ociType == 5 || oOraBind.ociType == 97)
 											{
 												values[nDataIndex + nColSize] = 0;
-												values[nDataIndex + nColSize + 1] = 0;
 											}
 										}
 									}
@@ -568,7 +570,10 @@ namespace JallaRel.Oracle
 										nColSize = oOraBind.colSize;
 									}
 
-									Buffer.BlockCopy(buf, 0, values, nDataIndex, nColSize);
+									if (buf != null)
+									{
+										Buffer.BlockCopy(buf, 0, values, nDataIndex, nColSize);
+									}
 
 									break;
 							}// switch (oOraBind.ociType)
