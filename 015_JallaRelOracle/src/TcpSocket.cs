@@ -77,7 +77,12 @@ namespace JallaRel.Oracle
 			// Zero means connect on the calling thread with no timeout.
 			if (connectTimeout == 0)
 			{
+				m_exception = null;
 				Connect();
+				if (m_exception != null)
+				{
+					throw m_exception;
+				}
 			}
 			else
 			{

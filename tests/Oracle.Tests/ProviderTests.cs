@@ -2,6 +2,8 @@ extern alias oracle;
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using oracle::JallaRel.Common;
 using oracle::JallaRel.Oracle;
@@ -91,6 +93,17 @@ namespace Oracle.Tests
             channel.ReadPacket();
             descriptor.ReadHeader();
             Assert.Equal("X1", descriptor.ServiceName());
+        }
+
+        [Fact]
+        public void SocketConnectWithoutTimeoutReportsARefusedConnection()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+
+            Assert.ThrowsAny<SocketException>(() => new TcpSocket().Connect(0, "127.0.0.1", port));
         }
 
         [Fact]
