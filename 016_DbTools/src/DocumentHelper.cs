@@ -141,8 +141,8 @@ internal class DocumentHelper {
   }
 
 	public static bool IsValidMoniker( string moniker, char quoteChar ) {
-		string [] ret = SplitMoniker( moniker, quoteChar );
 		try {
+			string [] ret = SplitMoniker( moniker, quoteChar );
 			if ( ret == null ) {
 				// A moniker without a trailing ")" is valid as long as it is not null.
 				return ( moniker != null );
@@ -155,6 +155,7 @@ internal class DocumentHelper {
 			}
 		} catch (Exception ex) {
 			ServiceManager.TraceException(null,ex);
+			return false;
 		}
 		return true;
 	}

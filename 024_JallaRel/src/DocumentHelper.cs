@@ -143,9 +143,9 @@ internal class DocumentHelper
 	/// </summary>
 	public static bool IsValidMoniker(string moniker, char quote)
 	{
-		string[] array = DocumentHelper.SplitMoniker(moniker, quote);
 		try
 		{
+			string[] array = DocumentHelper.SplitMoniker(moniker, quote);
 			if (array == null)
 			{
 				return moniker != null;
@@ -162,6 +162,7 @@ internal class DocumentHelper
 		catch (Exception ex)
 		{
 			ServiceManager.TraceException(null, ex);
+			return false;
 		}
 		return true;
 	}
