@@ -333,6 +333,10 @@ internal class ResourceStrings {
         return GetResourceManager().GetString("DbTriggerEventEditorPage_chkInsertText", resourceCulture);
     }
     
+    internal static string TriggerUpdateCheckBoxText() {
+        return GetResourceManager().GetString("DbTriggerEventEditorPage_chkUpdateText", resourceCulture);
+    }
+    
     internal static string TriggerEventGroupText() {
         return GetResourceManager().GetString("DbTriggerEventEditorPage_gbEventText", resourceCulture);
     }

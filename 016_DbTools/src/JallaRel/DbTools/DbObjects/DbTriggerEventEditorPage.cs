@@ -241,6 +241,7 @@ namespace JallaRel.DbTools.DbObjects
 			gbEvent.Text =				ResourceStrings.TriggerEventGroupText();
 			chkDelete.Text =			ResourceStrings.TriggerDeleteCheckBoxText();
 			chkInsert.Text =			ResourceStrings.TriggerInsertCheckBoxText();
+			chkUpdate.Text =			ResourceStrings.TriggerUpdateCheckBoxText();
 		}
 
 		private void OnEventCheckBoxChanged(object sender, EventArgs e)
