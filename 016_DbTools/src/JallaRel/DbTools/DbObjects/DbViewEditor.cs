@@ -601,9 +601,9 @@ namespace JallaRel.DbTools.DbObjects
                             info.TypeName = row["TypeName"].ToString();
                         if (hasSchemaInfo)
                             info.TypeSchemaName = row["TypeSchemaName"].ToString();
-                        info.Size = Convert.ToInt32(row["ColumnSize"]);
-                        info.Precision = Convert.ToInt32(row["NumericPrecision"]);
-                        info.Scale = Convert.ToInt32(row["NumericScale"]);
+                        info.Size = Convert.IsDBNull(row["ColumnSize"]) ? 0 : Convert.ToInt32(row["ColumnSize"]);
+                        info.Precision = Convert.IsDBNull(row["NumericPrecision"]) ? 0 : Convert.ToInt32(row["NumericPrecision"]);
+                        info.Scale = Convert.IsDBNull(row["NumericScale"]) ? 0 : Convert.ToInt32(row["NumericScale"]);
                         info.ProviderType = Convert.ToInt32(row["ProviderType"]);
                         object val = row["IsAutoIncrement"];
                         if (!Convert.IsDBNull(val))
