@@ -254,9 +254,13 @@ namespace JallaRel.DbTools.DbObjects
     #region private
     private void UpdateColumns()
     {
-      // A null index leaves both lists with their previous contents.
+      // A null index empties both lists.
       if (index == null)
+      {
+        lbxSelection.Items.Clear();
+        lbxAvailable.Items.Clear();
         return;
+      }
 
       lbxSelection.Items.Clear();
       foreach (DbColumn column in index.Columns)
