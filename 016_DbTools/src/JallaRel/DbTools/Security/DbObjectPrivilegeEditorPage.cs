@@ -913,6 +913,8 @@ namespace JallaRel.DbTools.Security
 
 		private void ItemCheckHandler(object sender, DevExpress.XtraEditors.Controls.ItemCheckEventArgs e)
 		{
+			if (loading)
+				return;
 			if (e.State == System.Windows.Forms.CheckState.Checked)
 				AddPrivilege((string)clbAvailablePrivileges.GetItemValue(e.Index));
 			else
