@@ -53,9 +53,8 @@ namespace JallaRel.DbTools.Security
         public override void LoadToControls(DbObject localObject)
         {
             base.LoadToControls(localObject);
-			// The dirty flag is cleared only on a first load or a login switch, so a reload over
-			// the same login keeps unsaved edits marked.
-			if (!Initialized) wasChanged = false;
+			// The controls now show the stored values, so the dirty flag is cleared on every load.
+			wasChanged = false;
         }
 
         public virtual void Unload()
