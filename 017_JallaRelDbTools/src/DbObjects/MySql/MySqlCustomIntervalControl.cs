@@ -34,8 +34,8 @@ namespace JallaRel.DbTools.DbObjects.MySql
 
 		#region Private types
 		/// <summary>
-		/// While true, the edit handlers return early. Programmatic updates therefore neither reset
-		/// the mask nor raise PatternChanged.
+		/// While true, the text handler returns early and the selection handler only applies the
+		/// unit's mask. Programmatic updates therefore neither reset the amount nor raise PatternChanged.
 		/// </summary>
 		private bool updatingControls = false;
 		#endregion
@@ -101,8 +101,8 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			get { return (MySqlDateTimeFormats)cbFormat.SelectedItem; }
 			set 
 			{ 
-				// The flag makes the selection handler return early. The current mask and amount
-				// are kept as they are, and no PatternChanged is raised.
+				// The flag makes the selection handler apply only the unit's mask. The current
+				// amount is kept as it is, and no PatternChanged is raised.
 				updatingControls = true;
 				try
 				{
@@ -365,8 +365,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 		/// </summary>
 		private void OnCbFormatSelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			if(updatingControls)
-				return;
+			bool keepAmount = updatingControls;
 
 			bool enableControl = true;
 			// Every numeric part is limited to 1 to 16 digits.
@@ -461,7 +460,8 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				{
 					// The flag stops the text handler from raising a second PatternChanged. The
 					// single event is raised below.
-					edInterval.EditValue = defValue;
+					if(!keepAmount)
+						edInterval.EditValue = defValue;
 				}
 				finally
 				{
@@ -470,7 +470,8 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			}
 
 			edInterval.Enabled = enableControl;
-			OnPatternChanged();
+			if(!keepAmount)
+				OnPatternChanged();
 		}
 
 		private void OnEdIntervalTextChanged(object sender, System.EventArgs e)
