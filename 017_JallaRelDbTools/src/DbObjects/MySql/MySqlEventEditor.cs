@@ -58,8 +58,9 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			objectAltered = MySqlSR.EventAltered;
 
 			// The general tab and the body editor share one help keyword.
-			tpGeneral.Tag = (edBody as ITextEditor).HelpKeyword = 
-				HelpKeywords.EventEditorGeneral;
+			tpGeneral.Tag = HelpKeywords.EventEditorGeneral;
+			if(edBody is ITextEditor)
+				(edBody as ITextEditor).HelpKeyword = HelpKeywords.EventEditorGeneral;
 
 			tpEvent.Tag = HelpKeywords.EventEditorTiming;
 		}
@@ -96,7 +97,8 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			parser.DocumentMoniker = document.Moniker;
 			parser.DefaultDatabase = dbObject.Owner;
 
-			sqlEditor.Parser = parser;
+			if(sqlEditor != null)
+				sqlEditor.Parser = parser;
 
 			edBody.Text = LocalEvent.Body;
 
