@@ -39,6 +39,9 @@ namespace JallaRel.DbTools.DbObjects.MySql {
 
 			// Localized resources
 			LocalizeForm();
+
+			// Show only the panel that belongs to the initially checked recurrence option
+			RecurrenceIntervalCheckedChanged(rbCustomInterval, System.EventArgs.Empty);
 		}
 
 		/// <summary>
