@@ -202,7 +202,7 @@ class MySqlObjectLoader : ObjectLoaderBase
                         if (SchemaChecker.IsObjectTypeSelected(FindObjectType.Tables, searchObjectTypes) ==
                             SchemaChecker.IsObjectTypeSelected(FindObjectType.Views, searchObjectTypes))
                         {
-                            sql = @"SELECT * FROM information_schema.tables WHERE table_schema = LOWER('{0}') ORDER BY table_name";
+                            sql = @"SELECT * FROM information_schema.tables WHERE table_schema = '{0}' ORDER BY table_name";
                         }
                         else
                         {
@@ -383,7 +383,7 @@ class MySqlObjectLoader : ObjectLoaderBase
             if (tables == views)
             {
                 reader = DataReaderFactory.ExecuteReader(Connection, this.LParam.DataCommand,
-                    String.Format(@"SELECT * FROM information_schema.tables WHERE table_schema = LOWER('{0}') ORDER BY table_name",
+                    String.Format(@"SELECT * FROM information_schema.tables WHERE table_schema = '{0}' ORDER BY table_name",
                     IdentifierQuoter.Instance.Escape(dbName)));
             }
             else
@@ -508,7 +508,7 @@ class MySqlObjectLoader : ObjectLoaderBase
                     ||
                     ASql == @"SELECT * FROM information_schema.tables AS t LEFT JOIN information_schema.views AS v ON (t.table_schema = v.table_schema AND t.table_name = v.table_name) WHERE LOWER(t.table_schema) = LOWER('{0}') ORDER BY t.table_name"
                     ||
-                    ASql == @"SELECT * FROM information_schema.tables WHERE table_schema = LOWER('{0}') ORDER BY table_name")
+                    ASql == @"SELECT * FROM information_schema.tables WHERE table_schema = '{0}' ORDER BY table_name")
                 {
                     sName = reader.GetString(reader.GetOrdinal("TABLE_NAME"));
                 }
@@ -531,7 +531,7 @@ class MySqlObjectLoader : ObjectLoaderBase
                         ||
                         ASql == @"SELECT * FROM information_schema.tables AS t LEFT JOIN information_schema.views AS v ON (t.table_schema = v.table_schema AND t.table_name = v.table_name) WHERE LOWER(t.table_schema) = LOWER('{0}') ORDER BY t.table_name"
                         ||
-                        ASql == @"SELECT * FROM information_schema.tables WHERE table_schema = LOWER('{0}') ORDER BY table_name"
+                        ASql == @"SELECT * FROM information_schema.tables WHERE table_schema = '{0}' ORDER BY table_name"
                         )
                     {
                         // Table status rows are sorted into Table or View here, and each is added

@@ -51,7 +51,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				// filter out.
 				if (LocalObject.ConnectionSupport.IsSupported("SupportsInformationSchema"))
 				{
-					return string.Format("SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name", MySqlNameConverter.Instance.DoubleStringQuote(LocalConstraint.ReferenceOwner));
+					return string.Format("SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = '{0}' AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name", MySqlNameConverter.Instance.DoubleStringQuote(LocalConstraint.ReferenceOwner));
 				}
 				else
 				{

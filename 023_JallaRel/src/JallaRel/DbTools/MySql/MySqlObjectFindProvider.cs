@@ -156,15 +156,15 @@ namespace JallaRel.DbTools.MySql
 							// Tables and Views were requested.
 							if (MiscUtils.GetBit((int)FindObjectType.Table, FindTypes) == MiscUtils.GetBit((int)FindObjectType.View, FindTypes))
 							{
-								query = @"SELECT t.table_name, CASE t.table_type WHEN 'VIEW' THEN 'VIEW' WHEN 'BASE TABLE' THEN 'TABLE' WHEN 'SYSTEM VIEW' THEN 'TABLE' WHEN 'TEMPORARY' THEN 'TABLE' ELSE IF(t.create_options IS NULL, 'VIEW', 'TABLE') END AS object_type FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') ORDER BY t.table_name";
+								query = @"SELECT t.table_name, CASE t.table_type WHEN 'VIEW' THEN 'VIEW' WHEN 'BASE TABLE' THEN 'TABLE' WHEN 'SYSTEM VIEW' THEN 'TABLE' WHEN 'TEMPORARY' THEN 'TABLE' ELSE IF(t.create_options IS NULL, 'VIEW', 'TABLE') END AS object_type FROM information_schema.tables AS t WHERE t.table_schema = '{0}' ORDER BY t.table_name";
 							}
 							else if (MiscUtils.GetBit((int)FindObjectType.Table, FindTypes))
 							{
-								query = @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name";
+								query = @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = '{0}' AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name";
 							}
 							else
 							{
-								query = @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type = 'VIEW' OR t.table_type NOT IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') AND t.create_options IS NULL) ORDER BY t.table_name";
+								query = @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = '{0}' AND (t.table_type = 'VIEW' OR t.table_type NOT IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') AND t.create_options IS NULL) ORDER BY t.table_name";
 							}
 
 							ownerConv = MySqlNameConverter.Instance.DoubleStringQuote(owner);
@@ -309,13 +309,13 @@ namespace JallaRel.DbTools.MySql
 				// labels each row through object_type.
 				if (addTables == addViews)
 				{
-					reader = QueryHelper.ExecuteReader(ConnectionSupport, operation.Command, String.Format(@"SELECT t.table_name, CASE t.table_type WHEN 'VIEW' THEN 'VIEW' WHEN 'BASE TABLE' THEN 'TABLE' WHEN 'SYSTEM VIEW' THEN 'TABLE' WHEN 'TEMPORARY' THEN 'TABLE' ELSE IF(t.create_options IS NULL, 'VIEW', 'TABLE') END AS object_type FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') ORDER BY t.table_name", MySqlNameConverter.Instance.DoubleStringQuote(owner)));
+					reader = QueryHelper.ExecuteReader(ConnectionSupport, operation.Command, String.Format(@"SELECT t.table_name, CASE t.table_type WHEN 'VIEW' THEN 'VIEW' WHEN 'BASE TABLE' THEN 'TABLE' WHEN 'SYSTEM VIEW' THEN 'TABLE' WHEN 'TEMPORARY' THEN 'TABLE' ELSE IF(t.create_options IS NULL, 'VIEW', 'TABLE') END AS object_type FROM information_schema.tables AS t WHERE t.table_schema = '{0}' ORDER BY t.table_name", MySqlNameConverter.Instance.DoubleStringQuote(owner)));
 				}
 				else
 				{
 					// Only {0} appears in these query texts, so String.Format ignores the two
 					// extra arguments.
-					reader = QueryHelper.ExecuteReader(ConnectionSupport, operation.Command, String.Format(addTables ? @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name" : @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type = 'VIEW' OR t.table_type NOT IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') AND t.create_options IS NULL) ORDER BY t.table_name", MySqlNameConverter.Instance.DoubleStringQuote(owner), String.Empty, "''"));
+					reader = QueryHelper.ExecuteReader(ConnectionSupport, operation.Command, String.Format(addTables ? @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = '{0}' AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name" : @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = '{0}' AND (t.table_type = 'VIEW' OR t.table_type NOT IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') AND t.create_options IS NULL) ORDER BY t.table_name", MySqlNameConverter.Instance.DoubleStringQuote(owner), String.Empty, "''"));
 				}
 			}
 			else
@@ -407,9 +407,9 @@ namespace JallaRel.DbTools.MySql
 						// "UniqueKey" further down.
 						filter = reader.GetValue(1).ToString() == "0";
 					}
-					else if (baseCmdText == @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name"
-						|| baseCmdText == @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type = 'VIEW' OR t.table_type NOT IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') AND t.create_options IS NULL) ORDER BY t.table_name"
-						|| baseCmdText == @"SELECT t.table_name, CASE t.table_type WHEN 'VIEW' THEN 'VIEW' WHEN 'BASE TABLE' THEN 'TABLE' WHEN 'SYSTEM VIEW' THEN 'TABLE' WHEN 'TEMPORARY' THEN 'TABLE' ELSE IF(t.create_options IS NULL, 'VIEW', 'TABLE') END AS object_type FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') ORDER BY t.table_name")
+					else if (baseCmdText == @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = '{0}' AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name"
+						|| baseCmdText == @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = '{0}' AND (t.table_type = 'VIEW' OR t.table_type NOT IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') AND t.create_options IS NULL) ORDER BY t.table_name"
+						|| baseCmdText == @"SELECT t.table_name, CASE t.table_type WHEN 'VIEW' THEN 'VIEW' WHEN 'BASE TABLE' THEN 'TABLE' WHEN 'SYSTEM VIEW' THEN 'TABLE' WHEN 'TEMPORARY' THEN 'TABLE' ELSE IF(t.create_options IS NULL, 'VIEW', 'TABLE') END AS object_type FROM information_schema.tables AS t WHERE t.table_schema = '{0}' ORDER BY t.table_name")
 					{
 						// The information_schema queries are read by column name. All other
 						// queries have the matched name in column 0.
@@ -444,16 +444,16 @@ namespace JallaRel.DbTools.MySql
 							}
 						}
 
-						if (baseCmdText == @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name" && MiscUtils.GetBit((int)FindObjectType.Table, FindTypes))
+						if (baseCmdText == @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = '{0}' AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name" && MiscUtils.GetBit((int)FindObjectType.Table, FindTypes))
 							AddResult(ownerTable[0], null, filterString, "Table", 0, "");
 
-						if (baseCmdText == @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type = 'VIEW' OR t.table_type NOT IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') AND t.create_options IS NULL) ORDER BY t.table_name" && MiscUtils.GetBit((int)FindObjectType.View, FindTypes))
+						if (baseCmdText == @"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = '{0}' AND (t.table_type = 'VIEW' OR t.table_type NOT IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') AND t.create_options IS NULL) ORDER BY t.table_name" && MiscUtils.GetBit((int)FindObjectType.View, FindTypes))
 							AddResult(ownerTable[0], null, filterString, "View", 0, "");
 
 						// The combined query is only issued when both Tables and Views are
 						// requested, and its computed object_type column decides which label a row
 						// gets.
-						if (baseCmdText == @"SELECT t.table_name, CASE t.table_type WHEN 'VIEW' THEN 'VIEW' WHEN 'BASE TABLE' THEN 'TABLE' WHEN 'SYSTEM VIEW' THEN 'TABLE' WHEN 'TEMPORARY' THEN 'TABLE' ELSE IF(t.create_options IS NULL, 'VIEW', 'TABLE') END AS object_type FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') ORDER BY t.table_name")
+						if (baseCmdText == @"SELECT t.table_name, CASE t.table_type WHEN 'VIEW' THEN 'VIEW' WHEN 'BASE TABLE' THEN 'TABLE' WHEN 'SYSTEM VIEW' THEN 'TABLE' WHEN 'TEMPORARY' THEN 'TABLE' ELSE IF(t.create_options IS NULL, 'VIEW', 'TABLE') END AS object_type FROM information_schema.tables AS t WHERE t.table_schema = '{0}' ORDER BY t.table_name")
 						{
 							if (reader.GetString(reader.GetOrdinal("object_type")) == "TABLE")
 							{
@@ -570,11 +570,11 @@ namespace JallaRel.DbTools.MySql
 						{
 							if (type == "Table")
 							{
-								query = String.Format(@"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name", MySqlNameConverter.Instance.DoubleStringQuote(addObject), String.Empty, "'Y'");
+								query = String.Format(@"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = '{0}' AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name", MySqlNameConverter.Instance.DoubleStringQuote(addObject), String.Empty, "'Y'");
 							}
 							else
 							{
-								query = String.Format(@"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type = 'VIEW' OR t.table_type NOT IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') AND t.create_options IS NULL) ORDER BY t.table_name", MySqlNameConverter.Instance.DoubleStringQuote(addObject), String.Empty, "'N'");
+								query = String.Format(@"SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = '{0}' AND (t.table_type = 'VIEW' OR t.table_type NOT IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') AND t.create_options IS NULL) ORDER BY t.table_name", MySqlNameConverter.Instance.DoubleStringQuote(addObject), String.Empty, "'N'");
 							}
 						}
 						else
