@@ -1,3 +1,5 @@
+using System.Data;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using JallaRel.DbTools;
@@ -38,6 +40,36 @@ namespace OraclePackage.Tests
 
                 Assert.False(defaultValue.Enabled);
                 Assert.Equal("", defaultValue.Text);
+            }
+        }
+
+        [Fact]
+        public void ChoosingASchemaListsItsObjectTypes()
+        {
+            ServiceManager.RemoveAllServices();
+            ServiceManager.AddService(typeof(IWaitService), new Mock<IWaitService>().Object);
+            ServiceManager.AddService(typeof(IMessageService), new Mock<IMessageService>().Object);
+            var reader = new Mock<IDataReader>();
+            reader.SetupSequence(r => r.Read()).Returns(true).Returns(false);
+            reader.Setup(r => r.GetString(0)).Returns("T_ADDR");
+            var command = new Mock<IDbCommandWrapper>();
+            command.Setup(c => c.ExecuteReader(It.IsAny<CommandBehavior>())).Returns(reader.Object);
+            var support = new Mock<IDataConnectionSupport>();
+            support.Setup(s => s.Factory.CreateObject("SchemaObjectNameConverter")).Returns(OracleNameConverter.Instance);
+            support.Setup(s => s.GetDatabaseNames(false)).Returns(new[] { "HR" });
+            support.Setup(s => s.CreateCommand(It.IsAny<string>())).Returns(command.Object);
+            var table = new OracleTable("ORDERS", "HR", support.Object) { IsNotCreated = true };
+            var column = new OracleColumn("ADDR", table) { IsNotCreated = true };
+            column.DataType.Name = "VARCHAR2";
+
+            using (var form = new OracleColumnTableEditorForm())
+            {
+                form.Initialize(column);
+                typeof(DbObjectEditorForm).GetField("loading", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, false);
+                ((CheckBox)form.Controls.Find("chkAdt", true)[0]).Checked = true;
+                ((ComboBox)form.Controls.Find("cbSchema", true)[0]).SelectedItem = "HR";
+
+                Assert.Equal(new object[] { "T_ADDR" }, Field<ComboBox>(form, "cbColumnType").Items.Cast<object>());
             }
         }
     }

@@ -380,7 +380,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
           {
             tableNames.Add(dr.GetString(0));
           }
-          Adts.Add(AADTName, tableNames.ToArray());
+          Adts.Add(AADTName, (string[])tableNames.ToArray(typeof(string)));
         }
       }
       catch (Exception E)
@@ -658,7 +658,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
       cbColumnType.Items.Clear();
       if (cbSchema.SelectedIndex > 0)
-        cbColumnType.Items.AddRange((string[])Adts[cbSchema.Text]);
+        cbColumnType.Items.AddRange((string[])Adts[cbSchema.Text] ?? new string[0]);
       else
       {
         string[] names = LocalColumn.DataType.GetNames();
