@@ -271,10 +271,10 @@ internal class OracleIndexEditorForm : DbIndexEditorForm
                 partitionClause.SubPartitionType = PartitionType.NotPartitioned;
                 partitionClause.SubPartitionColumns.Clear();
                 partitionClause.Template.Clear();
-                // Range, and hash when the server supports it, are reset to not partitioned so
-                // that the user picks a scheme again.
-                if (partitionClause.PartitionType == PartitionType.Range || (partitionClause.PartitionType == PartitionType.Hash && 
-                                                                        partitionClause.ConnectionSupport.IsSupported("SupportsGlobalIndexHash")))
+                // Any scheme other than range, or hash when the server supports it, is reset to not
+                // partitioned so that the user picks a scheme again.
+                if (!(partitionClause.PartitionType == PartitionType.Range || (partitionClause.PartitionType == PartitionType.Hash && 
+                                                                        partitionClause.ConnectionSupport.IsSupported("SupportsGlobalIndexHash"))))
                 {
                     partitionClause.Clear();
                     partitionClause.PartitionType = PartitionType.NotPartitioned;

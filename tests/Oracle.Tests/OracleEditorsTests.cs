@@ -142,6 +142,33 @@ namespace Oracle.Tests
         }
 
         [Fact]
+        public void IndexFormKeepsTheRangePartitioningOfAGlobalIndex()
+        {
+            ServiceManager.RemoveAllServices();
+            var images = new Mock<IImageRepository>();
+            images.SetupGet(i => i.Images).Returns(new ImageList());
+            images.Setup(i => i.GetImage(It.IsAny<int>())).Returns(new System.Drawing.Bitmap(16, 16));
+            ServiceManager.AddService(typeof(IImageRepository), images.Object);
+            ServiceManager.AddService(typeof(IWindowService), new Mock<IWindowService>().Object);
+            var table = Table();
+            // The storage options list the server's tablespaces: none here.
+            Mock.Get(table.ConnectionSupport).Setup(s => s.CreateCommand(It.IsAny<string>()))
+                .Returns(new Mock<IDbCommandWrapper> { DefaultValue = DefaultValue.Mock }.Object);
+            var index = new OracleIndex("EMP_IX", table) { IsNotCreated = true, Partitioned = true, Local = false };
+            index.Columns.Add(table.Columns[0]);
+            index.PartitionClause.PartitionType = PartitionType.Range;
+            index.PartitionClause.PartitionColumns.Add(table.Columns[0]);
+            using (var form = (DbObjectEditorForm)OracleObjectEditorFactory.Instance.CreateEditorForm("Index", "Table"))
+            {
+                form.Initialize(index);
+
+                var clause = ((OracleIndex)form.LocalObject).PartitionClause;
+                Assert.Equal(PartitionType.Range, clause.PartitionType);
+                Assert.Equal(1, clause.PartitionColumns.Count);
+            }
+        }
+
+        [Fact]
         public void TriggerEditorScriptsTheWhenConditionOfItsAdvancedPage()
         {
             var trigger = new OracleTrigger("EMP_BIU", "HR", SupportWithParser()) { IsNotCreated = true };

@@ -247,10 +247,10 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				cl.SubPartitionType = PartitionType.ptNone;
 				cl.SubPartitionColumns.Clear();
 				cl.Template.Clear();
-				// Range partitioning, or hash where supported, is reset to none, so the user picks
-				// the global scheme again.
-				if (cl.PartitionType == PartitionType.ptByRange ||
-					(cl.PartitionType == PartitionType.ptByHash && cl.ConnectionSupport.IsSupported("SupportsGlobalIndexHash")))
+				// Any scheme other than range, or hash where supported, is reset to none, so the
+				// user picks the global scheme again.
+				if (!(cl.PartitionType == PartitionType.ptByRange ||
+					(cl.PartitionType == PartitionType.ptByHash && cl.ConnectionSupport.IsSupported("SupportsGlobalIndexHash"))))
 				{
 					cl.Clear();
 					cl.PartitionType = PartitionType.ptNone;
