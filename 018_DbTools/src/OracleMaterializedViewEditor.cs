@@ -331,9 +331,9 @@ internal class OracleMaterializedViewEditor : OracleTableEditor, ITextSearchProv
 	private void edQueryText_TextChanged(object sender, System.EventArgs e)
 	{
 		string newText = textEditor.Text;
-		// The comparison ignores case, so a change only in letter case neither updates the SQL nor
+		// The comparison is case-sensitive, so a change only in letter case updates the SQL and
 		// triggers a column rebuild.
-		if (!loading && string.Compare(OracleMView.Sql, newText, true) != 0)
+		if (!loading && string.Compare(OracleMView.Sql, newText, false) != 0)
 		{
 			OracleMView.Sql = newText;
 			refreshColumns = true;

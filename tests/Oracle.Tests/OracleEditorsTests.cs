@@ -209,6 +209,16 @@ namespace Oracle.Tests
         }
 
         [Fact]
+        public void MaterializedViewKeepsAQueryEditThatOnlyChangesLetterCase()
+        {
+            var view = new OracleMaterializedView("EMP_MV", "HR", SupportWithParser()) { IsNotCreated = true, Sql = "SELECT ID FROM EMP WHERE ENAME = 'Smith'" };
+            var editor = Open(view, "Materialized View", true);
+            Find<Control>(editor, "edQueryText").Text = "SELECT ID FROM EMP WHERE ENAME = 'SMITH'";
+
+            Assert.Contains("WHERE ENAME = 'SMITH';", editor.GetCurrentDdlText());
+        }
+
+        [Fact]
         public void ObjectTableTakesItsObjectIdentifierFromThePrimaryKey()
         {
             var table = new OracleObjectTable("ADDRS", "HR", ModelTests.Support()) { IsNotCreated = true, ObjectName = "T_ADDR", ObjectOwner = "HR" };

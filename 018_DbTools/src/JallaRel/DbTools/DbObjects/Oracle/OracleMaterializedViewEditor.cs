@@ -380,9 +380,9 @@ namespace JallaRel.DbTools.DbObjects.Oracle
     private void edQueryText_TextChanged(object sender, EventArgs e)
     {
       string sql = edQueryText.Text;
-      // The comparison ignores case, so a change that only alters letter case is not stored and
-      // does not mark the object changed.
-      if (!loading && string.Compare(LocalMaterializedView.Sql, sql, true) != 0)
+      // The comparison is case-sensitive, so a change that only alters letter case is stored and
+      // marks the object changed.
+      if (!loading && string.Compare(LocalMaterializedView.Sql, sql, false) != 0)
       {
         LocalMaterializedView.Sql = sql;
         sqlChanged = true;
