@@ -389,9 +389,10 @@ internal partial class OracleObjectNameControl : System.Windows.Forms.UserContro
     {
       for (int i = 0; i < _typeNames.Count; i++)
       { 
-        // This always removes index 0, once for each stored type name, which takes away exactly
-        // the type block.
-        NameComboBox.Items.RemoveAt(0);
+        // Index 0 is removed only while it still is the stored type name, as the name list may
+        // have been cleared since.
+        if (NameComboBox.Items.Count != 0 && string.Compare((string)NameComboBox.Items[0], (string)_typeNames[i], false) == 0)
+          NameComboBox.Items.RemoveAt(0);
       }
       _typeNames.Clear();
       OwnerComboBox.Items.Remove(AllOwnersLabel);

@@ -97,9 +97,8 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 						// index 0 is a real owner until the none entry is inserted.
 						cbOwner.Items.AddRange(connectionSupport.GetDatabaseNames(false));
                     }
-                    // sqlNames is static, so it is shared by every instance; clearing and
-                    // refilling it here replaces the queries for all controls with this
-                    // connection's version.
+                    // sqlNames belongs to this instance; clearing and refilling it here replaces
+                    // this control's queries with this connection's version.
                     sqlNames.Clear();
                     if (connectionSupport == null)
                         return;
@@ -237,10 +236,11 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             {
                 if (cbName.Items.Count != 0 && dataTypes != null)
                 {
-                    // Types were inserted at the head, so removing index 0 dataTypes.Count times
-                    // removes exactly those entries.
+                    // Types were inserted at the head in order; each is removed only while it is
+                    // still there, as the name list may have been cleared since.
                     for (int i = 0; i < dataTypes.Count; i++)
-                        cbName.Items.RemoveAt(0);
+                        if (cbName.Items.Count != 0 && String.Compare((string)cbName.Items[0], (string)dataTypes[i], false) == 0)
+                            cbName.Items.RemoveAt(0);
 
                     dataTypes.Clear();
 
@@ -431,7 +431,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
         #endregion data group
 
         // internal
-        static Hashtable sqlNames = new Hashtable();
+        Hashtable sqlNames = new Hashtable();
         IDataConnectionSupport connectionSupport;
         bool showDataTypes;
         bool isUpdating;
