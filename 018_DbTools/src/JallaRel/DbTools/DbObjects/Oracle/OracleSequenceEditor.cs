@@ -539,7 +539,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
       }
       else if (rbSize.Checked)
       {
-        LocalSequence.CacheSize = Convert.ToDecimal(edSize.Text);
+        LocalSequence.CacheSize = GetValue(edSize);
       }
       OnDbObjectChanged();
     }
