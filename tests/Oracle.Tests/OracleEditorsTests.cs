@@ -219,6 +219,23 @@ namespace Oracle.Tests
         }
 
         [Fact]
+        public void SynonymEditorClosesTheReaderThatFindsItsObjectType()
+        {
+            var reader = new Mock<System.Data.IDataReader>();
+            reader.SetupSequence(r => r.Read()).Returns(true).Returns(false);
+            reader.Setup(r => r.GetString(0)).Returns("VIEW");
+            var command = new Mock<IDbCommandWrapper> { DefaultValue = DefaultValue.Mock };
+            command.Setup(c => c.Parameters[It.IsAny<string>()]).Returns(new Mock<System.Data.IDataParameter>().Object);
+            command.Setup(c => c.ExecuteReader()).Returns(reader.Object);
+            var support = ModelTests.Support();
+            Mock.Get(support).Setup(s => s.CreateCommand(It.IsAny<string>())).Returns(command.Object);
+            var synonym = new OracleSynonym("EMP_SYN", "HR", support) { ObjectOwner = "HR", ObjectName = "EMP_V" };
+            Open(synonym, "Synonym");
+
+            reader.Verify(r => r.Close(), Times.AtLeastOnce());
+        }
+
+        [Fact]
         public void ObjectTableTakesItsObjectIdentifierFromThePrimaryKey()
         {
             var table = new OracleObjectTable("ADDRS", "HR", ModelTests.Support()) { IsNotCreated = true, ObjectName = "T_ADDR", ObjectOwner = "HR" };

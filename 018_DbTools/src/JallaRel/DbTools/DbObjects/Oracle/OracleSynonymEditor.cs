@@ -216,6 +216,8 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
       IDataReader reader = QueryHelper.ExecuteReader(LocalSynonym.ConnectionSupport, "SELECT object_type FROM sys.all_objects WHERE owner = :owner AND object_name = :name", bindVariables);
       localObjectType = "";
+      try
+      {
       while (reader.Read())
       {
         string s = reader.GetString(0);
@@ -237,6 +239,11 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             localObjectType = s;
             return;
         }
+      }
+      }
+      finally
+      {
+        if (reader != null && !reader.IsClosed) reader.Close();
       }
     }
 
