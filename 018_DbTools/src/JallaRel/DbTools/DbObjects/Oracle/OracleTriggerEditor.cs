@@ -449,9 +449,13 @@ namespace JallaRel.DbTools.DbObjects.Oracle
       {
         return base.GetSearchTarget();
       }
-      else
+      else if (edCondition is ITextSearchProvider)
       {
         return (edCondition as ITextSearchProvider).GetSearchTarget();
+      }
+      else
+      {
+        return base.GetSearchTarget();
       }
     }
 
