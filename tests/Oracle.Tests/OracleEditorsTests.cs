@@ -236,6 +236,21 @@ namespace Oracle.Tests
         }
 
         [Fact]
+        public void TriggerEventPageLoadsAReferencingClauseWithOnlyTheNewAlias()
+        {
+            var trigger = new OracleTrigger("EMP_BU", "HR", SupportWithParser())
+                { Type = "BEFORE EACH ROW", Event = "UPDATE", BaseObjectType = "VIEW", ReferencingNames = "REFERENCING NEW AS N" };
+            var editor = Open(trigger, "Trigger", true);
+            // The page lists the table's columns; with no server it shows the error instead.
+            ServiceManager.AddService(typeof(IMessageService), new Mock<IMessageService>().Object);
+            // Choosing what the trigger is on loads the event page again.
+            Find<RadioButton>(editor, "rbTable").Checked = true;
+
+            Assert.Equal("N", Find<Control>(editor, "edNew").Text);
+            Assert.Equal("", Find<Control>(editor, "edOld").Text);
+        }
+
+        [Fact]
         public void ObjectTableTakesItsObjectIdentifierFromThePrimaryKey()
         {
             var table = new OracleObjectTable("ADDRS", "HR", ModelTests.Support()) { IsNotCreated = true, ObjectName = "T_ADDR", ObjectOwner = "HR" };

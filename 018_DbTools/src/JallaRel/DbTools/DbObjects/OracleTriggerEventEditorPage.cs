@@ -219,13 +219,23 @@ namespace JallaRel.DbTools.DbObjects
 							// The text is searched lower-cased but cut from the original, so alias
 							// case is kept. The +8 skips " new as ". The slicing expects "new as"
 							// to come before "old as", the order referencing_TextChanged writes.
-							// With only one of the two clauses present, IndexOf returns -1 and the
-							// offsets do not line up.
-							int iPos = strNames.IndexOf( " new as " ) + 8;
+							// A clause that is missing leaves its field empty.
+							int iPos = strNames.IndexOf( " new as " );
 							int iNext = strNames.IndexOf( " old as " );
-							edNew.Text = LocalTrigger.ReferencingNames.Substring( iPos, iNext - iPos );
-							iNext += 8;
-							edOld.Text = LocalTrigger.ReferencingNames.Substring( iNext, LocalTrigger.ReferencingNames.Length - iNext );
+							if( iPos >= 0 )
+							{
+								iPos += 8;
+								edNew.Text = LocalTrigger.ReferencingNames.Substring( iPos, ( iNext >= 0 ? iNext : LocalTrigger.ReferencingNames.Length ) - iPos );
+							}
+							else
+								edNew.Text = "";
+							if( iNext >= 0 )
+							{
+								iNext += 8;
+								edOld.Text = LocalTrigger.ReferencingNames.Substring( iNext, LocalTrigger.ReferencingNames.Length - iNext );
+							}
+							else
+								edOld.Text = "";
 						}
 					}
 
@@ -244,10 +254,14 @@ namespace JallaRel.DbTools.DbObjects
 			}
 
 			FillColumnList();
-			// IndexOf gives -1 for a stored column the current table no longer lists, and
-			// SetItemChecked then throws.
+			// IndexOf gives -1 for a stored column the current table no longer lists; such a
+			// column is skipped.
 			for( int i = 0; i < LocalTrigger.UpdateColumns.Count; i++ )
-				lbxColumns.SetItemChecked( lbxColumns.Items.IndexOf( LocalTrigger.UpdateColumns[i] ), true );
+			{
+				int iColumn = lbxColumns.Items.IndexOf( LocalTrigger.UpdateColumns[i] );
+				if( iColumn >= 0 )
+					lbxColumns.SetItemChecked( iColumn, true );
+			}
 
 			UpdateControls();
 
