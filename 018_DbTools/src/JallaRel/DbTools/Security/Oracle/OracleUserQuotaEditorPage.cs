@@ -200,6 +200,8 @@ namespace JallaRel.DbTools.Security.Oracle
 			bool enable = !((OracleUser) localObject).IsPublic;
 			_dgQuotas.Enabled = _lbQuota.Enabled = _cbQuota.Enabled = _lbQuotaValue.Enabled =
 				_lbUnit.Enabled = _edValue.Enabled = _cbUnit.Enabled = _gbTablespace.Enabled = enable;
+			if(enable)
+				UpdateView();
 		}
 
 		private void InitGrid()
