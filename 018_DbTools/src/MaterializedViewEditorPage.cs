@@ -850,16 +850,18 @@ internal class MaterializedViewEditorPage : EditorPage
 		if(!rbSegments)
 			return;
 
-		this.cbLocalRollbackSegment.Properties.Items.Clear();
-		this.cbLocalRollbackSegment.Text=string.Empty;
-
-		// In Default connect mode the segment list is not queried. The flag is still cleared, so
-		// the query is not retried on later focus.
+		// In Default connect mode the segment list is not queried and the box keeps its text. The
+		// flag is still cleared, so the query is not retried on later focus.
 		if(this.LocalObject.ConnectionSupport.GetProperty("ConnectMode").Equals(OracleConnectMode.Default))
 		{
 			this.rbSegments = false;
 			return;
 		}
+
+		ignoreEdit=true;
+		this.cbLocalRollbackSegment.Properties.Items.Clear();
+		this.cbLocalRollbackSegment.Text=string.Empty;
+		ignoreEdit=false;
 
 		IDataReader dr = null;
 		try

@@ -251,6 +251,25 @@ namespace Oracle.Tests
         }
 
         [Fact]
+        public void MaterializedViewKeepsItsLocalRollbackSegmentWhenItsBoxTakesTheFocus()
+        {
+            var view = new OracleMaterializedView("EMP_MV", "HR", SupportWithParser()) { IsNotCreated = true, Sql = "SELECT ID FROM EMP", LocalRollbackSegment = "RBS1" };
+            var editor = Open(view, "Materialized View", true);
+            SelectTab(editor, "tpMViewProperties");
+            using (var form = new Form())
+            {
+                form.Controls.Add(editor);
+                form.Show();
+                var segment = Find<Control>(editor, "cbLocalRollbackSegment");
+                segment.Focus();
+                Application.DoEvents();
+
+                Assert.Equal("RBS1", segment.Text);
+                Assert.Contains("LOCAL ROLLBACK SEGMENT RBS1", editor.GetCurrentDdlText());
+            }
+        }
+
+        [Fact]
         public void ObjectTableTakesItsObjectIdentifierFromThePrimaryKey()
         {
             var table = new OracleObjectTable("ADDRS", "HR", ModelTests.Support()) { IsNotCreated = true, ObjectName = "T_ADDR", ObjectOwner = "HR" };
