@@ -528,7 +528,8 @@ using JallaRel.DbTools.DbEditors;
       }
       cbColumnType.Items.Clear();
       if (cbSchema.SelectedIndex > 0) {
-        cbColumnType.Items.AddRange((object[])this.AdtLists[cbSchema.Text]);
+        if (this.AdtLists[cbSchema.Text] != null)
+          cbColumnType.Items.AddRange((object[])this.AdtLists[cbSchema.Text]);
       } else {
         string[] tmp = GetOracleColumn().DataType.GetNames();
         Array.Sort(tmp);
