@@ -68,10 +68,9 @@ internal partial class OracleObjectNameControl : System.Windows.Forms.UserContro
   private System.ComponentModel.Container components = null;
   private IDataConnectionSupport _connection;
   /// <summary>
-  /// This table is static and shared by every instance. Each connection change clears and refills
-  /// it for all of them.
+  /// This table belongs to this instance. Each connection change clears and refills it.
   /// </summary>
-  private static Hashtable _objNameLists = new Hashtable();
+  private Hashtable _objNameLists = new Hashtable();
   private string _objectType = string.Empty;	
   private bool _showTypes;
   private bool _lockTextChange;
@@ -121,6 +120,9 @@ internal partial class OracleObjectNameControl : System.Windows.Forms.UserContro
       // The table is cleared before refilling because Hashtable.Add throws on a key that is
       // already there.
       _objNameLists.Clear();
+
+      if( _connection == null )
+        return;
 
       // A version number below 80000 selects the shorter list. The type query at position 9 is
       // added only when the number is 80000 or more, so the index stays within the list.
