@@ -207,28 +207,38 @@ internal class OracleSynonymEditor : DbObjectEditor
 		// The owner and name are passed as bind parameters, not pasted into the SQL text.
 		IDataReader dataReader = QueryHelper.ExecuteReader(SqlType.Oracle, this.Synonym.ConnectionSupport, "SELECT object_type FROM sys.all_objects WHERE owner = :owner AND object_name = :name", hashtable);
 		this.localObjectType = "";
-		while (dataReader.Read())
+		try
 		{
-			string str1 = dataReader.GetString(0);
-			switch (str1)
+			while (dataReader.Read())
 			{
-				case "TABLE":
+				string str1 = dataReader.GetString(0);
+				switch (str1)
 				{
-					this.localObjectType = str1;
-					continue;
+					case "TABLE":
+					{
+						this.localObjectType = str1;
+						continue;
+					}
+					case "VIEW":
+					case "PACKAGE":
+					case "PROCEDURE":
+					case "FUNCTION":
+					case "SEQUENCE":
+					case "SYNONYM":
+					case "TYPE":
+					case "MATERIALIZED VIEW":
+					{
+						this.localObjectType = str1;
+						return;
+					}
 				}
-				case "VIEW":
-				case "PACKAGE":
-				case "PROCEDURE":
-				case "FUNCTION":
-				case "SEQUENCE":
-				case "SYNONYM":
-				case "TYPE":
-				case "MATERIALIZED VIEW":
-				{
-					this.localObjectType = str1;
-					return;
-				}
+			}
+		}
+		finally
+		{
+			if (dataReader != null && !dataReader.IsClosed)
+			{
+				dataReader.Close();
 			}
 		}
 	}
