@@ -478,11 +478,11 @@ internal class OracleTableEditor : DbTableEditor
 
 	protected override bool CanDropColumn()
 	{
-		// For a new document, the base rule decides. Otherwise the focused column can be dropped
+		// The base rule must allow the drop, and for a new document it alone decides. Otherwise the focused column can be dropped
 		// only if it is not yet created, or if the connection supports dropping and the column is
 		// not a cluster column.
-		bool result = base.CanDropColumn() && document.IsNew;
-		if (OracleTable.Columns.Count > 0 && !result)
+		bool result = base.CanDropColumn();
+		if (result && !document.IsNew && OracleTable.Columns.Count > 0)
 		{
 			// Cell 6 of a Columns row holds the DbColumn object itself.
 			OracleColumn col = dataSet.Tables["Columns"].Rows[dgColumnsView.FocusedRowHandle][6] as OracleColumn;

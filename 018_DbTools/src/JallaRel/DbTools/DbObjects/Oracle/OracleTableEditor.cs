@@ -484,10 +484,10 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 		protected override bool CanDropColumn()
 		{
-			// A new document may drop any column the base editor allows. An existing table falls
-			// through to the per-column check below.
-			bool result = base.CanDropColumn() && document.IsNew;
-			if (LocalTable.Columns.Count > 0 && !result)
+			// The base editor must allow the drop, and for a new document it alone decides. An
+			// existing table falls through to the per-column check below.
+			bool result = base.CanDropColumn();
+			if (result && !document.IsNew && LocalTable.Columns.Count > 0)
 			{
 				// Column 6 of each grid row holds the OracleColumn object itself; the focused row
 				// decides which column the drop would affect.
