@@ -480,7 +480,7 @@ internal class OracleTriggerEditor : DbTriggerEditor
 
   public override ITextSearchProvider GetSearchTarget()
   {
-    if (tabControl.SelectedTab != tpAdvanced)
+    if (tabControl.SelectedTab != tpAdvanced || !(whenClause is ITextSearchProvider))
       return base.GetSearchTarget();
 
     return (whenClause as ITextSearchProvider).GetSearchTarget();
