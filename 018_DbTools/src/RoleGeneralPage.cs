@@ -186,7 +186,7 @@ internal class RoleGeneralPage : SecurityEditorPage
                     name = schemaConverter.ClearQuotes(name);
                 }
             }
-            else
+            else if (schemaConverter != null)
                 name = schemaConverter.ClearQuotes(name);
 
             LocalObject.Name = name;
