@@ -204,6 +204,8 @@ class TablespaceQuotaPage : JallaRel.DbTools.Security.SecurityEditorPage
         dgQuotas.Enabled = lbQuota.Enabled = cbQuota.Enabled =
             lbQuotaValue.Enabled = lbUnit.Enabled = edValue.Enabled =
             cbUnit.Enabled = gbTablespace.Enabled = isNotPublic;					
+        if (isNotPublic)
+            CustomizeControlsState();
 	}
 
     private void CreateHelpers()
