@@ -155,16 +155,14 @@ internal class TriggerEventEditorPage: DbTriggerEventEditorPage
             string up = TriggerLocal.ReferencingNames.ToLower();
             // The loaded text is expected to hold " new as " before " old as " (lowercase match on
             // a lowered copy, so any case is accepted), with 8 being the length of each marker.
-            // For "REFERENCING NEW AS n OLD AS o", f points just past "new as " and l at the space
-            // before "old", so edNew gets "n" and edOld gets "o".
-            int f = up.IndexOf(" new as ") + 8;
+            // For "REFERENCING NEW AS n OLD AS o", f points at the space before "new" and l at the
+            // space before "old", so edNew gets "n" and edOld gets "o".
+            int f = up.IndexOf(" new as ");
             int l = up.IndexOf(" old as ");
-            // If either marker is absent, IndexOf returns -1 and Substring receives a negative or
-            // reversed range and throws, so only text that names both aliases in this order loads
-            // cleanly.
-            edNew.Text = TriggerLocal.ReferencingNames.Substring(f, l - f);
-            l += 8;
-            edOld.Text = TriggerLocal.ReferencingNames.Substring(l, TriggerLocal.ReferencingNames.Length - l);
+            // Either marker may be absent when only one alias is named; an absent marker leaves its
+            // box empty, and the new alias then runs to the end of the text.
+            edNew.Text = f < 0 ? "" : TriggerLocal.ReferencingNames.Substring(f + 8, (l > f ? l : TriggerLocal.ReferencingNames.Length) - f - 8);
+            edOld.Text = l < 0 ? "" : TriggerLocal.ReferencingNames.Substring(l + 8);
           }
         }
         // Any word other than INSERT or UPDATE checks Delete, so an empty Event also checks
