@@ -241,13 +241,13 @@ namespace JallaRel.DbTools.DbObjects
 			for (int i = 0; i < this.Columns.Count; i++)
 			{
 				// Puts a comma before every column except the first, giving, say, "CREATE TABLE t
-				// (\n  a ...,\n  b ...;".
+				// (\n  a ...,\n  b ...);".
 				if (i > 0)
 					sb.Append(',');
 				sb.Append(Environment.NewLine + "  ");
 				sb.Append(this.Columns[i].GetDdlText(options));
 			}
-			return sb.Append(";").ToString();
+			return sb.Append(");").ToString();
 		}
 
 		#endregion
@@ -734,7 +734,10 @@ namespace JallaRel.DbTools.DbObjects
 							i--;
 						}
 						else
+						{
 							DeletePrimaryKey();
+							i--;
+						}
 					}
 				}
 			}
