@@ -73,5 +73,17 @@ namespace Framework.Tests
             Assert.Equal(1, removing.Index);
             Assert.Same(b, removing.Value);
         }
+
+        /// <summary>Of two grants of one name, a removal takes only the one asked for.</summary>
+        [Fact]
+        public void RemovingAGrantKeepsTheSameNamedGrantOnAnotherObject()
+        {
+            var privileges = new JallaRel.DbTools.Security.PrivilegeCollection(true);
+            privileges.Add(new JallaRel.DbTools.Security.Privilege("Select", "Tables", "db", "t1", false));
+            privileges.Add(new JallaRel.DbTools.Security.Privilege("Select", "Tables", "db", "t2", false));
+            privileges.Sort();
+            privileges.Remove(new JallaRel.DbTools.Security.Privilege("Select", "Tables", "db", "t2", false));
+            Assert.Equal("t1", privileges.Cast<JallaRel.DbTools.Security.Privilege>().Single().ObjectName);
+        }
     }
 }

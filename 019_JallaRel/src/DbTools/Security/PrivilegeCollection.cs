@@ -151,7 +151,11 @@ namespace JallaRel.DbTools.Security
       if ( comparer != null )
         collection.comparer = new ObjectToStringComparer();
       if ( privilegeIndex != null )
-        collection.privilegeIndex = (ArrayList)privilegeIndex.Clone();
+      {
+        collection.privilegeComparer = new PrivilegeComparer( collection );
+        collection.privilegeIndex = new ArrayList();
+        collection.FillIndex();
+      }
       collection.Filled = filled;
     }
 
@@ -221,7 +225,7 @@ namespace JallaRel.DbTools.Security
     {
       lock ( List.SyncRoot )
       {
-        int index = IndexOf( privilege );
+        int index = Find( privilege );
         if ( index > -1 )
         {
           InnerList.RemoveAt( index );
@@ -302,9 +306,9 @@ namespace JallaRel.DbTools.Security
           for ( int j = 0; j < collection.Count; j++ )
           {
             hisPrivilege = collection[j];
-            // Matching is by name only; if no name matches, hisPrivilege is left as the last item
-            // and Equals then decides.
-            if ( hisPrivilege.Name.Equals( myPrivilege.Name ) )
+            // Matching is by full equality; if nothing matches, hisPrivilege is left as the last
+            // item and Equals then decides.
+            if ( myPrivilege.Equals( hisPrivilege ) )
               break;
           }
 
