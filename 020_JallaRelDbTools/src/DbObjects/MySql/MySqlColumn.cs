@@ -514,7 +514,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
         }
       }
 
-      if (Comment != string.Empty)
+      if (!string.IsNullOrEmpty(Comment))
         result.AppendFormat(" COMMENT '{0}'", MySqlNameConverter.Instance.DoubleStringQuote(Comment));
 
       return result.ToString();
