@@ -381,7 +381,9 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			this.comment = reader.GetString(reader.GetOrdinal("EVENT_COMMENT"));
 			this.definer = reader.GetString(reader.GetOrdinal("DEFINER"));
 			this.recurrent = reader.GetString(reader.GetOrdinal("EVENT_TYPE")) == "RECURRING";
-			this.intervalValue = reader.GetString(reader.GetOrdinal("INTERVAL_VALUE"));
+			int intervalValueOrdinal = reader.GetOrdinal("INTERVAL_VALUE");
+			if (!reader.IsDBNull(intervalValueOrdinal))
+				this.intervalValue = reader.GetString(intervalValueOrdinal);
 			// The interval unit is parsed only for recurring events; an unsupported unit falls
 			// back to DAY.
 			if (this.recurrent)
