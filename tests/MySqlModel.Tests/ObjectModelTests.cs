@@ -122,6 +122,22 @@ namespace MySqlModel.Tests
         }
 
         [Fact]
+        public void TableLoadsItsWholePrimaryKeyAndOptions()
+        {
+            using (var connection = Server.Open())
+            {
+                Server.Run(connection, "DROP TABLE IF EXISTS mm_pair",
+                    "CREATE TABLE mm_pair (a INT, b INT, note INT, PRIMARY KEY (a, b)) ENGINE=MyISAM MAX_ROWS=100 PACK_KEYS=1");
+                var table = Find<MySqlTable>(new MySqlDatabase(Server.Database, Server.Support()).Tables, "mm_pair");
+                table.Describe(true);
+
+                Assert.Equal(new[] { true, true, false }, table.Columns.Cast<DbColumn>().Select(c => c.IsPrimary));
+                Assert.Equal(100u, table.MaxRows);
+                Assert.True(table.PackKeys);
+            }
+        }
+
+        [Fact]
         public void TableScriptRecreatesTheTableWithItsKeys()
         {
             using (var connection = Server.Open())

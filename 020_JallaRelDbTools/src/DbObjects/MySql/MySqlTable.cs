@@ -829,7 +829,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 
 			// avoid changing row format if the table knows nothing about it
 			// specially true for restored tables
-			bool changeFormat = true;
+			bool changeFormat = !MiscUtils.IsEmpty(rowFormat);
 
 			// some versions on MySql doesn't accept this syntax
 			if(rowFormat == "REDUNDANT" && ConnectionSupport.ServerVersionNumber < 50003)
@@ -1397,6 +1397,8 @@ namespace JallaRel.DbTools.DbObjects.MySql
 					if(index != null)
 					{
 						column = Columns[columnName];
+						if(includeForeignKeys && index == PrimaryKey)
+							column.IsPrimary = true;
 						index.Columns.Add(column);
 
 						// add key length
@@ -1604,7 +1606,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			{
 				if(token.Type == TokenType.Identifier)
 				{
-					string lastLexemValue = token.Value.ToString();
+					string lastLexemValue = token.Value.ToString().ToUpper();
 					if(lastLexemValue == "MIN_ROWS")
 					{
 						lexer.GetNextToken();
