@@ -230,6 +230,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			// yields drop of the original followed by a fresh create.
 			if (null == lSourceTrigger ||
 				!MySqlNameConverter.Instance.IsEqual(lSourceTrigger.FullName, FullName) ||
+				!MySqlNameConverter.Instance.IsEqual(lSourceTrigger.TableName, TableName) ||
 				lSourceTrigger.Event != Event ||
 				lSourceTrigger.Body != Body ||
 				lSourceTrigger.Definer != Definer ||
