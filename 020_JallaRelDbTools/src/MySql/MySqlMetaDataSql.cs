@@ -87,9 +87,9 @@ namespace JallaRel.DbTools.MySql
     /// These two lists apply the same split as TablesFilter and ViewsFilter, so a name appears in
     /// only one of them.
     /// </summary>
-    public const string GetTableNamesIS = "SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name";
+    public const string GetTableNamesIS = "SELECT t.table_name FROM information_schema.tables AS t WHERE LOWER(t.table_schema) = LOWER('{0}') AND (t.table_type IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') OR t.table_type <> 'VIEW' AND t.create_options IS NOT NULL) ORDER BY t.table_name";
 
-    public const string GetViewNamesIS = "SELECT t.table_name FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') AND (t.table_type = 'VIEW' OR t.table_type NOT IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') AND t.create_options IS NULL) ORDER BY t.table_name";
+    public const string GetViewNamesIS = "SELECT t.table_name FROM information_schema.tables AS t WHERE LOWER(t.table_schema) = LOWER('{0}') AND (t.table_type = 'VIEW' OR t.table_type NOT IN ('BASE TABLE', 'SYSTEM VIEW', 'TEMPORARY') AND t.create_options IS NULL) ORDER BY t.table_name";
 
     public const string GetProcedureNames = "SELECT name FROM mysql.proc WHERE type = 'PROCEDURE' AND LOWER(db) = LOWER('{0}') ORDER BY name";
 
@@ -147,7 +147,7 @@ namespace JallaRel.DbTools.MySql
     /// <summary>
     /// MIN(host_type) returns one row per user, carrying the best rank among that user's hosts.
     /// </summary>
-    public const string GetHostForUser = "SELECT host, MIN(host_type) FROM (SELECT user, host, CASE host WHEN '%' THEN 1 WHEN 'localhost' THEN 2 ELSE 3 END AS host_type FROM mysql.user WHERE LOWER(user) = LOWER('{0}') ORDER BY host_type) AS hosts GROUP BY user";
+    public const string GetHostForUser = "SELECT SUBSTRING(MIN(CONCAT(host_type, host)), 2) AS host, MIN(host_type) FROM (SELECT user, host, CASE host WHEN '%' THEN 1 WHEN 'localhost' THEN 2 ELSE 3 END AS host_type FROM mysql.user WHERE LOWER(user) = LOWER('{0}') ORDER BY host_type) AS hosts GROUP BY user";
     public const string GetDb = "SELECT * from mysql.db";
 
 
@@ -242,7 +242,7 @@ namespace JallaRel.DbTools.MySql
     /// two queries. Rows whose type is not known fall back on create_options: NULL means VIEW,
     /// anything else means TABLE.
     /// </summary>
-    public const string GetTablesViewsIS = "SELECT t.table_name, CASE t.table_type WHEN 'VIEW' THEN 'VIEW' WHEN 'BASE TABLE' THEN 'TABLE' WHEN 'SYSTEM VIEW' THEN 'TABLE' WHEN 'TEMPORARY' THEN 'TABLE' ELSE IF(t.create_options IS NULL, 'VIEW', 'TABLE') END AS object_type FROM information_schema.tables AS t WHERE t.table_schema = LOWER('{0}') ORDER BY t.table_name";
+    public const string GetTablesViewsIS = "SELECT t.table_name, CASE t.table_type WHEN 'VIEW' THEN 'VIEW' WHEN 'BASE TABLE' THEN 'TABLE' WHEN 'SYSTEM VIEW' THEN 'TABLE' WHEN 'TEMPORARY' THEN 'TABLE' ELSE IF(t.create_options IS NULL, 'VIEW', 'TABLE') END AS object_type FROM information_schema.tables AS t WHERE LOWER(t.table_schema) = LOWER('{0}') ORDER BY t.table_name";
 
     /// <summary>
     /// Version numbers at or above 50004 get the information_schema query. Lower numbers get SHOW
