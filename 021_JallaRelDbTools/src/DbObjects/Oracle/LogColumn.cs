@@ -32,7 +32,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Name == null ? 0 : Name.GetHashCode();
         }
 
         public object Clone()
