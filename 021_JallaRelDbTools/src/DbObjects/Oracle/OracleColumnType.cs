@@ -183,7 +183,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		{
 			// A type owner, when set, prefixes the name, for example an owner of SCOTT and a type
 			// named ADDR give SCOTT.ADDR.
-			if (((OracleColumn)Column).DataTypeOwner == null || ((OracleColumn)Column).DataTypeOwner == "")
+			if (Column == null || ((OracleColumn)Column).DataTypeOwner == null || ((OracleColumn)Column).DataTypeOwner == "")
 				return base.ToString ();
 			else
 				return ((OracleColumn)Column).DataTypeOwner + "." + base.ToString();
