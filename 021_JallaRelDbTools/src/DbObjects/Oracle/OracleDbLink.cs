@@ -266,7 +266,8 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             this.Owner = reader.GetString(0);
             this.Public = this.Owner == "PUBLIC";
             this.Name = reader.GetString(reader.GetOrdinal(isSysdbaLogon ? "NAME" : "DB_LINK"));
-            userType = reader.GetString(reader.GetOrdinal(isSysdbaLogon ? "USERID" : "USERNAME"));
+            int userOrdinal = reader.GetOrdinal(isSysdbaLogon ? "USERID" : "USERNAME");
+            userType = reader.IsDBNull(userOrdinal) ? string.Empty : reader.GetString(userOrdinal);
             // CURRENT_USER marks a current-user link and an empty user marks a connected-user
             // link. Any other value is the fixed user name.
             switch (userType)
