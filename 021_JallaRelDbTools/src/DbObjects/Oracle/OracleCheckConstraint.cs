@@ -232,7 +232,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 				validated = reader.GetString(reader.GetOrdinal("validated")) == "VALIDATED";
 				generated = reader.GetString(reader.GetOrdinal("generated"));
-				bad = reader.GetString(reader.GetOrdinal("bad")) == "YES";
+				bad = !reader.IsDBNull(reader.GetOrdinal("bad")) && reader.GetString(reader.GetOrdinal("bad")) == "BAD";
 				rely = reader.GetString(reader.GetOrdinal("rely")) == "RELY";
 				modified = (DateTime)reader.GetValue(reader.GetOrdinal("last_change"));
 			}

@@ -162,7 +162,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                 this.deferred = reader.GetString(reader.GetOrdinal("deferred"));
                 this.validated = (reader.GetString(reader.GetOrdinal("validated")) == "VALIDATED");
                 this.generated = reader.GetString(reader.GetOrdinal("generated"));
-                this.bad = (reader.GetString(reader.GetOrdinal("bad")) == "YES");
+                this.bad = (!reader.IsDBNull(reader.GetOrdinal("bad")) && reader.GetString(reader.GetOrdinal("bad")) == "BAD");
                 this.rely = (reader.GetString(reader.GetOrdinal("rely")) == "RELY");
                 // A database null here would make the cast throw.
                 this.lastChange = (DateTime) reader.GetValue(reader.GetOrdinal("last_change"));
@@ -170,7 +170,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             // Always read, whatever the server version, so every query that feeds this reader must
             // return these four columns.
             this.deleteRule = reader.GetString(reader.GetOrdinal("delete_rule"));
-            this.referencedTable = reader.GetString(reader.GetOrdinal("r_table"));
+            this.referencedTable = reader.IsDBNull(reader.GetOrdinal("r_table")) ? null : reader.GetString(reader.GetOrdinal("r_table"));
             this.referenceOwner = reader.GetString(reader.GetOrdinal("r_owner"));
             this.referencedConstraint = reader.GetString(reader.GetOrdinal("r_constraint_name"));
         }

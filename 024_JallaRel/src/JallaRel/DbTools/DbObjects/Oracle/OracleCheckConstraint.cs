@@ -286,7 +286,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                 m_Deferred = reader.GetString(reader.GetOrdinal("deferred"));
                 m_Validated = reader.GetString(reader.GetOrdinal("validated")) == "VALIDATED";
                 m_Generated = reader.GetString(reader.GetOrdinal("generated"));
-                m_Bad = reader.GetString(reader.GetOrdinal("bad")) == "YES";
+                m_Bad = !reader.IsDBNull(reader.GetOrdinal("bad")) && reader.GetString(reader.GetOrdinal("bad")) == "BAD";
                 m_Rely = reader.GetString(reader.GetOrdinal("rely")) == "RELY";
                 // Assumes last_change is never DBNull; a null value would fail this cast.
                 m_Modified = (DateTime)reader.GetValue(reader.GetOrdinal("last_change"));

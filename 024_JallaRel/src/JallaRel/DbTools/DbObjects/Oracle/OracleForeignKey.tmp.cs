@@ -205,7 +205,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				this.deferred = reader.GetString(reader.GetOrdinal("deferred"));
 				this.validated = reader.GetString(reader.GetOrdinal("validated")) == "VALIDATED";
 				this.generated = reader.GetString(reader.GetOrdinal("generated"));
-				this.bad = reader.GetString(reader.GetOrdinal("bad")) == "YES";
+				this.bad = !reader.IsDBNull(reader.GetOrdinal("bad")) && reader.GetString(reader.GetOrdinal("bad")) == "BAD";
 				this.rely = reader.GetString(reader.GetOrdinal("rely")) == "RELY";
 				this.modified = (DateTime)reader.GetValue(reader.GetOrdinal("last_change"));
 			}

@@ -244,7 +244,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle {
         Validated =
             reader.GetString(reader.GetOrdinal("validated")) == "VALIDATED";
         Generated = reader.GetString(reader.GetOrdinal("generated"));
-        Bad = reader.GetString(reader.GetOrdinal("bad")) == "YES";
+        Bad = !reader.IsDBNull(reader.GetOrdinal("bad")) && reader.GetString(reader.GetOrdinal("bad")) == "BAD";
         Rely = reader.GetString(reader.GetOrdinal("rely")) == "RELY";
         // A null last_change fails this cast, because GetValue returns DBNull there.
         Modified = (DateTime)reader.GetValue(reader.GetOrdinal("last_change"));
