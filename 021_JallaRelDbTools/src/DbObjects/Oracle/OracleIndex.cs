@@ -353,7 +353,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
                 // Column ordinal 1 is read as the column name. It may be null for an object-table
                 // OID index.
-                string columnName = reader.GetString(1);
+                string columnName = reader.IsDBNull(1) ? null : reader.GetString(1);
 
                 if (columnName != null)
                     column = GetColumnByName(columnName);
