@@ -1089,6 +1089,11 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                 AddModifyText(text, strText, tableName, isFirst ? otherIncludeValue : includeNewValues);
                 isFirst = false; // so it only applied to the first column
             }
+
+            // With no option statement emitted, the NEW VALUES change gets a statement of its own.
+            if (isFirst)
+                strText.Append("ALTER MATERIALIZED VIEW LOG ON " + tableName +
+                    ((includeNewValues) ? " INCLUDING" : " EXCLUDING") + " NEW VALUES;");
         }
 
         #endregion
