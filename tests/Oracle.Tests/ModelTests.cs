@@ -83,5 +83,13 @@ namespace Oracle.Tests
             Assert.Contains("ID NUMBER(6) NOT NULL", ddl);
             Assert.Contains("ENAME VARCHAR2(30) DEFAULT 'x'", ddl);
         }
+
+        [Fact]
+        public void ObjectTableOfATypeOfItsOwnSchemaNamesTheTypeWithThatSchema()
+        {
+            var table = new OracleObjectTable("EMPS", "HR", Support()) { ObjectName = "EMP_T" };
+
+            Assert.Contains("OF HR.EMP_T", table.GetDdlText(null));
+        }
     }
 }

@@ -97,7 +97,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				reader = QueryHelper.ExecuteReader(ConnectionSupport, string.Format(
 					@"SELECT attr_name, attr_type_owner, attr_type_name, attr_type_mod, length, precision, scale 
 FROM sys.all_type_attrs WHERE owner = '{0}' AND type_name = '{1}'",
-					OracleNameConverter.Instance.DoubleStringQuote(objectOwner ?? ""),
+					OracleNameConverter.Instance.DoubleStringQuote(ObjectOwner ?? ""),
 					OracleNameConverter.Instance.DoubleStringQuote(objectName)));
 				// The first row is read here because ReadColumns expects a reader already
 				// positioned on a row.
@@ -137,8 +137,8 @@ FROM sys.all_type_attrs WHERE owner = '{0}' AND type_name = '{1}'",
 			string table = cnv.Validate(objectName, ValidateOptions.NameWithoutSchema);
 			// The type owner is written when the schema prefix option is on or when the type
 			// belongs to another schema than the table.
-			if (schemaQualifierFlag || objectOwner != Owner)
-				table = cnv.Validate(objectOwner, ValidateOptions.NameWithoutSchema) + "." + table;
+			if (schemaQualifierFlag || ObjectOwner != Owner)
+				table = cnv.Validate(ObjectOwner, ValidateOptions.NameWithoutSchema) + "." + table;
 			return String.Format("{0}OF {1} ", base.GetCreateTableText(options),	table);
 		}
 	}
