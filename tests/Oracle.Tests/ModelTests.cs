@@ -91,5 +91,18 @@ namespace Oracle.Tests
 
             Assert.Contains("OF HR.EMP_T", table.GetDdlText(null));
         }
+
+        [Fact]
+        public void PartitionAlterNamesTheTableWithItsSchemaOnlyWhenAsked()
+        {
+            var clause = new OraclePartitionClause(new OracleTable("EMP", "HR", Support()));
+            var bare = new Mock<IOptionGroup>();
+            bare.Setup(o => o.GetValue("UseSchemaNamePrefix")).Returns(false);
+            var prefixed = new Mock<IOptionGroup>();
+            prefixed.Setup(o => o.GetValue("UseSchemaNamePrefix")).Returns(true);
+
+            Assert.Equal("ALTER TABLE EMP", clause.AddAlterTable(bare.Object));
+            Assert.Equal("ALTER TABLE HR.EMP", clause.AddAlterTable(prefixed.Object));
+        }
     }
 }

@@ -466,10 +466,9 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		public string AddAlterTable( IOptionGroup options )
 		{
 			string tableName = ownerTable.FullName;
-			// With the schema-prefix option, the clause's Name is used, which the constructor sets
-			// from the owner's name without the schema.
-			if( options != null && (bool)options.GetValue( "UseSchemaNamePrefix" ) )
-				tableName = OracleNameConverter.Instance.Validate( Name, ValidateOptions.QuoteIfNeeded | ValidateOptions.CheckKeywords );
+			// Without the schema-prefix option, the owner's name without the schema is used.
+			if( options != null && !(bool)options.GetValue( "UseSchemaNamePrefix" ) )
+				tableName = OracleNameConverter.Instance.Validate( ownerTable.Name, ValidateOptions.QuoteIfNeeded | ValidateOptions.CheckKeywords );
 			return string.Format( "ALTER {0} {1}", isIndex ? "INDEX" : "TABLE", tableName );
 		}
 
