@@ -249,7 +249,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                 ? "def_" :
                 string.Empty;
 
-            object tbsName  = reader.GetString(reader.GetOrdinal(prefix + "tablespace_name"));
+            object tbsName  = reader.GetValue(reader.GetOrdinal(prefix + "tablespace_name"));
             if (tbsName == DBNull.Value)
                 tablespaceName = DefaultTablespaceName;
             else
