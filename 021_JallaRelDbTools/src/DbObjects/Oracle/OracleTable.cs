@@ -1248,10 +1248,10 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             {
                 value = reader.GetValue(reader.GetOrdinal("backed_up"));
                 BackedUp = value == DBNull.Value ? string.Empty : value.ToString();
-                value = reader.GetString(reader.GetOrdinal("cluster_name"));
+                value = reader.GetValue(reader.GetOrdinal("cluster_name"));
                 ClusterName = value == DBNull.Value ? string.Empty : value.ToString();
                 if (ConnectionSupport.IsSupported("SupportsClusterOwner"))
-                    value = reader.GetString(reader.GetOrdinal("cluster_owner"));
+                    value = reader.GetValue(reader.GetOrdinal("cluster_owner"));
                 else
                     value = string.Empty;
                 ClusterOwner = value == DBNull.Value ? string.Empty : value.ToString();
