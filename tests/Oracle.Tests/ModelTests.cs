@@ -1,6 +1,7 @@
 extern alias oracle;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using JallaRel.DbTools;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.DbObjects.Oracle;
@@ -103,6 +104,27 @@ namespace Oracle.Tests
 
             Assert.Equal("ALTER TABLE EMP", clause.AddAlterTable(bare.Object));
             Assert.Equal("ALTER TABLE HR.EMP", clause.AddAlterTable(prefixed.Object));
+        }
+
+        [Fact]
+        public void TriggerReadsTheColumnsOfItsUpdateEvent()
+        {
+            var row = new System.Data.DataTable();
+            foreach (var name in new[] { "owner", "trigger_name", "trigger_type", "triggering_event", "table_owner", "base_object_type",
+                "table_name", "referencing_names", "when_clause", "status", "trigger_body", "valid", "description" })
+                row.Columns.Add(name);
+            row.Columns.Add("object_id", typeof(long));
+            row.Columns.Add("created", typeof(DateTime));
+            row.Columns.Add("last_ddl_time", typeof(DateTime));
+            row.Rows.Add("HR", "EMP_SAL", "BEFORE EACH ROW", "UPDATE", "HR", "TABLE", "EMP", "REFERENCING NEW AS NEW OLD AS OLD",
+                "", "ENABLED", "BEGIN NULL; END;", "VALID", "EMP_SAL\nBEFORE UPDATE OF sal, comm ON emp\nFOR EACH ROW\n", 1L,
+                DateTime.Today, DateTime.Today);
+            var reader = row.CreateDataReader();
+            reader.Read();
+
+            var trigger = new OracleTrigger(reader, Support());
+
+            Assert.Equal(new[] { "SAL", "COMM" }, trigger.UpdateColumns.Cast<string>());
         }
     }
 }

@@ -319,8 +319,8 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 		/// <summary>
 		/// Collects the identifiers that follow "UPDATE ... OF" in the trigger description. Parsing
-		/// stops at the first symbol after OF. For example, "UPDATE OF a, b ON t" gives a and b,
-		/// and stops at the comma.
+		/// stops at the first keyword or symbol other than a comma after OF. For example, "UPDATE OF a, b ON t"
+		/// gives a and b.
 		/// </summary>
 		private void InitUpdateColumns(string triggeringColumns)
 		{
@@ -341,15 +341,24 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 							// Surrounding double quotes are removed, and AppendEventClause adds
 							// them back.
 							updateColumns.Add(tok.ToString().Trim(new char[1]{'"'}));
+							break;
 						}
-						break;
+						// UPDATE and OF may come as plain words.
+						goto default;
 					case TokenType.Symbol:
 						if (colsFound)
 						{
-							// After the column list starts, the first symbol token ends the scan.
+							// After the column list starts, the first symbol token other than a
+							// comma ends the scan.
+							if (tok.ToString() == ",")
+								break;
 							return;
 						}
-
+						break;
+					default:
+						// A keyword such as ON ends the column list.
+						if (colsFound)
+							return;
 						if (tok.ToString().ToUpper() == "UPDATE")
 						{
 							updateKeywordFound = true;
