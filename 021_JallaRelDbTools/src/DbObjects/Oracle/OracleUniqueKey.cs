@@ -255,7 +255,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			{
 				if (asyncOperation != null && asyncOperation.CancelRequested)
 					throw new OperationAbortedException();
-				string columnName = reader.GetString(0);
+				string columnName = reader.IsDBNull(0) ? null : reader.GetString(0);
 				DbColumn c = GetColumnByName(columnName);
 				if (c == null)
 				{
