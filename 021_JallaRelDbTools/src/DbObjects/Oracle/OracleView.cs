@@ -604,7 +604,7 @@ WHERE o.owner = '{0}' AND o.object_type = '{1}' AND LOWER(o.object_name) = '{2}'
 			if (!OracleNameConverter.Instance.IsEqual(Name, thisView.Name))
 				alterStatement.Append(string.Format(
 					OracleMetaDataSql.RenameObject,
-					thisView.Name,
+					OracleNameConverter.Instance.Validate(thisView.Name, ValidateOptions.QuoteIfNeeded | ValidateOptions.CheckReserved),
 					OracleNameConverter.Instance.Validate(Name, ValidateOptions.QuoteIfNeeded | ValidateOptions.CheckReserved)));
 
 			// The rename is emitted first. The clone then takes the original name, so that IsEqual
