@@ -207,6 +207,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             OracleXmlSchema c = (OracleXmlSchema)o;
             c.Local = this.Local;
             c.SchemaText = this.SchemaText;
+            c.URI = this.URI;
             c.b_qualifiedUrl = this.b_qualifiedUrl;
             c.GenTables = this.GenTables;
             c.GenTypes = this.GenTypes;
