@@ -820,10 +820,14 @@ namespace JallaRel.DbTools.Security.Oracle
 					try
 					{
 						rdr = QueryHelper.ExecuteReader(ConnectionSupport, query);
-						// Only the first row is applied here, which sets a single resource limit;
+						// Every row is applied here, each setting one resource limit;
 						// an empty result means the profile no longer exists.
 						if (rdr.Read())
-							InitializeFromReader(rdr);
+						{
+							do
+								InitializeFromReader(rdr);
+							while (rdr.Read());
+						}
 						else
 							throw new NotExistedException(Name);
 					}
