@@ -122,6 +122,7 @@ namespace JallaRel.DbTools.Security.Oracle
       base.CopyTo(o);
       OracleRole r = (OracleRole)o;
       r.Authentication = Authentication;
+      r.passwordRequired = passwordRequired;
     }
 
     public override bool  Equals(object obj)
