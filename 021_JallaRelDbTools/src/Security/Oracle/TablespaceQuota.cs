@@ -89,11 +89,11 @@ namespace JallaRel.DbTools.Security.Oracle {
     }
 
     /// <summary>
-    /// This keeps the reference hash, so two equal quotas can give different hash codes.
+    /// The hash is built from name and quota, so two equal quotas give the same hash code.
     /// </summary>
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return (this.tablespace == null ? 0 : this.tablespace.GetHashCode()) ^ this.quota.GetHashCode();
     }
 
     public override string ToString()
