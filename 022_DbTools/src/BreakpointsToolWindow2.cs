@@ -564,9 +564,21 @@ internal class BreakpointsToolWindow2 : ToolWindowControl
     private void OnBreakpointStatusChanged(object sender, BreakpointEventArgs e)
     {
         // Changes made through this panel already update the table themselves; only outside
-        // changes need the toggle hint refreshed here.
+        // changes need the row and the toggle hint refreshed here.
         if (sender != this)
+        {
+            for (int i = 0; i < table.Rows.Count; ++i)
+            {
+                if (table.Rows[i][COL_TAG] == e.Breakpoint)
+                {
+                    table.Rows[i][COL_ENABLED] = e.Breakpoint.Enabled;
+                    gridView.RefreshRow(gridView.GetRowHandle(i));
+                    break;
+                }
+            }
+
             UpdateEnableLocation();
+        }
     }
 
     private void OnGridViewKeyDown(object sender, KeyEventArgs e)

@@ -666,7 +666,14 @@ namespace JallaRel.DbTools.Debugging
         private void breakpoints_BreakpointStatusChanged(object sender, BreakpointEventArgs e)
         {
             if (sender != this)
+            {
+                // An outside change shows in the row's check box and status image too.
+                foreach (DataRow dataRow in data.Rows)
+                    if (dataRow[columnBreakpoint] == e.Breakpoint)
+                        dataRow[columnEnabled] = e.Breakpoint.Enabled;
+                this.gridView.RefreshData();
                 UpdateState();
+            }
         }
 
         private void gridView_KeyDown(object sender, KeyEventArgs e)
