@@ -1,5 +1,8 @@
 using System;
 using System.Drawing;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Debugging;
 using JallaRel.DbTools.Debugging.Sql;
@@ -119,6 +122,42 @@ namespace Tools.Tests
             Assert.False(watches[1].IsCorrect);
             Assert.Equal("NULL", watches[2].Value);
             Assert.Equal(3, changed);
+        }
+
+        /// <summary>The id a debug engine that fails to launch is served under.</summary>
+        [Guid("5C0D2E8A-61B4-4F7E-9A3D-0E2B7C4F1A96")]
+        interface IFailingEngine { }
+
+        [Fact]
+        public void FailedLaunchLeavesTheScriptFileWritable()
+        {
+            LoadModule();
+            var engine = new Mock<IDebugEngine>();
+            engine.Setup(e => e.LaunchSuspended(It.IsAny<DebugTarget>())).Throws(new DbToolsException("no server"));
+            var errorWindow = new Mock<IToolWindow>();
+            errorWindow.SetupGet(w => w.HostedControl).Returns(new Control());
+            var errors = new Mock<IErrorListService>();
+            errors.SetupGet(e => e.Window).Returns(errorWindow.Object);
+            ServiceManager.AddService(typeof(IFailingEngine), engine.Object);
+            ServiceManager.AddService(typeof(IErrorListService), errors.Object);
+            ServiceManager.AddService(typeof(IMessageService), new Mock<IMessageService>().Object);
+            string file = Path.GetTempFileName();
+            var script = new Mock<IDebugDocument>();
+            script.SetupGet(d => d.Moniker).Returns(file);
+            try
+            {
+                ServiceManager.Debugger.StartDebugSession(new DebugTarget { DebugEngineId = typeof(IFailingEngine).GUID, TargetData = script.Object });
+
+                File.WriteAllText(file, "select 2");
+            }
+            finally
+            {
+                ServiceManager.RemoveService(typeof(IFailingEngine));
+                ServiceManager.RemoveService(typeof(IErrorListService));
+                ServiceManager.RemoveService(typeof(IMessageService));
+                ServiceManager.Debugger.TerminateDebugSession(false);
+                File.Delete(file);
+            }
         }
     }
 }

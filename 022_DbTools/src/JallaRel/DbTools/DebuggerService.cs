@@ -253,6 +253,7 @@ namespace JallaRel.DbTools
             catch (Exception e)
             {
                 sessionStart = false;
+                Unlock();
                 ServiceManager.Messages.ShowError(null, e);
                 return;
             }
