@@ -96,6 +96,40 @@ namespace Tools.Tests
         }
 
         [Fact]
+        public void DisabledBreakpointFollowsItsMovedMarker()
+        {
+            LoadModule();
+            var breakpoints = (BreakpointManager)ServiceManager.Debugger.Breakpoints;
+            IBreakpoint breakpoint = breakpoints.Add(new BreakpointRequest(SqlEngine, "moved.sql", Guid.Empty, new Point(0, 3)), false);
+            breakpoint.Enabled = false;
+            var view = new Mock<IDocumentView>().Object;
+            var document = new Mock<IDebugDocument>();
+            document.SetupGet(d => d.Moniker).Returns("moved.sql");
+            document.SetupGet(d => d.Debuggable).Returns(true);
+            document.SetupGet(d => d.Views[ConfigRes.Text]).Returns(view);
+            document.SetupGet(d => d.Window.ActiveView).Returns(view);
+            var marker = new Mock<ITextMarker>();
+            marker.SetupAllProperties();
+            var editor = new Mock<ITextEditor>();
+            editor.Setup(e => e.CreateTextMarker(It.IsAny<TextMarkerType>(), It.IsAny<Rectangle>())).Returns(marker.Object);
+            try
+            {
+                breakpoints.RegisterTextEditor(editor.Object, document.Object);
+                Assert.Equal(TextMarkerType.BreakpointDisabled, marker.Object.MarkerType);
+
+                // Lines typed above the breakpoint move its marker down two lines.
+                marker.Object.TextSpan = new Rectangle(0, 5, 0, 0);
+                editor.Raise(e => e.TextMarkerChanged += null, editor.Object, new TextMarkerEventArgs(marker.Object));
+
+                Assert.Equal(new Point(0, 5), breakpoint.BreakpointRequest.Position);
+            }
+            finally
+            {
+                breakpoints.Remove(breakpoint);
+            }
+        }
+
+        [Fact]
         public void WatchesAreEvaluatedInTheStackFrame()
         {
             LoadModule();

@@ -739,7 +739,9 @@ namespace JallaRel.DbTools.Debugging
 		/// A TextMarker has been changed in the editor.
 		/// </summary>
 		private void Editor_TextMarkerChanged(object sender, TextMarkerEventArgs e) {
-			if (e.TextMarker.MarkerType != TextMarkerType.Breakpoint || !textMarkersToBreakpoints.Contains(e.TextMarker)) {
+			if ((e.TextMarker.MarkerType != TextMarkerType.Breakpoint && e.TextMarker.MarkerType != TextMarkerType.BreakpointDisabled
+				&& e.TextMarker.MarkerType != TextMarkerType.BreakpointInvalid)
+				|| !textMarkersToBreakpoints.Contains(e.TextMarker)) {
 				return;
 			}
 
