@@ -158,6 +158,39 @@ namespace Tools.Tests
             Assert.Equal(3, changed);
         }
 
+        [Fact]
+        public void StepOverBreaksOnTheNextStatementOfTheSameScript()
+        {
+            LoadModule();
+            var operation = new Mock<IAsyncSqlOperation>();
+            operation.SetupGet(o => o.Moniker).Returns("script.sql");
+            var script = new Mock<IDebugDocument>();
+            script.As<ISqlDocument>().SetupGet(d => d.AsyncSqlOperation).Returns(operation.Object);
+            script.SetupGet(d => d.Moniker).Returns("script.sql");
+            script.SetupGet(d => d.ConnectionSupport).Returns(new Mock<IDataConnectionSupport>().Object);
+            var statement = new Mock<JallaRel.Data.ISqlStatement>();
+            statement.SetupGet(s => s.Text).Returns("select 2");
+            statement.SetupGet(s => s.Length).Returns(8);
+            statement.SetupGet(s => s.LineNumber).Returns(2);
+            var engine = new SqlDebugEngine();
+            var program = new SqlDebugProgram(engine, new DebugTarget { TargetType = DebugTargetType.Document, TargetData = script.Object });
+            int breaks = 0;
+            engine.ProgramBreak += (s, e) => breaks++;
+            program.InitDebugProcess();
+            try
+            {
+                program.Continue(StepKind.StepOver);
+                program.Continue();
+                operation.Raise(o => o.StatementExecuting += null, operation.Object, statement.Object);
+
+                Assert.Equal(1, breaks);
+            }
+            finally
+            {
+                program.Terminate();
+            }
+        }
+
         /// <summary>The id a debug engine that fails to launch is served under.</summary>
         [Guid("5C0D2E8A-61B4-4F7E-9A3D-0E2B7C4F1A96")]
         interface IFailingEngine { }

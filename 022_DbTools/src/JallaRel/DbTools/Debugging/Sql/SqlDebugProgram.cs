@@ -308,6 +308,7 @@ namespace JallaRel.DbTools.Debugging.Sql
             aborted = true;
             sqlTask.Done -= taskDoneHandler;
             sqlTask.StatementExecuting -= statementExecutingHandler;
+            sqlTask.Failed -= exceptionHandler;
             debugDocument.ConnectionSupport.StateChange -= stateChangedHandler;
 
             // Force terminated since it was e.g. cancelled
@@ -358,7 +359,8 @@ namespace JallaRel.DbTools.Debugging.Sql
 
                 case StepKind.StepOver: // stop when returning to a known document
 
-                    if (asyncSqlOp.Moniker != currentStack.DocumentContext.Document && newStack != null) {
+                    if (newStack != null) {
+							reason = BreakReasons.Line;
 							stopExecution = true;
 
 					}

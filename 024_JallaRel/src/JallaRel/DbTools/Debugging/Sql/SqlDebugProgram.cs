@@ -301,6 +301,7 @@ namespace JallaRel.DbTools.Debugging.Sql {
     private void Executor_Done(object sender, AsyncOperationEventArgs e) {
       _terminated = true;
       _executor.Done -= _done;
+      _executor.Failed -= _failed;
 
       _executor.StatementExecuting -= _execing;
 

@@ -304,6 +304,7 @@ namespace JallaRel.DbTools.Debugging.Sql
 		{
 			this.terminated = true;
 			this.executor.Done -= doneOperationHandler;
+			this.executor.Failed -= this.doneExceptionHandler;
 			this.executor.StatementExecuting -= this.statementExecuteHandler;
 			((IConnectable)this.mast).ConnectionSupport.StateChange -= this.stateChangeHandler;
 			this.engine.OnProgramTerminated(this);
