@@ -724,7 +724,7 @@ namespace JallaRel.DbTools.Debugging
 			{
 				if (row[3] == ea.Watch)
 				{
-					row[4] = ea.Watch.IsCorrect && !(bool)row[5] && ea.Watch.Value != row[2].ToString() &&
+					row[4] = ea.Watch.IsCorrect && !(row[5] is bool && (bool)row[5]) && ea.Watch.Value != row[2].ToString() &&
 						row[0] != imgWrong;
 					row[2] = ea.Watch.Value;
 					row[0] = ea.Watch.IsCorrect ? imgCorrect : imgWrong;
