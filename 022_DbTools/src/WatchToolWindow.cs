@@ -791,12 +791,12 @@ internal class WatchToolWindow : ToolWindowControl, IClipboardUser
 				{
 					DataRow row = gridView.GetDataRow(selection[i]);
 					// Each selected row is duplicated as a new Watch with the same expression and
-					// value. The new row has no Added or Correct flags.
+					// value. The new row is flagged as added and not marked red.
 					if (row[WatchObject] != null)
 					{
 						Watch w = new Watch(row[Expression].ToString());
 						w.Value = row[Value].ToString();
-						dtWatches.Rows.Add(new object[] {row[Name], row[Expression], row[Value], w});
+						dtWatches.Rows.Add(new object[] {row[Name], row[Expression], row[Value], w, false, true});
 						watchManager.Add(w);
 					}
 				}
