@@ -22,8 +22,9 @@ internal class ColumnNode : ColumnNodeBase
 
     public override bool CanDrop()
     {
-        // Assumes the owner is a table; any other owner makes the cast null and this throws.
-        if ((this.Column.OwnerObject as MySqlTable).Columns.Count == 1)
+        // The last-column rule applies only when the owner is a table.
+        MySqlTable ownerTable = this.Column.OwnerObject as MySqlTable;
+        if (ownerTable != null && ownerTable.Columns.Count == 1)
         {
             ServiceManager.Messages.ShowWarning(null, UiStrings.CannotDropLastColumn());
             return false;
