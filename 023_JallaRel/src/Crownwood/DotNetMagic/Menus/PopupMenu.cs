@@ -336,6 +336,8 @@ namespace Crownwood.DotNetMagic.Menus {
 						// real target.
 						while (!this.exitLoop && NativeMethods.PeekMessage(ref msg, 0, 0, 0, 0)) {
 							bool eatMessage = false;
+							width = this.currentSize.Width - s_metrics[(int)this.style, 16];
+							height = this.currentSize.Height - s_metrics[(int)this.style, 17];
 							
 							// Mouse Up
 							if (msg.b ==	/* WM_LBUTTONUP */ 0x0202 || 
@@ -3184,6 +3186,7 @@ namespace Crownwood.DotNetMagic.Menus {
 		{
 			if (this.font == null)
 			{
+				this.font = SystemInformation.MenuFont;
 				this.textColor = SystemColors.MenuText;
 			}
 			if (this.menuCommands == null)

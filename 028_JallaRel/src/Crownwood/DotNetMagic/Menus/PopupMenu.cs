@@ -627,6 +627,9 @@ public class PopupMenu : NativeWindow, IDisposable {
                 if (NativeMethods.WaitMessage()) {
                     while (!_exitLoop && NativeMethods.PeekMessage(ref msg, 0, 0, 0, 0)) {
                         bool eatMessage = false;
+                        // Expanding the infrequent commands resizes the menu, so the bounds are taken anew.
+                        clientWidth = this._currentSize.Width - _metrics[(int) _style, 16];
+                        clientHeight = this._currentSize.Height - _metrics[(int) _style, 17];
                         // The message is peeked but not removed, so each branch below only decides
                         // whether it is later eaten, dispatched or left in the queue. This list
                         // holds the button-up messages for the left, right, middle and X buttons,
