@@ -36,13 +36,14 @@ internal class DatabaseFolderNode : ContainerNodeBase
         {
             MySqlDataConnectionSupport dataConnection = (MySqlDataConnectionSupport) this.GetContainerObject();
             ArrayList databases = new ArrayList();
+            this.databaseNode = null;
             try
             {
                 // Fills the temporary list with every database on the connection; it is cleared
                 // afterwards so only the chosen one is kept.
                 dataConnection.Databases.CreateChildren(databases, null, false, dataConnection.SchemaType, null);
                 // With a database named in the connection, pick it by case-insensitive name; if no
-                // name matches, databaseNode stays unchanged and may be null below.
+                // name matches, databaseNode stays null and the base listing is used below.
                 if (dataConnection.Database != string.Empty)
                 {
                     foreach (MySqlDatabase database in databases)
@@ -67,7 +68,14 @@ internal class DatabaseFolderNode : ContainerNodeBase
             }
             // Runs after the finally block, so the temporary list is already empty; the chosen
             // node keeps its own database object.
-            this.databaseNode.LoadChildren(list);
+            if (this.databaseNode != null)
+            {
+                this.databaseNode.LoadChildren(list);
+            }
+            else
+            {
+                base.LoadChildren(list);
+            }
         }
         else
         {
