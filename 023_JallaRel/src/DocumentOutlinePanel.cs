@@ -128,13 +128,18 @@ internal sealed partial class DocumentOutlinePanel : HelpBaseControl
 		{			
 			SetCurrentOutline(null);
 
+			activeDocument = null;
+		}
+
+		if (activeDocument != e.Document) 
+		{
 			int i = 0;
 
 			// i is only advanced when no control was removed, so the control shifted into slot i
 			// is still checked.
 			while (i < Controls.Count) 
 			{
-				if (Controls[i].Tag == activeDocument) 
+				if (Controls[i].Tag == e.Document) 
 				{
 					Controls.RemoveAt(i);
 				} 
@@ -143,8 +148,6 @@ internal sealed partial class DocumentOutlinePanel : HelpBaseControl
 					i++;
 				}
 			}
-
-			activeDocument = null;
 		}
 	}
 
