@@ -46,6 +46,10 @@ class FormatEtcEnumerator : IEnumFORMATETC
 			}
 			else
 			{
+				if (fetched != null && fetched.Length > 0)
+				{
+					fetched[ 0 ] = iItem;
+				}
 				return VSConstants.S_FALSE;
 			}
 		}

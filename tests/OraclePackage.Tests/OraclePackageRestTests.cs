@@ -118,4 +118,23 @@ namespace OraclePackage.Tests
             }
         }
     }
+
+    // The package's data object lists its formats through EnumFORMATETC: a call that asks for more formats than are
+    // left still tells how many it filled in.
+    public class EnumFormatEtcTests
+    {
+        [Fact]
+        public void NextPastTheLastFormatTellsHowManyWereFetched()
+        {
+            var format = new Microsoft.VisualStudio.OLE.Interop.FORMATETC { cfFormat = 13 };
+            var entries = new ArrayList { new Microsoft.VisualStudio.Package.DataCacheEntry(format, IntPtr.Zero, Microsoft.VisualStudio.OLE.Interop.DATADIR.DATADIR_GET) };
+            Microsoft.VisualStudio.OLE.Interop.IEnumFORMATETC formats = new Microsoft.VisualStudio.Package.EnumFORMATETC(Microsoft.VisualStudio.OLE.Interop.DATADIR.DATADIR_GET, entries);
+            var fetchedFormats = new Microsoft.VisualStudio.OLE.Interop.FORMATETC[2];
+            var fetched = new uint[] { 99 };
+
+            Assert.Equal(1, formats.Next(2, fetchedFormats, fetched)); // S_FALSE: fewer than asked for
+            Assert.Equal(1u, fetched[0]);
+            Assert.Equal(13, fetchedFormats[0].cfFormat);
+        }
+    }
 }

@@ -34,8 +34,11 @@ namespace Microsoft.VisualStudio.Package {
                         format[k] = entry.Format;
                     }
                 } else {
-                    // Stops with S_FALSE once the cache runs out, and in that case fetched is not
-                    // written.
+                    // Stops with S_FALSE once the cache runs out, still telling how many were
+                    // fetched.
+                    if (fetched != null && fetched.Length > 0) {
+                        fetched[0] = f;
+                    }
                     return VSConstants.S_FALSE;
                 }
             }
