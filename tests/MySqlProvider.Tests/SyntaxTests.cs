@@ -25,11 +25,11 @@ namespace MySqlProvider.Tests
         }
 
         /// <summary>A code template of this part (CodeTemplate) for a .snippet file with the given language and code.</summary>
-        static ICodeTemplate Template(string language, string code)
+        static ICodeTemplate Template(string language, string code, string header = "<SnippetTypes><SnippetType>Expansion</SnippetType></SnippetTypes>")
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".snippet");
             File.WriteAllText(path, "<?xml version=\"1.0\"?>\r\n<CodeSnippets><CodeSnippet Format=\"1.0.0\">" +
-                "<Header><Title>All rows</Title><Shortcut>sa</Shortcut><SnippetTypes><SnippetType>Expansion</SnippetType></SnippetTypes></Header>" +
+                "<Header><Title>All rows</Title><Shortcut>sa</Shortcut>" + header + "</Header>" +
                 "<Snippet><Declarations><Literal><ID>table</ID><Default>emp</Default></Literal></Declarations>" +
                 "<Code Language=\"" + language + "\"><![CDATA[" + code + "]]></Code></Snippet></CodeSnippet></CodeSnippets>");
             Type type = Type.GetType("JallaRel.DbTools.CodeTemplates.CodeTemplate, JallaRel.DbTools.MySql", true);
@@ -47,6 +47,22 @@ namespace MySqlProvider.Tests
 
             editor.InsertCodeSnippet(template);
             Assert.Equal("SELECT * FROM $table$", editor.Text);
+        }
+
+        [Fact]
+        public void TemplateWithTwoSnippetTypesAndBothIconsIsRead()
+        {
+            ICodeTemplate template = Template("SQL (JallaRel)", "SELECT 1",
+                "<SnippetTypes><SnippetType>Expansion</SnippetType><SnippetType>SurroundsWith</SnippetType></SnippetTypes>" +
+                "<Icon><Large>3</Large><Small>4</Small></Icon>");
+            template.Load(true);
+            template.Load(false);
+
+            Assert.True(template.IsValid);
+            Assert.Equal(3, template.LargeIconIndex);
+            Assert.Equal(4, template.SmallIconIndex);
+            // The header read again by the full load lists each type once.
+            Assert.Equal(2, ((System.Collections.ICollection)template.GetType().GetProperty("CodeTypes").GetValue(template)).Count);
         }
 
         [Fact]

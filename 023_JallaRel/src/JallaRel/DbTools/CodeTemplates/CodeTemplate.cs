@@ -547,8 +547,8 @@ namespace JallaRel.DbTools.CodeTemplates
         // the loop never ends.
         while (xmlReader.Name != "Header" && xmlReader.NodeType != XmlNodeType.EndElement)
         {
-          // Nodes other than elements, such as end tags left by the inner loops, do not advance
-          // the reader here.
+          // Nodes other than elements, such as comments or text, are stepped over with a single
+          // Read.
           if (xmlReader.NodeType == XmlNodeType.Element)
           {
             switch (xmlReader.Name)
@@ -569,6 +569,7 @@ namespace JallaRel.DbTools.CodeTemplates
                 this.shortcut = xmlReader.ReadElementString();
                 break;
               case "SnippetTypes":
+                this.snippetTypes = new CodeSnippetTypes();
                 // The reader moves past the SnippetTypes start tag to its first child.
                 xmlReader.Read();
 
@@ -581,8 +582,8 @@ namespace JallaRel.DbTools.CodeTemplates
                   switch (xmlReader.ReadElementString())
                   {
                     case "Expansion":
-                      // Types read from the file are appended to any already present and are never
-                      // cleared, so a repeated load duplicates them.
+                      // Types read from the file are appended to a list that is renewed when
+                      // SnippetTypes is reached, so a repeated load does not duplicate them.
                       this.snippetTypes.Add(CreateSnippetType(SnippetType.Expansion));
                       break;
                     case "SurroundsWith":
@@ -595,8 +596,8 @@ namespace JallaRel.DbTools.CodeTemplates
                       throw new ArgumentException(XML_SnippetType, xmlReader.ReadElementString());
                   }
                   // ReadElementString has already moved to the next node, so an extra Read is done
-                  // only when that node is not the closing tag.
-                  if (xmlReader.Name != "SnippetTypes" && xmlReader.NodeType != XmlNodeType.EndElement)
+                  // only when that node is neither an element nor the closing tag.
+                  if (xmlReader.Name != "SnippetTypes" && xmlReader.NodeType != XmlNodeType.Element && xmlReader.NodeType != XmlNodeType.EndElement)
                   {
                     xmlReader.Read();
                   }
@@ -623,7 +624,7 @@ namespace JallaRel.DbTools.CodeTemplates
                     default:
                       throw new ArgumentException(XML_SnippetTypes_Error,xmlReader.Name);
                   }
-                  if (xmlReader.Name != "Icon" && xmlReader.NodeType != XmlNodeType.EndElement)
+                  if (xmlReader.Name != "Icon" && xmlReader.NodeType != XmlNodeType.Element && xmlReader.NodeType != XmlNodeType.EndElement)
                   {
                     xmlReader.Read();
                   }
@@ -634,6 +635,10 @@ namespace JallaRel.DbTools.CodeTemplates
               default:
                 throw new ArgumentException(XML_Header_Format, xmlReader.Name);
             }
+          }
+          else
+          {
+            xmlReader.Read();
           }
         }
         
