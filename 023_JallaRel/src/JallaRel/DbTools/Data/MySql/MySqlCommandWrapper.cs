@@ -131,36 +131,56 @@ namespace JallaRel.DbTools.Data.MySql
 
     int IDbCommand.ExecuteNonQuery()
     {
-      // The flag is set for the length of the call only; if the base call throws it stays true,
+      // The flag is set for the length of the call only,
       // and for readers it is cleared once the reader is returned, not when reading ends.
       m_isExecuting = true;
-      int result = base.ExecuteNonQuery();
-      m_isExecuting = false;
-      return result;
+      try
+      {
+        return base.ExecuteNonQuery();
+      }
+      finally
+      {
+        m_isExecuting = false;
+      }
     }
 
     IDataReader IDbCommand.ExecuteReader(CommandBehavior behavior)
     {
       m_isExecuting = true;
-      IDataReader result = base.ExecuteReader(behavior);
-      m_isExecuting = false;
-      return result;
+      try
+      {
+        return base.ExecuteReader(behavior);
+      }
+      finally
+      {
+        m_isExecuting = false;
+      }
     }
 
     IDataReader IDbCommand.ExecuteReader()
     {
       m_isExecuting = true;
-      IDataReader result = base.ExecuteReader();
-      m_isExecuting = false;
-      return result;
+      try
+      {
+        return base.ExecuteReader();
+      }
+      finally
+      {
+        m_isExecuting = false;
+      }
     }
 
     object IDbCommand.ExecuteScalar()
     {
       m_isExecuting = true;
-      object result = base.ExecuteScalar();
-      m_isExecuting = false;
-      return result;
+      try
+      {
+        return base.ExecuteScalar();
+      }
+      finally
+      {
+        m_isExecuting = false;
+      }
     }
 
     void IDbCommand.Prepare()
@@ -217,9 +237,14 @@ namespace JallaRel.DbTools.Data.MySql
     IDataReader IDbCommandWrapper.ExecutePageReader(CommandBehavior behavior, int startRecord, int maxRecords)
     {
       m_isExecuting = true;
-      IDataReader result = base.ExecutePageReader(behavior, startRecord, maxRecords);
-      m_isExecuting = false;
-      return result;
+      try
+      {
+        return base.ExecutePageReader(behavior, startRecord, maxRecords);
+      }
+      finally
+      {
+        m_isExecuting = false;
+      }
     } 
 
     #region IDbCommandWrapper private variables
