@@ -114,6 +114,23 @@ namespace Shell.Tests
                 connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS joins_text_t");
             }
         }
+
+        /// <summary>The text results print a Boolean column's value in the width kept for True/False.</summary>
+        [Fact]
+        public void TextResultsPrintABooleanColumnsValue()
+        {
+            var table = new System.Data.DataTable();
+            table.Columns.Add("flag", typeof(bool));
+            table.Rows.Add(true);
+            using (var reader = new System.Data.DataTableReader(table))
+            {
+                var formatter = new DataFormatter(reader);
+                formatter.FormatHeader();
+                Assert.True(reader.Read());
+                Assert.Equal("True", formatter.FormatRecord().Trim());
+            }
+        }
+
             /// <summary>Project > Add New File on a saved MySQL project: the Add New Item dialog offers a new SQL file, which lands
         /// in the project's folder and opens.</summary>
         [Fact]

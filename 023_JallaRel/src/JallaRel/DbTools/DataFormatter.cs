@@ -130,7 +130,8 @@ namespace JallaRel.DbTools
 				refType == typeof(decimal) || 
 				refType == typeof(string) ||
 				refType == typeof(DateTime) ||
-				refType == typeof(TimeSpan))
+				refType == typeof(TimeSpan) ||
+				refType == typeof(bool))
 				return reader.GetValue(i).ToString();
             else
                 return SR.Object;
