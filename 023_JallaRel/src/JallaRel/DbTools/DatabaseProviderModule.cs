@@ -221,11 +221,11 @@ namespace JallaRel.DbTools
 			hostedControl.ConnectOnActivate = false;
 			tw.Activate();
 						
-			// If cs is null here (no current connection), reading cs.Provider throws unless the
-			// hosted control's Provider is Guid.Empty. A control with an empty Provider takes any
+			// If cs is null here (no current connection), the window's connection is cleared.
+			// A control with an empty Provider takes any
 			// connection; one bound to another provider is cleared rather than given a foreign
 			// connection.
-			if (hostedControl.Provider == Guid.Empty || hostedControl.Provider == cs.Provider)
+			if (cs != null && (hostedControl.Provider == Guid.Empty || hostedControl.Provider == cs.Provider))
 			{
 				hostedControl.ConnectionSupport = cs;
 			}
