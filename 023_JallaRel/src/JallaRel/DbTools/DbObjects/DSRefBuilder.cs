@@ -219,7 +219,7 @@ namespace JallaRel.DbTools.DbObjects
         }
 
         /// <summary>
-        /// Looks for the provider's key under the Visual Studio install-directory path in HKLM;
+        /// Looks for the provider's key under the Visual Studio registry root in HKLM;
         /// braces format, e.g. "DataProviders\{...}".
         /// </summary>
         public static bool IsDdexProviderExist(Guid ddexProviderId, Microsoft.VisualStudio.OLE.Interop.IServiceProvider sp)
@@ -231,8 +231,8 @@ namespace JallaRel.DbTools.DbObjects
             if (vsShell == null)
                 return false;
             object pvar;
-            int hr = vsShell.GetProperty((int)Microsoft.VisualStudio.Shell.Interop.__VSSPROPID.VSSPROPID_InstallDirectory, out pvar);
-            // A failing HRESULT or a non-string install directory means the provider counts as
+            int hr = vsShell.GetProperty((int)Microsoft.VisualStudio.Shell.Interop.__VSSPROPID.VSSPROPID_VirtualRegistryRoot, out pvar);
+            // A failing HRESULT or a non-string registry root means the provider counts as
             // absent.
             if (hr != 0 || !(pvar is string))
                 return false;
