@@ -187,7 +187,7 @@ internal class DbObjectNode : Node, JallaRel.DbTools.IDbObjectNode
 
     public override object GetBrowseObject()
     {
-        DbObject nodeObject = (DbObject)this.NodeObject;
+        DbObject nodeObject = this.GetDbObject();
         return BrowseComponentBuilder.GetBrowseComponent(nodeObject.ObjectType, nodeObject, nodeObject.FullName); 
     }
     protected virtual void Duplicate()

@@ -196,7 +196,7 @@ namespace JallaRel.DbTools.DbObjects
 
         public override object GetBrowseObject()
         {
-            DbObject dbObject = (DbObject)NodeObject;
+            DbObject dbObject = GetDbObject();
             return BrowseComponentBuilder.GetBrowseComponent(dbObject.ObjectType, dbObject, dbObject.FullName);
         }
 
@@ -300,8 +300,8 @@ namespace JallaRel.DbTools.DbObjects
 
         /// <summary>
         /// The clicked item's text is matched against project names. The single-project item's text
-        /// also holds the menu caption, so it matches nothing and the first project is used
-        /// instead.
+        /// also holds the menu caption, so it matches nothing and the first project the menu
+        /// offers is used instead.
         /// </summary>
         private void AddToProjectMenuItem_Click(object sender, EventArgs e)
         {
@@ -314,8 +314,17 @@ namespace JallaRel.DbTools.DbObjects
                     break;
                 }
             }
-            if (prj == null && ServiceManager.ProjectManager.Projects.Length > 0)
-                prj = ServiceManager.ProjectManager.Projects[0];
+            if (prj == null)
+            {
+                foreach (IProject p in ServiceManager.ProjectManager.Projects)
+                {
+                    if (p.Connection == null || p.Connection == DbObject.ConnectionSupport.DataConnection)
+                    {
+                        prj = p;
+                        break;
+                    }
+                }
+            }
             if (prj != null)
             {
                 try
