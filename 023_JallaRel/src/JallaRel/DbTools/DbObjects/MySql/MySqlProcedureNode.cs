@@ -127,11 +127,17 @@ namespace JallaRel.DbTools.DbObjects.MySql
       }
       // Objects not yet created are passed as null, so the executor treats the save as a new
       // object.
-      ex.SaveSourceObject(source, (dbObject.IsNotCreated) ? null : dbObject);
-      if (sqlMode != string.Empty)
+      try
       {
-        // The mode is not restored if the save throws, because there is no finally around it.
-        cs.ExecuteNonQuery(string.Format("SET SESSION sql_mode='{0}'", sqlMode));
+        ex.SaveSourceObject(source, (dbObject.IsNotCreated) ? null : dbObject);
+      }
+      finally
+      {
+        if (sqlMode != string.Empty)
+        {
+          // The mode is restored even if the save throws.
+          cs.ExecuteNonQuery(string.Format("SET SESSION sql_mode='{0}'", sqlMode));
+        }
       }
       // Re-describe so the node reflects the saved object, including its debug info state.
       dbObject.Describe(true);

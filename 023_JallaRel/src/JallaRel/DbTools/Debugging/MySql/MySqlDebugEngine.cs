@@ -385,13 +385,17 @@ namespace JallaRel.DbTools.Debugging.MySql
                   string commandString = sqlScript.ReadToEnd();
                   sqlScript.Close();
                               
-                  conn.ExecuteNonQuery(commandString);
-                  
-                  if (sql_mode != string.Empty)
+                  try
                   {
-                     // If the script throws, this line is skipped and the session keeps the empty
-                     // sql_mode.
-                     conn.ExecuteNonQuery(string.Format("SET sql_mode='{0}'", sql_mode));
+                     conn.ExecuteNonQuery(commandString);
+                  }
+                  finally
+                  {
+                     if (sql_mode != string.Empty)
+                     {
+                        // The mode is restored even if the script throws.
+                        conn.ExecuteNonQuery(string.Format("SET sql_mode='{0}'", sql_mode));
+                     }
                   }
    
                   return true;
