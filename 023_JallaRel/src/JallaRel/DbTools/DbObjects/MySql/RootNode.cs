@@ -49,6 +49,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				{
 					MySqlDataConnectionSupport connectionSupport = (MySqlDataConnectionSupport)this.NodeObject;
 					ArrayList databases = new ArrayList();
+					databaseNode = null;
 					try
 					{
 						// pokud detail, tak nejdriv najdi v seznamu databazi tu vybranou
@@ -60,7 +61,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 							foreach (MySqlDatabase db in databases)
 							{
 								// The name match ignores case; if nothing matches, databaseNode
-								// stays as it was, possibly null, before its Nodes is assigned.
+								// stays null and the collections are shown under the root.
 								if (string.Compare(db.Name, connectionSupport.Database, true) == 0)
 								{
 									databaseNode = new MySqlDatabaseNode(db);
@@ -79,7 +80,10 @@ namespace JallaRel.DbTools.DbObjects.MySql
 					}
 
 					// pridej vsechny kolekce databaze
-					databaseNode.Nodes = value;
+					if (databaseNode != null)
+						databaseNode.Nodes = value;
+					else
+						base.Nodes = value;
 				}
 				else
 				{
