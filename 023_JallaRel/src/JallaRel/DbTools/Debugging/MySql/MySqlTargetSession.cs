@@ -201,6 +201,7 @@ namespace JallaRel.DbTools.Debugging.MySql
          // This lock is what IsExecuting and Terminate test to see whether a statement is running.
          System.Threading.Monitor.Enter(this);
          DataSet tables = null;
+         MySqlDataReader dataReader = null;
          try
          {
             if (fCommandText == String.Empty)
@@ -208,7 +209,7 @@ namespace JallaRel.DbTools.Debugging.MySql
                throw new Exception(MySqlSR.TargetSession_EmptyCommand);
             }
 
-            MySqlDataReader dataReader = fStatementCommand.ExecuteReader();
+            dataReader = fStatementCommand.ExecuteReader();
             if (dataReader != null && dataReader.FieldCount > 0)
             {
                tables = fConnectionSupport.CreateDataSet();
@@ -241,6 +242,15 @@ namespace JallaRel.DbTools.Debugging.MySql
          {
             // The lock is released before ExecutionFinished is raised, so handlers see IsExecuting
             // as false. ExecutionFinished is raised even after ExecutionFailed has been raised.
+            try
+            {
+               if (dataReader != null && !dataReader.IsClosed)
+                  dataReader.Close();
+            }
+            catch(Exception exception)
+            {
+               fExecutionFailedEventHandler(this, new TargetEventArgs(exception, fStatementCommand, null, false));
+            }
             System.Threading.Monitor.Exit(this);
             fExecutionFinishedEventHandler(this, new TargetEventArgs(null, fStatementCommand, tables, true));
          }
