@@ -109,8 +109,8 @@ namespace JallaRel.DbTools
 
 		public static bool IsMonikerValid(string moniker, char identQuote)
 		{
-			string[] parts = DocumentUtils.SplitMoniker(moniker, identQuote);
 			try {
+				string[] parts = DocumentUtils.SplitMoniker(moniker, identQuote);
 				// A moniker without the object form is valid if it is not null.
 				if (parts == null) {
 					return moniker != null;
@@ -123,6 +123,7 @@ namespace JallaRel.DbTools
 			}
 			catch (System.Exception e) {
 				ServiceManager.TraceException(null, e);
+				return false;
 			}
 			return true;
 		}

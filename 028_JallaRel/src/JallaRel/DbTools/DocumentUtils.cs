@@ -109,8 +109,8 @@ namespace JallaRel.DbTools {
 		//---------------------------------------------------------------------
 		public static bool IsMonikerValid(string moniker, char identQuote) {
 
-			string[] tokens = SplitMoniker(moniker, identQuote);
 			try {
+				string[] tokens = SplitMoniker(moniker, identQuote);
 				// A file-based moniker can't be split and is valid unless null; an object moniker
 				// needs every part to be non-empty.
 				if (tokens == null)
@@ -120,8 +120,9 @@ namespace JallaRel.DbTools {
 						return false;
 			}
 			catch (Exception e) {
-				// A malformed object moniker is traced here and then still reported as valid.
+				// A malformed object moniker is traced here and reported as invalid.
 				ServiceManager.TraceException(null, e);
+				return false;
 			}
 			return true;
 		}
