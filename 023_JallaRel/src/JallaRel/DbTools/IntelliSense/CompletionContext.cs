@@ -236,6 +236,8 @@ namespace JallaRel.DbTools.IntelliSense
                 return programStatementsList;
             if (contextName == RoutineStatements)
                 return routineStatementsList;
+            if (completionRules == null)
+                return null;
             return completionRules[contextName] as DbListMemberCollection;
 		}
 
