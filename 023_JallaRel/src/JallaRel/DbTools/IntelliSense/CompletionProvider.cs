@@ -718,6 +718,7 @@ namespace JallaRel.DbTools.IntelliSense
 			if (this.databaseCache.Count == 0)
 			{
 				this.currentDatabase = database;
+				OnCurrentDatabaseChanged();
 				return;
 			}
 	
@@ -735,6 +736,8 @@ namespace JallaRel.DbTools.IntelliSense
 				(this.objectsSet[CompletionType.Database] as DbListMemberCollection).Clear();
 
 			Validate();
+
+			OnCurrentDatabaseChanged();
 		}
 
 		private int GetCacheCount(string key)
