@@ -74,6 +74,8 @@ namespace JallaRel.DbTools.IntelliSense
       // Reset for each call, while m_MatchCount carries over, so a sequence of calls can find the
       // item with the longest common prefix.
       m_CurMatchCount = 0;
+      m_MaxMatch = false;
+      m_FullMatch = false;
 
       int result = 0;
       int minLength = text1.Length < text2.Length ? text1.Length : text2.Length;
