@@ -213,20 +213,20 @@ namespace JallaRel.DbTools.IntelliSense
 			CodeCompletion completion = new CodeCompletion(nameConverter.Validate(owner, ValidateOptions.IncludeAny),
 							nameConverter.Validate(name, ValidateOptions.IncludeAny), nType, null);
 
-			list.Add(completion);
+			lock (list)
+				list.Add(completion);
 
-			// Sort runs on a separate thread and locks the list; sortedList holds only the latest
-			// list, so a second add before the thread runs sorts that list instead.
+			// Sort runs on a separate thread and locks the list it is given.
 			sortedList = list;
 
-			Thread thread = new Thread(new ThreadStart(Sort));
+			Thread thread = new Thread(new ParameterizedThreadStart(SortList));
 
 			// Sorting compares names, so the thread gets the tool's culture rather than the system
 			// default.
 			thread.CurrentCulture = ServiceManager.CultureInfo;
 			thread.CurrentUICulture = ServiceManager.CultureInfo;
 
-			thread.Start();
+			thread.Start(list);
 		}
 
 		public override void DropListMember(string name, string owner, string objectType)
@@ -242,9 +242,8 @@ namespace JallaRel.DbTools.IntelliSense
 			int i = list.IndexOf(nameConverter.Validate(name, ValidateOptions.IncludeAny),
 										nameConverter.Validate(owner, ValidateOptions.IncludeAny), nType);
 
-			// Index 0 is never removed here because the test is "> 0", so a match in the first
-			// slot stays in the list.
-			if (i > 0)
+			// Any match, including the first slot, is removed from the list.
+			if (i >= 0)
 				list.RemoveAt(i);
 		}
 
@@ -262,8 +261,8 @@ namespace JallaRel.DbTools.IntelliSense
 										nameConverter.Validate(owner, ValidateOptions.IncludeAny), nType);
 
 			// Clearing Members forces the member list of this object to be loaded again on next
-			// use; same "> 0" test as DropListMember.
-			if (i > 0)
+			// use; same ">= 0" test as DropListMember.
+			if (i >= 0)
 				list[i].Members = null;
 		}
 
@@ -271,6 +270,12 @@ namespace JallaRel.DbTools.IntelliSense
 		{
 			lock (sortedList)
 				sortedList.Sort();
+		}
+
+		private void SortList(object list)
+		{
+			lock (list)
+				((DbListMemberCollection) list).Sort();
 		}
 
 		// Convert db object type name to completion member type
