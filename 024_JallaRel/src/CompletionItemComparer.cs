@@ -67,8 +67,7 @@ internal sealed class CompletionItemComparer : IStringComparer
 	public void SetCompareOptions(ICodeCompletion source)
 	{
 		CompletionItem item = source as CompletionItem;
-		// A parent that is an empty string would throw here, since its first character is read.
-		this.ignoreParentCase = (item.Parent == null || item.Parent[0] != SqlSyntaxScheme.Instance.IdentifierQuote);
+		this.ignoreParentCase = (string.IsNullOrEmpty(item.Parent) || item.Parent[0] != SqlSyntaxScheme.Instance.IdentifierQuote);
 		this.ignoreCase = (item.Name == string.Empty || item.Name[0] != SqlSyntaxScheme.Instance.IdentifierQuote);
 	}
 	public void ResetCompareOptions()

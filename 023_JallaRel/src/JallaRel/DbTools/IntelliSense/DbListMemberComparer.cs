@@ -62,7 +62,7 @@ namespace JallaRel.DbTools.IntelliSense
     public void SetCompareOptions(ICodeCompletion source)
     {
       CodeCompletion xItem = source as CodeCompletion;
-      m_SortParent = xItem.Parent == null || xItem.Parent[0] != SqlSyntaxScheme.Instance.IdentifierQuote;
+      m_SortParent = string.IsNullOrEmpty(xItem.Parent) || xItem.Parent[0] != SqlSyntaxScheme.Instance.IdentifierQuote;
       m_Sorted = xItem.Name == string.Empty || xItem.Name[0] != SqlSyntaxScheme.Instance.IdentifierQuote;
     }
     public void ResetCompareOptions()
