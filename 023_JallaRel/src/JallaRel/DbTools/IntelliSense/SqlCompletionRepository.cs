@@ -608,7 +608,7 @@ namespace JallaRel.DbTools.IntelliSense {
 					if (prov.UndefinedNames != null) {
 						// Unresolved trailing name parts are appended to the alias target and
 						// passed on in the next lookup.
-						name = (name + string.Join(".", prov.UndefinedNames));
+						name = (name + "." + string.Join(".", prov.UndefinedNames));
 					}
 					CodeCompletion lastOwner = null;
 					if (m_undefinedMembers == null) {
