@@ -1,8 +1,11 @@
 using System;
+using System.Data;
+using System.Data.Common;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using JallaRel.DbTools;
+using JallaRel.DbTools.MySql;
 using JallaRel.MySql;
 using Xunit;
 using static Shell.Tests.ExplorerTests;
@@ -120,6 +123,27 @@ namespace Shell.Tests
                 ServiceManager.RemoveService(typeof(IDatabaseProviderService));
                 ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
             }
+        }
+
+        /// <summary>
+        /// A password holding a semicolon stays one value in the strings made for the MySql.Data and ODBC providers.
+        /// </summary>
+        [Fact]
+        public void ProviderStringsKeepAPasswordWithASemicolon()
+        {
+            Shell.Start();
+            MySqlConnectionStringBuilder builder = new MySqlConnectionStringBuilder();
+            builder.Host = "db1";
+            builder.UserId = "ann";
+            builder.Password = "pa;ss";
+
+            DbConnectionStringBuilder adoNet = new DbConnectionStringBuilder { ConnectionString = MyAdoNetProviderSupport.Instance.ConvertConnectionString(builder.ConnectionString) };
+            Assert.Equal("pa;ss", adoNet["Password"]);
+            Assert.Equal("ann", adoNet["Uid"]);
+            DbConnectionStringBuilder odbc = new DbConnectionStringBuilder(true) { ConnectionString = MyOdbcSupport.Instance.ConvertConnectionString(builder.ConnectionString) };
+            // ODBC keeps the braces around the value for the driver.
+            Assert.Equal("{pa;ss}", odbc["Pwd"]);
+            Assert.Equal("ann", odbc["Uid"]);
         }
     }
 }

@@ -47,25 +47,25 @@ namespace JallaRel.DbTools.MySql
             if (!MiscUtils.IsEmpty(builder.Host))
             {
                 sb.Append("Server=");
-                sb.Append(builder.Host);
+                sb.Append(QuoteValue(builder.Host));
                 sb.Append(";");
             }
             if (!MiscUtils.IsEmpty(builder.Database))
             {
                 sb.Append("Database=");
-                sb.Append(builder.Database);
+                sb.Append(QuoteValue(builder.Database));
                 sb.Append(";");
             }
             if (!MiscUtils.IsEmpty(builder.UserId))
             {
                 sb.Append("Uid=");
-                sb.Append(builder.UserId);
+                sb.Append(QuoteValue(builder.UserId));
                 sb.Append(";");
             }
             if (!MiscUtils.IsEmpty(builder.Password))
             {
                 sb.Append("Password=");
-                sb.Append(builder.Password);
+                sb.Append(QuoteValue(builder.Password));
                 sb.Append(";");
             }
             // 3306 is the standard MySQL port, so Port is written only when a different port is
@@ -106,6 +106,15 @@ namespace JallaRel.DbTools.MySql
         protected override IDbDataParameter CreateParameter()
         {
             return new JallaRel.MySql.MySqlParameter();
+        }
+
+        private static string QuoteValue(string value)
+        {
+            if (value.IndexOfAny(new[] { ';', '=', '\'', '"' }) < 0 && value.Trim().Length == value.Length)
+            {
+                return value;
+            }
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
     }
 }

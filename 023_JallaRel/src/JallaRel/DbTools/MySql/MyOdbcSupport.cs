@@ -70,7 +70,11 @@ namespace JallaRel.DbTools.MySql
 			{
 				connection.Append(name);
 				connection.Append('=');
-				connection.Append(value);
+				// A value with a separator or brace, or edge spaces, is braced; an inner } is doubled.
+				if (value.IndexOfAny(new[] { ';', '{', '}' }) < 0 && value.Trim().Length == value.Length)
+					connection.Append(value);
+				else
+					connection.Append("{" + value.Replace("}", "}}") + "}");
 				connection.Append(';');
 			}
 		}
