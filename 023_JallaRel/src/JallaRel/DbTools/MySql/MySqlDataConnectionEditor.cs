@@ -255,6 +255,7 @@ namespace JallaRel.DbTools.MySql
 			}
 			finally
 			{
+				m_PredefConn.Close();
 				ServiceManager.Wait.Stop();
 			}
 		}
@@ -1578,13 +1579,15 @@ namespace JallaRel.DbTools.MySql
 			this.lbHost.Enabled = !isEmbedded;
 			this.cbHost.Enabled = !isEmbedded;
 			// m_OldHost holds the value the host box had before its last change, so turning
-			// embedded mode off brings back the host that was cleared when it was turned on.
-			this.cbHost.Text = isEmbedded ? "" : m_OldHost;
+			// embedded mode off by hand brings back the host that was cleared when it was turned on.
+			if (isEmbedded || !m_IgnoreChanges)
+				this.cbHost.Text = isEmbedded ? "" : m_OldHost;
 			this.lbPortText.Enabled = !isEmbedded;
 			this.edPort.Enabled = !isEmbedded;
 			// Secure options do not apply to the embedded server, so they are cleared before being
 			// disabled.
-			this.chkUseSecure.Checked = false;
+			if (isEmbedded)
+				this.chkUseSecure.Checked = false;
 			this.chkUseSecure.Enabled = !isEmbedded;
 			this.chkUseIniFile.Enabled = isEmbedded;
 			this.edBaseDir_CheckedChanged(this.chkUseIniFile, null);
