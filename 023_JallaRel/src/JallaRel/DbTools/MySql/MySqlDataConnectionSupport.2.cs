@@ -146,7 +146,7 @@ namespace JallaRel.DbTools.MySql
 			table.FetchAll = false;
 			table.ExtendedProperties["ConnectionSupport"] = this;
 			table.Quoted = true;
-			table.UpdatingConnection += new FillErrorHandler(HandleMySqlDataTableUpdatingConnection);
+			table.UpdatingConnection += HandleMySqlDataTableUpdatingConnection;
 			table.UpdatedConnection += new RowUpdateHandler(HandleMySqlDataTableUpdatedConnection);
 			table.FillError += new FillErrorEventHandler(HandleTableFillError);
 			return table;
@@ -571,6 +571,7 @@ namespace JallaRel.DbTools.MySql
 			// leaves the connection usable and the pool keeps it.
 			switch (number) {
 				case 2003:
+				case 2006:
 				case 2007:
 				case 2013:
 				case 2046:

@@ -31,6 +31,7 @@ namespace JallaRel.DbTools.MySql
 	{
 		const int CR_TCP_CONNECTION = 2003;
 		const int CR_UNKNOWN_HOST = 2007;
+		const int CR_SERVER_GONE_ERROR = 2006;
 		const int CR_CONNECTION_ERROR = 2013;
 		const int ER_NET_PACKETS_OUT_OF_ORDER = 1156;
 		const int ER_NET_UNCOMPRESS_ERROR = 1157;
@@ -690,6 +691,7 @@ namespace JallaRel.DbTools.MySql
 				case ER_CONNECTION_ERROR:
 				case CR_TCP_CONNECTION:
 				case CR_UNKNOWN_HOST:
+				case CR_SERVER_GONE_ERROR:
 				case ER_NET_PACKETS_OUT_OF_ORDER:
 				case ER_NET_UNCOMPRESS_ERROR:
 				case ER_SERVER_SHUTDOWN:
