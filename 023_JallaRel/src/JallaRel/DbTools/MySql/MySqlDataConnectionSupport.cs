@@ -914,17 +914,14 @@ namespace JallaRel.DbTools.MySql
 			if (databasesNames != null)
 			{
 				IComparer comparer = new MySqlDatabaseNameComparer(false);
-				// The new array is one shorter than the old one, so this assumes exactly one
-				// cached name matches the deleted database. With no match the last loop step
-				// writes past the end, and with two matches the last slot stays null.
-				string[] newNames = new string[databasesNames.Length - 1];
-				int ip = 0;
+				// Every cached name that does not match the deleted database is kept, whether
+				// the deleted name matched one cached entry, several or none.
+				ArrayList lstNewNames = new ArrayList();
 				for (int i = 0; i < databasesNames.Length; i++)
 					if (comparer.Compare(databasesNames[i], dbObject.Name) != 0)
-					{
-						newNames[ip] = databasesNames[i];
-						ip++;
-					}
+						lstNewNames.Add(databasesNames[i]);
+				string[] newNames = new string[lstNewNames.Count];
+				lstNewNames.CopyTo(newNames);
 				databasesNames = newNames;
 			}
 		}
