@@ -67,7 +67,7 @@ namespace JallaRel.DbTools.MySql {
 
     protected override int GetParameterSize(IDbDataParameter parameter) {
       if (parameter is MySqlParameter)
-        return (int)((MySqlParameter)parameter).MySqlType;
+        return parameter.Size;
       else
         return base.GetParameterSize(parameter);
     }
