@@ -145,5 +145,23 @@ namespace Shell.Tests
             Assert.Equal("{pa;ss}", odbc["Pwd"]);
             Assert.Equal("ann", odbc["Uid"]);
         }
+
+        /// <summary>
+        /// The MySQLDirect call of a procedure sets a null argument to SQL null and a date argument to a quoted date.
+        /// </summary>
+        [Fact]
+        public void DirectProcedureCallSetsNullAndDateArguments()
+        {
+            Shell.Start();
+            IDbCommand command = new global::MySqlCommand("provider_proc");
+            IDbDataParameter none = command.CreateParameter(), day = command.CreateParameter();
+            none.ParameterName = "none";
+            none.Value = DBNull.Value;
+            day.ParameterName = "day";
+            day.Value = new DateTime(2024, 1, 2, 3, 4, 5);
+            command.Parameters.Add(none);
+            command.Parameters.Add(day);
+            Assert.Equal("SET @none = null;\nSET @day = '2024-01-02 03:04:05.000000';\nCALL provider_proc(@none, @day)", MySqlDirectSupport.Instance.CreateProcCall(command));
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Runtime.InteropServices;
 using System.Data;
+using System.Globalization;
 
 namespace JallaRel.DbTools.MySql
 {
@@ -54,13 +55,21 @@ namespace JallaRel.DbTools.MySql
 					stb.AppendFormat("SET @");
 					stb.AppendFormat(parameter.ParameterName);
 					string svalue;
-					if (parameter.Value == null)
+					if (parameter.Value == null || parameter.Value is DBNull)
 						svalue = "null";
 					else
 					{
 						// Strings are quoted, and backslashes and single quotes inside them are
-						// doubled. Other values use ToString as they are.
-						svalue = parameter.Value.ToString();
+						// doubled. Dates are quoted, byte arrays are written as hex literals, and other
+						// values use invariant-culture text.
+						if (parameter.Value is DateTime)
+							svalue = "'" + ((DateTime)parameter.Value).ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture) + "'";
+						else if (parameter.Value is byte[])
+							svalue = "X'" + BitConverter.ToString((byte[])parameter.Value).Replace("-", "") + "'";
+						else if (parameter.Value is IFormattable)
+							svalue = ((IFormattable)parameter.Value).ToString(null, CultureInfo.InvariantCulture);
+						else
+							svalue = parameter.Value.ToString();
 						if (parameter.Value is string)
 							svalue = "'" + svalue.Replace("\\", "\\\\").Replace("'", "''") + "'";
 					}
