@@ -230,10 +230,8 @@ namespace JallaRel.DbTools.MySql
 		
 		private bool TryUpdateHelpCache(IDataConnectionSupport connectionSupport)
 		{
-			// The server version is recorded before the tables are read, so a successful copy is
+			// The server version is recorded once the tables are read, so a successful copy is
 			// saved under the version that caused it.
-			this.cache.info.ServerVersion = connectionSupport.ServerVersionNumber;
-
 			IDbConnection connection = null;
 			IDbCommandWrapper command = null;
 
@@ -309,6 +307,7 @@ namespace JallaRel.DbTools.MySql
 					((IList)cache.help_relation[keywordId]).Add( row["help_topic_id"] );
 				}
 
+				this.cache.info.ServerVersion = connectionSupport.ServerVersionNumber;
 				return true;
 			}
 			catch ( Exception e ) 
@@ -384,6 +383,10 @@ namespace JallaRel.DbTools.MySql
 						// force correct cache data loading
 						cache = null;
 						
+						LoadHelpCache();
+					}
+					else if ( !reloadCache && !needInvalidate )
+					{
 						LoadHelpCache();
 					}
 				}
@@ -620,7 +623,7 @@ namespace JallaRel.DbTools.MySql
 				{
 					url = r.Value;
 				}
-				if (r.MoveToAttribute("ParentId")) 
+				if (r.MoveToAttribute("ParentId") && r.Value.Length > 0) 
 				{
 					parentId = Int32.Parse(r.Value);
 				}
