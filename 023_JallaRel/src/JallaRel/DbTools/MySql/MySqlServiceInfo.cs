@@ -50,8 +50,8 @@ namespace JallaRel.DbTools.MySql
 		}
 
 		/// <summary>
-		/// Returns the label of the action that fits the current status, and empty for any status
-		/// not listed.
+		/// Returns the label of the action that brings the service to the given target status (Running
+		/// gives start), and empty for any status not listed.
 		/// </summary>
 		public static string GetStatusAction(ServiceControllerStatus status)
 		{
@@ -176,7 +176,17 @@ namespace JallaRel.DbTools.MySql
 				lock (this)
 				{
 					if (ServiceName != null && ServiceName != string.Empty && !skipGettingStatus)
-						return GetStatusText(serviceController.Status);
+					{
+						try
+						{
+							return GetStatusText(serviceController.Status);
+						}
+						catch (InvalidOperationException exception)
+						{
+							Utils.Tracer.WriteException(exception);
+							skipGettingStatus = true;
+						}
+					}
 
 					return MySqlSR.ServiceControllerStatusUnknown;
 				}
@@ -235,7 +245,8 @@ namespace JallaRel.DbTools.MySql
 					foreach (object connection in associatedConnections)
 					{
 						// Values are named connection0, connection1 and so on; LoadOptions reads
-						// every value under the key, so stale extra values are loaded too.
+						// every value under the key; the caller writes into a key it has just
+						// created, so no older values remain.
 						nodeKey.SetValue("connection" + count++, connection.ToString());
 					}
 				}
