@@ -237,6 +237,7 @@ namespace JallaRel.DbTools.MySql
 			Cursor = Cursors.WaitCursor;
 			ServiceManager.Output.OutputString("General", string.Format(MySqlSR.ServiceAttempting, MySqlServiceInfo.GetStatusAction(newStatus), svr.ToString()));
 			Operation.Start();
+			UpdateState();
 		}
 
 		private void Manipulate(MySqlServiceInfo svr, ServiceControllerStatus newStatus)
