@@ -750,7 +750,7 @@ namespace JallaRel.DbTools
 
 				if ((command != null) && (command.Parameters.Count > 0))
 				{
-					FillParameterCollection(command, doc.SqlExecutor.Parameters);
+					FillParameterCollection(command.Parameters, doc.SqlExecutor.Parameters);
 				}
 
 				doc.Name = GenerateComponentName(component);
