@@ -619,7 +619,8 @@ namespace JallaRel.DbTools
 
     private void lvObjectType_DoubleClick(object sender, System.EventArgs e)
     {
-      btCreate_Click(null, EventArgs.Empty);
+      if (this.btCreate.Enabled)
+        btCreate_Click(null, EventArgs.Empty);
     }
 
     private void edName_TextChanged(object sender, System.EventArgs e) 
