@@ -2263,8 +2263,8 @@ namespace JallaRel.DbTools.Projects
 		
 		/// <summary>
 		/// Worker body. result tells NextParseTask whether the task just finished succeeded, so its
-		/// provider gets published. Any exception, including the abort from StopParserThread, is
-		/// traced and rethrown, which ends the thread. Files are read with the system ANSI code
+		/// provider gets published. Any exception is traced and its task is dropped; the abort
+		/// from StopParserThread still ends the thread. Files are read with the system ANSI code
 		/// page.
 		/// </summary>
 		private void ParseThread()
@@ -2287,7 +2287,7 @@ namespace JallaRel.DbTools.Projects
 				catch (Exception e)
 				{
 					Tracer.WriteException(e);
-					throw;
+					result = false;
 				}
 				finally
 				{    
@@ -2433,7 +2433,7 @@ namespace JallaRel.DbTools.Projects
 				isEnabled &= (node != null) && !(node is ProjectNode);
 			else
 			if (cmdName == ConfigRes.CmdProjectCancelDeploy)
-				command.Visible = !isEnabled;
+				command.Visible = isEnabled = IsDeploying;
 
 			command.Enabled = isEnabled;
 		}
