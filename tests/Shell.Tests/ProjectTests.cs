@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using JallaRel.DbTools;
 using JallaRel.DbTools.IntelliSense;
@@ -112,6 +113,27 @@ namespace Shell.Tests
             {
                 ServiceManager.Projects.RemoveProject(project);
                 Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// The module's parser collects the alias of an UPDATE's table written with AS, as it does one written without it.
+        /// </summary>
+        [Fact]
+        public void ParserCollectsATableAliasWrittenWithAs()
+        {
+            SqlSyntaxParser parser = (SqlSyntaxParser)MySqlProviderModule.Instance.CreateObject("SyntaxParser");
+            foreach (string sql in new[] { "UPDATE parts p SET id = 1", "UPDATE parts AS p SET id = 1" })
+            {
+                parser.SetCompletionProvider(parser.CreateCompletionProvider(), "aliases.sql");
+                parser.Strings = new VelneNo.Syntax.StringList(sql);
+                parser.ReparseText();
+                SqlSyntaxNode statement = (SqlSyntaxNode)parser.SyntaxTree.Root.ChildList[0];
+                typeof(SqlSyntaxParser).GetMethod("ReparseStatement", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(parser, new object[] { statement });
+                Assert.NotNull(statement.LocalCompletions);
+                Assert.NotNull(statement.LocalCompletions[0x10L]);
+                CodeCompletion alias = Assert.Single(((System.Collections.IEnumerable)statement.LocalCompletions[0x10L]).Cast<CodeCompletion>());
+                Assert.Equal("p", alias.Name);
             }
         }
     }

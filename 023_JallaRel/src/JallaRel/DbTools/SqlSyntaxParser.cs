@@ -2943,6 +2943,7 @@ namespace JallaRel.DbTools
                 else if ((this.Token == 20971647) && afterTable)
                 {
                     this.NextToken();
+                    continue;
                 }
                 else if (afterTable && (tableName != null))
                 {
