@@ -399,7 +399,8 @@ namespace JallaRel.DbTools.Vs
         /// <param name="fNew">tru when a new project is being created</param>
         public override void Initialize(string fileName, bool fNew)
         {
-            // Create the backend project object
+            // Create the backend project object. A new project is the factory's copy of the
+            // template file, so it is loaded like an existing one.
             project = CreateNativeProject(projectFactory, fileName, false);
 
             // Attach the window that shows the tree hierarchy
@@ -438,7 +439,8 @@ namespace JallaRel.DbTools.Vs
             if (filename != oldMoniker)
             {
                 ((ProjectNode)projectNode).Rename(filename, fSaveCopy, true);
-                this.Moniker = filename;
+                if (!fSaveCopy)
+                    this.Moniker = filename;
             }
             if (project.OnSave(ProjectSaveMode.Auto))
             {
@@ -447,7 +449,10 @@ namespace JallaRel.DbTools.Vs
                     NotifyMonikerRenamed(oldMoniker);
             }
             else
+            {
                 this.Moniker = oldMoniker;
+                return false;
+            }
             return true;
         }
 
@@ -686,7 +691,6 @@ namespace JallaRel.DbTools.Vs
                 ((ConnectedDocument)doc).Modified = true;
                 IDocumentWindow docWin = ServiceManager.Windows.CreateDocumentWindow(doc);
                 project.AddObject(newFile);
-                ServiceManager.Windows.CreateDocumentWindow(doc);
 
                 if (docWin != null && IsSnippetFile(Path.GetExtension(sourceFilePath)))
                 {
@@ -781,7 +785,6 @@ namespace JallaRel.DbTools.Vs
                         it.Document.Window.Close();
                         if (it.Document != null)
                         {
-                            ServiceManager.Windows.CreateDocumentWindow(it.Document);
                             it.Document = null;
                         }
                     }
@@ -823,7 +826,9 @@ namespace JallaRel.DbTools.Vs
                 // SilentActions suppresses the delete confirmation, because the native node is
                 // already gone.
                 SilentActions = true;
+                EnableHierEvents = false;
                 item.Parent.RemoveItem(item, false);
+                EnableHierEvents = true;
                 SilentActions = false;
             }
             Dirty = true;

@@ -511,7 +511,8 @@ namespace JallaRel.DbTools.Vs
 			if (filename != old)
 			{
 				((ProjectNode) rootNode).SetProjectPath(filename, fSaveCopy, true);
-				Moniker = filename;
+				if (!fSaveCopy)
+					Moniker = filename;
 			}
 
 			// RenameProject runs only after a successful save, so the solution never records a
