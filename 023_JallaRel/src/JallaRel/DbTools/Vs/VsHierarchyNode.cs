@@ -504,7 +504,7 @@ namespace JallaRel.DbTools.Vs
 
                 case VsHIProperty.Root:
                     // Every node answers with the root id, whatever its own id.
-                    pvar = (IntPtr)VsConst.VSITEMID_ROOT;
+                    pvar = (IntPtr)unchecked((int)VsConst.VSITEMID_ROOT);
                     break;
 
                 case VsHIProperty.ChildrenEnumerated:
@@ -749,7 +749,7 @@ namespace JallaRel.DbTools.Vs
             {
                 IntPtr ptr = Marshal.GetIUnknownForObject(item);
                 Marshal.Release(ptr);
-                return (uint)(int)ptr;
+                return unchecked((uint)ptr.ToInt64());
             }
 
             if (ItemId != VsConst.VSITEMID_ROOT)
