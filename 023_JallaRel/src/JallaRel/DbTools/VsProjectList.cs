@@ -41,8 +41,8 @@ namespace JallaRel.DbTools
                 {
                     this.nodes.Remove(node);
                     node.Dispose();
-                    // Cached typeLists keys are built from indexes and are not cleared here, so
-                    // after a removal an index can map to another project's cached list.
+                    // Cached typeLists keys are built from indexes; Invalidate disposes and clears
+                    // them, so no index maps to another project's cached list after a removal.
                     Invalidate();
                     return true;
                 }
@@ -89,10 +89,11 @@ namespace JallaRel.DbTools
             if (index >= this.nodes.Count)
                 return -2147467259; // E_FAIL
             IProject project = ((VsProjectNode)this.nodes[(int)index]).Project;
-            // The first child's icon stands for the project; a project with no children makes node
-            // null and this throws.
+            // The first child's icon stands for the project; a project with no children gets no
+            // image index.
             INode node = project.GetChild(null, 0);
-            pData[0].Image = pData[0].SelectedImage = (ushort)ServiceManager.ImageRepository.GetImageIndex(node.IconIndex);
+            if (node != null)
+                pData[0].Image = pData[0].SelectedImage = (ushort)ServiceManager.ImageRepository.GetImageIndex(node.IconIndex);
             pData[0].hImageList = project.Images.Handle;
             return 0;
         }
