@@ -63,5 +63,17 @@ namespace Hosts.Tests
             Assert.Contains("exported row", File.ReadAllText(file));
             File.Delete(file);
         }
+
+        /// <summary>
+        /// The data view's yes/no export format gives the false text for a zero of any integer type, as for an int zero.
+        /// </summary>
+        [Fact]
+        public void BooleanFormatGivesTheFalseTextForAnyIntegerZero()
+        {
+            IFormatProvider format = (IFormatProvider)Activator.CreateInstance(typeof(DataViewControl).Assembly.GetType("JallaRel.DbTools.Wizards.DataExport.BoolFormatInfo", true));
+            foreach (object zero in new object[] { 0, 0L, (short)0, (byte)0, (sbyte)0, 0u, 0UL, 0m })
+                Assert.Equal("No", string.Format(format, "{0:Yes;No}", zero));
+            Assert.Equal("Yes", string.Format(format, "{0:Yes;No}", 2L));
+        }
     }
 }

@@ -94,5 +94,17 @@ namespace Shell.Tests
             ICodeFormatter formatter = ((ILanguageService)MySqlProviderModule.Instance.CreateObject("LanguageService")).CreateFormatter();
             Assert.Equal("SELECT `select`, 'from', name FROM t -- from", formatter.FormatText("select `select`, 'from', name from t -- from"));
         }
+
+        /// <summary>
+        /// The export's yes/no format gives the false text for a zero of any integer type, as for an int zero.
+        /// </summary>
+        [Fact]
+        public void DataExportBooleanFormatGivesTheFalseTextForAnyIntegerZero()
+        {
+            IFormatProvider format = (IFormatProvider)Activator.CreateInstance(typeof(MySqlProviderModule).Assembly.GetType("JallaRel.DbTools.Wizards.DataExport.BoolFormatInfo", true));
+            foreach (object zero in new object[] { 0, 0L, (short)0, (byte)0, (sbyte)0, 0u, 0UL, 0m })
+                Assert.Equal("No", string.Format(format, "{0:Yes;No}", zero));
+            Assert.Equal("Yes", string.Format(format, "{0:Yes;No}", 2L));
+        }
     }
 }

@@ -43,9 +43,11 @@ namespace JallaRel.DbTools.Wizards.DataExport
 			}
 			else // integer values, except 0 - true
 			{
-				// Compares against a boxed int 0, so only an int zero counts as false; a long or
-				// decimal zero, or null, yields true.
-				value = !Object.Equals(arg, 0);
+				// An integer (signed or unsigned) or decimal zero, or null, counts as false; any
+				// other value yields true.
+				value = arg != null && !(Object.Equals(arg, 0) || Object.Equals(arg, 0L) || Object.Equals(arg, (short)0)
+					|| Object.Equals(arg, (byte)0) || Object.Equals(arg, 0m) || Object.Equals(arg, (sbyte)0)
+					|| Object.Equals(arg, (ushort)0) || Object.Equals(arg, 0u) || Object.Equals(arg, 0UL));
 			}
 
 			// Example: format "Yes;No" gives "No" for false and "Yes" for true.

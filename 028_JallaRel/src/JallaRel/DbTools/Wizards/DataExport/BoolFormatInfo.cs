@@ -30,7 +30,9 @@ namespace JallaRel.DbTools.Wizards.DataExport
 			else if (arg is string)
 				val = string.Compare((string)arg, "true", true) == 0;
 			else 
-				val = !object.Equals(arg, 0);
+				val = arg != null && !(object.Equals(arg, 0) || object.Equals(arg, 0L) || object.Equals(arg, (short)0)
+					|| object.Equals(arg, (byte)0) || object.Equals(arg, 0m) || object.Equals(arg, (sbyte)0)
+					|| object.Equals(arg, (ushort)0) || object.Equals(arg, 0u) || object.Equals(arg, 0UL));
 
             if (!val) return format.Substring(sep + 1);
             return format.Substring(0, sep);
