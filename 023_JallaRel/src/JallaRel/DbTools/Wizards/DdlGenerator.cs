@@ -638,6 +638,7 @@ namespace JallaRel.DbTools.Wizards
 							try
 							{
 								item.Describe(true);
+								retry = false;
 							}
 							catch (Exception exc)
 							{
@@ -810,6 +811,7 @@ namespace JallaRel.DbTools.Wizards
 				try
 				{
 					reader = dbObject.GetSchemaInfo(groupName, m_schemaType, criteria);
+					retry = false;
 				}
 				catch (Exception exc)
 				{
