@@ -116,7 +116,10 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 					// When the source file is already open as a document, the checkbox stays
 					// visible but cannot be toggled.
 					if (document != null && chkOpen.Visible)
+					{
+						chkOpen.Checked = true;
 						chkOpen.Enabled = false;
+					}
 					if (MiscUtils.IsEmpty(importWizard.ExportErrorMessage))
 					{
 						string s = SR.RestoreFinishPage_RestoreSuccessMsg;
