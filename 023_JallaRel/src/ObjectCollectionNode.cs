@@ -99,9 +99,9 @@ public class ObjectCollectionNode : HierarchyNode
 			menuItems.Clear();
 			return;
 		}
-		// Items are added in reverse, so the stored last item, the DDL entry, comes first in the
+		// Items are added in stored order, so the stored last item, the DDL entry, ends the
 		// list.
-		for (int i = this.GetContextMenuItems().Length - 1; i >= 0; i--)
+		for (int i = 0; i < this.GetContextMenuItems().Length; i++)
 		{
 			menuItems.Add(this.GetContextMenuItems()[i]);
 		}
