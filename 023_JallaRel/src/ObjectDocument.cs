@@ -912,7 +912,10 @@ internal class ObjectDocument : DbDocumentBase, IDbObjectDocument
                0, 2, MessageBoxIcon.Asterisk);
             if (ret == 0)
             {
-               ServiceManager.Documents.SaveDocument(this, false, null);
+               if (!ServiceManager.Documents.SaveDocument(this, false, null))
+               {
+                  throw new OperationAbortedException();
+               }
             }
             else if (ret == 2)
             {

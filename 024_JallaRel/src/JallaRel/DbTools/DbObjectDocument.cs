@@ -874,7 +874,8 @@ namespace JallaRel.DbTools
 
 					if (result == 0)
 					{
-						ServiceManager.Documents.SaveDocument(this, false, null);
+						if (!ServiceManager.Documents.SaveDocument(this, false, null))
+							throw new OperationAbortedException();
 					}
 					else if (result == 2)
 						throw new OperationAbortedException();
