@@ -111,7 +111,7 @@ internal class OleDbConnectionStringFormatter : ProviderFormatterBase
     StringBuilder sb = new StringBuilder();
     sb.Append("CALL ");
     sb.Append(cmd.CommandText);
-    // Parameter names are copied as they are, so any prefix they carry ends up in the CALL text.
+    // OLE DB binds parameters by position, so each one is written as a "?" placeholder.
     sb.Append('(');
 
     for (int i = 0; i < cmd.Parameters.Count; i++)
@@ -119,7 +119,7 @@ internal class OleDbConnectionStringFormatter : ProviderFormatterBase
       if (i > 0)
         sb.Append(", ");
 
-      sb.Append(((IDbDataParameter)cmd.Parameters[i]).ParameterName);
+      sb.Append('?');
     }
 
     sb.Append(')');

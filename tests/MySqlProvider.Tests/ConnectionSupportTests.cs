@@ -96,5 +96,31 @@ namespace MySqlProvider.Tests
                 }
             });
         }
+
+        [Fact]
+        public void AnOleDbProcedureCallMarksEachParameterByPosition()
+        {
+            // The module's OLE DB provider support writes a stored-procedure command as a CALL with one "?" a parameter
+            // (it follows the host's documents as it starts; an ODBC command carries the parameters, as an OLE DB one needs its provider).
+            ServiceManager.RemoveAllServices();
+            ServiceManager.AddService(typeof(IDocumentService), new Moq.Mock<IDocumentService>().Object);
+            try
+            {
+                var support = (IAdoNetProviderSupport)typeof(MySqlProviderModule).Assembly
+                    .GetType("JallaRel.DbTools.MySql.MyOleDbProviderSupport", true)
+                    .GetProperty("Instance", BindingFlags.Public | BindingFlags.Static).GetValue(null, null);
+                using (var command = new System.Data.Odbc.OdbcCommand("provider_proc"))
+                {
+                    command.CommandType = CommandType.StoredProcedure;
+                    command.Parameters.Add(new System.Data.Odbc.OdbcParameter("a", 1));
+                    command.Parameters.Add(new System.Data.Odbc.OdbcParameter("b", 2));
+                    Assert.Equal("CALL provider_proc(?, ?)", support.CreateProcCall(command));
+                }
+            }
+            finally
+            {
+                ServiceManager.RemoveAllServices();
+            }
+        }
     }
 }

@@ -114,8 +114,8 @@ namespace JallaRel.DbTools.MySql
 					call.Append(", ");
 				}
 
-				// Parameter names are listed in order as placeholders, e.g. CALL p(@a, @b).
-				call.Append((command.Parameters[i] as IDbDataParameter).ParameterName);
+				// OLE DB binds parameters by position, so each one is a "?" placeholder, e.g. CALL p(?, ?).
+				call.Append('?');
 			}
 			
 			call.Append(')');
