@@ -86,6 +86,8 @@ internal abstract class SessionManagerBase : DbBaseControl, IConnectable, ITextS
     {
       // Column order and visibility are written to the registry when the window is disposed.
       SaveSessionDecorationSettings();
+      ServiceManager.Windows.WindowActivated -= OnWindowActivated;
+      ServiceManager.Windows.WindowDeactivated -= OnWindowDeactivated;
       if (components != null)
         components.Dispose();
       if (gridPopupMenu != null)
@@ -1121,7 +1123,7 @@ internal abstract class SessionManagerBase : DbBaseControl, IConnectable, ITextS
 
     using (ColumnChooserDialog dialog = new ColumnChooserDialog(this.columnOrder, this.visibleColumns, this.activationHandler))
     {
-      if (dialog.DialogResult == DialogResult.OK)
+      if (dialog.ShowDialog() == DialogResult.OK)
       {
         // At least one column is kept visible; with nothing chosen, the first column in the
         // current order is shown.
