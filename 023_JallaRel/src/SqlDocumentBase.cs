@@ -303,7 +303,7 @@ internal abstract partial class SqlDocument : EditorDocument, IDebugDocument, IE
                     FReExecute = false;
                     try
                     {
-                        if (FConnectionSupport != null && GetSqlExecutor().IsBusy)
+                        if (FConnectionSupport != null && !GetSqlExecutor().IsBusy)
                         {
                             Reexecute();
                         }
