@@ -646,7 +646,11 @@ internal class SqlExecutionOperation : OperationBase, IAsyncSqlOperation, IDispo
           // SetEditCursor may be set by a StatementExecuting handler; the statement's result is
           // then not processed. A null reader can come from an overridden OpenReader.
           if (SetEditCursor || Reader == null)
+          {
+            if (Reader != null && !Reader.IsClosed)
+              Reader.Close();
             continue;
+          }
 
           if (FState.HasResultSet)
           {
@@ -1025,8 +1029,8 @@ internal class SqlExecutionOperation : OperationBase, IAsyncSqlOperation, IDispo
     bool ret = !FAborted && !CheckAborting();
     if (ret)
     {
-      // The question is asked only if more statements follow and StopOnError is off. Answer 0 (No)
-      // cancels, 1 (Yes) goes on, and 2 (Yes to all) goes on and suppresses later prompts.
+      // The question is asked only if more statements follow and StopOnError is off. Answer 0 (Yes)
+      // goes on, 1 (Yes to all) goes on and suppresses later prompts, and 2 (No) cancels.
       if (!FStopOnError && FState.StatementIndex < FStatements.Statements.Count - 1)
       {
         if (!FSkipErrorPrompt)
@@ -1036,9 +1040,9 @@ internal class SqlExecutionOperation : OperationBase, IAsyncSqlOperation, IDispo
             Application.SafeTopLevelCaptionFormat, 
             new string[] {ResourceStrings.Yes, ResourceStrings.YesToAll, ResourceStrings.No},
             0, 1, MessageBoxIcon.Warning);
-          FSkipErrorPrompt = answer == 2;
+          FSkipErrorPrompt = answer == 1;
           FIgnoreErrors = FSkipErrorPrompt;
-          ret = answer > 0;
+          ret = answer == 0 || answer == 1;
           if (!ret)
             Cancel();
         }

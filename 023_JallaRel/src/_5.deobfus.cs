@@ -600,6 +600,9 @@ internal partial class SqlScriptRunner : SqlOperationBase, IAsyncSqlOperation, I
                         throw new OperationAbortedException();
                     }
                     if (z || idataReader == null) {
+                        if (idataReader != null && !idataReader.IsClosed) {
+                            idataReader.Close();
+                        }
                         continue;
                     }
 
