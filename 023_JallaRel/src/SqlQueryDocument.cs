@@ -413,6 +413,7 @@ class SqlQueryDocument : DbDocumentBase, ISqlDocument
                         {
                             param = Command.CreateParameter();
                             param.ParameterName = name;
+                            Command.Parameters.Add(param);
                         }
 
                         attr = n.Attributes["Direction"];
@@ -1232,6 +1233,8 @@ class SqlQueryDocument : DbDocumentBase, ISqlDocument
     private static void ExecutionPlanCommand(ICommand cmd, ref CommandStatus status)
     {
         SqlQueryDocument doc = ActiveDocument;
+        if (doc == null)
+            return;
         // The plan view is created and opened on first use, since planViewer is built only when
         // that view initialises.
         if (doc.planViewer == null)
@@ -1247,6 +1250,8 @@ class SqlQueryDocument : DbDocumentBase, ISqlDocument
     private static void ShowPlanCommand(ICommand cmd, ref CommandStatus status)
     {
         SqlQueryDocument doc = ActiveDocument;
+        if (doc == null)
+            return;
         if (doc.planViewer == null)
         {
             doc.ActiveView = doc.views.Find(CommandIds.PlanView);

@@ -762,11 +762,9 @@ internal class SqlQueryDocument : SqlDocument, ISqlDocument
 
                         if (parameter == null)
                         {
-                            // A parameter built here is not added to the command's Parameters, so
-                            // its saved values are read but not kept unless the name already
-                            // matched one there.
                             parameter = GetDbCommand().CreateParameter();
                             parameter.ParameterName = parameterName;
+                            GetDbCommand().Parameters.Add(parameter);
                         }
 
                         attDir = pNode.Attributes["Direction"];
@@ -1905,6 +1903,8 @@ internal class SqlQueryDocument : SqlDocument, ISqlDocument
     {
         SqlQueryDocument fd;
         fd = GetActiveDocument();
+        if (fd == null)
+            return;
         // The plan view is created on first use and reported to the window as opened before it is
         // filled.
         if (fd.planGrid == null)
