@@ -28,7 +28,7 @@ class StatDataEnumerator : IEnumSTATDATA
 	}
 
 	/// <summary>
-	/// Always returns S_OK; the end shows only as fetched being smaller than celt.
+	/// Returns S_FALSE when fewer than celt items were fetched, which marks the end.
 	/// </summary>
 	int IEnumSTATDATA.Next(uint celt, STATDATA[] d, out uint fetched)
 	{
@@ -48,7 +48,7 @@ class StatDataEnumerator : IEnumSTATDATA
 		
 		fetched = iItem;
 
-		return VSConstants.S_OK;
+		return (iItem == celt) ? VSConstants.S_OK : VSConstants.S_FALSE;
 	}
 
 	int IEnumSTATDATA.Reset()
