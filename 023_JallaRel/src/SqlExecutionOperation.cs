@@ -805,10 +805,11 @@ internal class SqlExecutionOperation : OperationBase, IAsyncSqlOperation, IDispo
     {
       if (FConnection != null)
       {
-        // The connection is unlocked here only after an error, or for a single statement that
-        // keeps its connection open. In the other cases it stays with the command or with the
+        // The connection is unlocked here after an error, for a single statement that keeps its
+        // connection open, or when no deferred fetch holds it. Otherwise it stays with the
         // DataSet's "FetchConnection".
-        if (FState.HasError || SingleStatement && KeepConnectionOpen())
+        if (FState.HasError || SingleStatement && KeepConnectionOpen() ||
+          !((Hashtable)DataSet.ExtendedProperties).Contains("FetchConnection"))
         {
           ConnectionSupport.UnlockIDbConnection(((IDbCommand)FCommand).Connection, FAborted);
           ((IDbCommand)FCommand).Connection = null;

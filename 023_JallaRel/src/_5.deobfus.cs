@@ -772,10 +772,11 @@ internal partial class SqlScriptRunner : SqlOperationBase, IAsyncSqlOperation, I
         }
         finally {
             if (dnz != null) {
-                // The connection is released only if this run recorded a failure or a single run
-                // keeps its connection open. In every other case it stays locked for the deferred
-                // fetch set up earlier. The dot flag tells the unlock whether the error was fatal.
-                if (y.i() || (flag && KeepConnectionOpen())) {
+                // The connection is released if this run recorded a failure, a single run keeps
+                // its connection open, or no deferred fetch was set up. Otherwise it stays locked
+                // for the deferred fetch set up earlier. The dot flag tells the unlock whether the
+                // error was fatal.
+                if (y.i() || (flag && KeepConnectionOpen()) || !dataSet.ExtendedProperties.Contains("FetchConnection")) {
                     h().UnlockIDbConnection(doa.Connection, dot);
                     doa.Connection = null;
                 }

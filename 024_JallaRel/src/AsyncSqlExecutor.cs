@@ -749,10 +749,10 @@ internal partial class AsyncSqlExecutor : SqlOperationBase, IAsyncSqlOperation, 
         }
         finally
         {
-            // The connection is released here only if it is kept open, or after a fatal error;
-            // otherwise it stays locked for the data view to fetch from.
+            // The connection is released here if it is kept open, after a fatal error, or when no
+            // deferred fetch holds it; otherwise it stays locked for the data view to fetch from.
             if (this.connectionSupport != null)
-                if (this.KeepConnectionOpen() || this.fatalError)
+                if (this.KeepConnectionOpen() || this.fatalError || !dataSet.ExtendedProperties.Contains("FetchConnection"))
                 {
                     this.Connection.UnlockIDbConnection(this.commandWrapper.Connection, this.fatalError);
                     this.commandWrapper.Connection = null;
