@@ -575,8 +575,12 @@ internal abstract class AdoNetProviderBase : IAdoNetProviderSupport
 				{
 					if (e.Document is SqlDocument)
 					{
+						PropertyDescriptor textProp = System.ComponentModel.TypeDescriptor.GetProperties(entry.Value)[pi.Name];
+						object oldText = pi.GetValue(entry.Value, null);
+						cs.OnComponentChanging(entry.Value, textProp);
 						pi.SetValue(entry.Value, 
 							((SqlDocument)e.Document).Sql, null);
+						cs.OnComponentChanged(entry.Value, textProp, oldText, ((SqlDocument)e.Document).Sql);
                             
 						// opcionalmente actualizar los parametros
 						if (cmd != null)

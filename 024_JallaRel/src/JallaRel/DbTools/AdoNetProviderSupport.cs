@@ -493,7 +493,12 @@ namespace JallaRel.DbTools
                     }
                     if (commandTextProperty != null && e.Document is SqlDocument)
                     {
+                        // The designer is told of the new text, so it marks the form changed and keeps the SQL.
+                        PropertyDescriptor textProperty = TypeDescriptor.GetProperties(item.Value)[commandTextProperty.Name];
+                        object oldText = commandTextProperty.GetValue(item.Value, null);
+                        componentChangeService.OnComponentChanging(item.Value, textProperty);
                         commandTextProperty.SetValue(item.Value, ((SqlDocument)e.Document).Sql, null);
+                        componentChangeService.OnComponentChanged(item.Value, textProperty, oldText, ((SqlDocument)e.Document).Sql);
                         // Odd, but SqlCommand setter for CommandType simply sets InternalCommand
                         // property without any synchronization with its text, so this is workaround
                         if (sqlCommand != null)
