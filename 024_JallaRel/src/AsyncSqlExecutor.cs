@@ -597,7 +597,11 @@ internal partial class AsyncSqlExecutor : SqlOperationBase, IAsyncSqlOperation, 
                     // After a cancel, or when no reader came back, the remaining statements are
                     // still stepped through but nothing is fetched or reported for them.
                     if (this.cancelRequested || dataReader == null)
+                    {
+                        if (dataReader != null && !dataReader.IsClosed)
+                            dataReader.Close();
                         continue;
+                    }
 
                     if (this.executionState.HasResultSet())
                     {
@@ -995,14 +999,14 @@ internal partial class AsyncSqlExecutor : SqlOperationBase, IAsyncSqlOperation, 
                         new string[] { ResourceStrings.DT_HM_YesContinue, ResourceStrings.DT_HM_Separately, ResourceStrings.DT_HM_NoStop },
                         0, 1, MessageBoxIcon.Warning);
 
-                    // The buttons are continue (0), separately (1) and stop (2); index 2 stops
+                    // The buttons are continue (0), separately (1) and stop (2); index 0 stops
                     // asking for the rest of the run, and skipPending carries that choice into the
                     // next run through PrepareExecution.
-                    this.skipPrompt = index == 2;
+                    this.skipPrompt = index == 0;
                     this.skipPending = this.skipPrompt;
-                    // Any choice other than the first button makes retry true, so execution moves
+                    // Any choice other than the last button makes retry true, so execution moves
                     // on to the next statement.
-                    retry = index > 0;
+                    retry = index != 2;
 
                     if (!retry)
                         Cancel();
