@@ -308,7 +308,7 @@ internal class CompletionList : ArrayList, ICodeCompletionCollection
         int num3 = Math.Abs(num);
         int num4 = num3;
         while ((num3 > 0) &&
-               ((num3 < Count) &&
+               ((num3 <= Count) &&
                 (String.Compare(((CompletionItem) base[num3 - 1]).DisplayText, 0, objectValue, 0, num2, false) ==
                  0)))
         {
