@@ -742,7 +742,7 @@ internal class CompletionRepository2 : CodeCompletionRepository, IDbCompletionRe
 
         // if we have undefined names, add them
         if (provider.UndefinedNames != null)
-            text += string.Join(".", provider.UndefinedNames);
+            text += "." + string.Join(".", provider.UndefinedNames);
 
         CompletionItem tmp = null;
 
@@ -773,7 +773,7 @@ internal class CompletionRepository2 : CodeCompletionRepository, IDbCompletionRe
         if (completions == null && !onlyCurrent)
         {
            completions = ActiveProvider.GetCodeCompletions(text, type);
-           IDbCompletionProvider tmpProvider = (ActiveProvider as CompletionProviderReference).Reference;
+           IDbCompletionProvider tmpProvider = ActiveProvider is CompletionProviderReference ? ((CompletionProviderReference)ActiveProvider).Reference : null;
             if (tmpProvider != null)
                 tmp = (tmpProvider as CompletionProvider).CurrentOwner as CompletionItem;
         }
