@@ -274,9 +274,9 @@ partial class DatabaseProjectHierarchy
 			catch (Exception e)
 			{
 				Tracer.WriteException(e);
-				// Rethrows after logging, which ends the thread; EndRoleParse is then never
-				// posted, so isParse stays true until StartRoleParse is called again.
-				throw;
+				// Logs the failure and moves on to the next file without posting a result for
+				// this one.
+				sendResult = false;
 			}
 			finally
 			{
