@@ -922,7 +922,7 @@ internal abstract partial class DatabaseProjectHierarchy : HierarchyBase, IProje
 		else if ( name == ConfigRes.CmdProjectExclude )
 			enabled &= node != null && !(node is ProjectNode);
 		else if ( name == ConfigRes.CmdProjectCancelDeploy )
-			cmd.Visible = !enabled;
+			cmd.Visible = enabled = IsDeploying;
 		cmd.Enabled = enabled;
 	}
 
