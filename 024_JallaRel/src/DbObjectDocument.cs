@@ -190,7 +190,8 @@ internal class DbObjectDocument : CommandHandlers, IDbObjectDocument
       manager.DbObjectRenamed += onObjectRenamed;
       // objId is the key that ties this document to the object in the manager. IsPassedObjectId
       // and the rename handler compare against it.
-      objId = manager.GetObjectId(dbObject.GetType(), dbObject.FullName, null);
+      objId = manager.GetObjectId(dbObject.GetType(), dbObject.FullName,
+        object_.OwnerObject != null ? object_.OwnerObject.GetType() : null);
 
       UpdateDocumentProperties(dbObject as DbObject);
 
@@ -545,7 +546,8 @@ internal class DbObjectDocument : CommandHandlers, IDbObjectDocument
           DisableData(object_);
           // objId is recomputed after a possible rename or create so that later lookups find the
           // saved object.
-          objId = manager.GetObjectId(object_.GetType(), object_.FullName, null);
+          objId = manager.GetObjectId(object_.GetType(), object_.FullName,
+            object_.OwnerObject != null ? object_.OwnerObject.GetType() : null);
           UpdateDocumentProperties(object_);
           OnReload();
         }
@@ -796,7 +798,8 @@ internal class DbObjectDocument : CommandHandlers, IDbObjectDocument
             0, 2, MessageBoxIcon.Asterisk);
           if (retok == 0)
           {
-            ServiceManager.Documents.SaveDocument(this, false, null);
+            if (!ServiceManager.Documents.SaveDocument(this, false, null))
+              return;
           }
           else  if (retok == 2)
           {

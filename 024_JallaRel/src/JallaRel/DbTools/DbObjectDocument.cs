@@ -176,10 +176,11 @@ namespace JallaRel.DbTools
 				myDbObjectManager = (DbObjectManager)connectionSupport.DbObjectManager;
 				myDbObjectManager.DbObjectRenamed += myDbObjectRenamedEventHandler;
 
-				// The id is built from the object's type and full name. Rename, change and delete
+				// The id is built from the object's type, full name and owner type. Rename, change and delete
 				// events are matched against it, so it must be refreshed whenever the name
 				// changes.
-				myObjectId = myDbObjectManager.GetObjectId(dbObject.GetType(), dbObject.FullName, null);
+				myObjectId = myDbObjectManager.GetObjectId(dbObject.GetType(), dbObject.FullName,
+					dbObject.OwnerObject != null ? dbObject.OwnerObject.GetType() : null);
 				UpdateDocumentProperties(dbObject as DbObject);
 				OnReload();
 
@@ -605,7 +606,8 @@ namespace JallaRel.DbTools
 
 						// The id is recomputed after the save because the name, and so the id, may
 						// have changed.
-						myObjectId = myDbObjectManager.GetObjectId(currentObject.GetType(), currentObject.FullName, null);
+						myObjectId = myDbObjectManager.GetObjectId(currentObject.GetType(), currentObject.FullName,
+							currentObject.OwnerObject != null ? currentObject.OwnerObject.GetType() : null);
 						UpdateDocumentProperties(currentObject);
 						OnReload();
 					}
