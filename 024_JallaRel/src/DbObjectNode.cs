@@ -300,7 +300,7 @@ internal class DbObjectNode : Node, JallaRel.DbTools.IDbObjectNode
         foreach (IProject project2 in JallaRel.DbTools.ServiceManager.ProjectManager.Projects)
         {
             // Submenu items carry the project name; the single-item case carries the menu caption
-            // instead, so no name matches and the first project is used.
+            // instead, so no name matches and the first project matching this connection is used.
             if (project2.Name == ((ContextMenuItem)A_0).Text)
             {
                 project = project2;
@@ -309,7 +309,14 @@ internal class DbObjectNode : Node, JallaRel.DbTools.IDbObjectNode
         }
         if ((project == null) && (JallaRel.DbTools.ServiceManager.ProjectManager.Projects.Length > 0))
         {
-            project = JallaRel.DbTools.ServiceManager.ProjectManager.Projects[0];
+            foreach (IProject project3 in JallaRel.DbTools.ServiceManager.ProjectManager.Projects)
+            {
+                if ((project3.Connection == null) || (project3.Connection == this.GetCurrentObject().ConnectionSupport.DataConnection))
+                {
+                    project = project3;
+                    break;
+                }
+            }
         }
         if (project != null)
         {
