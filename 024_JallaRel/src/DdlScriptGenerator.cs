@@ -683,6 +683,9 @@ internal abstract class DdlScriptGenerator : IDdlBuilder
 		if (owners.ContainsKey(owner))
 		{
 			IList existing = (IList)owners[owner];
+			// A null list already covers all objects of the owner.
+			if (existing == null)
+				return;
 			foreach (object item in items)
 			{
 				// Names already queued are not added twice.
