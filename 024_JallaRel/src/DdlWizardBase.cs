@@ -751,7 +751,10 @@ internal class DdlWizardBase: IWizard
 		string objectType, string ownerName, int index, int count, int total)
 	{
 		// Reports the builder's index and shows the object as schema.object.
-		progressHandler(this, new WizardProgressEventArgs(index, schemaName+"."+objectName));
+		if (progressHandler!=null)
+		{
+			progressHandler(this, new WizardProgressEventArgs(index, schemaName+"."+objectName));
+		}
 	}
 
 	#endregion
