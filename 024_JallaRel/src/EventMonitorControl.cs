@@ -115,6 +115,15 @@ class EventMonitorControl : ToolWindowControl, IConnectable
 		// during the session. They are written before the controls are disposed.
 		if (disposing)
 		{
+			if (bcConnectionSupport != null)
+			{
+				bcConnectionSupport.StateChange -= LogEventHandler;
+				if (alerter.Connection != null)
+				{
+					bcConnectionSupport.UnlockIDbConnection(alerter.Connection, false);
+					alerter.Connection = null;
+				}
+			}
 			alerter.Dispose();
 			alerterTarget.Dispose();
 			pipe.Dispose();
