@@ -172,16 +172,17 @@ internal class ExportWizard : JallaRel.DbTools.Wizards.IWizard
     private void SetIsReading(bool A_0)
     {
         bool lockTaken = false;
+        string lockObject = this.readingFlag;
         try
         {
-            System.Threading.Monitor.Enter(this.readingFlag, ref lockTaken);
+            System.Threading.Monitor.Enter(lockObject, ref lockTaken);
             this.readingFlag = A_0.ToString();
         }
         finally
         {
             if (lockTaken)
             {
-                System.Threading.Monitor.Exit(this.readingFlag);
+                System.Threading.Monitor.Exit(lockObject);
             }
         }
     }
