@@ -582,9 +582,10 @@ internal class ForeignKeyEditorForm : DbObjectEditorForm
 		if (dbObject != null && !loading) 
 		{
 			dbObject.Name = ConvertName(edName.Text);
-			// Overrides UpdateOkState's result directly, so an empty name disables OK even when
+			// Tightens UpdateOkState's result, so an empty name disables OK even when
 			// the columns match.
-			ButtonOk.Enabled = ((DbObject)dbObject).Name != ""; 			
+			UpdateOkState();
+			ButtonOk.Enabled = ButtonOk.Enabled && ((DbObject)dbObject).Name != ""; 			
 		}
 	}
 
