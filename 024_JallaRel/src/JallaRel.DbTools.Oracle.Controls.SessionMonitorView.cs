@@ -598,7 +598,7 @@ ORDER BY stats.statistic#", sid);
 					foreach (DataRow row in sessionTable.Rows)
 					{
 						object rowUsername = row[UsernameColumn];
-						if (rowUsername != null && rowUsername.ToString() == username)
+						if (rowUsername != null && rowUsername != DBNull.Value && rowUsername.ToString() == username)
 						{
 							string commandText = this.GetKillerAction(KillMode.Kill, row[SidColumn].ToString(), row[SerialNoColumn].ToString());
 							this.DoExecuteNonQuery(commandText);
