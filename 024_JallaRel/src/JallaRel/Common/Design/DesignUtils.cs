@@ -276,7 +276,7 @@ namespace JallaRel.Common.Design
 
                 // If the remaining rectangle has a width under 10 or a height of 0 on the primary
                 // screen, the position is reset to the origin and the size is kept.
-                Rectangle r = new Rectangle(rect.Left, rect.Top, rect.Width, rect.Height - rect.Top);
+                Rectangle r = new Rectangle(rect.Left, rect.Top, rect.Width, rect.Height);
                 r.Intersect(Screen.PrimaryScreen.Bounds);
                 if (r.Width < 10 || r.Height == 0)
                 {
