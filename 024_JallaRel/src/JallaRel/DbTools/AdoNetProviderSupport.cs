@@ -397,7 +397,7 @@ namespace JallaRel.DbTools
                                                 document.Sql = sqlText;
                                                 // Update the parameters if available
                                                 if (command != null && command.Parameters.Count > 0)
-                                                    CloneCollection(command, document.SqlExecutor.Parameters);
+                                                    CloneCollection(command.Parameters, document.SqlExecutor.Parameters);
                                                 // Cleared after the reload so the document is not
                                                 // reported as unsaved against text it just received.
                                                 document.Modified = false;
@@ -776,7 +776,7 @@ namespace JallaRel.DbTools
 
             // Initialize the parameters if available
             if (command != null && command.Parameters.Count > 0)
-                CloneCollection(command, document.SqlExecutor.Parameters);
+                CloneCollection(command.Parameters, document.SqlExecutor.Parameters);
 
             document.Name = DocumentName(component);
             // Hook sync events
