@@ -228,7 +228,7 @@ namespace JallaRel.DbTools
 					baseNode = (SqlSyntaxNode)baseNode.Parent;
 				}
 				//validate
-				if (baseNode.Completion != null)
+				if (baseNode.Completion != null && this.members != null)
 				{
 					this.selectedMember =
 						this.members.IndexOf((CodeCompletion)baseNode.Completion);
