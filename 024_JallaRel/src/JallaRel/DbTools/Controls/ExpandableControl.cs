@@ -49,7 +49,7 @@ namespace JallaRel.DbTools.Controls
         /// <param name="parentControl">
         /// The control that will be parent to <see cref="ExpandableControl"/>.
         /// </param>
-        public ExpandableControl(Control parentControl)
+        public ExpandableControl(Control parentControl) : this()
         {
             this.Anchor = AnchorStyles.None;
             this.f_Parent = parentControl;
