@@ -471,6 +471,7 @@ namespace JallaRel.DbTools.Data.Oracle
         IDataReader idr = QueryHelper.ExecuteReader(ConnectionSupport, "SELECT COUNT(*) FROM " + table.FullName);
         idr.Read();
         long rowCount = Convert.ToInt64(idr.GetInt64(0));
+        idr.Close();
 
         // report progress
         OnProgress(Database, tableName, "Table Data", "", 100, 0);
@@ -527,7 +528,7 @@ namespace JallaRel.DbTools.Data.Oracle
           {
             if (i != 0)
               tableLoader += ", ";
-            tableLoader += ((OracleColumn)backupableColumns[i]).Name;
+            tableLoader += OracleNameConverter.Instance.Validate(((OracleColumn)backupableColumns[i]).Name);
           }
           tableLoader += ") ";
         }
@@ -616,7 +617,7 @@ namespace JallaRel.DbTools.Data.Oracle
     // there are three types of numeric characters: Decimal characters, group (or thousands) separators, and list item separators.
     private const string NLS_NUMERIC_CHARACTERS = ".,";
     // specify an ANSI format mask for the default date of a session. The default value of this parameter is determined by NLS_TERRITORY
-    private const string NLS_DATE_FORMAT = "DD.MM.YYYY";
+    private const string NLS_DATE_FORMAT = "DD.MM.YYYY HH24:MI:SS";
     // sets the default time format for dates used for output
     private const string NLS_TIME_FORMAT = "HH24:MI:SS.FF";
     // specify the default format for the TIMESTAMP and TIMESTAMP WITH LOCAL TIME ZONE datatypes
