@@ -242,7 +242,7 @@ namespace JallaRel.DbTools.DbObjects
 		}
 
         /// <summary>
-        /// Checks for the provider key under the IDE's per-version data directory in the
+        /// Checks for the provider key under the IDE's per-version registry root in the
         /// local-machine registry; any failure or missing key gives false.
         /// </summary>
         public static bool IsDdexProviderExist(Guid ddexProviderId, Microsoft.VisualStudio.OLE.Interop.IServiceProvider sp)
@@ -257,7 +257,7 @@ namespace JallaRel.DbTools.DbObjects
                 return false;
 
             object varValue = null;
-            if (vsShell.GetProperty((int)Microsoft.VisualStudio.Shell.Interop.__VSSPROPID.VSSPROPID_AppDataDir, out varValue) == 0)
+            if (vsShell.GetProperty((int)Microsoft.VisualStudio.Shell.Interop.__VSSPROPID.VSSPROPID_VirtualRegistryRoot, out varValue) == 0)
             {
                 if (varValue is string)
                 {
