@@ -743,7 +743,7 @@ namespace JallaRel.DbTools.DbObjects
         /// <summary>
         /// Length wins over precision: Name(length) when length is above 0, else Name(precision) or
         /// Name(precision,scale) when scale is above 0. E.g. length 20 gives "VARCHAR(20)"; length
-        /// 0, precision 10, scale 2 gives "NUMBER(10,2)".
+        /// 0, precision 10, scale 2 gives "NUMBER(10,2)"; with both 0 no size is written.
         /// </summary>
         protected virtual string GetTypeString(DbColumnType columnType, int length, int precision, int scale)
         {
@@ -756,9 +756,8 @@ namespace JallaRel.DbTools.DbObjects
                 result += length.ToString();
                 result += ")";
             }
-            else
+            else if (precision > 0)
             {
-                // With length and precision both 0 this still writes "(0)".
                 result += "(";
                 result += string.Format(precision.ToString());
                 if (scale > 0)

@@ -222,14 +222,14 @@ namespace JallaRel.DbTools.DbObjects
 			typeDef = datatype.i();
 			// A positive length wins over precision, e.g. length 50 gives "TYPE(50)". Otherwise
 			// precision 10 and scale 2 give "TYPE(10,2)"; with scale 0 the result is "TYPE(10)",
-			// and with precision 0 it is "TYPE(0)".
+			// and with precision 0 no size is written, e.g. "TYPE".
 			if (length > 0)
 			{
 				typeDef += "(";
 				typeDef += length.ToString();
 				typeDef += ")";
 			}
-			else
+			else if (precision > 0)
 			{
 				typeDef += "(";
 				typeDef += string.Format(precision.ToString());
