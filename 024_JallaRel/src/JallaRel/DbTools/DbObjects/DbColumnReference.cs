@@ -7,7 +7,7 @@ namespace JallaRel.DbTools.DbObjects
 	internal partial class DbColumnReference : DbObject
 	{
 		#region Constructors
-		public DbColumnReference (DbColumn column) : base ("", column.Owner, column.OwnerObject.ConnectionSupport)
+		public DbColumnReference (DbColumn column) : base (column.Name, column.Owner, column.OwnerObject.ConnectionSupport)
 		{
 			// Image index 4 is the column icon.
 			fImageIndex = 4;
@@ -26,7 +26,7 @@ namespace JallaRel.DbTools.DbObjects
 		#region DbObject Overridden Methods
 		public override string GetText()
 		{
-			// The node shows the referenced column's name; the reference's own name stays empty.
+			// The node shows the referenced column's name, which is also the reference's own name.
 			return fColumn.Name;
 		}
 		#endregion
