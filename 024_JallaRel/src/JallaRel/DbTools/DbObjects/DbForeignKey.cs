@@ -98,6 +98,13 @@ namespace JallaRel.DbTools.DbObjects
 		}
 		#endregion
 		#region DbObject Methods
+		public override void CopyIndexTo(DbObject o, DbTable table)
+		{
+			if (o is DbForeignKey)
+				CopyIndexTo2(o, table);
+			else
+				base.CopyIndexTo(o, table);
+		}
 		public override void CopyIndexTo2(DbObject o, DbTable table)
 		{
 			if (o is DbForeignKey)
