@@ -710,11 +710,11 @@ namespace JallaRel.DbTools.DbObjects
 				}
 			}
 
-			// Handles a primary key that is not in Constraints. It is deleted as soon as it loses
-			// any column, even if other columns remain.
+			// Handles a primary key that is not in Constraints. It is deleted only once it has
+			// lost its last column.
 			if (PrimaryKey != null && Constraints.IndexOf(PrimaryKey) == -1)
 			{
-				if (RefreshIndex(PrimaryKey, tmpColumn))
+				if (RefreshIndex(PrimaryKey, tmpColumn) && PrimaryKey.Columns.Count == 0)
 					DeletePrimaryKey();
 			}
 

@@ -216,7 +216,7 @@ namespace JallaRel.DbTools.DbObjects
 			}
 			// A primary key kept outside the constraint list is handled here, since the loop below
 			// does not see it.
-			if (fPrimaryKey != null && Constraints.IndexOfObject(fPrimaryKey) == -1 && ReferencesColumn(fPrimaryKey, column))
+			if (fPrimaryKey != null && Constraints.IndexOfObject(fPrimaryKey) == -1 && ReferencesColumn(fPrimaryKey, column) && fPrimaryKey.Columns.Count == 0)
 				RemovePrimaryKey();
 			// Remove Column from constraints
 			i = 0;
@@ -229,14 +229,17 @@ namespace JallaRel.DbTools.DbObjects
 					{
 						// An emptied primary key goes through RemovePrimaryKey so column flags and
 						// the key field are reset too; that call removes it from the list, so i is
-						// not decreased on this path.
+						// decreased on this path as well.
 						if (dbConstr != fPrimaryKey)
 						{
 							Constraints.RemoveAt(i);
 							i--;
 						}
 						else
+						{
 							RemovePrimaryKey();
+							i--;
+						}
 					}
 				}
 			}
