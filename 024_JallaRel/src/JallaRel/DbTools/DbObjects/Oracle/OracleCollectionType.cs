@@ -387,6 +387,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			// Fields are set directly so the property side effects do not change the bound or kind
 			// read from the database.
 			m_CollectionType = reader.GetString(4);
+			m_Type = m_CollectionType == "VARYING ARRAY" ? "Array Type" : "Table Type";
 			this.m_UpperBound = reader.GetInt32(5);
 			m_ElemTypeMod = reader.GetString(6);
 			m_ElemTypeOwner = reader.GetString(7);
