@@ -379,12 +379,11 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			ContextMenuItem[] results = base.GetContextMenuItems();
 			ContextMenuItem[] newResults = new ContextMenuItem[results.Length + 1];
 			results.CopyTo(newResults, 0);
-			// Slot 1 is overwritten, not the new last slot. This assumes the base menu has at
-			// least two items. The extra slot added at the end stays null.
+			// The toggle item goes into the extra slot added at the end.
 			if(Enabled)
-				newResults[1] = new ContextMenuItem(UiStrings.Disable(), new EventHandler(ToggleEnabled));
+				newResults[results.Length] = new ContextMenuItem(UiStrings.Disable(), new EventHandler(ToggleEnabled));
 			else
-				newResults[1] = new ContextMenuItem(UiStrings.Enable(), new EventHandler(ToggleEnabled));
+				newResults[results.Length] = new ContextMenuItem(UiStrings.Enable(), new EventHandler(ToggleEnabled));
 			return newResults;
 		}
 		
