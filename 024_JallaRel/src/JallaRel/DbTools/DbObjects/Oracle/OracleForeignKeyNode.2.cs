@@ -55,9 +55,10 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			{
 				sql = "ENABLE";
 			}
-			// The quoted owner fills the table slot, and the quoted constraint name follows.
-			sql = string.Format("ALTER TABLE {0} {1} CONSTRAINT {2}",
+			// The quoted owner and owning table fill the table slot, and the quoted constraint name follows.
+			sql = string.Format("ALTER TABLE {0}.{1} {2} CONSTRAINT {3}",
 				((IdentifierQuoter)ComparerProvider.GetDefault()).Quote(OracleForeignKey.Owner, IdentifierQuoteStyle.Default),
+				((IdentifierQuoter)ComparerProvider.GetDefault()).Quote(OracleForeignKey.OwnerObject.Caption, IdentifierQuoteStyle.Default),
 				sql,
 				((IdentifierQuoter)ComparerProvider.GetDefault()).Quote(OracleForeignKey.Name, IdentifierQuoteStyle.Default));
 			
