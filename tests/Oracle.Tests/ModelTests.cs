@@ -126,5 +126,26 @@ namespace Oracle.Tests
 
             Assert.Equal(new[] { "SAL", "COMM" }, trigger.UpdateColumns.Cast<string>());
         }
+
+        [Fact]
+        public void PackageWithoutABodyReadsFromItsCatalogRow()
+        {
+            var row = new System.Data.DataTable();
+            row.Columns.Add("object_name");
+            row.Columns.Add("object_id", typeof(long));
+            row.Columns.Add("status");
+            row.Columns.Add("created", typeof(DateTime));
+            row.Columns.Add("last_ddl_time", typeof(DateTime));
+            row.Columns.Add("BODY");
+            row.Columns.Add("owner");
+            row.Rows.Add("PKG", 1L, "VALID", DateTime.Today, DateTime.Today, DBNull.Value, "HR");
+            var reader = row.CreateDataReader();
+            reader.Read();
+
+            var package = new OraclePackage(reader, Support());
+
+            Assert.Equal("PKG", package.Name);
+            Assert.Equal("", package.BodyName);
+        }
     }
 }

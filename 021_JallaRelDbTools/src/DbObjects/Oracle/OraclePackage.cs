@@ -356,9 +356,8 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			Created = (DateTime)o;
 			o = reader.GetValue(4);
 			Modified = (DateTime)o;
-			// GetString on a null body name column would fail, so the query must return a value
-			// even when the package has no body.
-			BodyName = reader.GetString(5);
+			// The body column is null for a package without a body (outer join).
+			BodyName = reader.IsDBNull(5) ? string.Empty : reader.GetString(5);
 		}
 
 		/// <include file='Docs.xml' path='docs/properties/property[@name="OraclePackage_SourceText"]/*'/>

@@ -108,9 +108,9 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				SchemaType schemaType = ((OracleDataConnectionSupport)ConnectionSupport).SchemaType;
 
 				if (schemaType == SchemaType.CurrentUser)
-					cmd.CommandText = String.Format("SELECT p.object_name, p.status, p.created, p.last_ddl_time, b.object_name AS BODY, b.status AS BODYSTATUS, user FROM sys.user_objects p,  (SELECT object_name, status FROM sys.user_objects WHERE object_type = 'PACKAGE BODY' AND object_name = '{0}') b WHERE p.object_type = 'PACKAGE' AND p.object_name = '{0}'", EscapeLiteral(Name));
+					cmd.CommandText = String.Format("SELECT p.object_name, p.status, p.created, p.last_ddl_time, b.object_name AS BODY, b.status AS BODYSTATUS, user FROM sys.user_objects p,  (SELECT object_name, status FROM sys.user_objects WHERE object_type = 'PACKAGE BODY' AND object_name = '{0}') b WHERE p.object_type = 'PACKAGE' AND p.object_name = '{0}' AND b.object_name(+) = p.object_name", EscapeLiteral(Name));
 				else
-					cmd.CommandText = String.Format("SELECT p.object_name, p.status, p.created, p.last_ddl_time, b.object_name AS BODY, b.status AS BODYSTATUS, user FROM sys.all_objects p,  (SELECT object_name, status FROM sys.all_objects WHERE owner = '{0}' AND object_type = 'PACKAGE BODY' AND object_name = '{1}') b WHERE p.owner = '{0}' AND p.object_type = 'PACKAGE' AND p.object_name = '{1}'", EscapeLiteral(Owner), EscapeLiteral(Name));
+					cmd.CommandText = String.Format("SELECT p.object_name, p.status, p.created, p.last_ddl_time, b.object_name AS BODY, b.status AS BODYSTATUS, p.owner FROM sys.all_objects p,  (SELECT object_name, status FROM sys.all_objects WHERE owner = '{0}' AND object_type = 'PACKAGE BODY' AND object_name = '{1}') b WHERE p.owner = '{0}' AND p.object_type = 'PACKAGE' AND p.object_name = '{1}' AND b.object_name(+) = p.object_name", EscapeLiteral(Owner), EscapeLiteral(Name));
 
 				// The reader is closed before the source is loaded and the change event is raised,
 				// even when the query fails.
@@ -246,20 +246,20 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 		/// <summary>
 		/// Column order must match the Describe query: 0 name, 1 status, 2 created, 3 last DDL
-		/// time, 4 body name, 5 body status, 6 user.
+		/// time, 4 body name, 5 body status, 6 owner.
 		/// </summary>
 		protected override void LoadFromReader(IDataReader reader)
 		{
 			Name = reader.GetString(0);
-			// The owner comes from the user column of the query, not from an owner column.
+			// The owner comes from column 6 of the query, which is the user for the current-user view.
 			Owner = reader.GetString(6);
 			Status = reader.GetString(1);
 			object value = reader.GetValue(2);
 			Created = (DateTime)value;
 			value = reader.GetValue(3);
 			Modified = (DateTime)value;
-			BodyName = reader.GetString(4);
-			BodyStatus = reader.GetString(5);
+			BodyName = reader.IsDBNull(4) ? string.Empty : reader.GetString(4);
+			BodyStatus = reader.IsDBNull(5) ? string.Empty : reader.GetString(5);
 		}
 
 		protected override string BuildSpecification()
@@ -511,7 +511,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			theMenuItems[2] = new ContextMenuItem(UiStrings.MenuCreateBody(), new EventHandler(this.editBodyMenu_Click));
 			theMenuItems[2].Visible = (BodyName == null || BodyName == string.Empty);
       
-			theMenuItems[3] = new ContextMenuItem(UiStrings.Refresh(), new EventHandler(CreateFullPackageOperation_Click));
+			theMenuItems[3] = new ContextMenuItem(UiStrings.Refresh(), new EventHandler(delegate(object sender, EventArgs e) { Refresh(); }));
 			theMenuItems[4] = new ContextMenuItem(UiStrings.MenuDropBody(), new EventHandler(dropBodyMenu_Click));
 			theMenuItems[4].Visible = (BodyName != null && BodyName != string.Empty);
 			// Starts a new group between the package items and the base items.
