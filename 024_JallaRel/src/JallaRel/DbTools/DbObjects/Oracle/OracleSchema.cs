@@ -432,9 +432,9 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				dataReader = this.ConnectionSupport.ExecuteReader(string.Format("SELECT o.object_name, o.status, o.created, o.last_ddl_time, b.object_name AS BODY, b.status AS BODYSTATUS, o.owner FROM sys.all_objects o, (SELECT object_name, status FROM sys.all_objects WHERE object_type = 'PACKAGE BODY' AND owner = '{0}') b WHERE o.object_type = 'PACKAGE' AND owner = '{0}' AND o.object_name = b.object_name (+)", EscapeLiteral(this.Name)));
 				break;
 			case SchemaType.AllObjects:
-				// Bodies are joined by name only, not by owner. Packages with the same name in
-				// different schemas can therefore match each other's body.
-				dataReader = this.ConnectionSupport.ExecuteReader("SELECT p.object_name, p.status, p.created, p.last_ddl_time, b.object_name AS BODY, b.status AS BODYSTATUS, p.owner FROM sys.all_objects p, (SELECT object_name, status FROM sys.all_objects WHERE object_type = 'PACKAGE BODY') b WHERE p.object_type = 'PACKAGE' AND p.object_name = b.object_name (+)");
+				// Bodies are joined by name and owner, so packages with the same name in
+				// different schemas keep their own body.
+				dataReader = this.ConnectionSupport.ExecuteReader("SELECT p.object_name, p.status, p.created, p.last_ddl_time, b.object_name AS BODY, b.status AS BODYSTATUS, p.owner FROM sys.all_objects p, (SELECT object_name, status, owner FROM sys.all_objects WHERE object_type = 'PACKAGE BODY') b WHERE p.object_type = 'PACKAGE' AND p.object_name = b.object_name (+) AND p.owner = b.owner (+)");
 				break;
 			case SchemaType.CurrentUser:
 				dataReader = this.ConnectionSupport.ExecuteReader("SELECT p.object_name, p.status, p.created, p.last_ddl_time, b.object_name AS BODY, b.status AS BODYSTATUS, user FROM sys.user_objects p,  (SELECT object_name, status FROM sys.user_objects WHERE object_type = 'PACKAGE BODY') b WHERE p.object_type = 'PACKAGE' AND p.object_name = b.object_name (+)");
