@@ -337,11 +337,6 @@ namespace JallaRel.DbTools.DbObjects.Oracle
         private string BuildScript(bool alter)
         {
             StringBuilder builder = new StringBuilder(0x100);
-            if (alter && (this.MinValue <= this.LastNumber))
-            {
-                IDbCommand command = base.ConnectionSupport.CreateCommand("SELECT " + this.FullName + ".NEXTVAL FROM DUAL");
-                command.ExecuteScalar();
-            }
             if (alter)
             {
                 builder.Append("ALTER SEQUENCE ");
