@@ -378,11 +378,11 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			{
                 // Each click toggles the state: the statement is the opposite of the current
                 // Enabled value.
-                commandText = string.Format("ALTER TABLE {0} {1} CONSTRAINT {2}", this.Owner, "DISABLE", this.Name);
+                commandText = string.Format("ALTER TABLE {0} {1} CONSTRAINT {2}", m_Table.FullName, "DISABLE", this.Name);
 			}
             else
             {
-                commandText = string.Format("ALTER TABLE {0} {1} CONSTRAINT {2}", this.Owner, "ENABLE", this.Name);
+                commandText = string.Format("ALTER TABLE {0} {1} CONSTRAINT {2}", m_Table.FullName, "ENABLE", this.Name);
             }
 			ServiceManager.Wait.Start();
 			try

@@ -406,12 +406,12 @@ namespace JallaRel.DbTools.DbObjects.Oracle {
       if (Enabled) {
         sql = string.Format(
             "ALTER TABLE {0} {1} CONSTRAINT {2}",
-            Owner, "DISABLE", Name);
+            Table.FullName, "DISABLE", Name);
       }
       else {
         sql = string.Format(
             "ALTER TABLE {0} {1} CONSTRAINT {2}",
-            Owner, "ENABLE", Name);
+            Table.FullName, "ENABLE", Name);
       }
       ServiceManager.Wait.Start();
       try {
@@ -431,12 +431,16 @@ namespace JallaRel.DbTools.DbObjects.Oracle {
     }
 
     /// <summary>
-    /// Keys that are not duplicates are dropped by their column list, e.g. ALTER TABLE S.T DROP
-    /// UNIQUE (A, B); columns are loaded first if the list is still empty.
+    /// Unique keys that are not duplicates are dropped by their column list, e.g. ALTER TABLE S.T DROP
+    /// UNIQUE (A, B); columns are loaded first if the list is still empty. A primary key is dropped
+    /// with DROP PRIMARY KEY.
     /// </summary>
     protected override string GetDropIndexSql() {
       if (IsDuplicate)
         return base.GetDropIndexSql();
+
+      if (IsPrimary)
+        return "ALTER TABLE " + Table.FullName + " DROP PRIMARY KEY";
 
       string columns = "UNIQUE (";
       if (Columns.Count == 0)
