@@ -47,9 +47,10 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			{
 				sql = "ENABLE";
 			}
-			// The owner is quoted into the table slot, and the constraint name is quoted too.
-			sql = string.Format("ALTER TABLE {0} {1} CONSTRAINT {2}",
+			// The owner and the owning table are quoted into the table slot, and the constraint name is quoted too.
+			sql = string.Format("ALTER TABLE {0}.{1} {2} CONSTRAINT {3}",
 				((IdentifierQuoter)ComparerProvider.GetDefault()).Quote(OracleCheckConstraint.Owner, IdentifierQuoteStyle.Default),
+				((IdentifierQuoter)ComparerProvider.GetDefault()).Quote(OracleCheckConstraint.OwnerObject.Name, IdentifierQuoteStyle.Default),
 				sql,
 				((IdentifierQuoter)ComparerProvider.GetDefault()).Quote(OracleCheckConstraint.Name, IdentifierQuoteStyle.Default));
 

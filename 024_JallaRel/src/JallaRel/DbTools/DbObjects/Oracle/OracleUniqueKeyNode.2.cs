@@ -54,10 +54,11 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			{
 				sql = "ENABLE";
 			}
-			// The table slot holds the quoted owner, not a table name, with the quoted constraint
+			// The table slot holds the quoted owner and table name, with the quoted constraint
 			// name after it.
-			sql = string.Format("ALTER TABLE {0} {1} CONSTRAINT {2}",
+			sql = string.Format("ALTER TABLE {0}.{1} {2} CONSTRAINT {3}",
 				((IdentifierQuoter)ComparerProvider.GetDefault()).Quote(OracleUniqueKey.Owner, IdentifierQuoteStyle.Default),
+				((IdentifierQuoter)ComparerProvider.GetDefault()).Quote(OracleUniqueKey.OwnerObject.Name, IdentifierQuoteStyle.Default),
 				sql,
 				((IdentifierQuoter)ComparerProvider.GetDefault()).Quote(OracleUniqueKey.Name, IdentifierQuoteStyle.Default));
 			
