@@ -147,5 +147,28 @@ namespace Oracle.Tests
             Assert.Equal("PKG", package.Name);
             Assert.Equal("", package.BodyName);
         }
+
+        [Fact]
+        public void PlainViewIsReadFromARowWithoutObjectViewColumns()
+        {
+            var row = new System.Data.DataTable();
+            row.Columns.Add("owner");
+            row.Columns.Add("view_name");
+            row.Columns.Add("object_id", typeof(long));
+            row.Columns.Add("status");
+            row.Columns.Add("created", typeof(DateTime));
+            row.Columns.Add("last_ddl_time", typeof(DateTime));
+            foreach (var name in new[] { "text", "type_text", "oid_text", "view_type_owner", "view_type" })
+                row.Columns.Add(name);
+            row.Rows.Add("HR", "EMP_V", 1L, "VALID", DateTime.Today, DateTime.Today, "SELECT * FROM emp",
+                DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value);
+            var reader = row.CreateDataReader();
+            reader.Read();
+
+            var view = new OracleView(reader, Support(), false);
+
+            Assert.Equal("EMP_V", view.Name);
+            Assert.Null(view.ViewType);
+        }
     }
 }

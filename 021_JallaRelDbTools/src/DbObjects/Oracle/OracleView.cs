@@ -584,10 +584,10 @@ WHERE o.owner = '{0}' AND o.object_type = '{1}' AND LOWER(o.object_name) = '{2}'
 			// values.
 			if (ConnectionSupport.ServerVersionNumber >= 80000)
 			{
-				typeText = reader.GetString(reader.GetOrdinal("type_text"));	// type_text
-				oidText = reader.GetString(reader.GetOrdinal("oid_text"));	// oid_text
-				viewTypeOwner = reader.GetString(reader.GetOrdinal("view_type_owner"));	// view_type_owner
-				viewType = reader.GetString(reader.GetOrdinal("view_type"));	// view_type
+				typeText = reader.GetValue(reader.GetOrdinal("type_text")) as string;	// type_text
+				oidText = reader.GetValue(reader.GetOrdinal("oid_text")) as string;	// oid_text
+				viewTypeOwner = reader.GetValue(reader.GetOrdinal("view_type_owner")) as string;	// view_type_owner
+				viewType = reader.GetValue(reader.GetOrdinal("view_type")) as string;	// view_type
 			}
 		}
 

@@ -164,6 +164,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle {
       viewObject.viewTypeOwner = viewTypeOwner;
       viewObject.viewType = viewType;
       viewObject.force = force;
+      viewObject.restriction = restriction;
     }
 
     /// <summary>
@@ -370,7 +371,8 @@ namespace JallaRel.DbTools.DbObjects.Oracle {
                 + "FROM sys.all_objects o, sys.all_views v "
                 + "WHERE o.object_type = 'VIEW' AND "
                 + "o.object_name = v.view_name AND o.owner = "
-                + "v.owner AND v.view_name = :name");
+                + "v.owner AND o.owner = '{0}' AND v.view_name = :name",
+                EscapeLiteral(Owner));
             break;
           case SchemaType.CurrentUser:
             sql = string.Format(
@@ -444,6 +446,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle {
     CheckOption = false;
     ReadOnly = false;
     restriction = false;
+    constraint = null;
 
       string sql = Sql.ToUpper();
 
@@ -518,10 +521,10 @@ namespace JallaRel.DbTools.DbObjects.Oracle {
 
       if (((OracleDataConnectionSupport)
           ConnectionSupport).ServerVersionNumber >= 80000) {
-        typeText = reader.GetString(reader.GetOrdinal("type_text"));
-        oidText = reader.GetString(reader.GetOrdinal("oid_text"));
-        viewTypeOwner = reader.GetString(reader.GetOrdinal("view_type_owner"));
-        viewType = reader.GetString(reader.GetOrdinal("view_type"));
+        typeText = reader.GetValue(reader.GetOrdinal("type_text")) as string;
+        oidText = reader.GetValue(reader.GetOrdinal("oid_text")) as string;
+        viewTypeOwner = reader.GetValue(reader.GetOrdinal("view_type_owner")) as string;
+        viewType = reader.GetValue(reader.GetOrdinal("view_type")) as string;
       }
     }
 
@@ -584,7 +587,9 @@ namespace JallaRel.DbTools.DbObjects.Oracle {
           view.Append("READ ONLY");
         }
         else {
-          view.AppendFormat("CHECK OPTION CONSTRAINT {0}", Constraint);
+          view.Append("CHECK OPTION");
+          if (!string.IsNullOrEmpty(Constraint))
+            view.AppendFormat(" CONSTRAINT {0}", Constraint);
         }
       }
 
