@@ -84,7 +84,7 @@ namespace JallaRel.DbTools.Debugging.Oracle
 		PkgspecOrToplevel = 1,
 		PkgBody = 2,
 		Trigger = 3,
-		None = 127,
+		None = 255,
 	}
 
 	/// <summary>
