@@ -109,7 +109,8 @@ internal class OracleDebugSession
 		DebugUtils.TuneParams(m_target7Command.Parameters, ParameterDirection.Output, 0, 1);
 		DebugUtils.TuneParams(m_target7Command.Parameters, OracleDbType.Integer, 1, 0);
 
-		m_target7Command.Parameters[1].Value = timeout;
+		if (m_support.ServerVersionNumber >= 80000)
+			m_target7Command.Parameters[1].Value = timeout;
 
 		ExecuteSql(m_target7Command);
 		// This is the id bound as :Debug_Session_ID in AttachSession.
@@ -158,7 +159,8 @@ internal class OracleDebugSession
 
 		// The connection is always left closed on return, including when it was already closed on
 		// entry.
-		m_targetConn.Open();
+		if (m_targetConn.State == ConnectionState.Closed)
+			m_targetConn.Open();
 		m_targetConn.Close();
 	}
 
