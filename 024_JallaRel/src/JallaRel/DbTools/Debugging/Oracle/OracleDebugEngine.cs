@@ -123,9 +123,9 @@ namespace JallaRel.DbTools.Debugging.Oracle
 		/// <param name="program">Program for debugging</param>
 		public void DestroyProgram(IDebugProgram program)
 		{
-			// Assumes programActive is set; a call after OnProgramTerminated has cleared it throws
-			// a NullReferenceException.
-			if (programActive.Terminated)
+			// A call after OnProgramTerminated has cleared programActive is treated as already
+			// terminated.
+			if (programActive == null || programActive.Terminated)
 			{
 				// alread terminated - do nothing
 			}
