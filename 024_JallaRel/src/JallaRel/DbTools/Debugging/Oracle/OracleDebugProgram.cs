@@ -298,9 +298,8 @@ namespace JallaRel.DbTools.Debugging.Oracle
 			FramesCache.Add(Frame);
 			callStack.Add(Frame);
 
-			// The backing field is set directly, so the poll timer stays off until the first step
-			// sets BreakMode through the property.
-			breakMode = true;
+			// Set through the property, so the poll timer runs while stopped at the first line.
+			BreakMode = true;
 			Debugger.OnProgramLoaded(this);
 		}
 
@@ -600,11 +599,10 @@ namespace JallaRel.DbTools.Debugging.Oracle
 		{
 			Connection.StateChange -= connectionFailure;
 
-			// Sessions are closed only while the program is still running; callers that set Stoped
-			// first skip the disconnect.
-			if (!Stoped)
+			// Sessions are closed only if both were created.
+			TS.Change(Timeout.Infinite,Timeout.Infinite); 
+			if (MyDebugger != null && MyDbConsole != null)
 			{
-				TS.Change(Timeout.Infinite,Timeout.Infinite); 
 				MyDebugger.Disconnect();			
 				MyDbConsole.ResetConnection();
 			}
