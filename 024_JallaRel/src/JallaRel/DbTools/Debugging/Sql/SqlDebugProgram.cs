@@ -328,9 +328,8 @@ namespace JallaRel.DbTools.Debugging.Sql {
           break;
         case StepKind.skStepIn:
           if (executor.Moniker != _currentStackFrame.DocumentContext.Document) {
-            if (possibleStackFrame != null) {
-              _pauseSent = true;
-            }
+            reasonToBreak = BreakReasons.Step;
+            _pauseSent = true;
           }
           else {
             reasonToBreak = BreakReasons.Step;
