@@ -115,6 +115,11 @@ namespace JallaRel.DbTools.EventMonitor
     {
       if (disposing)
       {
+        if (fConnectionSupport != null && fAlerter.Connection != null)
+        {
+          fConnectionSupport.UnlockIDbConnection(fAlerter.Connection, false);
+          fAlerter.Connection = null;
+        }
         fAlerter.Dispose();
         fAlerterWithoutErrors.Dispose();
         fPipe.Dispose();
