@@ -537,7 +537,7 @@ namespace JallaRel.DbTools.IntelliSense
 					start = this.end = this.position;
 				}
 				// selection?
-				if (this.name != string.Empty || append == true)
+				if (append == true)
 				{
 					this.name = string.Empty;
 					complexity = 0;
