@@ -155,5 +155,30 @@ namespace Shell.Tests
             for (DateTime end = DateTime.Now.AddSeconds(5); !list.Items.Contains("id") && DateTime.Now < end; Application.DoEvents()) { }
             Assert.Equal(new[] { "id", "name" }, list.Items.Cast<string>().OrderBy(x => x));
         }
+
+        /// <summary>The completion list matches whole names: removing or merging a name that only starts a listed name
+        /// leaves that entry alone and adds the new one, and a name is found as the start of the list's last entry.</summary>
+        [Fact]
+        public void CompletionListTellsAWholeNameFromItsStart()
+        {
+            JallaRel.DbTools.IntelliSense.CompletionProvider.NameConverter = MySqlNameConverter.Instance;
+            var list = new JallaRel.DbTools.IntelliSense.DbListMemberCollection(false, false);
+            list.Add(new JallaRel.DbTools.IntelliSense.CodeCompletion(null, "table1", 0x4000L, null));
+            list.Add(new JallaRel.DbTools.IntelliSense.CodeCompletion(null, "zeta", 0x4000L, null));
+            list.Sort();
+            list.Remove(new JallaRel.DbTools.IntelliSense.CodeCompletion(null, "tab", 0x4000L, null));
+            list.Remove((object)new JallaRel.DbTools.IntelliSense.CodeCompletion(null, "tab", 0x4000L, null));
+            Assert.Equal(new[] { "table1", "zeta" }, list.Cast<object>().Select(item => item.ToString()));
+
+            var other = new JallaRel.DbTools.IntelliSense.DbListMemberCollection(false, false);
+            other.Add(new JallaRel.DbTools.IntelliSense.CodeCompletion(null, "tab", 0x4000L, null));
+            other.Add(new JallaRel.DbTools.IntelliSense.CodeCompletion(null, "ZETA", 0x4000L, null));
+            list.Merge(other, 0x4000L);
+            Assert.Equal(new[] { "tab", "table1", "zeta" }, list.Cast<object>().Select(item => item.ToString()));
+
+            list.RemoveAt(0);
+            Assert.Equal(1, list.IndexOf((object)"zet"));
+        }
+
     }
 }

@@ -121,7 +121,11 @@ namespace JallaRel.DbTools.IntelliSense
 		{
 			lock (base.SyncRoot)
 			{
-				base.Remove(completion);
+				int index = base.IndexOf(completion);
+				if (index >= 0)
+				{
+					base.RemoveAt(index);
+				}
 			}
 		}
 		public override int Add(object value)
@@ -170,7 +174,11 @@ namespace JallaRel.DbTools.IntelliSense
 			}
 			lock (base.SyncRoot)
 			{
-				base.Remove(obj);
+				int index = base.IndexOf(obj);
+				if (index >= 0)
+				{
+					base.RemoveAt(index);
+				}
 			}
 		}
 		public override void RemoveAt(int index)
@@ -189,7 +197,7 @@ namespace JallaRel.DbTools.IntelliSense
 				{
 					// An item is skipped only when its type is among the given types and it is
 					// already present; items of other types are always added, even if duplicated.
-					if ((types & codeCompletion.Type) == 0L || this.IndexOf(codeCompletion) < 0)
+					if ((types & codeCompletion.Type) == 0L || !this.IsPresent(codeCompletion))
 					{
 						merged.Add(codeCompletion);
 					}
@@ -317,7 +325,7 @@ namespace JallaRel.DbTools.IntelliSense
 			// point. Example: -3 gives 3, and entry 2 is then checked as a prefix match.
 			int position = Math.Abs(index);
 			int start = position;
-			while (position > 0 && position < base.Count && string.Compare((base[position - 1] as CodeCompletion).DisplayText, 0, text, 0, length, false) == 0)
+			while (position > 0 && position <= base.Count && string.Compare((base[position - 1] as CodeCompletion).DisplayText, 0, text, 0, length, false) == 0)
 			{
 				position--;
 			}
@@ -328,6 +336,28 @@ namespace JallaRel.DbTools.IntelliSense
 			// A miss returns the position negated, so callers must treat any result of 0 or less
 			// as not found. A real hit at index 0 also comes back as 0.
 			return -start;
+		}
+		private bool IsPresent(CodeCompletion completion)
+		{
+			int index = this.IndexOf(completion);
+			if (index < 0 || !(this._comparer is ObjectToStringComparer))
+			{
+				return index >= 0;
+			}
+			string text = completion.DisplayText;
+			for (int i = index; i < base.Count; i++)
+			{
+				string displayText = (base[i] as CodeCompletion).DisplayText;
+				if (string.Compare(displayText, 0, text, 0, text.Length, true) != 0)
+				{
+					return false;
+				}
+				if (string.Compare(displayText, text, true) == 0)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 		private int IndexOf(ICodeCompletion completion)
 		{
