@@ -332,6 +332,9 @@ namespace JallaRel.DbTools.IntelliSense
 
 					local = cc;
 					localItems = items;
+
+					if (cc == null)
+						break;
 				}
 			}
 
@@ -411,7 +414,8 @@ namespace JallaRel.DbTools.IntelliSense
 					{
 						dbCollection = parent.GetMembers(bitType);
 
-						collection.AddRange(Search(pattern, (parent == null) ? null : parent.Name, dbCollection, allowedTypes, lookIn));
+						if (dbCollection != null)
+							collection.AddRange(Search(pattern, (parent == null) ? null : parent.Name, dbCollection, allowedTypes, lookIn));
 					}
 				}
 			}

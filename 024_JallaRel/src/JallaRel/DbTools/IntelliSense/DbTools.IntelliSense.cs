@@ -340,6 +340,10 @@ namespace JallaRel.DbTools.IntelliSense {
 					
 					previous = current;
 					previousList = list;
+
+					if (current == null) {
+						break;
+					}
 				}
 			}
 			
@@ -409,7 +413,9 @@ namespace JallaRel.DbTools.IntelliSense {
 					if (parent != null && parent.Members != null) {
 						all = parent.GetCompletions(bit);
 
-						candidates.AddRange(Search(pattern, parent == null ? null : parent.Name, all, allowedTypes, fullSearch));
+						if (all != null) {
+							candidates.AddRange(Search(pattern, parent == null ? null : parent.Name, all, allowedTypes, fullSearch));
+						}
 					}
 				}
 			}
