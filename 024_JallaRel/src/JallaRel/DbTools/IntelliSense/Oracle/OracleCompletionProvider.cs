@@ -509,7 +509,7 @@ AND owner = '{1}' AND {2} order by position",
 						_over			= _reader.GetString(3);
 					if (!_Overload.ContainsKey(_over))
 						_Overload[_over]	= new System.Collections.ArrayList();
-					string _name	= _reader.GetString(0);
+					string _name	= _reader.IsDBNull(0) ? String.Empty : _reader.GetString(0);
 					  ((ArrayList) _Overload[_over]).Add(
 						  new DbParameterMember(_name, _reader.GetString(1), _reader.GetString(2)));
 				}
