@@ -180,5 +180,13 @@ namespace Shell.Tests
             Assert.Equal(1, list.IndexOf((object)"zet"));
         }
 
+        /// <summary>An empty completion list finds no member for a typed word.</summary>
+        [Fact]
+        public void EmptyCompletionListFindsNoMember()
+        {
+            bool singular;
+            Assert.Equal(-1, new JallaRel.DbTools.IntelliSense.SqlListMembers().FindMember("sel", out singular));
+            Assert.False(singular);
+        }
     }
 }

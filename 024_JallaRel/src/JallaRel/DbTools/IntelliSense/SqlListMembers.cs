@@ -293,6 +293,9 @@ namespace JallaRel.DbTools.IntelliSense
 
 		int DichotomicSearch(string name, CompletionSearchComparer cmpr, out bool singular)
 		{
+			singular = false;
+			if (Count == 0)
+				return -1;
 			int min = 0;
 			int max = Count - 1;
 			int middle = Count / 2;
