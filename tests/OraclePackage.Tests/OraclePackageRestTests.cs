@@ -87,6 +87,71 @@ namespace OraclePackage.Tests
             Assert.Same(first, pool.AcquireConnection());
             Assert.Throws<InvalidOperationException>(() => pool.StartTransaction());
         }
+
+        // A transaction taken on a pooled connection that was dropped opens it again; returning a connection borrowed
+        // before the transaction frees that one, not the transaction's.
+        [Fact]
+        public void TransactionReopensADroppedConnectionAndReturnsFreeTheirOwnSlot()
+        {
+            var support = new Mock<IDataConnectionSupport>();
+            support.Setup(s => s.CreateIDbConnection()).Returns(() => new PooledConnection());
+            var pool = new MultiConnection(support.Object);
+            pool.OpenConnections();
+            var before = pool.AcquireConnection();
+            var dropped = pool.AcquireConnection();
+            pool.ReleaseConnection(dropped, false);
+            dropped.Close();
+
+            pool.StartTransaction();
+            var owner = pool.AcquireConnection();
+            Assert.Same(dropped, owner);
+            Assert.Equal(System.Data.ConnectionState.Open, owner.State);
+            pool.ReleaseConnection(before, false);
+            pool.ReleaseConnection(owner, false);
+            pool.CommitTransaction();
+            Assert.Same(before, pool.AcquireConnection());
+        }
+
+        // An error reported while the pool opens closes the connections it opened.
+        [Fact]
+        public void ConnectErrorClosesTheOpenedConnections()
+        {
+            var opened = new System.Collections.Generic.List<PooledConnection>();
+            var support = new Mock<IDataConnectionSupport>();
+            support.Setup(s => s.CreateIDbConnection()).Returns(() => { var c = new PooledConnection(); opened.Add(c); return c; });
+            var pool = new MultiConnection(support.Object);
+            pool.ConnectError = new ApplicationException("refused");
+
+            Assert.Throws<ApplicationException>(() => pool.OpenConnections());
+            Assert.Equal(System.Data.ConnectionState.Closed, opened.Single().State);
+        }
+
+        private class PooledConnection : System.Data.Common.DbConnection
+        {
+            private System.Data.ConnectionState state;
+            public override string ConnectionString { get; set; }
+            public override string Database { get { return ""; } }
+            public override string DataSource { get { return ""; } }
+            public override string ServerVersion { get { return ""; } }
+            public override System.Data.ConnectionState State { get { return state; } }
+            public override void ChangeDatabase(string databaseName) { }
+            public override void Open() { SetState(System.Data.ConnectionState.Open); }
+            public override void Close() { SetState(System.Data.ConnectionState.Closed); }
+            protected override System.Data.Common.DbCommand CreateDbCommand() { throw new NotSupportedException(); }
+            protected override System.Data.Common.DbTransaction BeginDbTransaction(System.Data.IsolationLevel isolationLevel)
+            {
+                if (state != System.Data.ConnectionState.Open)
+                    throw new InvalidOperationException("Connection is closed.");
+                return new Mock<System.Data.Common.DbTransaction>().Object;
+            }
+            private void SetState(System.Data.ConnectionState value)
+            {
+                System.Data.ConnectionState old = state;
+                state = value;
+                if (old != value)
+                    OnStateChange(new System.Data.StateChangeEventArgs(old, value));
+            }
+        }
     }
 
     // A dialog keeps its bounds in the registry: a saved position comes back, and one whose caption would lie off the

@@ -171,6 +171,7 @@ namespace JallaRel.DbTools
 					// OperationAbortedException.
 					if (mConnectError != null)
 					{
+						mState = ConnectionState.Open;
 						CloseConnections();
 						ServiceManager.HandleException(this, mConnectError);
 						mConnectError = null;
@@ -308,17 +309,17 @@ namespace JallaRel.DbTools
 						if (!connInfo.InUse)
 						{
 							connInfo.InUse = true;
+							if (mState == ConnectionState.Open && connInfo.Connection.State == ConnectionState.Closed)
+							{
+								connInfo.Connection.Open();
+							}
+
 							// The first free slot taken after StartTransaction becomes the
 							// transaction owner.
 							if (mInTransaction)
 							{
 								mTransaction = connInfo.Connection.BeginTransaction();
 								mActiveInfo = connInfo;
-							}
-
-							if (mState == ConnectionState.Open && connInfo.Connection.State == ConnectionState.Closed)
-							{
-								connInfo.Connection.Open();
 							}
 							return connInfo.Connection;
 						}
@@ -389,8 +390,8 @@ namespace JallaRel.DbTools
 
 			lock(this)
 			{
-				// Inside a transaction, the conn argument is ignored and the owning slot is freed.
-				if (mActiveInfo != null)
+				// Inside a transaction, releasing the owning connection frees the owning slot.
+				if (mActiveInfo != null && mActiveInfo.Connection == conn)
 				{
 					mActiveInfo.InUse = false;
 				}
