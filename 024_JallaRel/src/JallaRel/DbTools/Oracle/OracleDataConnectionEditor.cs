@@ -155,9 +155,9 @@ namespace JallaRel.DbTools.Oracle
 			cbConnectMode.SelectedIndex = (int)_oraConnectionString.ConnectMode;
 			// Fit the value.
 			if (_oraConnectionString.ConnectMode == OracleConnectMode.SysDba)
-				cbConnectMode.SelectedIndex = 2;
-			else if (_oraConnectionString.ConnectMode == OracleConnectMode.SysOper)
 				cbConnectMode.SelectedIndex = 1;
+			else if (_oraConnectionString.ConnectMode == OracleConnectMode.SysOper)
+				cbConnectMode.SelectedIndex = 2;
 			else
 				cbConnectMode.SelectedIndex = 0;
 
@@ -1170,11 +1170,11 @@ namespace JallaRel.DbTools.Oracle
 			if (_isLoading)
 				return;
 
-			// Index 2 is SYSDBA and 1 is SYSOPER, matching the order of the items. Normal removes
+			// Index 1 is SYSDBA and 2 is SYSOPER, matching the order of the items. Normal removes
 			// the key.
-			if (cbConnectMode.SelectedIndex == 2) // SYSDBA
+			if (cbConnectMode.SelectedIndex == 1) // SYSDBA
 				_oraConnectionString.ConnectMode = OracleConnectMode.SysDba;
-			else if (cbConnectMode.SelectedIndex == 1) // SYSOPER
+			else if (cbConnectMode.SelectedIndex == 2) // SYSOPER
 				_oraConnectionString.ConnectMode = OracleConnectMode.SysOper;
 			else // NORMAL
 				_oraConnectionString.Remove("Connect Mode");
