@@ -323,11 +323,13 @@ public partial class OracleDataConnectionSupport: DataConnectionSupport
 			// types are tried against it.
 			bool describeConnection = true;
 
+			string requestedName = name;
+
 			foreach( string objectType in types )
 			{
 				// The schema is passed by ref so a schema already resolved for an earlier type is
 				// kept for the types that follow.
-				string[] qualifers = GetObjectQualifiers( name, objectType, ref schema );
+				string[] qualifers = GetObjectQualifiers( requestedName, objectType, ref schema );
 
 				if( schema == null )
 				{
@@ -539,7 +541,18 @@ public partial class OracleDataConnectionSupport: DataConnectionSupport
 						
 						if( describe )
 						{
-							Describe( result );
+							try
+							{
+								Describe( result );
+								error = null;
+							}
+							catch( Exception e )
+							{
+								ErrorLogger.a( e );
+								
+								result = null;
+								error  = e;
+							}
 						}
 					}
 					break;
