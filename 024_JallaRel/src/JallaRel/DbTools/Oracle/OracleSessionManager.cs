@@ -564,7 +564,7 @@ namespace JallaRel.DbTools.Oracle
 						foreach (DataRow row in sessions.Rows)
 						{
 							object value = row[colUserName];
-							if (value != null && value.ToString() == username)
+							if (value != null && value != DBNull.Value && value.ToString() == username)
 							{
 								string cmdText = GetKillText(KillSessionType.Kill, row[colSid].ToString(), row[colSerial].ToString());
 								ExecuteNonQuery(cmdText);
