@@ -263,15 +263,16 @@ namespace JallaRel.DbTools.Oracle
                 {
                     OracleParameter para = null;
                     int curStIndex = script.Statements.IndexOf(statementInfo.SqlStatement);
-                    // Only the last key visited decides the result: a later non-matching key
-                    // resets para to null.
+                    // The first matching key visited decides the result; non-matching keys leave
+                    // para as null.
                     foreach (int i in variables.Keys)
                     {
                         if (curStIndex > i)
                         {
                             para = ((OracleParameter) variables[i]);
-                            if (string.Compare(para.ParameterName, valName, true) != 0)
-                                para = null;
+                            if (string.Compare(para.ParameterName, valName, true) == 0)
+                                break;
+                            para = null;
                         }
                     }
                     if (para != null && CheckValue(para, value))
@@ -412,7 +413,7 @@ namespace JallaRel.DbTools.Oracle
                             foreach (int i in variables.Keys)
                             {
                                 if (varNowIndex <= i)
-                                    break;
+                                    continue;
                                 int paramInd = statementCommand.Parameters.IndexOf(((OracleParameter) variables[i]).ParameterName);
                                 if (paramInd >= 0)
                                     statementCommand.Parameters[paramInd] = ((ICloneable) variables[i]).Clone();
@@ -1333,7 +1334,7 @@ namespace JallaRel.DbTools.Oracle
                     token = fLexer.PeekNextToken();
                 }
             }
-            return statement.Text.Substring(start, end - start);
+            return CautionaryVariables(statement.Text).Substring(start, end - start);
         }
 
         private IDataReader ExecuteSet(OracleSqlStatement statement)
@@ -2360,7 +2361,7 @@ end;";
                 {
                     if (builder[j] == '&')
                     {                        
-                        for (int i = 0; i < fDefineNames.Count; i++)
+                        for (int i = fDefineNames.Count - 1; i >= 0; i--)
                         {
                             string key = (string) fDefineNames.GetKey(i);
                             bool flag = true;
@@ -2382,6 +2383,7 @@ end;";
                                 // then goes on from inside the inserted value.
                                 builder.Remove(j, key.Length + 1);
                                 builder.Insert(j, fDefineNames.GetByIndex(i));
+                                break;
                             }
                         }
                     }
@@ -2405,10 +2407,10 @@ end;";
             {
                 string first = (string) obj1;
                 string second = (string) obj2;
-                // The length difference plus the offset is never zero for keys of different
-                // lengths, so only same-length keys can be taken as equal.
+                // The length difference is never zero for keys of different lengths, so only
+                // same-length keys can be taken as equal.
                 if (first.Length != second.Length)
-                    return ((first.Length - second.Length) + 0x186a0);
+                    return (first.Length - second.Length);
                 return string.Compare(first, second, true);
             }
         }
