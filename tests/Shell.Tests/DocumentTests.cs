@@ -109,6 +109,22 @@ namespace Shell.Tests
             Assert.Equal("THEN", block.Childs.Single(n => n.Name == "IF").Childs.Single().Name);
         }
 
+        /// <summary>The SQL parser keeps a routine's parameter type when a clause follows the type (a character set).</summary>
+        [Fact]
+        public void SqlParserKeepsAParametersTypeBeforeItsCharacterSet()
+        {
+            ISqlDocument document = (ISqlDocument)MySqlProviderModule.Instance.CreateObject("SqlEditor");
+            ServiceManager.Documents.ActiveDocument = document;
+            ITextEditor editor = (ITextEditor)document.Views["Text"].Control;
+            editor.Text = "CREATE PROCEDURE p(IN a VARCHAR(20) CHARSET utf8, IN b INT)\nBEGIN\n  SELECT a;\nEND;";
+            VelneNo.Syntax.ISyntaxNode root = ((VelneNo.Syntax.Parser)editor.Parser).SyntaxTree.Root;
+            JallaRel.DbTools.IntelliSense.CodeCompletion routine = (JallaRel.DbTools.IntelliSense.CodeCompletion)
+                ((SqlSyntaxNode)root.Childs.Single(n => n.Name == "p")).Completion;
+            VelneNo.Syntax.IParameterMember[] parameters = routine.Overload ? routine.Parameters
+                : ((JallaRel.DbTools.IntelliSense.CodeCompletion)routine.Members.Cast<object>().First()).Parameters;
+            Assert.Equal(new[] { "VARCHAR(20)", "INT" }, parameters.Cast<JallaRel.DbTools.IntelliSense.DbParameterMember>().Select(p => p.DataType));
+        }
+
         /// <summary>The shell's Execution Plan command shows the SQL editor's Plan view with the server's plan of the editor's
         /// statement: a UNION's rows under their select types.</summary>
         [Fact]

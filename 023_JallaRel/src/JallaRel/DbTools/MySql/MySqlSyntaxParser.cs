@@ -1370,7 +1370,10 @@ namespace JallaRel.DbTools.MySql
                         position = TokenPosition;
                 }
                 else if (br == 2)
+                {
                     dataType = ParseDataType();
+                    br++;
+                }
             }
 
             if (name != null)

@@ -1116,6 +1116,7 @@ namespace JallaRel.DbTools.Oracle
 				if (stage == 2)
 				{
 					dataType = this.ParseDataType();
+					stage++;
 				}
 			}
 
