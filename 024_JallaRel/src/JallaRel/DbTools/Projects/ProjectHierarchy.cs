@@ -2040,7 +2040,7 @@ namespace JallaRel.DbTools.Projects
 		/// This is the parser thread body. It parses one file per task until GetTask finds nothing
 		/// valid, then posts ParseQueueComplete to the UI thread. synchronize stays false until a
 		/// parse succeeds, so no completion is posted for a task that was never parsed. Any
-		/// exception is traced and rethrown, which ends the thread.
+		/// exception is traced and that file is skipped.
 		/// </summary>
 		private void ParseFiles()
 		{
@@ -2061,7 +2061,7 @@ namespace JallaRel.DbTools.Projects
 				catch (Exception excep)
 				{
 					JallaRel.DbTools.Utils.Tracer.WriteException(excep);
-					throw;
+					synchronize = false;
 				}
 				// close is checked after each file so the thread stops without posting the
 				// queue-complete callback once the project is closing.
@@ -2191,6 +2191,7 @@ namespace JallaRel.DbTools.Projects
 			{
 				// The cancel command is visible only while a deploy is running.
 				sender.Visible = !enabled;
+				enabled = !enabled;
 			}
 			sender.Enabled = enabled;
 		}
