@@ -34,10 +34,13 @@ namespace JallaRel.DbTools
 						{
 							m_AutoFormatStatementStatus = GetAutoFormatStatus();
 						}
+						else 
+						{
+							m_AutoFormatStatementStatus = "";
+						}
 
 						// Data modification is inferred only from the INSERT, UPDATE or DELETE
-						// status strings, so with auto format off the status from the previous
-						// text decides it.
+						// status strings, so with auto format off it is not inferred.
 						m_IsDataModification = m_AutoFormatStatementStatus == SR.StatementInfo_InsertSucceeded ||
 							m_AutoFormatStatementStatus == SR.StatementInfo_UpdateSucceeded ||
 							m_AutoFormatStatementStatus == SR.StatementInfo_DeleteSucceeded;
