@@ -161,8 +161,8 @@ namespace JallaRel.DbTools.Vs
 
         /// <summary>
         /// This brings an existing subtree back in line with the native nodes. Any child whose node
-        /// has gone is removed, and NextSibling is read before that removal. Expanded children only
-        /// have their own properties refreshed, while collapsed children are walked in full.
+        /// has gone is removed, and NextSibling is read before that removal. Every remaining child,
+        /// expanded or collapsed, is walked in full.
         /// </summary>
         void RefreshNodeRec(VsHierarchyNode item)
         {
@@ -179,10 +179,7 @@ namespace JallaRel.DbTools.Vs
                 }
                 else
                 {
-                    if (n.Expanded)
-                        UpdateNodeRec(n, cn, true);
-                    else
-                        RefreshNodeRec(n);
+                    RefreshNodeRec(n);
                     n = n.NextSibling;
                 }
             }

@@ -234,8 +234,8 @@ namespace JallaRel.DbTools.Vs
 		
 
 		/// <summary>
-		/// Items whose node is gone are removed. An expanded child only has its own properties
-		/// refreshed, while a collapsed child is walked recursively.
+		/// Items whose node is gone are removed. Every remaining child, expanded or collapsed, is
+		/// walked recursively.
 		/// </summary>
 		void RefreshChildren(VsHierarchyNode item)
 		{
@@ -257,10 +257,7 @@ namespace JallaRel.DbTools.Vs
 				}
 				else
 				{
-					if (child.Expanded)
-						RefreshNode(child, child_node, true);
-					else
-						RefreshChildren(child);
+					RefreshChildren(child);
 
 					child = child.NextSibling;
 				}
@@ -498,8 +495,8 @@ namespace JallaRel.DbTools.Vs
 		}
 
 		/// <summary>
-		/// An empty or null filename means save in place. If the model refuses to save, the moniker
-		/// goes back to the old path. This still returns true either way.
+		/// An empty or null filename means save in place. If the model refuses to save, the project
+		/// path and the moniker go back to the old path and false is returned.
 		/// </summary>
 		public override bool Save(string filename, bool fSaveCopy)
 		{
@@ -523,7 +520,12 @@ namespace JallaRel.DbTools.Vs
 					RenameProject ( old );
 			}
 			else
+			{
+				if (filename != old)
+					((ProjectNode) rootNode).SetProjectPath(old, fSaveCopy, true);
 				Moniker = old;    // Restore the project path to the original name.
+				return false;
+			}
 
 			return true;
 		}
@@ -771,8 +773,6 @@ namespace JallaRel.DbTools.Vs
 
 				projectModel.AddObject(file);
 
-				ServiceManager.Windows.CreateDocumentWindow(newDoc);
-
 				if (docWin != null && CheckSnippetExtension(
 						Path.GetExtension(template)))
 				{
@@ -871,7 +871,6 @@ namespace JallaRel.DbTools.Vs
 						pitem.Document.Window.Close();
 						if (pitem.Document != null)
 						{
-							ServiceManager.Windows.CreateDocumentWindow(pitem.Document);
 							pitem.Document = null;
 						}
 					}
