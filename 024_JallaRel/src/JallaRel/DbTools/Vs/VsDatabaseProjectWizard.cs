@@ -175,6 +175,8 @@ namespace JallaRel.DbTools.Vs
 								"If you see this message, that an unknown critical error occured in " +
 								"'IVsSolution.CloseSolutionElement'. Error code = 0x{0:X8}", res));
 						}
+
+						isSolOpen = false;
 					}
 				}
 
