@@ -96,7 +96,7 @@ namespace JallaRel.DbTools.Vs
 						return false;
 					// The id goes through int because SetProperty unboxes it as int; VSITEMID_NIL
 					// and the other high ids become negative there.
-					pvar = new IntPtr((int)itemIdInParent);
+					pvar = (int)itemIdInParent;
 					return true;
 				case VsHIProperty.IconImgList:
 					{
