@@ -87,5 +87,29 @@ namespace VsParts.Tests
             }
             Assert.Contains("Message: The frame can't be shown", report);
         }
+
+        /// <summary>A pane whose tool window the shell's window service doesn't know.</summary>
+        [System.Runtime.InteropServices.Guid("5b8e2f40-7c1d-4e8a-9f36-2d1c0a4b7e91")]
+        public class StrayPane : VsToolWindowPane
+        {
+            public void Start()
+            {
+                Initialize();
+            }
+        }
+
+        /// <summary>A pane without its tool window reports every command group as unknown, so the shell asks the next target.</summary>
+        [Fact]
+        public void PaneWithoutItsToolWindowLeavesCommandsToTheNextTarget()
+        {
+            Assert.NotNull(VsHost.Package);
+            var pane = new StrayPane();
+            pane.Start();
+            Guid cmdSet = GuidList.guidDbToolsCmdSet;
+            OLECMD[] commands = { new OLECMD { cmdID = 293 } };
+
+            Assert.Equal(unchecked((int)0x80040104), pane.QueryStatus(ref cmdSet, 1, commands, IntPtr.Zero));
+            Assert.Equal(unchecked((int)0x80040104), pane.Exec(ref cmdSet, 293, 0, IntPtr.Zero, IntPtr.Zero));
+        }
     }
 }

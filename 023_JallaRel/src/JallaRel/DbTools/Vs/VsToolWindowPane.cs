@@ -125,7 +125,7 @@ namespace JallaRel.DbTools.Vs
 				ICommandTarget ct = null;
 				// Commands go only to a control that is already created. Asking for HostedControl
 				// before that could create it just for a status query.
-				if (this.toolWindow.IsControlCreated)
+				if (this.toolWindow != null && this.toolWindow.IsControlCreated)
 					ct = this.toolWindow.HostedControl as ICommandTarget;
 				if (ct != null)
 					hr = cs.QueryStatus(ref pguidCmdGroup, cCmds, prgCmds, pCmdText, ct, null);
@@ -142,7 +142,7 @@ namespace JallaRel.DbTools.Vs
 				ICommandTarget ct = null;
 				// This uses the same rule as QueryStatus: until the control is created and
 				// implements ICommandTarget, every group is reported as unknown.
-				if (this.toolWindow.IsControlCreated)
+				if (this.toolWindow != null && this.toolWindow.IsControlCreated)
 					ct = this.toolWindow.HostedControl as ICommandTarget;
 				if( ct != null)
 					hr = cs.Exec(ref pguidCmdGroup, nCmdID, nCmdexecopt, pvaIn, pvaOut, ct, null);

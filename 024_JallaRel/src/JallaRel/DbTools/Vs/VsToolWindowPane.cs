@@ -122,9 +122,9 @@ namespace JallaRel.DbTools.Vs
 			{
 				ICommandTarget cmdTarget = null;
 
-				// toolWindow is not null-checked here, unlike in Window; a pane with no matching
-				// tool window would throw.
-				if (toolWindow.IsControlCreated)
+				// toolWindow is null-checked here, as in Window; a pane with no matching
+				// tool window reports unknown-group.
+				if (toolWindow != null && toolWindow.IsControlCreated)
 				{
 					cmdTarget = toolWindow.HostedControl as ICommandTarget;
 				}
@@ -150,7 +150,7 @@ namespace JallaRel.DbTools.Vs
 			{
 				ICommandTarget cmdTarget = null;
 
-				if (toolWindow.IsControlCreated)
+				if (toolWindow != null && toolWindow.IsControlCreated)
 				{
 					cmdTarget = toolWindow.HostedControl as ICommandTarget;
 				}
