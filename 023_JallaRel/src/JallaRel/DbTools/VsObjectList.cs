@@ -182,7 +182,7 @@ namespace JallaRel.DbTools
 
 		protected virtual int GetNumItems()
 		{
-			return children.Count;
+			return children == null ? 0 : children.Count;
 		}
 
 		/// <summary>
@@ -587,7 +587,7 @@ namespace JallaRel.DbTools
 		#region IDisposable Members
 
 		/// <summary>
-		/// After this, GetItem returns null and GetNumItems would throw, because the children list
+		/// After this, GetItem returns null and GetNumItems returns 0, because the children list
 		/// is gone.
 		/// </summary>
 		public void Dispose()

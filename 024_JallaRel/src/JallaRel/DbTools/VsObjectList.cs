@@ -87,9 +87,19 @@ namespace JallaRel.DbTools
 
 		public void Invalidate(_VSTREEITEMCHANGESMASK flags)
 		{
-			// Children are cleared here and never rebuilt by this class, so after invalidation the
-			// list reports zero items until VS asks for fresh lists through GetList.
+			// Children are cleared and rebuilt from the hierarchy here, and cached sub-lists are
+			// dropped until VS asks for fresh lists through GetList.
 			ClearLists();
+			if(hierarchy != null && children != null)
+			{
+				uint nodeFlags;
+				_LIB_LISTTYPE nodeType;
+				foreach(INode node in hierarchy.GetChildren(item))
+				{
+					if(GetListFlags(node, out nodeType, out nodeFlags) && nodeType == listType)
+						children.Add(node);
+				}
+			}
 			changes = (uint)flags;
 			// A uint that wraps to zero after 2^32 calls; VS only checks that the value differs
 			// from the last one it saw.
@@ -191,7 +201,7 @@ namespace JallaRel.DbTools
 
 		protected virtual int GetNumItems()
 		{
-			return children.Count;
+			return children == null ? 0 : children.Count;
 		}
 
 		protected void ClearLists()
