@@ -173,6 +173,7 @@ namespace JallaRel.DbTools.Wizards.Ddl
 		/// <param name="wizard">The current wizard that handles all the logic for this page</param>
 		public void SaveState(IWizard wizard)
 		{
+			ddlOptions.StoreControlValues(defaults);
 			// Only when the box is ticked are the edited values copied back into the stored group,
 			// saved, and other listeners told the options changed.
 			if(chkSaveAsDefault.Checked)
