@@ -110,8 +110,7 @@ namespace JallaRel.DbTools.Wizards.Export
             chkRows.Enabled = chkIndexes.Enabled = !spaceExport;
             chkCompress.Enabled = chkConsistent.Enabled = !spaceExport;
 
-			if(wiz.GetExportMode() == Modes.Table)
-				chkDirect.Enabled = wiz.GetQuery().Length == 0;
+			chkDirect.Enabled = wiz.GetExportMode() != Modes.Table || wiz.GetQuery().Length == 0;
 
 			// Disabled boxes are cleared so that a later change of mode does not bring back a
 			// hidden choice.
