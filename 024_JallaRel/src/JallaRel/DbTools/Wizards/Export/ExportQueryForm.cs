@@ -51,13 +51,13 @@ namespace JallaRel.DbTools.Wizards.Export
       MiscUtils.SubstituteControl(edQuery, ref this.edQuery, false);
       edQuery.HelpKeyword = HelpKeywords.ExportAdditionalQuery;
 
-      // connectionSupport is dereferenced here before the null check below, so that check does not
-      // guard this line.
-      SqlSyntaxParser parser = (SqlSyntaxParser)connectionSupport.Factory.CreateObject("SyntaxParser");
-      edQuery.Parser = parser;
-
+      // connectionSupport may be null, in which case the editor keeps its default parser.
       if (connectionSupport != null)
+      {
+        SqlSyntaxParser parser = (SqlSyntaxParser)connectionSupport.Factory.CreateObject("SyntaxParser");
+        edQuery.Parser = parser;
         ((parser.CompletionRepository as JallaRel.DbTools.IntelliSense.SqlCompletionRepository).CodeCompletionProvider = (connectionSupport as DataConnectionSupport).CompletionProvider);
+      }
 
       // Make dialg width a bit wider than minimum
       this.Size = new Size(this.MinimumSize.Width + 100, this.MinimumSize.Height);
