@@ -78,7 +78,7 @@ namespace JallaRel.DbTools.Wizards.Export
 			get
 			{
 				// Continuing needs at least one selected tablespace and no refresh in progress.
-				return objectsControl.SelectedObjectsCount > 0 && !refresher.IsRefreshing;
+				return objectsControl.SelectedObjectsCount > 0 && (null == refresher || !refresher.IsRefreshing);
 			}
 		}
 
@@ -88,19 +88,19 @@ namespace JallaRel.DbTools.Wizards.Export
 		}
 
 		/// <summary>
-		/// connected is set before the connection check. If the first call finds no ExportWizard or
-		/// no connection, later calls return early and never build the tree.
+		/// connected is set after the connection check. If a call finds no ExportWizard or
+		/// no connection, a later call tries again to build the tree.
 		/// </summary>
 		public void LoadState(IWizard wizard)
 		{
             this.hasSelection = true;
             if (connected) return;
-            connected = true;
 
             ExportWizard wiz = wizard as ExportWizard;
 
             if (null == wiz || null == wiz.GetDataConnection())
                 return;
+            connected = true;
 
 			// Unhooks the previous node so stale events do not reach this page.
 			if (null != refresher)
