@@ -332,7 +332,7 @@ namespace JallaRel.DbTools.Wizards.Export
         path = OracleConnection.OracleHome.RDBMS.BinDirectory;
       else
         path = OracleConnection.OracleHome.Parse(home).BinDirectory;
-      string bin = Path.Combine(path, "bin");
+      string bin = path;
       string toolName;
       if (export)
         toolName = "exp.exe";
