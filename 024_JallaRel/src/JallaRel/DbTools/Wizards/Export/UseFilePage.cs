@@ -52,7 +52,7 @@ namespace JallaRel.DbTools.Wizards.Export
             }
             else
             {
-                lbOut.Text = CheckBoxTexts.PromptUsefilePExportParfile();
+                lbParfile.Text = CheckBoxTexts.PromptUsefilePExportParfile();
             }
         }
 
