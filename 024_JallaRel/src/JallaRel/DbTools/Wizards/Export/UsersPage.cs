@@ -135,21 +135,23 @@ namespace JallaRel.DbTools.Wizards.Export
 		}
 
         /// <summary>
-        /// Does nothing unless the wizard is an ExportWizard.
+        /// Does nothing unless the wizard is an ExportWizard or this page serves an import.
         /// </summary>
         public void SaveState(IWizard wizard)
         {
             ExportWizard wiz = wizard as ExportWizard;
 
-            if (null == wiz)
+            if (null == wiz && !imports)
                 return;
 
             // The wizard is held while the refresh stops. ImmediateChanges fires after each toggle
             // so the wizard reacts at once rather than on the next user action.
-            wiz.SetHeld(true);
+            if (null != wiz)
+                wiz.SetHeld(true);
             OnImmediateChanges(EventArgs.Empty);
             objectsControl.StopRefresh(true);
-            wiz.SetHeld(false);
+            if (null != wiz)
+                wiz.SetHeld(false);
             OnImmediateChanges(EventArgs.Empty);
 
             // Builds a comma-separated list, e.g. users A and B give "A, B, " and then "A, B".
