@@ -63,11 +63,11 @@ namespace JallaRel.DbTools.Wizards
 			{
 				IDbObject body = null;
 
-				if (groupName == "Package Body" && dbObject is OraclePackage)
+				if (groupName == "Package" && dbObject is OraclePackage)
 				{
 					body = ((OraclePackage)dbObject).Body;
 				}
-				else if (groupName == "Type Body" && dbObject is OracleObjectType)
+				else if (groupName == "Object Type" && dbObject is OracleObjectType)
 				{
 					body = ((OracleObjectType)dbObject).Body;
 				}
@@ -437,6 +437,8 @@ namespace JallaRel.DbTools.Wizards
 
 					alters.Add(new ObjectInfo(obj.Owner, obj.ObjectType, obj.Name, fks));
 				}
+				else
+					list.Add(obj);
 			}
 
 			list.AddRange(alters);
