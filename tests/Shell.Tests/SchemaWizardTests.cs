@@ -107,5 +107,16 @@ namespace Shell.Tests
                 Assert.Equal(2L, Convert.ToInt64(SchemaDumpTests.Scalar(support, "CALL " + dst + ".p(@schw_n)", "SELECT @schw_n")));
             });
         }
+
+        /// <summary>The import's progress shows the script's file name as it is, braces and all.</summary>
+        [Fact]
+        public void ImportProgressShowsAFileNameWithBraces()
+        {
+            using (JallaRel.DbTools.Wizards.SchemaExport.ProgressControl progress = new JallaRel.DbTools.Wizards.SchemaExport.ProgressControl())
+            {
+                progress.RestoreProgress(new WizardProgressEventArgs(50, "backup{1}.sql"));
+                Assert.Equal("backup{1}.sql", ModuleJobsTests.Field<Label>(progress, "lbOperations").Text);
+            }
+        }
     }
 }

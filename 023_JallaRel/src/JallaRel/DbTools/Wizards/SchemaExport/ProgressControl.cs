@@ -48,9 +48,7 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 
 		public void RestoreProgress(WizardProgressEventArgs e)
 		{
-			// The message is passed as the format string, so a brace in it can make string.Format
-			// throw.
-			lbOperations.Text = string.Format(e.Message);
+			lbOperations.Text = e.Message;
 			pbOperations.Position = e.Position;
 		}
 

@@ -53,7 +53,7 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 
 		public void RestoreProgress(WizardProgressEventArgs e)
 		{
-			this.lbOperations.Text = string.Format(e.Message);
+			this.lbOperations.Text = e.Message;
 			// Position is expected in 0..100, the range set on both bars in InitializeComponent.
 			pbOperations.Position = e.Position;
 		}
