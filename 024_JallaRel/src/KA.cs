@@ -171,10 +171,10 @@ internal class DbObjectHierarchy : JallaRel.DbTools.Utils.HierarchyBase
 		}
 		finally
 		{
-			ConnectionSupport.UnlockIDbConnection(conn, fatalError);
-			// Detaching the connection after the unlock keeps the shared command from holding a
+			// Detaching the connection before the unlock keeps the shared command from holding a
 			// connection it no longer owns.
 			Command.Connection = null;
+			ConnectionSupport.UnlockIDbConnection(conn, fatalError);
 		}
 	}
 
@@ -229,7 +229,7 @@ internal class DbObjectHierarchy : JallaRel.DbTools.Utils.HierarchyBase
 		JallaRel.DbTools.CacheItemState state = 0;
 		if (nodeObject is JallaRel.DbTools.IDbObject)
 			state = ((JallaRel.DbTools.DbObjects.DbObjectManager)ConnectionSupport.DbObjectManager).GetObjectCacheState(nodeObject as JallaRel.DbTools.IDbObject);
-		return state;
+		return (JallaRel.DbTools.Utils.NodeObjectState)state;
 	}
 
 	protected override void SetObjectState(object nodeObject, JallaRel.DbTools.Utils.NodeObjectState state)

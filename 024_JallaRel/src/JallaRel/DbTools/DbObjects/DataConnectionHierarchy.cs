@@ -151,9 +151,10 @@ namespace JallaRel.DbTools.DbObjects
 			}
 			finally
 			{
-				connectionSupport.UnlockIDbConnection(connection, exception);
-				// Detached again so the shared command never keeps a connection it no longer owns.
+				// Detached before the unlock so the shared command never keeps a connection it no
+				// longer owns.
 				command.Connection			= null;
+				connectionSupport.UnlockIDbConnection(connection, exception);
 			}
 		}
 
