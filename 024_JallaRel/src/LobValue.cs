@@ -173,12 +173,14 @@ public partial class LobValue : ILobData
 	{
 		byte[] bytes = GetBytes();
 
-		// The stream is reused and cut to zero length, so bytes from a longer earlier image do not
-		// remain after the new data.
+		// Each image gets its own stream, since an earlier image may still read from its stream;
+		// the position is rewound after writing so decoding starts at the data.
 		if (memoryStream != null)
 		{
+			memoryStream = new MemoryStream();
 			memoryStream.SetLength(0);
 			memoryStream.Write(bytes, 0, bytes.Length);
+			memoryStream.Position = 0;
 		}
 		else
 		{
@@ -344,6 +346,9 @@ public partial class LobValue : ILobData
 		else if (value is Image)
 		{
 			ImageFormat imageFormat = null;
+
+			if (lobFormat == LobFormat.Automatic)
+				lobFormat = DetectedFormat;
 
 			// Formats other than these four leave imageFormat null.
 			if (lobFormat == LobFormat.Bitmap)

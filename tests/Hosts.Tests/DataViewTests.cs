@@ -117,5 +117,35 @@ namespace Hosts.Tests
                 Assert.True(((ILobData)lob).Modified);
             }
         }
+
+        /// <summary>A PNG held in a binary large object reads back as its image and saves as a PNG in the automatic
+        /// format.</summary>
+        [Fact]
+        public void LobImageReadsAndSavesInItsDetectedFormat()
+        {
+            byte[] png;
+            using (var bitmap = new System.Drawing.Bitmap(3, 2))
+            using (var stream = new System.IO.MemoryStream())
+            {
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                png = stream.ToArray();
+            }
+            LobValue lob = new LobValue(true);
+            lob.Initialize(png);
+            Assert.Equal(LobFormat.Png, lob.DetectedFormat);
+
+            var image = (System.Drawing.Image)lob.GetFormattedValue(LobFormat.Automatic);
+            Assert.Equal(new System.Drawing.Size(3, 2), image.Size);
+            using (var saved = new System.IO.MemoryStream())
+            {
+                lob.SaveStream(saved, LobFormat.Automatic);
+                saved.Position = 0;
+                using (var copy = System.Drawing.Image.FromStream(saved))
+                {
+                    Assert.Equal(System.Drawing.Imaging.ImageFormat.Png, copy.RawFormat);
+                    Assert.Equal(new System.Drawing.Size(3, 2), copy.Size);
+                }
+            }
+        }
     }
 }
