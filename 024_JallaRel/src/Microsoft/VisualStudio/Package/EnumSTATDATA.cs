@@ -23,7 +23,7 @@ namespace Microsoft.VisualStudio.Package {
         }
 
         /// <summary>
-        /// Returns S_OK even when fewer than celt items remain, and fetched counts every item
+        /// Returns S_FALSE when fewer than celt items remain, and fetched counts every item
         /// consumed, including those that did not fit in d.
         /// </summary>
         int IEnumSTATDATA.Next(uint celt, STATDATA[] d, out uint fetched) {
@@ -38,7 +38,7 @@ namespace Microsoft.VisualStudio.Package {
                 }
             }
             fetched = f;
-            return VSConstants.S_OK;
+            return f == celt ? VSConstants.S_OK : VSConstants.S_FALSE;
         }
 
         int IEnumSTATDATA.Reset() {
