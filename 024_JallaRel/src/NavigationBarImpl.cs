@@ -186,7 +186,7 @@ internal class NavigationBarImpl : ICodeNavigationBar
 					m_cmdNodes.Add(node);
 				node = (SqlSyntaxNode)node.Parent;
 			}
-			if (node.Completion != null)
+			if (node.Completion != null && m_cmdList != null)
 			{
 				m_cmdIndex = m_cmdList.IndexOf((CompletionItem)node.Completion);
 				if (m_cmdIndex >= 0)
