@@ -153,7 +153,11 @@ internal class ObjectCompletionCache : CompletionProvider
 
 		// Cancels any running update before activeConnection is switched, so the old operation
 		// never reads a connection it no longer owns.
-		StopCacheUpdate(activeConnection);
+		if (!this.asyncUpdateCache.IsDone)
+		{
+			this.asyncUpdateCache.CancelAndWait();
+			this.autoUpdateCacheLevel = -1;
+		}
 		if (this.autoUpdateCacheLevel < 0)
 			Clear();
 		this.activeConnection = cs;
@@ -188,12 +192,13 @@ internal class ObjectCompletionCache : CompletionProvider
 			return;
 		CompletionList list = (CompletionList)this.objectsSet[memberType];
 		CompletionItem newMember = new CompletionItem(nameConverter.Validate(owner, ValidateOptions.Quotable | ValidateOptions.Simple), nameConverter.Validate(name, ValidateOptions.Quotable | ValidateOptions.Simple), memberType, null);
-		list.Add(newMember);
-		// Sorting runs on a separate thread through the shared listToSort field. A second call
-		// that arrives before that thread runs replaces the field, so both threads sort the newer
-		// list.
+		lock (list.SyncRoot)
+		{
+			list.Add(newMember);
+		}
+		// Sorting runs on a separate thread that sorts this list under its lock.
 		this.listToSort = list;
-		Thread th = new Thread(new ThreadStart(this.SortList));
+		Thread th = new Thread(delegate() { lock (list.SyncRoot) { list.Sort(); } });
 		th.CurrentCulture = ServiceManager.CultureInfo;
 		th.Start();
 	}
@@ -211,8 +216,8 @@ internal class ObjectCompletionCache : CompletionProvider
 			return;
 		CompletionList list = (CompletionList)this.objectsSet[memberType];
 		int index = list.a(nameConverter.Validate(name, ValidateOptions.Quotable | ValidateOptions.Simple), nameConverter.Validate(owner, ValidateOptions.Quotable | ValidateOptions.Simple), memberType);
-		// An item found at index 0 is not removed, because the check requires index > 0.
-		if (index > 0)
+		// An item found at any valid index is removed.
+		if (index >= 0)
 			list.RemoveAt(index);
 	}
 
@@ -232,7 +237,7 @@ internal class ObjectCompletionCache : CompletionProvider
 		int index = list.a(nameConverter.Validate(name, ValidateOptions.Quotable | ValidateOptions.Simple), nameConverter.Validate(owner, ValidateOptions.Quotable | ValidateOptions.Simple), memberType);
 		// Clearing Members drops the cached member list, so it is loaded again on the next
 		// request.
-		if (index > 0)
+		if (index >= 0)
 			((CompletionItem)list[index]).Members = null;
 	}
 
@@ -473,6 +478,7 @@ internal class ObjectCompletionCache : CompletionProvider
 				// missing item resets idx to 0, so the next lookup scans from the start.
 				IComparer comp = list.a();
 				list.Sort(comp);
+				insertedList.Sort(comp);
 				lock (list.SyncRoot)
 				{
 					foreach (CompletionItem cc in insertedList)
@@ -500,6 +506,7 @@ internal class ObjectCompletionCache : CompletionProvider
 			{
 				IComparer comp = list.a();
 				list.Sort(comp);
+				insertedList.Sort(comp);
 				foreach (CompletionItem cc in insertedList)
 				{
 					// Insertion keeps the list sorted. idx continues from the last insert, so this
@@ -559,6 +566,8 @@ internal class ObjectCompletionCache : CompletionProvider
 			int j = 0;
 			IComparer comp = list.a();
 			newNodes.Sort(comp);
+			if (members != null)
+				members.Sort(comp);
 			while (true)
 			{
 				// list[i] ?

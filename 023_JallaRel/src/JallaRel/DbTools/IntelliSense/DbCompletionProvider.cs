@@ -167,8 +167,13 @@ namespace JallaRel.DbTools.IntelliSense
 						return;
 			}
 
-			// Stop updating cache for the previous connection
-			StopCacheUpdate(connectionSupport);
+			// Stop updating cache for the previous connection; it is not handed to another one,
+			// since cs takes it over here
+			if (!updateCache.IsDone)
+			{
+				updateCache.CancelAndWait();
+				cachedProgress = -1;
+			}
 
 			// If updating canceled in earliest stage we must refresh list of completion's objects
 			if (cachedProgress < 0)
@@ -458,9 +463,9 @@ namespace JallaRel.DbTools.IntelliSense
 					IComparer comparer = list.Comparer;
 					
 					// Both passes rely on the list sorted by its comparer: removals and inserts
-					// walk forward with one index, which assumes the queued items are in the same
-					// order.
+					// walk forward with one index, so the queued items are sorted the same way.
 					list.Sort(comparer);
+					removedSpaceNames.Sort(comparer);
 
 					lock (list.SyncRoot)
 						foreach (CodeCompletion completion in removedSpaceNames)
@@ -498,6 +503,7 @@ namespace JallaRel.DbTools.IntelliSense
 					IComparer comparer = list.Comparer;
 					
 					list.Sort(comparer);
+					addedSpaceNames.Sort(comparer);
 					
 					foreach (CodeCompletion completion in addedSpaceNames)
 					{
@@ -556,6 +562,8 @@ namespace JallaRel.DbTools.IntelliSense
 				IComparer comparison = collection.Comparer;
 
 				childrenObjectNames.Sort(comparison);
+				if (invalidatedMembers != null)
+					invalidatedMembers.Sort(comparison);
 				
 				// Merge of two sorted sequences: names only in the hierarchy are inserted, names
 				// only in the cache are removed when they belong to this owner (or for 16384), and
