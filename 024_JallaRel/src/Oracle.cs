@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.Data;
 using System.IO;
+using System.Globalization;
 using System.Text;
 using JallaRel.Oracle;
 using JallaRel.Common;
@@ -578,6 +579,7 @@ internal class OracleDumpSession : DumpOperationBase
 				ConnectionSupport, "SELECT COUNT(*) FROM " + table.FullName);
 			countReader.Read();
 			long count = Convert.ToInt64(countReader.GetInt64(0));
+			countReader.Close();
 			this.RaiseProgress(
 				this.GetCurrentOperation(), tableName, "Table Data",
 				"", 100, 0);
@@ -633,7 +635,7 @@ internal class OracleDumpSession : DumpOperationBase
 				{
 					if (i != 0) 
 						tableToQuery += ", ";
-					tableToQuery += ((OracleColumn)dumpColumns[i]).Name;
+					tableToQuery += OracleNameConverter.Instance.Validate(((OracleColumn)dumpColumns[i]).Name);
 				}
 				tableToQuery += ") ";
 			}
@@ -828,7 +830,7 @@ internal class OracleDumpSession : DumpOperationBase
 						}
 						break;
 					case "DATE":
-						logonValue = "'" + reader.GetDateTime(i).ToString() + "'";
+						logonValue = "TO_DATE('" + reader.GetDateTime(i).ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "', 'DD.MM.YYYY HH24:MI:SS')";
 						break;
 					case "INTERVAL": 
 					case "TIMESTAMP": 
