@@ -51,10 +51,11 @@ internal class OracleCheckConstraintNode : NodeBase
 		else
 			action = "ENABLE";
 
-		// Uses the constraint's Owner as the table name in the ALTER TABLE statement; names are
-		// quoted and their case kept.
-		string sql = string.Format("ALTER TABLE {0} {1} CONSTRAINT {2}",
+		// Uses the constraint's Owner as the schema and its owner object as the table in the
+		// ALTER TABLE statement; names are quoted and their case kept.
+		string sql = string.Format("ALTER TABLE {0}.{1} {2} CONSTRAINT {3}",
 			OracleNameConverter.Instance.Validate(constraint.Owner, ValidateOptions.QuoteIdentifier | ValidateOptions.PreserveCase),
+			OracleNameConverter.Instance.Validate(constraint.OwnerObject.Name, ValidateOptions.QuoteIdentifier | ValidateOptions.PreserveCase),
 			action,
 			OracleNameConverter.Instance.Validate(constraint.Name, ValidateOptions.QuoteIdentifier | ValidateOptions.PreserveCase));
 
