@@ -722,7 +722,11 @@ internal class OracleColumnEditorForm : ColumnEditorBase
 		cbType.Items.Clear();
 		if (cbSchema.SelectedIndex > 0)
 		{
-			cbType.Items.AddRange((object[])dataTypeOwners[cbSchema.Text]);
+			object[] types = (object[])dataTypeOwners[cbSchema.Text];
+			if (types != null)
+			{
+				cbType.Items.AddRange(types);
+			}
 		}
 		else
 		{
