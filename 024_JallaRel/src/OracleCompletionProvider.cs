@@ -239,11 +239,11 @@ internal class OracleCompletionProvider : ObjectCompletionCache
                     ac = z.GetInt32(2);
                 else if (aj.IsFloat || aj.IsTimeStamp || aj.IsInterval)
                 {
-                    ad = z.GetInt32(3);
+                    ad = z.IsDBNull(3) ? 0 : z.GetInt32(3);
                     // A float with a stored precision of 0 is shown as precision 38.
                     if (aj.IsFloat && ad == 0)
                         ad = 38;
-                    ah = z.GetInt32(4);
+                    ah = z.IsDBNull(4) ? 0 : z.GetInt32(4);
                 }
                 OracleColumn.GetColumnTypeString(aj, ac, ad, ah);
                 y.Add(new CompletionItem(
@@ -295,7 +295,7 @@ internal class OracleCompletionProvider : ObjectCompletionCache
                     position = 0x400L;
                 // Only an overload of NULL or 1 creates an entry. Later overloads add to the
                 // previous entry, which depends on the ORDER BY object_name, overload.
-                if (y.IsDBNull(2) || y.GetInt32(2) == 1)
+                if (y.IsDBNull(2) || y.GetString(2) == "1")
                 {
                     ab = new CompletionItem(
                         A_0.get_Parent(),
@@ -422,7 +422,7 @@ internal class OracleCompletionProvider : ObjectCompletionCache
                     ac = u.GetString(3);
                 if (!ab.ContainsKey(ac))
                     ab.Add(ac, new System.Collections.ArrayList());
-                string ad = u.GetString(0);
+                string ad = u.IsDBNull(0) ? string.Empty : u.GetString(0);
                 (ab[ac] as System.Collections.ArrayList).Add(
                     new DbParameterMember(
                         ad,

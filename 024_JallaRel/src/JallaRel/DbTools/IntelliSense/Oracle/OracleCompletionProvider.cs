@@ -348,12 +348,12 @@ FROM sys.all_tab_columns WHERE owner = '{0}' AND table_name = '{1}'", EscapeLite
 						_size		= _reader.GetInt32(2);
 					else if (_type.IsFloat || _type.IsTimeStamp || _type.IsInterval)
 					{
-						_precision	= _reader.GetInt32(3);	
+						_precision	= _reader.IsDBNull(3) ? 0 : _reader.GetInt32(3);	
 						// A float with precision 0 is treated as having precision 38.
 						if (_type.IsFloat && _precision == 0)					// float without precision
 							_precision	= 38;
 
-						_scale		= _reader.GetInt32(4);
+						_scale		= _reader.IsDBNull(4) ? 0 : _reader.GetInt32(4);
 					}
 					OracleColumn.GetColumnTypeString(_type, _size, _precision, _scale);
 					_list.Add(new CodeCompletion(Scope.Name, _name, _Column, null));
@@ -401,7 +401,7 @@ ORDER BY object_name, overload", EscapeLiteral(nameConverter.ClearQuotes(Scope.P
 					// the previous entry. This relies on the ORDER BY: overloads 1, 2 and 3 give
 					// one entry incremented twice.
 					if (_reader.IsDBNull(2) ||
-						_reader.GetInt32(2) == 1)
+						_reader.GetString(2) == "1")
 					{
 						_compl	= new CodeCompletion(Scope.Parent, Scope.Name, _name, _type, null);
 						_compl.ParentCompletion	= Scope;
