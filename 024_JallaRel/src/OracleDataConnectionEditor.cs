@@ -852,7 +852,7 @@ class OracleDataConnectionEditor : System.Windows.Forms.UserControl, IDataConnec
 				(oldName == string.Empty || 
 				!cbServer.Properties.Items.Contains(oldName)))
 				cbServer.SelectedIndex = 0;
-			else
+			else if (cbServer.Properties.Items.Contains(oldName))
 				cbServer.SelectedIndex = cbServer.Properties.Items.IndexOf(oldName);
 		}
 	}

@@ -1217,8 +1217,9 @@ namespace JallaRel.DbTools.Oracle
 						return;
 					}
 				}
-				// IndexOf returns -1 when the host is absent, which clears the selection.
-				cbServer.SelectedIndex = cbServer.Properties.Items.IndexOf(oldHost);
+				// A host absent from the list is kept as typed.
+				if (cbServer.Properties.Items.Contains(oldHost))
+					cbServer.SelectedIndex = cbServer.Properties.Items.IndexOf(oldHost);
 			}
 		}
 
