@@ -72,7 +72,10 @@ class OracleLobValue : LobValue
 				// An unmodified field gets a new stream rather than overwriting the server copy in
 				// place; an already edited one is reset and rewritten.
 				if (!lob.CanWrite)
+				{
 					ServiceManager.Messages.ShowError(null, ApplicationInfo.LobCannotWrite);
+					return;
+				}
 				else if (!modified)
 					lob = new OracleLobStream(lob.OracleDbType);
 				else
