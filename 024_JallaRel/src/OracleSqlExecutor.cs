@@ -42,8 +42,8 @@ internal class OracleSqlExecutor : AsyncSqlExecutor
 				// added.
 				AssureEventHandlers();
 				// Unsubscribing happens through the current value before it is replaced. It is
-				// done only when clearing the connection.
-				if (value == null)
+				// done whenever a previous connection was set.
+				if (prevDcs != null)
 					((OracleDataConnectionSupport)this.ConnectionSupport).InfoMessage -= _infoMessageEventHandler;
 
 				base.ConnectionSupport = value;
