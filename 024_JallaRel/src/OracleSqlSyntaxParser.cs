@@ -729,7 +729,7 @@ internal sealed class OracleSqlSyntaxParser : SqlSyntaxParser
         {
             // Inside a package spec (4096) or an object type (65536) the method is only a
             // declaration, so no body is parsed.
-            if (comp.Type == 4096L || comp.Type == 65536L)
+            if (comp.Type == 4096L || (comp.Type & 65536L) != 0L)
             {
                 ParseMemberDeclaration(node);
                 return;
@@ -1032,6 +1032,7 @@ internal sealed class OracleSqlSyntaxParser : SqlSyntaxParser
             if (state == 2)
             {
                 dataType = ParseDataType();
+                state++;
             }
         }
 
