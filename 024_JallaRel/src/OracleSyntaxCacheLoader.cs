@@ -293,14 +293,14 @@ internal partial class OracleSyntaxCacheLoader : CompletionSource
 				}
 				else if (ct.IsNumericType || ct.IsInterval || ct.IsIntervalDS)
 				{
-					dataPrecision = dr.GetInt32(3);
+					dataPrecision = dr.IsDBNull(3) ? 0 : dr.GetInt32(3);
 					if (ct.IsNumericType && dataPrecision == 0)
 					{
 						// A NUMBER with no declared precision is treated as 38, the largest
 						// precision.
 						dataPrecision = 38;
 					}
-					dataScale = dr.GetInt32(4);
+					dataScale = dr.IsDBNull(4) ? 0 : dr.GetInt32(4);
 				}
 				// The returned type string is discarded, so the nodes get no type text.
 				OracleColumn.GetColumnTypeString(ct, colLen, dataPrecision, dataScale);
@@ -355,7 +355,7 @@ internal partial class OracleSyntaxCacheLoader : CompletionSource
 				// A NULL or 1 overload starts a new member node; later overload numbers only raise
 				// the count on the node before them. This relies on ORDER BY object_name,
 				// overload.
-				if (dr.IsDBNull(2) || dr.GetInt32(2) == 1) // overload == 1
+				if (dr.IsDBNull(2) || Convert.ToInt32(dr.GetValue(2)) == 1) // overload == 1
 				{
 					packnode = new OracleDataNode(A_0.Schema, A_0.Name, stringValue, datatype, null);
 					packnode.Children = new Resolver(new ResolveHandler(this.GetParametersAndResult));
@@ -481,7 +481,7 @@ internal partial class OracleSyntaxCacheLoader : CompletionSource
 					overloadTable.Add(stringValue, new ArrayList());
 				}
 
-				String paramName = dr.GetString(0);
+				String paramName = dr.IsDBNull(0) ? String.Empty : dr.GetString(0);
 				(overloadTable[stringValue] as ArrayList).Add(new OracleParameter(paramName, dr.GetString(1), dr.GetString(2)));
 			}
 		}
