@@ -966,8 +966,9 @@ internal class ParametersControl : UserControl
         int curIndex = GetSelectedIndex();
 
         // Removing the last parameter falls through to FillControls, which clears the list and
-        // disables the editors; in that branch Modified is not set.
+        // disables the editors; Modified is set in both branches.
         fParamArray.RemoveAt(curIndex);
+        Modified = true;
 
         if (fParamArray.Count > 0)
         {
@@ -1157,6 +1158,7 @@ internal class ParametersControl : UserControl
                 newToolTip = item.Text;
             else
                 newToolTip = "";
+            g.Dispose();
         }
         if (newToolTip != null)
             toolTip.SetToolTip(ParameterList, newToolTip);

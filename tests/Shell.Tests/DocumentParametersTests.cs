@@ -128,6 +128,24 @@ namespace Shell.Tests
             try { Assert.Equal("four", count.ExecuteScalar()); }
             finally { connection.ConnectionSupport.UnlockIDbConnection(count.Connection); }
         }
+
+        /// <summary>Removing the pane's only parameter marks the pane modified, so the document keeps the change.</summary>
+        [Fact]
+        public void RemovingTheOnlyParameterModifiesThePane()
+        {
+            ParametersControl pane = (ParametersControl)MySqlProviderModule.Instance.CreateObject("ParametersEditor");
+            using (Form form = new Form())
+            {
+                form.Controls.Add(pane);
+                form.Show();
+                pane.EditableCollection = true;
+                pane.Parameters = new System.Collections.ArrayList { new JallaRel.MySql.MySqlParameter("Param1", "one") };
+                pane.FillControls();
+                ((Button)typeof(ParametersControl).GetField("RemoveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pane)).PerformClick();
+                Assert.Empty(pane.Parameters);
+                Assert.True(pane.Modified);
+            }
+        }
     
         static CheckedListBox Columns(Control control)
         {
