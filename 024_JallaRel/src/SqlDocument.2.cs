@@ -423,12 +423,14 @@ internal partial class SqlDocument : DocumentBase, IConnectedDocument
 						if (xmlAttribute != null)
 						{
 							parameterName = xmlAttribute.InnerText;
-							parameter = (IDbDataParameter)command.Parameters[parameterName];
+							if (command.Parameters.Contains(parameterName))
+								parameter = (IDbDataParameter)command.Parameters[parameterName];
 						}
 						if (parameter == null)
 						{
 							parameter = command.CreateParameter();
 							parameter.ParameterName = parameterName;
+							command.Parameters.Add(parameter);
 						}
 						xmlAttribute = childNode.Attributes["Direction"];
 						if (xmlAttribute != null)
@@ -638,7 +640,7 @@ internal partial class SqlDocument : DocumentBase, IConnectedDocument
 					// Throws if GetDbTypeProperty finds no enum property for this provider's
 					// parameter.
 					element.SetAttribute("DbType", propertyDescriptor.GetValue(command.Parameters[i]).ToString());
-					element.InnerText = ((IDbDataParameter)command.Parameters[i]).Value.ToString();
+					element.InnerText = Convert.ToString(((IDbDataParameter)command.Parameters[i]).Value);
 					parametersElement.AppendChild(element);
 				}
 			}
@@ -1378,15 +1380,14 @@ internal partial class SqlDocument : DocumentBase, IConnectedDocument
 			succeeded = cancelRequested;
 			executionState.d(true);
 			executionState.a(cancelRequested);
-			// Once the window is gone there is no place to report the error, so it is rethrown
-			// from this thread.
-			if (Window == null)
+			// Once the window is gone there is no place to report the error, so reporting is
+			// skipped.
+			if (Window != null)
 			{
-				throw;
+				// Invoke is used instead of BeginInvoke because the fatal flag it returns decides how
+				// FinishExecution releases the connection.
+				fatalError = (bool)control.Invoke(reportErrorDelegate, ex);
 			}
-			// Invoke is used instead of BeginInvoke because the fatal flag it returns decides how
-			// FinishExecution releases the connection.
-			fatalError = (bool)control.Invoke(reportErrorDelegate, ex);
 			try
 			{
 				if (dataReader != null && !dataReader.IsClosed)

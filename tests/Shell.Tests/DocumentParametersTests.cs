@@ -173,5 +173,39 @@ namespace Shell.Tests
             Assert.Equal("SELECT document_rows.id, document_rows.name FROM document_rows",
                 System.Text.RegularExpressions.Regex.Replace(document.Sql, @"\s+", " "));
         }
+
+        /// <summary>A SQL document saved as a query file keeps its parameters (one still without a value): opened again,
+        /// its text has them with their values.</summary>
+        [Fact]
+        public void ParametersOfASavedQueryFileComeBackWhenItIsOpened()
+        {
+            SqlDocument document = (SqlDocument)MySqlProviderModule.Instance.CreateObject("SqlEditor");
+            ServiceManager.Documents.ActiveDocument = document;
+            document.Sql = "UPDATE document_rows SET name = :Param1 WHERE id = :Param2";
+            foreach (string name in new[] { "Param1", "Param2" })
+            {
+                IDbDataParameter parameter = document.SqlExecutor.CreateParameter();
+                parameter.ParameterName = name;
+                if (name == "Param1")
+                    parameter.Value = "four";
+                document.SqlExecutor.Parameters.Add(parameter);
+            }
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".qry");
+            ExceptionHandler shellHandler = ServiceManager.HandleExceptionDelegate;
+            ServiceManager.HandleExceptionDelegate = (sender, e) => { throw new Exception("Shown to the user", e); };
+            try
+            {
+                document.OnSave(file);
+                SqlDocument opened = (SqlDocument)MySqlProviderModule.Instance.CreateObject("SqlEditor");
+                Assert.True(opened.Load(file));
+                Assert.Equal(new[] { "Param1:four", "Param2:" }, opened.SqlExecutor.Parameters.Cast<IDbDataParameter>()
+                    .Select(p => p.ParameterName + ":" + p.Value).ToArray());
+            }
+            finally
+            {
+                ServiceManager.HandleExceptionDelegate = shellHandler;
+                System.IO.File.Delete(file);
+            }
+        }
     }
 }

@@ -511,14 +511,16 @@ namespace JallaRel.DbTools
 							attr = parNode.Attributes["Name"];
 							if (attr != null) {
 								parName = attr.InnerText;
-								par = (IDbDataParameter)SqlExecutor.Parameters[parName];
+								if (SqlExecutor.Parameters.Contains(parName))
+									par = (IDbDataParameter)SqlExecutor.Parameters[parName];
 							}
 
-							// A parameter not in the executor's collection is created here but
-							// never added to it.
+							// A parameter not in the executor's collection is created here and
+							// added to it.
 							if (par == null) {
 								par = SqlExecutor.CreateParameter();
 								par.ParameterName = parName;
+								SqlExecutor.Parameters.Add(par);
 							}
 
 							attr = parNode.Attributes["Direction"];
@@ -678,7 +680,7 @@ namespace JallaRel.DbTools
 							PropertyDescriptor prop = GetEnumProperty(((IDbDataParameter)SqlExecutor.Parameters[i]));
 							((XmlElement)subNode).SetAttribute("DbType", prop.GetValue(((IDbDataParameter)SqlExecutor.Parameters[i])).ToString());
 							// Value is written as text; Load reads it back as a string.
-							subNode.InnerText = ((IDbDataParameter)SqlExecutor.Parameters[i]).Value.ToString();
+							subNode.InnerText = Convert.ToString(((IDbDataParameter)SqlExecutor.Parameters[i]).Value);
 							parsNode.AppendChild(subNode);
 						}
 					}
