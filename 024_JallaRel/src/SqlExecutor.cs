@@ -778,8 +778,13 @@ internal class SqlExecutor: AsyncUIOperation, IAsyncSqlOperation, IDisposable, I
           {
             break;
           }
-          // Cancelling the dialog aborts the start. A connection already locked here is not
-          // released on this path.
+          // Cancelling the dialog aborts the start and releases the connection locked here.
+          if (externConnection_ == null)
+          {
+            connectionSupport_.UnlockIDbConnection(Command.Connection, false);
+          }
+          Command.Connection = null;
+          internProviderConnection_ = false;
           return false;
         }
       }
@@ -819,6 +824,7 @@ internal class SqlExecutor: AsyncUIOperation, IAsyncSqlOperation, IDisposable, I
     // With a single statement, grid fetch can stay open on the connection, record counting is
     // attempted and the header and footer lines are omitted.
     bool simpleQuery = statementCount_ <= 1 ;
+    bool emptyResult = false;
     StatementInfo.SetSimpleQuery(simpleQuery);
     if (!simpleQuery && !SuppressStatementHeader)
     {
@@ -976,6 +982,7 @@ internal class SqlExecutor: AsyncUIOperation, IAsyncSqlOperation, IDisposable, I
                 else
                 {
                   reader.Close();
+                  emptyResult = true;
                 }
                 Results.Tables.Add((DataTable)tempTable);
                 MiscUtils.SetColumnSizes((DataTable)tempTable, schemaTable);
@@ -1103,9 +1110,10 @@ internal class SqlExecutor: AsyncUIOperation, IAsyncSqlOperation, IDisposable, I
       {
         if (externConnection_ == null && !SuppressStatementHeader)
         {
-          // This must stay the negation of the fetch-on-demand case above. Only a single SELECT,
-          // without paging, errors or a transaction, keeps its connection locked for the grid.
-          if (!simpleQuery || 
+          // This must stay the negation of the fetch-on-demand case above. Only a single grid
+          // SELECT with rows, without paging, errors or a transaction, keeps its connection locked
+          // for the grid.
+          if (TextModeEnabled || emptyResult || !simpleQuery || 
             !StatementInfo.IsSelect() || 
             pageLength_ != 0 || 
             StatementInfo.HasError() || 
