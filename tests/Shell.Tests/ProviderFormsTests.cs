@@ -85,6 +85,8 @@ namespace Shell.Tests
                 Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand("Execute", "Document"));
                 for (DateTime end = DateTime.Now.AddSeconds(20); !document.AsyncSqlOperation.IsDone && DateTime.Now < end; )
                     Application.DoEvents();
+                // Completed, which puts the statement in the history, is posted to this thread before IsDone turns true.
+                Application.DoEvents();
             }
             string[] listed = null;
             OnDialog("SqlHistoryForm", form =>
