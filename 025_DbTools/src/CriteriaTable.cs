@@ -90,10 +90,10 @@ internal class CriteriaTable : DataTable
         }
         CriteriaNode node = this.NodeAt(index);
         // The first test is implied by the second, so this only reacts to LeftOuter (collapsed)
-        // nodes, recomputing visibility from that row.
+        // nodes, recomputing visibility from the first row.
         if (node.GetKind() != JoinKind.RightOuter && node.GetKind() == JoinKind.LeftOuter)
         {
-            this.ShowRowsFrom(index);
+            this.ShowRowsFrom(0);
         }
         // Rows marked "null" hold a single comparison, not a group, so they have no operator to
         // switch.
@@ -121,7 +121,7 @@ internal class CriteriaTable : DataTable
                     node.GetCriterion().Criteria.LogicalOperation = "AND";
                     break;
             }
-            this.RefreshRowText(index);
+            this.RefreshRowText(this.visibleRows.IndexOf(index));
         }
     }
 
@@ -199,7 +199,7 @@ internal class CriteriaTable : DataTable
     /// </summary>
     public int AddChildRow(int index)
     {
-        if (index >= this.visibleRows.Count)
+        if (index < 0 || index >= this.visibleRows.Count)
         {
             return 0;
         }
@@ -483,7 +483,8 @@ internal class CriteriaTable : DataTable
         for (int RowIndex = 0; RowIndex < this.Rows.Count; RowIndex = this.CollectVisibleRows(RowIndex))
         {
         }
-        this.DefaultView.RowFilter = "Node = true";
+        this.DefaultView.RowFilter = "Visible = false";
+        this.DefaultView.RowFilter = "Visible = true";
     }
 
     /// <summary>
@@ -560,6 +561,7 @@ internal class CriteriaTable : DataTable
         this.Rows.Clear();
         CriteriaNode expNode = new CriteriaNode(0, JoinKind.Inner, this.rootCriterion);
         this.AppendRow(expNode);
+        this.visibleRows.Clear();
         this.CollectVisibleRows(0);
     }
 

@@ -211,7 +211,7 @@ namespace JallaRel.DbTools.QueryBuilder{
 			//
 			CriterionNode newRow = GetContent(pos);
 			if (newRow.ExpandState != CriterionNodeState.NoChildren && newRow.ExpandState == CriterionNodeState.Closed )
-				CollapseData(pos);
+				CollapseData(0);
 			
 			// Rows marked with the "null" operator are single conditions, not groups, so their
 			// type is not changed.
@@ -236,7 +236,7 @@ namespace JallaRel.DbTools.QueryBuilder{
 						newRow.Criterion.Criteria.LogicalOperation = "AND";
 						break;
 				}
-				UpdateCollapsible(pos);
+				UpdateCollapsible(rowStartIndexInCollection.IndexOf(pos));
 			}
 		}
 
@@ -247,7 +247,7 @@ namespace JallaRel.DbTools.QueryBuilder{
 		/// <param name="pos">Row to add on</param>
 		public int AddCriterion(int pos)
 		{
-			if (pos >= this.rowStartIndexInCollection.Count)
+			if (pos < 0 || pos >= this.rowStartIndexInCollection.Count)
 				return 0;
 			if (this.rowStartIndexInCollection.Count > 0)
 			{
@@ -530,8 +530,8 @@ namespace JallaRel.DbTools.QueryBuilder{
 			rowStartIndexInCollection.Clear();
 			for (int i=0 ;i < this.Rows.Count;)
 				i = this.CollapseRow(i);
-			// No column of this table is named Node.
-			this.DefaultView.RowFilter = "Node = true";
+			this.DefaultView.RowFilter = "Visible = false";
+			this.DefaultView.RowFilter = "Visible = true";
 		}
 		/// <summary>
 		/// Recursive function to collapse all rows into one
@@ -594,6 +594,7 @@ namespace JallaRel.DbTools.QueryBuilder{
 			// nothing follows.
 			CriterionNode node = new CriterionNode(0,CriterionNodeState.Opened,criterion);
 			AddRow(node);
+			rowStartIndexInCollection.Clear();
 			CollapseRow(0);
 		}
 
