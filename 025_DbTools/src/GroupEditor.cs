@@ -664,13 +664,15 @@ internal class GroupEditor : UserControl
         }
       }
     }
-    // An existing item for the same column is replaced in the collection. Only when none exists
-    // does the list box get a new entry.
+    // An existing item for the same column is replaced in the collection and in the list box, so
+    // both keep the same order.
     OrderByItem xOrderByItem = mOrderByList.Find(xListItem.Expression.FromListItem,
       xListItem.Expression.Column);
     if (xOrderByItem != null)
     {
+      GroupingListBox.Items.Remove(xOrderByItem);
       mOrderByList.Remove(xOrderByItem);
+      GroupingListBox.Items.Add(xListItem);
     }
     else
     {

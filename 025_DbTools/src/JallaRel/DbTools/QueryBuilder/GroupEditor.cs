@@ -571,12 +571,14 @@ namespace JallaRel.DbTools.QueryBuilder
 						Temp.Expression.Function = "Count";
 
 			// A column already in the collection is not kept twice: its old entry is dropped
-			// before the new one is appended.
+			// from the collection and the list box before the new one is appended to both.
 			OrderByItem NewItem = m_OrderByItems.Find(Item.Expression.FromListItem, Item.Expression.Column);
 			if (NewItem != null)
+			{
+				lbxGrouping.Items.Remove(NewItem);
 				m_OrderByItems.Remove(NewItem);
-			else
-				lbxGrouping.Items.Add(Item);
+			}
+			lbxGrouping.Items.Add(Item);
 			m_OrderByItems.Add(Item); 
 
 			Changed();
