@@ -83,5 +83,41 @@ namespace QueryBuilder.Tests
                 Assert.Equal("SELECT c.name, o.total FROM customers c INNER JOIN orders o ON c.id = o.customer_id", sql);
             }
         }
+
+        [Fact]
+        public void ColumnsDroppedFromATableLeaveTheStatementAndKeepOtherConditions()
+        {
+            Services();
+            IDbTable customers = Schema.Tables["customers"], altered = Schema.Table("customers", "id", "name", "city");
+            Schema.Tables["customers"] = altered;
+            try
+            {
+                var parser = Schema.Parser();
+                parser.Parse("SELECT c.name, c.city, c.id FROM customers c WHERE c.id > 0 AND 1 = 1 ORDER BY c.name, c.city");
+                using (Form form = new Form())
+                {
+                    var diagram = new Diagram();
+                    form.Controls.Add(diagram);
+                    form.Show();
+                    diagram.DataConnectionSupport = Schema.Connection.Object;
+                    diagram.SelectStatement = parser.SelectStatement;
+                    diagram.BuildDiagram();
+                    var hierarchy = new Mock<IHierarchy>();
+                    diagram.Hierarchy = hierarchy.Object;
+
+                    // The table is altered: name and city are dropped.
+                    ((System.Collections.ArrayList)altered.Columns).RemoveRange(1, 2);
+                    var node = new Mock<INode>();
+                    node.SetupGet(n => n.NodeObject).Returns(altered);
+                    hierarchy.Raise(h => h.NodeChanged += null, new NodeEventArgs(hierarchy.Object, node.Object));
+
+                    Assert.Equal("SELECT c.id FROM test.customers c WHERE c.id > 0 AND 1 = 1", Sql(diagram));
+                }
+            }
+            finally
+            {
+                Schema.Tables["customers"] = customers;
+            }
+        }
     }
 }

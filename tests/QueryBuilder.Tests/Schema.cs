@@ -59,7 +59,7 @@ namespace QueryBuilder.Tests
             return parser;
         }
 
-        static IDbTable Table(string name, params string[] columnNames)
+        internal static IDbTable Table(string name, params string[] columnNames)
         {
             var table = new Mock<IDbTable>();
             var columns = new Columns();

@@ -119,9 +119,9 @@ namespace JallaRel.DbTools.QueryBuilder
 			OnNodeAddedHandler = new NodeAddedEventHandler(OnHierarchyNodeAdded);
 
 			if (DataDiagramEditor.TableControlPopupBar == null)
-				DataDiagramEditor.TableControlPopupBar = ServiceManager.CommandBars[ConfigRes.RelationPopup];
+				DataDiagramEditor.TableControlPopupBar = ServiceManager.CommandBars[ConfigRes.TableControlPopup];
 			if (DataDiagramEditor.RelationPopupBar == null)
-				DataDiagramEditor.RelationPopupBar = ServiceManager.CommandBars[ConfigRes.TableControlPopup];
+				DataDiagramEditor.RelationPopupBar = ServiceManager.CommandBars[ConfigRes.RelationPopup];
 			if (DataDiagramEditor.TitlePopupBar == null)
 				DataDiagramEditor.TitlePopupBar = ServiceManager.CommandBars[ConfigRes.TitlePopup];
 
@@ -1005,7 +1005,7 @@ namespace JallaRel.DbTools.QueryBuilder
 				ArrayList usedRectangle = new ArrayList();
 				// The FROM list is cloned so that matched items can be removed while the
 				// statement's own FROM list stays intact.
-				FromListItemCollection fromList = selectStatement.FromList.Clone();
+				FromListItemCollection fromList = selectStatement != null ? selectStatement.FromList.Clone() : null;
 
 				//delete old control from the diagram
 				for (int i = controls.Count - 1; i >= 0; i--)
@@ -1016,7 +1016,7 @@ namespace JallaRel.DbTools.QueryBuilder
 						tableForm.UnInit();
 						//delete table control not contained in selectStatement.
 						bool used = false;
-						for (int j = 0; j < fromList.Count; j++)
+						for (int j = 0; fromList != null && j < fromList.Count; j++)
 						{
 							FromListItem fromItem = fromList[j];
 							if (fromItem.Alias != null && 
@@ -1557,21 +1557,21 @@ namespace JallaRel.DbTools.QueryBuilder
 		private void AdjustViewFields(FromListControl tableControl, IDbTable table)
 		{
 			//Adjust for SelectList
-			for (int i = 0; i < selectStatement.SelectList.Count; i ++)
+			for (int i = selectStatement.SelectList.Count - 1; i >= 0; i --)
 			{
 				SelectListItem selectItem = selectStatement.SelectList[i];
 				AdjustField(selectStatement.SelectList, table, selectItem.Expression, i);
 			}
 
 			//Adjust for OrderBy
-			for (int i = 0; i < selectStatement.OrderByList.Count; i ++)
+			for (int i = selectStatement.OrderByList.Count - 1; i >= 0; i --)
 			{
 				OrderByItem selectItem = selectStatement.OrderByList[i];
 				AdjustField(selectStatement.OrderByList, table, selectItem.Expression, i);
 			}
 
 			//Adjust for GroupBy
-			for (int i = 0; i < selectStatement.GroupByList.Count; i ++)
+			for (int i = selectStatement.GroupByList.Count - 1; i >= 0; i --)
 			{
 				OrderByItem selectItem = selectStatement.GroupByList[i];
 				AdjustField(selectStatement.GroupByList, table, selectItem.Expression, i);
@@ -1627,6 +1627,8 @@ namespace JallaRel.DbTools.QueryBuilder
 			{
 				bool lColOK = crit.LeftExpr != null && crit.LeftExpr.Column != null;
 				bool rColOK = crit.RightExpr != null && crit.RightExpr.Column != null;
+				if (!lColOK && !rColOK)
+					return true;
 				for (int i = 0; i < table.Columns.Count; i ++)
 				{
 					// A leaf criterion is kept if either side is a column of another table, or a
