@@ -27,7 +27,7 @@ internal class LexSpan
         // A cursor at or past the end of the line has no token under it, so the result is null.
         if (pos >= line.Length)
             return null;
-        int style = edit.Lines.GetLexStyle(position);
+        int style = edit.Lines.GetLexStyle(new Point(pos, position.Y));
         // Only styles 7 and 8 are matched; any other style returns null.
         if (style != 7 && style != 8)
             return null;
@@ -116,7 +116,7 @@ internal class CompletionListBox: CodeCompletionBox, DevExpress.XtraBars.Control
         get
         {
             var p = base.CreateParams;
-            p.Style = WS_THICKFRAME;
+            p.Style |= WS_THICKFRAME;
             return p;
         }
     }

@@ -43,9 +43,7 @@ namespace JallaRel.DbTools {
         protected override CreateParams CreateParams {
             get {
                 CreateParams p = base.CreateParams;
-                // Replaces every base window style with this single style value rather than adding
-                // it to them.
-                p.Style = 0x40000;
+                p.Style |= 0x40000;
                 return p;
             }
         }
