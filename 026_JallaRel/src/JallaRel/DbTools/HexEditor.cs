@@ -39,6 +39,7 @@ namespace JallaRel.DbTools
 			fTextEditor = new EditorBase();
 			fTextEditor.BorderStyle = EditBorderStyle.None;
 			fTextEditor.Dock = DockStyle.Fill;
+			Controls.Add(fTextEditor);
 
 			AcceptTabs = true;
 			WordWrap = false;
@@ -658,6 +659,7 @@ namespace JallaRel.DbTools
 				// Hex output always goes to fTextEditor, so that control replaces the RTF box.
 				Controls.Clear();
 				Controls.Add(fTextEditor);
+				fRtfMode = false;
 			}
 
 			SuspendLayout();
