@@ -81,8 +81,7 @@ internal class NavigationBarHost : TextEditorControl {
 	}
 
 	public override bool ShowNavigationBar {
-		// The getter reports Enabled, not Visible, so hiding the bar still counts as shown and
-		// RefreshObjects keeps filling it.
+		// The getter reports Enabled, which the setter keeps with Visible.
 		get { return pnlCombo != null && pnlCombo.Enabled; }
 		set {
 			// The bar is built lazily on first show; setting false before that creates nothing.
@@ -90,6 +89,7 @@ internal class NavigationBarHost : TextEditorControl {
 				InitNavigationBar();
 			if (pnlCombo != null) {
 				pnlCombo.Visible = value;
+				pnlCombo.Enabled = value;
 				timer.Stop();
 			}
 		}

@@ -125,7 +125,7 @@ namespace JallaRel.DbTools
 			set
 			{
                 // The bar is built lazily on first show and never torn down; hiding only changes
-                // Visible.
+                // Visible and Enabled.
                 if (value && pnlCombo == null)
 				{
 					InitializeCombos();
@@ -133,6 +133,7 @@ namespace JallaRel.DbTools
                 if (pnlCombo != null)
                 {
                     pnlCombo.Visible = value;
+                    pnlCombo.Enabled = value;
                     // Stops a pending caret refresh; the timer exists whenever pnlCombo does,
                     // since both are created together.
                     _timer.Stop();
@@ -306,16 +307,16 @@ namespace JallaRel.DbTools
                         foreach (ICodeCompletion memC in mems)
                         {
                             AddToCombo(items, i, memC, fullName);
-                            // Together with the outer increment this leaves an unused index after
-                            // each expanded group; AddToCombo appends when the index passes Count.
+                            // Each member takes the next slot; AddToCombo appends when the index
+                            // reaches Count.
                             i++;
                         }
                     }
                     else
                     {
                         AddToCombo(items, i, completion, fullName);
+                        i++;
                     }
-                    i++;
                 }
                 // Removes items left over from a longer previous list; i is the count of slots
                 // just written.
