@@ -319,7 +319,6 @@ namespace JallaRel.DbTools
 
         protected override bool SelectSnippet(Point position, bool selectNext, bool insertNew)
         {
-            base.SelectSnippet(position, selectNext, insertNew);
 
             int snippetIndex;
             TextSource ts = (TextSource)Source;
