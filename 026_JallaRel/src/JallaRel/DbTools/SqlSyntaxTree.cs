@@ -389,11 +389,18 @@ namespace JallaRel.DbTools
 			{
 				// Renumber first and re-add contours in a second pass, so a key removed for one
 				// node cannot drop a contour already re-added under the same index.
+				ArrayList oldDatabaseList = (ArrayList)databaseList.Clone();
 				for(int i = updatePos; i < stack.Count; i++)
 				{
 					SqlSyntaxNode curr = (SqlSyntaxNode)stack[i];
 					if(contours != null && SqlNodeOptions.CheckOption(((ISyntaxNode)stack[i]).NodeType, SqlNodeOptions.Contours))
 						contours.Remove(curr.StackIndex);
+					if(curr.StackIndex != i)
+					{
+						int loc = oldDatabaseList.IndexOf(curr.StackIndex);
+						if(loc >= 0)
+							databaseList[loc] = i;
+					}
 					curr.StackIndex = i;
 				}
 				for(int i = updatePos; i < stack.Count; i++)
