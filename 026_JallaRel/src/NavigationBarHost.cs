@@ -215,11 +215,12 @@ internal class NavigationBarHost : TextEditorControl {
 						++index;
 					}
 				}
-				else
+				else {
 					SetItem(items, index, completion, fullNames);
-				// This also runs after the expanded members, so one slot is skipped and index
-				// exceeds the rows written; the trim loop below goes by this index.
-				++index;
+					// A single entry takes one slot; index counts the rows written, and the trim
+					// loop below goes by this index.
+					++index;
+				}
 			}
 			for (int i = items.Count - 1; i > index - 1; i--)
 				items.RemoveAt(i);
