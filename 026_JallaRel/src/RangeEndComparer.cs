@@ -4,7 +4,7 @@ using System.Drawing;
 using VelneNo.Syntax;
 
 /// <summary>
-/// Compares a syntax node's range end with a Point; nodes ending before the point compare as 0, and
+/// Compares a syntax node's range end with a Point; nodes ending before the point compare as less, and
 /// the last node not ending before it is remembered.
 /// </summary>
 internal class RangeEndComparer : IComparer {
@@ -15,7 +15,7 @@ internal class RangeEndComparer : IComparer {
     Point position = (Point)y;
     int result = (nodeEnd.Y < position.Y)
       || (nodeEnd.Y == position.Y && nodeEnd.X < position.X) ?
-      0 :
+      -1 :
       ((nodeEnd.Y != position.Y) ?
       (nodeEnd.Y - position.Y) :
       (nodeEnd.X - position.X)

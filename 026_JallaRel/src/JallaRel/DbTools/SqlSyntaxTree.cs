@@ -227,6 +227,9 @@ namespace JallaRel.DbTools
 						}
 						if(node == null && Root.ChildList != null && Root.ChildList.Count > 0)
 						{
+                            // A fresh comparer, so a search that meets no node ending at or after
+                            // point1 keeps no index from an earlier search.
+                            insertedLinesComparer = new RangeEndComparer();
                             ((SyntaxNodes)Root.ChildList).BinarySearch(point1, insertedLinesComparer);
                             if(insertedLinesComparer.GetLastIndex() >=0)
                                 node = (SqlSyntaxNode)Root.ChildList[insertedLinesComparer.GetLastIndex()];
