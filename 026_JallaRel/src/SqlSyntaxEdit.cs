@@ -259,7 +259,6 @@ internal class SqlSyntaxEdit : EditorBase {
   /// insertNew set, it tries to expand the words before the caret into a template.
   /// </summary>
   protected override bool SelectSnippet(Point position, bool selectNext, bool insertNew) {
-    base.SelectSnippet(position, selectNext, insertNew);
     int index;
     VelneNo.Editor.TextSource source = (VelneNo.Editor.TextSource)this.Source;
     if (source.CodeSnippets.FindSnippet(position, false, out index)) {
