@@ -105,8 +105,9 @@ internal class TextEditorControl : ToolWindowControl, ITextEditor, IStatusBarUse
       this.SubscribeEditor(edits);
     }
     this.subscribeHorz=false;
-    // Focus is called even when edits is null.
-    edits.Focus();
+    // Focus is called only when edits is not null.
+    if (edits != null)
+      edits.Focus();
   }
   private void OnSplitVert(object sender, EventArgs e) {
     EditorBase edits = this.syntaxEdit.VertSplitEdit as EditorBase;
@@ -114,7 +115,8 @@ internal class TextEditorControl : ToolWindowControl, ITextEditor, IStatusBarUse
       this.SubscribeEditor(edits);
     }
     this.subscribeVert = false;
-    edits.Focus();
+    if (edits != null)
+      edits.Focus();
   }
   protected virtual void EditorSourceStateChanged(object sender, NotifyEventArgs e) {
     // Only caret moves refresh the status bar and raise CaretPosChanged; the event carries the
@@ -435,9 +437,9 @@ internal class TextEditorControl : ToolWindowControl, ITextEditor, IStatusBarUse
         if (caret.Y >= this.syntaxEdit.Lines.Count)
           caret.Y = this.syntaxEdit.Lines.Count - 1;
         int length = this.GetLine(caret.Y).Length;
-        // A column past the end becomes length - 1; on an empty line that is -1.
+        // A column past the end becomes the line length.
         if (caret.X > length)
-          caret.X = length - 1;
+          caret.X = length;
         this.CaretPosition = caret;
         // All markers are deleted from the last to the first, inside one update, so removal does
         // not shift the indexes still to be visited.
