@@ -152,10 +152,15 @@ namespace JallaRel.DbTools.Utils
 			object[] opba = new object[] { true };
 			CustomAttributeBuilder propab = new CustomAttributeBuilder(pba, opba);
 
+			Hashtable definedNames = new Hashtable();
 			foreach (PropertyInfo p in ps)
 			{// we have to loop through all props and declare their counterparts in destination type
 				if (!IsPropertyBrowsable(p))
 					continue;
+				// A name already defined is shared; CopyValues lets additionalMembers supply its value.
+				if (definedNames.Contains(p.Name))
+					continue;
+				definedNames[p.Name] = true;
 
 				Type propType = p.PropertyType;
 				// DateTime is shown as a string, and CopyValues converts the value to match.
@@ -294,7 +299,7 @@ namespace JallaRel.DbTools.Utils
 				for (int i = 0; i < piSource.Length; i++)
 				{
 					object[] dna = piSource[i].GetCustomAttributes(typeof(DisplayNameAttribute), true);
-					if (pi.Name.Replace(" ", "") ==  piSource[i].Name || dna.Length > 0 && pi.Name.Replace(" ", "") == ((DisplayNameAttribute)dna[0]).DisplayName)
+					if (pi.Name.Replace(" ", "") ==  piSource[i].Name || dna.Length > 0 && pi.Name.Replace(" ", "") == ((DisplayNameAttribute)dna[0]).DisplayName.Replace(" ", ""))
 					{
 						object sourceValue = null;
 						try

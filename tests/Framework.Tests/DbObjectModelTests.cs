@@ -85,5 +85,30 @@ namespace Framework.Tests
             privileges.Remove(new JallaRel.DbTools.Security.Privilege("Select", "Tables", "db", "t2", false));
             Assert.Equal("t1", privileges.Cast<JallaRel.DbTools.Security.Privilege>().Single().ObjectName);
         }
+
+        public class BrowsedConnection
+        {
+            [System.ComponentModel.DisplayName("Connection String")]
+            public string ConnStr { get; set; }
+            public string Name { get; set; }
+        }
+
+        public class BrowsedSupport
+        {
+            public string Name { get; set; }
+            public int Port { get; set; }
+        }
+
+        /// <summary>A connection's Properties: its own values and those of its connection support, one name shared.</summary>
+        [Fact]
+        public void BrowseComponentShowsTheObjectAndItsAdditionalMembers()
+        {
+            object browse = BrowseComponentBuilder.GetBrowseComponent("FrameworkTestsConnection",
+                new BrowsedConnection { ConnStr = "host=db", Name = "first" }, "first", new BrowsedSupport { Name = "support", Port = 3306 }, false);
+
+            Assert.Equal("host=db", browse.GetType().GetProperty("Connection String").GetValue(browse, null));
+            Assert.Equal("support", browse.GetType().GetProperty("Name").GetValue(browse, null));
+            Assert.Equal(3306, browse.GetType().GetProperty("Port").GetValue(browse, null));
+        }
     }
 }
