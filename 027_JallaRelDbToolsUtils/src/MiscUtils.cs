@@ -782,7 +782,7 @@ namespace JallaRel.DbTools.Utils
 
 		private delegate int IsWow64ProcessProc(IntPtr hProcess, ref bool isWow64Process);
 
-		[DllImport("kernel32.dll", CharSet = CharSet.Unicode, EntryPoint = "GetProcAddress")]
+		[DllImport("kernel32.dll", CharSet = CharSet.Ansi, EntryPoint = "GetProcAddress")]
 		private static extern IsWow64ProcessProc GetProcAddress(IntPtr hModule, string procName);
 
 		public static bool IsWow64()
