@@ -160,7 +160,7 @@ namespace JallaRel.DbTools.Utils
 						}
 
 						// Compare the default value
-						changed = !defaultValue.Equals(value);
+						changed = !object.Equals(defaultValue, value);
 						if (!changed)
 						{
 							// temp bug fix
@@ -173,13 +173,15 @@ namespace JallaRel.DbTools.Utils
 					if (changed==true) {
 						// Enums are stored as their integer, e.g. 2. LoadObject parses them back
 						// from "2".
-						if (value.GetType().IsEnum)
+						if (value != null && value.GetType().IsEnum)
 							value = Convert.ToInt32(value);
 
 						if (converter != null)
 							value = converter.ConvertTo(value, typeof(string));
 
-						storage[name] = value;
+						// A null value is not stored: the registry takes no null, and LoadObject stops at one.
+						if (value != null)
+							storage[name] = value;
 					}
 				}
 			}

@@ -29,6 +29,25 @@ namespace Framework.Tests
             }
         }
 
+        public class ConnectionOptions : OptionGroup
+        {
+            [Persistent]
+            public string Database;
+
+            [Persistent, DefaultValue(null)]
+            public string Schema = "sales";
+
+            [Persistent]
+            public int Port = 3306;
+
+            public ConnectionOptions() : base(Guid.Empty, "Connection", "Connection") { }
+
+            public override object Clone()
+            {
+                return MemberwiseClone();
+            }
+        }
+
         [Fact]
         public void OptionsAreStoredInTheRegistryAndReadBack()
         {
@@ -45,6 +64,30 @@ namespace Framework.Tests
             Assert.Equal(TextCase.Lower, loaded.KeywordCase);
             Assert.Equal("Courier", loaded.FontName);
             Assert.Equal(1, Registry.CurrentUser.OpenSubKey(@"Software\FrameworkTests\Options\Editor").GetValue("KeywordCase"));
+        }
+
+        [Fact]
+        public void OptionsLeftNullDoNotStopTheOthersBeingSaved()
+        {
+            var globals = new Mock<IGlobalsService>();
+            globals.Setup(g => g[ConfigRes.ProductKey]).Returns(@"Software\FrameworkTests\");
+            ServiceManager.RemoveService(typeof(IGlobalsService));
+            ServiceManager.AddService(typeof(IGlobalsService), globals.Object);
+            try
+            {
+                new ConnectionOptions { Port = 3307 }.Save();
+
+                var loaded = new ConnectionOptions();
+                loaded.Load();
+
+                Assert.Null(loaded.Database);
+                Assert.Equal("sales", loaded.Schema);
+                Assert.Equal(3307, loaded.Port);
+            }
+            finally
+            {
+                ServiceManager.RemoveService(typeof(IGlobalsService));
+            }
         }
     }
 }
