@@ -305,6 +305,7 @@ internal class CodeAuthoringScope : AuthoringScope
 						++ignored;
 				}
 
+				lv = false;
 				if(times > 0 && --times == 0)
 					break;
 				ch += delta;
