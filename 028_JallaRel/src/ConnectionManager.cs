@@ -409,7 +409,7 @@ internal class ConnectionManager : CollectionBase, IDataConnectionService, IHier
               if (!connection.ConfirmDeleteNode())
                   return;
 
-              ((DataConnection)connection).AssignConnectionSupport(connection.ConnectionSupport);
+              ((DataConnection)connection).AssignConnectionSupport(newConn.ConnectionSupport);
           }
 
           // A change of schema type or the Unicode setting also requires the tree to be rebuilt,
