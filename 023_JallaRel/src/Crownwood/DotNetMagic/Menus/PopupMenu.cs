@@ -299,6 +299,7 @@ namespace Crownwood.DotNetMagic.Menus {
 			// Any exception inside the loop sets this so that the command is neither raised nor
 			// returned; resources are still released below.
 			bool failed = false;
+			bool hideCaret = false;
 			this.returnCommand = null;
 			try {
 				this.selectedIndex = -1;
@@ -313,9 +314,9 @@ namespace Crownwood.DotNetMagic.Menus {
 					ProcessKeyDown();
 				}
 				// 32512 is the stock arrow cursor; the caret is hidden for the life of the menu
-				// and shown again only if this call succeeded.
+				// and shown again when tracking ends, also on a failure.
 				NativeMethods.SetCursor(NativeMethods.LoadCursor(IntPtr.Zero, 32512));
-				bool hideCaret = NativeMethods.HideCaret(IntPtr.Zero);
+				hideCaret = NativeMethods.HideCaret(IntPtr.Zero);
 				
 				// The shadow strip on the right and bottom (metrics 16 and 17) is not part of the
 				// hit area, so the bounds tests below use the window size minus the shadow.
@@ -545,6 +546,7 @@ namespace Crownwood.DotNetMagic.Menus {
 					
 				if (hideCaret) {
 					NativeMethods.ShowCaret(IntPtr.Zero);
+					hideCaret = false;
 				}
 				
 				// Unselect any previous selection
@@ -555,6 +557,14 @@ namespace Crownwood.DotNetMagic.Menus {
 				DestroyHandle();
 			} catch (System.Exception) {
 				failed = true;
+				this.timer.Stop();
+				if (hideCaret) {
+					NativeMethods.ShowCaret(IntPtr.Zero);
+				}
+				if (Handle != IntPtr.Zero) {
+					this.HideWindow();
+					DestroyHandle();
+				}
 			}
 
 			// Was the item selected rather than just a sub section

@@ -600,6 +600,7 @@ public class PopupMenu : NativeWindow, IDisposable {
     /// </summary>
     private MenuCommand InternalTrackPopup(bool selectFirst) {
         bool failed = false;
+        bool hideCaret = false;
         _returnCommand = null;
         try {
             _trackItem = -1;
@@ -616,7 +617,7 @@ public class PopupMenu : NativeWindow, IDisposable {
             // Cursor id 32512 is the standard arrow cursor.
             NativeMethods.SetCursor(NativeMethods.LoadCursor(IntPtr.Zero, 32512));
             // The caret is hidden only if it was shown, and it is shown again only in that case.
-            bool hideCaret = NativeMethods.HideCaret(IntPtr.Zero);
+            hideCaret = NativeMethods.HideCaret(IntPtr.Zero);
             int clientWidth = this._currentSize.Width - _metrics[(int) _style, 16];
             int clientHeight = this._currentSize.Height - _metrics[(int) _style, 17];
             System.Drawing.Point mousePos = Control.MousePosition;
@@ -825,6 +826,7 @@ public class PopupMenu : NativeWindow, IDisposable {
             }
             if (hideCaret) {
                 NativeMethods.ShowCaret(IntPtr.Zero);
+                hideCaret = false;
             }
             // The selection is cleared before the window is hidden so a Deselected notification is
             // raised for the last hot item.
@@ -833,6 +835,14 @@ public class PopupMenu : NativeWindow, IDisposable {
             DestroyHandle();
         } catch (System.Exception) {
             failed = true;
+            _timer.Stop();
+            if (hideCaret) {
+                NativeMethods.ShowCaret(IntPtr.Zero);
+            }
+            if (Handle != IntPtr.Zero) {
+                HideWindow();
+                DestroyHandle();
+            }
         }
         // Only a top-level menu that no control owns raises the command's event. Submenus hand the
         // command back to their parent, and a menu owned by a control leaves the event to that
