@@ -88,7 +88,7 @@ internal class DataEditorFactory2 : IVsEditorFactory
         // The same IUnknown serves as both view and doc data, so the shell sees a single object.
         IntPtr pUnknown = Marshal.GetIUnknownForObject(docView.GetViewHost());
         ppunkDocView = pUnknown;
-        ppunkDocData = pUnknown;
+        ppunkDocData = Marshal.GetIUnknownForObject(docView.GetViewHost());
         cmdUI = VSConstants.GUID_TextEditorFactory;
 
         return VSConstants.S_OK;
