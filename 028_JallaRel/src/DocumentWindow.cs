@@ -200,7 +200,7 @@ internal sealed class DocumentWindow : IDocumentWindow
   {
     get
     {
-      if (m_frame == null || m_frame.IsVisible() == 0)
+      if (m_frame == null || m_frame.IsVisible() != VSConstants.S_OK)
       {
         return false;
       }
@@ -302,7 +302,7 @@ internal sealed class DocumentWindow : IDocumentWindow
   }
   public void SetHierarchy(IHierarchy hier)
   {
-    m_hierarchy = null;
+    m_hierarchy = hier;
   }
 
   public INode Item
