@@ -64,10 +64,11 @@ internal class ErrorListService: VSShell.ErrorListProvider, IErrorListService
         if (e.OldMoniker != e.NewMoniker)
         {
             SuspendRefresh();
-            foreach (ErrorTaskAdapter item in list)
+            for (int j = 0; j < list.Count; j++)
             {
-                // Only the first error with the old moniker is moved to the new name; the loop
-                // stops since the list is modified.
+                ErrorTaskAdapter item = (ErrorTaskAdapter)list[j];
+                // Every error with the old moniker is moved to the new name; the loop runs by
+                // index since the list is modified.
                 if (ActiveConnectableProvider.IsSameMoniker(item.GetError().Moniker, e.OldMoniker))
                 {
                     item.GetError().Moniker = e.NewMoniker;
@@ -80,7 +81,6 @@ internal class ErrorListService: VSShell.ErrorListProvider, IErrorListService
                     list.Insert(i, newItem);
                     Tasks.Insert(i, newItem.GetTask());
                     RaiseErrorChanged(item.GetError());
-                    break;
                 }
             }
             ResumeRefresh();
