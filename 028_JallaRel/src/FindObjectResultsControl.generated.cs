@@ -357,6 +357,12 @@ internal class FindObjectResultsControl : ToolWindowControl, IFindObjectResultsC
 	{
 		if( disposing )
 		{
+			ServiceManager.AsyncOperationService.OperationRegistered -=
+				new AsyncOperationEventHandler(OnOperationRegistered);
+			ServiceManager.AsyncOperationService.OperationUnregistered -=
+				new AsyncOperationEventHandler(OnOperationUnregistered);
+			ServiceManager.Connections.NodeDeleted -= new NodeEventHandler(OnConnectionsNodeDeleted);
+			this.ConnectionSupport = null;
 			if (this.findOperation != null)
 			{
 				this.findOperation.Cancel();
