@@ -844,7 +844,7 @@ internal partial class DataViewToolWindow : ToolWindowControl, IDataView {
 		if(paginalMode) {
 			// The page is reloaded starting exactly at the requested row whenever that row lies
 			// outside the current page.
-			if(dataGrid.CurrentPageOffset + view.RowCount < row || row < dataGrid.CurrentPageOffset) {
+			if(dataGrid.CurrentPageOffset + view.RowCount <= row || row < dataGrid.CurrentPageOffset) {
 				dataGrid.CurrentPageOffset = row;
 				RefreshNow();
 			}

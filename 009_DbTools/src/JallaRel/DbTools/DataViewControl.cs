@@ -974,7 +974,7 @@ namespace JallaRel.DbTools
 			view.ClearSelection();
 			if (__paginalMode)
 			{
-				if (dataGrid.CurrentPageOffset + view.RowCount < row || row < dataGrid.CurrentPageOffset)
+				if (dataGrid.CurrentPageOffset + view.RowCount <= row || row < dataGrid.CurrentPageOffset)
 				{
 					dataGrid.CurrentPageOffset = row;
 					RefreshData();

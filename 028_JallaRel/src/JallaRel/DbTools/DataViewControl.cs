@@ -1055,7 +1055,7 @@ namespace JallaRel.DbTools
 			view.ClearSelection();
 			if (paginalMode)
 			{
-				if (dataGrid.CurrentPageOffset + view.RowCount < row ||
+				if (dataGrid.CurrentPageOffset + view.RowCount <= row ||
 					row < dataGrid.CurrentPageOffset)
 				{
 					dataGrid.CurrentPageOffset = row;
