@@ -89,5 +89,44 @@ namespace Hosts.Tests
                 File.Delete(file);
             }
         }
+
+        /// <summary>
+        /// A document window's tabs: a view opened after another was hidden gets a slot of its own, so a hidden view
+        /// comes back on its own page at its first position.
+        /// </summary>
+        [Fact]
+        public void DocumentHostReopensAHiddenViewAtItsPlaceAfterAnotherViewOpened()
+        {
+            DataViewTests.StartServices();
+            IDocumentView[] views = Enumerable.Range(0, 3).Select(i =>
+            {
+                var view = new Mock<IDocumentView>();
+                view.SetupProperty(v => v.Visible, true);
+                view.SetupGet(v => v.Caption).Returns("View " + i);
+                view.SetupGet(v => v.SmallIconId).Returns(-1);
+                view.SetupGet(v => v.Control).Returns(new Control());
+                return view.Object;
+            }).ToArray();
+            var list = new Mock<IDocumentViewCollection>();
+            list.SetupGet(l => l.Count).Returns(views.Length);
+            list.Setup(l => l.GetEnumerator()).Returns(() => views.GetEnumerator());
+            var document = new Mock<IDocument> { DefaultValue = DefaultValue.Mock };
+            document.SetupGet(d => d.Views).Returns(list.Object);
+
+            using (DocumentHostControl host = new DocumentHostControl(document.Object))
+            {
+                var tabs = (Crownwood.DotNetMagic.Controls.TabControl)host.Controls[0];
+                host.OpenView(views[0]);
+                host.OpenView(views[1]);
+                Control secondPage = views[1].Control.Parent;
+                host.CloseView(views[0]);
+                host.OpenView(views[2]);
+                host.CloseView(views[1]);
+                host.OpenView(views[1]);
+
+                Assert.Same(secondPage, views[1].Control.Parent);
+                Assert.Equal(new[] { views[1], views[2] }, tabs.TabPages.Cast<Control>().Select(page => page.Tag));
+            }
+        }
     }
 }

@@ -172,9 +172,8 @@ namespace JallaRel.DbTools {
 				if (view.SmallIconId != -1) {
 					tabPage.ImageIndex = imageRepository.GetImageIndex(view.SmallIconId);
 				}
-				// Assumes that when the page is created, the number of shown pages equals the
-				// number of pages opened so far, so this is the next free slot.
-				viewPages[tabControl.TabPages.Count] = tabPage;
+				// The first unused slot is the next free slot.
+				viewPages[Array.IndexOf(viewPages, null)] = tabPage;
 				tabControl.TabPages.Add(tabPage);
 			}
 		}
