@@ -1155,7 +1155,8 @@ namespace JallaRel.DbTools
                 findObjectProvider.StartSearch(objectTypeDescription);
             }
             else
-                findObjectProvider.CancelOperation();
+                if (findObjectProvider != null)
+                    findObjectProvider.CancelOperation();
         }
 
         /// <summary>
