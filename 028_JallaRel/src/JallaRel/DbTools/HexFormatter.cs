@@ -35,7 +35,7 @@ namespace JallaRel.DbTools
 
 		private string formattedText = string.Empty;
 
-		private Thread th;
+		private volatile Thread th;
 
 		private bool formatDone;
 
@@ -241,8 +241,8 @@ namespace JallaRel.DbTools
 				string addrFormat = string.Format("{{0,-{0}:X{1}}}", addressWidth + SpacesAfterAddress, addressWidth);
 				// The byte format already adds SpacesBetweenBytes, so these pad only the rest of
 				// the gap.
-				string spacesBetBytesFormat = string.Format("{{0,-{0}}}", SpacesBetweenHexCols - SpacesBetweenBytes);
-				string spacesBeforeTxt = string.Format("{{0,-{0}}}", SpacesBeforeText - SpacesBetweenBytes);
+				string spacesBetBytesFormat = string.Format("{{0,-{0}}}", Math.Max(0, SpacesBetweenHexCols - SpacesBetweenBytes));
+				string spacesBeforeTxt = string.Format("{{0,-{0}}}", Math.Max(0, SpacesBeforeText - SpacesBetweenBytes));
 				string byteFormat = string.Format("{{0,-{0}:X2}}", SpacesBetweenBytes + 2/*two chears in hex presentaion*/);
 
 				StringBuilder txtSb = new StringBuilder(txtSize);
@@ -253,7 +253,7 @@ namespace JallaRel.DbTools
 				byte count = 0;
 				byte colCount = 0;
 				int page = 0;
-				while (++i < srcLen && !stopped)
+				while (++i < srcLen && !stopped && th == Thread.CurrentThread)
 				{
 					hexSb.AppendFormat(byteFormat, src[i]);
 
@@ -293,6 +293,11 @@ namespace JallaRel.DbTools
 						hexSb.AppendFormat(spacesBetBytesFormat, "");
 				    colCount = 0;
 					}
+				}
+
+				if (th != Thread.CurrentThread)
+				{
+					return;
 				}
 
 				if (stopped)
