@@ -277,12 +277,25 @@ internal class ConnectionEditorForm : SizeableDialog, IDataConnectionEditorForm
 		else
 			if (currentIndex != -1)
 			{
-				ShowEditor(ServiceManager.Providers[currentIndex]);
+				ShowEditor(GetListedProvider(currentIndex));
 				if (editor != null)
 					pager.SelectedIndex = 1;
 			}
 	
 		#endregion
+	}
+
+	/// <summary>The provider shown at a list position: providers without a display name are not listed.</summary>
+	private IDatabaseProvider GetListedProvider(int listIndex)
+	{
+		foreach (IDatabaseProvider provider in ServiceManager.Providers)
+		{
+			if (provider.DisplayName == string.Empty)
+				continue;
+			if (listIndex-- == 0)
+				return provider;
+		}
+		return null;
 	}
 
 	private void ShowEditor(IDatabaseProvider provider)
@@ -715,7 +728,7 @@ internal class ConnectionEditorForm : SizeableDialog, IDataConnectionEditorForm
 
 		try
 		{
-			ShowEditor(ServiceManager.Providers[providerListBox.SelectedIndex]);
+			ShowEditor(GetListedProvider(providerListBox.SelectedIndex));
 			// currentIndex is set only after ShowEditor succeeds. A failed switch keeps the old
 			// index, so choosing the same entry again retries the load.
 			currentIndex = providerListBox.SelectedIndex;
@@ -742,7 +755,7 @@ internal class ConnectionEditorForm : SizeableDialog, IDataConnectionEditorForm
 			if (connectionString == "")
 				throw new DbToolsException(SR.ConnectionEditorForm_EmptyConnectionString);
 
-			IDatabaseProvider provider = ServiceManager.Providers[currentIndex];
+			IDatabaseProvider provider = GetListedProvider(currentIndex);
 			// The existing connection is reused only when the provider is unchanged; a different
 			// provider needs a new connection of its own type.
 			if (currentConnection == null || provider.Guid != currentConnection.Provider)
@@ -783,7 +796,7 @@ internal class ConnectionEditorForm : SizeableDialog, IDataConnectionEditorForm
 			if (strconn == "")
 				throw new InvalidOperationException(SR.ConnectionEditorForm_EmptyConnectionString);
 
-			IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[providerListBox.SelectedIndex].CreateObject("DataConnectionSupport");
+			IDataConnectionSupport support = (IDataConnectionSupport)GetListedProvider(providerListBox.SelectedIndex).CreateObject("DataConnectionSupport");
 
 			// The connection is opened only to prove that the settings work, and is disposed
 			// straight away.

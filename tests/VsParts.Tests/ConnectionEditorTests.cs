@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -149,6 +150,34 @@ namespace VsParts.Tests
             }, messages);
             Assert.Null(connection);
             Assert.Equal(new[] { "Empty connection string" }, messages);
+        }
+
+        /// <summary>
+        /// A registered provider without a display name is left out of the list: the listed MySQL provider, picked
+        /// after it, still brings up MySQL's page.
+        /// </summary>
+        [Fact]
+        public void ProviderLeftOutOfTheListDoesNotShiftTheChosenProvider()
+        {
+            IList providers = (DatabaseProviderService)ServiceManager.Providers;
+            var unlisted = new VsDatabaseProvider(VsHost.Package, Guid.NewGuid(), Guid.NewGuid()) { DisplayName = "" };
+            providers.Insert(0, unlisted);
+            string page = null;
+            try
+            {
+                AddConnection(form =>
+                {
+                    ListBox list = (ListBox)Field(form, "lbxProvider");
+                    list.SelectedIndex = list.Items.IndexOf("MySQL");
+                    object editor = Field(form, "dataConnectionEditor");
+                    page = editor == null ? null : editor.GetType().Name;
+                }, new List<string>());
+            }
+            finally
+            {
+                providers.Remove(unlisted);
+            }
+            Assert.Equal("MySqlDataConnectionEditor", page);
         }
     }
 }

@@ -304,14 +304,25 @@ namespace JallaRel.DbTools
             
             if (selectedProviderIndex != -1)
             {
-                // selectedProviderIndex counts list items, but here it indexes
-                // ServiceManager.Providers. The two agree only while no provider is skipped for an
-                // empty display name.
-                LoadProviderInfo((IDatabaseProvider)ServiceManager.Providers[selectedProviderIndex]);
+                // selectedProviderIndex counts list items, so it is mapped back to the provider
+                // shown at that position, skipping providers with an empty display name.
+                LoadProviderInfo(GetListedProvider(selectedProviderIndex));
 
                 if (dataConnectionEditor != null)
                     lbxPager.SelectedIndex = 1; // Connection page
             }
+        }
+
+        private IDatabaseProvider GetListedProvider(int listIndex)
+        {
+            foreach (IDatabaseProvider provider in ServiceManager.Providers)
+            {
+                if (provider.DisplayName == string.Empty)
+                    continue;
+                if (listIndex-- == 0)
+                    return provider;
+            }
+            return null;
         }
         //---------------------//
         // LoadProviderInfo    //
@@ -728,7 +739,7 @@ namespace JallaRel.DbTools
 
             try
             {
-                 LoadProviderInfo((IDatabaseProvider)ServiceManager.Providers[lbxProvider.SelectedIndex]);
+                 LoadProviderInfo(GetListedProvider(lbxProvider.SelectedIndex));
                 // The index is recorded only after a successful load, so a failed provider can be
                 // selected again to retry.
                 selectedProviderIndex = lbxProvider.SelectedIndex;
@@ -756,7 +767,7 @@ namespace JallaRel.DbTools
                     throw new DbToolsException(Devart.SytaTor.SR.ConnectionEditorForm_EmptyConnectionString);
                     
                 
-                IDatabaseProvider provider = (IDatabaseProvider)ServiceManager.Providers[selectedProviderIndex];
+                IDatabaseProvider provider = GetListedProvider(selectedProviderIndex);
                 // A new connection object is made when creating, or when the provider was
                 // switched, so settings are never saved into another provider's connection.
                 if (dataConnection == null || (provider.Guid != dataConnection.Provider))
@@ -795,7 +806,7 @@ namespace JallaRel.DbTools
             
                 // The test uses a fresh provider connection with the edited string and does not
                 // touch dataConnection.
-                IDatabaseProvider provider = (IDatabaseProvider)ServiceManager.Providers[lbxProvider.SelectedIndex];
+                IDatabaseProvider provider = GetListedProvider(lbxProvider.SelectedIndex);
                 IDataConnectionSupport support = (IDataConnectionSupport)provider.CreateObject("DataConnectionSupport");
                 IDbConnection conn = support.CreateIDbConnection();
                 conn.ConnectionString = realConnectionString;
