@@ -275,7 +275,7 @@ namespace JallaRel.DbTools.Vs
                         break;
                     case WindowFrameState.AutoHide:
                         isFloating = false;
-                        autoHides = false;
+                        autoHides = true;
                         linkable = true;
                         break;
                     case WindowFrameState.Floating:
@@ -445,7 +445,7 @@ namespace JallaRel.DbTools.Vs
                         // The field is assigned first, but UpdateStatus overwrites it from the
                         // frame mode, so the getter reports what the frame did. Floating or Linked
                         // is chosen from the cached linkable flag.
-                        if (isFloating)
+                        if (value)
                         {
                             if (windowState == WindowFrameState.Docked
                                 || windowState == WindowFrameState.AutoHide
