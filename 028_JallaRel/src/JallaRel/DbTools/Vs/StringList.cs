@@ -120,7 +120,7 @@ namespace JallaRel.DbTools.Vs
 								hresult = textStream.GetStream(0, length, textPtr);
 								if (hresult == VSConstants.S_OK)
 								{
-									text = Marshal.PtrToStringUni(textPtr);
+									text = Marshal.PtrToStringUni(textPtr, length);
 								}
 							}
 						}
