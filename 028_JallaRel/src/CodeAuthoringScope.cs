@@ -295,8 +295,9 @@ internal class CodeAuthoringScope : AuthoringScope
 						}
 					}
 				}
-				else if(IsEqual(c, disalble, out i) && level == i)
+				else if(IsEqual(c, disalble, out i) && (level == -1 || level == i))
 				{
+					level = i;
 					// The first opposite bracket met is the one at the starting position itself
 					// and is not counted as nesting.
 					if(lv)

@@ -562,6 +562,9 @@ namespace JallaRel.DbTools.Vs
 						bool fIsEnd = this.IsDelimiter(theChar, endDelimiters, out iRelOpBraces);
 						if (fIsEnd)
 						{
+							if (nCurDepth == -1)
+								nCurDepth = iRelOpBraces;
+
 							// If the (), {}, or [] matches add to increment counter
 							if (nCurDepth == iRelOpBraces)
 							{
@@ -589,6 +592,7 @@ namespace JallaRel.DbTools.Vs
 						}
 					}
 
+					iFirst = 0;
 					iCurrentPos += iAdvanceBy;
 				}
 
