@@ -93,7 +93,7 @@ namespace JallaRel.DbTools.Vs
             // Supply document and editor pointers
             IntPtr docDataPointer = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(window.Editor);
             ppunkDocView = docDataPointer;
-            ppunkDocData = docDataPointer;
+            ppunkDocData = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(window.Editor);
             cmdUI = VSConstants.GUID_TextEditorFactory;
             return VSConstants.S_OK;
         }
