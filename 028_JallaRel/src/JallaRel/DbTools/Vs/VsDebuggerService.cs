@@ -904,10 +904,10 @@ namespace JallaRel.DbTools.Vs
 		{
 			IDocument document = e.Document;
 			string documentName = document.Moniker;
-			if (hasDebugSession && !restartStarted)
+			if (hasDebugSession)
 			{
-				// Only the first relevant change is recorded. After restartStarted is set, later
-				// changes are ignored until the flag is cleared.
+				// Every relevant change is recorded once per document, so all of them are saved
+				// before a restart.
 				if (documentName == targetDocument ||
 					((document is IDebugDocument &&
 					((IDebugDocument)document).Debuggable)))
@@ -1066,23 +1066,23 @@ namespace JallaRel.DbTools.Vs
 			/// marshalled to unmanaged memory as-is.
 			/// </summary>
 			public uint cbSize;
-			public IntPtr bstrRemoteMachine;
 			public DEBUG_LAUNCH_OPERATION dlo;
+			public __VSDBGLAUNCHFLAGS grfLaunch;
+			public IntPtr bstrRemoteMachine;
 			public IntPtr bstrMdmRegisteredName;
-			public Guid clsidCustom;
 			public IntPtr bstrExe;
 			public IntPtr bstrArg;
 			public IntPtr bstrCurDir;
 			public IntPtr bstrEnv;
-			public Guid clsidPortSupplier;
-			public IntPtr bstrPortName;
-			public IntPtr bstrOptions;
-			public __VSDBGLAUNCHFLAGS grfLaunch;
 			public IntPtr hStdInput;
 			public IntPtr hStdOutput;
 			public IntPtr hStdError;
+			public Guid clsidCustom;
 			public uint dwClsidCount;
 			public IntPtr pClsidList;
+			public IntPtr bstrOptions;
+			public Guid clsidPortSupplier;
+			public IntPtr bstrPortName;
 			public int fSendStdoutToOutputWindow;
 		}
 
