@@ -1239,7 +1239,7 @@ namespace JallaRel.DbTools.Vs
 
         public int Close()
         {
-            ((VsWindowService)ServiceManager.Windows).UIContextChanged += new UIContextChangedHandler(OnUIContextChanged);
+            ((VsWindowService)ServiceManager.Windows).UIContextChanged -= new UIContextChangedHandler(OnUIContextChanged);
             base.Dispose();
             return VSConstants.S_OK;
         }
