@@ -160,7 +160,7 @@ namespace JallaRel.DbTools.Vs {
 
 		public bool Visible {
 			get {
-				if(windowFrame == null || windowFrame.IsVisible() == 0)
+				if(windowFrame == null || windowFrame.IsVisible() != VSConstants.S_OK)
 					return false;
 				return true;
 			}
@@ -245,7 +245,7 @@ namespace JallaRel.DbTools.Vs {
 				return hierarchy;
 			}
 			set {
-				hierarchy = null;
+				hierarchy = value;
 			}
 		}
 
