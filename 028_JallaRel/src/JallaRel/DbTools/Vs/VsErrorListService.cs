@@ -66,14 +66,15 @@ namespace JallaRel.DbTools.Vs
 
 		private void OnDocumentSaved(object sender, DocumentSavedEventArgs e)
 		{
-			// On a rename, the first error on the old moniker is rebuilt so its task points at the
+			// On a rename, each error on the old moniker is rebuilt so its task points at the
 			// new document.
 			if (e.OldMoniker != e.NewMoniker)
 			{
 				// Refresh is suspended so the remove and insert show as one change.
 				SuspendRefresh();
-				foreach (VsError error in errors)
+				for (int j = 0; j < errors.Count; j ++)
 				{
+					VsError error = (VsError) errors[j];
 					if (DocumentUtils.AreMonikersEqual(error.Error.Moniker, e.OldMoniker))
 					{
 						error.Error.Moniker = e.NewMoniker;
@@ -86,9 +87,8 @@ namespace JallaRel.DbTools.Vs
 						Tasks.Insert(i, (Task) newError.ErrorTask);
 
 						OnErrorChanged(error.Error);
-						// Leaving right after the replace keeps the foreach from going on over the
+						// The replace keeps the same index, so the loop goes on safely over the
 						// changed list.
-						break;
 					}
 				}
 				ResumeRefresh();
