@@ -16,8 +16,7 @@ namespace JallaRel.DbTools.Vs
         private FileSystemEventHandler _deletedEvent;
         private RenamedEventHandler _renamedEvent;
         /// <summary>
-        /// Stored only; FilesChanged below never reads it, so events are raised whether it is set
-        /// or not.
+        /// Read by FilesChanged below; no events are raised while it is cleared.
         /// </summary>
         private bool _IsEnabled = true;
         /// <summary>
@@ -163,6 +162,9 @@ namespace JallaRel.DbTools.Vs
         /// </summary>
         public int FilesChanged(uint cChanges, string[] rgpszFile, uint[] rggrfChange)
         {
+            if (!_IsEnabled)
+                return 0;
+
             for (int i = 0; i < cChanges; i++)
             {
                 string pszFile = rgpszFile[i];
