@@ -217,7 +217,7 @@ internal class SolutionExplorerHierarchyWindow : System.Windows.Forms.Control, I
     if ( clearCurrent )
       UpdateNode( node, EXPANDFLAGS.EXPF_SelectItem );
     else
-      UpdateNode( node, EXPANDFLAGS.EXPF_SelectItem | EXPANDFLAGS.EXPF_AddSelectItem | EXPANDFLAGS.EXPF_CutHighlightItem );
+      UpdateNode( node, EXPANDFLAGS.EXPF_AddSelectItem );
   }
 
   public void DeselectNode( INode node )

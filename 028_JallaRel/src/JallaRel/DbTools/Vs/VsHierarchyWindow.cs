@@ -170,12 +170,12 @@ namespace JallaRel.DbTools.Vs
 			if (clearCurrent)
 				SetNodeState(node, EXPANDFLAGS.EXPF_SelectItem);
 			else
-				SetNodeState(node, EXPANDFLAGS.EXPF_UnSelectItem);
+				SetNodeState(node, EXPANDFLAGS.EXPF_AddSelectItem);
 		}
 
 		public void DeselectNode(INode node)
 		{
-			SetNodeState(node, EXPANDFLAGS.EXPF_EditItemLabel);
+			SetNodeState(node, EXPANDFLAGS.EXPF_UnSelectItem);
 		}
 
 		public bool IsNodeSelected(INode node)
@@ -200,7 +200,7 @@ namespace JallaRel.DbTools.Vs
 
 		public void EditNodeText(INode node)
 		{
-			SetNodeState(node, EXPANDFLAGS.EXPF_UnCutHighlightItem);
+			SetNodeState(node, EXPANDFLAGS.EXPF_EditItemLabel);
 		}
 
 		/// <summary>
