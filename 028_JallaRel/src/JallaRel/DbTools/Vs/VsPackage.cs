@@ -621,10 +621,11 @@ namespace JallaRel.DbTools.Vs
 				Thread.Sleep(200);
 				try
 				{
-                    if (!ctl.IsDisposed)
+                    if (ctl.IsDisposed)
                     {
-                        ctl.Invoke(h);
+                        break;
                     }
+                    ctl.Invoke(h);
 				}
 				catch (System.Runtime.InteropServices.COMException)
 				{
@@ -726,7 +727,7 @@ namespace JallaRel.DbTools.Vs
 					{
 						// The identifier's text is read back from the buffer through its start and
 						// end columns, reusing the line variable.
-						textLines.GetLineText(iLine + i, info.StartIndex, iLine + i, info.EndIndex, out line);
+						textLines.GetLineText(iLine + i, info.StartIndex, iLine + i, info.EndIndex + 1, out line);
 						exprs.Add(line);
 					}
 				}
