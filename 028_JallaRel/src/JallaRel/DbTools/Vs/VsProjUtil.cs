@@ -56,6 +56,13 @@ namespace JallaRel.DbTools.Vs
 			// Takes a COM reference to the node, which is handed to each hierarchy as a raw
 			// pointer; it is released once after the loop, whichever way the loop ends.
 			IntPtr nodePtr = Marshal.GetIUnknownForObject(node);
+			// The pointer travels in a 32-bit argument that the hierarchy widens back as an int; a
+			// pointer beyond that range can't be handed over, so the node is then not found.
+			if (nodePtr.ToInt64() < int.MinValue || nodePtr.ToInt64() > int.MaxValue)
+			{
+				Marshal.Release(nodePtr);
+				return false;
+			}
 			Guid guid = Guid.Empty;
 			IEnumHierarchies hierarchies = null;
 			solution.GetProjectEnum(
@@ -77,8 +84,7 @@ namespace JallaRel.DbTools.Vs
 				if (hierarchy != null)
 				{
 					// The node pointer travels in the command group argument and the item id comes
-					// back as the return value; casting through int keeps only the pointer's low
-					// 32 bits.
+					// back as the return value; the pointer, checked above to fit, is cast through int.
 					itemId = (uint)hierarchy.ExecCommand((uint)(int)nodePtr, ref guid,
 						VsConfigRes.CmdIdGetItemIdFromNode, 0, IntPtr.Zero, IntPtr.Zero);
 					// Accepts ids above 16384 and below 0x80000000, or the root; any other value,
