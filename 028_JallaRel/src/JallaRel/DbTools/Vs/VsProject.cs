@@ -167,13 +167,12 @@ namespace JallaRel.DbTools.Vs
 					return true;
 
 				case VsHIProperty.ProjectDir:
-					// ProjectDir breaks out of the switch and falls through to the base class,
-					// which receives the value computed here through its out parameter.
+					// ProjectDir is answered here from the project's own file path.
 					if (!string.IsNullOrEmpty(this.Moniker))
 						pvar = Path.GetDirectoryName(this.Moniker);
 					else
 						pvar = string.Empty;
-					break;
+					return true;
 
                 case VsHIProperty.ConfigurationProvider:
 					pvar = cfgProvider;
