@@ -45,13 +45,14 @@ namespace JallaRel.DbTools.Vs
         }
 
         /// <summary>
-        /// Bookmarks and valid breakpoints share one marker type; types not listed map to 0.
+        /// Bookmarks and valid breakpoints each have their own marker type; types not listed map to 0.
         /// </summary>
         public static int ConvertMarkerType(TextMarkerType type)
         {
             switch (type)
             {
                 case TextMarkerType.Bookmark:
+                    return 7;
                 case TextMarkerType.Breakpoint:
                     return 4;
                 case TextMarkerType.BreakpointInvalid:
