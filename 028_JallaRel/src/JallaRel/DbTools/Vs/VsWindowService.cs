@@ -113,11 +113,11 @@ namespace JallaRel.DbTools.Vs
                 uint itemId = 0;
                 IVsUIHierarchy hierarchy = null;
 
-                // The window keeps its binding if it has an item and the document has none, or if
-                // the project already owns the item. In every other case it is rebound to a new
+                // The window keeps its binding if the project already owns the item. In every other
+                // case, a document that has left its project among them, it is rebound to a new
                 // hierarchy and item.
-                if ((window.Item != null && document.Item == null) || (document.Hierarchy is IProject && VsProjUtil.Node2HierItemId(document.Item, out hierarchy, out itemId, m_Package)
-                    && VsProjUtil.Hier2Proj(hierarchy) == (IProject)document.Hierarchy))
+                if (document.Hierarchy is IProject && VsProjUtil.Node2HierItemId(document.Item, out hierarchy, out itemId, m_Package)
+                    && VsProjUtil.Hier2Proj(hierarchy) == (IProject)document.Hierarchy)
                 {
                 }
                 else
