@@ -75,5 +75,17 @@ namespace Hosts.Tests
                 Assert.Equal("No", string.Format(format, "{0:Yes;No}", zero));
             Assert.Equal("Yes", string.Format(format, "{0:Yes;No}", 2L));
         }
+
+        /// <summary>
+        /// A float or double zero, as a numeric column gives it, is exported with the false text too.
+        /// </summary>
+        [Fact]
+        public void BooleanFormatGivesTheFalseTextForAFloatingZero()
+        {
+            IFormatProvider format = (IFormatProvider)Activator.CreateInstance(typeof(DataViewControl).Assembly.GetType("JallaRel.DbTools.Wizards.DataExport.BoolFormatInfo", true));
+            Assert.Equal("No", string.Format(format, "{0:Yes;No}", 0d));
+            Assert.Equal("No", string.Format(format, "{0:Yes;No}", 0f));
+            Assert.Equal("Yes", string.Format(format, "{0:Yes;No}", 0.5d));
+        }
     }
 }

@@ -43,11 +43,12 @@ namespace JallaRel.DbTools.Wizards.DataExport
 			}
 			else // integer values, except 0 - true
 			{
-				// An integer (signed or unsigned) or decimal zero, or null, counts as false; any
+				// A numeric (integer, decimal or floating) zero, or null, counts as false; any
 				// other value yields true.
 				value = arg != null && !(Object.Equals(arg, 0) || Object.Equals(arg, 0L) || Object.Equals(arg, (short)0)
 					|| Object.Equals(arg, (byte)0) || Object.Equals(arg, 0m) || Object.Equals(arg, (sbyte)0)
-					|| Object.Equals(arg, (ushort)0) || Object.Equals(arg, 0u) || Object.Equals(arg, 0UL));
+					|| Object.Equals(arg, (ushort)0) || Object.Equals(arg, 0u) || Object.Equals(arg, 0UL)
+					|| Object.Equals(arg, 0f) || Object.Equals(arg, 0d));
 			}
 
 			// Example: format "Yes;No" gives "No" for false and "Yes" for true.

@@ -32,7 +32,8 @@ namespace JallaRel.DbTools.Wizards.DataExport
 			else 
 				val = arg != null && !(object.Equals(arg, 0) || object.Equals(arg, 0L) || object.Equals(arg, (short)0)
 					|| object.Equals(arg, (byte)0) || object.Equals(arg, 0m) || object.Equals(arg, (sbyte)0)
-					|| object.Equals(arg, (ushort)0) || object.Equals(arg, 0u) || object.Equals(arg, 0UL));
+					|| object.Equals(arg, (ushort)0) || object.Equals(arg, 0u) || object.Equals(arg, 0UL)
+					|| object.Equals(arg, 0f) || object.Equals(arg, 0d));
 
             if (!val) return format.Substring(sep + 1);
             return format.Substring(0, sep);
