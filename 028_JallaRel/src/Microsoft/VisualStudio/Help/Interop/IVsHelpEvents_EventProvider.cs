@@ -81,7 +81,7 @@ namespace Microsoft.VisualStudio.Help.Interop {
                     IVsHelpEvents_SinkHelper oEventSinkHelper;
 
                     // get the number of sinks
-                    int iEventSinkNo = this.m_aEventSinkHelpers.Count;
+                    int iEventSinkNo = this.m_aEventSinkHelpers == null ? 0 : this.m_aEventSinkHelpers.Count;
 
                     for(int i = 0; i < iEventSinkNo; i++) {
                         oEventSinkHelper = (IVsHelpEvents_SinkHelper)(this.m_aEventSinkHelpers[i]);
@@ -139,7 +139,7 @@ namespace Microsoft.VisualStudio.Help.Interop {
                     IVsHelpEvents_SinkHelper oEventSinkHelper;
 
                     // get the number of sinks
-                    int iEventSinkNo = this.m_aEventSinkHelpers.Count;
+                    int iEventSinkNo = this.m_aEventSinkHelpers == null ? 0 : this.m_aEventSinkHelpers.Count;
 
                     for(int i = 0; i < iEventSinkNo; i++) {
                         oEventSinkHelper = (IVsHelpEvents_SinkHelper)(this.m_aEventSinkHelpers[i]);
