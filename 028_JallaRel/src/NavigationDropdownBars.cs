@@ -86,11 +86,14 @@ internal class NavigationDropdownBars : TypeAndMemberDropdownBars
 		lock(bar.Parser)
 		{
 			bar.Synchronize(new Point(col, line));
+			GetItem(0, dropDownTypes);
+			GetItem(1, dropDownMembers);
+			selectedType = bar.GetSelectedIndex(0);
+			selectedMember = bar.GetSelectedIndex(1);
 		}
 
-		// selectedType is passed through unchanged, so this reports true only when the caller
-		// already had a valid type selection.
-		return selectedType >= 0;
+		// The refilled lists are always reported as changed.
+		return true;
 	}
 
 	public override int SetDropdownBar(IVsDropdownBar bar)
