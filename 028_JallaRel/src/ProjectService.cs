@@ -199,11 +199,11 @@ internal sealed class ProjectService : IProjectService, IService, IVsSolutionEve
             return false;
         }
         uint grfSaveOpts = 0;
-        // The save options are VSSLNSAVEOPTIONS flags: 1 skips saving, 0 saves silently, and 0x20
-        // prompts the user. An unknown mode falls back to 0, which is a plain save.
+        // The save options are VSSLNSAVEOPTIONS flags: NoSave skips saving, 0 saves silently, and
+        // PromptSave prompts the user. An unknown mode falls back to 0, which is a plain save.
         if (saveMode == ProjectSaveMode.DiscardChanges)
         {
-            grfSaveOpts |= 1;
+            grfSaveOpts |= (uint) __VSSLNSAVEOPTIONS.SLNSAVEOPT_NoSave;
         }
         else if (saveMode == ProjectSaveMode.SaveChanges)
         {
@@ -211,7 +211,7 @@ internal sealed class ProjectService : IProjectService, IService, IVsSolutionEve
         }
         else if (saveMode == ProjectSaveMode.Prompt)
         {
-            grfSaveOpts |= 0x20;
+            grfSaveOpts |= (uint) __VSSLNSAVEOPTIONS.SLNSAVEOPT_PromptSave;
         }
         int num2 = this.solution.SaveSolutionElement(grfSaveOpts, VsHierarchyHelper.GetHierarchy(project, JallaRel.DbTools.Vs.DbToolsPackage.Instance), 0);
         // ProjectSaved fires only on S_OK. Other success codes count as failure.
