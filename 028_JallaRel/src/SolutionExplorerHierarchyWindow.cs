@@ -151,12 +151,12 @@ internal class SolutionExplorerHierarchyWindow : System.Windows.Forms.Control, I
       return false;
 
     int res = solutionExplorer.ExpandItem( hierarchy, itemId, flags );
-    // Mask 0x0F covers the select, add-select, unselect and cut-highlight bits; 0x03 covers expand
-    // and collapse, so only those raise NodeStateChanged.
+    // Mask 0x0F covers the select, add-select, unselect and cut-highlight bits; 0x03 covers collapse
+    // and expand is matched by its value, so only those raise NodeStateChanged.
     if ( res >= 0 && ( ( int ) flags & 0x0F ) != 0 )
       if ( SelectionChanged != null )
         SelectionChanged( this, null );
-    if ( res >= 0 && ( ( int ) flags & 0x03 ) != 0 )
+    if ( res >= 0 && ( ( ( int ) flags & 0x03 ) != 0 || flags == EXPANDFLAGS.EXPF_ExpandFolder ) )
       if ( NodeStateChanged != null )
         NodeStateChanged( this, new NodeStateChangeEventArgs( node, false, null ) );
 

@@ -41,11 +41,11 @@ namespace JallaRel.DbTools.Vs
 				return false;
 			int hr = solutionExplorer.ExpandItem(hier, itemId, flags);
 			int p = (int)flags;
-			// Mask 0x0F covers the selection-related flag bits and 0x03 the lower two; events fire
-			// only when the call succeeded.
+			// Mask 0x0F covers the selection-related flag bits and 0x03 the lower two, with expand
+			// (zero) matched by its value; events fire only when the call succeeded.
 			if (hr >= 0 && (p & 0x0F) != 0 && SelectionChanged != null)
 				SelectionChanged(this, null);
-			if (hr >= 0 && (p & 0x03) != 0 && NodeStateChanged != null)
+			if (hr >= 0 && ((p & 0x03) != 0 || flags == EXPANDFLAGS.EXPF_ExpandFolder) && NodeStateChanged != null)
 				NodeStateChanged(this, new NodeStateChangeEventArgs(node, false, null));
 
 			return (hr >= 0);
