@@ -93,6 +93,8 @@ internal class ComboBoxControl : CollectionBase,
         // Once the list is empty the selection is reset so Text falls back to the buffer.
         if (Count == 0)
             m_posItem = -1;
+        else if (index < m_posItem)
+            m_posItem--;
     }
     //**********************************************************************
     protected override void OnClearComplete()
@@ -166,7 +168,7 @@ internal class ComboBoxControl : CollectionBase,
             {
                 m_posItem = List.IndexOf(value);
             }
-            else if (this.m_buffer != value) 
+            else if (!List.Contains(value) && this.m_buffer != value) 
             {
 				this.m_buffer = value;
                 this.m_posItem = -1;

@@ -88,6 +88,30 @@ namespace VsParts.Tests
             Assert.Contains("Message: The frame can't be shown", report);
         }
 
+        /// <summary>
+        /// A toolbar combo box (VsComboBox) keeps its selected item when an item before it is removed and when its text is
+        /// set to that item again.
+        /// </summary>
+        [Fact]
+        public void ComboBoxKeepsItsSelectedItem()
+        {
+            Assert.NotNull(VsHost.Package);
+            ICommandBar bar = ServiceManager.CommandBars.Add(CommandBarType.ToolBar, "ComboTestBar", "Combo test bar");
+            ICommand command = ServiceManager.Commands.AddCommand("ComboTestCommand", ConfigRes.GroupStandard, ConfigRes.CategoryDocument, string.Empty, string.Empty, -1, true, false);
+            var combo = (ICommandBarComboBox)bar.AddControl(command, CommandBarControlType.ComboBox, -1);
+            combo.AddItem("first");
+            combo.AddItem("second");
+            combo.AddItem("third");
+            combo.Text = "third";
+
+            combo.RemoveItem(0);
+            Assert.Equal("third", combo.Text);
+            Assert.Equal(1, combo.SelectedIndex);
+
+            combo.Text = "third";
+            Assert.Equal(1, combo.SelectedIndex);
+        }
+
         /// <summary>A pane whose tool window the shell's window service doesn't know.</summary>
         [System.Runtime.InteropServices.Guid("5b8e2f40-7c1d-4e8a-9f36-2d1c0a4b7e91")]
         public class StrayPane : VsToolWindowPane

@@ -42,6 +42,8 @@ namespace JallaRel.DbTools.Vs
 			// Once the list is empty, no selection can remain valid.
 			if (Count == 0)
 				curIndex = -1;
+			else if (index < curIndex)
+				curIndex--;
 		}
 
 		protected override void OnClearComplete()
@@ -146,7 +148,7 @@ namespace JallaRel.DbTools.Vs
 				{
 					curIndex = List.IndexOf(value);
 				}
-				else
+				else if (!List.Contains(value))
 				{
 					if (text != value)
 					{
