@@ -43,17 +43,20 @@ internal sealed class TextBufferEditor : VsTextEditor {
   }
 
   /// <summary>
-  /// Only IOException is turned into false; any other exception from the delete or the write
+  /// Only IOException is turned into false; any other exception from the write or the replace
   /// reaches the caller.
   /// </summary>
   public bool SaveToFile(string fileName) {
     try {
-      if (System.IO.File.Exists(fileName))
-        System.IO.File.Delete(fileName);
+      string tempName = fileName + "." + System.IO.Path.GetRandomFileName();
       // A StreamWriter opened with only a path writes UTF-8 without a byte order mark.
-      System.IO.StreamWriter writer = new System.IO.StreamWriter(fileName);
+      System.IO.StreamWriter writer = new System.IO.StreamWriter(tempName);
       writer.Write(base.ReadDocumentText());
       writer.Close();
+      if (System.IO.File.Exists(fileName))
+        System.IO.File.Replace(tempName, fileName, null);
+      else
+        System.IO.File.Move(tempName, fileName);
     }
     catch (System.IO.IOException){
       return false;

@@ -95,16 +95,17 @@ internal sealed class TextBufferView
     {
         try
         {
-            // The existing file is deleted before it is written, so if the write fails afterwards
-            // the old content is already gone.
-            if (System.IO.File.Exists(fileName))
-            {
-                System.IO.File.Delete(fileName);
-            }
+            // The text goes to a file beside the target, which then replaces an existing file, so
+            // a failed write keeps the old content.
+            string tempName = fileName + "." + System.IO.Path.GetRandomFileName();
             // StreamWriter writes UTF-8 by default. Close is not reached if Write throws.
-            System.IO.StreamWriter val = new System.IO.StreamWriter(fileName);
+            System.IO.StreamWriter val = new System.IO.StreamWriter(tempName);
             val.Write(base.GetText());
             val.Close();
+            if (System.IO.File.Exists(fileName))
+                System.IO.File.Replace(tempName, fileName, null);
+            else
+                System.IO.File.Move(tempName, fileName);
         }
         catch (System.IO.IOException)
         {

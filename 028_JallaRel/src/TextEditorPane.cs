@@ -62,16 +62,16 @@ internal sealed class TextEditorPane : VsCoreEditorPane
 	{
 		try
 		{
-			// An existing file is deleted, then rewritten with StreamWriter's default UTF-8
-			// encoding.
-			if (File.Exists(filePath))
-			{
-				File.Delete(filePath);
-			}
-
-			StreamWriter writer = new StreamWriter(filePath);
+			// The text is written with StreamWriter's default UTF-8 encoding to a file beside the
+			// target, which then replaces an existing file, so a failed write keeps the old content.
+			string tempPath = filePath + "." + Path.GetRandomFileName();
+			StreamWriter writer = new StreamWriter(tempPath);
 			writer.Write(Text);
 			writer.Close();
+			if (File.Exists(filePath))
+				File.Replace(tempPath, filePath, null);
+			else
+				File.Move(tempPath, filePath);
 		}
 		catch (IOException)
 		{
