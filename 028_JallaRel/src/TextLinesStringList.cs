@@ -100,7 +100,7 @@ internal class TextLinesStringList : IStringList, IDisposable
 							num = vsTextStream.GetStream(0, num2, intPtr);
 							if (num == 0)
 							{
-								result = Marshal.PtrToStringUni(intPtr);
+								result = Marshal.PtrToStringUni(intPtr, num2);
 							}
 						}
 					}
