@@ -758,7 +758,7 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
     }
 
     /// <summary>
-    /// Records the first edit to the debugged document, or to any debuggable document, during a
+    /// Records each edit to the debugged document, or to any debuggable document, during a
     /// session so that the next run or step command can offer save and restart.
     /// </summary>
     private void OnDocumentChanged(object sender, DocumentEventArgs e)
@@ -766,7 +766,7 @@ internal sealed class VsDebugSessionManager : IDebuggerService, IVsDebuggerEvent
         IDocument doc = e.Document;
         string moniker = doc.Moniker;
         // collect all files associated with debug session
-        if (m_HasDebugSession && !m_IsDebuggableDocCustomized)
+        if (m_HasDebugSession)
         {
             if (moniker == m_DocumentMonikerToDebug
                 || doc is IDebugDocument && ((IDebugDocument)doc).Debuggable)
