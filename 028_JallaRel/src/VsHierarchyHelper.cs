@@ -60,6 +60,13 @@ internal sealed class VsHierarchyHelper
         // The IUnknown pointer carries an added reference, so it must be released on every path
         // out of the loop.
         IntPtr pUnkNode = Marshal.GetIUnknownForObject(node);
+        // The pointer travels in a 32-bit argument that the hierarchy widens back as an int; a
+        // pointer beyond that range can't be handed over, so the node is then not found.
+        if (pUnkNode.ToInt64() < int.MinValue || pUnkNode.ToInt64() > int.MaxValue)
+        {
+            Marshal.Release(pUnkNode);
+            return false;
+        }
 
         // An empty guid together with EPF_ALLPROJECTS asks for every loaded project regardless of
         // type.
@@ -81,8 +88,8 @@ internal sealed class VsHierarchyHelper
             hierarchy = arHierarchy[0] as IVsUIHierarchy;
             if (hierarchy != null)
             {
-                // The node pointer is narrowed to 32 bits to fit the command id argument, so a
-                // pointer above that range is truncated.
+                // The node pointer, checked above to fit, is narrowed to 32 bits for the command id
+                // argument.
                 nodeId = (uint)hierarchy.ExecCommand((uint)pUnkNode.ToInt32(),
                     ref guid, VsConfigRes.CmdIdGetItemIdFromNode, 0, IntPtr.Zero,
                     IntPtr.Zero);
