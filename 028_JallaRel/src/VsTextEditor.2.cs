@@ -931,6 +931,17 @@ public partial class VsTextEditor :
 
     protected override void Dispose(bool bDisposing)
     {
+        if (bDisposing && this.parser is ISqlSyntaxParser)
+        {
+            if ((ServiceManager.Instance != null) &&
+                (ServiceManager.Options != null))
+            {
+                ServiceManager.Options.OptionsChanged -=
+                    new EventHandler(OnOptionsChanged);
+            }
+            ((ISqlSyntaxParser)this.parser).TextReparsed -=
+                new EventHandler(OnTextReparsed);
+        }
         base.Dispose(bDisposing);
     }
 
@@ -1286,7 +1297,10 @@ public partial class VsTextEditor :
                             // return entire stream of text
                             hr = stream.GetStream(0, num, ptr);
                             if (hr == VSConstants.S_OK)
+                            {
+                                Marshal.WriteInt16(ptr, num * 2, 0);
                                 str = Marshal.PtrToStringUni(ptr);
+                            }
                         }
                     }
                     finally
@@ -1303,8 +1317,7 @@ public partial class VsTextEditor :
 
     public void SetText(string value)
     {
-        this.contentInitialized = true;
-        // contentInitialized is set just above, so only null or text equal to the current Text
+        // Null, an empty string before the first assignment, or text equal to the current Text
         // returns early here.
         if ((value == null) || ((value == string.Empty) && !this.contentInitialized) || (value == this.Text))
             return;
