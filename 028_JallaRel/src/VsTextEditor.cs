@@ -1177,7 +1177,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 								num = vsTextStream.GetStream(0, size, intPtr);
 								if (num == 0)
 								{
-									result = Marshal.PtrToStringUni(intPtr);
+									result = Marshal.PtrToStringUni(intPtr, size);
 								}
 							}
 						}
@@ -1219,7 +1219,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			}
 			if (num != 0)
 			{
-				num = this.textBuffer.LockBuffer();
+				num = this.GetTextBuffer().LockBuffer();
 				int size;
 				num = (this.textBuffer as IVsTextStream).GetSize(out size);
 				IntPtr intPtr = Marshal.StringToBSTR(value);
