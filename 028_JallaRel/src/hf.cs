@@ -31,7 +31,7 @@ internal class DdlOptionsControl : BaseOptionsControl
 	private System.Data.DataColumn categoryDataColumn;
 	protected System.Data.DataColumn fieldNameDataColumn;
 	protected System.Data.DataColumn subFieldNameDataColumn;
-	private Image[] images = new Image[5];
+	private Image[] images = new Image[6];
 	protected CustomGridControl gridControl;
 	protected CustomGridView gridView;
 	private DevExpress.XtraGrid.Columns.GridColumn categoryGridColumn;
