@@ -722,9 +722,9 @@ namespace JallaRel.IbDac
           for (i = 1; i <= j; i++) {
             localStringBuilder.Append(
               Borland.Vcl.Units.SysUtils.IntToHex(Marshal.ReadInt32(ptr), 8));
-            // Advances by truncating the pointer to int, so this arithmetic assumes addresses fit
-            // in 32 bits.
-            ptr = (IntPtr)((int)ptr + 4);
+            // Advances the pointer using 64-bit arithmetic, so addresses above 32 bits are kept
+            // whole.
+            ptr = new IntPtr(ptr.ToInt64() + 4);
           }
           Result = localStringBuilder.ToString();
         }
