@@ -680,9 +680,19 @@ namespace JallaRel.Dac
 		
 		public void SetBlobData(byte[] Buffer, int Size)
 		{
-			// Only the first Size bytes are decoded, using the system's default ANSI code page.
-			// For example, Size 3 reads bytes 0 to 2.
-			AsBlob = System.Text.Encoding.Default.GetString(Buffer, 0, Size);
+			// Only the first Size bytes are written to the blob, as they are, so binary data is
+			// not changed. For example, Size 3 writes bytes 0 to 2.
+			SetDataType(Borland.Vcl.TFieldType.ftBlob);
+			AsBlobRef.Clear();
+			GCHandle Handle = GCHandle.Alloc(Buffer, GCHandleType.Pinned);
+			try
+			{
+				AsBlobRef.Write(0, (uint)Size, Handle.AddrOfPinnedObject());
+			}
+			finally
+			{
+				Handle.Free();
+			}
 		}
 		
 		public void SetBlobData(IntPtr Buffer)

@@ -257,21 +257,17 @@ namespace JallaRel.IbDac
     }
     public void SetBlobData(IntPtr Buffer, int Size)
     {
-      byte[] Temp;
-      string StrTemp;
-
-      // A negative size gives an empty buffer, but the copy still uses the original size.
+      // A negative size writes nothing.
       int Len = Size;
 
       if (Len < 0)
         Len = 0;
-      Temp = new byte[Len];
-      Marshal.Copy(Buffer, Temp, 0, Size);
 
-      // Bytes are read as text in the system default code page, so non-text data may change.
-      StrTemp = Encoding.Default.GetString(Temp);
-
-      AsBlob = StrTemp;
+      // The bytes are written to the blob as they are, not read as text, so non-text data is not
+      // changed.
+      SetDataType(TFieldType.ftBlob);
+      AsBlobRef.Clear();
+      AsBlobRef.Write(0, (uint)Len, Buffer);
     }
     public TIBCParam(TCollection Collection)
       : base(Collection)

@@ -65,6 +65,27 @@ namespace DelphiParts.Tests
             Assert.IsType<TIBCParam>(query.Params[1]);
         }
 
+        // A parameter's binary blob data is kept byte for byte, every byte value from 0 to 255.
+        [Fact]
+        public void InterBaseParamKeepsBinaryBlobData()
+        {
+            var query = new TIBCQuery(null);
+            query.SQL.Text = "insert into t values (:b)";
+            var param = (TIBCParam)query.Params[0];
+            byte[] data = new byte[256];
+            for (int i = 0; i < data.Length; i++)
+                data[i] = (byte)i;
+            var handle = System.Runtime.InteropServices.GCHandle.Alloc(data, System.Runtime.InteropServices.GCHandleType.Pinned);
+            try { param.SetBlobData(handle.AddrOfPinnedObject(), data.Length); }
+            finally { handle.Free(); }
+            var blob = param.AsBlobRef;
+            byte[] read = new byte[blob.Size];
+            handle = System.Runtime.InteropServices.GCHandle.Alloc(read, System.Runtime.InteropServices.GCHandleType.Pinned);
+            try { blob.Read(0, (uint)read.Length, handle.AddrOfPinnedObject()); }
+            finally { handle.Free(); }
+            Assert.Equal(data, read);
+        }
+
         // A script is split into its statements with the InterBase parser.
         [Fact]
         public void InterBaseScriptSplitsIntoStatements()
