@@ -595,7 +595,7 @@ namespace JallaRel.IbDac
 		protected override void OpenCursor(bool InfoQuery)
 		{
 			base.OpenCursor(InfoQuery);
-			if (Options.DefaultValues)
+			if (Options.DefaultValues && FUpdatingTableInfoIdx >= 0)
 			{
 				GetFieldsInfo(Options.DefaultValues);
 			}
@@ -1250,11 +1250,17 @@ namespace JallaRel.IbDac
 		protected internal virtual void InternalLock()
 		{
 			// AutoCommit is turned off so that the lock statement does not commit and release the
-			// row lock at once. It is not restored if PerformSQL throws.
+			// row lock at once. It is restored even if PerformSQL throws.
 			bool OldAutoCommit = AutoCommit;
 			AutoCommit = false;
-			PerformSQL("", TStatementTypes.stLock);
-			AutoCommit = OldAutoCommit;
+			try
+			{
+				PerformSQL("", TStatementTypes.stLock);
+			}
+			finally
+			{
+				AutoCommit = OldAutoCommit;
+			}
 		}
 
 		protected override bool UseParamType()
@@ -2117,9 +2123,9 @@ namespace JallaRel.IbDac
 										List.Add(SysUtils.Trim(Marshal.PtrToStringAnsi(Buffer)));
 									}
 
-									// The result string is always decoded as ANSI, while the list
-									// respects the Unicode option.
-									Result += " " + SysUtils.Trim(Marshal.PtrToStringAnsi(Buffer));
+									// The result string and the list both respect the Unicode
+									// option.
+									Result += " " + SysUtils.Trim((UsedConnection() as TIBCConnection).Options.UseUnicode ? Marshal.PtrToStringUni(Buffer) : Marshal.PtrToStringAnsi(Buffer));
 								}
 
 								k = k - 1;
