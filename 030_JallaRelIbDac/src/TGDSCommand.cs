@@ -608,6 +608,8 @@ namespace JallaRel.IbDac
 								}
 								else
 									paramDesc.FInternalSize = paramDesc.Size / 2 * 3;
+								if(paramDesc.DataType == dtWideString)
+									paramDesc.FInternalSize = paramDesc.FInternalSize + 2;
 								paramDesc.FInternalValue = Marshal.AllocHGlobal(paramDesc.FInternalSize);
 							}
 							MemUtils.FillChar(paramDesc.FInternalValue, paramDesc.FInternalSize, 0);
