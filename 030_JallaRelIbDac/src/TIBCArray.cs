@@ -139,14 +139,15 @@ namespace JallaRel.IbDac
 					while(I != (P));
 				}
 			}
-			// A is the byte offset of the slice's first item. It advances by one item size per
-			// element, so the slice is read as one contiguous run of the buffer.
-			A = GetSliceOffset(Bounds);
+			// Without caching the buffer holds the slice alone, so A starts at 0 and advances by
+			// one item size per element. A cached buffer holds the whole array, so each item is
+			// read at its own offset.
+			A = 0;
 			{
 				N = GetItemCount(Bounds);
 				while (N > 0)
 				{
-					Variants.VarArrayPut(ref Result, BufItemToVariant(A), Indices);
+					Variants.VarArrayPut(ref Result, BufItemToVariant(FCached ? GetItemOffset(Indices) : A), Indices);
 					Next(ref Result, Indices);
 					A += GetItemSize();
 					N--;
@@ -613,13 +614,14 @@ namespace JallaRel.IbDac
 			Result = 0;
 			// Bounds holds low/high pairs, so Bounds.Length / 2 is the number of dimensions.
 			I = ((((Bounds != null) ? Bounds.Length : 0) - 1 + 1) / 2) - 1;
-			I1 = Bounds[(I << 1) + 1] - Bounds[I << 1] + 1;
+			I1 = 1;
 			I = ((((Bounds != null) ? Bounds.Length : 0) - 1 + 1) / 2) - 1;
 			if (I >= 0)
 			{
 				do
 				{
 					Result += (Bounds[I << 1] - FArrayLowBounds[I]) * I1;
+					I1 *= FArrayHighBounds[I] - FArrayLowBounds[I] + 1;
 					I--;
 				}
 				while(I != (-1));
@@ -1209,7 +1211,7 @@ namespace JallaRel.IbDac
 		/// </summary>
 		public void ClearArray()
 		{
-			if (!Cached)
+			if ((!Cached) || (FArrayBuffer == IntPtr.Zero))
 				AllocBuffer();
 			else
 				MemUtils.FillChar(FArrayBuffer, GetCachedSize(), (byte)0);
@@ -1500,8 +1502,10 @@ namespace JallaRel.IbDac
 			object Result;
 			if (Bounds != null)
 				Bounds = (int[]) Bounds.Clone();
-			if ((!FCached) || (FArrayBuffer == IntPtr.Zero))
+			if (!FCached)
 				ReadArraySlice(Bounds);
+			else if (FArrayBuffer == IntPtr.Zero)
+				ReadArray();
 			Result = BufToVarArray(Bounds);
 			if (!FCached)
 				FreeBuffer();

@@ -205,6 +205,52 @@ namespace DelphiParts.Tests
             });
         }
 
+        // A slice of an array column: read without the cache from a start above the low bound (the buffer holds
+        // the slice alone), and read from the cached whole array where it is narrower than the array.
+        [Fact]
+        public void ArraySliceIsRead()
+        {
+            Session((conn, tr) =>
+            {
+                Exec(conn, tr, "recreate table ibc_arr2 (a integer [1:5], b integer [1:2, 1:3])");
+                tr.Commit();
+                tr.StartTransaction();
+                var a = new TIBCArray(conn.GetDatabaseHandle(), tr.GetTransactionHandle(), "IBC_ARR2", "A");
+                a.Cached = true;
+                a.GetArrayInfo();
+                for (int i = 1; i <= 5; i++)
+                    a.SetItemAsInteger(new[] { i }, i * 10);
+                var b = new TIBCArray(conn.GetDatabaseHandle(), tr.GetTransactionHandle(), "IBC_ARR2", "B");
+                b.Cached = true;
+                b.GetArrayInfo();
+                for (int i = 1; i <= 2; i++)
+                    for (int j = 1; j <= 3; j++)
+                        b.SetItemAsInteger(new[] { i, j }, i * 10 + j);
+                Exec(conn, tr, "insert into ibc_arr2 values (?, ?)", a, b);
+                var u = new TIBCArray(conn.GetDatabaseHandle(), tr.GetTransactionHandle(), "IBC_ARR2", "A");
+                u.GetArrayInfo();
+                var rs = new TGDSRecordSet();
+                try
+                {
+                    rs.SetConnection(conn);
+                    rs.SetTransaction(tr);
+                    rs.SetSQL("select a from ibc_arr2");
+                    rs.Open();
+                    IntPtr buf = IntPtr.Zero;
+                    rs.AllocRecBuf(ref buf);
+                    rs.GetNextRecord(buf);
+                    // The field holds its array object; the stored array's id is taken from it.
+                    var stored = (TIBCArray)System.Runtime.InteropServices.GCHandle.FromIntPtr(
+                        System.Runtime.InteropServices.Marshal.ReadIntPtr(buf + rs.Fields[0].Offset)).Target;
+                    u.ArrayID = stored.ArrayID;
+                    rs.FreeRecBuf(buf);
+                }
+                finally { rs.Free(); }
+                Assert.Equal("20 30 40", string.Join(" ", ((Array)u.GetItemsSlice(2, 4)).Cast<object>()));
+                Assert.Equal("12 13 22 23", string.Join(" ", ((Array)b.GetItemsSlice(1, 2, 2, 3)).Cast<object>()));
+            });
+        }
+
         // An event posted on the server reaches TIBCAlerter's event calls (isc_event_block, isc_que_events, the callback
         // and isc_event_counts) with its count; the component's connection is logged in beneath its trial check.
         [Fact]
