@@ -643,7 +643,8 @@ namespace JallaRel.IbDac
           {
             do
             {
-              BytesRead = Read(VRead, this.PieceSize, MemUtils.GetAddrOfPinnedObject(pBuffer));
+              BytesRead = Read(VRead, (ToRead < this.PieceSize) ? ToRead : this.PieceSize,
+                MemUtils.GetAddrOfPinnedObject(pBuffer));
               Stream.Write(Buffer, (Int32)BytesRead);
               ToRead -= BytesRead;
               VRead += BytesRead;
