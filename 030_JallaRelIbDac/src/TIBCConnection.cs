@@ -1299,6 +1299,7 @@ namespace JallaRel.IbDac {
 					try {
 						if(WasActive)
 							Tr.StartTransaction();
+						FailOverFlag = false;
 						for(i=0; i<=((DataSets != null) ? DataSets.Length : 0) - 1; i++) {
 							AIBCDS = (DataSets[i] as TCustomIBCDataSet);
 							PrevAutoCommit = AIBCDS.AutoCommit;
