@@ -397,6 +397,7 @@ public partial class TIBCParamDesc : TParamDesc
 
 	public void SetAsFloat(double Value)
 	{
+		SetDataType(5);
 		Marshal.WriteInt64(FValue, BitConverter.DoubleToInt64Bits(Value));
 		SetNull(Value: false);
 	}
@@ -405,7 +406,8 @@ public partial class TIBCParamDesc : TParamDesc
 	{
 		string result = Marshal.PtrToStringAnsi(FDataType switch
 		{
-			1 => (IntPtr)((int)(nint)FValue + 2), 
+			// An output VARCHAR is read back after its 2-byte length; other values start at 0.
+			1 => (GetParamType() == TParamDirection.pdOutput) ? FValue + 2 : FValue, 
 			102 => FValue, 
 			_ => IntPtr.Zero, 
 		});
@@ -459,7 +461,7 @@ public partial class TIBCParamDesc : TParamDesc
 		case 25:
 		case 103:
 		{
-			nint pSrc = ((FDataType != 25) ? FValue : ((IntPtr)((int)(nint)FValue + 2)));
+			nint pSrc = ((FDataType != 25 || GetParamType() != TParamDirection.pdOutput) ? FValue : FValue + 2);
 			if (FConvertEOL)
 			{
 				// Four bytes per character leaves room for CRs added by AddCRUnicode; for example
@@ -587,6 +589,7 @@ public partial class TIBCParamDesc : TParamDesc
 
 	public void SetAsBoolean(bool Value)
 	{
+		SetDataType(10);
 		if (Value)
 		{
 			Marshal.WriteInt16(FValue, 1);

@@ -86,6 +86,22 @@ namespace DelphiParts.Tests
             Assert.Equal(data, read);
         }
 
+        // A native parameter gives back the text it was set to, ANSI and wide.
+        [Fact]
+        public void InterBaseParamDescGivesBackItsText()
+        {
+            var p = new TIBCParamDesc();
+            p.SetDataType(MemData.dtString);
+            p.SetSize(10);
+            p.SetAsString("hello");
+            Assert.Equal("hello", p.GetAsString());
+            var w = new TIBCParamDesc();
+            w.SetDataType(MemData.dtWideString);
+            w.SetSize(20);
+            w.SetAsWideString("hello");
+            Assert.Equal("hello", w.GetAsWideString());
+        }
+
         // A script is split into its statements with the InterBase parser.
         [Fact]
         public void InterBaseScriptSplitsIntoStatements()
