@@ -102,6 +102,14 @@ namespace DelphiParts.Tests
             Assert.Equal("hello", w.GetAsWideString());
         }
 
+        // A scaled integer read from the server (NUMERIC) keeps its sign when it has no more digits than its scale.
+        [Fact]
+        public void InterBaseScaledNegativeValueBecomesBcd()
+        {
+            Assert.Equal("-0.05", Borland.Vcl.Units.FMTBcd.BcdToStr(IBCClasses.DBDecimalToBcd(-5, 2)).Replace(',', '.'));
+            Assert.Equal("-1.23", Borland.Vcl.Units.FMTBcd.BcdToStr(IBCClasses.DBDecimalToBcd(-123, 2)).Replace(',', '.'));
+        }
+
         // A script is split into its statements with the InterBase parser.
         [Fact]
         public void InterBaseScriptSplitsIntoStatements()

@@ -377,10 +377,13 @@ public sealed class IBCClasses {
     Borland.Vcl.TBcd result = default (Borland.Vcl.TBcd);
     result.__Initialize__();
     string valueText = Borland.Vcl.Units.SysUtils.IntToStr(Value);
+    bool negative = Value < 0L;
+    if (negative)
+      valueText = valueText.Substring(1);
     int digitCount = valueText != null ? valueText.Length : 0;
     string bcdText;
     // When the value has no more digits than Scale, the text is built from "0", the current
-    // DecimalSeparator, zeros and then the digits, Scale + 2 characters long. Value 5 with Scale 3
+    // DecimalSeparator, zeros and then the digits, Scale + 2 characters long before any minus sign. Value 5 with Scale 3
     // gives "0.005".
     if (digitCount <= Scale && Value != 0L) {
       bcdText = string.Empty.PadRight(Scale + 2);
@@ -394,6 +397,8 @@ public sealed class IBCClasses {
       }
     } else
       bcdText = valueText;
+    if (negative)
+      bcdText = "-" + bcdText;
     result = Borland.Vcl.Units.FMTBcd.StrToBcd(bcdText);
     result.__nc8d204cec111633a37a5c28c();
     // Otherwise the integer text is parsed and Scale is ORed into the places bits of byte 1,
