@@ -466,7 +466,7 @@ namespace JallaRel.IbDac
             // longer replaced.
             if (Stored || ALexem == 12 || ALexem == 16 ||
                 ALexem == 21 || ALexem == 8 || ALexem == 18 ||
-                ALexem == 28 || ALexem == 44)
+                ALexem == 28 || ALexem == 44 || ALexem == 61)
               Stored = true;
 
             // A parameter marker outside stored text is not copied; the name after it is read next

@@ -48,7 +48,7 @@ public sealed class IBCParser {
   public const byte lxRETAIN = 42;
   public const byte lxRETURNING = 43;
   public const byte lxRETURNING_VALUES = 44;
-  public const byte lxREVOKE = 44;
+  public const byte lxREVOKE = 61;
   public const byte lxROLLBACK = 45;
   public const byte lxROWS = 46;
   public const byte lxSAVEPOINT = 47;
@@ -139,6 +139,7 @@ public sealed class IBCParser {
     IBCParser.IBCKeywordLexems.AddObject ((string) "GROUP", (object) 29);
     IBCParser.IBCKeywordLexems.AddObject ((string) "HAVING", (object) 30);
     IBCParser.IBCKeywordLexems.AddObject ((string) "INSERT", (object) 31);
+    IBCParser.IBCKeywordLexems.AddObject ((string) "INTERSECT", (object) 32);
     IBCParser.IBCKeywordLexems.AddObject ((string) "INTO", (object) 33);
     IBCParser.IBCKeywordLexems.AddObject ((string) "IS", (object) 34);
     IBCParser.IBCKeywordLexems.AddObject ((string) "NAMES", (object) 35);
@@ -151,7 +152,7 @@ public sealed class IBCParser {
     IBCParser.IBCKeywordLexems.AddObject ((string) "RETAIN", (object) 42);
     IBCParser.IBCKeywordLexems.AddObject ((string) "RETURNING", (object) 43);
     IBCParser.IBCKeywordLexems.AddObject ((string) "RETURNING_VALUES", (object) 44);
-    IBCParser.IBCKeywordLexems.AddObject ((string) "REVOKE", (object) 44);
+    IBCParser.IBCKeywordLexems.AddObject ((string) "REVOKE", (object) 61);
     IBCParser.IBCKeywordLexems.AddObject ((string) "ROLLBACK", (object) 45);
     IBCParser.IBCKeywordLexems.AddObject ((string) "ROWS", (object) 46);
     IBCParser.IBCKeywordLexems.AddObject ((string) "SAVEPOINT", (object) 47);
