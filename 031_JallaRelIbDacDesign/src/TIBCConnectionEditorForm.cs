@@ -476,11 +476,12 @@ namespace JallaRel.IbDac.Design
 							if (FRegistry.ValueExists("Server") && (FRegistry.GetDataType("Server") == TRegDataType.rdString))
 							{
 								string Value = SysUtils.Trim(FRegistry.ReadString("Server"));
-								if ((CompareStrings(Value, "") != 0) && (List.IndexOf(Value) == -1))
+								bool Added = (CompareStrings(Value, "") != 0) && (List.IndexOf(Value) == -1);
+								if (Added)
 								{
 									List.Add(Value);
 								}
-								if (FRegistry.ValueExists("Protocol") && (FRegistry.GetDataType("Protocol") == TRegDataType.rdInteger))
+								if (Added && FRegistry.ValueExists("Protocol") && (FRegistry.GetDataType("Protocol") == TRegDataType.rdInteger))
 								{
 									// Grow the protocol array by one, keeping earlier entries;
 									// FProtocols holds one entry per key that has an integer
