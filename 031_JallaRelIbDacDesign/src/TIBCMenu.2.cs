@@ -32,10 +32,10 @@ namespace JallaRel.IbDac.Design {
             }
             
             /// <summary>
-            /// Declared new rather than override, so it hides the parent's constructor entry point
-            /// and does not replace it in calls made through the parent type.
+            /// Overrides the parent's constructor entry point so that calls made through the
+            /// parent type create the InterBase menu.
             /// </summary>
-            public new virtual object __n44d8890f883820620ec58307() {
+            public override object __n44d8890f883820620ec58307() {
                 object @as = new JallaRel.IbDac.Design.TIBCMenu();
                 return @as;
             }
