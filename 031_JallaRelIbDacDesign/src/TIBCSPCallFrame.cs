@@ -92,9 +92,9 @@ namespace JallaRel.IbDac.Design
 						q = new TIBCQuery(null);
 						try
 						{
-							// Temporary query path: only a call statement type builds the select
+							// Temporary query path: the computed qry flag decides the select
 							// form.
-							TIBCUtils.InternalCreateProcCall(TIBCUtils.MetaTIBCUtils.Instance, q, SPName, FStatementType == JallaRel.Dac.TStatementType.stCall);
+							TIBCUtils.InternalCreateProcCall(TIBCUtils.MetaTIBCUtils.Instance, q, SPName, qry);
 							result = q.SQL.Text;
 						}
 						finally
