@@ -565,6 +565,7 @@ Unit: MyAccess; File: D:\Projects\Delphi\Mydac\Source\MyAccess.pas; Line: 3757")
     // Does nothing without a connected connection or a non-blank table name, which leaves
     // FIndexDefs as it was.
     if (ReferenceEquals(Connection, null) || !Connection.Connected || string.IsNullOrEmpty(Borland.Vcl.Units.SysUtils.Trim(TableName))) return;
+    FIndexDefs.Clear();
     CheckUpdateQuery(JallaRel.Dac.TStatementType.stCustom);
     TCustomMyDataSet ds = FUpdateQuery as TCustomMyDataSet;
     ds.SQL.Text = "SHOW INDEX FROM " + JallaRel.MyDac.Units.MyClasses.BracketIfNeed(TableName, false);
@@ -589,8 +590,8 @@ Unit: MyAccess; File: D:\Projects\Delphi\Mydac\Source\MyAccess.pas; Line: 3757")
         else
           indexDef = FIndexDefs[I];
         // Columns are joined with ";". For example, a two-column key on a and b gives Fields
-        // "a;b". Existing definitions are never cleared here, so a second run appends the same
-        // columns again.
+        // "a;b". Existing definitions are cleared before the read, so each run starts from an
+        // empty list.
         if (!string.IsNullOrEmpty(indexDef.Fields))
           indexDef.Fields += ";" + Column_name + "";
         else
@@ -839,13 +840,14 @@ public partial class TMyTableOptions : TMyDataSetOptions {
     }
   }
   /// <summary>
-  /// The index is not sent to the record set and SQL is not cleared. It takes effect only when the
-  /// query is next rebuilt.
+  /// The index is not sent to the record set. SQL is cleared, so it takes effect when the query is
+  /// next rebuilt.
   /// </summary>
   internal void SetHandlerIndex(string Value) {
     if ((FHandlerIndex ?? "") != (Value ?? "")) {
       (FOwner as TCustomMyDataSet).CheckInactive();
       FHandlerIndex = Value;
+      (FOwner as TCustomMyDataSet).SQL.Clear();
     }
   }
   protected override void AssignTo(System.MarshalByRefObject Dest) {
