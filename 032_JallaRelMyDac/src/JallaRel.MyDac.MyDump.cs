@@ -347,10 +347,14 @@ namespace JallaRel.MyDac
           for (;;)
           {
             // Each entry is User@Host with backquotes added as needed; the first field of the SHOW
-            // GRANTS result becomes one GRANT statement.
+            // GRANTS row becomes one GRANT statement.
             Backup.MyQuery.SQL.Text = "SHOW GRANTS FOR " + Users.UsersList.get_Strings(I);
             Backup.MyQuery.Execute();
-            Self.AddLineToSQL(Backup.MyQuery.Fields.get_Fields(0).AsString + ";");
+            while (!Backup.MyQuery.Eof)
+            {
+              Self.AddLineToSQL(Backup.MyQuery.Fields.get_Fields(0).AsString + ";");
+              Backup.MyQuery.Next();
+            }
             if (I == _Stop)
             {
               break;
