@@ -554,7 +554,7 @@ namespace JallaRel.MyDac
 					l++;
 					do
 					{
-						Lens[i] = Marshal.ReadInt32(Value, ( i ) * sizeof(Int32));
+						Lens[i] = Marshal.ReadInt32(MySqlApi.ObjToIntPtr(Value), ( i ) * sizeof(Int32));
 						// Move onto next
 						++i;
 					}
@@ -679,9 +679,10 @@ namespace JallaRel.MyDac
 			
 			{
 				// The pointer passed to the client is moved forward by column times the native
-				// size of MYSQL_BIND. For example, column 2 with a 64-byte struct starts 128 bytes
+				// size of the pinned bind layout. For example, column 2 with a 64-byte struct starts 128 bytes
 				// past the first element.
-				pBnds = new IntPtr(this.PinBinds(bnds).ToInt32() + ( (int)column ) * Marshal.SizeOf(typeof(MYSQL_BIND)));
+				IntPtr pBase = this.PinBinds(bnds);
+				pBnds = new IntPtr(pBase.ToInt64() + ( (long)column ) * ((this.Fbnds == bnds) ? Marshal.SizeOf(typeof(MYSQL_BIND)) : Marshal.SizeOf(typeof(MYSQL_BIND503))));
 				try
 				{
 					result = this.mysql_stmt_fetch_column(pstmt, pBnds, column, offset);
