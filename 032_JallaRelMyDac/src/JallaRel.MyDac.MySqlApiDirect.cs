@@ -265,22 +265,21 @@ namespace JallaRel.MyDac
                 try
                 {
                     // The shared query buffer only grows and is never shrunk, so it keeps the
-                    // largest size seen. The cast to int means a _length above int.MaxValue
-                    // becomes negative and skips the resize.
-                    if ((int)_length > (FQueryBuffer != null ? FQueryBuffer.Length : 0))
+                    // largest size seen. It is sized by the encoded byte count of the first
+                    // _length characters of q.
+                    int byteLen = Encoding.Default.GetByteCount(q.ToCharArray(), 0, (int)_length);
+                    if (byteLen > (FQueryBuffer != null ? FQueryBuffer.Length : 0))
 			        {
 				        // The lock is held from resize through send because FQueryBuffer is a
 				        // single buffer shared by every session of this API instance.
-				        Array.Resize(ref FQueryBuffer, (int)_length);
+				        Array.Resize(ref FQueryBuffer, byteLen);
 			        }
-    				// _length counts characters of q, but this writes bytes. That matches only
-    				// when each character encodes to one byte in the default code page. GetBytes
-    				// throws ArgumentException, which is not caught here, if the buffer is too
-    				// small.
+    				// _length counts characters of q, and byteLen is the number of bytes they
+    				// encode to in the default code page, so the buffer always holds them.
     				Encoding.Default.GetBytes(q, 0, ( int )_length, FQueryBuffer, 0);
-                    // Only the first _length bytes are sent, so leftover bytes from a longer
+                    // Only the first byteLen bytes are sent, so leftover bytes from a longer
                     // earlier query past that point are ignored.
-                    session.SimpleCommand(TServerCommand.scQuery, FQueryBuffer, ( int )(_length), true);
+                    session.SimpleCommand(TServerCommand.scQuery, FQueryBuffer, byteLen, true);
                     }
                 finally
                 {
@@ -657,10 +656,11 @@ namespace JallaRel.MyDac
                 {
                     // The same shared buffer and lock as mysql_real_query are used, so prepare and
                     // query text from different sessions never interleave in the buffer.
-                    if ((int)_length > (FQueryBuffer != null ? FQueryBuffer.Length : 0))
-                        Array.Resize(ref FQueryBuffer, (int)_length);
+                    int byteLen = Encoding.Default.GetByteCount(q.ToCharArray(), 0, (int)_length);
+                    if (byteLen > (FQueryBuffer != null ? FQueryBuffer.Length : 0))
+                        Array.Resize(ref FQueryBuffer, byteLen);
 				    // Prepare must run inside the lock because it reads FQueryBuffer directly.
-				    Encoding.Default.GetBytes(q, 0, ( int )_length, FQueryBuffer, 0);                    s.Prepare(FQueryBuffer, ( int )_length);
+				    Encoding.Default.GetBytes(q, 0, ( int )_length, FQueryBuffer, 0);                    s.Prepare(FQueryBuffer, byteLen);
     			}
                 finally
                 {
@@ -888,10 +888,9 @@ namespace JallaRel.MyDac
             if (Off != 0)
             {
                 r = pres as TMySqlResultSet;
-                // The pinned data buffer's address is truncated to 32 bits before the offset is
-                // added, so this arithmetic assumes a 32-bit address space. The returned pointer
-                // stays valid only while the result set keeps that handle pinned.
-                p = (IntPtr)( (int)MemUtils.GetAddrOfPinnedObject(r.GCHandleData) + Off);
+                // The offset is added to the pinned data buffer's full address. The returned
+                // pointer stays valid only while the result set keeps that handle pinned.
+                p = new IntPtr(MemUtils.GetAddrOfPinnedObject(r.GCHandleData).ToInt64() + Off);
             }
             else
             {
@@ -1203,10 +1202,10 @@ namespace JallaRel.MyDac
         Off = pbnd.Offset;
         if (Off != 0)
         {
-            // Same 32-bit address arithmetic as the result-set variant. The pointer depends on the
+            // Same address arithmetic as the result-set variant. The pointer depends on the
             // statement's current Result, so it is valid only until that result is replaced or
             // freed.
-            p = (IntPtr)( (int)MemUtils.GetAddrOfPinnedObject(stmt.Result.GCHandleData) + Off);
+            p = new IntPtr(MemUtils.GetAddrOfPinnedObject(stmt.Result.GCHandleData).ToInt64() + Off);
 
         }
         else

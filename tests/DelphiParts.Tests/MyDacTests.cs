@@ -103,6 +103,40 @@ namespace DelphiParts.Tests
             finally { conn.Disconnect(); }
         }
 
+        // A statement whose text has letters that take more than one byte is sent whole, run directly and
+        // prepared, and its text comes back as it was written.
+        [Fact]
+        public void CommandSendsNonAsciiText()
+        {
+            var conn = Connect();
+            var rs = new TMySQLRecordset();
+            try
+            {
+                var cmd = new TMySQLCommand();
+                cmd.SetConnection(conn);
+                cmd.SetSQL("create or replace table mydac_n (s varchar(20))");
+                cmd.Execute();
+                cmd.SetSQL("insert into mydac_n values ('Grüße')");
+                cmd.Execute();
+                cmd.Prepare();
+                cmd.Execute();
+                rs.SetConnection(conn);
+                rs.SetSQL("select s from mydac_n");
+                rs.Open();
+                System.IntPtr buf = System.IntPtr.Zero;
+                rs.AllocRecBuf(ref buf);
+                object text = null;
+                for (int i = 0; i < 2; i++)
+                {
+                    rs.GetNextRecord(buf);
+                    rs.GetFieldAsVariant(1, buf, ref text);
+                    Assert.Equal("Grüße", text);
+                }
+                rs.FreeRecBuf(buf);
+            }
+            finally { rs.Close(); conn.Disconnect(); }
+        }
+
         // The record set: a select over the session opens, its columns get MySQL field descriptions, and the
         // rows it fetches read back by field, NULL included.
         [Fact]
