@@ -1068,7 +1068,7 @@ namespace JallaRel.MyDac
 					// The separator properties are pasted into double-quoted literals as they are,
 					// so they must already use MySQL escape form. A value containing a double
 					// quote would end the literal early.
-					sql = string.Concat(new string[] { "SELECT ", get_SelectCols(Self), " INTO OUTFILE \"", _FileName, "\"\r\n", "FIELDS TERMINATED BY \"", Self.FFieldsTerminatedBy, "\" OPTIONALLY ENCLOSED BY \"", Self.FEnclosedBy, "\"\r\n", "LINES TERMINATED BY \"", Self.FLinesTerminatedBy, "\"\r\n", "FROM ", JallaRel.MyDac.Units.MyClasses.BracketIfNeed(Tbl, false) });
+					sql = string.Concat(new string[] { "SELECT ", get_SelectCols(Self), " INTO OUTFILE \"", _FileName, "\"\r\n", "FIELDS TERMINATED BY \"", Self.FFieldsTerminatedBy, "\" OPTIONALLY ENCLOSED BY \"", Self.FEnclosedBy, "\" ESCAPED BY \"", Self.FEscapedBy, "\"\r\n", "LINES TERMINATED BY \"", Self.FLinesTerminatedBy, "\"\r\n", "FROM ", JallaRel.MyDac.Units.MyClasses.BracketIfNeed(Tbl, false) });
 					Self.FQuery.SQL.Text = sql;
 					((TCustomMyDataSet)Self.FQuery).Execute();
 					From++;
