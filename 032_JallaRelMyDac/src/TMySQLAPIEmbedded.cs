@@ -387,6 +387,9 @@ namespace JallaRel.MyDac {
                         // Both pointers start as Zero so the finally block can tell whether each
                         // array was allocated before something threw.
                         FArgv = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(FParamCount * sizeof(System.IntPtr));
+                        for (i = 0; (i <= (FParamCount - 1)); i = (i + 1)) {
+                            global::System.Runtime.InteropServices.Marshal.WriteIntPtr(FArgv, (i * sizeof(System.IntPtr)), global::System.IntPtr.Zero);
+                        }
                         // Runs from 0 to Count inclusive, which fills all FParamCount slots, with
                         // slot i taking parameter i-1.
                         for (i = 0; (i <= this.FParams.Count); i = (i + 1)) {
@@ -398,12 +401,12 @@ namespace JallaRel.MyDac {
                             }
                             // Adds one byte for the terminating zero. "--datadir=x" has 11
                             // characters, so 12 bytes are allocated.
-                            Size = ((global::Borland.Delphi.Units.System.Length(tmps) + 1) * sizeof(byte));
+                            Size = ((System.Text.Encoding.Default.GetByteCount(tmps) + 1) * sizeof(byte));
                             global::System.Array.Resize(ref FArgvStrBuf, Size);
-                            // Encoding.Default is the system ANSI code page, so this size holds
-                            // only where each character encodes to one byte.
+                            // Encoding.Default is the system ANSI code page; the size above is its
+                            // encoded byte count.
                             System.Text.Encoding.Default.GetBytes(tmps, 0, tmps.Length, FArgvStrBuf, 0);
-                            FArgvStrBuf[tmps.Length] = 0;
+                            FArgvStrBuf[Size - 1] = 0;
                             // Each string gets its own unmanaged block, because the shared buffer
                             // is resized and overwritten on the next pass. The finally block frees
                             // every one of these blocks.
@@ -416,6 +419,9 @@ namespace JallaRel.MyDac {
                         // null pointer that ends the list.
                         FGroups = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(4 * sizeof(System.IntPtr));
                         global::System.Runtime.InteropServices.Marshal.WriteIntPtr(FGroups, (3 * sizeof(System.IntPtr)), global::System.IntPtr.Zero);
+                        for (i = 0; (i <= 2); i = (i + 1)) {
+                            global::System.Runtime.InteropServices.Marshal.WriteIntPtr(FGroups, (i * sizeof(System.IntPtr)), global::System.IntPtr.Zero);
+                        }
                         tmps = "";
                         // Fills slots 0 to 2 with "embedded", "server" and the executable's file
                         // name, so option sections under those names are read.
@@ -433,10 +439,10 @@ namespace JallaRel.MyDac {
                                     }
                                 }
                             }
-                            Size = ((global::Borland.Delphi.Units.System.Length(tmps) + 1) * sizeof(byte));
+                            Size = ((System.Text.Encoding.Default.GetByteCount(tmps) + 1) * sizeof(byte));
                             global::System.Array.Resize(ref FArgvStrBuf, Size);
                             System.Text.Encoding.Default.GetBytes(tmps, 0, tmps.Length, FArgvStrBuf, 0);
-                            FArgvStrBuf[tmps.Length] = 0;
+                            FArgvStrBuf[Size - 1] = 0;
                             p = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(Size);
                             global::System.Runtime.InteropServices.Marshal.Copy(FArgvStrBuf, 0, p, Size);
                             global::System.Runtime.InteropServices.Marshal.WriteIntPtr(FGroups, (i * sizeof(System.IntPtr)), p);
@@ -490,9 +496,8 @@ namespace JallaRel.MyDac {
                         // pointers.
                         global::JallaRel.MyDac.Units.MySqlApi.MySQLEmbServerIniting = false;
                         if ((FArgv != System.IntPtr.Zero)) {
-                            // Reads every slot back out of the pointer arrays to free it. This
-                            // presumes each slot was written, which holds only when the fill loops
-                            // ran to the end.
+                            // Reads every slot back out of the pointer arrays to free it. Slots
+                            // not yet filled still hold a null pointer, which FreeHGlobal ignores.
                             for (i = 0; (i <= (FParamCount - 1)); i = (i + 1)) {
                                 global::System.Runtime.InteropServices.Marshal.FreeHGlobal(global::System.Runtime.InteropServices.Marshal.ReadIntPtr(FArgv, (i * sizeof(global::System.IntPtr))));
                             }
