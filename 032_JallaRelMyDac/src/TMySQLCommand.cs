@@ -629,9 +629,8 @@ namespace JallaRel.MyDac
           var s = CopyStr(Self.FSQL, SQLPos + 1, Len);
           if (Self.FConnection.FUseUnicode)
           {
-            var AS = new AnsiString();
-            AS.Data = StringToBytes(s);
-            Self.FCachedSQL.Add(BytesToString(DelphiSystem.AnsiToUtf8(AS).Data));
+            var AS = DelphiSystem.UTF8Encode(s);
+            Self.FCachedSQL.Add(BytesToString(AS.Data));
           }
           else
             Self.FCachedSQL.Add(s);
