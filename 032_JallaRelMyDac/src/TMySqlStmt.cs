@@ -124,6 +124,7 @@ namespace JallaRel.MyDac
         throw new EMySqlException(2013);
 
       fstmtId = net.ReadInt32();
+      FSendedTypes = null;
       ffieldCount = net.ReadInt16();
       fparamCount = net.ReadInt16();
 
@@ -150,7 +151,7 @@ namespace JallaRel.MyDac
       if (ffieldCount != 0)
       {
         if ((Session.serverStatus & 2) == 0)
-          Session.serverStatus &= 1;
+          Session.serverStatus |= 1;
         if (net.Length > net.Position)
           Session.extraInfo = net.ReadFieldLength();
 
