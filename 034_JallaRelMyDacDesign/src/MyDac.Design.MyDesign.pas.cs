@@ -26,9 +26,9 @@ public partial class TMyStoredProcNamesEditor : TStringProperty
                 Dialog.Connection = connection;
                 Dialog.Mode = TNamesMode.nmSProc;
                 if (component is TMyDump) {
-                    // Replaces the connection set above with the dump's own; the looked-up
-                    // connection only decides whether the dialog opens at all.
-                    Dialog.Connection = ((TMyDump)component).Connection;
+                    // Replaces the connection set above with the dump's own when it has one;
+                    // otherwise the looked-up connection is kept.
+                    Dialog.Connection = ((TMyDump)component).Connection ?? connection;
                     Dialog.Names = ((TMyDump)component).StoredProcNames;
                 }
                 else
