@@ -159,9 +159,9 @@ namespace JallaRel.MySql
         {
 			try
 			{
-				// This loop continues while mysql_next_result returns 1, unlike
-				// NativeConnection.FlushResults, which continues on 0.
-				while (MySqlNative.EmbeddedLibrary.mysql_next_result(mysql) == 1)
+				// This loop continues while mysql_next_result returns 0, as
+				// NativeConnection.FlushResults does.
+				while (MySqlNative.EmbeddedLibrary.mysql_next_result(mysql) == 0)
 				{
 					IntPtr result = MySqlNative.EmbeddedLibrary.mysql_use_result(mysql);
 					MySqlNative.EmbeddedLibrary.mysql_free_result(result);
