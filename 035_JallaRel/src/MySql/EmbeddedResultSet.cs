@@ -94,7 +94,7 @@ namespace JallaRel.MySql
 
 		public override int Position
 		{
-			get { return (int)NativeMethods.EmbeddedNativeMethods.mysql_stmt_num_rows(nativeHandle); }
+			get { return (int)NativeMethods.EmbeddedNativeMethods.mysql_stmt_num_rows(_statement); }
 		}
 
 		public override int FieldCount2
