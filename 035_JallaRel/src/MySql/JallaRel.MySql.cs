@@ -510,7 +510,7 @@ namespace JallaRel.MySql {
 
         public override int Position {
             get {
-                return (int)NativeMethods.DirectNativeMethods.mysql_stmt_num_rows(nativeHandle);
+                return (int)NativeMethods.DirectNativeMethods.mysql_stmt_num_rows(alf);
             }
         }
 
