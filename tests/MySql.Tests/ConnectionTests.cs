@@ -110,6 +110,13 @@ namespace MySql.Tests
         }
 
         [Fact]
+        public void HidesTheProxyPasswordOnceOpen()
+        {
+            using (MySqlConnection connection = Server.Open("Proxy Password=proxysecret;Pooling=false"))
+                Assert.DoesNotContain("proxysecret", connection.ConnectionString);
+        }
+
+        [Fact]
         public void EmptyStringSaysHostNotSet()
         {
             InvalidOperationException e = Assert.Throws<InvalidOperationException>(() => new MySqlConnection("").Open());

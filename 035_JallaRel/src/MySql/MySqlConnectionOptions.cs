@@ -788,8 +788,9 @@ namespace JallaRel.MySql
 			// The work is done on a copy, so removing keys does not affect this instance.
 			MySqlConnectionOptions copy = new MySqlConnectionOptions(this);
 			copy.c("ssh password");
+			copy.c("proxy password");
 
-			// The result of the second c call on the copy is returned.
+			// The result of the last c call on the copy is returned.
 			return copy.c("Password");
 		}
 
