@@ -166,8 +166,7 @@ namespace JallaRel.MySql
 		{
 			// Restrictions fill the defaults position by position, so restrictions[0] maps to {0}.
 			// Passing more restrictions than the collection has defaults runs past
-			// defaultRestrictions. A null entry becomes '' as a value or an empty string as an
-			// identifier.
+			// defaultRestrictions. A null entry keeps the default for its slot.
 			object[] finalRestrictions = (string[])defaultRestrictions.Clone();
 			if (restrictions!=null)
 			{
@@ -177,7 +176,9 @@ namespace JallaRel.MySql
 					// Defaults named "MySql" or "user" mark schema and table slots that sit in
 					// identifier position in SHOW statements, so they get backquotes; every other
 					// slot is a literal and gets single quotes.
-					if (defaultRestrictions[i] != "MySql" && defaultRestrictions[i] != "user")
+					if (restriction == null)
+						finalRestrictions[i] = defaultRestrictions[i];
+					else if (defaultRestrictions[i] != "MySql" && defaultRestrictions[i] != "user")
 						finalRestrictions[i] = QuoteValue(restriction);
 					else
 						finalRestrictions[i] = QuoteIdentifier(restriction);
