@@ -342,7 +342,7 @@ namespace JallaRel.MySql
             {
               // Same text-order rule. A new offset is inserted in front of the count with its
               // comma.
-              UpdateValue(sb, ref offset, this.limitOffset, this.limitCount.vi);
+              UpdateValue(sb, ref offset, this.limitOffset, this.limitCount.vi + offset);
               UpdateValue(sb, ref offset, this.limitCount, -1);
             }
           }
@@ -529,7 +529,7 @@ namespace JallaRel.MySql
           count = offset;
           offset = new LimitValue();
           // Deliberate the terminator. which is not available.
-          length = token.EndPosition - 1;
+          length = count.b - 1;
         }
         // Syntac Error
         else return null;
