@@ -367,17 +367,18 @@ namespace JallaRel.MySql {
         /// <summary>
         /// Copies the row as one block, from the lowest non-null field pointer to the end of the
         /// field with the highest pointer. This depends on the fields lying in one native block.
-        /// Pointers and lengths are read as 32-bit integers. Example: pointers 1000, 0 and 1010
+        /// Pointers are read at pointer size, lengths as 32-bit integers. Example: pointers 1000, 0 and 1010
         /// with lengths 10, 0 and 5 give a 15-byte buffer and offsets 0, -1 and 10.
         /// </summary>
         byte[] CopyRow(int fieldCount, nint rowData, nint rowLengths) {
-            int[] pointers = new int[(uint)fieldCount];
+            long[] pointers = new long[(uint)fieldCount];
             int[] lengths = new int[(uint)fieldCount];
-            System.Runtime.InteropServices.Marshal.Copy(rowData, pointers, 0, fieldCount);
+            for (int p = 0; p < fieldCount; p++)
+                pointers[p] = System.Runtime.InteropServices.Marshal.ReadIntPtr(rowData, p * IntPtr.Size).ToInt64();
             System.Runtime.InteropServices.Marshal.Copy(rowLengths, lengths, 0, fieldCount);
             byte[] buffer;
             int i;
-            int start = -1;
+            long start = -1;
             int index;
             for (index = 0; index < fieldCount; index++) {
                 // Finds the lowest non-zero pointer. It stays -1 while every field is NULL.
@@ -385,7 +386,7 @@ namespace JallaRel.MySql {
                     start = pointers[index];
             }
 
-            int last = 0;
+            long last = 0;
             int lastLength = 0;
             for (i = 0; i < fieldCount; i++) {
                 // The field with the highest pointer ends the block, so its length sets the copy
@@ -398,7 +399,7 @@ namespace JallaRel.MySql {
 
             // A row made only of NULL fields yields a null buffer.
             if (start > 0) {
-                int size = last + lastLength - start;
+                int size = (int)(last + lastLength - start);
                 buffer = new byte[(uint)size];
                 System.Runtime.InteropServices.Marshal.Copy(new IntPtr(start), buffer, 0, size);
             }
@@ -407,7 +408,7 @@ namespace JallaRel.MySql {
             // paramLengths receives the offset into the buffer (-1 for NULL) and paramOffsets
             // receives the byte length.
             for (int i2 = 0; i2 < fieldCount; i2++) {
-                paramLengths[i2] = ((pointers[i2] == 0) ? (-1) : (pointers[i2] - start));
+                paramLengths[i2] = ((pointers[i2] == 0) ? (-1) : (int)(pointers[i2] - start));
                 paramOffsets[i2] = lengths[i2];
             }
 

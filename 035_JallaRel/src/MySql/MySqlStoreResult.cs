@@ -68,13 +68,14 @@ namespace JallaRel.MySql
     private byte[] ParseRow(int num_fields, IntPtr m_row, IntPtr m_lengths)
     {
       int[] lengths = new int[num_fields];
-      int[] pointers = new int[num_fields];
-      Marshal.Copy(m_row, pointers, 0, num_fields);
+      long[] pointers = new long[num_fields];
+      for (int i = 0; i < num_fields; i++)
+        pointers[i] = Marshal.ReadIntPtr(m_row, i * IntPtr.Size).ToInt64();
       Marshal.Copy(m_lengths, lengths, 0, num_fields);
 
       byte[] bytes;
       //calculate block size
-      int blockStart = -1;
+      long blockStart = -1;
       // Finds the lowest non-null value address. The copy below runs from there to the end of the
       // highest-addressed value, so the row's values are expected to lie in one native block.
       for (int i = 0; i < num_fields; i++)
@@ -83,7 +84,7 @@ namespace JallaRel.MySql
           if (pointers[i] < blockStart || blockStart == -1)
             blockStart = pointers[i];
         }
-      int lastPointer = 0;
+      long lastPointer = 0;
       int lastLength = 0;
       for (int i = 0; i < num_fields; i++)
         if (pointers[i] > lastPointer)
@@ -96,18 +97,18 @@ namespace JallaRel.MySql
       {
         // Example: pointers 1000, 1010, 0 with lengths 5, 3, 0 give a 13-byte block and offsets 0,
         // 10, -1.
-        int blockSize = lastPointer + lastLength - blockStart;
+        int blockSize = (int)(lastPointer + lastLength - blockStart);
         bytes = new byte[blockSize];
 
         //copy
-        Marshal.Copy((IntPtr)blockStart, bytes, 0, blockSize);
+        Marshal.Copy(new IntPtr(blockStart), bytes, 0, blockSize);
       }
       else
         bytes = null;
 
       for (int i = 0; i < num_fields; i++)
       {
-        colOffsets[i] = (pointers[i] == 0) ? -1 : pointers[i] - blockStart;
+        colOffsets[i] = (pointers[i] == 0) ? -1 : (int)(pointers[i] - blockStart);
         colLengths[i] = lengths[i];
       }
 
