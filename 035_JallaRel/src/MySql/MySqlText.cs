@@ -56,9 +56,9 @@ namespace JallaRel.MySql
 					enc = Encoding.UTF8;
 				else
 					enc = Encoding.Default;
-				// The stream is first sized to 2 bytes per character and then cut to the byte
+				// The stream is first sized to the encoded byte count and then cut to the byte
 				// count GetBytes actually wrote.
-				afc.SetLength(sVal.Length * 2);
+				afc.SetLength(enc.GetByteCount(sVal));
 				afc.SetLength( enc.GetBytes(sVal, 0, sVal.Length, afc.GetBuffer(), 0) );
 				afc.Position = 0;
 				TextValue = null;
