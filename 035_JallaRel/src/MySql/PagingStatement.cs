@@ -146,7 +146,7 @@ namespace JallaRel.MySql
             }
             if (token.Type == TokenType.Integer)
             {
-                int topValue = int.Parse(token.Value.ToString());
+                decimal topValue = decimal.Parse(token.Value.ToString(), CultureInfo.InvariantCulture);
                 // Compares the page size with the rows left in the user's limit after skipping
                 // page rows.
                 if (offset > topValue - this.page)
@@ -158,7 +158,7 @@ namespace JallaRel.MySql
                 else
                     topValue = offset;
                
-                return topValue.ToString();
+                return topValue.ToString(CultureInfo.InvariantCulture);
             }
             else
             {
@@ -198,6 +198,7 @@ namespace JallaRel.MySql
             bool paging = false;
             bool topEnabled = false;
             bool offsetEnabled = false;
+            bool limitSeen = false;
 
             Object addToken = null, offsetToken = null;
             Char currChar = '\0';
@@ -298,6 +299,7 @@ namespace JallaRel.MySql
                                                     startQueryPosition = pos;
                                                     tokenChar = false;
                                                     topEnabled = false;
+                                                    limitSeen = true;
                                                     expectBegin = false;
                                                 }
                                                 break;
@@ -310,7 +312,7 @@ namespace JallaRel.MySql
                                 (query[pos + 1] == 'o' || query[pos + 1] == 'O') &&
                                 (query[pos + 2] == 'c' || query[pos + 2] == 'C') &&
                                 (query[pos + 3] == 'k' || query[pos + 3] == 'K') &&
-                                (!Char.IsLetterOrDigit(query[pos + 4]) && query[pos + 4] != '_' && paging))
+                                (!Char.IsLetterOrDigit(query[pos + 4]) && query[pos + 4] != '_' && paging && !limitSeen))
                             {
                                 offsetEnabled = true;
                                 expectBegin = false;
@@ -324,7 +326,7 @@ namespace JallaRel.MySql
                             if (expectBegin && startQuote == 0 && pos + 3 < queryLength &&
                                 (query[pos + 1] == 'o' || query[pos + 1] == 'O') &&
                                 (query[pos + 2] == 'r' || query[pos + 2] == 'R') &&
-                                (!Char.IsLetterOrDigit(query[pos + 3]) && query[pos + 3] != '_' && paging))
+                                (!Char.IsLetterOrDigit(query[pos + 3]) && query[pos + 3] != '_' && paging && !limitSeen))
                             {
                                 offsetEnabled = true;
                                 expectBegin = false;
@@ -397,7 +399,7 @@ namespace JallaRel.MySql
 
                 // Any non-blank char outside comments marks the statement as needing a LIMIT. A
                 // statement that is only comments or blanks gets none.
-                if (!statementEnd && !topEnabled && startQueryPosition == -1 &&
+                if (!statementEnd && !topEnabled && !limitSeen && startQueryPosition == -1 &&
                     startQuote != '-' && startQuote != '*' &&
                     !Char.IsWhiteSpace(currChar) && !Char.IsControl(currChar))
                     topEnabled = true;
@@ -460,7 +462,7 @@ namespace JallaRel.MySql
                         {
                             Object content = query.Substring(startQueryPosition, pos - startQueryPosition);
                             if (expectingDigit)
-                                addToken = new Token(TokenType.Integer, Convert.ToInt32((String)content), UnknownTokenId, startQueryPosition, pos, -1, -1);
+                                addToken = new Token(TokenType.Integer, Convert.ToDecimal((String)content, CultureInfo.InvariantCulture), UnknownTokenId, startQueryPosition, pos, -1, -1);
                             else 
                                 addToken = new Token(TokenType.Identifier, (String)content, UnknownTokenId, startQueryPosition, pos, -1, -1);
 
@@ -519,7 +521,7 @@ namespace JallaRel.MySql
                             Object content = query.Substring(startQueryPosition, pos - startQueryPosition);
                             Token userValueToken = null;
                             if (expectingDigit)
-                                userValueToken = new Token(TokenType.Integer, Convert.ToInt32((String)content), UnknownTokenId, startQueryPosition, pos, -1, -1);
+                                userValueToken = new Token(TokenType.Integer, Convert.ToDecimal((String)content, CultureInfo.InvariantCulture), UnknownTokenId, startQueryPosition, pos, -1, -1);
                             else
                                 userValueToken = new Token(TokenType.Identifier, content, UnknownTokenId, startQueryPosition, pos, -1, -1);
 
@@ -604,6 +606,7 @@ namespace JallaRel.MySql
                     topEnabled = false;
                     startQueryPosition = -1;
                     offsetEnabled = false;
+                    limitSeen = false;
                 }
 
                 pos++;
@@ -1120,10 +1123,10 @@ namespace JallaRel.MySql
                             }
                         }
 
-                        // Reserves room for the text before the marker and the value at 2 bytes
-                        // per char, plus the escaped buffer and its closing quote. The exact
+                        // Reserves room for the text before the marker and the value at the
+                        // encoding's maximum bytes per char, plus the escaped buffer and its closing quote. The exact
                         // length is set by ms.Position, not SetLength.
-                        int newLen = (int)ms.Position + ((start2 - start - 1) + valToInsert.Length) * 2;
+                        int newLen = (int)ms.Position + encoding.GetMaxByteCount(start2 - start - 1) + encoding.GetMaxByteCount(valToInsert.Length);
 
                         if (buffer != null)
                             newLen += bufferLen + 1;
@@ -1286,7 +1289,7 @@ namespace JallaRel.MySql
                 if (lastChar == ';')
                     current--;
 
-                int newLen = (int)ms.Position + ((current - start) * 2);
+                int newLen = (int)ms.Position + encoding.GetMaxByteCount(current - start);
 
                 if (newLen > 16777216 && newLen > ms.Capacity)
                     ms.Capacity = newLen;
