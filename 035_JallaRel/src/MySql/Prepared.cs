@@ -133,7 +133,7 @@ namespace JallaRel.MySql
 					EmbeddedConnection.ThrowLastError(mysql);
 				num_rows = MySqlNative.EmbeddedLibrary.mysql_stmt_num_rows(stmt);
 			}
-			else affected_rows = num_rows = 0;
+			else num_rows=0;
 
 			try
 			{
@@ -231,7 +231,7 @@ namespace JallaRel.MySql
 
 		public override int RowCount()
 		{
-			return (int)MySqlNative.EmbeddedLibrary.mysql_stmt_num_rows(result);
+			return (int)MySqlNative.EmbeddedLibrary.mysql_stmt_num_rows(stmt);
 		}
 
 		public override int FieldCount()
