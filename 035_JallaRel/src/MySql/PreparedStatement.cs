@@ -285,7 +285,7 @@ namespace JallaRel.MySql
             // instead of the connection.
             resultCache = new ArrayList();
             isBufferedResult = true;
-            int offset = 0;
+            int offset = statement.GetPosition();
             int count = 0;
             ArrayList parameters;
             byte[] packet = null;
@@ -296,13 +296,13 @@ namespace JallaRel.MySql
                 result = connection.ReadResult(packet, count, true);
                 maxFieldCount = Math.Max(maxFieldCount, (int)connection.ColumnCount);
                 maxRecordCount = Math.Max(maxRecordCount, (int)connection.RecordCount);
-                // The offset is taken after ReadResult returns, so it is the statement position at
-                // that moment.
-                offset = statement.GetPosition();
+                // The span runs from the position before serializing to the position after it; the
+                // offset then moves past this statement's text.
                 if (result != null)
                 {
                     resultCache.Add(new CacheEntry(result, offset, statement.GetPosition() - offset, (int)connection.ColumnCount, (int)connection.RecordCount));
                 }
+                offset = statement.GetPosition();
             }
             // Called once after every statement has run, with the buffered flag to match the
             // ReadResult calls above.
