@@ -121,7 +121,7 @@ namespace JallaRel.MySql
                     // The pointer moves on by the marshalled size of the struct, so the struct
                     // layout must match the client library exactly, or every later column is read
                     // wrongly.
-                    fieldPtr = (IntPtr)((int)fieldPtr + Marshal.SizeOf(def));
+                    fieldPtr = (IntPtr)((long)fieldPtr + Marshal.SizeOf(def));
                 }
             }
             else if (version < 40100)
@@ -130,7 +130,7 @@ namespace JallaRel.MySql
                 {
                     ColumnDefinitionV3 def = (ColumnDefinitionV3)Marshal.PtrToStructure(fieldPtr, typeof(ColumnDefinitionV3));
                     fields[i] = def.ToMetadata();
-                    fieldPtr = (IntPtr)((int)fieldPtr + Marshal.SizeOf(def));
+                    fieldPtr = (IntPtr)((long)fieldPtr + Marshal.SizeOf(def));
                 }
             }
             else if (version < 40101)
@@ -139,7 +139,7 @@ namespace JallaRel.MySql
                 {
                     ColumnDefinitionV6 def = (ColumnDefinitionV6)Marshal.PtrToStructure(fieldPtr, typeof(ColumnDefinitionV6));
                     fields[i] = def.ToMetadata();
-                    fieldPtr = (IntPtr)((int)fieldPtr + Marshal.SizeOf(def));
+                    fieldPtr = (IntPtr)((long)fieldPtr + Marshal.SizeOf(def));
                 }
             }
             else if (version < 50100)
@@ -154,7 +154,7 @@ namespace JallaRel.MySql
                         // newest layouts fill maxLengths; for older servers it stays unchanged.
                         maxLengths[i] = def.MaxLength > int.MaxValue ? -1 : (int)def.MaxLength;
                     }
-                    fieldPtr = (IntPtr)((int)fieldPtr + Marshal.SizeOf(def));
+                    fieldPtr = (IntPtr)((long)fieldPtr + Marshal.SizeOf(def));
                 }
             }
             else
@@ -167,7 +167,7 @@ namespace JallaRel.MySql
                     {
                         maxLengths[i] = def.MaxLength > int.MaxValue ? -1 : (int)def.MaxLength;
                     }
-                    fieldPtr = (IntPtr)((int)fieldPtr + Marshal.SizeOf(def));
+                    fieldPtr = (IntPtr)((long)fieldPtr + Marshal.SizeOf(def));
                 }
             }
             return fields;
