@@ -783,9 +783,10 @@ namespace JallaRel.MySql {
         /// 7-byte buffer. An all-NULL row yields an empty array, not null.
         /// </summary>
         byte[] CopyRow(int fieldCount, nint rowData, nint rowLengths) {
-            int[] pointers = new int[(uint)fieldCount];
+            long[] pointers = new long[(uint)fieldCount];
             int[] lengths = new int[(uint)fieldCount];
-            System.Runtime.InteropServices.Marshal.Copy(rowData, pointers, 0, fieldCount);
+            for (int p = 0; p < fieldCount; p++)
+                pointers[p] = System.Runtime.InteropServices.Marshal.ReadIntPtr(rowData, p * IntPtr.Size).ToInt64();
             System.Runtime.InteropServices.Marshal.Copy(rowLengths, lengths, 0, fieldCount);
             byte[] buffer;
             int i;

@@ -65,7 +65,7 @@ namespace JallaRel.MySql
     private byte[] ParseRow(int num_fields, IntPtr m_row, IntPtr m_lengths)
     {
       int[] lengths = new int[num_fields];
-      int[] pointers = new int[num_fields];
+      IntPtr[] pointers = new IntPtr[num_fields];
       
       Marshal.Copy(m_row, pointers, 0, num_fields);
       Marshal.Copy(m_lengths, lengths, 0, num_fields);
@@ -91,9 +91,9 @@ namespace JallaRel.MySql
       for (int i = 0; i < num_fields; i++)
       {
         // Null pointers and zero-length values are skipped, so nothing is copied for them.
-        if (pointers[i] != 0 && colOffsets[i] != -1)
+        if (pointers[i] != IntPtr.Zero && colOffsets[i] != -1)
         {
-          Marshal.Copy((IntPtr)pointers[i], bytes, colOffsets[i], colLengths[i]);
+          Marshal.Copy(pointers[i], bytes, colOffsets[i], colLengths[i]);
         }
       }
       buffer = bytes;
