@@ -103,6 +103,7 @@ namespace JallaRel.Security
       t target;
       Permissions handler;
       ManualResetEvent waitHandle;
+      bool signaled;
       AsyncCallback callback;
       bool flagged;
       System.Exception exception;
@@ -144,10 +145,13 @@ namespace JallaRel.Security
       {
         get
         {
-          // The handle is created on first request and is set only by Complete.
-          if (waitHandle == null)
-            waitHandle = new ManualResetEvent(false);
-          return waitHandle;
+          // The handle is created on first request and is signalled once Complete has run the callback.
+          lock (this)
+          {
+            if (waitHandle == null)
+              waitHandle = new ManualResetEvent(signaled);
+            return waitHandle;
+          }
         }
       }
 
@@ -173,8 +177,12 @@ namespace JallaRel.Security
         completed = true;
         if (callback != null)
           callback(this);
-        if (waitHandle != null)
-          waitHandle.Set();
+        lock (this)
+        {
+          signaled = true;
+          if (waitHandle != null)
+            waitHandle.Set();
+        }
       }
 
 
