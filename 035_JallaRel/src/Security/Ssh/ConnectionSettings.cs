@@ -187,6 +187,9 @@ namespace JallaRel.Security.Ssh
 			c.columns = columns;
 			c.bufferSize = bufferSize;
 			c.useCompression = useCompression;
+			c.port = port;
+			c.connectTimeout = connectTimeout;
+			c.lineEnding = lineEnding;
 
 			return c;
 		}	
