@@ -65,9 +65,9 @@ namespace JallaRel.SecureBridge
             catch (Exception E_)
             {
                 E = E_;
-                // Error code 995 is the Windows "operation aborted" code; the read is re-posted
-                // instead of being reported as a failure.
-                if (E is SocketException && (E as SocketException).ErrorCode == 995)
+                // Error code 995 is the Windows "operation aborted" code; while open, the read is
+                // re-posted instead of being reported as a failure.
+                if (!FClosed && E is SocketException && (E as SocketException).ErrorCode == 995)
                 {
                     FSocket.BeginReceive(FBuffer, 0, FBuffer == null ? 0 : FBuffer.Length, SocketFlags.None, new AsyncCallback(RepeatCallback), null);
                 }

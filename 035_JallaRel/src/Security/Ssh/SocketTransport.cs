@@ -38,9 +38,9 @@ namespace JallaRel.Security.Ssh
 
 		internal override void Close()
 		{
-			socket.Close();
-
 			closed = true;
+
+			socket.Close();
 		}
 
 		internal override bool HasData
@@ -80,8 +80,8 @@ namespace JallaRel.Security.Ssh
 			}
 			catch (Exception ex)
 			{		
-				// Error code 995 re-posts the receive instead of reporting.
-				if (ex is System.Net.Sockets.SocketException && ((System.Net.Sockets.SocketException)ex).ErrorCode == 995)
+				// While open, error code 995 re-posts the receive instead of reporting.
+				if (!closed && ex is System.Net.Sockets.SocketException && ((System.Net.Sockets.SocketException)ex).ErrorCode == 995)
 				{
 					socket.BeginReceive(receiveBuffer, 0, receiveBuffer.Length, SocketFlags.None, new AsyncCallback(OnReceive), null);
 				}
