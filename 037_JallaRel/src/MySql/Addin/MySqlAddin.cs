@@ -109,7 +109,7 @@ namespace JallaRel.MySql.Addin
 
     protected override ToolboxItem GetToolboxItem(Type componentType, Type serviceProviderType)
     {
-      if (serviceProviderType == typeof(DataLink))
+      if (componentType == typeof(DataLink))
         return new DataLinkToolboxItem();
 
       return base.GetToolboxItem(componentType, serviceProviderType);
