@@ -616,9 +616,9 @@ namespace JallaRel.Odac
                 }
                 break;
               default:
-                // This cast assumes the parent is a TOraDataSet; a parent of another type in an
-                // edit state would make the cast null.
-                if ((FParentDataSet as TOraDataSet).GetActiveRecBuf(ref FBuffer))
+                // The active record buffer is taken from the parent, which is either a TOraDataSet
+                // or another nested-table dataset.
+                if ((FParentDataSet is TOraNestedTable) ? (FBuffer = (FParentDataSet as TOraNestedTable).GetActiveRecBuf()) != IntPtr.Zero : (FParentDataSet as TOraDataSet).GetActiveRecBuf(ref FBuffer))
                 {
                   vData.GetField(vField.FieldNo, FBuffer, RecBuf, ref fieldIsNull);
                   if (DataSetField.DataType == TFieldType.ftDataSet)
@@ -698,7 +698,10 @@ namespace JallaRel.Odac
       if (DataSetField != null)
       {
         DataSetField.DataSet.Edit();
-        (DataSetField.DataSet as TOraDataSet).SetModified(true);
+        if (DataSetField.DataSet is TOraNestedTable)
+          (DataSetField.DataSet as TOraNestedTable).FModified = true;
+        else
+          (DataSetField.DataSet as TOraDataSet).SetModified(true);
         if (DataSetField is TOraDataSetField)
           (DataSetField as TOraDataSetField).Modified = true;
         else
@@ -731,7 +734,10 @@ namespace JallaRel.Odac
       if (DataSetField != null)
       {
         DataSetField.DataSet.Edit();
-        (DataSetField.DataSet as TOraDataSet).SetModified(true);
+        if (DataSetField.DataSet is TOraNestedTable)
+          (DataSetField.DataSet as TOraNestedTable).FModified = true;
+        else
+          (DataSetField.DataSet as TOraDataSet).SetModified(true);
         if (DataSetField is TOraDataSetField)
           (DataSetField as TOraDataSetField).Modified = true;
         else
