@@ -50,13 +50,14 @@ namespace JallaRel.Odac
 		{
 		  if (Borland.Delphi.Units.System.StrComp(Value, FEvents) != 0)
 		  {
+		    if (Active && FEventType == JallaRel.Odac.TEventType.etAlert)
+		      RemoveEvents();
 		    FEvents = Value;
 		    FRegistered = false;
 		    // Only alert mode keeps registrations on the server. Pipe mode reads Events again on
 		    // the next Start.
 		    if (Active && FEventType == JallaRel.Odac.TEventType.etAlert)
 		    {
-		      RemoveEvents();
 		      RegisterEvents();
 		    }
 		  }
@@ -557,7 +558,7 @@ namespace JallaRel.Odac
 		    EventName = Events;
 		  // Purging runs on the user's Session, not the internal one, so it works while the
 		  // alerter is stopped.
-		  FSession.ExecSQL("begin :Result := DBMS_PIPE.Purge(:Name); end;", new object[]{EventName});
+		  FSession.ExecSQL("begin DBMS_PIPE.Purge(:Name); end;", new object[]{EventName});
 		}
 				
 		public void SendEvent(string Name, string Message)
