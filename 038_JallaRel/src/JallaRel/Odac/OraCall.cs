@@ -93,7 +93,7 @@ public delegate int _odessp(IntPtr lda, string objnam, int onlen, IntPtr rsv1, i
 public delegate int _oerhms(IntPtr lda, short rcode, IntPtr buf, int bufsiz);
 
 [TUnitName("JallaRel.Odac.OraCall")]
-public delegate int _oermsg(short rcode, string buf);
+public delegate int _oermsg(short rcode, IntPtr buf);
 
 [TUnitName("JallaRel.Odac.OraCall")]
 public delegate int _oexec(IntPtr cursor);
@@ -128,18 +128,18 @@ public delegate int _oflng(IntPtr cursor, int pos, IntPtr buf, int bufl, int dty
 public delegate int _ogetpi(IntPtr cursor, ref byte piecep, ref IntPtr ctxpp, ref uint iterp, ref uint indexp);
 
 /// <summary>
-/// The ref string and ref LongBool outputs are marshalled back by the runtime; retTagInfo_len has
-/// to agree with the returned text.
+/// retTagInfo comes back as a native pointer owned by the session, and the ref LongBool output is
+/// marshalled back by the runtime; retTagInfo_len gives the length of the returned text.
 /// </summary>
 [TUnitName("JallaRel.Odac.OraCall")]
 public delegate int _OCISessionGet(IntPtr envhp, IntPtr errhp, ref IntPtr svchp, IntPtr authhp, string poolName, uint poolName_len, string tagInfo,
-    uint tagInfo_len, ref string retTagInfo, ref uint retTagInfo_len, ref LongBool found, uint mode);
+    uint tagInfo_len, ref IntPtr retTagInfo, ref uint retTagInfo_len, ref LongBool found, uint mode);
 
 /// <summary>
 /// poolName and poolNameLen are written by the call, so they are passed by ref.
 /// </summary>
 [TUnitName("JallaRel.Odac.OraCall")]
-public delegate int _OCISessionPoolCreate(IntPtr envhp, IntPtr errhp, IntPtr spoolhp, ref string poolName,
+public delegate int _OCISessionPoolCreate(IntPtr envhp, IntPtr errhp, IntPtr spoolhp, ref IntPtr poolName,
     ref uint poolNameLen, string connStr, uint connStrLen, uint sessMin, uint sessMax, uint sessIncr, string userid, uint useridLen,
     string password, uint passwordLen, uint mode);
 

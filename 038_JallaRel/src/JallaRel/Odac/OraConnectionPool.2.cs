@@ -117,13 +117,13 @@ namespace JallaRel.Odac
                 poolMode = OraPoolConsts.OCI_SPC_STMTCACHE;
             }
             TOraConnectionParameters oraParams = (TOraConnectionParameters)ConnectionParameters;
-            string poolName = null;
+            IntPtr poolName = IntPtr.Zero;
             uint poolNameLength = 0;
             // OCI returns the pool name through poolName, and connections later connect by that
             // name. A null Server is passed with length 0. Min and max sizes are cast to uint, so
             // a negative value such as -1 becomes 4294967295.
             OraCall.Check(OraCall.OCISessionPoolCreate.Invoke(OraCall.hOCIEnv, OraCall.hOCIError, hOCISPool, ref poolName, ref poolNameLength, oraParams.Server, (uint)((oraParams.Server != null) ? oraParams.Server.Length : 0), (uint)oraParams.MinPoolSize, (uint)oraParams.MaxPoolSize, 0, null, 0, null, 0, poolMode), IntPtr.Zero);
-            FPoolName = poolName;
+            FPoolName = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(poolName, (int)poolNameLength);
         }
         internal void FreeOCIPool()
         {

@@ -1605,7 +1605,7 @@ public partial class TOCIConnection : TCRConnection
 		{
 			Self.Check(OraCall.OCIHandleAlloc(Self.hOCIEnv, ref Self.hOCIAuthInfo, 9u, 0, IntPtr.Zero));
 		}
-		string retTagInfo = default(string);
+		IntPtr retTagInfo = IntPtr.Zero;
 		uint retTagInfoLength = default(uint);
 		LongBool found = default(LongBool);
 		try
