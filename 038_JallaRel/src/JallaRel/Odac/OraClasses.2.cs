@@ -246,7 +246,7 @@ namespace JallaRel.Odac
 			/// Takes the same service-context handle as the TOraLob factory. Both only forward it
 			/// to the constructor.
 			/// </summary>
-			public virtual object __n44d8890f883820620ec58307(IntPtr ASvcCtx)
+			public override object __n44d8890f883820620ec58307(IntPtr ASvcCtx)
 			{
 				object Result = new TOraFile(ASvcCtx);
 				return Result;

@@ -249,10 +249,10 @@ namespace JallaRel.Odac
 			}
 			
 			/// <summary>
-			/// Redeclares the LOB factory with the same signature instead of overriding it. A call
-			/// through a TOraLob.Meta-typed reference binds to the TOraLob version, not this one.
+			/// Overrides the LOB factory with the same signature. A call through a
+			/// TOraLob.Meta-typed reference binds to this version and creates a TOraFile.
 			/// </summary>
-			public virtual Object __n44d8890f883820620ec58307(IntPtr ASvcCtx)
+			public override Object __n44d8890f883820620ec58307(IntPtr ASvcCtx)
 			{
 				Object result = null;
 				result = new TOraFile(ASvcCtx);
