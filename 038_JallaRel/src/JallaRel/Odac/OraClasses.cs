@@ -240,6 +240,8 @@ namespace JallaRel.Odac
             }
             remove
             {
+                if (FOnChange == value)
+                    set_OnChange(null);
             }
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
