@@ -810,9 +810,9 @@ namespace JallaRel.Odac
 
         public override void UpdateRecord(nint RecBuf)
         {
-            // Updating marks the referenced object for deletion and then flushes it. Append,
+            // Updating marks the referenced object as changed and then flushes it. Append,
             // insert and delete do nothing.
-            FRef.MarkDelete();
+            FRef.MarkUpdate();
             FRef.Flush();
         }
 
@@ -904,7 +904,7 @@ namespace JallaRel.Odac
             {
                 if (!(Fields[i].HasParent() || (IsBlobFieldType(Fields[i].DataType) && !WithBlob)))
                 {
-                    if (Fields[i].DataType == 15 || Fields[i].DataType == 16)
+                    if (Fields[i].DataType == 15 || Fields[i].DataType == 16 || Fields[i].DataType == 116)
                     {
                         (MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr((IntPtr)((IntPtr)RecBuf + Fields[i].Offset))) as TSharedObject).Free();
                     }
