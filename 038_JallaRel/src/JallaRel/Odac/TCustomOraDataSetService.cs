@@ -306,10 +306,10 @@ namespace JallaRel.Odac
             String WhereStr = "";
             for (I = 0; I <= (Info.Tables != null ? Info.Tables.Length : 0) - 1; I++)
                 if (((Info.Tables[I].Flag & 1) != 0) && !String.IsNullOrEmpty(Info.Tables[I].DBLink) && String.IsNullOrEmpty(Info.Tables[I].Schema))
-                    WhereStr = WhereStr + " AND db_link = '" + EscapeLiteral(Info.Tables[I].DBLink) + "'";
+                    WhereStr = WhereStr + (WhereStr == "" ? "" : " OR") + " db_link = '" + EscapeLiteral(Info.Tables[I].DBLink) + "'";
             if (WhereStr != "")
             {
-                WhereStr = "SELECT username, db_link FROM all_db_links WHERE owner IN ('" + EscapeLiteral(GetCachedSchema(Self)) + "', 'PUBLIC') " + WhereStr + " ORDER BY decode(owner, 'PUBLIC', 1, 0) ";
+                WhereStr = "SELECT username, db_link FROM all_db_links WHERE owner IN ('" + EscapeLiteral(GetCachedSchema(Self)) + "', 'PUBLIC') AND (" + WhereStr + ") ORDER BY decode(owner, 'PUBLIC', 1, 0) ";
         		
                 Info.Query.SQL.Text = WhereStr;
 
