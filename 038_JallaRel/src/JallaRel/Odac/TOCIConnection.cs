@@ -1626,6 +1626,7 @@ public partial class TOCIConnection : TCRConnection
 			if (Self.hOCIAuthInfo != IntPtr.Zero)
 			{
 				Self.Check(OraCall.OCIHandleFree(Self.hOCIAuthInfo, 9u));
+				Self.hOCIAuthInfo = IntPtr.Zero;
 			}
 			throw;
 		}
