@@ -498,7 +498,7 @@ public partial class TOCIMetaData : TCRMetaData
 		AddWhere(ref Where, "OBJECT_NAME", TypeName, false);
 		if (Where != "")
 			Where += " AND ";
-		FRecordSet.SetSQL(SysUtils.Format("SELECT '' TYPE_CATALOG, TYPE_SCHEMA OWNER, OBJECT_NAME TYPE_NAME, CREATED, LAST_DDL_TIME, STATUS FROM SYS.ALL_OBJECTS WHERE %s OBJECT_TYPE = 'TYPE' ORDER BY OWNER, OBJECT_NAME", new object[]{Where}));
+		FRecordSet.SetSQL(SysUtils.Format("SELECT '' TYPE_CATALOG, OWNER TYPE_SCHEMA, OBJECT_NAME TYPE_NAME, CREATED, LAST_DDL_TIME, STATUS FROM SYS.ALL_OBJECTS WHERE %s OBJECT_TYPE = 'TYPE' ORDER BY OWNER, OBJECT_NAME", new object[]{Where}));
 		FRecordSet.Open();
 		Result = FRecordSet;
 		return Result;
