@@ -183,7 +183,7 @@ namespace JallaRel.Odac
 			// The transaction name is otherwise attached only to the rollback segment, read-only
 			// or serializable statements, so plain read-committed needs its own SET TRANSACTION
 			// NAME.
-			if (FIsolationLevel == TCRIsolationLevel.ilReadCommitted &&
+			if (!FReadOnly && FIsolationLevel == TCRIsolationLevel.ilReadCommitted &&
 			    string.IsNullOrEmpty(FRollbackSegment) &&
 			    !string.IsNullOrEmpty(FTransactionName))
 			{
