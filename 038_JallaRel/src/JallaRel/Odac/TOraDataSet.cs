@@ -521,7 +521,7 @@ namespace JallaRel.Odac
         }
 
         /// <summary>
-        /// DataEvent is raised on this dataset once for each nested dataset that is active.
+        /// A parent-scroll DataEvent is raised on each nested dataset that is active.
         /// </summary>
         protected internal override void DoAfterOpen()
         {
@@ -537,7 +537,7 @@ namespace JallaRel.Odac
                     TDataSet Dataset = this.NestedDataSets[i] as TDataSet;
                     if (Dataset.Active)
                     {
-                        this.DataEvent(TDataEvent.deParentScroll, null);
+                        Dataset.DataEvent(TDataEvent.deParentScroll, null);
                     }
                     i += 1;
                 } while ((i != Last));
