@@ -76,10 +76,10 @@ public partial class TOraNumber : TSharedObject
         if (!this.IsNull)
         {
             // For client versions below 8100 the value goes through a double, so precision beyond
-            // a double's is lost and the "0.#" format keeps at most one decimal digit.
+            // a double's is lost.
             if (OraCall.OCIVersion < 8100u)
             {
-                Result = Borland.Vcl.Units.SysUtils.FormatFloat("0.#", this.GetAsFloat());
+                Result = Borland.Vcl.Units.SysUtils.FloatToStr(this.GetAsFloat());
             }
             else
             {
