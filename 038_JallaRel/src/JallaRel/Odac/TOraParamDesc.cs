@@ -299,11 +299,11 @@ public partial class TOraParamDesc : JallaRel.Dac.TParamDesc
       Marshal.FreeHGlobal(FValue);
       FValue = IntPtr.Zero;
     }
-    else
+
     {
       // Types whose array buffer holds pointers or number images also own item objects in FData,
       // so those are freed here too.
-      if (FLength > 1)
+      if (FLength > 1 && Borland.Vcl.Units.Variants.VarIsArray(FData))
       {
         switch (FDataType)
         {
