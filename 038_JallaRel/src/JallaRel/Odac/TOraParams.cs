@@ -30,7 +30,7 @@ namespace JallaRel.Odac
             IntPtr svm;
             string tm;
 
-			// The value buffer is a fixed 2048 bytes and is reused for every parameter.
+			// The value buffer starts at 2048 bytes, grows for longer values and is reused for every parameter.
 			NameStr = new byte[2048];
 			Stream.ReadBuffer(ref Ver, 1);
 			Ver_l = Ver;
@@ -70,6 +70,8 @@ namespace JallaRel.Odac
 									break;
 							}
 							Stream.ReadBuffer(ref L, 2);
+							if (L + 2 > NameStr.Length)
+								NameStr = new byte[L + 2];
 							Stream.ReadBuffer(NameStr, L);
 							switch (Param.DataType)
 							{
@@ -97,7 +99,7 @@ namespace JallaRel.Odac
 							switch (Param.DataType)
 							{
 								default:
-                                    // The entire 2048-byte buffer is copied into unmanaged memory
+                                    // The entire value buffer is copied into unmanaged memory
                                     // for SetData and freed afterwards.
                                     svm = Marshal.AllocHGlobal(NameStr.Length);
 									try
