@@ -87,12 +87,13 @@ namespace JallaRel.Odac {
     }
     
     /// <summary>
-    /// Changing the queue name clears the cached payload type name and type object, because both
-    /// are looked up from the queue.
+    /// Changing the queue name clears the cached payload type name, array type name and type
+    /// object, because all are looked up from the queue.
     /// </summary>
     internal void SetQueueName([In] string Value) {
       FQueueName = Value;
       FPayloadTypeName = "";
+      FPayloadArrayTypeName = "";
       FPayloadOraType = null;
       // An active subscription is tied to the old queue name. Switching it off and on again
       // unregisters it and registers it under the new name.

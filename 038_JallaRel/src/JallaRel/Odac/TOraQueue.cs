@@ -93,13 +93,14 @@ namespace JallaRel.Odac
     }
 
     /// <summary>
-    /// Changing the queue name drops both cached payload types so they are looked up again for the
-    /// new queue.
+    /// Changing the queue name drops the cached payload type, array type and type object so they
+    /// are looked up again for the new queue.
     /// </summary>
     internal void SetQueueName([System.Runtime.InteropServices.InAttribute()] string Value)
     {
       FQueueName = Value;
       FPayloadTypeName = "";
+      FPayloadArrayTypeName = "";
       FPayloadOraType = null;
       // Switching the notification off and on again moves the subscription to the new queue name.
       // At design time, SetAsyncNotification only stores the flag, so nothing is registered.
