@@ -142,7 +142,7 @@ namespace JallaRel.Odac
                 hOCISubscription = IntPtr.Zero;
             }
             if (FOnChange != null)
-                Borland.Vcl.Units.Windows.PostMessage(hWindow, 1029u, (IntPtr)(int)GCHandle, (IntPtr)(int)MemUtils.AllocGCHandle(NotifyChange, false));
+                Borland.Vcl.Units.Windows.PostMessage(hWindow, 1029u, (IntPtr)GCHandle, (IntPtr)MemUtils.AllocGCHandle(NotifyChange, false));
             // Always returns 0 to OCI.
             int result = 0;
             return result;

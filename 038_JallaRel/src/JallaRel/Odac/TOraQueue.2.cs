@@ -561,7 +561,7 @@ namespace JallaRel.Odac {
       // passed in the message and is not freed here, so whoever receives the message owns it. If
       // no handler is attached, Msg is simply dropped.
       if ( !Object.Equals(FOnMessage, null)) {
-        Borland.Vcl.Units.Windows.PostMessage(hWindow, 1030, GCHandle.ToInt32(), MemUtils.AllocGCHandle(Msg, false).ToInt32());
+        Borland.Vcl.Units.Windows.PostMessage(hWindow, 1030, GCHandle, MemUtils.AllocGCHandle(Msg, false));
       }
       // This fixed value is returned to the caller of the callback whether or not the message was
       // posted.

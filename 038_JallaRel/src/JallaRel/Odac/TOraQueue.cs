@@ -522,7 +522,7 @@ namespace JallaRel.Odac
       // one for the message. When no OnMessage handler is set, nothing is posted and the message
       // object is simply dropped.
       if (FOnMessage is not null)
-        Windows.PostMessage(hWindow, 1030, (System.IntPtr)(int)GCHandle, (System.IntPtr)(int)MemUtils.AllocGCHandle(message, false));
+        Windows.PostMessage(hWindow, 1030, (System.IntPtr)GCHandle, (System.IntPtr)MemUtils.AllocGCHandle(message, false));
       Result = -24200;
       return Result;
     }
