@@ -187,12 +187,12 @@ namespace JallaRel.Odac
                 else
                 {
                     // OCIRefAssign receives a zero target, which makes it allocate a new
-                    // reference; the result is then written into the slot without releasing any
-                    // pinned instance.
+                    // reference; the result is then stored through SetOCIRef, which releases any
+                    // pinned instance first.
                     IntPtr Ref = IntPtr.Zero;
                     OraCall.Check(OraCall.OCIRefAssign.Invoke(FOCIEnv, FOCIError,
                         (Source as TOraRef).OCIRef, ref Ref), IntPtr.Zero);
-                    FOCIRef = Ref;
+                    SetOCIRef(Ref);
                 }
             }
             else
