@@ -261,7 +261,9 @@ public partial class TOraSession
 
 		// This is the reverse of GetHome: value n selects OracleHomeNames[n-1]. Values above the
 		// home count are ignored.
-		if ((byte)Value <= OraCall.OracleHomeCount)
+		if (Value == TOracleHome.ohDefault)
+			SetHomeName("");
+		else if ((byte)Value <= OraCall.OracleHomeCount)
 			SetHomeName(OraCall.OracleHomeNames[(byte)Value - 1]);
 	}
 
