@@ -164,9 +164,9 @@ namespace JallaRel.Odac
             ushort Y = 0, MO = 0, D = 0, H = 0, MI = 0, S = 0, MS = 0;
             SysUtils.DecodeDate(Value, out Y, out MO, out D);
             SysUtils.DecodeTime(Value, out H, out MI, out S, out MS);
-            // Fractional seconds are passed as zero, so the milliseconds decoded from the value
-            // are not stored, and no time zone text is given.
-            Construct((short)Y, (byte)MO, (byte)D, (byte)H, (byte)MI, (byte)S, 0, "");
+            // Milliseconds are passed as nanoseconds of fractional seconds, and no time zone
+            // text is given.
+            Construct((short)Y, (byte)MO, (byte)D, (byte)H, (byte)MI, (byte)S, (uint)MS * 1000000, "");
         }
 
         internal string GetTimeZone()
