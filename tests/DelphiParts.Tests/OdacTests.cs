@@ -82,6 +82,19 @@ namespace DelphiParts.Tests
             Assert.False(s.Connected);
         }
 
+        // Removing a session from a transaction drops that session's branch qualifier; the others keep theirs.
+        [Fact]
+        public void RemovedSessionTakesItsBranchQualifierAlong()
+        {
+            var t = new TOraTransaction(null);
+            var Sessions = new[] { new TOraSession(null), new TOraSession(null), new TOraSession(null) };
+            for (int i = 0; i < Sessions.Length; i++)
+                t.AddSession(Sessions[i], new byte[] { (byte)(i + 1) });
+            t.RemoveSession(Sessions[0]);
+            Assert.Equal(new byte[] { 2 }, t.get_BranchQualifiers(0));
+            Assert.Equal(new byte[] { 3 }, t.get_BranchQualifiers(1));
+        }
+
         // A described column takes the type it is fetched as: NUMBER without decimals an integer of 4 or 8 bytes by its
         // digits, other numbers (also NUMBER with no precision) a double keeping their scale, TIMESTAMP a date, CHAR fixed text.
         [Fact]

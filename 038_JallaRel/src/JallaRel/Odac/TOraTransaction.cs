@@ -247,8 +247,13 @@ namespace JallaRel.Odac {
 			if (TransactionType == TTransactionType.ttLocal) {
 				CheckInactive();
 			}
-			if (FConnections.IndexOf(Session) != -1) {
+			int Index = FConnections.IndexOf(Session);
+			if (Index != -1) {
 				DoRemoveConnection(Session);
+				if (FBranchQualifiers != null && Index < FBranchQualifiers.Length) {
+					Array.Copy(FBranchQualifiers, Index + 1, FBranchQualifiers, Index,
+						FBranchQualifiers.Length - Index - 1);
+				}
 				Array.Resize(ref FBranchQualifiers, FConnections.Count);
 			} 
 		}
