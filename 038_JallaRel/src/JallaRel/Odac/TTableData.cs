@@ -532,6 +532,7 @@ namespace JallaRel.Odac
                 {
                     case 15:
                     case 16:
+                    case 116:
                         (MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr((IntPtr)RecBuf + base.Fields[i].Offset)) as TSharedObject).Release();
                         break;
                 }
