@@ -103,7 +103,7 @@ namespace JallaRel.Odac.Units
       OraSymbolLexems.AddObject(":", 3);
       OraSymbolLexems.AddObject(",", 4);
       OraSymbolLexems.AddObject(".", 5);
-      OraSymbolLexems.AddObject(" :=", 6);
+      OraSymbolLexems.AddObject(":=", 6);
       OraSymbolLexems.AddObject("/", 7);
       // The list is sorted with CRParser.CRCmpStrings rather than the default order, so any lookup
       // into it must use that same comparer or it can miss entries.
