@@ -169,7 +169,10 @@ namespace JallaRel.Odac.Units
                             }
                             else
                                 if (System.String.Compare(alias, "", System.StringComparison.OrdinalIgnoreCase) != 0)
+                                {
                                     expr = expr + alias;
+                                    alias = "";
+                                }
                             // Depth counts open parentheses so that commas, FROM and aliases
                             // inside nested calls are not taken as column boundaries.
                             if (System.String.Compare(s, "(", System.StringComparison.OrdinalIgnoreCase) == 0)
