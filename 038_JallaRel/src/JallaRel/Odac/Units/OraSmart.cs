@@ -84,7 +84,7 @@ namespace JallaRel.Odac.Units {
                 else {
                     EventName = DependEvents;
                 }
-                if ((Borland.Delphi.Units.System.Pos(EventName, Events) == 0)) {
+                if ((Borland.Delphi.Units.System.Pos(("; " + (EventName + "; ")), ("; " + (Events + "; "))) == 0)) {
                     // The "; " separator goes only between names, never before the first one.
                     if ((Borland.Delphi.Units.System.CompareStr(Events, "") != 0)) {
                         Events = (Events + "; ");
