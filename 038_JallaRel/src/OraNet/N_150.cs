@@ -1551,16 +1551,18 @@ namespace OraNet {
 
         /// <summary>
         /// Sets a define at 1-based position N_292, growing the list when needed. When the list
-        /// grows, only the last slot gets a new item. Positions skipped in between stay empty until
-        /// they are set.
+        /// grows, every new slot gets a new item, and positions skipped in between keep that item
+        /// until they are set.
         /// </summary>
         public int N_290(ref IntPtr N_291, IntPtr N_194, uint N_292, IntPtr N_293,
         int N_294, ushort N_295, IntPtr N_296, IntPtr N_297) {
             N_145 Result;
             if ((uint)N_244.Count < N_292) {
+                int OldCount = N_244.Count;
                 N_244.Count = (int)N_292;
-                Result = new N_145(this);
-                N_244[(int)(N_292 - 1)] = Result;
+                for (int n = OldCount; n < (int)N_292; n++)
+                    N_244[n] = new N_145(this);
+                Result = N_244[(int)(N_292 - 1)] as N_145;
             } else
                 Result = N_244[(int)(N_292 - 1)] as N_145;
 
@@ -1722,7 +1724,7 @@ namespace OraNet {
                     if (N_241.N_317 == 871 &&
                     Param.N_222 == 1000 &&
                     Param.N_220 == 0) {
-                        for (j = 0; j < N_309; j++) {
+                        for (j = 0; j < N_254; j++) {
                             ValuePtr = Param.N_209 +
                                 j * (int)Param.N_213;
                             IndPtr = Param.N_211 +
@@ -1738,7 +1740,7 @@ namespace OraNet {
                                 if (ElSize > Size)
                                     Size = ElSize;
                             } else {
-                                if (N_309 == 1)
+                                if (N_254 == 1)
                                     Size = 2;
                             }
                         }
