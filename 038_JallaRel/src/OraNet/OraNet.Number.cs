@@ -474,14 +474,14 @@ namespace OraNet {
                 MantissaLength--;
               }
             }
-            else if((Value[J / 2 + 1] & 240) == 0) {
+            else if((Value[I] & 240) == 0) {
               J--;
               MantissaLength--;
             }
             break;
           }
-          J -= 2;
-          MantissaLength -= 2;
+          MantissaLength -= 2 - (J % 2);
+          J -= 2 - (J % 2);
           I--;
           if(!(I > 1))
             break;
