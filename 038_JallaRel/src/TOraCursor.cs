@@ -299,6 +299,7 @@ public partial class TOraCursor: TCRCursor
       return FPrefetchRows;
     }
     set{
+      FPrefetchRows = value;
       SetPrefetchRows(value);
     }
   }
