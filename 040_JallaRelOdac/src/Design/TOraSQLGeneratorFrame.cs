@@ -337,10 +337,10 @@ namespace JallaRel.Odac.Design
               ParamsSQL = ParamsSQL + ", ";
               SQL = SQL + ", ";
             }
-            // Unlike update, delete key parameters have no OLD_ prefix, except ROWID, which
-            // GenerateDeleteStatement still refers to as p_OLD_ROWID.
+            // Unlike update, delete key parameters have no OLD_ prefix, except ROWID, which is
+            // declared as p_OLD_ROWID because GenerateDeleteStatement refers to it by that name.
             ParamsSQL = ParamsSQL + ":" + lbKeyFields.Items.get_Strings(i);
-            SQL = SQL + "p_" + lbKeyFields.Items.get_Strings(i) + " IN ";
+            SQL = SQL + "p_" + (lbKeyFields.Items.get_Strings(i) == "ROWID" ? "OLD_" : "") + lbKeyFields.Items.get_Strings(i) + " IN ";
             if (lbKeyFields.Items.get_Strings(i) == "ROWID")
               SQL = SQL + "VARCHAR2";
             else
@@ -626,6 +626,10 @@ namespace JallaRel.Odac.Design
           return "INTERVAL YEAR TO MONTH";
         case ftIntervalDS:
           return "INTERVAL DAY TO SECOND";
+        case TFieldType.ftOraBlob:
+          return "BLOB";
+        case TFieldType.ftOraClob:
+          return "CLOB";
         // Types not listed yield an empty string, which leaves that parameter without a data type
         // in the generated script.
         default:
