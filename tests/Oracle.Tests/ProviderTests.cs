@@ -32,6 +32,21 @@ namespace Oracle.Tests
         }
 
         [Fact]
+        public void ParserTellsMultiplicationFromStarAndRecordsEveryJoinedTable()
+        {
+            var product = new SqlParser("SELECT a*b FROM t");
+            Assert.True(product.Parse(new QueryInfo()));
+            var item = product.pendingSymbols.Cast<ColumnInfo>().Single();
+            Assert.True(item.IsExpression);
+            Assert.Equal(0, product.starCount);
+
+            var joins = new SqlParser("SELECT e.name FROM emp e JOIN dept d ON e.dept_id = d.id LEFT JOIN loc l ON d.loc_id = l.id WHERE l.id = 1");
+            Assert.True(joins.Parse(new QueryInfo()));
+            Assert.Equal(new[] { "EMP E", "DEPT D", "LOC L" },
+                joins.tables.Cast<TableInfo>().Select(t => t.Name + " " + t.Alias).ToArray());
+        }
+
+        [Fact]
         public void ParserRejectsAStatementThatIsNotASelect()
         {
             Assert.False(new SqlParser("UPDATE t SET a = 1").Parse(new QueryInfo()));

@@ -139,7 +139,7 @@ namespace JallaRel.Common
                         bool isColumn = afterComma;
                         // A star is a column when it is the first item, follows a comma, or
                         // follows a dot as in "t.*". Otherwise it is multiplication.
-                        if (!isExpr && (pendingSymbols.Count == 0 || dots > 0 && lexer.Previous().Code == SqlKeywords.Dot))
+                        if (!isExpr && (pendingSymbols.Count == 0 && symbol.StartIndex == startIndex || dots > 0 && lexer.Previous().Code == SqlKeywords.Dot))
                             isColumn = true;
                         if (isColumn)
                         {
@@ -310,7 +310,7 @@ namespace JallaRel.Common
             // Starts from the current symbol. With checkCondition false the skip stops once the
             // parentheses balance, so a '(' is skipped up to its matching ')'; any other symbol is
             // skipped by one token. With checkCondition true the skip also continues until a
-            // comma, a clause keyword or a subclass clause end appears at depth 0, or the text
+            // comma, a clause or join keyword or a subclass clause end appears at depth 0, or the text
             // ends.
             Symbol symbol = lexer.Current;
             int level = 0;
@@ -327,6 +327,7 @@ namespace JallaRel.Common
                 symbol.Code != SqlKeywords.Group &&
                 symbol.Code != SqlKeywords.Union &&
                 symbol.Code != SqlKeywords.Order &&
+                !IsJoinKeyword(symbol) &&
                 !this.IsClauseEnd(symbol)));
 
             // This is the symbol after the skipped part, or the End symbol.
