@@ -206,9 +206,11 @@ namespace JallaRel.Oracle
             int pos = 0;
             opGetParameters = false; opGotDescribe = false; sequenceDeviation = false;
             BatchExecutor batch = null;
+            int pendingCode = -1;
             while (true)
             {
-                byte ptcode = input.k();
+                byte ptcode = pendingCode >= 0 ? (byte)pendingCode : input.k();
+                pendingCode = -1;
                 switch (ptcode)
                 {
                     // Code 11 lists the bind rows. Servers below level 8000 send the count as one
@@ -377,6 +379,7 @@ namespace JallaRel.Oracle
                             while (ptcode == 7);
 
                             pos = batch.b();
+                            pendingCode = ptcode;
                         }
                         else if (opExecutingFunction)
                         { }
@@ -401,6 +404,7 @@ namespace JallaRel.Oracle
                             while (ptcode == 7);
 
                             pos = batch.b();
+                            pendingCode = ptcode;
                         }
 
                         continue;
