@@ -128,6 +128,7 @@ namespace JallaRel.Oracle
         this.parameters = ParameterCollection.a;
         // Zero means no open cursor, so SetParameter will open a new one next time.
         this.cursorId = (short) 0;
+        this.request = null;
       }
     }
 
@@ -148,6 +149,7 @@ namespace JallaRel.Oracle
       this.parameterNames = null;
       this.parameters = ParameterCollection.b;
       this.commandInfo = CommandInfo.a;
+      this.request = null;
       // Resets all parse state first because these arrays are rebuilt by appending.
       bool inLineComment = false;
       bool inBlockComment = false;
@@ -163,9 +165,8 @@ namespace JallaRel.Oracle
         char ch = v[index];
         switch (ch)
         {
-          case '\t':
           case '\n':
-            // Tab and newline end a line comment, but a plain space does not.
+            // A newline ends a line comment; tabs and spaces do not.
             inLineComment = false;
             continue;
           case '"':
@@ -281,7 +282,8 @@ namespace JallaRel.Oracle
           else
             break;
         }
-        if (index <= start)
+        --index;
+        if (index + 1 <= start)
           continue;
         ch = v[start];
         // Only the first word decides the kind; an unrecognised first word leaves it unknown.
@@ -289,7 +291,7 @@ namespace JallaRel.Oracle
         {
           if (ch == 'S' || ch == 'W' || ch == 's' || ch == 'w')
           {
-            string firstWord = v.Substring(start, index - start);
+            string firstWord = v.Substring(start, index + 1 - start);
             word = firstWord;
             if (firstWord.ToUpper(CultureInfo.InvariantCulture) == "SELECT" || word.ToUpper(CultureInfo.InvariantCulture) == "WITH")
             {
@@ -297,34 +299,34 @@ namespace JallaRel.Oracle
               continue;
             }
           }
-          if ((ch == 'U' || ch == 'u') && (word = v.Substring(start, index - start)).ToUpper(CultureInfo.InvariantCulture) == "UPDATE")
+          if ((ch == 'U' || ch == 'u') && (word = v.Substring(start, index + 1 - start)).ToUpper(CultureInfo.InvariantCulture) == "UPDATE")
           {
             this.commandInfo = CommandInfo.c;
             continue;
           }
-          if ((ch == 'D' || ch == 'd') && (word = v.Substring(start, index - start)).ToUpper(CultureInfo.InvariantCulture) == "DELETE")
+          if ((ch == 'D' || ch == 'd') && (word = v.Substring(start, index + 1 - start)).ToUpper(CultureInfo.InvariantCulture) == "DELETE")
           {
             this.commandInfo = CommandInfo.d;
             continue;
           }
-          if ((ch == 'I' || ch == 'i') && (word = v.Substring(start, index - start)).ToUpper(CultureInfo.InvariantCulture) == "INSERT")
+          if ((ch == 'I' || ch == 'i') && (word = v.Substring(start, index + 1 - start)).ToUpper(CultureInfo.InvariantCulture) == "INSERT")
           {
             this.commandInfo = CommandInfo.e;
             continue;
           }
-          if ((ch == 'B' || ch == 'b') && (word = v.Substring(start, index - start)).ToUpper(CultureInfo.InvariantCulture) == "BEGIN")
+          if ((ch == 'B' || ch == 'b') && (word = v.Substring(start, index + 1 - start)).ToUpper(CultureInfo.InvariantCulture) == "BEGIN")
           {
             this.commandInfo = CommandInfo.i;
             continue;
           }
-          if ((ch == 'D' || ch == 'd') && (word = v.Substring(start, index - start)).ToUpper(CultureInfo.InvariantCulture) == "DECLARE")
+          if ((ch == 'D' || ch == 'd') && (word = v.Substring(start, index + 1 - start)).ToUpper(CultureInfo.InvariantCulture) == "DECLARE")
           {
             this.commandInfo = CommandInfo.j;
             continue;
           }
           this.commandInfo = CommandInfo.a;
         }
-        else if ((ch == 'R' || ch == 'r') && (word = v.Substring(start, index - start)).ToUpper(CultureInfo.InvariantCulture) == "RETURNING")
+        else if ((ch == 'R' || ch == 'r') && (word = v.Substring(start, index + 1 - start)).ToUpper(CultureInfo.InvariantCulture) == "RETURNING")
         {
           this.commandInfo = CommandInfo.i;
           hasReturning = true;
