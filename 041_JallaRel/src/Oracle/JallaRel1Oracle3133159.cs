@@ -463,7 +463,8 @@ class JallaRel1Oraclev : JallaRel1Oraclep
                             length += written;
                         } while(state != -1 || pending > 0);
                         indicator = tb.j();
-                        lob.b(indicator);
+                        if((object)lob != null)
+                            lob.b(indicator);
                     }
                 } else
                 if(tb.d() != 0)
@@ -479,7 +480,7 @@ class JallaRel1Oraclev : JallaRel1Oraclep
                         // types 5 and 97.
                         if(ta.j() == 871)
                         {
-                            byte[] text = tb.a();
+                            byte[] text = tb.a() ?? new byte[0];
                             if(text == null)
                                 length = 0;
                             else
@@ -506,18 +507,20 @@ class JallaRel1Oraclev : JallaRel1Oraclep
                             } else
                             {
                                 String ansiValue = Encoding.UTF8.GetString(text, 0, text.Length);
-                                length = ansiValue.Length;
+                                byte[] ansiBytes = Encoding.Default.GetBytes(ansiValue);
+                                length = ansiBytes.Length;
                                 if(length >= column.k)
                                 {
                                     length = column.k;
                                     if(column.b == 5 || column.b == 97)
                                         length--;
                                 }
-                                length = Encoding.ASCII.GetBytes(ansiValue, 0, length, buffer, dataOffset);
+                                Buffer.BlockCopy(ansiBytes, 0, buffer, dataOffset, length);
                                 if(column.b == 5 || column.b == 97)
                                 {
                                     buffer[dataOffset + length] = 0;
-                                    buffer[dataOffset + length + 1] = 0;
+                                    if(length + 1 < column.k)
+                                        buffer[dataOffset + length + 1] = 0;
                                 }
                             }
                         } else
@@ -622,7 +625,8 @@ class JallaRel1Oraclev : JallaRel1Oraclep
                         if(length >= column.k)
                             length = column.k;
                         // A null raw value with length 0 would throw in BlockCopy.
-                        Buffer.BlockCopy(raw, 0, buffer, dataOffset, length);
+                        if(raw != null)
+                            Buffer.BlockCopy(raw, 0, buffer, dataOffset, length);
                         break;
                     }
                     indicator = tb.j();
@@ -734,12 +738,18 @@ class JallaRel1Oraclev : JallaRel1Oraclep
                         {
                             if(ta.n())
                             {
-                                String unicodeValue = Encoding.Unicode.GetString(buffer, dataOffset, column.k);
+                                int textBytes = column.k;
+                                if(column.b == 5 || column.b == 97)
+                                    for(textBytes = 0; textBytes + 1 < column.k && (buffer[dataOffset + textBytes] != 0 || buffer[dataOffset + textBytes + 1] != 0); textBytes += 2);
+                                String unicodeValue = Encoding.Unicode.GetString(buffer, dataOffset, textBytes);
                                 data = Encoding.UTF8.GetBytes(unicodeValue);
                                 length = data.Length;
                             } else
                             {
-                                String ansiValue = Encoding.Default.GetString(buffer, dataOffset, column.k);
+                                int textBytes = column.k;
+                                if(column.b == 5 || column.b == 97)
+                                    for(textBytes = 0; textBytes < column.k && buffer[dataOffset + textBytes] != 0; textBytes++);
+                                String ansiValue = Encoding.Default.GetString(buffer, dataOffset, textBytes);
                                 data = Encoding.UTF8.GetBytes(ansiValue);
                                 length = data.Length;
                             }
