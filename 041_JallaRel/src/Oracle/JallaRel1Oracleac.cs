@@ -86,6 +86,7 @@ namespace JallaRel.Oracle
             defineColumns = null;
             state = JallaRel1Oracleb.a;
             cursorId = 0;
+            executeCall = null;
         }
 
         /// <summary>
@@ -102,6 +103,7 @@ namespace JallaRel.Oracle
             // 设置命令状态为解析
             state = JallaRel1Oracleb.b;
             commandType = JallaRel1Oracleai.a;
+            executeCall = null;
 
             // The scanner tracks three exclusive states: a line comment, a block comment and a
             // quoted literal. Bind names and keywords are only picked up outside all three.
@@ -121,9 +123,8 @@ namespace JallaRel.Oracle
                 string[] grown;
                 switch (ch)
                 {
-                    // Only tab and newline end a line comment, and no other character changes its
+                    // Only a newline ends a line comment, and no other character changes its
                     // state. With "\r\n" the comment still ends at the '\n'.
-                    case '\t':
                     case '\n':
                         {
                             // 单行注释结束
@@ -266,9 +267,10 @@ namespace JallaRel.Oracle
                                             }
                                             break;
                                         }
-                                        if (pos > start)
+                                        --pos;
+                                        if (pos + 1 > start)
                                         {
-                                            word = commandText.Substring(start, (pos - start));
+                                            word = commandText.Substring(start, (pos + 1 - start));
                                             // The first character screens the word, so ToUpper is
                                             // only called on likely candidates.
                                             ch = word[0];
