@@ -437,10 +437,10 @@ namespace JallaRel.Oracle
             byte size;
             int value = 0;
             bool negative = false;
-            // Whether a length byte precedes the value is decided by intFlags[1] for every kind.
+            // Whether a length byte precedes the value is decided by intFlags[kind].
             // In that byte, the high bit means negative and the low 7 bits give the size, so
             // intBuffer must hold up to 127 bytes.
-            if ((intFlags[1] & 1) > 0)
+            if ((intFlags[kind] & 1) > 0)
             {
                 size = i();
                 if ((size & 128) > 0)

@@ -347,7 +347,7 @@ namespace JallaRel.Oracle
 
     /// <summary>
     /// kind selects the default width (1 gives 2 bytes, 2 gives 4) and the byte-order flag slot; if
-    /// flag bit 1 of m_typeFlag[1] is set, a length byte is read instead and its high bit marks a
+    /// flag bit 1 of m_typeFlag[kind] is set, a length byte is read instead and its high bit marks a
     /// negative value.
     /// </summary>
     public int ReadNumber(byte kind)
@@ -355,7 +355,7 @@ namespace JallaRel.Oracle
       byte b;
       int i = 0;
       bool flag = false;
-      if ((m_typeFlag[1] & 1) > 0)
+      if ((m_typeFlag[(int)kind] & 1) > 0)
       {
         b = this.ReadByte();
         if ((b & 128) > 0)
