@@ -90,7 +90,7 @@ namespace JallaRel.Oracle
             while (value != 0)
             {
                 intBuffer[index] = unchecked((byte)value);
-                value = value >> 8;
+                value = unchecked((int)((uint)value >> 8));
                 --index;
             }
             intBuffer[index] = unchecked((byte)(4 - index));
@@ -246,6 +246,7 @@ namespace JallaRel.Oracle
             if (length > 0)
             {
                 b(length);
+                a(data, 0, length);
                 JallaRel1Oracley.a();
             }
             else
