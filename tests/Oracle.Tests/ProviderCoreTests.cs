@@ -126,5 +126,15 @@ namespace Oracle.Tests
             Assert.Equal(options, made);
             Assert.Equal("0AFF", made.RelativeMessageId.ToString());
         }
+
+        [Fact]
+        public void QueueAgentIsWrittenAsItsConstructorCall()
+        {
+            var agent = new OracleQueueAgent("subscriber1", "aq.queue1");
+
+            var call = (InstanceDescriptor)TypeDescriptor.GetConverter(agent).ConvertTo(agent, typeof(InstanceDescriptor));
+
+            Assert.Equal(agent, call.Invoke());
+        }
     }
 }

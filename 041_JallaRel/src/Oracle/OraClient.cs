@@ -398,12 +398,12 @@ namespace JallaRel.Oracle
                 throw new ArgumentException("Invalid destination type");
             }
 
-            // For InstanceDescriptor the agent's Name string is returned, not an
-            // InstanceDescriptor object; any other value falls to the base converter.
+            // For InstanceDescriptor a descriptor of the name and address constructor is returned;
+            // any other value falls to the base converter.
             if (destinationType == typeof(InstanceDescriptor) && value is OracleQueueAgent)
             {
                 OracleQueueAgent agent = (OracleQueueAgent)value;
-                return agent.Name;
+                return new InstanceDescriptor(typeof(OracleQueueAgent).GetConstructor(new Type[] { typeof(string), typeof(string) }), new object[] { agent.Name, agent.Address });
             }
 
             return base.ConvertTo(context, culture, value, destinationType);
