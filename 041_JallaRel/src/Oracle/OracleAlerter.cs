@@ -458,7 +458,7 @@ namespace JallaRel.Oracle
 				else
 					sub = this.alertName.Substring(prev, this.alertName.Length-prev);
 
-				sub.Trim();
+				sub = sub.Trim();
 
 				// 如果当前警报不是空字符串
 				if (!sub.Equals(string.Empty))
@@ -467,6 +467,7 @@ namespace JallaRel.Oracle
 					// serialized on it.
 					lock(this.CommandSync)
 					{
+						this.CommandSync.Connection = this.connection;
 						// Set per signal, so only the last message sent is remembered as an echo
 						// to skip.
 						this.oldMessage = alertMessage;
@@ -721,13 +722,14 @@ namespace JallaRel.Oracle
 					else
 						sub = this.alertName.Substring(prev, this.alertName.Length-prev);
 
-					sub.Trim();
+					sub = sub.Trim();
 
 					// 如果当前警报不是空字符串
 					if (!sub.Equals(string.Empty))
 					{
 						lock(this.CommandSync)
 						{
+							this.CommandSync.Connection = this.connection;
 							this.DbmsAlert.Signal(this.CommandSync, sub, TERMINATED_MESSAGE);
 							// Leaves the loop after the first non-empty name.
 							break;
