@@ -217,9 +217,9 @@ namespace JallaRel.Oracle
           case 15:
             FetchMessage fetchMessage = new FetchMessage(this.session);
             fetchMessage.ReadMessageCode();
-            // Keeps reading only while the input reports end of data; otherwise the response is
+            // Keeps reading while data remains; at end of input the response is
             // treated as complete.
-            if (!this.input.IsAtEnd())
+            if (this.input.IsAtEnd())
               return ;
             else
               continue;
