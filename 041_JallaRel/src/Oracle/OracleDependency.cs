@@ -177,10 +177,10 @@ namespace JallaRel.Oracle
 
 			_callback = new OciNativeApi.OciNotifyCallback(OnCommandExecuting);
 
-			// On 64-bit the method's own entry point is used. On 32-bit the pointer comes from
+			// On 64-bit the delegate's marshalled function pointer is used. On 32-bit the pointer comes from
 			// marshalling the delegate.
 			if (System.IntPtr.Size != 4)
-				_callbackPointer = _callback.Method.MethodHandle.GetFunctionPointer();
+				_callbackPointer = Marshal.GetFunctionPointerForDelegate(_callback);
 			else
 			{
 				_callbackPointer = Marshal.AllocHGlobal(jumpThunk.Length);
