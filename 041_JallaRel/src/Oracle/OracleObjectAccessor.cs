@@ -87,9 +87,8 @@ namespace JallaRel.Oracle
 
         public override OracleRef ReadRefValue(byte[] buffer, int offset, bool checkFlag)
         {
-            // Reads only 32 bits, so on a 64-bit process the handle is truncated, unlike
-            // CreateNativeObject which reads a full pointer.
-            IntPtr handle = (IntPtr)BitConverter.ToInt32(buffer, offset);
+            // Reads a full pointer, as CreateNativeObject does.
+            IntPtr handle = JallaRel.Common.a.d(buffer, offset);
             // Read but not used when building the reference.
             IntPtr indicator = (IntPtr)BitConverter.ToInt32(buffer, offset + IntPtr.Size);
             switch (e())
