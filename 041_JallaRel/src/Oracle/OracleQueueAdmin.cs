@@ -264,7 +264,7 @@ END;";
                     Options.MaxRetries = r.GetDouble(1);
                     Options.RetryDelay = r.GetDouble(2);
                     Options.RetentionTime = r.GetDouble(3);
-                    Options.Comment = r.GetString(4);
+                    Options.Comment = r.IsDBNull(4) ? null : r.GetString(4);
                     if (connection.UserId.ToUpper(CultureInfo.InvariantCulture) != r.GetString(5))
                         queueTableName = OracleQueueHelper.NormalizeIdentifier(r.GetString(5)) + "." +
                             OracleQueueHelper.NormalizeIdentifier(r.GetString(6));
