@@ -182,7 +182,7 @@ namespace JallaRel.Oracle
 				{
 					queueTable = new OracleQueueTable(name, connection);
 
-					string payloadTypeName = reader.GetString(3);
+					string payloadTypeName = reader.GetValue(3) as string;
 
 					if (payloadTypeName == null || payloadTypeName == String.Empty)
 						queueTable.Options.PayloadTypeName = "RAW";
