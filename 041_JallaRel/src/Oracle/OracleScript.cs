@@ -296,11 +296,13 @@ namespace JallaRel.Oracle
                         Token prevToken = lexer.PeekPreviousToken();
                         Token nextToken = lexer.PeekNextToken();
 
-                        // PL/SQL mode starts on any AS or IS token, on DECLARE as the first token
+                        // PL/SQL mode starts on an AS or IS token in a statement that begins with
+                        // CREATE, on DECLARE as the first token
                         // followed by BEGIN, TYPE, FUNCTION or PROCEDURE, on PACKAGE BODY followed
                         // by one of those, and on CREATE TRIGGER. Once set, it stays for the rest
                         // of the statement.
-                        if ((endToken.Id == (int)Token.Keywords.As || endToken.Id == (int)Token.Keywords.Is) ||
+                        if ((startToken.Id == (int)Token.Keywords.Create &&
+                             (endToken.Id == (int)Token.Keywords.As || endToken.Id == (int)Token.Keywords.Is)) ||
                             ((nextToken.Id == (int)Token.Keywords.Begin || nextToken.Id == (int)Token.Keywords.Type ||
                               nextToken.Id == (int)Token.Keywords.Function || nextToken.Id == (int)Token.Keywords.Procedure)
                              && ((endToken.Id == (int)Token.Keywords.Declare && endToken.StartPosition == startToken.StartPosition) ||
