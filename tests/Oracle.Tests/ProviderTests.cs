@@ -74,6 +74,18 @@ namespace Oracle.Tests
             Assert.Equal(2, lexer.Next().Line);
         }
 
+        [Fact]
+        public void LexerCountsLinesOnceWhenWhitespaceAndCommentsAreKept()
+        {
+            var lexer = new Lexer("a\n\nb -- note\nc /* x\ny */ d", FetchFlag.None);
+            var lines = new System.Collections.Generic.List<string>();
+            for (Symbol s = lexer.Next(); s.Type != TextType.End; s = lexer.Next())
+                if (s.Type == TextType.Identifier)
+                    lines.Add(s + ":" + s.Line);
+
+            Assert.Equal(new[] { "a:0", "b:2", "c:3", "d:4" }, lines);
+        }
+
         static byte[] Packet(byte type, string body)
         {
             byte[] text = Encoding.ASCII.GetBytes(body);

@@ -107,7 +107,7 @@ namespace JallaRel.Common
 			get
 			{
 				if (type == TokenType.Keyword)
-					return text.ToUpper();
+					return text.ToUpperInvariant();
 				if ((type == TokenType.Identifier || unquote && type == TokenType.String) && text.Length > 1 && "\"`['".IndexOf(text[0]) >= 0)
 					return text.Substring(1, text.Length - 2);
 				return text;
@@ -148,7 +148,7 @@ namespace JallaRel.Common
 		{
 			Token token = current = NextToken();
 			token.unquote = (behavior & LexerBehavior.ExtractKeyword) == LexerBehavior.ExtractKeyword;
-			string key = token.Type == TokenType.Keyword ? token.ToString().ToUpper() : token.ToString();
+			string key = token.Type == TokenType.Keyword ? token.ToString().ToUpperInvariant() : token.ToString();
 			Hashtable table = token.Type == TokenType.Keyword ? keywords : token.Type == TokenType.Symbol ? symbols : null;
 			if (table != null && table[key] is int)
 				token.id = (int)table[key];
@@ -182,10 +182,10 @@ namespace JallaRel.Common
 				while (position < text.Length && (char.IsLetterOrDigit(text[position]) || "_$#@".IndexOf(text[position]) >= 0))
 					position++;
 				string word = text.Substring(start, position - start);
-				if (keywords.ContainsKey(word.ToUpper()))
+				if (keywords.ContainsKey(word.ToUpperInvariant()))
 					return new Token(TokenType.Keyword, word, start, position);
 				if ((behavior & LexerBehavior.DoNotChangeUpCase) == 0)
-					word = word.ToUpper();
+					word = word.ToUpperInvariant();
 				return new Token(TokenType.Identifier, word, start, position);
 			}
 			for (int length = Math.Min(3, text.Length - position); length > 1; length--)

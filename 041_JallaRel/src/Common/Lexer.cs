@@ -120,6 +120,7 @@ namespace JallaRel.Common
                     return new Symbol(TextType.End, "", 0, start, start, lineStart, line);
                 }
 
+                int whitespaceLine = line;
                 // Any control character counts as whitespace, not only CR and LF.
                 while (pos < query.Length && (query[pos] == ' ' || char.IsControl(query[pos])))
                 {
@@ -137,7 +138,7 @@ namespace JallaRel.Common
                     rawSetFlag = true;
 
                     if ((flags & FetchFlag.SkipWhitespace) == 0)
-                        return new Symbol(TextType.Whitespace, query.Substring(start, pos - start), 0, start, pos, lineStart, line);
+                        return new Symbol(TextType.Whitespace, query.Substring(start, pos - start), 0, start, pos, lineStart, whitespaceLine);
                     else
                         start = pos;
                 }
@@ -152,6 +153,7 @@ namespace JallaRel.Common
                     if (query.Length > pos + single.Length - 1 && query.IndexOf(single, pos, single.Length) == pos)
                     {
                         rawSetFlag = true;
+                        int commentLine = line;
 
                         // Only a line break ends a single-line comment. Without one the comment
                         // runs to the end of the query.
@@ -189,7 +191,7 @@ namespace JallaRel.Common
                         }
 
                         if ((flags & FetchFlag.SkipComments) == 0)
-                            return new Symbol(TextType.Comment, query.Substring(start, pos - start), 0, start, pos, lineStart, line);
+                            return new Symbol(TextType.Comment, query.Substring(start, pos - start), 0, start, pos, lineStart, commentLine);
                         else
                         {
                             start = pos;
@@ -203,6 +205,7 @@ namespace JallaRel.Common
                 if (query.Length > pos + multiLineCommentStart.Length - 1 && query.IndexOf(multiLineCommentStart, pos, multiLineCommentStart.Length) == pos)
                 {
                     rawSetFlag = true;
+                    int commentLine = line;
 
                     // An unclosed multi-line comment runs to the end of the query.
                     pos = query.IndexOf(multiLineCommentEnd, pos);
@@ -220,7 +223,7 @@ namespace JallaRel.Common
                         }
                     }
                     if ((flags & FetchFlag.SkipComments) == 0)
-                        return new Symbol(TextType.Comment, query.Substring(start, pos - start), 0, start, pos, lineStart, line);
+                        return new Symbol(TextType.Comment, query.Substring(start, pos - start), 0, start, pos, lineStart, commentLine);
                     else
                         start = pos;
                 }
@@ -412,17 +415,21 @@ namespace JallaRel.Common
                 return new Symbol(stype, s, (int)level, start, pos, lineStart, line);
             }
 
-            // Hashtable order is not fixed, so when one operator is a prefix of another, which one
-            // matches is not fixed either. A string[] key gives several spellings the same code.
+            // Hashtable order is not fixed, so every entry is tried and the longest matching
+            // operator wins. A string[] key gives several spellings the same code.
+            string bestMark = null;
+            int bestValue = 0;
             foreach (DictionaryEntry entry in symbols)
             {
                 Type ktype = entry.Key.GetType();
                 if (ktype == typeof(string))
                 {
                     string mark = (string)entry.Key;
-                    if (query.Length > pos + mark.Length - 1 && query.IndexOf(mark, pos, mark.Length) == pos)
+                    if (query.Length > pos + mark.Length - 1 && query.IndexOf(mark, pos, mark.Length) == pos
+                        && (bestMark == null || mark.Length > bestMark.Length))
                     {
-                        return new Symbol(TextType.Operator, mark, (int)entry.Value, start, start + mark.Length, lineStart, line);
+                        bestMark = mark;
+                        bestValue = (int)entry.Value;
                     }
                     continue;
                 }
@@ -430,9 +437,11 @@ namespace JallaRel.Common
                 {
                     foreach (string mark in (string[])entry.Key)
                     {
-                        if (query.Length > pos + mark.Length - 1 && query.IndexOf(mark, pos, mark.Length) == pos)
+                        if (query.Length > pos + mark.Length - 1 && query.IndexOf(mark, pos, mark.Length) == pos
+                            && (bestMark == null || mark.Length > bestMark.Length))
                         {
-                            return new Symbol(TextType.Operator, mark, (int)entry.Value, start, start + mark.Length, lineStart, line);
+                            bestMark = mark;
+                            bestValue = (int)entry.Value;
                         }
                     }
                     continue;
@@ -443,6 +452,8 @@ namespace JallaRel.Common
                     throw new System.InvalidCastException("Unknown key type.");
                 }
             }
+            if (bestMark != null)
+                return new Symbol(TextType.Operator, bestMark, bestValue, start, start + bestMark.Length, lineStart, line);
 
             // Any other character becomes a one-character Unknown symbol.
             return new Symbol(TextType.Unknown, query[start], 0, start, start + 1, lineStart, line);
