@@ -706,11 +706,11 @@ namespace JallaRel.MySql
 								throw new MySqlException(ErrorServerLost);
 
 							// set the length of the stream that will receive the uncompressed bytes
-							m_compressedPacketBuffer.SetLength(uncompressedLength);
+							m_compressedPacketBuffer.SetLength(m_compressedPacketBuffer.Position + uncompressedLength);
 							// now expand the compressed data into the stream
 							ExpandBuffer(compressedBytes, m_compressedPacketBuffer, uncompressedLength);
 							// now set the position to the end of the uncompressed bytes
-							m_compressedPacketBuffer.Position = uncompressedLength;
+							m_compressedPacketBuffer.Position += uncompressedLength;
 						}
 						else
 						{
@@ -753,9 +753,8 @@ namespace JallaRel.MySql
 		{
 			int packetLength = ReadPacketHeader();
 			int bytesToRead = Math.Min(packetLength, buffer.Length);
-			int bytesRead = transport.Receive(buffer, 0, bytesToRead);
-			if (bytesRead != bytesToRead)
-				throw new MySqlException(ErrorServerLost);
+			Read(buffer, 0, bytesToRead);
+			int bytesRead = bytesToRead;
 
 			// now skip the rest of the data
 			packetLength -= bytesRead;
@@ -770,8 +769,7 @@ namespace JallaRel.MySql
 				do
 				{
 					bytesToRead = Math.Min((int) m_uncompressedPacketBuffer.Length, packetLength);
-					if (transport.Receive(m_uncompressedPacketBuffer.GetBuffer(), 0, bytesToRead) != bytesToRead)
-						throw new MySqlException(ErrorServerLost);
+					Read(m_uncompressedPacketBuffer.GetBuffer(), 0, bytesToRead);
 					packetLength -= bytesToRead;
 				} while (bytesToRead == m_uncompressedPacketBuffer.Length && packetLength > 0);
 				bytesToRead = buffer.Length;
