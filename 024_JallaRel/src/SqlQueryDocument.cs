@@ -339,7 +339,7 @@ internal class SqlQueryDocument : SqlDocument, ISqlDocument
 
         bhb.a(new DocumentView(AppKeys.h6, ResourceStrings.hm(), ServiceManager.Commands.Contexts[
         CommandNames.y()], ImageResources.a(1303), ImageResources.a(1403)));
-        if (pInitialView != "")
+        if (pInitialView != "" && pInitialView != null)
         {
             CreateViewControl(bhb.a(pInitialView));
         }
@@ -1028,9 +1028,9 @@ internal class SqlQueryDocument : SqlDocument, ISqlDocument
                         // the result without a check.
                         pd = this.GetProviderTypeProperty((IDbDataParameter)(((IList)(GetDbCommand().Parameters))[i]));
                         ((XmlElement) cValue).SetAttribute("DbType", pd.GetValue((IDbDataParameter)(((IList)(GetDbCommand().Parameters))[i])).ToString());
-                        // Value.ToString() stores only the text form, and a null Value is read
-                        // through without a check.
-                        cValue.InnerText = ((IDbDataParameter)(((IList)(GetDbCommand().Parameters))[i])).Value.ToString();
+                        // Only the text form of Value is stored, and a null Value is stored as
+                        // empty text.
+                        cValue.InnerText = Convert.ToString(((IDbDataParameter)(((IList)(GetDbCommand().Parameters))[i])).Value);
                         parameters.AppendChild(cValue);
                     }
                 }
