@@ -208,7 +208,16 @@ internal sealed class DataConnectionService : IDataConnectionService
 	private void OnNodeChanged(INode node)
 	{
 		if (NodeChanged != null)
-			NodeChanged(this, new NodeEventArgs(this, node));
+		{
+			// Handlers run on the shell's thread, as HierarchyBase calls them: a connection that a
+			// worker opens or closes (a SQL run, the debugger) posts its change.
+			NodeEventArgs e = new NodeEventArgs(this, node);
+			Control marshal = ServiceManager.MarshalingControl;
+			if (marshal != null && marshal.InvokeRequired)
+				marshal.BeginInvoke(NodeChanged, new object[] { this, e });
+			else
+				NodeChanged(this, e);
+		}
 	}
 
 	#region IHierarchy (the root level of the explorer: the connections)

@@ -74,6 +74,17 @@ namespace Shell.Tests
                 Assert.Contains("explorer_proc", Children(tree, folders.Single(f => f.Text == "Procedures")).Select(n => n.Text));
                 INode table = Children(tree, folders.Single(f => f.Text == "Tables")).Single(n => n.Text == "explorer_listed");
                 Assert.Equal("MySqlTableNode", table.GetType().Name);
+
+                // A connection that a worker opens (a SQL run, the debugger) reports its change on the shell's thread.
+                int handlerThread = 0;
+                NodeEventHandler changed = delegate { handlerThread = System.Threading.Thread.CurrentThread.ManagedThreadId; };
+                connection.ConnectionSupport.Close();
+                ServiceManager.Connections.NodeChanged += changed;
+                System.Threading.Tasks.Task.Run(() => connection.ConnectionSupport.Open()).Wait();
+                for (DateTime end = DateTime.Now.AddSeconds(5); handlerThread == 0 && DateTime.Now < end; )
+                    System.Windows.Forms.Application.DoEvents();
+                ServiceManager.Connections.NodeChanged -= changed;
+                Assert.Equal(System.Threading.Thread.CurrentThread.ManagedThreadId, handlerThread);
             }
             finally
             {
