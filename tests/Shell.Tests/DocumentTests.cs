@@ -162,6 +162,9 @@ namespace Shell.Tests
                 edit.CompleteWord();
             Assert.Contains("document_rows", list.Items.Cast<string>());
             ((VelneNo.Editor.CodeCompletionBox)edit.CodeCompletionBox).Close(false, true);
+            // The load goes on (routines, functions) on the connection that a column lookup uses too, so the lookup
+            // comes once it has ended, as the status bar's Ready tells a user.
+            for (DateTime end = DateTime.Now.AddSeconds(20); ServiceManager.AsyncOperationService.IsRunning("UpdateCache") && DateTime.Now < end; Application.DoEvents()) { }
 
             edit.Text = "select t from document_rows t";
             edit.Position = new System.Drawing.Point(8, 0);
