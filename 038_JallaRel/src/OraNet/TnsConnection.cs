@@ -647,13 +647,16 @@ namespace OraNet {
       else if (len == 254) {
         len = ReadUByte();
         int total = 0;
+        bool shortChunkSeen = false;
         while (len > 0) {
-          // Unlike ReadChunked, a 254-length chunk is skipped here even before any shorter chunk,
-          // and no chunk's bytes are consumed when skipped.
-          if (! (len == 254 && FSkipMarkedChunks)) {
+          // As in ReadChunked, a 254-length chunk is skipped only after a shorter chunk.
+          if (! (len == 254 && FSkipMarkedChunks && shortChunkSeen)) {
             Array.Resize(ref tmpBuffer, total + len);
             Read(ref tmpBuffer, total, len);
             total += len;
+          }
+          if (len < 254) {
+            shortChunkSeen = true;
           }
           len = ReadUByte();
         }

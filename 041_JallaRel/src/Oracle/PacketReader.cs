@@ -287,13 +287,16 @@ namespace JallaRel.Oracle
       {
         len = this.ReadByte();
         ChunkedBuffer bvar = new ChunkedBuffer();
+        bool flag = false;
         while (len > 0)
         {
-          if (len != 254 || !m_connection.n())
+          if (len != 254 || !m_connection.n() || !flag)
           {
             bvar.AddChunkOfSize(len);
             m_stream.b(bvar.GetCurrentChunk(), 0, len);
           }
+          if (len < 254)
+            flag = true;
           len = this.ReadByte();
         }
         data = bvar.ToBytes();
@@ -426,7 +429,7 @@ namespace JallaRel.Oracle
         case 3:
           return (long)((m_stream.g() << 16) + (m_stream.g() << 8) + m_stream.g());
         case 4:
-          return (long)((m_stream.g() << 24) + (m_stream.g() << 16) + (m_stream.g() << 8) + m_stream.g());
+          return ((long)m_stream.g() << 24) + (m_stream.g() << 16) + (m_stream.g() << 8) + m_stream.g();
         case 129:
           return -(m_stream.g());
         case 130:
@@ -434,7 +437,7 @@ namespace JallaRel.Oracle
         case 131:
           return -((m_stream.g() << 16) + (m_stream.g() << 8) + m_stream.g());
         case 132:
-          return -((int)((m_stream.g() << 24) + (m_stream.g() << 16) + (m_stream.g() << 8) + m_stream.g()));
+          return -(((long)m_stream.g() << 24) + (m_stream.g() << 16) + (m_stream.g() << 8) + m_stream.g());
         default:
           ProtocolError.b(1);
           return 0;
