@@ -18,6 +18,15 @@ namespace PostgreSql.Tests
         }
 
         [Fact]
+        public void LowerCaseUnicodeCharsetIsKept()
+        {
+            PgSqlConnection connection = new PgSqlConnection("Host=127.0.0.1");
+            connection.Charset = "utf8";
+            Assert.Equal("utf8", connection.Charset);
+            Assert.True(connection.Unicode);
+        }
+
+        [Fact]
         public void PooledSessionIsReusedUntilThePoolIsCleared()
         {
             int first, second;

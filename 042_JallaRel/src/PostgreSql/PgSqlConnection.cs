@@ -16,7 +16,7 @@ namespace JallaRel.PostgreSql
 	[DesignTimeVisible(true)]
 	public class PgSqlConnection : DbConnectionBase, IDbConnection, ICloneable
 	{
-		private bool			_autoCommit;  
+		private bool			_autoCommit = true;  
 
     /// <summary>
     /// These objects serve as keys into the component's Events list, so only events that have
@@ -590,14 +590,14 @@ namespace JallaRel.PostgreSql
 			}
 			set
 			{
-				// When the connection is open, the server side is updated before the flag is
-				// stored. When it is closed, the flag is stored and applied by Open.
+				// When the connection is open, the flag is stored and the server side is updated
+				// at once. When it is closed, the flag is stored and applied by Open.
 				if (_autoCommit != value)
 				{
+					_autoCommit = value;
+
 					if (State == ConnectionState.Open)
 						SetAutoCommit();
-
-					_autoCommit = value;
 				}
 			}
 		}
@@ -633,12 +633,12 @@ namespace JallaRel.PostgreSql
           {
             // When Unicode is turned on, any non-Unicode charset is cleared. When it is turned
             // off, a Unicode charset is cleared. This keeps the two settings consistent.
-            if (Charset != "UNICODE" && Charset != "UTF8")
+            if (string.Compare(Charset, "UNICODE", true) != 0 && string.Compare(Charset, "UTF8", true) != 0)
 							Charset = "";
           }
           else
           {
-            if (Charset == "UNICODE" || Charset == "UTF8")
+            if (string.Compare(Charset, "UNICODE", true) == 0 || string.Compare(Charset, "UTF8", true) == 0)
               Charset = "";
           }
         }
