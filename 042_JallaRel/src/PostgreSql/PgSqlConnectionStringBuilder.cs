@@ -82,10 +82,10 @@ namespace JallaRel.PostgreSql
 			};
 
 			// This maps every accepted keyword, including synonyms, to its index. Lookups ignore
-			// case under the current culture, so "SERVER" and "server" both resolve to Host2.
+			// case ordinally, independent of culture, so "SERVER" and "server" both resolve to Host2.
 			// Adding a key that differs from an existing one only by case makes Add throw when the
 			// type is first used.
-			Hashtable indexes = new Hashtable(StringComparer.CurrentCultureIgnoreCase);
+			Hashtable indexes = new Hashtable(StringComparer.OrdinalIgnoreCase);
 			indexes.Add("User Id", KeywordIndex.UserId2);
 			indexes.Add("Password", KeywordIndex.Password2);
 			indexes.Add("Host", KeywordIndex.Host2);
