@@ -51,7 +51,7 @@ namespace JallaRel.PostgreSql
 		/// Composite format strings for String.Format. Each expects exactly two arguments, for
 		/// example PointFormat with 1 and 2 gives "(1,2)".
 		/// </summary>
-		internal const string ClosedPathFormat = "[{0},{1}]";
+		internal const string ClosedPathFormat = "({0},{1})";
 		internal const string PointFormat = "({0},{1})";
 		internal const string CoordinatePairFormat = "{0},{1}";
 		internal const string CircleFormat = "<{0},{1}>";
