@@ -91,7 +91,14 @@ namespace JallaRel.PostgreSql
 			{
 				// Unlike Type.GetType with false, Assembly.Load throws when the assembly cannot be
 				// found.
-				System.Reflection.Assembly assembly = System.Reflection.Assembly.Load(EntityAssemblyStrongName);
+				System.Reflection.Assembly assembly = null;
+				try
+				{
+					assembly = System.Reflection.Assembly.Load(EntityAssemblyStrongName);
+				}
+				catch (System.IO.FileNotFoundException)
+				{
+				}
 				if (assembly != null)
 					entityProviderServicesType = assembly.GetType(EntityProviderServicesTypeName);
 			}
