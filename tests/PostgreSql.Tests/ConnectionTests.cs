@@ -18,6 +18,13 @@ namespace PostgreSql.Tests
         }
 
         [Fact]
+        public void WrongPasswordReportsTheServerError()
+        {
+            PgSqlConnection connection = new PgSqlConnection(Server.ConnectionString(";Pooling=false;Password=wrong"));
+            Assert.Equal("28P01", Assert.Throws<PgSqlException>(() => connection.OpenSession()).Code);
+        }
+
+        [Fact]
         public void LowerCaseUnicodeCharsetIsKept()
         {
             PgSqlConnection connection = new PgSqlConnection("Host=127.0.0.1");

@@ -66,6 +66,7 @@ namespace JallaRel.PostgreSql
           // Despite its name, msgLength holds the method code, not a length. The loop ends only
           // when it equals AuthenticationOk, so after a password is sent the server's next reply
           // is read in the same loop.
+          firstIteration = false;
           msgLength = m_protocol.ReadInt32();
           AuthenticationMethod authMethod = (AuthenticationMethod)msgLength;
 
@@ -111,8 +112,9 @@ namespace JallaRel.PostgreSql
       {
         msgType = m_protocol.ReadMessageType();
 
-        // The 3.0 length word is skipped for every message type, before its body is read.
-        if (m_protoVer == ProtocolVersion.Ver30)
+        // The 3.0 length word is skipped here, before the body is read, except for messages whose
+        // readers consume it themselves.
+        if (m_protoVer == ProtocolVersion.Ver30 && msgType != 'E' && msgType != 'N' && msgType != 'A')
         {
           m_protocol.ReadInt32();
         }
@@ -153,13 +155,13 @@ namespace JallaRel.PostgreSql
       char msgType;
       PgSqlException error = null;
       
-      // The loop repeats only after a notice ('N'). Any other accepted message, including a
-      // notification, ends the call.
+      // The loop repeats after a notice ('N') or a notification ('A'). Any other accepted message
+      // ends the call.
       do
       {
         msgType = m_protocol.ReadMessageType();
 
-        if (m_protoVer == ProtocolVersion.Ver30)
+        if (m_protoVer == ProtocolVersion.Ver30 && msgType != 'E' && msgType != 'N' && msgType != 'A')
         {
           m_protocol.ReadInt32();
         }
@@ -188,7 +190,7 @@ namespace JallaRel.PostgreSql
           default:
             throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
         }
-      } while (msgType == 'N');
+      } while (msgType == 'N' || msgType == 'A');
     }
 
     // Processes a cleartext-password authentication request.
