@@ -20,5 +20,20 @@ namespace PostgreSql.Tests
                 Assert.Throws<ArgumentException>(() => connection.GetSchema("NoSuchCollection"));
             }
         }
+
+        [Fact]
+        public void ForeignKeyColumnsArePairedInKeyOrder()
+        {
+            using (PgSqlConnection connection = Server.Open())
+            {
+                Server.Run(connection, "drop table if exists sc_lines, sc_heads");
+                Server.Run(connection, "create table sc_heads (a int, b int, primary key (a, b))");
+                Server.Run(connection, "create table sc_lines (x int, y int, foreign key (y, x) references sc_heads (a, b))");
+                DataTable columns = connection.GetSchema("ForeignKeyColumns", new string[] { "public", "sc_lines" });
+                Assert.Equal(2, columns.Rows.Count);
+                Assert.Equal("y-a", columns.Rows[0]["Name"] + "-" + columns.Rows[0]["RefColumn"]);
+                Assert.Equal("x-b", columns.Rows[1]["Name"] + "-" + columns.Rows[1]["RefColumn"]);
+            }
+        }
     }
 }

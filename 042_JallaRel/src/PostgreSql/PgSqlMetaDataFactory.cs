@@ -476,7 +476,7 @@ namespace JallaRel.PostgreSql
                   "          att.attnum as Position,\r\n" +
                   "          CASE WHEN att.attnotnull = 'f' THEN 'true' ELSE 'false' END as Nullable,\r\n" +
                   "--          att.attnotnull as IsNotNull,\r\n" +
-                  "          CASE WHEN att.attnotnull = 'f' THEN 'false' ELSE 'true' END as IsUnique,\r\n" +
+                  "          CASE WHEN EXISTS (SELECT 1 FROM pg_constraint uc WHERE uc.conrelid = att.attrelid AND uc.contype IN ('u', 'p') AND uc.conkey = ARRAY[att.attnum]) THEN 'true' ELSE 'false' END as IsUnique,\r\n" +
                   "          0 as Scale,\r\n" +
                   "          att.atthasdef as HasDefaultValue,\r\n" +
                   "          att.attisdropped as IsDropped,\r\n" +
@@ -806,7 +806,9 @@ namespace JallaRel.PostgreSql
                   "          clr.relname as RefTableName, \r\n" +
                   "          conname as Name,\r\n" +
                   "          conkey as ColumnIndexes,\r\n" +
-                  "          confkey as ColumnRefIndexes\r\n" +
+                  "          confkey as ColumnRefIndexes,\r\n" +
+                  "          conrelid as RelOid,\r\n" +
+                  "          confrelid as RefRelOid\r\n" +
                   "        FROM pg_constraint\r\n" +
                   "          INNER JOIN pg_namespace ON connamespace = pg_namespace.oid\r\n" +
                   "          INNER JOIN pg_class cl ON conrelid = cl.oid\r\n" +
@@ -827,31 +829,31 @@ namespace JallaRel.PostgreSql
                     refkeyAttributes = string.Format("({0})", refkeyAttributes.Substring(1, refkeyAttributes.Length - 2));
 
                     IDataReader rdrKeys = ExecuteReader(connection, string.Format(
-                          "SELECT DISTINCT attname AS Name, attnum\r\n" +
+                          "SELECT DISTINCT attname AS Name, attnum, position(',' || attnum::text || ',' in ',{2},') AS keypos\r\n" +
                           "              FROM pg_attribute JOIN pg_class  ON oid = attrelid\r\n" +
                           "              WHERE attnum > 0\r\n" +
                           "                AND attisdropped IS FALSE\r\n" +
-                          "                AND relname like '{0}'\r\n" +
+                          "                AND attrelid = {0}\r\n" +
                           "                AND attnum in {1}\r\n" +
-                          "              ORDER BY attnum",
-                          PgSqlTypeConverter.FormatSql(rdr.GetString(1)), keyAttributes));
+                          "              ORDER BY keypos",
+                          Convert.ToString(rdr.GetValue(6)), keyAttributes, keyAttributes.Trim('(', ')')));
 
                     IDataReader rdrKeys_2 = ExecuteReader(connection, string.Format(
-                          "SELECT DISTINCT attname AS Name, attnum\r\n" +
+                          "SELECT DISTINCT attname AS Name, attnum, position(',' || attnum::text || ',' in ',{2},') AS keypos\r\n" +
                           "              FROM pg_attribute JOIN pg_class  ON oid = attrelid\r\n" +
                           "              WHERE attnum > 0\r\n" +
                           "                AND attisdropped IS FALSE\r\n" +
-                          "                AND relname like '{0}'\r\n" +
+                          "                AND attrelid = {0}\r\n" +
                           "                AND attnum in {1}\r\n" +
-                          "              ORDER BY attnum",
-                          PgSqlTypeConverter.FormatSql(rdr.GetString(2)), refkeyAttributes));
+                          "              ORDER BY keypos",
+                          Convert.ToString(rdr.GetValue(7)), refkeyAttributes, refkeyAttributes.Trim('(', ')')));
 
                     try
                     {
                         Int16 position = 0;
                         // Local and referenced columns are paired by reading both readers in step.
-                        // Each query is ordered by attnum, so the pairs follow ascending column
-                        // numbers, and the loop stops when the shorter list ends. Position is
+                        // Each query is ordered by the column's place in the key, so the pairs
+                        // follow key order, and the loop stops when the shorter list ends. Position is
                         // zero-based.
                         while (rdrKeys.Read() && rdrKeys_2.Read())
                         {
@@ -1301,7 +1303,8 @@ namespace JallaRel.PostgreSql
                   "            n.nspname as Schema,\r\n" +
                   "            tab.relname as tablename,\r\n" +
                   "            cls.relname as IndexName,\r\n" +
-                  "            idx.indkey as Columns\r\n" +
+                  "            idx.indkey as Columns,\r\n" +
+                  "            idx.indrelid as TableOid\r\n" +
                   "          from pg_index idx\r\n" +
                   "            JOIN pg_class cls ON cls.oid=indexrelid\r\n" +
                   "            JOIN pg_class tab ON tab.oid=indrelid\r\n" +
@@ -1334,9 +1337,9 @@ namespace JallaRel.PostgreSql
                           "                LEFT OUTER JOIN pg_description des ON des.objoid=attrelid AND des.objsubid=attnum\r\n" +
                           "              WHERE attnum > 0 \r\n" +
                           "               AND attisdropped IS FALSE\r\n" +
-                          "               AND cl.relname = '{0}'\r\n" +
+                          "               AND att.attrelid = {0}\r\n" +
                           "               AND att.attnum in {1}",
-                          PgSqlTypeConverter.FormatSql(rdr.GetString(1)), keyAttributes));
+                          Convert.ToString(rdr.GetValue(4)), keyAttributes));
 
                     try
                     {
