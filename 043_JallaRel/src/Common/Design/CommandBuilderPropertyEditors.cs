@@ -14,11 +14,16 @@ namespace JallaRel.Common.Design
       if (dataAdapter != null && dataAdapter.SelectCommand != null && dataAdapter.SelectCommand.Connection != null)
       {
         IDataReader reader = null;
+        bool opened = false;
         Cursor.Current = SQLCursors.WaitCursor;
      
         try 
         {        
-          dataAdapter.SelectCommand.Connection.Open();
+          if (dataAdapter.SelectCommand.Connection.State == ConnectionState.Closed)
+          {
+            dataAdapter.SelectCommand.Connection.Open();
+            opened = true;
+          }
           // SchemaOnly with KeyInfo returns column metadata including key flags without fetching
           // rows.
           reader = dataAdapter.SelectCommand.ExecuteReader(CommandBehavior.SchemaOnly | CommandBehavior.KeyInfo);
@@ -33,6 +38,9 @@ namespace JallaRel.Common.Design
           
           if (reader != null)
             reader.Close();
+
+          if (opened)
+            dataAdapter.SelectCommand.Connection.Close();
         }
       }
       
