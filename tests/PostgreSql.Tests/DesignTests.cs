@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.ComponentModel.Design;
 using JallaRel.PostgreSql;
 using JallaRel.PostgreSql.Design;
@@ -27,6 +28,20 @@ namespace PostgreSql.Tests
                 designer.Verbs[2].Invoke();
                 Assert.Equal(1L, new PgSqlCommand("select count(*) from ds_hits", connection).ExecuteScalar());
             }
+        }
+
+        [Fact]
+        public void CommandDesignerTakesAClearedCommandText()
+        {
+            DesignSurface surface = new DesignSurface();
+            surface.BeginLoad(typeof(System.Windows.Forms.Form));
+            IDesignerHost host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+            PgSqlCommand command = (PgSqlCommand)host.CreateComponent(typeof(PgSqlCommand));
+            Assert.IsType<PgSqlCommandDesigner>(host.GetDesigner(command));
+            PropertyDescriptor text = TypeDescriptor.GetProperties(command)["CommandText"];
+            text.SetValue(command, "select 1");
+            text.SetValue(command, null);
+            Assert.Equal("", command.CommandText);
         }
     }
 }

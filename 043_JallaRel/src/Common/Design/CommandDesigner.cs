@@ -107,7 +107,7 @@ namespace JallaRel.Common.Design
             // manually so we don't reinforce querying the database for the parameters collection.
             if (!parameterCheck && (command.CommandType != CommandType.StoredProcedure 
               || command.CommandType == CommandType.StoredProcedure && command.Parameters.Count <= 0) 
-              && ((string) ce.NewValue).IndexOfAny(new char[] {':', '?'}) >= 0)
+              && ce.NewValue != null && ((string) ce.NewValue).IndexOfAny(new char[] {':', '?'}) >= 0)
             {
               // Site.Name is the designer name of the command, so the prompt names the component
               // the user sees.
