@@ -365,11 +365,13 @@ namespace JallaRel.Common.Design
             // Any failure, including opening the connection, is reported in a message box; the
             // cursor is restored either way.
             Cursor.Current = SQLCursors.WaitCursor;
+            bool opened = false;
             try
             {
-                if (localCommand.Connection != null)
+                if (localCommand.Connection != null && localCommand.Connection.State == ConnectionState.Closed)
                 {
                     localCommand.Connection.Open();
+                    opened = true;
                 }
                 // Parameters are regenerated before running so they match the current text; the
                 // list is refilled afterwards to show their values after execution.
@@ -383,6 +385,10 @@ namespace JallaRel.Common.Design
             }
             finally
             {
+                if (opened)
+                {
+                    localCommand.Connection.Close();
+                }
                 Cursor.Current = Cursors.Default;
             }
         }
