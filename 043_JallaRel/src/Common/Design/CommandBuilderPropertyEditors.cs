@@ -59,7 +59,7 @@ namespace JallaRel.Common.Design
         string fieldName;
 
         for (int i = 0; i < schemaTable.Rows.Count; i++)
-          if (Utils.IsEmpty(builder.UpdatingTable) || builder.UpdatingTable == (string) schemaTable.Rows[i]["BaseTableName"])
+          if (Utils.IsEmpty(builder.UpdatingTable) || builder.UpdatingTable == schemaTable.Rows[i]["BaseTableName"] as string)
             if ((bool) schemaTable.Rows[i]["IsKey"])
             {
               fieldName = (string) schemaTable.Rows[i]["BaseColumnName"];
@@ -87,10 +87,10 @@ namespace JallaRel.Common.Design
 
         for (int i = 0; i < schemaTable.Rows.Count; i++)
         {
-          tableName = (string) schemaTable.Rows[i]["BaseTableName"];
+          tableName = schemaTable.Rows[i]["BaseTableName"] as string;
           
           // A table appears once per column in the schema, so each name is added only once.
-          if (values.IndexOf(tableName) < 0)
+          if (tableName != null && values.IndexOf(tableName) < 0)
             values.Add(tableName);
         }     
       }

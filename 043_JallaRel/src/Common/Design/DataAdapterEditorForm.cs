@@ -851,8 +851,8 @@ namespace JallaRel.Common.Design
 				string tableName = "";
 				for (int i = 0; i < SchemaTable.Rows.Count; i++)
 				{
-					tableName = (string)SchemaTable.Rows[i]["BaseTableName"];
-					if (list.IndexOf(tableName) < 0)
+					tableName = SchemaTable.Rows[i]["BaseTableName"] as string;
+					if (tableName != null && list.IndexOf(tableName) < 0)
 						list.Add(tableName);
 				}
 				string[] result = new string[list.Count];
@@ -998,7 +998,7 @@ namespace JallaRel.Common.Design
 			// table-direct read.
 			if (SchemaTable != null)
 				for (int i = 0; i < SchemaTable.Rows.Count; i++)
-					if (tableName == (string)SchemaTable.Rows[i]["BaseTableName"])
+					if (tableName == SchemaTable.Rows[i]["BaseTableName"] as string)
 					{
 						int index = lbxUpdatingFields.Items.IndexOf((string)SchemaTable.Rows[i]["BaseColumnName"]);
 						if (index >= 0)
