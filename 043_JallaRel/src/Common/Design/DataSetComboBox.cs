@@ -284,6 +284,7 @@ namespace JallaRel.Common.Design
           finally
           {
             Cursor.Current = Cursors.Default;
+            updateInProgress = false;
           }
         }
 
@@ -476,10 +477,10 @@ namespace JallaRel.Common.Design
           customNoDataSetDescription = value;
         }
 
-        if (allowNoDataSet)
+        if (allowNoDataSet && Enabled)
         {
-          // Index 0 holds the description only while allowNoDataSet is true, because RefreshItems
-          // puts it first in that case.
+          // Index 0 holds the description only while allowNoDataSet is true and the control is
+          // enabled, because RefreshItems puts it first in that case.
           Items[0] = customNoDataSetDescription;
         }
 
