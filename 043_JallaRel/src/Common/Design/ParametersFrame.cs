@@ -239,9 +239,9 @@ namespace JallaRel.Common.Design
 				// an Object type disables the null box and the box is then shown unchecked.
 				ParameterDbTypeChanged(GetDbType(index));
 				// The combo is filled from Enum.GetValues(ParameterDirection) in value order, and
-				// Input is 1, so the item index is the enum value minus one. This relies on the
-				// enum values running 1 to 4 with no gaps.
-				cbDirection.SelectedIndex = (int)GetParameter(index).Direction - 1;
+				// the enum values are not contiguous, so the item is looked up by its value rather
+				// than derived from it.
+				cbDirection.SelectedIndex = cbDirection.Items.IndexOf(GetParameter(index).Direction);
 				if (this.GetParameter(index).Value == null)
 					edValue.Text = string.Empty;
 				else
@@ -703,7 +703,8 @@ namespace JallaRel.Common.Design
         private void edValue_Leave(object sender, System.EventArgs e)
         {
 	        IDataParameter param = this.GetParameter(this.SelectedParamIndex);
-	        param.Value = edValue.Text;
+	        if (!cbNull.Checked)
+	        	param.Value = edValue.Text;
         }
 
         private void cbNull_Click(object sender, System.EventArgs e)
@@ -759,6 +760,8 @@ namespace JallaRel.Common.Design
             // The new parameter is always last, so Move Down stays disabled and Move Up is
             // possible only when another parameter exists above it.
             btMoveUp.Enabled = Command.Parameters.Count > 1;
+            btMoveDown.Enabled = false;
+            this.SelectedParamIndex = it.Index;
             this.SelectedParameterChanged(it.Index);
             // BeginEdit starts an in-place rename of the generated name; the rename is committed
             // through lvParamName_AfterLabelEdit.
