@@ -40,7 +40,7 @@ namespace JallaRel.Sdac {
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 		[return: Borland.Vcl.HRESULT]
-		int GetRowStatus(uint hReserved, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U4)] out uint cRows, System.IntPtr rghRows, System.IntPtr rgPendingStatus);
+		int GetRowStatus(uint hReserved, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U4)] uint cRows, System.IntPtr rghRows, System.IntPtr rgPendingStatus);
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 		[return: Borland.Vcl.HRESULT]
