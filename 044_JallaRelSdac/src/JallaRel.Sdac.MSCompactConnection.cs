@@ -219,6 +219,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
     Password = string.Empty;
     Server = string.Empty;
     Database = string.Empty;
+    Options.Encrypt = false;
     Options.MaxBufferSize = 640;
     Options.MaxDatabaseSize = 128;
     InitMode = TMSInitMode.imReadWrite;

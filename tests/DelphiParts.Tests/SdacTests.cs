@@ -41,6 +41,16 @@ namespace DelphiParts.Tests
                 Connection.ConnectString);
         }
 
+        // A new string resets what it leaves out: encryption asked by an earlier string is off again.
+        [Fact]
+        public void CompactConnectStringResetsEncrypt()
+        {
+            var Connection = new TMSCompactConnection(null);
+            Connection.ConnectString = "Data Source=data.sdf;ssce: encrypt database=True";
+            Connection.ConnectString = "Data Source=data.sdf";
+            Assert.False(Connection.Options.Encrypt);
+        }
+
         // A script splits at ';' and at GO; a procedure (CREATE PROCEDURE ... BEGIN ... END) stays one statement.
         [Fact]
         public void ScriptSplitsAtGoAndKeepsProcedureWhole()
