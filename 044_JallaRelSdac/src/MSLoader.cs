@@ -152,7 +152,7 @@ namespace JallaRel.Sdac
 				// The name buffer holds two bytes per character plus a two-byte terminator, for
 				// example 10 characters need 22 bytes.
 				IDsAccessor.pwszName = Marshal.AllocHGlobal((TableName.Length << 1) + 2);
-				MemUtils.CopyBuffer(Marshal.StringToHGlobalUni(Encoding.Default.GetString(Encoding.Default.GetBytes(TableName), 0, TableName.Length)), IDsAccessor.pwszName, (uint)((TableName.Length << 1) + 2));
+				MemUtils.CopyBuffer(Marshal.StringToHGlobalUni(TableName), IDsAccessor.pwszName, (uint)((TableName.Length << 1) + 2));
 				// Property IDs 11, 10 and 9 are set in the SQL Server rowset property set; each is
 				// added as not required (the final false).
 				PropSets.AddPropBool(11u, FKeepIdentity, false);
