@@ -78,7 +78,7 @@ namespace JallaRel.Sdac
 #if SDAC_STUB_REPEATS // Left out: stub repeats of classes whose full bodies stand in their own files (CS0111/CS0260).
   #region TMSParser
 
-  public class TMSParser : TParser
+  public partial class TMSParser : TParser
   {
     public TMSParser(string Text) :
       base(Text)
