@@ -228,7 +228,10 @@ namespace JallaRel.Sdac
 			Options.PersistSecurityInfo = false;
 			Options.AutoTranslate = true;
 			Options.NetworkLibrary = "";
+			Options.ApplicationName = "";
+			Options.WorkstationID = "";
 			Options.PacketSize = 4096;
+			ConnectionTimeout = 15;
 			Options.InitialFileName = "";
 			Options.MultipleActiveResultSets = false;
 			Options.FailoverPartner = "";
