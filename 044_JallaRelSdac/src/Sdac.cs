@@ -177,6 +177,9 @@ namespace JallaRel.Sdac
 				((TMSConnectionOptions) Dest).WorkstationID = WorkstationID;
 				((TMSConnectionOptions) Dest).PacketSize = PacketSize;
 				((TMSConnectionOptions) Dest).FailoverPartner = FailoverPartner;
+				((TMSConnectionOptions) Dest).InitialFileName = InitialFileName;
+				((TMSConnectionOptions) Dest).MultipleActiveResultSets = MultipleActiveResultSets;
+				((TMSConnectionOptions) Dest).TrustServerCertificate = TrustServerCertificate;
 			}
 		}
 
