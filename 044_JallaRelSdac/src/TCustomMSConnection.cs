@@ -996,6 +996,7 @@ namespace JallaRel.Sdac
                 Quoted = false;
                 IsValue = false;
                 IsIdent = true;
+                ParamValue = "";
 
                 // Double quotes toggle the Quoted state, so ';', spaces and other characters
                 // inside quotes are kept as part of the value. An unbalanced quote makes the rest

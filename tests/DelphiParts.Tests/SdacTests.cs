@@ -27,6 +27,15 @@ namespace DelphiParts.Tests
             Assert.Equal("SDAC trial version requires Delphi IDE", Assert.Throws<System.Exception>(() => Connection.Connect()).Message);
         }
 
+        // A pair with no value at the end of the string is refused; it does not take the previous pair's value.
+        [Fact]
+        public void ConnectStringRefusesEmptyLastValue()
+        {
+            var Connection = new TMSConnection(null);
+            Assert.Equal("Parameter value missing",
+                Assert.Throws<System.Exception>(() => Connection.ConnectString = "User ID=sa;Password=").Message);
+        }
+
         // A Compact connection reads its file, open mode and sizes from the string and writes back only what differs
         // from the defaults, the file quoted.
         [Fact]
