@@ -606,7 +606,7 @@ using System.Xml;
 					this.FChangeNotification.AddNotificator(this);
 				}
 				base.OpenCursor(InfoQuery);
-				if (this.Options.DefaultValues) {
+				if (this.Options.DefaultValues && this.FUpdatingTableInfoIdx >= 0) {
 					this.GetFieldsInfo();
 				}
 				// An info-only open leaves no active cursor or command type behind, so a later
@@ -682,6 +682,7 @@ using System.Xml;
 					int RecPos;
 					int FinalPos;
 					string FinalSQL = this.FinalSQL;
+					bool CountSQLBuilt = false;
 					FinalSQL = JallaRel.Sdac.Units.MSAccess.SetOrderBy(FinalSQL, "");
 					Parser = new TMSParser(FinalSQL);
 					Parser.OmitBlank = false;
@@ -702,10 +703,12 @@ using System.Xml;
 									// FinalPos - 4 steps back over the four characters of FROM,
 									// which the parser position has already passed.
 									FinalSQL = "SET " + CountParamName + " = (" + Borland.Delphi.Units.System.__n96faef23f3f411bd0cf79c45(FinalSQL, 1, RecPos) + " COUNT(*)" + Borland.Delphi.Units.System.__n96faef23f3f411bd0cf79c45(FinalSQL, FinalPos - 4, Int32.MaxValue) + ")";
+									CountSQLBuilt = true;
 								}
 								else {
 									CountParamName = "SDAC_COUNT";
 									FinalSQL = Borland.Delphi.Units.System.__n96faef23f3f411bd0cf79c45(FinalSQL, 1, RecPos) + " COUNT(*) AS " + CountParamName + " " + Borland.Delphi.Units.System.__n96faef23f3f411bd0cf79c45(FinalSQL, FinalPos - 4, Int32.MaxValue);
+									CountSQLBuilt = true;
 								}
 							}
 						}
@@ -713,9 +716,9 @@ using System.Xml;
 					finally {
 						Parser.Free();
 					}
-					// If the parser found no SELECT/FROM pair, FinalSQL still holds the original
-					// text, so the count query runs unchanged.
-					if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(FinalSQL, "") != 0) {
+					// If the parser found no SELECT/FROM pair, no count query is run and the
+					// result stays 0.
+					if (CountSQLBuilt && Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(FinalSQL, "") != 0) {
 						result = QueryRecordCount(this, FinalSQL);
 					}
 					else {
@@ -1251,7 +1254,7 @@ using System.Xml;
 					if (!NeedDescribe) {
 						(this.FCommand as TMSSQL).WriteParamsOf(false);
 					}
-					EnableFMTBCD = this.FIRecordSet.GetProp(1025, ref EnableFMTBCD);
+					this.FIRecordSet.GetProp(1025, ref EnableFMTBCD);
 					SQLText = this.FICommand.CreateProcCall(Name, NeedDescribe, true, this.Options.EnableBCD, (bool)EnableFMTBCD);
 					if (NeedDescribe) {
 						(this.FCommand as TMSSQL).CreateParamsOf();
