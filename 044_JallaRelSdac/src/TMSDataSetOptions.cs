@@ -137,6 +137,10 @@ namespace JallaRel.Sdac
         (Dest as TMSDataSetOptions).AutoRefresh = AutoRefresh;
         (Dest as TMSDataSetOptions).AutoRefreshInterval = AutoRefreshInterval;
         (Dest as TMSDataSetOptions).ReflectChangeNotify = ReflectChangeNotify;
+        (Dest as TMSDataSetOptions).QueryIdentity = QueryIdentity;
+        (Dest as TMSDataSetOptions).CheckRowVersion = CheckRowVersion;
+        (Dest as TMSDataSetOptions).DefaultValues = DefaultValues;
+        (Dest as TMSDataSetOptions).NonBlocking = NonBlocking;
       }
     }
 
