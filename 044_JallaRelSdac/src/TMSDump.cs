@@ -405,7 +405,10 @@ namespace JallaRel.Sdac
         }
         for (I = 0; I < DescCount; I++)
         {
-          AddFieldAndValID(ref DumpInfo, ref InfoRec, DumpInfo.MSQuery.GetField(TableInfo.KeyAndDataFields.DataFieldDescs[I]));
+          if (!(TableInfo.KeyAndDataFields.DataFieldDescs[I] as TOLEDBFieldDesc).IsAutoIncrement || Self.Options.IdentityInsert)
+          {
+            AddFieldAndValID(ref DumpInfo, ref InfoRec, DumpInfo.MSQuery.GetField(TableInfo.KeyAndDataFields.DataFieldDescs[I]));
+          }
         }
       }
     }
