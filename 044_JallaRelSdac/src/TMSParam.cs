@@ -67,13 +67,15 @@ namespace JallaRel.Sdac
         
         protected override void SetAsWideString(string Value)
         {
-            // The type is set to ftWideString first, so the binary branch below cannot be taken
-            // and the value always goes to the base wide-string setter.
-            DataType = TFieldType.ftWideString;
+            // Binary and UDT parameters take the string as their raw value; other types are set
+            // to ftWideString and the value goes to the base wide-string setter.
             if(DataType == TFieldType.ftBytes || DataType == TFieldType.ftVarBytes || DataType == ftMSUDT)
                 base.Value = Value;
             else
+            {
+                DataType = TFieldType.ftWideString;
                 base.SetAsWideString(Value);
+            }
         }
         
         protected override void SetAsVariant(object Value)

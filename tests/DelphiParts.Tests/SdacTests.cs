@@ -96,5 +96,17 @@ namespace DelphiParts.Tests
             Assert.Equal("SELECT * FROM [Order Details] WHERE Quantity > 10 ORDER BY OrderID",
                 System.Text.RegularExpressions.Regex.Replace(Table.SQL.Text, @"\s+", " ").Trim());
         }
+
+        // A binary parameter set from a wide string keeps its binary type.
+        [Fact]
+        public void BinaryParamKeepsTypeWhenSetFromWideString()
+        {
+            var Query = new TMSQuery(null);
+            Query.SQL.Text = "UPDATE t SET b = :b";
+            var Param = Query.Params[0];
+            Param.DataType = Borland.Vcl.TFieldType.ftVarBytes;
+            Param.AsWideString = "ab";
+            Assert.Equal(Borland.Vcl.TFieldType.ftVarBytes, Param.DataType);
+        }
     }
 }
