@@ -41,7 +41,7 @@ namespace JallaRel.Sdac
 			{
 				for (int I = 0; I <= base.Count - 1; I++)
 				{
-					((TMSParams)Source)[I].Assign(this[I]);
+					this[I].Assign(((TMSParams)Source)[I]);
 				}
 			}
 		}
