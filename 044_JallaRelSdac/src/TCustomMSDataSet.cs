@@ -1235,8 +1235,8 @@ using System.Xml;
 			}
 			
 			/// <summary>
-			/// Builds the procedure call text and, when describing, merges the described parameters
-			/// into Params. Existing parameters keep their values; only new ones take the
+			/// Builds the procedure call text, merges the parameter descriptions into Params and sets
+			/// the call as the SQL text. Existing parameters keep their values; only new ones take the
 			/// provider's default value.
 			/// </summary>
 			protected internal void InternalCreateProcCall(string Name, bool NeedDescribe) {
@@ -1259,7 +1259,7 @@ using System.Xml;
 					if (NeedDescribe) {
 						(this.FCommand as TMSSQL).CreateParamsOf();
 					}
-					if (NeedDescribe && (this.Params != null)) {
+					if (this.Params != null) {
 						ParamDescs = this.FICommand.Params;
 						for (I = 0; I < ParamDescs.Count; ++I) {
 							ParamDesc = ParamDescs[I];

@@ -424,7 +424,7 @@ namespace JallaRel.Sdac
 				}
 				// New parameters take the procedure's default value; existing ones keep their
 				// value but get type, name and size from the descriptor.
-				if (NeedParams && (Params != null))
+				if (Params != null)
 				{
 					JallaRel.Dac.TParamDescs _params = FICommand.Params;
 					for (int I = 0; I <= _params.Count - 1; I++)
