@@ -206,6 +206,7 @@ namespace JallaRel.Sdac
               }
             FService = Value;
             FQueue = "";
+            FReceiveSQL = "";
           }
       }
 
@@ -337,7 +338,7 @@ namespace JallaRel.Sdac
         _result = "RECEIVE TOP(" + SysUtils.IntToStr(FetchRows) + ") ";
       _result = (_result + "message_id, message_body, status, queuing_order, conversation_group_id, conversation_handle, message_sequence_number, service_contract_name, service_contract_id, message_type_name, message_type_id, validation FROM ") + OLEDBAccess.OLEDBTableInfo().NormalizeName(Queue, false);
       if (Conversation != default(TMSConversation))
-        _result = ((_result + " WHERE conversation_handle = CONVERT(uniqueidentifier, ''") + MSServiceBroker.GuidToUniqueidentifier(Conversation.Handle)) + "'')";
+        _result = ((_result + " WHERE conversation_handle = CONVERT(uniqueidentifier, '") + MSServiceBroker.GuidToUniqueidentifier(Conversation.Handle)) + "')";
       if (TimeoutMSec != -1)
         _result = (("WAITFOR (" + _result) + "), TIMEOUT " + SysUtils.IntToStr(TimeoutMSec));
       return _result;
@@ -511,6 +512,8 @@ namespace JallaRel.Sdac
         if (!FAsyncNotification)
           {
             BeginConnection();
+            try
+            {
             if (string.IsNullOrEmpty(FService))
               Db.DatabaseError("Service not defined", this);
             if (FListener != null)
@@ -528,6 +531,19 @@ namespace JallaRel.Sdac
             FListener.set_OnPostEvent(new TCRThreadEvent(DoThreadMessage));
             FListener.set_OnException(new TCRThreadExceptionEvent(DoException));
             FListener.Resume();
+            }
+            catch
+            {
+              if (FListener != null)
+              {
+                // Not resumed yet: a suspended listener is freed without Terminate.
+                FListener.FreeOnTerminate = true;
+                FListener.Free();
+                FListener = null;
+              }
+              EndConnection();
+              throw;
+            }
             // Set last, so a failure earlier in Start leaves the component marked as not
             // listening.
             FAsyncNotification = true;
@@ -700,6 +716,8 @@ namespace JallaRel.Sdac
                 if (string.IsNullOrEmpty(FReceiveSQL) || Conversation != default(TMSConversation))
                   FReceiveSQL = GenerateReceiveSQL(ClassType() as BrokerMetaclass, Queue, Conversation, FetchRows, WaitTimeout);
                 FQuery.SQL.Text = FReceiveSQL;
+                if (Conversation != default(TMSConversation))
+                  FReceiveSQL = "";
                 // ReceiveFromServer locks FMsgs again from this same thread while this method
                 // already holds it. The list stays locked across fetch, test and binding, so the
                 // listener cannot change the head in between.

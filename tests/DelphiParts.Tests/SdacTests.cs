@@ -108,5 +108,26 @@ namespace DelphiParts.Tests
             Param.AsWideString = "ab";
             Assert.Equal(Borland.Vcl.TFieldType.ftVarBytes, Param.DataType);
         }
+
+        class BrokerOnQueue : TMSServiceBroker
+        {
+            public BrokerOnQueue() : base(null) { FQueue = "q"; }
+            public string ReceiveSQL => FQuery.SQL.Text.Trim();
+        }
+
+        // A receive for one conversation names its handle in a quoted literal; the next receive, for any
+        // conversation, reads the whole queue (both stop at the trial check once their statement is set).
+        [Fact]
+        public void BrokerReceivesOneConversationThenAll()
+        {
+            var Broker = new BrokerOnQueue { Connection = new TMSConnection(null) { Server = "dbhost", Username = "sa" } };
+            var Conversation = new TMSConversation(Broker, new System.Guid("0f8fad5b-d9cb-469f-a165-70867728950e"), true);
+            const string Receive = "RECEIVE message_id, message_body, status, queuing_order, conversation_group_id, conversation_handle, " +
+                "message_sequence_number, service_contract_name, service_contract_id, message_type_name, message_type_id, validation FROM q";
+            Assert.ThrowsAny<System.Exception>(() => Broker.Receive(Conversation));
+            Assert.Equal(Receive + " WHERE conversation_handle = CONVERT(uniqueidentifier, '0F8FAD5B-D9CB-469F-A165-70867728950E')", Broker.ReceiveSQL);
+            Assert.ThrowsAny<System.Exception>(() => Broker.Receive(null));
+            Assert.Equal(Receive, Broker.ReceiveSQL);
+        }
     }
 }
