@@ -507,10 +507,9 @@ namespace JallaRel.SecureBridge
                 CERT_RDN CertRDN = ((CERT_RDN)(Marshal.PtrToStructure(((IntPtr)(((long)(NameInfo.rgRDN))+((long)((uint)(((int)(I)) * sizeof(CERT_RDN)))))), typeof(CERT_RDN))));
                 uint J;
                 uint _1 = 0;
-                // cRDNAttr is also unsigned and is not checked for zero; an RDN with no attributes
-                // makes cRDNAttr - 1 wrap to uint.MaxValue, so this loop relies on every RDN
-                // holding at least one attribute.
-                for (J = _1; (J <= (CertRDN.cRDNAttr - 1)); J = (J + 1))
+                // cRDNAttr is also unsigned, so the bound is compared without subtracting one; an
+                // RDN with no attributes adds nothing to the list.
+                for (J = _1; (J < CertRDN.cRDNAttr); J = (J + 1))
                 {
                     CERT_RDN_ATTR Attr = ((CERT_RDN_ATTR)(Marshal.PtrToStructure(((IntPtr)(((long)(CertRDN.rgRDNAttr))+((long)((uint)(((int)(J)) * sizeof(CERT_RDN_ATTR)))))), typeof(CERT_RDN_ATTR))));
                     NameValuePair N;
