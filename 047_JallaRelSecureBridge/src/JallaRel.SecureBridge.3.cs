@@ -451,7 +451,10 @@ namespace JallaRel.SecureBridge
             // Copies the data bytes to target starting at location, then pads the rest of the
             // len-byte field with zeros. For example, with location 4, len 6 and 4 data bytes,
             // target[4..7] gets the data and target[8..9] are zeroed.
-            System.Buffer.BlockCopy(data, 0, target, location, data != null ? data.Length : 0);
+            if (data != null)
+            {
+                System.Buffer.BlockCopy(data, 0, target, location, data.Length);
+            }
             // Only the bytes just copied are reversed, before padding, so the zero fill always
             // stays at the high-index end of the field whatever the byte order.
             if (reverse)
