@@ -398,9 +398,9 @@ namespace JallaRel.SecureBridge
 		{
 			if (!Disposed_)
 			{
-				FKeys.Free();
-				FUsers.Free();
-				FCertificates.Free();
+				if (FKeys != null) FKeys.Free();
+				if (FUsers != null) FUsers.Free();
+				if (FCertificates != null) FCertificates.Free();
 				FSHA1csp.Free();
 				base.Dispose();
 				Disposed_ = true;

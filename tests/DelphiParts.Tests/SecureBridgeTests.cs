@@ -42,6 +42,13 @@ namespace DelphiParts.Tests
             buffer.Free();
         }
 
+        // A storage freed before its keys, users or certificates were ever read frees without error.
+        [Fact]
+        public void StorageFreedBeforeItsListsWereReadDisposes()
+        {
+            new TScFileStorage(null).Dispose();
+        }
+
         static string Hex(byte[] b) => BitConverter.ToString(b).Replace("-", "").ToLowerInvariant();
 
         [Fact]
