@@ -226,7 +226,9 @@ namespace JallaRel.SecureBridge {
 				throw new EScError(Borland.Delphi.Units.System.LoadResString(typeof(JallaRel.SecureBridge.Units.ScConsts), "JallaRel.SecureBridge.ScConsts:SErrPort"));
 			if (Storage == null)
 				throw new EScError(Borland.Delphi.Units.System.LoadResString(typeof(JallaRel.SecureBridge.Units.ScConsts), "JallaRel.SecureBridge.ScConsts:SNotStorage"));
-			Storage.Certificates.CertificateByName(CACertName).Ready = true;
+			TScCertificate CACert = Storage.Certificates.FindCertificate(CACertName);
+			if (CACert != null)
+				CACert.Ready = true;
 			
 			TSecurityOptions Opt = new TSecurityOptions(default(TScSSLProtocols), null, TConnectionEnd.ceClient, TCredentialVerification.cvAuto, null, "", 0, null);
 			try{
