@@ -106,6 +106,8 @@ namespace JallaRel.SecureBridge
 						string[] Prompts = null;
 
 						Banner = Encoding.UTF8.GetString(Reader.ReadString());
+						Reader.ReadString();
+						Reader.ReadString();
 						NumberOfPrompts = Reader.ReadInt32();
 						string[] rtmp_Prompts = Prompts;
 						int rtmp_NumberOfPrompts = NumberOfPrompts;
@@ -417,8 +419,9 @@ namespace JallaRel.SecureBridge
 			AuthenticationResult Result;
 			
 			RequestService(this, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.Sssh_userauth));
-			SendUserAuthRequest(this, true);
-			Result = SendUserAuthRequest(this, false);
+			Result = SendUserAuthRequest(this, true);
+			if (Result != AuthenticationResult.arSuccess)
+				Result = SendUserAuthRequest(this, false);
 
 			return Result;
 		}
