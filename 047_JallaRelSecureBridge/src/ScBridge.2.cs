@@ -293,6 +293,10 @@ protected internal void CheckUserPass(TScSSHClientInfo ClientInfo, [System.Runti
 		IntPtr UserToken = default(IntPtr);
         uint LogonResult = (uint)Borland.Vcl.Units.Windows.LogonUser(UserName, "", Password, 2u, 0u, out UserToken);
 		Accept = LogonResult != 0u;
+		if (Accept && UserToken != IntPtr.Zero)
+		{
+			Borland.Vcl.Units.Windows.CloseHandle(UserToken);
+		} //endif
 	} //endif
 
 }
@@ -327,7 +331,10 @@ virtual public void Dispose()
 	if (!Disposed_)
 	{
 		UserList = null;
-		FKey.Free();
+		if (FKey != null)
+		{
+			FKey.Free();
+		} //endif
 		Disposed_ = true;
 	} //endif
 

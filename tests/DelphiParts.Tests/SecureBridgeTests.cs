@@ -49,6 +49,13 @@ namespace DelphiParts.Tests
             new TScFileStorage(null).Dispose();
         }
 
+        // A user who logs in by password only has no key; freeing it frees no key.
+        [Fact]
+        public void UserWithoutKeyDisposes()
+        {
+            new TScUser(null).Dispose();
+        }
+
         static string Hex(byte[] b) => BitConverter.ToString(b).Replace("-", "").ToLowerInvariant();
 
         [Fact]
