@@ -296,7 +296,7 @@ namespace JallaRel.SecureBridge
 			{
 				throw EScError.CreateFmt(EScError.EScErrorFactory.General, RTTI.GetResString(typeof(ScConsts), "JallaRel.SecureBridge.ScConsts:SObjExists"), new object[] { NewName });
 			}
-			SysUtils.RenameFile(OldFileName, NewFileName);
+			SysUtils.Win32Check(SysUtils.RenameFile(OldFileName, NewFileName));
 		}
 		protected internal override void GetNames([In] string ObjType, Borland.Vcl.TStrings List)
 		{
