@@ -39,7 +39,7 @@ namespace JallaRel.SecureBridge
                         readCount = (uint) FChannel.ReadAllBuffer(ref buffer);
                         if (readCount > 0u)
                         {
-                            if (buffer[(int) (readCount - 1u)] == 13)
+                            if (buffer[(int) (readCount - 1u)] == 13 && readCount < (uint) buffer.Length)
                             {
                                 buffer[(int) readCount] = 10;
                                 readCount++;
