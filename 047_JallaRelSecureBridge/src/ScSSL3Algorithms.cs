@@ -328,6 +328,19 @@ namespace JallaRel.SecureBridge{
           vMD5.Free();
         }
       }
+      // The key block lists the client values first. On the server side the local and remote
+      // values are swapped so that each end writes with its own secrets.
+      if (Entity == TConnectionEnd.ceServer) {
+        byte[] vSwap = LocalMAC;
+        LocalMAC = RemoteMAC;
+        RemoteMAC = vSwap;
+        vSwap = LocalKey;
+        LocalKey = RemoteKey;
+        RemoteKey = vSwap;
+        vSwap = LocalIV;
+        LocalIV = RemoteIV;
+        RemoteIV = vSwap;
+      }
       {
         result = new TCipherSuite();
         try {

@@ -43,5 +43,22 @@ namespace DelphiParts.Tests
             using (var expected = new AesManaged { Mode = CipherMode.CBC, Padding = PaddingMode.None, Key = keyBlock.Skip(40).Take(16).ToArray(), IV = keyBlock.Skip(72).Take(16).ToArray() })
                 Assert.Equal(expected.CreateEncryptor().TransformFinalBlock(block, 0, 16), output);
         }
+
+        // The server writes with the server's secrets: it deciphers and MACs the client's records as the client made them.
+        [Fact]
+        public void ServerCipherSuiteReadsWhatTheClientWrites()
+        {
+            byte[] master = Enumerable.Range(0, 48).Select(i => (byte)i).ToArray();
+            byte[] client = Enumerable.Range(100, 32).Select(i => (byte)i).ToArray();
+            byte[] server = Enumerable.Range(200, 32).Select(i => (byte)i).ToArray();
+            TCipherDefinition aes = ScCipherSuites.Definitions.Single(d => d.Scheme == TScSSLCipherAlgorithm.caRSA_AES_128_SHA);
+            TCipherSuite c = TSsl3CipherSuites.InitializeCipherSuite(TSsl3CipherSuites.ObjectInstance.wi, master, client, server, aes, TConnectionEnd.ceClient);
+            TCipherSuite s = TSsl3CipherSuites.InitializeCipherSuite(TSsl3CipherSuites.ObjectInstance.wi, master, client, server, aes, TConnectionEnd.ceServer);
+            byte[] block = Encoding.ASCII.GetBytes("sixteen byte msg"), wire = new byte[16], back = new byte[16];
+            c.Encryptor.TransformBlock(block, 0, 16, ref wire, 0);
+            s.Decryptor.TransformBlock(wire, 0, 16, ref back, 0);
+            Assert.Equal(block, back);
+            Assert.Equal(c.LocalHasher.ComputeHash(block), s.RemoteHasher.ComputeHash(block));
+        }
     }
 }
