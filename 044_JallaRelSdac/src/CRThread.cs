@@ -169,6 +169,7 @@
           KillTimer();
           Borland.Vcl.TList list;
           Exception tmpException;
+          bool finished = false;
           try
           {
             if (FSendEvent != null)
@@ -255,7 +256,8 @@
               }
             }
 
-            if (ThreadState == TCRThreadState.tsFinished && FOnTerminate != null)
+            finished = ThreadState == TCRThreadState.tsFinished;
+            if (finished && FOnTerminate != null)
               FOnTerminate(this);
 
           }
@@ -264,7 +266,7 @@
             FDoTimerProcessing = false;
             // Frees when the thread has finished with FreeOnTerminate set, or when Dispose was put
             // off during this call. Otherwise the timer is restarted.
-            if ((ThreadState == TCRThreadState.tsFinished && FFreeOnTerminate) || FDestroyAfterTimer)
+            if ((finished && FFreeOnTerminate) || FDestroyAfterTimer)
               Free();
             else
               SetTimer();

@@ -187,6 +187,7 @@ namespace JallaRel.SecureBridge
 				this.KillTimer();
 				TList L = default(TList);
 				bool D = default(bool);
+				bool T = default(bool);
 				try 
 				{
 					// Wrappers created off the main thread cannot own a timer there, so the first
@@ -290,7 +291,8 @@ namespace JallaRel.SecureBridge
 							this.FException = null;
 						}
 					}
-					if (this.FTerminated && this.FOnTerminate != null)
+					T = this.FTerminated;
+					if (T && this.FOnTerminate != null)
 					{
 						this.FOnTerminate(this);
 					}
@@ -300,16 +302,19 @@ namespace JallaRel.SecureBridge
 					this.FDoTimerProcessing = false;
 					// The wrapper frees itself after a pass once the worker has terminated with
 					// FreeOnTerminate set, or when Dispose was called from inside a handler during
-					// this pass. Otherwise FTerminated is cleared so OnTerminate fires only once,
-					// and the timer is re-armed.
-					D = this.FTerminated && this.FFreeOnTerminate || this.FDestroyAfterTimer;
+					// this pass. Otherwise a termination already reported in this pass is cleared
+					// so OnTerminate fires only once, and the timer is re-armed.
+					D = T && this.FFreeOnTerminate || this.FDestroyAfterTimer;
 					if (D)
 					{
 						this.Free();
 					}
 					else
 					{
-						this.FTerminated = false;
+						if (T)
+						{
+							this.FTerminated = false;
+						}
 						this.SetTimer();
 					}
 				}
