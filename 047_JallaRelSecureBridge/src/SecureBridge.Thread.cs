@@ -135,7 +135,9 @@ namespace JallaRel.SecureBridge
 								Borland.Delphi.Units.System.LastException = LConnectException;
 								FChannel.DoSocketDisconnect(this, (IPEndPoint)LRemoteSocket.RemoteEndPoint);
 								TObjectHelper.Free(LRemoteSocket);
-								LChannel.Free();
+								if (LChannel != null) {
+									LChannel.Free();
+								}
 								throw;
 							}
 							
