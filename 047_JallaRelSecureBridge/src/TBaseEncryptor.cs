@@ -38,7 +38,7 @@ namespace JallaRel.SecureBridge
         [ComVisible(false)]
         public partial class EncryptorMetaclass : TBaseTransform.TransformMetaclass
         {
-            public virtual object CreateTransform(TSymmetricAlgorithm Cipher)
+            public override object CreateTransform(TSymmetricAlgorithm Cipher)
             {
                 object result = new TBaseEncryptor(Cipher);
 
