@@ -82,9 +82,9 @@ namespace JallaRel.SecureBridge {
                 reply.Write(serverPublic);
                 hashStream = new TSSH2DataStream();
                 // The hash order is fixed by the protocol: client version, server version, client
-                // KEXINIT, server KEXINIT, host key, e, f, K. Note the KEXINIT payloads are
-                // written server first here; both sides must hash the same order or the signature
-                // check fails.
+                // KEXINIT, server KEXINIT, host key, e, f, K. The base class keeps the peer's
+                // KEXINIT in FServerKEXINITPayload and its own in FClientKEXINITPayload, so on the
+                // server the client's payload is FServerKEXINITPayload and is written first.
                 clientInfo = this.FCon.ConnectionInfo;
                 hashStream.Write(clientInfo.ClientVersionString);
                 serverInfo = this.FCon.ConnectionInfo;
@@ -117,8 +117,12 @@ namespace JallaRel.SecureBridge {
                 }
             }
             finally {
-                hashStream.Free();
-                signatureStream.Free();
+                if ((hashStream != null)) {
+                    hashStream.Free();
+                }
+                if ((signatureStream != null)) {
+                    signatureStream.Free();
+                }
                 reply.Free();
             }
         }
@@ -194,7 +198,9 @@ namespace JallaRel.SecureBridge {
                 }
             }
             finally {
-                packet.Free();
+                if ((packet != null)) {
+                    packet.Free();
+                }
             }
             return result;
         }
