@@ -38,7 +38,12 @@ namespace JallaRel.SecureBridge
                             // Blocking read of exactly the amount asked for, up to the buffer
                             // size, so a partly received message is completed before the next
                             // asynchronous read is posted.
-                            NumRead = FSocket.Receive(FBuffer, 0, NeedMore, SocketFlags.None);
+                            NumRead = FSocket.Receive(FBuffer, 0, Math.Min(NeedMore, FBuffer.Length), SocketFlags.None);
+                            if (NumRead == 0)
+                            {
+                                this.Close();
+                                return;
+                            }
                             NeedMore = FHandler.OnData(FBuffer, 0, NumRead);
                         } while (!(NeedMore <= 0));
                     }

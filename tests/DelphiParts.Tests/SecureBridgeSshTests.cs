@@ -70,6 +70,37 @@ namespace DelphiParts.Tests
             Assert.Equal(new System.Security.Cryptography.HMACSHA1(macKey).ComputeHash(macInput), sent.Skip(encrypted).ToArray());
         }
 
+        // A handler that asks for more bytes than the peer sends before it closes.
+        sealed class NeedyHandler : IByteArrayHandler
+        {
+            public int Total;
+            public readonly System.Threading.ManualResetEventSlim First = new System.Threading.ManualResetEventSlim(), Closed = new System.Threading.ManualResetEventSlim();
+            public int OnData(byte[] Data, int Offset, int Length) { Total += Length; First.Set(); return 70110 - Total; }
+            public void OnClosed() => Closed.Set();
+            public void OnError(Exception Error, string msg) { }
+        }
+
+        // A message longer than the read buffer is read in buffer-sized parts, and a peer that closes before the
+        // message is complete closes the socket.
+        [Fact]
+        public void PlainSocketReadsPastItsBufferAndClosesWhenThePeerDoes()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            var client = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
+            client.Connect((System.Net.IPEndPoint)listener.LocalEndpoint);
+            var peer = listener.AcceptSocket();
+            listener.Stop();
+            var handler = new NeedyHandler();
+            new TPlainSocket(client, handler).RepeatAsyncRead();
+            peer.Send(new byte[100]);
+            Assert.True(handler.First.Wait(10000));
+            peer.Send(new byte[70000]);
+            peer.Close();
+            Assert.True(handler.Closed.Wait(10000));
+            Assert.Equal(70100, handler.Total);
+        }
+
         // The Indy handler takes its destination as host:port, and opening it with a destination but no SSH client fails.
         [Fact]
         public void IndyHandlerSplitsDestinationAndNeedsClientToOpen()
