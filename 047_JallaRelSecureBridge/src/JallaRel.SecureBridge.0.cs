@@ -302,13 +302,13 @@ namespace JallaRel.SecureBridge
             this.CheckCertificateName(NewName);
             int Index = this.FList.IndexOfObject(Cert);
             // The certificate is not in this list yet. If it is ready it is saved first, and only
-            // then is it added under NewName. An unnamed certificate takes NewName before the
-            // save, so it is never stored without a name.
+            // then is it added under NewName. It takes NewName before the save, so it is stored
+            // under the name it is listed by.
             if ((Index < 0))
             {
                 if (Cert.Ready)
                 {
-                    if (string.IsNullOrEmpty(Cert.CertName))
+                    if (Cert.CertName != NewName)
                     {
                         Cert.FCertName = NewName;
                     }

@@ -54,7 +54,7 @@ namespace JallaRel.SecureBridge
             I = this.FList.IndexOfObject(User);
             if (I < 0)
             {
-                if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(User.UserName, @"") == 0)
+                if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(User.UserName, NewName) != 0)
                 {
                     User.FUserName = NewName;
                 }

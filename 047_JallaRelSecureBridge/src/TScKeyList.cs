@@ -53,9 +53,9 @@ namespace JallaRel.SecureBridge
 			{
 				if (Key.Ready)
 				{
-					// A Ready key without a name takes the new name before saving, so storage
-					// never receives an unnamed key.
-					if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(Key.KeyName, "") == 0)
+					// A Ready key takes the new name before saving, so storage receives it under
+					// the same name it is listed by.
+					if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(Key.KeyName, NewName) != 0)
 					{
 						Key.FKeyName = NewName;
 					}
