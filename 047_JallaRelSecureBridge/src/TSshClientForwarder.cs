@@ -77,7 +77,7 @@ namespace JallaRel.SecureBridge
             FSocket = new System.Net.Sockets.Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             try {
                 if (!string.IsNullOrEmpty(cp.BindHost))
-                    JallaRel.SecureBridge.Units.ScSSHSocket.BindSocket(FSocket, cp.BindHost, FSshPort);
+                    JallaRel.SecureBridge.Units.ScSSHSocket.BindSocket(FSocket, cp.BindHost, 0);
                 JallaRel.SecureBridge.Units.ScSSHSocket.ConnectSocket(FSocket, FSshHost, FSshPort);
                 FSocket.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.KeepAlive, (cp.TCPKeepAlive ? 1 : 0));
                 // User and remote address are stored in the connection info before the handshake

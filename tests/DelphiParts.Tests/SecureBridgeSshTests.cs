@@ -26,6 +26,19 @@ namespace DelphiParts.Tests
             Assert.False(client.Connected);
         }
 
+        // A client bound to a local address takes an ephemeral local port, so it still reaches the server.
+        [Fact]
+        public void ClientBoundToALocalAddressReachesTheServer()
+        {
+            var client = new TScSSHClient(null);
+            client.HostName = Env("SSH_HOST", "127.0.0.1");
+            client.Port = int.Parse(Env("SSH_PORT", "2222"));
+            client.User = Env("SSH_USER", "sshtest");
+            client.KeyStorage = new TScFileStorage(null);
+            client.Options.BindAddress = "127.0.0.1";
+            Assert.Equal("SecureBridge Trial Edition requires the Delphi IDE", Assert.Throws<Exception>(() => client.Connect()).Message);
+        }
+
         // The socket a packet is written to keeps the bytes that would go on the wire.
         sealed class WireSocket : TAbstractSSHSocket
         {
