@@ -121,11 +121,11 @@ namespace JallaRel.SecureBridge.Design
 			StoreItem();
 			int UserIndex = 1;
 			string UserName = "user" + Borland.Vcl.Units.SysUtils.IntToStr(UserIndex);
-			if ((object)FCurItem != null)
+			if (lbItemName.Items.Count > 0)
 			{
 				// The lowest free "userN" name is chosen, starting at user1; with user1 and user2
-				// taken, this gives user3. The check only runs when an item is current.
-				while (((TScUserItem) FCurItem).IndexOf(UserName) > -1)
+				// taken, this gives user3. The check only runs when the list has users.
+				while (lbItemName.Items.IndexOf(UserName) > -1)
 				{
 					UserIndex = UserIndex + 1;
 					UserName = "user" + Borland.Vcl.Units.SysUtils.IntToStr(UserIndex);

@@ -195,8 +195,8 @@ namespace JallaRel.SecureBridge.Design
 			StoreItem();
 			LNum = 1;
 			LName = "key" + SysUtils.IntToStr(LNum);
-			if (FCurItem != null)
-				while (((TScKeyEditor)FCurItem).IndexOf(LName) > -1)
+			if (lbItemName.Items.Count > 0)
+				while (lbItemName.Items.IndexOf(LName) > -1)
 				{
 					LNum++;
 					LName = "key" + SysUtils.IntToStr(LNum);
