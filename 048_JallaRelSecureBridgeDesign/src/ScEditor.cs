@@ -91,12 +91,18 @@ namespace JallaRel.SecureBridge.Design
 				}
 				if (Save == IDYES)
 				{
-					// On Yes the modal result is set before DoSave, and the form closes even when
-					// DoSave returns false.
-					ModalResult = TModalResult.mrOk;
-					DoSave();
-					Modified = false;
-					CanClose = true;
+					// On Yes the form closes with OK only when DoSave succeeds; otherwise it stays
+					// open with its changes.
+					if (DoSave())
+					{
+						ModalResult = TModalResult.mrOk;
+						Modified = false;
+						CanClose = true;
+					}
+					else
+					{
+						CanClose = false;
+					}
 				}
 				else if (Save == IDNO)
 				{
