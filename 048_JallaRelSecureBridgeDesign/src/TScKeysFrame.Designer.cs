@@ -41,7 +41,10 @@ namespace JallaRel.SecureBridge.Design
 				if (!TScKeyEdit.ImportKey(TScKeyEdit.StaticClass, LKey))
 					LKey.Ready = ((TScKeyEditor)FCurItem).FReady;
 				else
+				{
+					((TScKeyEditor)FCurItem).SetFromKey(LKey, false, null);
 					LChanged = false;
+				}
 			}
 			finally
 			{
