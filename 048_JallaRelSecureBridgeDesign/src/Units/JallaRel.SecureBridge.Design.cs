@@ -125,8 +125,7 @@ namespace JallaRel.SecureBridge.Design
 	{
 	}
 
-	[TUnitName("JallaRel.SecureBridge.Design.ScTabEditor")]
-	public class TScTabEditorForm : TScEditorForm
+	public partial class TScTabEditorForm : TScEditorForm
 	{
 	}
 
@@ -140,8 +139,7 @@ namespace JallaRel.SecureBridge.Design
 	{
 	}
 
-	[TUnitName("JallaRel.SecureBridge.Design.ScKeysFrame")]
-	public class TScKeysFrame : TScColFrame
+	public partial class TScKeysFrame : TScColFrame
 	{
 	}
 
