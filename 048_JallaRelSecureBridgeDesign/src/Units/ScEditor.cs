@@ -123,7 +123,7 @@ namespace JallaRel.SecureBridge.Design.Units
                                 case TTypeKind.tkMethod:
                                    // Event handlers are copied as they are, so the new control
                                    // calls the same methods.
-                                   TypInfo.SetMethodProp((object)NewControl, PropList[i], TypInfo.GetMethodProp((object)Control, PropList[i]));
+                                   TypInfo.SetMethodProp((object)NewControl, PropList[i], TypInfo.GetMethodProp((object)Control, PropInfo));
                                    break;
                                 default:
                                    // Every other property kind is copied by property name.
