@@ -69,13 +69,30 @@ namespace JallaRel.UniDirect.DDEX
       // Opening with prompt checking may show the login dialog from DbConnectionSupport.Open.
       if (conn.State != ConnectionState.Open)
       {
-        Connection.ConnectionSupport.Open(true);
+        try
+        {
+          Connection.ConnectionSupport.Open(true);
+        }
+        catch
+        {
+          Connection.UnlockProviderObject();
+          throw;
+        }
       }
 
       // Root is returned before the try block, so its result is not replaced by the fallback table
       // on error.
       if (typeName.Equals(SqlDataObjectTypes.Root, StringComparison.InvariantCultureIgnoreCase))
-        return GetRootValues(conn);
+      {
+        try
+        {
+          return GetRootValues(conn);
+        }
+        finally
+        {
+          Connection.UnlockProviderObject();
+        }
+      }
 
       string schemaName = conn.Database;
 
