@@ -453,7 +453,7 @@ namespace JallaRel.UniDirect
         AddRenaming(Length, "CHARACTER_MAXIMUM_LENGTH");
         AddRenaming(Precision, "NUMERIC_PRECISION");
         AddRenaming(Scale, "NUMERIC_SCALE");
-        AddRenaming(Direction, "PARAMETER_NODE");
+        AddRenaming(Direction, "PARAMETER_MODE");
         AddRenaming(Schema, "OWNER");
         AddRenaming(Routine, "OBJECT_NAME");
         AddRenaming(Name, "ARGUMENT_NAME");
