@@ -383,7 +383,10 @@ namespace Devart.SytaTor
                 }
 
                 if (_searchHierarchy != null)
+                {
                     tvMainView.RemoveHierarchy(_searchHierarchy);
+                    _searchHierarchy = null;
+                }
 
 				// attach to project repository events
 				project.NodeDeleted += _deleteEventHandler;
