@@ -117,6 +117,65 @@ namespace Shell.Tests
         }
 
         /// <summary>
+        /// A modified project whose file changed on disk: closing the conflict box (Save As, Discard, Overwrite, Ignore)
+        /// without a choice ignores the change and leaves the file on disk as it is.
+        /// </summary>
+        [Fact]
+        public void ClosingTheDiskConflictBoxKeepsTheChangedFile()
+        {
+            Guid provider = MySqlProviderModule.Instance.Guid;
+            ServiceManager.Projects.RegisterProjectFactory(new MySqlProjectFactory(provider));
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string path = Path.Combine(folder, "Sales.mydev");
+            Directory.CreateDirectory(folder);
+            IProject project = ServiceManager.Projects.CreateProject(provider);
+            ServiceManager.Projects.OpenProject(project);
+            Timer closer = new Timer { Interval = 200 };
+            closer.Tick += delegate { Application.OpenForms.Cast<Form>().Where(form => form.Modal && form.Text == ServiceManager.Messages.DefaultCaption).ToList().ForEach(form => form.Close()); };
+            try
+            {
+                SaveOptions options = SaveOptions.ForceProjectSave;
+                Assert.True(ServiceManager.Projects.SaveProject(project, ref options, ref path));
+                string changed = File.ReadAllText(path) + "<!-- changed -->";
+                File.WriteAllText(path, changed);
+                project.Modified = true;
+                closer.Start();
+                ServiceManager.Projects.GetType().GetMethod("OnProjectChangedOnDisk", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(ServiceManager.Projects, new object[] { null, new FileSystemEventArgs(WatcherChangeTypes.Changed, folder, "Sales.mydev") });
+                Assert.Equal(changed, File.ReadAllText(path));
+            }
+            finally
+            {
+                closer.Dispose();
+                ServiceManager.Projects.RemoveProject(project);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// With two projects open there is no current project: the configuration combo is off.
+        /// </summary>
+        [Fact]
+        public void ConfigurationComboIsOffWithTwoProjects()
+        {
+            Guid provider = MySqlProviderModule.Instance.Guid;
+            ServiceManager.Projects.RegisterProjectFactory(new MySqlProjectFactory(provider));
+            IProject first = ServiceManager.Projects.CreateProject(provider), second = ServiceManager.Projects.CreateProject(provider);
+            ServiceManager.Projects.OpenProject(first);
+            ServiceManager.Projects.OpenProject(second);
+            try
+            {
+                ServiceManager.Commands.UpdateCommand("ProjectCfgCombo", "Project");
+                Assert.False(ServiceManager.Commands.FindCommand("ProjectCfgCombo", "Project").Enabled);
+            }
+            finally
+            {
+                ServiceManager.Projects.RemoveProject(second);
+                ServiceManager.Projects.RemoveProject(first);
+            }
+        }
+
+        /// <summary>
         /// The module's parser collects the alias of an UPDATE's table written with AS, as it does one written without it.
         /// </summary>
         [Fact]

@@ -956,12 +956,12 @@ namespace JallaRel.DbTools.Projects
           if (project.Modified)
           {
             // Buttons map to results 0 to 3: Save As, Discard (reload), Overwrite, Ignore; the
-            // default and cancel choices use indexes 0 and 2.
+            // default and cancel choices use indexes 0 and 3.
             result = ServiceManager.Messages.ShowCustomMessage(null,
               string.Format(SR.ProjectFileConflictChange, project.Name),
               ServiceManager.Messages.DefaultCaption,
               new string[] { SR.SaveAsButton, SR.DiscardButton, SR.OverwriteButton, SR.IgnoreButton },
-              0, 2, MessageBoxIcon.Warning);
+              0, 3, MessageBoxIcon.Warning);
             switch (result)
             {
               case 0:

@@ -1267,7 +1267,7 @@ namespace Devart.SytaTor.Projects
                                   String.Format(ProjectsSR.ProjectFileConflictChange, project.Name),
                                   ServiceManager.Messages.DefaultCaption,
                                   new string[] {GlossaryRes.SaveAsButton, GlossaryRes.DiscardButton, GlossaryRes.OverwriteButton, GlossaryRes.IgnoreButton},
-                                  0, 2, MessageBoxIcon.Exclamation);
+                                  0, 3, MessageBoxIcon.Exclamation);
 
                         SaveOptions saveOptions = SaveOptions.DiscardChanges;
                         string moniker = project.ProjectPath;
@@ -1413,7 +1413,7 @@ namespace Devart.SytaTor.Projects
 		#region Config Manager Command Handling
 		private void UpdateProjectCfgCombo(ICommand command, ref CommandStatus status, object arg)
 		{
-			command.Enabled = projects.Count > 0 && !((IProjectUpdateManager)ServiceManager.GetService(typeof(IProjectUpdateManager))).IsBusy;
+			command.Enabled = CurrentProject != null && !((IProjectUpdateManager)ServiceManager.GetService(typeof(IProjectUpdateManager))).IsBusy;
 			status = CommandStatus.Supported;
 		}
 
