@@ -42,7 +42,7 @@ internal sealed class ProjectUpdateManager : IProjectUpdateManager, IProjectUpda
 			}
 		}
 
-		if (cancel)
+		if (cancel && index >= 0)
 		{
 			// Warns with the operation of the task at the current position, so the message matches
 			// what is running now.
@@ -318,7 +318,17 @@ internal sealed class ProjectUpdateManager : IProjectUpdateManager, IProjectUpda
 
 		// This first notice carries no project or configuration and marks the start of the whole
 		// batch; a cancel here ends the update before any task runs.
-		if (RaiseUpdateStarting(new ProjectUpdateStartingEventArgs(null, null, this.operation, updateSettings)))
+		bool batchCanceled;
+		try
+		{
+			batchCanceled = RaiseUpdateStarting(new ProjectUpdateStartingEventArgs(null, null, this.operation, updateSettings));
+		}
+		catch
+		{
+			FinishUpdate();
+			throw;
+		}
+		if (batchCanceled)
 		{
 			FinishUpdate();
 			return;
@@ -347,9 +357,9 @@ internal sealed class ProjectUpdateManager : IProjectUpdateManager, IProjectUpda
 		if (projects.Count == 0)
 			throw new InvalidOperationException("You should open any project first in order to configure it.");
 
-		// The configurations of the first open project are edited, but the modified flag is set on
-		// the current project.
-		ServiceManager.Projects.CurrentProject.Modified |= ConfigurationManagerForm.EditCfgs(projects[0].Configurations);
+		// The configurations of the first open project are edited, and the modified flag is set on
+		// that same project.
+		projects[0].Modified |= ConfigurationManagerForm.EditCfgs(projects[0].Configurations);
 
 		((ProjectService)ServiceManager.Projects).RefreshConfigurationList(ServiceManager.Projects.CurrentProject);
 	}
