@@ -297,8 +297,8 @@ internal class ActionListBox : ListBox
 	{
 		base.OnKeyPress(e);
 
-		// Carriage return fires the selected item; SelectedIndex can be -1 here.
-		if (e.KeyChar == (char)13)
+		// Carriage return fires the selected item, if any.
+		if (e.KeyChar == (char)13 && SelectedIndex >= 0)
 			OnItemClicked(SelectedIndex);
 	}
 

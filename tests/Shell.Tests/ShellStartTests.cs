@@ -70,6 +70,19 @@ namespace Shell.Tests
             }
         }
 
+        /// <summary>Enter on the start page's action list with no item selected does nothing.</summary>
+        [Fact]
+        public void StartPageActionsIgnoreEnterWithNoItemSelected()
+        {
+            Shell.Start();
+            using (Control workspace = (Control)Activator.CreateInstance(System.Reflection.Assembly.Load("054_SytaTor").GetType("WorkspaceControl"), true))
+            {
+                ListBox actions = (ListBox)workspace.GetType().GetField("lbActions", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(workspace);
+                Assert.Equal(-1, actions.SelectedIndex);
+                typeof(ListBox).GetMethod("OnKeyPress", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(actions, new object[] { new KeyPressEventArgs('\r') });
+            }
+        }
+
         /// <summary>A dialog comes back at the size it was closed with (kept unscaled by the font's scaling, rescaled on load).</summary>
         [Fact]
         public void DialogOpensAtTheSizeItClosedWith()
