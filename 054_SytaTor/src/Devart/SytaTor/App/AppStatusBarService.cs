@@ -95,10 +95,10 @@ namespace Devart.SytaTor.App
 
         public bool Visible
         {
-            get { return statusBar.Visible; }
+            get { return statusBar != null && statusBar.Visible; }
             set
             {
-                if (value != statusBar.Visible)
+                if (statusBar != null && value != statusBar.Visible)
                     statusBar.Visible = value;
             }
         }
@@ -175,6 +175,9 @@ namespace Devart.SytaTor.App
         /// </summary>
         private void SetAnimation(Bitmap animation)
         {
+            if (animationLink == null)
+                return;
+
             if (animation != null)
             {
                 this.animation.Glyph = animation;
