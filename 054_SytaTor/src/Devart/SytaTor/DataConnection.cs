@@ -779,7 +779,7 @@ namespace Devart.SytaTor
                     if(providerName == string.Empty)
                         providerName = SR.UnknownProviderName;
 
-                    return string.Format(Name + " ({0})", providerName);
+                    return string.Format("{0} ({1})", Name, providerName);
                 }
                 else 
                     return Name;
