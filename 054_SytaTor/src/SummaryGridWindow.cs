@@ -62,6 +62,7 @@ internal class SummaryGridWindow : ToolWindowControl, IRecordContentsView
             // Reset each run so a previous folder or flat result does not change how the new rows
             // are read.
             oneObject = false;
+            this.summaryObjects = null;
             ISummaryObject curSumObject = e.GetSummary();
             string objType = string.Empty;
 
@@ -90,9 +91,7 @@ internal class SummaryGridWindow : ToolWindowControl, IRecordContentsView
                                 if (dbObjectFolder != null)
                                 {
                                     objType = dbObjectFolder.ItemType + "Folder";
-                                    // A folder result holds many rows per key, so the whole list
-                                    // is stored under the parent object and flattened on display.
-                                    oneObject = true;
+                                    // A folder gets its own entry like any other summary object.
                                 }
                                 else
                                     objType = string.Empty;
@@ -109,7 +108,7 @@ internal class SummaryGridWindow : ToolWindowControl, IRecordContentsView
                         }
                     }
 
-                    // Adds the parent after any per-object entries; a folder found mid-loop leaves
+                    // Adds the parent after any per-object entries; a row value found mid-loop leaves
                     // those earlier entries in place.
                     if (oneObject)
                         this.summaryObjects.Add(curSumObject, rowsInfo);
@@ -276,8 +275,11 @@ internal class SummaryGridWindow : ToolWindowControl, IRecordContentsView
         {
             foreach (ISummaryObject obj in this.summaryObjects.Keys)
             {
-                // The counter advances for every key, including ones that are not database
-                // objects.
+                if (this.summaryObjects[obj] == null || this.summaryObjects[obj].Count <= 0)
+                    continue;
+
+                // The counter advances for every key that added a row, including ones that are
+                // not database objects.
                 if (ret.Contains(k++) && (obj is IDbObject || obj is IDbObjectCollection))
                     objects.Add(obj);
             }
