@@ -87,10 +87,12 @@ internal class WorkspaceContext : IToolbarSet
 	{
 		bool result = false;
 
-		// Despite its name, this searches every registered context, active or not, including this
-		// one, and matches bars by reference; break leaves only the inner loop.
+		// Searches every other active registered context and matches bars by reference; break
+		// leaves only the inner loop.
 		foreach (IToolbarSet curContext in ((CommandBarBase)ServiceManager.CommandBars).ContextCollection)
 		{
+			if (curContext == this || !curContext.IsActive)
+				continue;
 			foreach (ICommandBar curCmdBar in curContext.CommandBars)
 			{
 				if (curCmdBar == cmdBar)
@@ -133,7 +135,7 @@ internal class WorkspaceContext : IToolbarSet
 		if (!IsActive)
 			return;
 
-		// The flag is cleared before the loop, but ExistsInActive does not read it.
+		// The flag is cleared before the loop; ExistsInActive skips this context.
 		isActive = false;
 
 		foreach (ICommandBar curCmdBar in this.CommandBars)
