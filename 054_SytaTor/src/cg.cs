@@ -498,8 +498,7 @@ internal sealed class ComboBoxCommandItem : CommandBarItemBase, ICommandBarCombo
 
         // Editable combos also listen for index changes, but act on them only when an item is
         // actually chosen.
-        if (ControlType != CommandBarControlType.EditableCombo)
-            repository.SelectedIndexChanged += new EventHandler(RepositoryItemSelectedIndexChanged);
+        repository.SelectedIndexChanged += new EventHandler(RepositoryItemSelectedIndexChanged);
         repository.DrawItem += new ListBoxDrawItemEventHandler(RepositoryItemDrawItem);
 
         hostBar.BarManager.RepositoryItems.Add(repository);
