@@ -398,9 +398,9 @@ namespace Devart.SytaTor.Wizards
         {
             bool newState = false;
             GridView gridView = (GridView)sender;
-			// With a modifier key held while the view is busy, the click is left to the grid's own
+			// With a modifier key held, or while the view is busy, the click is left to the grid's own
 			// selection handling.
-			if (!gridView.IsDefaultState && Control.ModifierKeys != Keys.None)
+			if (!gridView.IsDefaultState || Control.ModifierKeys != Keys.None)
 			{
 				return;
 			}
