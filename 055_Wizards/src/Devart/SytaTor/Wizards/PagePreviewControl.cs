@@ -14,10 +14,10 @@ namespace Devart.SytaTor.Wizards
     /// </summary>
     private static Size A4 = new Size(210, 297);
     private static Size A3 = new Size(297, 420);
-    private static Size Letter = new Size(184, 267);
+    private static Size Letter = new Size(216, 279);
 
     private static Size Legal = new Size(216, 356); 
-    private static Size Tabloid = new Size(216, 280);
+    private static Size Tabloid = new Size(279, 432);
 
     private PageOrientation orientation;
     private PageFormat pageFormat;
@@ -54,6 +54,8 @@ namespace Devart.SytaTor.Wizards
       get { return this.orientation;}
       set 
       { 
+        if (this.orientation == value)
+          return;
         this.orientation = value;  
         // Rotates the stored margins a quarter turn so each one follows its edge when the
         // orientation changes.
