@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Devart.SytaTor;
 using Devart.SytaTor.Wizards;
@@ -67,12 +68,9 @@ namespace Shell.Tests
             Assert.Equal(0x1A, dbf[dbf.Length - 1]);
         }
 
-        [Fact]
-        public void SqlFormattingWizardRewritesTheChosenFiles()
+        /// <summary>Runs the formatting wizard on one file, with its closing message turned off.</summary>
+        private static void FormatFile(string file)
         {
-            Shell.Start();
-            string file = Path.GetTempFileName();
-            File.WriteAllText(file, "select 1 from dual");
             // The MySQL module's language service, as the shell asks its factory for it; its formatter puts keywords in
             // the case the formatting options give (upper by default).
             SqlFormattingWizard wizard = new SqlFormattingWizard((ILanguageService)MySqlProviderModule.Instance.CreateObject("LanguageService"));
@@ -82,7 +80,27 @@ namespace Shell.Tests
             wizard.SetProperty("WizardPropertySelectedItems", new[] { file });
             wizard.Execute();
             Assert.Null(wizard.Error);
+        }
+
+        [Fact]
+        public void SqlFormattingWizardRewritesTheChosenFiles()
+        {
+            Shell.Start();
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "select 1 from dual");
+            FormatFile(file);
             Assert.Equal("SELECT 1 FROM DUAL", File.ReadAllText(file));
+        }
+
+        /// <summary>A file whose byte order mark names its encoding is written back in that encoding.</summary>
+        [Fact]
+        public void SqlFormattingWizardKeepsTheFileEncoding()
+        {
+            Shell.Start();
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "select 'é' from dual", System.Text.Encoding.Unicode);
+            FormatFile(file);
+            Assert.Equal(System.Text.Encoding.Unicode.GetPreamble().Concat(System.Text.Encoding.Unicode.GetBytes("SELECT 'é' FROM DUAL")), File.ReadAllBytes(file));
         }
 
         /// <summary>The module's formatter changes the case of keywords only: strings, quoted names, names and comments

@@ -234,10 +234,12 @@ namespace Devart.SytaTor.Wizards
 			try
 			{
 				string sourceContent;
+				Encoding encoding;
 				string result; 
 				using (StreamReader sr = new StreamReader(path, System.Text.Encoding.Default))
 				{
 					sourceContent = sr.ReadToEnd();
+					encoding = sr.CurrentEncoding;
 				  // Text with a null character after its first position is taken as binary and
 				  // left untouched.
 				  if (sourceContent.IndexOf('\0') > 0)
@@ -264,9 +266,8 @@ namespace Devart.SytaTor.Wizards
 				}
 				else
 				{
-					// Written back with the same system default encoding that was used for
-					// reading.
-					using (StreamWriter sw = new StreamWriter(path, false, Encoding.Default))
+					// Written back with the same encoding that the reader used or detected.
+					using (StreamWriter sw = new StreamWriter(path, false, encoding))
 						sw.Write(result);
 				}
 	
