@@ -48,7 +48,8 @@ namespace MyWebService
 			sql += " where Username = ";
 			sql += "@Username";
 			//declare and open a new connection
-			SqlConnection cn = new SqlConnection(ConfigurationSettings.AppSettings["cons"]);
+			using (SqlConnection cn = new SqlConnection(ConfigurationSettings.AppSettings["cons"]))
+			{
 			cn.Open();
 			//declare command
 			SqlCommand cmd = new SqlCommand(sql,cn);
@@ -64,6 +65,7 @@ namespace MyWebService
 			}
 			//close the connection
 			cn.Close();
+			}
 		}
 		catch(Exception e)
 		{

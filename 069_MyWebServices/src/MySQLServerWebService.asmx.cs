@@ -50,20 +50,22 @@ namespace MyWebServices
 				string strSQL;
 				strSQL = "select count(*) from tblCustomers ";
 				strSQL = strSQL + " where Username = @Username";
-				SqlConnection conn = new SqlConnection(ConfigurationSettings.AppSettings["conn"]);
-				conn.Open();
-				SqlCommand cmd = new SqlCommand(strSQL, conn);
-				cmd.Parameters.Add("@Username", SqlDbType.NVarChar).Value = Username ?? string.Empty;
-				object result = cmd.ExecuteScalar();
-				if (Conversions.ToDouble(result) > 0)
+				using (SqlConnection conn = new SqlConnection(ConfigurationSettings.AppSettings["conn"]))
 				{
-					ReturnValue = true;
+					conn.Open();
+					SqlCommand cmd = new SqlCommand(strSQL, conn);
+					cmd.Parameters.Add("@Username", SqlDbType.NVarChar).Value = Username ?? string.Empty;
+					object result = cmd.ExecuteScalar();
+					if (Conversions.ToDouble(result) > 0)
+					{
+						ReturnValue = true;
+					}
+					else
+					{
+						ReturnValue = false;
+					}
+					conn.Close();
 				}
-				else
-				{
-					ReturnValue = false;
-				}
-				conn.Close();
 			}
 			catch(Exception e)
 			{
