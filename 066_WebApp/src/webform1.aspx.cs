@@ -122,14 +122,18 @@ namespace WebApp {
                 strSQLCustomer = strSQLCustomer + "order by UserName ASC";
                 // The connection string comes from the appSettings key "cons".
                 MyConnection = new SqlConnection(ConfigurationSettings.AppSettings["cons"]);
-                MyConnection.Open();
-                MyCommand = new SqlCommand(Convert.ToString(strSQLCustomer), MyConnection);
-                MyReader = MyCommand.ExecuteReader();
-                // The data source is a live reader, so DataBind must read it before the connection
-                // closes below.
-                lstUsers.DataSource = MyReader;
-                lstUsers.DataBind();
-                MyConnection.Close();
+                try {
+                    MyConnection.Open();
+                    MyCommand = new SqlCommand(Convert.ToString(strSQLCustomer), MyConnection);
+                    MyReader = MyCommand.ExecuteReader();
+                    // The data source is a live reader, so DataBind must read it before the connection
+                    // closes below.
+                    lstUsers.DataSource = MyReader;
+                    lstUsers.DataBind();
+                    MyReader.Close();
+                } finally {
+                    MyConnection.Close();
+                }
             }
         }
 
@@ -139,11 +143,15 @@ namespace WebApp {
 
         private void Select1_ServerChange(object sender, System.EventArgs e) {
             object i = 0;
+            string script = "";
 
             // The loop runs from index 0 to Count - 1 inclusive, so an empty list shows nothing.
             for (i = 0; Convert.ToInt32(i) <= Convert.ToInt32((Select1.Items.Count - 1)); i = Convert.ToInt32(i) + 1) {
                 // One box per item, in list order, showing that item's Selected flag.
-                Interaction.MsgBox(Select1.Items[Convert.ToInt32(i)].Selected, MsgBoxStyle.OkOnly, null);
+                script = script + "alert('" + Convert.ToString(Select1.Items[Convert.ToInt32(i)].Selected) + "');";
+            }
+            if (script.Length > 0) {
+                this.RegisterStartupScript("Select1Selected", "<script>" + script + "</script>");
             }
         }
 
