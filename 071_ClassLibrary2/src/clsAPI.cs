@@ -11,14 +11,18 @@ namespace ClassLibrary2
         /// </summary>
         [DllImport("advapi32.dll", EntryPoint = "GetUserNameA", CharSet = CharSet.Auto, SetLastError = true)]
         public static extern long GetUserName([MarshalAs(UnmanagedType.VBByRefStr)] ref string lpBuffer, long nSize);
+
+        [DllImport("advapi32.dll", EntryPoint = "GetUserNameA", CharSet = CharSet.Ansi, SetLastError = true)]
+        private static extern bool GetUserNameNative(System.Text.StringBuilder lpBuffer, ref int nSize);
         
         public object getUsers()
         {
             int retVal;
-            string strBuffer = "";
-            // The checked cast throws OverflowException if the returned value falls outside int
-            // range.
-            retVal = checked((int)GetUserName(ref strBuffer, 10L));
+            System.Text.StringBuilder sbBuffer = new System.Text.StringBuilder(257);
+            int nSize = sbBuffer.Capacity;
+            // A non-zero value means the lookup succeeded.
+            retVal = GetUserNameNative(sbBuffer, ref nSize) ? 1 : 0;
+            string strBuffer = retVal != 0 ? sbBuffer.ToString() : "";
             // The name is returned upper-cased, so callers should compare against upper-case text.
             string qw = Strings.UCase(strBuffer);
             return qw;
