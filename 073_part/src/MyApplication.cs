@@ -9,7 +9,7 @@ public class MyApplication : System.Web.HttpApplication {
 
     public string CurrentTime() {
         // The "r" pattern gives RFC 1123 text, identical under every culture.
-        string CurrentTime = System.DateTime.Now.ToString("r");
+        string CurrentTime = System.DateTime.UtcNow.ToString("r");
         return CurrentTime;
     }
 }
