@@ -88,9 +88,9 @@ namespace JallaRel.DbTools
 
 		public override int GetHashCode()
 		{
-			// This is the reference hash, so equal requests can hash differently; hashed lookups
-			// won't match them by value.
-			return base.GetHashCode();
+			// Combines the same four fields that Equals compares, so equal requests hash alike.
+			return debugEngineId.GetHashCode() ^ provider.GetHashCode() ^ position.GetHashCode() ^
+				(moniker == null ? 0 : moniker.GetHashCode());
 		}
 	}
 
