@@ -82,7 +82,7 @@ namespace JallaRel.Oracle
 			{
                 // Only SQL trace is stopped on dispose. PL/SQL trace is left as is, and the
                 // connection is then detached.
-                if ((traceState & TraceState.SqlTrace) == TraceState.SqlTrace)
+                if (oracleConnection != null && oracleConnection.State == ConnectionState.Open && (traceState & TraceState.SqlTrace) == TraceState.SqlTrace)
                 {
 					SqlTraceStop();
 				}
@@ -319,7 +319,7 @@ namespace JallaRel.Oracle
 
 				// Tracing is stopped on the old connection before the switch, so no trace flag is
 				// left that refers to a connection this object no longer holds.
-				if (oracleConnection != null && (traceState & TraceState.SqlTrace) == TraceState.SqlTrace)
+				if (oracleConnection != null && oracleConnection.State == ConnectionState.Open && (traceState & TraceState.SqlTrace) == TraceState.SqlTrace)
 				{
 					SqlTraceStop();
 				}
