@@ -926,8 +926,10 @@ internal class ConnectionEditorForm : SizeableDialog, IDataConnectionEditorForm
 		if (!(newPage == dataSourceTabPage || editor != null))
 
 		#endregion
-
+		{
+			Cancel = true;
 			tabControl.SelectedTab = dataSourceTabPage;
+		}
 	}
 
 

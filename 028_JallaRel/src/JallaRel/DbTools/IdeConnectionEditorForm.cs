@@ -556,7 +556,7 @@ namespace JallaRel.DbTools
             tpConnection,
             tpAll});
             tabControl.TextTips = false;
-            tabControl.SelectionChanging += new SelectTabHandler(OnTabControl_SelectionChanging);
+            tabControl.SelectionChanging += new CancelSelectTabHandler(OnTabControl_SelectionChanging);
             tabControl.SelectionChanged += new SelectTabHandler(OnTabControl_SelectionChanged);
 
             tpDataSource.Controls.AddRange(new Control[] {
@@ -931,11 +931,12 @@ namespace JallaRel.DbTools
         }
         
         
-        private void OnTabControl_SelectionChanging(TabControl viewedTabControl, TabPage oldTabPage, TabPage newTabPage)
+        private void OnTabControl_SelectionChanging(TabControl viewedTabControl, TabPage oldTabPage, TabPage newTabPage, ref bool cancel)
         {
             // Leaving Data Source is refused until a provider editor has loaded.
             if (newTabPage != tpDataSource && dataConnectionEditor == null)
             {
+                cancel = true;
                 tabControl.SelectedTab = tpDataSource;
             }
         }
