@@ -116,6 +116,11 @@ partial class ErrorListControl : ToolWindowControl, IClipboardUser
     {
         if (disposing)
         {
+            ErrorListService list = (ErrorListService)ServiceManager.ErrorList;
+            list.ErrorAdded -= new ErrorListEventHandler(AddError);
+            list.ErrorChanged -= new ErrorListEventHandler(UpdateError);
+            list.ErrorRemoved -= new ErrorListEventHandler(RemoveError);
+
             SaveLayout();
 
             if (barManager != null)
@@ -409,11 +414,13 @@ partial class ErrorListControl : ToolWindowControl, IClipboardUser
     /// </summary>
     public void RefreshLastRow()
     {
-        int count = this.gridView.RowCount - 1;
+        int count = this.ds.Tables[0].Rows.Count - 1;
+        if (count < 0)
+            return;
         IError err = (IError)this.ds.Tables[0].Rows[count][(int)ColumnIndex.Error];
         if (err != null)
         {
-            this.ds.Tables[0].Rows[(this.gridView.RowCount - 1)][(int)ColumnIndex.Column] = (err.Column <= 0) ? (object)DBNull.Value : err.Column.ToString();
+            this.ds.Tables[0].Rows[count][(int)ColumnIndex.Column] = (err.Column <= 0) ? (object)DBNull.Value : err.Column.ToString();
             this.gridView.RefreshRow(this.gridView.GetRowHandle(count));
         }
     }

@@ -151,6 +151,11 @@ namespace JallaRel.DbTools
 		{
 			if (disposing)
 			{
+				ErrorListService errorList = (ErrorListService)ServiceManager.ErrorList;
+				errorList.ErrorAdded -= new ErrorListEventHandler(error_ErrorAdded);
+				errorList.ErrorChanged -= new ErrorListEventHandler(error_ErrorChanged);
+				errorList.ErrorRemoved -= new ErrorListEventHandler(error_ErrorRemoved);
+
 				// Settings are saved before the manager is disposed, while the word-wrap item
 				// still holds its state.
 				SaveMemento();
