@@ -277,25 +277,12 @@ internal class ConnectionEditorForm : SizeableDialog, IDataConnectionEditorForm
 		else
 			if (currentIndex != -1)
 			{
-				ShowEditor(GetListedProvider(currentIndex));
+				ShowEditor(ServiceManager.Providers[providerListBox.Items[currentIndex]]);
 				if (editor != null)
 					pager.SelectedIndex = 1;
 			}
 	
 		#endregion
-	}
-
-	/// <summary>The provider shown at a list position: providers without a display name are not listed.</summary>
-	private IDatabaseProvider GetListedProvider(int listIndex)
-	{
-		foreach (IDatabaseProvider provider in ServiceManager.Providers)
-		{
-			if (provider.DisplayName == string.Empty)
-				continue;
-			if (listIndex-- == 0)
-				return provider;
-		}
-		return null;
 	}
 
 	private void ShowEditor(IDatabaseProvider provider)
@@ -728,7 +715,7 @@ internal class ConnectionEditorForm : SizeableDialog, IDataConnectionEditorForm
 
 		try
 		{
-			ShowEditor(GetListedProvider(providerListBox.SelectedIndex));
+			ShowEditor(ServiceManager.Providers[providerListBox.Items[providerListBox.SelectedIndex]]);
 			// currentIndex is set only after ShowEditor succeeds. A failed switch keeps the old
 			// index, so choosing the same entry again retries the load.
 			currentIndex = providerListBox.SelectedIndex;
@@ -755,7 +742,7 @@ internal class ConnectionEditorForm : SizeableDialog, IDataConnectionEditorForm
 			if (connectionString == "")
 				throw new DbToolsException(SR.ConnectionEditorForm_EmptyConnectionString);
 
-			IDatabaseProvider provider = GetListedProvider(currentIndex);
+			IDatabaseProvider provider = ServiceManager.Providers[providerListBox.Items[currentIndex]];
 			// The existing connection is reused only when the provider is unchanged; a different
 			// provider needs a new connection of its own type.
 			if (currentConnection == null || provider.Guid != currentConnection.Provider)
@@ -796,7 +783,7 @@ internal class ConnectionEditorForm : SizeableDialog, IDataConnectionEditorForm
 			if (strconn == "")
 				throw new InvalidOperationException(SR.ConnectionEditorForm_EmptyConnectionString);
 
-			IDataConnectionSupport support = (IDataConnectionSupport)GetListedProvider(providerListBox.SelectedIndex).CreateObject("DataConnectionSupport");
+			IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[providerListBox.Items[providerListBox.SelectedIndex]].CreateObject("DataConnectionSupport");
 
 			// The connection is opened only to prove that the settings work, and is disposed
 			// straight away.

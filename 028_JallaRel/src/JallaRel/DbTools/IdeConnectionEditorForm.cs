@@ -304,25 +304,13 @@ namespace JallaRel.DbTools
             
             if (selectedProviderIndex != -1)
             {
-                // selectedProviderIndex counts list items, so it is mapped back to the provider
-                // shown at that position, skipping providers with an empty display name.
-                LoadProviderInfo(GetListedProvider(selectedProviderIndex));
+                // selectedProviderIndex counts list items, so the provider is looked up by the
+                // display name shown at that position.
+                LoadProviderInfo((IDatabaseProvider)ServiceManager.Providers[lbxProvider.Items[selectedProviderIndex]]);
 
                 if (dataConnectionEditor != null)
                     lbxPager.SelectedIndex = 1; // Connection page
             }
-        }
-
-        private IDatabaseProvider GetListedProvider(int listIndex)
-        {
-            foreach (IDatabaseProvider provider in ServiceManager.Providers)
-            {
-                if (provider.DisplayName == string.Empty)
-                    continue;
-                if (listIndex-- == 0)
-                    return provider;
-            }
-            return null;
         }
         //---------------------//
         // LoadProviderInfo    //
@@ -739,7 +727,7 @@ namespace JallaRel.DbTools
 
             try
             {
-                 LoadProviderInfo(GetListedProvider(lbxProvider.SelectedIndex));
+                 LoadProviderInfo((IDatabaseProvider)ServiceManager.Providers[lbxProvider.Items[lbxProvider.SelectedIndex]]);
                 // The index is recorded only after a successful load, so a failed provider can be
                 // selected again to retry.
                 selectedProviderIndex = lbxProvider.SelectedIndex;
@@ -767,7 +755,7 @@ namespace JallaRel.DbTools
                     throw new DbToolsException(Devart.SytaTor.SR.ConnectionEditorForm_EmptyConnectionString);
                     
                 
-                IDatabaseProvider provider = GetListedProvider(selectedProviderIndex);
+                IDatabaseProvider provider = (IDatabaseProvider)ServiceManager.Providers[lbxProvider.Items[selectedProviderIndex]];
                 // A new connection object is made when creating, or when the provider was
                 // switched, so settings are never saved into another provider's connection.
                 if (dataConnection == null || (provider.Guid != dataConnection.Provider))
@@ -806,7 +794,7 @@ namespace JallaRel.DbTools
             
                 // The test uses a fresh provider connection with the edited string and does not
                 // touch dataConnection.
-                IDatabaseProvider provider = GetListedProvider(lbxProvider.SelectedIndex);
+                IDatabaseProvider provider = (IDatabaseProvider)ServiceManager.Providers[lbxProvider.Items[lbxProvider.SelectedIndex]];
                 IDataConnectionSupport support = (IDataConnectionSupport)provider.CreateObject("DataConnectionSupport");
                 IDbConnection conn = support.CreateIDbConnection();
                 conn.ConnectionString = realConnectionString;
