@@ -144,7 +144,7 @@ namespace DelphiParts.Tests
                 cmd.SetSQL("select * from rdb$database");
                 cmd.Prepare();
                 object plan = null;
-                cmd.GetProp(83 /* prPlan */, ref plan);
+                cmd.GetProp(JallaRel.IbDac.Units.IBCClasses.prPlan, ref plan);
                 cmd.Free();
                 Assert.Equal("PLAN (RDB$DATABASE NATURAL)", plan);
             });

@@ -96,7 +96,7 @@ namespace DelphiParts.Tests
                     cmd.SetSQL(sql);
                     cmd.Execute();
                     object rows = null;
-                    Assert.True(cmd.GetProp(13, ref rows));
+                    Assert.True(cmd.GetProp(JallaRel.Dac.Units.CRAccess.prRowsProcessed, ref rows));
                     Assert.Equal(1, rows);
                 }
             }
