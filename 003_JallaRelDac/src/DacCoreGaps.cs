@@ -4,7 +4,7 @@ using Borland.Vcl;
 
 namespace JallaRel.Dac
 {
-	// Members the DBAccess core (JallaRel.Dac.DBAccess*.cs, DBAccess.HelperTypes.cs, DBAccess.DataSetUtils.cs, TCustomDASQL.2.cs, Partials83) calls
+	// Members the DBAccess core (JallaRel.Dac.DBAccess*.cs, DBAccess.HelperTypes.cs, DBAccess.DataSetUtils.cs, TCustomDASQL.Methods.cs, Partials83) calls
 	// and no file declares, written from their callers.
 	public partial class TMacros
 	{

@@ -3,7 +3,7 @@ using Borland.Vcl;
 
 namespace JallaRel.Dac
 {
-	// The fields of TCustomDASQL (TCustomDASQL.2.cs holds its methods), which no copy declares: written from the
+	// The fields of TCustomDASQL (TCustomDASQL.Methods.cs holds its methods), which no copy declares: written from the
 	// methods that use them. Built with that file.
 	public partial class TCustomDASQL
 	{
