@@ -43,7 +43,7 @@ namespace JallaRel.Dac.Design
 	{
 		// What FindAllMemos gathers: the memos of a form and of the frames on it.
 		struct FindAllMemosArgClass { public TMemo[] MemoArr; }
-		// The editor's state (TCREditorForm.2.cs) and the Windows constants it tests.
+		// The editor's state (TCREditorForm.Methods.cs) and the Windows constants it tests.
 		const int IDYES = 6, IDNO = 7, MB_YESNOCANCEL = 3, MB_ICONQUESTION = 0x20, WA_INACTIVE = 0;
 		const int VK_TAB = 9, VK_CONTROL = 17, VK_MENU = 18, VK_ESCAPE = 27, VK_F4 = 115;
 		const uint WM_KEYFIRST = 0x100, WM_KEYLAST = 0x109;
