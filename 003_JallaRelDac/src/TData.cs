@@ -128,13 +128,13 @@ namespace JallaRel.Dac
 		/// </summary>
 		internal TExpressionNode AllocNode()
 		{
-			TExpressionNode TExpressionNode = new TExpressionNode();
-			TExpressionNode.NextAlloc = FirstAlloc;
-			FirstAlloc = TExpressionNode;
-			TExpressionNode.LeftOperand = null;
-			TExpressionNode.RightOperand = null;
-			TExpressionNode.NextOperand = null;
-			return TExpressionNode;
+			TExpressionNode Node = new TExpressionNode();
+			Node.NextAlloc = FirstAlloc;
+			FirstAlloc = Node;
+			Node.LeftOperand = null;
+			Node.RightOperand = null;
+			Node.NextOperand = null;
+			return Node;
 		}
 
 		/// <summary>
@@ -143,73 +143,73 @@ namespace JallaRel.Dac
 		/// </summary>
 		internal TExpressionNode OrExpr()
 		{
-			TExpressionNode TExpressionNode;
-			TExpressionNode TExpressionNode2 = AndExpr();
+			TExpressionNode Node;
+			TExpressionNode Left = AndExpr();
 			while (Code == 19)
 			{
 				Code = Parser.GetNext(out StrLexem);
-				TExpressionNode = AllocNode();
-				TExpressionNode.NodeType = TExpressionType.ntOr;
-				TExpressionNode.LeftOperand = TExpressionNode2;
-				TExpressionNode.RightOperand = AndExpr();
-				TExpressionNode2 = TExpressionNode;
+				Node = AllocNode();
+				Node.NodeType = TExpressionType.ntOr;
+				Node.LeftOperand = Left;
+				Node.RightOperand = AndExpr();
+				Left = Node;
 			}
-			return TExpressionNode2;
+			return Left;
 		}
 
 		internal TExpressionNode AndExpr()
 		{
-			TExpressionNode TExpressionNode;
-			TExpressionNode TExpressionNode2 = Condition();
+			TExpressionNode Node;
+			TExpressionNode Left = Condition();
 			while (Code == 13)
 			{
 				Code = Parser.GetNext(out StrLexem);
-				TExpressionNode = AllocNode();
-				TExpressionNode.NodeType = TExpressionType.ntAnd;
-				TExpressionNode.LeftOperand = TExpressionNode2;
-				TExpressionNode.RightOperand = Condition();
-				TExpressionNode2 = TExpressionNode;
+				Node = AllocNode();
+				Node.NodeType = TExpressionType.ntAnd;
+				Node.LeftOperand = Left;
+				Node.RightOperand = Condition();
+				Left = Node;
 			}
-			return TExpressionNode2;
+			return Left;
 		}
 
 		internal TExpressionNode Condition()
 		{
-			TExpressionNode TExpressionNode = null;
+			TExpressionNode Node = null;
 			// A comparison starts with an argument token. The operator code picks the node type.
 			// Code 15 must be followed by 18, optionally with 17 in between, which turns the node
 			// into not-equal. Code 17 must be followed by 16 and gives not-like.
 			if (((Code >= 9 && Code < 13) || Code == -103) || Code == -105 || Code == -106)
 			{
-				TExpressionNode = AllocNode();
-				TExpressionNode.LeftOperand = Argument();
-				int result = Code;
+				Node = AllocNode();
+				Node.LeftOperand = Argument();
+				int OperatorCode = Code;
 				switch (Code)
 				{
 					case 1:
 					case 15:
-						TExpressionNode.NodeType = TExpressionType.ntEqual;
+						Node.NodeType = TExpressionType.ntEqual;
 						break;
 					case 2:
-						TExpressionNode.NodeType = TExpressionType.ntMore;
+						Node.NodeType = TExpressionType.ntMore;
 						break;
 					case 3:
-						TExpressionNode.NodeType = TExpressionType.ntLess;
+						Node.NodeType = TExpressionType.ntLess;
 						break;
 					case 4:
-						TExpressionNode.NodeType = TExpressionType.ntMoreEqual;
+						Node.NodeType = TExpressionType.ntMoreEqual;
 						break;
 					case 5:
-						TExpressionNode.NodeType = TExpressionType.ntLessEqual;
+						Node.NodeType = TExpressionType.ntLessEqual;
 						break;
 					case 6:
-						TExpressionNode.NodeType = TExpressionType.ntNoEqual;
+						Node.NodeType = TExpressionType.ntNoEqual;
 						break;
 					case 16:
-						TExpressionNode.NodeType = TExpressionType.ntLike;
+						Node.NodeType = TExpressionType.ntLike;
 						break;
 					case 17:
-						TExpressionNode.NodeType = TExpressionType.ntNot;
+						Node.NodeType = TExpressionType.ntNot;
 						break;
 					default:
 						FilterError();
@@ -218,7 +218,7 @@ namespace JallaRel.Dac
 				Code = Parser.GetNext(out StrLexem);
 				// The operator token was consumed above. For these two operators, the next tokens
 				// are checked and consumed before the right operand is parsed.
-				if (result == 15)
+				if (OperatorCode == 15)
 				{
 					if (Code == 17)
 					{
@@ -227,50 +227,50 @@ namespace JallaRel.Dac
 						{
 							FilterError();
 						}
-						TExpressionNode.NodeType = TExpressionType.ntNoEqual;
+						Node.NodeType = TExpressionType.ntNoEqual;
 					}
 					else if (Code != 18)
 					{
 						FilterError();
 					}
 				}
-				else if (result == 17)
+				else if (OperatorCode == 17)
 				{
 					if (Code == 16)
 					{
 						Code = Parser.GetNext(out StrLexem);
-						TExpressionNode.NodeType = TExpressionType.ntNotLike;
+						Node.NodeType = TExpressionType.ntNotLike;
 					}
 					else
 					{
 						FilterError();
 					}
 				}
-				TExpressionNode.RightOperand = Argument();
+				Node.RightOperand = Argument();
 			}
 			else if (Code == 17)
 			{
 				Code = Parser.GetNext(out StrLexem);
-				TExpressionNode = AllocNode();
-				TExpressionNode.NodeType = TExpressionType.ntNot;
-				TExpressionNode.LeftOperand = Condition();
+				Node = AllocNode();
+				Node.NodeType = TExpressionType.ntNot;
+				Node.LeftOperand = Condition();
 			}
 			else if (Code == 20)
 			{
 				Code = Parser.GetNext(out StrLexem);
-				TExpressionNode = AllocNode();
-				TExpressionNode.NodeType = TExpressionType.ntTrue;
+				Node = AllocNode();
+				Node.NodeType = TExpressionType.ntTrue;
 			}
 			else if (Code == 14)
 			{
 				Code = Parser.GetNext(out StrLexem);
-				TExpressionNode = AllocNode();
-				TExpressionNode.NodeType = TExpressionType.ntFalse;
+				Node = AllocNode();
+				Node.NodeType = TExpressionType.ntFalse;
 			}
 			else if (Code == 7)
 			{
 				Code = Parser.GetNext(out StrLexem);
-				TExpressionNode = OrExpr();
+				Node = OrExpr();
 				if (Code == 8)
 				{
 					Code = Parser.GetNext(out StrLexem);
@@ -284,34 +284,32 @@ namespace JallaRel.Dac
 			{
 				FilterError();
 			}
-			return TExpressionNode;
+			return Node;
 		}
 
 		internal TExpressionNode Argument()
 		{
-			TFieldDesc TFieldDesc2;
-			string StrValue3;
+			TFieldDesc FieldDesc;
 			long value;
 			string source;
-			TExpressionNode TExpressionNode = AllocNode();
+			TExpressionNode Node = AllocNode();
 			switch (Code)
 			{
 				case -103:
 				{
 					string StrValue = ReadDottedName(this, StrLexem);
-					TFieldDesc2 = FindField(StrValue);
-					if (TFieldDesc2 == null)
+					FieldDesc = FindField(StrValue);
+					if (FieldDesc == null)
 					{
 						string format = Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SFieldNotFound);
-						object[] value2 = new object[1];
-						StrValue3 = StrValue;
-						value2[0] = (object)StrValue3;
-						throw new System.Exception(SysUtils.Format(format, value2));
+						object[] Args = new object[1];
+						Args[0] = StrValue;
+						throw new System.Exception(SysUtils.Format(format, Args));
 					}
-					TExpressionNode.NodeType = TExpressionType.ntField;
-					TExpressionNode.FieldDesc = TFieldDesc2;
-					TExpressionNode.Value = StrLexem;
-					return TExpressionNode;
+					Node.NodeType = TExpressionType.ntField;
+					Node.FieldDesc = FieldDesc;
+					Node.Value = StrLexem;
+					return Node;
 				}
 				// Text between codes 11 and 12 is gathered raw, with blanks kept, so the name may
 				// contain spaces. OmitBlank is restored before the field lookup.
@@ -326,61 +324,60 @@ namespace JallaRel.Dac
 						Code = Parser.GetNext(out StrLexem);
 					}
 					Parser.OmitBlank = true;
-					TFieldDesc2 = FindField(StrValue);
-					if (TFieldDesc2 == null)
+					FieldDesc = FindField(StrValue);
+					if (FieldDesc == null)
 					{
-						string format2 = Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SFieldNotFound);
-						object[] value3 = new object[1];
-						StrValue3 = StrValue;
-						value3[0] = (object)StrValue3;
-						throw new System.Exception(SysUtils.Format(format2, value3));
+						string format = Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SFieldNotFound);
+						object[] Args = new object[1];
+						Args[0] = StrValue;
+						throw new System.Exception(SysUtils.Format(format, Args));
 					}
-					TExpressionNode.NodeType = TExpressionType.ntField;
-					TExpressionNode.FieldDesc = TFieldDesc2;
-					TExpressionNode.Value = StrValue;
+					Node.NodeType = TExpressionType.ntField;
+					Node.FieldDesc = FieldDesc;
+					Node.Value = StrValue;
 					break;
 				}
 				case -106:
-					TExpressionNode.NodeType = TExpressionType.ntValue;
-					TExpressionNode.Value = SysUtils.AnsiDequotedStr("'" + StrLexem + "'", '\'');
+					Node.NodeType = TExpressionType.ntValue;
+					Node.Value = SysUtils.AnsiDequotedStr("'" + StrLexem + "'", '\'');
 					break;
 				case -105:
-					TExpressionNode.NodeType = TExpressionType.ntValue;
+					Node.NodeType = TExpressionType.ntValue;
 					// Whole numbers stay long. Anything else is parsed as a float.
 					if (long.TryParse(StrLexem, out value))
 					{
-						TExpressionNode.Value = value;
+						Node.Value = value;
 					}
 					else
 					{
-						TExpressionNode.Value = (System.Double)(SysUtils.StrToFloat(StrLexem));
+						Node.Value = (System.Double)(SysUtils.StrToFloat(StrLexem));
 					}
 					break;
 				// A sign token must be directly followed by a number. The two are joined and
 				// parsed as a float.
 				case 9:
 				case 10:
-					TExpressionNode.NodeType = TExpressionType.ntValue;
+					Node.NodeType = TExpressionType.ntValue;
 					source = StrLexem;
 					Code = Parser.GetNext(out StrLexem);
 					if (Code == -105)
 					{
-						TExpressionNode.Value = (System.Double)(SysUtils.StrToFloat(source + StrLexem));
+						Node.Value = (System.Double)(SysUtils.StrToFloat(source + StrLexem));
 						break;
 					}
 					FilterError();
 					break;
 				case 18:
-					TExpressionNode.NodeType = TExpressionType.ntValue;
-					TExpressionNode.Value = Variants.Null();
+					Node.NodeType = TExpressionType.ntValue;
+					Node.Value = Variants.Null();
 					break;
 				case 20:
-					TExpressionNode.NodeType = TExpressionType.ntValue;
-					TExpressionNode.Value = true;
+					Node.NodeType = TExpressionType.ntValue;
+					Node.Value = true;
 					break;
 				case 14:
-					TExpressionNode.NodeType = TExpressionType.ntValue;
-					TExpressionNode.Value = false;
+					Node.NodeType = TExpressionType.ntValue;
+					Node.Value = false;
 					break;
 				default:
 					FilterError();
@@ -389,7 +386,7 @@ namespace JallaRel.Dac
 			// Every argument consumes one more token before returning. The -103 case returns
 			// early, because ReadDottedName has already advanced past the name.
 			Code = Parser.GetNext(out StrLexem);
-			return TExpressionNode;
+			return Node;
 		}
 
 		internal void CreateFilterExpression(string Text)
