@@ -648,8 +648,7 @@ namespace JallaRel.Dac
 			{
 				result = 1;
 			}
-			bool result2 = (byte)result != 0;
-			return result2;
+			return result != 0;
 		}
 
 		protected internal virtual void SetFilterText(string Value)
@@ -852,28 +851,28 @@ namespace JallaRel.Dac
 			}
 			DataSize = 0;
 			CalcDataSize = 0;
-			for (int num = 0; num < FieldCount; num++)
+			for (int i = 0; i < FieldCount; i++)
 			{
-				if (Fields[num].FieldDescKind != TFieldDescKind.fdkCalculated)
+				if (Fields[i].FieldDescKind != TFieldDescKind.fdkCalculated)
 				{
-					TFieldDesc TFieldDesc2 = Fields[num];
-					TFieldDesc2.Offset = DataSize;
-					int result;
+					TFieldDesc Field = Fields[i];
+					Field.Offset = DataSize;
+					int Padding;
 					// Fields of type 25 are placed at even offsets. An odd running offset is
 					// bumped by one, and that padding byte is added to DataSize. Example: with an
 					// offset of 5, the padding is 1, the offset becomes 6, and DataSize grows by
 					// Size+1.
-					if (TFieldDesc2.DataType == 25)
+					if (Field.DataType == 25)
 					{
-						int offset = TFieldDesc2.Offset;
-						result = offset & 1;
-						TFieldDesc2.Offset = offset + result;
+						int offset = Field.Offset;
+						Padding = offset & 1;
+						Field.Offset = offset + Padding;
 					}
 					else
 					{
-						result = 0;
+						Padding = 0;
 					}
-					DataSize = DataSize + TFieldDesc2.Size + result;
+					DataSize = DataSize + Field.Size + Padding;
 				}
 			}
 			FRecordSize = DataSize + IndicatorSize;
@@ -881,27 +880,27 @@ namespace JallaRel.Dac
 			// indicator bytes gives 17, and (17+1)%2 = 0, so it becomes 18. If the sum is already
 			// even, (even+1)%2 = 1, so it grows by one more byte.
 			FRecordSize += (FRecordSize + 1) % 2;
-			for (int num2 = 0; num2 < FieldCount; num2++)
+			for (int i = 0; i < FieldCount; i++)
 			{
-				if (Fields[num2].FieldDescKind == TFieldDescKind.fdkCalculated)
+				if (Fields[i].FieldDescKind == TFieldDescKind.fdkCalculated)
 				{
-					TFieldDesc TFieldDesc2 = Fields[num2];
+					TFieldDesc Field = Fields[i];
 					// Calculated fields are laid out after the whole record, data plus indicators,
 					// so their offsets start at FRecordSize. They get the same even alignment for
 					// type 25.
-					TFieldDesc2.Offset = FRecordSize + CalcDataSize;
-					int result;
-					if (TFieldDesc2.DataType == 25)
+					Field.Offset = FRecordSize + CalcDataSize;
+					int Padding;
+					if (Field.DataType == 25)
 					{
-						int offset2 = TFieldDesc2.Offset;
-						result = offset2 & 1;
-						TFieldDesc2.Offset = offset2 + result;
+						int offset = Field.Offset;
+						Padding = offset & 1;
+						Field.Offset = offset + Padding;
 					}
 					else
 					{
-						result = 0;
+						Padding = 0;
 					}
-					CalcDataSize = CalcDataSize + TFieldDesc2.Size + result;
+					CalcDataSize = CalcDataSize + Field.Size + Padding;
 				}
 			}
 			FCalcRecordSize = CalcDataSize;
@@ -1069,24 +1068,24 @@ namespace JallaRel.Dac
 		public nint GetFieldBuf(nint RecBuf, TFieldDesc FieldDesc, ref int DataType, ref bool IsBlank, ref bool NativeBuffer)
 		{
 			NativeBuffer = true;
-			int num;
-			nint intPtr3;
-			nint intPtr = System.IntPtr.Zero;
-			nint intPtr2 = System.IntPtr.Zero;
+			int BlobSize;
+			nint Buf;
+			nint ScratchBuf = System.IntPtr.Zero;
+			nint ConvertedBuf = System.IntPtr.Zero;
 			try
 			{
 				if (FieldDesc.ParentField == null)
 				{
-					intPtr3 = RecBuf + FieldDesc.Offset;
+					Buf = RecBuf + FieldDesc.Offset;
 					IsBlank = GetNull(FieldDesc.FieldNo, RecBuf);
 				}
 				else
 				{
 					// A child field's value is fetched from its parent object into this 4001-byte
 					// scratch buffer.
-					intPtr = Marshal.AllocHGlobal(4001);
-					intPtr3 = intPtr;
-					GetField(FieldDesc.FieldNo, RecBuf, intPtr3, ref IsBlank);
+					ScratchBuf = Marshal.AllocHGlobal(4001);
+					Buf = ScratchBuf;
+					GetField(FieldDesc.FieldNo, RecBuf, Buf, ref IsBlank);
 				}
 				if (!IsBlank)
 				{
@@ -1096,45 +1095,45 @@ namespace JallaRel.Dac
 						case 6:
 						case 7:
 						case 8:
-							intPtr2 = Marshal.AllocHGlobal(8);
-							GetDateFromBuf(RecBuf, FieldDesc.Offset, intPtr2, TDateFormat.dfDateTime);
-							intPtr3 = intPtr2;
+							ConvertedBuf = Marshal.AllocHGlobal(8);
+							GetDateFromBuf(RecBuf, FieldDesc.Offset, ConvertedBuf, TDateFormat.dfDateTime);
+							Buf = ConvertedBuf;
 							break;
 						case 20:
-							intPtr3 = Marshal.ReadIntPtr(intPtr3);
+							Buf = Marshal.ReadIntPtr(Buf);
 							DataType = 1;
 							break;
 						case 21:
-							intPtr2 = Marshal.AllocHGlobal(FieldDesc.Length + 2);
-							Marshal.WriteInt16(intPtr2, (short)FieldDesc.Length);
-							MemUtils.CopyBuffer(intPtr3, intPtr2 + 2, FieldDesc.Length);
-							intPtr3 = intPtr2;
+							ConvertedBuf = Marshal.AllocHGlobal(FieldDesc.Length + 2);
+							Marshal.WriteInt16(ConvertedBuf, (short)FieldDesc.Length);
+							MemUtils.CopyBuffer(Buf, ConvertedBuf + 2, FieldDesc.Length);
+							Buf = ConvertedBuf;
 							break;
 						case 23:
-							intPtr3 = Marshal.ReadIntPtr(intPtr3);
+							Buf = Marshal.ReadIntPtr(Buf);
 							break;
 						case 26:
-							intPtr3 = Marshal.ReadIntPtr(intPtr3);
+							Buf = Marshal.ReadIntPtr(Buf);
 							DataType = 25;
 							break;
 						case 27:
-							intPtr2 = Marshal.AllocHGlobal(8);
+							ConvertedBuf = Marshal.AllocHGlobal(8);
 							// Values of type 27 are stored as an integer scaled by 10000. Example:
 							// a stored 123456 becomes the double 12.3456.
-							Marshal.WriteInt64(intPtr2, BitConverter.DoubleToInt64Bits((double)Marshal.ReadInt64(intPtr3) / 10000.0));
-							intPtr3 = intPtr2;
+							Marshal.WriteInt64(ConvertedBuf, BitConverter.DoubleToInt64Bits((double)Marshal.ReadInt64(Buf) / 10000.0));
+							Buf = ConvertedBuf;
 							break;
 						default:
 							if (IsBlobFieldType((ushort)DataType))
 							{
 								// Blob contents are copied into a new buffer with a zero
 								// terminator and reported as type 1.
-								num = GetBlobSize(FieldDesc.FieldNo, RecBuf, false, false);
-								intPtr2 = Marshal.AllocHGlobal(num + 1);
-								ReadBlob(FieldDesc.FieldNo, RecBuf, 0, num, intPtr2, false, false);
-								Marshal.WriteByte(intPtr2, num, 0);
+								BlobSize = GetBlobSize(FieldDesc.FieldNo, RecBuf, false, false);
+								ConvertedBuf = Marshal.AllocHGlobal(BlobSize + 1);
+								ReadBlob(FieldDesc.FieldNo, RecBuf, 0, BlobSize, ConvertedBuf, false, false);
+								Marshal.WriteByte(ConvertedBuf, BlobSize, 0);
 								DataType = 1;
-								intPtr3 = intPtr2;
+								Buf = ConvertedBuf;
 							}
 							break;
 					}
@@ -1145,15 +1144,15 @@ namespace JallaRel.Dac
 				// Frees the 4001-byte child scratch buffer only when a second buffer replaced it
 				// as the result. If only the scratch buffer was used, it is returned to the
 				// caller. NativeBuffer is then false and the caller owns the buffer.
-				if (intPtr != System.IntPtr.Zero && intPtr2 != System.IntPtr.Zero)
+				if (ScratchBuf != System.IntPtr.Zero && ConvertedBuf != System.IntPtr.Zero)
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(ScratchBuf);
 				}
 				// NativeBuffer is true only when the returned pointer points into RecBuf or into
 				// heap storage the record already owns. Otherwise the caller must free the result.
-				NativeBuffer = (intPtr == System.IntPtr.Zero && intPtr2 == System.IntPtr.Zero);
+				NativeBuffer = (ScratchBuf == System.IntPtr.Zero && ConvertedBuf == System.IntPtr.Zero);
 			}
-			return intPtr3;
+			return Buf;
 		}
 
 		public void PutField(ushort FieldNo, nint RecBuf, nint Source)
@@ -1979,8 +1978,7 @@ namespace JallaRel.Dac
 			{
 				result = 1;
 			}
-			bool result2 = (byte)result != 0;
-			return result2;
+			return result != 0;
 		}
 
 		public virtual bool IsComplexFieldType(ushort DataType)
@@ -3172,8 +3170,7 @@ namespace JallaRel.Dac
 			{
 				result = 1;
 			}
-			bool result2 = (byte)result != 0;
-			return result2;
+			return result != 0;
 		}
 
 		internal static bool MatchesMask(string St, string Mask)
