@@ -1343,46 +1343,46 @@ namespace JallaRel.Dac
 
 		public virtual unsafe void GetFieldAsVariant(ushort FieldNo, nint RecBuf, [Variant] ref object Value)
 		{
-			long num2 = default(long);
+			long ScaledValue = default(long);
 			byte[] array = default(byte[]);
-			bool flag = default(bool);
-			TBcd TBcd2 = default(TBcd);
-			TSQLTimeStamp TSQLTimeStamp2 = default(TSQLTimeStamp);
+			bool IsBlank = default(bool);
+			TBcd Bcd = default(TBcd);
+			TSQLTimeStamp TimeStamp = default(TSQLTimeStamp);
 			if (GetNull(FieldNo, RecBuf))
 			{
 				Value = Variants.Null();
 				return;
 			}
 			Value = Variants.Unassigned();
-			TFieldDesc TFieldDesc2 = Fields[FieldNo - 1];
-			nint intPtr;
-			if (!TFieldDesc2.HasParent())
+			TFieldDesc Field = Fields[FieldNo - 1];
+			nint ChildBuf;
+			if (!Field.HasParent())
 			{
-				intPtr = System.IntPtr.Zero;
+				ChildBuf = System.IntPtr.Zero;
 			}
 			else
 			{
-				intPtr = Marshal.AllocHGlobal(4000);
+				ChildBuf = Marshal.AllocHGlobal(4000);
 			}
 			try
 			{
 				nint dest;
-				if (!TFieldDesc2.HasParent())
+				if (!Field.HasParent())
 				{
-					dest = RecBuf + TFieldDesc2.Offset;
+					dest = RecBuf + Field.Offset;
 				}
 				else
 				{
-					dest = intPtr;
-					GetChildField(TFieldDesc2, RecBuf, dest, ref flag);
+					dest = ChildBuf;
+					GetChildField(Field, RecBuf, dest, ref IsBlank);
 				}
-				TDateTime TDateTime2;
-				switch (TFieldDesc2.DataType)
+				TDateTime Date;
+				switch (Field.DataType)
 				{
 					case 1:
 					{
 						bool trimFixedChar;
-						if (TFieldDesc2.Fixed)
+						if (Field.Fixed)
 						{
 							trimFixedChar = FTrimFixedChar;
 						}
@@ -1417,9 +1417,9 @@ namespace JallaRel.Dac
 					case 7:
 					case 8:
 					{
-						if (TFieldDesc2.HasParent())
+						if (Field.HasParent())
 						{
-							TDateTime2 = MemUtils.TimeStampToDateTime(SysUtils.MSecsToTimeStamp((long)System.Math.Round(BitConverter.Int64BitsToDouble(Marshal.ReadInt64(dest)))));
+							Date = MemUtils.TimeStampToDateTime(SysUtils.MSecsToTimeStamp((long)System.Math.Round(BitConverter.Int64BitsToDouble(Marshal.ReadInt64(dest)))));
 						}
 						else
 						{
@@ -1433,9 +1433,9 @@ namespace JallaRel.Dac
 							{
 								MemUtils.PtrToOrdinal(ptr, ref ordinal);
 							}
-							TDateTime2 = (TDateTime)BitConverter.Int64BitsToDouble(ordinal);
+							Date = (TDateTime)BitConverter.Int64BitsToDouble(ordinal);
 						}
-						Value = (TDateTime2);
+						Value = (Date);
 						break;
 					}
 					case 9:
@@ -1459,15 +1459,15 @@ namespace JallaRel.Dac
 					case 21:
 					{
 						// Byte lengths are clamped at 0 so a negative length never sizes an array.
-						array = new byte[System.Math.Max((int)TFieldDesc2.Length, 0)];
-						Marshal.Copy(dest, array, 0, (int)TFieldDesc2.Length);
+						array = new byte[System.Math.Max((int)Field.Length, 0)];
+						Marshal.Copy(dest, array, 0, (int)Field.Length);
 						Value = (array);
 						break;
 					}
 					case 22:
 					{
-						int num8 = Marshal.ReadInt16(dest);
-						array = new byte[System.Math.Max(num8, 0)];
+						int Length = Marshal.ReadInt16(dest);
+						array = new byte[System.Math.Max(Length, 0)];
 						Marshal.Copy(dest + 2, array, 0, array.Length);
 						Value = (array);
 						break;
@@ -1475,8 +1475,8 @@ namespace JallaRel.Dac
 					case 23:
 					{
 						nint source = Marshal.ReadIntPtr(dest);
-						int num12 = Marshal.ReadInt16(source);
-						array = new byte[System.Math.Max(num12, 0)];
+						int Length = Marshal.ReadInt16(source);
+						array = new byte[System.Math.Max(Length, 0)];
 						Marshal.Copy(source + 2, array, 0, array.Length);
 						Value = (array);
 						break;
@@ -1487,7 +1487,7 @@ namespace JallaRel.Dac
 					case 25:
 					{
 						bool trimFixedChar;
-						if (TFieldDesc2.Fixed)
+						if (Field.Fixed)
 						{
 							trimFixedChar = FTrimFixedChar;
 						}
@@ -1510,17 +1510,17 @@ namespace JallaRel.Dac
 						break;
 					case 27:
 					{
-						num2 = Marshal.ReadInt64(dest);
-						Value = Convert.ToDouble(Convert.ToDouble(num2) / 10000.0);
+						ScaledValue = Marshal.ReadInt64(dest);
+						Value = Convert.ToDouble(Convert.ToDouble(ScaledValue) / 10000.0);
 						break;
 					}
 					case 28:
 					{
 						array = new byte[34];
 						Marshal.Copy(dest, array, 0, 34);
-						TBcd2 = TBcd.FromBytes(array);
-						TBcd2.Normalize();
-						Value = FMTBcd.VarFMTBcdCreate(TBcd2);
+						Bcd = TBcd.FromBytes(array);
+						Bcd.Normalize();
+						Value = FMTBcd.VarFMTBcdCreate(Bcd);
 						break;
 					}
 					case 29:
@@ -1533,19 +1533,19 @@ namespace JallaRel.Dac
 					{
 						array = new byte[sizeof(TSQLTimeStamp)];
 						Marshal.Copy(dest, array, 0, sizeof(TSQLTimeStamp));
-						TSQLTimeStamp2 = TSQLTimeStamp.FromBytes(array);
-						Value = SqlTimSt.VarSQLTimeStampCreate(TSQLTimeStamp2);
+						TimeStamp = TSQLTimeStamp.FromBytes(array);
+						Value = SqlTimSt.VarSQLTimeStampCreate(TimeStamp);
 						break;
 					}
 					default:
-						throw new EConvertError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotConvertType) + " " + SysUtils.IntToStr((int)TFieldDesc2.DataType));
+						throw new EConvertError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotConvertType) + " " + SysUtils.IntToStr((int)Field.DataType));
 				}
 			}
 			finally
 			{
-				if (intPtr != System.IntPtr.Zero)
+				if (ChildBuf != System.IntPtr.Zero)
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(ChildBuf);
 				}
 			}
 		}
@@ -1553,7 +1553,7 @@ namespace JallaRel.Dac
 		public virtual unsafe void PutFieldAsVariant(ushort FieldNo, nint RecBuf, [Variant][param: In] object Value)
 		{
 			byte[] array = default(byte[]);
-			TBcd TBcd2 = default(TBcd);
+			TBcd Bcd = default(TBcd);
 			// Null and unassigned variants both store null.
 			if (Variants.VarIsNull(Value) || Variants.VarIsEmpty(Value))
 			{
@@ -1565,32 +1565,32 @@ namespace JallaRel.Dac
 			{
 				case 1:
 				{
-					string text2 = Convert.ToString(Value);
+					string AnsiText = Convert.ToString(Value);
 					// Truncates to Size - 1 characters and, as the encoded byte count can exceed the
 					// character count for multi-byte code pages, to Size - 1 bytes, keeping one byte
 					// for the terminator, which is written at the byte length.
-					int size1 = Fields[FieldNo - 1].Size - 1;
-					if (text2.Length > size1)
+					int MaxLength = Fields[FieldNo - 1].Size - 1;
+					if (AnsiText.Length > MaxLength)
 					{
-						text2 = text2.Substring(0, size1);
+						AnsiText = AnsiText.Substring(0, MaxLength);
 					}
-					array = System.Text.Encoding.Default.GetBytes(text2);
-					int count1 = System.Math.Min(array.Length, size1);
-					Marshal.Copy(array, 0, destination, count1);
-					Marshal.WriteByte(destination, count1, 0);
+					array = System.Text.Encoding.Default.GetBytes(AnsiText);
+					int ByteCount = System.Math.Min(array.Length, MaxLength);
+					Marshal.Copy(array, 0, destination, ByteCount);
+					Marshal.WriteByte(destination, ByteCount, 0);
 					break;
 				}
 				case 2:
 				{
-					int num = Convert.ToInt32(Value);
+					int IntValue = Convert.ToInt32(Value);
 					ushort size = Fields[FieldNo - 1].Size;
 					if (size == 1)
 					{
-						Marshal.WriteByte(destination, (byte)num);
+						Marshal.WriteByte(destination, (byte)IntValue);
 					}
 					else if (size == 2)
 					{
-						Marshal.WriteInt16(destination, (short)num);
+						Marshal.WriteInt16(destination, (short)IntValue);
 					}
 					else
 					{
@@ -1610,12 +1610,12 @@ namespace JallaRel.Dac
 				}
 				case 4:
 				{
-					int varType2 = Variants.VarType(Value);
-					if ((varType2 >= 2 && varType2 <= 5) || (varType2 >= 16 && varType2 <= 20))
+					int varType = Variants.VarType(Value);
+					if ((varType >= 2 && varType <= 5) || (varType >= 16 && varType <= 20))
 					{
 						Marshal.WriteInt32(destination, Convert.ToInt32(Value));
 					}
-					else if (varType2 == 8 || varType2 == 22)
+					else if (varType == 8 || varType == 22)
 					{
 						Marshal.WriteInt32(destination, (SysUtils.StrToInt(Convert.ToString(Value))));
 					}
@@ -1628,8 +1628,8 @@ namespace JallaRel.Dac
 				case 5:
 				case 12:
 				{
-					int varType3 = Variants.VarType(Value);
-					switch (varType3)
+					int varType = Variants.VarType(Value);
+					switch (varType)
 					{
 						case 2:
 						case 3:
@@ -1671,11 +1671,11 @@ namespace JallaRel.Dac
 				}
 				case 9:
 				{
-					int varType4 = Variants.VarType(Value);
-					if (varType4 == 2 || varType4 == 3 || (varType4 >= 16 && varType4 <= 20))
+					int varType = Variants.VarType(Value);
+					if (varType == 2 || varType == 3 || (varType >= 16 && varType <= 20))
 					{
-						int num2 = Convert.ToInt32(Value);
-						Marshal.WriteInt16(destination, (short)num2);
+						int IntValue = Convert.ToInt32(Value);
+						Marshal.WriteInt16(destination, (short)IntValue);
 						break;
 					}
 					// Accepts only integer-kind variant types. Others throw a conversion error.
@@ -1683,8 +1683,8 @@ namespace JallaRel.Dac
 				}
 				case 10:
 				{
-					int varType5 = Variants.VarType(Value);
-					if (varType5 != 11)
+					int varType = Variants.VarType(Value);
+					if (varType != 11)
 					{
 						throw new EConvertError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotConvertType));
 					}
@@ -1693,13 +1693,12 @@ namespace JallaRel.Dac
 				}
 				case 11:
 				{
-					int varType6 = Variants.VarType(Value);
-					if (varType6 != 20)
+					int varType = Variants.VarType(Value);
+					if (varType != 20)
 					{
 						throw new EConvertError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotConvertType));
 					}
-					long value2 = Convert.ToInt64(Value);
-					Marshal.WriteInt64(destination, value2);
+					Marshal.WriteInt64(destination, Convert.ToInt64(Value));
 					break;
 				}
 				case 13:
@@ -1712,15 +1711,15 @@ namespace JallaRel.Dac
 				case 20:
 				{
 					StringHeap.DisposeBuf(Marshal.ReadIntPtr(destination));
-					string obj2 = Convert.ToString(Value);
-					nint intPtr2 = Marshal.StringToHGlobalAnsi(obj2);
+					string AnsiText = Convert.ToString(Value);
+					nint AnsiBuf = Marshal.StringToHGlobalAnsi(AnsiText);
 					try
 					{
-						Marshal.WriteIntPtr(destination, StringHeap.AllocStr(intPtr2, false, -1));
+						Marshal.WriteIntPtr(destination, StringHeap.AllocStr(AnsiBuf, false, -1));
 					}
 					finally
 					{
-						Marshal.FreeHGlobal(intPtr2);
+						Marshal.FreeHGlobal(AnsiBuf);
 					}
 					break;
 				}
@@ -1728,11 +1727,11 @@ namespace JallaRel.Dac
 				{
 					Debug.Assert(Variants.VarType(Value) == 8209, "Invalid VType");
 					// Assumes a zero-based array. The count is the high bound plus one.
-					int num3 = Variants.VarArrayHighBound(Value, 1) + 1;
-					array = new byte[System.Math.Max(num3, 0)];
-					for (int num = 0; num < array.Length; num++)
+					int Count = Variants.VarArrayHighBound(Value, 1) + 1;
+					array = new byte[System.Math.Max(Count, 0)];
+					for (int i = 0; i < array.Length; i++)
 					{
-						array[num] = Convert.ToByte(Variants.VarArrayGet(Value, new int[1] { num }));
+						array[i] = Convert.ToByte(Variants.VarArrayGet(Value, new int[1] { i }));
 					}
 					Marshal.Copy(array, 0, destination, array.Length);
 					break;
@@ -1740,11 +1739,11 @@ namespace JallaRel.Dac
 				case 22:
 				{
 					Debug.Assert(Variants.VarType(Value) == 8209, "Invalid VType");
-					int num8 = Variants.VarArrayHighBound(Value, 1) + 1;
-					array = new byte[System.Math.Max(num8, 0)];
-					for (int num = 0; num < array.Length; num++)
+					int Count = Variants.VarArrayHighBound(Value, 1) + 1;
+					array = new byte[System.Math.Max(Count, 0)];
+					for (int i = 0; i < array.Length; i++)
 					{
-						array[num] = Convert.ToByte(Variants.VarArrayGet(Value, new int[1] { num }));
+						array[i] = Convert.ToByte(Variants.VarArrayGet(Value, new int[1] { i }));
 					}
 					Marshal.WriteInt16(destination, (short)array.Length);
 					Marshal.Copy(array, 0, destination + 2, array.Length);
@@ -1756,33 +1755,30 @@ namespace JallaRel.Dac
 					StringHeap.DisposeBuf(Marshal.ReadIntPtr(destination));
 					// Element count is high bound minus low bound plus one. Bytes are written
 					// after the two-byte length prefix, indexed from the low bound.
-					ushort num13 = (ushort)(Variants.VarArrayHighBound(Value, 1) - Variants.VarArrayLowBound(Value, 1) + 1);
-					Marshal.WriteIntPtr(destination, StringHeap.NewBuf(num13 + 2));
-					Marshal.WriteInt16(Marshal.ReadIntPtr(destination), (short)num13);
-					int num = Variants.VarArrayLowBound(Value, 1);
-					int num14 = Variants.VarArrayHighBound(Value, 1);
-					int num2 = num;
-					if (num14 >= num2)
+					ushort Count = (ushort)(Variants.VarArrayHighBound(Value, 1) - Variants.VarArrayLowBound(Value, 1) + 1);
+					Marshal.WriteIntPtr(destination, StringHeap.NewBuf(Count + 2));
+					Marshal.WriteInt16(Marshal.ReadIntPtr(destination), (short)Count);
+					int LowBound = Variants.VarArrayLowBound(Value, 1);
+					int HighBound = Variants.VarArrayHighBound(Value, 1);
+					int i = LowBound;
+					if (HighBound >= i)
 					{
-						num14++;
+						HighBound++;
 						do
 						{
-							Marshal.WriteByte(Marshal.ReadIntPtr(destination) + 2 + num2 - Variants.VarArrayLowBound(Value, 1), Convert.ToByte(Variants.VarArrayGet(Value, new int[1] { num2 })));
-							num2 = num2 + 1;
+							Marshal.WriteByte(Marshal.ReadIntPtr(destination) + 2 + i - Variants.VarArrayLowBound(Value, 1), Convert.ToByte(Variants.VarArrayGet(Value, new int[1] { i })));
+							i = i + 1;
 						}
-						while (num2 != num14);
+						while (i != HighBound);
 					}
 					break;
 				}
 				case 24:
 				{
-					int varType7 = Variants.VarType(Value);
-					if (varType7 == 19)
+					int varType = Variants.VarType(Value);
+					if (varType == 19)
 					{
-						long num15 = Convert.ToInt64(Value);
-						uint num16 = (uint)num15;
-						int value3 = (int)num16;
-						Marshal.WriteInt32(destination, value3);
+						Marshal.WriteInt32(destination, (int)(uint)Convert.ToInt64(Value));
 						break;
 					}
 					throw new EConvertError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotConvertType));
@@ -1793,29 +1789,29 @@ namespace JallaRel.Dac
 					// Field Size is in bytes. Halving it gives UTF-16 characters, and one
 					// character is reserved for the terminator. Example: Size 22 allows 10
 					// characters.
-					int num = (Fields[FieldNo - 1].Size >> 1) - 1;
-					int obj8;
+					int MaxChars = (Fields[FieldNo - 1].Size >> 1) - 1;
+					int TextLength;
 					if (text == null)
 					{
-						obj8 = 0;
+						TextLength = 0;
 					}
 					else
 					{
-						obj8 = text.Length;
+						TextLength = text.Length;
 					}
-					if (obj8 > num)
+					if (TextLength > MaxChars)
 					{
 						if (text == null)
 						{
 							text = string.Empty;
 						}
-						if (num > text.Length)
+						if (MaxChars > text.Length)
 						{
-							text = text.PadRight(num);
+							text = text.PadRight(MaxChars);
 						}
 						else
 						{
-							text = text.Substring(0, num);
+							text = text.Substring(0, MaxChars);
 						}
 					}
 					array = System.Text.Encoding.Unicode.GetBytes(text);
@@ -1827,47 +1823,47 @@ namespace JallaRel.Dac
 				case 26:
 				{
 					StringHeap.DisposeBuf(Marshal.ReadIntPtr(destination));
-					string value4 = Convert.ToString(Value);
-					nint intPtr3 = Marshal.StringToHGlobalUni(value4);
+					string WideText = Convert.ToString(Value);
+					nint WideBuf = Marshal.StringToHGlobalUni(WideText);
 					try
 					{
-						Marshal.WriteIntPtr(destination, StringHeap.AllocWideStr(intPtr3, false, -1));
+						Marshal.WriteIntPtr(destination, StringHeap.AllocWideStr(WideBuf, false, -1));
 					}
 					finally
 					{
-						Marshal.FreeHGlobal(intPtr3);
+						Marshal.FreeHGlobal(WideBuf);
 					}
 					break;
 				}
 				case 27:
 				{
-					double num17 = Convert.ToDouble(Value);
-					num17 = num17 * 10000.0;
+					double Scaled = Convert.ToDouble(Value);
+					Scaled = Scaled * 10000.0;
 					// Scales by 10000 and rounds before storing. Example: 1.23456 becomes 12345.6,
 					// which rounds to 12346. The checked cast throws when the result does not fit
 					// in a long.
-					Marshal.WriteInt64(destination, checked((long)System.Math.Round(num17)));
+					Marshal.WriteInt64(destination, checked((long)System.Math.Round(Scaled)));
 					break;
 				}
 				case 28:
 				{
-					TBcd2 = FMTBcd.VarToBcd(Value);
-					TBcd2.Normalize();
-					array = TBcd.ToBytes(TBcd2);
+					Bcd = FMTBcd.VarToBcd(Value);
+					Bcd.Normalize();
+					array = TBcd.ToBytes(Bcd);
 					Marshal.Copy(array, 0, destination, 34);
 					break;
 				}
 				case 29:
 				{
-					string value5 = Variants.VarToStr(Value);
-					nint intPtr4 = Marshal.StringToHGlobalAnsi(value5);
+					string AnsiText = Variants.VarToStr(Value);
+					nint AnsiBuf = Marshal.StringToHGlobalAnsi(AnsiText);
 					try
 					{
-						MemUtils.StrLCopy(destination, intPtr4, Fields[FieldNo - 1].Size);
+						MemUtils.StrLCopy(destination, AnsiBuf, Fields[FieldNo - 1].Size);
 					}
 					finally
 					{
-						Marshal.FreeHGlobal(intPtr4);
+						Marshal.FreeHGlobal(AnsiBuf);
 					}
 					break;
 				}
@@ -1876,8 +1872,8 @@ namespace JallaRel.Dac
 					break;
 				case 31:
 				{
-					TSQLTimeStamp TSQLTimeStamp2 = SqlTimSt.VarToSQLTimeStamp(Value);
-					array = TSQLTimeStamp.ToBytes(TSQLTimeStamp2);
+					TSQLTimeStamp TimeStamp = SqlTimSt.VarToSQLTimeStamp(Value);
+					array = TSQLTimeStamp.ToBytes(TimeStamp);
 					Marshal.Copy(array, 0, destination, sizeof(TSQLTimeStamp));
 					break;
 				}
