@@ -931,32 +931,32 @@ namespace JallaRel.Dac
 				Debug.Assert(false, "Assertion failure");
 			}
 			IsBlank = GetNull(FieldNo, RecBuf);
-			TFieldDesc TFieldDesc2 = Fields[FieldNo - 1];
-			ushort dataType = TFieldDesc2.DataType;
+			TFieldDesc Field = Fields[FieldNo - 1];
+			ushort dataType = Field.DataType;
 			// Copies data even for a blank field when it is a complex type that keeps an object
 			// handle, such as a blob or variant. The caller can then reach the object. Heap
 			// strings (20, 26, 23) are excluded, because their pointer may be zero.
 			if (!(Dest == System.IntPtr.Zero) && ((!IsBlank) || (IsComplexFieldType(dataType) && dataType != 20 && dataType != 26 && dataType != 23)))
 			{
-				if (TFieldDesc2.HasParent())
+				if (Field.HasParent())
 				{
-					GetChildField(TFieldDesc2, RecBuf, Dest, ref IsBlank);
+					GetChildField(Field, RecBuf, Dest, ref IsBlank);
 				}
 				else
 				{
-					GetFieldData(TFieldDesc2, RecBuf, Dest);
+					GetFieldData(Field, RecBuf, Dest);
 				}
 				if (!IsBlank)
 				{
-					ushort dataType2 = TFieldDesc2.DataType;
+					ushort dataType2 = Field.DataType;
 					if (dataType2 == 1 || dataType2 == 25)
 					{
 						bool trimFixedChar;
 						int pointerSize;
-						if (TFieldDesc2.Fixed)
+						if (Field.Fixed)
 						{
 							trimFixedChar = FTrimFixedChar;
-							pointerSize = TFieldDesc2.Length;
+							pointerSize = Field.Length;
 						}
 						else
 						{
@@ -968,7 +968,7 @@ namespace JallaRel.Dac
 						// to the terminator.
 						if (trimFixedChar)
 						{
-							if (TFieldDesc2.DataType == 1)
+							if (Field.DataType == 1)
 							{
 								MemUtils.StrTrim(Dest, pointerSize);
 							}
@@ -1164,29 +1164,28 @@ namespace JallaRel.Dac
 				SetNull(FieldNo, RecBuf, true);
 				return;
 			}
-			TFieldDesc TFieldDesc2 = Fields[FieldNo - 1];
-			if (!TFieldDesc2.HasParent())
+			TFieldDesc Field = Fields[FieldNo - 1];
+			if (!Field.HasParent())
 			{
 				if (!FEnableEmptyStrings)
 				{
-					ushort dataType = TFieldDesc2.DataType;
-					ushort dataType2 = TFieldDesc2.DataType;
+					ushort dataType = Field.DataType;
 					// When empty strings are disabled, an empty string is stored as null. For
 					// types 1 and 20 this means a zero first byte, and for types 25 and 26 a zero
 					// first UTF-16 char.
-					if (((dataType == 1 || dataType == 20) && Marshal.ReadByte(Source) == 0) || (dataType2 >= 25 && dataType2 < 27 && Marshal.ReadInt16(Source) == 0))
+					if (((dataType == 1 || dataType == 20) && Marshal.ReadByte(Source) == 0) || (dataType >= 25 && dataType < 27 && Marshal.ReadInt16(Source) == 0))
 					{
 						SetNull(FieldNo, RecBuf, true);
 						return;
 					}
 				}
-				PutFieldData(TFieldDesc2, RecBuf, Source);
+				PutFieldData(Field, RecBuf, Source);
 				// The null flag is cleared only after the data write succeeds.
 				SetNull(FieldNo, RecBuf, false);
 			}
 			else
 			{
-				PutChildField(TFieldDesc2, RecBuf, Source);
+				PutChildField(Field, RecBuf, Source);
 			}
 		}
 
@@ -1270,9 +1269,9 @@ namespace JallaRel.Dac
 
 		public virtual bool GetNull(ushort FieldNo, nint RecBuf)
 		{
-			TFieldDesc TFieldDesc2 = Fields[FieldNo - 1];
+			TFieldDesc Field = Fields[FieldNo - 1];
 			bool result = default(bool);
-			if (!TFieldDesc2.HasParent())
+			if (!Field.HasParent())
 			{
 				// The null indicator bytes sit right after the data area, one byte per field, at
 				// DataSize + FieldNo - 1. A value of 1 means null. For a child field the null
@@ -1281,22 +1280,22 @@ namespace JallaRel.Dac
 			}
 			else
 			{
-				GetChildField(TFieldDesc2, RecBuf, System.IntPtr.Zero, ref result);
+				GetChildField(Field, RecBuf, System.IntPtr.Zero, ref result);
 			}
 			return result;
 		}
 
 		public virtual void SetNull(ushort FieldNo, nint RecBuf, bool Value)
 		{
-			TFieldDesc TFieldDesc2 = Fields[FieldNo - 1];
-			if (!TFieldDesc2.HasParent())
+			TFieldDesc Field = Fields[FieldNo - 1];
+			if (!Field.HasParent())
 			{
 				// Writes the indicator byte for this field. When a blob field is set to null, its
 				// blob is also cleared so that its contents do not survive the null flag.
 				Marshal.WriteByte(RecBuf, DataSize + FieldNo - 1, (byte)(Value ? 1 : 0));
-				if (Value && IsBlobFieldType(TFieldDesc2.DataType))
+				if (Value && IsBlobFieldType(Field.DataType))
 				{
-					TBlob tBlob = MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(RecBuf, TFieldDesc2.Offset)) as TBlob;
+					TBlob tBlob = MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(RecBuf, Field.Offset)) as TBlob;
 					if (tBlob != null)
 					{
 						tBlob.Clear();
@@ -1305,7 +1304,7 @@ namespace JallaRel.Dac
 			}
 			else
 			{
-				PutChildField(TFieldDesc2, RecBuf, System.IntPtr.Zero);
+				PutChildField(Field, RecBuf, System.IntPtr.Zero);
 			}
 		}
 
@@ -2161,11 +2160,11 @@ namespace JallaRel.Dac
 
 		public virtual void CreateComplexField(nint RecBuf, int FieldIndex, bool WithBlob)
 		{
-			TFieldDesc TFieldDesc2 = Fields[FieldIndex];
-			if (TFieldDesc2.FieldDescKind != TFieldDescKind.fdkCalculated)
+			TFieldDesc Field = Fields[FieldIndex];
+			if (Field.FieldDescKind != TFieldDescKind.fdkCalculated)
 			{
 				TSharedObject tSharedObject;
-				switch (TFieldDesc2.DataType)
+				switch (Field.DataType)
 				{
 					case 13:
 					case 14:
@@ -2173,7 +2172,7 @@ namespace JallaRel.Dac
 						if (WithBlob)
 						{
 							tSharedObject = new TCompressedBlob(false);
-							if (TFieldDesc2.DataType == 30)
+							if (Field.DataType == 30)
 							{
 								(tSharedObject as TBlob).IsUnicode = true;
 							}
@@ -2183,12 +2182,12 @@ namespace JallaRel.Dac
 						break;
 					case 19:
 						tSharedObject = new TVariantObject();
-						Marshal.WriteIntPtr(RecBuf, TFieldDesc2.Offset, tSharedObject.GCHandle);
+						Marshal.WriteIntPtr(RecBuf, Field.Offset, tSharedObject.GCHandle);
 						break;
 					case 20:
 					case 23:
 					case 26:
-						Marshal.WriteIntPtr(RecBuf, TFieldDesc2.Offset, System.IntPtr.Zero);
+						Marshal.WriteIntPtr(RecBuf, Field.Offset, System.IntPtr.Zero);
 						break;
 				}
 			}
@@ -2196,20 +2195,20 @@ namespace JallaRel.Dac
 
 		public virtual void FreeComplexFields(nint RecBuf, bool WithBlob)
 		{
-			for (int num = 0; num < FieldCount; num++)
+			for (int i = 0; i < FieldCount; i++)
 			{
-				TFieldDesc TFieldDesc2 = Fields[num];
-				if (TFieldDesc2.FieldDescKind != TFieldDescKind.fdkCalculated)
+				TFieldDesc Field = Fields[i];
+				if (Field.FieldDescKind != TFieldDescKind.fdkCalculated)
 				{
 					nint intPtr;
-					switch (TFieldDesc2.DataType)
+					switch (Field.DataType)
 					{
 						case 13:
 						case 14:
 						case 30:
 							if (WithBlob)
 							{
-								intPtr = Marshal.ReadIntPtr(RecBuf, TFieldDesc2.Offset);
+								intPtr = Marshal.ReadIntPtr(RecBuf, Field.Offset);
 								TSharedObject tSharedObject = MemUtils.GetGCHandleTarget(intPtr) as TSharedObject;
 								int num2;
 								// Reads the reference count before Free. When this record held the
@@ -2227,12 +2226,12 @@ namespace JallaRel.Dac
 								tSharedObject.Free();
 								if (flag)
 								{
-									Marshal.WriteIntPtr(RecBuf, TFieldDesc2.Offset, System.IntPtr.Zero);
+									Marshal.WriteIntPtr(RecBuf, Field.Offset, System.IntPtr.Zero);
 								}
 							}
 							break;
 						case 19:
-							intPtr = Marshal.ReadIntPtr(RecBuf, TFieldDesc2.Offset);
+							intPtr = Marshal.ReadIntPtr(RecBuf, Field.Offset);
 							(MemUtils.GetGCHandleTarget(intPtr) as TVariantObject).Free();
 							break;
 						case 20:
@@ -2242,7 +2241,7 @@ namespace JallaRel.Dac
 							// allocations.
 							if (!StringHeap.Empty)
 							{
-								intPtr = Marshal.ReadIntPtr(RecBuf, TFieldDesc2.Offset);
+								intPtr = Marshal.ReadIntPtr(RecBuf, Field.Offset);
 								// A heap buffer whose 16-bit header before the data equals 101 is
 								// not kept after DisposeBuf. The slot is zeroed. Any other pointer
 								// is written back unchanged after disposal.
@@ -2250,8 +2249,8 @@ namespace JallaRel.Dac
 								{
 									intPtr = System.IntPtr.Zero;
 								}
-								StringHeap.DisposeBuf(Marshal.ReadIntPtr(RecBuf, TFieldDesc2.Offset));
-								Marshal.WriteIntPtr(RecBuf, TFieldDesc2.Offset, intPtr);
+								StringHeap.DisposeBuf(Marshal.ReadIntPtr(RecBuf, Field.Offset));
+								Marshal.WriteIntPtr(RecBuf, Field.Offset, intPtr);
 							}
 							break;
 					}
