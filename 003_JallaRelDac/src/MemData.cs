@@ -912,13 +912,12 @@ namespace JallaRel.Dac {
 		protected internal void ClearAttributes() {
 			int i = 0;
 			int upperBound = FAttributes.Count - 1;
-			int i2 = i;
-			if (upperBound >= i2) {
+			if (upperBound >= i) {
 				upperBound++;
 				do {
-					(FAttributes[i2] as TAttribute).Free();
-					i2++;
-				} while (i2 != upperBound);
+					(FAttributes[i] as TAttribute).Free();
+					i++;
+				} while (i != upperBound);
 			}
 			FAttributes.Clear();
 		}

@@ -1886,30 +1886,28 @@ namespace JallaRel.Dac
 
 		public virtual void GetDateFromBuf(nint Buf, int Offset, nint Date, TDateFormat Format)
 		{
-			double num = BitConverter.Int64BitsToDouble(Marshal.ReadInt64(Buf, Offset));
+			double DateValue = BitConverter.Int64BitsToDouble(Marshal.ReadInt64(Buf, Offset));
 			switch (Format)
 			{
 				case TDateFormat.dfMSecs:
 					// Converts the stored date-time double into milliseconds, which the dfMSecs
 					// buffer expects.
-					num = (double)SysUtils.TimeStampToMSecs(SysUtils.DateTimeToTimeStamp((TDateTime)num));
-					Marshal.WriteInt64(Date, BitConverter.DoubleToInt64Bits((num)));
+					DateValue = (double)SysUtils.TimeStampToMSecs(SysUtils.DateTimeToTimeStamp((TDateTime)DateValue));
+					Marshal.WriteInt64(Date, BitConverter.DoubleToInt64Bits((DateValue)));
 					break;
 				case TDateFormat.dfDateTime:
-					Marshal.WriteInt64(Date, BitConverter.DoubleToInt64Bits((num)));
+					Marshal.WriteInt64(Date, BitConverter.DoubleToInt64Bits((DateValue)));
 					break;
 				case TDateFormat.dfTime:
 				{
-					nint intPtr = Date;
-					TTimeStamp TTimeStamp2 = SysUtils.DateTimeToTimeStamp((TDateTime)num);
-					Marshal.WriteInt32(intPtr, TTimeStamp2.Time);
+					TTimeStamp Stamp = SysUtils.DateTimeToTimeStamp((TDateTime)DateValue);
+					Marshal.WriteInt32(Date, Stamp.Time);
 					break;
 				}
 				case TDateFormat.dfDate:
 				{
-					nint intPtr2 = Date;
-					TTimeStamp TTimeStamp3 = SysUtils.DateTimeToTimeStamp((TDateTime)num);
-					Marshal.WriteInt32(intPtr2, TTimeStamp3.Date);
+					TTimeStamp Stamp = SysUtils.DateTimeToTimeStamp((TDateTime)DateValue);
+					Marshal.WriteInt32(Date, Stamp.Date);
 					break;
 				}
 			}
@@ -2495,22 +2493,22 @@ namespace JallaRel.Dac
 					{
 						cnt = tBlob.TranslatePosition(Count);
 					}
-					nint intPtr = Marshal.AllocHGlobal(cnt);
-					nint intPtr2 = System.IntPtr.Zero;
+					nint UnicodeBuf = Marshal.AllocHGlobal(cnt);
+					nint AnsiBuf = System.IntPtr.Zero;
 					try
 					{
-						result = (int)tBlob.Read((uint)position, (uint)cnt, intPtr);
-						string result2 = Marshal.PtrToStringUni(intPtr, result / 2);
-						result = result2?.Length ?? 0;
-						intPtr2 = Marshal.StringToHGlobalAnsi(result2);
-						MemUtils.CopyBuffer(intPtr2, Dest, (uint)result);
+						result = (int)tBlob.Read((uint)position, (uint)cnt, UnicodeBuf);
+						string Text = Marshal.PtrToStringUni(UnicodeBuf, result / 2);
+						result = Text?.Length ?? 0;
+						AnsiBuf = Marshal.StringToHGlobalAnsi(Text);
+						MemUtils.CopyBuffer(AnsiBuf, Dest, (uint)result);
 					}
 					finally
 					{
-						Marshal.FreeHGlobal(intPtr);
-						if (intPtr2 != System.IntPtr.Zero)
+						Marshal.FreeHGlobal(UnicodeBuf);
+						if (AnsiBuf != System.IntPtr.Zero)
 						{
-							Marshal.FreeHGlobal(intPtr2);
+							Marshal.FreeHGlobal(AnsiBuf);
 						}
 					}
 				}
