@@ -11,17 +11,17 @@ namespace JallaRel.Common
 	{
 		public int Compare(object x, object y)
 		{
-			CacheItem item1 = x as CacheItem;
-			if(item1 != null)
+			CacheItem item = x as CacheItem;
+			if(item != null)
 			{
-				if(!item1.Equals(y))
+				if(!item.Equals(y))
 					return 1;
 				return 0;
 			}
-			item1 = y as CacheItem;
-			if(item1 != null)
+			item = y as CacheItem;
+			if(item != null)
 			{
-				if(!item1.Equals(x))
+				if(!item.Equals(x))
 					return 1;
 				return 0;
 			}
