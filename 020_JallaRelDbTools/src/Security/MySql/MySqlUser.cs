@@ -708,9 +708,9 @@ namespace JallaRel.DbTools.Security.MySql
                         // Before 50006 the group stays Routines.
                         if (ConnectionSupport.ServerVersionNumber >= 50006)
                         {
-                            var text2 = string.Empty;
-                            try { text2 = reader.GetString(reader.GetOrdinal("routine_type")); } catch (IndexOutOfRangeException) { }
-                            if (string.Compare(text2, "FUNCTION", true) == 0)
+                            var routineType = string.Empty;
+                            try { routineType = reader.GetString(reader.GetOrdinal("routine_type")); } catch (IndexOutOfRangeException) { }
+                            if (string.Compare(routineType, "FUNCTION", true) == 0)
                             {
                                 privilege.Group = "Functions";
                             }
@@ -979,19 +979,19 @@ namespace JallaRel.DbTools.Security.MySql
 
             var sb = new StringBuilder();
 
-            var text = string.Empty;
+            var grantedPrivileges = string.Empty;
 
             Boolean usageFilled = false;
             // No system privileges means a plain Usage grant. usageFilled stops an alter from
             // emitting a grant that changes nothing.
             if (SystemPrivileges.Count == 0)
             {
-                text = "Usage";
+                grantedPrivileges = "Usage";
                 usageFilled = true;
             }
             else if (!create && SystemPrivileges.Equals(original.SystemPrivileges))
             {
-                text = string.Empty;
+                grantedPrivileges = string.Empty;
             }
             else if (SystemPrivileges.Count != ((IList)ConnectionSupport.GetProperty("SystemPrivileges")).Count)
             {
@@ -1008,14 +1008,14 @@ namespace JallaRel.DbTools.Security.MySql
                     }
                 }
 
-                text = sb.ToString();
+                grantedPrivileges = sb.ToString();
             }
             else
             {
-                text = "ALL PRIVILEGES";
+                grantedPrivileges = "ALL PRIVILEGES";
             }
 
-            var text2 = string.Empty;
+            var requireClause = string.Empty;
             sb.Length = 0;
             if (ConnectionSupport.ServerVersionNumber >= 40000)
             {
@@ -1076,8 +1076,8 @@ namespace JallaRel.DbTools.Security.MySql
             {
                 sb.Insert(0, Environment.NewLine + "REQUIRE");
             }
-            text2 = sb.ToString();
-            var text3 = string.Empty;
+            requireClause = sb.ToString();
+            var withClause = string.Empty;
             sb.Length = 0;
             if ((create && WithGrantOptions) || (!create && WithGrantOptions && !original.WithGrantOptions))
             {
@@ -1111,21 +1111,21 @@ namespace JallaRel.DbTools.Security.MySql
             {
                 sb.Insert(0, Environment.NewLine + "WITH");
             }
-            text3 = sb.ToString();
+            withClause = sb.ToString();
 
             // REQUIRE and WITH can only follow a GRANT, so Usage is granted when no privileges
             // changed.
-            if (text2 != string.Empty || text3 != string.Empty)
+            if (requireClause != string.Empty || withClause != string.Empty)
             {
-                if (text == string.Empty)
+                if (grantedPrivileges == string.Empty)
                 {
-                    text = "Usage";
+                    grantedPrivileges = "Usage";
                 }
-                stringBuilder.Append(string.Format("GRANT {0}\r\nON {1} TO {2} {3};", text, "*.*", fullName, (text2 + text3))).Append(Environment.NewLine);
+                stringBuilder.Append(string.Format("GRANT {0}\r\nON {1} TO {2} {3};", grantedPrivileges, "*.*", fullName, (requireClause + withClause))).Append(Environment.NewLine);
             }
-            else if (create || (text != string.Empty && !usageFilled))
+            else if (create || (grantedPrivileges != string.Empty && !usageFilled))
             {
-                stringBuilder.Append(string.Format("GRANT {0}\r\nON {1} TO {2};", text, "*.*", fullName)).Append(Environment.NewLine);
+                stringBuilder.Append(string.Format("GRANT {0}\r\nON {1} TO {2};", grantedPrivileges, "*.*", fullName)).Append(Environment.NewLine);
             }
 
             if (create || Password != original.Password)
