@@ -447,26 +447,26 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 	private string GetFullName(bool useOwnerPrefix)
 	{
 		OracleNameConverter instance = OracleNameConverter.Instance;
-		string text = instance.Validate(Name, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars);
+		string fullName = instance.Validate(Name, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars);
 		if (package != null)
 		{
-			string text2 = "";
+			string packageName = "";
 			if (useOwnerPrefix)
 			{
-				text2 = instance.Validate(package.Owner, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars) + ".";
+				packageName = instance.Validate(package.Owner, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars) + ".";
 			}
-			text2 += instance.Validate(package.Name, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars);
-			text = text2 + "." + text;
+			packageName += instance.Validate(package.Name, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars);
+			fullName = packageName + "." + fullName;
 			if (overload != null && overload != string.Empty)
 			{
-				text = text + ":" + overload;
+				fullName = fullName + ":" + overload;
 			}
 		}
 		else if (useOwnerPrefix)
 		{
-			text = instance.Validate(Owner, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars) + "." + text;
+			fullName = instance.Validate(Owner, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars) + "." + fullName;
 		}
-		return text;
+		return fullName;
 	}
 
 	public override string[] GetSchemaInfoGroups() => OracleSourceObject.GroupNames;
