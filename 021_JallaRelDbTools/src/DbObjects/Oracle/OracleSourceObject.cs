@@ -97,31 +97,31 @@ public abstract class OracleSourceObject
 	/// </summary>
 	private static string LexemsManipulate(string text, string owner, string[] lexems, bool insert)
 	{
-		string text2 = "";
+		string result = "";
 		Lexer lexer = new Lexer(text, OracleLexem.symbols, OracleLexem.keywords, LexerBehavior.Strings | LexerBehavior.Comments | LexerBehavior.DbSymbols);
 		Token nextToken = lexer.GetNextToken();
 		while (nextToken.Type != TokenType.EOF)
 		{
-			bool flag = false;
+			bool isTypeKeyword = false;
 			for (int i = 0; i < lexems.Length; i++)
 			{
 				if (string.Compare(nextToken.ToString(), lexems[i], ignoreCase: true) == 0)
 				{
-					flag = true;
+					isTypeKeyword = true;
 					break;
 				}
 			}
-			if (flag)
+			if (isTypeKeyword)
 			{
 				// Each skipped keyword is written back with one space, so the original spacing of
 				// the header is not kept.
-				text2 = text2 + nextToken.ToString() + " ";
+				result = result + nextToken.ToString() + " ";
 				nextToken = lexer.GetNextToken();
 				continue;
 			}
 			if (insert)
 			{
-				text2 = text2 + OracleNameConverter.Instance.Validate(owner, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars) + "." + nextToken.Value.ToString();
+				result = result + OracleNameConverter.Instance.Validate(owner, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars) + "." + nextToken.Value.ToString();
 				break;
 			}
 			nextToken = lexer.GetNextToken();
@@ -130,8 +130,8 @@ public abstract class OracleSourceObject
 			break;
 		}
 		int endPosition = nextToken.EndPosition;
-		int num = text.Length - endPosition;
-		text2 += text.Substring(endPosition, num);
-		return text2;
+		int tailLength = text.Length - endPosition;
+		result += text.Substring(endPosition, tailLength);
+		return result;
 	}
 }
