@@ -67,8 +67,8 @@ namespace JallaRel.DbTools.IntelliSense
     /// </summary>
     public int Compare(object x, object y)
     {
-      string text1 = (x as CodeCompletion).DisplayText;
-      string text2 = y.ToString();
+      string displayText = (x as CodeCompletion).DisplayText;
+      string searchText = y.ToString();
       long type = (x as CodeCompletion).Type;
 
       // Reset for each call, while m_MatchCount carries over, so a sequence of calls can find the
@@ -78,18 +78,18 @@ namespace JallaRel.DbTools.IntelliSense
       m_FullMatch = false;
 
       int result = 0;
-      int minLength = text1.Length < text2.Length ? text1.Length : text2.Length;
+      int minLength = displayText.Length < searchText.Length ? displayText.Length : searchText.Length;
       for(int i = 0; i < minLength; i++)
       {
-        result = string.Compare(text1, i, text2, i, 1, true);
+        result = string.Compare(displayText, i, searchText, i, 1, true);
         if(result != 0)
           break;
 
         m_CurMatchCount ++;
         // MaxMatch means the whole search text has been consumed; FullMatch additionally needs the
         // display text to be exactly that long.
-        m_MaxMatch = m_CurMatchCount == text2.Length;
-        m_FullMatch = m_CurMatchCount == text1.Length && m_MaxMatch;
+        m_MaxMatch = m_CurMatchCount == searchText.Length;
+        m_FullMatch = m_CurMatchCount == displayText.Length && m_MaxMatch;
 
         // With StrongMatch set, the search stops once it reaches the previous best count, so later
         // items can tie with that best but not exceed it.
