@@ -150,10 +150,10 @@ namespace JallaRel.DbTools.Vs
                     INode cn = children[n] as INode;
                     if (cn != null)
                     {
-                        VsProjectItem item2 = CreateProjectItem(cn);
-                        UpdateNodeRec(item2, cn, false);
-                        item.AddItem(item2);
-                        UpdateNodeRec(item2, cn);
+                        VsProjectItem childItem = CreateProjectItem(cn);
+                        UpdateNodeRec(childItem, cn, false);
+                        item.AddItem(childItem);
+                        UpdateNodeRec(childItem, cn);
                     }
                 }
             }
