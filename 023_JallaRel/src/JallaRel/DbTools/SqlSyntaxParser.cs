@@ -363,11 +363,11 @@ namespace JallaRel.DbTools
         /// </summary>
         protected bool CheckEnd(int token, ref int brackets)
         {
-            if ((token == 100))
+            if ((token == SqlConst.LeftBracket))
             {
                 brackets++;
             }
-            else if ((token == 101))
+            else if ((token == SqlConst.RightBracket))
             {
                 brackets--;
             }
@@ -380,7 +380,7 @@ namespace JallaRel.DbTools
         /// </summary>
         private bool CheckEnd(SqlSyntaxNode node, int token, int brackets)
         {
-            bool result = (this.CheckEnd(token) || ((brackets == 0) && (token == 0x65)));
+            bool result = (this.CheckEnd(token) || ((brackets == 0) && (token == SqlConst.RightBracket)));
             if (!result && (node != null))
             {
                 if (brackets == 0)
@@ -407,11 +407,11 @@ namespace JallaRel.DbTools
             bool peek = (node == null) || ((node.Parent != null) && !SqlNodeType.Equals(node.Parent.NodeType, 3, 1));
             int token;
             bool flag = peek ? this.CheckEnd(node, token = this.PeekToken(), brackets) : this.CheckEnd(token = this.NextToken());
-            if ((token == 100))
+            if ((token == SqlConst.LeftBracket))
             {
                 brackets++;
             }
-            else if ((token == 0x65))
+            else if ((token == SqlConst.RightBracket))
             {
                 brackets--;
             }
@@ -1077,15 +1077,15 @@ namespace JallaRel.DbTools
             {
                 return 1;
             }
-            if (((num & 0x10000) != 0) && this.CheckIndent)
+            if (((num & SqlKeywords.Command) != 0) && this.CheckIndent)
             {
                 return 7;
             }
-            if ((num & (num2 | 0x20000)) == 0x20000)
+            if ((num & (num2 | SqlKeywords.DataType)) == SqlKeywords.DataType)
             {
                 return 9;
             }
-            if ((num & (num2 | 0x40000)) == 0x40000)
+            if ((num & (num2 | SqlKeywords.Function)) == SqlKeywords.Function)
             {
                 return 8;
             }
@@ -1912,11 +1912,11 @@ namespace JallaRel.DbTools
             {
                 return true;
             }
-            if (this.Token == 100)
+            if (this.Token == SqlConst.LeftBracket)
             {
                 depth++;
             }
-            else if (this.Token == 101)
+            else if (this.Token == SqlConst.RightBracket)
             {
                 if (--depth == 0)
                 {
@@ -1944,7 +1944,7 @@ namespace JallaRel.DbTools
                 {
                     str = this.TokenString;
                 }
-                else if ((num2 == 100) || CheckToken(token, new int[] { 0x65, 0x67, 100 }))
+                else if ((num2 == SqlConst.LeftBracket) || CheckToken(token, new int[] { SqlConst.RightBracket, SqlConst.Comma, SqlConst.LeftBracket }))
                 {
                     str = str + this.TokenString;
                 }
@@ -1954,7 +1954,7 @@ namespace JallaRel.DbTools
                 }
                 num2 = token;
                 token = this.PeekToken();
-                flag = !this.CheckEnd(token, ref brackets) && ((brackets > 0) || ((brackets == 0) && ((token == 0x65) || SqlKeywords.IsDataType(token))));
+                flag = !this.CheckEnd(token, ref brackets) && ((brackets > 0) || ((brackets == 0) && ((token == SqlConst.RightBracket) || SqlKeywords.IsDataType(token))));
                 if (flag)
                 {
                     this.NextToken();
@@ -1985,7 +1985,7 @@ namespace JallaRel.DbTools
             while (!this.CheckEnd(num2 = this.PeekToken(), ref num))
             {
                 this.NextToken();
-                if ((num < 0) || ((num2 == 0x67) && (num == 0)))
+                if ((num < 0) || ((num2 == SqlConst.Comma) && (num == 0)))
                 {
                     break;
                 }
@@ -2000,14 +2000,14 @@ namespace JallaRel.DbTools
         /// </summary>
         protected void ParseParameters(SqlSyntaxNode node)
         {
-            bool flag = this.PeekToken() == 100;
+            bool flag = this.PeekToken() == SqlConst.LeftBracket;
             if (flag)
             {
                 this.NextToken();
             }
             CodeCompletion completion = node.Completion as CodeCompletion;
             ArrayList list = (completion != null) ? new ArrayList() : null;
-            while (flag && !this.CheckEnd(this.PeekToken()) && (this.Token != 0x65))
+            while (flag && !this.CheckEnd(this.PeekToken()) && (this.Token != SqlConst.RightBracket))
             {
                 object obj2 = this.ParseParameter(node);
                 if ((obj2 != null) && (list != null))
@@ -2051,13 +2051,13 @@ namespace JallaRel.DbTools
             while (!this.CheckEnd((SqlSyntaxNode) null, ref brackets))
             {
                 int token = this.Token;
-                if (token == 0x67)
+                if (token == SqlConst.Comma)
                 {
                     flag = flag || (brackets == 0);
                 }
                 else
                 {
-                    if ((token == 0x65) && (brackets < 0))
+                    if ((token == SqlConst.RightBracket) && (brackets < 0))
                     {
                         return;
                     }
