@@ -118,12 +118,12 @@ namespace JallaRel.DbTools
         /// </summary>
         public static int GetImageIndex(SqlSyntaxNode node)
         {
-            object obj2 = ((node.Parent != null) && (node.Parent.NodeType == 1)) && SqlKeywords.IsCommand(node.FirstToken) ? ((object) defaultCommandImage) : nodeImages[node.FirstToken];
-            if (obj2 == null)
+            object imageIndex = ((node.Parent != null) && (node.Parent.NodeType == 1)) && SqlKeywords.IsCommand(node.FirstToken) ? ((object) defaultCommandImage) : nodeImages[node.FirstToken];
+            if (imageIndex == null)
             {
                 return mErrorImageIndex;
             }
-            return (int) obj2;
+            return (int) imageIndex;
         }
 
         // Properties
@@ -594,8 +594,8 @@ namespace JallaRel.DbTools
             {
                 return '\0';
             }
-            char ch2 = (pos >= 2) ? line[pos - 2] : '\0';
-            bool flag = (!this.IsDelimiter(ch2) && !SqlSyntaxScheme.IsIdentifierChar(ch2, false)) && (ch2 != this.sqlScheme.IdentifierQuote);
+            char previousChar = (pos >= 2) ? line[pos - 2] : '\0';
+            bool flag = (!this.IsDelimiter(previousChar) && !SqlSyntaxScheme.IsIdentifierChar(previousChar, false)) && (previousChar != this.sqlScheme.IdentifierQuote);
             if (flag)
             {
                 // A character typed right after the program label prefix does not trigger
@@ -892,10 +892,10 @@ namespace JallaRel.DbTools
                 // is already fully qualified.
                 if (((memberOwners != null) && (memberOwners.Count > 0)) && ((names != null) && (names.Length < 3)))
                 {
-                    foreach (string str2 in memberOwners)
+                    foreach (string memberOwner in memberOwners)
                     {
-                        string[] strArray2 = CompletionProvider.NameConverter.Split(str2, true);
-                        completion = repository.SearchCompletion(this.GetCompleteName(str2, node.CurrentDatabase, strArray2) + "." + currentName, 281474976710655L);
+                        string[] ownerNames = CompletionProvider.NameConverter.Split(memberOwner, true);
+                        completion = repository.SearchCompletion(this.GetCompleteName(memberOwner, node.CurrentDatabase, ownerNames) + "." + currentName, 281474976710655L);
                         if (completion != null)
                         {
                             break;
@@ -1071,25 +1071,25 @@ namespace JallaRel.DbTools
         /// </summary>
         private int GetKeywordStyle(int token)
         {
-            int num = token & 0x7fff0000;
+            int classFlags = token & 0x7fff0000;
             int num2 = 0x1200000;
-            if ((num & 0x100000) != 0)
+            if ((classFlags & 0x100000) != 0)
             {
                 return 1;
             }
-            if (((num & SqlKeywords.Command) != 0) && this.CheckIndent)
+            if (((classFlags & SqlKeywords.Command) != 0) && this.CheckIndent)
             {
                 return 7;
             }
-            if ((num & (num2 | SqlKeywords.DataType)) == SqlKeywords.DataType)
+            if ((classFlags & (num2 | SqlKeywords.DataType)) == SqlKeywords.DataType)
             {
                 return 9;
             }
-            if ((num & (num2 | SqlKeywords.Function)) == SqlKeywords.Function)
+            if ((classFlags & (num2 | SqlKeywords.Function)) == SqlKeywords.Function)
             {
                 return 8;
             }
-            if ((num & num2) != 0)
+            if ((classFlags & num2) != 0)
             {
                 return 7;
             }
@@ -1933,26 +1933,26 @@ namespace JallaRel.DbTools
         /// </summary>
         protected virtual string ParseDataType()
         {
-            string str = null;
+            string dataType = null;
             int token = this.Token;
-            int num2 = -1;
+            int previousToken = -1;
             int brackets = 0;
             bool flag = SqlKeywords.IsDataType(token);
             while (flag)
             {
-                if (str == null)
+                if (dataType == null)
                 {
-                    str = this.TokenString;
+                    dataType = this.TokenString;
                 }
-                else if ((num2 == SqlConst.LeftBracket) || CheckToken(token, new int[] { SqlConst.RightBracket, SqlConst.Comma, SqlConst.LeftBracket }))
+                else if ((previousToken == SqlConst.LeftBracket) || CheckToken(token, new int[] { SqlConst.RightBracket, SqlConst.Comma, SqlConst.LeftBracket }))
                 {
-                    str = str + this.TokenString;
+                    dataType = dataType + this.TokenString;
                 }
                 else
                 {
-                    str = string.Format("{0} {1}", str, this.TokenString);
+                    dataType = string.Format("{0} {1}", dataType, this.TokenString);
                 }
-                num2 = token;
+                previousToken = token;
                 token = this.PeekToken();
                 flag = !this.CheckEnd(token, ref brackets) && ((brackets > 0) || ((brackets == 0) && ((token == SqlConst.RightBracket) || SqlKeywords.IsDataType(token))));
                 if (flag)
@@ -1960,7 +1960,7 @@ namespace JallaRel.DbTools
                     this.NextToken();
                 }
             }
-            return str;
+            return dataType;
         }
 
         protected virtual void ParseFunction(SqlSyntaxNode node)
@@ -1980,12 +1980,12 @@ namespace JallaRel.DbTools
         /// </summary>
         protected virtual object ParseParameter(SqlSyntaxNode node)
         {
-            int num2;
-            int num = 0;
-            while (!this.CheckEnd(num2 = this.PeekToken(), ref num))
+            int token;
+            int brackets = 0;
+            while (!this.CheckEnd(token = this.PeekToken(), ref brackets))
             {
                 this.NextToken();
-                if ((num < 0) || ((num2 == SqlConst.Comma) && (num == 0)))
+                if ((brackets < 0) || ((token == SqlConst.Comma) && (brackets == 0)))
                 {
                     break;
                 }
@@ -2009,10 +2009,10 @@ namespace JallaRel.DbTools
             ArrayList list = (completion != null) ? new ArrayList() : null;
             while (flag && !this.CheckEnd(this.PeekToken()) && (this.Token != SqlConst.RightBracket))
             {
-                object obj2 = this.ParseParameter(node);
-                if ((obj2 != null) && (list != null))
+                object parameter = this.ParseParameter(node);
+                if ((parameter != null) && (list != null))
                 {
-                    list.Add(obj2);
+                    list.Add(parameter);
                 }
             }
             if (completion != null)
@@ -2549,8 +2549,8 @@ namespace JallaRel.DbTools
             int brackets = 0;
             while (!this.CheckEnd(num = this.NextToken()))
             {
-                object obj2 = this.loopStarts[node.FirstToken];
-                if ((obj2 != null) && (((int) obj2) == num))
+                object loopStart = this.loopStarts[node.FirstToken];
+                if ((loopStart != null) && (((int) loopStart) == num))
                 {
                     if (this.rebuildTree)
                     {
