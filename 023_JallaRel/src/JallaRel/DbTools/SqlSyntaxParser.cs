@@ -1310,10 +1310,10 @@ namespace JallaRel.DbTools
                 return flag;
             }
             int index = tokenString.Length;
-            int num3 = blockEnd.Length;
+            int blockEndIndex = blockEnd.Length;
             for (int i = 0; i < blockEnd.Length; i++)
             {
-                flag = tokenString[--index] == blockEnd[--num3];
+                flag = tokenString[--index] == blockEnd[--blockEndIndex];
                 if (!flag)
                 {
                     break;
@@ -1848,15 +1848,15 @@ namespace JallaRel.DbTools
         {
             int token = this.Token;
             string tokenString = this.TokenString;
-            bool flag = false;
-            bool flag2 = false;
+            bool expectDot = false;
+            bool pastFirstPart = false;
             System.Drawing.Point empty = System.Drawing.Point.Empty;
-            int num4;
+            int peekedToken;
             do
             {
                 if (token == dot)
                 {
-                    if (!flag)
+                    if (!expectDot)
                     {
                         break;
                     }
@@ -1864,7 +1864,7 @@ namespace JallaRel.DbTools
                 }
                 else
                 {
-                    if (!(this.IsValidName(node.Name, token, ref tokenString, type) && !flag))
+                    if (!(this.IsValidName(node.Name, token, ref tokenString, type) && !expectDot))
                     {
                         break;
                     }
@@ -1874,19 +1874,19 @@ namespace JallaRel.DbTools
                     }
                     node.Name = node.Name + tokenString;
                 }
-                flag = !flag;
-                if (flag2)
+                expectDot = !expectDot;
+                if (pastFirstPart)
                 {
                     this.NextToken();
                 }
                 else
                 {
-                    flag2 = true;
+                    pastFirstPart = true;
                 }
-                num4 = this.PeekToken(out tokenString);
-                token = num4;
+                peekedToken = this.PeekToken(out tokenString);
+                token = peekedToken;
             }
-            while (!this.CheckEnd(num4));
+            while (!this.CheckEnd(peekedToken));
             string schema = SqlSyntaxScheme.GetSchema(node.Name);
             // A schema-qualified top-level name switches the node's database to that schema.
             if ((node.Parent == this.SyntaxTree.Root) && (schema != string.Empty))
@@ -3017,16 +3017,16 @@ namespace JallaRel.DbTools
         {
             node.CurrentContext = null;
             CompletionContext.CompletionInfo = new CodeCompletionInfo(this, position, this.completionArgs);
-            SqlSyntaxNode node2 = node;
-            CompletionContext context = this.GetStartContext(ref node2);
-            if (node2 == null)
+            SqlSyntaxNode startNode = node;
+            CompletionContext context = this.GetStartContext(ref startNode);
+            if (startNode == null)
             {
                 node.CurrentContext = context;
             }
             else
             {
                 CaretPlace place = CaretPlace.AfterToken;
-                this.Reset(node2.Range.StartPoint.Y, node2.Range.StartPoint.X, 0);
+                this.Reset(startNode.Range.StartPoint.Y, startNode.Range.StartPoint.X, 0);
                 do
                 {
                     int num = this.NextToken();
@@ -3118,19 +3118,19 @@ namespace JallaRel.DbTools
             }
             else if (node.IsNested)
             {
-                SqlSyntaxNode node2 = node.Parent as SqlSyntaxNode;
-                SqlSyntaxNode node3 = null;
-                while (SqlNodeType.Equals(node2.NodeType, 8))
+                SqlSyntaxNode statementNode = node.Parent as SqlSyntaxNode;
+                SqlSyntaxNode clauseNode = null;
+                while (SqlNodeType.Equals(statementNode.NodeType, 8))
                 {
-                    node3 = node2;
-                    node2 = node2.Parent as SqlSyntaxNode;
+                    clauseNode = statementNode;
+                    statementNode = statementNode.Parent as SqlSyntaxNode;
                 }
                 CompletionContext destination2 = null;
-                if (!destination.Find(node2.FirstToken, ref destination2))
+                if (!destination.Find(statementNode.FirstToken, ref destination2))
                 {
                     return destination.Start();
                 }
-                if ((node3 != null) && !destination2.Find(node3.FirstToken, ref destination2))
+                if ((clauseNode != null) && !destination2.Find(clauseNode.FirstToken, ref destination2))
                 {
                     return destination.Start();
                 }
