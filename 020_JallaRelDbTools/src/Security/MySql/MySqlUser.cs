@@ -562,8 +562,8 @@ namespace JallaRel.DbTools.Security.MySql
             {
                 var host = MySqlNameConverter.Instance.DoubleStringQuote(Host);
                 var user = MySqlNameConverter.Instance.DoubleStringQuote(Name);
-                var text = string.Format("SELECT 0 FROM mysql.user WHERE host = '{0}' AND user = '{1}'", host, user);
-                reader = QueryHelper.ExecuteReader(ConnectionSupport, text);
+                var sql = string.Format("SELECT 0 FROM mysql.user WHERE host = '{0}' AND user = '{1}'", host, user);
+                reader = QueryHelper.ExecuteReader(ConnectionSupport, sql);
                 if (reader.Read())
                 {
                     objectState = DbObjectState.Existing;
@@ -683,14 +683,14 @@ namespace JallaRel.DbTools.Security.MySql
             // Reassigns this user's Name from the row. The row readers only pass rows whose user
             // already equals Name, so the value does not change here.
             this.Name = MySqlUserHelper.GetString(reader, "user", unicode);
-            var text = MySqlUserHelper.GetString(reader, "db", unicode);
+            var database = MySqlUserHelper.GetString(reader, "db", unicode);
             // By default the database name is used as the owner of a table, column or routine. For
             // a database privilege it becomes the object name instead, and the owner is cleared.
-            privilege.ObjectOwner = text;
+            privilege.ObjectOwner = database;
             switch (privilege.Group)
             {
                 case "Databases":
-                    privilege.ObjectName = text;
+                    privilege.ObjectName = database;
                     privilege.ObjectOwner = string.Empty;
                     break;
                 case "Tables":
@@ -744,15 +744,15 @@ namespace JallaRel.DbTools.Security.MySql
                 {
                     break;
                 }
-                var text = reader.GetString(reader.GetOrdinal(privilegeColumn));
-                if (!MiscUtils.IsEmpty(text))
+                var privilegeSet = reader.GetString(reader.GetOrdinal(privilegeColumn));
+                if (!MiscUtils.IsEmpty(privilegeSet))
                 {
                     // Table and routine privilege sets are split only on quotes and commas,
                     // because names such as "Show View" and "Alter Routine" hold a space. Column
                     // privileges are single words, so spaces are split on as well. An empty piece
                     // from a leading or trailing separator still becomes a Privilege.
-                    var array = (group == "Routines" || group == "Tables") ? text.Split('"', ',') : text.Split(' ', '"', ',');
-                    foreach (var value in array)
+                    var privilegeNames = (group == "Routines" || group == "Tables") ? privilegeSet.Split('"', ',') : privilegeSet.Split(' ', '"', ',');
+                    foreach (var value in privilegeNames)
                     {
                         // The privilege is added before InitializePrivilege fills its owner, name
                         // and column. InitializePrivilege may also regroup routine rows as
@@ -840,14 +840,14 @@ namespace JallaRel.DbTools.Security.MySql
                 // initialize.
                 for (var i = 0; i < reader.FieldCount; i++)
                 {
-                    var text = reader.GetName(i).ToLower();
+                    var columnName = reader.GetName(i).ToLower();
                     var c = reader.GetChar(i);
                     if (c == 'Y')
                     {
-                        var num = AddPrivilege(ObjectPrivileges, text, "Databases");
-                        if (num > -1)
+                        var index = AddPrivilege(ObjectPrivileges, columnName, "Databases");
+                        if (index > -1)
                         {
-                            InitializePrivilege(reader, ObjectPrivileges[num]);
+                            InitializePrivilege(reader, ObjectPrivileges[index]);
                         }
                     }
                 }
@@ -893,11 +893,11 @@ namespace JallaRel.DbTools.Security.MySql
 
         private int AddPrivilege(PrivilegeCollection privileges, string columnName, string group)
         {
-            var text = MySqlSecurity.ColumnNameToPrivilege(columnName);
+            var privilegeName = MySqlSecurity.ColumnNameToPrivilege(columnName);
             // Returns -1 when the column has no privilege name, or when it is the system Grant
             // privilege. Otherwise it returns the index from Add, which CreateDatabasePrivileges
             // uses to reach the new entry.
-            return MiscUtils.IsEmpty(text) || (group == "System" && text == "Grant") ? -1 : privileges.Add(new Privilege(text, group, false));
+            return MiscUtils.IsEmpty(privilegeName) || (group == "System" && privilegeName == "Grant") ? -1 : privileges.Add(new Privilege(privilegeName, group, false));
         }
 
         #endregion
@@ -912,30 +912,30 @@ namespace JallaRel.DbTools.Security.MySql
         private string GetRevokeText(MySqlUser original)
         {
             var stringBuilder = new StringBuilder();
-            var num = 0;
-            var text = "";
+            var revokedCount = 0;
+            var revokedPrivileges = "";
             if (SystemPrivileges.Count > 0)
             {
                 for (var i = 0; i < original.SystemPrivileges.Count; i++)
                 {
                     if (SystemPrivileges.IndexOf(original.SystemPrivileges[i]) == -1)
                     {
-                        if (num > 0)
+                        if (revokedCount > 0)
                         {
-                            text += ", ";
+                            revokedPrivileges += ", ";
                         }
-                        text += original.SystemPrivileges[i].Name;
-                        num++;
+                        revokedPrivileges += original.SystemPrivileges[i].Name;
+                        revokedCount++;
                     }
                 }
             }
             else if (original.SystemPrivileges.Count != 0)
             {
-                text += "All PRIVILEGES";
+                revokedPrivileges += "All PRIVILEGES";
             }
-            if (text != "")
+            if (revokedPrivileges != "")
             {
-                stringBuilder.Append("REVOKE " + text);
+                stringBuilder.Append("REVOKE " + revokedPrivileges);
                 stringBuilder.Append("\r\nON *.* FROM " + FullName + ";" + Environment.NewLine);
             }
             if (original.WithGrantOptions && !WithGrantOptions)
@@ -1188,12 +1188,12 @@ namespace JallaRel.DbTools.Security.MySql
             var right = (MySqlUser)obj;
             // Users sort by name and then by host, with culture-sensitive, case-sensitive
             // comparison.
-            var num = string.Compare(Name, right.Name);
-            if (num == 0)
+            var result = string.Compare(Name, right.Name);
+            if (result == 0)
             {
                 return string.Compare(Host, right.Host);
             }
-            return num;
+            return result;
         }
     }
 }
