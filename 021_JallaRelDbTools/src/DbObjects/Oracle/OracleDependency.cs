@@ -133,11 +133,11 @@ public class OracleDependency
 
 	public static string GetInternalTypeName(string oracleTypeName)
 	{
-		foreach (string text in objectTypes)
+		foreach (string objectType in objectTypes)
 		{
-			if (string.Compare(oracleTypeName, text, true) == 0)
+			if (string.Compare(oracleTypeName, objectType, true) == 0)
 			{
-				return text;
+				return objectType;
 			}
 		}
 		// Runs only after no exact match, so "Context" and "Evaluation Context" keep their own
@@ -161,18 +161,18 @@ public class OracleDependency
 		{
 			return "TYPE BODY";
 		}
-		string text = internalTypeName.ToUpper();
+		string upperTypeName = internalTypeName.ToUpper();
 		// Object, array and table types all map to "TYPE"; "Table Type" hits this rule before the
 		// TABLE rule below.
-		if (text.IndexOf("TYPE") > -1)
+		if (upperTypeName.IndexOf("TYPE") > -1)
 		{
 			return "TYPE";
 		}
-		if (text.IndexOf("TABLE") > -1)
+		if (upperTypeName.IndexOf("TABLE") > -1)
 		{
 			return "TABLE";
 		}
-		return text;
+		return upperTypeName;
 	}
 
 	/// <summary>
@@ -366,26 +366,26 @@ public class OracleDependency
 	private void FillCollectionTypes(Hashtable types, IDbCommandWrapper command, IAsyncOperation asyncOperation)
 	{
 		string cmdText = "SELECT coll_type, owner, type_name FROM all_coll_types WHERE CONCAT(owner, CONCAT('.',type_name)) IN ({0})";
-		string text = string.Empty;
-		int num = 0;
+		string keyList = string.Empty;
+		int keyCount = 0;
 		foreach (string key in types.Keys)
 		{
-			if (text != string.Empty)
+			if (keyList != string.Empty)
 			{
-				text += ",";
+				keyList += ",";
 			}
-			text = text + "'" + OracleNameConverter.Instance.DoubleStringQuote(key) + "'";
-			if (++num % 200 == 0)
+			keyList = keyList + "'" + OracleNameConverter.Instance.DoubleStringQuote(key) + "'";
+			if (++keyCount % 200 == 0)
 			{
-				string s = string.Format(cmdText, text);
-				FillType(s, types, command, asyncOperation);
-				text = string.Empty;
+				string sql = string.Format(cmdText, keyList);
+				FillType(sql, types, command, asyncOperation);
+				keyList = string.Empty;
 			}
 		}
-		if (!MiscUtils.IsEmpty(text))
+		if (!MiscUtils.IsEmpty(keyList))
 		{
-			string s2 = string.Format(cmdText, text);
-			FillType(s2, types, command, asyncOperation);
+			string sql = string.Format(cmdText, keyList);
+			FillType(sql, types, command, asyncOperation);
 		}
 	}
 }
