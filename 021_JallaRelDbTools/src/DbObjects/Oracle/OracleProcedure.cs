@@ -105,19 +105,19 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 		{
 			return path;
 		}
-		string arg2;
+		string packagePath;
 		if (schemaType == SchemaType.Logical)
 		{
-			arg2 = this.package.Owner + "." + this.package.Name;
+			packagePath = this.package.Owner + "." + this.package.Name;
 		}
 		else
 		{
-			arg2 = this.package.Name;
+			packagePath = this.package.Name;
 		}
 		// The package path is built from the first segment of the base path only: root, Packages,
 		// package, member.
-		string[] array = path.Split('\u0001');
-		return string.Format("{1}{0}{2}{0}{3}{0}{4}", '\u0001', array[0], GlossaryRes.Packages, arg2, this.Name);
+		string[] pathParts = path.Split('\u0001');
+		return string.Format("{1}{0}{2}{0}{3}{0}{4}", '\u0001', pathParts[0], GlossaryRes.Packages, packagePath, this.Name);
 	}
 
 	protected override void CreateParameters(IList list, IDbCommandWrapper command, SchemaType schemaType, IAsyncOperation asyncOperation)
@@ -125,7 +125,7 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 		IDataReader dataReader = null;
 		try
 		{
-			string text = "";
+			string sql = "";
 			switch (schemaType)
 			{
 				case SchemaType.AllObjects:
@@ -135,11 +135,11 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 						{
 							if (base.IsFunction)
 							{
-								text = string.Format(OracleMetaDataSql.GetFunctionParameters, OracleNameConverter.Instance.DoubleStringQuote(this.Name), OracleNameConverter.Instance.DoubleStringQuote(this.Owner));
+								sql = string.Format(OracleMetaDataSql.GetFunctionParameters, OracleNameConverter.Instance.DoubleStringQuote(this.Name), OracleNameConverter.Instance.DoubleStringQuote(this.Owner));
 							}
 							else
 							{
-								text = string.Format(OracleMetaDataSql.GetProcedureParameters, OracleNameConverter.Instance.DoubleStringQuote(this.Name), OracleNameConverter.Instance.DoubleStringQuote(this.Owner));
+								sql = string.Format(OracleMetaDataSql.GetProcedureParameters, OracleNameConverter.Instance.DoubleStringQuote(this.Name), OracleNameConverter.Instance.DoubleStringQuote(this.Owner));
 							}
 						}
 						else if (base.IsFunction)
@@ -151,7 +151,7 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 							// unlike the names.
 							string overload = this.overload;
 							string[] args = new string[4] { arg, arg2, arg3, overload };
-							text = string.Format(OracleMetaDataSql.GetPackageFunctionsParameters, args);
+							sql = string.Format(OracleMetaDataSql.GetPackageFunctionsParameters, args);
 						}
 						else
 						{
@@ -160,7 +160,7 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 							string arg3 = OracleNameConverter.Instance.DoubleStringQuote(this.Name);
 							string overload = this.overload;
 							string[] args2 = new string[4] { arg, arg2, arg3, overload };
-							text = string.Format(OracleMetaDataSql.GetPackageProceduresParameters, args2);
+							sql = string.Format(OracleMetaDataSql.GetPackageProceduresParameters, args2);
 						}
 						break;
 					}
@@ -169,11 +169,11 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 					{
 						if (base.IsFunction)
 						{
-							text = string.Format(OracleMetaDataSql.GetFunctionParametersCurrentUser, OracleNameConverter.Instance.DoubleStringQuote(this.Name));
+							sql = string.Format(OracleMetaDataSql.GetFunctionParametersCurrentUser, OracleNameConverter.Instance.DoubleStringQuote(this.Name));
 						}
 						else
 						{
-							text = string.Format(OracleMetaDataSql.GetProcedureParametersCurrentUser, OracleNameConverter.Instance.DoubleStringQuote(this.Name));
+							sql = string.Format(OracleMetaDataSql.GetProcedureParametersCurrentUser, OracleNameConverter.Instance.DoubleStringQuote(this.Name));
 						}
 					}
 					else if (base.IsFunction)
@@ -182,7 +182,7 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 						string arg5 = OracleNameConverter.Instance.DoubleStringQuote(this.Name);
 						string overload = this.overload;
 						string[] args3 = new string[3] { arg4, arg5, overload };
-						text = string.Format(OracleMetaDataSql.GetPackageFunctionsParametersCurrentUser, args3);
+						sql = string.Format(OracleMetaDataSql.GetPackageFunctionsParametersCurrentUser, args3);
 					}
 					else
 					{
@@ -190,11 +190,11 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 						string arg5 = OracleNameConverter.Instance.DoubleStringQuote(this.Name);
 						string overload = this.overload;
 						string[] args4 = new string[3] { arg4, arg5, overload };
-						text = string.Format(OracleMetaDataSql.GetPackageProceduresParametersCurrentUser, args4);
+						sql = string.Format(OracleMetaDataSql.GetPackageProceduresParametersCurrentUser, args4);
 					}
 					break;
 			}
-			dataReader = QueryHelper.ExecuteReader(base.ConnectionSupport, (IDbCommand)command, text);
+			dataReader = QueryHelper.ExecuteReader(base.ConnectionSupport, (IDbCommand)command, sql);
 			if (asyncOperation != null && asyncOperation.CancelRequested)
 			{
 				throw new OperationAbortedException();
@@ -280,9 +280,9 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 	{
 		// Without options, CREATE OR REPLACE is used. With options, the global DDL setting decides
 		// and the passed group is ignored.
-		bool flag = options == null || (bool)ServiceManager.Options.GetValue(ConfigRes.OptionGroupDdlGlobal, "UseCreateOrReplace");
+		bool useCreateOrReplace = options == null || (bool)ServiceManager.Options.GetValue(ConfigRes.OptionGroupDdlGlobal, "UseCreateOrReplace");
 		string sourceText = GetSourceText(options);
-		if (flag)
+		if (useCreateOrReplace)
 		{
 			return "CREATE OR REPLACE " + sourceText;
 		}
@@ -417,18 +417,18 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 
 	protected override string GetSourceText(IOptionGroup options)
 	{
-		bool flag = options == null || (bool)options.GetValue("UseSchemaNamePrefix");
+		bool useSchemaNamePrefix = options == null || (bool)options.GetValue("UseSchemaNamePrefix");
 		// Without loaded source, a skeleton with <arguments> and <type> placeholders is returned.
 		if (sourceText != "")
 		{
-			if (!flag)
+			if (!useSchemaNamePrefix)
 			{
 				return OracleSourceObject.RemoveOwnerFromSource(sourceText, typeLexems);
 			}
 			return sourceText;
 		}
 		StringBuilder stringBuilder = new StringBuilder(256);
-		stringBuilder.AppendFormat("{0} {1} (<arguments>){2}", base.TypeName, GetFullName(flag), Environment.NewLine);
+		stringBuilder.AppendFormat("{0} {1} (<arguments>){2}", base.TypeName, GetFullName(useSchemaNamePrefix), Environment.NewLine);
 		if (base.IsFunction)
 		{
 			stringBuilder.AppendFormat("  RETURN <type>{0}", Environment.NewLine);
