@@ -148,18 +148,18 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		/// <returns>True if both columns are considered equal.</returns>
 		public override bool Equals(object obj)
 		{
-			bool flag = base.Equals(obj);
+			bool equal = base.Equals(obj);
 
-			if (flag)
+			if (equal)
 			{
-				OracleColumn columnogo = obj as OracleColumn; 
+				OracleColumn other = obj as OracleColumn; 
 
-				flag = columnogo.DataTypeOwner == this.DataTypeOwner && 
-					columnogo.ClusterName == this.ClusterName &&
-					columnogo.Reference == this.Reference; 
+				equal = other.DataTypeOwner == this.DataTypeOwner && 
+					other.ClusterName == this.ClusterName &&
+					other.Reference == this.Reference; 
 			}
 
-			return flag;
+			return equal;
 		}
 
 		/// <summary>

@@ -592,14 +592,14 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 		private string ProcessCriteria(StringCollection col)
 		{
-			string text = String.Empty;
+			string criteriaList = String.Empty;
 			foreach (string crit in col)
 			{
-				if (text != String.Empty)
-					text += ", ";
-				text += crit;
+				if (criteriaList != String.Empty)
+					criteriaList += ", ";
+				criteriaList += crit;
 			}
-			return text;
+			return criteriaList;
 		}
 
 		private string GetPartitionsQuery(SchemaType schemaType, object[] criteria)

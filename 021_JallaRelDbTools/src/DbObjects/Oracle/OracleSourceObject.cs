@@ -65,17 +65,17 @@ public abstract class OracleSourceObject
 	/// </summary>
 	public static string GetSourceFromDB(IDataReader reader, DbSourceObject sourceObject, string[] typeLexems, bool isReaderComplex)
 	{
-		string text = "";
+		string source = "";
 		if (reader != null)
 		{
 			try
 			{
 				if (isReaderComplex || reader.Read())
 				{
-					text = OracleSchema.GetSources(reader, sourceObject.Name);
-					if (text != "")
+					source = OracleSchema.GetSources(reader, sourceObject.Name);
+					if (source != "")
 					{
-						text = InsertOwnerToSource(text, sourceObject.Owner, typeLexems);
+						source = InsertOwnerToSource(source, sourceObject.Owner, typeLexems);
 					}
 				}
 			}
@@ -87,7 +87,7 @@ public abstract class OracleSourceObject
 				}
 			}
 		}
-		return text;
+		return source;
 	}
 
 	/// <summary>
