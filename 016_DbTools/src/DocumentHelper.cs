@@ -79,12 +79,12 @@ internal class DocumentHelper {
 		}
 
 		while ( true ) {
-			string num = String.Empty;
+			string suffix = String.Empty;
 			// When counting, the first try already carries 1, e.g. "Sql1.sql".
 			if ( countNames || i > 1 ) {
-				num = String.Format( nameFormat, i );
+				suffix = String.Format( nameFormat, i );
 			}
-			result = String.Format( "{0}{1}{2}", name, num, ext );
+			result = String.Format( "{0}{1}{2}", name, suffix, ext );
 			if ( ServiceManager.Documents.FindDocument( result ) == null || ( ! countNames ) ) {
 				break;
 			}
