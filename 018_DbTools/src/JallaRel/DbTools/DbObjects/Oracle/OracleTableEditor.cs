@@ -264,40 +264,40 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			// The value -1 means append at the end. Example: with General, Constraints and Indexes
 			// shown, the storage page is inserted at index 3, right after Indexes. The cluster
 			// page always goes to index 1, right after General.
-			int num = -1;
+			int insertIndex = -1;
 			if (page == tpCluster)
 			{
-				num = 1;
+				insertIndex = 1;
 			}
 			if (page == tpPartition && tabControl.TabPages.Contains(tpIotProperties))
 			{
 				// When the IOT properties tab is present, the partition page is inserted two
 				// positions before the end of the tab list.
-				num = tabControl.TabPages.Count - 2;
+				insertIndex = tabControl.TabPages.Count - 2;
 			}
 			if (page == tpStorage)
 			{
-				num = tabControl.TabPages.IndexOf(tpIndexes) + 1;
+				insertIndex = tabControl.TabPages.IndexOf(tpIndexes) + 1;
 			}
 			if (page == tpConstraints)
 			{
-				num = tabControl.TabPages.IndexOf(tpCluster);
-				if (num == -1)
+				insertIndex = tabControl.TabPages.IndexOf(tpCluster);
+				if (insertIndex == -1)
 				{
-					num = tabControl.TabPages.IndexOf(tpGeneral) + 1;
+					insertIndex = tabControl.TabPages.IndexOf(tpGeneral) + 1;
 				}
 			}
 			if (page == tpIndexes)
 			{
-				num = tabControl.TabPages.IndexOf(tpConstraints) + 1;
-				if (num == -1)
+				insertIndex = tabControl.TabPages.IndexOf(tpConstraints) + 1;
+				if (insertIndex == -1)
 				{
-					num = tabControl.TabPages.IndexOf(tpGeneral) + 1;
+					insertIndex = tabControl.TabPages.IndexOf(tpGeneral) + 1;
 				}
 			}
-			if (num >= 0)
+			if (insertIndex >= 0)
 			{
-				tabControl.TabPages.Insert(num, page);
+				tabControl.TabPages.Insert(insertIndex, page);
 				return;
 			}
 			tabControl.TabPages.Add(page);
@@ -435,10 +435,10 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			object[] columnRow = base.GetColumnRow(column);
 			// One extra trailing value is appended for the clustered grid column. It is true when
 			// the column has a cluster name.
-			object[] array = new object[columnRow.Length + 1];
-			columnRow.CopyTo(array, 0);
-			array[array.Length - 1] = !MiscUtils.IsEmpty(((OracleColumn)column).ClusterName);
-			return array;
+			object[] row = new object[columnRow.Length + 1];
+			columnRow.CopyTo(row, 0);
+			row[row.Length - 1] = !MiscUtils.IsEmpty(((OracleColumn)column).ClusterName);
+			return row;
 		}
 
 		public override void RefreshColumns()
