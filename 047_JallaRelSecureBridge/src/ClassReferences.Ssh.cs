@@ -22,15 +22,15 @@ namespace JallaRel.SecureBridge
 
 namespace JallaRel.SecureBridge
 {
-	partial class DelphiBaseObject
+	partial class TForwardedPortListenCheck
 	{
 		[CLSCompliant(false)]
 		[ComVisible(false)]
 		public partial class EventGateFactory : ClassReference
 		{
 			public static EventGateFactory Instance;
-			public EventGateFactory() { this.FInstanceTypeHandle = typeof(DelphiBaseObject).TypeHandle; }
-			static EventGateFactory() { Instance = new EventGateFactory(); RuntimeHelpers.RunClassConstructor(typeof(DelphiBaseObject).TypeHandle); }
+			public EventGateFactory() { this.FInstanceTypeHandle = typeof(TForwardedPortListenCheck).TypeHandle; }
+			static EventGateFactory() { Instance = new EventGateFactory(); RuntimeHelpers.RunClassConstructor(typeof(TForwardedPortListenCheck).TypeHandle); }
 		}
 	}
 }

@@ -6,7 +6,7 @@ using System.Threading;
 
 namespace JallaRel.SecureBridge
 {
-    internal partial class DelphiBaseObject : IDisposable
+    internal partial class TForwardedPortListenCheck : IDisposable
     {
         #region Section variables
         protected internal int FPort;
@@ -19,7 +19,7 @@ namespace JallaRel.SecureBridge
         #endregion
 
         #region Section methods
-        public DelphiBaseObject(bool InitialState)
+        public TForwardedPortListenCheck(bool InitialState)
         {
             // The event's initial signalled state comes straight from the constructor argument, so
             // true lets waiters pass until it is reset.
@@ -110,7 +110,7 @@ namespace JallaRel.SecureBridge
         #endregion
 
         #region Section class constructor
-        static DelphiBaseObject()
+        static TForwardedPortListenCheck()
         {
             // This forces the ScClient unit's class constructor to run before this type is used,
             // so its unit-level state exists first.

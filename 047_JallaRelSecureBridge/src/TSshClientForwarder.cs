@@ -127,7 +127,7 @@ namespace JallaRel.SecureBridge
                 throw new EScError(ScConsts.SErrConnection);
             }
         
-            DelphiBaseObject Helper = new DelphiBaseObject(false);
+            TForwardedPortListenCheck Helper = new TForwardedPortListenCheck(false);
             bool Result;
             try
             {
