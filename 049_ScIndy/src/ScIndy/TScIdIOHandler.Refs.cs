@@ -4,6 +4,6 @@ namespace ScIndy
 {
     public partial class TScIdIOHandler
     {
-        public partial class a { public static a d; }
+        public partial class MetaTScIdIOHandler { public static MetaTScIdIOHandler Instance; }
     }
 }

@@ -26,7 +26,7 @@ namespace ScIndyReg
             public static void Register()
             {
                 // Adds the handler's class reference to the palette page named "SecureBridge".
-                Borland.Vcl.Units.Classes.RegisterComponents("SecureBridge", new Borland.Delphi.__na21253d601aa31a4612b438b[]{ global::ScIndy.TScIdIOHandler.a.d} );
+                Borland.Vcl.Units.Classes.RegisterComponents("SecureBridge", new Borland.Delphi.__na21253d601aa31a4612b438b[]{ global::ScIndy.TScIdIOHandler.MetaTScIdIOHandler.Instance} );
             }
             public static void Initialization()
             {
