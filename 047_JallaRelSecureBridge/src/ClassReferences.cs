@@ -82,15 +82,15 @@ namespace JallaRel.SecureBridge
 
 namespace JallaRel.SecureBridge
 {
-	partial class ObjectBase
+	partial class TKeyBlobWriter
 	{
 		[CLSCompliant(false)]
 		[ComVisible(false)]
-		public partial class ObjectHandle : ClassReference
+		public partial class TKeyBlobWriterClass : ClassReference
 		{
-			public static ObjectHandle Instance;
-			public ObjectHandle() { this.FInstanceTypeHandle = typeof(ObjectBase).TypeHandle; }
-			static ObjectHandle() { Instance = new ObjectHandle(); RuntimeHelpers.RunClassConstructor(typeof(ObjectBase).TypeHandle); }
+			public static TKeyBlobWriterClass Instance;
+			public TKeyBlobWriterClass() { this.FInstanceTypeHandle = typeof(TKeyBlobWriter).TypeHandle; }
+			static TKeyBlobWriterClass() { Instance = new TKeyBlobWriterClass(); RuntimeHelpers.RunClassConstructor(typeof(TKeyBlobWriter).TypeHandle); }
 		}
 	}
 }

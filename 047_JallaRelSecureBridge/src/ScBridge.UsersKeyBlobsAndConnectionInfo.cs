@@ -439,13 +439,13 @@ namespace JallaRel.SecureBridge
         }
     }
     
-    internal partial class ObjectBase
+    internal partial class TKeyBlobWriter
     {
         /// <summary>
         /// This method is <c>public static</c>.
         /// </summary>
         [TMethod(MethodKind.mkClassProcedure)]
-        public static void SetBytes(ObjectHandle Self, ref byte[] target, int location, int len, [System.Runtime.InteropServices.InAttribute] byte[] data, bool reverse)
+        public static void SetBytes(TKeyBlobWriterClass Self, ref byte[] target, int location, int len, [System.Runtime.InteropServices.InAttribute] byte[] data, bool reverse)
         {
             int ii, padStart, jj;
             // Copies the data bytes to target starting at location, then pads the rest of the
@@ -492,38 +492,38 @@ namespace JallaRel.SecureBridge
             return TObjectHelper.ClassType(this);
         }
         [TMethod(MethodKind.mkClassProcedure)]
-        public static string ClassName(ObjectHandle Self)
+        public static string ClassName(TKeyBlobWriterClass Self)
         {
             return TObjectHelper.ClassName(Self);
         }
         [TMethod(MethodKind.mkClassProcedure)]
-        public static bool ClassNameIs(ObjectHandle Self, [System.Runtime.InteropServices.InAttribute] string Name)
+        public static bool ClassNameIs(TKeyBlobWriterClass Self, [System.Runtime.InteropServices.InAttribute] string Name)
         {
             return TObjectHelper.ClassNameIs(Self, Name);
         }
         [TMethod(MethodKind.mkClassProcedure)]
         [return: TAliasType(typeof (ClassReference))]
-        public static ClassReference ClassParent(ObjectHandle Self)
+        public static ClassReference ClassParent(TKeyBlobWriterClass Self)
         {
             return TObjectHelper.ClassParent(Self);
         }
         [TMethod(MethodKind.mkClassProcedure)]
-        public static System.Type ClassInfo(ObjectHandle Self)
+        public static System.Type ClassInfo(TKeyBlobWriterClass Self)
         {
             return TObjectHelper.ClassInfo(Self);
         }
         [TMethod(MethodKind.mkClassProcedure)]
-        public static bool InheritsFrom(ObjectHandle Self, ClassReference AClass)
+        public static bool InheritsFrom(TKeyBlobWriterClass Self, ClassReference AClass)
         {
             return TObjectHelper.InheritsFrom(Self, AClass);
         }
         [TMethod(MethodKind.mkClassProcedure)]
-        public static System.Reflection.MemberInfo MethodAddress(ObjectHandle Self, [System.Runtime.InteropServices.InAttribute] string AName)
+        public static System.Reflection.MemberInfo MethodAddress(TKeyBlobWriterClass Self, [System.Runtime.InteropServices.InAttribute] string AName)
         {
             return TObjectHelper.MethodAddress(Self, AName);
         }
         [TMethod(MethodKind.mkClassProcedure)]
-        public static string MethodName(ObjectHandle Self, System.Reflection.MemberInfo ACode)
+        public static string MethodName(TKeyBlobWriterClass Self, System.Reflection.MemberInfo ACode)
         {
             return TObjectHelper.MethodName(Self, ACode);
         }
@@ -535,7 +535,7 @@ namespace JallaRel.SecureBridge
         {
             TObjectHelper.Dispatch(this, ref Message);
         }
-        static ObjectBase()
+        static TKeyBlobWriter()
         {
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof (ScBridge).TypeHandle);
         }

@@ -1444,17 +1444,17 @@ namespace JallaRel.SecureBridge
 			{
 				throw new EScError(ScConsts.SLargeExpLength);
 			}
-			ObjectBase.SetBytes(ObjectBase.ObjectHandle.Instance, ref result, (int)SizeAndPos.modulusPos, (int)SizeAndPos.modulusLen, FRSAData.PublicModulus, true);
-			ObjectBase.SetBytes(ObjectBase.ObjectHandle.Instance, ref result, (int)SizeAndPos.exponentPos, (int)SizeAndPos.exponentLen, FRSAData.PublicExponent, true);
+			TKeyBlobWriter.SetBytes(TKeyBlobWriter.TKeyBlobWriterClass.Instance, ref result, (int)SizeAndPos.modulusPos, (int)SizeAndPos.modulusLen, FRSAData.PublicModulus, true);
+			TKeyBlobWriter.SetBytes(TKeyBlobWriter.TKeyBlobWriterClass.Instance, ref result, (int)SizeAndPos.exponentPos, (int)SizeAndPos.exponentLen, FRSAData.PublicExponent, true);
 			if (IsPrivate)
 			{
 				Calc_DP_DQ(ref PrimeDP, ref PrimeDQ);
-				ObjectBase.SetBytes(ObjectBase.ObjectHandle.Instance, ref result, (int)SizeAndPos.prime1Pos, (int)SizeAndPos.prime1Len, FRSAData.Prime1, true);
-				ObjectBase.SetBytes(ObjectBase.ObjectHandle.Instance, ref result, (int)SizeAndPos.prime2Pos, (int)SizeAndPos.prime2Len, FRSAData.Prime2, true);
-				ObjectBase.SetBytes(ObjectBase.ObjectHandle.Instance, ref result, (int)SizeAndPos.exponent1Pos, (int)SizeAndPos.exponent1Len, PrimeDP, true);
-				ObjectBase.SetBytes(ObjectBase.ObjectHandle.Instance, ref result, (int)SizeAndPos.exponent2Pos, (int)SizeAndPos.exponent2Len, PrimeDQ, true);
-				ObjectBase.SetBytes(ObjectBase.ObjectHandle.Instance, ref result, (int)SizeAndPos.coefficientPos, (int)SizeAndPos.coefficientLen, FRSAData.InverseQ, true);
-				ObjectBase.SetBytes(ObjectBase.ObjectHandle.Instance, ref result, (int)SizeAndPos.privateExponentPos, (int)SizeAndPos.privateExponentLen, FRSAData.PrivateExponent, true);
+				TKeyBlobWriter.SetBytes(TKeyBlobWriter.TKeyBlobWriterClass.Instance, ref result, (int)SizeAndPos.prime1Pos, (int)SizeAndPos.prime1Len, FRSAData.Prime1, true);
+				TKeyBlobWriter.SetBytes(TKeyBlobWriter.TKeyBlobWriterClass.Instance, ref result, (int)SizeAndPos.prime2Pos, (int)SizeAndPos.prime2Len, FRSAData.Prime2, true);
+				TKeyBlobWriter.SetBytes(TKeyBlobWriter.TKeyBlobWriterClass.Instance, ref result, (int)SizeAndPos.exponent1Pos, (int)SizeAndPos.exponent1Len, PrimeDP, true);
+				TKeyBlobWriter.SetBytes(TKeyBlobWriter.TKeyBlobWriterClass.Instance, ref result, (int)SizeAndPos.exponent2Pos, (int)SizeAndPos.exponent2Len, PrimeDQ, true);
+				TKeyBlobWriter.SetBytes(TKeyBlobWriter.TKeyBlobWriterClass.Instance, ref result, (int)SizeAndPos.coefficientPos, (int)SizeAndPos.coefficientLen, FRSAData.InverseQ, true);
+				TKeyBlobWriter.SetBytes(TKeyBlobWriter.TKeyBlobWriterClass.Instance, ref result, (int)SizeAndPos.privateExponentPos, (int)SizeAndPos.privateExponentLen, FRSAData.PrivateExponent, true);
 			}
 			return result;
 		}
@@ -1495,22 +1495,22 @@ namespace JallaRel.SecureBridge
 			ArrayUtil.PutIntLE(ArrayUtil.ArrayUtilFactory.Instance, 8704 /* aiKeyAlg = CALG_DSS_SIGN */, ref result, 4);
 			System.Buffer.BlockCopy(TmpMagic, 0, result, 8, 4);
 			ArrayUtil.PutIntLE(ArrayUtil.ArrayUtilFactory.Instance, BitLen, ref result, 12);
-			ObjectBase.SetBytes(ObjectBase.ObjectHandle.Instance, ref result, (int)SizeAndPos.pPos, (int)SizeAndPos.pLen, FDSAData.Prime, true);
-			ObjectBase.SetBytes(ObjectBase.ObjectHandle.Instance, ref result, (int)SizeAndPos.qPos, (int)SizeAndPos.qLen, FDSAData.SubPrime, true);
-			ObjectBase.SetBytes(ObjectBase.ObjectHandle.Instance, ref result, (int)SizeAndPos.gPos, (int)SizeAndPos.gLen, FDSAData.Generator, true);
+			TKeyBlobWriter.SetBytes(TKeyBlobWriter.TKeyBlobWriterClass.Instance, ref result, (int)SizeAndPos.pPos, (int)SizeAndPos.pLen, FDSAData.Prime, true);
+			TKeyBlobWriter.SetBytes(TKeyBlobWriter.TKeyBlobWriterClass.Instance, ref result, (int)SizeAndPos.qPos, (int)SizeAndPos.qLen, FDSAData.SubPrime, true);
+			TKeyBlobWriter.SetBytes(TKeyBlobWriter.TKeyBlobWriterClass.Instance, ref result, (int)SizeAndPos.gPos, (int)SizeAndPos.gLen, FDSAData.Generator, true);
 			TmpZero = new byte[(int)SizeAndPos.seedLen];
 			ScDECUtil.ArrayClear(ref TmpZero, 0, (int)SizeAndPos.seedLen);
 			if (IsPrivate)
 			{
-				ObjectBase.SetBytes(ObjectBase.ObjectHandle.Instance, ref result, (int)SizeAndPos.xyPos, (int)SizeAndPos.xLen, FDSAData.PrivateKey, true);
+				TKeyBlobWriter.SetBytes(TKeyBlobWriter.TKeyBlobWriterClass.Instance, ref result, (int)SizeAndPos.xyPos, (int)SizeAndPos.xLen, FDSAData.PrivateKey, true);
 				ArrayUtil.PutIntLE(ArrayUtil.ArrayUtilFactory.Instance, 0xFFFFFFFF /* pgenCounter = 0xFFFFFFFF */, ref result, (int)SizeAndPos.xPgenCounterPos);
-				ObjectBase.SetBytes(ObjectBase.ObjectHandle.Instance, ref result, (int)SizeAndPos.xSeedPos, (int)SizeAndPos.seedLen, TmpZero, true);
+				TKeyBlobWriter.SetBytes(TKeyBlobWriter.TKeyBlobWriterClass.Instance, ref result, (int)SizeAndPos.xSeedPos, (int)SizeAndPos.seedLen, TmpZero, true);
 			}
 			else
 			{
-				ObjectBase.SetBytes(ObjectBase.ObjectHandle.Instance, ref result, (int)SizeAndPos.xyPos, (int)SizeAndPos.yLen, FDSAData.PublicKey, true);
+				TKeyBlobWriter.SetBytes(TKeyBlobWriter.TKeyBlobWriterClass.Instance, ref result, (int)SizeAndPos.xyPos, (int)SizeAndPos.yLen, FDSAData.PublicKey, true);
 				ArrayUtil.PutIntLE(ArrayUtil.ArrayUtilFactory.Instance, 0xFFFFFFFF /* pgenCounter = 0xFFFFFFFF */, ref result, (int)SizeAndPos.yPgenCounterPos);
-				ObjectBase.SetBytes(ObjectBase.ObjectHandle.Instance, ref result, (int)SizeAndPos.ySeedPos, (int)SizeAndPos.seedLen, TmpZero, true);
+				TKeyBlobWriter.SetBytes(TKeyBlobWriter.TKeyBlobWriterClass.Instance, ref result, (int)SizeAndPos.ySeedPos, (int)SizeAndPos.seedLen, TmpZero, true);
 			}
 			return result;
 		}
