@@ -599,12 +599,12 @@ namespace JallaRel.Sdac
 
 	public partial class TMSXMLField
 	{
-		public class bj : TField.__n0a334d9a714ffb93c2afa89e { public static readonly bj hy = new bj(); public bj() { FInstanceTypeHandle = typeof(TMSXMLField).TypeHandle; } }
+		public class MetaTMSXMLField : TField.__n0a334d9a714ffb93c2afa89e { public static readonly MetaTMSXMLField Instance = new MetaTMSXMLField(); public MetaTMSXMLField() { FInstanceTypeHandle = typeof(TMSXMLField).TypeHandle; } }
 	}
 
 	public partial class TMSUDTField
 	{
-		public class bk : TField.__n0a334d9a714ffb93c2afa89e { public static readonly bk hz = new bk(); public bk() { FInstanceTypeHandle = typeof(TMSUDTField).TypeHandle; } }
+		public class MetaTMSUDTField : TField.__n0a334d9a714ffb93c2afa89e { public static readonly MetaTMSUDTField Instance = new MetaTMSUDTField(); public MetaTMSUDTField() { FInstanceTypeHandle = typeof(TMSUDTField).TypeHandle; } }
 	}
 
 	public partial class TMSUpdateSQL

@@ -867,10 +867,10 @@ using System.Xml;
 			protected internal override Borland.Vcl.TField.__n0a334d9a714ffb93c2afa89e GetFieldClass(Borland.Vcl.TFieldType FieldType) {
 				Borland.Vcl.TField.__n0a334d9a714ffb93c2afa89e result;
 				if (FieldType == ftMSXML) {
-					result = TMSXMLField.bj.hy;
+					result = TMSXMLField.MetaTMSXMLField.Instance;
 				}
 				else if (FieldType == ftMSUDT) {
-					result = TMSUDTField.bk.hz;
+					result = TMSUDTField.MetaTMSUDTField.Instance;
 				}
 				else {
 					result = base.GetFieldClass(FieldType);
