@@ -94,32 +94,32 @@ namespace JallaRel.Sdac {
 			return TObjectHelper.ClassType( this );
 		}
 		[TMethod(4u)]
-		public static string ClassName( ar Self) {
+		public static string ClassName( MetaTOLEDBErrors Self) {
 			return TObjectHelper.ClassName( Self );
 		}
 		[TMethod(4u)]
-		public static bool ClassNameIs( ar Self, [In] string Name) {
+		public static bool ClassNameIs( MetaTOLEDBErrors Self, [In] string Name) {
 			return TObjectHelper.ClassNameIs( Self, Name );
 		}
 		[TMethod(4u)]
 		[return: TAliasType(typeof(Borland.Delphi._TClass))]
-		public static Borland.Delphi._TClass ClassParent( ar Self) {
+		public static Borland.Delphi._TClass ClassParent( MetaTOLEDBErrors Self) {
 			return TObjectHelper.ClassParent( Self );
 		}
 		[TMethod(4u)]
-		public static System.Type ClassInfo( ar Self) {
+		public static System.Type ClassInfo( MetaTOLEDBErrors Self) {
 			return TObjectHelper.ClassInfo( Self );
 		}
 		[TMethod(4u)]
-		public static bool InheritsFrom( ar Self, Borland.Delphi._TClass AClass) {
+		public static bool InheritsFrom( MetaTOLEDBErrors Self, Borland.Delphi._TClass AClass) {
 			return TObjectHelper.InheritsFrom( Self, AClass );
 		}
 		[TMethod(4u)]
-		public static System.Reflection.MemberInfo MethodAddress( ar Self, [In] string AName) {
+		public static System.Reflection.MemberInfo MethodAddress( MetaTOLEDBErrors Self, [In] string AName) {
 			return TObjectHelper.MethodAddress( Self, AName );
 		}
 		[TMethod(4u)]
-		public static string MethodName( ar Self, System.Reflection.MemberInfo ACode) {
+		public static string MethodName( MetaTOLEDBErrors Self, System.Reflection.MemberInfo ACode) {
 			return TObjectHelper.MethodName( Self, ACode );
 		}
 		public object FieldAddress( [In] string AName) {

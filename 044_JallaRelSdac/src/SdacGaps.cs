@@ -11,7 +11,7 @@ namespace JallaRel.Sdac
 	public partial class TOLEDBErrors
 	{
 		/// <summary>The class reference of TOLEDBErrors.</summary>
-		public class ar : __na21253d601aa31a4612b438b { public ar() : base(typeof(TOLEDBErrors)) { } }
+		public class MetaTOLEDBErrors : __na21253d601aa31a4612b438b { public MetaTOLEDBErrors() : base(typeof(TOLEDBErrors)) { } }
 	}
 
 	public class MetaTMSNotificationMessage : __na21253d601aa31a4612b438b
