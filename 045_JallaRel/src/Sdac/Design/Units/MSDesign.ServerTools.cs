@@ -33,53 +33,52 @@ namespace JallaRel.Sdac.Design.Units
 
 		internal static string GetServerToolCommand(TServerTool ServerTool)
 		{
-			int num;
+			int I;
 			TRegistry tRegistry;
-			TToolRegistryKey[] array = new TToolRegistryKey[2];
-			string text = default(string);
+			TToolRegistryKey[] Keys = new TToolRegistryKey[2];
+			string Command = default(string);
 			switch (ServerTool)
 			{
 			case TServerTool.stQueryAnalyser:
-				text = "isqlw";
-				Array.Copy(QueryAnalyserKeys, array, 2);
+				Command = "isqlw";
+				Array.Copy(QueryAnalyserKeys, Keys, 2);
 				break;
 			case TServerTool.stManagementStudio:
-				text = "sqlwb";
-				Array.Copy(ManagementStudioKeys, array, 2);
+				Command = "sqlwb";
+				Array.Copy(ManagementStudioKeys, Keys, 2);
 				break;
 			default:
 				Borland.Delphi.Units.System._Assert("Assertion failure", "D:\\Projects\\Delphi\\Sdac\\Source\\Design\\MSDesign.pas", 250);
 				break;
 			}
-			// The numeric value is the access mask passed to the registry constructor for
-			// read-only opening.
-			tRegistry = new TRegistry(131097u);
+			// The registry is opened with read-only access.
+			tRegistry = new TRegistry(Windows.KEY_READ);
 			try
 			{
 				// The two keys are tried in order, and the first one that holds a non-empty value
 				// wins. If neither holds one, the bare executable name set above is returned, and
 				// it then resolves through the search path at launch.
-				for (num = 0; num < 2; num++)
+				for (I = 0; I < 2; I++)
 				{
-					tRegistry.RootKey = array[num].Root;
-					if (tRegistry.OpenKeyReadOnly(array[num].Path))
+					tRegistry.RootKey = Keys[I].Root;
+					if (tRegistry.OpenKeyReadOnly(Keys[I].Path))
 					{
 						// ReadString can overwrite the fallback name with an empty value. The loop
 						// keeps going in that case, and an empty result is returned if the last
 						// key also holds nothing.
-						text = tRegistry.ReadString(array[num].KeyName);
+						Command = tRegistry.ReadString(Keys[I].KeyName);
 						tRegistry.CloseKey();
-						if (!string.IsNullOrEmpty(text))
+						if (!string.IsNullOrEmpty(Command))
 						{
 							// AdditionalPath is appended to the registry value to build the
 							// executable path without ".exe". IsServerToolInstalled adds the
 							// extension itself.
-							text += array[num].AdditionalPath;
+							Command += Keys[I].AdditionalPath;
 							break;
 						}
 					}
 				}
-				return text;
+				return Command;
 			}
 			finally
 			{
@@ -114,48 +113,48 @@ namespace JallaRel.Sdac.Design.Units
 
 		public static void RunServerTool(TServerTool ServerTool, TCustomMSConnection Connection, [In][DefaultParameterValue(null)] TStrings SQL)
 		{
-			string text = default(string);
+			string ScriptFileName = default(string);
 			if (Connection == null)
 			{
 				Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), "JallaRel.Dac.DAConsts:SConnectionNotDefined"), null);
 			}
-			string text2 = "";
+			string Params = "";
 			if (!string.IsNullOrEmpty(((TCustomDAConnection)Connection).Server))
 			{
-				text2 = text2 + " -S " + QuoteParam(((TCustomDAConnection)Connection).Server);
+				Params = Params + " -S " + QuoteParam(((TCustomDAConnection)Connection).Server);
 			}
 			if (!string.IsNullOrEmpty(Connection.Database))
 			{
-				text2 = text2 + " -d " + QuoteParam(Connection.Database);
+				Params = Params + " -d " + QuoteParam(Connection.Database);
 			}
 			// Windows authentication is chosen only for TMSConnection. Other connection types
 			// always send -U and -P.
 			if (Connection is TMSConnection && ((Connection as TMSConnection).Authentication == TMSAuthentication.auWindows))
 			{
-				text2 += " -E";
+				Params += " -E";
 			}
 			else
 			{
 				if (!string.IsNullOrEmpty(((TCustomDAConnection)Connection).Username))
 				{
-					text2 = text2 + " -U " + QuoteParam(((TCustomDAConnection)Connection).Username);
+					Params = Params + " -U " + QuoteParam(((TCustomDAConnection)Connection).Username);
 				}
-				text2 = text2 + " -P " + QuoteParam(Connection.Password);
+				Params = Params + " -P " + QuoteParam(Connection.Password);
 			}
 			// With no SQL, or an empty SQL list, the tool opens with only the connection switches
 			// and no temporary file is made.
 			if (SQL != null && SQL.Count > 0)
 			{
-				System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder(260);
-				System.Text.StringBuilder stringBuilder2 = new System.Text.StringBuilder(260);
-				if (Windows.GetTempPath(260u, stringBuilder) == 0L)
+				System.Text.StringBuilder TempPath = new System.Text.StringBuilder(260);
+				System.Text.StringBuilder TempFileName = new System.Text.StringBuilder(260);
+				if (Windows.GetTempPath(260u, TempPath) == 0L)
 				{
 					Borland.Delphi.Units.System._Assert("Error in call GetTempPath", "D:\\Projects\\Delphi\\Sdac\\Source\\Design\\MSDesign.pas", 316);
 				}
 				// The prefix literal carries its own terminating NUL character. With a unique
 				// value of 0, the call creates the file, so the name stays reserved until it is
 				// deleted.
-				if (Windows.GetTempFileName(stringBuilder.ToString(), "sql\0", 0u, stringBuilder2) == 0L)
+				if (Windows.GetTempFileName(TempPath.ToString(), "sql\0", 0u, TempFileName) == 0L)
 				{
 					Borland.Delphi.Units.System._Assert("Error in call GetTempFileName", "D:\\Projects\\Delphi\\Sdac\\Source\\Design\\MSDesign.pas", 317);
 				}
@@ -163,27 +162,27 @@ namespace JallaRel.Sdac.Design.Units
 				{
 					// The ".sql" name is a second file next to the one GetTempFileName reserved.
 					// Both go into TmpFiles, so both are deleted when the files are cleared.
-					text = SysUtils.ChangeFileExt(stringBuilder2.ToString(), ".sql");
+					ScriptFileName = SysUtils.ChangeFileExt(TempFileName.ToString(), ".sql");
 					// The empty file is created before SaveToFile writes the script into it.
-					var fileStream = SysUtils.FileCreate(text);
+					var fileStream = SysUtils.FileCreate(ScriptFileName);
 					SysUtils.FileClose(fileStream);
-					TmpFiles.Add(text);
-					SQL.SaveToFile(text);
+					TmpFiles.Add(ScriptFileName);
+					SQL.SaveToFile(ScriptFileName);
 				}
 				else
 				{
-					SQL.SaveToFile(stringBuilder2.ToString());
+					SQL.SaveToFile(TempFileName.ToString());
 				}
-				TmpFiles.Add(stringBuilder2.ToString());
+				TmpFiles.Add(TempFileName.ToString());
 				switch (ServerTool)
 				{
 				case TServerTool.stQueryAnalyser:
-					text2 = text2 + " -f " + QuoteParam(stringBuilder2.ToString());
+					Params = Params + " -f " + QuoteParam(TempFileName.ToString());
 					break;
 				case TServerTool.stManagementStudio:
 					// The script path goes first as a bare argument, ahead of the connection
 					// switches. The query-analyser branch passes it with -f instead.
-					text2 = "\"" + text + "\" " + text2;
+					Params = "\"" + ScriptFileName + "\" " + Params;
 					break;
 				default:
 					Borland.Delphi.Units.System._Assert("Assertion failure", "D:\\Projects\\Delphi\\Sdac\\Source\\Design\\MSDesign.pas", 337);
@@ -191,16 +190,16 @@ namespace JallaRel.Sdac.Design.Units
 				}
 			}
 			string fileName = GetServerToolCommand(ServerTool);
-			int num = (int)(ShellAPI.ShellExecute(IntPtr.Zero, "", fileName, text2, "", 1));
+			int ExecResult = (int)(ShellAPI.ShellExecute(IntPtr.Zero, "", fileName, Params, "", Windows.SW_SHOWNORMAL));
 			// ShellExecute returns a value of 32 or less on failure, so anything above 32 counts
 			// as a successful launch.
-			if (num <= 32)
+			if (ExecResult <= 32)
 			{
 				// The quoted password is masked before the command line goes into the exception
 				// text. The match uses the same QuoteParam output that was appended earlier, so
 				// both must be built the same way.
-				string shownParams = text2.Replace(" -P " + QuoteParam(Connection.Password), " -P ***");
-				throw new System.Exception(string.Format("Error executing \"{0} {1}\". Code = {2}", fileName, shownParams, num));
+				string shownParams = Params.Replace(" -P " + QuoteParam(Connection.Password), " -P ***");
+				throw new System.Exception(string.Format("Error executing \"{0} {1}\". Code = {2}", fileName, shownParams, ExecResult));
 			}
 		}
 
@@ -284,18 +283,17 @@ namespace JallaRel.Sdac.Design.Units
 		{
 			if (TmpFiles != null)
 			{
-				int num = 0;
-				int num2 = TmpFiles.Count - 1;
-				int num3 = num;
-				if (num2 >= num3)
+				int Stop = TmpFiles.Count - 1;
+				int I = 0;
+				if (Stop >= I)
 				{
-					num2++;
+					Stop++;
 					do
 					{
-						SysUtils.DeleteFile(TmpFiles.get_Strings(num3));
-						num3++;
+						SysUtils.DeleteFile(TmpFiles.get_Strings(I));
+						I++;
 					}
-					while (num3 != num2);
+					while (I != Stop);
 				}
 			}
 		}
