@@ -80,21 +80,19 @@ namespace JallaRel.SecureBridge.Design
         protected internal virtual void InitItems()
         {
             int i;
-            int num3;
-            int num2;
-            int num = this.lbItemName.ItemIndex;
+            int Stop;
+            int OldIndex = this.lbItemName.ItemIndex;
             this.lbItemName.Items.Clear();
             // An empty collection disables the panel. Its check boxes are cleared because
             // UpdateControlsState leaves check boxes unchanged.
             this.PanelItem.Enabled = this.Items.Count > 0;
             if (!this.PanelItem.Enabled)
             {
-                num2 = 0;
-                num3 = this.PanelItem.ControlCount - 1;
-                i = num2;
-                if (num3 >= i)
+                Stop = this.PanelItem.ControlCount - 1;
+                i = 0;
+                if (Stop >= i)
                 {
-                    num3++;
+                    Stop++;
                     do
                     {
                         if (this.PanelItem.get_Controls(i) is TCheckBox)
@@ -103,7 +101,7 @@ namespace JallaRel.SecureBridge.Design
                         }
                         i++;
                     }
-                    while (i != num3);
+                    while (i != Stop);
                 }
                 this.UpdateControlsState();
                 // Focus moves to the page only when nothing has focus and this page is the one
@@ -118,24 +116,23 @@ namespace JallaRel.SecureBridge.Design
                 // Reset so the SelectItem below doesn't store the control values into whichever
                 // item now sits at the old index.
                 this.FOldItemIndex = -1;
-                num2 = 0;
-                num3 = this.Items.Count - 1;
-                i = num2;
-                if (num3 >= i)
+                Stop = this.Items.Count - 1;
+                i = 0;
+                if (Stop >= i)
                 {
-                    num3++;
+                    Stop++;
                     do
                     {
                         this.lbItemName.Items.Add(this.GetItemName(this.Items.get_Items(i)));
                         i++;
                     }
-                    while (i != num3);
+                    while (i != Stop);
                 }
-                if (num >= 0)
+                if (OldIndex >= 0)
                 {
-                    if (num < this.Items.Count)
+                    if (OldIndex < this.Items.Count)
                     {
-                        this.lbItemName.ItemIndex = num;
+                        this.lbItemName.ItemIndex = OldIndex;
                     }
                     else
                     {
@@ -211,24 +208,22 @@ namespace JallaRel.SecureBridge.Design
         protected internal void UpdateControlState(TControl Control)
         {
             int i;
-            int num3;
-            int num2;
+            int Stop;
             bool flag = this.IsControlEnabled(Control);
             if (Control is TPanel)
             {
-                num2 = 0;
-                num3 = (Control as TPanel).ControlCount - 1;
-                i = num2;
-                if (num3 >= i)
+                Stop = (Control as TPanel).ControlCount - 1;
+                i = 0;
+                if (Stop >= i)
                 {
-                    num3++;
+                    Stop++;
                     do
                     {
                         (Control as TPanel).get_Controls(i).Enabled = flag;
                         this.UpdateControlState((Control as TPanel).get_Controls(i));
                         i++;
                     }
-                    while (i != num3);
+                    while (i != Stop);
                 }
             }
             else if (Control is TComboBox)
@@ -288,17 +283,16 @@ namespace JallaRel.SecureBridge.Design
         protected internal virtual void UpdateControlsState()
         {
             int i = 0;
-            int num2 = this.PanelItem.ControlCount - 1;
-            int num3 = i;
-            if (num2 >= num3)
+            int Stop = this.PanelItem.ControlCount - 1;
+            if (Stop >= i)
             {
-                num2++;
+                Stop++;
                 do
                 {
-                    this.UpdateControlState(this.PanelItem.get_Controls(num3));
-                    num3++;
+                    this.UpdateControlState(this.PanelItem.get_Controls(i));
+                    i++;
                 }
-                while (num3 != num2);
+                while (i != Stop);
             }
         }
 
@@ -330,9 +324,8 @@ namespace JallaRel.SecureBridge.Design
         /// </summary>
         public void SelectItem()
         {
-            int num;
-            int num3;
-            int num2;
+            int i;
+            int Stop;
             bool modified = this.Modified;
             this.FInSelectItem = true;
             this.FCurItem = null;
@@ -341,20 +334,19 @@ namespace JallaRel.SecureBridge.Design
                 this.PanelItem.Enabled = this.lbItemName.ItemIndex != -1;
                 if (this.PanelItem.Enabled)
                 {
-                    num2 = 0;
-                    num3 = this.PanelItem.ControlCount - 1;
-                    num = num2;
-                    if (num3 >= num)
+                    Stop = this.PanelItem.ControlCount - 1;
+                    i = 0;
+                    if (Stop >= i)
                     {
-                        num3++;
+                        Stop++;
                         do
                         {
                             // Every child is enabled first so that UpdateControlState starts from
                             // a known state. Subclasses can then disable fields in ItemToControls.
-                            this.PanelItem.get_Controls(num).Enabled = true;
-                            num++;
+                            this.PanelItem.get_Controls(i).Enabled = true;
+                            i++;
                         }
-                        while (num != num3);
+                        while (i != Stop);
                     }
                     this.FCurItem = this.Items.get_Items(this.lbItemName.ItemIndex);
                     this.ItemToControls(this.FCurItem);
