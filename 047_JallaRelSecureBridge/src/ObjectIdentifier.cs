@@ -19,16 +19,16 @@ namespace JallaRel.SecureBridge
 		internal void SetValue([global::System.Runtime.InteropServices.In] string Value)
 		{
 			this.FValue = Value;
-			string text;
+			string Name;
 			// The OID is passed as an ANSI string, while SetFriendlyName passes the name as
 			// UTF-16, so the two lookups take different encodings.
 			global::System.IntPtr intPtr = global::System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(Value);
 			try
 			{
-				text = global::JallaRel.SecureBridge.Units.ScBridge.BaseStorage.OIdToName(intPtr);
-				if (!string.IsNullOrEmpty(text))
+				Name = global::JallaRel.SecureBridge.Units.ScBridge.BaseStorage.OIdToName(intPtr);
+				if (!string.IsNullOrEmpty(Name))
 				{
-					this.FFriendlyName = text;
+					this.FFriendlyName = Name;
 				}
 			}
 			finally
@@ -45,14 +45,14 @@ namespace JallaRel.SecureBridge
 		internal void SetFriendlyName([global::System.Runtime.InteropServices.In] string Value)
 		{
 			this.FFriendlyName = Value;
-			string text;
+			string OId;
 			global::System.IntPtr intPtr = global::System.Runtime.InteropServices.Marshal.StringToHGlobalUni(this.FFriendlyName);
 			try
 			{
-				text = global::JallaRel.SecureBridge.Units.ScBridge.BaseStorage.NameToOId(intPtr);
-				if (!string.IsNullOrEmpty(text))
+				OId = global::JallaRel.SecureBridge.Units.ScBridge.BaseStorage.NameToOId(intPtr);
+				if (!string.IsNullOrEmpty(OId))
 				{
-					this.FValue = text;
+					this.FValue = OId;
 				}
 			}
 			finally

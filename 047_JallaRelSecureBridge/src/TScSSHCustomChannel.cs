@@ -498,10 +498,10 @@ namespace JallaRel.SecureBridge
 		public void WriteString(string Buffer)
 		{
 			byte[] bytes = Encoding.ASCII.GetBytes(Buffer);
-			int num = WriteBuffer(bytes, 0, bytes.Length);
+			int Written = WriteBuffer(bytes, 0, bytes.Length);
 			// A short count only occurs in blocking mode, where DirectWrite may send less or
 			// nothing.
-			if (num != bytes.Length)
+			if (Written != bytes.Length)
 			{
 				throw new EScError(Borland.Delphi.Units.System.LoadResourceString(typeof(ScConsts), "JallaRel.SecureBridge.ScConsts:SCannotSendData"));
 			}
@@ -515,11 +515,11 @@ namespace JallaRel.SecureBridge
 			{
 				// A COM style stream read: any exception maps to result 1 (S_FALSE) and success to
 				// 0 (S_OK).
-				byte[] array = new byte[cb];
-				int bytesCount = ReadBuffer(ref array, 0, cb);
+				byte[] Data = new byte[cb];
+				int bytesCount = ReadBuffer(ref Data, 0, cb);
 				// All cb bytes are copied to pv even when fewer were read; pcbRead tells the
 				// caller how many are valid.
-				Marshal.Copy(array, 0, pv, cb);
+				Marshal.Copy(Data, 0, pv, cb);
 				if (pcbRead != IntPtr.Zero)
 				{
 					Marshal.WriteInt32(pcbRead, bytesCount);
@@ -538,12 +538,12 @@ namespace JallaRel.SecureBridge
 		{
 			try
 			{
-				byte[] array = new byte[cb];
-				Marshal.Copy(pv, array, 0, cb);
-				int num2 = WriteBuffer(array, 0, cb);
+				byte[] Data = new byte[cb];
+				Marshal.Copy(pv, Data, 0, cb);
+				int Written = WriteBuffer(Data, 0, cb);
 				if (pcbWritten != IntPtr.Zero)
 				{
-					Marshal.WriteInt32(pcbWritten, num2);
+					Marshal.WriteInt32(pcbWritten, Written);
 				}
 				return 0;
 			}
