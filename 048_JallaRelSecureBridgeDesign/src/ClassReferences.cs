@@ -60,19 +60,19 @@ namespace JallaRel.SecureBridge.Design
 	public partial class TScEditorForm
 	{
 		/// <summary>Class reference of the editor forms (ClassName names each form's class).</summary>
-		public class e : Borland.Vcl.TControl.__n4ca8c4fc9c8d6b046098b255
+		public class MetaTScEditorForm : Borland.Vcl.TControl.__n4ca8c4fc9c8d6b046098b255
 		{
-			public e() { FInstanceTypeHandle = typeof(TScEditorForm).TypeHandle; }
+			public MetaTScEditorForm() { FInstanceTypeHandle = typeof(TScEditorForm).TypeHandle; }
 		}
 	}
 
 	public partial class TDAMemo
 	{
 		/// <summary>Class reference of the memo that replaces the forms' plain memos.</summary>
-		public class f : Borland.Vcl.TWinControl.__n5ba6374a88a2a02f3be7817a
+		public class MetaTDAMemo : Borland.Vcl.TWinControl.__n5ba6374a88a2a02f3be7817a
 		{
-			public static readonly f bb = new f();
-			public f() { FInstanceTypeHandle = typeof(TDAMemo).TypeHandle; }
+			public static readonly MetaTDAMemo Instance = new MetaTDAMemo();
+			public MetaTDAMemo() { FInstanceTypeHandle = typeof(TDAMemo).TypeHandle; }
 		}
 	}
 }

@@ -161,7 +161,7 @@ namespace JallaRel.SecureBridge.Design
 				AfterI += 1;
 				do
 				{
-					JallaRel.SecureBridge.Design.Units.ScEditor.ReplaceControl(ref MemoArr[I], TDAMemo.f.bb);
+					JallaRel.SecureBridge.Design.Units.ScEditor.ReplaceControl(ref MemoArr[I], TDAMemo.MetaTDAMemo.Instance);
 					I += 1;
 				} while (! (I == AfterI));
 			}
@@ -206,7 +206,7 @@ namespace JallaRel.SecureBridge.Design
       // depend on it.
       if (Component == null)
       {
-        Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669(Borland.Vcl.TControl.ClassName((Borland.Vcl.TControl.__n4ca8c4fc9c8d6b046098b255)(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(this) as TScEditorForm.e)), "D:\\Projects\\Delphi\\SecureBridge\\Source\\Design\\ScEditor.pas", 514);
+        Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669(Borland.Vcl.TControl.ClassName((Borland.Vcl.TControl.__n4ca8c4fc9c8d6b046098b255)(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(this) as TScEditorForm.MetaTScEditorForm)), "D:\\Projects\\Delphi\\SecureBridge\\Source\\Design\\ScEditor.pas", 514);
       }
       if (Borland.Vcl.TComponentHelper.get_Owner(Component) != null)
       {
@@ -434,7 +434,7 @@ namespace JallaRel.SecureBridge.Design
 		{
 			CreateFormControls();
 			// Each editor class gets its own registry folder, named after its runtime class name.
-			FolderName = Borland.Vcl.TControl.ClassName((Borland.Vcl.TControl.__n4ca8c4fc9c8d6b046098b255)(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(this) as TScEditorForm.e));
+			FolderName = Borland.Vcl.TControl.ClassName((Borland.Vcl.TControl.__n4ca8c4fc9c8d6b046098b255)(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(this) as TScEditorForm.MetaTScEditorForm));
 			ConfirmCancel = false;
 		}
 		
