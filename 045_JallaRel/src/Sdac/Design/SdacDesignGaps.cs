@@ -49,7 +49,7 @@ namespace JallaRel.SDac.Design
 
 		public new partial class ClassInfo
 		{
-			public static ClassInfo bt;
+			public static ClassInfo Instance;
 		}
 	}
 }

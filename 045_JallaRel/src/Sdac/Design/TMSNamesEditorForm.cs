@@ -157,7 +157,7 @@ namespace JallaRel.SDac.Design
 			/// </summary>
 			static ClassInfo()
 			{
-				JallaRel.SDac.Design.TMSNamesEditorForm.ClassInfo.bt = new JallaRel.SDac.Design.TMSNamesEditorForm.ClassInfo();
+				JallaRel.SDac.Design.TMSNamesEditorForm.ClassInfo.Instance = new JallaRel.SDac.Design.TMSNamesEditorForm.ClassInfo();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(JallaRel.SDac.Design.TMSNamesEditorForm).TypeHandle);
 			}
 		}

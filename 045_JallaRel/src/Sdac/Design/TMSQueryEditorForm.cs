@@ -126,7 +126,7 @@ namespace JallaRel.SDac.Design
 			/// </summary>
 			static ClassInfo()
 			{
-				JallaRel.SDac.Design.TMSQueryEditorForm.ClassInfo.bq = new JallaRel.SDac.Design.TMSQueryEditorForm.ClassInfo();
+				JallaRel.SDac.Design.TMSQueryEditorForm.ClassInfo.Instance = new JallaRel.SDac.Design.TMSQueryEditorForm.ClassInfo();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(JallaRel.SDac.Design.TMSQueryEditorForm).TypeHandle);
 			}
 		}

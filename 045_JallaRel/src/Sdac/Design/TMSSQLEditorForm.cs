@@ -142,7 +142,7 @@ namespace JallaRel.SDac.Design
 			/// </summary>
 			static ClassInfo()
 			{
-				JallaRel.SDac.Design.TMSSQLEditorForm.ClassInfo.bp = new JallaRel.SDac.Design.TMSSQLEditorForm.ClassInfo();
+				JallaRel.SDac.Design.TMSSQLEditorForm.ClassInfo.Instance = new JallaRel.SDac.Design.TMSSQLEditorForm.ClassInfo();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(JallaRel.SDac.Design.TMSSQLEditorForm).TypeHandle);
 			}
 		}

@@ -122,7 +122,7 @@ namespace JallaRel.SDac.Design
 			/// </summary>
 			static ClassInfo()
 			{
-				JallaRel.SDac.Design.TMSStoredProcEditorForm.ClassInfo.br = new JallaRel.SDac.Design.TMSStoredProcEditorForm.ClassInfo();
+				JallaRel.SDac.Design.TMSStoredProcEditorForm.ClassInfo.Instance = new JallaRel.SDac.Design.TMSStoredProcEditorForm.ClassInfo();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(JallaRel.SDac.Design.TMSStoredProcEditorForm).TypeHandle);
 			}
 		}
