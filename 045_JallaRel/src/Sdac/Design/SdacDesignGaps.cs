@@ -33,7 +33,7 @@ namespace JallaRel.SDac.Design
 	{
 		public partial class ClassInfo
 		{
-			public static ClassInfo bs;
+			public static ClassInfo Instance;
 		}
 	}
 }

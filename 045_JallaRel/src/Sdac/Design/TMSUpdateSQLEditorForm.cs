@@ -83,7 +83,7 @@ namespace JallaRel.SDac.Design
 			/// </summary>
 			static ClassInfo()
 			{
-				JallaRel.SDac.Design.TMSUpdateSQLEditorForm.ClassInfo.bs = new JallaRel.SDac.Design.TMSUpdateSQLEditorForm.ClassInfo();
+				JallaRel.SDac.Design.TMSUpdateSQLEditorForm.ClassInfo.Instance = new JallaRel.SDac.Design.TMSUpdateSQLEditorForm.ClassInfo();
 				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(JallaRel.SDac.Design.TMSUpdateSQLEditorForm).TypeHandle);
 			}
 		}
