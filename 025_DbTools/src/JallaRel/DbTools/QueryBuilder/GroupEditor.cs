@@ -162,18 +162,18 @@ namespace JallaRel.DbTools.QueryBuilder
 		#endregion
 		#region Private and internal members
 		private GroupEditorStyle m_Style = GroupEditorStyle.GroupBy;
-		protected global::ic btMoveLeft;
-		protected global::ic btAdd;
+		protected Crownwood.DotNetMagic.Controls.ButtonWithStyle btMoveLeft;
+		protected Crownwood.DotNetMagic.Controls.ButtonWithStyle btAdd;
 		protected System.Windows.Forms.TextBox edExpression;
 		protected System.Windows.Forms.ListBox lbxGrouping;
 		protected System.Windows.Forms.ListBox lbxColumns;
-		protected global::ic btMoveRight;
+		protected Crownwood.DotNetMagic.Controls.ButtonWithStyle btMoveRight;
 		protected System.Windows.Forms.Label lbColumns;
 		protected System.Windows.Forms.Label lbGrouping;
 		protected System.Windows.Forms.Label lbExpression;
-		protected global::ic btMoveDown;
-		protected global::ic btMoveUp;
-		protected global::ic btSort;
+		protected Crownwood.DotNetMagic.Controls.ButtonWithStyle btMoveDown;
+		protected Crownwood.DotNetMagic.Controls.ButtonWithStyle btMoveUp;
+		protected Crownwood.DotNetMagic.Controls.ButtonWithStyle btSort;
 		private SelectStatement m_SelectStatement;
 		private OrderByItemCollection m_OrderByItems;
 		private System.Windows.Forms.ToolTip m_ToolTip;
@@ -184,18 +184,18 @@ namespace JallaRel.DbTools.QueryBuilder
 		protected void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-			this.btMoveLeft = new global::ic();
-			this.btAdd = new global::ic();
+			this.btMoveLeft = new Crownwood.DotNetMagic.Controls.ButtonWithStyle();
+			this.btAdd = new Crownwood.DotNetMagic.Controls.ButtonWithStyle();
 			this.edExpression = new System.Windows.Forms.TextBox();
 			this.lbxGrouping = new System.Windows.Forms.ListBox();
 			this.lbxColumns = new System.Windows.Forms.ListBox();
-			this.btMoveRight = new global::ic();
+			this.btMoveRight = new Crownwood.DotNetMagic.Controls.ButtonWithStyle();
 			this.lbColumns = new System.Windows.Forms.Label();
 			this.lbGrouping = new System.Windows.Forms.Label();
 			this.lbExpression = new System.Windows.Forms.Label();
-			this.btMoveDown = new global::ic();
-			this.btMoveUp = new global::ic();
-			this.btSort = new global::ic();
+			this.btMoveDown = new Crownwood.DotNetMagic.Controls.ButtonWithStyle();
+			this.btMoveUp = new Crownwood.DotNetMagic.Controls.ButtonWithStyle();
+			this.btSort = new Crownwood.DotNetMagic.Controls.ButtonWithStyle();
 			this.m_ToolTip = new System.Windows.Forms.ToolTip(this.components);
 			this.SuspendLayout();
 			// 
@@ -206,7 +206,7 @@ namespace JallaRel.DbTools.QueryBuilder
 			this.btMoveLeft.Location = new System.Drawing.Point(156, 60);
 			this.btMoveLeft.Name = "btMoveLeft";
 			this.btMoveLeft.Size = new System.Drawing.Size(24, 24);
-			this.btMoveLeft.Style = global::jo.Flat;
+			this.btMoveLeft.Style = Crownwood.DotNetMagic.Common.VisualStyle.Plain;
 			this.btMoveLeft.TabIndex = 3;
 			this.btMoveLeft.TabStop = false;
 			this.btMoveLeft.Click += new System.EventHandler(this.btMoveLeft_Click);
@@ -218,7 +218,7 @@ namespace JallaRel.DbTools.QueryBuilder
 			this.btAdd.Location = new System.Drawing.Point(332, 128);
 			this.btAdd.Name = "btAdd";
 			this.btAdd.Size = new System.Drawing.Size(24, 24);
-			this.btAdd.Style = global::jo.Flat;
+			this.btAdd.Style = Crownwood.DotNetMagic.Common.VisualStyle.Plain;
 			this.btAdd.TabIndex = 11;
 			this.btAdd.TabStop = false;
 			this.btAdd.Click += new System.EventHandler(this.btAdd_Click);
@@ -262,7 +262,7 @@ namespace JallaRel.DbTools.QueryBuilder
 			this.btMoveRight.Location = new System.Drawing.Point(156, 32);
 			this.btMoveRight.Name = "btMoveRight";
 			this.btMoveRight.Size = new System.Drawing.Size(24, 24);
-			this.btMoveRight.Style = global::jo.Flat;
+			this.btMoveRight.Style = Crownwood.DotNetMagic.Common.VisualStyle.Plain;
 			this.btMoveRight.TabIndex = 2;
 			this.btMoveRight.TabStop = false;
 			this.btMoveRight.Click += new System.EventHandler(this.btMoveRight_Click);
@@ -298,7 +298,7 @@ namespace JallaRel.DbTools.QueryBuilder
 			this.btMoveDown.Location = new System.Drawing.Point(332, 52);
 			this.btMoveDown.Name = "btMoveDown";
 			this.btMoveDown.Size = new System.Drawing.Size(24, 24);
-			this.btMoveDown.Style = global::jo.Flat;
+			this.btMoveDown.Style = Crownwood.DotNetMagic.Common.VisualStyle.Plain;
 			this.btMoveDown.TabIndex = 7;
 			this.btMoveDown.TabStop = false;
 			this.btMoveDown.Click += new System.EventHandler(this.btMoveDown_Click);
@@ -310,7 +310,7 @@ namespace JallaRel.DbTools.QueryBuilder
 			this.btMoveUp.Location = new System.Drawing.Point(332, 24);
 			this.btMoveUp.Name = "btMoveUp";
 			this.btMoveUp.Size = new System.Drawing.Size(24, 24);
-			this.btMoveUp.Style = global::jo.Flat;
+			this.btMoveUp.Style = Crownwood.DotNetMagic.Common.VisualStyle.Plain;
 			this.btMoveUp.TabIndex = 6;
 			this.btMoveUp.TabStop = false;
 			this.btMoveUp.Click += new System.EventHandler(this.btMoveUp_Click);
@@ -322,7 +322,7 @@ namespace JallaRel.DbTools.QueryBuilder
 			this.btSort.Location = new System.Drawing.Point(332, 80);
 			this.btSort.Name = "btSort";
 			this.btSort.Size = new System.Drawing.Size(24, 24);
-			this.btSort.Style = global::jo.Flat;
+			this.btSort.Style = Crownwood.DotNetMagic.Common.VisualStyle.Plain;
 			this.btSort.TabIndex = 8;
 			this.btSort.TabStop = false;
 			this.btSort.Visible = false;
