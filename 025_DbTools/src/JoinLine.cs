@@ -16,7 +16,7 @@ internal class JoinLine : IMatchSelectable
   public const int ImageBothUnmatched = 6;
   public const int ImageBothUnmatchedSelected = 7;
   /// <summary>
-  /// These equal the literal 20 and 3 the methods use; changing them alone alters nothing.
+  /// The length, in px, of the stub drawn from a box edge out to its anchor. LineCount is not used.
   /// </summary>
   private const int ConnectorLength = 20;
   private const int LineCount = 3;
@@ -81,13 +81,13 @@ internal class JoinLine : IMatchSelectable
   }
 
   /// <summary>
-  /// A_1 and A_2 may come in either order; they are swapped so leftControl always shows the join's
+  /// firstControl and secondControl may come in either order; they are swapped so leftControl always shows the join's
   /// LeftTable, and the item indexes are swapped with them.
   /// </summary>
-  internal JoinLine(QueryDesigner A_0, FromListControl A_1, FromListControl A_2, int A_3, int A_4, JallaRel.DbTools.QueryBuilder.Join A_5)
+  internal JoinLine(QueryDesigner designer, FromListControl firstControl, FromListControl secondControl, int firstItemIndex, int secondItemIndex, JallaRel.DbTools.QueryBuilder.Join join)
   {
-    this.join = A_5;
-    this.designer = A_0;
+    this.join = join;
+    this.designer = designer;
     this.anchorPoints = new System.Drawing.Point[4];
     this.connectorPoints = new System.Drawing.Point[4];
     this.pointBufferB = new System.Drawing.Point[5];
@@ -106,31 +106,31 @@ internal class JoinLine : IMatchSelectable
     this.transparentBrush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(0, 0, 0, 0));
     this.markerSize = new System.Drawing.Point(10, 10);
     this.markerInnerSize = new System.Drawing.Point(this.markerSize.X - 1, this.markerSize.Y - 1);
-    bool flag = A_1.r() == A_5.LeftTable;
-    if (flag)
+    bool firstIsLeft = firstControl.FromItem == join.LeftTable;
+    if (firstIsLeft)
     {
-      this.leftControl = A_1;
-      this.rightControl = A_2;
-      this.leftItemIndex = A_3;
-      this.rightItemIndex = A_4;
+      this.leftControl = firstControl;
+      this.rightControl = secondControl;
+      this.leftItemIndex = firstItemIndex;
+      this.rightItemIndex = secondItemIndex;
     }
     else
     {
-      this.leftControl = A_2;
-      this.rightControl = A_1;
-      this.leftItemIndex = A_4;
-      this.rightItemIndex = A_3;
+      this.leftControl = secondControl;
+      this.rightControl = firstControl;
+      this.leftItemIndex = secondItemIndex;
+      this.rightItemIndex = firstItemIndex;
     }
     this.itemHeight = this.leftControl.GetItemHeight(0);
     // Offset from the box top to the middle of a row, used to place the anchor on the joined
     // column's row centre.
-    this.headerOffset = 2 * FromListControl.c() + FromListControl.e() + (int)((float)this.itemHeight / 2f);
+    this.headerOffset = 2 * FromListControl.BorderWidth + FromListControl.TitleHeight + (int)((float)this.itemHeight / 2f);
     // Item indexes are one-based against Columns (index 0 is not a column), so index 3 reads
     // Columns[2].
-    this.leftQualifiedName = this.leftControl.g() + "." + ((JallaRel.DbTools.IDbObject)this.leftControl.i().Columns[this.leftItemIndex - 1]).Name;
-    this.rightQualifiedName = this.rightControl.g() + "." + ((JallaRel.DbTools.IDbObject)this.rightControl.i().Columns[this.rightItemIndex - 1]).Name;
-    this.leftColumnName = ((JallaRel.DbTools.IDbObject)this.leftControl.i().Columns[this.leftItemIndex - 1]).Name;
-    this.rightColumnName = ((JallaRel.DbTools.IDbObject)this.rightControl.i().Columns[this.rightItemIndex - 1]).Name;
+    this.leftQualifiedName = this.leftControl.Alias + "." + ((JallaRel.DbTools.IDbObject)this.leftControl.TableObject.Columns[this.leftItemIndex - 1]).Name;
+    this.rightQualifiedName = this.rightControl.Alias + "." + ((JallaRel.DbTools.IDbObject)this.rightControl.TableObject.Columns[this.rightItemIndex - 1]).Name;
+    this.leftColumnName = ((JallaRel.DbTools.IDbObject)this.leftControl.TableObject.Columns[this.leftItemIndex - 1]).Name;
+    this.rightColumnName = ((JallaRel.DbTools.IDbObject)this.rightControl.TableObject.Columns[this.rightItemIndex - 1]).Name;
     // Anchors must exist before ComputeConnector, which reads all four; the bounding corners it
     // returns are discarded here.
     this.UpdateAnchors();
@@ -156,33 +156,33 @@ internal class JoinLine : IMatchSelectable
       this.anchorPoints[0].Y = this.leftControl.Location.Y;
       this.leftWidth = this.leftControl.Width;
       System.Drawing.Rectangle rectangle = this.leftControl.GetItemRectangle(this.leftItemIndex);
-      int num = rectangle.Y;
+      int rowTop = rectangle.Y;
       // A row scrolled above the list clamps to the top; one below the visible area clamps to just
       // above the bottom edge.
-      flag = num < 0;
+      flag = rowTop < 0;
       if (flag)
       {
-        num = 0;
+        rowTop = 0;
       }
       else
       {
-        flag = num > this.leftControl.Height - this.headerOffset;
+        flag = rowTop > this.leftControl.Height - this.headerOffset;
         if (flag)
         {
-          num = this.leftControl.Height - this.headerOffset - (int)((float)rectangle.Height / 2f);
+          rowTop = this.leftControl.Height - this.headerOffset - (int)((float)rectangle.Height / 2f);
         }
       }
-      this.anchorPoints[0].Y += this.headerOffset + num;
+      this.anchorPoints[0].Y += this.headerOffset + rowTop;
       // Final clamp keeps the anchor at least 7 px above the box's bottom edge.
-      int num2 = this.leftControl.Height + this.leftControl.Top - 7;
-      flag = this.anchorPoints[0].Y > num2;
+      int maxAnchorY = this.leftControl.Height + this.leftControl.Top - 7;
+      flag = this.anchorPoints[0].Y > maxAnchorY;
       if (flag)
       {
-        this.anchorPoints[0].Y = num2;
+        this.anchorPoints[0].Y = maxAnchorY;
       }
       this.anchorPoints[1] = this.anchorPoints[0];
-      this.anchorPoints[0].X -= 20;
-      this.anchorPoints[1].X += this.leftWidth + 20;
+      this.anchorPoints[0].X -= ConnectorLength;
+      this.anchorPoints[1].X += this.leftWidth + ConnectorLength;
       bool flag2 = this.anchorPoints[2] == this.rightControl.Location && this.rightWidth == this.rightControl.Width;
       if (flag2)
       {
@@ -194,30 +194,30 @@ internal class JoinLine : IMatchSelectable
         this.anchorPoints[2].Y = this.rightControl.Location.Y;
         this.rightWidth = this.rightControl.Width;
         rectangle = this.rightControl.GetItemRectangle(this.rightItemIndex);
-        num = rectangle.Y;
-        flag = num < 0;
+        rowTop = rectangle.Y;
+        flag = rowTop < 0;
         if (flag)
         {
-          num = 0;
+          rowTop = 0;
         }
         else
         {
-          flag = num > this.rightControl.Height - this.headerOffset;
+          flag = rowTop > this.rightControl.Height - this.headerOffset;
           if (flag)
           {
-            num = this.rightControl.Height - this.headerOffset - (int)((float)rectangle.Height / 2f);
+            rowTop = this.rightControl.Height - this.headerOffset - (int)((float)rectangle.Height / 2f);
           }
         }
-        this.anchorPoints[2].Y += this.headerOffset + num;
-        num2 = this.rightControl.Height + this.rightControl.Top - 7;
-        flag = this.anchorPoints[2].Y > num2;
+        this.anchorPoints[2].Y += this.headerOffset + rowTop;
+        maxAnchorY = this.rightControl.Height + this.rightControl.Top - 7;
+        flag = this.anchorPoints[2].Y > maxAnchorY;
         if (flag)
         {
-          this.anchorPoints[2].Y = num2;
+          this.anchorPoints[2].Y = maxAnchorY;
         }
         this.anchorPoints[3] = this.anchorPoints[2];
-        this.anchorPoints[2].X -= 20;
-        this.anchorPoints[3].X += this.rightWidth + 20;
+        this.anchorPoints[2].X -= ConnectorLength;
+        this.anchorPoints[3].X += this.rightWidth + ConnectorLength;
         result = true;
       }
     }
@@ -227,73 +227,73 @@ internal class JoinLine : IMatchSelectable
   /// Picks the pair of anchors, one per box, with the smallest horizontal gap. Index i encodes left
   /// side i/2 and right side i%2+2, e.g. i=2 means left box's right edge to right box's left edge.
   /// </summary>
-  private void ComputeConnector(ref System.Drawing.Point A_0, ref System.Drawing.Point A_1)//computes connector points, returns their bounding corners
+  private void ComputeConnector(ref System.Drawing.Point topLeft, ref System.Drawing.Point bottomRight)//computes connector points, returns their bounding corners
   {
-    int[] array = new int[4];
-    array[0] = Math.Abs(this.anchorPoints[0].X - this.anchorPoints[2].X);
-    array[1] = Math.Abs(this.anchorPoints[0].X - this.anchorPoints[3].X);
-    array[2] = Math.Abs(this.anchorPoints[1].X - this.anchorPoints[2].X);
-    array[3] = Math.Abs(this.anchorPoints[1].X - this.anchorPoints[3].X);
+    int[] gaps = new int[4];
+    gaps[0] = Math.Abs(this.anchorPoints[0].X - this.anchorPoints[2].X);
+    gaps[1] = Math.Abs(this.anchorPoints[0].X - this.anchorPoints[3].X);
+    gaps[2] = Math.Abs(this.anchorPoints[1].X - this.anchorPoints[2].X);
+    gaps[3] = Math.Abs(this.anchorPoints[1].X - this.anchorPoints[3].X);
     // Sentinel larger than any screen gap; on ties the earlier index wins.
-    int num = 1000000;
-    int num2 = 0;
+    int minGap = 1000000;
+    int pairIndex = 0;
     for (int i = 0; i < 4; i++)
     {
-      bool flag = array[i] < num;
+      bool flag = gaps[i] < minGap;
       if (flag)
       {
-        num = array[i];
-        num2 = i;
+        minGap = gaps[i];
+        pairIndex = i;
       }
     }
     // Only cases 1 and 2 change isForward; for 0 and 3 (both ends on the same side) the previous
     // direction is kept.
-    bool flag2 = num2 == 1;
+    bool flag2 = pairIndex == 1;
     if (flag2)
     {
       this.isForward = false;
     }
-    bool flag3 = num2 == 2;
+    bool flag3 = pairIndex == 2;
     if (flag3)
     {
       this.isForward = true;
     }
     // Points 0 and 3 are pushed 20 px back toward their boxes, so the path is box edge, anchor,
     // anchor, box edge.
-    this.connectorPoints[1] = (this.connectorPoints[0] = this.anchorPoints[num2 / 2]);
-    this.connectorPoints[2] = (this.connectorPoints[3] = this.anchorPoints[num2 % 2 + 2]);
-    bool flag4 = num2 / 2 == 0;
-    int num3;
+    this.connectorPoints[1] = (this.connectorPoints[0] = this.anchorPoints[pairIndex / 2]);
+    this.connectorPoints[2] = (this.connectorPoints[3] = this.anchorPoints[pairIndex % 2 + 2]);
+    bool flag4 = pairIndex / 2 == 0;
+    int leftDirection;
     if (flag4)
     {
-      num3 = 1;
+      leftDirection = 1;
     }
     else
     {
-      num3 = -1;
+      leftDirection = -1;
     }
-    bool flag5 = num2 % 2 == 0;
-    int num4;
+    bool flag5 = pairIndex % 2 == 0;
+    int rightDirection;
     if (flag5)
     {
-      num4 = 1;
+      rightDirection = 1;
     }
     else
     {
-      num4 = -1;
+      rightDirection = -1;
     }
-    this.connectorPoints[0].X += num3 * 20;
-    this.connectorPoints[3].X += num4 * 20;
-    A_0.X = Math.Min(Math.Min(this.connectorPoints[0].X, this.connectorPoints[1].X), Math.Min(this.connectorPoints[2].X, this.connectorPoints[3].X));
-    A_0.Y = Math.Min(Math.Min(this.connectorPoints[0].Y, this.connectorPoints[1].Y), Math.Min(this.connectorPoints[2].Y, this.connectorPoints[3].Y));
-    A_1.X = Math.Max(Math.Max(this.connectorPoints[0].X, this.connectorPoints[1].X), Math.Max(this.connectorPoints[2].X, this.connectorPoints[3].X));
-    A_1.Y = Math.Max(Math.Max(this.connectorPoints[0].Y, this.connectorPoints[1].Y), Math.Max(this.connectorPoints[2].Y, this.connectorPoints[3].Y));
+    this.connectorPoints[0].X += leftDirection * ConnectorLength;
+    this.connectorPoints[3].X += rightDirection * ConnectorLength;
+    topLeft.X = Math.Min(Math.Min(this.connectorPoints[0].X, this.connectorPoints[1].X), Math.Min(this.connectorPoints[2].X, this.connectorPoints[3].X));
+    topLeft.Y = Math.Min(Math.Min(this.connectorPoints[0].Y, this.connectorPoints[1].Y), Math.Min(this.connectorPoints[2].Y, this.connectorPoints[3].Y));
+    bottomRight.X = Math.Max(Math.Max(this.connectorPoints[0].X, this.connectorPoints[1].X), Math.Max(this.connectorPoints[2].X, this.connectorPoints[3].X));
+    bottomRight.Y = Math.Max(Math.Max(this.connectorPoints[0].Y, this.connectorPoints[1].Y), Math.Max(this.connectorPoints[2].Y, this.connectorPoints[3].Y));
     // Angle of the middle segment, in radians, which BuildLines uses to slant the parallel
     // strokes.
-    double num5 = this.GetDirectionAngle(this.connectorPoints[1], this.connectorPoints[2]);
+    double angle = this.GetDirectionAngle(this.connectorPoints[1], this.connectorPoints[2]);
     // A copy is passed because BuildLines shifts Y values that connectorPoints must keep for hit
     // tests and bounds.
-    this.BuildLines((System.Drawing.Point[])this.connectorPoints.Clone(), num5);
+    this.BuildLines((System.Drawing.Point[])this.connectorPoints.Clone(), angle);
   }
   /// <summary>
   /// Sets which half of the marker shows an unmatched side. Which half depends on isForward, so the
@@ -301,7 +301,7 @@ internal class JoinLine : IMatchSelectable
   /// </summary>
   private void UpdateUnmatchedMarkers()
   {
-    bool flag = this.leftControl.r() != this.join.LeftTable;
+    bool flag = this.leftControl.FromItem != this.join.LeftTable;
     if (flag)
     {
       // A caller may have swapped the controls through the setters; they are put back in line with
@@ -309,9 +309,9 @@ internal class JoinLine : IMatchSelectable
       FromListControl control = this.leftControl;
       this.leftControl = this.rightControl;
       this.rightControl = control;
-      int num = this.leftItemIndex;
+      int itemIndex = this.leftItemIndex;
       this.leftItemIndex = this.rightItemIndex;
-      this.rightItemIndex = num;
+      this.rightItemIndex = itemIndex;
       this.Refresh();
     }
     this.markLeftHalf = false;
@@ -405,267 +405,265 @@ internal class JoinLine : IMatchSelectable
   }
   public string GetJoinOperator() => this.joinOperator;
 
-  public void SetJoinOperator(string A_0)
+  public void SetJoinOperator(string value)
   {
-    this.joinOperator = A_0;
+    this.joinOperator = value;
   }
   internal bool Refresh()
   {
     this.UpdateAnchors();
-    System.Drawing.Point point = new System.Drawing.Point(0, 0);
-    System.Drawing.Point A_ = new System.Drawing.Point(0, 0);
-    this.ComputeConnector(ref point, ref A_);
+    System.Drawing.Point topLeft = new System.Drawing.Point(0, 0);
+    System.Drawing.Point bottomRight = new System.Drawing.Point(0, 0);
+    this.ComputeConnector(ref topLeft, ref bottomRight);
     return true;
   }
-  internal bool RefreshWithPoints(FromListControl A_0, ref System.Drawing.Point A_1, ref System.Drawing.Point A_2)
+  internal bool RefreshWithPoints(FromListControl control, ref System.Drawing.Point topLeft, ref System.Drawing.Point bottomRight)
   {
     this.UpdateAnchors();
-    this.ComputeConnector(ref A_1, ref A_2);
+    this.ComputeConnector(ref topLeft, ref bottomRight);
     return true;
   }
   /// <summary>
   /// Angle in [0, pi/2] from a normalised slope; a vertical segment gives pi/2 and a horizontal one
   /// gives 0.
   /// </summary>
-  private double GetAcuteAngle(System.Drawing.PointF A_0, System.Drawing.PointF A_1)
+  private double GetAcuteAngle(System.Drawing.PointF from, System.Drawing.PointF to)
   {
-    double num = (double)Math.Abs(A_1.X - A_0.X);
-    double num2 = (double)Math.Abs(A_1.Y - A_0.Y);
+    double dx = (double)Math.Abs(to.X - from.X);
+    double dy = (double)Math.Abs(to.Y - from.Y);
     double result = 0.0;
     // Below 0.01 px on either axis the slope is degenerate, so fixed angles are used in place of
     // acos.
-    bool flag = num > 0.01 && num2 > 0.01;
-    double result2;
+    bool flag = dx > 0.01 && dy > 0.01;
     if (flag)
     {
-      float num3 = (float)(num / num2);
-      float num4 = 1f / (1f + num3);
-      float num5 = num3 * num4;
-      System.Drawing.PointF pointF = new System.Drawing.PointF(1f, 0f);
-      System.Drawing.PointF pointF2 = new System.Drawing.PointF(num5, num4);
-      double num6 = Math.Sqrt((double)(pointF.X * pointF.X + pointF.Y * pointF.Y));
-      double num7 = Math.Sqrt((double)(pointF2.X * pointF2.X + pointF2.Y * pointF2.Y));
-      result = Math.Acos((double)(pointF.X * pointF2.X + pointF.Y * pointF2.Y) / (num6 * num7));
+      float slope = (float)(dx / dy);
+      float unitY = 1f / (1f + slope);
+      float unitX = slope * unitY;
+      System.Drawing.PointF axis = new System.Drawing.PointF(1f, 0f);
+      System.Drawing.PointF direction = new System.Drawing.PointF(unitX, unitY);
+      double axisLength = Math.Sqrt((double)(axis.X * axis.X + axis.Y * axis.Y));
+      double directionLength = Math.Sqrt((double)(direction.X * direction.X + direction.Y * direction.Y));
+      result = Math.Acos((double)(axis.X * direction.X + axis.Y * direction.Y) / (axisLength * directionLength));
     }
     else
     {
-      bool flag2 = num <= 0.01;
+      bool flag2 = dx <= 0.01;
       if (flag2)
       {
-        result = 1.5707963267948966;
-      }
-    }
-    result2 = result;
-    return result2;
-  }
-  /// <summary>
-  /// Extends the acute angle to a full-circle direction from the quadrant of A_1 relative to A_0. Y
-  /// grows downward, so A_0.Y &lt; A_1.Y means pointing down.
-  /// </summary>
-  private double GetDirectionAngle(System.Drawing.PointF A_0, System.Drawing.PointF A_1)//calculates the direction angle between two points
-  {
-    double num = (double)Math.Abs(A_1.X - A_0.X);
-    double num2 = (double)Math.Abs(A_1.Y - A_0.Y);
-    double result = 0.0;
-    bool flag = num > 0.01 && num2 > 0.01;
-    if (flag)
-    {
-      float num3 = (float)(num / num2);
-      float num4 = 1f / (1f + num3);
-      float num5 = num3 * num4;
-      System.Drawing.PointF pointF = new System.Drawing.PointF(1f, 0f);
-      System.Drawing.PointF pointF2 = new System.Drawing.PointF(num5, num4);
-      double num6 = Math.Sqrt((double)(pointF.X * pointF.X + pointF.Y * pointF.Y));
-      double num7 = Math.Sqrt((double)(pointF2.X * pointF2.X + pointF2.Y * pointF2.Y));
-      result = Math.Acos((double)(pointF.X * pointF2.X + pointF.Y * pointF2.Y) / (num6 * num7));
-    }
-    else
-    {
-      bool flag2 = num <= 0.01;
-      if (flag2)
-      {
-        result = 1.5707963267948966;
-      }
-    }
-    bool flag3 = A_0.X < A_1.X;
-    if (flag3)
-    {
-      flag3 = (A_0.Y < A_1.Y);
-      if (flag3)
-      {
-        result = 6.2831853071795862 - result;
-      }
-    }
-    bool flag4 = A_0.X >= A_1.X;
-    if (flag4)
-    {
-      flag4 = (A_0.Y > A_1.Y);
-      if (flag4)
-      {
-        result = 3.1415926535897931 - result;
-      }
-      flag4 = (A_0.Y < A_1.Y);
-      if (flag4)
-      {
-        result += 3.1415926535897931;
+        result = Math.PI / 2;
       }
     }
     return result;
   }
   /// <summary>
-  /// Shifts the first two points by A_1*A_3 and the last two by A_2*A_3 px vertically; A_1 and A_2
+  /// Extends the acute angle to a full-circle direction from the quadrant of to relative to from. Y
+  /// grows downward, so from.Y &lt; to.Y means pointing down.
+  /// </summary>
+  private double GetDirectionAngle(System.Drawing.PointF from, System.Drawing.PointF to)//calculates the direction angle between two points
+  {
+    double dx = (double)Math.Abs(to.X - from.X);
+    double dy = (double)Math.Abs(to.Y - from.Y);
+    double result = 0.0;
+    bool flag = dx > 0.01 && dy > 0.01;
+    if (flag)
+    {
+      float slope = (float)(dx / dy);
+      float unitY = 1f / (1f + slope);
+      float unitX = slope * unitY;
+      System.Drawing.PointF axis = new System.Drawing.PointF(1f, 0f);
+      System.Drawing.PointF direction = new System.Drawing.PointF(unitX, unitY);
+      double axisLength = Math.Sqrt((double)(axis.X * axis.X + axis.Y * axis.Y));
+      double directionLength = Math.Sqrt((double)(direction.X * direction.X + direction.Y * direction.Y));
+      result = Math.Acos((double)(axis.X * direction.X + axis.Y * direction.Y) / (axisLength * directionLength));
+    }
+    else
+    {
+      bool flag2 = dx <= 0.01;
+      if (flag2)
+      {
+        result = Math.PI / 2;
+      }
+    }
+    bool flag3 = from.X < to.X;
+    if (flag3)
+    {
+      flag3 = (from.Y < to.Y);
+      if (flag3)
+      {
+        result = 2 * Math.PI - result;
+      }
+    }
+    bool flag4 = from.X >= to.X;
+    if (flag4)
+    {
+      flag4 = (from.Y > to.Y);
+      if (flag4)
+      {
+        result = Math.PI - result;
+      }
+      flag4 = (from.Y < to.Y);
+      if (flag4)
+      {
+        result += Math.PI;
+      }
+    }
+    return result;
+  }
+  /// <summary>
+  /// Shifts the first two points by startSign*distance and the last two by endSign*distance px vertically; startSign and endSign
   /// are +1 or -1 and pick the direction per end.
   /// </summary>
-  private void OffsetLine(System.Drawing.PointF[] A_0, int A_1, int A_2, int A_3)
+  private void OffsetLine(System.Drawing.PointF[] points, int startSign, int endSign, int distance)
   {
-    A_0[0].Y += (float)(A_1 * A_3);
-    A_0[1].Y += (float)(A_1 * A_3);
-    A_0[2].Y += (float)(A_2 * A_3);
-    A_0[3].Y += (float)(A_2 * A_3);
+    points[0].Y += (float)(startSign * distance);
+    points[1].Y += (float)(startSign * distance);
+    points[2].Y += (float)(endSign * distance);
+    points[3].Y += (float)(endSign * distance);
   }
   /// <summary>
   /// Builds four strokes offset 1 to 4 px from the base path, giving a bevelled look. Inner X
   /// values are sheared by the tan terms so the strokes stay parallel along the slanted middle
   /// segment.
   /// </summary>
-  private void BuildLines(System.Drawing.Point[] A_0, double A_1)
+  private void BuildLines(System.Drawing.Point[] points, double angle)
   {
-    float num = 1f;
-    int num2 = 1;
-    int num3 = 1;
-    float num4 = 1f;
-    float num5 = 1f;
-    float num6 = 0.5f;   
+    float shear = 1f;
+    int startSign = 1;
+    int endSign = 1;
+    float startShearFactor = 1f;
+    float endShearFactor = 1f;
+    float complementShear = 0.5f;   
     // Angles in the left half-plane are folded toward zero when the path is not a plain
     // left-to-right run.
-    bool flag = A_0[0].X >= A_0[1].X || A_0[2].X <= A_0[3].X;
+    bool flag = points[0].X >= points[1].X || points[2].X <= points[3].X;
     if (flag)
     {
-      flag = (A_1 >= 1.5707963267948966 && A_1 <= 4.71238898038469);
+      flag = (angle >= Math.PI / 2 && angle <= 3 * Math.PI / 2);
       if (flag)
       {
-        A_1 = -(A_1 - 3.1415926535897931);
+        angle = -(angle - Math.PI);
       }
     }
-    flag = (A_0[0].X < A_0[1].X && A_0[2].X < A_0[3].X && A_0[1].X >= A_0[2].X || A_0[0].X > A_0[1].X && A_0[2].X > A_0[3].X && A_0[1].X <= A_0[2].X);
+    flag = (points[0].X < points[1].X && points[2].X < points[3].X && points[1].X >= points[2].X || points[0].X > points[1].X && points[2].X > points[3].X && points[1].X <= points[2].X);
     if (flag)
     {
-      flag = (A_0[1].X < A_0[2].X || A_0[1].X > A_0[2].X);
+      flag = (points[1].X < points[2].X || points[1].X > points[2].X);
       if (flag)
       {
-        A_1 = 3.1415926535897931 - A_1;
+        angle = Math.PI - angle;
       }
     }
-    double num7 = A_1 / 2.0;
-    double num8 = (3.1415926535897931 - A_1) / 2.0;
+    double halfAngle = angle / 2.0;
+    double complementHalfAngle = (Math.PI - angle) / 2.0;
     // Near a multiple of pi the tangent is close to 0 or unbounded, so a fixed 0.5 step is used.
-    bool flag2 = Math.Abs(num7) % 3.1415926535897931 / 2.0 > 0.01;
+    bool flag2 = Math.Abs(halfAngle) % Math.PI / 2.0 > 0.01;
     if (flag2)
     {
-      num = (float)Math.Tan(A_1 / 2.0);
+      shear = (float)Math.Tan(angle / 2.0);
     }
     else
     {
-      num = 0.5f;
+      shear = 0.5f;
     }
-    flag2 = (Math.Abs(num8) % 3.1415926535897931 / 2.0 > 0.01);
+    flag2 = (Math.Abs(complementHalfAngle) % Math.PI / 2.0 > 0.01);
     if (flag2)
     {
-      num6 = (float)Math.Tan(num8);
+      complementShear = (float)Math.Tan(complementHalfAngle);
     }
     else
     {
-      num6 = 0.5f;
+      complementShear = 0.5f;
     }
-    float num9 = Math.Abs(num);
-    float num10 = Math.Abs(num6);
+    float absShear = Math.Abs(shear);
+    float absComplementShear = Math.Abs(complementShear);
     // Caps the per-pixel shear at 10 so near-vertical segments do not throw the strokes far
     // sideways.
-    bool flag3 = num9 > 10f;
+    bool flag3 = absShear > 10f;
     if (flag3)
     {
-      num = num / num9 * 10f;
+      shear = shear / absShear * 10f;
     }
-    bool flag4 = num10 > 10f;
+    bool flag4 = absComplementShear > 10f;
     if (flag4)
     {
-      num6 = num6 / num10 * 10f;
+      complementShear = complementShear / absComplementShear * 10f;
     }
-    flag = (A_0[0].X < A_0[1].X && A_0[2].X > A_0[3].X);
+    flag = (points[0].X < points[1].X && points[2].X > points[3].X);
     if (flag)
     {
-      num3 = -1;
-      num5 = -num6 / num;
+      endSign = -1;
+      endShearFactor = -complementShear / shear;
     }
-    flag = (A_0[0].X > A_0[1].X && A_0[2].X > A_0[3].X);
+    flag = (points[0].X > points[1].X && points[2].X > points[3].X);
     if (flag)
     {
-      num5 = -1f;
-      num4 = -1f;
+      endShearFactor = -1f;
+      startShearFactor = -1f;
     }
     else
     {
-      flag = (A_0[0].X > A_0[1].X && A_0[3].X > A_0[2].X);
+      flag = (points[0].X > points[1].X && points[3].X > points[2].X);
       if (flag)
       {
-        flag = (A_0[1].X > A_0[2].X);
+        flag = (points[1].X > points[2].X);
         if (flag)
         {
-          num2 = -1;
-          num5 = num6 / num;
+          startSign = -1;
+          endShearFactor = complementShear / shear;
         }
         else
         {
-          num3 = -1;
-          num5 = -1f;
-          num4 = -num6 / num;
+          endSign = -1;
+          endShearFactor = -1f;
+          startShearFactor = -complementShear / shear;
         }
       }
       else
       {
-        flag = (A_0[0].X < A_0[1].X && A_0[2].X > A_0[3].X);
+        flag = (points[0].X < points[1].X && points[2].X > points[3].X);
         if (flag)
         {
-          num3 = -1;
-          num5 = num6 / num;
+          endSign = -1;
+          endShearFactor = complementShear / shear;
         }
       }
     }
     // Ends shifted upward are also moved down 4 px so the offset strokes stay next to the anchor
     // row.
-    bool flag5 = num2 < 0;
+    bool flag5 = startSign < 0;
     if (flag5)
     {
-      A_0[0].Y += 4;
-      A_0[1].Y += 4;
+      points[0].Y += 4;
+      points[1].Y += 4;
     }
-    bool flag6 = num3 < 0;
+    bool flag6 = endSign < 0;
     if (flag6)
     {
-      A_0[2].Y += 4;
-      A_0[3].Y += 4;
+      points[2].Y += 4;
+      points[3].Y += 4;
     }
     for (int i = 0; i < 4; i++)
     {
-      this.baseLine[i].X = (float)A_0[i].X;
-      this.baseLine[i].Y = (float)A_0[i].Y;
+      this.baseLine[i].X = (float)points[i].X;
+      this.baseLine[i].Y = (float)points[i].Y;
     }
     this.baseLine.CopyTo(this.line1, 0);
     this.baseLine.CopyTo(this.line2, 0);
     this.baseLine.CopyTo(this.line3, 0);
     this.baseLine.CopyTo(this.line4, 0);
-    this.OffsetLine(this.line1, num2, num3, 1);
-    this.line1[1].X = this.line1[1].X + num4 * num;
-    this.line1[2].X = this.line1[2].X + num5 * num;
-    this.OffsetLine(this.line2, num2, num3, 2);
-    this.line2[1].X = this.line2[1].X + 2f * num4 * num;
-    this.line2[2].X = this.line2[2].X + 2f * num5 * num;
-    this.OffsetLine(this.line3, num2, num3, 3);
-    this.line3[1].X = this.line3[1].X + 3f * num4 * num;
-    this.line3[2].X = this.line3[2].X + 3f * num5 * num;
-    this.OffsetLine(this.line4, num2, num3, 4);
-    this.line4[1].X = this.line4[1].X + 4f * num4 * num;
-    this.line4[2].X = this.line4[2].X + 4f * num5 * num;
+    this.OffsetLine(this.line1, startSign, endSign, 1);
+    this.line1[1].X = this.line1[1].X + startShearFactor * shear;
+    this.line1[2].X = this.line1[2].X + endShearFactor * shear;
+    this.OffsetLine(this.line2, startSign, endSign, 2);
+    this.line2[1].X = this.line2[1].X + 2f * startShearFactor * shear;
+    this.line2[2].X = this.line2[2].X + 2f * endShearFactor * shear;
+    this.OffsetLine(this.line3, startSign, endSign, 3);
+    this.line3[1].X = this.line3[1].X + 3f * startShearFactor * shear;
+    this.line3[2].X = this.line3[2].X + 3f * endShearFactor * shear;
+    this.OffsetLine(this.line4, startSign, endSign, 4);
+    this.line4[1].X = this.line4[1].X + 4f * startShearFactor * shear;
+    this.line4[2].X = this.line4[2].X + 4f * endShearFactor * shear;
     // The marker and icon centre on the midpoint of line2's middle segment; the diamond reaches 10
     // px from it each way.
     this.marker[0].X = (this.line2[1].X + this.line2[2].X) / 2f;
@@ -682,7 +680,7 @@ internal class JoinLine : IMatchSelectable
     this.hitPath.AddLines(this.line3);
     this.hitPath.Widen(this.hitTestPen);
   }
-  internal void Draw(ref System.Drawing.Graphics A_0)
+  internal void Draw(ref System.Drawing.Graphics graphics)
   {
     try
     {      
@@ -695,12 +693,12 @@ internal class JoinLine : IMatchSelectable
         pen = this.darkPen;
       }
       // The outer strokes always use fixed pens; only the two middle strokes darken when selected.
-      A_0.DrawLines(this.darkPen, this.baseLine);
-      A_0.DrawLines(this.whitePen, this.line1);
-      A_0.DrawLines(pen, this.line2);
-      A_0.DrawLines(pen, this.line3);
-      A_0.DrawLines(this.blackPen, this.line4);
-      this.DrawJoinImage(ref A_0);
+      graphics.DrawLines(this.darkPen, this.baseLine);
+      graphics.DrawLines(this.whitePen, this.line1);
+      graphics.DrawLines(pen, this.line2);
+      graphics.DrawLines(pen, this.line3);
+      graphics.DrawLines(this.blackPen, this.line4);
+      this.DrawJoinImage(ref graphics);
     }
     catch (System.Exception ex)
     {
@@ -708,7 +706,7 @@ internal class JoinLine : IMatchSelectable
       JallaRel.DbTools.Utils.Tracer.WriteException(ex);
     }
   }
-  private void DrawJoinImage(ref System.Drawing.Graphics A_0)
+  private void DrawJoinImage(ref System.Drawing.Graphics graphics)
   {
     System.Drawing.Image image;
     bool flag = this.markLeftHalf && this.markRightHalf;
@@ -717,11 +715,11 @@ internal class JoinLine : IMatchSelectable
       bool selected = this.IsSelected;
       if (selected)
       {
-        image = JoinLine.joinImages.Images[7];
+        image = JoinLine.joinImages.Images[ImageBothUnmatchedSelected];
       }
       else
       {
-        image = JoinLine.joinImages.Images[6];
+        image = JoinLine.joinImages.Images[ImageBothUnmatched];
       }
     }
     else
@@ -732,11 +730,11 @@ internal class JoinLine : IMatchSelectable
         bool selected2 = this.IsSelected;
         if (selected2)
         {
-          image = JoinLine.joinImages.Images[3];
+          image = JoinLine.joinImages.Images[ImageLeftUnmatchedSelected];
         }
         else
         {
-          image = JoinLine.joinImages.Images[2];
+          image = JoinLine.joinImages.Images[ImageLeftUnmatched];
         }
       }
       else
@@ -747,11 +745,11 @@ internal class JoinLine : IMatchSelectable
           bool selected3 = this.IsSelected;
           if (selected3)
           {
-            image = JoinLine.joinImages.Images[5];
+            image = JoinLine.joinImages.Images[ImageRightUnmatchedSelected];
           }
           else
           {
-            image = JoinLine.joinImages.Images[4];
+            image = JoinLine.joinImages.Images[ImageRightUnmatched];
           }
         }
         else
@@ -759,22 +757,22 @@ internal class JoinLine : IMatchSelectable
           bool selected4 = this.IsSelected;
           if (selected4)
           {
-            image = JoinLine.joinImages.Images[1];
+            image = JoinLine.joinImages.Images[ImageSelected];
           }
           else
           {
-            image = JoinLine.joinImages.Images[0];
+            image = JoinLine.joinImages.Images[ImageNormal];
           }
         }
       }
     }
-    float num = (this.line2[2].X + this.line2[1].X) / 2f;
-    float num2 = (this.line2[2].Y + this.line2[1].Y) / 2f;
-    A_0.DrawImage(image, num - (float)(image.Width / 2), num2 - (float)(image.Height / 2), (float)image.Width, (float)image.Height);
+    float centerX = (this.line2[2].X + this.line2[1].X) / 2f;
+    float centerY = (this.line2[2].Y + this.line2[1].Y) / 2f;
+    graphics.DrawImage(image, centerX - (float)(image.Width / 2), centerY - (float)(image.Height / 2), (float)image.Width, (float)image.Height);
   }
-  internal bool IntersectsRect(System.Drawing.Rectangle A_0)
+  internal bool IntersectsRect(System.Drawing.Rectangle rect)
   {
-    bool flag = A_0.Contains(this.connectorPoints[0]) || A_0.Contains(this.connectorPoints[1]) || A_0.Contains(this.connectorPoints[2]) || A_0.Contains(this.connectorPoints[3]);
+    bool flag = rect.Contains(this.connectorPoints[0]) || rect.Contains(this.connectorPoints[1]) || rect.Contains(this.connectorPoints[2]) || rect.Contains(this.connectorPoints[3]);
     bool result;
     if (flag)
     {
@@ -784,7 +782,7 @@ internal class JoinLine : IMatchSelectable
     {
       // Beyond the endpoint checks, this only catches the rectangle covering a corner of the
       // middle segment; a rectangle crossing a long segment between its ends is not detected.
-      flag = (A_0.Top < this.connectorPoints[1].Y && A_0.Bottom > this.connectorPoints[1].Y && A_0.Left < this.connectorPoints[2].X && this.connectorPoints[2].X < A_0.Right || A_0.Top < this.connectorPoints[2].Y && A_0.Bottom > this.connectorPoints[2].Y && A_0.Left < this.connectorPoints[1].X && this.connectorPoints[1].X < A_0.Right);
+      flag = (rect.Top < this.connectorPoints[1].Y && rect.Bottom > this.connectorPoints[1].Y && rect.Left < this.connectorPoints[2].X && this.connectorPoints[2].X < rect.Right || rect.Top < this.connectorPoints[2].Y && rect.Bottom > this.connectorPoints[2].Y && rect.Left < this.connectorPoints[1].X && this.connectorPoints[1].X < rect.Right);
       if (flag)
       {
         result = true;
@@ -796,30 +794,30 @@ internal class JoinLine : IMatchSelectable
     }
     return result;
   }
-  internal bool HitTest(int A_0, int A_1)
+  internal bool HitTest(int x, int y)
   {
     // Hits on the line, the marker diamond or its unmatched half all count.
-    return this.hitPath.IsVisible(A_0, A_1) || this.unmatchedPath.IsVisible(A_0, A_1) || this.markerPath.IsVisible(A_0, A_1);
+    return this.hitPath.IsVisible(x, y) || this.unmatchedPath.IsVisible(x, y) || this.markerPath.IsVisible(x, y);
   }
   /// <summary>
   /// Order-insensitive: the reverse pairing of controls and item indexes also matches.
   /// </summary>
-  public bool MatchesJoin(FromListControl A_0, FromListControl A_1, int A_2, int A_3)
+  public bool MatchesJoin(FromListControl left, FromListControl right, int leftIndex, int rightIndex)
   {
-    return (A_0 == this.leftControl && this.leftItemIndex == A_2 && A_1 == this.rightControl && this.rightItemIndex == A_3) || (A_1 == this.leftControl && this.leftItemIndex == A_3 && A_0 == this.rightControl && this.rightItemIndex == A_2);
+    return (left == this.leftControl && this.leftItemIndex == leftIndex && right == this.rightControl && this.rightItemIndex == rightIndex) || (right == this.leftControl && this.leftItemIndex == rightIndex && left == this.rightControl && this.rightItemIndex == leftIndex);
   }
-  public bool MatchesNames(string A_0, string A_1, string A_2, string A_3)
+  public bool MatchesNames(string leftAlias, string rightAlias, string leftName, string rightName)
   {
-    return (this.leftControl.n() == A_0 && this.leftQualifiedName == A_2 && this.rightControl.n() == A_1 && this.rightQualifiedName == A_3) || (this.leftControl.n() == A_1 && this.leftQualifiedName == A_3 && this.rightControl.n() == A_0 && this.rightQualifiedName == A_2);
+    return (this.leftControl.Alias == leftAlias && this.leftQualifiedName == leftName && this.rightControl.Alias == rightAlias && this.rightQualifiedName == rightName) || (this.leftControl.Alias == rightAlias && this.leftQualifiedName == rightName && this.rightControl.Alias == leftAlias && this.rightQualifiedName == leftName);
   }
   /// <summary>
   /// Unregisters this line from both boxes and the designer; call it before dropping the line.
   /// </summary>
   public void Detach()
   {
-    this.leftControl.a(this);
-    this.rightControl.a(this);
-    this.designer.a(this);
+    this.leftControl.RemoveForeignKey(this);
+    this.rightControl.RemoveForeignKey(this);
+    this.designer.RemoveConnectionLine(this);
   }
   public string GetLeftQualifiedName() => this.leftQualifiedName;
 
@@ -834,31 +832,31 @@ internal class JoinLine : IMatchSelectable
   /// </summary>
   public System.Drawing.Rectangle GetBounds()
   {
-    int num = Math.Abs(this.connectorPoints[1].Y - this.connectorPoints[2].Y);
-    int num2 = Math.Abs(this.connectorPoints[1].X - this.connectorPoints[2].X);
+    int height = Math.Abs(this.connectorPoints[1].Y - this.connectorPoints[2].Y);
+    int width = Math.Abs(this.connectorPoints[1].X - this.connectorPoints[2].X);
     int x = Math.Min(this.connectorPoints[1].X, this.connectorPoints[2].X);
     int y = Math.Min(this.connectorPoints[1].Y, this.connectorPoints[2].Y);
-    return new System.Drawing.Rectangle(x, y, num2, num);
+    return new System.Drawing.Rectangle(x, y, width, height);
   }
   public FromListControl GetLeftTableControl() => this.leftControl;
 
-  public void SetLeftTableControl(FromListControl A_0)
+  public void SetLeftTableControl(FromListControl value)
   {
-    this.leftControl = A_0;
+    this.leftControl = value;
   }
 
   public FromListControl GetRightTableControl() => this.rightControl;
 
-  public void SetRightTableControl(FromListControl A_0)
+  public void SetRightTableControl(FromListControl value)
   {
-    this.rightControl = A_0;
+    this.rightControl = value;
   }
 
   public JallaRel.DbTools.QueryBuilder.Join GetJoinDefinition() => this.join;
 
-  public void SetJoinDefinition(JallaRel.DbTools.QueryBuilder.Join A_0)
+  public void SetJoinDefinition(JallaRel.DbTools.QueryBuilder.Join value)
   {
-    this.join = A_0;
+    this.join = value;
   }
 
   public bool IsSelected
@@ -894,7 +892,7 @@ internal class JoinLine : IMatchSelectable
       if (this.join.UnMatchedLeft != value)
       {
         this.join.UnMatchedLeft = value;
-        this.designer.b();
+        this.designer.OnJoinChanged();
       }
     }
   }
@@ -910,7 +908,7 @@ internal class JoinLine : IMatchSelectable
       if (this.join.UnMatchedRight != value)
       {
         this.join.UnMatchedRight = value;
-        this.designer.b();
+        this.designer.OnJoinChanged();
       }
     }
   }

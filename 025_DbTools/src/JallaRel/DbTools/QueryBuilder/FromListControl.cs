@@ -8,13 +8,12 @@ namespace JallaRel.DbTools.QueryBuilder
 	/// <summary>
 	/// The box of one FROM item on the query diagram: a title with the item's alias over a checked
 	/// list whose item 0 is "*" and item n the table's column n-1. Ticking an item adds it to the
-	/// select list; the join lines drawn to its columns are its ForeignKeys. The one-letter members
-	/// are the names the join line (JoinLine) calls them by.
+	/// select list; the join lines drawn to its columns are its ForeignKeys.
 	/// </summary>
 	internal class FromListControl : UserControl
 	{
-		private const int BorderWidth = 1;
-		private const int TitleHeight = 18;
+		internal const int BorderWidth = 1;
+		internal const int TitleHeight = 18;
 
 		private readonly DataDiagramEditor editor;
 		private readonly QueryDesigner designer;
@@ -177,13 +176,6 @@ namespace JallaRel.DbTools.QueryBuilder
 			if (designer != null) designer.RefreshGrid();
 		}
 
-		// The names the join line calls.
-		internal FromListItem r() { return FromItem; }
-		internal IDbTable i() { return TableObject; }
-		internal string g() { return Alias; }
-		internal string n() { return Alias; }
-		internal void a(JoinLine line) { foreignKeys.Remove(line); }
-		internal static int c() { return BorderWidth; }
-		internal static int e() { return TitleHeight; }
+		internal void RemoveForeignKey(JoinLine line) { foreignKeys.Remove(line); }
 	}
 }

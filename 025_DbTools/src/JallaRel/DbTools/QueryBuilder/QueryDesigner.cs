@@ -11,8 +11,7 @@ namespace JallaRel.DbTools.QueryBuilder
 
 	/// <summary>
 	/// The canvas of the query diagram: holds the FROM items' boxes (FromListControl) as child
-	/// controls and draws the join lines between their columns. a(line) and b() are the names the
-	/// join line calls: take a line off, redraw after a join changed.
+	/// controls and draws the join lines between their columns.
 	/// </summary>
 	internal class QueryDesigner : Panel
 	{
@@ -103,14 +102,14 @@ namespace JallaRel.DbTools.QueryBuilder
 			Invalidate();
 		}
 
-		internal void a(JoinLine line)
+		internal void RemoveConnectionLine(JoinLine line)
 		{
 			connectionLines.Remove(line);
 			selectedConnectionLines.Remove(line);
 			Invalidate();
 		}
 
-		internal void b()
+		internal void OnJoinChanged()
 		{
 			RefreshGrid();
 			DataDiagramEditor editor = Parent as DataDiagramEditor;
