@@ -39,7 +39,7 @@ internal class SqlSyntaxEdit : EditorBase {
     codeCompletionArgs = new CustomCompletionArgs();
     
     this.InitOutlining();
-    this.a(CommonHelpKeywords.SqlEditor);
+    this.SetHelpKeyword(CommonHelpKeywords.SqlEditor);
     
     if (editor.GetActiveEdit() == null) {
       Source.AddNotifier(new SourceNotifier(this));
@@ -94,7 +94,7 @@ internal class SqlSyntaxEdit : EditorBase {
   }
   
   protected override SyntaxEdit CreateSyntaxEdit() {
-    return new SqlSyntaxEdit(lt, me);
+    return new SqlSyntaxEdit(ownerControl, isInplace);
   }
   /// <summary>
   /// Clearing the first trigger character makes sure a trigger set for one keystroke in
@@ -105,7 +105,7 @@ internal class SqlSyntaxEdit : EditorBase {
 
     // A closing parenthesis only matters for completion while the parameter hint is open;
     // otherwise it is ignored.
-    if (r() || e.KeyChar == ')' && !CodeCompletionHint.Visible) {
+    if (ReadOnly || e.KeyChar == ')' && !CodeCompletionHint.Visible) {
       return;
     }
 
@@ -139,7 +139,7 @@ internal class SqlSyntaxEdit : EditorBase {
     }
   }
   protected override void InternalProcessKey(char ch) {
-    if (!r()) {
+    if (!ReadOnly) {
       (Lexer as ISyntaxParser).CodeCompletionChars[0] = ShouldListMembersOnChar() ? (Lexer as ICodeSyntaxParser).GetCompletionTrigger(Lines[Position.Y], Position.X) : '\0';
     }
     base.InternalProcessKey(ch);
@@ -215,8 +215,8 @@ internal class SqlSyntaxEdit : EditorBase {
     StringReader selectedReader = null;
     StringReader snippetReader = null;
     
-    if (m_codeParser == null && lt.Parser != null) {
-      m_codeParser = (lt.Parser as ICloneable).Clone() as ICodeSyntaxParser;
+    if (m_codeParser == null && ownerControl.Parser != null) {
+      m_codeParser = (ownerControl.Parser as ICloneable).Clone() as ICodeSyntaxParser;
     }
     if (m_codeParser == null) {
       return code;
@@ -227,8 +227,8 @@ internal class SqlSyntaxEdit : EditorBase {
     if (selText != null && selText != string.Empty) {
       selectedText = selText;
     } else {
-      if (((endPos.X > startPos.X) && (lt.GetActiveEdit().Strings.Length - 1 >= startPos.Y))) {
-        string line = lt.GetActiveEdit().Strings[startPos.Y];
+      if (((endPos.X > startPos.X) && (ownerControl.GetActiveEdit().Strings.Length - 1 >= startPos.Y))) {
+        string line = ownerControl.GetActiveEdit().Strings[startPos.Y];
         if (line.Length >= endPos.X)
           selectedText = line.Substring(startPos.X, endPos.X - startPos.X);
       }
@@ -495,11 +495,11 @@ internal class SqlSyntaxEdit : EditorBase {
   #region Invokable methods
   
   protected bool TryGetTipText(Point position, ref Point rangeStart, ref Point rangeEnd, ref string text) {
-    if ((lt == null) || (lt.Parser == null)) {
+    if ((ownerControl == null) || (ownerControl.Parser == null)) {
       return false;
     }
       
-    text = lt.Parser.GetTipText(position, out rangeStart, out rangeEnd);
+    text = ownerControl.Parser.GetTipText(position, out rangeStart, out rangeEnd);
     return ((text != null) && (text != string.Empty));
   }
   
@@ -520,16 +520,16 @@ internal class SqlSyntaxEdit : EditorBase {
   /// as the hint range.
   /// </summary>
   protected virtual bool FindMarkerWithInfoTip(Point posInText, ref Point rangeStart, ref Point rangeEnd, ref string text) {    
-    if (lt == null) {
+    if (ownerControl == null) {
       return false;
     }
 
-    foreach (TextMarker marker in (IEnumerable)lt.TextMarkers) {
+    foreach (TextMarker marker in (IEnumerable)ownerControl.TextMarkers) {
       Rectangle rect = marker.TextSpan;
       Point range1 = new Point(rect.Left, marker.TextSpan.Top);
       rect = marker.TextSpan;
       Point range2 = new Point(rect.Right, marker.TextSpan.Bottom);
-      if (base.a(posInText, range1, range2) && 
+      if (base.IsInRange(posInText, range1, range2) && 
           marker.ToolTip != null && 
           marker.ToolTip != string.Empty) {
         text = marker.ToolTip;
@@ -551,12 +551,12 @@ internal class SqlSyntaxEdit : EditorBase {
     if (byTimer) {
       // The timer skips a hint when the mouse has not moved since the last hint was shown or
       // closed, so a closed hint does not reopen in place.
-      if (lastHintMousePos == Control.MousePosition || !a(out ptPos)) {
+      if (lastHintMousePos == Control.MousePosition || !TryGetMouseTextPosition(out ptPos)) {
         return;
       }
     }
     if (!byTimer) {
-      if (!this.y()) {
+      if (!this.ContainsFocus) {
         return;
       }
       ptPos = Position;
@@ -564,8 +564,8 @@ internal class SqlSyntaxEdit : EditorBase {
 
     string nodeName = string.Empty;
     ISyntaxNode node;
-    if (lt != null && (span != null)) {
-      node = lt.Parser.FindNode(ptPos, false) as ISyntaxNode;
+    if (ownerControl != null && (span != null)) {
+      node = ownerControl.Parser.FindNode(ptPos, false) as ISyntaxNode;
       if (node != null) {
         nodeName = node.Name;
       }
@@ -613,7 +613,7 @@ internal class SqlSyntaxEdit : EditorBase {
       // Bold tags are removed because the hint shows plain text.
       info.Text = helpText.Replace("<b>", "").Replace("</b>", "");
     } else if (!hasTopics && span.IsBlockStyle()) {
-      JallaRel.DbTools.IDbCompletionProvider provider = lt.Parser.CompletionRepository.CodeCompletionProvider;
+      JallaRel.DbTools.IDbCompletionProvider provider = ownerControl.Parser.CompletionRepository.CodeCompletionProvider;
       JallaRel.DbTools.ICodeCompletion completion = null;
       if (provider != null)
         completion = provider.SearchCompletion(span.Text, 1024L);
@@ -652,8 +652,8 @@ internal class SqlSyntaxEdit : EditorBase {
 
   private IDataConnectionSupport GetConnectionSupport() {
     IDataConnectionSupport result = null;
-    if (lt != null) {
-      IDocument document = ((ITextEditor)lt).Document;
+    if (ownerControl != null) {
+      IDocument document = ((ITextEditor)ownerControl).Document;
       if (document != null) {
         result = (document as IConnectable).ConnectionSupport;
       }
@@ -695,12 +695,12 @@ internal class SqlSyntaxEdit : EditorBase {
     Point pos = TextToScreen(Math.Min(start.X, end.X), end.Y);
     pos.X = topPos.X;
     pos.Y += FontHeight;
-    Rectangle clientRect = u();
+    Rectangle clientRect = ClientRectangle;
     if (!clientRect.Contains(pos)) {
       if (!fitToClient) {
         return false;
       }
-      pos = base.a(pos, clientRect);
+      pos = base.ClampToBounds(pos, clientRect);
     }
     screenPos = PointToScreen(pos);
     return true;
@@ -854,8 +854,8 @@ internal class SqlSyntaxEdit : EditorBase {
     Rectangle range;
     DrawInfo info = e.DrawInfo;
     Point dpt = DisplayLines.DisplayPointToPoint(e.DrawInfo.Char, e.DrawInfo.Line);
-    for (int i = 0; i < ((ICollection)lt.TextMarkers).Count; i++) {
-      TextMarker marker = (TextMarker)lt.TextMarkers[i];
+    for (int i = 0; i < ((ICollection)ownerControl.TextMarkers).Count; i++) {
+      TextMarker marker = (TextMarker)ownerControl.TextMarkers[i];
       range = marker.TextSpan;
       if ((marker.VelneNoMarkerType == VelneNoMarkerType.WaveLine && range.Y == dpt.Y) && range.Right >= dpt.X) {
         if ( (range.X <= dpt.X) || (range.X < dpt.X + info.Text.Length)) {
@@ -885,20 +885,20 @@ internal class SqlSyntaxEdit : EditorBase {
     base.OnMouseMove(e);
     
     Point point = Point.Empty;
-    bool screenPos = this.a(out point);
+    bool screenPos = this.TryGetMouseTextPosition(out point);
     if (CodeCompletionHint.Visible) {
       if (hintEnd != Point.Empty && 
         (CodeCompletionHint.CompletionFlags & CodeCompletionFlags.CloseOnMouseLeave) != 0) {
         // A mouse-leave hint closes as soon as the mouse leaves its text range; a list hint stays
         // open while the mouse is over either the range or the hint window.
-        if (!screenPos || !this.a(point, hintStart, hintEnd)) {
+        if (!screenPos || !this.IsInRange(point, hintStart, hintEnd)) {
           this.CloseMouseHint();
         }
       } else if (CodeCompletionHint.Provider is ListQuickInfo) {
         CompletionHintWindow hint = CodeCompletionHint as CompletionHintWindow;
         if (hint != null) {
           Control control = hint;
-          if (!this.a(point, hintStart, hintEnd)) {
+          if (!this.IsInRange(point, hintStart, hintEnd)) {
             Rectangle bounds = control.Bounds;
             Point point1 = control.PointToScreen(bounds.Location);
             Point point2 = control.PointToScreen(new Point(bounds.Right, bounds.Bottom));
@@ -1068,7 +1068,7 @@ internal class SqlSyntaxEdit : EditorBase {
     if (Lines[textPos.Y] != string.Empty) {
 
       Rectangle rangeForType = new Rectangle(0, textPos.Y, Lines[textPos.Y].Length, 1);
-      lt.CreateTextMarker(JallaRel.DbTools.TextMarkerType.Breakpoint, rangeForType);
+      ownerControl.CreateTextMarker(JallaRel.DbTools.TextMarkerType.Breakpoint, rangeForType);
     }
   }
   

@@ -9,14 +9,13 @@ namespace JallaRel.DbTools
 	/// The syntax edit control of the tools' text editors: a VelneNo SyntaxEdit that knows the
 	/// text editor control it belongs to, shows the editor's markers as line styles, offers the
 	/// editor's popup menu and help keyword, and is where Find and Replace searches.
-	/// The short member names (lt, me, a, r, u, y) are the ones its subclass SqlSyntaxEdit calls.
 	/// </summary>
 	internal class EditorBase : SyntaxEdit, ITextSearchProvider
 	{
 		/// <summary>The text editor control that owns this edit; null for a free-standing edit.</summary>
-		protected TextEditorControl lt;
+		protected TextEditorControl ownerControl;
 		/// <summary>Whether the edit is an in-place one (a grid cell or property editor).</summary>
-		protected bool me;
+		protected bool isInplace;
 		private ICommandBar popupMenu;
 		private string helpKeyword;
 
@@ -29,14 +28,14 @@ namespace JallaRel.DbTools
 
 		public EditorBase(TextEditorControl owner, bool inplace) : this()
 		{
-			lt = owner;
-			me = inplace;
+			ownerControl = owner;
+			isInplace = inplace;
 		}
 
 		/// <summary>The owning editor, as the hints and help lookups reach it.</summary>
 		public object VelneNoSynInterf
 		{
-			get { return lt; }
+			get { return ownerControl; }
 		}
 
 		public bool Readonly
@@ -50,11 +49,6 @@ namespace JallaRel.DbTools
 		public void SetHelpKeyword(string keyword)
 		{
 			helpKeyword = keyword;
-		}
-
-		protected void a(string keyword)
-		{
-			SetHelpKeyword(keyword);
 		}
 
 		public ICommandBar GetPopupMenu()
@@ -73,8 +67,8 @@ namespace JallaRel.DbTools
 		/// </summary>
 		public void InternalCreateMarker(TextMarker marker)
 		{
-			if (lt != null)
-				lt.markers.Add(marker);
+			if (ownerControl != null)
+				ownerControl.markers.Add(marker);
 			if (marker.VelneNoMarkerType == VelneNoMarkerType.LineStyle)
 			{
 				marker.NativeObject = new LStyle(marker.TextSpan.Y, -1, LinesStyles.IndexOfName(marker.MarkerType.ToString()), marker.Priority, null);
@@ -85,41 +79,23 @@ namespace JallaRel.DbTools
 
 		public void InternalDeleteMarker(TextMarker marker)
 		{
-			if (lt != null)
-				lt.markers.Remove(marker);
+			if (ownerControl != null)
+				ownerControl.markers.Remove(marker);
 			if (marker.NativeObject != null)
 				Source.LineStyles.Remove(marker.NativeObject);
 			Invalidate();
 		}
 
-		/// <summary>Whether code completion is off for this edit: read-only text completes nothing.</summary>
-		protected bool r()
-		{
-			return ReadOnly;
-		}
-
-		/// <summary>Whether a hint asked for from the keyboard may show: only in the focused edit.</summary>
-		protected bool y()
-		{
-			return ContainsFocus;
-		}
-
-		/// <summary>The text area, in client coordinates.</summary>
-		protected Rectangle u()
-		{
-			return ClientRectangle;
-		}
-
 		/// <summary>The text position under the mouse; false when the mouse is outside the text area.</summary>
-		protected bool a(out Point position)
+		protected bool TryGetMouseTextPosition(out Point position)
 		{
 			Point client = PointToClient(Control.MousePosition);
 			position = ScreenToText(client);
-			return u().Contains(client);
+			return ClientRectangle.Contains(client);
 		}
 
 		/// <summary>Whether a text position lies between start and end (inclusive, line by line).</summary>
-		protected bool a(Point position, Point start, Point end)
+		protected bool IsInRange(Point position, Point start, Point end)
 		{
 			if (position.Y < start.Y || position.Y > end.Y)
 				return false;
@@ -129,7 +105,7 @@ namespace JallaRel.DbTools
 		}
 
 		/// <summary>Moves a point into the rectangle, so a hint placed there stays visible.</summary>
-		protected Point a(Point position, Rectangle bounds)
+		protected Point ClampToBounds(Point position, Rectangle bounds)
 		{
 			position.X = System.Math.Max(bounds.Left, System.Math.Min(position.X, bounds.Right - 1));
 			position.Y = System.Math.Max(bounds.Top, System.Math.Min(position.Y, bounds.Bottom - 1));
