@@ -27,60 +27,60 @@ internal class DocumentHelper
 	/// </summary>
 	public static string BuildDocumentName(string name, string viewKind)
 	{
-		int num = 1;
-		bool flag = true;
-		string text = null;
-		string text2 = null;
-		string text3 = null;
+		int attempt = 1;
+		bool addSuffix = true;
+		string baseName = null;
+		string extension = null;
+		string documentName = null;
 		if (viewKind == ConfigRes.Data)
 		{
-			// A named data view keeps its name as it stands: flag is false, so no suffix is added
+			// A named data view keeps its name as it stands: addSuffix is false, so no suffix is added
 			// and no open-document check is made.
 			if (!MiscUtils.IsEmpty(name))
 			{
-				text = name;
-				string text4 = GlossaryRes.Data + " : ";
-				if (text.Length > text4.Length && text.Substring(0, text4.Length) == text4)
+				baseName = name;
+				string dataPrefix = GlossaryRes.Data + " : ";
+				if (baseName.Length > dataPrefix.Length && baseName.Substring(0, dataPrefix.Length) == dataPrefix)
 				{
-					text = text.Remove(0, text4.Length);
+					baseName = baseName.Remove(0, dataPrefix.Length);
 				}
-				text = FileUtils.ValidateDocumentName(text).TrimStart(new char[0]);
-				flag = false;
+				baseName = FileUtils.ValidateDocumentName(baseName).TrimStart(new char[0]);
+				addSuffix = false;
 			}
 			else
 			{
-				text = GlossaryRes.Sql;
+				baseName = GlossaryRes.Sql;
 			}
-			text2 = ".sql";
+			extension = ".sql";
 		}
 		else if (viewKind == ConfigRes.Design)
 		{
-			text = ((!MiscUtils.IsEmpty(name)) ? FileUtils.ValidateDocumentName(name) : GlossaryRes.Query);
-			text2 = ".qry";
+			baseName = ((!MiscUtils.IsEmpty(name)) ? FileUtils.ValidateDocumentName(name) : GlossaryRes.Query);
+			extension = ".qry";
 		}
 		else
 		{
-			text = ((!MiscUtils.IsEmpty(name)) ? FileUtils.ValidateDocumentName(name) : GlossaryRes.Sql);
-			text2 = ".sql";
+			baseName = ((!MiscUtils.IsEmpty(name)) ? FileUtils.ValidateDocumentName(name) : GlossaryRes.Sql);
+			extension = ".sql";
 		}
 		// Unnamed or non-data documents always get the "<name>" suffix, and the loop stops at the
-		// first name FindDocument does not return. Since the suffix does not depend on num, the
+		// first name FindDocument does not return. Since the suffix does not depend on attempt, the
 		// loop ends only if that single name is free.
 		for (; ; )
 		{
 			string arg = string.Empty;
-			if (flag || num > 1)
+			if (addSuffix || attempt > 1)
 			{
 				arg = "<name>";
 			}
-			text3 = string.Format("{0}{1}{2}", text, arg, text2);
-			if (ServiceManager.Documents.FindDocument(text3) == null || !flag)
+			documentName = string.Format("{0}{1}{2}", baseName, arg, extension);
+			if (ServiceManager.Documents.FindDocument(documentName) == null || !addSuffix)
 			{
 				break;
 			}
-			num++;
+			attempt++;
 		}
-		return text3;
+		return documentName;
 	}
 
 	/// <summary>
@@ -90,26 +90,26 @@ internal class DocumentHelper
 	/// </summary>
 	public static string MakeUniqueFileName(IProject project, string prefix, string extension)
 	{
-		int num = 1;
+		int number = 1;
 		string moniker;
-		bool flag;
+		bool nameInUse;
 		do
 		{
-			flag = false;
-			moniker = prefix + num.ToString() + extension;
+			nameInUse = false;
+			moniker = prefix + number.ToString() + extension;
 			foreach (IDocument document in ServiceManager.Documents)
 			{
 				// Comparing with an open document restarts the scan with the next number, so N
 				// ends up clear of every open file name.
 				if (document.FileName != "" && document.FileName == moniker)
 				{
-					flag = true;
-					num++;
+					nameInUse = true;
+					number++;
 					break;
 				}
 			}
 		}
-		while (flag);
+		while (nameInUse);
 		// A project clash raises N again but does not recheck the open documents.
 		if (project != null)
 		{
@@ -118,8 +118,8 @@ internal class DocumentHelper
 			{
 				if (node != null)
 				{
-					num++;
-					moniker = prefix + num.ToString() + extension;
+					number++;
+					moniker = prefix + number.ToString() + extension;
 				}
 				node = project.GetFileByMoniker(moniker, true);
 			}
@@ -223,15 +223,15 @@ internal class DocumentHelper
 		try
 		{
 			sqlDocument = (ISqlDocument)DocumentHelper.FindObjectDocument(dbObject, title);
-			string text1 = GlossaryRes.Data + " : " + ((title != null) ? title : dbObject.FullName);
-			string text2 = FileUtils.ValidateDocumentName(text1);
+			string dataTitle = GlossaryRes.Data + " : " + ((title != null) ? title : dbObject.FullName);
+			string documentName = FileUtils.ValidateDocumentName(dataTitle);
 			// A new document is needed when none exists, or when an explicit title gives a
 			// different validated name than the one found.
-			bool flag = sqlDocument == null || (title != null && ((IDocument)sqlDocument).Name != text2);
-			if (flag)
+			bool isNewDocument = sqlDocument == null || (title != null && ((IDocument)sqlDocument).Name != documentName);
+			if (isNewDocument)
 			{
 				IHierarchy parent = null;
-				INode parent2 = null;
+				INode parentNode = null;
 				if (ServiceManager.ProjectManager.CurrentProject != null)
 				{
 					parent = ServiceManager.ProjectManager.CurrentProject;
@@ -239,31 +239,31 @@ internal class DocumentHelper
 				else if (node != null)
 				{
 					parent = node.ParentHierarchy;
-					parent2 = node;
+					parentNode = node;
 				}
-				sqlDocument = (ISqlDocument)ServiceManager.Documents.CreateDocument(DocumentHelper.BuildDocumentName(text1, ConfigRes.Data), dbObject.ConnectionSupport.Factory.Guid, ConfigRes.Data, true, parent, parent2);
-				((IDocument)sqlDocument).Name = text2;
+				sqlDocument = (ISqlDocument)ServiceManager.Documents.CreateDocument(DocumentHelper.BuildDocumentName(dataTitle, ConfigRes.Data), dbObject.ConnectionSupport.Factory.Guid, ConfigRes.Data, true, parent, parentNode);
+				((IDocument)sqlDocument).Name = documentName;
 				((IConnectable)sqlDocument).ConnectionSupport = dbObject.ConnectionSupport;
 			}
-			string text3;
+			string query;
 			if (title == null)
 			{
 				// With no title, text is appended after "SELECT * FROM <object> " as a WHERE or
 				// ORDER clause. With a title, text is the whole query.
-				text3 = "SELECT * FROM " + dbObject.FullName + " " + text;
+				query = "SELECT * FROM " + dbObject.FullName + " " + text;
 			}
 			else
 			{
-				text3 = text;
+				query = text;
 			}
 			IDataView dataView = (IDataView)((IDocument)sqlDocument).Views[ConfigRes.Data].Control;
 			IAsyncSqlOperation sqlExecutor = dataView.SqlExecutor;
 			// Execution is skipped only for an existing, unchanged document whose SQL matches and
 			// whose requested row falls inside the loaded page. For example, with PageOffset 100
 			// and PageLength 50, rows 100 to 149 do not trigger a reload.
-			if (flag || (!((IDocument)sqlDocument).Modified && refresh) || sqlDocument.Sql != text3 || (dataView.PaginalMode && (rowOffset < sqlExecutor.PageOffset || rowOffset >= sqlExecutor.PageOffset + dataView.PageLength)))
+			if (isNewDocument || (!((IDocument)sqlDocument).Modified && refresh) || sqlDocument.Sql != query || (dataView.PaginalMode && (rowOffset < sqlExecutor.PageOffset || rowOffset >= sqlExecutor.PageOffset + dataView.PageLength)))
 			{
-				sqlDocument.Sql = text3;
+				sqlDocument.Sql = query;
 				sqlExecutor.Sql = sqlDocument.Sql;
 				sqlExecutor.IsFragmentaryExecute = false;
 				if (dataView.PaginalMode)
@@ -292,7 +292,7 @@ internal class DocumentHelper
 				}
 			}
 			// A newly created document needs a window. An existing one already has its window.
-			if (flag)
+			if (isNewDocument)
 			{
 				ServiceManager.Windows.CreateDocumentWindow((IDocument)sqlDocument);
 			}
@@ -359,30 +359,30 @@ internal class DocumentHelper
 			{
 				// A missing ':' makes Substring throw, and every failure is rethrown as
 				// ArgumentException.
-				int num = moniker.IndexOf(':');
-				string text = moniker.Substring(0, num);
-				int num2;
-				int num3 = num2 = num + 1;
-				bool flag = false;
-				// Quote characters toggle the flag, so a "(" inside a quoted name does not split
+				int colonIndex = moniker.IndexOf(':');
+				string objectType = moniker.Substring(0, colonIndex);
+				int nameStart;
+				int position = nameStart = colonIndex + 1;
+				bool inQuotes = false;
+				// Quote characters toggle inQuotes, so a "(" inside a quoted name does not split
 				// the moniker.
-				while (num3 < moniker.Length)
+				while (position < moniker.Length)
 				{
-					if (moniker[num3] == quote)
+					if (moniker[position] == quote)
 					{
-						flag = !flag;
+						inQuotes = !inQuotes;
 					}
-					if (moniker[num3] == '(' && !flag)
+					if (moniker[position] == '(' && !inQuotes)
 					{
 						break;
 					}
-					num3++;
+					position++;
 				}
 				result = new string[]
 				{
-					text,
-					moniker.Substring(num2, num3 - num2).Trim(),
-					moniker.Substring(num3 + 1, moniker.Length - num3 - 2)
+					objectType,
+					moniker.Substring(nameStart, position - nameStart).Trim(),
+					moniker.Substring(position + 1, moniker.Length - position - 2)
 				};
 			}
 		}
@@ -395,13 +395,13 @@ internal class DocumentHelper
 
 	public static IDocument FindObjectDocument(IDbObject dbObject, string title)
 	{
-		string text = GlossaryRes.Data + " : " + ((title != null) ? title : dbObject.FullName);
+		string documentName = GlossaryRes.Data + " : " + ((title != null) ? title : dbObject.FullName);
 		// Builds the name the same way the open path does, so lookups match documents created
 		// there. The match also requires the same ConnectionSupport.
-		text = DocumentHelper.BuildDocumentName(text, ConfigRes.Data);
+		documentName = DocumentHelper.BuildDocumentName(documentName, ConfigRes.Data);
 		foreach (IDocument document in ServiceManager.Documents)
 		{
-			if (document is IConnectable && ((IConnectable)document).ConnectionSupport == dbObject.ConnectionSupport && document.Moniker == text)
+			if (document is IConnectable && ((IConnectable)document).ConnectionSupport == dbObject.ConnectionSupport && document.Moniker == documentName)
 			{
 				return document;
 			}
@@ -455,9 +455,9 @@ internal class DocumentHelper
 
 	internal static IDocument OpenDbObjectDocument(IDbObjectNode node, IDbObject dbObject)
 	{
-		string text = DocumentHelper.DescribeDbObject(dbObject);
+		string moniker = DocumentHelper.DescribeDbObject(dbObject);
 		IDocumentService documents = ServiceManager.Documents;
-		IDocument document = documents.FindDocument(text);
+		IDocument document = documents.FindDocument(moniker);
 		if (document != null)
 		{
 			document.Window.Activate();
@@ -478,7 +478,7 @@ internal class DocumentHelper
 				dbObject.CheckObjectValid();
 			}
 			IHierarchy parent = null;
-			INode parent2 = null;
+			INode parentNode = null;
 			if (ServiceManager.ProjectManager.CurrentProject != null)
 			{
 				parent = ServiceManager.ProjectManager.CurrentProject;
@@ -486,9 +486,9 @@ internal class DocumentHelper
 			else
 			{
 				parent = dbObject.ConnectionSupport.Hierarchy;
-				parent2 = node;
+				parentNode = node;
 			}
-			dbObjectDocument = (IDbObjectDocument)documents.CreateDocument(text, dbObject.ConnectionSupport.Factory.Guid, "", true, parent, parent2);
+			dbObjectDocument = (IDbObjectDocument)documents.CreateDocument(moniker, dbObject.ConnectionSupport.Factory.Guid, "", true, parent, parentNode);
 			// Only a window-less document is freshly created, so it gets Initialize before a
 			// window is made for it. An existing document is re-initialised only when its moniker
 			// differs.
@@ -497,7 +497,7 @@ internal class DocumentHelper
 				dbObjectDocument.Initialize(dbObject.ConnectionSupport.Hierarchy, dbObject);
 				ServiceManager.Windows.CreateDocumentWindow((IDocument)dbObjectDocument);
 			}
-			else if (!DocumentHelper.NamesEqual(((IDocument)dbObjectDocument).Moniker, text))
+			else if (!DocumentHelper.NamesEqual(((IDocument)dbObjectDocument).Moniker, moniker))
 			{
 				dbObjectDocument.Initialize(dbObject.ConnectionSupport.Hierarchy, dbObject);
 			}
