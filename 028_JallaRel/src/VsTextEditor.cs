@@ -262,15 +262,15 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			array[0].fVirtualSpace = 0u;
 			array[0].fDragDropMove = 1u;
 			array[0].fVisibleWhitespace = 0u;
-			uint num = 2u;
-			uint num2 = 1u;
+			uint codeWindowFlags = 2u;
+			uint initViewFlags = 1u;
 			if (this.isStandalone)
 			{
 				// Standalone editors add extra initialization flags on top of flag 1. The flag
 				// meanings come from the code window API.
-				num2 |= 7168u;
+				initViewFlags |= 7168u;
 			}
-			result = ((IVsCodeWindowEx)this.codeWindow).Initialize(num, VSUSERCONTEXTATTRIBUTEUSAGE.VSUC_Usage_Filter, null, null, num2, array);
+			result = ((IVsCodeWindowEx)this.codeWindow).Initialize(codeWindowFlags, VSUSERCONTEXTATTRIBUTEUSAGE.VSUC_Usage_Filter, null, null, initViewFlags, array);
 		}
 		result = this.codeWindow.SetBuffer(this.textBuffer as IVsTextLines);
 		if (result != 0)
@@ -304,16 +304,16 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		// An 80x80 fallback size is used in case GetDefaultSize leaves the array unchanged.
 		// OnSizeChanged later stretches the pane to fill the control.
 		array[0].cx = (array[0].cy = 80);
-		int num = this.windowPane.SetSite(this.serviceProvider);
-		num = this.windowPane.GetDefaultSize(array);
-		num = this.windowPane.CreatePaneWindow(base.Handle, 0, 0, array[0].cx, array[0].cy, out this.paneHandle);
-		if (num != 0 || this.paneHandle == IntPtr.Zero)
+		int hr = this.windowPane.SetSite(this.serviceProvider);
+		hr = this.windowPane.GetDefaultSize(array);
+		hr = this.windowPane.CreatePaneWindow(base.Handle, 0, 0, array[0].cx, array[0].cy, out this.paneHandle);
+		if (hr != 0 || this.paneHandle == IntPtr.Zero)
 		{
 			this.windowPane = null;
 			return false;
 		}
-		num = this.codeWindow.GetPrimaryView(out this.textView);
-		if (num != 0 || this.textView == null)
+		hr = this.codeWindow.GetPrimaryView(out this.textView);
+		if (hr != 0 || this.textView == null)
 		{
 			this.CloseCodeWindow();
 			return false;
@@ -335,28 +335,28 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		if (this.isStandalone)
 		{
 			IVsRegisterPriorityCommandTarget vsRegisterPriorityCommandTarget = (IVsRegisterPriorityCommandTarget)VsHelper.GetService(typeof(SVsRegisterPriorityCommandTarget), this.serviceProvider);
-			num = vsRegisterPriorityCommandTarget.RegisterPriorityCommandTarget(0u, this, out this.priorityCommandTargetCookie);
+			hr = vsRegisterPriorityCommandTarget.RegisterPriorityCommandTarget(0u, this, out this.priorityCommandTargetCookie);
 			Application.AddMessageFilter(this);
 			this.filterKeys = (Package.GetGlobalService(typeof(SVsFilterKeys)) as IVsFilterKeys2);
 		}
-		object obj = null;
+		object documentObject = null;
 		Guid iID = typeof(IDocument).GUID;
 		if (this.documentUserData != null)
 		{
-			this.documentUserData.GetData(ref iID, out obj);
+			this.documentUserData.GetData(ref iID, out documentObject);
 		}
 		bool activeView = false;
 		// The adapter is built as the active view only if the document's editor view is this very
 		// control. Only then is the document written back into the buffer's user data.
-		if (obj is IDocument)
+		if (documentObject is IDocument)
 		{
-			IDocumentView documentView = ((IDocument)obj).Views[ConfigRes.Text];
+			IDocumentView documentView = ((IDocument)documentObject).Views[ConfigRes.Text];
 			activeView = (documentView != null && documentView.Control == this);
 		}
-		this.textViewAdapter = new EditorCmdFilter(this, this.textView, obj as IDebugDocument, activeView, this.isStandalone, this.editorContext);
+		this.textViewAdapter = new EditorCmdFilter(this, this.textView, documentObject as IDebugDocument, activeView, this.isStandalone, this.editorContext);
 		if (activeView)
 		{
-			VsHelper.SetUserData(this.textBuffer, iID, obj);
+			VsHelper.SetUserData(this.textBuffer, iID, documentObject);
 		}
 		this.OnSizeChanged(EventArgs.Empty);
 		return true;
@@ -570,16 +570,16 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 				cmdf = 0u
 			}
 		};
-		int num = this.QueryStatusOnTarget(ref pguidCmdGroup, 1u, pCmds, IntPtr.Zero);
+		int hr = this.QueryStatusOnTarget(ref pguidCmdGroup, 1u, pCmds, IntPtr.Zero);
 		// A command counts as available only when QueryStatus succeeds and reports both SUPPORTED
 		// (1) and ENABLED (2).
-		return num == 0 && ((ulong)pCmds[0].cmdf & 1uL) != 0uL && ((ulong)pCmds[0].cmdf & 2uL) != 0uL;
+		return hr == 0 && ((ulong)pCmds[0].cmdf & 1uL) != 0uL && ((ulong)pCmds[0].cmdf & 2uL) != 0uL;
 	}
 	private bool ExecuteCommand(Guid commandGroup, int commandId)
 	{
 		Guid pguidCmdGroup = commandGroup;
-		int num = this.ExecuteOnTarget(ref pguidCmdGroup, (uint)commandId, 0u, IntPtr.Zero, IntPtr.Zero);
-		return num == 0;
+		int hr = this.ExecuteOnTarget(ref pguidCmdGroup, (uint)commandId, 0u, IntPtr.Zero, IntPtr.Zero);
+		return hr == 0;
 	}
 	private void OnFocusChanged(bool hasFocus)
 	{
@@ -643,8 +643,8 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		}
 		// Bit 0x8000 of GetAsyncKeyState means the key is held down right now. 17 is Ctrl, 16 is
 		// Shift, 18 is Alt.
-		bool flag = (NativeMethods.GetAsyncKeyState(17) & 32768) != 0;
-		bool flag2 = (NativeMethods.GetAsyncKeyState(16) & 32768) != 0;
+		bool ctrlDown = (NativeMethods.GetAsyncKeyState(17) & 32768) != 0;
+		bool shiftDown = (NativeMethods.GetAsyncKeyState(16) & 32768) != 0;
 		NativeMethods.GetAsyncKeyState(18);
 		Keys keys = (Keys)key;
 		if (keys != Keys.Space)
@@ -654,7 +654,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		// Ctrl+Space without Shift is replaced by a synthetic key sequence: release Space and
 		// Ctrl, send Backspace, send Alt+Right, then press Ctrl again. The final Ctrl-down matches
 		// the Ctrl key the user is still physically holding.
-		if (flag && !flag2)
+		if (ctrlDown && !shiftDown)
 		{
 			VsTextEditor.keybd_event(32, 0, 2, IntPtr.Zero);
 			VsTextEditor.keybd_event(17, 0, 2, IntPtr.Zero);
@@ -748,10 +748,10 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 	}
 	private void OnOptionsChanged(object sender, EventArgs e)
 	{
-		bool flag = (bool)ServiceManager.Options.GetValue("HighlightSelects");
+		bool highlightSelects = (bool)ServiceManager.Options.GetValue("HighlightSelects");
 		SortedList sortedList = (SortedList)ServiceManager.Options.GetValue("FontColorsOptions");
 		TextElement textElement = (TextElement)sortedList["Select Marker"];
-		this.UpdateHighlighting(flag);
+		this.UpdateHighlighting(highlightSelects);
 	}
 	public override bool Focused
 	{
@@ -842,19 +842,19 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		if (this.textView != null)
 		{
 			TextSpan[] array = new TextSpan[1];
-			int num = this.textView.GetWordExtent(((ITextEditor)this).Selection.Y, ((ITextEditor)this).Selection.X, 0u, array);
+			int hr = this.textView.GetWordExtent(((ITextEditor)this).Selection.Y, ((ITextEditor)this).Selection.X, 0u, array);
 			if (array[0].iStartLine == array[0].iEndLine && array[0].iStartIndex == array[0].iEndIndex)
 			{
-				num = this.textView.GetWordExtent(((ITextEditor)this).Selection.Y, ((ITextEditor)this).Selection.X, 4u, array);
+				hr = this.textView.GetWordExtent(((ITextEditor)this).Selection.Y, ((ITextEditor)this).Selection.X, 4u, array);
 			}
 			if (array[0].iStartLine == array[0].iEndLine && array[0].iStartIndex == array[0].iEndIndex)
 			{
-				num = this.textView.GetWordExtent(((ITextEditor)this).Selection.Y, ((ITextEditor)this).Selection.X, 8u, array);
+				hr = this.textView.GetWordExtent(((ITextEditor)this).Selection.Y, ((ITextEditor)this).Selection.X, 8u, array);
 			}
-			if (num >= 0)
+			if (hr >= 0)
 			{
-				num = this.textView.GetTextStream(array[0].iStartLine, array[0].iStartIndex, array[0].iEndLine, array[0].iEndIndex, out result);
-				if (num < 0)
+				hr = this.textView.GetTextStream(array[0].iStartLine, array[0].iStartIndex, array[0].iEndLine, array[0].iEndIndex, out result);
+				if (hr < 0)
 				{
 					result = string.Empty;
 				}
@@ -896,8 +896,8 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		if (this.textView != null)
 		{
 			POINT[] array = new POINT[1];
-			int num = this.textView.GetPointOfLineColumn(position.Y, position.X, array);
-			if (num >= 0)
+			int hr = this.textView.GetPointOfLineColumn(position.Y, position.X, array);
+			if (hr >= 0)
 			{
 				result = new Point(array[0].x, array[0].y);
 				NativeMethods.ClientToScreen(this.viewHandle, ref result);
@@ -973,25 +973,25 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 	{
 		if (this.borderStyle != style)
 		{
-			int num = NativeMethods.GetWindowLong(this.paneHandle, -16);
-			int num2 = NativeMethods.GetWindowLong(this.paneHandle, -20);
+			int windowStyle = NativeMethods.GetWindowLong(this.paneHandle, -16);
+			int extendedStyle = NativeMethods.GetWindowLong(this.paneHandle, -20);
 			if (style == BorderStyle.None)
 			{
-				num &= -8388609;
-				num2 &= -513;
+				windowStyle &= -8388609;
+				extendedStyle &= -513;
 			}
 			else if (style == BorderStyle.FixedSingle)
 			{
-				num |= 8388608;
-				num2 &= -513;
+				windowStyle |= 8388608;
+				extendedStyle &= -513;
 			}
 			else if (style == BorderStyle.Fixed3D)
 			{
-				num |= 8388608;
-				num2 |= 512;
+				windowStyle |= 8388608;
+				extendedStyle |= 512;
 			}
-			NativeMethods.SetWindowLong(this.paneHandle, -16, num);
-			NativeMethods.SetWindowLong(this.paneHandle, -20, num2);
+			NativeMethods.SetWindowLong(this.paneHandle, -16, windowStyle);
+			NativeMethods.SetWindowLong(this.paneHandle, -20, extendedStyle);
 			this.borderStyle = style;
 		}
 	}
@@ -1028,15 +1028,15 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			{
 				return true;
 			}
-			int num = 0;
-			int num2 = 0;
-			(this.textBuffer as IVsTextLines).GetLineCount(out num);
-			if (num > 1)
+			int lineCount = 0;
+			int lineLength = 0;
+			(this.textBuffer as IVsTextLines).GetLineCount(out lineCount);
+			if (lineCount > 1)
 			{
 				return false;
 			}
-			(this.textBuffer as IVsTextLines).GetLengthOfLine(0, out num2);
-			return num2 <= 0;
+			(this.textBuffer as IVsTextLines).GetLengthOfLine(0, out lineLength);
+			return lineLength <= 0;
 		}
 	}
 	bool ITextEditor.Modified
@@ -1047,11 +1047,11 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			{
 				return false;
 			}
-			uint num = 0u;
-			(this.textBuffer as IVsTextLines).GetStateFlags(out num);
+			uint stateFlags = 0u;
+			(this.textBuffer as IVsTextLines).GetStateFlags(out stateFlags);
 			// Bit 4 of the buffer state flags holds the dirty state. The setter below sets or
 			// clears only that bit and keeps the others.
-			return (num & 4u) != 0u;
+			return (stateFlags & 4u) != 0u;
 		}
 		set
 		{
@@ -1059,21 +1059,21 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			{
 				return;
 			}
-			uint num = 0u;
-			int result = (this.textBuffer as IVsTextLines).GetStateFlags(out num);
+			uint stateFlags = 0u;
+			int result = (this.textBuffer as IVsTextLines).GetStateFlags(out stateFlags);
 			if (result != 0)
 			{
 				return;
 			}
 			if (value)
 			{
-				num |= 4u;
+				stateFlags |= 4u;
 			}
 			else
 			{
-				num &= 4294967291u;
+				stateFlags &= 4294967291u;
 			}
-			result = (this.textBuffer as IVsTextLines).SetStateFlags(num);
+			result = (this.textBuffer as IVsTextLines).SetStateFlags(stateFlags);
 		}
 	}
 	bool ITextEditor.ReadOnly
@@ -1084,11 +1084,11 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			{
 				return false;
 			}
-			uint num = 0u;
-			(this.textBuffer as IVsTextLines).GetStateFlags(out num);
+			uint stateFlags = 0u;
+			(this.textBuffer as IVsTextLines).GetStateFlags(out stateFlags);
 			// Bit 1 of the buffer state flags is the read-only state. The setter clears it with a
 			// mask that has all bits except bit 1.
-			return (num & 1u) != 0u;
+			return (stateFlags & 1u) != 0u;
 		}
 		set
 		{
@@ -1096,21 +1096,21 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			{
 				return;
 			}
-			uint num = 0u;
-			int result = (this.textBuffer as IVsTextLines).GetStateFlags(out num);
+			uint stateFlags = 0u;
+			int result = (this.textBuffer as IVsTextLines).GetStateFlags(out stateFlags);
 			if (result != 0)
 			{
 				return;
 			}
 			if (value)
 			{
-				num |= 1u;
+				stateFlags |= 1u;
 			}
 			else
 			{
-				num &= 4294967294u;
+				stateFlags &= 4294967294u;
 			}
-			result = (this.textBuffer as IVsTextLines).SetStateFlags(num);
+			result = (this.textBuffer as IVsTextLines).SetStateFlags(stateFlags);
 		}
 	}
 	bool ITextEditor.CanUndo
@@ -1161,10 +1161,10 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			{
 				lock (vsTextStream)
 				{
-					int num = 0;
+					int hr = 0;
 					int size;
-					num = vsTextStream.GetSize(out size);
-					if (num == 0)
+					hr = vsTextStream.GetSize(out size);
+					if (hr == 0)
 					{
 						// GetSize counts characters. One extra UTF-16 slot (2 bytes each) is
 						// reserved for the terminator that PtrToStringUni needs. For example, 10
@@ -1174,8 +1174,8 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 						{
 							if (intPtr != IntPtr.Zero)
 							{
-								num = vsTextStream.GetStream(0, size, intPtr);
-								if (num == 0)
+								hr = vsTextStream.GetStream(0, size, intPtr);
+								if (hr == 0)
 								{
 									result = Marshal.PtrToStringUni(intPtr, size);
 								}
@@ -1197,45 +1197,45 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 				value = string.Empty;
 			}
 			// contentInitialized is set before it is tested, so the empty-text check and the
-			// InitializeContent branch never run. num then stays E_FAIL and every change goes
+			// InitializeContent branch never run. hr then stays E_FAIL and every change goes
 			// through ReplaceStream.
 			this.contentInitialized = true;
 			if (value == string.Empty && !this.contentInitialized || value == this.Text)
 			{
 				return;
 			}
-			int num = -2147467259;
+			int hr = VSConstants.E_FAIL;
 			// The Modified flag is cleared while the text is swapped and restored afterwards.
 			// Replacing text therefore never changes the dirty state the caller sees.
-			bool flag = ((ITextEditor)this).Modified;
-			if (flag)
+			bool wasModified = ((ITextEditor)this).Modified;
+			if (wasModified)
 			{
 				((ITextEditor)this).Modified = false;
 			}
 			if (!this.contentInitialized)
 			{
-				num = this.GetTextBuffer().InitializeContent(value, value.Length);
+				hr = this.GetTextBuffer().InitializeContent(value, value.Length);
 				this.contentInitialized = true;
 			}
-			if (num != 0)
+			if (hr != 0)
 			{
-				num = this.GetTextBuffer().LockBuffer();
+				hr = this.GetTextBuffer().LockBuffer();
 				int size;
-				num = (this.textBuffer as IVsTextStream).GetSize(out size);
+				hr = (this.textBuffer as IVsTextStream).GetSize(out size);
 				IntPtr intPtr = Marshal.StringToBSTR(value);
-				num = (this.textBuffer as IVsTextStream).ReplaceStream(0, size, intPtr, value.Length);
+				hr = (this.textBuffer as IVsTextStream).ReplaceStream(0, size, intPtr, value.Length);
 				Marshal.FreeBSTR(intPtr);
 				// The buffer is reloaded after the stream is replaced. The caret is then moved to
 				// the start of the text.
-				num = (this.textBuffer as IVsPersistDocData).ReloadDocData(2u);
+				hr = (this.textBuffer as IVsPersistDocData).ReloadDocData(2u);
 				this.textBuffer.UnlockBuffer();
 				base.OnTextChanged(EventArgs.Empty);
 			}
 			if (this.textView != null)
 			{
-				num = this.textView.SetCaretPos(0, 0);
+				hr = this.textView.SetCaretPos(0, 0);
 			}
-			if (flag)
+			if (wasModified)
 			{
 				((ITextEditor)this).Modified = true;
 			}
@@ -1271,20 +1271,20 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			Rectangle result = default(Rectangle);
 			if (this.textView != null)
 			{
-				int num;
-				int num2;
-				int num3;
-				int num4;
+				int anchorLine;
+				int endLine;
+				int anchorColumn;
+				int endColumn;
 				// GetSelection returns anchor line, anchor column, end line and end column. Width
 				// and Height are column and line differences, and can be negative when the
 				// selection runs backwards.
-				int result2 = this.textView.GetSelection(out num, out num3, out num2, out num4);
-				if (result2 >= 0)
+				int hr = this.textView.GetSelection(out anchorLine, out anchorColumn, out endLine, out endColumn);
+				if (hr >= 0)
 				{
-					result.X = num3;
-					result.Y = num;
-					result.Width = num4 - num3;
-					result.Height = num2 - num;
+					result.X = anchorColumn;
+					result.Y = anchorLine;
+					result.Width = endColumn - anchorColumn;
+					result.Height = endLine - anchorLine;
 				}
 			}
 			return result;
@@ -1381,15 +1381,15 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		IntPtr intPtr = Marshal.StringToBSTR(text);
 		if (intPtr != IntPtr.Zero)
 		{
-			int num = this.textBuffer.LockBuffer();
-			if (num == 0)
+			int hr = this.textBuffer.LockBuffer();
+			if (hr == 0)
 			{
-				int num2;
+				int lastLine;
 				int line;
 				// The last line and its length give the insert point. Replacing an empty span
 				// there appends the text without touching existing content.
-				num = (this.textBuffer as IVsTextLines).GetLastLineIndex(out num2, out line);
-				if (num == 0)
+				hr = (this.textBuffer as IVsTextLines).GetLastLineIndex(out lastLine, out line);
+				if (hr == 0)
 				{
 					bool modified = ((ITextEditor)this).Modified;
 					if (modified)
@@ -1397,13 +1397,13 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 						((ITextEditor)this).Modified = false;
 					}
 					TextSpan[] array = new TextSpan[1];
-					num = (this.textBuffer as IVsTextLines).ReplaceLines(num2, line, num2, line, intPtr, text.Length, array);
+					hr = (this.textBuffer as IVsTextLines).ReplaceLines(lastLine, line, lastLine, line, intPtr, text.Length, array);
 					if (modified)
 					{
 						((ITextEditor)this).Modified = true;
 					}
 				}
-				num = this.textBuffer.UnlockBuffer();
+				hr = this.textBuffer.UnlockBuffer();
 			}
 			Marshal.FreeBSTR(intPtr);
 		}
@@ -1415,8 +1415,8 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		// The marker object is passed as the client, so marker callbacks reach it. An exception is
 		// thrown when no native marker is created, so the collection never holds a marker without
 		// a native one.
-		int num = (this.GetTextBuffer() as IVsTextLines).CreateLineMarker(VsTextMarker.ConvertMarkerType(type), range.Y, range.X, range.Bottom, range.Right, b, array);
-		if (num != 0 || array[0] == null)
+		int hr = (this.GetTextBuffer() as IVsTextLines).CreateLineMarker(VsTextMarker.ConvertMarkerType(type), range.Y, range.X, range.Bottom, range.Right, b, array);
+		if (hr != 0 || array[0] == null)
 		{
 			throw new Exception("Failed to create marker!");
 		}
@@ -1481,23 +1481,23 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 	/// </summary>
 	public string GetLine(int line)
 	{
-		int num;
-		int num2;
+		int hr;
+		int length;
 		string result = string.Empty;
-		num = this.textBuffer.GetLengthOfLine(line, out num2);
-		if (num == 0 && num2 > 0)
+		hr = this.textBuffer.GetLengthOfLine(line, out length);
+		if (hr == 0 && length > 0)
 		{
-			num = (this.textBuffer as IVsTextLines).GetLineText(line, 0, line, num2, out result);
+			hr = (this.textBuffer as IVsTextLines).GetLineText(line, 0, line, length, out result);
 		}
 		return result;
 	}
 	public string GetText(Rectangle range)
 	{
 		string result = string.Empty;
-		int num = this.textBuffer.LockBuffer();
-		if (num == 0)
+		int hr = this.textBuffer.LockBuffer();
+		if (hr == 0)
 		{
-			num = (this.GetTextBuffer() as IVsTextLines).GetLineText(range.Top, range.Left, range.Bottom, range.Right, out result);
+			hr = (this.GetTextBuffer() as IVsTextLines).GetLineText(range.Top, range.Left, range.Bottom, range.Right, out result);
 			this.textBuffer.UnlockBuffer();
 		}
 		return result;
@@ -1508,15 +1508,15 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		{
 			return;
 		}
-		int num;
+		int hr;
 		int line;
 		int column;
-		num = (this.textBuffer as IVsTextLines).GetLineIndexOfPosition(offset, out line, out column);
-		if (num != 0)
+		hr = (this.textBuffer as IVsTextLines).GetLineIndexOfPosition(offset, out line, out column);
+		if (hr != 0)
 		{
 			return;
 		}
-		num = this.textView.SetCaretPos(line, column);
+		hr = this.textView.SetCaretPos(line, column);
 	}
 	public void RaiseTextMarkerAdding(VsTextMarker marker)
 	{
@@ -1556,15 +1556,15 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 	}
 	public void ReplaceText(Point start, Point end, string text)
 	{
-		int num = -2147467259;
+		int hr = VSConstants.E_FAIL;
 		IntPtr intPtr = Marshal.StringToBSTR(text);
 		if (intPtr != IntPtr.Zero)
 		{
-			num = this.textBuffer.LockBuffer();
-			if (num == 0)
+			hr = this.textBuffer.LockBuffer();
+			if (hr == 0)
 			{
 				TextSpan[] array = new TextSpan[1];
-				num = (this.GetTextBuffer() as IVsTextLines).ReplaceLines(start.Y, start.X, end.Y, end.X, intPtr, text.Length, array);
+				hr = (this.GetTextBuffer() as IVsTextLines).ReplaceLines(start.Y, start.X, end.Y, end.X, intPtr, text.Length, array);
 				this.textBuffer.UnlockBuffer();
 			}
 			Marshal.FreeBSTR(intPtr);
@@ -1683,14 +1683,14 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		array[0].lParam = m.LParam;
 		array[0].wParam = m.WParam;
 		array[0].message = (uint)m.Msg;
-		Guid guid;
-		uint num;
-		int num2;
-		int num3;
+		Guid commandGroup;
+		uint commandId;
+		int commandTranslated;
+		int startsChord;
 		// Returns true only when the shell reports that it handled the accelerator, which removes
 		// the message from the application loop.
-		int num4 = this.filterKeys.TranslateAcceleratorEx(array, 20u, 0u, null, out guid, out num, out num2, out num3);
-		return num4 == 0 && num2 != 0;
+		int hr = this.filterKeys.TranslateAcceleratorEx(array, 20u, 0u, null, out commandGroup, out commandId, out commandTranslated, out startsChord);
+		return hr == 0 && commandTranslated != 0;
 	}
 	public void OnChangeLineAttributes(int iFirstLine, int iLastLine)
 	{
@@ -1779,7 +1779,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		{
 			if (this.customData == null || !this.customData.ContainsKey(riidKey))
 			{
-				return -2147467259;
+				return VSConstants.E_FAIL;
 			}
 			pvtData = this.customData[riidKey];
 		}
