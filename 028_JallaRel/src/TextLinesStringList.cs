@@ -85,22 +85,22 @@ internal class TextLinesStringList : IStringList, IDisposable
 			IVsTextStream vsTextStream = this.textLines as IVsTextStream;
 			if (vsTextStream != null)
 			{
-				int num;
-				int num2;
-				num = vsTextStream.GetSize(out num2);
-				if (num == 0)
+				int hr;
+				int size;
+				hr = vsTextStream.GetSize(out size);
+				if (hr == 0)
 				{
 					// Two bytes per UTF-16 character plus one spare character, so a 10-character
 					// buffer takes 22 bytes.
-					IntPtr intPtr = Marshal.AllocHGlobal((num2 + 1) * 2);
+					IntPtr intPtr = Marshal.AllocHGlobal((size + 1) * 2);
 					try
 					{
 						if (intPtr != IntPtr.Zero)
 						{
-							num = vsTextStream.GetStream(0, num2, intPtr);
-							if (num == 0)
+							hr = vsTextStream.GetStream(0, size, intPtr);
+							if (hr == 0)
 							{
-								result = Marshal.PtrToStringUni(intPtr, num2);
+								result = Marshal.PtrToStringUni(intPtr, size);
 							}
 						}
 					}
