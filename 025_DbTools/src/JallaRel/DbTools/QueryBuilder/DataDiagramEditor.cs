@@ -268,23 +268,23 @@ namespace JallaRel.DbTools.QueryBuilder
 		{
 			get
 			{
-				IDataObject obj2 = null;
+				IDataObject dataObject = null;
 				try
 				{
-					obj2 = Clipboard.GetDataObject();
+					dataObject = Clipboard.GetDataObject();
 				}
 				catch
 				{
-					obj2 = null;
+					dataObject = null;
 				}
-				if (obj2 == null)
+				if (dataObject == null)
 				{
 					return false;
 				}
 				// The paste check reuses the drag-over logic on a simulated copy drag. Content
 				// that could be dropped can also be pasted. An unreadable clipboard counts as
 				// nothing to paste.
-				DragEventArgs e = new DragEventArgs(obj2, 1, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+				DragEventArgs e = new DragEventArgs(dataObject, 1, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
 				OnDragOver(e);
 				return (e.Effect == DragDropEffects.Copy);
 			}
@@ -300,8 +300,8 @@ namespace JallaRel.DbTools.QueryBuilder
 
 		public void Paste()
 		{
-			IDataObject obj2 = Clipboard.GetDataObject();
-			DragEventArgs e = new DragEventArgs(obj2, 1, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+			IDataObject dataObject = Clipboard.GetDataObject();
+			DragEventArgs e = new DragEventArgs(dataObject, 1, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
 			OnDragDrop(e);
 		}
 		#endregion
