@@ -228,29 +228,29 @@ namespace JallaRel.DbTools.Oracle
 				{
 					ht = new Hashtable();
 					// Hash values go into the IN list in batches of at most 500 so that one
-					// statement's list stays bounded. Example: 1234 values give num 2 and rem 234,
+					// statement's list stays bounded. Example: 1234 values give batchCount 2 and rem 234,
 					// so the batches are 500, 500 and 234 long.
 					const int maxCount = 500;
 					int rem;
-					int num = Math.DivRem(hashValues.Count, maxCount, out rem);
+					int batchCount = Math.DivRem(hashValues.Count, maxCount, out rem);
 					// DivRem returns 0 when there are fewer than 500 values, and without this at
 					// least one batch would never run.
-					if (num == 0 && rem > 0) // rem<500 and num=0
-						num++; // num=1
+					if (batchCount == 0 && rem > 0) // rem<500 and batchCount=0
+						batchCount++; // batchCount=1
 
-					// With num taken from DivRem, values beyond num * 500 are never reached when
+					// With batchCount taken from DivRem, values beyond batchCount * 500 are never reached when
 					// the count is at least 500 and not a multiple of it, because the last batch
-					// only takes up to index num * 500 - 1 plus the leftover computed from i.
-					for (int i = 0; i < num; i++)
+					// only takes up to index batchCount * 500 - 1 plus the leftover computed from i.
+					for (int i = 0; i < batchCount; i++)
 					{
 						// Every batch but the last takes exactly maxCount values; the last takes
 						// whatever is left, including the remainder.
-						int num3 = (i + 1 < num) ? maxCount : (hashValues.Count - maxCount * i);
+						int batchSize = (i + 1 < batchCount) ? maxCount : (hashValues.Count - maxCount * i);
 						guidBuilder.Length = 0;
-						for (int j = 0; j < num3; j++)
+						for (int j = 0; j < batchSize; j++)
 						{
 							guidBuilder.Append(hashValues[i * maxCount + j]);
-							if (j < num3 - 1)
+							if (j < batchSize - 1)
 								guidBuilder.Append(",");
 						}
 
