@@ -40,7 +40,7 @@ namespace JallaRel.Common.Vs
         this.isDataDrag = false;
         if (e.Effect == DragDropEffects.None)
           return;
-        if (this.dataSource == null || this.dataSource.d() == null || this.dataSource.d().Length == 0)
+        if (this.dataSource == null || this.dataSource.Items() == null || this.dataSource.Items().Length == 0)
           return;
         
         try
@@ -75,16 +75,16 @@ namespace JallaRel.Common.Vs
       if (!this.host.InTransaction)
       {
         string names = "";
-        if (this.dataSource.d().Length > 0)
+        if (this.dataSource.Items().Length > 0)
         {
-          for (int index = 0; index < this.dataSource.d().Length; ++index)
+          for (int index = 0; index < this.dataSource.Items().Length; ++index)
           {
             if (index > 0)
               names += ", ";
-            if (this.dataSource.d()[index] is DbDataTable)
-              names += ((DataTable) (DbDataTable) this.dataSource.d()[index]).TableName;
-            if (this.dataSource.d()[index] is DataColumn)
-              names += ((DataColumn) this.dataSource.d()[index]).ColumnName;
+            if (this.dataSource.Items()[index] is DbDataTable)
+              names += ((DataTable) (DbDataTable) this.dataSource.Items()[index]).TableName;
+            if (this.dataSource.Items()[index] is DataColumn)
+              names += ((DataColumn) this.dataSource.Items()[index]).ColumnName;
           }
         }
         else
@@ -213,16 +213,16 @@ namespace JallaRel.Common.Vs
           return DragDropEffects.Copy;
         // Binding is offered only for exactly one dragged item. Several items always generate
         // controls.
-        if (this.dataSource.d().Length != 1)
+        if (this.dataSource.Items().Length != 1)
           return DragDropEffects.Copy;
-        if (this.dataSource.d()[0] is DbDataTable)
+        if (this.dataSource.Items()[0] is DbDataTable)
         {
           PropertyInfo property = target.GetType().GetProperty("DataSource");
           if (property == null)
             return DragDropEffects.Copy;
-          // When a()[0] is set, BindControl also needs a DataMember property, so a target without
+          // When Relations()[0] is set, BindControl also needs a DataMember property, so a target without
           // one is offered Copy here instead of failing there.
-          if (this.dataSource.a()[0] != null)
+          if (this.dataSource.Relations()[0] != null)
           {
             PropertyInfo propertyInfo = target.GetType().GetProperty("DataMember");
             if (propertyInfo == null)
@@ -230,7 +230,7 @@ namespace JallaRel.Common.Vs
           }
           return DragDropEffects.Link;
         }
-        if (this.dataSource.d()[0] is DataColumn)
+        if (this.dataSource.Items()[0] is DataColumn)
         {
           PropertyInfo dataBindingsProperty = target.GetType().GetProperty("DataBindings");
           if (dataBindingsProperty == null)
@@ -238,9 +238,9 @@ namespace JallaRel.Common.Vs
           // For these two column kinds in a DataSet, binding needs a list-style target with
           // DataSource, DisplayMember and ValueMember. Otherwise the default binding property
           // check below applies.
-          if (this.dataSource.bm()[0] == "ExpressionColumn" || this.dataSource.bm()[0] == "ParentRelationColumn")
+          if (this.dataSource.Kinds()[0] == "ExpressionColumn" || this.dataSource.Kinds()[0] == "ParentRelationColumn")
           {
-            if (((DataColumn) this.dataSource.d()[0]).Table.DataSet != null)
+            if (((DataColumn) this.dataSource.Items()[0]).Table.DataSet != null)
             {
               PropertyInfo property = target.GetType().GetProperty("DataSource");
               PropertyInfo displayMemberProperty = target.GetType().GetProperty("DisplayMember");
@@ -299,15 +299,15 @@ namespace JallaRel.Common.Vs
 
     private void BindControl(System.Windows.Forms.Control target, DragDataSource source)
     {
-      if (target == null || source.d() == null || source.d().Length != 1 || source.d()[0] == null)
+      if (target == null || source.Items() == null || source.Items().Length != 1 || source.Items()[0] == null)
         return;
-      if (source.d()[0] is DataTable)
+      if (source.Items()[0] is DataTable)
       {
         PropertyInfo property = target.GetType().GetProperty("DataSource");
         if (property == null)
           return;
         PropertyInfo propertyInfo = null;
-        if (source.a()[0] != null)
+        if (source.Relations()[0] != null)
         {
           propertyInfo = target.GetType().GetProperty("DataMember");
           if (propertyInfo == null)
@@ -317,41 +317,41 @@ namespace JallaRel.Common.Vs
             return;
           }
         }
-        DataTable dataTable = (DataTable) source.d()[0];
+        DataTable dataTable = (DataTable) source.Items()[0];
         IListSource listSource = dataTable;
         // A DataLink is placed between the table and the control when the table, or its DataSet,
-        // is sited in a container other than this host, or when e() is true. Otherwise the table
+        // is sited in a container other than this host, or when UseLink() is true. Otherwise the table
         // itself is bound.
-        if (dataTable.DataSet == null && dataTable.Site.Container != this.host || dataTable.DataSet != null && dataTable.DataSet.Site.Container != this.host || source.e())
+        if (dataTable.DataSet == null && dataTable.Site.Container != this.host || dataTable.DataSet != null && dataTable.DataSet.Site.Container != this.host || source.UseLink())
         {
-          bool flag = false;
+          bool linkFound = false;
           foreach (IComponent component in this.host.Container.Components)
           {
             DataLink dataLink = component as DataLink;
             // An existing link is reused when it has the same table and a matching member: the
-            // relation name when a()[0] is set, an empty member otherwise. Repeated drops
+            // relation name when Relations()[0] is set, an empty member otherwise. Repeated drops
             // therefore do not add duplicate links.
-            if (dataLink != null && dataLink.DataSource == (object) dataTable && (source.a()[0] != null &&
-              dataLink.DataMember == source.a()[0].RelationName || source.a()[0] == null &&
+            if (dataLink != null && dataLink.DataSource == (object) dataTable && (source.Relations()[0] != null &&
+              dataLink.DataMember == source.Relations()[0].RelationName || source.Relations()[0] == null &&
               Utils.IsEmpty(dataLink.DataMember)))
             {
-              flag = true;
+              linkFound = true;
               listSource = (IListSource) dataLink;
               break;
             }
           }
-          if (!flag)
+          if (!linkFound)
           {
             DataLink component = new DataLink();
             component.DataSource = dataTable;
-            if (source.a()[0] != null)
+            if (source.Relations()[0] != null)
             {
-              component.DataMember = source.a()[0].RelationName;
-              this.host.Container.Add((IComponent) component, ToolWindowHelper.a(this.host, source.a()[0].RelationName +
+              component.DataMember = source.Relations()[0].RelationName;
+              this.host.Container.Add((IComponent) component, ToolWindowHelper.UniqueComponentName(this.host, source.Relations()[0].RelationName +
                 "Link"));
             }
             else
-              this.host.Container.Add((IComponent) component, ToolWindowHelper.a(this.host, dataTable.TableName +
+              this.host.Container.Add((IComponent) component, ToolWindowHelper.UniqueComponentName(this.host, dataTable.TableName +
                 "Link"));
             listSource = (IListSource) component;
           }
@@ -363,49 +363,49 @@ namespace JallaRel.Common.Vs
         if (propertyInfo != null)
           propertyInfo.SetValue(target, null, null);
         property.SetValue(target, listSource, null);
-        if (source.a()[0] == null)
+        if (source.Relations()[0] == null)
           return;
-        propertyInfo.SetValue(target, source.a()[0].RelationName, null);
+        propertyInfo.SetValue(target, source.Relations()[0].RelationName, null);
       }
       else
       {
-        if (!(source.d()[0] is DataColumn))
+        if (!(source.Items()[0] is DataColumn))
           return;
-        DataColumn dataColumn = (DataColumn) source.d()[0];
+        DataColumn dataColumn = (DataColumn) source.Items()[0];
         PropertyInfo dataBindingsProperty = target.GetType().GetProperty("DataBindings");
         if (dataBindingsProperty == null)
           return;
         IListSource bindingSource = null;
-        if (source.a()[0] == null)
+        if (source.Relations()[0] == null)
           bindingSource = dataColumn.Table;
-        else if (source.bm()[0] == "ParentRelationColumn")
+        else if (source.Kinds()[0] == "ParentRelationColumn")
         {
           // A ParentRelationColumn is bound against the child table and needs a relation with
           // exactly one parent column and one child column.
-          if (source.a()[0].ParentColumns.Length != 1 || source.a()[0].ChildColumns.Length != 1)
+          if (source.Relations()[0].ParentColumns.Length != 1 || source.Relations()[0].ChildColumns.Length != 1)
           {
             MessageBox.Show("ParentRelation must have 1 ParentColumn and 1 ChildColumn.", "Devart DataSet Manager",
               MessageBoxButtons.OK, MessageBoxIcon.Hand);
             return;
           }
-          bindingSource = source.a()[0].ChildTable;
+          bindingSource = source.Relations()[0].ChildTable;
         }
         else
-          bindingSource = source.a()[0].ParentTable;
+          bindingSource = source.Relations()[0].ParentTable;
         DataTable dataTable = (DataTable) bindingSource;
-        bool flag = false;
-        if (dataTable.DataSet == null && dataTable.Site.Container != this.host || dataTable.DataSet != null && dataTable.DataSet.Site.Container != this.host || source.e())
+        bool throughLink = false;
+        if (dataTable.DataSet == null && dataTable.Site.Container != this.host || dataTable.DataSet != null && dataTable.DataSet.Site.Container != this.host || source.UseLink())
         {
-          flag = true;
+          throughLink = true;
           DataLink link = null;
           foreach (IComponent component in this.host.Container.Components)
           {
             DataLink dataLink = component as DataLink;
             // The matching rule here follows the creation rule below. A ParentRelationColumn link
             // carries no DataMember, so it matches on an empty member just like a plain column.
-            if (dataLink != null && dataLink.DataSource == (object) dataTable && (source.a()[0] != null &&
-              source.bm()[0] != "ParentRelationColumn" && dataLink.DataMember == source.a()[0].RelationName ||
-              (source.a()[0] == null || source.a()[0] != null && source.bm()[0] == "ParentRelationColumn") &&
+            if (dataLink != null && dataLink.DataSource == (object) dataTable && (source.Relations()[0] != null &&
+              source.Kinds()[0] != "ParentRelationColumn" && dataLink.DataMember == source.Relations()[0].RelationName ||
+              (source.Relations()[0] == null || source.Relations()[0] != null && source.Kinds()[0] == "ParentRelationColumn") &&
               Utils.IsEmpty(dataLink.DataMember)))
             {
               link = dataLink;
@@ -416,14 +416,14 @@ namespace JallaRel.Common.Vs
           {
             link = new DataLink();
             link.DataSource = dataTable;
-            if (source.a()[0] != null && source.bm()[0] != "ParentRelationColumn")
+            if (source.Relations()[0] != null && source.Kinds()[0] != "ParentRelationColumn")
             {
-              link.DataMember = source.a()[0].RelationName;
-              this.host.Container.Add((IComponent) link, ToolWindowHelper.a(this.host, source.a()[0].RelationName +
+              link.DataMember = source.Relations()[0].RelationName;
+              this.host.Container.Add((IComponent) link, ToolWindowHelper.UniqueComponentName(this.host, source.Relations()[0].RelationName +
                 "Link"));
             }
             else
-              this.host.Container.Add((IComponent) link, ToolWindowHelper.a(this.host, dataTable.TableName +
+              this.host.Container.Add((IComponent) link, ToolWindowHelper.UniqueComponentName(this.host, dataTable.TableName +
                 "Link"));
           }
           bindingSource = (IListSource) link;
@@ -443,13 +443,13 @@ namespace JallaRel.Common.Vs
             bindingsCollection.Remove(bindingsCollection["SelectedValue"]);
           valueMemberProperty.SetValue(target, null, null);
         }
-        string empty = string.Empty;
+        string bindingProperty = string.Empty;
         object[] customAttributes = target.GetType().GetCustomAttributes(typeof(DefaultBindingPropertyAttribute), true);
         if (customAttributes != null && customAttributes.Length > 0)
-          empty = ((DefaultBindingPropertyAttribute) customAttributes[0]).Name;
-        if (empty != string.Empty && empty != null && bindingsCollection[empty] != null)
-          bindingsCollection.Remove(bindingsCollection[empty]);
-        if (source.bm()[0] == "ExpressionColumn" || source.bm()[0] == "ParentRelationColumn")
+          bindingProperty = ((DefaultBindingPropertyAttribute) customAttributes[0]).Name;
+        if (bindingProperty != string.Empty && bindingProperty != null && bindingsCollection[bindingProperty] != null)
+          bindingsCollection.Remove(bindingsCollection[bindingProperty]);
+        if (source.Kinds()[0] == "ExpressionColumn" || source.Kinds()[0] == "ParentRelationColumn")
         {
           if (dataColumn.Table.DataSet != null)
           {
@@ -458,10 +458,10 @@ namespace JallaRel.Common.Vs
             IListSource parentColumnsListSource = null;
             DataRelation dataRelation = null;
             string strParent;
-            if (source.bm()[0] == "ExpressionColumn")
+            if (source.Kinds()[0] == "ExpressionColumn")
             {
               string strRelation;
-              ToolWindowHelper.a(dataColumn.Expression, out strParent, out strRelation);
+              ToolWindowHelper.SplitParentLookup(dataColumn.Expression, out strParent, out strRelation);
               if (strParent == null)
                 return;
               if (strRelation == null)
@@ -483,14 +483,14 @@ namespace JallaRel.Common.Vs
             }
             else
             {
-              if (source.a()[0] == null)
+              if (source.Relations()[0] == null)
               {
                 MessageBox.Show("Can't find relation.", "Devart DataSet Manager", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return;
               }
-              parentColumnsListSource = source.a()[0].ParentTable;
+              parentColumnsListSource = source.Relations()[0].ParentTable;
               strParent = dataColumn.ColumnName;
-              dataRelation = source.a()[0];
+              dataRelation = source.Relations()[0];
             }
             // The SelectedValue binding and ValueMember each use one column, so relations with
             // composite keys are refused.
@@ -500,10 +500,10 @@ namespace JallaRel.Common.Vs
                 MessageBoxButtons.OK, MessageBoxIcon.Hand);
               return;
             }
-            // flag is set only when the column's table went through a link. The parent table then
+            // throughLink is set only when the column's table went through a link. The parent table then
             // also goes through a DataLink with Synchronized false, and any existing link on that
             // table is reused whatever its member.
-            if (flag)
+            if (throughLink)
             {
               DataLink dataLink = null;
               foreach (IComponent component in this.host.Container.Components)
@@ -521,7 +521,7 @@ namespace JallaRel.Common.Vs
                 dataLink = new DataLink();
                 dataLink.Synchronized = false;
                 dataLink.DataSource = parentColumnsListSource;
-                this.host.Container.Add((IComponent) dataLink, ToolWindowHelper.a(this.host, dataRelation.ParentTable.TableName.Replace(" ", "_") +
+                this.host.Container.Add((IComponent) dataLink, ToolWindowHelper.UniqueComponentName(this.host, dataRelation.ParentTable.TableName.Replace(" ", "_") +
                   "Link"));
               }
               parentColumnsListSource = (IListSource) dataLink;
@@ -535,15 +535,15 @@ namespace JallaRel.Common.Vs
             return;
           }
         }
-        if (empty == string.Empty || empty == null)
+        if (bindingProperty == string.Empty || bindingProperty == null)
           return;
         // Without a link, a relation-based column is bound by a path relative to the dropped
         // table, for example "FK_Orders" + "." + "Total". Through a link, or with no relation, the
         // bare column name is used.
-        if (source.a()[0] == null || flag)
-          bindingsCollection.Add(empty, bindingSource, dataColumn.ColumnName);
+        if (source.Relations()[0] == null || throughLink)
+          bindingsCollection.Add(bindingProperty, bindingSource, dataColumn.ColumnName);
         else
-          bindingsCollection.Add(empty, bindingSource, source.a()[0].RelationName + "." + dataColumn.ColumnName);
+          bindingsCollection.Add(bindingProperty, bindingSource, source.Relations()[0].RelationName + "." + dataColumn.ColumnName);
       }
     }
   }

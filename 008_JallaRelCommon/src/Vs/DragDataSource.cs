@@ -8,9 +8,9 @@ using System.Windows.Forms;
 namespace JallaRel.Common.Vs
 {
   /// <summary>
-  /// What the DataSet Manager window drags onto a form: the tables and columns (d), for each the relation it is
-  /// reached through or null (a), its kind ("Table", "Column", "ExpressionColumn", "ParentRelationColumn") (bm), and
-  /// whether the controls go through a DataLink (e). Dropped as a toolbox item, it creates a grid for each table and
+  /// What the DataSet Manager window drags onto a form: the tables and columns (Items), for each the relation it is
+  /// reached through or null (Relations), its kind ("Table", "Column", "ExpressionColumn", "ParentRelationColumn") (Kinds), and
+  /// whether the controls go through a DataLink (UseLink). Dropped as a toolbox item, it creates a grid for each table and
   /// a bound text box for each column.
   /// </summary>
   internal class DragDataSource : ToolboxItem
@@ -29,10 +29,10 @@ namespace JallaRel.Common.Vs
       DisplayName = "DataSet Manager data";
     }
 
-    internal object[] d() { return items; }
-    internal DataRelation[] a() { return relations; }
-    internal string[] bm() { return kinds; }
-    internal bool e() { return useLink; }
+    internal object[] Items() { return items; }
+    internal DataRelation[] Relations() { return relations; }
+    internal string[] Kinds() { return kinds; }
+    internal bool UseLink() { return useLink; }
 
     protected override IComponent[] CreateComponentsCore(IDesignerHost host)
     {

@@ -16,7 +16,7 @@ namespace JallaRel.Common.Vs
     /// A component name for the host's container made from baseName: characters that can't stand in an identifier
     /// become '_', and a number is added while the name is taken ("OrdersLink", "OrdersLink1", ...).
     /// </summary>
-    internal static string a(IDesignerHost host, string baseName)
+    internal static string UniqueComponentName(IDesignerHost host, string baseName)
     {
       StringBuilder sb = new StringBuilder(baseName.Length);
       foreach (char c in baseName)
@@ -34,7 +34,7 @@ namespace JallaRel.Common.Vs
     /// Splits a lookup expression "Parent.Column" or "Parent(Relation).Column" into the parent column and the
     /// relation (null when the expression names none); strParent is null when the expression is not such a lookup.
     /// </summary>
-    internal static void a(string expression, out string strParent, out string strRelation)
+    internal static void SplitParentLookup(string expression, out string strParent, out string strRelation)
     {
       strParent = null;
       strRelation = null;
