@@ -488,7 +488,7 @@ namespace JallaRel.PostgreSql
             col.a(ReadError(lastMessageType));
             break;
           case 'B':
-            throw new PgSqlException(ErrorMessages.a("Bin_Fetch_Not_Supported"));
+            throw new PgSqlException(ErrorMessages.GetString("Bin_Fetch_Not_Supported"));
           case 's':
             connection.m().i();
             lo2 = true;
@@ -547,7 +547,7 @@ namespace JallaRel.PostgreSql
             ReadParameterDescription();
             break;
           default:
-            throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+            throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
         }
 
         // On version 3 an error is raised at once, since ReadError has already consumed the
@@ -828,7 +828,7 @@ namespace JallaRel.PostgreSql
           AtReadyState = true;
           break;
         default:
-          throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+          throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
       }
 
       if (message != null)
@@ -864,7 +864,7 @@ namespace JallaRel.PostgreSql
             this.AtReadyState = true;
             break;
           default:
-            throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+            throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
         }
         
         if (lo1 != null)
@@ -989,7 +989,7 @@ namespace JallaRel.PostgreSql
       catch (FormatException e)
       {
         throw new PgSqlException(String.Format(
-          ErrorMessages.a("Invald_Update_Status"), text), e);
+          ErrorMessages.GetString("Invald_Update_Status"), text), e);
       }
     }
 
@@ -1077,7 +1077,7 @@ namespace JallaRel.PostgreSql
       // The row must cover every described column, and each column needs at least a 4-byte length
       // prefix. Otherwise the row is rejected before anything is copied.
       if (columns < fieldCount || record.Length < columns * 4)
-        throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+        throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
 
       int[] len = new int[columns * 2];
       byte[] drBuf = new byte[record.Length - columns * 4];
@@ -1087,7 +1087,7 @@ namespace JallaRel.PostgreSql
       for (int i = 0; i < fieldCount; i++)
       {
         if (record.Length - recOffset < 4)
-          throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+          throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
 
         int length = BigEndianReader.a(record, recOffset);
         len[i + columns] = length;
@@ -1101,7 +1101,7 @@ namespace JallaRel.PostgreSql
           // Both bounds are checked so that a corrupt length cannot read past the record or write
           // past drBuf.
           if (length > record.Length - recOffset || length > drBuf.Length - drOffset)
-            throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+            throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
           Buffer.BlockCopy(record, recOffset, drBuf, drOffset, length);
           len[i] = drOffset;
           recOffset += length;
@@ -1121,7 +1121,7 @@ namespace JallaRel.PostgreSql
       int nc = connection.m().e();
 
       if (len < 0 || nc < 0)
-        throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+        throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
 
       // Rows with more than two columns are stored in the compact two-entry form. This must agree
       // with compactRows, which is set in ReadRowDescription from the same fieldCount > 2 test. If
@@ -1137,7 +1137,7 @@ namespace JallaRel.PostgreSql
           int ncLen = connection.m().i();
           byte[] data = null;
           if (ncLen < -1)
-            throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+            throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
           if (ncLen == -1)
           {
             RowData.Add(data);
@@ -1156,7 +1156,7 @@ namespace JallaRel.PostgreSql
       int nc = connection.m().e();
 
       if (nc < 0)
-        throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+        throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
 
       parameterDescriptors = new ColumnDescriptor[nc];
       for (int i = 0; i < nc; i++)
@@ -1175,7 +1175,7 @@ namespace JallaRel.PostgreSql
 
       fieldCount = connection.m().e();
       if (fieldCount < 0)
-        throw new PgSqlException(ErrorMessages.a("Unexpected_Server_Response"));
+        throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
       // This has to match the fieldCount test in ReadProtocol3DataRow. Otherwise GetRowCount,
       // IsValueNull and GetFieldValueWithOffsets read the wrong layout.
       compactRows = (GetProtocolVersion() == ProtocolVersion.Ver30 && fieldCount > 2);

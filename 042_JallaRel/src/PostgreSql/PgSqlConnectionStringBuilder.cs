@@ -250,7 +250,7 @@ namespace JallaRel.PostgreSql
 					return PersistSecurityInfo;
 			}
 			// This is reached only for an index with no case above.
-			throw new NotSupportedException(ErrorMessages.a("KeywordNotSupported", new object[] { PgSqlConnectionStringBuilder.keywords[(int) index] }));
+			throw new NotSupportedException(ErrorMessages.GetString("KeywordNotSupported", new object[] { PgSqlConnectionStringBuilder.keywords[(int) index] }));
 		}
 
 		private Attribute[] ToAttributeArray(AttributeCollection attributes)
@@ -269,7 +269,7 @@ namespace JallaRel.PostgreSql
 			if (Utils.TryGetValue(PgSqlConnectionStringBuilder.keywordIndexes, keyword, ref obj2)) {
 				return (PgSqlConnectionStringBuilder.KeywordIndex) obj2;
 			}
-			throw new NotSupportedException(ErrorMessages.a("KeywordNotSupported", new object[] { keyword }));
+			throw new NotSupportedException(ErrorMessages.GetString("KeywordNotSupported", new object[] { keyword }));
 		}
 
 		/// <summary>
@@ -375,7 +375,7 @@ namespace JallaRel.PostgreSql
 					schema = "";
 					return;
 			}
-			throw new NotSupportedException(ErrorMessages.a("KeywordNotSupported", new object[] { keywords[(int) index] }));
+			throw new NotSupportedException(ErrorMessages.GetString("KeywordNotSupported", new object[] { keywords[(int) index] }));
 		}
 
 		private void SetValue(string keyword, bool value)
@@ -478,7 +478,7 @@ namespace JallaRel.PostgreSql
 				case "ver30":
 					return ProtocolVersion.Ver30;
 			}
-			throw new ArgumentException(ErrorMessages.a("InvalidProtocol"));
+			throw new ArgumentException(ErrorMessages.GetString("InvalidProtocol"));
 		}
 
 		internal static string FormatProtocolVersion(ProtocolVersion value)
@@ -495,7 +495,7 @@ namespace JallaRel.PostgreSql
 				case ProtocolVersion.Ver30:
 					return "3";
 			}
-			throw new ArgumentException(ErrorMessages.a("InvalidProtocolValue"));
+			throw new ArgumentException(ErrorMessages.GetString("InvalidProtocolValue"));
 		}
 
         /// <summary>
@@ -574,7 +574,7 @@ namespace JallaRel.PostgreSql
 							PersistSecurityInfo = SecureValue.c(value);
 							return;
 					}
-					throw new NotSupportedException(ErrorMessages.a("KeywordNotSupported", new object[] { keyword }));
+					throw new NotSupportedException(ErrorMessages.GetString("KeywordNotSupported", new object[] { keyword }));
 				}
 			}
 		}

@@ -88,9 +88,9 @@ namespace JallaRel.PostgreSql
       // Null and foreign parameter types are rejected, so every stored item can be cast to
       // PgSqlParameter and given a Parent.
       if (value == null)
-        throw new System.ArgumentException(string.Format(ErrorMessages.a("ParameterNull"), typeof(PgSqlParameter).ToString()));
+        throw new System.ArgumentException(string.Format(ErrorMessages.GetString("ParameterNull"), typeof(PgSqlParameter).ToString()));
       if (!(value is PgSqlParameter))
-        throw new System.ArgumentException(string.Format(ErrorMessages.a("InvalidParameterType"), typeof(PgSqlParameter).ToString()));
+        throw new System.ArgumentException(string.Format(ErrorMessages.GetString("InvalidParameterType"), typeof(PgSqlParameter).ToString()));
     }
     #endregion
 

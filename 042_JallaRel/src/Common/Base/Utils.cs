@@ -113,11 +113,6 @@ namespace JallaRel.Common
 				texts[i] = Convert.ToString(args[i], CultureInfo.InvariantCulture);
 			return key + ": " + string.Join(", ", texts);
 		}
-
-		public static string a(string key, params object[] args)
-		{
-			return GetString(key, args);
-		}
 	}
 
 	/// <summary>A description attribute whose text is a key of the provider's messages.</summary>
