@@ -465,7 +465,7 @@ namespace JallaRel.PostgreSql
 			if (value is ProtocolVersion) {
 				return (ProtocolVersion) value;
 			}
-			switch (SecureValue.a(value).ToLower(CultureInfo.CurrentCulture)) {
+			switch (SecureValue.ToText(value).ToLower(CultureInfo.CurrentCulture)) {
 				case "":
 				case "undefined":
 					return ProtocolVersion.Undefined;
@@ -516,50 +516,50 @@ namespace JallaRel.PostgreSql
 					// string are updated together.
 					switch (this.GetIndex(keyword)) {
 						case KeywordIndex.Pooling2:
-							Pooling = SecureValue.c(value);
+							Pooling = SecureValue.ToBoolean(value);
 							return;
 						case KeywordIndex.MinPoolSize2:
-							MinPoolSize = SecureValue.b(value);
+							MinPoolSize = SecureValue.ToInt32(value);
 							return;
 
 						case KeywordIndex.MaxPoolSize2:
-							MaxPoolSize = SecureValue.b(value);
+							MaxPoolSize = SecureValue.ToInt32(value);
 							return;
 
 						case KeywordIndex.ConnectionLifetime2:
-							ConnectionLifetime = SecureValue.b(value);
+							ConnectionLifetime = SecureValue.ToInt32(value);
 							return;
 
 						case KeywordIndex.UserId2:
-							UserId = SecureValue.a(value);
+							UserId = SecureValue.ToText(value);
 							return;
 
 						case KeywordIndex.Password2:
-							Password = SecureValue.a(value);
+							Password = SecureValue.ToText(value);
 							return;
 
 						case KeywordIndex.Host2:
-							Host = SecureValue.a(value);
+							Host = SecureValue.ToText(value);
 							return;
 
 						case KeywordIndex.Database2:
-							Database = SecureValue.a(value);
+							Database = SecureValue.ToText(value);
 							return;
 
 						case KeywordIndex.Port2:
-							Port = SecureValue.b(value);
+							Port = SecureValue.ToInt32(value);
 							return;
 
 						case KeywordIndex.ConnectionTimeout2:
-							ConnectionTimeout = SecureValue.b(value);
+							ConnectionTimeout = SecureValue.ToInt32(value);
 							return;
 
 						case KeywordIndex.Charset2:
-							Charset = SecureValue.a(value);
+							Charset = SecureValue.ToText(value);
 							return;
 
 						case KeywordIndex.Unicode2:
-							Unicode = SecureValue.c(value);
+							Unicode = SecureValue.ToBoolean(value);
 							return;
 
 						case KeywordIndex.Protocol2:
@@ -567,11 +567,11 @@ namespace JallaRel.PostgreSql
 							return;
 
 						case KeywordIndex.Schema2:
-							Schema = SecureValue.a(value);
+							Schema = SecureValue.ToText(value);
 							return;
 
 						case KeywordIndex.PersistSecurityInfo2:
-							PersistSecurityInfo = SecureValue.c(value);
+							PersistSecurityInfo = SecureValue.ToBoolean(value);
 							return;
 					}
 					throw new NotSupportedException(ErrorMessages.GetString("KeywordNotSupported", new object[] { keyword }));

@@ -124,24 +124,24 @@ namespace JallaRel.Common
 		}
 	}
 
-	/// <summary>Converts connection-string values: a to text, b to a number, c to a flag.</summary>
+	/// <summary>Converts connection-string values to text, a number or a flag.</summary>
 	internal static class SecureValue
 	{
-		public static string a(object value)
+		public static string ToText(object value)
 		{
 			return value == null ? string.Empty : Convert.ToString(value, CultureInfo.InvariantCulture).Trim();
 		}
 
-		public static int b(object value)
+		public static int ToInt32(object value)
 		{
-			return value is int ? (int)value : int.Parse(a(value), CultureInfo.InvariantCulture);
+			return value is int ? (int)value : int.Parse(ToText(value), CultureInfo.InvariantCulture);
 		}
 
-		public static bool c(object value)
+		public static bool ToBoolean(object value)
 		{
 			if (value is bool)
 				return (bool)value;
-			switch (a(value).ToLowerInvariant())
+			switch (ToText(value).ToLowerInvariant())
 			{
 				case "true": case "yes": case "1": return true;
 				case "false": case "no": case "0": return false;
