@@ -1089,7 +1089,7 @@ namespace JallaRel.PostgreSql
         if (record.Length - recOffset < 4)
           throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
 
-        int length = BigEndianReader.a(record, recOffset);
+        int length = BigEndianReader.ReadInt32(record, recOffset);
         len[i + columns] = length;
 
         recOffset += 4;

@@ -138,7 +138,7 @@ namespace JallaRel.PostgreSql
 		}
 
 		private static short Int16(byte[] b, int o) { return (short)((b[o] << 8) | b[o + 1]); }
-		private static double Float8(byte[] b, int o) { return BitConverter.Int64BitsToDouble(BigEndianReader.b(b, o)); }
+		private static double Float8(byte[] b, int o) { return BitConverter.Int64BitsToDouble(BigEndianReader.ReadInt64(b, o)); }
 		private static string Point(byte[] b, int o)
 		{
 			return "(" + Float8(b, o).ToString("R", CultureInfo.InvariantCulture) + "," + Float8(b, o + 8).ToString("R", CultureInfo.InvariantCulture) + ")";
@@ -162,33 +162,33 @@ namespace JallaRel.PostgreSql
 					byte[] bytes = new byte[length];
 					Buffer.BlockCopy(b, o, bytes, 0, length);
 					return bytes;
-				case (int)PgSqlType.BigInt: return BigEndianReader.b(b, o);
+				case (int)PgSqlType.BigInt: return BigEndianReader.ReadInt64(b, o);
 				case (int)PgSqlType.SmallInt: return Int16(b, o);
-				case (int)PgSqlType.Int: case Oid: return BigEndianReader.a(b, o);
-				case (int)PgSqlType.Real: return BitConverter.ToSingle(BitConverter.GetBytes(BigEndianReader.a(b, o)), 0);
+				case (int)PgSqlType.Int: case Oid: return BigEndianReader.ReadInt32(b, o);
+				case (int)PgSqlType.Real: return BitConverter.ToSingle(BitConverter.GetBytes(BigEndianReader.ReadInt32(b, o)), 0);
 				case (int)PgSqlType.Double: return Float8(b, o);
-				case (int)PgSqlType.Money: return BigEndianReader.b(b, o) / 100m;
+				case (int)PgSqlType.Money: return BigEndianReader.ReadInt64(b, o) / 100m;
 				case (int)PgSqlType.Numeric: return ReadNumeric(b, o);
 				case (int)PgSqlType.Date:
-					int days = BigEndianReader.a(b, o);
+					int days = BigEndianReader.ReadInt32(b, o);
 					return days == int.MaxValue ? DateTime.MaxValue : days == int.MinValue ? DateTime.MinValue : Epoch.AddDays(days);
 				case (int)PgSqlType.TimeStamp:
 				case (int)PgSqlType.TimeStampTZ:
-					long micro = BigEndianReader.b(b, o);
+					long micro = BigEndianReader.ReadInt64(b, o);
 					if (micro == long.MaxValue) return DateTime.MaxValue;
 					if (micro == long.MinValue) return DateTime.MinValue;
 					DateTime time = Epoch.AddTicks(micro * 10);
 					return type == (int)PgSqlType.TimeStamp ? time : DateTime.SpecifyKind(time, DateTimeKind.Utc).ToLocalTime();
-				case (int)PgSqlType.Time: case (int)PgSqlType.TimeTZ: return new TimeSpan(BigEndianReader.b(b, o) * 10);
+				case (int)PgSqlType.Time: case (int)PgSqlType.TimeTZ: return new TimeSpan(BigEndianReader.ReadInt64(b, o) * 10);
 				case (int)PgSqlType.Interval:
-					return new TimeSpan(BigEndianReader.b(b, o) * 10) + TimeSpan.FromDays(BigEndianReader.a(b, o + 8) + 30L * BigEndianReader.a(b, o + 12));
+					return new TimeSpan(BigEndianReader.ReadInt64(b, o) * 10) + TimeSpan.FromDays(BigEndianReader.ReadInt32(b, o + 8) + 30L * BigEndianReader.ReadInt32(b, o + 12));
 				case (int)PgSqlType.Uuid:
 					StringBuilder hex = new StringBuilder();
 					for (int i = 0; i < 16; i++)
 						hex.Append(b[o + i].ToString("x2"));
 					return new Guid(hex.ToString());
 				case (int)PgSqlType.Bit: case (int)PgSqlType.VarBit:
-					int bits = BigEndianReader.a(b, o);
+					int bits = BigEndianReader.ReadInt32(b, o);
 					StringBuilder text = new StringBuilder(bits);
 					for (int i = 0; i < bits; i++)
 						text.Append((b[o + 4 + i / 8] & (0x80 >> (i % 8))) != 0 ? '1' : '0');
@@ -201,9 +201,9 @@ namespace JallaRel.PostgreSql
 						"," + Float8(b, o + 16).ToString("R", CultureInfo.InvariantCulture) + "}";
 				case (int)PgSqlType.Circle: return "<" + Point(b, o) + "," + Float8(b, o + 16).ToString("R", CultureInfo.InvariantCulture) + ">";
 				case (int)PgSqlType.Path:
-					string path = Points(b, o + 5, BigEndianReader.a(b, o + 1));
+					string path = Points(b, o + 5, BigEndianReader.ReadInt32(b, o + 1));
 					return b[o] != 0 ? "(" + path + ")" : "[" + path + "]";
-				case (int)PgSqlType.Polygon: return "(" + Points(b, o + 4, BigEndianReader.a(b, o)) + ")";
+				case (int)PgSqlType.Polygon: return "(" + Points(b, o + 4, BigEndianReader.ReadInt32(b, o)) + ")";
 				case Int2Vector: case OidVector: case OidArray: return ReadArray(type, b, o);
 				default: return encoding.GetString(b, o, length);
 			}
@@ -233,19 +233,19 @@ namespace JallaRel.PostgreSql
 		// A one-dimensional binary array of int2 (short[]) or oid (int[]).
 		private static object ReadArray(int type, byte[] b, int o)
 		{
-			int dimensions = BigEndianReader.a(b, o);
-			int count = dimensions == 0 ? 0 : BigEndianReader.a(b, o + 12);
+			int dimensions = BigEndianReader.ReadInt32(b, o);
+			int count = dimensions == 0 ? 0 : BigEndianReader.ReadInt32(b, o + 12);
 			int position = o + 12 + dimensions * 8;
 			short[] shorts = type == Int2Vector ? new short[count] : null;
 			int[] ints = type == Int2Vector ? null : new int[count];
 			for (int i = 0; i < count; i++)
 			{
-				int length = BigEndianReader.a(b, position);
+				int length = BigEndianReader.ReadInt32(b, position);
 				position += 4;
 				if (shorts != null)
 					shorts[i] = Int16(b, position);
 				else
-					ints[i] = BigEndianReader.a(b, position);
+					ints[i] = BigEndianReader.ReadInt32(b, position);
 				position += Math.Max(length, 0);
 			}
 			return shorts != null ? (object)shorts : ints;

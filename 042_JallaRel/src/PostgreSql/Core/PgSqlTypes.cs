@@ -96,14 +96,14 @@ namespace JallaRel.PostgreSql
 	/// <summary>Reads big-endian integers out of a received buffer.</summary>
 	internal static class BigEndianReader
 	{
-		public static int a(byte[] buffer, int offset)
+		public static int ReadInt32(byte[] buffer, int offset)
 		{
 			return (buffer[offset] << 24) | (buffer[offset + 1] << 16) | (buffer[offset + 2] << 8) | buffer[offset + 3];
 		}
 
-		public static long b(byte[] buffer, int offset)
+		public static long ReadInt64(byte[] buffer, int offset)
 		{
-			return ((long)a(buffer, offset) << 32) | (uint)a(buffer, offset + 4);
+			return ((long)ReadInt32(buffer, offset) << 32) | (uint)ReadInt32(buffer, offset + 4);
 		}
 	}
 }

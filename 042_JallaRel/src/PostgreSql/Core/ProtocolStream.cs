@@ -102,7 +102,7 @@ namespace JallaRel.PostgreSql
 		{
 			byte[] buffer = new byte[4];
 			ReadFully(buffer, 0, 4);
-			return BigEndianReader.a(buffer, 0);
+			return BigEndianReader.ReadInt32(buffer, 0);
 		}
 
 		public short ReadInt16()
