@@ -232,13 +232,13 @@ namespace JallaRel.PostgreSql
       for (int i = 0; i < l.Length; i++)
       {
         ColumnDescriptor lo3 = l[i];
-        if (PgSqlTypeMapper.NeedsStringConversion(lo3.d))
+        if (PgSqlTypeMapper.NeedsStringConversion(lo3.Type))
         {
           rc = false;
-          lo3.h = 0;
+          lo3.FormatCode = 0;
         }
         else
-          lo3.h = 1;
+          lo3.FormatCode = 1;
       }
       return rc;
     }
@@ -331,7 +331,7 @@ namespace JallaRel.PostgreSql
         this.connection.m().a((short)l.Length);
         for (int i = 0; i < l.Length; i++)
         {
-          this.connection.m().a(l[i].h);
+          this.connection.m().a(l[i].FormatCode);
         }
       }
     }
@@ -1162,7 +1162,7 @@ namespace JallaRel.PostgreSql
       for (int i = 0; i < nc; i++)
       {
         parameterDescriptors[i] = new ColumnDescriptor();
-        parameterDescriptors[i].d = (int)PgSqlTypeMapper.ResolveSqlType(connection.m().i(), true);
+        parameterDescriptors[i].Type = (int)PgSqlTypeMapper.ResolveSqlType(connection.m().i(), true);
       }
 
       parameterDescriptorSets.Add(parameterDescriptors);
@@ -1184,23 +1184,23 @@ namespace JallaRel.PostgreSql
       for (int i = 0; i < fieldCount; i++)
       {
         ColumnDescriptor lo1 = new ColumnDescriptor();
-        lo1.a = connection.m().h();
+        lo1.Name = connection.m().h();
         if (GetProtocolVersion() == ProtocolVersion.Ver30)
         {
-          lo1.b = connection.m().i();
-          lo1.c = connection.m().e();
+          lo1.TableOid = connection.m().i();
+          lo1.ColumnNumber = connection.m().e();
         }
 
-        lo1.e = connection.m().i();
-        lo1.d = (int)PgSqlTypeMapper.ResolveSqlType(lo1.e, true);
-        lo1.f = connection.m().e();
-        lo1.g = connection.m().i();
+        lo1.TypeOid = connection.m().i();
+        lo1.Type = (int)PgSqlTypeMapper.ResolveSqlType(lo1.TypeOid, true);
+        lo1.TypeSize = connection.m().e();
+        lo1.TypeModifier = connection.m().i();
         if (GetProtocolVersion() == ProtocolVersion.Ver30)
         {
-          lo1.h = connection.m().e();
+          lo1.FormatCode = connection.m().e();
           // The format code the server sent is replaced right away by the locally chosen one.
           // Binary (1) is used unless the type needs string conversion.
-          lo1.h = (short)((!PgSqlTypeMapper.NeedsStringConversion(lo1.d)) ? 1 : 0);
+          lo1.FormatCode = (short)((!PgSqlTypeMapper.NeedsStringConversion(lo1.Type)) ? 1 : 0);
         }
         fieldDescriptors[i] = lo1;
       }

@@ -353,9 +353,9 @@ namespace JallaRel.PostgreSql
 					object value = values[i];
 					if (value == null || value == DBNull.Value)
 						continue;
-					data[i] = PgSqlTypeMapper.NeedsStringConversion(types[i].d)
+					data[i] = PgSqlTypeMapper.NeedsStringConversion(types[i].Type)
 						? stream.Encoding.GetBytes(PgSqlTypeConverter.ToText(value))
-						: PgSqlTypeConverter.ToBinary(types[i].d, value, stream.Encoding);
+						: PgSqlTypeConverter.ToBinary(types[i].Type, value, stream.Encoding);
 				}
 				executor.SetParameterValues(data);
 				executor.SendBind();

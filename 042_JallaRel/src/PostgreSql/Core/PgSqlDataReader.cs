@@ -121,7 +121,7 @@ namespace JallaRel.PostgreSql
 
 		public override string GetName(int ordinal)
 		{
-			return Column(ordinal).a;
+			return Column(ordinal).Name;
 		}
 
 		public override int GetOrdinal(string name)
@@ -134,13 +134,13 @@ namespace JallaRel.PostgreSql
 
 		public override Type GetFieldType(int ordinal)
 		{
-			return PgSqlTypeConverter.GetClrType(Column(ordinal).d);
+			return PgSqlTypeConverter.GetClrType(Column(ordinal).Type);
 		}
 
 		public override string GetDataTypeName(int ordinal)
 		{
-			int type = Column(ordinal).d;
-			return Enum.IsDefined(typeof(PgSqlType), type) ? ((PgSqlType)type).ToString() : PgSqlTypeMapper.GetTypeName(Column(ordinal).e);
+			int type = Column(ordinal).Type;
+			return Enum.IsDefined(typeof(PgSqlType), type) ? ((PgSqlType)type).ToString() : PgSqlTypeMapper.GetTypeName(Column(ordinal).TypeOid);
 		}
 
 		public override bool IsDBNull(int ordinal)
@@ -157,9 +157,9 @@ namespace JallaRel.PostgreSql
 			ColumnDescriptor column = Column(ordinal);
 			int offset, length;
 			byte[] data = executor.GetFieldValueWithOffsets(row, ordinal, out offset, out length);
-			if (connection.ac() == ProtocolVersion.Ver30 && column.h == 1)
-				return PgSqlTypeConverter.FromBinary(column.d, data, offset, length, connection.m().g());
-			return PgSqlTypeConverter.FromText(column.d, connection.m().g().GetString(data, offset, length));
+			if (connection.ac() == ProtocolVersion.Ver30 && column.FormatCode == 1)
+				return PgSqlTypeConverter.FromBinary(column.Type, data, offset, length, connection.m().g());
+			return PgSqlTypeConverter.FromText(column.Type, connection.m().g().GetString(data, offset, length));
 		}
 
 		public override int GetValues(object[] values)
@@ -251,20 +251,20 @@ namespace JallaRel.PostgreSql
 			{
 				ColumnDescriptor column = Column(i);
 				DataRow row = table.NewRow();
-				int size = column.f > 0 ? column.f : column.g > 4 ? column.g - 4 : -1;
-				bool numeric = column.d == (int)PgSqlType.Numeric && column.g > 4;
-				row["ColumnName"] = column.a;
+				int size = column.TypeSize > 0 ? column.TypeSize : column.TypeModifier > 4 ? column.TypeModifier - 4 : -1;
+				bool numeric = column.Type == (int)PgSqlType.Numeric && column.TypeModifier > 4;
+				row["ColumnName"] = column.Name;
 				row["ColumnOrdinal"] = i;
 				row["ColumnSize"] = numeric ? -1 : size;
-				row["NumericPrecision"] = (short)(numeric ? (column.g - 4) >> 16 : 0);
-				row["NumericScale"] = (short)(numeric ? (column.g - 4) & 0xFFFF : 0);
+				row["NumericPrecision"] = (short)(numeric ? (column.TypeModifier - 4) >> 16 : 0);
+				row["NumericScale"] = (short)(numeric ? (column.TypeModifier - 4) & 0xFFFF : 0);
 				row["DataType"] = GetFieldType(i);
-				row["ProviderType"] = column.d;
-				row["BaseTableOid"] = column.b;
+				row["ProviderType"] = column.Type;
+				row["BaseTableOid"] = column.TableOid;
 				row["IsLong"] = size < 0 && !numeric;
 				row["AllowDBNull"] = true;
-				row["IsReadOnly"] = column.b == 0;
-				row["IsExpression"] = column.b == 0;
+				row["IsReadOnly"] = column.TableOid == 0;
+				row["IsExpression"] = column.TableOid == 0;
 				row["IsUnique"] = row["IsKey"] = row["IsAutoIncrement"] = row["IsRowVersion"] = row["IsHidden"] = row["IsAliased"] = false;
 				table.Rows.Add(row);
 			}
@@ -297,7 +297,7 @@ namespace JallaRel.PostgreSql
 					{
 						foreach (DataRow column in table.Rows)
 						{
-							if ((int)column["BaseTableOid"] != oid || Column((int)column["ColumnOrdinal"]).c != reader.GetInt16(0))
+							if ((int)column["BaseTableOid"] != oid || Column((int)column["ColumnOrdinal"]).ColumnNumber != reader.GetInt16(0))
 								continue;
 							column["BaseColumnName"] = reader.GetString(1);
 							column["BaseSchemaName"] = reader.GetString(2);

@@ -77,20 +77,20 @@ namespace JallaRel.PostgreSql
 	}
 
 	/// <summary>
-	/// One column (or parameter) described by the server: a name, b table oid, c column number,
-	/// d its PgSqlType, e the type oid, f the type size, g the type modifier, h the format code
-	/// (0 text, 1 binary) this client asks for.
+	/// One column (or parameter) described by the server: its name, table oid, column number,
+	/// PgSqlType, type oid, type size, type modifier, and the format code (0 text, 1 binary) this
+	/// client asks for.
 	/// </summary>
 	internal class ColumnDescriptor
 	{
-		public string a;
-		public int b;
-		public short c;
-		public int d;
-		public int e;
-		public short f;
-		public int g;
-		public short h;
+		public string Name;
+		public int TableOid;
+		public short ColumnNumber;
+		public int Type;
+		public int TypeOid;
+		public short TypeSize;
+		public int TypeModifier;
+		public short FormatCode;
 	}
 
 	/// <summary>Reads big-endian integers out of a received buffer.</summary>
