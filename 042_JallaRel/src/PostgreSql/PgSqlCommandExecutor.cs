@@ -111,7 +111,7 @@ namespace JallaRel.PostgreSql
       // server only if this executor releases the connection. Otherwise, and from the finalizer,
       // open names are passed to the connection through a(this).
       if (this.connection.ac() == ProtocolVersion.Ver30 &&
-        disposing && this.connection.m() != null && !this.connection.m().b())
+        disposing && this.connection.m() != null && !this.connection.m().IsClosed)
       {
         if (!this.ReleaseConnection)
           return;
@@ -180,9 +180,9 @@ namespace JallaRel.PostgreSql
       // query is sent.
       if (!wait)
         connection.b(this);
-      connection.m().b(timeout * 1000);
+      connection.m().SetReadTimeout(timeout * 1000);
       ReleaseConnection = wait;
-      connection.m().a(!wait);
+      connection.m().SetAsynchronous(!wait);
       SendQuery(stmt);
       ReadResponses(hasToWait);
     }
@@ -196,24 +196,24 @@ namespace JallaRel.PostgreSql
     {
       // The length counts itself (4), two null-terminated strings and the 2-byte parameter type
       // count, which is written as 0.
-      int lo1 = 4 + connection.m().g().GetByteCount(stmt) + 1 + connection.m().g().GetByteCount(sql) + 1 + 2;
-      connection.m().a('P');
-      connection.m().c(lo1);
-      connection.m().a(stmt);
-      connection.m().a(sql);
-      connection.m().a((short)0);
-      connection.m().j();
+      int lo1 = 4 + connection.m().Encoding.GetByteCount(stmt) + 1 + connection.m().Encoding.GetByteCount(sql) + 1 + 2;
+      connection.m().WriteMessageType('P');
+      connection.m().WriteInt32(lo1);
+      connection.m().WriteString(stmt);
+      connection.m().WriteString(sql);
+      connection.m().WriteInt16((short)0);
+      connection.m().SendMessage();
     }
 
     private void DescribeStatement(string sql)
     {
       // 4 length bytes plus 1 kind byte ('S' = statement), then the null-terminated name.
-      int num = 5 +  connection.m().g().GetByteCount(sql) + 1;
-      connection.m().a('D');
-      connection.m().c(num);
-      connection.m().a('S');
-      connection.m().a(sql);
-      connection.m().j();
+      int num = 5 +  connection.m().Encoding.GetByteCount(sql) + 1;
+      connection.m().WriteMessageType('D');
+      connection.m().WriteInt32(num);
+      connection.m().WriteMessageType('S');
+      connection.m().WriteString(sql);
+      connection.m().SendMessage();
       SendFlush();
       this.AtReadyState = false;
       ReadResponses(false);
@@ -284,8 +284,8 @@ namespace JallaRel.PostgreSql
         }
       }
       
-      int lo4 = 4 + connection.m().g().GetByteCount(this.PortalName) + 1 + 
-             connection.m().g().GetByteCount(this.StatementName) + 1 + 
+      int lo4 = 4 + connection.m().Encoding.GetByteCount(this.PortalName) + 1 + 
+             connection.m().Encoding.GetByteCount(this.StatementName) + 1 + 
              2 + //parameter format codes count
              2 + //parameter values count
              temp2 + //all parameter values length
@@ -295,21 +295,21 @@ namespace JallaRel.PostgreSql
       // Otherwise there is one 2-byte code per entry.
       lo4 += (ncCSet) ? 2 : lo5 * 2;
       lo4 += (ncPSet) ? 2 : this.fieldDescriptors.Length * 2;
-      this.connection.m().a('B');
-      this.connection.m().c(lo4);
-      this.connection.m().a(this.PortalName);
-      this.connection.m().a(this.StatementName);
+      this.connection.m().WriteMessageType('B');
+      this.connection.m().WriteInt32(lo4);
+      this.connection.m().WriteString(this.PortalName);
+      this.connection.m().WriteString(this.StatementName);
       WriteFormatCodes(ncCSet, this.parameterDescriptors);
-      this.connection.m().a((short)lo5);
+      this.connection.m().WriteInt16((short)lo5);
       for (int lo2 = 0; lo2 < lo5; lo2++)
       {
         byte[] laData = this.parameterValues[lo2];
         if (laData != null)
         {
-          this.connection.m().c(laData.Length);
-          this.connection.m().a(laData);
+          this.connection.m().WriteInt32(laData.Length);
+          this.connection.m().WriteBytes(laData);
         } else
-          this.connection.m().c((int)-1);
+          this.connection.m().WriteInt32((int)-1);
       }
       WriteFormatCodes(ncPSet, this.fieldDescriptors);
 
@@ -321,29 +321,29 @@ namespace JallaRel.PostgreSql
       if (allSame)
       {
         // A count of 1 followed by code 1 applies binary format to every entry.
-        connection.m().a((short)1);
-        connection.m().a((short)1);
+        connection.m().WriteInt16((short)1);
+        connection.m().WriteInt16((short)1);
       } else
       {
         if (l == null)
           throw new PgSqlException("Error: SendFormatCodes");
 
-        this.connection.m().a((short)l.Length);
+        this.connection.m().WriteInt16((short)l.Length);
         for (int i = 0; i < l.Length; i++)
         {
-          this.connection.m().a(l[i].FormatCode);
+          this.connection.m().WriteInt16(l[i].FormatCode);
         }
       }
     }
 
     public void SendExecute(bool sync, int batchSize)
     {
-      this.connection.m().b(this.timeout * 1000);
-      int lo1 = 4 + this.connection.m().g().GetByteCount(this.PortalName) + 1 + 4;
-      connection.m().a('E');
-      connection.m().c(lo1);
-      connection.m().a(this.PortalName);
-      connection.m().c(batchSize);
+      this.connection.m().SetReadTimeout(this.timeout * 1000);
+      int lo1 = 4 + this.connection.m().Encoding.GetByteCount(this.PortalName) + 1 + 4;
+      connection.m().WriteMessageType('E');
+      connection.m().WriteInt32(lo1);
+      connection.m().WriteString(this.PortalName);
+      connection.m().WriteInt32(batchSize);
       SendFlush();
       // A sync is sent unless the last reply was no-data or copy-in.
       if (this.lastMessageType != 's' && this.lastMessageType != 'G')
@@ -354,8 +354,8 @@ namespace JallaRel.PostgreSql
 
     public void SendFlush()
     {
-      connection.m().a(flushMessage);
-      this.connection.m().j();
+      connection.m().WriteBytes(flushMessage);
+      this.connection.m().SendMessage();
       this.AtReadyState = false;
       ReadResponses(false);
     }
@@ -363,8 +363,8 @@ namespace JallaRel.PostgreSql
     public void SendSync(bool sync, bool wait)
     {
       this.AtReadyState = false;
-      connection.m().a(syncMessage);
-      connection.m().j();
+      connection.m().WriteBytes(syncMessage);
+      connection.m().SendMessage();
       if (sync)
         ReadResponses(wait);
     }
@@ -376,11 +376,11 @@ namespace JallaRel.PostgreSql
 
       ProtocolStream lo1 = this.connection.m();
       this.AtReadyState = false;
-      int num = 5 + lo1.g().GetByteCount(sql) + 1;
-      lo1.a('C');
-      lo1.c(num);
-      lo1.a('S');
-      lo1.a(sql);
+      int num = 5 + lo1.Encoding.GetByteCount(sql) + 1;
+      lo1.WriteMessageType('C');
+      lo1.WriteInt32(num);
+      lo1.WriteMessageType('S');
+      lo1.WriteString(sql);
       SendFlush();
     }
 
@@ -391,11 +391,11 @@ namespace JallaRel.PostgreSql
 
       ProtocolStream lo1 = this.connection.m();
       this.AtReadyState = false;
-      int num = 5 + lo1.g().GetByteCount(sql) + 1;
-      lo1.a('C');
-      lo1.c(num);
-      lo1.a('P');
-      lo1.a(sql);
+      int num = 5 + lo1.Encoding.GetByteCount(sql) + 1;
+      lo1.WriteMessageType('C');
+      lo1.WriteInt32(num);
+      lo1.WriteMessageType('P');
+      lo1.WriteString(sql);
       SendFlush();
     }
 
@@ -405,19 +405,19 @@ namespace JallaRel.PostgreSql
       // neither, so the payload stays empty.
       string rc = "";
       if (GetProtocolVersion() != ProtocolVersion.Ver20)
-        connection.m().i();
+        connection.m().ReadInt32();
 
-      int temp2 = connection.m().i();
-      string temp3 = connection.m().h();
+      int temp2 = connection.m().ReadInt32();
+      string temp3 = connection.m().ReadString();
       if (GetProtocolVersion() != ProtocolVersion.Ver20)
-        rc = connection.m().h();
+        rc = connection.m().ReadString();
 
       connection.a(temp2, temp3, rc);
     }
 
     public void ReadResponses(bool hasToWait)
     {
-      this.connection.m().j();
+      this.connection.m().SendMessage();
       bool lo2 = false;
       PgSqlException lo3 = null;
       ProtocolVersion lo4 = GetProtocolVersion();
@@ -430,7 +430,7 @@ namespace JallaRel.PostgreSql
         // A version 2 data row left pending by an earlier call has had its type byte consumed
         // already, so it is processed without reading another.
         if (!this.hasPendingDataRow)
-          lastMessageType = this.connection.m().f();
+          lastMessageType = this.connection.m().ReadMessageType();
         else
           lastMessageType = 'D';
 
@@ -471,15 +471,15 @@ namespace JallaRel.PostgreSql
               lo2 = true;
             break;
           case 'P':
-            connection.m().h();
+            connection.m().ReadString();
             break;
           case 'I':
             if (lo4 == ProtocolVersion.Ver30)
             {
-              this.connection.m().i();
+              this.connection.m().ReadInt32();
             } else
             {
-              this.connection.m().e();
+              this.connection.m().ReadInt16();
             }
 
             lo2 = true;
@@ -490,13 +490,13 @@ namespace JallaRel.PostgreSql
           case 'B':
             throw new PgSqlException(ErrorMessages.GetString("Bin_Fetch_Not_Supported"));
           case 's':
-            connection.m().i();
+            connection.m().ReadInt32();
             lo2 = true;
             break;
           case 'S':
-            connection.m().i();
-            connection.m().h();
-            connection.m().h();
+            connection.m().ReadInt32();
+            connection.m().ReadString();
+            connection.m().ReadString();
             break;
           case 'G':
             ReadCopyInResponse();
@@ -505,7 +505,7 @@ namespace JallaRel.PostgreSql
           case '1':
           case '2':
           case '3':
-            connection.m().i();
+            connection.m().ReadInt32();
             // While cancelling, completion messages do not end the loop, so the sync drains
             // everything up to ready-for-query.
             if (this.cancelling)
@@ -513,14 +513,14 @@ namespace JallaRel.PostgreSql
             lo2 = true;
             break;
           case 'n':
-            connection.m().i();
+            connection.m().ReadInt32();
             lo2 = true;
             break;
           case 'Z':
             if (lo4 == ProtocolVersion.Ver30)
             {
-              connection.m().i(); //length
-              connection.m().f(); //command
+              connection.m().ReadInt32(); //length
+              connection.m().ReadMessageType(); //command
             }
             
             AtReadyState = true;
@@ -664,13 +664,13 @@ namespace JallaRel.PostgreSql
 
       if (GetProtocolVersion() == ProtocolVersion.Ver30)
       {
-        int len = connection.m().i();
+        int len = connection.m().ReadInt32();
         // This length value is the big-endian form of the bytes "FATA". It means an old-style
         // plain-text error arrived, whose first four characters were taken as the length, so they
         // are put back before the text is parsed.
         if (len == 1178686529)
         {
-          string[] temp = ("FATA" + connection.m().h()).Split(new char[] { ':' }, 2);
+          string[] temp = ("FATA" + connection.m().ReadString()).Split(new char[] { ':' }, 2);
           if (temp.Length == 2)
           {
             temp2 = PgSqlTypeConverter.j(temp[0].Trim());
@@ -695,12 +695,12 @@ namespace JallaRel.PostgreSql
         char Identifier;
         while (true)
         {
-          Identifier = this.connection.m().f();
+          Identifier = this.connection.m().ReadMessageType();
 
           if (Identifier == 0)
             break;
 
-          string temp = connection.m().h();
+          string temp = connection.m().ReadString();
           switch ((char)Identifier)
           {
             case 'S':
@@ -751,14 +751,14 @@ namespace JallaRel.PostgreSql
         if (messageType == 'E')
         {
           this.SendSync(false, false);
-          connection.m().f();
-          len = connection.m().i();
-          connection.m().f();
+          connection.m().ReadMessageType();
+          len = connection.m().ReadInt32();
+          connection.m().ReadMessageType();
           AtReadyState = false;
         }
       } else  //Version20
       {
-        lo1 = this.connection.m().h();
+        lo1 = this.connection.m().ReadString();
         string[] temp = lo1.Split(new char[] { ':' }, 2);
       
         if (temp.Length == 2)
@@ -788,26 +788,26 @@ namespace JallaRel.PostgreSql
       // The next message type is read only when rows are already buffered. Otherwise the pending
       // data row already found by ReadResponses is handled.
       if (HasRows())
-        lo2 = connection.m().f();
+        lo2 = connection.m().ReadMessageType();
       else
         lo2 = 'D';
 
       switch (lo2)
       {
         case 'E':
-          message = connection.m().h();
+          message = connection.m().ReadString();
           ReadResponses(true);
           break;
         case 'P':
-          connection.m().h();
-          lo2 = connection.m().f();
+          connection.m().ReadString();
+          lo2 = connection.m().ReadMessageType();
           this.ReadRowDescription();
-          lo2 = connection.m().f();
+          lo2 = connection.m().ReadMessageType();
           if (lo2 == 'Z')
             AtReadyState = true;
           if (lo2 == 'C')
           {
-            lo2 = connection.m().f();
+            lo2 = connection.m().ReadMessageType();
             rc = false;
           }
           break;
@@ -852,15 +852,15 @@ namespace JallaRel.PostgreSql
 
       do
       {
-        this.lastMessageType = this.connection.m().f();
+        this.lastMessageType = this.connection.m().ReadMessageType();
         switch (this.lastMessageType)
         {
           case 'E':
             lo1 = new PgSqlException(ReadError(this.lastMessageType)); 
             break;
           case 'Z':
-            connection.m().i();
-            connection.m().f();
+            connection.m().ReadInt32();
+            connection.m().ReadMessageType();
             this.AtReadyState = true;
             break;
           default:
@@ -950,23 +950,23 @@ namespace JallaRel.PostgreSql
 
     private void SendQuery(string sql)
     {
-      connection.m().a('Q');
+      connection.m().WriteMessageType('Q');
       // Protocol 3.0 gives the query message a length (itself, the text and its terminator).
       if (GetProtocolVersion() == ProtocolVersion.Ver30)
-        connection.m().c(4 + connection.m().g().GetByteCount(sql) + 1);
-      connection.m().a(sql);
-      connection.m().j();
+        connection.m().WriteInt32(4 + connection.m().Encoding.GetByteCount(sql) + 1);
+      connection.m().WriteString(sql);
+      connection.m().SendMessage();
       this.AtReadyState = false;
     }
 
     private void ReadCommandComplete()
     {
       if (GetProtocolVersion() == ProtocolVersion.Ver30)
-        connection.m().i(); //command length!
+        connection.m().ReadInt32(); //command length!
 
       this.insertOid = 0;
       
-      string text = connection.m().h();
+      string text = connection.m().ReadString();
       
       try
       {
@@ -997,8 +997,8 @@ namespace JallaRel.PostgreSql
     {
       if (this.GetProtocolVersion() == ProtocolVersion.Ver30)
       {
-        connection.m().i(); //command length!
-        byte ba = (byte)connection.m().f(); //field format
+        connection.m().ReadInt32(); //command length!
+        byte ba = (byte)connection.m().ReadMessageType(); //field format
 
         if (ba == 1) //binary
         {
@@ -1006,11 +1006,11 @@ namespace JallaRel.PostgreSql
         }
 
         // nc fields and their format codes
-        int nc = connection.m().e();
+        int nc = connection.m().ReadInt16();
         Int16[] fields = new Int16[nc];
         for (int i = 0; i < nc; i++)
         {
-          fields[i] = connection.m().e();
+          fields[i] = connection.m().ReadInt16();
         }
       }
     }
@@ -1028,7 +1028,7 @@ namespace JallaRel.PostgreSql
 
     private void ReadProtocol2DataRow(bool skipData)
     {
-      this.connection.m().b(nullBitmap);
+      this.connection.m().ReadFully(nullBitmap);
       int nchrs = Convert.ToInt32(128);
       int nindex = 0;
 
@@ -1050,11 +1050,11 @@ namespace JallaRel.PostgreSql
         } else
         {
           // Version 2 value lengths include their own 4 bytes. Negative results are clamped to 0.
-          int len = (int)(connection.m().i() - 4);
+          int len = (int)(connection.m().ReadInt32() - 4);
           if (len < 0)
             len = 0;
 
-          byte[] data = connection.m().d(len);
+          byte[] data = connection.m().ReadBytes(len);
           // When skipping, the bytes are still consumed so that the stream stays aligned, but they
           // are not stored.
           if (!skipData)
@@ -1117,8 +1117,8 @@ namespace JallaRel.PostgreSql
     {
       // The message length includes its own 4 bytes and the 2-byte column count, so the remainder
       // is the row payload. For example, a length of 26 leaves 20 bytes.
-      int len = (int)(connection.m().i() - 6);
-      int nc = connection.m().e();
+      int len = (int)(connection.m().ReadInt32() - 6);
+      int nc = connection.m().ReadInt16();
 
       if (len < 0 || nc < 0)
         throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
@@ -1128,13 +1128,13 @@ namespace JallaRel.PostgreSql
       // the two disagree, row indexing breaks.
       if (nc > 2) //do not perform any optimization for nc = 2
       {
-        byte[] recBuf = connection.m().d(len);
+        byte[] recBuf = connection.m().ReadBytes(len);
         SplitRowData(recBuf, nc, RowData);
       } else
       {
         for (int i = 0; i < nc; i++)
         {
-          int ncLen = connection.m().i();
+          int ncLen = connection.m().ReadInt32();
           byte[] data = null;
           if (ncLen < -1)
             throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
@@ -1143,7 +1143,7 @@ namespace JallaRel.PostgreSql
             RowData.Add(data);
           } else
           {
-            data = connection.m().d(ncLen);
+            data = connection.m().ReadBytes(ncLen);
             RowData.Add(data);
           }
         }
@@ -1152,8 +1152,8 @@ namespace JallaRel.PostgreSql
 
     private void ReadParameterDescription()
     {
-      int len = connection.m().i();// read length
-      int nc = connection.m().e();
+      int len = connection.m().ReadInt32();// read length
+      int nc = connection.m().ReadInt16();
 
       if (nc < 0)
         throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
@@ -1162,7 +1162,7 @@ namespace JallaRel.PostgreSql
       for (int i = 0; i < nc; i++)
       {
         parameterDescriptors[i] = new ColumnDescriptor();
-        parameterDescriptors[i].Type = (int)PgSqlTypeMapper.ResolveSqlType(connection.m().i(), true);
+        parameterDescriptors[i].Type = (int)PgSqlTypeMapper.ResolveSqlType(connection.m().ReadInt32(), true);
       }
 
       parameterDescriptorSets.Add(parameterDescriptors);
@@ -1171,9 +1171,9 @@ namespace JallaRel.PostgreSql
     private void ReadRowDescription()
     {
       if (GetProtocolVersion() == ProtocolVersion.Ver30)
-        connection.m().i(); //skip rowdescription length
+        connection.m().ReadInt32(); //skip rowdescription length
 
-      fieldCount = connection.m().e();
+      fieldCount = connection.m().ReadInt16();
       if (fieldCount < 0)
         throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
       // This has to match the fieldCount test in ReadProtocol3DataRow. Otherwise GetRowCount,
@@ -1184,20 +1184,20 @@ namespace JallaRel.PostgreSql
       for (int i = 0; i < fieldCount; i++)
       {
         ColumnDescriptor lo1 = new ColumnDescriptor();
-        lo1.Name = connection.m().h();
+        lo1.Name = connection.m().ReadString();
         if (GetProtocolVersion() == ProtocolVersion.Ver30)
         {
-          lo1.TableOid = connection.m().i();
-          lo1.ColumnNumber = connection.m().e();
+          lo1.TableOid = connection.m().ReadInt32();
+          lo1.ColumnNumber = connection.m().ReadInt16();
         }
 
-        lo1.TypeOid = connection.m().i();
+        lo1.TypeOid = connection.m().ReadInt32();
         lo1.Type = (int)PgSqlTypeMapper.ResolveSqlType(lo1.TypeOid, true);
-        lo1.TypeSize = connection.m().e();
-        lo1.TypeModifier = connection.m().i();
+        lo1.TypeSize = connection.m().ReadInt16();
+        lo1.TypeModifier = connection.m().ReadInt32();
         if (GetProtocolVersion() == ProtocolVersion.Ver30)
         {
-          lo1.FormatCode = connection.m().e();
+          lo1.FormatCode = connection.m().ReadInt16();
           // The format code the server sent is replaced right away by the locally chosen one.
           // Binary (1) is used unless the type needs string conversion.
           lo1.FormatCode = (short)((!PgSqlTypeMapper.NeedsStringConversion(lo1.Type)) ? 1 : 0);

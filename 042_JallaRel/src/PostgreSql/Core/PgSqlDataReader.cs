@@ -158,8 +158,8 @@ namespace JallaRel.PostgreSql
 			int offset, length;
 			byte[] data = executor.GetFieldValueWithOffsets(row, ordinal, out offset, out length);
 			if (connection.ac() == ProtocolVersion.Ver30 && column.FormatCode == 1)
-				return PgSqlTypeConverter.FromBinary(column.Type, data, offset, length, connection.m().g());
-			return PgSqlTypeConverter.FromText(column.Type, connection.m().g().GetString(data, offset, length));
+				return PgSqlTypeConverter.FromBinary(column.Type, data, offset, length, connection.m().Encoding);
+			return PgSqlTypeConverter.FromText(column.Type, connection.m().Encoding.GetString(data, offset, length));
 		}
 
 		public override int GetValues(object[] values)

@@ -9,9 +9,8 @@ using System.Threading;
 namespace JallaRel.PostgreSql
 {
 	/// <summary>
-	/// The message stream of one server connection: writes are gathered and sent by j() (or
-	/// SendMessage), reads come through a buffer. The short names are the ones the command executor
-	/// calls; the sign-in code calls the long ones.
+	/// The message stream of one server connection: writes are gathered and sent by SendMessage,
+	/// reads come through a buffer.
 	/// </summary>
 	internal class ProtocolStream
 	{
@@ -190,25 +189,11 @@ namespace JallaRel.PostgreSql
 			SendMessage();
 		}
 
-		// The names the command executor calls.
-		public void a(char type) { WriteMessageType(type); }
-		public void a(string value) { WriteString(value); }
-		public void a(short value) { WriteInt16(value); }
-		public void a(byte[] value) { WriteBytes(value); }
-		public void a(bool value) { asynchronous = value; }
-		public void c(int value) { WriteInt32(value); }
-		public void j() { SendMessage(); }
-		public Encoding g() { return encoding; }
-		public char f() { return ReadMessageType(); }
-		public int i() { return ReadInt32(); }
-		public short e() { return ReadInt16(); }
-		public string h() { return ReadString(); }
-		public byte[] d(int count) { return ReadBytes(count); }
-		public void b(byte[] buffer) { ReadFully(buffer, 0, buffer.Length); }
-		public bool b() { return closed; }
+		public void SetAsynchronous(bool value) { asynchronous = value; }
+		public void ReadFully(byte[] buffer) { ReadFully(buffer, 0, buffer.Length); }
 
 		/// <summary>The read timeout in milliseconds; 0 waits without end.</summary>
-		public void b(int milliseconds)
+		public void SetReadTimeout(int milliseconds)
 		{
 			network.ReadTimeout = milliseconds > 0 ? milliseconds : Timeout.Infinite;
 		}
