@@ -109,9 +109,9 @@ namespace JallaRel.PostgreSql
 
       // On version 3, when disposing a live connection, the portal and statement are closed on the
       // server only if this executor releases the connection. Otherwise, and from the finalizer,
-      // open names are passed to the connection through a(this).
-      if (this.connection.ac() == ProtocolVersion.Ver30 &&
-        disposing && this.connection.m() != null && !this.connection.m().IsClosed)
+      // open names are passed to the connection through KeepStaleNames.
+      if (this.connection.ProtocolVersion == ProtocolVersion.Ver30 &&
+        disposing && this.connection.GetProtocol() != null && !this.connection.GetProtocol().IsClosed)
       {
         if (!this.ReleaseConnection)
           return;
@@ -129,15 +129,15 @@ namespace JallaRel.PostgreSql
       } else
       {
         if ((this.PortalName != null || this.StatementName != null) && 
-            this.connection.ac() == ProtocolVersion.Ver30)
-          this.connection.a(this);
+            this.connection.ProtocolVersion == ProtocolVersion.Ver30)
+          this.connection.KeepStaleNames(this);
       }
     }
 
     public PgSqlDataReader ExecuteReader()
     {
       PgSqlDataReader lo4 = new PgSqlDataReader(this.connection, this);
-      if (this.connection.ac() == ProtocolVersion.Ver30)
+      if (this.connection.ProtocolVersion == ProtocolVersion.Ver30)
         this.PrepareStatement();
       this.SendBind();
       lo4.h();
@@ -146,7 +146,7 @@ namespace JallaRel.PostgreSql
 
     public void PrepareStatement()
     {
-      if (this.connection.ac() == ProtocolVersion.Ver30)
+      if (this.connection.ProtocolVersion == ProtocolVersion.Ver30)
       {
         // Statement and portal names come from the command text hash, the instance hash and the
         // tick count. Only the portal name depends on SendBind running after PrepareStatement.
@@ -179,10 +179,10 @@ namespace JallaRel.PostgreSql
       // When not waiting for completion, the executor is registered with the connection before the
       // query is sent.
       if (!wait)
-        connection.b(this);
-      connection.m().SetReadTimeout(timeout * 1000);
+        connection.SetPendingExecutor(this);
+      connection.GetProtocol().SetReadTimeout(timeout * 1000);
       ReleaseConnection = wait;
-      connection.m().SetAsynchronous(!wait);
+      connection.GetProtocol().SetAsynchronous(!wait);
       SendQuery(stmt);
       ReadResponses(hasToWait);
     }
@@ -196,24 +196,24 @@ namespace JallaRel.PostgreSql
     {
       // The length counts itself (4), two null-terminated strings and the 2-byte parameter type
       // count, which is written as 0.
-      int lo1 = 4 + connection.m().Encoding.GetByteCount(stmt) + 1 + connection.m().Encoding.GetByteCount(sql) + 1 + 2;
-      connection.m().WriteMessageType('P');
-      connection.m().WriteInt32(lo1);
-      connection.m().WriteString(stmt);
-      connection.m().WriteString(sql);
-      connection.m().WriteInt16((short)0);
-      connection.m().SendMessage();
+      int lo1 = 4 + connection.GetProtocol().Encoding.GetByteCount(stmt) + 1 + connection.GetProtocol().Encoding.GetByteCount(sql) + 1 + 2;
+      connection.GetProtocol().WriteMessageType('P');
+      connection.GetProtocol().WriteInt32(lo1);
+      connection.GetProtocol().WriteString(stmt);
+      connection.GetProtocol().WriteString(sql);
+      connection.GetProtocol().WriteInt16((short)0);
+      connection.GetProtocol().SendMessage();
     }
 
     private void DescribeStatement(string sql)
     {
       // 4 length bytes plus 1 kind byte ('S' = statement), then the null-terminated name.
-      int num = 5 +  connection.m().Encoding.GetByteCount(sql) + 1;
-      connection.m().WriteMessageType('D');
-      connection.m().WriteInt32(num);
-      connection.m().WriteMessageType('S');
-      connection.m().WriteString(sql);
-      connection.m().SendMessage();
+      int num = 5 +  connection.GetProtocol().Encoding.GetByteCount(sql) + 1;
+      connection.GetProtocol().WriteMessageType('D');
+      connection.GetProtocol().WriteInt32(num);
+      connection.GetProtocol().WriteMessageType('S');
+      connection.GetProtocol().WriteString(sql);
+      connection.GetProtocol().SendMessage();
       SendFlush();
       this.AtReadyState = false;
       ReadResponses(false);
@@ -284,8 +284,8 @@ namespace JallaRel.PostgreSql
         }
       }
       
-      int lo4 = 4 + connection.m().Encoding.GetByteCount(this.PortalName) + 1 + 
-             connection.m().Encoding.GetByteCount(this.StatementName) + 1 + 
+      int lo4 = 4 + connection.GetProtocol().Encoding.GetByteCount(this.PortalName) + 1 + 
+             connection.GetProtocol().Encoding.GetByteCount(this.StatementName) + 1 + 
              2 + //parameter format codes count
              2 + //parameter values count
              temp2 + //all parameter values length
@@ -295,21 +295,21 @@ namespace JallaRel.PostgreSql
       // Otherwise there is one 2-byte code per entry.
       lo4 += (ncCSet) ? 2 : lo5 * 2;
       lo4 += (ncPSet) ? 2 : this.fieldDescriptors.Length * 2;
-      this.connection.m().WriteMessageType('B');
-      this.connection.m().WriteInt32(lo4);
-      this.connection.m().WriteString(this.PortalName);
-      this.connection.m().WriteString(this.StatementName);
+      this.connection.GetProtocol().WriteMessageType('B');
+      this.connection.GetProtocol().WriteInt32(lo4);
+      this.connection.GetProtocol().WriteString(this.PortalName);
+      this.connection.GetProtocol().WriteString(this.StatementName);
       WriteFormatCodes(ncCSet, this.parameterDescriptors);
-      this.connection.m().WriteInt16((short)lo5);
+      this.connection.GetProtocol().WriteInt16((short)lo5);
       for (int lo2 = 0; lo2 < lo5; lo2++)
       {
         byte[] laData = this.parameterValues[lo2];
         if (laData != null)
         {
-          this.connection.m().WriteInt32(laData.Length);
-          this.connection.m().WriteBytes(laData);
+          this.connection.GetProtocol().WriteInt32(laData.Length);
+          this.connection.GetProtocol().WriteBytes(laData);
         } else
-          this.connection.m().WriteInt32((int)-1);
+          this.connection.GetProtocol().WriteInt32((int)-1);
       }
       WriteFormatCodes(ncPSet, this.fieldDescriptors);
 
@@ -321,29 +321,29 @@ namespace JallaRel.PostgreSql
       if (allSame)
       {
         // A count of 1 followed by code 1 applies binary format to every entry.
-        connection.m().WriteInt16((short)1);
-        connection.m().WriteInt16((short)1);
+        connection.GetProtocol().WriteInt16((short)1);
+        connection.GetProtocol().WriteInt16((short)1);
       } else
       {
         if (l == null)
           throw new PgSqlException("Error: SendFormatCodes");
 
-        this.connection.m().WriteInt16((short)l.Length);
+        this.connection.GetProtocol().WriteInt16((short)l.Length);
         for (int i = 0; i < l.Length; i++)
         {
-          this.connection.m().WriteInt16(l[i].FormatCode);
+          this.connection.GetProtocol().WriteInt16(l[i].FormatCode);
         }
       }
     }
 
     public void SendExecute(bool sync, int batchSize)
     {
-      this.connection.m().SetReadTimeout(this.timeout * 1000);
-      int lo1 = 4 + this.connection.m().Encoding.GetByteCount(this.PortalName) + 1 + 4;
-      connection.m().WriteMessageType('E');
-      connection.m().WriteInt32(lo1);
-      connection.m().WriteString(this.PortalName);
-      connection.m().WriteInt32(batchSize);
+      this.connection.GetProtocol().SetReadTimeout(this.timeout * 1000);
+      int lo1 = 4 + this.connection.GetProtocol().Encoding.GetByteCount(this.PortalName) + 1 + 4;
+      connection.GetProtocol().WriteMessageType('E');
+      connection.GetProtocol().WriteInt32(lo1);
+      connection.GetProtocol().WriteString(this.PortalName);
+      connection.GetProtocol().WriteInt32(batchSize);
       SendFlush();
       // A sync is sent unless the last reply was no-data or copy-in.
       if (this.lastMessageType != 's' && this.lastMessageType != 'G')
@@ -354,8 +354,8 @@ namespace JallaRel.PostgreSql
 
     public void SendFlush()
     {
-      connection.m().WriteBytes(flushMessage);
-      this.connection.m().SendMessage();
+      connection.GetProtocol().WriteBytes(flushMessage);
+      this.connection.GetProtocol().SendMessage();
       this.AtReadyState = false;
       ReadResponses(false);
     }
@@ -363,8 +363,8 @@ namespace JallaRel.PostgreSql
     public void SendSync(bool sync, bool wait)
     {
       this.AtReadyState = false;
-      connection.m().WriteBytes(syncMessage);
-      connection.m().SendMessage();
+      connection.GetProtocol().WriteBytes(syncMessage);
+      connection.GetProtocol().SendMessage();
       if (sync)
         ReadResponses(wait);
     }
@@ -374,7 +374,7 @@ namespace JallaRel.PostgreSql
       if (sql == null)
         return;
 
-      ProtocolStream lo1 = this.connection.m();
+      ProtocolStream lo1 = this.connection.GetProtocol();
       this.AtReadyState = false;
       int num = 5 + lo1.Encoding.GetByteCount(sql) + 1;
       lo1.WriteMessageType('C');
@@ -389,7 +389,7 @@ namespace JallaRel.PostgreSql
       if (sql == null)
         return;
 
-      ProtocolStream lo1 = this.connection.m();
+      ProtocolStream lo1 = this.connection.GetProtocol();
       this.AtReadyState = false;
       int num = 5 + lo1.Encoding.GetByteCount(sql) + 1;
       lo1.WriteMessageType('C');
@@ -405,19 +405,19 @@ namespace JallaRel.PostgreSql
       // neither, so the payload stays empty.
       string rc = "";
       if (GetProtocolVersion() != ProtocolVersion.Ver20)
-        connection.m().ReadInt32();
+        connection.GetProtocol().ReadInt32();
 
-      int temp2 = connection.m().ReadInt32();
-      string temp3 = connection.m().ReadString();
+      int temp2 = connection.GetProtocol().ReadInt32();
+      string temp3 = connection.GetProtocol().ReadString();
       if (GetProtocolVersion() != ProtocolVersion.Ver20)
-        rc = connection.m().ReadString();
+        rc = connection.GetProtocol().ReadString();
 
-      connection.a(temp2, temp3, rc);
+      connection.SaveNotifications(temp2, temp3, rc);
     }
 
     public void ReadResponses(bool hasToWait)
     {
-      this.connection.m().SendMessage();
+      this.connection.GetProtocol().SendMessage();
       bool lo2 = false;
       PgSqlException lo3 = null;
       ProtocolVersion lo4 = GetProtocolVersion();
@@ -430,7 +430,7 @@ namespace JallaRel.PostgreSql
         // A version 2 data row left pending by an earlier call has had its type byte consumed
         // already, so it is processed without reading another.
         if (!this.hasPendingDataRow)
-          lastMessageType = this.connection.m().ReadMessageType();
+          lastMessageType = this.connection.GetProtocol().ReadMessageType();
         else
           lastMessageType = 'D';
 
@@ -471,15 +471,15 @@ namespace JallaRel.PostgreSql
               lo2 = true;
             break;
           case 'P':
-            connection.m().ReadString();
+            connection.GetProtocol().ReadString();
             break;
           case 'I':
             if (lo4 == ProtocolVersion.Ver30)
             {
-              this.connection.m().ReadInt32();
+              this.connection.GetProtocol().ReadInt32();
             } else
             {
-              this.connection.m().ReadInt16();
+              this.connection.GetProtocol().ReadInt16();
             }
 
             lo2 = true;
@@ -490,13 +490,13 @@ namespace JallaRel.PostgreSql
           case 'B':
             throw new PgSqlException(ErrorMessages.GetString("Bin_Fetch_Not_Supported"));
           case 's':
-            connection.m().ReadInt32();
+            connection.GetProtocol().ReadInt32();
             lo2 = true;
             break;
           case 'S':
-            connection.m().ReadInt32();
-            connection.m().ReadString();
-            connection.m().ReadString();
+            connection.GetProtocol().ReadInt32();
+            connection.GetProtocol().ReadString();
+            connection.GetProtocol().ReadString();
             break;
           case 'G':
             ReadCopyInResponse();
@@ -505,7 +505,7 @@ namespace JallaRel.PostgreSql
           case '1':
           case '2':
           case '3':
-            connection.m().ReadInt32();
+            connection.GetProtocol().ReadInt32();
             // While cancelling, completion messages do not end the loop, so the sync drains
             // everything up to ready-for-query.
             if (this.cancelling)
@@ -513,14 +513,14 @@ namespace JallaRel.PostgreSql
             lo2 = true;
             break;
           case 'n':
-            connection.m().ReadInt32();
+            connection.GetProtocol().ReadInt32();
             lo2 = true;
             break;
           case 'Z':
             if (lo4 == ProtocolVersion.Ver30)
             {
-              connection.m().ReadInt32(); //length
-              connection.m().ReadMessageType(); //command
+              connection.GetProtocol().ReadInt32(); //length
+              connection.GetProtocol().ReadMessageType(); //command
             }
             
             AtReadyState = true;
@@ -563,7 +563,7 @@ namespace JallaRel.PostgreSql
       // thrown.
       if (col != null && col.Count > 0)
       {
-        this.connection.a(col);
+        this.connection.SaveWarnings(col);
       }
 
       if (lo3 != null)
@@ -574,7 +574,7 @@ namespace JallaRel.PostgreSql
 
     public void CancelExecution()
     {
-      if (connection.ac() == ProtocolVersion.Ver30)
+      if (connection.ProtocolVersion == ProtocolVersion.Ver30)
       {
         try
         {
@@ -583,7 +583,7 @@ namespace JallaRel.PostgreSql
         }
         catch
         {
-          connection.aq();
+          connection.MarkBroken();
         }
         finally
         {
@@ -664,13 +664,13 @@ namespace JallaRel.PostgreSql
 
       if (GetProtocolVersion() == ProtocolVersion.Ver30)
       {
-        int len = connection.m().ReadInt32();
+        int len = connection.GetProtocol().ReadInt32();
         // This length value is the big-endian form of the bytes "FATA". It means an old-style
         // plain-text error arrived, whose first four characters were taken as the length, so they
         // are put back before the text is parsed.
         if (len == 1178686529)
         {
-          string[] temp = ("FATA" + connection.m().ReadString()).Split(new char[] { ':' }, 2);
+          string[] temp = ("FATA" + connection.GetProtocol().ReadString()).Split(new char[] { ':' }, 2);
           if (temp.Length == 2)
           {
             temp2 = PgSqlTypeConverter.j(temp[0].Trim());
@@ -695,12 +695,12 @@ namespace JallaRel.PostgreSql
         char Identifier;
         while (true)
         {
-          Identifier = this.connection.m().ReadMessageType();
+          Identifier = this.connection.GetProtocol().ReadMessageType();
 
           if (Identifier == 0)
             break;
 
-          string temp = connection.m().ReadString();
+          string temp = connection.GetProtocol().ReadString();
           switch ((char)Identifier)
           {
             case 'S':
@@ -751,14 +751,14 @@ namespace JallaRel.PostgreSql
         if (messageType == 'E')
         {
           this.SendSync(false, false);
-          connection.m().ReadMessageType();
-          len = connection.m().ReadInt32();
-          connection.m().ReadMessageType();
+          connection.GetProtocol().ReadMessageType();
+          len = connection.GetProtocol().ReadInt32();
+          connection.GetProtocol().ReadMessageType();
           AtReadyState = false;
         }
       } else  //Version20
       {
-        lo1 = this.connection.m().ReadString();
+        lo1 = this.connection.GetProtocol().ReadString();
         string[] temp = lo1.Split(new char[] { ':' }, 2);
       
         if (temp.Length == 2)
@@ -788,26 +788,26 @@ namespace JallaRel.PostgreSql
       // The next message type is read only when rows are already buffered. Otherwise the pending
       // data row already found by ReadResponses is handled.
       if (HasRows())
-        lo2 = connection.m().ReadMessageType();
+        lo2 = connection.GetProtocol().ReadMessageType();
       else
         lo2 = 'D';
 
       switch (lo2)
       {
         case 'E':
-          message = connection.m().ReadString();
+          message = connection.GetProtocol().ReadString();
           ReadResponses(true);
           break;
         case 'P':
-          connection.m().ReadString();
-          lo2 = connection.m().ReadMessageType();
+          connection.GetProtocol().ReadString();
+          lo2 = connection.GetProtocol().ReadMessageType();
           this.ReadRowDescription();
-          lo2 = connection.m().ReadMessageType();
+          lo2 = connection.GetProtocol().ReadMessageType();
           if (lo2 == 'Z')
             AtReadyState = true;
           if (lo2 == 'C')
           {
-            lo2 = connection.m().ReadMessageType();
+            lo2 = connection.GetProtocol().ReadMessageType();
             rc = false;
           }
           break;
@@ -852,15 +852,15 @@ namespace JallaRel.PostgreSql
 
       do
       {
-        this.lastMessageType = this.connection.m().ReadMessageType();
+        this.lastMessageType = this.connection.GetProtocol().ReadMessageType();
         switch (this.lastMessageType)
         {
           case 'E':
             lo1 = new PgSqlException(ReadError(this.lastMessageType)); 
             break;
           case 'Z':
-            connection.m().ReadInt32();
-            connection.m().ReadMessageType();
+            connection.GetProtocol().ReadInt32();
+            connection.GetProtocol().ReadMessageType();
             this.AtReadyState = true;
             break;
           default:
@@ -950,23 +950,23 @@ namespace JallaRel.PostgreSql
 
     private void SendQuery(string sql)
     {
-      connection.m().WriteMessageType('Q');
+      connection.GetProtocol().WriteMessageType('Q');
       // Protocol 3.0 gives the query message a length (itself, the text and its terminator).
       if (GetProtocolVersion() == ProtocolVersion.Ver30)
-        connection.m().WriteInt32(4 + connection.m().Encoding.GetByteCount(sql) + 1);
-      connection.m().WriteString(sql);
-      connection.m().SendMessage();
+        connection.GetProtocol().WriteInt32(4 + connection.GetProtocol().Encoding.GetByteCount(sql) + 1);
+      connection.GetProtocol().WriteString(sql);
+      connection.GetProtocol().SendMessage();
       this.AtReadyState = false;
     }
 
     private void ReadCommandComplete()
     {
       if (GetProtocolVersion() == ProtocolVersion.Ver30)
-        connection.m().ReadInt32(); //command length!
+        connection.GetProtocol().ReadInt32(); //command length!
 
       this.insertOid = 0;
       
-      string text = connection.m().ReadString();
+      string text = connection.GetProtocol().ReadString();
       
       try
       {
@@ -997,8 +997,8 @@ namespace JallaRel.PostgreSql
     {
       if (this.GetProtocolVersion() == ProtocolVersion.Ver30)
       {
-        connection.m().ReadInt32(); //command length!
-        byte ba = (byte)connection.m().ReadMessageType(); //field format
+        connection.GetProtocol().ReadInt32(); //command length!
+        byte ba = (byte)connection.GetProtocol().ReadMessageType(); //field format
 
         if (ba == 1) //binary
         {
@@ -1006,11 +1006,11 @@ namespace JallaRel.PostgreSql
         }
 
         // nc fields and their format codes
-        int nc = connection.m().ReadInt16();
+        int nc = connection.GetProtocol().ReadInt16();
         Int16[] fields = new Int16[nc];
         for (int i = 0; i < nc; i++)
         {
-          fields[i] = connection.m().ReadInt16();
+          fields[i] = connection.GetProtocol().ReadInt16();
         }
       }
     }
@@ -1028,7 +1028,7 @@ namespace JallaRel.PostgreSql
 
     private void ReadProtocol2DataRow(bool skipData)
     {
-      this.connection.m().ReadFully(nullBitmap);
+      this.connection.GetProtocol().ReadFully(nullBitmap);
       int nchrs = Convert.ToInt32(128);
       int nindex = 0;
 
@@ -1050,11 +1050,11 @@ namespace JallaRel.PostgreSql
         } else
         {
           // Version 2 value lengths include their own 4 bytes. Negative results are clamped to 0.
-          int len = (int)(connection.m().ReadInt32() - 4);
+          int len = (int)(connection.GetProtocol().ReadInt32() - 4);
           if (len < 0)
             len = 0;
 
-          byte[] data = connection.m().ReadBytes(len);
+          byte[] data = connection.GetProtocol().ReadBytes(len);
           // When skipping, the bytes are still consumed so that the stream stays aligned, but they
           // are not stored.
           if (!skipData)
@@ -1117,8 +1117,8 @@ namespace JallaRel.PostgreSql
     {
       // The message length includes its own 4 bytes and the 2-byte column count, so the remainder
       // is the row payload. For example, a length of 26 leaves 20 bytes.
-      int len = (int)(connection.m().ReadInt32() - 6);
-      int nc = connection.m().ReadInt16();
+      int len = (int)(connection.GetProtocol().ReadInt32() - 6);
+      int nc = connection.GetProtocol().ReadInt16();
 
       if (len < 0 || nc < 0)
         throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
@@ -1128,13 +1128,13 @@ namespace JallaRel.PostgreSql
       // the two disagree, row indexing breaks.
       if (nc > 2) //do not perform any optimization for nc = 2
       {
-        byte[] recBuf = connection.m().ReadBytes(len);
+        byte[] recBuf = connection.GetProtocol().ReadBytes(len);
         SplitRowData(recBuf, nc, RowData);
       } else
       {
         for (int i = 0; i < nc; i++)
         {
-          int ncLen = connection.m().ReadInt32();
+          int ncLen = connection.GetProtocol().ReadInt32();
           byte[] data = null;
           if (ncLen < -1)
             throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
@@ -1143,7 +1143,7 @@ namespace JallaRel.PostgreSql
             RowData.Add(data);
           } else
           {
-            data = connection.m().ReadBytes(ncLen);
+            data = connection.GetProtocol().ReadBytes(ncLen);
             RowData.Add(data);
           }
         }
@@ -1152,8 +1152,8 @@ namespace JallaRel.PostgreSql
 
     private void ReadParameterDescription()
     {
-      int len = connection.m().ReadInt32();// read length
-      int nc = connection.m().ReadInt16();
+      int len = connection.GetProtocol().ReadInt32();// read length
+      int nc = connection.GetProtocol().ReadInt16();
 
       if (nc < 0)
         throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
@@ -1162,7 +1162,7 @@ namespace JallaRel.PostgreSql
       for (int i = 0; i < nc; i++)
       {
         parameterDescriptors[i] = new ColumnDescriptor();
-        parameterDescriptors[i].Type = (int)PgSqlTypeMapper.ResolveSqlType(connection.m().ReadInt32(), true);
+        parameterDescriptors[i].Type = (int)PgSqlTypeMapper.ResolveSqlType(connection.GetProtocol().ReadInt32(), true);
       }
 
       parameterDescriptorSets.Add(parameterDescriptors);
@@ -1171,9 +1171,9 @@ namespace JallaRel.PostgreSql
     private void ReadRowDescription()
     {
       if (GetProtocolVersion() == ProtocolVersion.Ver30)
-        connection.m().ReadInt32(); //skip rowdescription length
+        connection.GetProtocol().ReadInt32(); //skip rowdescription length
 
-      fieldCount = connection.m().ReadInt16();
+      fieldCount = connection.GetProtocol().ReadInt16();
       if (fieldCount < 0)
         throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
       // This has to match the fieldCount test in ReadProtocol3DataRow. Otherwise GetRowCount,
@@ -1184,20 +1184,20 @@ namespace JallaRel.PostgreSql
       for (int i = 0; i < fieldCount; i++)
       {
         ColumnDescriptor lo1 = new ColumnDescriptor();
-        lo1.Name = connection.m().ReadString();
+        lo1.Name = connection.GetProtocol().ReadString();
         if (GetProtocolVersion() == ProtocolVersion.Ver30)
         {
-          lo1.TableOid = connection.m().ReadInt32();
-          lo1.ColumnNumber = connection.m().ReadInt16();
+          lo1.TableOid = connection.GetProtocol().ReadInt32();
+          lo1.ColumnNumber = connection.GetProtocol().ReadInt16();
         }
 
-        lo1.TypeOid = connection.m().ReadInt32();
+        lo1.TypeOid = connection.GetProtocol().ReadInt32();
         lo1.Type = (int)PgSqlTypeMapper.ResolveSqlType(lo1.TypeOid, true);
-        lo1.TypeSize = connection.m().ReadInt16();
-        lo1.TypeModifier = connection.m().ReadInt32();
+        lo1.TypeSize = connection.GetProtocol().ReadInt16();
+        lo1.TypeModifier = connection.GetProtocol().ReadInt32();
         if (GetProtocolVersion() == ProtocolVersion.Ver30)
         {
-          lo1.FormatCode = connection.m().ReadInt16();
+          lo1.FormatCode = connection.GetProtocol().ReadInt16();
           // The format code the server sent is replaced right away by the locally chosen one.
           // Binary (1) is used unless the type needs string conversion.
           lo1.FormatCode = (short)((!PgSqlTypeMapper.NeedsStringConversion(lo1.Type)) ? 1 : 0);
@@ -1330,7 +1330,7 @@ namespace JallaRel.PostgreSql
 
     public ProtocolVersion GetProtocolVersion() 
     {
-      return connection.ac();
+      return connection.ProtocolVersion;
     }
 
     public bool GetAllowsBuffering()

@@ -66,8 +66,7 @@ namespace JallaRel.PostgreSql
 
 	/// <summary>
 	/// A session over the frontend/backend protocol: the message stream, the protocol version
-	/// spoken, and what the server sends besides replies (notices, notifications). The short names
-	/// are the ones the command executor calls.
+	/// spoken, and what the server sends besides replies (notices, notifications).
 	/// </summary>
 	internal abstract class ProtocolConnection : DbConnectionInternal
 	{
@@ -86,16 +85,6 @@ namespace JallaRel.PostgreSql
 			return stream;
 		}
 
-		public ProtocolStream m()
-		{
-			return stream;
-		}
-
-		public ProtocolVersion ac()
-		{
-			return protocolVersion;
-		}
-
 		public ProtocolVersion ProtocolVersion
 		{
 			get { return protocolVersion; }
@@ -107,7 +96,7 @@ namespace JallaRel.PostgreSql
 		}
 
 		/// <summary>Keeps the statement and portal names of an executor closed while the session was busy.</summary>
-		public void a(PgSqlCommandExecutor executor)
+		public void KeepStaleNames(PgSqlCommandExecutor executor)
 		{
 			lock (staleNames)
 			{
@@ -120,7 +109,7 @@ namespace JallaRel.PostgreSql
 			executor.StatementName = null;
 		}
 
-		/// <summary>Closes on the server the names kept by a(executor).</summary>
+		/// <summary>Closes on the server the names kept by KeepStaleNames.</summary>
 		public void ReleaseStaleNames()
 		{
 			object[] names;
@@ -144,23 +133,13 @@ namespace JallaRel.PostgreSql
 		}
 
 		/// <summary>Registers the executor whose replies are still to be read.</summary>
-		public void b(PgSqlCommandExecutor executor)
+		public void SetPendingExecutor(PgSqlCommandExecutor executor)
 		{
 			pendingExecutor = executor;
 		}
 
-		public void a(int processId, string condition, string additionalInformation)
-		{
-			SaveNotifications(processId, condition, additionalInformation);
-		}
-
-		public void a(PgSqlErrorCollection notices)
-		{
-			SaveWarnings(notices);
-		}
-
 		/// <summary>The session can no longer be trusted (a cancel failed): it is closed.</summary>
-		public void aq()
+		public void MarkBroken()
 		{
 			broken = true;
 			if (stream != null)

@@ -36,7 +36,7 @@ namespace JallaRel.PostgreSql
 		/// <summary>Runs the bound statement and reads its rows (protocol 2.0: sends the query).</summary>
 		internal void h()
 		{
-			if (connection.ac() == ProtocolVersion.Ver30)
+			if (connection.ProtocolVersion == ProtocolVersion.Ver30)
 				executor.SendExecute(true, 0);
 			else
 			{
@@ -157,9 +157,9 @@ namespace JallaRel.PostgreSql
 			ColumnDescriptor column = Column(ordinal);
 			int offset, length;
 			byte[] data = executor.GetFieldValueWithOffsets(row, ordinal, out offset, out length);
-			if (connection.ac() == ProtocolVersion.Ver30 && column.FormatCode == 1)
-				return PgSqlTypeConverter.FromBinary(column.Type, data, offset, length, connection.m().Encoding);
-			return PgSqlTypeConverter.FromText(column.Type, connection.m().Encoding.GetString(data, offset, length));
+			if (connection.ProtocolVersion == ProtocolVersion.Ver30 && column.FormatCode == 1)
+				return PgSqlTypeConverter.FromBinary(column.Type, data, offset, length, connection.GetProtocol().Encoding);
+			return PgSqlTypeConverter.FromText(column.Type, connection.GetProtocol().Encoding.GetString(data, offset, length));
 		}
 
 		public override int GetValues(object[] values)
