@@ -140,7 +140,7 @@ namespace JallaRel.PostgreSql
       if (this.connection.ProtocolVersion == ProtocolVersion.Ver30)
         this.PrepareStatement();
       this.SendBind();
-      lo4.h();
+      lo4.Execute();
       return lo4;
     }
 

@@ -344,7 +344,7 @@ namespace JallaRel.PostgreSql
 			PgSqlDataReader reader = new PgSqlDataReader(this, executor);
 			reader.Command = command;
 			reader.Behavior = behavior;
-			reader.h();
+			reader.Execute();
 			return reader;
 		}
 

@@ -34,7 +34,7 @@ namespace JallaRel.PostgreSql
 		}
 
 		/// <summary>Runs the bound statement and reads its rows (protocol 2.0: sends the query).</summary>
-		internal void h()
+		internal void Execute()
 		{
 			if (connection.ProtocolVersion == ProtocolVersion.Ver30)
 				executor.SendExecute(true, 0);
