@@ -485,7 +485,7 @@ namespace JallaRel.PostgreSql
             lo2 = true;
             break;
           case 'N':
-            col.a(ReadError(lastMessageType));
+            col.Add(ReadError(lastMessageType));
             break;
           case 'B':
             throw new PgSqlException(ErrorMessages.GetString("Bin_Fetch_Not_Supported"));
@@ -673,7 +673,7 @@ namespace JallaRel.PostgreSql
           string[] temp = ("FATA" + connection.GetProtocol().ReadString()).Split(new char[] { ':' }, 2);
           if (temp.Length == 2)
           {
-            temp2 = PgSqlTypeConverter.j(temp[0].Trim());
+            temp2 = PgSqlTypeConverter.ParseSeverity(temp[0].Trim());
             lo1 = temp[1].Trim();
           } else
           {
@@ -704,7 +704,7 @@ namespace JallaRel.PostgreSql
           switch ((char)Identifier)
           {
             case 'S':
-              temp2 = PgSqlTypeConverter.j(temp);
+              temp2 = PgSqlTypeConverter.ParseSeverity(temp);
               break;
 
             case 'C':
@@ -763,7 +763,7 @@ namespace JallaRel.PostgreSql
       
         if (temp.Length == 2)
         {
-          temp2 = PgSqlTypeConverter.j(temp[0].Trim());
+          temp2 = PgSqlTypeConverter.ParseSeverity(temp[0].Trim());
           lo1 = temp[1].Trim();
         } else
         {

@@ -65,11 +65,6 @@ namespace JallaRel.PostgreSql
 		{
 			AddError(error);
 		}
-
-		internal void a(PgSqlError error)
-		{
-			AddError(error);
-		}
 	}
 
 	/// <summary>The exception of the provider; Error holds the server's error when there is one.</summary>

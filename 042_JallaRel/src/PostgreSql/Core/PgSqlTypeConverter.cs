@@ -36,11 +36,6 @@ namespace JallaRel.PostgreSql
 			}
 		}
 
-		public static Severity j(string text)
-		{
-			return ParseSeverity(text);
-		}
-
 		/// <summary>True for the server's "too many connections" error (SQLSTATE 53300).</summary>
 		public static bool CheckTooManyConnectionsError(PgSqlException exception)
 		{
