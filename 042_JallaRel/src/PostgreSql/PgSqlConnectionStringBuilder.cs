@@ -278,8 +278,8 @@ namespace JallaRel.PostgreSql
 		/// <param name="propertyDescriptors">The hashtable to which the property descriptors must be added.</param>
 		protected override void GetProperties(Hashtable propertyDescriptors)
 		{
-			// Only the Password, User Id and Integrated Security descriptors are replaced with h
-			// descriptors that carry a security flag. All other properties are left for the base
+			// Only the Password, User Id and Integrated Security descriptors are replaced with
+			// SecurityPropertyDescriptors that carry a security flag. All other properties are left for the base
 			// class to add.
 			foreach (PropertyDescriptor descriptor in TypeDescriptor.GetProperties(this, true)) {
 				bool isIntegratedSecurity = false;
@@ -296,9 +296,9 @@ namespace JallaRel.PostgreSql
 					continue;
 				}
 				Attribute[] attributeArray = this.ToAttributeArray(descriptor.Attributes);
-				h item = new h(descriptor.Name, descriptor.ComponentType, descriptor.PropertyType, 
+				SecurityPropertyDescriptor item = new SecurityPropertyDescriptor(descriptor.Name, descriptor.ComponentType, descriptor.PropertyType, 
 								isReadOnly, attributeArray);
-				item.a(isIntegratedSecurity);
+				item.SetIntegratedSecurity(isIntegratedSecurity);
 				propertyDescriptors[displayName] = item;
 			}
 			base.GetProperties(propertyDescriptors);

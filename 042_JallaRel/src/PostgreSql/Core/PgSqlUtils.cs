@@ -42,16 +42,16 @@ namespace JallaRel.PostgreSql
 
 	/// <summary>
 	/// The property descriptor of the connection-string builder's security values: reads and
-	/// writes the builder's property; a(flag) marks the integrated-security one.
+	/// writes the builder's property; SetIntegratedSecurity marks the integrated-security one.
 	/// </summary>
-	internal sealed class h : PropertyDescriptor
+	internal sealed class SecurityPropertyDescriptor : PropertyDescriptor
 	{
 		private readonly Type componentType;
 		private readonly Type propertyType;
 		private readonly bool isReadOnly;
 		private bool integratedSecurity;
 
-		public h(string name, Type componentType, Type propertyType, bool isReadOnly, Attribute[] attributes)
+		public SecurityPropertyDescriptor(string name, Type componentType, Type propertyType, bool isReadOnly, Attribute[] attributes)
 			: base(name, attributes)
 		{
 			this.componentType = componentType;
@@ -59,7 +59,7 @@ namespace JallaRel.PostgreSql
 			this.isReadOnly = isReadOnly;
 		}
 
-		public void a(bool isIntegratedSecurity)
+		public void SetIntegratedSecurity(bool isIntegratedSecurity)
 		{
 			integratedSecurity = isIntegratedSecurity;
 		}
