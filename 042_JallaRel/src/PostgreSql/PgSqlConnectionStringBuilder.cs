@@ -263,11 +263,11 @@ namespace JallaRel.PostgreSql
 		private PgSqlConnectionStringBuilder.KeywordIndex GetIndex(string keyword)
 		{
 			Utils.CheckArgumentNull(keyword, "keyword");
-			object obj2 = null;
+			object index = null;
 			// A synonym resolves to its canonical index. An unknown keyword throws instead of
 			// returning false.
-			if (Utils.TryGetValue(PgSqlConnectionStringBuilder.keywordIndexes, keyword, ref obj2)) {
-				return (PgSqlConnectionStringBuilder.KeywordIndex) obj2;
+			if (Utils.TryGetValue(PgSqlConnectionStringBuilder.keywordIndexes, keyword, ref index)) {
+				return (PgSqlConnectionStringBuilder.KeywordIndex) index;
 			}
 			throw new NotSupportedException(ErrorMessages.GetString("KeywordNotSupported", new object[] { keyword }));
 		}
@@ -312,12 +312,12 @@ namespace JallaRel.PostgreSql
 		public override bool Remove(string keyword)
 		{
 			Utils.CheckArgumentNull(keyword, "keyword");
-			object obj2 = null;
-			if (Utils.TryGetValue(PgSqlConnectionStringBuilder.keywordIndexes, keyword, ref obj2)) {
+			object index = null;
+			if (Utils.TryGetValue(PgSqlConnectionStringBuilder.keywordIndexes, keyword, ref index)) {
 				// The stored pair is removed under its canonical name, whichever synonym was
 				// passed in. The field then goes back to its default.
-				base.Remove(keywords[(int) obj2]);
-				Reset((KeywordIndex) obj2);
+				base.Remove(keywords[(int) index]);
+				Reset((KeywordIndex) index);
 				return true;
 			}
 			// An unknown keyword returns false and does not throw.
@@ -405,10 +405,10 @@ namespace JallaRel.PostgreSql
 		public override bool ShouldSerialize(string keyword)
 		{
 			Utils.CheckArgumentNull(keyword, "keyword");
-			object obj2 = null;
+			object index = null;
 			// The keyword must be recognised and also present in the base dictionary under its
 			// canonical name.
-			return (Utils.TryGetValue(PgSqlConnectionStringBuilder.keywordIndexes, keyword, ref obj2) && base.ShouldSerialize(keywords[(int) obj2]));
+			return (Utils.TryGetValue(PgSqlConnectionStringBuilder.keywordIndexes, keyword, ref index) && base.ShouldSerialize(keywords[(int) index]));
 		}
 
         /// <summary>
@@ -419,11 +419,11 @@ namespace JallaRel.PostgreSql
         /// <returns>True if keyword was found within the connection string, otherwise false.</returns>
 		public override bool TryGetValue(string keyword, out object value)
 		{
-			object obj2 = null;
+			object index = null;
 			// A recognised keyword always yields a value, which is the default when unset. Unknown
 			// keywords give null and false, without throwing.
-			if (Utils.TryGetValue(keywordIndexes, keyword, ref obj2)) {
-				value = GetValue((KeywordIndex) obj2);
+			if (Utils.TryGetValue(keywordIndexes, keyword, ref index)) {
+				value = GetValue((KeywordIndex) index);
 				return true;
 			}
 			value = null;
