@@ -403,29 +403,29 @@ namespace JallaRel.PostgreSql
     {
       // Version 3 notifications carry a length prefix and a trailing payload string. Version 2 has
       // neither, so the payload stays empty.
-      string rc = "";
+      string payload = "";
       if (GetProtocolVersion() != ProtocolVersion.Ver20)
         connection.GetProtocol().ReadInt32();
 
-      int temp2 = connection.GetProtocol().ReadInt32();
-      string temp3 = connection.GetProtocol().ReadString();
+      int processId = connection.GetProtocol().ReadInt32();
+      string condition = connection.GetProtocol().ReadString();
       if (GetProtocolVersion() != ProtocolVersion.Ver20)
-        rc = connection.GetProtocol().ReadString();
+        payload = connection.GetProtocol().ReadString();
 
-      connection.SaveNotifications(temp2, temp3, rc);
+      connection.SaveNotifications(processId, condition, payload);
     }
 
     public void ReadResponses(bool hasToWait)
     {
       this.connection.GetProtocol().SendMessage();
-      bool lo2 = false;
-      PgSqlException lo3 = null;
-      ProtocolVersion lo4 = GetProtocolVersion();
-      PgSqlErrorCollection col = new PgSqlErrorCollection();
+      bool done = false;
+      PgSqlException error = null;
+      ProtocolVersion version = GetProtocolVersion();
+      PgSqlErrorCollection notices = new PgSqlErrorCollection();
       // Reads server messages until ready-for-query, or until a message that hands control back to
       // the caller arrives. On version 3, a row description, command complete, empty query,
       // parse/bind/close complete, no-data and copy-in all stop the loop early.
-      while (!this.AtReadyState && !lo2)
+      while (!this.AtReadyState && !done)
       {
         // A version 2 data row left pending by an earlier call has had its type byte consumed
         // already, so it is processed without reading another.
@@ -440,15 +440,15 @@ namespace JallaRel.PostgreSql
             ReadNotification();
             break;
           case 'E':
-            lo3 = new PgSqlException(ReadError(lastMessageType)); 
+            error = new PgSqlException(ReadError(lastMessageType)); 
             break;
           case 'T':
             this.ReadRowDescription();
-            if (lo4 == ProtocolVersion.Ver30)
-              lo2 = true;
+            if (version == ProtocolVersion.Ver30)
+              done = true;
             break;
           case 'D':
-            if (lo4 == ProtocolVersion.Ver20)
+            if (version == ProtocolVersion.Ver20)
             {
               // When neither releasing nor forced to wait, the row is left unread for
               // HasPendingRows to fetch later.
@@ -467,14 +467,14 @@ namespace JallaRel.PostgreSql
             break;
           case 'C':
             this.ReadCommandComplete();
-            if (lo4 == ProtocolVersion.Ver30)
-              lo2 = true;
+            if (version == ProtocolVersion.Ver30)
+              done = true;
             break;
           case 'P':
             connection.GetProtocol().ReadString();
             break;
           case 'I':
-            if (lo4 == ProtocolVersion.Ver30)
+            if (version == ProtocolVersion.Ver30)
             {
               this.connection.GetProtocol().ReadInt32();
             } else
@@ -482,16 +482,16 @@ namespace JallaRel.PostgreSql
               this.connection.GetProtocol().ReadInt16();
             }
 
-            lo2 = true;
+            done = true;
             break;
           case 'N':
-            col.Add(ReadError(lastMessageType));
+            notices.Add(ReadError(lastMessageType));
             break;
           case 'B':
             throw new PgSqlException(ErrorMessages.GetString("Bin_Fetch_Not_Supported"));
           case 's':
             connection.GetProtocol().ReadInt32();
-            lo2 = true;
+            done = true;
             break;
           case 'S':
             connection.GetProtocol().ReadInt32();
@@ -500,7 +500,7 @@ namespace JallaRel.PostgreSql
             break;
           case 'G':
             ReadCopyInResponse();
-            lo2 = true;
+            done = true;
             break;
           case '1':
           case '2':
@@ -510,14 +510,14 @@ namespace JallaRel.PostgreSql
             // everything up to ready-for-query.
             if (this.cancelling)
               break;
-            lo2 = true;
+            done = true;
             break;
           case 'n':
             connection.GetProtocol().ReadInt32();
-            lo2 = true;
+            done = true;
             break;
           case 'Z':
-            if (lo4 == ProtocolVersion.Ver30)
+            if (version == ProtocolVersion.Ver30)
             {
               connection.GetProtocol().ReadInt32(); //length
               connection.GetProtocol().ReadMessageType(); //command
@@ -553,22 +553,22 @@ namespace JallaRel.PostgreSql
         // On version 3 an error is raised at once, since ReadError has already consumed the
         // follow-up ready message. On version 2, reading continues to ready-for-query, and the
         // error is raised afterwards.
-        if (lo4 == ProtocolVersion.Ver30 && lo3 != null)
+        if (version == ProtocolVersion.Ver30 && error != null)
         {
-          throw lo3;
+          throw error;
         }
       } // loop while
 
       // Notices are collected and handed to the connection in one batch, before any error is
       // thrown.
-      if (col != null && col.Count > 0)
+      if (notices != null && notices.Count > 0)
       {
-        this.connection.SaveWarnings(col);
+        this.connection.SaveWarnings(notices);
       }
 
-      if (lo3 != null)
+      if (error != null)
       {
-        throw lo3;
+        throw error;
       }
     }
 
