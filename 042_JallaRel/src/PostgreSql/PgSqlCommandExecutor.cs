@@ -603,27 +603,27 @@ namespace JallaRel.PostgreSql
       // followed by the shared value buffer. For example, row 3 is at entries 6 and 7.
       if (this.compactRows)
       {
-        int lo1 = row * 2;
-        int[] indexes = (int [])this.RowData[lo1];
-        byte[] lo2 = (byte[])this.RowData[lo1 + 1];
+        int entry = row * 2;
+        int[] indexes = (int [])this.RowData[entry];
+        byte[] buffer = (byte[])this.RowData[entry + 1];
         ncBuf = indexes[col];
         // Lengths are stored after the offsets, fieldCount slots further on. With fieldCount = 4,
         // column 1's length is at index 5.
         len = indexes[col + this.fieldCount];
-        return lo2;
+        return buffer;
       } else
       {
         // Flat layout: one entry per cell in row-major order, with null for SQL NULL. For example,
         // row 2, column 1 with 3 columns is entry 7.
-        byte[] laData = (byte[])this.RowData[row * this.fieldCount + col];
-        if (laData == null)
+        byte[] data = (byte[])this.RowData[row * this.fieldCount + col];
+        if (data == null)
         {
           len = 0;
           return null;
         }
 
-        len = laData.Length;
-        return laData;
+        len = data.Length;
+        return data;
       }
     }
 
@@ -634,33 +634,33 @@ namespace JallaRel.PostgreSql
       if (this.RowData == null)
         return null;
 
-      byte[] laData = (byte[])this.RowData[row];
-      if (laData == null)
+      byte[] data = (byte[])this.RowData[row];
+      if (data == null)
       {
         len = 0;
         return null;
       }
 
-      len = laData.Length;
-      return laData;
+      len = data.Length;
+      return data;
     }
 
     public bool HasPendingRows()
     {
-      bool rc;
+      bool hasRows;
       if (GetProtocolVersion() == ProtocolVersion.Ver30)
-        rc = this.ReadProtocol3Response();
+        hasRows = this.ReadProtocol3Response();
       else
-        rc = ReadProtocol2Response();
+        hasRows = ReadProtocol2Response();
 
-      return rc;
+      return hasRows;
     }
 
     private PgSqlError ReadError(char messageType)
     {
-      String lo1 = string.Empty;
-      Severity temp2 = Severity.Error;
-      PgSqlError temp3 = null;
+      String message = string.Empty;
+      Severity severity = Severity.Error;
+      PgSqlError error = null;
 
       if (GetProtocolVersion() == ProtocolVersion.Ver30)
       {
@@ -670,81 +670,81 @@ namespace JallaRel.PostgreSql
         // are put back before the text is parsed.
         if (len == 1178686529)
         {
-          string[] temp = ("FATA" + connection.GetProtocol().ReadString()).Split(new char[] { ':' }, 2);
-          if (temp.Length == 2)
+          string[] parts = ("FATA" + connection.GetProtocol().ReadString()).Split(new char[] { ':' }, 2);
+          if (parts.Length == 2)
           {
-            temp2 = PgSqlTypeConverter.ParseSeverity(temp[0].Trim());
-            lo1 = temp[1].Trim();
+            severity = PgSqlTypeConverter.ParseSeverity(parts[0].Trim());
+            message = parts[1].Trim();
           } else
           {
-            lo1 = temp[0].Trim();
+            message = parts[0].Trim();
           }
 
-          return new PgSqlError(temp2, lo1);
+          return new PgSqlError(severity, message);
         }
         
-        string temp4 = string.Empty;
-        string temp5 = string.Empty;
-        string detail = string.Empty;
-        int col = 0;
-        string codeClass = string.Empty;
+        string code = string.Empty;
+        string detailMessage = string.Empty;
+        string hint = string.Empty;
+        int position = 0;
+        string where = string.Empty;
         string fileName = string.Empty;
         int sourceLine = 0;
         string routine = string.Empty;
 
-        char Identifier;
+        char fieldType;
         while (true)
         {
-          Identifier = this.connection.GetProtocol().ReadMessageType();
+          fieldType = this.connection.GetProtocol().ReadMessageType();
 
-          if (Identifier == 0)
+          if (fieldType == 0)
             break;
 
-          string temp = connection.GetProtocol().ReadString();
-          switch ((char)Identifier)
+          string value = connection.GetProtocol().ReadString();
+          switch ((char)fieldType)
           {
             case 'S':
-              temp2 = PgSqlTypeConverter.ParseSeverity(temp);
+              severity = PgSqlTypeConverter.ParseSeverity(value);
               break;
 
             case 'C':
-              temp4 = temp;
+              code = value;
               break;
              
             case 'M':
-              lo1 = temp;
+              message = value;
               break;
 
             case 'D':
-              temp5 = temp;
+              detailMessage = value;
               break;
              
             case 'H':
-              detail = temp;
+              hint = value;
               break;
             case 'P':
-              col = Int32.Parse(temp);
+              position = Int32.Parse(value);
               break;
  
             case 'W':
-              codeClass = temp;
+              where = value;
               break;
             case 'F':
-              fileName = temp;
+              fileName = value;
               break;
  
             case 'L':
-              sourceLine = Int32.Parse(temp);
+              sourceLine = Int32.Parse(value);
               break;
              
             case 'R':
-              routine = temp;
+              routine = value;
               break;
           }
         }
       
-        temp3 = new PgSqlError(temp2, temp4, lo1, temp5, detail, col, 
-                               codeClass, fileName, sourceLine, routine);
+        error = new PgSqlError(severity, code, message, detailMessage, hint, position, 
+                               where, fileName, sourceLine, routine);
         
         // After an error, a sync is sent and the resulting ready-for-query (type, length, status)
         // is consumed here. AtReadyState stays false.
@@ -758,22 +758,22 @@ namespace JallaRel.PostgreSql
         }
       } else  //Version20
       {
-        lo1 = this.connection.GetProtocol().ReadString();
-        string[] temp = lo1.Split(new char[] { ':' }, 2);
+        message = this.connection.GetProtocol().ReadString();
+        string[] parts = message.Split(new char[] { ':' }, 2);
       
-        if (temp.Length == 2)
+        if (parts.Length == 2)
         {
-          temp2 = PgSqlTypeConverter.ParseSeverity(temp[0].Trim());
-          lo1 = temp[1].Trim();
+          severity = PgSqlTypeConverter.ParseSeverity(parts[0].Trim());
+          message = parts[1].Trim();
         } else
         {
-          lo1 = temp[0].Trim();
+          message = parts[0].Trim();
         }
 
-        return new PgSqlError(temp2, lo1);
+        return new PgSqlError(severity, message);
       }
 
-      return temp3;
+      return error;
     }
 
     public bool ReadProtocol2Response()
