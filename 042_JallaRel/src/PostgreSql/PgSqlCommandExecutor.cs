@@ -779,8 +779,8 @@ namespace JallaRel.PostgreSql
     public bool ReadProtocol2Response()
     {
       string message = null;
-      char lo2;
-      bool rc = false;
+      char messageType;
+      bool hasRow = false;
 
       if (this.AtReadyState)
         return false;
@@ -788,11 +788,11 @@ namespace JallaRel.PostgreSql
       // The next message type is read only when rows are already buffered. Otherwise the pending
       // data row already found by ReadResponses is handled.
       if (HasRows())
-        lo2 = connection.GetProtocol().ReadMessageType();
+        messageType = connection.GetProtocol().ReadMessageType();
       else
-        lo2 = 'D';
+        messageType = 'D';
 
-      switch (lo2)
+      switch (messageType)
       {
         case 'E':
           message = connection.GetProtocol().ReadString();
@@ -800,29 +800,29 @@ namespace JallaRel.PostgreSql
           break;
         case 'P':
           connection.GetProtocol().ReadString();
-          lo2 = connection.GetProtocol().ReadMessageType();
+          messageType = connection.GetProtocol().ReadMessageType();
           this.ReadRowDescription();
-          lo2 = connection.GetProtocol().ReadMessageType();
-          if (lo2 == 'Z')
+          messageType = connection.GetProtocol().ReadMessageType();
+          if (messageType == 'Z')
             AtReadyState = true;
-          if (lo2 == 'C')
+          if (messageType == 'C')
           {
-            lo2 = connection.GetProtocol().ReadMessageType();
-            rc = false;
+            messageType = connection.GetProtocol().ReadMessageType();
+            hasRow = false;
           }
           break;
         case 'D':
           RowData.Clear();
           this.ReadDataRow(false);
           hasPendingDataRow = false;
-          rc = true;
+          hasRow = true;
           break;
         case 'C':
           this.ReadCommandComplete();
           // Reading continues after command complete so that the following message, usually
           // ready-for-query, is consumed.
           HasPendingRows();
-          rc = false;
+          hasRow = false;
           break;
         case 'Z':
           AtReadyState = true;
@@ -836,12 +836,12 @@ namespace JallaRel.PostgreSql
         throw new PgSqlException(message);
       }
 
-      return rc;
+      return hasRow;
     } 
 
     public bool ReadProtocol3Response()
     {
-      PgSqlException lo1 = null;
+      PgSqlException error = null;
 
       // After no-data, true is returned without reading, because nothing else is pending.
       if (this.lastMessageType == 's')
@@ -856,7 +856,7 @@ namespace JallaRel.PostgreSql
         switch (this.lastMessageType)
         {
           case 'E':
-            lo1 = new PgSqlException(ReadError(this.lastMessageType)); 
+            error = new PgSqlException(ReadError(this.lastMessageType)); 
             break;
           case 'Z':
             connection.GetProtocol().ReadInt32();
@@ -867,27 +867,27 @@ namespace JallaRel.PostgreSql
             throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
         }
         
-        if (lo1 != null)
+        if (error != null)
         {
-          throw lo1;
+          throw error;
         }
 
       } while (this.lastMessageType != 'Z');
 
-      bool rc = false;
+      bool hasRows = false;
       if (this.lastMessageType == 'Z')
       {
         // The result reflects only whether rows were buffered before ready-for-query.
         if (this.RowData.Count == 0)
-          rc = false;
+          hasRows = false;
         else
-          rc = true;
+          hasRows = true;
       } else
       {
-        rc = true;
+        hasRows = true;
       }
 
-      return rc;
+      return hasRows;
     }
 
     public ColumnDescriptor[] GetFieldDescriptors()
