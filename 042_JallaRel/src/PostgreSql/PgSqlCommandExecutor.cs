@@ -56,12 +56,12 @@ namespace JallaRel.PostgreSql
       // Flush and sync carry no body, so each is a type byte plus a big-endian length of 4 that
       // counts only itself.
       flushMessage[0] = (byte)'H';
-      Byte[] lo3 = BitConverter.GetBytes(IPAddress.HostToNetworkOrder((int)4));
-      System.Buffer.BlockCopy(lo3, 0, flushMessage, 1, 4);
+      Byte[] lengthBytes = BitConverter.GetBytes(IPAddress.HostToNetworkOrder(4));
+      System.Buffer.BlockCopy(lengthBytes, 0, flushMessage, 1, 4);
 
       syncMessage = new Byte[5];
       syncMessage[0] = (byte)'S';
-      System.Buffer.BlockCopy(lo3, 0, syncMessage, 1, 4);
+      System.Buffer.BlockCopy(lengthBytes, 0, syncMessage, 1, 4);
     }
 
     public PgSqlCommandExecutor(ProtocolConnection connection) : this(connection, (string) null, true) { }
@@ -136,12 +136,12 @@ namespace JallaRel.PostgreSql
 
     public PgSqlDataReader ExecuteReader()
     {
-      PgSqlDataReader lo4 = new PgSqlDataReader(this.connection, this);
+      PgSqlDataReader reader = new PgSqlDataReader(this.connection, this);
       if (this.connection.ProtocolVersion == ProtocolVersion.Ver30)
         this.PrepareStatement();
       this.SendBind();
-      lo4.Execute();
-      return lo4;
+      reader.Execute();
+      return reader;
     }
 
     public void PrepareStatement()
@@ -196,9 +196,9 @@ namespace JallaRel.PostgreSql
     {
       // The length counts itself (4), two null-terminated strings and the 2-byte parameter type
       // count, which is written as 0.
-      int lo1 = 4 + connection.GetProtocol().Encoding.GetByteCount(stmt) + 1 + connection.GetProtocol().Encoding.GetByteCount(sql) + 1 + 2;
+      int length = 4 + connection.GetProtocol().Encoding.GetByteCount(stmt) + 1 + connection.GetProtocol().Encoding.GetByteCount(sql) + 1 + 2;
       connection.GetProtocol().WriteMessageType('P');
-      connection.GetProtocol().WriteInt32(lo1);
+      connection.GetProtocol().WriteInt32(length);
       connection.GetProtocol().WriteString(stmt);
       connection.GetProtocol().WriteString(sql);
       connection.GetProtocol().WriteInt16((short)0);
@@ -223,24 +223,24 @@ namespace JallaRel.PostgreSql
     /// Sets each descriptor's format code to 1 (binary) or 0 (text). Returns true only when every
     /// descriptor uses binary, or when the array is null, so that a single shared code can be sent.
     /// </summary>
-    internal bool ResolveFormatCodes(ColumnDescriptor[] l)
+    internal bool ResolveFormatCodes(ColumnDescriptor[] descriptors)
     {
-      if (l == null)
+      if (descriptors == null)
         return true;
 
-      bool rc = true;
-      for (int i = 0; i < l.Length; i++)
+      bool allBinary = true;
+      for (int i = 0; i < descriptors.Length; i++)
       {
-        ColumnDescriptor lo3 = l[i];
-        if (PgSqlTypeMapper.NeedsStringConversion(lo3.Type))
+        ColumnDescriptor descriptor = descriptors[i];
+        if (PgSqlTypeMapper.NeedsStringConversion(descriptor.Type))
         {
-          rc = false;
-          lo3.FormatCode = 0;
+          allBinary = false;
+          descriptor.FormatCode = 0;
         }
         else
-          lo3.FormatCode = 1;
+          descriptor.FormatCode = 1;
       }
-      return rc;
+      return allBinary;
     }
 
     public void SendBind()
@@ -261,62 +261,62 @@ namespace JallaRel.PostgreSql
       if (GetProtocolVersion() != ProtocolVersion.Ver30)
         return;
 
-      int temp2 = 0;
-      int lo5 = (this.parameterValues == null) ? 0 : this.parameterValues.Length;
+      int valuesLength = 0;
+      int parameterCount = (this.parameterValues == null) ? 0 : this.parameterValues.Length;
       
-      bool ncPSet = ResolveFormatCodes(this.fieldDescriptors);
-      bool ncCSet = ResolveFormatCodes(this.parameterDescriptors);
+      bool fieldsAllBinary = ResolveFormatCodes(this.fieldDescriptors);
+      bool parametersAllBinary = ResolveFormatCodes(this.parameterDescriptors);
 
-      int lo1;
-      for (lo1 = 0; lo1 < lo5; lo1++)
+      int index;
+      for (index = 0; index < parameterCount; index++)
       {
-        int lo3;
-        if (this.parameterValues[lo1] == null)
+        int valueLength;
+        if (this.parameterValues[index] == null)
         {
           // A null parameter has only its 4-byte length, written as -1, with no data.
-          temp2 += 4;
+          valuesLength += 4;
         }
         else
         {
-          lo3 = 0;
-          lo3 = this.parameterValues[lo1].Length;
-          temp2 += 4 + lo3; 
+          valueLength = 0;
+          valueLength = this.parameterValues[index].Length;
+          valuesLength += 4 + valueLength; 
         }
       }
       
-      int lo4 = 4 + connection.GetProtocol().Encoding.GetByteCount(this.PortalName) + 1 + 
+      int length = 4 + connection.GetProtocol().Encoding.GetByteCount(this.PortalName) + 1 + 
              connection.GetProtocol().Encoding.GetByteCount(this.StatementName) + 1 + 
              2 + //parameter format codes count
              2 + //parameter values count
-             temp2 + //all parameter values length
+             valuesLength + //all parameter values length
              2; //result format codes count
 
       // With uniform formats, one count plus one code (2 bytes) stands for the whole list.
       // Otherwise there is one 2-byte code per entry.
-      lo4 += (ncCSet) ? 2 : lo5 * 2;
-      lo4 += (ncPSet) ? 2 : this.fieldDescriptors.Length * 2;
+      length += (parametersAllBinary) ? 2 : parameterCount * 2;
+      length += (fieldsAllBinary) ? 2 : this.fieldDescriptors.Length * 2;
       this.connection.GetProtocol().WriteMessageType('B');
-      this.connection.GetProtocol().WriteInt32(lo4);
+      this.connection.GetProtocol().WriteInt32(length);
       this.connection.GetProtocol().WriteString(this.PortalName);
       this.connection.GetProtocol().WriteString(this.StatementName);
-      WriteFormatCodes(ncCSet, this.parameterDescriptors);
-      this.connection.GetProtocol().WriteInt16((short)lo5);
-      for (int lo2 = 0; lo2 < lo5; lo2++)
+      WriteFormatCodes(parametersAllBinary, this.parameterDescriptors);
+      this.connection.GetProtocol().WriteInt16((short)parameterCount);
+      for (int i = 0; i < parameterCount; i++)
       {
-        byte[] laData = this.parameterValues[lo2];
-        if (laData != null)
+        byte[] value = this.parameterValues[i];
+        if (value != null)
         {
-          this.connection.GetProtocol().WriteInt32(laData.Length);
-          this.connection.GetProtocol().WriteBytes(laData);
+          this.connection.GetProtocol().WriteInt32(value.Length);
+          this.connection.GetProtocol().WriteBytes(value);
         } else
           this.connection.GetProtocol().WriteInt32((int)-1);
       }
-      WriteFormatCodes(ncPSet, this.fieldDescriptors);
+      WriteFormatCodes(fieldsAllBinary, this.fieldDescriptors);
 
       SendFlush();
     }
 
-    private void WriteFormatCodes(bool allSame, ColumnDescriptor[] l)
+    private void WriteFormatCodes(bool allSame, ColumnDescriptor[] descriptors)
     {
       if (allSame)
       {
@@ -325,13 +325,13 @@ namespace JallaRel.PostgreSql
         connection.GetProtocol().WriteInt16((short)1);
       } else
       {
-        if (l == null)
+        if (descriptors == null)
           throw new PgSqlException("Error: SendFormatCodes");
 
-        this.connection.GetProtocol().WriteInt16((short)l.Length);
-        for (int i = 0; i < l.Length; i++)
+        this.connection.GetProtocol().WriteInt16((short)descriptors.Length);
+        for (int i = 0; i < descriptors.Length; i++)
         {
-          this.connection.GetProtocol().WriteInt16(l[i].FormatCode);
+          this.connection.GetProtocol().WriteInt16(descriptors[i].FormatCode);
         }
       }
     }
@@ -339,9 +339,9 @@ namespace JallaRel.PostgreSql
     public void SendExecute(bool sync, int batchSize)
     {
       this.connection.GetProtocol().SetReadTimeout(this.timeout * 1000);
-      int lo1 = 4 + this.connection.GetProtocol().Encoding.GetByteCount(this.PortalName) + 1 + 4;
+      int length = 4 + this.connection.GetProtocol().Encoding.GetByteCount(this.PortalName) + 1 + 4;
       connection.GetProtocol().WriteMessageType('E');
-      connection.GetProtocol().WriteInt32(lo1);
+      connection.GetProtocol().WriteInt32(length);
       connection.GetProtocol().WriteString(this.PortalName);
       connection.GetProtocol().WriteInt32(batchSize);
       SendFlush();
@@ -374,13 +374,13 @@ namespace JallaRel.PostgreSql
       if (sql == null)
         return;
 
-      ProtocolStream lo1 = this.connection.GetProtocol();
+      ProtocolStream stream = this.connection.GetProtocol();
       this.AtReadyState = false;
-      int num = 5 + lo1.Encoding.GetByteCount(sql) + 1;
-      lo1.WriteMessageType('C');
-      lo1.WriteInt32(num);
-      lo1.WriteMessageType('S');
-      lo1.WriteString(sql);
+      int num = 5 + stream.Encoding.GetByteCount(sql) + 1;
+      stream.WriteMessageType('C');
+      stream.WriteInt32(num);
+      stream.WriteMessageType('S');
+      stream.WriteString(sql);
       SendFlush();
     }
 
@@ -389,13 +389,13 @@ namespace JallaRel.PostgreSql
       if (sql == null)
         return;
 
-      ProtocolStream lo1 = this.connection.GetProtocol();
+      ProtocolStream stream = this.connection.GetProtocol();
       this.AtReadyState = false;
-      int num = 5 + lo1.Encoding.GetByteCount(sql) + 1;
-      lo1.WriteMessageType('C');
-      lo1.WriteInt32(num);
-      lo1.WriteMessageType('P');
-      lo1.WriteString(sql);
+      int num = 5 + stream.Encoding.GetByteCount(sql) + 1;
+      stream.WriteMessageType('C');
+      stream.WriteInt32(num);
+      stream.WriteMessageType('P');
+      stream.WriteString(sql);
       SendFlush();
     }
 
@@ -998,17 +998,17 @@ namespace JallaRel.PostgreSql
       if (this.GetProtocolVersion() == ProtocolVersion.Ver30)
       {
         connection.GetProtocol().ReadInt32(); //command length!
-        byte ba = (byte)connection.GetProtocol().ReadMessageType(); //field format
+        byte format = (byte)connection.GetProtocol().ReadMessageType(); //field format
 
-        if (ba == 1) //binary
+        if (format == 1) //binary
         {
           throw new InvalidOperationException("Copying data in binary format dise not supported."); 
         }
 
-        // nc fields and their format codes
-        int nc = connection.GetProtocol().ReadInt16();
-        Int16[] fields = new Int16[nc];
-        for (int i = 0; i < nc; i++)
+        // formatCount fields and their format codes
+        int formatCount = connection.GetProtocol().ReadInt16();
+        Int16[] fields = new Int16[formatCount];
+        for (int i = 0; i < formatCount; i++)
         {
           fields[i] = connection.GetProtocol().ReadInt16();
         }
@@ -1118,32 +1118,32 @@ namespace JallaRel.PostgreSql
       // The message length includes its own 4 bytes and the 2-byte column count, so the remainder
       // is the row payload. For example, a length of 26 leaves 20 bytes.
       int len = (int)(connection.GetProtocol().ReadInt32() - 6);
-      int nc = connection.GetProtocol().ReadInt16();
+      int columnCount = connection.GetProtocol().ReadInt16();
 
-      if (len < 0 || nc < 0)
+      if (len < 0 || columnCount < 0)
         throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
 
       // Rows with more than two columns are stored in the compact two-entry form. This must agree
       // with compactRows, which is set in ReadRowDescription from the same fieldCount > 2 test. If
       // the two disagree, row indexing breaks.
-      if (nc > 2) //do not perform any optimization for nc = 2
+      if (columnCount > 2) //do not perform any optimization for columnCount = 2
       {
-        byte[] recBuf = connection.GetProtocol().ReadBytes(len);
-        SplitRowData(recBuf, nc, RowData);
+        byte[] record = connection.GetProtocol().ReadBytes(len);
+        SplitRowData(record, columnCount, RowData);
       } else
       {
-        for (int i = 0; i < nc; i++)
+        for (int i = 0; i < columnCount; i++)
         {
-          int ncLen = connection.GetProtocol().ReadInt32();
+          int valueLength = connection.GetProtocol().ReadInt32();
           byte[] data = null;
-          if (ncLen < -1)
+          if (valueLength < -1)
             throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
-          if (ncLen == -1)
+          if (valueLength == -1)
           {
             RowData.Add(data);
           } else
           {
-            data = connection.GetProtocol().ReadBytes(ncLen);
+            data = connection.GetProtocol().ReadBytes(valueLength);
             RowData.Add(data);
           }
         }
@@ -1153,13 +1153,13 @@ namespace JallaRel.PostgreSql
     private void ReadParameterDescription()
     {
       int len = connection.GetProtocol().ReadInt32();// read length
-      int nc = connection.GetProtocol().ReadInt16();
+      int count = connection.GetProtocol().ReadInt16();
 
-      if (nc < 0)
+      if (count < 0)
         throw new PgSqlException(ErrorMessages.GetString("Unexpected_Server_Response"));
 
-      parameterDescriptors = new ColumnDescriptor[nc];
-      for (int i = 0; i < nc; i++)
+      parameterDescriptors = new ColumnDescriptor[count];
+      for (int i = 0; i < count; i++)
       {
         parameterDescriptors[i] = new ColumnDescriptor();
         parameterDescriptors[i].Type = (int)PgSqlTypeMapper.ResolveSqlType(connection.GetProtocol().ReadInt32(), true);
@@ -1183,26 +1183,26 @@ namespace JallaRel.PostgreSql
       fieldDescriptors = new ColumnDescriptor[fieldCount];
       for (int i = 0; i < fieldCount; i++)
       {
-        ColumnDescriptor lo1 = new ColumnDescriptor();
-        lo1.Name = connection.GetProtocol().ReadString();
+        ColumnDescriptor descriptor = new ColumnDescriptor();
+        descriptor.Name = connection.GetProtocol().ReadString();
         if (GetProtocolVersion() == ProtocolVersion.Ver30)
         {
-          lo1.TableOid = connection.GetProtocol().ReadInt32();
-          lo1.ColumnNumber = connection.GetProtocol().ReadInt16();
+          descriptor.TableOid = connection.GetProtocol().ReadInt32();
+          descriptor.ColumnNumber = connection.GetProtocol().ReadInt16();
         }
 
-        lo1.TypeOid = connection.GetProtocol().ReadInt32();
-        lo1.Type = (int)PgSqlTypeMapper.ResolveSqlType(lo1.TypeOid, true);
-        lo1.TypeSize = connection.GetProtocol().ReadInt16();
-        lo1.TypeModifier = connection.GetProtocol().ReadInt32();
+        descriptor.TypeOid = connection.GetProtocol().ReadInt32();
+        descriptor.Type = (int)PgSqlTypeMapper.ResolveSqlType(descriptor.TypeOid, true);
+        descriptor.TypeSize = connection.GetProtocol().ReadInt16();
+        descriptor.TypeModifier = connection.GetProtocol().ReadInt32();
         if (GetProtocolVersion() == ProtocolVersion.Ver30)
         {
-          lo1.FormatCode = connection.GetProtocol().ReadInt16();
+          descriptor.FormatCode = connection.GetProtocol().ReadInt16();
           // The format code the server sent is replaced right away by the locally chosen one.
           // Binary (1) is used unless the type needs string conversion.
-          lo1.FormatCode = (short)((!PgSqlTypeMapper.NeedsStringConversion(lo1.Type)) ? 1 : 0);
+          descriptor.FormatCode = (short)((!PgSqlTypeMapper.NeedsStringConversion(descriptor.Type)) ? 1 : 0);
         }
-        fieldDescriptors[i] = lo1;
+        fieldDescriptors[i] = descriptor;
       }
       // There is one null-bitmap bit per column, rounded up to whole bytes. For example, 9 columns
       // need 2 bytes.
@@ -1231,12 +1231,12 @@ namespace JallaRel.PostgreSql
 
     public ArrayList CopyRowValues()
     {
-      ArrayList lo1 = new ArrayList();
-      string[] lo2 = new string[RowData.Count];
+      ArrayList values = new ArrayList();
+      string[] rows = new string[RowData.Count];
 
-      RowData.CopyTo(lo2, 0);
-      lo1.AddRange(lo2);
-      return lo1;
+      RowData.CopyTo(rows, 0);
+      values.AddRange(rows);
+      return values;
     }
 
     public ProtocolConnection GetConnection()
