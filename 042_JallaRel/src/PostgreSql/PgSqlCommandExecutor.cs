@@ -278,7 +278,6 @@ namespace JallaRel.PostgreSql
         }
         else
         {
-          valueLength = 0;
           valueLength = this.parameterValues[index].Length;
           valuesLength += 4 + valueLength; 
         }
@@ -309,7 +308,7 @@ namespace JallaRel.PostgreSql
           this.connection.GetProtocol().WriteInt32(value.Length);
           this.connection.GetProtocol().WriteBytes(value);
         } else
-          this.connection.GetProtocol().WriteInt32((int)-1);
+          this.connection.GetProtocol().WriteInt32(-1);
       }
       WriteFormatCodes(fieldsAllBinary, this.fieldDescriptors);
 
@@ -1050,7 +1049,7 @@ namespace JallaRel.PostgreSql
         } else
         {
           // Version 2 value lengths include their own 4 bytes. Negative results are clamped to 0.
-          int len = (int)(connection.GetProtocol().ReadInt32() - 4);
+          int len = connection.GetProtocol().ReadInt32() - 4;
           if (len < 0)
             len = 0;
 
@@ -1117,7 +1116,7 @@ namespace JallaRel.PostgreSql
     {
       // The message length includes its own 4 bytes and the 2-byte column count, so the remainder
       // is the row payload. For example, a length of 26 leaves 20 bytes.
-      int len = (int)(connection.GetProtocol().ReadInt32() - 6);
+      int len = connection.GetProtocol().ReadInt32() - 6;
       int columnCount = connection.GetProtocol().ReadInt16();
 
       if (len < 0 || columnCount < 0)
