@@ -24,11 +24,11 @@ public partial class UserMapPath : IHttpModule
         // at the start gives 0, so both are skipped.
         if (pos > 0)
         {
-            string path1 = path.Substring(0, pos - 1);
+            string beforeTilde = path.Substring(0, pos - 1);
             // The second part keeps the tilde as its first character.
-            string path2 = path.Substring(pos);
+            string fromTilde = path.Substring(pos);
             // Both parts are HTML-encoded so path text is written as plain text, not markup.
-            context.Response.Write(HttpUtility.HtmlEncode(path1) + " : " + HttpUtility.HtmlEncode(path2));
+            context.Response.Write(HttpUtility.HtmlEncode(beforeTilde) + " : " + HttpUtility.HtmlEncode(fromTilde));
         }
     }
 

@@ -62,12 +62,12 @@ namespace Dorbevel
 			if (SourceVisible) _b.Text = "Hide Source";
 		}
 
-		protected override void Render(HtmlTextWriter hw32)
+		protected override void Render(HtmlTextWriter writer)
 		{
 			// This throws even when the source is hidden, so SourceFile must be set for the page
 			// to render.
 			if (_srcfile == null) throw new Exception("No SourceFile specified");
-			base.Render(hw32);
+			base.Render(writer);
 			if (SourceVisible)
 			{
 				StreamReader mySr;
@@ -80,16 +80,16 @@ namespace Dorbevel
 				mySr = File.OpenText(MapToPath);
 
 				string InputLine = mySr.ReadLine();
-				hw32.RenderBeginTag("pre");
+				writer.RenderBeginTag("pre");
 				while (InputLine != null)
 				{
-					hw32.Write(EncodeLine(InputLine));
+					writer.Write(EncodeLine(InputLine));
 					// The line break is written outside the encoded text, so each source line
 					// keeps its own row.
-					hw32.Write("<br />");
+					writer.Write("<br />");
 					InputLine = mySr.ReadLine();
 				}
-				hw32.RenderEndTag();
+				writer.RenderEndTag();
 				mySr.Close();
 			}
 		}
