@@ -39,9 +39,9 @@ public class YourWebService : WebService
         var ds = new System.Data.DataSet();
         try
         {
-            object conn = "server=localhost;database=Northwind;UID=sa;PWD=<password>;Connect Timeout=30";
-            var sqlConnection1 = new System.Data.SqlClient.SqlConnection(Microsoft.VisualBasic.CompilerServices.StringType.FromObject(conn));
-            var da = new System.Data.SqlClient.SqlDataAdapter(strSQL, sqlConnection1);
+            string conn = "server=localhost;database=Northwind;UID=sa;PWD=<password>;Connect Timeout=30";
+            var connection = new System.Data.SqlClient.SqlConnection(conn);
+            var da = new System.Data.SqlClient.SqlDataAdapter(strSQL, connection);
             da.Fill(ds, strSQL);
         }
         catch (Exception _ex)
