@@ -117,14 +117,14 @@ namespace WebApp {
 
                 // The trailing space is needed: joined, this gives "select * from tblUsers order
                 // by UserName ASC".
-                object strSQLCustomer = "select * from tblUsers ";
+                string strSQLCustomer = "select * from tblUsers ";
 
                 strSQLCustomer = strSQLCustomer + "order by UserName ASC";
                 // The connection string comes from the appSettings key "cons".
                 MyConnection = new SqlConnection(ConfigurationSettings.AppSettings["cons"]);
                 try {
                     MyConnection.Open();
-                    MyCommand = new SqlCommand(Convert.ToString(strSQLCustomer), MyConnection);
+                    MyCommand = new SqlCommand(strSQLCustomer, MyConnection);
                     MyReader = MyCommand.ExecuteReader();
                     // The data source is a live reader, so DataBind must read it before the connection
                     // closes below.
@@ -142,13 +142,13 @@ namespace WebApp {
         }
 
         private void Select1_ServerChange(object sender, System.EventArgs e) {
-            object i = 0;
+            int i = 0;
             string script = "";
 
             // The loop runs from index 0 to Count - 1 inclusive, so an empty list shows nothing.
-            for (i = 0; Convert.ToInt32(i) <= Convert.ToInt32((Select1.Items.Count - 1)); i = Convert.ToInt32(i) + 1) {
+            for (i = 0; i <= Select1.Items.Count - 1; i++) {
                 // One box per item, in list order, showing that item's Selected flag.
-                script = script + "alert('" + Convert.ToString(Select1.Items[Convert.ToInt32(i)].Selected) + "');";
+                script = script + "alert('" + Convert.ToString(Select1.Items[i].Selected) + "');";
             }
             if (script.Length > 0) {
                 this.RegisterStartupScript("Select1Selected", "<script>" + script + "</script>");
