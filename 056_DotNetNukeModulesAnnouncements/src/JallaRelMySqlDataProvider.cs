@@ -78,7 +78,7 @@ namespace DotNetNuke.Modules.Announcements
         {
             // Arguments are bound by position, so this order must match the stored procedure's
             // parameter list; reordering silently writes values into the wrong columns.
-            object[] args = new object[7] { (object)ModuleId, (object)UserName, (object)Title, (object)URL, GetNull(ExpireDate), (object)Description, GetNull(ViewOrder) };
+            object[] args = new object[7] { ModuleId, UserName, Title, URL, GetNull(ExpireDate), Description, GetNull(ViewOrder) };
             // The procedure name is owner plus qualifier plus base name, e.g. "" + "dnn_" +
             // "AddAnnouncement"; the scalar it returns is taken as the new item id.
             return Convert.ToInt32(MySqlHelper.ExecuteScalar(ConnectionString, DatabaseOwner + ObjectQualifier + "AddAnnouncement", args));
@@ -86,20 +86,20 @@ namespace DotNetNuke.Modules.Announcements
 
         public override void DeleteAnnouncement(int ItemId)
         {
-            object[] args = new object[1] { (object)ItemId };
+            object[] args = new object[1] { ItemId };
             MySqlHelper.ExecuteNonQuery(ConnectionString, DatabaseOwner + ObjectQualifier + "DeleteAnnouncement", args);
         }
 
         public override IDataReader GetAnnouncement(int ItemId, int ModuleId)
         {
-            object[] args = new object[2] { (object)ItemId, (object)ModuleId };
+            object[] args = new object[2] { ItemId, ModuleId };
             // The caller owns the returned reader and must close it to release the connection.
             return MySqlHelper.ExecuteReader(ConnectionString, DatabaseOwner + ObjectQualifier + "GetAnnouncement", args);
         }
 
         public override IDataReader GetAnnouncements(int ModuleId)
         {
-            object[] args = new object[1] { (object)ModuleId };
+            object[] args = new object[1] { ModuleId };
             return MySqlHelper.ExecuteReader(ConnectionString, DatabaseOwner + ObjectQualifier + "GetAnnouncements", args);
         }
 
@@ -107,7 +107,7 @@ namespace DotNetNuke.Modules.Announcements
         {
             // Same positional order as the add procedure, with ItemId in the first slot instead of
             // ModuleId.
-            object[] args = new object[7] { (object)ItemId, (object)UserName, (object)Title, (object)URL, GetNull(ExpireDate), (object)Description, GetNull(ViewOrder) };
+            object[] args = new object[7] { ItemId, UserName, Title, URL, GetNull(ExpireDate), Description, GetNull(ViewOrder) };
             MySqlHelper.ExecuteNonQuery(ConnectionString, DatabaseOwner + ObjectQualifier + "UpdateAnnouncement", args);
         }
 
