@@ -49,9 +49,9 @@ namespace MyWebServices
 		    
 			try
 			{
-				 object strConn = ConfigurationSettings.AppSettings["conn"];
+				 string strConn = ConfigurationSettings.AppSettings["conn"];
 	            
-				 SqlConnection objConn = new SqlConnection(Conversions.ToString(strConn));
+				 SqlConnection objConn = new SqlConnection(strConn);
 	            
 				 SqlDataAdapter objAdapter = new SqlDataAdapter(strSQL, objConn);
 				 objAdapter.Fill(ds, strSQL);
