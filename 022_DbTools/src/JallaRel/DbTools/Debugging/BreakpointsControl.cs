@@ -257,19 +257,19 @@ namespace JallaRel.DbTools.Debugging
         /// </summary>
         private void UpdateState()
         {
-            bool flag = true;
+            bool noneEnabled = true;
             foreach (IBreakpoint breakpoint in breakpointManager)
             {
                 if (breakpoint.Enabled)
                 {
-                    flag = false;
+                    noneEnabled = false;
                     break;
                 }
             }
             // The hint doubles as the toggle state: it reads "enable all" only when no breakpoint
             // is enabled, and miEnableAllBreakpoints_ItemClick compares against it to decide which
             // way to switch. Changing either string source breaks the toggle.
-            miEnableAllBreakpoints.Hint = (flag ? StringsRes.EnableAllBreakpoints : StringsRes.DisableAllBreakpoints);
+            miEnableAllBreakpoints.Hint = (noneEnabled ? StringsRes.EnableAllBreakpoints : StringsRes.DisableAllBreakpoints);
         }
 
         /// <summary>
