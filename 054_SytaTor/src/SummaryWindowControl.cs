@@ -281,7 +281,7 @@ using JallaRel.DbTools.Controls;
             JallaRel.DbTools.INode node = null;
 
             nodeText = null;
-            bool flag = false;
+            bool objectChanged = false;
 
             // A summary needs exactly one selected node and an open current connection. Any other
             // selection clears summaryObject.
@@ -296,13 +296,13 @@ using JallaRel.DbTools.Controls;
                 if (summaryObject != node.NodeObject)
                 {
                     summaryObject = node.NodeObject as Devart.SytaTor.ISummaryObject;
-                    flag = true;
+                    objectChanged = true;
                 }
             }
             else
                 summaryObject = null;
 
-            if (ServiceManager.Connections.CurrentConnection != null && (flag || refreshRequired))
+            if (ServiceManager.Connections.CurrentConnection != null && (objectChanged || refreshRequired))
             {
                 // Leaves refreshRequired set and marks a pending update, so the work is redone on
                 // the next visible paint.
@@ -315,12 +315,12 @@ using JallaRel.DbTools.Controls;
                 refreshRequired = false;
 
                 // Objects without a summary type use the text editor, and all others use the grid.
-                bool flag2 = summaryObject == null || summaryObject.SummaryType == SummaryType.None;
+                bool useTextEditor = summaryObject == null || summaryObject.SummaryType == SummaryType.None;
 
-                summaryEditor.Visible = flag2;
-                summaryGrid.Visible = !flag2;
+                summaryEditor.Visible = useTextEditor;
+                summaryGrid.Visible = !useTextEditor;
 
-                contentsView = flag2 ? (IRecordContentsView)summaryEditor : summaryGrid;
+                contentsView = useTextEditor ? (IRecordContentsView)summaryEditor : summaryGrid;
 
                 StartSummaryOperation(contentsView, ServiceManager.Connections.CurrentConnection.ConnectionSupport);
 
