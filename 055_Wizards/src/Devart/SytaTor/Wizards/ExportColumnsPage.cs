@@ -65,15 +65,15 @@ namespace Devart.SytaTor.Wizards
             DataExportWizard dataExportWizard = (DataExportWizard)Wizard;
             // For these formats the type of each column is not editable, and the format strings
             // tab is hidden.
-            bool flag = dataExportWizard.ExportFormat == ExportFormat.Dbf ||
+            bool fixedTypes = dataExportWizard.ExportFormat == ExportFormat.Dbf ||
                         dataExportWizard.ExportFormat == ExportFormat.Excel ||
                         dataExportWizard.ExportFormat == ExportFormat.Odbc ||
                         dataExportWizard.ExportFormat == ExportFormat.Access ||
                         dataExportWizard.ExportFormat == ExportFormat.Xml;
             // This overrides the AllowEdit = true set in InitGrid, so it has to run on every load,
             // not only once.
-            this.columnsView.Columns["DataType"].OptionsColumn.AllowEdit = !flag;
-            if (flag)
+            this.columnsView.Columns["DataType"].OptionsColumn.AllowEdit = !fixedTypes;
+            if (fixedTypes)
             {
                 // The Contains checks make removing and re-adding the tab idempotent across
                 // repeated loads and format switches.
