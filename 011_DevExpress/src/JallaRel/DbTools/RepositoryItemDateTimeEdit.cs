@@ -303,7 +303,7 @@ namespace JallaRel.DbTools
     /// <summary>
     /// True while Tab has moved key input to the time editor; each Tab toggles it.
     /// </summary>
-    bool flag = false;
+    bool inTimeEditor = false;
 
     public PopupDateTimeEditForm(DateTimeEdit ownerEdit) : base(ownerEdit)
     {
@@ -371,10 +371,10 @@ namespace JallaRel.DbTools
     {
       if (e.KeyCode == Keys.Tab)
       {
-        flag = !flag;
+        inTimeEditor = !inTimeEditor;
         e.Handled = true;
       }
-      else if (flag == true)
+      else if (inTimeEditor)
       {
         time.ProcessKeyDown(e);
         e.Handled = true;
