@@ -335,5 +335,5 @@ namespace JallaRel.Odac {
         }
     }
 
-    // TNotifyRowChange.cl stands once, in OraClasses.2.cs.
+    // TNotifyRowChange.cl stands once, in OraClasses.ClassReferences.cs.
 }
