@@ -42,25 +42,25 @@ namespace JallaRel.Odac
             {
                 // Capacity of the output buffer for the directory alias. On return the same cell
                 // holds the length actually written.
-                ushort num = 50;
-                IntPtr ptr = MemUtils.OrdinalToPtr(ref num);
-                IntPtr p = MemUtils.AllocString(ref Value, num);
+                ushort length = 50;
+                IntPtr lengthPtr = MemUtils.OrdinalToPtr(ref length);
+                IntPtr p = MemUtils.AllocString(ref Value, length);
                 try
                 {
-                    OraCall.Check(OraCall.OCILobFileGetName(base.hOCIEnv, OraCall.hOCIError, base.hLobLocator, p, ptr, IntPtr.Zero, IntPtr.Zero), IntPtr.Zero);
+                    OraCall.Check(OraCall.OCILobFileGetName(base.hOCIEnv, OraCall.hOCIError, base.hLobLocator, p, lengthPtr, IntPtr.Zero, IntPtr.Zero), IntPtr.Zero);
                 }
                 finally
                 {
-                    MemUtils.PtrToOrdinal(ptr, ref num);
+                    MemUtils.PtrToOrdinal(lengthPtr, ref length);
                     // A reported length of 1 whose only byte is zero counts as an empty string.
                     // This stops the result from carrying a terminator character.
-                    if ((num == 1) && (Marshal.ReadByte(p) == 0))
+                    if ((length == 1) && (Marshal.ReadByte(p) == 0))
                     {
-                        num = 0;
+                        length = 0;
                     }
-                    // Converts only the first num bytes as ANSI text, so no trailing terminator or
+                    // Converts only the first length bytes as ANSI text, so no trailing terminator or
                     // buffer padding is included.
-                    Value = Marshal.PtrToStringAnsi(p, num);
+                    Value = Marshal.PtrToStringAnsi(p, length);
                     MemUtils.FreeString(p);
                 }
             }
@@ -73,8 +73,8 @@ namespace JallaRel.Odac
 
         internal void SetFileDir(string Value)
         {
-            ushort num;
-            ushort num2;
+            ushort dirLength;
+            ushort nameLength;
             this.CheckAlloc();
             // Snapshots the old location only once per rollback cycle. A later change before
             // Commit or Cancel keeps the first saved values.
@@ -87,28 +87,26 @@ namespace JallaRel.Odac
             // An empty or null directory is passed with length 1 rather than 0.
             if (string.IsNullOrEmpty(Value))
             {
-                num = 1;
+                dirLength = 1;
             }
             else
             {
-                string textString = Value;
-                num = (textString != null) ? ((ushort) textString.Length) : ((ushort) 0);
+                dirLength = (Value != null) ? ((ushort) Value.Length) : ((ushort) 0);
             }
             // Setting the name API replaces both parts together, so the current file name is read
             // back and passed again unchanged.
-            string textString2 = this.FileName;
-            if (string.IsNullOrEmpty(textString2))
+            string fileName = this.FileName;
+            if (string.IsNullOrEmpty(fileName))
             {
-                num2 = 1;
+                nameLength = 1;
             }
             else
             {
-                string str2 = textString2;
-                num2 = (str2 != null) ? ((ushort) str2.Length) : ((ushort) 0);
+                nameLength = (fileName != null) ? ((ushort) fileName.Length) : ((ushort) 0);
             }
             // Writes through the locator pointer (phLobLocator), not the locator value, since the
             // call may update the locator itself.
-            OraCall.Check(OraCall.OCILobFileSetName(this.hOCIEnv, OraCall.hOCIError, this.phLobLocator, Value, num, textString2, num2), IntPtr.Zero);
+            OraCall.Check(OraCall.OCILobFileSetName(this.hOCIEnv, OraCall.hOCIError, this.phLobLocator, Value, dirLength, fileName, nameLength), IntPtr.Zero);
         }
 
         internal string GetFileName()
@@ -118,22 +116,22 @@ namespace JallaRel.Odac
             {
                 // Capacity of the output buffer for the file name. On return the same cell holds
                 // the length actually written.
-                ushort num = 50;
-                IntPtr ptr = MemUtils.OrdinalToPtr(ref num);
-                IntPtr p = MemUtils.AllocString(ref Value, num);
+                ushort length = 50;
+                IntPtr lengthPtr = MemUtils.OrdinalToPtr(ref length);
+                IntPtr p = MemUtils.AllocString(ref Value, length);
                 try
                 {
-                    OraCall.Check(OraCall.OCILobFileGetName(base.hOCIEnv, OraCall.hOCIError, base.hLobLocator, IntPtr.Zero, IntPtr.Zero, p, ptr), IntPtr.Zero);
+                    OraCall.Check(OraCall.OCILobFileGetName(base.hOCIEnv, OraCall.hOCIError, base.hLobLocator, IntPtr.Zero, IntPtr.Zero, p, lengthPtr), IntPtr.Zero);
                 }
                 finally
                 {
-                    MemUtils.PtrToOrdinal(ptr, ref num);
+                    MemUtils.PtrToOrdinal(lengthPtr, ref length);
                     // A reported length of 1 whose only byte is zero counts as an empty file name.
-                    if ((num == 1) && (Marshal.ReadByte(p) == 0))
+                    if ((length == 1) && (Marshal.ReadByte(p) == 0))
                     {
-                        num = 0;
+                        length = 0;
                     }
-                    Value = Marshal.PtrToStringAnsi(p, num);
+                    Value = Marshal.PtrToStringAnsi(p, length);
                     MemUtils.FreeString(p);
                 }
             }
@@ -146,8 +144,8 @@ namespace JallaRel.Odac
 
         internal void SetFileName(string Value)
         {
-            ushort num;
-            ushort num2;
+            ushort nameLength;
+            ushort dirLength;
             this.CheckAlloc();
             // Snapshots the old location once before the first change while rollback is enabled.
             if (this.FNeedRollback && !this.CanRollback)
@@ -156,25 +154,23 @@ namespace JallaRel.Odac
             }
             if (string.IsNullOrEmpty(Value))
             {
-                num = 1;
+                nameLength = 1;
             }
             else
             {
-                string textString = Value;
-                num = (textString != null) ? ((ushort) textString.Length) : ((ushort) 0);
+                nameLength = (Value != null) ? ((ushort) Value.Length) : ((ushort) 0);
             }
             // The directory is read back and passed again so that only the file name changes.
-            string textString2 = this.FileDir;
-            if (string.IsNullOrEmpty(textString2))
+            string fileDir = this.FileDir;
+            if (string.IsNullOrEmpty(fileDir))
             {
-                num2 = 1;
+                dirLength = 1;
             }
             else
             {
-                string str = textString2;
-                num2 = (str != null) ? ((ushort) str.Length) : ((ushort) 0);
+                dirLength = (fileDir != null) ? ((ushort) fileDir.Length) : ((ushort) 0);
             }
-            OraCall.Check(OraCall.OCILobFileSetName(this.hOCIEnv, OraCall.hOCIError, this.phLobLocator, textString2, num2, Value, num), IntPtr.Zero);
+            OraCall.Check(OraCall.OCILobFileSetName(this.hOCIEnv, OraCall.hOCIError, this.phLobLocator, fileDir, dirLength, Value, nameLength), IntPtr.Zero);
         }
 
         /// <summary>
@@ -359,26 +355,26 @@ namespace JallaRel.Odac
         /// </summary>
         public bool Exists()
         {
-            int num;
-            bool flag = false;
-            int num2 = 0;
+            int status;
+            bool result = false;
+            int fileExists = 0;
             if ((base.hLobLocator != IntPtr.Zero) && this.IsInit())
             {
                 this.CheckSession();
                 if (!string.IsNullOrEmpty(this.FileName))
                 {
-                    num = OraCall.OCILobFileExists(this.FSvcCtx, OraCall.hOCIError, base.hLobLocator, ref num2);
-                    if (num == 0)
+                    status = OraCall.OCILobFileExists(this.FSvcCtx, OraCall.hOCIError, base.hLobLocator, ref fileExists);
+                    if (status == OraCall.OCI_SUCCESS)
                     {
-                        flag = num2 != 0;
+                        result = fileExists != 0;
                     }
-                    else if (OraCall.GetOraError(num, IntPtr.Zero) != 22285)
+                    else if (OraCall.GetOraError(status, IntPtr.Zero) != 22285)
                     {
-                        OraCall.OraError(num, IntPtr.Zero);
+                        OraCall.OraError(status, IntPtr.Zero);
                     }
                 }
             }
-            return flag;
+            return result;
         }
 
         [Browsable(false)]
