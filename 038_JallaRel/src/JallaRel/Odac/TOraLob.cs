@@ -223,12 +223,12 @@ namespace JallaRel.Odac
 
         protected internal void CheckCharSetForm()
         {
-            byte num = 0;
+            byte charsetForm = 0;
             if (this.FCharsetForm == 0)
             {
-                OraCall.Check(OraCall.OCILobCharSetForm(this.hOCIEnv, OraCall.hOCIError, this.hLobLocator, ref num), IntPtr.Zero);
-                this.FCharsetForm = num;
-                if (num == 2)
+                OraCall.Check(OraCall.OCILobCharSetForm(this.hOCIEnv, OraCall.hOCIError, this.hLobLocator, ref charsetForm), IntPtr.Zero);
+                this.FCharsetForm = charsetForm;
+                if (charsetForm == 2)
                 {
                     this.FLobType = TLobType.ltNClob;
                 }
@@ -237,12 +237,12 @@ namespace JallaRel.Odac
 
         protected internal virtual byte CharSize()
         {
-            byte num = 1;
+            byte result = 1;
             if (base.FIsUnicode)
             {
-                num = 2;
+                result = 2;
             }
-            return num;
+            return result;
         }
 
         public override void Destroy()
@@ -313,12 +313,12 @@ namespace JallaRel.Odac
 
         public void CreateTemporary(TLobType LobType)
         {
-            byte num;
+            byte lobTypeCode;
             OraCall.CheckOCI81();
             this.FreeLob();
             // The server's type code is the enum value plus one. Codes 1 and 2 get charset form 1,
             // and any other code gets form 2.
-            num = (byte) (LobType + 1);
+            lobTypeCode = (byte) (LobType + 1);
             if ((LobType == TLobType.ltNClob) && (this.FConnection != null))
             {
                 CreateNationalTemporary(this);
@@ -326,11 +326,11 @@ namespace JallaRel.Odac
             else
             {
                 this.AllocLob();
-                OraCall.Check(OraCall.OCILobCreateTemporary(this.FSvcCtx, OraCall.hOCIError, this.hLobLocator, 0, 0, num, 0, 10), IntPtr.Zero);
+                OraCall.Check(OraCall.OCILobCreateTemporary(this.FSvcCtx, OraCall.hOCIError, this.hLobLocator, 0, 0, lobTypeCode, 0, 10), IntPtr.Zero);
             }
             this.FLobType = LobType;
             this.FIsTemporary = true;
-            if ((num == 2) || (num == 1))
+            if ((lobTypeCode == 2) || (lobTypeCode == 1))
             {
                 this.FCharsetForm = 1;
             }
@@ -350,42 +350,42 @@ namespace JallaRel.Odac
 
         public LongBool IsTemporary()
         {
-            LongBool bool0 = default(LongBool);
-            OraCall.Check(OraCall.OCILobIsTemporary(this.hOCIEnv, OraCall.hOCIError, this.hLobLocator, ref bool0), IntPtr.Zero);
-            return bool0;
+            LongBool result = default(LongBool);
+            OraCall.Check(OraCall.OCILobIsTemporary(this.hOCIEnv, OraCall.hOCIError, this.hLobLocator, ref result), IntPtr.Zero);
+            return result;
         }
 
         public bool IsInit()
         {
-            bool flag;
-            int num = 0;
+            bool result;
+            int isInit = 0;
             this.CheckAlloc();
-            OraCall.Check(OraCall.OCILobLocatorIsInit(this.hOCIEnv, OraCall.hOCIError, this.hLobLocator, ref num), IntPtr.Zero);
-            flag = num != 0;
-            return flag;
+            OraCall.Check(OraCall.OCILobLocatorIsInit(this.hOCIEnv, OraCall.hOCIError, this.hLobLocator, ref isInit), IntPtr.Zero);
+            result = isInit != 0;
+            return result;
         }
 
         public int LengthLob()
         {
-            uint num2 = 0;
-            int num;
+            uint lobLength = 0;
+            int result;
             this.CheckAlloc();
             this.CheckSession();
             if (this.IsInit())
             {
-                OraCall.Check(OraCall.OCILobGetLength(this.FSvcCtx, OraCall.hOCIError, this.hLobLocator, ref num2), IntPtr.Zero);
-                num = (int) num2;
+                OraCall.Check(OraCall.OCILobGetLength(this.FSvcCtx, OraCall.hOCIError, this.hLobLocator, ref lobLength), IntPtr.Zero);
+                result = (int) lobLength;
                 // An empty object needs no read, so the pending flag is cleared.
-                if (num == 0)
+                if (result == 0)
                 {
                     this.FNeedReadLob = false;
                 }
-                return num;
+                return result;
             }
             // An uninitialized locator reports length 0 and clears any pending read.
-            num = 0;
+            result = 0;
             this.FNeedReadLob = false;
-            return num;
+            return result;
         }
 
         public void EnableBuffering()
@@ -414,24 +414,24 @@ namespace JallaRel.Odac
         /// </summary>
         public override uint Read(uint Position, uint Count, IntPtr Dest)
         {
-            uint num;
-            uint num2;
+            uint result;
+            uint amount;
             if (this.Cached)
             {
                 return base.Read(Position, Count, Dest);
             }
-            num = 0;
+            result = 0;
             this.CheckAlloc();
             this.CheckSession();
             if (this.IsInit())
             {
-                int num3;
-                ushort num4;
-                num2 = Count;
+                int status;
+                ushort charsetId;
+                amount = Count;
                 this.CheckCharSetForm();
-                if (num2 == 0)
+                if (amount == 0)
                 {
-                    num2 = (uint) this.LengthLob();
+                    amount = (uint) this.LengthLob();
                 }
                 if (Count == 0)
                 {
@@ -441,38 +441,38 @@ namespace JallaRel.Odac
                 {
                     // Code 0x3e8 asks the server for UTF-16 data. 0 means the default character
                     // set.
-                    num4 = 0x3e8;
+                    charsetId = 0x3e8;
                 }
                 else
                 {
-                    num4 = 0;
+                    charsetId = 0;
                 }
                 // Newer client libraries use the 64-bit read call, which returns bytes and
                 // characters separately. The older call returns units, which are scaled by
                 // CharSize.
                 if (OraCall.OCIVersion >= 0x2710)
                 {
-                    long num5 = num2;
-                    long num6 = num2;
-                    num3 = OraCall.OCILobRead2(this.FSvcCtx, OraCall.hOCIError, this.hLobLocator, ref num5, ref num6, (long) (Position + 1), Dest, (long) Count, 1, IntPtr.Zero, IntPtr.Zero, num4, (byte) this.FCharsetForm);
-                    num2 = (uint) num6;
-                    num = (uint) num5;
+                    long byteAmount = amount;
+                    long charAmount = amount;
+                    status = OraCall.OCILobRead2(this.FSvcCtx, OraCall.hOCIError, this.hLobLocator, ref byteAmount, ref charAmount, (long) (Position + 1), Dest, (long) Count, 1, IntPtr.Zero, IntPtr.Zero, charsetId, (byte) this.FCharsetForm);
+                    amount = (uint) charAmount;
+                    result = (uint) byteAmount;
                 }
                 else
                 {
-                    num3 = OraCall.OCILobRead(this.FSvcCtx, OraCall.hOCIError, this.hLobLocator, ref num2, Position + 1, Dest, Count, IntPtr.Zero, IntPtr.Zero, num4, (byte) this.FCharsetForm);
+                    status = OraCall.OCILobRead(this.FSvcCtx, OraCall.hOCIError, this.hLobLocator, ref amount, Position + 1, Dest, Count, IntPtr.Zero, IntPtr.Zero, charsetId, (byte) this.FCharsetForm);
                     // Converts units to bytes. Example: 50 characters in Unicode mode give 100
                     // bytes.
-                    num = num2 * this.CharSize();
+                    result = amount * this.CharSize();
                 }
                 // Status 0x63 (more data available) is accepted, so a partial read is not raised
                 // as an error.
-                if (num3 != 0x63)
+                if (status != 0x63)
                 {
-                    OraCall.Check(num3, IntPtr.Zero);
+                    OraCall.Check(status, IntPtr.Zero);
                 }
             }
-            return num;
+            return result;
         }
 
         public override void Write(uint Position, uint Count, IntPtr Source)
