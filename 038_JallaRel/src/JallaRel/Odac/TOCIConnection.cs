@@ -1261,20 +1261,20 @@ public partial class TOCIConnection : TCRConnection
 			int Obj2 = 1;
 			// Attribute 250 set to 1 is set on the describe handle before OCIDescribeAny.
 			Check(OraCall.OCIAttrSet2(Handle, 7u, ref Obj2, 0u, 250u, hOCIError));
-			IntPtr intPtr = Marshal.AllocHGlobal(4);
+			IntPtr lengthPtr = Marshal.AllocHGlobal(4);
 			try
 			{
-				string text = "";
+				string dbLink = "";
 				while (true)
 				{
-					IntPtr intPtr2 = Marshal.StringToHGlobalAnsi(TableName);
+					IntPtr tableNamePtr = Marshal.StringToHGlobalAnsi(TableName);
 					try
 					{
 						try
 						{
 							// An object that cannot be described returns an empty field list
 							// instead of raising.
-							Check(OraCall.OCIDescribeAny(GetSvcCtx(), hOCIError, intPtr2, (uint)((TableName != null) ? TableName.Length : 0), 1, 0, 0, Handle));
+							Check(OraCall.OCIDescribeAny(GetSvcCtx(), hOCIError, tableNamePtr, (uint)((TableName != null) ? TableName.Length : 0), 1, 0, 0, Handle));
 						}
 						catch (EOraError)
 						{
@@ -1283,11 +1283,11 @@ public partial class TOCIConnection : TCRConnection
 					}
 					finally
 					{
-						Marshal.FreeHGlobal(intPtr2);
+						Marshal.FreeHGlobal(tableNamePtr);
 					}
 					Check(OraCall.OCIAttrGet2(Handle, 7u, ref Obj, IntPtr.Zero, 124u, hOCIError));
-					IntPtr intPtr3 = (IntPtr)Obj;
-					Check(OraCall.OCIAttrGet2(intPtr3, 53u, ref Obj, IntPtr.Zero, 123u, hOCIError));
+					IntPtr hParam = (IntPtr)Obj;
+					Check(OraCall.OCIAttrGet2(hParam, 53u, ref Obj, IntPtr.Zero, 123u, hOCIError));
 					byte objType = (byte)Obj;
 					// A synonym is resolved by rebuilding the name as schema.name@link and
 					// describing again. A second database link in the chain stops resolution and
@@ -1295,54 +1295,54 @@ public partial class TOCIConnection : TCRConnection
 					if (objType == PTypeSynonym)
 					{
 						TableName = "";
-						Check(OraCall.OCIAttrGet2(intPtr3, 53u, ref Obj, intPtr, 4u, hOCIError));
-						int num = Marshal.ReadInt32(intPtr);
-						string text2 = Marshal.PtrToStringAnsi((IntPtr)Obj, num);
-						TableName = text2 + TableName;
-						Check(OraCall.OCIAttrGet2(intPtr3, 53u, ref Obj, intPtr, 9u, hOCIError));
-						num = Marshal.ReadInt32(intPtr);
-						text2 = Marshal.PtrToStringAnsi((IntPtr)Obj, num);
-						if (!string.IsNullOrEmpty(text2))
+						Check(OraCall.OCIAttrGet2(hParam, 53u, ref Obj, lengthPtr, 4u, hOCIError));
+						int nameLength = Marshal.ReadInt32(lengthPtr);
+						string namePart = Marshal.PtrToStringAnsi((IntPtr)Obj, nameLength);
+						TableName = namePart + TableName;
+						Check(OraCall.OCIAttrGet2(hParam, 53u, ref Obj, lengthPtr, 9u, hOCIError));
+						nameLength = Marshal.ReadInt32(lengthPtr);
+						namePart = Marshal.PtrToStringAnsi((IntPtr)Obj, nameLength);
+						if (!string.IsNullOrEmpty(namePart))
 						{
-							TableName = text2 + "." + TableName;
+							TableName = namePart + "." + TableName;
 						}
-						Check(OraCall.OCIAttrGet2(intPtr3, 53u, ref Obj, intPtr, 111u, hOCIError));
-						num = Marshal.ReadInt32(intPtr);
-						text2 = Marshal.PtrToStringAnsi((IntPtr)Obj, num);
-						if (!string.IsNullOrEmpty(text2))
+						Check(OraCall.OCIAttrGet2(hParam, 53u, ref Obj, lengthPtr, 111u, hOCIError));
+						nameLength = Marshal.ReadInt32(lengthPtr);
+						namePart = Marshal.PtrToStringAnsi((IntPtr)Obj, nameLength);
+						if (!string.IsNullOrEmpty(namePart))
 						{
-							if (!string.IsNullOrEmpty(text))
+							if (!string.IsNullOrEmpty(dbLink))
 							{
 								return;
 							}
-							text = "@" + text2;
+							dbLink = "@" + namePart;
 						}
-						TableName += text;
+						TableName += dbLink;
 						continue;
 					}
 					if (objType != PTypeTable && objType != PTypeView)
 					{
 						JallaRel.Odac.Units.OraError.RaiseOraError(4043, SysUtils.Format(DelphiSystem.LoadResString(typeof(OraConsts), "JallaRel.Odac.OraConsts:SObjectNotExist"), new object[] { TableName }));
 					}
-					Check(OraCall.OCIAttrGet2(intPtr3, 53u, ref Obj, IntPtr.Zero, 102u, hOCIError));
-					ushort num2 = (ushort)Obj;
-					Check(OraCall.OCIAttrGet2(intPtr3, 53u, ref Obj, IntPtr.Zero, 103u, hOCIError));
-					IntPtr intPtr4 = (IntPtr)Obj;
+					Check(OraCall.OCIAttrGet2(hParam, 53u, ref Obj, IntPtr.Zero, 102u, hOCIError));
+					ushort columnCount = (ushort)Obj;
+					Check(OraCall.OCIAttrGet2(hParam, 53u, ref Obj, IntPtr.Zero, 103u, hOCIError));
+					IntPtr hColumnList = (IntPtr)Obj;
 					// OCI parameter positions are 1-based, so the loop runs from 1 to the column
 					// count inclusive.
-					for (int i = 1; i <= num2; i++)
+					for (int i = 1; i <= columnCount; i++)
 					{
-						Check(OraCall.OCIParamGet(intPtr4, 53u, hOCIError, ref hColumn, (uint)i));
-						Check(OraCall.OCIAttrGet2(hColumn, 53u, ref Obj, intPtr, 4u, hOCIError));
-						int num6 = Marshal.ReadInt32(intPtr);
-						Fields.Add(Marshal.PtrToStringAnsi((IntPtr)Obj, num6));
+						Check(OraCall.OCIParamGet(hColumnList, 53u, hOCIError, ref hColumn, (uint)i));
+						Check(OraCall.OCIAttrGet2(hColumn, 53u, ref Obj, lengthPtr, 4u, hOCIError));
+						int columnNameLength = Marshal.ReadInt32(lengthPtr);
+						Fields.Add(Marshal.PtrToStringAnsi((IntPtr)Obj, columnNameLength));
 					}
 					break;
 				}
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(lengthPtr);
 			}
 		}
 		finally
@@ -1647,20 +1647,20 @@ public partial class TOCIConnection : TCRConnection
 	private static string GetCoreVersion(string RawVersion)
 	{
 		string result = "";
-		int num = DelphiSystem.Pos(".", RawVersion);
-		if (num > 1)
+		int pos = DelphiSystem.Pos(".", RawVersion);
+		if (pos > 1)
 		{
-			int num2 = num - 1;
+			int start = pos - 1;
 			// This steps back once more when the character two before the dot is a digit, so a
 			// two-digit major number such as 10 is kept whole.
-			if (num2 > 1 && RawVersion[num2 - 2] >= '0' && RawVersion[num2 - 2] <= '9')
+			if (start > 1 && RawVersion[start - 2] >= '0' && RawVersion[start - 2] <= '9')
 			{
-				num2--;
+				start--;
 			}
-			num = DelphiSystem.Pos(" ", RawVersion.Substring(num2 - 1));
-			if (num > 0)
+			pos = DelphiSystem.Pos(" ", RawVersion.Substring(start - 1));
+			if (pos > 0)
 			{
-				result = RawVersion.Substring(num2 - 1, num - 1);
+				result = RawVersion.Substring(start - 1, pos - 1);
 			}
 		}
 		return result;
