@@ -874,198 +874,198 @@ namespace JallaRel.Odac.Units
             IntPtr hBind = IntPtr.Zero;
             IntPtr hStmt = IntPtr.Zero;
             int server = 0;
-            int num2 = OraCall.OCIAttrGet2.Invoke(hSvcCtx, 3u, ref server, IntPtr.Zero, 5u, hError);
-            if (num2 != 0)
+            int status = OraCall.OCIAttrGet2.Invoke(hSvcCtx, 3u, ref server, IntPtr.Zero, 5u, hError);
+            if (status != 0)
             {
-                return num2;
+                return status;
             }
-            num2 = OraCall.OCIHandleAlloc.Invoke(OraCall.hOCIEnv, ref hStmt, 4u, 0, IntPtr.Zero);
-            if (num2 != 0)
+            status = OraCall.OCIHandleAlloc.Invoke(OraCall.hOCIEnv, ref hStmt, 4u, 0, IntPtr.Zero);
+            if (status != 0)
             {
-                return num2;
+                return status;
             }
             string sql = "begin sys.dbms_describe.describe_procedure(:object_name, null, null, :overload, :position, :level, :argument, :datatype, :default, :in_out, :length, :precision, :scale, :radix, :spare);end;";
             // The length passed includes one extra character beyond the SQL text.
-            num2 = OraCall.OCIStmtPrepare.Invoke(hStmt, hError, sql, (uint)(sql.Length + 1), 1u, 0u);
-            if (num2 != 0)
+            status = OraCall.OCIStmtPrepare.Invoke(hStmt, hError, sql, (uint)(sql.Length + 1), 1u, 0u);
+            if (status != 0)
             {
-                return num2;
+                return status;
             }
-            IntPtr intPtr = Marshal.StringToHGlobalAnsi(objnam);
+            IntPtr objnamPtr = Marshal.StringToHGlobalAnsi(objnam);
             try
             {
                 // onlen + 1 covers the terminator that StringToHGlobalAnsi appends. objnam must be
                 // onlen characters long.
-                num2 = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 1u, intPtr, onlen + 1, 5, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, 0u, IntPtr.Zero, 0u);
-                if (num2 != 0)
+                status = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 1u, objnamPtr, onlen + 1, 5, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, 0u, IntPtr.Zero, 0u);
+                if (status != 0)
                 {
-                    return num2;
+                    return status;
                 }
                 // arrsiz is copied to unmanaged memory so the server can update the element count.
                 // The finally block copies it back.
-                IntPtr ptr = MemUtils.OrdinalToPtr(ref arrsiz);
+                IntPtr arrsizPtr = MemUtils.OrdinalToPtr(ref arrsiz);
                 try
                 {
                     // Bind positions follow the placeholders in order, from :object_name at 1 to
                     // :spare at 13. Each element size (here 2) must match the matching skip size
                     // in OCIBindArrayOfStruct.
-                    num2 = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 2u, ovrld, 2, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, ptr, 0u);
-                    if (num2 != 0)
+                    status = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 2u, ovrld, 2, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, arrsizPtr, 0u);
+                    if (status != 0)
                     {
-                        return num2;
+                        return status;
                     }
-                    num2 = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 2u, 0u, 0u, 0u);
-                    if (num2 != 0)
+                    status = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 2u, 0u, 0u, 0u);
+                    if (status != 0)
                     {
-                        return num2;
+                        return status;
                     }
-                    num2 = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 3u, pos, 2, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, ptr, 0u);
-                    if (num2 != 0)
+                    status = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 3u, pos, 2, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, arrsizPtr, 0u);
+                    if (status != 0)
                     {
-                        return num2;
+                        return status;
                     }
-                    num2 = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 2u, 0u, 0u, 0u);
-                    if (num2 != 0)
+                    status = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 2u, 0u, 0u, 0u);
+                    if (status != 0)
                     {
-                        return num2;
+                        return status;
                     }
-                    num2 = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 4u, level, 2, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, ptr, 0u);
-                    if (num2 != 0)
+                    status = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 4u, level, 2, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, arrsizPtr, 0u);
+                    if (status != 0)
                     {
-                        return num2;
+                        return status;
                     }
-                    num2 = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 2u, 0u, 0u, 0u);
-                    if (num2 != 0)
+                    status = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 2u, 0u, 0u, 0u);
+                    if (status != 0)
                     {
-                        return num2;
+                        return status;
                     }
                     // Each argument-name length is preset to 30, the element width bound for
                     // :argument.
-                    int count = Marshal.ReadInt32(ptr);
+                    int count = Marshal.ReadInt32(arrsizPtr);
                     for (int index = 0; index < count; index++)
                     {
                         Marshal.WriteInt16((IntPtr)((int)arnlen + 2 * index), (short)30);
                     }
                     // Provides 2 bytes per element for the argument-name indicators.
-                    IntPtr intPtr2 = Marshal.AllocHGlobal(2 * Marshal.ReadInt32(ptr));
+                    IntPtr argnamIndicators = Marshal.AllocHGlobal(2 * Marshal.ReadInt32(arrsizPtr));
                     try
                     {
-                        num2 = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 5u, argnam, 30, 1, intPtr2, arnlen, IntPtr.Zero, arrsiz, ptr, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 5u, argnam, 30, 1, argnamIndicators, arnlen, IntPtr.Zero, arrsiz, arrsizPtr, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
                         // Skip sizes for :argument: 30 bytes per value, plus 2 each for indicator
                         // and length.
-                        num2 = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 30u, 2u, 2u, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 30u, 2u, 2u, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 6u, dtype, 2, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, ptr, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 6u, dtype, 2, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, arrsizPtr, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 2u, 0u, 0u, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 2u, 0u, 0u, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 7u, defsup, 1, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, ptr, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 7u, defsup, 1, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, arrsizPtr, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 1u, 0u, 0u, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 1u, 0u, 0u, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 8u, mode, 1, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, ptr, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 8u, mode, 1, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, arrsizPtr, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 1u, 0u, 0u, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 1u, 0u, 0u, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 9u, dtsiz, 4, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, ptr, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 9u, dtsiz, 4, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, arrsizPtr, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 4u, 0u, 0u, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 4u, 0u, 0u, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 10u, prec, 2, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, ptr, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 10u, prec, 2, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, arrsizPtr, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 2u, 0u, 0u, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 2u, 0u, 0u, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 11u, scale, 2, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, ptr, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 11u, scale, 2, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, arrsizPtr, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 2u, 0u, 0u, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 2u, 0u, 0u, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 12u, radix, 1, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, ptr, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 12u, radix, 1, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, arrsizPtr, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 1u, 0u, 0u, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 1u, 0u, 0u, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 13u, spare, 4, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, ptr, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindByPos.Invoke(hStmt, ref hBind, hError, 13u, spare, 4, 3, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, arrsiz, arrsizPtr, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 4u, 0u, 0u, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIBindArrayOfStruct.Invoke(hBind, hError, 4u, 0u, 0u, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
                         // Runs once. The arrays are filled in place.
-                        num2 = OraCall.OCIStmtExecute.Invoke(hSvcCtx, hStmt, hError, 1u, 0u, IntPtr.Zero, IntPtr.Zero, 0u);
-                        if (num2 != 0)
+                        status = OraCall.OCIStmtExecute.Invoke(hSvcCtx, hStmt, hError, 1u, 0u, IntPtr.Zero, IntPtr.Zero, 0u);
+                        if (status != 0)
                         {
-                            return num2;
+                            return status;
                         }
-                        num2 = OraCall.OCIHandleFree.Invoke(hStmt, 4u);
+                        status = OraCall.OCIHandleFree.Invoke(hStmt, 4u);
                     }
                     finally
                     {
-                        Marshal.FreeHGlobal(intPtr2);
+                        Marshal.FreeHGlobal(argnamIndicators);
                     }
                 }
                 finally
                 {
                     // Copies the count the server returned back into arrsiz, even after an error.
-                    MemUtils.PtrToOrdinal(ptr, ref arrsiz);
+                    MemUtils.PtrToOrdinal(arrsizPtr, ref arrsiz);
                 }
             }
             finally
             {
-                Marshal.FreeHGlobal(intPtr);
+                Marshal.FreeHGlobal(objnamPtr);
             }
-            return num2;
+            return status;
         }
         /// <summary>
         /// octxp must be a GC handle to a TOCIRecordSet. The return-code pointer is always cleared.
@@ -1167,29 +1167,29 @@ namespace JallaRel.Odac.Units
             Server = "";
             ConnectMode = TConnectMode.cmNormal;
             int part = 0;
-            // num is a 1-based position; the string is indexed with num - 1.
-            int num = 1;
+            // pos is a 1-based position; the string is indexed with pos - 1.
+            int pos = 1;
             while (true)
             {
-                while (num <= (ConnectString?.Length ?? 0) && ConnectString[num - 1] == ' ')
+                while (pos <= (ConnectString?.Length ?? 0) && ConnectString[pos - 1] == ' ')
                 {
-                    num++;
+                    pos++;
                 }
-                if (num > (ConnectString?.Length ?? 0))
+                if (pos > (ConnectString?.Length ?? 0))
                 {
                     break;
                 }
-                int start = num;
+                int start = pos;
                 // A quoted token runs to the closing quote and may contain spaces, '/' or '@'.
                 // With no closing quote it runs to the end of the string.
-                bool quoted = ConnectString[num - 1] == '"';
+                bool quoted = ConnectString[pos - 1] == '"';
                 if (quoted)
                 {
-                    num++;
-                    while (num <= (ConnectString?.Length ?? 0))
+                    pos++;
+                    while (pos <= (ConnectString?.Length ?? 0))
                     {
-                        char c = ConnectString[num - 1];
-                        num++;
+                        char c = ConnectString[pos - 1];
+                        pos++;
                         if (c == '"')
                         {
                             break;
@@ -1198,9 +1198,9 @@ namespace JallaRel.Odac.Units
                 }
                 else
                 {
-                    while (num <= (ConnectString?.Length ?? 0))
+                    while (pos <= (ConnectString?.Length ?? 0))
                     {
-                        char c2 = ConnectString[num - 1];
+                        char c2 = ConnectString[pos - 1];
                         if (c2 == ' ' || c2 == '"')
                         {
                             break;
@@ -1211,35 +1211,35 @@ namespace JallaRel.Odac.Units
                         {
                             break;
                         }
-                        num++;
+                        pos++;
                     }
                 }
-                string text = DelphiSystem.__n96faef23f3f411bd0cf79c45(ConnectString, start, num - start);
+                string token = DelphiSystem.__n96faef23f3f411bd0cf79c45(ConnectString, start, pos - start);
                 switch (part)
                 {
                     case 0:
-                        Username = text;
+                        Username = token;
                         break;
                     case 1:
                         // Password and server are unquoted here. The user name is kept as written.
-                        Password = TCRTableInfo.UnQuote(TOCITableInfo.cf.me, text);
+                        Password = TCRTableInfo.UnQuote(TOCITableInfo.cf.me, token);
                         break;
                     case 2:
-                        Server = TCRTableInfo.UnQuote(TOCITableInfo.cf.me, text);
+                        Server = TCRTableInfo.UnQuote(TOCITableInfo.cf.me, token);
                         break;
                     // An unknown mode raises an invalid-connect-string error rather than falling
                     // back to normal.
                     case 3:
-                        text = MemUtils.AnsiUpperCase(text);
-                        if (DelphiSystem.__n5c13c701d68c16d38d30a747(text, "SYSDBA") == 0)
+                        token = MemUtils.AnsiUpperCase(token);
+                        if (DelphiSystem.__n5c13c701d68c16d38d30a747(token, "SYSDBA") == 0)
                         {
                             ConnectMode = TConnectMode.cmSysDBA;
                         }
-                        else if (DelphiSystem.__n5c13c701d68c16d38d30a747(text, "SYSOPER") == 0)
+                        else if (DelphiSystem.__n5c13c701d68c16d38d30a747(token, "SYSOPER") == 0)
                         {
                             ConnectMode = TConnectMode.cmSysOper;
                         }
-                        else if (DelphiSystem.__n5c13c701d68c16d38d30a747(text, "SYSASM") == 0)
+                        else if (DelphiSystem.__n5c13c701d68c16d38d30a747(token, "SYSASM") == 0)
                         {
                             ConnectMode = TConnectMode.cmSysASM;
                         }
@@ -1249,24 +1249,24 @@ namespace JallaRel.Odac.Units
                         }
                         break;
                 }
-                start = num;
-                while (num <= (ConnectString?.Length ?? 0) && ConnectString[num - 1] == ' ')
+                start = pos;
+                while (pos <= (ConnectString?.Length ?? 0) && ConnectString[pos - 1] == ' ')
                 {
-                    num++;
+                    pos++;
                 }
-                if (num > (ConnectString?.Length ?? 0))
+                if (pos > (ConnectString?.Length ?? 0))
                 {
                     break;
                 }
-                if (part < 1 && ConnectString[num - 1] == '/')
+                if (part < 1 && ConnectString[pos - 1] == '/')
                 {
                     part = 1;
                 }
-                else if (part < 2 && ConnectString[num - 1] == '@')
+                else if (part < 2 && ConnectString[pos - 1] == '@')
                 {
                     part = 2;
                 }
-                else if (part < 3 && num > start && DelphiSystem.__n5c13c701d68c16d38d30a747(MemUtils.AnsiUpperCase(DelphiSystem.__n96faef23f3f411bd0cf79c45(ConnectString, num, 3)), "AS ") == 0)
+                else if (part < 3 && pos > start && DelphiSystem.__n5c13c701d68c16d38d30a747(MemUtils.AnsiUpperCase(DelphiSystem.__n96faef23f3f411bd0cf79c45(ConnectString, pos, 3)), "AS ") == 0)
                 {
                     part = 3;
                 }
@@ -1277,11 +1277,11 @@ namespace JallaRel.Odac.Units
                 }
                 if (part == 3)
                 {
-                    num += 3;
+                    pos += 3;
                 }
                 else
                 {
-                    num++;
+                    pos++;
                 }
             }
         }
