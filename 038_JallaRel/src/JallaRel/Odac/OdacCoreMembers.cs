@@ -1,4 +1,4 @@
-// Members the Oracle components' files use that no file of this part declares (see also OdacWebGaps.cs).
+// Members the Oracle components' files use that no file of this part declares (see also OdacOciMembers.cs).
 using System;
 using Borland.Delphi;
 using Borland.Vcl;
