@@ -6,7 +6,7 @@ using Borland.Vcl;
 
 namespace JallaRel.Dac
 {
-	// Members the product families call on the DAC core (asked for in this round): the data set's parameter and
+	// Members the product families call on the DAC core: the data set's parameter and
 	// locate-by-names helpers, and the Windows service control of TCRNetManager (the server control of a product).
 	public partial class TCustomDADataSet
 	{

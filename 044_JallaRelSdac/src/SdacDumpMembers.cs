@@ -1,4 +1,4 @@
-// Gaps of the SQL Server components' dump, loader and script: members their files use but no file declares, written from their callers.
+// Members of the SQL Server components' dump, loader and script their files use but no file declares, written from their callers.
 using System;
 using Borland.Delphi;
 using Borland.Vcl;

@@ -1,4 +1,4 @@
-// Gaps of the SQL Server components: own classes and members their files use but no file declares, written from
+// The SQL Server components' own classes and members their files use but no file declares, written from
 // their callers.
 using System;
 using System.Runtime.InteropServices;

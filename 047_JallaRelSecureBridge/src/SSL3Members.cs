@@ -1,4 +1,4 @@
-// Gaps of the SSL 3.0 algorithms and the cipher-suite table (ScSSL3Algorithms, ScCipherSuites): the definition's
+// Members of the SSL 3.0 algorithms and the cipher-suite table (ScSSL3Algorithms, ScCipherSuites): the definition's
 // fields, the table, the keyed hash's key, the factories of the DES and RC4 providers and the units no file declares;
 // written from their callers.
 using System.Runtime.CompilerServices;

@@ -1,4 +1,4 @@
-// Gaps of the Oracle design package: the class references under the names the editors spell, and the members their
+// The Oracle design package's class references under the names the editors spell, and the members their
 // design classes must have, written from their callers and the DAC design base they derive from.
 using System;
 using System.ComponentModel;

@@ -1,4 +1,4 @@
-// Gaps of the SQL Server design package: the members its design classes must have, written from their callers and
+// The SQL Server design package: the members its design classes must have, written from their callers and
 // the DAC design base they derive from.
 using JallaRel.Dac;
 using JallaRel.Dac.Design;
