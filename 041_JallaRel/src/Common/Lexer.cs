@@ -281,13 +281,13 @@ namespace JallaRel.Common
             }
 
             //读入表名或者列名
-            bool flag = query.IndexOf(identifierQuote, pos, identifierQuote.Length) == pos;
+            bool startsWithQuote = query.IndexOf(identifierQuote, pos, identifierQuote.Length) == pos;
 
-            if (flag || query.IndexOf(identifierOpen, pos, identifierQuote.Length) == pos)
+            if (startsWithQuote || query.IndexOf(identifierOpen, pos, identifierQuote.Length) == pos)
             {
                 string endMark;
                 int startLength;
-                if (flag)
+                if (startsWithQuote)
                 {
                     endMark = identifierQuote;
                     startLength = identifierQuote.Length;
