@@ -35,17 +35,17 @@ namespace JallaRel.Oracle
                         string parameterName = sourceColumn.Substring(0, dotIndex);
                         string attributeName = sourceColumn.Substring(dotIndex + 1);
                         int parameterIndex = -1;
-                        int index2 = 0;
+                        int position = 0;
                         // The foreach casts every parameter to OracleParameter. If several
                         // parameters share the SourceColumn, the first one wins.
                         foreach (OracleParameter oraP in command.Parameters)
                         {
                             if (oraP.SourceColumn == parameterName)
                             {
-                                parameterIndex = index2;
+                                parameterIndex = position;
                                 break;
                             }
-                            index2++;
+                            position++;
                         }
 
                         if (parameterIndex >= 0)
