@@ -230,13 +230,13 @@ namespace JallaRel.Oracle
 
 		#region Internal related methods to each property.
 
-		private void OracleTimedStatistics(bool flag)
+		private void OracleTimedStatistics(bool enable)
 		{
 			CheckConnection();
 			
 			string sql;
 			
-			if (flag)
+			if (enable)
 			{
 				sql = "ALTER SESSION SET timed_statistics = TRUE";
 			}
