@@ -50,17 +50,17 @@ namespace JallaRel.Oracle
       });
       // The argument order must match the constructor signature above; if that constructor is
       // absent the base conversion is used instead.
-      return constructor == null ? base.ConvertTo(context, culture, value, destinationType) : new InstanceDescriptor((System.Reflection.MemberInfo) constructor, (System.Collections.ICollection) new object[9]
+      return constructor == null ? base.ConvertTo(context, culture, value, destinationType) : new InstanceDescriptor(constructor, new object[9]
       {
-        (object) dequeueOptions.ConsumerName,
-        (object) dequeueOptions.DequeueMode,
-        (object) dequeueOptions.Navigation,
-        (object) dequeueOptions.Visibility,
-        (object) dequeueOptions.WaitTimeout,
-        (object) dequeueOptions.Correlation,
-        (object) dequeueOptions.DequeueCondition,
-        (object) dequeueOptions.Transformation,
-        (object) dequeueOptions.DeliveryMode
+        dequeueOptions.ConsumerName,
+        dequeueOptions.DequeueMode,
+        dequeueOptions.Navigation,
+        dequeueOptions.Visibility,
+        dequeueOptions.WaitTimeout,
+        dequeueOptions.Correlation,
+        dequeueOptions.DequeueCondition,
+        dequeueOptions.Transformation,
+        dequeueOptions.DeliveryMode
       });
     }
   }
