@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.ComponentModel.Design.Serialization;
 using System.Globalization;
 
-#nullable disable
 namespace JallaRel.Oracle
 {
   /// <summary>
