@@ -110,10 +110,10 @@ namespace JallaRel.Common
             }
 
             //跳过空白字符
-            bool rawSetFlag;
+            bool skipped;
             do
             {
-                rawSetFlag = false;
+                skipped = false;
 
                 if (start == query.Length)
                 {
@@ -135,7 +135,7 @@ namespace JallaRel.Common
                 //如果有空白字符，则将其保留
                 if (pos > start)
                 {
-                    rawSetFlag = true;
+                    skipped = true;
 
                     if ((flags & FetchFlag.SkipWhitespace) == 0)
                         return new Symbol(TextType.Whitespace, query.Substring(start, pos - start), 0, start, pos, lineStart, whitespaceLine);
@@ -152,7 +152,7 @@ namespace JallaRel.Common
                     // pos means the marker starts exactly at pos.
                     if (query.Length > pos + single.Length - 1 && query.IndexOf(single, pos, single.Length) == pos)
                     {
-                        rawSetFlag = true;
+                        skipped = true;
                         int commentLine = line;
 
                         // Only a line break ends a single-line comment. Without one the comment
@@ -204,7 +204,7 @@ namespace JallaRel.Common
                 //跳过多行注释
                 if (query.Length > pos + multiLineCommentStart.Length - 1 && query.IndexOf(multiLineCommentStart, pos, multiLineCommentStart.Length) == pos)
                 {
-                    rawSetFlag = true;
+                    skipped = true;
                     int commentLine = line;
 
                     // An unclosed multi-line comment runs to the end of the query.
@@ -227,7 +227,7 @@ namespace JallaRel.Common
                     else
                         start = pos;
                 }
-            } while (rawSetFlag);
+            } while (skipped);
 
             //读入字符串
             for (int y = 0; y < quotedName.Length; y++)
