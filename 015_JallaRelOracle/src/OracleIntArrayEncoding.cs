@@ -52,7 +52,7 @@ namespace JallaRel.Oracle
 
         public override int GetBytes(char[] chars, int charIndex, int charCount, byte[] bytes, int byteIndex)
         {
-            int org = byteIndex;
+            int firstByteIndex = byteIndex;
 
             int endIndex = charIndex + charCount;
 
@@ -86,7 +86,7 @@ namespace JallaRel.Oracle
                 }
             }
 
-            return byteIndex - org;
+            return byteIndex - firstByteIndex;
         }
 
         public override int GetCharCount(byte[] bytes, int index, int count)
@@ -126,7 +126,7 @@ namespace JallaRel.Oracle
 
         public override int GetChars(byte[] bytes, int byteIndex, int byteCount, char[] chars, int charIndex)
         {
-            int org = charIndex;
+            int firstCharIndex = charIndex;
             int endIndex = byteIndex + byteCount;
             while (byteIndex < endIndex)
             {
@@ -162,7 +162,7 @@ namespace JallaRel.Oracle
                 }
             }
 
-            return charIndex - org;
+            return charIndex - firstCharIndex;
         }
 
         public override int GetMaxByteCount(int charCount)
