@@ -76,14 +76,14 @@ namespace JallaRel.Oracle
 
 				object paramValue = parameter.Value;
 				OracleDbType type = parameter.OracleDbType;
-				bool nulableType = (type == OracleDbType.BFile ||
+				bool binaryOrCursor = (type == OracleDbType.BFile ||
 						type == OracleDbType.Blob ||
 						type == OracleDbType.LongRaw ||
 						type == OracleDbType.Raw ||
 						type == OracleDbType.Cursor);
 				// Binary and cursor values are dropped so generated code never holds them; the
 				// parameter is still rebuilt with its type and the rest of its settings.
-				if (nulableType) paramValue = null;
+				if (binaryOrCursor) paramValue = null;
 
 				// Array length and object type name can only be carried by the twelve-argument
 				// constructor, so either one forces the longest form.
