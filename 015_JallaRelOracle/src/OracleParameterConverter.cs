@@ -103,8 +103,8 @@ namespace JallaRel.Oracle
 					{
 						// Scale and precision are read from the parameter.
 						ctorValues = new object[12] {parameter.ParameterName, parameter.OracleDbType,
-							parameter.Size, parameter.Direction, parameter.IsNullable, (byte)parameter.Precision,
-							(byte)parameter.Scale, parameter.SourceColumn, parameter.SourceVersion, paramValue,
+							parameter.Size, parameter.Direction, parameter.IsNullable, parameter.Precision,
+							parameter.Scale, parameter.SourceColumn, parameter.SourceVersion, paramValue,
 							parameter.ArrayLength, parameter.ObjectTypeName};
 
 						return new InstanceDescriptor(ctor, ctorValues);
@@ -133,8 +133,8 @@ namespace JallaRel.Oracle
 					{
 						// As above, scale and precision are read from the parameter.
 						ctorValues = new object[10] {parameter.ParameterName, parameter.OracleDbType,
-							parameter.Size, parameter.Direction, parameter.IsNullable, (byte)parameter.Precision,
-							(byte)parameter.Scale, parameter.SourceColumn, parameter.SourceVersion,
+							parameter.Size, parameter.Direction, parameter.IsNullable, parameter.Precision,
+							parameter.Scale, parameter.SourceColumn, parameter.SourceVersion,
 							paramValue};
 
 						return new InstanceDescriptor(ctor, ctorValues);
