@@ -14,10 +14,10 @@ namespace JallaRel.Oracle
         protected int capacity;
         protected ConnectionSettings Channel;
 
-        internal PacketWriter2(ConnectionSettings native_stream)
+        internal PacketWriter2(ConnectionSettings channel)
         {
-            Channel = native_stream; 
-            Buffer = native_stream.agf;
+            Channel = channel; 
+            Buffer = channel.agf;
         }
 
         public virtual void FlushPacket()
