@@ -193,14 +193,13 @@ namespace JallaRel.Oracle
 
         public void SetDataLength(int length)
         {
-            int value = length;
-            LengthBytes[0] = (byte)value;
-            value >>= 8;
-            LengthBytes[1] = (byte)value;
-            value >>= 8;
-            LengthBytes[2] = (byte)value;
-            value >>= 8;
-            LengthBytes[3] = (byte)value;
+            LengthBytes[0] = (byte)length;
+            length >>= 8;
+            LengthBytes[1] = (byte)length;
+            length >>= 8;
+            LengthBytes[2] = (byte)length;
+            length >>= 8;
+            LengthBytes[3] = (byte)length;
         }
 
         public int GetTotalLength()
