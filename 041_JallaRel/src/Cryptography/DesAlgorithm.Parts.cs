@@ -21,7 +21,7 @@ namespace JallaRel.Cryptography
 	internal sealed partial class DesAlgorithm
 	{
 		/// <summary>Decrypts count bytes in CBC mode: the reverse of Encrypt.</summary>
-		public void b(byte[] input, int inputOffset, int count, byte[] output, int outputOffset)
+		public void Decrypt(byte[] input, int inputOffset, int count, byte[] output, int outputOffset)
 		{
 			int blocks = count / 8;
 			for (int i = 0; i < blocks; i++)

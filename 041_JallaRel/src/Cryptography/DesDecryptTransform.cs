@@ -12,7 +12,7 @@ namespace JallaRel.Cryptography
 		public override int TransformBlock(byte[] inputBuffer, int inputOffset, int inputCount, byte[] outputBuffer, int outputOffset)
 		{
 			this.CheckArguments(inputBuffer, inputOffset, inputCount, outputBuffer, outputOffset);
-			this.algorithm.b(inputBuffer, inputOffset, inputCount, outputBuffer, outputOffset);
+			this.algorithm.Decrypt(inputBuffer, inputOffset, inputCount, outputBuffer, outputOffset);
 			return inputCount;
 		}
 	}
