@@ -8,7 +8,7 @@ namespace JallaRel.Common
 	internal sealed partial class CryptoUtils
 	{
 		/// <summary>XORs count bytes of source into target.</summary>
-		public static void a(byte[] source, int sourceOffset, int count, byte[] target, int targetOffset)
+		public static void Xor(byte[] source, int sourceOffset, int count, byte[] target, int targetOffset)
 		{
 			for (int i = 0; i < count; i++)
 				target[targetOffset + i] ^= source[sourceOffset + i];
@@ -28,7 +28,7 @@ namespace JallaRel.Cryptography
 			{
 				System.Buffer.BlockCopy(input, inputOffset, this.buffer, 0, 8);
 				this.DecryptBlock(input, inputOffset, output, outputOffset);
-				CryptoUtils.a(this.ivValue, 0, 8, output, outputOffset);
+				CryptoUtils.Xor(this.ivValue, 0, 8, output, outputOffset);
 				System.Buffer.BlockCopy(this.buffer, 0, this.ivValue, 0, 8);
 				inputOffset += 8;
 				outputOffset += 8;

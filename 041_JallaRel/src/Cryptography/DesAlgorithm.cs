@@ -258,7 +258,7 @@ namespace JallaRel.Cryptography
 			int blocks = count / 8;
 			for (int i = 0; i < blocks; i++)
 			{
-				CryptoUtils.a(input, inputOffset, 8, this.ivValue, 0);
+				CryptoUtils.Xor(input, inputOffset, 8, this.ivValue, 0);
 				this.EncryptBlock(this.ivValue, 0, output, outputOffset);
 				System.Buffer.BlockCopy(output, outputOffset, this.ivValue, 0, 8);
 				inputOffset += 8;
