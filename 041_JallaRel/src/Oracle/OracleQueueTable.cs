@@ -485,17 +485,17 @@ namespace JallaRel.Oracle
 				}
 			}
 
-			string[] ret = new string[list.Count];
+			string[] queueNames = new string[list.Count];
 
 			for (int i = 0; i < list.Count; i++)
 			{
 				if (schemaName == connection.UserId.ToUpper(CultureInfo.InvariantCulture))
-					ret[i] = OracleQueueHelper.NormalizeIdentifier((string)list[i]);
+					queueNames[i] = OracleQueueHelper.NormalizeIdentifier((string)list[i]);
 				else
-					ret[i] = OracleQueueHelper.NormalizeIdentifier(schemaName) + "." + OracleQueueHelper.NormalizeIdentifier((string)list[i]);
+					queueNames[i] = OracleQueueHelper.NormalizeIdentifier(schemaName) + "." + OracleQueueHelper.NormalizeIdentifier((string)list[i]);
 			}
 
-			return ret;
+			return queueNames;
 		}
 
 		void CheckQueueTableName()
