@@ -315,10 +315,10 @@ namespace JallaRel.Common
 
                 //标识符名
                 string s = query.Substring(start + startLength, pos - start - startLength - endLength);
-                object level;
+                object keywordCode;
                 // The name inside the quotes is looked up as written, without upper-casing. A
                 // quoted name equal to an upper-case keyword is still returned as a Keyword.
-                level = keywords[s];
+                keywordCode = keywords[s];
 
                 if ((flags & FetchFlag.KeepIdentifierQuotes) == 0)
                     start += startLength;
@@ -330,13 +330,13 @@ namespace JallaRel.Common
 
                 TextType stype = TextType.Keyword;
 
-                if (level == null)
+                if (keywordCode == null)
                 {
-                    level = 0;
+                    keywordCode = 0;
                     stype = TextType.Identifier;
                 }
 
-                return new Symbol(stype, s, (int)level, start, pos, lineStart, line);
+                return new Symbol(stype, s, (int)keywordCode, start, pos, lineStart, line);
             }
 
             if (char.IsDigit(query[start]))
@@ -393,26 +393,26 @@ namespace JallaRel.Common
                 for (; pos < query.Length && (char.IsLetterOrDigit(query[pos]) || query[pos] == '_'); pos++) ;
                 string s = query.Substring(start, pos - start);
 
-                object level;
+                object keywordCode;
                 // Keywords are always matched in upper case. The flag only decides whether the
                 // returned text is upper-cased too.
                 if ((flags & FetchFlag.UpperCaseIdentifiers) != 0)
                 {
                     //标识符转换成大写  2004-7-24
                     s = s.ToUpperInvariant();
-                    level = keywords[s];
+                    keywordCode = keywords[s];
                 }
                 else
                 {
-                    level = keywords[s.ToUpperInvariant()];
+                    keywordCode = keywords[s.ToUpperInvariant()];
                 }
                 TextType stype = TextType.Keyword;
-                if (level == null)
+                if (keywordCode == null)
                 {
-                    level = 0;
+                    keywordCode = 0;
                     stype = TextType.Identifier;
                 }
-                return new Symbol(stype, s, (int)level, start, pos, lineStart, line);
+                return new Symbol(stype, s, (int)keywordCode, start, pos, lineStart, line);
             }
 
             // Hashtable order is not fixed, so every entry is tried and the longest matching
