@@ -11,8 +11,8 @@ internal sealed class ProjectCommands
   /// </summary>
   internal static void RegisterCommandHandlers(ICommandTarget target)
   {
-    target.RegisterCommandHandlers("ProjectExplorer", "Project", new CommandHandler(ProjectCommands.ActivateProjectExplorer), (CommandHandler) null);
-    target.RegisterCommandHandlers("ObjectView", "Project", new CommandHandler(ProjectCommands.ActivateObjectView), (CommandHandler) null);
+    target.RegisterCommandHandlers("ProjectExplorer", "Project", new CommandHandler(ProjectCommands.ActivateProjectExplorer), null);
+    target.RegisterCommandHandlers("ObjectView", "Project", new CommandHandler(ProjectCommands.ActivateObjectView), null);
   }
 
   internal static void RegisterProjectCommands()
@@ -26,11 +26,11 @@ internal sealed class ProjectCommands
     commands.AddCommand("ProjectCfgCombo", "Project", "Project", ProjectsSR.ProjectConfigurationCmdText, ProjectsSR.ProjectConfigurationCmdToolTip, -1, CommandFlags.RequiredProject);
     // The build text and tooltip are format strings, and an empty string fills their placeholder.
     // For example, a text such as "Build {0}" becomes "Build " at registration.
-    commands.AddCommand("BuildProject", "Project", "Project", string.Format((IFormatProvider) CultureInfo.CurrentCulture, ProjectsSR.ProjectBuildCmdText, (object) string.Empty), string.Format((IFormatProvider) CultureInfo.CurrentCulture, ProjectsSR.ProjectBuildCmdTooltip, (object) string.Empty), 2601, CommandFlags.RequiredProject | CommandFlags.MultipleEnvironments);
+    commands.AddCommand("BuildProject", "Project", "Project", string.Format(CultureInfo.CurrentCulture, ProjectsSR.ProjectBuildCmdText, string.Empty), string.Format(CultureInfo.CurrentCulture, ProjectsSR.ProjectBuildCmdTooltip, string.Empty), 2601, CommandFlags.RequiredProject | CommandFlags.MultipleEnvironments);
     commands.AddCommand("CancelBuild", "Project", "Project", ProjectsSR.ProjectCancelBuildCmdText, ProjectsSR.ProjectCancelBuildCmdTooltip, 2602, CommandFlags.NotRequiredDefaultEnv | CommandFlags.RequiredProject | CommandFlags.MultipleEnvironments);
     // The deploy text and tooltip are filled the same way as the build command, with an empty
     // placeholder argument.
-    commands.AddCommand("Deploy", "Project", "Project", string.Format((IFormatProvider) CultureInfo.CurrentCulture, ProjectsSR.ProjectDeployCmdText, (object) string.Empty), string.Format((IFormatProvider) CultureInfo.CurrentCulture, ProjectsSR.ProjectDeployCmdTooltip, (object) string.Empty), 2603, CommandFlags.RequiredProject | CommandFlags.MultipleEnvironments);
+    commands.AddCommand("Deploy", "Project", "Project", string.Format(CultureInfo.CurrentCulture, ProjectsSR.ProjectDeployCmdText, string.Empty), string.Format(CultureInfo.CurrentCulture, ProjectsSR.ProjectDeployCmdTooltip, string.Empty), 2603, CommandFlags.RequiredProject | CommandFlags.MultipleEnvironments);
     commands.AddCommand("CancelDeploy", "Project", "Project", ProjectsSR.ProjectCancelDeployCmdText, ProjectsSR.ProjectCancelDeployCmdTooltip, 2604, CommandFlags.NotRequiredDefaultEnv | CommandFlags.RequiredProject | CommandFlags.MultipleEnvironments);
     commands.AddCommand("BuildOrder", "Project", "Project", ProjectsSR.ProjectBuildOrderCmdText, ProjectsSR.ProjectBuildOrderCmdTooltip, -1, CommandFlags.None);
     commands.AddCommand("ConfigurationManager", "Project", "Project", ProjectsSR.ProjectCfgManagerCmdText, ProjectsSR.ProjectCfgManagerCmdTooltip, -1, CommandFlags.None);
@@ -56,8 +56,8 @@ internal sealed class ProjectCommands
     {
       // The command name here must match the name passed to AddBarControl on the next line
       // character for character. The control is bound to the command by that name.
-      commands.AddCommand("MoveToProjectItem" + (object) index, "Project", string.Empty, string.Empty, string.Empty, -1, CommandFlags.NotRequiredDefaultEnv | CommandFlags.RequiredProject | CommandFlags.MultipleEnvironments);
-      commandBars.AddBarControl(CommandBarControlType.Button, "MoveToProjectItem" + (object) index, "Project", "CRMoveToProjectMenu", index, (string) null);
+      commands.AddCommand("MoveToProjectItem" + index, "Project", string.Empty, string.Empty, string.Empty, -1, CommandFlags.NotRequiredDefaultEnv | CommandFlags.RequiredProject | CommandFlags.MultipleEnvironments);
+      commandBars.AddBarControl(CommandBarControlType.Button, "MoveToProjectItem" + index, "Project", "CRMoveToProjectMenu", index, null);
     }
     commandBars.RegisterUIContext("ProjectExists", ConfigRes.UIContextIdProjectExists);
     commandBars.RegisterUIContext("NoProject", ConfigRes.UIContextIdNoProject);
@@ -67,69 +67,69 @@ internal sealed class ProjectCommands
     commandBars.SetCommandBarAutoVisibility("CRProject", "ProjectExists");
     // The "Project" command bar is added after its auto-visibility was set. The bar names here
     // must stay equal to the ones passed to SetCommandBarAutoVisibility.
-    commandBars.AddCommandBar(CommandBarType.MenuBar, "Project", GlossaryRes.Project, (string) null, 20, false, (string) null, (string) null, Guid.Empty);
-    commandBars.AddCommandBar(CommandBarType.Popup, "CRProject", ProjectsSR.ProjectBar_DisplayName, "CRMainMenu", 550, false, (string) null, (string) null, Guid.Empty);
+    commandBars.AddCommandBar(CommandBarType.MenuBar, "Project", GlossaryRes.Project, null, 20, false, null, null, Guid.Empty);
+    commandBars.AddCommandBar(CommandBarType.Popup, "CRProject", ProjectsSR.ProjectBar_DisplayName, "CRMainMenu", 550, false, null, null, Guid.Empty);
     // The MoveToProject popup is linked to the MoveToProjectMenu command in the Project category.
     // That command is registered earlier in this method with RequiredProject.
     commandBars.AddCommandBar(CommandBarType.Popup, "CRMoveToProjectMenu", ProjectsSR.MoveToProject, "CRFileMenu", 2810, false, "MoveToProjectMenu", "Project", Guid.Empty);
     // The configuration combo is placed on the Project toolbar at order 520. The 100 passed here
     // is handed to AddBarComboBox as given.
     commandBars.AddBarComboBox(CommandBarControlType.ComboBox, "ProjectCfgCombo", "Project", "Project", 520, 100, true);
-    commandBars.AddBarControl(CommandBarControlType.Button, "BuildProject", "Project", "Project", 610, (string) null);
-    commandBars.AddBarControl(CommandBarControlType.Button, "Deploy", "Project", "Project", 620, (string) null);
-    commandBars.AddBarControl(CommandBarControlType.Button, "ProjectExplorer", "Project", "CRViewMenu", 1020, (string) null);
-    commandBars.AddBarControl(CommandBarControlType.Button, "ObjectView", "Project", "CRViewMenu", 1520, (string) null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "BuildProject", "Project", "Project", 610, null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "Deploy", "Project", "Project", 620, null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "ProjectExplorer", "Project", "CRViewMenu", 1020, null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "ObjectView", "Project", "CRViewMenu", 1520, null);
     // BuildProject and Deploy are each placed twice: on the Project toolbar (610 and 620) and in
     // the CRProject menu (510 and 520). Each placement has its own order value.
-    commandBars.AddBarControl(CommandBarControlType.Button, "BuildProject", "Project", "CRProject", 510, (string) null);
-    commandBars.AddBarControl(CommandBarControlType.Button, "Deploy", "Project", "CRProject", 520, (string) null);
-    commandBars.AddBarControl(CommandBarControlType.Button, "BuildOrder", "Project", "CRProject", 550, (string) null);
-    commandBars.AddBarControl(CommandBarControlType.Button, "ConfigurationManager", "Project", "CRProject", 560, (string) null);
-    commandBars.AddBarControl(CommandBarControlType.Button, "AddConnection", "Project", "CRProject", 1510, (string) null);
-    commandBars.AddBarControl(CommandBarControlType.Button, "AddNewFile", "Project", "CRProject", 1520, (string) null);
-    commandBars.AddBarControl(CommandBarControlType.Button, "AddExFile", "Project", "CRProject", 1530, (string) null);
-    commandBars.AddBarControl(CommandBarControlType.Button, "AddFolder", "Project", "CRProject", 1540, (string) null);
-    commandBars.AddBarControl(CommandBarControlType.Button, "Exclude", "Project", "CRProject", 2010, (string) null);
-    commandBars.AddBarControl(CommandBarControlType.Button, "CancelBuild", "Project", "CRProject", 3010, (string) null);
-    commandBars.AddBarControl(CommandBarControlType.Button, "CancelDeploy", "Project", "CRProject", 3020, (string) null);
-    commandBars.AddBarControl(CommandBarControlType.Button, "ProjectProperties", "Project", "CRProject", 4010, (string) null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "BuildProject", "Project", "CRProject", 510, null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "Deploy", "Project", "CRProject", 520, null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "BuildOrder", "Project", "CRProject", 550, null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "ConfigurationManager", "Project", "CRProject", 560, null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "AddConnection", "Project", "CRProject", 1510, null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "AddNewFile", "Project", "CRProject", 1520, null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "AddExFile", "Project", "CRProject", 1530, null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "AddFolder", "Project", "CRProject", 1540, null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "Exclude", "Project", "CRProject", 2010, null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "CancelBuild", "Project", "CRProject", 3010, null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "CancelDeploy", "Project", "CRProject", 3020, null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "ProjectProperties", "Project", "CRProject", 4010, null);
     // Everything after this check runs only when the shell's IdeType is exactly "STUDIO". In any
     // other shell the recent-project commands and the Open Project and Close Project entries on
     // the File menu are never registered.
-    if (!(ServiceManager.Shell.IdeType == "STUDIO"))
+    if (ServiceManager.Shell.IdeType != "STUDIO")
       return;
     // Thirty fixed slots, RecentProject0 to RecentProject29, are created up front with empty
     // captions. Each one is placed in both the recent-projects submenu and PopupRecentFiles at a
     // position equal to its index, so slot 0 comes first in both.
     for (int index = 0; index < 30; ++index)
     {
-      commands.AddCommand("RecentProject" + (object) index, "Project", "", "", "", -1, CommandFlags.NotRequiredDefaultEnv | CommandFlags.RequiredProject | CommandFlags.MultipleEnvironments);
-      commandBars.AddBarControl(CommandBarControlType.Button, "RecentProject" + (object) index, "Project", "CRRecentProjectsMenu", index, (string) null);
-      commandBars.AddBarControl(CommandBarControlType.Button, "RecentProject" + (object) index, "Project", "PopupRecentFiles", index, (string) null);
+      commands.AddCommand("RecentProject" + index, "Project", "", "", "", -1, CommandFlags.NotRequiredDefaultEnv | CommandFlags.RequiredProject | CommandFlags.MultipleEnvironments);
+      commandBars.AddBarControl(CommandBarControlType.Button, "RecentProject" + index, "Project", "CRRecentProjectsMenu", index, null);
+      commandBars.AddBarControl(CommandBarControlType.Button, "RecentProject" + index, "Project", "PopupRecentFiles", index, null);
     }
     commands.AddCommand("RecentProjectsMenu", "Project", "", "", "", -1, CommandFlags.None);
     // This popup is linked to the RecentProjectsMenu command registered just above, and it uses
     // the same "Project" category. It sits at order 2520 in CRFileMenu.
     commandBars.AddCommandBar(CommandBarType.Popup, "CRRecentProjectsMenu", ProjectsSR.FileRecentProjectsBar_DisplayName, "CRFileMenu", 2520, true, "RecentProjectsMenu", "Project", Guid.Empty);
-    commandBars.AddBarControl(CommandBarControlType.Button, "OpenProject", "Project", "CRFileMenu", 1010, (string) null);
-    commandBars.AddBarControl(CommandBarControlType.Button, "CloseProject", "Project", "CRFileMenu", 1020, (string) null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "OpenProject", "Project", "CRFileMenu", 1010, null);
+    commandBars.AddBarControl(CommandBarControlType.Button, "CloseProject", "Project", "CRFileMenu", 1020, null);
   }
 
   /// <summary>
   /// This activates the Object View tool window by its configured id. The result of FindToolWindow
-  /// is cast to IWindow and used without a null check.
+  /// is used without a null check.
   /// </summary>
   private static void ActivateObjectView(ICommand command, ref CommandStatus status, object parameter)
   {
-    ((IWindow) ServiceManager.Windows.FindToolWindow(ConfigRes.ObjectViewWindowId)).Activate();
+    ServiceManager.Windows.FindToolWindow(ConfigRes.ObjectViewWindowId).Activate();
   }
 
   /// <summary>
   /// This activates the Project Explorer tool window by ConfigRes.ProjectManagerWindowId. The
-  /// lookup result is cast and activated directly.
+  /// lookup result is activated directly.
   /// </summary>
   private static void ActivateProjectExplorer(ICommand command, ref CommandStatus status, object parameter)
   {
-    ((IWindow) ServiceManager.Windows.FindToolWindow(ConfigRes.ProjectManagerWindowId)).Activate();
+    ServiceManager.Windows.FindToolWindow(ConfigRes.ProjectManagerWindowId).Activate();
   }
 }
