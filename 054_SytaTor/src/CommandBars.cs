@@ -456,8 +456,8 @@ internal abstract class XtraCommandBar : ICommandBarHost
 
 	public event EventHandler ItemClicked
 	{
-		add { itemClicked = (EventHandler)Delegate.Combine(itemClicked, value); }
-		remove { itemClicked = (EventHandler)Delegate.Remove(itemClicked, value); }
+		add { itemClicked += value; }
+		remove { itemClicked -= value; }
 	}
 
 	public virtual CommandStatus UpdateCommand(ICommandBarControl control)

@@ -233,11 +233,11 @@ internal abstract class CommandBarItemBase : ICommandBarItem
     {
         add
         {
-            barItemCreated = (EventHandler)Delegate.Combine(barItemCreated, value);
+            barItemCreated += value;
         }
         remove
         {
-            barItemCreated = (EventHandler)Delegate.Remove(barItemCreated, value);
+            barItemCreated -= value;
         }
     }
 
@@ -689,11 +689,11 @@ internal sealed class ComboBoxCommandItem : CommandBarItemBase, ICommandBarCombo
     {
         add
         {
-            changed = (EventHandler)Delegate.Combine(changed, value);
+            changed += value;
         }
         remove
         {
-            changed = (EventHandler)Delegate.Remove(changed, value);
+            changed -= value;
         }
     }
 
