@@ -63,7 +63,7 @@ internal class OutputPane : IDisposable
 		return Position;
 	}
 
-	public bool IsFlagged2()
+	public bool GetFlagged()
 	{
 		return IsFlagged;
 	}
