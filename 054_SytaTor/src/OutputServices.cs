@@ -171,7 +171,6 @@ internal class OutputService : IOutputService, ICacheable
 						
 					try
 					{
-						string name = paneName;
 						// IconId is read as a string and parsed. A non-numeric value throws, and
 						// the catch below skips just that pane.
 						int iconId = int.Parse(paneRoot.GetValue("IconId", "-1") as string);
@@ -179,11 +178,11 @@ internal class OutputService : IOutputService, ICacheable
 						// another type, the cast throws and the pane is skipped.
 						int showTime = (int)paneRoot.GetValue("ShowTime", 0);
 						int position = (int)paneRoot.GetValue("Position", -1);
-						string caption = MiscUtils.GetStringResource(paneRoot, "Name", name);
+						string caption = MiscUtils.GetStringResource(paneRoot, "Name", paneName);
 
 						// Assigning through the indexer means a repeated name replaces the earlier
 						// entry instead of throwing.
-						panes[name] = CreateOutputPane(name, caption, iconId, position, showTime != 0);
+						panes[paneName] = CreateOutputPane(paneName, caption, iconId, position, showTime != 0);
 					}
 					catch (Exception e) { }
 					finally { paneRoot.Close(); }
