@@ -12,14 +12,13 @@ internal class ProjectUpdateTask
 {
     #region ProjectUpdateTask members
     public ProjectUpdateTask(IProject project, IProjectConfiguration configuration,
-            ProjectUpdateOperation operation, bool addingOperation)
+            ProjectUpdateOperation operation, bool isForced)
     {
         this.Project = project;
         this.Configuration = configuration;
         this.Operation = operation;
         this.Result = ProjectUpdateResult.Skipped;
-        // The addingOperation argument is stored as IsForced.
-        this.IsForced = addingOperation;
+        this.IsForced = isForced;
         this.IsCompleted = false;
     }
 
