@@ -16,9 +16,9 @@ internal class ConfigurationAddGuard : SizeableDialog
         FileInfo projectDir = new FileInfo(provider.ActiveConfiguration.Project.ProjectPath);
         // Worked example: a directory FullName of 20 characters and Name of 5 gives 29, so
         // MaxLength becomes 259 - 31 = 228.
-        int projectPath = projectDir.Directory.FullName.Length + projectDir.Directory.Name.Length + 4;
+        int projectPathLength = projectDir.Directory.FullName.Length + projectDir.Directory.Name.Length + 4;
 
-        this.edName.MaxLength = 259 - (projectPath + 2);
+        this.edName.MaxLength = 259 - (projectPathLength + 2);
 
         // Index 0 is the placeholder, so combo index i maps to provider[i - 1]. This assumes
         // enumeration order matches indexer order.
