@@ -756,7 +756,7 @@ namespace Devart.SytaTor.Projects
 
 					// The Modules and Services wrappers are opened lazily, only when the first
 					// participant produces options, so no empty wrapper element is written.
-					bool write = false;
+					bool wrapperOpen = false;
 					foreach(Guid guid in ServiceManager.Modules.GetModuleList())
 					{
 						if(ServiceManager.Modules.IsModuleLoaded(guid))
@@ -765,10 +765,10 @@ namespace Devart.SytaTor.Projects
 							XmlTextReader readerModule = WritePersistOptions(persistModule);
 							if(readerModule != null)
 							{
-								if(!write)
+								if(!wrapperOpen)
 								{
 									writer.WriteStartElement(_tagModules);
-									write = true;
+									wrapperOpen = true;
 								}
 								writer.WriteStartElement(_tagModule);
 								writer.WriteAttributeString(Guid, guid.ToString("B"));
@@ -779,9 +779,9 @@ namespace Devart.SytaTor.Projects
 							}
 						}
 					}
-					if(write)
+					if(wrapperOpen)
 						writer.WriteEndElement();
-					write = false;
+					wrapperOpen = false;
 					foreach(Guid guid in ServiceManager.GetServiceList())
 					{
 						if(ServiceManager.IsServiceLoaded(guid))
@@ -790,10 +790,10 @@ namespace Devart.SytaTor.Projects
 							XmlTextReader readerService = WritePersistOptions(persistService);
 							if(readerService != null)
 							{
-								if(!write)
+								if(!wrapperOpen)
 								{
 									writer.WriteStartElement(_tagServices);
-									write = true;
+									wrapperOpen = true;
 								}
 								writer.WriteStartElement(_tagService);
 								writer.WriteAttributeString(Guid, guid.ToString("B"));
@@ -804,7 +804,7 @@ namespace Devart.SytaTor.Projects
 							}
 						}
 					}
-					if(write)
+					if(wrapperOpen)
 						writer.WriteEndElement();
 				}
 
