@@ -823,13 +823,13 @@ internal class ConnectionEditorForm : SizeableDialog, IDataConnectionEditorForm
 		e.Graphics.FillRectangle(brush, r);
 		e.Graphics.DrawRectangle(pen, r);
 		string str = pager.Items[e.Index] as string;
-		int n = e.Index;
+		int imageIndex = e.Index;
 		// Images 3 and 4 are the greyed copies of images 1 and 2 added in the constructor. Without
 		// a loaded editor, items 1 and 2 use them, for example item 1 draws image 3. Item 0 always
 		// keeps its own image.
-		if (!hasImages && n != 0)
-			n += 2;
-		Image img = imageList.Images[n];
+		if (!hasImages && imageIndex != 0)
+			imageIndex += 2;
+		Image img = imageList.Images[imageIndex];
 		SizeF size = e.Graphics.MeasureString(str, e.Font);
 		int height = img.Height + (int)Math.Ceiling(e.Graphics.MeasureString(str, e.Font).Height);
 		int x = r.X + (e.Bounds.Width - img.Width) / 2;
