@@ -189,20 +189,20 @@ class DataEditorFormatOptions : BaseOptionsControl
   {
     FDataEditorOpts = (DataEditorOptionGroup)ServiceManager.Options.StartEditGroup("DataEditor");
     base.LoadToControls();
-    string isf = FDataEditorOpts.DateEditFormat;
+    string dateFormat = FDataEditorOpts.DateEditFormat;
     // A stored empty format falls back to "G", which is entry 7 in cFormats.
-    if( isf == "" ) isf = "G";
-    edEditFormat.Text = isf;
+    if( dateFormat == "" ) dateFormat = "G";
+    edEditFormat.Text = dateFormat;
   }
 
   //---------------------------------------------------------------------
   public override void ApplyChanges()
   {
     base.ApplyChanges();
-    string isf = edEditFormat.Text.Trim();
+    string dateFormat = edEditFormat.Text.Trim();
     // Blank or whitespace-only input is saved as "G" rather than an empty string.
-    if( isf == "" ) isf = "G";
-    FDataEditorOpts.DateEditFormat = isf;
+    if( dateFormat == "" ) dateFormat = "G";
+    FDataEditorOpts.DateEditFormat = dateFormat;
     ServiceManager.Options.FinishEditGroup("DataEditor", true);
   }
 
