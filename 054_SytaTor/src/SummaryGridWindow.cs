@@ -256,7 +256,7 @@ internal class SummaryGridWindow : ToolWindowControl, IRecordContentsView
     /// </summary>
     private IList GetSelectedObjects()
     {
-        IList ret = new List<int>();
+        IList selectedRows = new List<int>();
         IList objects = new ArrayList();
 
         int[] rowIndexes = gridView.GetSelectedRows();
@@ -266,10 +266,10 @@ internal class SummaryGridWindow : ToolWindowControl, IRecordContentsView
             DataRow row = gridView.GetDataRow(rowIndex);
 
             if (row != null)
-                ret.Add(dataTable.Rows.IndexOf(row));
+                selectedRows.Add(dataTable.Rows.IndexOf(row));
         }
 
-        int k = 0;
+        int rowNumber = 0;
 
         if (this.summaryObjects != null)
         {
@@ -280,7 +280,7 @@ internal class SummaryGridWindow : ToolWindowControl, IRecordContentsView
 
                 // The counter advances for every key that added a row, including ones that are
                 // not database objects.
-                if (ret.Contains(k++) && (obj is IDbObject || obj is IDbObjectCollection))
+                if (selectedRows.Contains(rowNumber++) && (obj is IDbObject || obj is IDbObjectCollection))
                     objects.Add(obj);
             }
         }
