@@ -273,15 +273,15 @@ internal class SummaryGridWindow : ToolWindowControl, IRecordContentsView
 
         if (this.summaryObjects != null)
         {
-            foreach (ISummaryObject obj in this.summaryObjects.Keys)
+            foreach (ISummaryObject summaryObject in this.summaryObjects.Keys)
             {
-                if (this.summaryObjects[obj] == null || this.summaryObjects[obj].Count <= 0)
+                if (this.summaryObjects[summaryObject] == null || this.summaryObjects[summaryObject].Count <= 0)
                     continue;
 
                 // The counter advances for every key that added a row, including ones that are
                 // not database objects.
-                if (selectedRows.Contains(rowNumber++) && (obj is IDbObject || obj is IDbObjectCollection))
-                    objects.Add(obj);
+                if (selectedRows.Contains(rowNumber++) && (summaryObject is IDbObject || summaryObject is IDbObjectCollection))
+                    objects.Add(summaryObject);
             }
         }
 
