@@ -948,33 +948,32 @@ namespace JallaRel.Dac
 				}
 				if (!IsBlank)
 				{
-					ushort dataType2 = Field.DataType;
-					if (dataType2 == 1 || dataType2 == 25)
+					if (Field.DataType == 1 || Field.DataType == 25)
 					{
-						bool trimFixedChar;
-						int pointerSize;
+						bool trim;
+						int trimLength;
 						if (Field.Fixed)
 						{
-							trimFixedChar = FTrimFixedChar;
-							pointerSize = Field.Length;
+							trim = FTrimFixedChar;
+							trimLength = Field.Length;
 						}
 						else
 						{
-							trimFixedChar = FTrimVarChar;
-							pointerSize = -1;
+							trim = FTrimVarChar;
+							trimLength = -1;
 						}
 						// Trimming applies only to non-blank character fields. Fixed fields are
 						// trimmed to their declared length, and variable fields use -1, meaning up
 						// to the terminator.
-						if (trimFixedChar)
+						if (trim)
 						{
 							if (Field.DataType == 1)
 							{
-								MemUtils.StrTrim(Dest, pointerSize);
+								MemUtils.StrTrim(Dest, trimLength);
 							}
 							else
 							{
-								MemUtils.StrTrimW(Dest, pointerSize);
+								MemUtils.StrTrimW(Dest, trimLength);
 							}
 						}
 					}
@@ -1030,10 +1029,10 @@ namespace JallaRel.Dac
 					break;
 				case 23:
 				{
-					nint intPtr = Marshal.ReadIntPtr(RecBuf, Field.Offset);
+					nint buffer = Marshal.ReadIntPtr(RecBuf, Field.Offset);
 					// The buffer starts with a 16-bit length prefix. The copy covers the prefix
 					// plus that many bytes. Example: a length of 5 copies 7 bytes.
-					MemUtils.CopyBuffer(intPtr, Dest, (uint)(Marshal.ReadInt16(intPtr) + 2));
+					MemUtils.CopyBuffer(buffer, Dest, (uint)(Marshal.ReadInt16(buffer) + 2));
 					break;
 				}
 				case 1:
@@ -1195,9 +1194,9 @@ namespace JallaRel.Dac
 			{
 				case 5:
 				{
-					double value2 = BitConverter.Int64BitsToDouble(Marshal.ReadInt64(Source));
-					value2 = MemData.SetScale(value2, Field.Scale);
-					Marshal.WriteInt64(RecBuf, Field.Offset, BitConverter.DoubleToInt64Bits(value2));
+					double value = BitConverter.Int64BitsToDouble(Marshal.ReadInt64(Source));
+					value = MemData.SetScale(value, Field.Scale);
+					Marshal.WriteInt64(RecBuf, Field.Offset, BitConverter.DoubleToInt64Bits(value));
 					break;
 				}
 				case 8:
@@ -1217,8 +1216,7 @@ namespace JallaRel.Dac
 					break;
 				case 25:
 				{
-					nint source = Source;
-					MemUtils.StrLCopyW(RecBuf + Field.Offset, source, Field.Length);
+					MemUtils.StrLCopyW(RecBuf + Field.Offset, Source, Field.Length);
 					break;
 				}
 				case 20:
@@ -1229,16 +1227,7 @@ namespace JallaRel.Dac
 					break;
 				case 26:
 					StringHeap.DisposeBuf(Marshal.ReadIntPtr(RecBuf, Field.Offset));
-					nint source2;
-					if (Source == System.IntPtr.Zero)
-					{
-						source2 = System.IntPtr.Zero;
-					}
-					else
-					{
-						source2 = Source;
-					}
-					Marshal.WriteIntPtr(RecBuf, Field.Offset, StringHeap.AllocWideStr(source2, false, -1));
+					Marshal.WriteIntPtr(RecBuf, Field.Offset, StringHeap.AllocWideStr(Source, false, -1));
 					break;
 				case 23:
 				{
@@ -1247,10 +1236,10 @@ namespace JallaRel.Dac
 					{
 						// Copies the length prefix and the payload into a new heap buffer. The
 						// previous buffer is released first so the record never holds two.
-						int num = Marshal.ReadInt16(Source) + 2;
-						nint intPtr = StringHeap.NewBuf(num);
-						MemUtils.CopyBuffer(Source, intPtr, (uint)num);
-						Marshal.WriteIntPtr(RecBuf, Field.Offset, intPtr);
+						int size = Marshal.ReadInt16(Source) + 2;
+						nint buffer = StringHeap.NewBuf(size);
+						MemUtils.CopyBuffer(Source, buffer, (uint)size);
+						Marshal.WriteIntPtr(RecBuf, Field.Offset, buffer);
 					}
 					else
 					{
@@ -2044,17 +2033,17 @@ namespace JallaRel.Dac
 				// pointers. Every field is then marked null.
 				MemUtils.FillChar(RecBuf, RecordSize, 0);
 			}
-			int num = 1;
+			int fieldNo = 1;
 			int fieldCount = FieldCount;
-			if (num <= fieldCount)
+			if (fieldNo <= fieldCount)
 			{
 				fieldCount++;
 				do
 				{
-					SetNull((ushort)num, RecBuf, true);
-					num++;
+					SetNull((ushort)fieldNo, RecBuf, true);
+					fieldNo++;
 				}
-				while (num != fieldCount);
+				while (fieldNo != fieldCount);
 			}
 		}
 
@@ -2075,43 +2064,43 @@ namespace JallaRel.Dac
 
 		public void EditRecord(nint RecBuf)
 		{
-			nint RecBuf2 = default(nint);
-			AllocRecBuf(ref RecBuf2);
+			nint StoredRecBuf = default(nint);
+			AllocRecBuf(ref StoredRecBuf);
 			try
 			{
-				GetRecord(RecBuf2);
+				GetRecord(StoredRecBuf);
 				// Creates complex fields in the scratch copy, then copies the caller's values into
 				// it. The string and variant slots of the copy are then owned separately before
 				// PutRecord.
-				CreateComplexFields(RecBuf2, false);
-				CopyComplexFields(RecBuf, RecBuf2, false);
-				PutRecord(RecBuf2);
+				CreateComplexFields(StoredRecBuf, false);
+				CopyComplexFields(RecBuf, StoredRecBuf, false);
+				PutRecord(StoredRecBuf);
 			}
 			finally
 			{
-				FreeRecBuf(RecBuf2);
+				FreeRecBuf(StoredRecBuf);
 			}
 		}
 
 		public void PostRecord(nint RecBuf)
 		{
-			nint RecBuf2 = default(nint);
-			AllocRecBuf(ref RecBuf2);
+			nint StoredRecBuf = default(nint);
+			AllocRecBuf(ref StoredRecBuf);
 			try
 			{
 				// Reads the current stored record before updating, so that its complex fields can
 				// be freed after the new values are written.
-				GetRecord(RecBuf2);
+				GetRecord(StoredRecBuf);
 				UpdateRecord(RecBuf);
 				if (HasBlobFields())
 				{
-					for (int num = 0; num < FieldCount; num++)
+					for (int i = 0; i < FieldCount; i++)
 					{
-						if (IsBlobFieldType(Fields[num].DataType))
+						if (IsBlobFieldType(Fields[i].DataType))
 						{
 							// After the update, each blob's pending changes are committed, making
 							// them the new rollback base.
-							TBlob tBlob = InternalGetObject(Fields[num].FieldNo, RecBuf) as TBlob;
+							TBlob tBlob = InternalGetObject(Fields[i].FieldNo, RecBuf) as TBlob;
 							if (tBlob != null)
 							{
 								tBlob.Commit();
@@ -2119,11 +2108,11 @@ namespace JallaRel.Dac
 						}
 					}
 				}
-				FreeComplexFields(RecBuf2, false);
+				FreeComplexFields(StoredRecBuf, false);
 			}
 			finally
 			{
-				FreeRecBuf(RecBuf2);
+				FreeRecBuf(StoredRecBuf);
 			}
 		}
 
@@ -2131,13 +2120,13 @@ namespace JallaRel.Dac
 		{
 			if (HasBlobFields())
 			{
-				for (int num = 0; num < FieldCount; num++)
+				for (int i = 0; i < FieldCount; i++)
 				{
-					if (IsBlobFieldType(Fields[num].DataType))
+					if (IsBlobFieldType(Fields[i].DataType))
 					{
 						// Discards uncommitted blob changes before the record's complex fields are
 						// released.
-						TBlob tBlob = InternalGetObject(Fields[num].FieldNo, RecBuf) as TBlob;
+						TBlob tBlob = InternalGetObject(Fields[i].FieldNo, RecBuf) as TBlob;
 						if (tBlob != null)
 						{
 							tBlob.Cancel();
@@ -2150,9 +2139,9 @@ namespace JallaRel.Dac
 
 		public virtual void CreateComplexFields(nint RecBuf, bool WithBlob)
 		{
-			for (int num = 0; num < FieldCount; num++)
+			for (int i = 0; i < FieldCount; i++)
 			{
-				CreateComplexField(RecBuf, num, WithBlob);
+				CreateComplexField(RecBuf, i, WithBlob);
 			}
 		}
 
@@ -2198,7 +2187,7 @@ namespace JallaRel.Dac
 				TFieldDesc Field = Fields[i];
 				if (Field.FieldDescKind != TFieldDescKind.fdkCalculated)
 				{
-					nint intPtr;
+					nint fieldPtr;
 					switch (Field.DataType)
 					{
 						case 13:
@@ -2206,31 +2195,22 @@ namespace JallaRel.Dac
 						case 30:
 							if (WithBlob)
 							{
-								intPtr = Marshal.ReadIntPtr(RecBuf, Field.Offset);
-								TSharedObject tSharedObject = MemUtils.GetGCHandleTarget(intPtr) as TSharedObject;
-								int num2;
+								fieldPtr = Marshal.ReadIntPtr(RecBuf, Field.Offset);
+								TSharedObject tSharedObject = MemUtils.GetGCHandleTarget(fieldPtr) as TSharedObject;
 								// Reads the reference count before Free. When this record held the
 								// last reference, the slot is zeroed. With shared references the
 								// slot is kept, because another buffer still points to the object.
-								if (tSharedObject?.RefCount != 1)
-								{
-									num2 = 0;
-								}
-								else
-								{
-									num2 = 1;
-								}
-								bool flag = (byte)num2 != 0;
+								bool lastReference = tSharedObject?.RefCount == 1;
 								tSharedObject.Free();
-								if (flag)
+								if (lastReference)
 								{
 									Marshal.WriteIntPtr(RecBuf, Field.Offset, System.IntPtr.Zero);
 								}
 							}
 							break;
 						case 19:
-							intPtr = Marshal.ReadIntPtr(RecBuf, Field.Offset);
-							(MemUtils.GetGCHandleTarget(intPtr) as TVariantObject).Free();
+							fieldPtr = Marshal.ReadIntPtr(RecBuf, Field.Offset);
+							(MemUtils.GetGCHandleTarget(fieldPtr) as TVariantObject).Free();
 							break;
 						case 20:
 						case 23:
@@ -2239,16 +2219,16 @@ namespace JallaRel.Dac
 							// allocations.
 							if (!StringHeap.Empty)
 							{
-								intPtr = Marshal.ReadIntPtr(RecBuf, Field.Offset);
+								fieldPtr = Marshal.ReadIntPtr(RecBuf, Field.Offset);
 								// A heap buffer whose 16-bit header before the data equals 101 is
 								// not kept after DisposeBuf. The slot is zeroed. Any other pointer
 								// is written back unchanged after disposal.
-								if (intPtr != System.IntPtr.Zero && Marshal.ReadInt16(intPtr - 2) == 101)
+								if (fieldPtr != System.IntPtr.Zero && Marshal.ReadInt16(fieldPtr - 2) == 101)
 								{
-									intPtr = System.IntPtr.Zero;
+									fieldPtr = System.IntPtr.Zero;
 								}
 								StringHeap.DisposeBuf(Marshal.ReadIntPtr(RecBuf, Field.Offset));
-								Marshal.WriteIntPtr(RecBuf, Field.Offset, intPtr);
+								Marshal.WriteIntPtr(RecBuf, Field.Offset, fieldPtr);
 							}
 							break;
 					}
@@ -2260,39 +2240,39 @@ namespace JallaRel.Dac
 		{
 			// Only supports copying without blobs. Blob objects are not duplicated here.
 			Debug.Assert(!WithBlob);
-			for (int num = 0; num < FieldCount; num++)
+			for (int i = 0; i < FieldCount; i++)
 			{
-				switch (Fields[num].DataType)
+				switch (Fields[i].DataType)
 				{
 					case 20:
 					{
-						nint gCHandle = Marshal.ReadIntPtr(Source, Fields[num].Offset);
-						Marshal.WriteIntPtr(Dest, Fields[num].Offset, StringHeap.AllocStr(gCHandle, false, -1));
+						nint sourceBuf = Marshal.ReadIntPtr(Source, Fields[i].Offset);
+						Marshal.WriteIntPtr(Dest, Fields[i].Offset, StringHeap.AllocStr(sourceBuf, false, -1));
 						break;
 					}
 					case 26:
 					{
-						nint gCHandle = Marshal.ReadIntPtr(Source, Fields[num].Offset);
-						Marshal.WriteIntPtr(Dest, Fields[num].Offset, StringHeap.AllocWideStr(gCHandle, false, -1));
+						nint sourceBuf = Marshal.ReadIntPtr(Source, Fields[i].Offset);
+						Marshal.WriteIntPtr(Dest, Fields[i].Offset, StringHeap.AllocWideStr(sourceBuf, false, -1));
 						break;
 					}
 					case 23:
 					{
-						nint gCHandle = Marshal.ReadIntPtr(Source, Fields[num].Offset);
-						nint intPtr = Dest + Fields[num].Offset;
-						if (gCHandle == System.IntPtr.Zero)
+						nint sourceBuf = Marshal.ReadIntPtr(Source, Fields[i].Offset);
+						nint destSlot = Dest + Fields[i].Offset;
+						if (sourceBuf == System.IntPtr.Zero)
 						{
-							Marshal.WriteIntPtr(intPtr, System.IntPtr.Zero);
+							Marshal.WriteIntPtr(destSlot, System.IntPtr.Zero);
 							break;
 						}
-						int num2 = Marshal.ReadInt16(gCHandle) + 2;
-						Marshal.WriteIntPtr(intPtr, StringHeap.NewBuf(num2));
-						MemUtils.CopyBuffer(gCHandle, Marshal.ReadIntPtr(intPtr), (uint)num2);
+						int size = Marshal.ReadInt16(sourceBuf) + 2;
+						Marshal.WriteIntPtr(destSlot, StringHeap.NewBuf(size));
+						MemUtils.CopyBuffer(sourceBuf, Marshal.ReadIntPtr(destSlot), (uint)size);
 						break;
 					}
 					case 19:
 					{
-						(MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(Dest, Fields[num].Offset)) as TVariantObject).Value = (MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(Source, Fields[num].Offset)) as TVariantObject).Value;
+						(MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(Dest, Fields[i].Offset)) as TVariantObject).Value = (MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(Source, Fields[i].Offset)) as TVariantObject).Value;
 						break;
 					}
 				}
@@ -2301,27 +2281,27 @@ namespace JallaRel.Dac
 
 		public virtual void AddRefComplexFields(nint RecBuf)
 		{
-			for (int num = 0; num < FieldCount; num++)
+			for (int i = 0; i < FieldCount; i++)
 			{
-				int dataType = Fields[num].DataType;
+				int dataType = Fields[i].DataType;
 				// Heap strings get a heap reference. Other complex types get their shared object's
 				// count bumped. Child fields are skipped, because their data lives in the parent
 				// object.
 				if (dataType != 20 && dataType != 23 && dataType != 26)
 				{
-					if (IsComplexFieldType(Fields[num].DataType) && !Fields[num].HasParent())
+					if (IsComplexFieldType(Fields[i].DataType) && !Fields[i].HasParent())
 					{
-						TSharedObject tSharedObject = MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(RecBuf, Fields[num].Offset)) as TSharedObject;
+						TSharedObject tSharedObject = MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(RecBuf, Fields[i].Offset)) as TSharedObject;
 						if (tSharedObject == null)
 						{
-							Debug.Assert(false, "Shared object for " + Fields[num].Name + "=nil");
+							Debug.Assert(false, "Shared object for " + Fields[i].Name + "=nil");
 						}
 						tSharedObject.AddRef();
 					}
 				}
 				else
 				{
-					StringHeap.AddRef(Marshal.ReadIntPtr(RecBuf, Fields[num].Offset));
+					StringHeap.AddRef(Marshal.ReadIntPtr(RecBuf, Fields[i].Offset));
 				}
 			}
 		}
@@ -2370,26 +2350,26 @@ namespace JallaRel.Dac
 		{
 			// A lookup table decides the result when either bookmark is zero. The value 2 means
 			// both are present, and the order is then compared to give -1, 0 or 1.
-			int num = MemDataConsts.RetCodes[((nint)Bookmark1 == System.IntPtr.Zero) ? 1 : 0, ((nint)Bookmark2 == System.IntPtr.Zero) ? 1 : 0];
-			if (num == 2)
+			int result = MemDataConsts.RetCodes[((nint)Bookmark1 == System.IntPtr.Zero) ? 1 : 0, ((nint)Bookmark2 == System.IntPtr.Zero) ? 1 : 0];
+			if (result == 2)
 			{
 				if (Bookmark1.Order >= Bookmark2.Order)
 				{
 					if (Bookmark1.Order == Bookmark2.Order)
 					{
-						num = 0;
+						result = 0;
 					}
 					else
 					{
-						num = 1;
+						result = 1;
 					}
 				}
 				else
 				{
-					num = -1;
+					result = -1;
 				}
 			}
-			return num;
+			return result;
 		}
 
 		public virtual TItemStatus GetUpdateStatus()
@@ -2533,17 +2513,16 @@ namespace JallaRel.Dac
 				// ANSI input is widened to UTF-16 before writing, so Count becomes twice the
 				// character count.
 				string text = Marshal.PtrToStringAnsi(Source, Count);
-				string text2 = text;
-				Count = (text2?.Length ?? 0) * 2;
+				Count = (text?.Length ?? 0) * 2;
 				Position = tBlob.TranslatePosition(Position);
-				nint intPtr = Marshal.StringToHGlobalUni(text2);
+				nint wideBuffer = Marshal.StringToHGlobalUni(text);
 				try
 				{
-					tBlob.Write((uint)Position, (uint)Count, intPtr);
+					tBlob.Write((uint)Position, (uint)Count, wideBuffer);
 				}
 				finally
 				{
-					Marshal.FreeHGlobal(intPtr);
+					Marshal.FreeHGlobal(wideBuffer);
 				}
 			}
 			SetNull(FieldNo, RecBuf, false);
@@ -3047,57 +3026,57 @@ namespace JallaRel.Dac
 			try
 			{
 				Frame.AFields.Capacity = Self.FFields.Capacity;
-				for (int num = 0; num < Self.FFields.Count; num++)
+				for (int i = 0; i < Self.FFields.Count; i++)
 				{
-					if (Self.FFields[num] != null && Self.FFields[num].ParentField == null)
+					if (Self.FFields[i] != null && Self.FFields[i].ParentField == null)
 					{
-						Frame.AFields.Add(Self.FFields[num]);
+						Frame.AFields.Add(Self.FFields[i]);
 					}
 				}
 				// Names are sorted so duplicates sit next to each other. Reserved or empty names
 				// get suffixes "_n", and RenameDuplicateNames then renames any later name that now
 				// collides.
 				Frame.AFields.Sort(new TListSortCompare(MemData.CompareAlias));
-				int num2 = 0;
+				int suffixNo = 0;
 				for (int index = 0; index < Frame.AFields.Count; index++)
 				{
 					TFieldDesc fieldDesc = Frame.AFields[index] as TFieldDesc;
 					if (fieldDesc.FReserved || string.IsNullOrEmpty(fieldDesc.Name))
 					{
-						if (num2 > 1)
+						if (suffixNo > 1)
 						{
-							string text = (Frame.AFields[index - 1] as TFieldDesc).Name;
-							string text2 = SysUtils.IntToStr(num2 - 1);
+							string prevName = (Frame.AFields[index - 1] as TFieldDesc).Name;
+							string suffix = SysUtils.IntToStr(suffixNo - 1);
 							// Strips the "_n" suffix from the previous name to see whether this
 							// one continues the same run. If not, the counter restarts.
-							int count = (text?.Length ?? 0) - (1 + (text2?.Length ?? 0));
-							if (text == null)
+							int count = (prevName?.Length ?? 0) - (1 + (suffix?.Length ?? 0));
+							if (prevName == null)
 							{
-								text = string.Empty;
+								prevName = string.Empty;
 							}
-							if (count > text.Length)
+							if (count > prevName.Length)
 							{
-								text = text.PadRight(count);
+								prevName = prevName.PadRight(count);
 							}
 							else
 							{
-								text = text.Substring(0, count);
+								prevName = prevName.Substring(0, count);
 							}
-							if (SysUtils.AnsiCompareText(text, fieldDesc.Name) != 0)
+							if (SysUtils.AnsiCompareText(prevName, fieldDesc.Name) != 0)
 							{
-								num2 = 0;
+								suffixNo = 0;
 							}
 						}
-						if (num2 != 0 || string.IsNullOrEmpty(fieldDesc.Name))
+						if (suffixNo != 0 || string.IsNullOrEmpty(fieldDesc.Name))
 						{
-							fieldDesc.Name = fieldDesc.Name + "_" + SysUtils.IntToStr(num2);
+							fieldDesc.Name = fieldDesc.Name + "_" + SysUtils.IntToStr(suffixNo);
 							RenameDuplicateNames(ref Frame, fieldDesc.Name, index + 1);
 						}
-						num2++;
+						suffixNo++;
 					}
 					else
 					{
-						num2 = 0;
+						suffixNo = 0;
 					}
 				}
 			}
@@ -3109,7 +3088,7 @@ namespace JallaRel.Dac
 
 		private static void RenameDuplicateNames([In] ref g Frame, string StartName, int StartInd)
 		{
-			int num = 1;
+			int suffixNo = 1;
 			for (int index = StartInd; index < Frame.AFields.Count; index++)
 			{
 				string name = (Frame.AFields[index] as TFieldDesc).Name;
@@ -3122,8 +3101,8 @@ namespace JallaRel.Dac
 				}
 				if (compare == 0)
 				{
-					(Frame.AFields[index] as TFieldDesc).Name = name + "_" + SysUtils.IntToStr(num);
-					num++;
+					(Frame.AFields[index] as TFieldDesc).Name = name + "_" + SysUtils.IntToStr(suffixNo);
+					suffixNo++;
 					RenameDuplicateNames(ref Frame, (Frame.AFields[index] as TFieldDesc).Name, index + 1);
 				}
 			}
