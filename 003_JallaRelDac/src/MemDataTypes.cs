@@ -212,8 +212,8 @@ namespace JallaRel.Dac
 	public partial class TData
 	{
 		public class bk : __na21253d601aa31a4612b438b { }
-		internal struct g { public TDAList AFields; }
-		internal struct f { public string Mask; public string St; }
+		internal struct FieldNamesFrame { public TDAList AFields; }
+		internal struct MaskMatchFrame { public string Mask; public string St; }
 	}
 	public partial class TBlob
 	{

@@ -3021,7 +3021,7 @@ namespace JallaRel.Dac
 
 		private static void MakeUniqueFieldNames([In] TData Self)
 		{
-			g Frame;
+			FieldNamesFrame Frame;
 			Frame.AFields = new TDAList();
 			try
 			{
@@ -3086,7 +3086,7 @@ namespace JallaRel.Dac
 			}
 		}
 
-		private static void RenameDuplicateNames([In] ref g Frame, string StartName, int StartInd)
+		private static void RenameDuplicateNames([In] ref FieldNamesFrame Frame, string StartName, int StartInd)
 		{
 			int suffixNo = 1;
 			for (int index = StartInd; index < Frame.AFields.Count; index++)
@@ -3147,14 +3147,14 @@ namespace JallaRel.Dac
 
 		internal static bool MatchesMask(string St, string Mask)
 		{
-			f GStruc;
+			MaskMatchFrame GStruc;
 			GStruc.Mask = Mask;
 			GStruc.St = St;
 			bool result = MatchMask(ref GStruc, 1, 1) == MaskMatchResult.mrTrue;
 			return result;
 		}
 
-		private static MaskMatchResult MatchMask([In] ref f GStruc, int StIndex, int MaskIndex)
+		private static MaskMatchResult MatchMask([In] ref MaskMatchFrame GStruc, int StIndex, int MaskIndex)
 		{
 			while (true)
 			{
