@@ -275,21 +275,18 @@ namespace JallaRel.Dac
 									// keeps it inside, or on a lone "/" at column 0.
 									if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(this.FCurrDelimiter, this.FOwner.FDelimiter) == 0)
 									{
-										bool internalRet1;
 										if ((Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(this.FSt, this.FOwner.FDelimiter) != 0 || this.IsSpecificSQL(StatementType))
 										    && (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(this.FSt, "/") != 0 || this.FParser.PrevCol() != 0))
 										{
-											internalRet1 = false;
+											lt = false;
 										}
 										else
 										{
-											internalRet1 = true;
+											lt = true;
 										}
-										lt = internalRet1;
 									}
 									else
 									{
-										bool internalRet2;
 										// With a custom delimiter, a statement ends when the
 										// lexeme equals it, or, for "//", when two "/" lexemes
 										// follow each other.
@@ -298,22 +295,19 @@ namespace JallaRel.Dac
 										        || (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(this.FSt, "/") != 0
 										            || Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(LSt, "/") != 0)))
 										{
-											internalRet2 = false;
+											lt = false;
 										}
 										else
 										{
-											internalRet2 = true;
+											lt = true;
 										}
-										lt = internalRet2;
 										if (lt==false)
 										{
-											string ct;
-											ct = this.FCurrDelimiter;
 											// A two-character delimiter may arrive as two separate
 											// lexemes; it counts as found when the previous lexeme
 											// is its first character and the current one is its
 											// second.
-											if ((ct?.Length ?? 0) == 2)
+											if ((this.FCurrDelimiter?.Length ?? 0) == 2)
 											{
 												if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(LSt, Borland.Delphi.Units.System.__n52585a4b315c98648166f32b(this.FCurrDelimiter[0])) != 0
 												    || Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(this.FSt, Borland.Delphi.Units.System.__n52585a4b315c98648166f32b(this.FCurrDelimiter[1])) != 0)
@@ -333,35 +327,25 @@ namespace JallaRel.Dac
 									St = bufStr.ToString();
 									if (Code != 0)
 									{
-										string ct;
-										ct = this.FCurrDelimiter;
 										// Longer delimiters are partly appended to the buffer
 										// before they are recognized, so their tail is cut off
 										// here. Example: "abc$$" with delimiter "$$" has length 5,
 										// and 5-2+1 = 4 characters are kept.
-										if ((ct?.Length ?? 0) > 1)
+										if ((this.FCurrDelimiter?.Length ?? 0) > 1)
 										{
-											string ct1;
-											int ct2;
-											string ct3;
-											ct1 = St;
-											ct2 = 1;
-											ct3 = this.FCurrDelimiter;
-											St = Borland.Delphi.Units.System.__n96faef23f3f411bd0cf79c45(ct1, ct2, (St?.Length ?? 0) - (ct3?.Length ?? 0) + 1);
+											St = Borland.Delphi.Units.System.__n96faef23f3f411bd0cf79c45(St, 1, (St?.Length ?? 0) - (this.FCurrDelimiter?.Length ?? 0) + 1);
 										}
 									}
-									bool internalRet3;
 									// A blank statement is skipped unless GetReady forces it out.
 									if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(Borland.Vcl.Units.SysUtils.Trim(St), "") == 0
 									    && this.GetReady(Code) == false)
 									{
-										internalRet3 = false;
+										lt = false;
 									}
 									else
 									{
-										internalRet3 = true;
+										lt = true;
 									}
-									lt = internalRet3;
 								}
 								if (lt)
 								{
@@ -410,15 +394,7 @@ namespace JallaRel.Dac
 									}
 									else
 									{
-										TDAScript ct;
-										ct = this.FOwner;
-										{
-											long ct1;
-											string ct2;
-											ct1 = ct.FStmtOffset;
-											ct2 = this.FSt;
-											ct.FStmtOffset = (int)(ct1 + (ct2?.Length ?? 0));
-										}
+										this.FOwner.FStmtOffset += this.FSt?.Length ?? 0;
 										this.FOwner.FStartLine = this.FParser.CurrLine();
 										this.FOwner.FStartPos = this.FParser.CurrPos();
 										this.FOwner.FStartOffset = this.FParser.CurrCol();
