@@ -198,15 +198,15 @@ namespace JallaRel.Dac
 
                 // The result string is pinned and filled in place, so it must already be exactly l
                 // characters long.
-                IntPtr ptr = MemUtils.AllocGCHandle((string)result, true);
-                IntPtr p = MemUtils.GetAddrOfPinnedObject(ptr);
+                IntPtr handle = MemUtils.AllocGCHandle(result, true);
+                IntPtr p = MemUtils.GetAddrOfPinnedObject(handle);
                 try
                 {
-                    this.Read((uint)0, (uint)(long)0, (IntPtr)p);
+                    this.Read(0, 0, p);
                 }
                 finally
                 {
-                    MemUtils.FreeGCHandle((IntPtr)ptr);
+                    MemUtils.FreeGCHandle(handle);
                 }
             }
             else
@@ -541,7 +541,7 @@ namespace JallaRel.Dac
         public virtual void LoadFromStream(TStream Stream)
         {
             this.Clear();
-            uint l2;
+            uint position;
             IntPtr src;
             uint ps;
             uint lsize = (uint)Stream.Size;
@@ -549,38 +549,38 @@ namespace JallaRel.Dac
             if (0 != lsize)
             {
                 Stream.Seek(0, TSeekOrigin.soBeginning);
-                l2 = 0;
-                uint l1 = (uint)this.PieceSize;
+                position = 0;
+                uint l1 = this.PieceSize;
                 // One PieceSize buffer is pinned once and reused for every chunk.
                 arr = new byte[(int)l1];
                 IntPtr h = MemUtils.AllocGCHandle((System.Array)arr, true);
                 src = MemUtils.GetAddrOfPinnedObject(h);
                 try
                 {
-                    if ((uint)lsize > 0)
+                    if (lsize > 0)
                     {
                         do
                         {
-                            if ((uint)lsize > this.PieceSize)
+                            if (lsize > this.PieceSize)
                             {
-                                ps = (uint)this.PieceSize;
+                                ps = this.PieceSize;
                             }
                             else
                             {
-                                ps = (uint)lsize;
+                                ps = lsize;
                             }
 
                             Stream.Read(ref arr, (int)ps);
-                            this.Write((uint)l2, (uint)ps, (IntPtr)src);
-                            l2 = (uint)((long)l2 + ps);
-                            lsize = (uint)((long)lsize - ps);
+                            this.Write(position, ps, src);
+                            position += ps;
+                            lsize -= ps;
                         }
-                        while ((uint)lsize > 0);
+                        while (lsize > 0);
                     }
                 }
                 finally
                 {
-                    MemUtils.FreeGCHandle((System.IntPtr)h);
+                    MemUtils.FreeGCHandle(h);
                 }
             }
         }
@@ -591,44 +591,44 @@ namespace JallaRel.Dac
         public virtual void SaveToStream(TStream Stream)
         {
             Stream.Size = (long)0;
-            uint l2;
+            uint position;
             IntPtr dest;
             uint ps;
             uint lsize = (uint)this.GetSize();
             byte[] arr = default;
             if (0 != lsize)
             {
-                l2 = 0;
-                uint l1 = (uint)this.PieceSize;
+                position = 0;
+                uint l1 = this.PieceSize;
                 arr = new byte[(int)l1];
                 IntPtr h = MemUtils.AllocGCHandle((System.Array)arr, true);
                 dest = MemUtils.GetAddrOfPinnedObject(h);
                 try
                 {
-                    if ((uint)lsize > 0)
+                    if (lsize > 0)
                     {
                         do
                         {
-                            if ((uint)lsize > this.PieceSize)
+                            if (lsize > this.PieceSize)
                             {
-                                ps = (uint)this.PieceSize;
+                                ps = this.PieceSize;
                             }
                             else
                             {
-                                ps = (uint)lsize;
+                                ps = lsize;
                             }
 
-                            this.Read((uint)l2, (uint)ps, (IntPtr)dest);
+                            this.Read(position, ps, dest);
                             Stream.Write(arr, (int)ps);
-                            l2 = (uint)((long)l2 + ps);
-                            lsize = (uint)((long)lsize - ps);
+                            position += ps;
+                            lsize -= ps;
                         }
-                        while ((uint)lsize > 0);
+                        while (lsize > 0);
                     }
                 }
                 finally
                 {
-                    MemUtils.FreeGCHandle((System.IntPtr)h);
+                    MemUtils.FreeGCHandle(h);
                 }
             }
         }
@@ -638,7 +638,7 @@ namespace JallaRel.Dac
             TStream S = new TFileStream(FileName, FileModeOpenRead);
             try
             {
-                this.LoadFromStream((TStream)S);
+                this.LoadFromStream(S);
             }
             finally
             {
@@ -651,7 +651,7 @@ namespace JallaRel.Dac
             TStream S = new TFileStream(FileName, FileModeCreate);
             try
             {
-                this.SaveToStream((TStream)S);
+                this.SaveToStream(S);
             }
             finally
             {
@@ -666,25 +666,25 @@ namespace JallaRel.Dac
         public void Assign(TBlob Source)
         {
             uint l;
-            uint l2 = (uint)0;
+            uint position = 0;
             IntPtr buf = System.Runtime.InteropServices.Marshal.AllocHGlobal(65536);
             try
             {
                 this.Clear();
                 do
                 {
-                    l = Source.Read((uint)l2, (uint)((uint)65536), (IntPtr)buf);
+                    l = Source.Read(position, 65536, buf);
                     if (l > 0)
                     {
-                        this.Write((uint)l2, (uint)l, (IntPtr)buf);
-                        l2 += l;
+                        this.Write(position, l, buf);
+                        position += l;
                     }
                 }
                 while (l != 0);
             }
             finally
             {
-                System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr)buf);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(buf);
             }
         }
 
@@ -694,7 +694,7 @@ namespace JallaRel.Dac
         /// </summary>
         public void SetData(TCRBlobData Value)
         {
-            if (!object.Equals((object)Value, (object)this.FData))
+            if (!object.Equals(Value, this.FData))
             {
                 if (this.UseRollback)
                 {
