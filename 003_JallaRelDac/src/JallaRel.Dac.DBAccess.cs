@@ -144,7 +144,7 @@ namespace JallaRel.Dac
         {
             FAutoCommit = Value;
             if (FIConnection != null)
-                FIConnection.SetProp(5, (object)FAutoCommit);
+                FIConnection.SetProp(5, FAutoCommit);
         }
 
         /// <summary>
@@ -1019,12 +1019,12 @@ namespace JallaRel.Dac
         protected internal void SuppressAutoCommit()
         {
             bool AutoCommit = false;
-            FIConnection.SetProp(5, (object)AutoCommit);
+            FIConnection.SetProp(5, AutoCommit);
         }
 
         protected internal void RestoreAutoCommit()
         {
-            FIConnection.SetProp(5, (object)FAutoCommit);
+            FIConnection.SetProp(5, FAutoCommit);
         }
 
         /// <summary>
@@ -1084,7 +1084,7 @@ namespace JallaRel.Dac
         {
             FConvertEOL = Value;
             if (FIConnection != null)
-                FIConnection.SetProp(28, (object)Value);
+                FIConnection.SetProp(28, Value);
         }
 
         protected internal virtual void CheckCommand()

@@ -729,12 +729,12 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
   }
   
   public void Free() {
-    TObjectHelper.Free((object)this);
+    TObjectHelper.Free(this);
   }
   
   [return: TAliasTypeAttribute(typeof(__na21253d601aa31a4612b438b))]
   public __na21253d601aa31a4612b438b ClassType() {
-    return TObjectHelper.ClassType((object)this);
+    return TObjectHelper.ClassType(this);
   }
   
   [TMethodAttribute(4u)]
@@ -774,11 +774,11 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
   }
   
   public object FieldAddress(string AName) {
-    return TObjectHelper.FieldAddress((object)this, AName);
+    return TObjectHelper.FieldAddress(this, AName);
   }
   
   public void Dispatch(ref object Message) {
-    TObjectHelper.Dispatch((object)this, ref Message);
+    TObjectHelper.Dispatch(this, ref Message);
   }
   
   [CLSCompliant(false)]

@@ -32,7 +32,7 @@ namespace JallaRel
 					// The interface may not exist yet; the stored field is what gets applied when
 					// it is created, so only a live interface is updated here.
 					if (FOwner.FIConnection != null)
-						FOwner.FIConnection.SetProp(31, ((object) Value));
+						FOwner.FIConnection.SetProp(31, Value);
 				}
 			}
 			
@@ -54,7 +54,7 @@ namespace JallaRel
 				// connection, even an unchanged one.
 				this.FEnableBCD = Value;
 				if (FOwner.FIConnection != null)
-					FOwner.FIConnection.SetProp(41, ((object) Value));
+					FOwner.FIConnection.SetProp(41, Value);
 			}
 			
 			void SetEnableFMTBCD(bool Value)
@@ -62,7 +62,7 @@ namespace JallaRel
 				
 				this.FEnableFMTBCD = Value;
 				if (FOwner.FIConnection != null)
-					FOwner.FIConnection.SetProp(42, ((object) Value));
+					FOwner.FIConnection.SetProp(42, Value);
 			}
 			
 			protected internal virtual void AssignTo(MarshalByRefObject Dest)
@@ -381,7 +381,7 @@ namespace JallaRel
 				FOwner.CheckInactive();
 				this.FLongStrings = Value;
 				if (FOwner.FIRecordSet != null)
-					(FOwner.FIRecordSet as TCRRecordSet).SetProp(25, ((object) this.FLongStrings));
+					(FOwner.FIRecordSet as TCRRecordSet).SetProp(25, this.FLongStrings);
 				// Field definitions are marked stale even when no record set interface exists,
 				// because string field types depend on this flag.
 				FOwner.FieldDefs.Updated = false;
@@ -405,7 +405,7 @@ namespace JallaRel
 				FOwner.CheckInactive();
 				FFlatBuffers = Value;
 				if (FOwner.FIRecordSet != null)
-					(FOwner.FIRecordSet as TCRRecordSet).SetProp(27, ((object) Value));
+					(FOwner.FIRecordSet as TCRRecordSet).SetProp(27, Value);
 			}
 			
 			void SetDetailDelay(int Value)
@@ -471,7 +471,7 @@ namespace JallaRel
 				
 				this.FQuoteNames = Value;
 				if (FOwner.FICommand != null)
-					FOwner.FICommand.SetProp(34, ((object) Value));
+					FOwner.FICommand.SetProp(34, Value);
 			}
 			
 			void SetEnableBCD(bool Value)
@@ -484,7 +484,7 @@ namespace JallaRel
 					FOwner.CheckInactive();
 					this.FEnableBCD = Value;
 					if (FOwner.FICommand != null)
-						FOwner.FICommand.SetProp(41, ((object) Value));
+						FOwner.FICommand.SetProp(41, Value);
 				}
 			}
 			
@@ -496,7 +496,7 @@ namespace JallaRel
 					FOwner.CheckInactive();
 					this.FEnableFMTBCD = Value;
 					if (FOwner.FICommand != null)
-						FOwner.FICommand.SetProp(42, ((object) Value));
+						FOwner.FICommand.SetProp(42, Value);
 				}
 			}
 			
