@@ -129,7 +129,7 @@ namespace JallaRel.Dac {
       PPieceHeader APiece = default(PPieceHeader);
       if (ACurSize > Value)Truncate(Value) ;
       else if (ACurSize < Value) {
-        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc((object)this) as TCRBlobDataClass, ref APiece, Value - ACurSize);
+        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(this) as TCRBlobDataClass, ref APiece, Value - ACurSize);
         APiece.Used = Value - ACurSize;
         // The new tail is zero-filled, so growing the size exposes zero bytes rather than leftover
         // memory.
@@ -223,9 +223,9 @@ namespace JallaRel.Dac {
           // Count bytes. For example, with FPieceSize 32768, writing 100000 bytes past the end
           // appends pieces of 32768 bytes each until the loop reaches Position + Count.
           if (Count > FPieceSize)
-            AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc((object)this) as TCRBlobDataClass, ref APiece, FPieceSize);
+            AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(this) as TCRBlobDataClass, ref APiece, FPieceSize);
           else
-            AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc((object)this) as TCRBlobDataClass, ref APiece, Count);
+            AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(this) as TCRBlobDataClass, ref APiece, Count);
           
           this.AppendPiece(APiece);
         }
@@ -297,7 +297,7 @@ namespace JallaRel.Dac {
       if ((IntPtr)FFirstPiece != IntPtr.Zero) {
         var Size = (int) this.GetSize();
         PPieceHeader APiece = default(PPieceHeader);
-        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc((object)this) as TCRBlobDataClass, ref APiece, (uint)Size);
+        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(this) as TCRBlobDataClass, ref APiece, (uint)Size);
         APiece.Used = (uint)Size;
         // The read has to run before the chain is handed over, because Read walks FFirstPiece.
         this.Read(0, (uint)Size, (IntPtr)APiece + sizeof(TPieceHeader));
@@ -575,9 +575,9 @@ namespace JallaRel.Dac {
       // 32768, the new piece gets 200 bytes.
       if (AChunk < Self.FPieceSize>> 1) {
         var ASize = AChunk << 1;
-        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc((object)Self) as TCRBlobDataClass, ref State.DestPiece, ASize);
+        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(Self) as TCRBlobDataClass, ref State.DestPiece, ASize);
       } else
-        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc((object)Self) as TCRBlobDataClass, ref State.DestPiece, Self.FPieceSize);
+        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(Self) as TCRBlobDataClass, ref State.DestPiece, Self.FPieceSize);
       State.Dest = (IntPtr)State.DestPiece + sizeof(TPieceHeader);
       // DestEnd is set one byte before the real end, so a 2-byte write that starts just before
       // DestEnd still fits.
@@ -599,9 +599,9 @@ namespace JallaRel.Dac {
         State.DestPiece.Used = State.DestPiece.Size + (uint) (int) State.Dest - (uint) (int) State.DestEnd;
       // Removing CR never grows the data, so the remaining chunk size is enough for the new piece.
       if (AChunk < Self.FPieceSize)
-        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc((object)Self) as TCRBlobDataClass, ref State.DestPiece, AChunk);
+        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(Self) as TCRBlobDataClass, ref State.DestPiece, AChunk);
       else
-        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc((object)Self) as TCRBlobDataClass, ref State.DestPiece, Self.FPieceSize);
+        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(Self) as TCRBlobDataClass, ref State.DestPiece, Self.FPieceSize);
       State.Dest = (IntPtr)State.DestPiece + sizeof(TPieceHeader);
       State.DestEnd = State.Dest + (int)State.DestPiece.Size;
       State.DestPiece.Blob = Self.GetHashCode();
@@ -619,9 +619,9 @@ namespace JallaRel.Dac {
         State.DestPiece.Used = State.DestPiece.Size - 2 + (uint) (int) State.Dest - (uint) (int) State.DestEnd;
       if (AChunk < Self.FPieceSize >> 1) {
         var ASize = AChunk << 1;
-        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc((object)Self) as TCRBlobDataClass, ref State.DestPiece, ASize);
+        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(Self) as TCRBlobDataClass, ref State.DestPiece, ASize);
       } else
-        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc((object)Self) as TCRBlobDataClass, ref State.DestPiece, Self.FPieceSize);
+        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(Self) as TCRBlobDataClass, ref State.DestPiece, Self.FPieceSize);
       State.Dest = (IntPtr)State.DestPiece + sizeof(TPieceHeader);
       // Two bytes are held back so that a 4-byte pair write beginning just before DestEnd stays
       // inside the buffer.
@@ -640,9 +640,9 @@ namespace JallaRel.Dac {
       if (State.Dest != IntPtr.Zero)
         State.DestPiece.Used = State.DestPiece.Size + (uint) (int) State.Dest - (uint) (int) State.DestEnd;
       if (AChunk < Self.FPieceSize)
-        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc((object)Self) as TCRBlobDataClass, ref State.DestPiece, AChunk);
+        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(Self) as TCRBlobDataClass, ref State.DestPiece, AChunk);
       else
-        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc((object)Self) as TCRBlobDataClass, ref State.DestPiece, Self.FPieceSize);
+        AllocPiece(Borland.Delphi.Units.System.__nef0726f7190bd53527b35cfc(Self) as TCRBlobDataClass, ref State.DestPiece, Self.FPieceSize);
       State.Dest = (IntPtr)State.DestPiece + sizeof(TPieceHeader);
       State.DestEnd = State.Dest + (int)State.DestPiece.Size;
       State.DestPiece.Blob = Self.GetHashCode();

@@ -96,34 +96,34 @@ namespace JallaRel.Dac.Units
             CommonSymbolLexems = new TStringList();
             CommonKeywordLexems = new TStringList();
 
-            CommonSymbolLexems.AddObject("!", (object)1);
-            CommonSymbolLexems.AddObject("\"", (object)2);
-            CommonSymbolLexems.AddObject("#", (object)3);
-            CommonSymbolLexems.AddObject("$", (object)4);
-            CommonSymbolLexems.AddObject("%", (object)5);
-            CommonSymbolLexems.AddObject("&", (object)6);
-            CommonSymbolLexems.AddObject("'", (object)7);
-            CommonSymbolLexems.AddObject("(", (object)8);
-            CommonSymbolLexems.AddObject(")", (object)9);
-            CommonSymbolLexems.AddObject("*", (object)10);
-            CommonSymbolLexems.AddObject("+", (object)11);
-            CommonSymbolLexems.AddObject(",", (object)12);
-            CommonSymbolLexems.AddObject("-", (object)13);
-            CommonSymbolLexems.AddObject(".", (object)14);
-            CommonSymbolLexems.AddObject("/", (object)15);
-            CommonSymbolLexems.AddObject(":", (object)16);
-            CommonSymbolLexems.AddObject(";", (object)17);
-            CommonSymbolLexems.AddObject("<", (object)18);
-            CommonSymbolLexems.AddObject("=", (object)19);
-            CommonSymbolLexems.AddObject(">", (object)20);
-            CommonSymbolLexems.AddObject("?", (object)21);
-            CommonSymbolLexems.AddObject("@", (object)22);
-            CommonSymbolLexems.AddObject("[", (object)23);
-            CommonSymbolLexems.AddObject("\\", (object)24);
-            CommonSymbolLexems.AddObject("]", (object)25);
-            CommonSymbolLexems.AddObject("^", (object)26);
-            CommonSymbolLexems.AddObject("_", (object)27);
-            CommonSymbolLexems.AddObject("`", (object)28);
+            CommonSymbolLexems.AddObject("!", 1);
+            CommonSymbolLexems.AddObject("\"", 2);
+            CommonSymbolLexems.AddObject("#", 3);
+            CommonSymbolLexems.AddObject("$", 4);
+            CommonSymbolLexems.AddObject("%", 5);
+            CommonSymbolLexems.AddObject("&", 6);
+            CommonSymbolLexems.AddObject("'", 7);
+            CommonSymbolLexems.AddObject("(", 8);
+            CommonSymbolLexems.AddObject(")", 9);
+            CommonSymbolLexems.AddObject("*", 10);
+            CommonSymbolLexems.AddObject("+", 11);
+            CommonSymbolLexems.AddObject(",", 12);
+            CommonSymbolLexems.AddObject("-", 13);
+            CommonSymbolLexems.AddObject(".", 14);
+            CommonSymbolLexems.AddObject("/", 15);
+            CommonSymbolLexems.AddObject(":", 16);
+            CommonSymbolLexems.AddObject(";", 17);
+            CommonSymbolLexems.AddObject("<", 18);
+            CommonSymbolLexems.AddObject("=", 19);
+            CommonSymbolLexems.AddObject(">", 20);
+            CommonSymbolLexems.AddObject("?", 21);
+            CommonSymbolLexems.AddObject("@", 22);
+            CommonSymbolLexems.AddObject("[", 23);
+            CommonSymbolLexems.AddObject("\\", 24);
+            CommonSymbolLexems.AddObject("]", 25);
+            CommonSymbolLexems.AddObject("^", 26);
+            CommonSymbolLexems.AddObject("_", 27);
+            CommonSymbolLexems.AddObject("`", 28);
 
             // Sorted after every symbol is added; a symbol added after this line would break the
             // ordinal order of the list.
@@ -131,20 +131,20 @@ namespace JallaRel.Dac.Units
 
             // Keywords are upper case, and ordinal comparison is case-sensitive, so any text
             // matched against this list has to be upper case as well.
-            CommonKeywordLexems.AddObject("AND", (object)29);
-            CommonKeywordLexems.AddObject("BY", (object)30);
-            CommonKeywordLexems.AddObject("GROUP", (object)31);
-            CommonKeywordLexems.AddObject("HAVING", (object)32);
-            CommonKeywordLexems.AddObject("INTERSECT", (object)33);
-            CommonKeywordLexems.AddObject("MINUS", (object)34);
-            CommonKeywordLexems.AddObject("NOT", (object)35);
-            CommonKeywordLexems.AddObject("OR", (object)36);
-            CommonKeywordLexems.AddObject("ORDER", (object)37);
-            CommonKeywordLexems.AddObject("SELECT", (object)38);
-            CommonKeywordLexems.AddObject("WHERE", (object)39);
+            CommonKeywordLexems.AddObject("AND", 29);
+            CommonKeywordLexems.AddObject("BY", 30);
+            CommonKeywordLexems.AddObject("GROUP", 31);
+            CommonKeywordLexems.AddObject("HAVING", 32);
+            CommonKeywordLexems.AddObject("INTERSECT", 33);
+            CommonKeywordLexems.AddObject("MINUS", 34);
+            CommonKeywordLexems.AddObject("NOT", 35);
+            CommonKeywordLexems.AddObject("OR", 36);
+            CommonKeywordLexems.AddObject("ORDER", 37);
+            CommonKeywordLexems.AddObject("SELECT", 38);
+            CommonKeywordLexems.AddObject("WHERE", 39);
             // UNION follows WHERE here, out of alphabetical order; the sort below still places it
             // before WHERE, so only the attached code reflects this insertion order.
-            CommonKeywordLexems.AddObject("UNION", (object)40);
+            CommonKeywordLexems.AddObject("UNION", 40);
 
             // After sorting, the order is AND, BY, GROUP, HAVING, INTERSECT, MINUS, NOT, OR,
             // ORDER, SELECT, UNION, WHERE.
