@@ -254,11 +254,11 @@ namespace JallaRel.Dac {
 					FThreadSafetyCS.Acquire();
 				}
 				try {
-					PBlock temp = FRoot;
-					while ((nint)temp != IntPtr.Zero) {
-						PBlock temp2 = temp;
-						temp = temp.Next;
-						Marshal.FreeHGlobal((IntPtr)temp2);
+					PBlock block = FRoot;
+					while ((nint)block != IntPtr.Zero) {
+						PBlock freed = block;
+						block = block.Next;
+						Marshal.FreeHGlobal((IntPtr)freed);
 					}
 					FRoot = (PBlock)IntPtr.Zero;
 					FFree = 16380;

@@ -769,12 +769,8 @@ namespace JallaRel.Dac.Units
 					break;
 				case 0:
 				default:
-					string tmp = "Unknown service status $%X (%d)";
-					object[] tmp2 = new object[2];
-					tmp2[0] = CurrentState;
-					tmp2[1] = CurrentState;
-					Db.DatabaseErrorFmt(tmp,
-						tmp2, null);
+					Db.DatabaseErrorFmt("Unknown service status $%X (%d)",
+						new object[] { CurrentState, CurrentState }, null);
 					Result = TCRServiceStatus.ssStopped;
 					break;
 			}
