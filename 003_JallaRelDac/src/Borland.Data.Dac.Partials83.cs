@@ -78,8 +78,7 @@ namespace JallaRel.Dac
 
         internal TMacro GetItem(int Index)
         {
-            TMacro result = (base[Index] as TMacro);
-            return result;
+            return (base[Index] as TMacro);
         }
 
         internal void SetItem(int Index, TMacro Value)
@@ -89,8 +88,7 @@ namespace JallaRel.Dac
 
         internal int GetUpdateCount()
         {
-            int result = base.UpdateCount;
-            return result;
+            return base.UpdateCount;
         }
 
         protected internal override void AssignTo(MarshalByRefObject Dest)
@@ -113,8 +111,7 @@ namespace JallaRel.Dac
 
         protected internal override MarshalByRefObject GetOwner()
         {
-            MarshalByRefObject result = FOwner;
-            return result;
+            return FOwner;
         }
 
         /// <summary>
@@ -157,8 +154,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                int result = GetUpdateCount();
-                return result;
+                return GetUpdateCount();
             }
         }
 
@@ -547,8 +543,7 @@ namespace JallaRel.Dac
 
         internal double GetAsFloat()
         {
-            double result = SysUtils.StrToFloat(FValue);
-            return result;
+            return SysUtils.StrToFloat(FValue);
         }
 
         internal void SetAsFloat(double Value)
@@ -558,8 +553,7 @@ namespace JallaRel.Dac
 
         internal int GetAsInteger()
         {
-            int result = SysUtils.StrToInt(FValue);
-            return result;
+            return SysUtils.StrToInt(FValue);
         }
 
         internal void SetAsInteger(int Value)
@@ -665,8 +659,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                TDateTime result = GetAsDateTime();
-                return result;
+                return GetAsDateTime();
             }
             set
             {
@@ -679,8 +672,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                double result = GetAsFloat();
-                return result;
+                return GetAsFloat();
             }
             set
             {
@@ -693,8 +685,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                int result = GetAsInteger();
-                return result;
+                return GetAsInteger();
             }
             set
             {
@@ -707,8 +698,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                string result = GetAsString();
-                return result;
+                return GetAsString();
             }
             set
             {
@@ -721,8 +711,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                string result = FName;
-                return result;
+                return FName;
             }
             set
             {
@@ -735,8 +724,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                string result = FValue;
-                return result;
+                return FValue;
             }
             set
             {
@@ -750,8 +738,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                bool result = FActive;
-                return result;
+                return FActive;
             }
             set
             {

@@ -16,8 +16,7 @@ namespace JallaRel.Dac
 	/// </summary>
 	internal TCRTransactionLink GetItems(int Index)
 	{
-		TCRTransactionLink result = base[Index] as TCRTransactionLink;
-		return result;
+		return base[Index] as TCRTransactionLink;
 	}
 
 	public

@@ -39,9 +39,7 @@ namespace JallaRel.Dac
 		
 		protected internal virtual string GetTableNameFull()
 		{
-			string __Result = default(string);
-			__Result = FTableName;
-			return __Result;
+			return FTableName;
 		}
 		
 		/// <summary>
@@ -69,9 +67,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				string __Result = default(string);
-				__Result = FTableName;
-				return __Result;
+				return FTableName;
 			}
 			set
 			{
@@ -84,9 +80,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				string __Result = default(string);
-				__Result = FTableAlias;
-				return __Result;
+				return FTableAlias;
 			}
 			set
 			{
@@ -99,9 +93,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				string __Result = default(string);
-				__Result = GetTableNameFull();
-				return __Result;
+				return GetTableNameFull();
 			}
 			set
 			{
@@ -114,9 +106,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				bool __Result = default(bool);
-				__Result = FIsView;
-				return __Result;
+				return FIsView;
 			}
 			set
 			{
@@ -129,9 +119,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				int __Result = default(int);
-				__Result = FIndex;
-				return __Result;
+				return FIndex;
 			}
 			set
 			{
@@ -333,9 +321,7 @@ namespace JallaRel.Dac
 		
 		protected internal int GetCount()
 		{
-			int __Result = default(int);
-			__Result = (FList != null ) ? (FList.Length )  : ( 0);
-			return __Result;
+			return (FList != null ) ? (FList.Length )  : ( 0);
 		}
 		
 		#endregion
@@ -391,9 +377,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				int __Result = default(int);
-				__Result = GetCount();
-				return __Result;
+				return GetCount();
 			}
 
 		}
@@ -403,9 +387,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				TCRTableInfo.TCRTableInfoClass __Result = default(TCRTableInfo.TCRTableInfoClass);
-				__Result = FTableInfoClass;
-				return __Result;
+				return FTableInfoClass;
 			}
 
 		}
@@ -657,9 +639,7 @@ namespace JallaRel.Dac
 		#region Properties
 		internal TParamDesc GetItems(int Index)
 		{
-			TParamDesc __Result = default(TParamDesc);
-			__Result = base[(int)Index] as TParamDesc;
-			return __Result;
+			return base[(int)Index] as TParamDesc;
 		}
 		
 		[IndexerName("Items")]
@@ -753,9 +733,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				string __Result = default(string);
-				__Result = FName;
-				return __Result;
+				return FName;
 			}
 			set
 			{
@@ -767,9 +745,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				ushort __Result = default(ushort);
-				__Result = FDataType;
-				return __Result;
+				return FDataType;
 			}
 			set
 			{
@@ -781,9 +757,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				TParamDirection __Result = default(TParamDirection);
-				__Result = FParamType;
-				return __Result;
+				return FParamType;
 			}
 			set
 			{
@@ -795,9 +769,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				int __Result = default(int);
-				__Result = FSize;
-				return __Result;
+				return FSize;
 			}
 			set
 			{
@@ -834,9 +806,7 @@ namespace JallaRel.Dac
 			[return: Variant]
 			get
 			{
-				object __Result = default(object);
-				__Result = FData;
-				return __Result;
+				return FData;
 			}
 			[param: In]
 			[param: Variant]
@@ -854,9 +824,7 @@ namespace JallaRel.Dac
 		
 		public string GetName()
 		{
-			string __Result = default(string);
-			__Result = FName;
-			return __Result;
+			return FName;
 		}
 		
 		public void SetName(string Value)
@@ -866,9 +834,7 @@ namespace JallaRel.Dac
 		
 		public ushort GetDataType()
 		{
-			ushort __Result = default(ushort);
-			__Result = FDataType;
-			return __Result;
+			return FDataType;
 		}
 		
 		public virtual void SetDataType(ushort Value)
@@ -878,9 +844,7 @@ namespace JallaRel.Dac
 		
 		public ushort GetSubDataType()
 		{
-			ushort __Result = default(ushort);
-			__Result = FSubDataType;
-			return __Result;
+			return FSubDataType;
 		}
 		
 		public virtual void SetSubDataType(ushort Value)
@@ -890,9 +854,7 @@ namespace JallaRel.Dac
 		
 		public TParamDirection GetParamType()
 		{
-			TParamDirection __Result = default(TParamDirection);
-			__Result = FParamType;
-			return __Result;
+			return FParamType;
 		}
 
 		public void SetParamType(TParamDirection Value)
@@ -902,9 +864,7 @@ namespace JallaRel.Dac
 		
 		public int GetSize()
 		{
-			int __Result = default(int);
-			__Result = FSize;
-			return __Result;
+			return FSize;
 		}
 		
 		public virtual void SetSize(int Value)
@@ -915,9 +875,7 @@ namespace JallaRel.Dac
 		[return: Variant]
 		public virtual object GetValue()
 		{
-			object __Result = default(object);
-			__Result = FData;
-			return __Result;
+			return FData;
 		}
 		
 		public virtual void SetValue([In] [Variant] object Value)
@@ -964,9 +922,7 @@ namespace JallaRel.Dac
 		
 		public virtual bool GetNull()
 		{
-			bool __Result = default(bool);
-			__Result = FIsNull;
-			return __Result;
+			return FIsNull;
 		}
 		
 		public virtual void SetNull([In] bool Value)
@@ -982,9 +938,7 @@ namespace JallaRel.Dac
 		
 		public bool GetIsBound()
 		{
-			bool __Result = default(bool);
-			__Result = FIsBound;
-			return __Result;
+			return FIsBound;
 		}
 		
 		public virtual void SetIsBound(bool Value)
@@ -994,9 +948,7 @@ namespace JallaRel.Dac
 		
 		public virtual bool GetNational()
 		{
-			bool __Result = default(bool);
-			__Result = FNational;
-			return __Result;
+			return FNational;
 		}
 		
 		public virtual void SetNational(bool Value)

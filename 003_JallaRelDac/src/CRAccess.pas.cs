@@ -46,8 +46,7 @@ namespace JallaRel.Dac
 
     protected internal virtual bool CanFetchBack()
     {
-      bool Result = false;
-      return Result;
+      return false;
     }
 
     protected internal override void InternalPrepare()
@@ -82,8 +81,7 @@ namespace JallaRel.Dac
 
     protected internal virtual bool NeedInitFields()
     {
-      bool Result = false;
-      return Result;
+      return false;
     }
 
     protected internal virtual void ExecFetch()
@@ -390,8 +388,7 @@ namespace JallaRel.Dac
 
     public virtual bool RowsReturn()
     {
-      bool Result = CommandType == TCommandType.ctCursor;
-      return Result;
+      return CommandType == TCommandType.ctCursor;
     }
 
     public TCRCommand GetCommand()
@@ -498,8 +495,7 @@ namespace JallaRel.Dac
 
     public virtual bool IsCaseSensitive()
     {
-      bool Result = true;
-      return Result;
+      return true;
     }
 
     public override void FilterUpdated()
@@ -516,8 +512,7 @@ namespace JallaRel.Dac
     {
       get
       {
-        TCommandType Result = FCommandType;
-        return Result;
+        return FCommandType;
       }
 
       set
@@ -529,8 +524,7 @@ namespace JallaRel.Dac
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TBoolProc get_AfterExecFetch()
     {
-      TBoolProc Result = FAfterExecFetch;
-      return Result;
+      return FAfterExecFetch;
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -558,8 +552,7 @@ namespace JallaRel.Dac
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TBoolProc get_AfterFetchAll()
     {
-      TBoolProc Result = FAfterFetchAll;
-      return Result;
+      return FAfterFetchAll;
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -587,8 +580,7 @@ namespace JallaRel.Dac
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TBeforeFetchProc get_OnBeforeFetch()
     {
-      TBeforeFetchProc Result = FOnBeforeFetch;
-      return Result;
+      return FOnBeforeFetch;
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -616,8 +608,7 @@ namespace JallaRel.Dac
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TAfterFetchProc get_OnAfterFetch()
     {
-      TAfterFetchProc Result = FOnAfterFetch;
-      return Result;
+      return FOnAfterFetch;
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -645,8 +636,7 @@ namespace JallaRel.Dac
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TDataChangeProc get_OnDataChanged()
     {
-      TDataChangeProc Result = FOnDataChanged;
-      return Result;
+      return FOnDataChanged;
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -687,8 +677,7 @@ namespace JallaRel.Dac
     {
       get
       {
-        TCRTablesInfo Result = FTablesInfo;
-        return Result;
+        return FTablesInfo;
       }
     }
 
@@ -697,8 +686,7 @@ namespace JallaRel.Dac
     {
       get
       {
-        object Result = GetComponent();
-        return Result;
+        return GetComponent();
       }
 
       set
@@ -743,8 +731,7 @@ namespace JallaRel.Dac
 
     public virtual bool IsNational()
     {
-      bool Result = false;
-      return Result;
+      return false;
     }
 
     [Browsable(false)]
@@ -752,8 +739,7 @@ namespace JallaRel.Dac
     {
       get
       {
-        TCRTableInfo Result = FTableInfo;
-        return Result;
+        return FTableInfo;
       }
 
       set

@@ -212,57 +212,49 @@ namespace JallaRel.Dac
     [TMethod(4u)]
     public static string ClassName(TDALoaderUtils.MetaClass Self)
     {
-      string result = TObjectHelper.ClassName(Self);
-      return result;
+      return TObjectHelper.ClassName(Self);
     }
     
     [TMethod(4u)]
     public static bool ClassNameIs(TDALoaderUtils.MetaClass Self, [In]string Name)
     {
-      bool result = TObjectHelper.ClassNameIs(Self, Name);
-      return result;
+      return TObjectHelper.ClassNameIs(Self, Name);
     }
     
     [TMethod(4u)]
     [return:TAliasType(typeof(__na21253d601aa31a4612b438b))]
     public static __na21253d601aa31a4612b438b ClassParent(TDALoaderUtils.MetaClass Self)
     {
-      __na21253d601aa31a4612b438b result = TObjectHelper.ClassParent(Self);
-      return result;
+      return TObjectHelper.ClassParent(Self);
     }
     
     [TMethod(4u)]
     public static Type ClassInfo(TDALoaderUtils.MetaClass Self)
     {
-      Type result = TObjectHelper.ClassInfo(Self);
-      return result;
+      return TObjectHelper.ClassInfo(Self);
     }
     
     [TMethod(4u)]
     public static bool InheritsFrom(TDALoaderUtils.MetaClass Self, __na21253d601aa31a4612b438b AClass)
     {
-      bool result = TObjectHelper.InheritsFrom(Self, AClass);
-      return result;
+      return TObjectHelper.InheritsFrom(Self, AClass);
     }
     
     [TMethod(4u)]
     public static MemberInfo MethodAddress(TDALoaderUtils.MetaClass Self, [In]string AName)
     {
-      MemberInfo result = TObjectHelper.MethodAddress(Self, AName);
-      return result;
+      return TObjectHelper.MethodAddress(Self, AName);
     }
     
     [TMethod(4u)]
     public static string MethodName(TDALoaderUtils.MetaClass Self, MemberInfo ACode)
     {
-      string result = TObjectHelper.MethodName(Self, ACode);
-      return result;
+      return TObjectHelper.MethodName(Self, ACode);
     }
     
     public object FieldAddress([In]string AName)
     {
-      object result = TObjectHelper.FieldAddress(this, AName);
-      return result;
+      return TObjectHelper.FieldAddress(this, AName);
     }
     
     public void Dispatch(ref object Message)

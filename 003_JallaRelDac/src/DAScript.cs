@@ -529,8 +529,7 @@ namespace JallaRel.Dac
 		
 		protected internal virtual bool GetReady(int Code)
 		{
-			bool Result = false;
-			return Result;
+			return false;
 		}
 		
 		protected internal virtual bool IsSpecificSQL(int StatementType)
@@ -551,8 +550,7 @@ namespace JallaRel.Dac
 		
 		protected internal virtual bool IsBlankEndsDelimeter()
 		{
-			bool Result = false;
-			return Result;
+			return false;
 		}
 		
 		protected internal virtual void DoBeforeStatementExecute(ref string SQL, 

@@ -69,14 +69,12 @@ public partial class EDAError : Borland.Vcl.EDatabaseError
   /// </summary>
   public virtual bool IsFatalError()
   {
-    bool Result = false;
-    return Result;
+    return false;
   }
 
   public virtual bool IsKeyViolation()
   {
-    bool Result = false;
-    return Result;
+    return false;
   }
   
   [System.ComponentModel.Browsable(false)]

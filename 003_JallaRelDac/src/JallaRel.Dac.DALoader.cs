@@ -262,8 +262,7 @@ namespace JallaRel.Dac
 
     protected internal virtual TCustomDAConnection UsedConnection()
     {
-      TCustomDAConnection Result = FConnection;
-      return Result;
+      return FConnection;
     }
 
     protected internal virtual TDAColumnDataType ConvertDataTypeToColumnType([In] ushort DataType)
@@ -529,8 +528,7 @@ namespace JallaRel.Dac
     {
       get
       {
-        TCustomDAConnection Result = FConnection;
-        return Result;
+        return FConnection;
       }
       set
       {
@@ -543,8 +541,7 @@ namespace JallaRel.Dac
     {
       get
       {
-        string Result = FTableName;
-        return Result;
+        return FTableName;
       }
       set
       {

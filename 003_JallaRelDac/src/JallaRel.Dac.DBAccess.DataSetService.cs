@@ -203,13 +203,11 @@ namespace JallaRel.Dac {
         }
         
         protected internal virtual TField DetectIdentityField() {
-            TField Result = null;
-            return Result;
+            return null;
         }
         
         protected internal virtual TField DetectKeyGeneratorField() {
-            TField Result = null;
-            return Result;
+            return null;
         }
         
         protected internal virtual TField[] DetectHiddenFields() {
@@ -246,8 +244,7 @@ namespace JallaRel.Dac {
         }
         
         protected internal virtual bool CanUseAllKeyFields() {
-            bool Result = false;
-            return Result;
+            return false;
         }
         
         /// <summary>
@@ -350,8 +347,7 @@ namespace JallaRel.Dac {
         }
         
         protected internal virtual int GetRecCount() {
-            int Result = 0;
-            return Result;
+            return 0;
         }
         
         /// <summary>
@@ -374,43 +370,35 @@ namespace JallaRel.Dac {
         }
         
         protected internal TCRRecordSet GetIRecordSet() {
-            TCRRecordSet Result = FDataSet.FIRecordSet as TCRRecordSet;
-            return Result;
+            return FDataSet.FIRecordSet as TCRRecordSet;
         }
         
         protected internal TCRTablesInfo GetTablesInfo() {
-            TCRTablesInfo Result = FDataSet.GetTablesInfo();
-            return Result;
+            return FDataSet.GetTablesInfo();
         }
         
         protected internal TCustomDAConnection UsedConnection() {
-            TCustomDAConnection Result = FDataSet.UsedConnection();
-            return Result;
+            return FDataSet.UsedConnection();
         }
         
         protected internal bool IsFullRefresh() {
-            bool Result = FDataSet.Options.FullRefresh;
-            return Result;
+            return FDataSet.Options.FullRefresh;
         }
         
         protected internal bool IsDMLRefresh() {
-            bool Result = FDataSet.DMLRefresh;
-            return Result;
+            return FDataSet.DMLRefresh;
         }
         
         protected internal bool IsInCacheProcessing() {
-            bool Result = FDataSet.FInCacheProcessing;
-            return Result;
+            return FDataSet.FInCacheProcessing;
         }
         
         protected internal bool IsAutoCommit() {
-            bool Result = FDataSet.AutoCommit;
-            return Result;
+            return FDataSet.AutoCommit;
         }
         
         protected internal bool IsFetchAll() {
-            bool Result = FDataSet.FetchAll;
-            return Result;
+            return FDataSet.FetchAll;
         }
         
         protected internal void SetAutoCommit(bool Value) {
@@ -422,8 +410,7 @@ namespace JallaRel.Dac {
         }
         
         protected internal string GetKeyFields() {
-            string Result = FDataSet.KeyFields;
-            return Result;
+            return FDataSet.KeyFields;
         }
         
         protected internal void BeginConnection() {
@@ -435,8 +422,7 @@ namespace JallaRel.Dac {
         }
         
         protected internal virtual bool NeedPreparePSExecuteCommand() {
-            bool Result = false;
-            return Result;
+            return false;
         }
 
         /// <summary>
@@ -639,8 +625,7 @@ namespace JallaRel.Dac {
         }
         
         public virtual bool NeedParamValuesOnPrepare() {
-            bool Result = false;
-            return Result;
+            return false;
         }
         
         public virtual string QuoteName([In] string AName) {
@@ -676,48 +661,42 @@ namespace JallaRel.Dac {
         [Browsable(false)]
         public TField IdentityField {
             get {
-                TField Result = FIdentityField;
-                return Result;
+                return FIdentityField;
             }
         }
         
         [Browsable(false)]
         public TField KeyGeneratorField {
             get {
-                TField Result = FKeyGeneratorField;
-                return Result;
+                return FKeyGeneratorField;
             }
         }
         
         [Browsable(false)]
         public int UpdatingTableInfoIdx {
             get {
-                int Result = FUpdatingTableInfoIdx;
-                return Result;
+                return FUpdatingTableInfoIdx;
             }
         }
         
         [Browsable(false)]
         public TCRTableInfo UpdatingTableInfo {
             get {
-                TCRTableInfo Result = GetUpdatingTableInfo();
-                return Result;
+                return GetUpdatingTableInfo();
             }
         }
         
         [Browsable(false)]
         public TDADataSetUpdater Updater {
             get {
-                TDADataSetUpdater Result = FUpdater;
-                return Result;
+                return FUpdater;
             }
         }
         
         [Browsable(false)]
         public TDASQLGenerator SQLGenerator {
             get {
-                TDASQLGenerator Result = FSQLGenerator;
-                return Result;
+                return FSQLGenerator;
             }
         }
 

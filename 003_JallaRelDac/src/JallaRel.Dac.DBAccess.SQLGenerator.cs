@@ -48,13 +48,11 @@ namespace JallaRel.Dac {
 		/// empty.
 		/// </summary>
 		protected internal virtual string AssembleSB(TStatementType StatementType) {
-			string Result = FHeaderSB.ToString() + FFldSB.ToString() + FMiddleSB.ToString() + FFldParamSB.ToString() + FCondSB.ToString() + FFooterSB.ToString();
-			return Result;
+			return FHeaderSB.ToString() + FFldSB.ToString() + FMiddleSB.ToString() + FFldParamSB.ToString() + FCondSB.ToString() + FFooterSB.ToString();
 		}
 		
 		protected internal TCRRecordSet GetIRecordSet() {
-			TCRRecordSet Result = FDataSet.FIRecordSet as TCRRecordSet;
-			return Result;
+			return FDataSet.FIRecordSet as TCRRecordSet;
 		}
 		
 		/// <summary>
@@ -102,8 +100,7 @@ namespace JallaRel.Dac {
 		/// method to change the set.
 		/// </summary>
 		protected internal virtual bool IsBlobDataType(ushort DataType) {
-			bool Result = DataType >= 13 && DataType < 15 || DataType == 30;
-			return Result;
+			return DataType >= 13 && DataType < 15 || DataType == 30;
 		}
 		
 		/// <summary>
@@ -111,8 +108,7 @@ namespace JallaRel.Dac {
 		/// point back to it through ParentField.
 		/// </summary>
 		protected internal virtual bool IsObjectDataType(ushort DataType) {
-			bool Result = DataType == 15 || DataType == 17;
-			return Result;
+			return DataType == 15 || DataType == 17;
 		}
 		
 		/// <summary>
@@ -181,8 +177,7 @@ namespace JallaRel.Dac {
 		}
 		
 		protected internal virtual bool FieldModified(TCRFieldDesc FieldDesc) {
-			bool Result = FieldModified(FieldDesc, GetIRecordSet(), OldRecBuf(), NewRecBuf());
-			return Result;
+			return FieldModified(FieldDesc, GetIRecordSet(), OldRecBuf(), NewRecBuf());
 		}
 		
 		/// <summary>
@@ -214,13 +209,11 @@ namespace JallaRel.Dac {
 		}
 		
 		protected internal string IndexedPrefix() {
-			string Result = "P_";
-			return Result;
+			return "P_";
 		}
 		
 		protected internal virtual string GenerateIndexName(string Name) {
-			string Result = "_" + Name;
-			return Result;
+			return "_" + Name;
 		}
 		
 		/// <summary>
@@ -239,18 +232,15 @@ namespace JallaRel.Dac {
 		}
 		
 		protected internal string QuoteName(string AName) {
-			string Result = FDataSetService.QuoteName(AName);
-			return Result;
+			return FDataSetService.QuoteName(AName);
 		}
 		
 		protected internal string UnQuoteName(string AName) {
-			string Result = FDataSetService.UnQuoteName(AName);
-			return Result;
+			return FDataSetService.UnQuoteName(AName);
 		}
 		
 		protected internal virtual bool IsSubstituteParamName() {
-			bool Result = true;
-			return Result;
+			return true;
 		}
 		
 		protected internal void AddParam(StringBuilder SB, TFieldDesc FieldDesc, TStatementType StatementType, int Index = -1, bool Old = false) {
@@ -531,8 +521,7 @@ namespace JallaRel.Dac {
 		}
 		
 		protected internal virtual TDAParamInfo.MetaClass GetParamInfoClass() {
-			TDAParamInfo.MetaClass Result = TDAParamInfo.MetaClass.Instance;
-			return Result;
+			return TDAParamInfo.MetaClass.Instance;
 		}
 		
 		public TDASQLGenerator(TDADataSetService AOwner) : base() {
@@ -641,8 +630,7 @@ namespace JallaRel.Dac {
 		}
 		
 		public virtual string GenerateSelectValues(string ValuesList) {
-			string Result = "SELECT " + ValuesList;
-			return Result;
+			return "SELECT " + ValuesList;
 		}
 		
 		[Browsable(false)] public TDAParamsInfo ParamsInfo {
@@ -667,8 +655,7 @@ namespace JallaRel.Dac {
 		}
 		
 		public TClass ClassType() {
-			TClass Result = TObjectHelper.ClassType(this);
-			return Result;
+			return TObjectHelper.ClassType(this);
 		}
 		
 		[TMethod(4)] public static string ClassName(TDASQLGenerator.MetaClass Self) {
@@ -707,8 +694,7 @@ namespace JallaRel.Dac {
 		}
 		
 		public object FieldAddress(string AName) {
-			object Result = TObjectHelper.FieldAddress(this, AName);
-			return Result;
+			return TObjectHelper.FieldAddress(this, AName);
 		}
 		
 		public void Dispatch(ref object Message) {

@@ -108,14 +108,12 @@ namespace JallaRel.Dac
 
         internal JallaRel.Dac.TDATransaction GetTransaction(int Index)
         {
-            JallaRel.Dac.TDATransaction Result = FTransactions[Index];
-            return Result;
+            return FTransactions[Index];
         }
 
         internal int GetTransactionsCount()
         {
-            int Result = FTransactions.Count;
-            return Result;
+            return FTransactions.Count;
         }
 
         /// <summary>
@@ -243,8 +241,7 @@ namespace JallaRel.Dac
 
         protected internal virtual bool IsMultipleTransactionsSupported()
         {
-            bool Result = false;
-            return Result;
+            return false;
         }
 
         protected internal virtual void CreateIConnection()
@@ -424,14 +421,12 @@ namespace JallaRel.Dac
 
         protected internal virtual JallaRel.Dac.TCustomDASQLMonitorClass SQLMonitorClass()
         {
-            JallaRel.Dac.TCustomDASQLMonitorClass Result = typeof(JallaRel.Dac.TCustomDASQLMonitor);
-            return Result;
+            return typeof(JallaRel.Dac.TCustomDASQLMonitor);
         }
 
         protected internal virtual JallaRel.Dac.TCustomConnectDialogClass ConnectDialogClass()
         {
-            JallaRel.Dac.TCustomConnectDialogClass Result = typeof(JallaRel.Dac.TCustomConnectDialog);
-            return Result;
+            return typeof(JallaRel.Dac.TCustomConnectDialog);
         }
 
         /// <summary>
@@ -565,14 +560,12 @@ namespace JallaRel.Dac
 
         protected internal virtual string InternalGetServer()
         {
-            string Result = FServer;
-            return Result;
+            return FServer;
         }
 
         protected internal virtual bool IsConnectedStored()
         {
-            bool Result = Connected && !(Options.DisconnectedMode);
-            return Result;
+            return Connected && !(Options.DisconnectedMode);
         }
 
         /// <summary>
@@ -860,8 +853,7 @@ namespace JallaRel.Dac
 
         protected internal override bool GetConnected()
         {
-            bool Result = (FIConnection != null) && FIConnection.GetConnected();
-            return Result;
+            return (FIConnection != null) && FIConnection.GetConnected();
         }
 
         /// <summary>
@@ -999,8 +991,7 @@ namespace JallaRel.Dac
 
         protected internal virtual string GetConnectString()
         {
-            string Result = "";
-            return Result;
+            return "";
         }
 
         protected internal virtual void SetConnectString(string Value)
@@ -1049,8 +1040,7 @@ namespace JallaRel.Dac
 
         protected internal virtual bool GetInTransaction()
         {
-            bool Result = DetectInTransaction(false);
-            return Result;
+            return DetectInTransaction(false);
         }
 
         /// <summary>
@@ -1098,8 +1088,7 @@ namespace JallaRel.Dac
 
         protected internal virtual JallaRel.Dac.TDAConnectionOptions CreateOptions()
         {
-            JallaRel.Dac.TDAConnectionOptions Result = new JallaRel.Dac.TDAConnectionOptions(this);
-            return Result;
+            return new JallaRel.Dac.TDAConnectionOptions(this);
         }
 
         protected internal void SetOptions(JallaRel.Dac.TDAConnectionOptions Value)
@@ -1109,8 +1098,7 @@ namespace JallaRel.Dac
 
         protected internal virtual JallaRel.Dac.TPoolingOptions CreatePoolingOptions()
         {
-            JallaRel.Dac.TPoolingOptions Result = new JallaRel.Dac.TPoolingOptions(this);
-            return Result;
+            return new JallaRel.Dac.TPoolingOptions(this);
         }
 
         protected internal void SetPoolingOptions(JallaRel.Dac.TPoolingOptions Value)
@@ -1186,8 +1174,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                JallaRel.Dac.TDATransaction Result = GetDefaultTransaction();
-                return Result;
+                return GetDefaultTransaction();
             }
             set
             {
@@ -1199,8 +1186,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                int Result = GetTransactionsCount();
-                return Result;
+                return GetTransactionsCount();
             }
         }
 
@@ -1218,8 +1204,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                bool Result = FAutoCommit;
-                return Result;
+                return FAutoCommit;
             }
             set
             {
@@ -1231,8 +1216,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                string Result = GetConnectString();
-                return Result;
+                return GetConnectString();
             }
             set
             {
@@ -1242,8 +1226,7 @@ namespace JallaRel.Dac
 
         protected internal bool stored_ConnectString()
         {
-            bool Result = false;
-            return Result;
+            return false;
         }
 
         #endregion
@@ -1361,8 +1344,7 @@ namespace JallaRel.Dac
         ///
         public JallaRel.Dac.TDAParam ParamByName(string Name)
         {
-            JallaRel.Dac.TDAParam Result = FCommand.ParamByName(Name);
-            return Result;
+            return FCommand.ParamByName(Name);
         }
 
         [return: Variant]
@@ -1909,8 +1891,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                string Result = FUsername;
-                return Result;
+                return FUsername;
             }
             [param: In]
             set
@@ -1928,8 +1909,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                string Result = FPassword;
-                return Result;
+                return FPassword;
             }
             [param: In]
             set
@@ -1950,8 +1930,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                string Result = FServer;
-                return Result;
+                return FServer;
             }
             [param: In]
             set
@@ -1965,8 +1944,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                bool Result = GetInTransaction();
-                return Result;
+                return GetInTransaction();
             }
         }
 
@@ -1979,8 +1957,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                JallaRel.Dac.TCustomConnectDialog Result = FConnectDialog;
-                return Result;
+                return FConnectDialog;
             }
             set
             {
@@ -1991,8 +1968,7 @@ namespace JallaRel.Dac
         [MethodImpl(MethodImplOptions.Synchronized)]
         public JallaRel.Dac.TDAConnectionErrorEvent get_OnError()
         {
-            JallaRel.Dac.TDAConnectionErrorEvent Result = FOnError;
-            return Result;
+            return FOnError;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -2026,8 +2002,7 @@ namespace JallaRel.Dac
         [MethodImpl(MethodImplOptions.Synchronized)]
         public JallaRel.Dac.TConnectionLostEvent get_OnConnectionLost()
         {
-            JallaRel.Dac.TConnectionLostEvent Result = FOnConnectionLost;
-            return Result;
+            return FOnConnectionLost;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -2057,8 +2032,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                bool Result = base.LoginPrompt;
-                return Result;
+                return base.LoginPrompt;
             }
             set
             {
@@ -2074,8 +2048,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                bool Result = FConvertEOL;
-                return Result;
+                return FConvertEOL;
             }
             set
             {
@@ -2091,8 +2064,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                bool Result = FDebug;
-                return Result;
+                return FDebug;
             }
             set
             {
@@ -2109,8 +2081,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                JallaRel.Dac.TDAConnectionOptions Result = FOptions;
-                return Result;
+                return FOptions;
             }
             set
             {
@@ -2127,8 +2098,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                JallaRel.Dac.TPoolingOptions Result = FPoolingOptions;
-                return Result;
+                return FPoolingOptions;
             }
             set
             {
@@ -2145,8 +2115,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                bool Result = FPooling;
-                return Result;
+                return FPooling;
             }
             set
             {

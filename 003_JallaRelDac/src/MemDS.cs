@@ -105,8 +105,7 @@ public partial class TDataSetService : IDisposable
     {
         // The class is taken from the default table indexed by field type; providers override this
         // to map types to their own classes.
-        TFieldClass Result = Borland.Vcl.Units.Db.DefaultFieldClasses[(int)FieldType];
-        return Result;
+        return Borland.Vcl.Units.Db.DefaultFieldClasses[(int)FieldType];
     }
 
     protected internal virtual void PreInitCursor()

@@ -298,8 +298,7 @@ namespace JallaRel.Dac {
 		}
 
 		internal bool UseSmallTabs(int divSize) {
-			bool result = divSize <= 250;
-			return result;
+			return divSize <= 250;
 		}
 
 		internal int FFree;
@@ -324,24 +323,21 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public bool Empty {
 			get {
-				bool result = FEmpty;
-				return result;
+				return FEmpty;
 			}
 		}
 
 		[Browsable(false)]
 		public bool SysGetMem {
 			get {
-				bool result = FSysGetMem;
-				return result;
+				return FSysGetMem;
 			}
 		}
 
 		[Browsable(false)]
 		public bool ThreadSafety {
 			get {
-				bool result = FThreadSafety;
-				return result;
+				return FThreadSafety;
 			}
 			[param: In]
 			set {
@@ -434,8 +430,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public string Name {
 			get {
-				string result = FName;
-				return result;
+				return FName;
 			}
 			set {
 				FName = value;
@@ -445,8 +440,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public string ActualName {
 			get {
-				string result = FActualName;
-				return result;
+				return FActualName;
 			}
 			set {
 				FActualName = value;
@@ -456,8 +450,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public ushort DataType {
 			get {
-				ushort result = FDataType;
-				return result;
+				return FDataType;
 			}
 			set {
 				FDataType = value;
@@ -467,8 +460,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public ushort SubDataType {
 			get {
-				ushort result = FSubDataType;
-				return result;
+				return FSubDataType;
 			}
 			set {
 				FSubDataType = value;
@@ -478,8 +470,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public ushort Length {
 			get {
-				ushort result = FLength;
-				return result;
+				return FLength;
 			}
 			set {
 				FLength = value;
@@ -489,8 +480,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public ushort Scale {
 			get {
-				ushort result = FScale;
-				return result;
+				return FScale;
 			}
 			set {
 				FScale = value;
@@ -500,8 +490,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public ushort FieldNo {
 			get {
-				ushort result = FFieldNo;
-				return result;
+				return FFieldNo;
 			}
 			set {
 				FFieldNo = value;
@@ -511,8 +500,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public ushort ActualFieldNo {
 			get {
-				ushort result = FActualFieldNo;
-				return result;
+				return FActualFieldNo;
 			}
 			set {
 				FActualFieldNo = value;
@@ -522,8 +510,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public ushort Size {
 			get {
-				ushort result = FSize;
-				return result;
+				return FSize;
 			}
 			set {
 				FSize = value;
@@ -533,8 +520,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public int Offset {
 			get {
-				int result = FOffset;
-				return result;
+				return FOffset;
 			}
 			set {
 				FOffset = value;
@@ -544,8 +530,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public int DataOffset {
 			get {
-				int result = FDataOffset;
-				return result;
+				return FDataOffset;
 			}
 			set {
 				FDataOffset = value;
@@ -555,8 +540,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public bool Required {
 			get {
-				bool result = FRequired;
-				return result;
+				return FRequired;
 			}
 			set {
 				FRequired = value;
@@ -566,8 +550,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public bool ReadOnly {
 			get {
-				bool result = FReadOnly;
-				return result;
+				return FReadOnly;
 			}
 			set {
 				FReadOnly = value;
@@ -577,8 +560,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public bool IsKey {
 			get {
-				bool result = FIsKey;
-				return result;
+				return FIsKey;
 			}
 			set {
 				FIsKey = value;
@@ -588,8 +570,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public bool Fixed {
 			get {
-				bool result = FFixed;
-				return result;
+				return FFixed;
 			}
 			set {
 				FFixed = value;
@@ -599,8 +580,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public bool Hidden {
 			get {
-				bool result = FHidden;
-				return result;
+				return FHidden;
 			}
 			set {
 				FHidden = value;
@@ -610,8 +590,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public TObjectType ObjectType {
 			get {
-				TObjectType result = FObjectType;
-				return result;
+				return FObjectType;
 			}
 			set {
 				SetObjectType(value);
@@ -621,8 +600,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public TFieldDesc ParentField {
 			get {
-				TFieldDesc result = FParentField;
-				return result;
+				return FParentField;
 			}
 			set {
 				FParentField = value;
@@ -632,8 +610,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public bool HiddenObject {
 			get {
-				bool result = FHiddenObject;
-				return result;
+				return FHiddenObject;
 			}
 			set {
 				FHiddenObject = value;
@@ -643,8 +620,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public IntPtr Handle {
 			get {
-				IntPtr result = FHandle;
-				return result;
+				return FHandle;
 			}
 			set {
 				FHandle = value;
@@ -654,8 +630,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public TFieldDescKind FieldDescKind {
 			get {
-				TFieldDescKind result = FFieldDescKind;
-				return result;
+				return FFieldDescKind;
 			}
 			set {
 				FFieldDescKind = value;
@@ -678,8 +653,7 @@ namespace JallaRel.Dac {
 		}
 
 		public bool HasParent() {
-			bool result = FParentField != null;
-			return result;
+			return FParentField != null;
 		}
 
 		/// <summary>
@@ -832,32 +806,28 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public string Name {
 			get {
-				string result = FName;
-				return result;
+				return FName;
 			}
 		}
 
 		[Browsable(false)]
 		public ushort DataType {
 			get {
-				ushort result = FDataType;
-				return result;
+				return FDataType;
 			}
 		}
 
 		[Browsable(false)]
 		public int Size {
 			get {
-				int result = FSize;
-				return result;
+				return FSize;
 			}
 		}
 
 		[Browsable(false)]
 		public int AttributeCount {
 			get {
-				int result = GetAttributeCount();
-				return result;
+				return GetAttributeCount();
 			}
 		}
 
@@ -865,8 +835,7 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public TAttribute this [int Index] {
 			get {
-				TAttribute result = GetAttributes(Index);
-				return result;
+				return GetAttributes(Index);
 			}
 		}
 
@@ -896,13 +865,11 @@ namespace JallaRel.Dac {
 		}
 
 		internal TAttribute GetAttributes(int Index) {
-			TAttribute result = FAttributes[Index] as TAttribute;
-			return result;
+			return FAttributes[Index] as TAttribute;
 		}
 
 		internal int GetAttributeCount() {
-			int result = FAttributes.Count;
-			return result;
+			return FAttributes.Count;
 		}
 
 		/// <summary>
@@ -945,16 +912,14 @@ namespace JallaRel.Dac {
 		[Browsable(false)]
 		public int RefCount {
 			get {
-				int result = FRefCount;
-				return result;
+				return FRefCount;
 			}
 		}
 
 		[Browsable(false)]
 		public IntPtr GCHandle {
 			get {
-				IntPtr result = GetGCHandle();
-				return result;
+				return GetGCHandle();
 			}
 		}
 

@@ -29,8 +29,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                uint result = this.GetSize();
-                return result;
+                return this.GetSize();
             }
             set
             {
@@ -71,8 +70,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                bool result = this.FIsUnicode;
-                return result;
+                return this.FIsUnicode;
             }
             set
             {
@@ -85,8 +83,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                uint result = this.GetPieceSize();
-                return result;
+                return this.GetPieceSize();
             }
             set
             {
@@ -103,8 +100,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                bool result = this.FNeedRollback;
-                return result;
+                return this.FNeedRollback;
             }
             set
             {
@@ -224,8 +220,7 @@ namespace JallaRel.Dac
 
         protected internal uint GetPieceSize()
         {
-            uint result = (uint)this.FData.FPieceSize;
-            return result;
+            return (uint)this.FData.FPieceSize;
         }
 
         protected internal void SetPieceSize(uint Value)
@@ -235,9 +230,7 @@ namespace JallaRel.Dac
 
         protected internal bool GetUseRollback()
         {
-            bool result = default;
-            result = (null != this.FStoredData);
-            return result;
+            return (null != this.FStoredData);
         }
 
         /// <summary>
@@ -269,8 +262,7 @@ namespace JallaRel.Dac
 
         protected internal virtual TCRBlobData CreateBlobData()
         {
-            TCRBlobData result = new TCRBlobData();
-            return result;
+            return new TCRBlobData();
         }
 
         protected internal void CheckValid()
@@ -306,8 +298,7 @@ namespace JallaRel.Dac
 
         protected internal virtual uint GetSize()
         {
-            uint result = this.FData.GetSize();
-            return result;
+            return this.FData.GetSize();
         }
 
         protected internal virtual void SetSize(uint Value)
@@ -364,8 +355,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                bool result = this.GetUseRollback();
-                return result;
+                return this.GetUseRollback();
             }
             set
             {
@@ -438,8 +428,7 @@ namespace JallaRel.Dac
 
         public PPieceHeader FirstPiece()
         {
-            PPieceHeader result = this.FData.FFirstPiece;
-            return result;
+            return this.FData.FFirstPiece;
         }
 
         public virtual uint Read(uint Position, uint Count, IntPtr Dest)
@@ -747,8 +736,7 @@ namespace JallaRel.Dac
 
         public bool CanRollback()
         {
-            bool result = null != this.FRollback;
-            return result;
+            return null != this.FRollback;
         }
 
         /// <summary>

@@ -120,8 +120,7 @@ namespace JallaRel.Dac {
     }
 
     public virtual uint GetSize() {
-      uint Result = this.GetDataSize();
-      return Result;
+      return this.GetDataSize();
     }
 
     public virtual unsafe void SetSize(uint Value) {

@@ -18,8 +18,7 @@ namespace JallaRel.Dac
 			}
 			public virtual System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner)
 			{
-				System.Object result = new JallaRel.Dac.TCustomDASQL(Owner);
-				return result;
+				return new JallaRel.Dac.TCustomDASQL(Owner);
 			}
 			protected internal virtual void UpdateRegistry(System.Boolean Register, [System.Runtime.InteropServices.In] System.String ClassID, [System.Runtime.InteropServices.In] System.String ProgID)
 			{
@@ -47,8 +46,7 @@ namespace JallaRel.Dac
 
 		internal System.Boolean GetPrepared()
 		{
-			System.Boolean result = this.FICommand != null && this.FICommand.GetPrepared();
-			return result;
+			return this.FICommand != null && this.FICommand.GetPrepared();
 		}
 
 		internal void SetPrepared(System.Boolean Value)
@@ -70,8 +68,7 @@ namespace JallaRel.Dac
 
 		internal System.UInt16 GetParamCount()
 		{
-			System.UInt16 result = (System.UInt16)((Borland.Vcl.TCollection)this.FParams).Count;
-			return result;
+			return (System.UInt16)((Borland.Vcl.TCollection)this.FParams).Count;
 		}
 
 		internal void SetParamCheck(System.Boolean Value)
@@ -103,8 +100,7 @@ namespace JallaRel.Dac
 		[return: Borland.Vcl.Variant]
 		internal System.Object GetParamValues(System.String ParamName)
 		{
-			System.Object result = this.FParams.get_ParamValues(ParamName);
-			return result;
+			return this.FParams.get_ParamValues(ParamName);
 		}
 
 		internal void SetParamValues(System.String ParamName, [Borland.Vcl.Variant] System.Object Value)
@@ -119,8 +115,7 @@ namespace JallaRel.Dac
 
 		internal System.UInt16 GetMacroCount()
 		{
-			System.UInt16 result = (System.UInt16)this.FMacros.Count;
-			return result;
+			return (System.UInt16)this.FMacros.Count;
 		}
 
 		internal System.Int32 GetRowsAffected()
@@ -215,8 +210,7 @@ namespace JallaRel.Dac
 
 		protected internal virtual JallaRel.Dac.TDAParams CreateParamsObject()
 		{
-			JallaRel.Dac.TDAParams result = new TDAParams(this);
-			return result;
+			return new TDAParams(this);
 		}
 
 		protected internal virtual void Loaded()
@@ -274,8 +268,7 @@ namespace JallaRel.Dac
 
 		protected internal virtual JallaRel.Dac.TCustomDAConnection UsedConnection()
 		{
-			JallaRel.Dac.TCustomDAConnection result = this.FConnection;
-			return result;
+			return this.FConnection;
 		}
 
 		protected internal virtual void CheckConnection()
@@ -536,8 +529,7 @@ namespace JallaRel.Dac
 
 		protected internal System.String ParseSQL(JallaRel.Dac.TDAParams Params)
 		{
-			System.String result = this.ParseSQL(this.FNativeSQL, Params, "");
-			return result;
+			return this.ParseSQL(this.FNativeSQL, Params, "");
 		}
 
 		protected internal virtual void ParseSQLParam(System.Text.StringBuilder ParsedSQL, JallaRel.Dac.TParser Parser, JallaRel.Dac.TDAParams Params, [System.Runtime.InteropServices.In] System.Char LeftQuote, [System.Runtime.InteropServices.In] System.Char RightQuote, System.String RenamePrefix)
@@ -597,8 +589,7 @@ namespace JallaRel.Dac
 
 		protected internal virtual JallaRel.Dac.TParser CreateParser([System.Runtime.InteropServices.In] System.String Text)
 		{
-			JallaRel.Dac.TParser result = new TParser(Text);
-			return result;
+			return new TParser(Text);
 		}
 
 		/// <summary>
@@ -955,8 +946,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				System.Boolean result = this.FAutoCommit;
-				return result;
+				return this.FAutoCommit;
 			}
 			set
 			{
@@ -1195,8 +1185,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				JallaRel.Dac.TCustomDAConnection result = this.FConnection;
-				return result;
+				return this.FConnection;
 			}
 			set
 			{
@@ -1209,8 +1198,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				System.Boolean result = this.FParamCheck;
-				return result;
+				return this.FParamCheck;
 			}
 			set
 			{
@@ -1223,8 +1211,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				Borland.Vcl.TStrings result = this.FSQL;
-				return result;
+				return this.FSQL;
 			}
 			set
 			{
@@ -1237,8 +1224,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				System.Boolean result = this.GetPrepared();
-				return result;
+				return this.GetPrepared();
 			}
 			set
 			{
@@ -1250,8 +1236,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				JallaRel.Dac.TDAParams result = this.FParams;
-				return result;
+				return this.FParams;
 			}
 			set
 			{
@@ -1261,8 +1246,7 @@ namespace JallaRel.Dac
 
 		public System.Boolean stored_Params()
 		{
-			System.Boolean result = false;
-			return result;
+			return false;
 		}
 
 		[System.ComponentModel.Browsable(false)]
@@ -1270,8 +1254,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				System.UInt16 result = this.GetParamCount();
-				return result;
+				return this.GetParamCount();
 			}
 		}
 
@@ -1296,8 +1279,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				JallaRel.Dac.TMacros result = this.FMacros;
-				return result;
+				return this.FMacros;
 			}
 			set
 			{
@@ -1307,8 +1289,7 @@ namespace JallaRel.Dac
 
 		public System.Boolean stored_Macros()
 		{
-			System.Boolean result = false;
-			return result;
+			return false;
 		}
 
 		[System.ComponentModel.Browsable(false)]
@@ -1316,8 +1297,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				System.UInt16 result = this.GetMacroCount();
-				return result;
+				return this.GetMacroCount();
 			}
 		}
 
@@ -1326,8 +1306,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				System.Boolean result = this.FDebug;
-				return result;
+				return this.FDebug;
 			}
 			set
 			{
@@ -1340,8 +1319,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				System.Boolean result = this.FChangeCursor;
-				return result;
+				return this.FChangeCursor;
 			}
 			set
 			{
@@ -1354,8 +1332,7 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				System.Int32 result = this.GetRowsAffected();
-				return result;
+				return this.GetRowsAffected();
 			}
 		}
 
@@ -1364,16 +1341,14 @@ namespace JallaRel.Dac
 		{
 			get
 			{
-				System.String result = this.GetFinalSQL();
-				return result;
+				return this.GetFinalSQL();
 			}
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		public TAfterExecuteEvent get_AfterExecute()
 		{
-			TAfterExecuteEvent result = this.FAfterExecute;
-			return result;
+			return this.FAfterExecute;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -1413,8 +1388,7 @@ namespace JallaRel.Dac
 			[return: Borland.Vcl.TComponentName]
 			get
 			{
-				System.String result = this.GetName();
-				return result;
+				return this.GetName();
 			}
 			[param: Borland.Vcl.TComponentName]
 			set
@@ -1451,8 +1425,7 @@ namespace JallaRel.Dac
 			[return: Borland.Vcl.Variant]
 			get
 			{
-				System.Object result = this.GetTag();
-				return result;
+				return this.GetTag();
 			}
 			[param: Borland.Vcl.Variant]
 			set

@@ -40,8 +40,7 @@ namespace JallaRel.Dac
             /// </summary>
             protected internal virtual TCustomDASQLMonitor GetMonitor()
             {
-                TCustomDASQLMonitor result = null;
-                return result;
+                return null;
             }
 
 
@@ -185,14 +184,12 @@ namespace JallaRel.Dac
 
             public virtual String GetCaption()
             {
-                String result = "DataAccess";
-                return result;
+                return "DataAccess";
             }
 
             public virtual Object Create(Component AOwner)
             {
-                Object result = new TCustomDASQLMonitor(AOwner);
-                return result;
+                return new TCustomDASQLMonitor(AOwner);
             }
 
             protected internal virtual void UpdateRegistry(bool Register, [In] String ClassID, [In] String ProgID)
@@ -1057,8 +1054,7 @@ namespace JallaRel.Dac
         {
             // True only when GetMonitor finds a monitor, so callers can skip building trace data
             // altogether.
-            bool result = Self.GetMonitor() != null;
-            return result;
+            return Self.GetMonitor() != null;
         }
 
         [TMethod(4u)]
@@ -1169,8 +1165,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                bool result = FActive;
-                return result;
+                return FActive;
             }
             set
             {
@@ -1183,8 +1178,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                TDATraceFlags result = FTraceFlags;
-                return result;
+                return FTraceFlags;
             }
             set
             {
@@ -1197,8 +1191,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                TMonitorOptions result = FOptions;
-                return result;
+                return FOptions;
             }
             set
             {
@@ -1258,8 +1251,7 @@ namespace JallaRel.Dac
         [return: TComponentName]
         public string get_Name()
         {
-            string result = GetName();
-            return result;
+            return GetName();
         }
 
         protected internal virtual void SetName([In][TComponentName] string NewName)
@@ -1296,8 +1288,7 @@ namespace JallaRel.Dac
             [return: Borland.Vcl.Variant]
             get
             {
-                object result = GetTag();
-                return result;
+                return GetTag();
             }
             [param: Borland.Vcl.Variant]
             set

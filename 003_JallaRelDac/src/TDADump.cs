@@ -44,13 +44,11 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
   }
   
   protected internal virtual TDADumpOptions CreateOptions() {
-    TDADumpOptions result = new TDADumpOptions(this);
-    return result;
+    return new TDADumpOptions(this);
   }
   
   protected internal virtual TDAScript CreateScript() {
-    TDAScript result = new TDAScript(null);
-    return result;
+    return new TDAScript(null);
   }
   
   protected internal virtual void Notification(Component Component, TOperation Operation) {
@@ -163,14 +161,12 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
   }
   
   protected internal virtual TCRTableInfo.TCRTableInfoClass GetTableInfoClass() {
-    TCRTableInfo.TCRTableInfoClass result = TCRTableInfo.NameNormalizer.kv;
-    return result;
+    return TCRTableInfo.NameNormalizer.kv;
   }
   
   protected internal virtual string QuoteName(string AName) {
     // Normalization uses this component's quote characters and the QuoteNames option.
-    string result = GetTableInfoClass().NormalizeName(AName, FLeftQuote, FRightQuote, FOptions.QuoteNames);
-    return result;
+    return GetTableInfoClass().NormalizeName(AName, FLeftQuote, FRightQuote, FOptions.QuoteNames);
   }
   
   public TDADump(Component Owner) : base() {
@@ -315,8 +311,7 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
   [Browsable(false)]
   public TCustomDAConnection Connection {
     get {
-      TCustomDAConnection result = FConnection;
-      return result;
+      return FConnection;
     }
     set {
       SetConnection(value);
@@ -326,8 +321,7 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
   [Browsable(false)]
   public TDADumpOptions Options {
     get {
-      TDADumpOptions result = FOptions;
-      return result;
+      return FOptions;
     }
     set {
       SetOptions(value);
@@ -337,8 +331,7 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
   [Browsable(true)]
   public string TableNames {
     get {
-      string result = GetTableNames();
-      return result;
+      return GetTableNames();
     }
     set {
       SetTableNames(value);
@@ -348,8 +341,7 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
   [Browsable(true)]
   public TStrings SQL {
     get {
-      TStrings result = FSQL;
-      return result;
+      return FSQL;
     }
     set {
       SetSQL(value);
@@ -360,8 +352,7 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
   [Browsable(true)]
   public bool Debug {
     get {
-      bool result = FDebug;
-      return result;
+      return FDebug;
     }
     set {
       FDebug = value;
@@ -370,8 +361,7 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
   
   [MethodImpl(MethodImplOptions.Synchronized)]
   public TDABackupProgressEvent get_OnBackupProgress() {
-    TDABackupProgressEvent result = FOnBackupProgress;
-    return result;
+    return FOnBackupProgress;
   }
   
   [MethodImpl(MethodImplOptions.Synchronized)]
@@ -400,8 +390,7 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
   
   [MethodImpl(MethodImplOptions.Synchronized)]
   public TDARestoreProgressEvent get_OnRestoreProgress() {
-    TDARestoreProgressEvent result = FOnRestoreProgress;
-    return result;
+    return FOnRestoreProgress;
   }
   
   [MethodImpl(MethodImplOptions.Synchronized)]
@@ -428,8 +417,7 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
   
   [MethodImpl(MethodImplOptions.Synchronized)]
   public TOnErrorEvent get_OnError() {
-    TOnErrorEvent result = FOnError;
-    return result;
+    return FOnError;
   }
   
   [MethodImpl(MethodImplOptions.Synchronized)]
@@ -461,8 +449,7 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
   
   [return: TComponentName()]
   public string get_Name() {
-    string result = GetName();
-    return result;
+    return GetName();
   }
   
   protected internal virtual void SetName([TComponentName()] string NewName) {
@@ -491,8 +478,7 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
   public object Tag {
     [return: Variant()]
     get {
-      object result = GetTag();
-      return result;
+      return GetTag();
     }
     [param: Variant()]
     set {
@@ -796,8 +782,7 @@ public abstract partial class TDADump : Component, IDisposable, __n540d454349201
     }
     
     public virtual object CreateInstance(Component Owner) {
-      object result = null;
-      return result;
+      return null;
     }
     
     protected internal virtual void UpdateRegistry(bool Register, string ClassID, string ProgID) {

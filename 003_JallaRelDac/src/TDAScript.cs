@@ -34,8 +34,7 @@ namespace JallaRel.Dac
 
             public virtual object __n44d8890f883820620ec58307(Component Owner)
             {
-                object result = new TDAScript(Owner);
-                return result;
+                return new TDAScript(Owner);
             }
             protected internal virtual void UpdateRegistry(bool Register, string ClassID, string ProgID)
             {
@@ -53,8 +52,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                TCustomDAConnection result = this.GetConnection();
-                return result;
+                return this.GetConnection();
             }
             set
             {
@@ -71,8 +69,7 @@ namespace JallaRel.Dac
         }
         protected internal TCustomDAConnection GetConnection()
         {
-            TCustomDAConnection result = this.FCommand.Connection;
-            return result;
+            return this.FCommand.Connection;
         }
 
         [Browsable(false)]
@@ -80,8 +77,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                TCustomDADataSet result = this.GetDataSet();
-                return result;
+                return this.GetDataSet();
             }
             set
             {
@@ -94,8 +90,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                TStrings result = this.FSQL;
-                return result;
+                return this.FSQL;
             }
             set
             {
@@ -109,8 +104,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                bool result = GetDebug();
-                return result;
+                return GetDebug();
             }
             set
             {
@@ -122,8 +116,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                TDAParams result = GetParams();
-                return result;
+                return GetParams();
             }
         }
 
@@ -131,8 +124,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                bool result = FUseOptimization;
-                return result;
+                return FUseOptimization;
             }
             set
             {
@@ -145,8 +137,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                int result = this.FStartPos;
-                return result;
+                return this.FStartPos;
             }
         }
 
@@ -155,8 +146,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                int result = this.FEndPos;
-                return result;
+                return this.FEndPos;
             }
         }
 
@@ -165,8 +155,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                int result = this.FStartLine;
-                return result;
+                return this.FStartLine;
             }
         }
 
@@ -175,8 +164,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                int result = this.FEndLine;
-                return result;
+                return this.FEndLine;
             }
         }
 
@@ -185,8 +173,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                int result = this.FStartOffset;
-                return result;
+                return this.FStartOffset;
             }
         }
 
@@ -195,8 +182,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                int result = this.FEndOffset;
-                return result;
+                return this.FEndOffset;
             }
         }
 
@@ -205,8 +191,7 @@ namespace JallaRel.Dac
         {
             get
             {
-                TDAStatements result = this.GetStatements();
-                return result;
+                return this.GetStatements();
             }
         }
         /// <summary>
@@ -288,8 +273,7 @@ namespace JallaRel.Dac
         }
         protected internal bool GetDebug()
         {
-            bool result = FCommand.Debug;
-            return result;
+            return FCommand.Debug;
         }
         protected internal void SetDebug(bool Value)
         {
@@ -310,8 +294,7 @@ namespace JallaRel.Dac
 
         public bool stored_Delimiter()
         {
-            bool result = IsDelimiterStored();
-            return result;
+            return IsDelimiterStored();
         }
         /// <summary>
         /// Setting the delimiter also resets the active delimiter and the change-state, so a
@@ -332,8 +315,7 @@ namespace JallaRel.Dac
         }
         protected internal virtual bool IsBlankEndsDelimeter()
         {
-            bool result = false;
-            return result;
+            return false;
         }
 
         public TMacros Macros
@@ -350,8 +332,7 @@ namespace JallaRel.Dac
 
         public bool stored_Macros()
         {
-            bool result = false;
-            return result;
+            return false;
         }
         protected internal void SetMacros(TMacros Value)
         {
@@ -467,8 +448,7 @@ namespace JallaRel.Dac
             [return: TComponentName]
             get
             {
-                string result = this.GetName();
-                return result;
+                return this.GetName();
             }
             [param: TComponentName]
             set
@@ -530,8 +510,7 @@ namespace JallaRel.Dac
             [return: Variant()]
             get
             {
-                object result = GetTag();
-                return result;
+                return GetTag();
             }
             [param : Variant()]
             set
@@ -924,8 +903,7 @@ namespace JallaRel.Dac
         }
         protected internal virtual TCustomDAConnection UsedConnection()
         {
-            TCustomDAConnection result = TDBAccessUtils.UsedConnection(TDBAccessUtils.dj.ld, FCommand);
-            return result;
+            return TDBAccessUtils.UsedConnection(TDBAccessUtils.dj.ld, FCommand);
         }
 
         public virtual void Execute()
@@ -1325,20 +1303,17 @@ namespace JallaRel.Dac
 
         public TMacro FindMacro(string Name)
         {
-            TMacro result = FMacros.FindMacro(Name);
-            return result;
+            return FMacros.FindMacro(Name);
         }
 
         public TMacro MacroByName(string Name)
         {
-            TMacro result = FMacros.MacroByName(Name);
-            return result;
+            return FMacros.MacroByName(Name);
         }
 
         public int ErrorOffset()
         {
-            int result = FErrorOffset;
-            return result;
+            return FErrorOffset;
         }
         protected internal virtual void CheckLexem(int Code, ref int StatementType, ref bool Omit)
         {
@@ -1356,18 +1331,15 @@ namespace JallaRel.Dac
         }
         protected internal virtual bool GetReady(int Code)
         {
-            bool result = false;
-            return result;
+            return false;
         }
         protected internal virtual TParser CreateParser(string Text)
         {
-            TParser result = GetParserClass().__n44d8890f883820620ec58307(Text) as TParser;
-            return result;
+            return GetParserClass().__n44d8890f883820620ec58307(Text) as TParser;
         }
         protected internal virtual TParser CreateParser(TStream Stream)
         {
-            TParser result = GetParserClass().__n44d8890f883820620ec58307(Stream) as TParser;
-            return result;
+            return GetParserClass().__n44d8890f883820620ec58307(Stream) as TParser;
         }
         protected internal virtual TParser GetSQLParser(string Text)
         {
@@ -1386,8 +1358,7 @@ namespace JallaRel.Dac
         }
         protected internal virtual TCustomDASQL CreateCommand()
         {
-            TCustomDASQL result = new TCustomDASQL(null);
-            return result;
+            return new TCustomDASQL(null);
         }
         protected internal virtual void DoBeforeStatementExecute(ref string SQL, int StatementType, ref bool Omit)
         {
@@ -1470,8 +1441,7 @@ namespace JallaRel.Dac
 
         protected internal virtual TDAStatements CreateStatementsObject()
         {
-            TDAStatements result = new TDAStatements(TDAStatement.dw.lp, this);
-            return result;
+            return new TDAStatements(TDAStatement.dw.lp, this);
         }
         protected internal TDAStatements GetStatements()
         {
@@ -1509,15 +1479,13 @@ namespace JallaRel.Dac
         }
         protected internal virtual bool IsSpecificSQL(int StatementType)
         {
-            bool result = (StatementType == 32768);
-            return result;
+            return (StatementType == 32768);
         }
         protected internal virtual bool CanOptimize(string SQL, int StatementType)
         {
             // The limit is strict. For example, a 65000-character buffer plus a 535-character
             // statement gives 65535 and is not batched together.
-            bool result = FBuffer.Length + ((SQL != null) ? SQL.Length : 0) < 65535;
-            return result;
+            return FBuffer.Length + ((SQL != null) ? SQL.Length : 0) < 65535;
         }
         protected internal void InternalExecute(string SQL, out bool BreakExec, TDAParams Params = null)
         {
@@ -1644,8 +1612,7 @@ namespace JallaRel.Dac
         }
         protected internal TCustomDADataSet GetDataSet()
         {
-            TCustomDADataSet result = (TCustomDADataSet)FDataSource.DataSet;
-            return result;
+            return (TCustomDADataSet)FDataSource.DataSet;
         }
         protected internal void SetDataSet(TCustomDADataSet Value)
         {

@@ -32,16 +32,14 @@ namespace JallaRel.Dac
     {
       // The text is rebuilt from line and offset bounds, and the length is EndPos minus StartPos.
       // For example, StartPos 10 and EndPos 25 give 15 characters.
-      string result = Script.GetSQLText(FStartLine, FEndLine, FStartOffset, FEndOffset, FEndPos - FStartPos);
-      return result;
+      return Script.GetSQLText(FStartLine, FEndLine, FStartOffset, FEndOffset, FEndPos - FStartPos);
     }
     
     protected internal TDAScript GetScript()
     {
       // Assumes this item belongs to a TDAStatements collection. Any other collection makes the
       // cast null, and reading FScript then throws.
-      TDAScript result = (this.Collection as TDAStatements).FScript;
-      return result;
+      return (this.Collection as TDAStatements).FScript;
     }
     
     protected internal TDAParams GetParams()
@@ -58,8 +56,7 @@ namespace JallaRel.Dac
     
     protected internal TDAParams CreateParams()
     {
-      TDAParams result = TDBAccessUtils.CreateParamsObject(TDBAccessUtils.MetaClass.Instance, Script.FCommand);
-      return result;
+      return TDBAccessUtils.CreateParamsObject(TDBAccessUtils.MetaClass.Instance, Script.FCommand);
     }
     
     public override void Destroy()

@@ -22,15 +22,13 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static bool IsObjectDataType(TDBAccessUtilsClass Self, TDAParam Obj, TFieldType DataType)
         {
-            bool result = Obj.IsObjectDataType(DataType);
-            return result;
+            return Obj.IsObjectDataType(DataType);
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static bool GetNational(TDBAccessUtilsClass Self, TDAParam Obj)
         {
-            bool result = Obj.National;
-            return result;
+            return Obj.National;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -48,22 +46,19 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCustomDAConnection UsedConnection(TDBAccessUtilsClass Self, TCustomDADataSet Obj)
         {
-            TCustomDAConnection result = Obj.UsedConnection();
-            return result;
+            return Obj.UsedConnection();
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCustomDAConnection UsedConnection(TDBAccessUtilsClass Self, TCustomDASQL Obj)
         {
-            TCustomDAConnection result = Obj.UsedConnection();
-            return result;
+            return Obj.UsedConnection();
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCustomDAConnection UsedConnection(TDBAccessUtilsClass Self, TDAMetaData Obj)
         {
-            TCustomDAConnection result = Obj.UsedConnection();
-            return result;
+            return Obj.UsedConnection();
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -127,8 +122,7 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static bool GetDesignCreate(TDBAccessUtilsClass Self, TDATransaction Obj)
         {
-            bool result = Obj.FDesignCreate;
-            return result;
+            return Obj.FDesignCreate;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -140,8 +134,7 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static bool GetDesignCreate(TDBAccessUtilsClass Self, TCustomDADataSet Obj)
         {
-            bool result = Obj.FDesignCreate;
-            return result;
+            return Obj.FDesignCreate;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -153,8 +146,7 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static bool GetDesignCreate(TDBAccessUtilsClass Self, TCustomDASQL Obj)
         {
-            bool result = Obj.FDesignCreate;
-            return result;
+            return Obj.FDesignCreate;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -166,8 +158,7 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static bool GetDesignCreate(TDBAccessUtilsClass Self, TCustomDAUpdateSQL Obj)
         {
-            bool result = Obj.FDesignCreate;
-            return result;
+            return Obj.FDesignCreate;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -179,8 +170,7 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static bool GetDesignCreate(TDBAccessUtilsClass Self, TDAMetaData Obj)
         {
-            bool result = Obj.FDesignCreate;
-            return result;
+            return Obj.FDesignCreate;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -192,8 +182,7 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static bool GetDesignCreate(TDBAccessUtilsClass Self, TCRDataSource Obj)
         {
-            bool result = Obj.FDesignCreate;
-            return result;
+            return Obj.FDesignCreate;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -206,8 +195,7 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCRRecordSet CreateIRecordSet(TDBAccessUtilsClass Self, TCustomDAConnection Obj)
         {
-            TCRRecordSet result = Obj.CreateIRecordSet();
-            return result;
+            return Obj.CreateIRecordSet();
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -215,8 +203,7 @@ namespace JallaRel.Dac
         {
             // Returns the field as it stands, without creating the connection. Use
             // CreateIConnection first if it may not exist yet.
-            TCRConnection result = Obj.FIConnection;
-            return result;
+            return Obj.FIConnection;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -230,22 +217,19 @@ namespace JallaRel.Dac
         {
             // Walks FDataSetService, then FUpdater, with no checks. Both must already exist, or
             // the call throws NullReferenceException.
-            Component result = Obj.FDataSetService.FUpdater.FUpdateQuery;
-            return result;
+            return Obj.FDataSetService.FUpdater.FUpdateQuery;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCRTablesInfo GetTablesInfo(TDBAccessUtilsClass Self, TCustomDADataSet Obj)
         {
-            TCRTablesInfo result = Obj.TablesInfo;
-            return result;
+            return Obj.TablesInfo;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static string GetUpdatingTable(TDBAccessUtilsClass Self, TCustomDADataSet Obj)
         {
-            string result = Obj.UpdatingTable;
-            return result;
+            return Obj.UpdatingTable;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -299,15 +283,13 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static TDATransaction UsedTransaction(TDBAccessUtilsClass Self, TCustomDADataSet Obj)
         {
-            TDATransaction result = Obj.UsedTransaction();
-            return result;
+            return Obj.UsedTransaction();
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TDATransaction UsedTransaction(TDBAccessUtilsClass Self, TCustomDASQL Obj)
         {
-            TDATransaction result = Obj.UsedTransaction();
-            return result;
+            return Obj.UsedTransaction();
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -316,29 +298,25 @@ namespace JallaRel.Dac
             // Reads the Transaction property, which may apply its own logic. GetFTransaction reads
             // the backing field FTransaction directly, and UsedTransaction asks for the
             // transaction actually in effect. These three can differ.
-            TDATransaction result = Obj.Transaction;
-            return result;
+            return Obj.Transaction;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TDATransaction GetTransaction(TDBAccessUtilsClass Self, TCustomDASQL Obj)
         {
-            TDATransaction result = Obj.Transaction;
-            return result;
+            return Obj.Transaction;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TDATransaction GetTransaction(TDBAccessUtilsClass Self, TDAMetaData Obj)
         {
-            TDATransaction result = Obj.Transaction;
-            return result;
+            return Obj.Transaction;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TDATransaction GetDefaultTransaction(TDBAccessUtilsClass Self, TCustomDAConnection Obj)
         {
-            TDATransaction result = Obj.DefaultTransaction;
-            return result;
+            return Obj.DefaultTransaction;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -369,22 +347,19 @@ namespace JallaRel.Dac
         public static TDATransaction GetFTransaction(TDBAccessUtilsClass Self, TCustomDADataSet Obj)
         {
             // Returns the raw field, with no property logic applied.
-            TDATransaction result = Obj.FTransaction;
-            return result;
+            return Obj.FTransaction;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TDATransaction GetFTransaction(TDBAccessUtilsClass Self, TCustomDASQL Obj)
         {
-            TDATransaction result = Obj.FTransaction;
-            return result;
+            return Obj.FTransaction;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TDATransaction GetFTransaction(TDBAccessUtilsClass Self, TDAMetaData Obj)
         {
-            TDATransaction result = Obj.FTransaction;
-            return result;
+            return Obj.FTransaction;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -392,22 +367,19 @@ namespace JallaRel.Dac
         {
             // Raw field, as opposed to the DefaultTransaction property read by
             // GetDefaultTransaction.
-            TDATransaction result = Obj.FDefaultTransaction;
-            return result;
+            return Obj.FDefaultTransaction;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCRTransaction GetITransaction(TDBAccessUtilsClass Self, TDATransaction Obj)
         {
-            TCRTransaction result = Obj.FITransaction;
-            return result;
+            return Obj.FITransaction;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static int GetConnectionCount(TDBAccessUtilsClass Self, TDATransaction Obj)
         {
-            int result = Obj.ConnectionsCount;
-            return result;
+            return Obj.ConnectionsCount;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -453,15 +425,13 @@ namespace JallaRel.Dac
         {
             // Reads the generator straight from FDataSetService without creating the service, so
             // it requires a dataset whose service already exists.
-            TDASQLGenerator result = Obj.FDataSetService.FSQLGenerator;
-            return result;
+            return Obj.FDataSetService.FSQLGenerator;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TDAList GetSQLs(TDBAccessUtilsClass Self, TCustomDAConnection Obj)
         {
-            TDAList result = Obj.FSQLs;
-            return result;
+            return Obj.FSQLs;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -522,29 +492,25 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCustomDAConnection FOwner(TDBAccessUtilsClass Self, TDAConnectionOptions Obj)
         {
-            TCustomDAConnection result = Obj.FOwner;
-            return result;
+            return Obj.FOwner;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCustomDADataSet FOwner(TDBAccessUtilsClass Self, TDADataSetOptions Obj)
         {
-            TCustomDADataSet result = Obj.FOwner;
-            return result;
+            return Obj.FOwner;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TClass SQLMonitorClass(TDBAccessUtilsClass Self, TCustomDAConnection Obj)
         {
-            TClass result = Obj.SQLMonitorClass();
-            return result;
+            return Obj.SQLMonitorClass();
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCustomConnectDialogClass ConnectDialogClass(TDBAccessUtilsClass Self, TCustomDAConnection Obj)
         {
-            TCustomConnectDialogClass result = Obj.ConnectDialogClass();
-            return result;
+            return Obj.ConnectDialogClass();
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -753,8 +719,7 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static TStatementTypes GetUpdateSQLStatementTypes(TDBAccessUtilsClass Self, TCustomDADataSet Obj)
         {
-            TStatementTypes result = Obj.GetUpdateSQLStatementTypes();
-            return result;
+            return Obj.GetUpdateSQLStatementTypes();
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -788,15 +753,13 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static string ParseSQL(TDBAccessUtilsClass Self, TCustomDASQL Obj, [In] string SQL, TDAParams Params, [DefaultParameterValue("")] string RenamePrefix)
         {
-            string result = Obj.ParseSQL(SQL, Params, RenamePrefix);
-            return result;
+            return Obj.ParseSQL(SQL, Params, RenamePrefix);
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TDAParams CreateParamsObject(TDBAccessUtilsClass Self, TCustomDASQL Obj)
         {
-            TDAParams result = Obj.CreateParamsObject();
-            return result;
+            return Obj.CreateParamsObject();
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -825,22 +788,19 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCRRecordSet GetIRecordSet(TDBAccessUtilsClass Self, TCustomDADataSet Obj)
         {
-            TCRRecordSet result = Obj.FIRecordSet;
-            return result;
+            return Obj.FIRecordSet;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCRCommand GetICommand(TDBAccessUtilsClass Self, TCustomDADataSet Obj)
         {
-            TCRCommand result = Obj.FICommand;
-            return result;
+            return Obj.FICommand;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCRCommand GetICommand(TDBAccessUtilsClass Self, TCustomDASQL Obj)
         {
-            TCRCommand result = Obj.FICommand;
-            return result;
+            return Obj.FICommand;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -854,22 +814,19 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCustomDADataSetClass GetDataSetClass(TDBAccessUtilsClass Self, TCustomDAUpdateSQL Obj)
         {
-            TCustomDADataSetClass result = Obj.DataSetClass();
-            return result;
+            return Obj.DataSetClass();
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCustomDASQLClass GetSQLClass(TDBAccessUtilsClass Self, TCustomDAUpdateSQL Obj)
         {
-            TCustomDASQLClass result = Obj.SQLClass();
-            return result;
+            return Obj.SQLClass();
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TParserClass GetParserClass(TDBAccessUtilsClass Self, TMacros Obj)
         {
-            TParserClass result = Obj.FParserClass as TParserClass;
-            return result;
+            return Obj.FParserClass as TParserClass;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -906,15 +863,13 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCustomDASQL GetCommand(TDBAccessUtilsClass Self, TCustomDAConnection Obj)
         {
-            TCustomDASQL result = Obj.FCommand;
-            return result;
+            return Obj.FCommand;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static bool GetStreamedConnected(TDBAccessUtilsClass Self, TCustomDAConnection Obj)
         {
-            bool result = Obj.FStreamedConnected;
-            return result;
+            return Obj.FStreamedConnected;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -926,15 +881,13 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCRCursor GetAsCursor(TDBAccessUtilsClass Self, TDAParam Obj)
         {
-            TCRCursor result = Obj.AsCursor;
-            return result;
+            return Obj.AsCursor;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
         public static TCRCursor GetCursor(TDBAccessUtilsClass Self, TCustomDADataSet Obj)
         {
-            TCRCursor result = Obj.Cursor;
-            return result;
+            return Obj.Cursor;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -946,8 +899,7 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static bool GetFetchAll(TDBAccessUtilsClass Self, TCustomDADataSet Obj)
         {
-            bool result = Obj.FetchAll;
-            return result;
+            return Obj.FetchAll;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -959,8 +911,7 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static string GetKeyFields(TDBAccessUtilsClass Self, TCustomDADataSet Obj)
         {
-            string result = Obj.KeyFields;
-            return result;
+            return Obj.KeyFields;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]
@@ -989,8 +940,7 @@ namespace JallaRel.Dac
         [TMethod(MethodKind.mkClassProcedure)]
         public static TLockMode GetLockMode(TDBAccessUtilsClass Self, TCustomDADataSet Obj)
         {
-            TLockMode result = Obj.LockMode;
-            return result;
+            return Obj.LockMode;
         }
 
         [TMethod(MethodKind.mkClassProcedure)]

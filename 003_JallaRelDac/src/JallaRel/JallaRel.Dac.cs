@@ -322,8 +322,7 @@ namespace JallaRel
 				public virtual object Create(TCustomDAConnection Owner)
 				{
 					
-					object result = new TDAConnectionOptions(Owner);
-					return result;
+					return new TDAConnectionOptions(Owner);
 				}
 			}
 		}
@@ -1036,8 +1035,7 @@ namespace JallaRel
 				public virtual object Create(TCustomDADataSet Owner)
 				{
 					
-					object result = new TDADataSetOptions(Owner);
-					return result;
+					return new TDADataSetOptions(Owner);
 				}
 			}
 		}

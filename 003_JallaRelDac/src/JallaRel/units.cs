@@ -240,8 +240,7 @@ namespace JallaRel
                 }
                 public static string ApplicationTitle()
                 {
-                    string Result = Forms.Application.Title;
-                    return Result;
+                    return Forms.Application.Title;
                 }
                 /// <summary>
                 /// Looks for ProjectName + ".hxs" under the product root from HKLM. If that fails,

@@ -63,8 +63,7 @@ namespace JallaRel.Dac.Units
         {
             // Returns negative, zero or positive; for example "AND" against "BY" is negative
             // because 'A' precedes 'B'.
-            int Result = string.CompareOrdinal(List.get_Strings(Index1), List.get_Strings(Index2));
-            return Result;
+            return string.CompareOrdinal(List.get_Strings(Index1), List.get_Strings(Index2));
         }
 
         /// <summary>

@@ -28,8 +28,7 @@ namespace JallaRel.Dac.Units {
         public static bool HasMonitor() {
             // An empty or stale path makes FileExists false, so an uninstalled monitor reports
             // false without throwing.
-            bool result = SysUtils.FileExists(WhereMonitor());
-            return result;
+            return SysUtils.FileExists(WhereMonitor());
         }
 
         public static IDBMonitor GetDBMonitor() {

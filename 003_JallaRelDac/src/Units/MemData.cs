@@ -339,8 +339,7 @@ namespace JallaRel.Dac.Units {
         }
 
         internal static int CompareStrW([System.Runtime.InteropServices.In()] string S1, [System.Runtime.InteropServices.In()] string S2) {
-            int Result = global::System.String.CompareOrdinal(S1, S2);
-            return Result;
+            return global::System.String.CompareOrdinal(S1, S2);
         }
 
         /// <summary>
