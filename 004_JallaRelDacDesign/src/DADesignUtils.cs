@@ -34,8 +34,7 @@ namespace JallaRel.Dac.Design
             public override string GetProjectName()
             {
                 // This project name is returned for every component handled by this class.
-                string result = "DAC";
-                return result;
+                return "DAC";
             }
             
             /// <summary>
@@ -147,8 +146,7 @@ namespace JallaRel.Dac.Design
             /// </summary>
             public override object GetConnectionList()
             {
-                object result = null;
-                return result;
+                return null;
             }
             
             /// <summary>
@@ -587,8 +585,7 @@ namespace JallaRel.Dac.Design
             {
                 // 63 is binary 111111, so the returned set has its six lowest members switched on.
                 // Override this in a descendant to narrow the statement kinds an editor offers.
-                TStatementTypes result = ((TStatementTypes)63);
-                return result;
+                return ((TStatementTypes)63);
             }
             
             /// <summary>
@@ -597,8 +594,7 @@ namespace JallaRel.Dac.Design
             /// </summary>
             public virtual string GetTableName(TCustomDADataSet Obj)
             {
-                string result = "";
-                return result;
+                return "";
             }
             
             /// <summary>
@@ -611,8 +607,7 @@ namespace JallaRel.Dac.Design
             
             public virtual string GetOrderFields(TCustomDADataSet Obj)
             {
-                string result = "";
-                return result;
+                return "";
             }
             
             public virtual void SetOrderFields(TCustomDADataSet Obj, string Value)
@@ -629,8 +624,7 @@ namespace JallaRel.Dac.Design
             /// </summary>
             public virtual string GetStoredProcName(TCustomDADataSet Obj)
             {
-                string result = default(string);
-                return result;
+                return default(string);
             }
             
             public virtual void SetStoredProcName(TCustomDADataSet Obj, string Value)
@@ -643,20 +637,17 @@ namespace JallaRel.Dac.Design
             /// </summary>
             public override bool DBToolsAvailable()
             {
-                bool result = DBToolsService() != null;
-                return result;
+                return DBToolsService() != null;
             }
             
             public override string GetFullName(Component Obj)
             {
-                string result = "";
-                return result;
+                return "";
             }
             
             public override string GetObjectType(Component Obj)
             {
-                string result = "";
-                return result;
+                return "";
             }
             
             /// <summary>
@@ -664,8 +655,7 @@ namespace JallaRel.Dac.Design
             /// </summary>
             public virtual bool IsStoredProc(Component Obj)
             {
-                bool result = false;
-                return result;
+                return false;
             }
             
             public virtual void GetDBToolsConnectionList(TCustomDAConnection Connection)
@@ -757,14 +747,12 @@ namespace JallaRel.Dac.Design
             }
             protected internal virtual string GetNamespace()
             {
-                string result = GetNamespace();
-                return result;
+                return GetNamespace();
             }
             
             protected internal virtual bool UseNewRegPath()
             {
-                bool result = UseNewRegPath();
-                return result;
+                return UseNewRegPath();
             }
             
             /// <summary>

@@ -120,9 +120,7 @@ namespace JallaRel.Dac.Design
         {
             get
             {
-                TDAMenu result = default(TDAMenu);
-                result = GetSubMenu();
-                return result;
+                return GetSubMenu();
             }
         }
 
@@ -174,9 +172,7 @@ namespace JallaRel.Dac.Design
         {
             get
             {
-                string result = default(string);
-                result = FCRMenuName;
-                return result;
+                return FCRMenuName;
             }
         }
 
@@ -185,9 +181,7 @@ namespace JallaRel.Dac.Design
         {
             get
             {
-                string result = default(string);
-                result = FServerMenuCaption;
-                return result;
+                return FServerMenuCaption;
             }
         }
 
@@ -196,9 +190,7 @@ namespace JallaRel.Dac.Design
         {
             get
             {
-                string result = default(string);
-                result = FProductMenuCaption;
-                return result;
+                return FProductMenuCaption;
             }
         }
 

@@ -32,14 +32,12 @@ namespace JallaRel.Dac.Design
 
 		protected internal virtual TCollection GetItems()
 		{
-			TCollection result = null;
-			return result;
+			return null;
 		}
 
 		protected internal virtual string GetItemName(TCollectionItem Item)
 		{
-			string result = "";
-			return result;
+			return "";
 		}
 
 		protected internal virtual void InitItems()

@@ -68,8 +68,7 @@ namespace JallaRel.Dac.Design
     protected internal override Component GetComponent()
     {
       // The edited component is the stored dataset itself, not a copy.
-      Component Result = FDataSet;
-      return Result;
+      return FDataSet;
     }
 
     protected internal override void SetComponent(Component Value)
@@ -121,14 +120,12 @@ namespace JallaRel.Dac.Design
 
       public override object CreateInstance(Component Owner, TCRDesignUtilsAlias.h DADesignUtilsClass)
       {
-        object Result = new TCRDataEditorForm(Owner, DADesignUtilsClass);
-        return Result;
+        return new TCRDataEditorForm(Owner, DADesignUtilsClass);
       }
 
       public override object CreateNew(Component AOwner, [DefaultParameterValue(0)] int Dummy, [In] [DefaultParameterValue(TCustomForm.__n0be0df517a220723ab663310.fsNormal)] TCustomForm.__n0be0df517a220723ab663310 CreateMode)
       {
-        object Result = new TCRDataEditorForm(AOwner, Dummy, CreateMode);
-        return Result;
+        return new TCRDataEditorForm(AOwner, Dummy, CreateMode);
       }
 
       #endregion

@@ -37,8 +37,7 @@ namespace JallaRel.Dac.Design
 
 		public virtual TWinControl ActiveControl()
 		{
-			TWinControl result = null;
-			return result;
+			return null;
 		}
 
 		public void Activate()

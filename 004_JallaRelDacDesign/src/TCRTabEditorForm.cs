@@ -24,8 +24,7 @@ namespace JallaRel.Dac.Design
       get
       {
         // Null when no frame belongs to the active page.
-        TCRFrame Result = GetActiveFrame();
-        return Result;
+        return GetActiveFrame();
       }
     }
 
@@ -239,14 +238,12 @@ namespace JallaRel.Dac.Design
 
       public override object CreateInstance(Component Owner, TCRDesignUtilsAlias.h DADesignUtilsClass)
       {
-        object Result = new TCRTabEditorForm(Owner, DADesignUtilsClass);
-        return Result;
+        return new TCRTabEditorForm(Owner, DADesignUtilsClass);
       }
 
       public override object CreateNew(Component AOwner, [DefaultParameterValue(0)] int Dummy, [In] [DefaultParameterValue(TCustomForm.__n0be0df517a220723ab663310.fsNormal)] TCustomForm.__n0be0df517a220723ab663310 CreateMode)
       {
-        object Result = new TCRTabEditorForm(AOwner, Dummy, CreateMode);
-        return Result;
+        return new TCRTabEditorForm(AOwner, Dummy, CreateMode);
       }
 
       #endregion

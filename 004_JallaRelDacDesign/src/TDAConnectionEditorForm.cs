@@ -237,8 +237,7 @@ namespace JallaRel.Dac.Design
 
 		protected internal virtual TComboBox GetExistingConnectionComboBox()
 		{
-			TComboBox result = null;
-			return result;
+			return null;
 		}
 
 		protected internal void ChooseExistingConnection()
@@ -254,8 +253,7 @@ namespace JallaRel.Dac.Design
 
 		protected internal virtual string GetConnectionCondition()
 		{
-			string result = "";
-			return result;
+			return "";
 		}
 
 		protected internal virtual void GetServerList(TStrings List)

@@ -141,14 +141,12 @@ namespace JallaRel.Dac.Design
 
       public override object CreateInstance(Component Owner, TCRDesignUtilsAlias.h DADesignUtilsClass)
       {
-        object Result = new TDADataEditorForm(Owner, DADesignUtilsClass);
-        return Result;
+        return new TDADataEditorForm(Owner, DADesignUtilsClass);
       }
 
       public override object CreateNew(Component AOwner, [DefaultParameterValue(0)] int Dummy, [In] [DefaultParameterValue(TCustomForm.__n0be0df517a220723ab663310.fsNormal)] TCustomForm.__n0be0df517a220723ab663310 CreateMode)
       {
-        object Result = new TDADataEditorForm(AOwner, Dummy, CreateMode);
-        return Result;
+        return new TDADataEditorForm(AOwner, Dummy, CreateMode);
       }
 
       #endregion

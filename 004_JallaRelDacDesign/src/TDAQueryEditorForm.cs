@@ -80,15 +80,13 @@ namespace JallaRel.Dac.Design
             }
         }
         protected internal TCustomDADataSet GetQuery( ) {
-            TCustomDADataSet Result = (TCustomDADataSet)(object)FComponent;
-            return Result;
+            return (TCustomDADataSet)(object)FComponent;
         }
         protected internal void SetQuery(TCustomDADataSet Value) {
             FComponent = Value;
         }
         protected internal override System.ComponentModel.Component GetComponent( ) {
-            System.ComponentModel.Component Result = Query;
-            return Result;
+            return Query;
         }
         protected internal override void SetComponent(System.ComponentModel.Component Value) {
             Query = (TCustomDADataSet)(object)Value;
@@ -127,8 +125,7 @@ namespace JallaRel.Dac.Design
         }
         protected internal TCustomDADataSet Query {
             get {
-                TCustomDADataSet Result = GetQuery();
-                return Result;
+                return GetQuery();
             }
             set {
                 SetQuery(value);
@@ -137,8 +134,7 @@ namespace JallaRel.Dac.Design
         [System.ComponentModel.Browsable(false)]
         public TDAUpdateSQLFrame UpdateSQLFrame {
             get {
-                TDAUpdateSQLFrame Result = FUpdateSQLFrame;
-                return Result;
+                return FUpdateSQLFrame;
             }
         }
         /// <summary>
@@ -172,12 +168,10 @@ namespace JallaRel.Dac.Design
             /// base editor.
             /// </summary>
             public override System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner,TCRDesignUtilsAlias.h CRDesignUtilsClass) {
-                System.Object Result = new TDAQueryEditorForm(Owner, CRDesignUtilsClass);
-                return Result;
+                return new TDAQueryEditorForm(Owner, CRDesignUtilsClass);
             }
             public override System.Object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner,[System.Runtime.InteropServices.DefaultParameterValue((Int32)0)] Int32 Dummy,[System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue((TCustomForm.__n0be0df517a220723ab663310)0)] TCustomForm.__n0be0df517a220723ab663310 e) {
-                System.Object Result = new TDAQueryEditorForm(AOwner, Dummy, e);
-                return Result;
+                return new TDAQueryEditorForm(AOwner, Dummy, e);
             }
         }
     }

@@ -113,22 +113,19 @@ namespace JallaRel.Dac.Design
             }
         }
         protected internal TCustomDASQL GetSQL( ) {
-            TCustomDASQL Result = (TCustomDASQL)(object)FComponent;
-            return Result;
+            return (TCustomDASQL)(object)FComponent;
         }
         protected internal void SetSQL(TCustomDASQL Value) {
             FComponent = Value;
         }
         protected internal override System.ComponentModel.Component GetComponent( ) {
-            System.ComponentModel.Component Result = SQL;
-            return Result;
+            return SQL;
         }
         protected internal override void SetComponent(System.ComponentModel.Component Value) {
             SQL = (TCustomDASQL)(object)Value;
         }
         protected internal override System.ComponentModel.Component GetLocalComponent( ) {
-            System.ComponentModel.Component Result = FLocalComponent;
-            return Result;
+            return FLocalComponent;
         }
         /// <summary>
         /// Picks the starting page from the property name. Matching is ordinal and case-sensitive;
@@ -152,8 +149,7 @@ namespace JallaRel.Dac.Design
         }
         protected internal TCustomDASQL SQL {
             get {
-                TCustomDASQL Result = GetSQL();
-                return Result;
+                return GetSQL();
             }
             set {
                 SetSQL(value);
@@ -162,22 +158,19 @@ namespace JallaRel.Dac.Design
         [System.ComponentModel.Browsable(false)]
         public TDASQLFrame SQLFrame {
             get {
-                TDASQLFrame Result = FSQLFrame;
-                return Result;
+                return FSQLFrame;
             }
         }
         [System.ComponentModel.Browsable(false)]
         public TDAParamsFrame ParamsFrame {
             get {
-                TDAParamsFrame Result = FParamsFrame;
-                return Result;
+                return FParamsFrame;
             }
         }
         [System.ComponentModel.Browsable(false)]
         public TDAMacrosFrame MacrosFrame {
             get {
-                TDAMacrosFrame Result = FMacrosFrame;
-                return Result;
+                return FMacrosFrame;
             }
         }
         static TDASQLEditorForm() {
@@ -200,12 +193,10 @@ namespace JallaRel.Dac.Design
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TDASQLEditorForm).TypeHandle);
             }
             public override System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner,TCRDesignUtilsAlias.h CRDesignUtilsClass) {
-                System.Object Result = new TDASQLEditorForm(Owner, CRDesignUtilsClass);
-                return Result;
+                return new TDASQLEditorForm(Owner, CRDesignUtilsClass);
             }
             public override System.Object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner,[System.Runtime.InteropServices.DefaultParameterValue((Int32)0)] Int32 Dummy,[System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue((TCustomForm.__n0be0df517a220723ab663310)0)] TCustomForm.__n0be0df517a220723ab663310 e) {
-                System.Object Result = new TDASQLEditorForm(AOwner, Dummy, e);
-                return Result;
+                return new TDASQLEditorForm(AOwner, Dummy, e);
             }
         }
     }

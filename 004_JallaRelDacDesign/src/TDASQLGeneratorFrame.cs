@@ -49,8 +49,7 @@ namespace JallaRel.Dac.Design
 
     public override TWinControl ActiveControl()
     {
-      TWinControl Result = cbTables;
-      return Result;
+      return cbTables;
     }
 
     public void pnSQLGeneratorResize(Object Sender)
@@ -420,8 +419,7 @@ namespace JallaRel.Dac.Design
 
     protected internal virtual string GenerateSQLforUpdTable(TCRTableInfo TableInfo, [In] TKeyAndDataFields KeyAndDataFields, [In] TStatementType StatementType, [In] bool ModifiedFieldsOnly)
     {
-      string Result = TDBAccessUtils.SQLGenerator(LocalDataSet).GenerateSQLforUpdTable(TableInfo, KeyAndDataFields, (JallaRel.Dac.TStatementType)StatementType, ModifiedFieldsOnly, null, -1);
-      return Result;
+      return TDBAccessUtils.SQLGenerator(LocalDataSet).GenerateSQLforUpdTable(TableInfo, KeyAndDataFields, (JallaRel.Dac.TStatementType)StatementType, ModifiedFieldsOnly, null, -1);
     }
 
     protected internal TCheckBox[] statementCheckBoxes;
@@ -436,8 +434,7 @@ namespace JallaRel.Dac.Design
     {
       get
       {
-        TCustomDADataSet Result = FLocalDataSet;
-        return Result;
+        return FLocalDataSet;
       }
     }
 
@@ -445,23 +442,20 @@ namespace JallaRel.Dac.Design
     {
       get
       {
-        TCustomDADataSet Result = GetOriginLocalDataSet();
-        return Result;
+        return GetOriginLocalDataSet();
       }
     }
 
     protected internal virtual TCRTablesInfo GetTablesInfo()
     {
-      TCRTablesInfo Result = TDBAccessUtils.GetTablesInfo(LocalDataSet);
-      return Result;
+      return TDBAccessUtils.GetTablesInfo(LocalDataSet);
     }
 
     protected internal TCRTablesInfo TablesInfo
     {
       get
       {
-        TCRTablesInfo Result = GetTablesInfo();
-        return Result;
+        return GetTablesInfo();
       }
     }
 
@@ -570,8 +564,7 @@ namespace JallaRel.Dac.Design
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TNotifyEvent get_OnChange()
     {
-      TNotifyEvent Result = FOnChange;
-      return Result;
+      return FOnChange;
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]

@@ -23,8 +23,7 @@ namespace JallaRel.Dac.Design
     {
       get
       {
-        TCustomDADataSet Result = FTable;
-        return Result;
+        return FTable;
       }
 
       set
@@ -199,8 +198,7 @@ namespace JallaRel.Dac.Design
 
     protected internal override Component GetComponent()
     {
-      Component Result = FTable;
-      return Result;
+      return FTable;
     }
 
     protected internal override void SetComponent(Component Value)
@@ -210,8 +208,7 @@ namespace JallaRel.Dac.Design
 
     protected internal override Component GetLocalComponent()
     {
-      Component Result = FLocalTable;
-      return Result;
+      return FLocalTable;
     }
 
     protected internal virtual void GetTableNames(TCustomDAConnection Connection, TStrings Items)
@@ -261,14 +258,12 @@ namespace JallaRel.Dac.Design
 
       public override object CreateInstance(Component Owner, TCRDesignUtilsAlias.h DADesignUtilsClass)
       {
-        object Result = new TDATableEditorForm(Owner, DADesignUtilsClass);
-        return Result;
+        return new TDATableEditorForm(Owner, DADesignUtilsClass);
       }
 
       public override object CreateNew(Component AOwner, [DefaultParameterValue(0)] int Dummy, [In] [DefaultParameterValue(TCustomForm.__n0be0df517a220723ab663310.fsNormal)] TCustomForm.__n0be0df517a220723ab663310 CreateMode)
       {
-        object Result = new TDATableEditorForm(AOwner, Dummy, CreateMode);
-        return Result;
+        return new TDATableEditorForm(AOwner, Dummy, CreateMode);
       }
 
       #endregion

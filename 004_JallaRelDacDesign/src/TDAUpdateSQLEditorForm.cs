@@ -70,15 +70,13 @@ namespace JallaRel.Dac.Design
             TPersistentHelper.Assign(FComponent, FLocalComponent);
         }
         protected internal override System.ComponentModel.Component GetComponent( ) {
-            System.ComponentModel.Component Result = UpdateSQL;
-            return Result;
+            return UpdateSQL;
         }
         protected internal override void SetComponent(System.ComponentModel.Component Value) {
             UpdateSQL = (TCustomDAUpdateSQL)(object)Value;
         }
         protected internal override System.ComponentModel.Component GetLocalComponent( ) {
-            System.ComponentModel.Component Result = FLocalComponent;
-            return Result;
+            return FLocalComponent;
         }
         /// <summary>
         /// Property names here (DeleteSQL, ModifySQL...) differ from the dataset's
@@ -109,8 +107,7 @@ namespace JallaRel.Dac.Design
             return Result;
         }
         protected internal TCustomDAUpdateSQL GetUpdateSQL( ) {
-            TCustomDAUpdateSQL Result = (TCustomDAUpdateSQL)(object)FComponent;
-            return Result;
+            return (TCustomDAUpdateSQL)(object)FComponent;
         }
         protected internal void SetUpdateSQL(TCustomDAUpdateSQL Value) {
             FComponent = Value;
@@ -118,8 +115,7 @@ namespace JallaRel.Dac.Design
         [System.ComponentModel.Browsable(false)]
         public TCustomDAUpdateSQL UpdateSQL {
             get {
-                TCustomDAUpdateSQL Result = GetUpdateSQL();
-                return Result;
+                return GetUpdateSQL();
             }
             set {
                 SetUpdateSQL(value);
@@ -128,15 +124,13 @@ namespace JallaRel.Dac.Design
         [System.ComponentModel.Browsable(false)]
         public TDAUpdateSQLFrame UpdateSQLFrame {
             get {
-                TDAUpdateSQLFrame Result = FUpdateSQLFrame;
-                return Result;
+                return FUpdateSQLFrame;
             }
         }
         [System.ComponentModel.Browsable(false)]
         public TCustomDADataSet LocalDataSet {
             get {
-                TCustomDADataSet Result = FLocalDataSet;
-                return Result;
+                return FLocalDataSet;
             }
         }
         static TDAUpdateSQLEditorForm() {
@@ -159,12 +153,10 @@ namespace JallaRel.Dac.Design
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(TDAUpdateSQLEditorForm).TypeHandle);
             }
             public override System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner,TCRDesignUtilsAlias.h CRDesignUtilsClass) {
-                System.Object Result = new TDAUpdateSQLEditorForm(Owner, CRDesignUtilsClass);
-                return Result;
+                return new TDAUpdateSQLEditorForm(Owner, CRDesignUtilsClass);
             }
             public override System.Object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner,[System.Runtime.InteropServices.DefaultParameterValue((Int32)0)] Int32 Dummy,[System.Runtime.InteropServices.In, System.Runtime.InteropServices.DefaultParameterValue((TCustomForm.__n0be0df517a220723ab663310)0)] TCustomForm.__n0be0df517a220723ab663310 e) {
-                System.Object Result = new TDAUpdateSQLEditorForm(AOwner, Dummy, e);
-                return Result;
+                return new TDAUpdateSQLEditorForm(AOwner, Dummy, e);
             }
         }
     }

@@ -210,14 +210,12 @@ namespace JallaRel.Dac.Design
 			// Methods
 			public override object __n44d8890f883820620ec58307(Component Owner, TCRDesignUtilsAlias.h CRDesignUtilsClass)
 			{
-				object Result = new TVTDataEditorForm(Owner, CRDesignUtilsClass);
-				return Result;
+				return new TVTDataEditorForm(Owner, CRDesignUtilsClass);
 			}
 
 			public override object __n031d950c2947446590b0e203(Component AOwner, [DefaultParameterValue(0)] int Dummy, [In, DefaultParameterValue((TCustomForm.__n0be0df517a220723ab663310)0)] TCustomForm.__n0be0df517a220723ab663310 CreateNew)
 			{
-				object Result = new TVTDataEditorForm(AOwner, Dummy, CreateNew);
-				return Result;
+				return new TVTDataEditorForm(AOwner, Dummy, CreateNew);
 			}
 		}
 		#endregion
