@@ -104,9 +104,7 @@ namespace JallaRel.Dac
             public virtual String GetParamParamType(TDAParam Param)
             {
                 String result;
-                TParamType V2;
-                V2 = (TParamType)(Param.ParamType);
-                switch (V2)
+                switch (Param.ParamType)
                 {
                     case TParamType.ptInput:
                         result = "IN";
@@ -130,7 +128,6 @@ namespace JallaRel.Dac
             public virtual String GetParamValue(TDAParam Param)
             {
                 String result;
-                TFieldType V2;
                 result = "";
                 // A null parameter is always shown as "<NULL>", whatever its type, so the
                 // type-specific readers below never see null values.
@@ -140,8 +137,7 @@ namespace JallaRel.Dac
                 }
                 else
                 {
-                    V2 = (TFieldType)(Param.DataType);
-                    switch (V2)
+                    switch (Param.DataType)
                     {
                         case TFieldType.ftDate:
                             result = Borland.Vcl.Units.SysUtils.DateToStr(Param.AsDate);
