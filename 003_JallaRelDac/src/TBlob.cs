@@ -539,9 +539,8 @@ namespace JallaRel.Dac
             {
                 Stream.Seek(0, TSeekOrigin.soBeginning);
                 position = 0;
-                uint l1 = this.PieceSize;
                 // One PieceSize buffer is pinned once and reused for every chunk.
-                arr = new byte[(int)l1];
+                arr = new byte[(int)this.PieceSize];
                 IntPtr h = MemUtils.AllocGCHandle((System.Array)arr, true);
                 src = MemUtils.GetAddrOfPinnedObject(h);
                 try
@@ -588,8 +587,7 @@ namespace JallaRel.Dac
             if (0 != lsize)
             {
                 position = 0;
-                uint l1 = this.PieceSize;
-                arr = new byte[(int)l1];
+                arr = new byte[(int)this.PieceSize];
                 IntPtr h = MemUtils.AllocGCHandle((System.Array)arr, true);
                 dest = MemUtils.GetAddrOfPinnedObject(h);
                 try

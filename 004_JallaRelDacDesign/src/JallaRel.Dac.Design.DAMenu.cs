@@ -36,9 +36,8 @@ namespace JallaRel.Dac.Design
             int i;
             int N;
             TDAMenuItem ServerMenu = null;
-            int tmp = 0;
             N = Count - 1;
-            i = tmp;
+            i = 0;
             if (N >= i)
             {
                 N++;
