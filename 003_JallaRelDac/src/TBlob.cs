@@ -74,7 +74,7 @@ namespace JallaRel.Dac
             }
             set
             {
-                this.SetIsUnicode((bool)value);
+                this.SetIsUnicode(value);
             }
         }
 
@@ -240,7 +240,7 @@ namespace JallaRel.Dac
         /// </summary>
         protected internal void SetUseRollback(bool Value)
         {
-            if ((bool)Value)
+            if (Value)
             {
                 if (null == this.FStoredData && null != this.FRollback)
                 {
@@ -312,14 +312,14 @@ namespace JallaRel.Dac
         /// </summary>
         protected internal virtual void SetIsUnicode(bool Value)
         {
-            if ((bool)Value != this.IsUnicode)
+            if (Value != this.IsUnicode)
             {
                 if (this.Size > 0)
                 {
                     MemData.DataError(Borland.Delphi.Units.System.LoadResString(typeof(DAConsts), DAConsts.SCannotChangeIsUnicode));
                 }
 
-                this.FIsUnicode = (bool)Value;
+                this.FIsUnicode = Value;
             }
         }
 
@@ -359,13 +359,13 @@ namespace JallaRel.Dac
             }
             set
             {
-                this.SetUseRollback((bool)value);
+                this.SetUseRollback(value);
             }
         }
 
         public TBlob([DefaultParameterValue(false)]bool IsUnicode)
         {
-            this.FIsUnicode = (bool)IsUnicode;
+            this.FIsUnicode = IsUnicode;
             this.Test = 221;
             this.FData = this.CreateBlobData();
         }

@@ -125,7 +125,7 @@ namespace JallaRel
 				KeepDesignConnected = true;
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool DisconnectedMode
 			{
 				get
@@ -139,7 +139,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool KeepDesignConnected
 			{
 				get
@@ -157,7 +157,7 @@ namespace JallaRel
 			/// <summary>
 			/// Controls local failover
 			/// </summary>
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool LocalFailover
 			{
 				get
@@ -172,7 +172,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public TSortType DefaultSortType
 			{
 				get
@@ -625,7 +625,7 @@ namespace JallaRel
 				FUpdateBatchSize = 1;
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool SetFieldsReadOnly
 			{
 				get
@@ -640,7 +640,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool RequiredFields
 			{
 				get
@@ -654,7 +654,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool StrictUpdate
 			{
 				get
@@ -669,7 +669,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool NumberRange
 			{
 				get
@@ -683,7 +683,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool QueryRecCount
 			{
 				get
@@ -698,7 +698,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool AutoPrepare
 			{
 				get
@@ -712,7 +712,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool ReturnParams
 			{
 				get
@@ -727,7 +727,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool TrimFixedChar
 			{
 				get
@@ -741,7 +741,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool LongStrings
 			{
 				get
@@ -755,7 +755,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool FlatBuffers
 			{
 				get
@@ -770,7 +770,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool RemoveOnRefresh
 			{
 				get
@@ -785,7 +785,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool QuoteNames
 			{
 				get
@@ -802,7 +802,7 @@ namespace JallaRel
 			/// <summary>
 			/// Defines delay in milliseconds between upadte of grid's dataset and refreshing of detail dataset.
 			/// </summary>
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public int DetailDelay
 			{
 				get
@@ -819,7 +819,7 @@ namespace JallaRel
 			/// <summary>
 			/// LocalMasterDetail allows to filter detail dataset locally without SQL query execution.
 			/// </summary>
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool LocalMasterDetail
 			{
 				get
@@ -833,7 +833,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool CacheCalcFields
 			{
 				get
@@ -847,7 +847,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool FieldsOrigin
 			{
 				get
@@ -862,7 +862,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool DefaultValues
 			{
 				get
@@ -877,7 +877,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public int UpdateBatchSize
 			{
 				get
@@ -892,7 +892,7 @@ namespace JallaRel
 				}
 			}
 			
-			[Browsable((bool)(false))]
+			[Browsable(false)]
 			public bool UpdateAllFields
 			{
 				get
