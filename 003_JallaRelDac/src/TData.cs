@@ -935,8 +935,9 @@ namespace JallaRel.Dac
 			ushort dataType = Field.DataType;
 			// Copies data even for a blank field when it is a complex type that keeps an object
 			// handle, such as a blob or variant. The caller can then reach the object. Heap
-			// strings (20, 26, 23) are excluded, because their pointer may be zero.
-			if (!(Dest == System.IntPtr.Zero) && ((!IsBlank) || (IsComplexFieldType(dataType) && dataType != 20 && dataType != 26 && dataType != 23)))
+			// strings (dtExtString, dtExtWideString, dtExtVarBytes) are excluded, because their
+			// pointer may be zero.
+			if (!(Dest == System.IntPtr.Zero) && ((!IsBlank) || (IsComplexFieldType(dataType) && dataType != MemData.dtExtString && dataType != MemData.dtExtWideString && dataType != MemData.dtExtVarBytes)))
 			{
 				if (Field.HasParent())
 				{
@@ -948,7 +949,7 @@ namespace JallaRel.Dac
 				}
 				if (!IsBlank)
 				{
-					if (Field.DataType == 1 || Field.DataType == 25)
+					if (Field.DataType == MemData.dtString || Field.DataType == MemData.dtWideString)
 					{
 						bool trim;
 						int trimLength;
@@ -967,7 +968,7 @@ namespace JallaRel.Dac
 						// to the terminator.
 						if (trim)
 						{
-							if (Field.DataType == 1)
+							if (Field.DataType == MemData.dtString)
 							{
 								MemUtils.StrTrim(Dest, trimLength);
 							}
@@ -985,27 +986,27 @@ namespace JallaRel.Dac
 		{
 			switch (Field.DataType)
 			{
-				case 24:
+				case MemData.dtLongword:
 					// The 32-bit stored value is zero-extended into 64 bits, so it is read as
 					// unsigned.
 					Marshal.WriteInt64(Dest, (long)(ulong)(uint)Marshal.ReadInt32(RecBuf, Field.Offset));
 					break;
-				case 8:
+				case MemData.dtDateTime:
 					GetDateFromBuf(RecBuf, Field.Offset, Dest, TDateFormat.dfMSecs);
 					break;
-				case 6:
+				case MemData.dtDate:
 					GetDateFromBuf(RecBuf, Field.Offset, Dest, TDateFormat.dfDate);
 					break;
-				case 7:
+				case MemData.dtTime:
 					GetDateFromBuf(RecBuf, Field.Offset, Dest, TDateFormat.dfTime);
 					break;
-				case 19:
+				case MemData.dtVariant:
 					Debug.Assert(false, "Assertion failure");
 					break;
-				case 28:
+				case MemData.dtFMTBCD:
 					MemUtils.CopyBuffer((System.IntPtr)((long)RecBuf + (long)Field.Offset), Dest, 34u);
 					break;
-				case 20:
+				case MemData.dtExtString:
 					Debug.Assert(Marshal.ReadIntPtr(RecBuf, Field.Offset) != System.IntPtr.Zero);
 					if (NeedConvertEOL())
 					{
@@ -1016,7 +1017,7 @@ namespace JallaRel.Dac
 						MemUtils.StrCopy(Dest, Marshal.ReadIntPtr(RecBuf, Field.Offset));
 					}
 					break;
-				case 26:
+				case MemData.dtExtWideString:
 					Debug.Assert(Marshal.ReadIntPtr(RecBuf, Field.Offset) != System.IntPtr.Zero);
 					if (NeedConvertEOL())
 					{
@@ -1027,7 +1028,7 @@ namespace JallaRel.Dac
 						MemUtils.StrCopyW(Dest, Marshal.ReadIntPtr(RecBuf, Field.Offset));
 					}
 					break;
-				case 23:
+				case MemData.dtExtVarBytes:
 				{
 					nint buffer = Marshal.ReadIntPtr(RecBuf, Field.Offset);
 					// The buffer starts with a 16-bit length prefix. The copy covers the prefix
@@ -1035,7 +1036,7 @@ namespace JallaRel.Dac
 					MemUtils.CopyBuffer(buffer, Dest, (uint)(Marshal.ReadInt16(buffer) + 2));
 					break;
 				}
-				case 1:
+				case MemData.dtString:
 					if (NeedConvertEOL())
 					{
 						MemData.AddCRString(RecBuf + Field.Offset, Dest, Field.Size);
@@ -1045,7 +1046,7 @@ namespace JallaRel.Dac
 						MemUtils.StrLCopy(Dest, RecBuf + Field.Offset, Field.Size);
 					}
 					break;
-				case 25:
+				case MemData.dtWideString:
 					if (NeedConvertEOL())
 					{
 						MemData.AddCRUnicode(RecBuf + Field.Offset, Dest, Field.Size);
@@ -1055,7 +1056,7 @@ namespace JallaRel.Dac
 						MemUtils.StrLCopyW(Dest, RecBuf + Field.Offset, Field.Size);
 					}
 					break;
-				case 21:
+				case MemData.dtBytes:
 					MemUtils.CopyBuffer((System.IntPtr)((long)RecBuf + (long)Field.Offset), Dest, Field.Length);
 					break;
 				default:
@@ -1192,44 +1193,44 @@ namespace JallaRel.Dac
 		{
 			switch (Field.DataType)
 			{
-				case 5:
+				case MemData.dtFloat:
 				{
 					double value = BitConverter.Int64BitsToDouble(Marshal.ReadInt64(Source));
 					value = MemData.SetScale(value, Field.Scale);
 					Marshal.WriteInt64(RecBuf, Field.Offset, BitConverter.DoubleToInt64Bits(value));
 					break;
 				}
-				case 8:
+				case MemData.dtDateTime:
 					PutDateToBuf(RecBuf, Field.Offset, Source, TDateFormat.dfMSecs);
 					break;
-				case 6:
+				case MemData.dtDate:
 					PutDateToBuf(RecBuf, Field.Offset, Source, TDateFormat.dfDate);
 					break;
-				case 7:
+				case MemData.dtTime:
 					PutDateToBuf(RecBuf, Field.Offset, Source, TDateFormat.dfTime);
 					break;
-				case 19:
+				case MemData.dtVariant:
 					Debug.Assert(false, "Assertion failure");
 					break;
-				case 1:
+				case MemData.dtString:
 					MemUtils.StrLCopy(RecBuf + Field.Offset, Source, Field.Size);
 					break;
-				case 25:
+				case MemData.dtWideString:
 				{
 					MemUtils.StrLCopyW(RecBuf + Field.Offset, Source, Field.Length);
 					break;
 				}
-				case 20:
+				case MemData.dtExtString:
 					// Releases the old heap string before the new one is stored, so overwriting a
 					// value does not leak it.
 					StringHeap.DisposeBuf(Marshal.ReadIntPtr(RecBuf, Field.Offset));
 					Marshal.WriteIntPtr(RecBuf, Field.Offset, StringHeap.AllocStr(Source, false, -1));
 					break;
-				case 26:
+				case MemData.dtExtWideString:
 					StringHeap.DisposeBuf(Marshal.ReadIntPtr(RecBuf, Field.Offset));
 					Marshal.WriteIntPtr(RecBuf, Field.Offset, StringHeap.AllocWideStr(Source, false, -1));
 					break;
-				case 23:
+				case MemData.dtExtVarBytes:
 				{
 					StringHeap.DisposeBuf(Marshal.ReadIntPtr(RecBuf, Field.Offset));
 					if (Source != System.IntPtr.Zero)
@@ -1247,7 +1248,7 @@ namespace JallaRel.Dac
 					}
 					break;
 				}
-				case 21:
+				case MemData.dtBytes:
 					MemUtils.CopyBuffer(Source, (System.IntPtr)((long)RecBuf + (long)Field.Offset), Field.Length);
 					break;
 				default:
@@ -1951,22 +1952,22 @@ namespace JallaRel.Dac
 
 		public virtual bool IsBlobFieldType(ushort DataType)
 		{
-			int result;
-			if (DataType != 13 && DataType != 14 && DataType != 30)
+			bool result;
+			if (DataType != MemData.dtBlob && DataType != MemData.dtMemo && DataType != MemData.dtWideMemo)
 			{
-				result = 0;
+				result = false;
 			}
 			else
 			{
-				result = 1;
+				result = true;
 			}
-			return result != 0;
+			return result;
 		}
 
 		public virtual bool IsComplexFieldType(ushort DataType)
 		{
 			bool result;
-			if (DataType == 19 || DataType == 20 || DataType == 23 || DataType == 26)
+			if (DataType == MemData.dtVariant || DataType == MemData.dtExtString || DataType == MemData.dtExtVarBytes || DataType == MemData.dtExtWideString)
 			{
 				result = true;
 			}
@@ -2153,13 +2154,13 @@ namespace JallaRel.Dac
 				TSharedObject tSharedObject;
 				switch (Field.DataType)
 				{
-					case 13:
-					case 14:
-					case 30:
+					case MemData.dtBlob:
+					case MemData.dtMemo:
+					case MemData.dtWideMemo:
 						if (WithBlob)
 						{
 							tSharedObject = new TCompressedBlob(false);
-							if (Field.DataType == 30)
+							if (Field.DataType == MemData.dtWideMemo)
 							{
 								(tSharedObject as TBlob).IsUnicode = true;
 							}
@@ -2167,13 +2168,13 @@ namespace JallaRel.Dac
 							SetObject((ushort)(FieldIndex + 1), RecBuf, tSharedObject);
 						}
 						break;
-					case 19:
+					case MemData.dtVariant:
 						tSharedObject = new TVariantObject();
 						Marshal.WriteIntPtr(RecBuf, Field.Offset, tSharedObject.GCHandle);
 						break;
-					case 20:
-					case 23:
-					case 26:
+					case MemData.dtExtString:
+					case MemData.dtExtVarBytes:
+					case MemData.dtExtWideString:
 						Marshal.WriteIntPtr(RecBuf, Field.Offset, System.IntPtr.Zero);
 						break;
 				}
@@ -2190,9 +2191,9 @@ namespace JallaRel.Dac
 					nint fieldPtr;
 					switch (Field.DataType)
 					{
-						case 13:
-						case 14:
-						case 30:
+						case MemData.dtBlob:
+						case MemData.dtMemo:
+						case MemData.dtWideMemo:
 							if (WithBlob)
 							{
 								fieldPtr = Marshal.ReadIntPtr(RecBuf, Field.Offset);
@@ -2208,13 +2209,13 @@ namespace JallaRel.Dac
 								}
 							}
 							break;
-						case 19:
+						case MemData.dtVariant:
 							fieldPtr = Marshal.ReadIntPtr(RecBuf, Field.Offset);
 							(MemUtils.GetGCHandleTarget(fieldPtr) as TVariantObject).Free();
 							break;
-						case 20:
-						case 23:
-						case 26:
+						case MemData.dtExtString:
+						case MemData.dtExtVarBytes:
+						case MemData.dtExtWideString:
 							// Heap strings are only touched while the string heap still holds
 							// allocations.
 							if (!StringHeap.Empty)
@@ -2244,19 +2245,19 @@ namespace JallaRel.Dac
 			{
 				switch (Fields[i].DataType)
 				{
-					case 20:
+					case MemData.dtExtString:
 					{
 						nint sourceBuf = Marshal.ReadIntPtr(Source, Fields[i].Offset);
 						Marshal.WriteIntPtr(Dest, Fields[i].Offset, StringHeap.AllocStr(sourceBuf, false, -1));
 						break;
 					}
-					case 26:
+					case MemData.dtExtWideString:
 					{
 						nint sourceBuf = Marshal.ReadIntPtr(Source, Fields[i].Offset);
 						Marshal.WriteIntPtr(Dest, Fields[i].Offset, StringHeap.AllocWideStr(sourceBuf, false, -1));
 						break;
 					}
-					case 23:
+					case MemData.dtExtVarBytes:
 					{
 						nint sourceBuf = Marshal.ReadIntPtr(Source, Fields[i].Offset);
 						nint destSlot = Dest + Fields[i].Offset;
@@ -2270,7 +2271,7 @@ namespace JallaRel.Dac
 						MemUtils.CopyBuffer(sourceBuf, Marshal.ReadIntPtr(destSlot), (uint)size);
 						break;
 					}
-					case 19:
+					case MemData.dtVariant:
 					{
 						(MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(Dest, Fields[i].Offset)) as TVariantObject).Value = (MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(Source, Fields[i].Offset)) as TVariantObject).Value;
 						break;
@@ -2287,7 +2288,7 @@ namespace JallaRel.Dac
 				// Heap strings get a heap reference. Other complex types get their shared object's
 				// count bumped. Child fields are skipped, because their data lives in the parent
 				// object.
-				if (dataType != 20 && dataType != 23 && dataType != 26)
+				if (dataType != MemData.dtExtString && dataType != MemData.dtExtVarBytes && dataType != MemData.dtExtWideString)
 				{
 					if (IsComplexFieldType(Fields[i].DataType) && !Fields[i].HasParent())
 					{
