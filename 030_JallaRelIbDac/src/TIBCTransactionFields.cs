@@ -2,7 +2,7 @@ using JallaRel.Dac;
 
 namespace JallaRel.IbDac
 {
-	/// <summary>The state TIBCTransaction (JallaRel.Ibdac.IBC.2.cs) keeps: its connections, its client-library transaction and settings.</summary>
+	/// <summary>The state TIBCTransaction (JallaRel.IbDac.IBC.TIBCTransaction.cs) keeps: its connections, its client-library transaction and settings.</summary>
 	public partial class TIBCTransaction
 	{
 		internal TIBCConnections FConnections;
