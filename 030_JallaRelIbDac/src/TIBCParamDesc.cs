@@ -451,7 +451,7 @@ public partial class TIBCParamDesc : TParamDesc
 
 	public string GetAsWideString()
 	{
-		int num2;
+		int length;
 		string result;
 		switch (FDataType)
 		{
@@ -469,8 +469,8 @@ public partial class TIBCParamDesc : TParamDesc
 				nint hGlobal = Marshal.AllocHGlobal(FLen << 2);
 				try
 				{
-					num2 = MemData.AddCRUnicode(pSrc, hGlobal, FLen);
-					result = Marshal.PtrToStringUni(hGlobal, num2);
+					length = MemData.AddCRUnicode(pSrc, hGlobal, FLen);
+					result = Marshal.PtrToStringUni(hGlobal, length);
 				}
 				finally
 				{
@@ -758,23 +758,22 @@ public partial class TIBCParamDesc : TParamDesc
 			{
 				// Type 21 exposes every byte of the buffer, FSize of them, as a zero-based byte
 				// array.
-				int[] array2 = new int[2]
+				int[] bounds = new int[2]
 				{
 					0,
 					Size - 1
 				};
-				result = Variants.VarArrayCreate(array2, 17);
-				int num3 = 0;
-				int num2 = Size - 1;
-				int num = num3;
-				if (num2 >= num)
+				result = Variants.VarArrayCreate(bounds, Variants.varByte);
+				int upper = Size - 1;
+				int i = 0;
+				if (upper >= i)
 				{
-					num2++;
+					upper++;
 					do
 					{
-						Borland.Vcl.VariantHelper.set_Items(result, new int[1] { num }, Marshal.ReadByte(FValue, num));
+						Borland.Vcl.VariantHelper.set_Items(result, new int[1] { i }, Marshal.ReadByte(FValue, i));
 					}
-					while (++num != num2);
+					while (++i != upper);
 				}
 				break;
 			}
@@ -782,24 +781,23 @@ public partial class TIBCParamDesc : TParamDesc
 			{
 				// Type 22 data starts with a 16-bit length; the bytes follow at offset 2, so a
 				// length of 5 yields elements 0..4 read from offsets 2..6.
-				ushort num4 = (ushort)Marshal.ReadInt16(FValue);
-				int[] array6 = new int[2]
+				ushort length = (ushort)Marshal.ReadInt16(FValue);
+				int[] bounds = new int[2]
 				{
 					0,
-					num4 - 1
+					length - 1
 				};
-				result = Variants.VarArrayCreate(array6, 17);
-				int num5 = 0;
-				int upper = num4 - 1;
-				int num = num5;
-				if (upper >= num)
+				result = Variants.VarArrayCreate(bounds, Variants.varByte);
+				int upper = length - 1;
+				int i = 0;
+				if (upper >= i)
 				{
 					upper++;
 					do
 					{
-						Borland.Vcl.VariantHelper.set_Items(result, new int[1] { num }, Marshal.ReadByte(FValue, 2 + num));
+						Borland.Vcl.VariantHelper.set_Items(result, new int[1] { i }, Marshal.ReadByte(FValue, 2 + i));
 					}
-					while (++num != upper);
+					while (++i != upper);
 				}
 				break;
 			}
