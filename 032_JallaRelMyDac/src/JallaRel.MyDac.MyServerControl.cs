@@ -315,12 +315,12 @@ public class TMyServerControl : TCustomMyDataSet
         TCRServiceStatus cRServiceStatus;
         for (int i = 0; i < ((serviceNames != null) ? serviceNames.Length : 0); i++)
         {
-            string text = serviceNames[i].ServiceName;
-            string text2 = serviceNames[i].DisplayName;
+            string serviceName = serviceNames[i].ServiceName;
+            string displayName = serviceNames[i].DisplayName;
             cRServiceStatus = serviceNames[i].Status;
-            if (Pos("mysql", LowerCase(text)) != 0 || Pos("mysql", LowerCase(text2)) != 0)
+            if (Pos("mysql", LowerCase(serviceName)) != 0 || Pos("mysql", LowerCase(displayName)) != 0)
             {
-                List.AddObject(text, (object)(int)cRServiceStatus);
+                List.AddObject(serviceName, (object)(int)cRServiceStatus);
             }
         }
     }
