@@ -135,15 +135,14 @@ public abstract partial class ConnectionBase2
         // "Pooling=true;MaxPoolSize=10" stores Pooling=true and "Max Pool Size"=10. An empty
         // segment after a trailing ';' maps to empty and is skipped, and a repeated name keeps its
         // last value.
-        string[] array = connOptions.Split(';');
-        foreach (string text in array)
+        string[] options = connOptions.Split(';');
+        foreach (string option in options)
         {
-            string text2 = text;
-            string[] array2 = text2.Split('=');
-            string text3 = MapOptionName(array2[0]);
-            if (text3 != string.Empty)
+            string[] nameAndValue = option.Split('=');
+            string optionName = MapOptionName(nameAndValue[0]);
+            if (optionName != string.Empty)
             {
-                ExtraOptions[text3] = array2[1];
+                ExtraOptions[optionName] = nameAndValue[1];
             }
         }
         return 0;
