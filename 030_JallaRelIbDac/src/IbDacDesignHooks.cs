@@ -7,7 +7,7 @@ namespace JallaRel.IbDac
 	// the designer, through the utilities classes and their class references.
 	public partial class TIBCTransactionUtils
 	{
-		public class __n886ac682caf0ff4a40f993d4 : _Class { public static __n886ac682caf0ff4a40f993d4 __nb235c1e93c71e7796b98d39c = new __n886ac682caf0ff4a40f993d4(); }
+		public class MetaTIBCTransactionUtils : _Class { public static MetaTIBCTransactionUtils __nb235c1e93c71e7796b98d39c = new MetaTIBCTransactionUtils(); }
 		public static bool GetDesignCreate(_Class Self, TIBCTransaction Obj) => TDBAccessUtils.GetDesignCreate(TDBAccessUtils.TAccessKey.Default, Obj);
 		public static void SetDesignCreate(_Class Self, TIBCTransaction Obj, bool Value) => TDBAccessUtils.SetDesignCreate(TDBAccessUtils.TAccessKey.Default, Obj, Value);
 	}
@@ -20,13 +20,13 @@ namespace JallaRel.IbDac
 
 	public class TIBCAlerterUtils
 	{
-		public class __n02fe7a83233dd71c24381c18 : __na21253d601aa31a4612b438b
+		public class MetaTIBCAlerterUtils : __na21253d601aa31a4612b438b
 		{
-			public static __n02fe7a83233dd71c24381c18 __nb235c1e93c71e7796b98d39c = new __n02fe7a83233dd71c24381c18();
-			public __n02fe7a83233dd71c24381c18() : base(typeof(TIBCAlerterUtils)) { }
+			public static MetaTIBCAlerterUtils __nb235c1e93c71e7796b98d39c = new MetaTIBCAlerterUtils();
+			public MetaTIBCAlerterUtils() : base(typeof(TIBCAlerterUtils)) { }
 		}
-		public static bool GetDesignCreate(__n02fe7a83233dd71c24381c18 Self, TIBCAlerter Obj) => Obj.FDesignCreate;
-		public static void SetDesignCreate(__n02fe7a83233dd71c24381c18 Self, TIBCAlerter Obj, bool Value) => Obj.FDesignCreate = Value;
+		public static bool GetDesignCreate(MetaTIBCAlerterUtils Self, TIBCAlerter Obj) => Obj.FDesignCreate;
+		public static void SetDesignCreate(MetaTIBCAlerterUtils Self, TIBCAlerter Obj, bool Value) => Obj.FDesignCreate = Value;
 	}
 
 	// The transactions as set on the component itself (null when it uses its connection's default one), which the

@@ -125,11 +125,11 @@ namespace JallaRel.IbDac.Design {
                 // Transactions are checked before alerters; the two branches never overlap, since
                 // each tests a different type.
                 if ((Obj is TIBCTransaction)) {
-                    @as = TIBCTransactionUtils.GetDesignCreate(TIBCTransactionUtils.__n886ac682caf0ff4a40f993d4.__nb235c1e93c71e7796b98d39c, (Obj as TIBCTransaction));
+                    @as = TIBCTransactionUtils.GetDesignCreate(TIBCTransactionUtils.MetaTIBCTransactionUtils.__nb235c1e93c71e7796b98d39c, (Obj as TIBCTransaction));
                 }
                 else {
                     if ((Obj is TIBCAlerter)) {
-                        @as = TIBCAlerterUtils.GetDesignCreate(TIBCAlerterUtils.__n02fe7a83233dd71c24381c18.__nb235c1e93c71e7796b98d39c, (Obj as TIBCAlerter));
+                        @as = TIBCAlerterUtils.GetDesignCreate(TIBCAlerterUtils.MetaTIBCAlerterUtils.__nb235c1e93c71e7796b98d39c, (Obj as TIBCAlerter));
                     }
                     else {
                         @as = base.GetDesignCreate(Obj);
@@ -148,11 +148,11 @@ namespace JallaRel.IbDac.Design {
                     Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669("Assertion failure", "D:\\Projects\\Delphi\\IBDAC\\Source\\Design\\IBCDesignUtils.pas", 184);
                 }
                 if ((Obj is TIBCTransaction)) {
-                    TIBCTransactionUtils.SetDesignCreate(TIBCTransactionUtils.__n886ac682caf0ff4a40f993d4.__nb235c1e93c71e7796b98d39c, (Obj as TIBCTransaction), Value);
+                    TIBCTransactionUtils.SetDesignCreate(TIBCTransactionUtils.MetaTIBCTransactionUtils.__nb235c1e93c71e7796b98d39c, (Obj as TIBCTransaction), Value);
                 }
                 else {
                     if ((Obj is TIBCAlerter)) {
-                        TIBCAlerterUtils.SetDesignCreate(TIBCAlerterUtils.__n02fe7a83233dd71c24381c18.__nb235c1e93c71e7796b98d39c, (Obj as TIBCAlerter), Value);
+                        TIBCAlerterUtils.SetDesignCreate(TIBCAlerterUtils.MetaTIBCAlerterUtils.__nb235c1e93c71e7796b98d39c, (Obj as TIBCAlerter), Value);
                     }
                     else {
                         base.SetDesignCreate(Obj, Value);

@@ -60,11 +60,11 @@ namespace JallaRel.IbDac.Design
         bool @as;
         if (Obj is TIBCTransaction)
         {
-          @as = TIBCTransactionUtils.GetDesignCreate(TIBCTransactionUtils.__n886ac682caf0ff4a40f993d4.__nb235c1e93c71e7796b98d39c, Obj as TIBCTransaction);
+          @as = TIBCTransactionUtils.GetDesignCreate(TIBCTransactionUtils.MetaTIBCTransactionUtils.__nb235c1e93c71e7796b98d39c, Obj as TIBCTransaction);
         }
         else if (Obj is TIBCAlerter)
         {
-          @as = TIBCAlerterUtils.GetDesignCreate(TIBCAlerterUtils.__n02fe7a83233dd71c24381c18.__nb235c1e93c71e7796b98d39c, Obj as TIBCAlerter);
+          @as = TIBCAlerterUtils.GetDesignCreate(TIBCAlerterUtils.MetaTIBCAlerterUtils.__nb235c1e93c71e7796b98d39c, Obj as TIBCAlerter);
         }
         else
         {
@@ -87,11 +87,11 @@ namespace JallaRel.IbDac.Design
 
         if (Obj is TIBCTransaction)
         {
-          TIBCTransactionUtils.SetDesignCreate(TIBCTransactionUtils.__n886ac682caf0ff4a40f993d4.__nb235c1e93c71e7796b98d39c, Obj as TIBCTransaction, Value);
+          TIBCTransactionUtils.SetDesignCreate(TIBCTransactionUtils.MetaTIBCTransactionUtils.__nb235c1e93c71e7796b98d39c, Obj as TIBCTransaction, Value);
         }
         else if (Obj is TIBCAlerter)
         {
-          TIBCAlerterUtils.SetDesignCreate(TIBCAlerterUtils.__n02fe7a83233dd71c24381c18.__nb235c1e93c71e7796b98d39c, Obj as TIBCAlerter, Value);
+          TIBCAlerterUtils.SetDesignCreate(TIBCAlerterUtils.MetaTIBCAlerterUtils.__nb235c1e93c71e7796b98d39c, Obj as TIBCAlerter, Value);
         }
         else
         {
