@@ -114,13 +114,13 @@ namespace JallaRel.MyDac
 	/// <summary>Design-time access to TMyBackup's design-created flag, as TMyServerControlUtils gives TMyServerControl's.</summary>
 	public class TMyBackupUtils
 	{
-		public class __n83bd86d0b0173eb93b1f9866 : __na21253d601aa31a4612b438b
+		public class MetaTMyBackupUtils : __na21253d601aa31a4612b438b
 		{
-			public static __n83bd86d0b0173eb93b1f9866 __nb235c1e93c71e7796b98d39c = new __n83bd86d0b0173eb93b1f9866();
-			public __n83bd86d0b0173eb93b1f9866() { FInstanceTypeHandle = typeof(TMyBackupUtils).TypeHandle; }
+			public static MetaTMyBackupUtils __nb235c1e93c71e7796b98d39c = new MetaTMyBackupUtils();
+			public MetaTMyBackupUtils() { FInstanceTypeHandle = typeof(TMyBackupUtils).TypeHandle; }
 		}
-		public static void SetDesignCreate(__n83bd86d0b0173eb93b1f9866 Self, TMyBackup Obj, bool Value) => Obj.FDesignCreate = Value;
-		public static bool GetDesignCreate(__n83bd86d0b0173eb93b1f9866 Self, TMyBackup Obj) => Obj.FDesignCreate;
+		public static void SetDesignCreate(MetaTMyBackupUtils Self, TMyBackup Obj, bool Value) => Obj.FDesignCreate = Value;
+		public static bool GetDesignCreate(MetaTMyBackupUtils Self, TMyBackup Obj) => Obj.FDesignCreate;
 	}
 }
 

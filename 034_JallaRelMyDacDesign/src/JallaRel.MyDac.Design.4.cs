@@ -56,7 +56,7 @@ namespace JallaRel.MyDac.Design
                     Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669("Assertion failure", "D:\\Projects\\Delphi\\Mydac\\Source\\Design\\MyDesignUtils.pas", 255);
                 }
                 if (Obj is TMyBackup) {
-                    result = TMyBackupUtils.GetDesignCreate(TMyBackupUtils.__n83bd86d0b0173eb93b1f9866.__nb235c1e93c71e7796b98d39c, Obj as TMyBackup);
+                    result = TMyBackupUtils.GetDesignCreate(TMyBackupUtils.MetaTMyBackupUtils.__nb235c1e93c71e7796b98d39c, Obj as TMyBackup);
                 }
                 else
                     if (Obj is TMyDump) {
@@ -84,7 +84,7 @@ namespace JallaRel.MyDac.Design
                     Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669("Assertion failure", "D:\\Projects\\Delphi\\Mydac\\Source\\Design\\MyDesignUtils.pas", 277);
                 }
                 if (Obj is TMyBackup) {
-                    TMyBackupUtils.SetDesignCreate(TMyBackupUtils.__n83bd86d0b0173eb93b1f9866.__nb235c1e93c71e7796b98d39c, Obj as TMyBackup, Value);
+                    TMyBackupUtils.SetDesignCreate(TMyBackupUtils.MetaTMyBackupUtils.__nb235c1e93c71e7796b98d39c, Obj as TMyBackup, Value);
                 }
                 else
                     if (Obj is TMyDump) {

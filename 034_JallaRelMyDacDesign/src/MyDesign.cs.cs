@@ -70,7 +70,7 @@ namespace JallaRel.MyDac.Design {
         System.Boolean result = default(System.Boolean);
         if (Obj is JallaRel.MyDac.TMyBackup)
         {
-          result = JallaRel.MyDac.TMyBackupUtils.GetDesignCreate(JallaRel.MyDac.TMyBackupUtils.__n83bd86d0b0173eb93b1f9866.__nb235c1e93c71e7796b98d39c, Obj as JallaRel.MyDac.TMyBackup);
+          result = JallaRel.MyDac.TMyBackupUtils.GetDesignCreate(JallaRel.MyDac.TMyBackupUtils.MetaTMyBackupUtils.__nb235c1e93c71e7796b98d39c, Obj as JallaRel.MyDac.TMyBackup);
         } else if (Obj is JallaRel.MyDac.TMyDump)
         {
           result = JallaRel.Dac.TDADumpUtils.GetDesignCreate(JallaRel.Dac.TDADumpUtils.__n5188e62e245782e4c6775b44.__nb235c1e93c71e7796b98d39c, Obj as JallaRel.MyDac.TMyDump);
@@ -99,7 +99,7 @@ namespace JallaRel.MyDac.Design {
         }
         if (Obj is JallaRel.MyDac.TMyBackup)
         {
-          JallaRel.MyDac.TMyBackupUtils.SetDesignCreate(JallaRel.MyDac.TMyBackupUtils.__n83bd86d0b0173eb93b1f9866.__nb235c1e93c71e7796b98d39c, Obj as JallaRel.MyDac.TMyBackup, Value);
+          JallaRel.MyDac.TMyBackupUtils.SetDesignCreate(JallaRel.MyDac.TMyBackupUtils.MetaTMyBackupUtils.__nb235c1e93c71e7796b98d39c, Obj as JallaRel.MyDac.TMyBackup, Value);
         } else if (Obj is JallaRel.MyDac.TMyDump)
         {
           JallaRel.Dac.TDADumpUtils.SetDesignCreate(JallaRel.Dac.TDADumpUtils.__n5188e62e245782e4c6775b44.__nb235c1e93c71e7796b98d39c, Obj as JallaRel.MyDac.TMyDump, Value);
