@@ -149,7 +149,7 @@ internal sealed partial class Tokenizer
 				markIndex = 0;
 			}
 		}
-		char[] chars = new char[8192];
+		char[] chars = new char[BufferSize];
 		// Unread chars move to the front of the new window. If nothing was consumed, the window is
 		// full of one token and cannot grow, so it throws.
 		if (bufferIndex < bufferLength)
@@ -166,7 +166,7 @@ internal sealed partial class Tokenizer
 			bufferLength = 0;
 		}
 		int read;
-		while (bufferLength < 8192 && (read = reader.Read(chars, bufferLength, 8192 - bufferLength)) > 0)
+		while (bufferLength < BufferSize && (read = reader.Read(chars, bufferLength, BufferSize - bufferLength)) > 0)
 		{
 			bufferLength += read;
 		}
@@ -181,7 +181,7 @@ internal sealed partial class Tokenizer
 		{
 			return buffer[bufferIndex];
 		}
-		if (bufferLength == 8192)
+		if (bufferLength == BufferSize)
 		{
 			FillBuffer();
 			if (bufferIndex < bufferLength)
@@ -189,16 +189,16 @@ internal sealed partial class Tokenizer
 				return buffer[bufferIndex];
 			}
 		}
-		return '\uFFFF';
+		return EndChar;
 	}
 	private char PeekChar(int offset)
 	{
-		int num = bufferIndex + offset;
-		if (num < bufferLength)
+		int index = bufferIndex + offset;
+		if (index < bufferLength)
 		{
-			return buffer[num];
+			return buffer[index];
 		}
-		if (bufferLength == 8192)
+		if (bufferLength == BufferSize)
 		{
 			FillBuffer();
 			// After a refill, bufferIndex is 0, so the offset is rebased onto the new window.
@@ -208,7 +208,7 @@ internal sealed partial class Tokenizer
 				return buffer[offset];
 			}
 		}
-		return '\uFFFF';
+		return EndChar;
 	}
 	private string PeekString(int count)
 	{
@@ -216,18 +216,18 @@ internal sealed partial class Tokenizer
 		{
 			return buffer.Substring(bufferIndex, count);
 		}
-		if (bufferLength == 8192)
+		if (bufferLength == BufferSize)
 		{
 			FillBuffer();
 		}
 		// Near the end of input this can return fewer than count chars; the symbol matcher
 		// shortens its candidate to fit.
-		int num = bufferLength - bufferIndex;
-		if (count <= num)
+		int available = bufferLength - bufferIndex;
+		if (count <= available)
 		{
 			return buffer.Substring(bufferIndex, count);
 		}
-		return buffer.Substring(bufferIndex, num);
+		return buffer.Substring(bufferIndex, available);
 	}
 	private char ReadChar()
 	{
@@ -236,7 +236,7 @@ internal sealed partial class Tokenizer
 			position++;
 			return buffer[bufferIndex++];
 		}
-		if (bufferLength == 8192)
+		if (bufferLength == BufferSize)
 		{
 			FillBuffer();
 			if (bufferIndex < bufferLength)
@@ -245,7 +245,7 @@ internal sealed partial class Tokenizer
 				return buffer[bufferIndex++];
 			}
 		}
-		return '\uFFFF';
+		return EndChar;
 	}
 	private void SkipChar()
 	{
@@ -255,7 +255,7 @@ internal sealed partial class Tokenizer
 			bufferIndex++;
 			return;
 		}
-		if (bufferLength == 8192)
+		if (bufferLength == BufferSize)
 		{
 			FillBuffer();
 			position++;
@@ -268,7 +268,7 @@ internal sealed partial class Tokenizer
 		{
 			return false;
 		}
-		if (bufferLength == 8192)
+		if (bufferLength == BufferSize)
 		{
 			FillBuffer();
 			return bufferIndex >= bufferLength;
@@ -278,7 +278,7 @@ internal sealed partial class Tokenizer
 	private bool TryConsume(string value)
 	{
 		int length = value.Length;
-		if (bufferLength - bufferIndex < length && bufferLength == 8192)
+		if (bufferLength - bufferIndex < length && bufferLength == BufferSize)
 		{
 			FillBuffer();
 		}
@@ -298,7 +298,7 @@ internal sealed partial class Tokenizer
 	private bool LookingAt(string value)
 	{
 		int length = value.Length;
-		if (bufferLength - bufferIndex < length && bufferLength == 8192)
+		if (bufferLength - bufferIndex < length && bufferLength == BufferSize)
 		{
 			FillBuffer();
 		}
@@ -310,13 +310,13 @@ internal sealed partial class Tokenizer
 	}
 	private void Skip(int count)
 	{
-		if (bufferLength - bufferIndex < count && bufferLength == 8192)
+		if (bufferLength - bufferIndex < count && bufferLength == BufferSize)
 		{
 			FillBuffer();
 		}
-		int num = Math.Min(bufferLength - bufferIndex, count);
-		position += num;
-		bufferIndex += num;
+		int skipped = Math.Min(bufferLength - bufferIndex, count);
+		position += skipped;
+		bufferIndex += skipped;
 	}
 	private string TokenText()
 	{
@@ -846,7 +846,7 @@ internal sealed partial class Tokenizer
 		}
 		// Longest match first: up to 3 chars, shortened by one until the symbol table has an
 		// entry.
-		string symbol = PeekString(3);
+		string symbol = PeekString(MaxSymbolLength);
 		int symbolLength = symbol.Length;
 		while (symbolLength > 0)
 		{
