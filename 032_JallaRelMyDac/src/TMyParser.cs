@@ -12,31 +12,31 @@ namespace JallaRel.MyDac
 
     protected override bool IsAlpha(char Ch)
     {
-      bool flag;
+      bool result;
       // '$' counts as a letter, so it may appear in identifiers.
       if ((Ch != '$') && !base.IsAlpha(Ch))
       {
-        flag = false;
+        result = false;
       }
       else
       {
-        flag = true;
+        result = true;
       }
-      return flag;
+      return result;
     }
 
     protected override bool IsStringQuote(char Ch)
     {
-      bool flag;
+      bool result;
       if ((Ch != '\'') && (Ch != '"'))
       {
-        flag = false;
+        result = false;
       }
       else
       {
-        flag = true;
+        result = true;
       }
-      return flag;
+      return result;
     }
 
     /// <summary>
@@ -72,16 +72,16 @@ namespace JallaRel.MyDac
 
     protected override bool IsIdentQuote(char Ch)
     {
-      bool flag;
+      bool result;
       if (Ch == '`')
       {
-        flag = true;
+        result = true;
       }
       else
       {
-        flag = false;
+        result = false;
       }
-      return flag;
+      return result;
     }
 
     protected override bool IsInlineComment(int Pos)
@@ -91,18 +91,18 @@ namespace JallaRel.MyDac
       isComment = ch == '#';
       if (!isComment)
       {
-        int num;
+        int dashComment;
         // "-- " starts a comment only with the space after the dashes, so "--" alone, as in a-- b,
         // stays an operator.
         if ((TextLength < (Pos + 3)) || (ch != '-') || (base.get_Text(Pos + 1) != '-') || (base.get_Text(Pos + 2) != ' '))
         {
-          num = 0;
+          dashComment = 0;
         }
         else
         {
-          num = 1;
+          dashComment = 1;
         }
-        isComment = num != 0;
+        isComment = dashComment != 0;
       }
       return isComment;
     }
@@ -119,14 +119,14 @@ namespace JallaRel.MyDac
       int[] clauses = new int[8];
       if (FClauses != null)
       {
-        int num = FClauses != null ? FClauses.Length : 0;
-        if (num > 8)
+        int count = FClauses != null ? FClauses.Length : 0;
+        if (count > 8)
         {
-          num = 8;
+          count = 8;
         }
-        if (num > 0)
+        if (count > 0)
         {
-          Array.Copy(FClauses, clauses, num);
+          Array.Copy(FClauses, clauses, count);
         }
       }
       FClauses = clauses;
@@ -145,8 +145,7 @@ namespace JallaRel.MyDac
     /// </summary>
     public override bool IsSemicolon(int Code)
     {
-      bool flag = Code == 7;
-      return flag ;
+      return Code == 7;
     }
 
     public TMyParser(string Text)   : base(Text)
