@@ -158,15 +158,15 @@ public sealed class IBCClasses {
   public static void DateTimeToSQLTimeStamp (Borland.Delphi.TDateTime DateTime, System.IntPtr Buf) {
     // 15018 is the day offset between the two day counts, so TDateTime 1.0 becomes day 15019.
     int time = (int) (Borland.Delphi.TDateTime.op_Trunc(DateTime) + 15018L);
-    int num;
+    int timeOfDay;
     // The fraction is taken as absolute, so a negative TDateTime still yields a non-negative time.
     // Time is counted in ten-thousandths of a second: 86,400 s times 10,000 gives 8.64e8 per day,
     // so noon is 432,000,000.
     double x1 = System.Math.Abs(Borland.Delphi.Units.System.Frac((double) DateTime));
     // checked makes an out-of-range value throw OverflowException rather than wrap.
-    num = (int) checked ((long) System.Math.Round(x1 * 8.64e+08));
+    timeOfDay = (int) checked ((long) System.Math.Round(x1 * 8.64e+08));
     System.Runtime.InteropServices.Marshal.WriteInt32(Buf, time);
-    System.Runtime.InteropServices.Marshal.WriteInt32(Buf, 4, num);
+    System.Runtime.InteropServices.Marshal.WriteInt32(Buf, 4, timeOfDay);
   }
 
   /// <summary>
@@ -268,31 +268,31 @@ public sealed class IBCClasses {
     if (SourceIdx + SourceBytes > (Source != null ? Source.Length : 0))
       Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669 ("Utf8ToAnsi: SourceIdx = " + Borland.Vcl.Units.SysUtils.IntToStr(SourceIdx) + ", SourceBytes = " + Borland.Vcl.Units.SysUtils.IntToStr(SourceBytes) + ", Length(Source) = " + Borland.Vcl.Units.SysUtils.IntToStr(Source != null ? Source.Length : 0), "D:\\Projects\\Delphi\\IBDAC\\Source\\IBCClasses.pas", 7705);
     int destCount = 0;
-    int num = SourceIdx;
-    while (num < SourceIdx + SourceBytes) {
-      uint ch = (uint) Source[num];
+    int sourcePos = SourceIdx;
+    while (sourcePos < SourceIdx + SourceBytes) {
+      uint ch = (uint) Source[sourcePos];
       if (ch == 0U)
         break;
-      ++num;
+      ++sourcePos;
       // A lead byte with the top bit set starts a multibyte sequence, and its low 6 bits are kept.
       // If bit 5 is set, one more trail byte is read, three bytes in all. Each trail byte must
       // match 10xxxxxx. C3 A9 decodes as 3 << 6 | 0x29 = 0xE9.
       if (((int) ch & 128) != 0) {
-        if (num >= SourceIdx + SourceBytes)
+        if (sourcePos >= SourceIdx + SourceBytes)
           Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669 ("Utf8ToAnsi: Incomplete multibyte char", "D:\\Projects\\Delphi\\IBDAC\\Source\\IBCClasses.pas", 7718);
         ch &= 63U;
         byte trail;
         if (((int) ch & 32) != 0) {
-          trail = Source[num];
-          ++num;
+          trail = Source[sourcePos];
+          ++sourcePos;
           if (((int) trail & 192) != 128)
             Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669 ("Utf8ToAnsi: Malformed trail byte or out of range char", "D:\\Projects\\Delphi\\IBDAC\\Source\\IBCClasses.pas", 7724);
-          if (num >= SourceIdx + SourceBytes)
+          if (sourcePos >= SourceIdx + SourceBytes)
             Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669 ("Utf8ToAnsi: Incomplete multibyte char", "D:\\Projects\\Delphi\\IBDAC\\Source\\IBCClasses.pas", 7725);
           ch = ch << 6 | (uint) ((int) trail & 63);
         }
-        trail = Source[num];
-        ++num;
+        trail = Source[sourcePos];
+        ++sourcePos;
         if (((int) trail & 192) != 128)
           Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669 ("Utf8ToAnsi: Malformed trail byte", "D:\\Projects\\Delphi\\IBDAC\\Source\\IBCClasses.pas", 7730);
         ch = ch << 6 | (uint) ((int) trail & 63);
