@@ -319,17 +319,17 @@ namespace JallaRel.MyDac
     /// </summary>
     public int Fetch(ref TMySqlBinds bind)
     {
-      int num;
+      int result;
       bind = null;
       if (this.fresult.Read(ref bind))
       {
-        num = 0;
+        result = 0;
       }
       else
       {
-        num = Units.MySqlStmt.NoData;
+        result = Units.MySqlStmt.NoData;
       }
-      return num;
+      return result;
     }
 
     [Browsable(false)]
@@ -337,8 +337,7 @@ namespace JallaRel.MyDac
     {
       get
       {
-        uint num = this.Ferrno;
-        return num;
+        return this.Ferrno;
       }
       set
       {
@@ -353,8 +352,7 @@ namespace JallaRel.MyDac
     {
       get
       {
-        string str = this.Ferror;
-        return str;
+        return this.Ferror;
       }
       set
       {
@@ -368,8 +366,7 @@ namespace JallaRel.MyDac
     {
       get
       {
-        long num = this.faffectedRows;
-        return num;
+        return this.faffectedRows;
       }
 
     }
@@ -379,8 +376,7 @@ namespace JallaRel.MyDac
     {
       get
       {
-        TMySqlSession session = this.fsession;
-        return session;
+        return this.fsession;
       }
 
     }
@@ -390,8 +386,7 @@ namespace JallaRel.MyDac
     {
       get
       {
-        TMySqlResultSet result = this.fresult;
-        return result;
+        return this.fresult;
       }
       set
       {
@@ -404,8 +399,7 @@ namespace JallaRel.MyDac
     {
       get
       {
-        int num = this.fparamCount;
-        return num;
+        return this.fparamCount;
       }
 
     }
@@ -415,8 +409,7 @@ namespace JallaRel.MyDac
     {
       get
       {
-        int num = this.ffieldCount;
-        return num;
+        return this.ffieldCount;
       }
 
     }
