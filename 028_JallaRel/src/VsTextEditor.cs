@@ -255,13 +255,13 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		}
 		if (this.codeWindow is IVsCodeWindowEx)
 		{
-			INITVIEW[] array = new INITVIEW[1];
-			array[0].fSelectionMargin = 0u;
-			array[0].IndentStyle = vsIndentStyle.vsIndentStyleSmart;
-			array[0].fWidgetMargin = (this.showSelectionMargin ? 1u : 0u);
-			array[0].fVirtualSpace = 0u;
-			array[0].fDragDropMove = 1u;
-			array[0].fVisibleWhitespace = 0u;
+			INITVIEW[] initView = new INITVIEW[1];
+			initView[0].fSelectionMargin = 0u;
+			initView[0].IndentStyle = vsIndentStyle.vsIndentStyleSmart;
+			initView[0].fWidgetMargin = (this.showSelectionMargin ? 1u : 0u);
+			initView[0].fVirtualSpace = 0u;
+			initView[0].fDragDropMove = 1u;
+			initView[0].fVisibleWhitespace = 0u;
 			uint codeWindowFlags = 2u;
 			uint initViewFlags = 1u;
 			if (this.isStandalone)
@@ -270,7 +270,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 				// meanings come from the code window API.
 				initViewFlags |= 7168u;
 			}
-			result = ((IVsCodeWindowEx)this.codeWindow).Initialize(codeWindowFlags, VSUSERCONTEXTATTRIBUTEUSAGE.VSUC_Usage_Filter, null, null, initViewFlags, array);
+			result = ((IVsCodeWindowEx)this.codeWindow).Initialize(codeWindowFlags, VSUSERCONTEXTATTRIBUTEUSAGE.VSUC_Usage_Filter, null, null, initViewFlags, initView);
 		}
 		result = this.codeWindow.SetBuffer(this.textBuffer as IVsTextLines);
 		if (result != 0)
@@ -300,13 +300,13 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			return false;
 		}
 		base.CreateControl();
-		SIZE[] array = new SIZE[1];
+		SIZE[] defaultSize = new SIZE[1];
 		// An 80x80 fallback size is used in case GetDefaultSize leaves the array unchanged.
 		// OnSizeChanged later stretches the pane to fill the control.
-		array[0].cx = (array[0].cy = 80);
+		defaultSize[0].cx = (defaultSize[0].cy = 80);
 		int hr = this.windowPane.SetSite(this.serviceProvider);
-		hr = this.windowPane.GetDefaultSize(array);
-		hr = this.windowPane.CreatePaneWindow(base.Handle, 0, 0, array[0].cx, array[0].cy, out this.paneHandle);
+		hr = this.windowPane.GetDefaultSize(defaultSize);
+		hr = this.windowPane.CreatePaneWindow(base.Handle, 0, 0, defaultSize[0].cx, defaultSize[0].cy, out this.paneHandle);
 		if (hr != 0 || this.paneHandle == IntPtr.Zero)
 		{
 			this.windowPane = null;
@@ -605,11 +605,11 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 	private void DetectModalFrame()
 	{
 		this.inModalFrame = false;
-		IntPtr intPtr = base.Handle;
-		IntPtr intPtr2 = ServiceManager.MainWindow.Handle;
-		while (intPtr != intPtr2)
+		IntPtr window = base.Handle;
+		IntPtr mainWindow = ServiceManager.MainWindow.Handle;
+		while (window != mainWindow)
 		{
-			int windowLong = NativeMethods.GetWindowLong(intPtr, -20);
+			int windowLong = NativeMethods.GetWindowLong(window, -20);
 			if ((windowLong & 1) != 0)
 			{
 				this.inModalFrame = true;
@@ -617,8 +617,8 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 			}
 			// GetAncestor with flag 1 (GA_PARENT) returns the parent. Zero means the main window
 			// was never reached.
-			intPtr = NativeMethods.GetAncestor(intPtr, 1);
-			if (intPtr == IntPtr.Zero)
+			window = NativeMethods.GetAncestor(window, 1);
+			if (window == IntPtr.Zero)
 			{
 				this.inModalFrame = true;
 				return;
@@ -697,24 +697,24 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		{
 			return;
 		}
-		IVsTextLineMarker[] array = new IVsTextLineMarker[1];
+		IVsTextLineMarker[] marker = new IVsTextLineMarker[1];
 		foreach (ISyntaxNode syntaxNode in contours)
 		{
 			IRange range = syntaxNode.Range;
-			vsTextLines.CreateLineMarker(4, range.StartPoint.Y, range.StartPoint.X, range.EndPoint.Y, range.EndPoint.X, null, array);
-			if (array[0] != null)
+			vsTextLines.CreateLineMarker(4, range.StartPoint.Y, range.StartPoint.X, range.EndPoint.Y, range.EndPoint.X, null, marker);
+			if (marker[0] != null)
 			{
-				array[0].SetBehavior(0u);
-				array[0].SetVisualStyle(256u);
+				marker[0].SetBehavior(0u);
+				marker[0].SetVisualStyle(256u);
 				if (this.highlightMarkers == null)
 				{
 					this.highlightMarkers = new ArrayList();
 				}
-				this.highlightMarkers.Add(array[0]);
+				this.highlightMarkers.Add(marker[0]);
 			}
 			// The output slot is cleared each pass, so a failed CreateLineMarker cannot add the
 			// previous marker a second time.
-			array[0] = null;
+			marker[0] = null;
 		}
 	}
 	/// <summary>
@@ -841,19 +841,19 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		string result = string.Empty;
 		if (this.textView != null)
 		{
-			TextSpan[] array = new TextSpan[1];
-			int hr = this.textView.GetWordExtent(((ITextEditor)this).Selection.Y, ((ITextEditor)this).Selection.X, 0u, array);
-			if (array[0].iStartLine == array[0].iEndLine && array[0].iStartIndex == array[0].iEndIndex)
+			TextSpan[] extent = new TextSpan[1];
+			int hr = this.textView.GetWordExtent(((ITextEditor)this).Selection.Y, ((ITextEditor)this).Selection.X, 0u, extent);
+			if (extent[0].iStartLine == extent[0].iEndLine && extent[0].iStartIndex == extent[0].iEndIndex)
 			{
-				hr = this.textView.GetWordExtent(((ITextEditor)this).Selection.Y, ((ITextEditor)this).Selection.X, 4u, array);
+				hr = this.textView.GetWordExtent(((ITextEditor)this).Selection.Y, ((ITextEditor)this).Selection.X, 4u, extent);
 			}
-			if (array[0].iStartLine == array[0].iEndLine && array[0].iStartIndex == array[0].iEndIndex)
+			if (extent[0].iStartLine == extent[0].iEndLine && extent[0].iStartIndex == extent[0].iEndIndex)
 			{
-				hr = this.textView.GetWordExtent(((ITextEditor)this).Selection.Y, ((ITextEditor)this).Selection.X, 8u, array);
+				hr = this.textView.GetWordExtent(((ITextEditor)this).Selection.Y, ((ITextEditor)this).Selection.X, 8u, extent);
 			}
 			if (hr >= 0)
 			{
-				hr = this.textView.GetTextStream(array[0].iStartLine, array[0].iStartIndex, array[0].iEndLine, array[0].iEndIndex, out result);
+				hr = this.textView.GetTextStream(extent[0].iStartLine, extent[0].iStartIndex, extent[0].iEndLine, extent[0].iEndIndex, out result);
 				if (hr < 0)
 				{
 					result = string.Empty;
@@ -895,11 +895,11 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		Point result = Point.Empty;
 		if (this.textView != null)
 		{
-			POINT[] array = new POINT[1];
-			int hr = this.textView.GetPointOfLineColumn(position.Y, position.X, array);
+			POINT[] point = new POINT[1];
+			int hr = this.textView.GetPointOfLineColumn(position.Y, position.X, point);
 			if (hr >= 0)
 			{
-				result = new Point(array[0].x, array[0].y);
+				result = new Point(point[0].x, point[0].y);
 				NativeMethods.ClientToScreen(this.viewHandle, ref result);
 			}
 		}
@@ -1169,21 +1169,21 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 						// GetSize counts characters. One extra UTF-16 slot (2 bytes each) is
 						// reserved for the terminator that PtrToStringUni needs. For example, 10
 						// characters allocate 22 bytes.
-						IntPtr intPtr = Marshal.AllocHGlobal((size + 1) * 2);
+						IntPtr buffer = Marshal.AllocHGlobal((size + 1) * 2);
 						try
 						{
-							if (intPtr != IntPtr.Zero)
+							if (buffer != IntPtr.Zero)
 							{
-								hr = vsTextStream.GetStream(0, size, intPtr);
+								hr = vsTextStream.GetStream(0, size, buffer);
 								if (hr == 0)
 								{
-									result = Marshal.PtrToStringUni(intPtr, size);
+									result = Marshal.PtrToStringUni(buffer, size);
 								}
 							}
 						}
 						finally
 						{
-							Marshal.FreeHGlobal(intPtr);
+							Marshal.FreeHGlobal(buffer);
 						}
 					}
 				}
@@ -1222,9 +1222,9 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 				hr = this.GetTextBuffer().LockBuffer();
 				int size;
 				hr = (this.textBuffer as IVsTextStream).GetSize(out size);
-				IntPtr intPtr = Marshal.StringToBSTR(value);
-				hr = (this.textBuffer as IVsTextStream).ReplaceStream(0, size, intPtr, value.Length);
-				Marshal.FreeBSTR(intPtr);
+				IntPtr bstr = Marshal.StringToBSTR(value);
+				hr = (this.textBuffer as IVsTextStream).ReplaceStream(0, size, bstr, value.Length);
+				Marshal.FreeBSTR(bstr);
 				// The buffer is reloaded after the stream is replaced. The caret is then moved to
 				// the start of the text.
 				hr = (this.textBuffer as IVsPersistDocData).ReloadDocData(2u);
@@ -1378,8 +1378,8 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 		{
 			return;
 		}
-		IntPtr intPtr = Marshal.StringToBSTR(text);
-		if (intPtr != IntPtr.Zero)
+		IntPtr bstr = Marshal.StringToBSTR(text);
+		if (bstr != IntPtr.Zero)
 		{
 			int hr = this.textBuffer.LockBuffer();
 			if (hr == 0)
@@ -1396,8 +1396,8 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 					{
 						((ITextEditor)this).Modified = false;
 					}
-					TextSpan[] array = new TextSpan[1];
-					hr = (this.textBuffer as IVsTextLines).ReplaceLines(lastLine, line, lastLine, line, intPtr, text.Length, array);
+					TextSpan[] changedSpan = new TextSpan[1];
+					hr = (this.textBuffer as IVsTextLines).ReplaceLines(lastLine, line, lastLine, line, bstr, text.Length, changedSpan);
 					if (modified)
 					{
 						((ITextEditor)this).Modified = true;
@@ -1405,25 +1405,25 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 				}
 				hr = this.textBuffer.UnlockBuffer();
 			}
-			Marshal.FreeBSTR(intPtr);
+			Marshal.FreeBSTR(bstr);
 		}
 	}
 	public ITextMarker CreateTextMarker(TextMarkerType type, Rectangle range)
 	{
-		VsTextMarker b = new VsTextMarker(((ITextEditor)this).TextMarkers as VsTextMarkerCollection);
-		IVsTextLineMarker[] array = new IVsTextLineMarker[1];
+		VsTextMarker marker = new VsTextMarker(((ITextEditor)this).TextMarkers as VsTextMarkerCollection);
+		IVsTextLineMarker[] nativeMarker = new IVsTextLineMarker[1];
 		// The marker object is passed as the client, so marker callbacks reach it. An exception is
 		// thrown when no native marker is created, so the collection never holds a marker without
 		// a native one.
-		int hr = (this.GetTextBuffer() as IVsTextLines).CreateLineMarker(VsTextMarker.ConvertMarkerType(type), range.Y, range.X, range.Bottom, range.Right, b, array);
-		if (hr != 0 || array[0] == null)
+		int hr = (this.GetTextBuffer() as IVsTextLines).CreateLineMarker(VsTextMarker.ConvertMarkerType(type), range.Y, range.X, range.Bottom, range.Right, marker, nativeMarker);
+		if (hr != 0 || nativeMarker[0] == null)
 		{
 			throw new Exception("Failed to create marker!");
 		}
-		b.Marker = array[0];
-		b.MarkerType = type;
-		(((ITextEditor)this).TextMarkers as IList).Add(b);
-		return b;
+		marker.Marker = nativeMarker[0];
+		marker.MarkerType = type;
+		(((ITextEditor)this).TextMarkers as IList).Add(marker);
+		return marker;
 	}
 	/// <summary>
 	/// Accepts only a string, which is given to XmlDocument.Load as a location. The first
@@ -1522,8 +1522,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 	{
 		if (this.textMarkerAdding != null)
 		{
-			TextMarkerEventArgs textMarkerEventArgs = null;
-			textMarkerEventArgs = new TextMarkerEventArgs(marker);
+			TextMarkerEventArgs textMarkerEventArgs = new TextMarkerEventArgs(marker);
 			this.textMarkerAdding(this, textMarkerEventArgs);
 		}
 	}
@@ -1531,8 +1530,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 	{
 		if (this.textMarkerAdded != null)
 		{
-			TextMarkerEventArgs textMarkerEventArgs = null;
-			textMarkerEventArgs = new TextMarkerEventArgs(marker);
+			TextMarkerEventArgs textMarkerEventArgs = new TextMarkerEventArgs(marker);
 			this.textMarkerAdded(this, textMarkerEventArgs);
 		}
 	}
@@ -1540,8 +1538,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 	{
 		if (this.textMarkerDeleted != null)
 		{
-			TextMarkerEventArgs textMarkerEventArgs = null;
-			textMarkerEventArgs = new TextMarkerEventArgs(marker);
+			TextMarkerEventArgs textMarkerEventArgs = new TextMarkerEventArgs(marker);
 			this.textMarkerDeleted(this, textMarkerEventArgs);
 		}
 	}
@@ -1549,25 +1546,24 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 	{
 		if (this.textMarkerChanged != null)
 		{
-			TextMarkerEventArgs textMarkerEventArgs = null;
-			textMarkerEventArgs = new TextMarkerEventArgs(marker);
+			TextMarkerEventArgs textMarkerEventArgs = new TextMarkerEventArgs(marker);
 			this.textMarkerChanged(this, textMarkerEventArgs);
 		}
 	}
 	public void ReplaceText(Point start, Point end, string text)
 	{
 		int hr = VSConstants.E_FAIL;
-		IntPtr intPtr = Marshal.StringToBSTR(text);
-		if (intPtr != IntPtr.Zero)
+		IntPtr bstr = Marshal.StringToBSTR(text);
+		if (bstr != IntPtr.Zero)
 		{
 			hr = this.textBuffer.LockBuffer();
 			if (hr == 0)
 			{
-				TextSpan[] array = new TextSpan[1];
-				hr = (this.GetTextBuffer() as IVsTextLines).ReplaceLines(start.Y, start.X, end.Y, end.X, intPtr, text.Length, array);
+				TextSpan[] changedSpan = new TextSpan[1];
+				hr = (this.GetTextBuffer() as IVsTextLines).ReplaceLines(start.Y, start.X, end.Y, end.X, bstr, text.Length, changedSpan);
 				this.textBuffer.UnlockBuffer();
 			}
-			Marshal.FreeBSTR(intPtr);
+			Marshal.FreeBSTR(bstr);
 		}
 	}
 	public int GetProperty(TextEditorProperty property)
@@ -1678,18 +1674,18 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 				return true;
 			}
 		}
-		MSG[] array = new MSG[1];
-		array[0].hwnd = m.HWnd;
-		array[0].lParam = m.LParam;
-		array[0].wParam = m.WParam;
-		array[0].message = (uint)m.Msg;
+		MSG[] msg = new MSG[1];
+		msg[0].hwnd = m.HWnd;
+		msg[0].lParam = m.LParam;
+		msg[0].wParam = m.WParam;
+		msg[0].message = (uint)m.Msg;
 		Guid commandGroup;
 		uint commandId;
 		int commandTranslated;
 		int startsChord;
 		// Returns true only when the shell reports that it handled the accelerator, which removes
 		// the message from the application loop.
-		int hr = this.filterKeys.TranslateAcceleratorEx(array, 20u, 0u, null, out commandGroup, out commandId, out commandTranslated, out startsChord);
+		int hr = this.filterKeys.TranslateAcceleratorEx(msg, 20u, 0u, null, out commandGroup, out commandId, out commandTranslated, out startsChord);
 		return hr == 0 && commandTranslated != 0;
 	}
 	public void OnChangeLineAttributes(int iFirstLine, int iLastLine)
