@@ -95,7 +95,7 @@ namespace JallaRel.DbTools.Vs {
 
       Guid sid = service.GUID;
       Guid riid = interf.GUID;
-      object obj = null;
+      object serviceObject = null;
       IntPtr ppIUnknown;
 
       if (interf == typeof(IVsUIShell)) {
@@ -103,9 +103,9 @@ namespace JallaRel.DbTools.Vs {
           m_Sp.QueryService(ref sid, ref riid, out ppIUnknown);
           if (IntPtr.Zero == ppIUnknown)
             return null;
-          obj = Marshal.GetObjectForIUnknown(ppIUnknown);
+          serviceObject = Marshal.GetObjectForIUnknown(ppIUnknown);
           Marshal.Release(ppIUnknown);
-          m_VsUiShell = (IVsUIShell)obj;
+          m_VsUiShell = (IVsUIShell)serviceObject;
         }
         return m_VsUiShell;
       }
@@ -113,9 +113,9 @@ namespace JallaRel.DbTools.Vs {
       m_Sp.QueryService(ref sid, ref riid, out ppIUnknown);
       if (IntPtr.Zero == ppIUnknown)
         return null;
-      obj = Marshal.GetObjectForIUnknown(ppIUnknown);
+      serviceObject = Marshal.GetObjectForIUnknown(ppIUnknown);
       Marshal.Release(ppIUnknown);
-      return obj;
+      return serviceObject;
     }
 
     // Asks for the service by IUnknown, so the caller gets an untyped object and must cast it.
@@ -123,17 +123,17 @@ namespace JallaRel.DbTools.Vs {
       if (m_Sp == null)
         return null;
 
-      object obj = null;
+      object serviceObject = null;
       Guid riid = new Guid("00000000-0000-0000-C000-000000000046");
 
       IntPtr ppIUnknown;
       m_Sp.QueryService(ref sid, ref riid, out ppIUnknown);
       if (IntPtr.Zero == ppIUnknown)
         return null;
-      obj = Marshal.GetObjectForIUnknown(ppIUnknown);
+      serviceObject = Marshal.GetObjectForIUnknown(ppIUnknown);
       Marshal.Release(ppIUnknown);
 
-      return obj;
+      return serviceObject;
     }
 
     // Static variant for callers that hold their own service provider; returns null when the

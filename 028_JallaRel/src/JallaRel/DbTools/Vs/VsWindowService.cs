@@ -130,15 +130,15 @@ namespace JallaRel.DbTools.Vs
                 // The running document table needs a raw IVsHierarchy pointer. Each pointer taken
                 // here is released once after use, so reference counts stay balanced.
                 IntPtr hierarchyPtr = Marshal.GetIUnknownForObject(hierarchy);
-                IntPtr ptr1;
+                IntPtr hierarchyItf;
                 Guid guid = typeof(IVsHierarchy).GUID;
-                Marshal.QueryInterface(hierarchyPtr, ref guid, out ptr1);
+                Marshal.QueryInterface(hierarchyPtr, ref guid, out hierarchyItf);
                 Marshal.Release(hierarchyPtr);
                 IVsRunningDocumentTable rdt = (IVsRunningDocumentTable)m_Package.GetVsService(typeof(SVsRunningDocumentTable).GUID);
                 // Renaming the document to its own moniker only updates its hierarchy and item id
                 // in the running document table.
-                rdt.RenameDocument(document.Moniker, document.Moniker, ptr1, itemId);
-                Marshal.Release(ptr1);
+                rdt.RenameDocument(document.Moniker, document.Moniker, hierarchyItf, itemId);
+                Marshal.Release(hierarchyItf);
             }
             return window;
         }
@@ -188,10 +188,10 @@ namespace JallaRel.DbTools.Vs
                         IVsRunningDocumentTable pRDT = (IVsRunningDocumentTable)m_Package.GetVsService(typeof(SVsRunningDocumentTable), typeof(IVsRunningDocumentTable));
 
                         uint uiMaybeForRead = 0;
-                        IntPtr ptr = IntPtr.Zero;
+                        IntPtr docData = IntPtr.Zero;
                         // FindAndLockDocument hands back a document data pointer, which is
                         // released below once the properties are set.
-                        hr = pRDT.FindAndLockDocument(0, document.Moniker, out hierarchy, out itemId, out ptr, out uiMaybeForRead);
+                        hr = pRDT.FindAndLockDocument(0, document.Moniker, out hierarchy, out itemId, out docData, out uiMaybeForRead);
 
                         if (hr == VSConstants.S_OK)
                         {
@@ -203,10 +203,10 @@ namespace JallaRel.DbTools.Vs
                             hr = hierarchy.SetProperty(itemId, (int)__VSHPROPID.VSHPROPID_SaveName, document.IsNew ? document.Name : document.Moniker);
                         }
 
-                        if (ptr != IntPtr.Zero)
+                        if (docData != IntPtr.Zero)
                         {
-                            Marshal.Release(ptr);
-                            ptr = IntPtr.Zero;
+                            Marshal.Release(docData);
+                            docData = IntPtr.Zero;
                         }
                     }
                 }
