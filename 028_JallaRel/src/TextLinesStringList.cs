@@ -62,14 +62,14 @@ internal class TextLinesStringList : IStringList, IDisposable
 	{
 		get
 		{
-			int num;
+			int hr;
 			int length = 0;
 			string result = string.Empty;
-			num = this.textLines.GetLengthOfLine(index, out length);
+			hr = this.textLines.GetLengthOfLine(index, out length);
 			// Zero is S_OK; on any failure the line reads as an empty string.
-			if (num == 0)
+			if (hr == 0)
 			{
-				num = this.textLines.GetLineText(index, 0, index, length, out result);
+				hr = this.textLines.GetLineText(index, 0, index, length, out result);
 			}
 			return result;
 		}
@@ -92,15 +92,15 @@ internal class TextLinesStringList : IStringList, IDisposable
 				{
 					// Two bytes per UTF-16 character plus one spare character, so a 10-character
 					// buffer takes 22 bytes.
-					IntPtr intPtr = Marshal.AllocHGlobal((size + 1) * 2);
+					IntPtr buffer = Marshal.AllocHGlobal((size + 1) * 2);
 					try
 					{
-						if (intPtr != IntPtr.Zero)
+						if (buffer != IntPtr.Zero)
 						{
-							hr = vsTextStream.GetStream(0, size, intPtr);
+							hr = vsTextStream.GetStream(0, size, buffer);
 							if (hr == 0)
 							{
-								result = Marshal.PtrToStringUni(intPtr, size);
+								result = Marshal.PtrToStringUni(buffer, size);
 							}
 						}
 					}
@@ -108,7 +108,7 @@ internal class TextLinesStringList : IStringList, IDisposable
 					{
 						// Runs even when GetStream throws, so the unmanaged block is always
 						// released.
-						Marshal.FreeHGlobal(intPtr);
+						Marshal.FreeHGlobal(buffer);
 					}
 				}
 			}
