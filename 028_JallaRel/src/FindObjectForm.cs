@@ -312,10 +312,10 @@ class FindObjectForm : ToolWindowControl, IFindObjectControl
   private void AddItem(FindObjectType findObjectType, int findObjectTypes, string text, int imageIndex)
   {
     ListViewItem item = null;
-    foreach (ListViewItem item1 in lvListView.Items)
-      if (item1.Text == text && (FindObjectType)item1.Tag == findObjectType)
+    foreach (ListViewItem listItem in lvListView.Items)
+      if (listItem.Text == text && (FindObjectType)listItem.Tag == findObjectType)
       {
-        item = item1;
+        item = listItem;
         break;
       }
     if (MiscUtils.GetBit((int)findObjectType, findObjectTypes) && item == null)

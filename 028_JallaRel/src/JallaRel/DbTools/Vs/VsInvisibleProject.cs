@@ -60,12 +60,12 @@ namespace JallaRel.DbTools.Vs
       if (this.solution == null)
         return false;
       bool addProject = true;
-      object obj;
+      object isOpenValue;
       // Returns false when the open-state property is unavailable or not a bool.
-      int hr = this.solution.GetProperty(-8005, out obj);
-      if (hr != 0 || !(obj is bool))
+      int hr = this.solution.GetProperty(-8005, out isOpenValue);
+      if (hr != 0 || !(isOpenValue is bool))
         return false;
-      bool isSolutionOpen = (bool) obj;
+      bool isSolutionOpen = (bool) isOpenValue;
       if (!isSolutionOpen)
       {
         if (!fCreateSolution)
