@@ -261,11 +261,11 @@ internal class TextEditorControl : ToolWindowControl, ITextEditor, IStatusBarUse
       this.GetActiveEdit().ExtendToLine();
     } else {
       int startSel, endSel;
-      bool flag;
+      bool bottomLineSelected;
       // Checks whether the line holding the selection's bottom has selected text in display
       // coordinates; if so, the selection is taken to the end of that line before uncommenting.
-      flag = this.GetActiveEdit().Selection.GetSelectionForLine(this.GetActiveEdit().DisplayLines.PointToDisplayPoint(0, this.GetActiveEdit().Selection.SelectionRect.Bottom).Y, out startSel, out endSel);
-      if (flag) {
+      bottomLineSelected = this.GetActiveEdit().Selection.GetSelectionForLine(this.GetActiveEdit().DisplayLines.PointToDisplayPoint(0, this.GetActiveEdit().Selection.SelectionRect.Bottom).Y, out startSel, out endSel);
+      if (bottomLineSelected) {
         this.GetActiveEdit().Selection.SelectLineEnd();
       }
     }
