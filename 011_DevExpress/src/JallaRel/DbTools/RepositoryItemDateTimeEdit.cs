@@ -434,10 +434,10 @@ namespace JallaRel.DbTools
     {
       get
       {
-        object obj = base.EditValue;
-        if (!(obj is DateTime))
-          return obj;
-        return ((DateTime)obj).TimeOfDay;
+        object editValue = base.EditValue;
+        if (!(editValue is DateTime))
+          return editValue;
+        return ((DateTime)editValue).TimeOfDay;
       }
       set
       {
