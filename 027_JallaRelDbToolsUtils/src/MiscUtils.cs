@@ -792,11 +792,11 @@ namespace JallaRel.DbTools.Utils
 				// Set before the probe so a missing IsWow64Process is not looked up again; the
 				// result then stays false.
 				wow64Init = true;
-				IntPtr intPtr = UnsafeNativeMethods.GetModuleHandle("kernel32");
-				if (intPtr != IntPtr.Zero)
+				IntPtr kernel32 = UnsafeNativeMethods.GetModuleHandle("kernel32");
+				if (kernel32 != IntPtr.Zero)
 				{
 					// on NT4 and others this procedure may not exist
-					IsWow64ProcessProc pr = GetProcAddress(intPtr, "IsWow64Process");
+					IsWow64ProcessProc pr = GetProcAddress(kernel32, "IsWow64Process");
 					if (pr != null)
 						pr(UnsafeNativeMethods.GetCurrentProcess(), ref wow64Process);
 				}

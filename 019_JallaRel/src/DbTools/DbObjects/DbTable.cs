@@ -643,24 +643,24 @@ namespace JallaRel.DbTools.DbObjects
 			table.PrimaryKey = null;
 			DbObject constraint;
 			string type;
-			foreach (DbObject obj in Constraints)
+			foreach (DbObject sourceConstraint in Constraints)
 			{
-				if (obj is DbCheckConstraint)
+				if (sourceConstraint is DbCheckConstraint)
 					type = "CheckConstraint";
-				else if (obj is DbForeignKey)
+				else if (sourceConstraint is DbForeignKey)
 					type = "ForeignKey";
-				else if (((DbUniqueKey)obj).IsPrimary)
+				else if (((DbUniqueKey)sourceConstraint).IsPrimary)
 					type = "Primary";
 				else
 					type = "UniqueKey";
-				constraint = table.CreateConstraint(type, obj.Name);
+				constraint = table.CreateConstraint(type, sourceConstraint.Name);
 				// The new primary key is recorded before its contents are copied.
 				if (type == "Primary")
 					table.PrimaryKey = (DbUniqueKey)constraint;
-				if (obj is DbIndex)
-					((DbIndex)obj).CopyTo(constraint, table);
+				if (sourceConstraint is DbIndex)
+					((DbIndex)sourceConstraint).CopyTo(constraint, table);
 				else
-					((DbCheckConstraint)obj).CopyTo(constraint, table);
+					((DbCheckConstraint)sourceConstraint).CopyTo(constraint, table);
 				table.Constraints.Add(constraint);
 			}
 			table.Constraints.Filled = Constraints.Filled;
