@@ -68,12 +68,12 @@ namespace JallaRel.DbTools.Bds
 
   			if ((objService != null) && (window != null))
   			{
-  				object obj;
-  				obj = window.SelectedObject;
+  				object selectedObject;
+  				selectedObject = window.SelectedObject;
   
   				// An empty array clears the inspector when the active window has no selected
   				// object.
-  				objService.SelectObjects(obj != null ? new object[] { obj } : new object[] { });
+  				objService.SelectObjects(selectedObject != null ? new object[] { selectedObject } : new object[] { });
   			}
         }
 

@@ -429,9 +429,9 @@ namespace JallaRel.DbTools.Debugging
 		/// <returns>The TextMarker or null.</returns>
 		private ITextMarker getMarker(ITextMarker marker, string document) 
 		{
-			foreach (object obj in textMarkersToBreakpoints.Keys) 
+			foreach (object key in textMarkersToBreakpoints.Keys) 
 			{
-				ITextMarker currmarker = obj as ITextMarker;
+				ITextMarker currmarker = key as ITextMarker;
 				// Two markers count as the same place when their spans match within one document.
 				if (currmarker != null && currmarker.TextSpan == marker.TextSpan 
 									   && ((IBreakpoint) textMarkersToBreakpoints[currmarker]).BreakpointRequest.Document == document)
