@@ -32,7 +32,7 @@ internal class SqlSyntaxEdit : EditorBase {
 
   #region Constructors and Destructors
   
-  public SqlSyntaxEdit(TextEditorControl editor, bool flag): base(editor, flag) {
+  public SqlSyntaxEdit(TextEditorControl editor, bool inplace): base(editor, inplace) {
     if (editor == null) {
       throw new InvalidOperationException("Cannot create SqlSyntaxEdit without SqlEditor");
     }
@@ -1014,9 +1014,9 @@ internal class SqlSyntaxEdit : EditorBase {
       if (ch != parser.IdentifierQuote && parser.IdentifierAllows.IndexOf(ch) < 0)
         arrayList.Add(ch);
     }
-    char[] array = new char[arrayList.Count];
-    arrayList.CopyTo(array);
-    Lines.Delimiters = array;
+    char[] delimiters = new char[arrayList.Count];
+    arrayList.CopyTo(delimiters);
+    Lines.Delimiters = delimiters;
   }
   #endregion Word breaking support
   
@@ -1105,8 +1105,8 @@ internal class SqlSyntaxEdit : EditorBase {
     }
     public void Notification(object sender, System.EventArgs e) {
       VelneNo.Editor.TextSource source = sender as VelneNo.Editor.TextSource;
-      if (((object) e) is VelneNo.Editor.PositionChangedEventArgs) {
-        this.OnPositionChanged(source, ((object) e) as VelneNo.Editor.PositionChangedEventArgs);
+      if (e is VelneNo.Editor.PositionChangedEventArgs) {
+        this.OnPositionChanged(source, e as VelneNo.Editor.PositionChangedEventArgs);
       } else {
         if ((source.State & VelneNo.Editor.NotifyState.PositionChanged) != 0) {
           this.CloseMouseHint(source);
@@ -1140,7 +1140,7 @@ internal class SqlSyntaxEdit : EditorBase {
       if ((int)args.Reason == 0 ||
           (args.Reason == VelneNo.Syntax.UpdateReason.Other) ||
           (args.Reason == VelneNo.Syntax.UpdateReason.Break
-          || args.Reason == VelneNo.Syntax.UpdateReason.UnBreak) && !((object)window is VelneNo.Editor.ICodeCompletionHint)) {
+          || args.Reason == VelneNo.Syntax.UpdateReason.UnBreak) && !(window is VelneNo.Editor.ICodeCompletionHint)) {
         return;
       }
       Point pt = window.EndPos;
