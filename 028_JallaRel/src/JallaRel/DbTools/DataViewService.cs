@@ -184,7 +184,7 @@ namespace JallaRel.DbTools
 		private void ActivatedWindow_Changed(IWindow window)
 		{
 			// Check LOB viewer.
-			if ((object)window is IToolWindow && 
+			if (window is IToolWindow && 
 				((IToolWindow)window).Id == ConfigRes.LobWindowId &&
 				activeDataView != null) 
 			{
@@ -193,9 +193,9 @@ namespace JallaRel.DbTools
 			}
         
 			// Update current view.
-			if ((object)window is IToolWindow)
+			if (window is IToolWindow)
 				activeDataView = ((IToolWindow)window).HostedControl as IDataView;
-			else if ((object)window is IDocumentWindow && 
+			else if (window is IDocumentWindow && 
 				((IDocumentWindow)window).ActiveView != null)
 				activeDataView = ((IDocumentWindow)window).ActiveView.Control as IDataView;
 		}

@@ -101,7 +101,7 @@ namespace JallaRel.DbTools
                 // This measures the display text, not the raw value; a CLOB item returns an empty
                 // string for long text when nulls are allowed, and that empty string does not
                 // count as long.
-                return LobEditInfo.IsLongString( (object)( (RepositoryItem)Item ).GetDisplayText( EditValue ) );
+                return LobEditInfo.IsLongString( ( (RepositoryItem)Item ).GetDisplayText( EditValue ) );
             }
         }
 

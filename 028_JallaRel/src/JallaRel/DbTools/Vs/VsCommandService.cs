@@ -384,7 +384,7 @@ namespace JallaRel.DbTools.Vs
                         // The element address is built through a 32-bit int, so the arithmetic
                         // assumes pointers fit in 32 bits. Each BSTR written here belongs to the
                         // array from now on.
-                        Marshal.WriteIntPtr(new IntPtr((int)(IntPtr)ppArray[0] + i * elemSize),
+                        Marshal.WriteIntPtr(new IntPtr((int)ppArray[0] + i * elemSize),
                             Marshal.StringToBSTR(comboBox[i]));
                     }
                     SafeArrayDescriptor.SafeArrayUnaccessData(pSafeArray);

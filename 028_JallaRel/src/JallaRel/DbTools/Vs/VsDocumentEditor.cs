@@ -609,7 +609,7 @@ namespace JallaRel.DbTools.Vs
             }
 
             // Workaround for 'F6' key
-            if((lpmsg[0].message == 0x100) && ((int)(IntPtr)lpmsg[0].wParam == (int)Keys.F6)) 
+            if((lpmsg[0].message == 0x100) && ((int)lpmsg[0].wParam == (int)Keys.F6)) 
             {
                 return VSConstants.S_OK;
             }
@@ -617,7 +617,7 @@ namespace JallaRel.DbTools.Vs
             // On F6 key-up, a key-down message is rebuilt with the same window, wParam and lParam
             // and passed to the base key preview. The host control sees one F6 press and the inner
             // editor sees neither half.
-            if((lpmsg[0].message == 0x101) && ((int)(IntPtr)lpmsg[0].wParam == (int)Keys.F6))
+            if((lpmsg[0].message == 0x101) && ((int)lpmsg[0].wParam == (int)Keys.F6))
             {
                 Message msg = new Message();
                 msg.HWnd = lpmsg[0].hwnd;

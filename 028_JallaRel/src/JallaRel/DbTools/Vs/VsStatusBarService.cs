@@ -71,7 +71,7 @@ namespace JallaRel.DbTools.Vs
         {
             // The shell uses _cookie to keep track of this progress bar across calls; it is passed
             // by ref so that it can be assigned on the first call.
-            _statusBar.Progress(ref _cookie, (int)(inProgress ? 1 : 0), label, (uint)complete, (uint)total);
+            _statusBar.Progress(ref _cookie, inProgress ? 1 : 0, label, (uint)complete, (uint)total);
         }
 
         public void Clear()
