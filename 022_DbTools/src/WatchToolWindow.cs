@@ -312,8 +312,7 @@ internal class WatchToolWindow : ToolWindowControl, IClipboardUser
 			// Clipboard access can throw; any failure counts as nothing to paste.
 			try
 			{
-				IDataObject data = null;
-				data = Clipboard.GetDataObject();
+				IDataObject data = Clipboard.GetDataObject();
 				if (data != null)
 					formats = data.GetFormats();
 			}

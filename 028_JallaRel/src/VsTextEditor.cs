@@ -1703,8 +1703,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 	{
 		if (this.caretPosChanged != null)
 		{
-			TextCaretEventArgs textCaretEventArgs = null;
-			textCaretEventArgs = new TextCaretEventArgs(iNewLine);
+			TextCaretEventArgs textCaretEventArgs = new TextCaretEventArgs(iNewLine);
 			this.caretPosChanged(this, textCaretEventArgs);
 		}
 	}

@@ -10,8 +10,7 @@ namespace JallaRel.DbTools.DbObjects
     {
         public int Compare( object x, object y )
         {
-            int result = 0;
-            result = string.Compare(((IDbObject)x).Owner, ((IDbObject)y).Owner);
+            int result = string.Compare(((IDbObject)x).Owner, ((IDbObject)y).Owner);
             if(result == 0)
             {
                 result = string.Compare(((IDbObject)x).Name, ((IDbObject)y).Name);

@@ -747,8 +747,7 @@ namespace JallaRel.DbTools.DbObjects
         /// </summary>
         protected virtual string GetTypeString(DbColumnType columnType, int length, int precision, int scale)
         {
-            string result = string.Empty;
-            result = columnType.Name;
+            string result = columnType.Name;
 
             if (length > 0)
             {

@@ -426,8 +426,7 @@ namespace JallaRel.DbTools
             // frame, because call-stack entries may be highlighted in other documents.
             foreach (IStackFrame frame in ((IDebugProgram)debugPrograms[0]).CallStack)
             {
-                IDebugDocument debugDocument = null;
-                debugDocument = (IDebugDocument)ServiceManager.Documents.FindDocument(frame.DocumentContext.Document);
+                IDebugDocument debugDocument = (IDebugDocument)ServiceManager.Documents.FindDocument(frame.DocumentContext.Document);
                 if (debugDocument != null)
                     RemoveHightlights(debugDocument, TextMarkerType.IPC, TextMarkerType.ActiveLine);
             }

@@ -274,8 +274,7 @@ namespace JallaRel.DbTools.Debugging
 				string[] formats = null;
 				try
 				{
-					IDataObject iData = null;
-					iData = Clipboard.GetDataObject();
+					IDataObject iData = Clipboard.GetDataObject();
 					if (iData != null)
 						formats = iData.GetFormats();
 				}

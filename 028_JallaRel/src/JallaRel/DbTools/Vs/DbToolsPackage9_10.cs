@@ -150,8 +150,7 @@ namespace JallaRel.DbTools.Vs {
       if (IntPtr.Zero == ppIUnknown)
         return null;
 
-      object res = null;
-      res = Marshal.GetObjectForIUnknown(ppIUnknown);
+      object res = Marshal.GetObjectForIUnknown(ppIUnknown);
       Marshal.Release(ppIUnknown);
       return res;
     }
