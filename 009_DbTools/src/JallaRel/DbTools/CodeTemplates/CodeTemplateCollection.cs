@@ -128,18 +128,18 @@ namespace JallaRel.DbTools.CodeTemplates
 				for (int i = 0; i < ncs.Count; i ++)
 				{
 					object no1 = ncs[i];
-					bool b = false;
+					bool matched = false;
 					for (int j = 0; j < old.Count; j ++)
 					{
 						object no2 = old[j];
 						if (hier.IsSameNodeObject(no1, no2))
 						{
 							old.RemoveAt(j--);
-							b = true;
+							matched = true;
 							break;
 						}
 					}
-					if (!b)
+					if (!matched)
 					{
 						// Not found, let compare it with internal list
 						int insertPos = this.InnerList.Count;
