@@ -18,8 +18,7 @@ namespace JallaRel.DbTools.Vs
 		public int GetDocumentClassId(out Guid pclsid)
 		{
 			pclsid = Guid.Empty;
-			// The value is the HRESULT E_NOTIMPL.
-			return -2147467263;
+			return VsDebugConstants.E_NOTIMPL;
 		}
 
 		public int GetName(enum_GETNAME_TYPE gnType, out string pbstrFileName)
