@@ -1617,7 +1617,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 	}
 	/// <summary>
 	/// Priority command target: commands are forwarded to the code window only while this editor
-	/// has focus. Otherwise OLECMDERR_E_NOTSUPPORTED lets the shell's normal routing continue.
+	/// has focus. Otherwise OLECMDERR_E_UNKNOWNGROUP lets the shell's normal routing continue.
 	/// </summary>
 	public int Exec(ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
 	{
@@ -1637,7 +1637,7 @@ public partial class VsTextEditor : Control, ITextEditor, IVsTextLinesEvents, IV
 	}
 	/// <summary>
 	/// All command execution passes through here. Before a code window exists, commands fail with
-	/// OLECMDERR_E_NOTSUPPORTED instead of throwing.
+	/// OLECMDERR_E_UNKNOWNGROUP instead of throwing.
 	/// </summary>
 	public int ExecuteOnTarget(ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)
 	{
