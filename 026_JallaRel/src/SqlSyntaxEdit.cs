@@ -293,7 +293,7 @@ internal class SqlSyntaxEdit : EditorBase {
                 if (!((IWordBreak)Lines).IsDelimiter(line, Math.Max(Position.X - 1, 0))) {
                   Point pos = Position;
                   if (pos.X == line.Length ||
-                      ((IWordBreak)Lines).IsDelimiter((int) Position.Y, Math.Max(Position.X, 0))) {
+                      ((IWordBreak)Lines).IsDelimiter(Position.Y, Math.Max(Position.X, 0))) {
                     ISyntaxParser parser = Lexer as ISyntaxParser;
 
                     ICodeTemplateManager manager =

@@ -430,7 +430,7 @@ internal class DdlOptionsControl : BaseOptionsControl
 		int x = 5;
 		Rectangle imageBound = new Rectangle();
 		//общее расстояние от левого края до текста
-		int nResultSize = x * 2 - (int)bounds.X;
+		int nResultSize = x * 2 - bounds.X;
 		if (image != null)
 		{//рисуем картинку
 			imageBound = new Rectangle(x, e.Bounds.Y + e.Bounds.Height / 2 
