@@ -68,12 +68,12 @@ internal class DocumentHelper
 		// loop ends only if that single name is free.
 		for (; ; )
 		{
-			string arg = string.Empty;
+			string suffix = string.Empty;
 			if (addSuffix || attempt > 1)
 			{
-				arg = "<name>";
+				suffix = "<name>";
 			}
-			documentName = string.Format("{0}{1}{2}", baseName, arg, extension);
+			documentName = string.Format("{0}{1}{2}", baseName, suffix, extension);
 			if (ServiceManager.Documents.FindDocument(documentName) == null || !addSuffix)
 			{
 				break;
@@ -134,7 +134,7 @@ internal class DocumentHelper
 	/// </summary>
 	public static bool IsPlainMoniker(string moniker)
 	{
-		return (moniker == null || !moniker.EndsWith(")")) ? true : false;
+		return moniker == null || !moniker.EndsWith(")");
 	}
 
 	/// <summary>
@@ -145,15 +145,14 @@ internal class DocumentHelper
 	{
 		try
 		{
-			string[] array = DocumentHelper.SplitMoniker(moniker, quote);
-			if (array == null)
+			string[] parts = DocumentHelper.SplitMoniker(moniker, quote);
+			if (parts == null)
 			{
 				return moniker != null;
 			}
-			string[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			for (int i = 0; i < parts.Length; i++)
 			{
-				if (array2[i] == null || array2[i] == string.Empty)
+				if (parts[i] == null || parts[i] == string.Empty)
 				{
 					return false;
 				}
@@ -173,8 +172,7 @@ internal class DocumentHelper
 	/// </summary>
 	public static IDocument CreateTextDocument(string moniker, Guid factoryGuid, bool option, IHierarchy hierarchy, INode node)
 	{
-		IDocument document = null;
-		document = ServiceManager.Documents.CreateDocument(moniker, factoryGuid, ConfigRes.Text, false, hierarchy, node);
+		IDocument document = ServiceManager.Documents.CreateDocument(moniker, factoryGuid, ConfigRes.Text, false, hierarchy, node);
 		if (document != null)
 		{
 			IWindow window = document.Window;
