@@ -53,7 +53,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                 if((NodeObject as IOracleObject).Status == "VALID")
                     overlayIndex = -1;
                 else
-                    overlayIndex = 215; // сompile_error
+                    overlayIndex = ImageConstants.WarningIndex;
 
                 return overlayIndex;
             }
@@ -78,7 +78,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			menuItems.Add(new ContextMenuItem(SR.Privileges, ServiceManager.ImageRepository.GetImage(305), new EventHandler(DbSecurityNode.GrantManagerClick)));
 
 			ContextMenuItem cm = new ContextMenuItem(SR.DbObject_CompileMenu, true, null);
-			cm.MenuItems.Add(new ContextMenuItem(SR.DbObject_CompileMenu, ServiceManager.ImageRepository.GetImage(432), new EventHandler(SimpleMenuClick)));
+			cm.MenuItems.Add(new ContextMenuItem(SR.DbObject_CompileMenu, ServiceManager.ImageRepository.GetImage(ImageConstants.CompileIndex), new EventHandler(SimpleMenuClick)));
 			cm.MenuItems.Add(new ContextMenuItem(OracleSR.CompileDependents, EventHandler));
 			cm.MenuItems.Add(new ContextMenuItem(OracleSR.CompileDependencies, Handler));
 			menuItems.Add(cm);

@@ -9,7 +9,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		public OracleObjectTableNode(IContainerObject parent)
 			: base(parent)
 		{
-			this.iconIndex = 24;
+			this.iconIndex = ImageConstants.OracleObjectTableIndex;
 		}
 	}
 }

@@ -50,7 +50,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				if ( (NodeObject as IOracleObject).Status == "VALID")
 					overlayIndex = -1;
 				else 
-					overlayIndex = 215; // invalid object index
+					overlayIndex = ImageConstants.WarningIndex;
 				return overlayIndex; 
 			}
 		}
@@ -82,10 +82,10 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             // Compiling is disabled while a debug session runs; if the debugger service was never
             // loaded there can be no session, so the check avoids loading it.
             bool canCompileNow = !ServiceManager.IsServiceLoaded(typeof(IDebuggerService)) || !ServiceManager.Debugger.HasDebugSession;
-            ContextMenuItem tmpItem = new ContextMenuItem(SR.DbObject_CompileMenu, ServiceManager.ImageRepository.GetImage(432), new EventHandler(Compile));
+            ContextMenuItem tmpItem = new ContextMenuItem(SR.DbObject_CompileMenu, ServiceManager.ImageRepository.GetImage(ImageConstants.CompileIndex), new EventHandler(Compile));
 			tmpItem.Enabled = canCompileNow;
 			compileSubMenu.MenuItems.Add(tmpItem);
-			tmpItem = new ContextMenuItem(OracleSR.OracleObject_CompileDebugMenu, ServiceManager.ImageRepository.GetImage(433), new EventHandler(CompileDebug));
+			tmpItem = new ContextMenuItem(OracleSR.OracleObject_CompileDebugMenu, ServiceManager.ImageRepository.GetImage(ImageConstants.CompileDebugIndex), new EventHandler(CompileDebug));
 			tmpItem.Enabled = canCompileNow;
 			compileSubMenu.MenuItems.Add(tmpItem);
 			tmpItem = new ContextMenuItem(OracleSR.CompileDependents, new EventHandler(CompileExecDependent));						

@@ -176,13 +176,13 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			ContextMenuItem item;
 
 			item = new ContextMenuItem(SR.DbObject_CompileMenu,
-				ServiceManager.ImageRepository.GetImage(432),
+				ServiceManager.ImageRepository.GetImage(ImageConstants.CompileIndex),
 				new EventHandler(CompileObjectEnventHandler));
 			item.Enabled = !hasDebugSession;
 			compileRoot.MenuItems.Add(item);
 
 			item = new ContextMenuItem(OracleSR.OracleObject_CompileDebugMenu,
-				ServiceManager.ImageRepository.GetImage(433),
+				ServiceManager.ImageRepository.GetImage(ImageConstants.CompileDebugIndex),
 				new EventHandler(CompileDebugObjectHandler));
 			item.Enabled = !hasDebugSession;
 			compileRoot.MenuItems.Add(item);

@@ -56,7 +56,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
                 if((NodeObject as IOracleObject).Status == "VALID")
                     overlayIndex = -1;
                 else
-                    overlayIndex = 215; // сompile_error
+                    overlayIndex = ImageConstants.WarningIndex;
 
                 return overlayIndex;
             }
@@ -88,7 +88,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			ContextMenuItem cmSimple;
 			if(OracleProcedure.Package == null)
 			{
-				cmSimple = new ContextMenuItem(SR.DbObject_CompileMenu, ServiceManager.ImageRepository.GetImage(432), new EventHandler(CompileMenuClick));
+				cmSimple = new ContextMenuItem(SR.DbObject_CompileMenu, ServiceManager.ImageRepository.GetImage(ImageConstants.CompileIndex), new EventHandler(CompileMenuClick));
 				cmSimple.Enabled = isDebugMode;
 				cm.MenuItems.Add(cmSimple);
 			}
@@ -104,7 +104,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				// previous one down, so the final order is privileges, step-into, compile.
 				indexItem = menuItems.Count - 2;
 
-				cmSimple = new ContextMenuItem(OracleSR.OracleObject_CompileDebugMenu, ServiceManager.ImageRepository.GetImage(433), new EventHandler(CompileDebugMenuClick));
+				cmSimple = new ContextMenuItem(OracleSR.OracleObject_CompileDebugMenu, ServiceManager.ImageRepository.GetImage(ImageConstants.CompileDebugIndex), new EventHandler(CompileDebugMenuClick));
 				cmSimple.Enabled = isDebugMode;
 				cm.MenuItems.Add(cmSimple);
 				cmSimple = new ContextMenuItem(OracleSR.CompileDependents, EventHandler);

@@ -48,7 +48,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				// Only a status of exactly INVALID shows the overlay; an empty or other status
 				// shows none.
 				if ( (NodeObject as IOracleObject).Status == "INVALID")
-					overlayIndex = 215;
+					overlayIndex = ImageConstants.WarningIndex;
 				else 
 					overlayIndex = -1;
 				return overlayIndex; 

@@ -59,7 +59,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				// Only the exact status "INVALID" shows the error overlay. Any other status,
 				// including null, shows none.
 				if((NodeObject as IOracleObject).Status == "INVALID")
-					overlayIndex = 215; // сompile_error
+					overlayIndex = ImageConstants.WarningIndex;
 				else
 					overlayIndex = -1;
 		
@@ -89,8 +89,8 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			Boolean isDebugMode = !ServiceManager.IsServiceLoaded(typeof(IDebuggerService)) || !ServiceManager.Debugger.HasDebugSession;
 
 			ContextMenuItem cm = new ContextMenuItem(SR.DbObject_CompileMenu, true, null);
-			cm.MenuItems.Add(new ContextMenuItem(SR.DbObject_CompileMenu, ServiceManager.ImageRepository.GetImage(432), new EventHandler(SimpleMenuClick)) { Enabled = isDebugMode });
-			cm.MenuItems.Add(new ContextMenuItem(SR.DbObject_CompileDebugMenu, ServiceManager.ImageRepository.GetImage(433), new EventHandler(CompileDebugMenuClick)) { Enabled = isDebugMode });
+			cm.MenuItems.Add(new ContextMenuItem(SR.DbObject_CompileMenu, ServiceManager.ImageRepository.GetImage(ImageConstants.CompileIndex), new EventHandler(SimpleMenuClick)) { Enabled = isDebugMode });
+			cm.MenuItems.Add(new ContextMenuItem(SR.DbObject_CompileDebugMenu, ServiceManager.ImageRepository.GetImage(ImageConstants.CompileDebugIndex), new EventHandler(CompileDebugMenuClick)) { Enabled = isDebugMode });
 			cm.MenuItems.Add(new ContextMenuItem(OracleSR.CompileDependencies, Handler) { Enabled = isDebugMode });
 
 			menuItems.Insert(indexItem, cm);

@@ -9,7 +9,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		public OracleXmlTableNode(IContainerObject parent)
 			: base(parent)
 		{
-			this.iconIndex = 25;
+			this.iconIndex = ImageConstants.XmlTableIndex;
 		}
 	}
 }
