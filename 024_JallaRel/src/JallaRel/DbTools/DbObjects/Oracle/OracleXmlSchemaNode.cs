@@ -71,11 +71,11 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		public override void GetContextMenuItems(IList menuItems)
 		{
 			base.GetContextMenuItems (menuItems);
-			int num = menuItems.Add(new ContextMenuItem(OracleSR.ViewXmlSchema, new EventHandler(ViewXmlSchema)));
+			int viewIndex = menuItems.Add(new ContextMenuItem(OracleSR.ViewXmlSchema, new EventHandler(ViewXmlSchema)));
 			// The new item must not start a separator group of its own when it follows an existing
 			// item.
-			if (num > 0)
-				(menuItems[num - 1] as ContextMenuItem).BeginGroup = false;
+			if (viewIndex > 0)
+				(menuItems[viewIndex - 1] as ContextMenuItem).BeginGroup = false;
 		}
 
 		public override bool OnDoubleClick()
