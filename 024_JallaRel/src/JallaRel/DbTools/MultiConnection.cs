@@ -153,8 +153,7 @@ namespace JallaRel.DbTools
 						}
 						else
 						{
-							IDbConnection conn1 = GetActiveConnection();
-							conn1.Open();
+							GetActiveConnection().Open();
 						}
 					}
 					catch(InvalidOperationException ex)
