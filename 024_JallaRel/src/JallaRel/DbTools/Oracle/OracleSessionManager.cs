@@ -72,7 +72,7 @@ namespace JallaRel.DbTools.Oracle
 
 		#region Values
 
-		private StringBuilder guidBuilder = new StringBuilder(16);
+		private StringBuilder textBuilder = new StringBuilder(16);
 		private StringCollection hashValues = new StringCollection();
 
 		private Image image;
@@ -246,15 +246,15 @@ namespace JallaRel.DbTools.Oracle
 						// Every batch but the last takes exactly maxCount values; the last takes
 						// whatever is left, including the remainder.
 						int batchSize = (i + 1 < batchCount) ? maxCount : (hashValues.Count - maxCount * i);
-						guidBuilder.Length = 0;
+						textBuilder.Length = 0;
 						for (int j = 0; j < batchSize; j++)
 						{
-							guidBuilder.Append(hashValues[i * maxCount + j]);
+							textBuilder.Append(hashValues[i * maxCount + j]);
 							if (j < batchSize - 1)
-								guidBuilder.Append(",");
+								textBuilder.Append(",");
 						}
 
-						string ids = guidBuilder.ToString();
+						string ids = textBuilder.ToString();
 						// The two text queries differ only in the GROUP BY, which is used for
 						// server versions below 81741.
 						cmdText = string.Format((ConnectionSupport.ServerVersionNumber < 81741) ?
@@ -268,7 +268,7 @@ namespace JallaRel.DbTools.Oracle
 							"ORDER BY hash_value, piece", ids);
 						using (IDataReader cursor = ExecuteReader(cmdText))
 						{
-							guidBuilder.Length = 0;
+							textBuilder.Length = 0;
 							var read = cursor.Read();
 							bool firstIteration = true;
 							decimal currentHashValue = -1;
@@ -292,7 +292,7 @@ namespace JallaRel.DbTools.Oracle
 									}
 									else
 									{
-										guidBuilder.Append(cursor.GetString(1));
+										textBuilder.Append(cursor.GetString(1));
 										read = cursor.Read();
 										if (read)
 											currentPiece = cursor.GetDecimal(0);
@@ -302,12 +302,12 @@ namespace JallaRel.DbTools.Oracle
 								// Keys are the decimal hash values read from the reader, so the
 								// lookup below only matches when the cursor table's hash column
 								// boxes to an equal decimal.
-								ht[currentHashValue] = guidBuilder.ToString().TrimEnd(' ', '\0');
+								ht[currentHashValue] = textBuilder.ToString().TrimEnd(' ', '\0');
 								// currentPiece already holds the hash of the row that broke the
 								// inner loop, so that row becomes the first piece of the next
 								// group without being read twice.
 								currentHashValue = currentPiece;
-								guidBuilder.Length = 0;
+								textBuilder.Length = 0;
 							}
 						}
 					}
@@ -954,14 +954,14 @@ namespace JallaRel.DbTools.Oracle
 		{
 			if (e.CellValue is Byte[])
 			{
-				guidBuilder.Length = 0;
+				textBuilder.Length = 0;
 				byte[] values = e.CellValue as byte[];
 				if (values != null)
 					foreach (byte value in values)
 					{
-						guidBuilder.Append(string.Format("{0,-3:X}", value));
+						textBuilder.Append(string.Format("{0,-3:X}", value));
 					}
-				e.DisplayText = guidBuilder.ToString();
+				e.DisplayText = textBuilder.ToString();
 			}
 		}
 
