@@ -14,12 +14,8 @@ internal class OracleOptionGroup : OptionGroup
     public const string OracleDataProvider = "ODP.NET";
     public const string OleDbDataProvider = "OLE DB Data Provider";
 
-    /// <summary>
-    /// The DefaultValue attribute repeats OraDirect literally and must be kept equal to that
-    /// constant.
-    /// </summary>
     [Persistent()]
-    [DefaultValue("OraDirect .NET")]
+    [DefaultValue(OraDirect)]
     [TypeConverter(typeof(JallaRel.DbTools.Oracle.ProviderNameConverter))]
     public string CurrentProvider = OraDirect;
 
