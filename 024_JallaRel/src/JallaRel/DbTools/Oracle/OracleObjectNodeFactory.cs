@@ -27,7 +27,7 @@ namespace JallaRel.DbTools.Oracle
         {
             // This is null when the object does not implement IContainerObject, and the
             // container-based nodes below then receive null.
-            IContainerObject iContainer = (dbObject is IContainerObject) ? (dbObject as IContainerObject) : null;
+            IContainerObject iContainer = dbObject as IContainerObject;
 
             if (dbObject == null)
 #if PROVIDER_PARTS // the root node stands on OracleDataConnectionSupport, which is not built
