@@ -50,7 +50,7 @@ namespace JallaRel.DbTools.Security.Oracle
 			// and with no Columns collection the result is null.
 			if (nodeObject is DbTable || nodeObject is DbView)
 			{
-				DbObjectCollection colCol = null;
+				DbObjectCollection columns = null;
 				foreach (object obj in children)
 				{
 					if (obj is DbObjectCollection)
@@ -59,15 +59,15 @@ namespace JallaRel.DbTools.Security.Oracle
 						// The Columns collection is found by its localized display name.
 						if (col.Name.Equals(GlossaryRes.Columns))
 						{
-							colCol = col;
+							columns = col;
 							break;
 						}
 					}
 				}
 
 				children = null;
-				if (colCol != null)
-					children = CreateChildren(colCol, force, asyncOperation);
+				if (columns != null)
+					children = CreateChildren(columns, force, asyncOperation);
 
 			}
 
