@@ -99,16 +99,16 @@ namespace JallaRel.DbTools.Oracle
         /// </summary>
         protected override string GetLocalizedDescription(string resourceName)
         {
-            var res = new global::System.Resources.ResourceManager(typeof(global::WizardText));
+            var wizardText = new global::System.Resources.ResourceManager(typeof(global::WizardText));
 
-            string des = res.GetString(resourceName, ServiceManager.CultureInfo);
+            string description = wizardText.GetString(resourceName, ServiceManager.CultureInfo);
 
-            if (des == null)
+            if (description == null)
             {
-                des = base.GetLocalizedDescription(resourceName);
+                description = base.GetLocalizedDescription(resourceName);
             }
 
-            return des;
+            return description;
         }
         #endregion
         #region defaults setting
