@@ -107,10 +107,10 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				cmSimple = new ContextMenuItem(OracleSR.OracleObject_CompileDebugMenu, ServiceManager.ImageRepository.GetImage(ImageConstants.CompileDebugIndex), new EventHandler(CompileDebugMenuClick));
 				cmSimple.Enabled = isDebugMode;
 				cm.MenuItems.Add(cmSimple);
-				cmSimple = new ContextMenuItem(OracleSR.CompileDependents, EventHandler);
+				cmSimple = new ContextMenuItem(OracleSR.CompileDependents, CompileDependentsClick);
 				cmSimple.Enabled = isDebugMode;
 				cm.MenuItems.Add(cmSimple);
-				cmSimple = new ContextMenuItem(OracleSR.CompileDependencies, Handler);
+				cmSimple = new ContextMenuItem(OracleSR.CompileDependencies, CompileDependenciesClick);
 				cmSimple.Enabled = isDebugMode;
 				cm.MenuItems.Add(cmSimple);
 				
@@ -126,9 +126,9 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				indexItem = menuItems.Count - 1;
 				(menuItems[indexItem] as ContextMenuItem).Enabled = (OracleProcedure.Package.BodyName != null) && (OracleProcedure.Package.BodyName != string.Empty);
 				menuItems.Insert(indexItem, simpleItem);
-				cmSimple = new ContextMenuItem(OracleSR.ProcedureOpenDefinition, OrclPackageProcedureClick) { Enabled = (OracleProcedure.Package.BodyName != null) && (OracleProcedure.Package.BodyName != string.Empty) };
+				cmSimple = new ContextMenuItem(OracleSR.ProcedureOpenDefinition, OpenDefinitionClick) { Enabled = (OracleProcedure.Package.BodyName != null) && (OracleProcedure.Package.BodyName != string.Empty) };
 				menuItems.Add(cmSimple);
-				menuItems.Add(new ContextMenuItem(OracleSR.ProcedureOpenDeclaration, OrclPackageProcedureClick1));
+				menuItems.Add(new ContextMenuItem(OracleSR.ProcedureOpenDeclaration, OpenDeclarationClick));
 			}
 		}
 
@@ -138,9 +138,9 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             {
                 // Opens the body when the package has one, otherwise the specification.
                 if (OracleProcedure.Package.BodyName != null && OracleProcedure.Package.BodyName != "")
-                    OrclPackageProcedureClick(null, null);
+                    OpenDefinitionClick(null, null);
                 else 
-                    OrclPackageProcedureClick1(null, null);
+                    OpenDeclarationClick(null, null);
             }
             else 
                 base.EditObject();
@@ -218,12 +218,12 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             return true;
         }
 
-		void OrclPackageProcedureClick(Object sender, EventArgs args)
+		void OpenDefinitionClick(Object sender, EventArgs args)
 		{
             GoToPackageBody(OracleProcedure);
 		}
 
-		void OrclPackageProcedureClick1(Object sender, EventArgs args)
+		void OpenDeclarationClick(Object sender, EventArgs args)
 		{
             GoToPackageHead(OracleProcedure);
 		}
@@ -243,13 +243,13 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			OracleSourceObjectNode.Compile(this, OracleProcedure.TypeName, true); 
 		}
 
-		void Handler(Object sender, EventArgs args)
+		void CompileDependenciesClick(Object sender, EventArgs args)
 		{
 			DbObject dbObject = NodeObject as DbObject;
 			OracleSourceObjectNode.CompileDependencies(dbObject, false);
 		}
 
-		void EventHandler(Object sender, EventArgs args)
+		void CompileDependentsClick(Object sender, EventArgs args)
 		{
 			DbObject dbObject = NodeObject as DbObject;
 			OracleSourceObjectNode.CompileDependencies(dbObject, true);
