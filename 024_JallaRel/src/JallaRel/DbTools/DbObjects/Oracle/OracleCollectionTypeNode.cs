@@ -78,15 +78,15 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			menuItems.Add(new ContextMenuItem(SR.Privileges, ServiceManager.ImageRepository.GetImage(305), new EventHandler(DbSecurityNode.GrantManagerClick)));
 
 			ContextMenuItem cm = new ContextMenuItem(SR.DbObject_CompileMenu, true, null);
-			cm.MenuItems.Add(new ContextMenuItem(SR.DbObject_CompileMenu, ServiceManager.ImageRepository.GetImage(ImageConstants.CompileIndex), new EventHandler(SimpleMenuClick)));
-			cm.MenuItems.Add(new ContextMenuItem(OracleSR.CompileDependents, EventHandler));
-			cm.MenuItems.Add(new ContextMenuItem(OracleSR.CompileDependencies, Handler));
+			cm.MenuItems.Add(new ContextMenuItem(SR.DbObject_CompileMenu, ServiceManager.ImageRepository.GetImage(ImageConstants.CompileIndex), new EventHandler(CompileMenuClick)));
+			cm.MenuItems.Add(new ContextMenuItem(OracleSR.CompileDependents, CompileDependentsClick));
+			cm.MenuItems.Add(new ContextMenuItem(OracleSR.CompileDependencies, CompileDependenciesClick));
 			menuItems.Add(cm);
 
-			ContextMenuItem deftItem = new ContextMenuItem(OracleSR.OracleCollectionType_EditType, new EventHandler(DoubleClickEdit));
+			ContextMenuItem editItem = new ContextMenuItem(OracleSR.OracleCollectionType_EditType, new EventHandler(DoubleClickEdit));
 			// The edit item is the menu default and matches the double-click action.
-			deftItem.DefaultItem = true;
-			menuItems.Add(deftItem);
+			editItem.DefaultItem = true;
+			menuItems.Add(editItem);
 		}
 
 		public override void OnDelete()
@@ -110,18 +110,18 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			EditObject();
 		}
 		
-		void SimpleMenuClick(Object sender, EventArgs args)
+		void CompileMenuClick(Object sender, EventArgs args)
 		{
 			OracleSourceObjectNode.Compile(this, "TYPE", false); 
 		}
 
-		void Handler(Object sender, EventArgs args)
+		void CompileDependenciesClick(Object sender, EventArgs args)
 		{
 			DbObject dbObject = NodeObject as DbObject;
 			OracleSourceObjectNode.CompileDependencies(dbObject, false);
 		}
 
-		void EventHandler(Object sender, EventArgs args)
+		void CompileDependentsClick(Object sender, EventArgs args)
 		{
 			DbObject dbObject = NodeObject as DbObject;
 			OracleSourceObjectNode.CompileDependencies(dbObject, true);

@@ -89,9 +89,9 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			Boolean isDebugMode = !ServiceManager.IsServiceLoaded(typeof(IDebuggerService)) || !ServiceManager.Debugger.HasDebugSession;
 
 			ContextMenuItem cm = new ContextMenuItem(SR.DbObject_CompileMenu, true, null);
-			cm.MenuItems.Add(new ContextMenuItem(SR.DbObject_CompileMenu, ServiceManager.ImageRepository.GetImage(ImageConstants.CompileIndex), new EventHandler(SimpleMenuClick)) { Enabled = isDebugMode });
+			cm.MenuItems.Add(new ContextMenuItem(SR.DbObject_CompileMenu, ServiceManager.ImageRepository.GetImage(ImageConstants.CompileIndex), new EventHandler(CompileMenuClick)) { Enabled = isDebugMode });
 			cm.MenuItems.Add(new ContextMenuItem(SR.DbObject_CompileDebugMenu, ServiceManager.ImageRepository.GetImage(ImageConstants.CompileDebugIndex), new EventHandler(CompileDebugMenuClick)) { Enabled = isDebugMode });
-			cm.MenuItems.Add(new ContextMenuItem(OracleSR.CompileDependencies, Handler) { Enabled = isDebugMode });
+			cm.MenuItems.Add(new ContextMenuItem(OracleSR.CompileDependencies, CompileDependenciesClick) { Enabled = isDebugMode });
 
 			menuItems.Insert(indexItem, cm);
 		}
@@ -127,7 +127,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			}
 		}
 
-		void SimpleMenuClick(Object sender, EventArgs args)
+		void CompileMenuClick(Object sender, EventArgs args)
 		{
 			OracleSourceObjectNode.Compile(this, "Trigger", false); 
 		}
@@ -137,13 +137,13 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			OracleSourceObjectNode.Compile(this, "Trigger", true); 
 		}
 
-		void Handler(Object sender, EventArgs args)
+		void CompileDependenciesClick(Object sender, EventArgs args)
 		{
 			DbObject dbObject = NodeObject as DbObject;
 			OracleSourceObjectNode.CompileDependencies(dbObject, false);
 		}
 
-		void EventHandler(Object sender, EventArgs args)
+		void CompileDependentsClick(Object sender, EventArgs args)
 		{
 			DbObject dbObject = NodeObject as DbObject;
 			OracleSourceObjectNode.CompileDependencies(dbObject, true);
