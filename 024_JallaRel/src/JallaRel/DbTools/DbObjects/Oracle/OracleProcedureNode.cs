@@ -82,7 +82,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 			Boolean isDebugMode = !ServiceManager.IsServiceLoaded(typeof(IDebuggerService)) || !ServiceManager.Debugger.HasDebugSession;
 
-			ContextMenuItem simpleItem = new ContextMenuItem(SR.DebugStepIntoCmdText, ServiceManager.ImageRepository.GetImage(1506), new EventHandler(SimpleMenuClick));
+			ContextMenuItem stepIntoItem = new ContextMenuItem(SR.DebugStepIntoCmdText, ServiceManager.ImageRepository.GetImage(1506), new EventHandler(StepIntoClick));
 			ContextMenuItem cm = new ContextMenuItem(SR.DbObject_CompileMenu);
 
 			ContextMenuItem cmSimple;
@@ -95,7 +95,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
             // Step-into needs a valid object, no active debug session, and, for package members, a
             // package body.
-            simpleItem.Enabled = OracleProcedure.Status.Equals("VALID") && isDebugMode && (OracleProcedure.Package == null || OracleProcedure.Package.Body != null);
+            stepIntoItem.Enabled = OracleProcedure.Status.Equals("VALID") && isDebugMode && (OracleProcedure.Package == null || OracleProcedure.Package.Body != null);
             
             Int32 indexItem;
 			if(OracleProcedure.Package == null)
@@ -115,7 +115,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				cm.MenuItems.Add(cmSimple);
 				
 				menuItems.Insert(indexItem, cm);
-				menuItems.Insert(indexItem, simpleItem);
+				menuItems.Insert(indexItem, stepIntoItem);
 				menuItems.Insert(indexItem, new ContextMenuItem(SR.Privileges, ServiceManager.ImageRepository.GetImage(305), DbSecurityNode.GrantManagerClick));
 			}
 			else
@@ -125,7 +125,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				menuItems.RemoveAt(menuItems.Count - 1);
 				indexItem = menuItems.Count - 1;
 				(menuItems[indexItem] as ContextMenuItem).Enabled = (OracleProcedure.Package.BodyName != null) && (OracleProcedure.Package.BodyName != string.Empty);
-				menuItems.Insert(indexItem, simpleItem);
+				menuItems.Insert(indexItem, stepIntoItem);
 				cmSimple = new ContextMenuItem(OracleSR.ProcedureOpenDefinition, OpenDefinitionClick) { Enabled = (OracleProcedure.Package.BodyName != null) && (OracleProcedure.Package.BodyName != string.Empty) };
 				menuItems.Add(cmSimple);
 				menuItems.Add(new ContextMenuItem(OracleSR.ProcedureOpenDeclaration, OpenDeclarationClick));
@@ -228,7 +228,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             GoToPackageHead(OracleProcedure);
 		}
 				
-		void SimpleMenuClick(Object sender, EventArgs args)
+		void StepIntoClick(Object sender, EventArgs args)
 		{
 			OracleSourceObjectNode.Debug(OracleProcedure);
 		}
