@@ -33,7 +33,7 @@ namespace JallaRel.DbTools.Oracle
 		/// Failed Oracle logins allowed before the dialog gives up: starting at 3, the third
 		/// failure sets Cancel.
 		/// </summary>
-		private int _connectWarning = 3;
+		private int _triesCount = 3;
 		private OracleConnectionStringBuilder _connectionStringBuilder = new OracleConnectionStringBuilder();
 		private string _connectionString;
 
@@ -270,8 +270,8 @@ namespace JallaRel.DbTools.Oracle
 				{
 					// The dialog is closed after the allowed number of failures, but the error is
 					// still shown below.
-					_connectWarning--;
-					if (_connectWarning == 0)
+					_triesCount--;
+					if (_triesCount == 0)
 						DialogResult = DialogResult.Cancel;
 					// Moves focus to the field that the Oracle error code points at, so the user
 					// can correct it and press Connect again.
