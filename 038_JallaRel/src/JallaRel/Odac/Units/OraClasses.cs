@@ -396,24 +396,24 @@ namespace JallaRel.Odac.Units
                 // Reverse4 and Reverse2 give big-endian bytes, and BitConverter reads them in host
                 // order. On a little-endian host this swaps the byte order of each field before it
                 // is printed as hex.
-                int value = BitConverter.ToInt32(OraClasses.Reverse4(RowIdPtr.ridblocknum), 0);
-                int value2 = (int)BitConverter.ToInt16(OraClasses.Reverse2(RowIdPtr.ridslotnum), 0);
-                int value3 = (int)BitConverter.ToInt16(OraClasses.Reverse2(RowIdPtr.ridfilenum), 0);
-                result = SysUtils.IntToHex(value, 8) + "." + SysUtils.IntToHex(value2, 4) + "." + SysUtils.IntToHex(value3, 4);
+                int blockNum = BitConverter.ToInt32(OraClasses.Reverse4(RowIdPtr.ridblocknum), 0);
+                int slotNum = BitConverter.ToInt16(OraClasses.Reverse2(RowIdPtr.ridslotnum), 0);
+                int fileNum = BitConverter.ToInt16(OraClasses.Reverse2(RowIdPtr.ridfilenum), 0);
+                result = SysUtils.IntToHex(blockNum, 8) + "." + SysUtils.IntToHex(slotNum, 4) + "." + SysUtils.IntToHex(fileNum, 4);
             }
             else
             {
-                byte[] array = new byte[4];
+                byte[] bytes = new byte[4];
                 // In the extended form the bytes are encoded exactly as stored, with no
                 // reordering.
-                Marshal.Copy((IntPtr)((int)(IntPtr)RowIdPtr + 1), array, 0, 4);
-                result = OraClasses.BytesTo64BaseString(array, 4, -4);
-                Marshal.Copy((IntPtr)((int)(IntPtr)RowIdPtr + 5), array, 0, 2);
-                result += OraClasses.BytesTo64BaseString(array, 2, -2);
-                Marshal.Copy((IntPtr)((int)(IntPtr)RowIdPtr + 7), array, 0, 4);
-                result += OraClasses.BytesTo64BaseString(array, 4, -4);
-                Marshal.Copy((IntPtr)((int)(IntPtr)RowIdPtr + 11), array, 0, 2);
-                result += OraClasses.BytesTo64BaseString(array, 2, -2);
+                Marshal.Copy((IntPtr)((int)(IntPtr)RowIdPtr + 1), bytes, 0, 4);
+                result = OraClasses.BytesTo64BaseString(bytes, 4, -4);
+                Marshal.Copy((IntPtr)((int)(IntPtr)RowIdPtr + 5), bytes, 0, 2);
+                result += OraClasses.BytesTo64BaseString(bytes, 2, -2);
+                Marshal.Copy((IntPtr)((int)(IntPtr)RowIdPtr + 7), bytes, 0, 4);
+                result += OraClasses.BytesTo64BaseString(bytes, 4, -4);
+                Marshal.Copy((IntPtr)((int)(IntPtr)RowIdPtr + 11), bytes, 0, 2);
+                result += OraClasses.BytesTo64BaseString(bytes, 2, -2);
             }
             return result;
         }
@@ -424,9 +424,9 @@ namespace JallaRel.Odac.Units
         internal static string URowIdToString(PRowid81 RowIdPtr, int Length)
         {
             int size = Length - 1;
-            byte[] array = new byte[size < 0 ? 0 : size];
-            Marshal.Copy((IntPtr)((int)(IntPtr)RowIdPtr + 1), array, 0, Length - 1);
-            return "*" + OraClasses.BytesTo64BaseString(array, Length - 1, 0);
+            byte[] bytes = new byte[size < 0 ? 0 : size];
+            Marshal.Copy((IntPtr)((int)(IntPtr)RowIdPtr + 1), bytes, 0, Length - 1);
+            return "*" + OraClasses.BytesTo64BaseString(bytes, Length - 1, 0);
         }
         /// <summary>
         /// Reads the 7-byte Oracle DATE: century+100, year-in-century+100, month, day, hour+1,
@@ -434,12 +434,12 @@ namespace JallaRel.Odac.Units
         /// </summary>
         public static TDateTime OraDateToDateTime(IntPtr Buf)
         {
-            byte[] array = new byte[7];
-            Marshal.Copy(Buf, array, 0, 7);
+            byte[] dateBytes = new byte[7];
+            Marshal.Copy(Buf, dateBytes, 0, 7);
             // Abs folds a negative (BC) year into a positive one, since EncodeDate accepts only
             // positive years.
-            TDateTime date = SysUtils.EncodeDate((ushort)System.Math.Abs(((int)array[0] - 100) * 100 + (int)array[1] - 100), (ushort)array[2], (ushort)array[3]);
-            TDateTime time = SysUtils.EncodeTime((ushort)((int)array[4] - 1), (ushort)((int)array[5] - 1), (ushort)((int)array[6] - 1), (ushort)0);
+            TDateTime date = SysUtils.EncodeDate((ushort)System.Math.Abs((dateBytes[0] - 100) * 100 + dateBytes[1] - 100), (ushort)dateBytes[2], (ushort)dateBytes[3]);
+            TDateTime time = SysUtils.EncodeTime((ushort)(dateBytes[4] - 1), (ushort)(dateBytes[5] - 1), (ushort)(dateBytes[6] - 1), (ushort)0);
             TDateTime result;
             // A TDateTime before day 0 counts its time fraction forward within the day (-1.25 is
             // 06:00 on day -1). Combining it with a time therefore means subtracting.
@@ -470,20 +470,20 @@ namespace JallaRel.Odac.Units
         public static void DateTimeToOraDate(TDateTime DateTime, IntPtr Buf)
         {
             ushort year = 0, month = 0, day = 0, hour = 0, minute = 0, second = 0, msec = 0;
-            byte[] array = new byte[8];
+            byte[] dateBytes = new byte[8];
             SysUtils.DecodeDate(DateTime, out year, out month, out day);
             SysUtils.DecodeTime(DateTime, out hour, out minute, out second, out msec);
             // e.g. year 2005 -> 120 (20 + 100) and 105 (5 + 100).
-            array[0] = (byte)(year / 100u + 100u);
-            array[1] = (byte)(year % 100u + 100u);
-            array[2] = (byte)month;
-            array[3] = (byte)day;
+            dateBytes[0] = (byte)(year / 100u + 100u);
+            dateBytes[1] = (byte)(year % 100u + 100u);
+            dateBytes[2] = (byte)month;
+            dateBytes[3] = (byte)day;
             // Hour, minute and second are stored plus one, the same offsets OraDateToDateTime
             // removes.
-            array[4] = (byte)(hour + 1);
-            array[5] = (byte)(minute + 1);
-            array[6] = (byte)(second + 1);
-            Marshal.Copy(array, 0, Buf, 7);
+            dateBytes[4] = (byte)(hour + 1);
+            dateBytes[5] = (byte)(minute + 1);
+            dateBytes[6] = (byte)(second + 1);
+            Marshal.Copy(dateBytes, 0, Buf, 7);
         }
         public static void MSecsToOraDate(double MSecs, IntPtr Buf)
         {
@@ -543,7 +543,7 @@ namespace JallaRel.Odac.Units
         /// </summary>
         public static int GetTablesInfo(string SQL, TCRTablesInfo TablesInfo)
         {
-            int num = 0;
+            int count = 0;
             // Clear runs before BeginUpdate, so the list is emptied even if parsing fails later.
             TablesInfo.Clear();
             TOraParser parser = new TOraParser(SQL);
@@ -656,7 +656,7 @@ namespace JallaRel.Odac.Units
                                 TCRTableInfo tableInfo = TablesInfo.Add();
                                 tableInfo.TableName = TOCITableInfo.cf.me.NormalizeName(tableName, false);
                                 tableInfo.TableAlias = TOCITableInfo.cf.me.NormalizeName(alias, false);
-                                num++;
+                                count++;
                                 continue;
                             }
                             // The parenthesized block is skipped with its own depth count. The
@@ -701,7 +701,7 @@ namespace JallaRel.Odac.Units
                 TablesInfo.EndUpdate();
                 parser.Free();
             }
-            return num;
+            return count;
         }
         /// <summary>
         /// Splits "p,s" into precision and scale, e.g. "14,4" -&gt; 14 and 4, and " 10 " -&gt; 10
@@ -709,11 +709,11 @@ namespace JallaRel.Odac.Units
         /// </summary>
         internal static void GetPrecAndScale([In] string Value, ref int Precision, ref int Scale)
         {
-            int num = DelphiSystem.Pos(",", Value);
-            if (num > 0)
+            int commaPos = DelphiSystem.Pos(",", Value);
+            if (commaPos > 0)
             {
-                Precision = SysUtils.StrToInt(SysUtils.Trim(DelphiSystem.__n96faef23f3f411bd0cf79c45(Value, 1, num - 1)));
-                Scale = SysUtils.StrToInt(SysUtils.Trim(DelphiSystem.__n96faef23f3f411bd0cf79c45(Value, num + 1, (Value?.Length ?? 0) - num)));
+                Precision = SysUtils.StrToInt(SysUtils.Trim(DelphiSystem.__n96faef23f3f411bd0cf79c45(Value, 1, commaPos - 1)));
+                Scale = SysUtils.StrToInt(SysUtils.Trim(DelphiSystem.__n96faef23f3f411bd0cf79c45(Value, commaPos + 1, (Value?.Length ?? 0) - commaPos)));
                 return;
             }
             Precision = SysUtils.StrToInt(SysUtils.Trim(Value));
@@ -746,9 +746,9 @@ namespace JallaRel.Odac.Units
             // the result is always 0.
             if (connection.FOnFailover != null)
             {
-                bool flag = false;
-                connection.FOnFailover(fo_event, fo_type, ref flag);
-                if (flag)
+                bool retry = false;
+                connection.FOnFailover(fo_event, fo_type, ref retry);
+                if (retry)
                 {
                     result = 25410;
                 }
@@ -1083,9 +1083,9 @@ namespace JallaRel.Odac.Units
         internal static string GetLocaleStr(int Locale, int LocaleType, [In] string Default)
         {
             StringBuilder stringBuilder = new StringBuilder(1024);
-            int num = Windows.GetLocaleInfo((uint)Locale, (uint)LocaleType, stringBuilder, stringBuilder.Capacity);
+            int length = Windows.GetLocaleInfo((uint)Locale, (uint)LocaleType, stringBuilder, stringBuilder.Capacity);
             string result;
-            if (num > 0)
+            if (length > 0)
             {
                 result = stringBuilder.ToString();
             }
@@ -1108,12 +1108,12 @@ namespace JallaRel.Odac.Units
         /// </summary>
         public static string QuotedOCIName(string Name)
         {
-            int num = DelphiSystem.Pos(".", Name);
+            int dotPos = DelphiSystem.Pos(".", Name);
             string result;
-            if (num > 0)
+            if (dotPos > 0)
             {
-                string text = DelphiSystem.__n96faef23f3f411bd0cf79c45(Name, 1, num - 1);
-                result = string.Concat("\"", text, "\".", OraClasses.QuotedOCIName(DelphiSystem.__n96faef23f3f411bd0cf79c45(Name, num + 1, Name?.Length ?? 0)));
+                string firstPart = DelphiSystem.__n96faef23f3f411bd0cf79c45(Name, 1, dotPos - 1);
+                result = string.Concat("\"", firstPart, "\".", OraClasses.QuotedOCIName(DelphiSystem.__n96faef23f3f411bd0cf79c45(Name, dotPos + 1, Name?.Length ?? 0)));
             }
             else
             {
@@ -1134,16 +1134,16 @@ namespace JallaRel.Odac.Units
         /// </summary>
         public static string QuotedSQLName(string Name)
         {
-            int num = DelphiSystem.Pos(".", Name);
+            int dotPos = DelphiSystem.Pos(".", Name);
             string result;
-            if (num > 0)
+            if (dotPos > 0)
             {
-                string text = SysUtils.Trim(DelphiSystem.__n96faef23f3f411bd0cf79c45(Name, 1, num - 1));
-                if (!OraClasses.IsQuoted(text))
+                string firstPart = SysUtils.Trim(DelphiSystem.__n96faef23f3f411bd0cf79c45(Name, 1, dotPos - 1));
+                if (!OraClasses.IsQuoted(firstPart))
                 {
-                    text = "\"" + MemUtils.AnsiUpperCase(text) + "\"";
+                    firstPart = "\"" + MemUtils.AnsiUpperCase(firstPart) + "\"";
                 }
-                result = text + "." + OraClasses.QuotedSQLName(DelphiSystem.__n96faef23f3f411bd0cf79c45(Name, num + 1, Name?.Length ?? 0));
+                result = firstPart + "." + OraClasses.QuotedSQLName(DelphiSystem.__n96faef23f3f411bd0cf79c45(Name, dotPos + 1, Name?.Length ?? 0));
             }
             else
             {
@@ -1332,7 +1332,7 @@ namespace JallaRel.Odac.Units
             Marshal.Copy(OraClasses.OCISubscriptionNotifyCode, 0, OraClasses.OCICallbackChangeNotifyPtr, 44);
             // Scratch space for marshaling a holder struct. Reading its first pointer gives the
             // delegate's native function pointer.
-            IntPtr intPtr = Marshal.AllocHGlobal(20);
+            IntPtr holderBuf = Marshal.AllocHGlobal(20);
             try
             {
                 CallbackDefineHolder defineHolder;
@@ -1340,35 +1340,35 @@ namespace JallaRel.Odac.Units
                 // The GC handle keeps the delegate alive. If it were collected, the native pointer
                 // written below would be left dangling.
                 OraClasses.HOCICallbackDefine = GCHandle.Alloc(defineHolder.Ptr, GCHandleType.Normal);
-                Marshal.StructureToPtr(defineHolder, intPtr, false);
+                Marshal.StructureToPtr(defineHolder, holderBuf, false);
                 // Offsets 37, 41, 25 and 29 are the patch slots in their code arrays and must move
                 // if those arrays change.
-                Marshal.WriteIntPtr(OraClasses.OCICallbackDefinePtr, 37, Marshal.ReadIntPtr(intPtr));
+                Marshal.WriteIntPtr(OraClasses.OCICallbackDefinePtr, 37, Marshal.ReadIntPtr(holderBuf));
                 CallbackInBindHolder inBindHolder;
                 inBindHolder.Ptr = new TOCICallbackInBind(OraClasses.OCICallbackInBind);
                 OraClasses.HOCICallbackInBind = GCHandle.Alloc(inBindHolder.Ptr, GCHandleType.Normal);
-                Marshal.StructureToPtr(inBindHolder, intPtr, false);
-                Marshal.WriteIntPtr(OraClasses.OCICallbackInBindPtr, 37, Marshal.ReadIntPtr(intPtr));
+                Marshal.StructureToPtr(inBindHolder, holderBuf, false);
+                Marshal.WriteIntPtr(OraClasses.OCICallbackInBindPtr, 37, Marshal.ReadIntPtr(holderBuf));
                 CallbackOutBindHolder outBindHolder;
                 outBindHolder.Ptr = new TOCICallbackOutBind(OraClasses.OCICallbackOutBind);
                 OraClasses.HOCICallbackOutBind = GCHandle.Alloc(outBindHolder.Ptr, GCHandleType.Normal);
-                Marshal.StructureToPtr(outBindHolder, intPtr, false);
-                Marshal.WriteIntPtr(OraClasses.OCICallbackOutBindPtr, 41, Marshal.ReadIntPtr(intPtr));
+                Marshal.StructureToPtr(outBindHolder, holderBuf, false);
+                Marshal.WriteIntPtr(OraClasses.OCICallbackOutBindPtr, 41, Marshal.ReadIntPtr(holderBuf));
                 CallbackFailoverHolder failoverHolder;
                 failoverHolder.Ptr = new TOCICallbackFailover(OraClasses.OCICallbackFailover);
                 OraClasses.HOCICallbackFailover = GCHandle.Alloc(failoverHolder.Ptr, GCHandleType.Normal);
-                Marshal.StructureToPtr(failoverHolder, intPtr, false);
-                Marshal.WriteIntPtr(OraClasses.OCICallbackFailoverPtr, 25, Marshal.ReadIntPtr(intPtr));
+                Marshal.StructureToPtr(failoverHolder, holderBuf, false);
+                Marshal.WriteIntPtr(OraClasses.OCICallbackFailoverPtr, 25, Marshal.ReadIntPtr(holderBuf));
                 ChangeNotifyHolder changeNotifyHolder;
                 changeNotifyHolder.Ptr = new TOCISubscriptionNotify(OraClasses.OCICallbackChangeNotify);
                 OraClasses.HOCICallbackChangeNotify = GCHandle.Alloc(changeNotifyHolder.Ptr, GCHandleType.Normal);
-                Marshal.StructureToPtr(changeNotifyHolder, intPtr, false);
-                Marshal.WriteIntPtr(OraClasses.OCICallbackChangeNotifyPtr, 29, Marshal.ReadIntPtr(intPtr));
+                Marshal.StructureToPtr(changeNotifyHolder, holderBuf, false);
+                Marshal.WriteIntPtr(OraClasses.OCICallbackChangeNotifyPtr, 29, Marshal.ReadIntPtr(holderBuf));
                 OraClasses.HWndProc = GCHandle.Alloc(OraClasses.WndClass.lpfnWndProc, GCHandleType.Normal);
             }
             finally
             {
-                Marshal.FreeHGlobal(intPtr);
+                Marshal.FreeHGlobal(holderBuf);
             }
         }
     }
