@@ -422,15 +422,15 @@ public partial class TOCIConnection : TCRConnection
 			{
 				ErrorCode = -1;
 			}
-			IntPtr intPtr = Marshal.AllocHGlobal(513);
+			IntPtr msgBuf = Marshal.AllocHGlobal(513);
 			try
 			{
-				OraCall.oerhms((IntPtr)LDA, (short)ErrorCode, intPtr, 512);
-				Msg = Marshal.PtrToStringAnsi(intPtr);
+				OraCall.oerhms((IntPtr)LDA, (short)ErrorCode, msgBuf, 512);
+				Msg = Marshal.PtrToStringAnsi(msgBuf);
 			}
 			finally
 			{
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(msgBuf);
 			}
 			ErrorCode = Math.Abs(ErrorCode);
 		}
@@ -602,14 +602,14 @@ public partial class TOCIConnection : TCRConnection
 			TOCIFoCbkStruct failoverCallback = default(TOCIFoCbkStruct);
 			failoverCallback.fo_ctx = MemUtils.AllocGCHandle(this, false);
 			failoverCallback.callback_function = OraClasses.OCICallbackFailoverPtr;
-			IntPtr intPtr = MemUtils.AllocGCHandle(failoverCallback, true);
+			IntPtr failoverHandle = MemUtils.AllocGCHandle(failoverCallback, true);
 			try
 			{
-				Check(OraCall.OCIAttrSet1(hServer, 8u, MemUtils.GetAddrOfPinnedObject(intPtr), 0u, 43u, hOCIError));
+				Check(OraCall.OCIAttrSet1(hServer, 8u, MemUtils.GetAddrOfPinnedObject(failoverHandle), 0u, 43u, hOCIError));
 			}
 			finally
 			{
-				MemUtils.FreeGCHandle(intPtr);
+				MemUtils.FreeGCHandle(failoverHandle);
 			}
 		}
 		// Only user-set NLS values are pushed to the new session, and they are pushed before
@@ -877,10 +877,10 @@ public partial class TOCIConnection : TCRConnection
 		}
 		CheckCommand();
 		FCommand.SetSQL("begin  :Result := SYS_CONTEXT ('USERENV', 'CURRENT_SCHEMA');end;");
-		TParamDesc obj = FCommand.Params[0];
-		obj.SetDataType(1);
-		obj.SetParamType(TParamDirection.pdOutput);
-		obj.SetSize(50);
+		TParamDesc resultParam = FCommand.Params[0];
+		resultParam.SetDataType(1);
+		resultParam.SetParamType(TParamDirection.pdOutput);
+		resultParam.SetSize(50);
 		FCommand.Execute(1);
 		return (string)FCommand.Params[0].GetValue();
 	}
@@ -939,12 +939,12 @@ public partial class TOCIConnection : TCRConnection
 			// A zero timeout makes this a non-blocking try-lock. 0 means the mutex was acquired,
 			// and 258 (WAIT_TIMEOUT) means another thread holds it, which is reported as
 			// ORA-03127.
-			uint num = Windows.WaitForSingleObject(hBusy, 0u);
-			if (num == 0)
+			uint waitResult = Windows.WaitForSingleObject(hBusy, 0u);
+			if (waitResult == Windows.WAIT_OBJECT_0)
 			{
 				return;
 			}
-			if (num == 258)
+			if (waitResult == Windows.WAIT_TIMEOUT)
 			{
 				throw new EOraError(-3127, "ORA-03127a", null);
 			}
@@ -956,14 +956,14 @@ public partial class TOCIConnection : TCRConnection
 	{
 		if (FThreadSafety)
 		{
-			uint num = Windows.WaitForSingleObject(hBusy, uint.MaxValue);
+			uint waitResult = Windows.WaitForSingleObject(hBusy, uint.MaxValue);
 			// 128 is WAIT_ABANDONED: the mutex is owned now even though its previous owner exited
 			// without releasing it, so it is treated as acquired.
-			if (num == 0 || num == 128)
+			if (waitResult == Windows.WAIT_OBJECT_0 || waitResult == 128)
 			{
 				return;
 			}
-			if (num == 258)
+			if (waitResult == Windows.WAIT_TIMEOUT)
 			{
 				throw new EOraError(-3127, "ORA-03127a", null);
 			}
@@ -1856,10 +1856,10 @@ public partial class TOCIConnection : TCRConnection
 
 	protected internal void SetClientIdentifier()
 	{
-		string text = SysUtils.TrimLeft(FClientIdentifier);
-		int num = ((text != null) ? text.Length : 0);
+		string identifier = SysUtils.TrimLeft(FClientIdentifier);
+		int length = ((identifier != null) ? identifier.Length : 0);
 		// A leading colon is rejected, checked after leading blanks are trimmed.
-		if (num > 0 && text[0] == ':')
+		if (length > 0 && identifier[0] == ':')
 		{
 			RaiseError(DelphiSystem.LoadResString(typeof(OraConsts), "JallaRel.Odac.OraConsts:SClientIdentifierFirstCharShouldNotBeColon"));
 		}
@@ -1869,17 +1869,14 @@ public partial class TOCIConnection : TCRConnection
 			FCommand.SetSQL("BEGIN DBMS_SESSION.SET_IDENTIFIER(:a); END;");
 			FCommand.Params[0].SetDataType(1);
 			FCommand.Params[0].SetParamType(TParamDirection.pdInput);
-			TParamDesc obj = FCommand.Params[0];
-			obj.SetSize((FClientIdentifier != null) ? FClientIdentifier.Length : 0);
+			FCommand.Params[0].SetSize((FClientIdentifier != null) ? FClientIdentifier.Length : 0);
 			FCommand.Params[0].Value = FClientIdentifier;
-			EOraError ex;
 			try
 			{
 				FCommand.Execute(1);
 			}
-			catch (EOraError ex2)
+			catch (EOraError ex)
 			{
-				ex = ex2;
 				// PLS-06550 here is reported with a GRANT hint, since the session may lack execute
 				// rights on DBMS_SESSION.
 				if (ex.ErrorCode == 6550)
