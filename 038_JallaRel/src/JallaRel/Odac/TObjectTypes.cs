@@ -49,7 +49,7 @@ namespace JallaRel.Odac
 		/// </summary>
 		public void ClearTypes(IntPtr SvcCtx, bool LeaveTypes)
 		{
-            TOraType obj;
+            TOraType oraType;
             int Last;
             int i;
             var list = LockList();
@@ -58,13 +58,13 @@ namespace JallaRel.Odac
                 Last = list.Count - 1;
                 for (i = 0; i <= Last; i++)
                 {
-                    obj = (TOraType) list[i];
-                    if (obj.FSvcCtx == SvcCtx)
+                    oraType = (TOraType) list[i];
+                    if (oraType.FSvcCtx == SvcCtx)
                     {
                         if (LeaveTypes)
-                            obj.FValid = false;
+                            oraType.FValid = false;
                         else
-                            obj.AddRef();
+                            oraType.AddRef();
                     }
                 }
 
@@ -76,9 +76,9 @@ namespace JallaRel.Odac
                 Last = list.Count - 1;
                 for (i = 0; i <= Last; i++)
                 {
-                    obj = (TOraType) list[i];
-                    if (obj.FSvcCtx == SvcCtx)
-                        obj.ClearAttributes();
+                    oraType = (TOraType) list[i];
+                    if (oraType.FSvcCtx == SvcCtx)
+                        oraType.ClearAttributes();
                 }
 
                 // The index is not advanced after Release, so Release is expected to remove the
@@ -86,9 +86,9 @@ namespace JallaRel.Odac
                 i = 0;
                 while (i < list.Count)
                 {
-                    obj = (TOraType) list[i];
-                    if (obj.FSvcCtx == SvcCtx)
-                        obj.Release();
+                    oraType = (TOraType) list[i];
+                    if (oraType.FSvcCtx == SvcCtx)
+                        oraType.Release();
                     else
                         i++;
                 }

@@ -1420,14 +1420,14 @@ public partial class TOraParamDesc : JallaRel.Dac.TParamDesc
 
   private static void FreeItems([System.Runtime.InteropServices.In()] TOraParamDesc Self)
   {
-    JallaRel.Dac.TSharedObject obj = default;
+    JallaRel.Dac.TSharedObject item = default;
     int j = default, jj;
     j = Borland.Vcl.Units.Variants.VarArrayHighBound(Self.FData, 1);
     for (jj = 1; jj <= j; jj++)
     {
-      obj = Borland.Vcl.VariantHelper.get_Items(Self.FData, new[] { jj }) as JallaRel.Dac.TSharedObject;
-      if (obj != null)
-        obj.Free();
+      item = Borland.Vcl.VariantHelper.get_Items(Self.FData, new[] { jj }) as JallaRel.Dac.TSharedObject;
+      if (item != null)
+        item.Free();
     }
 
     Self.FData = Borland.Vcl.Units.Variants.Unassigned();
