@@ -269,9 +269,8 @@ namespace JallaRel.Odac
 		public void OraError(ref int ErrorCode, bool UseCallback)
 		{
 			int Error;
-			EOraError E;
-			string text = null;
-			Error = OraCall.GetOraError(ErrorCode, ref text, OraCall.hOCIError);
+			string errorMsg = null;
+			Error = OraCall.GetOraError(ErrorCode, ref errorMsg, OraCall.hOCIError);
 			// Status 1 is treated as an error only when the Oracle error is 24344; other status-1
 			// results are ignored.
 			if ((ErrorCode != 1) || (Error == 24344))
@@ -282,11 +281,10 @@ namespace JallaRel.Odac
 					// The exception is thrown and caught here so the handler gets the actual
 					// instance. If the handler sets Handled to false, a silent Abort is raised in
 					// place of the error.
-					throw new EOraError(ErrorCode, text, null);
+					throw new EOraError(ErrorCode, errorMsg, null);
 				}
-				catch (EOraError tempException)
+				catch (EOraError E)
 				{
-					E = tempException;
 					var Handled = true;
 					if (UseCallback && FOnError != null)
 						FOnError.Invoke(E, ref Handled);

@@ -258,11 +258,11 @@ namespace JallaRel.Odac
 
             if (FTable.ItemType == 15)
             {
-                int num = 1;
+                int exists = 1;
 
                 // The collection holds its own copy of the appended element, so the object is
                 // rebound to that copy and later edits reach the collection.
-                OraCall.OCICollGetElem.Invoke(FTable.FOCIEnv, OraCall.hOCIError, FTable.Instance, LastIndex, ref num, ref Value, ref Value2);
+                OraCall.OCICollGetElem.Invoke(FTable.FOCIEnv, OraCall.hOCIError, FTable.Instance, LastIndex, ref exists, ref Value, ref Value2);
 
                 tOraObject.ResetInstance(Value, Value2);
 

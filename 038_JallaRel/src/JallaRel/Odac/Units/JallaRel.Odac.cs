@@ -399,15 +399,15 @@ namespace JallaRel.Odac.Units
 			// NullIndStruct holds 50 16-bit indicators, all set to -1, for shared use as null
 			// indicators. Structures needing more than 50 entries would read past it.
 			NullIndStruct = Marshal.AllocHGlobal(50 * 2);
-			int num = 0;
+			int entry = 0;
 			do
 			{
-				// num << 1 turns the entry number into a byte offset for 2-byte entries. For
+				// entry << 1 turns the entry number into a byte offset for 2-byte entries. For
 				// example, entry 3 is written at offset 6.
-				Marshal.WriteInt16(NullIndStruct, num << 1, -1);
-				num++;
+				Marshal.WriteInt16(NullIndStruct, entry << 1, -1);
+				entry++;
 			}
-			while (num != 50);
+			while (entry != 50);
 			// NullOCINumber, NullOCIDate and the indicator buffers are allocated with
 			// AllocHGlobal. Only NullOCIString and the indicators are written here, so the number
 			// and date buffers keep whatever bytes the allocator returned.

@@ -42,8 +42,7 @@ namespace Borland.Vcl.Units {
         {
             // An HRESULT reports failure through its top bit, so masking with the sign bit and
             // finding zero means success. Both S_OK and S_FALSE pass; any negative code fails.
-            bool result2 = (Res & -2147483648) == 0;
-            return result2;
+            return (Res & -2147483648) == 0;
         }
         internal static void __ClassInit_ActiveX()
         {
