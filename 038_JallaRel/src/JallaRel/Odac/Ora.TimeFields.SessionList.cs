@@ -20,7 +20,7 @@ namespace JallaRel.Odac
       protected internal override DateTime GetAsDateTime()
       {
         DateTime Result = default(DateTime);
-        if ((object) AsTimeStamp != null)
+        if (AsTimeStamp != null)
         {
           Result = AsTimeStamp.AsDateTime;
         }
@@ -36,7 +36,7 @@ namespace JallaRel.Odac
         {
           GetData(Buffer, true);
           TOraTimeStamp TimeStamp = AsTimeStamp;
-          if ((object) TimeStamp != null)
+          if (TimeStamp != null)
           {
             TimeStamp.AsDateTime = Value;
             // SetData runs only when a timestamp object exists, so with no object the assignment
@@ -53,7 +53,7 @@ namespace JallaRel.Odac
       protected internal override string GetAsString()
       {
         string Result = default(string);
-        if ((object) AsTimeStamp != null)
+        if (AsTimeStamp != null)
         {
           // Format is pushed into the shared object on every read, so the text always follows the
           // field's current Format.
@@ -76,7 +76,7 @@ namespace JallaRel.Odac
         {
           GetData(Buffer, true);
           TOraTimeStamp TimeStamp = AsTimeStamp;
-          if ((object) TimeStamp != null)
+          if (TimeStamp != null)
           {
             TimeStamp.Format = Format;
             TimeStamp.AsString = Value;
@@ -149,7 +149,7 @@ namespace JallaRel.Odac
         {
           GetData(Buffer, true);
           TOraTimeStamp TimeStamp = AsTimeStamp;
-          if ((object) TimeStamp != null)
+          if (TimeStamp != null)
           {
             JallaRel.Odac.Units.OraClasses.SQLTimeStampToOraTimeStamp(TimeStamp, Value);
             SetData(Buffer, true);
@@ -205,7 +205,7 @@ namespace JallaRel.Odac
       {
         bool Result;
         // A field with no underlying timestamp object counts as null.
-        if ((object) AsTimeStamp != null)
+        if (AsTimeStamp != null)
         {
           Result = AsTimeStamp.GetIsNull();
         }
@@ -280,7 +280,7 @@ namespace JallaRel.Odac
       protected internal override string GetAsString()
       {
         string Result = default(string);
-        if ((object) AsInterval != null)
+        if (AsInterval != null)
         {
           // The precisions are cast to byte, so values above 255 wrap; for example 300 becomes 44.
           AsInterval.LeadPrecision = (byte) LeadPrecision;
@@ -302,7 +302,7 @@ namespace JallaRel.Odac
         {
           GetData(Buffer, true);
           TOraInterval Interval = AsInterval;
-          if ((object) Interval != null)
+          if (Interval != null)
           {
             // Precisions are set before AsString so the text is parsed with the field's lead and
             // fractional digits.
@@ -381,7 +381,7 @@ namespace JallaRel.Odac
       protected internal override bool GetIsNull()
       {
         bool Result;
-        if ((object) AsInterval != null)
+        if (AsInterval != null)
         {
           Result = AsInterval.GetIsNull();
         }

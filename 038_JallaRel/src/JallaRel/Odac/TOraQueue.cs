@@ -772,7 +772,7 @@ namespace JallaRel.Odac
 
         Params.CreateParam(TFieldType.ftString, "QUEUE_NAME", TParamType.ptInput).AsString = FQueueName;
         // An object payload is bound as an ADT. Otherwise the string payload is bound as bytes.
-        if ((object)Message.FObjectPayload != null)
+        if (Message.FObjectPayload != null)
           (Params.CreateParam(TFieldType.ftADT, "PAYLOAD", TParamType.ptInput) as TOraParam).AsObject = Message.ObjectPayload;
         else
           Params.CreateParam(TFieldType.ftVarBytes, "PAYLOAD", TParamType.ptInput).AsString = Message.StringPayload;
@@ -1283,7 +1283,7 @@ namespace JallaRel.Odac
               Params.CreateParam(TFieldType.ftString, "RECIPIENT_ADDRESS" + SysUtils.IntToStr(j + 1) + "_" + Suffix, TParamType.ptInput).AsString = MessageArray[i].MessageProperties.RecipientList[j].Address;
             }
 
-            if ((object)MessageArray[i].FObjectPayload != null)
+            if (MessageArray[i].FObjectPayload != null)
               (Params.CreateParam(TFieldType.ftADT, "PAYLOAD" + Suffix, TParamType.ptInput) as TOraParam).AsObject = MessageArray[i].ObjectPayload;
             else
               Params.CreateParam(TFieldType.ftVarBytes, "PAYLOAD" + Suffix, TParamType.ptInput).AsString = MessageArray[i].StringPayload;

@@ -92,7 +92,7 @@ namespace JallaRel.Odac
 				// this one is empty.
 				if ((SQLInsert.Count <= 0))
 				{
-					if (((object)UpdateObject == null) || ((UpdateObject.InsertSQL.Count <= 0) && ((object)UpdateObject.InsertObject == null)))
+					if ((UpdateObject == null) || ((UpdateObject.InsertSQL.Count <= 0) && (UpdateObject.InsertObject == null)))
 					{
 						SysUtils.Abort();
 					}
@@ -110,7 +110,7 @@ namespace JallaRel.Odac
 			{
 				if ((SQLDelete.Count <= 0))
 				{
-					if (((object)UpdateObject == null) || ((UpdateObject.DeleteSQL.Count <= 0) && ((object)UpdateObject.DeleteObject == null)))
+					if ((UpdateObject == null) || ((UpdateObject.DeleteSQL.Count <= 0) && (UpdateObject.DeleteObject == null)))
 					{
 						SysUtils.Abort();
 					}
@@ -128,7 +128,7 @@ namespace JallaRel.Odac
 			{
 				if ((SQLUpdate.Count <= 0))
 				{
-					if (((object)UpdateObject == null) || ((UpdateObject.ModifySQL.Count <= 0) && ((object)UpdateObject.ModifyObject == null)))
+					if ((UpdateObject == null) || ((UpdateObject.ModifySQL.Count <= 0) && (UpdateObject.ModifyObject == null)))
 					{
 						SysUtils.Abort();
 					}

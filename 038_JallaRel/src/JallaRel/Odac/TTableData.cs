@@ -31,7 +31,7 @@ namespace JallaRel.Odac
         {
             // Returning on the same table matters: releasing and then re-adding a table held only
             // here could free it in between.
-            if (object.Equals((object)Value, (object)FTable))
+            if (object.Equals(Value, FTable))
             {
                 return;
             }
