@@ -133,7 +133,7 @@ namespace JallaRel.Odac.Design
 		internal void MakeConnStr()
 		{
 			edServer.Text = TOraDesignUtilsAlias.MakeConnStr(TOraDesignUtilsAlias.__TOraDesignUtilsClass.TypeInstance, edSID.Text, edPort.Text, edHost.Text);
-			base.edServerChange((object)null);
+			base.edServerChange(null);
 		}
 
 		internal TOraSession GetConnection()

@@ -124,13 +124,13 @@ public partial class TNotifyChange : System.IDisposable
 
   public void Free()
   {
-    TObjectHelper.Free((object)this);
+    TObjectHelper.Free(this);
   }
 
   [return: TAliasType(typeof(__na21253d601aa31a4612b438b))]
   public __na21253d601aa31a4612b438b ClassType()
   {
-    return TObjectHelper.ClassType((object)this);
+    return TObjectHelper.ClassType(this);
   }
 
   public static string ClassName(TNotifyChange.cm Self)
@@ -171,12 +171,12 @@ public partial class TNotifyChange : System.IDisposable
 
   public object FieldAddress([In()] string AName)
   {
-    return TObjectHelper.FieldAddress((object)this, AName);
+    return TObjectHelper.FieldAddress(this, AName);
   }
 
   public void Dispatch(ref object Message)
   {
-    TObjectHelper.Dispatch((object)this, ref Message);
+    TObjectHelper.Dispatch(this, ref Message);
   }
 
   /// <summary>
