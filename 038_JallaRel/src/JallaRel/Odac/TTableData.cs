@@ -67,7 +67,7 @@ namespace JallaRel.Odac
         {
             if (FTable != null)
             {
-                TFieldDesc tFieldDesc;
+                TFieldDesc fieldDesc;
 
                 TObjectType objectType;
 
@@ -77,7 +77,7 @@ namespace JallaRel.Odac
                 {
                     objectType = FTable.ObjectType;
 
-                    tFieldDesc = null;
+                    fieldDesc = null;
                 }
                 else
                 {
@@ -86,24 +86,24 @@ namespace JallaRel.Odac
                     // carries a pointer-sized handle to the element object.
                     objectType = FTable.ObjectType[0].ObjectType;
 
-                    tFieldDesc = new TFieldDesc();
+                    fieldDesc = new TFieldDesc();
 
-                    tFieldDesc.Name = FTable.ObjectType[0].Name;
+                    fieldDesc.Name = FTable.ObjectType[0].Name;
 
-                    tFieldDesc.DataType = objectType.DataType;
+                    fieldDesc.DataType = objectType.DataType;
 
-                    tFieldDesc.Size = (ushort)sizeof(IntPtr);
+                    fieldDesc.Size = (ushort)sizeof(IntPtr);
 
-                    tFieldDesc.ObjectType = objectType;
+                    fieldDesc.ObjectType = objectType;
 
-                    tFieldDesc.HiddenObject = !FIncludeObjectField;
+                    fieldDesc.HiddenObject = !FIncludeObjectField;
 
-                    tFieldDesc.FieldNo = 1;
+                    fieldDesc.FieldNo = 1;
 
-                    ((TDAList)(object)FFields).Add((object)tFieldDesc);
+                    FFields.Add(fieldDesc);
                 }
 
-                InitObjectFields(objectType, tFieldDesc);
+                InitObjectFields(objectType, fieldDesc);
 
                 // Fixes the buffer size of the first field by item type. The other item types keep
                 // the size that InitObjectFields gave them.
@@ -206,7 +206,7 @@ namespace JallaRel.Odac
             // the object's own indicator.
             IntPtr Value2 = JallaRel.Odac.Units.OraObjects.NullIndStruct;
 
-            TOraObject tOraObject = null;
+            TOraObject oraObject = null;
 
             IntPtr Value;
 
@@ -235,11 +235,11 @@ namespace JallaRel.Odac
                 case 15:
                     // For object items, the record starts with the GCHandle of the TOraObject that
                     // holds the element being added.
-                    tOraObject = (MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(RecBuf)) as TOraObject);
+                    oraObject = (MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(RecBuf)) as TOraObject);
 
-                    Value = tOraObject.Instance;
+                    Value = oraObject.Instance;
 
-                    Value2 = tOraObject.Indicator;
+                    Value2 = oraObject.Indicator;
                     break;
                 default:
                     Value = IntPtr.Zero;
@@ -264,22 +264,20 @@ namespace JallaRel.Odac
                 // rebound to that copy and later edits reach the collection.
                 OraCall.OCICollGetElem.Invoke(FTable.FOCIEnv, OraCall.hOCIError, FTable.Instance, LastIndex, ref exists, ref Value, ref Value2);
 
-                tOraObject.ResetInstance(Value, Value2);
+                oraObject.ResetInstance(Value, Value2);
 
-                TOraNestTable fTable = FTable;
-
-                if (fTable.FObjects == null)
+                if (FTable.FObjects == null)
                 {
-                    fTable.FObjects = new TList();
+                    FTable.FObjects = new TList();
                 }
 
                 // The list is grown to hold index LastIndex. The AddRef below accounts for the
                 // list's new reference.
-                fTable.FObjects.Count = LastIndex + 1;
+                FTable.FObjects.Count = LastIndex + 1;
 
-                fTable.FObjects.set_Items(LastIndex, (object)tOraObject);
+                FTable.FObjects.set_Items(LastIndex, oraObject);
 
-                ((TSharedObject)tOraObject).AddRef();
+                oraObject.AddRef();
             }
 
             // Stores the element index in the record's trailing 4 bytes.
@@ -484,15 +482,15 @@ namespace JallaRel.Odac
                 {
                     case 15:
                         {
-                            TOraObject tOraObject = new TOraObject(base.Fields[i].ObjectType as TOraType);
+                            TOraObject oraObject = new TOraObject(base.Fields[i].ObjectType as TOraType);
 
-                            tOraObject.OCIError = FTable.OCIError;
+                            oraObject.OCIError = FTable.OCIError;
 
                             // Objects and XML values get instance storage at once, while
                             // references are created without it.
-                            tOraObject.AllocObject(FTable.OCISvcCtx);
+                            oraObject.AllocObject(FTable.OCISvcCtx);
 
-                            Marshal.WriteIntPtr(Dest, ((TSharedObject)tOraObject).GCHandle);
+                            Marshal.WriteIntPtr(Dest, ((TSharedObject)oraObject).GCHandle);
                             break;
                         }
                     case 16:
