@@ -32,8 +32,7 @@ namespace JallaRel.Odac
 		{
 			int I;
 			int TransactionLen;
-			var TRID = FTransactionId;
-			TransactionLen = TRID != null ? TRID.Length : 0;
+			TransactionLen = FTransactionId != null ? FTransactionId.Length : 0;
 			// Ids over 64 bytes would overflow the 64-byte id area of the 140-byte block.
 			if (TransactionLen > 64)
 				throw ExceptionHelper.CreateFmt(
@@ -64,8 +63,7 @@ namespace JallaRel.Odac
 			int I;
 			int TransactionLen;
 			int IdLen;
-			var TBQ = TransactionLink.BranchQualifier;
-			IdLen = TBQ != null ? TBQ.Length : 0;
+			IdLen = TransactionLink.BranchQualifier != null ? TransactionLink.BranchQualifier.Length : 0;
 			if (IdLen > 64)
 				throw ExceptionHelper.CreateFmt(
 					Borland.Delphi.Units.System.GetMetaFromHandle(typeof(System.Exception).TypeHandle),
@@ -76,8 +74,7 @@ namespace JallaRel.Odac
 					});
 
 			Marshal.WriteInt32(FXID, 8, IdLen);
-			var tid = FTransactionId;
-			TransactionLen = tid != null ? tid.Length : 0;
+			TransactionLen = FTransactionId != null ? FTransactionId.Length : 0;
 			for (I = 0; I <= IdLen - 1; I++)
 				Marshal.WriteByte(FXID, 12 + TransactionLen + I,
 					TransactionLink.BranchQualifier[I]);
@@ -305,28 +302,21 @@ namespace JallaRel.Odac
 
 		public void SetBranchQualifier(int Index, byte[] BranchQualifier)
 		{
-			var localFTransactionLinks = FTransactionLinks;
 			// Grows the link array to Index+1 and keeps the existing entries; the new entries
 			// start with default values.
-			if ((localFTransactionLinks != null ? localFTransactionLinks.Length : 0) <= Index)
+			if ((FTransactionLinks != null ? FTransactionLinks.Length : 0) <= Index)
 			{
+				var newLength = Index + 1;
+				var result = new TTransactionLink[newLength < 0 ? 0 : newLength];
+				if (newLength > 0 && FTransactionLinks != null)
 				{
-					var withTemp = this;
-					var tempFTransactionLinks = FTransactionLinks;
-					var i = Index + 1;
-					var tempArray = tempFTransactionLinks;
-					var tempLen = i < 0 ? 0 : i;
-					var result = new TTransactionLink[tempLen];
-					if (i > 0 && tempArray != null)
-					{
-						int bytesCopy;
-						if ((bytesCopy = tempArray.Length) > i)
-							bytesCopy = i;
-						if (bytesCopy > 0)
-							Array.Copy(tempArray, result, bytesCopy);
-					}
-					withTemp.FTransactionLinks = result;
+					int copyCount;
+					if ((copyCount = FTransactionLinks.Length) > newLength)
+						copyCount = newLength;
+					if (copyCount > 0)
+						Array.Copy(FTransactionLinks, result, copyCount);
 				}
+				FTransactionLinks = result;
 			}
 
 			FTransactionLinks[Index].BranchQualifier = (byte[])
