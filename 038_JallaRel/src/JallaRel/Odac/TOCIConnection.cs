@@ -1831,13 +1831,13 @@ public partial class TOCIConnection : TCRConnection
 		{
 			return;
 		}
-		TOptimizerMode tOptimizerMode = FOptimizerMode;
+		TOptimizerMode optimizerMode = FOptimizerMode;
 		// Servers before 9.0 receive plain FIRST_ROWS in place of the FIRST_ROWS_n variants.
-		if (GetOracleVersion() < 9000 && tOptimizerMode >= TOptimizerMode.omFirstRows1000 && tOptimizerMode <= TOptimizerMode.omFirstRows1)
+		if (GetOracleVersion() < 9000 && optimizerMode >= TOptimizerMode.omFirstRows1000 && optimizerMode <= TOptimizerMode.omFirstRows1)
 		{
-			tOptimizerMode = TOptimizerMode.omFirstRows;
+			optimizerMode = TOptimizerMode.omFirstRows;
 		}
-		string text = tOptimizerMode switch
+		string modeName = optimizerMode switch
 		{
 			TOptimizerMode.omFirstRows1000 => "FIRST_ROWS_1000", 
 			TOptimizerMode.omFirstRows100 => "FIRST_ROWS_100", 
@@ -1850,7 +1850,7 @@ public partial class TOCIConnection : TCRConnection
 			_ => null, 
 		};
 		CheckCommand();
-		FCommand.SetSQL("ALTER SESSION SET OPTIMIZER_MODE = " + text);
+		FCommand.SetSQL("ALTER SESSION SET OPTIMIZER_MODE = " + modeName);
 		FCommand.Execute(1);
 	}
 

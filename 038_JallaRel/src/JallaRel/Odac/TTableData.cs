@@ -495,22 +495,22 @@ namespace JallaRel.Odac
                         }
                     case 16:
                         {
-                            TOraRef tOraRef = new TOraRef(base.Fields[i].ObjectType as TOraType);
+                            TOraRef oraRef = new TOraRef(base.Fields[i].ObjectType as TOraType);
 
-                            tOraRef.OCIError = FTable.OCIError;
+                            oraRef.OCIError = FTable.OCIError;
 
-                            Marshal.WriteIntPtr(Dest, ((TSharedObject)tOraRef).GCHandle);
+                            Marshal.WriteIntPtr(Dest, ((TSharedObject)oraRef).GCHandle);
                             break;
                         }
                     case 116:
                         {
-                            TOraObject tOraXml = new TOraXML(base.Fields[i].ObjectType as TOraType);
+                            TOraObject xmlObject = new TOraXML(base.Fields[i].ObjectType as TOraType);
 
-                            tOraXml.OCIError = FTable.OCIError;
+                            xmlObject.OCIError = FTable.OCIError;
 
-                            tOraXml.AllocObject(FTable.OCISvcCtx);
+                            xmlObject.AllocObject(FTable.OCISvcCtx);
 
-                            Marshal.WriteIntPtr(Dest, ((TSharedObject)tOraXml).GCHandle);
+                            Marshal.WriteIntPtr(Dest, ((TSharedObject)xmlObject).GCHandle);
                             break;
                         }
                 }
