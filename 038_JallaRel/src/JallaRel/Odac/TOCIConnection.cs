@@ -846,12 +846,11 @@ public partial class TOCIConnection : TCRConnection
 		}
 		catch (EOraError ex)
 		{
-			EOraError ex2 = ex;
 			// ORA-01435 is rethrown with a clearer message; other errors propagate unchanged, and
 			// FSchema stays unchanged on any failure.
-			if (ex2.ErrorCode == 1435)
+			if (ex.ErrorCode == 1435)
 			{
-				throw new EOraError(ex2.ErrorCode, "Schema does not exist\n", this);
+				throw new EOraError(ex.ErrorCode, "Schema does not exist\n", this);
 			}
 			throw;
 		}
@@ -1711,11 +1710,10 @@ public partial class TOCIConnection : TCRConnection
 		}
 		catch (EOraError ex)
 		{
-			EOraError ex2 = ex;
 			bool Fail = true;
 			if (UseCallback)
 			{
-				DoError(ex2, ref Fail);
+				DoError(ex, ref Fail);
 			}
 			if (Fail)
 			{

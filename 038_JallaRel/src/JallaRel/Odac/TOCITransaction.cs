@@ -113,7 +113,7 @@ namespace JallaRel.Odac
 		{
 			string result;
 			TOCICommand locCommand;
-			TOraParamDesc localASqlMeter;
+			TOraParamDesc resultParam;
 			var conn = (TOCIConnection)FConnections[0];
 			conn.CheckCommand();
 			locCommand = conn.FCommand;
@@ -123,10 +123,10 @@ namespace JallaRel.Odac
 
 			SQLStr = SQLStr + "; ";
 			locCommand.SetSQL("begin" + SQLStr + "end;");
-			localASqlMeter = locCommand.GetParam(0);
-			localASqlMeter.SetDataType(1);
-			localASqlMeter.SetParamType(TParamDirection.pdOutput);
-			localASqlMeter.SetSize(4000);
+			resultParam = locCommand.GetParam(0);
+			resultParam.SetDataType(1);
+			resultParam.SetParamType(TParamDirection.pdOutput);
+			resultParam.SetSize(4000);
 			locCommand.Execute(1);
 			result = locCommand.GetParam(0).GetItemAsString(1);
 			return result;
@@ -253,8 +253,8 @@ namespace JallaRel.Odac
 			{
 				if (FConnections.Count == 1)
 				{
-					var localConn = (TOCIConnection) FConnections[0];
-					localConn.OraError(localConn.FOCICallStyle, ref Status, true, Component);
+					var conn = (TOCIConnection) FConnections[0];
+					conn.OraError(conn.FOCICallStyle, ref Status, true, Component);
 				}
 				else
 				{

@@ -501,19 +501,19 @@ namespace JallaRel.Odac.Units
             }
             else
             {
-                byte b = 0;
-                byte b2 = 0;
-                OraTimeStamp.GetDate(ref SQLTimeStamp.Year, ref b, ref b2);
-                SQLTimeStamp.Month = b;
-                SQLTimeStamp.Day = b2;
-                byte b3 = 0;
-                byte b4 = 0;
-                byte b5 = 0;
+                byte month = 0;
+                byte day = 0;
+                OraTimeStamp.GetDate(ref SQLTimeStamp.Year, ref month, ref day);
+                SQLTimeStamp.Month = month;
+                SQLTimeStamp.Day = day;
+                byte hour = 0;
+                byte minute = 0;
+                byte second = 0;
                 uint fractions = 0;
-                OraTimeStamp.GetTime(ref b3, ref b4, ref b5, ref fractions);
-                SQLTimeStamp.Hour = b3;
-                SQLTimeStamp.Minute = b4;
-                SQLTimeStamp.Second = b5;
+                OraTimeStamp.GetTime(ref hour, ref minute, ref second, ref fractions);
+                SQLTimeStamp.Hour = hour;
+                SQLTimeStamp.Minute = minute;
+                SQLTimeStamp.Second = second;
                 // Fractions are divided by 1,000,000 and truncated: 123456789 -> 123.
                 // Sub-millisecond detail is lost.
                 SQLTimeStamp.Fractions = fractions / 1000000u;
