@@ -332,8 +332,8 @@ namespace JallaRel.Odac
 							{
 								{
 									I = 0;
-									var TempLoopAux1 = JallaRel.Odac.Units.OraCall.OracleHomeCount - 1;
-									if (TempLoopAux1 >= I)
+									var lastHomeIndex = JallaRel.Odac.Units.OraCall.OracleHomeCount - 1;
+									if (lastHomeIndex >= I)
 										for (; ; )
 										{
 											if (JallaRel.Dac.Units.MemUtils.AnsiCompareText(JallaRel.Odac.Units.OraCall.OracleHomeNames[I], FHomeName) == 0)
@@ -341,7 +341,7 @@ namespace JallaRel.Odac
 												TNSFileName = AddFileName(RegIniFile.ReadString(string.Concat("SOFTWARE\\ORACLE\\", JallaRel.Odac.Units.OraCall.OracleHomeKeys[I]), System.Convert.ToString("TNS_ADMIN"), System.Convert.ToString("")), System.Convert.ToString("tnsnames.ora"));
 												break;
 											}
-											if (I == TempLoopAux1)
+											if (I == lastHomeIndex)
 												break;
 											++I;
 										}
@@ -363,8 +363,8 @@ namespace JallaRel.Odac
 						{
 							{
 								I = 0;
-								var TempLoopAux2 = JallaRel.Odac.Units.OraCall.OracleHomeCount - 1;
-								if (TempLoopAux2 >= I)
+								var lastHomeIndex = JallaRel.Odac.Units.OraCall.OracleHomeCount - 1;
+								if (lastHomeIndex >= I)
 									for (; ; )
 									{
 										if (JallaRel.Dac.Units.MemUtils.AnsiCompareText(JallaRel.Odac.Units.OraCall.OracleHomeNames[I], FHomeName) == 0)
@@ -372,7 +372,7 @@ namespace JallaRel.Odac
 											ORACLEHomePath = JallaRel.Odac.Units.OraCall.OracleHomePaths[I];
 											break;
 										}
-										if (I == TempLoopAux2)
+										if (I == lastHomeIndex)
 											break;
 										++I;
 									}

@@ -62,7 +62,7 @@ namespace JallaRel.Odac.Units
                         // The previous token and its kind are kept because an identifier that
                         // follows an identifier, string, number, AS or ")" is read as an alias.
                         PrevLexem = s;
-                        int localLexem = lexem;
+                        int prevLexemKind = lexem;
                         lexem = P.GetNext(out s);
                         // Set quantifiers before the first column are dropped, not taken as column
                         // names.
@@ -186,7 +186,7 @@ namespace JallaRel.Odac.Units
                             // of the expression, as in "a+1 total", and is not added to the
                             // expression text.
                             if ((deep == 0) && (lexem == TOraParser.ltIDENT))
-                                if ((localLexem == TOraParser.ltIDENT) || (localLexem == TOraParser.ltSTRING) || (localLexem == TOraParser.ltNUMBER) || (localLexem == TOraParser.ltAS) || (System.String.Compare(PrevLexem, ")", System.StringComparison.OrdinalIgnoreCase) == 0))
+                                if ((prevLexemKind == TOraParser.ltIDENT) || (prevLexemKind == TOraParser.ltSTRING) || (prevLexemKind == TOraParser.ltNUMBER) || (prevLexemKind == TOraParser.ltAS) || (System.String.Compare(PrevLexem, ")", System.StringComparison.OrdinalIgnoreCase) == 0))
                                 {
                                     alias = s;
                                     continue;
