@@ -60,7 +60,7 @@ namespace JallaRel.Odac
 				// values look different.
 				if (JallaRel.Odac.Units.Ora.ShowRefId)
 					if (this.IsNull)
-						Result = System.Convert.ToString("");
+						Result = "";
 					else
 					{
 						this.GetData(Temp, true);
@@ -73,9 +73,9 @@ namespace JallaRel.Odac
 					}
 				else
 					if (this.IsNull)
-					Result = System.Convert.ToString("(Reference)");
+					Result = "(Reference)";
 				else
-					Result = Borland.Vcl.Units.SysUtils.UpperCase(System.Convert.ToString("(Reference)"));
+					Result = Borland.Vcl.Units.SysUtils.UpperCase("(Reference)");
 			}
 			finally
 			{
@@ -115,9 +115,9 @@ namespace JallaRel.Odac
 			// Same convention as the reference field: "(DataSet)" for null and the upper-case form
 			// otherwise.
 			if (this.IsNull)
-				Result = System.Convert.ToString("(DataSet)");
+				Result = "(DataSet)";
 			else
-				Result = JallaRel.Dac.Units.MemUtils.AnsiUpperCase(System.Convert.ToString("(DataSet)"));
+				Result = JallaRel.Dac.Units.MemUtils.AnsiUpperCase("(DataSet)");
 			return Result;
 		}
 		[System.ComponentModel.Browsable(false)]

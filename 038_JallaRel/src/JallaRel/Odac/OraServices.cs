@@ -51,7 +51,7 @@ namespace JallaRel.Odac
 			FetchedRowId = OCICommand.GetRowId();
 			// An empty row id means none was returned, so the value is left untouched and false is
 			// reported.
-			Result = Borland.Vcl.Units.SysUtils.CompareStr(FetchedRowId, System.Convert.ToString("")) != 0;
+			Result = Borland.Vcl.Units.SysUtils.CompareStr(FetchedRowId, "") != 0;
 			if (Result == true)
 				Value = VariantHelper.op_Implicit(FetchedRowId);
 			return Result;
@@ -83,7 +83,7 @@ namespace JallaRel.Odac
 		protected override string PrepareBatch(string SQL)
 		{
 			string Result;
-			Result = System.Convert.ToString(System.Convert.ToString("BEGIN" + "\r\n") + System.Convert.ToString(SQL) + System.Convert.ToString("\r\n") + System.Convert.ToString("END;"));
+			Result = System.Convert.ToString(System.Convert.ToString("BEGIN" + "\r\n") + System.Convert.ToString(SQL) + "\r\n" + "END;");
 			return Result;
 		}
 		protected override void CheckUpdateQuery([In] TStatementType StatementType)
@@ -124,7 +124,7 @@ namespace JallaRel.Odac
 				if ((((TDataSet)this.FDataSet).State == TDataSetState.dsEdit) || this.FDataSetService.IsInCacheProcessing())
 					if (this.FDataSetService.IdentityField != null)
 					{
-						RowIDParam = TDBAccessUtils.GetParams(TDBAccessUtils.MetaClass.Instance, this.FUpdateQuery).FindParam(System.Convert.ToString("OLD_ROWID"));
+						RowIDParam = TDBAccessUtils.GetParams(TDBAccessUtils.MetaClass.Instance, this.FUpdateQuery).FindParam("OLD_ROWID");
 						if (RowIDParam != null)
 							RowIDParam.Value = this.FDataSetService.IdentityField.Value;
 					}
@@ -183,7 +183,7 @@ namespace JallaRel.Odac
 			if ((Result == true) && (((int)StatementTypes & (1 << (int)TStatementType.stUpdate)) != 0))
 			{
 				System.String FetchedRowId = (TDBAccessUtils.GetICommand(TDBAccessUtils.MetaClass.Instance, this.FUpdateQuery as TCustomDADataSet) as TOCICommand).GetRowId();
-				if ((Borland.Vcl.Units.SysUtils.CompareStr(FetchedRowId, System.Convert.ToString("")) != 0) && (FetchedRowId[0] == '*'))
+				if ((Borland.Vcl.Units.SysUtils.CompareStr(FetchedRowId, "") != 0) && (FetchedRowId[0] == '*'))
 				{
 					base.SetIdentityFieldValue();
 				}
@@ -195,9 +195,9 @@ namespace JallaRel.Odac
 			{
 				OCICommand = TDBAccessUtils.GetICommand(TDBAccessUtils.MetaClass.Instance, this.FUpdateQuery as TCustomDADataSet) as TOCICommand;
 				OCIConnection = TDBAccessUtils.GetIConnection(TDBAccessUtils.MetaClass.Instance, base.UsedConnection()) as TOCIConnection;
-				if ((Borland.Vcl.Units.SysUtils.CompareStr(OCICommand.GetRowId(), System.Convert.ToString("")) == 0) && (OCIConnection.GetOracleVersion() > 8000) && (OCIConnection.GetOracleVersion() < 8100))
+				if ((Borland.Vcl.Units.SysUtils.CompareStr(OCICommand.GetRowId(), "") == 0) && (OCIConnection.GetOracleVersion() > 8000) && (OCIConnection.GetOracleVersion() < 8100))
 				{
-					(this.FUpdateQuery as TCustomDADataSet).SQL.Text = System.Convert.ToString("select 1 from dual where 1=0");
+					(this.FUpdateQuery as TCustomDADataSet).SQL.Text = "select 1 from dual where 1=0";
 					(this.FUpdateQuery as TCustomDADataSet).Execute();
 					((TDataSet)(this.FUpdateQuery as TCustomDADataSet)).Close();
 				}
@@ -307,9 +307,9 @@ namespace JallaRel.Odac
 				TNSFileFound = false;
 				// Once a TNS path is set, the registry and home-path lookups are skipped even when
 				// no file exists there.
-				if (Borland.Vcl.Units.SysUtils.CompareStr(FTNSPath, System.Convert.ToString("")) != 0)
+				if (Borland.Vcl.Units.SysUtils.CompareStr(FTNSPath, "") != 0)
 				{
-					TNSFileName = AddFileName(FTNSPath, System.Convert.ToString("tnsnames.ora"));
+					TNSFileName = AddFileName(FTNSPath, "tnsnames.ora");
 					if (Borland.Vcl.Units.SysUtils.FileExists(TNSFileName))
 						TNSFileFound = true;
 				}
@@ -319,15 +319,15 @@ namespace JallaRel.Odac
 					{
 						if (JallaRel.Odac.Units.OraCall.LoadedOCI() == false)
 							JallaRel.Odac.Units.OraCall.DetectOCI();
-						RegIniFile = new TRegIniFile(System.Convert.ToString(""));
+						RegIniFile = new TRegIniFile("");
 						try
 						{
 							RegIniFile.RootKey = THandleHelper.op_Implicit(HKEY_LOCAL_MACHINE);
 							// An empty home name with at least one installed home uses the default
 							// home. Otherwise the home is matched by name, ignoring case, and
 							// nothing is found when no name matches.
-							if ((Borland.Vcl.Units.SysUtils.CompareStr(FHomeName, System.Convert.ToString("")) == 0) && (JallaRel.Odac.Units.OraCall.OracleHomeCount > 0))
-								TNSFileName = AddFileName(RegIniFile.ReadString(string.Concat("SOFTWARE\\ORACLE\\", JallaRel.Odac.Units.OraCall.OracleHomeKeys[JallaRel.Odac.Units.OraCall.DefaultOracleHome]), System.Convert.ToString("TNS_ADMIN"), System.Convert.ToString("")), System.Convert.ToString("tnsnames.ora"));
+							if ((Borland.Vcl.Units.SysUtils.CompareStr(FHomeName, "") == 0) && (JallaRel.Odac.Units.OraCall.OracleHomeCount > 0))
+								TNSFileName = AddFileName(RegIniFile.ReadString(string.Concat("SOFTWARE\\ORACLE\\", JallaRel.Odac.Units.OraCall.OracleHomeKeys[JallaRel.Odac.Units.OraCall.DefaultOracleHome]), "TNS_ADMIN", ""), "tnsnames.ora");
 							else
 							{
 								{
@@ -338,7 +338,7 @@ namespace JallaRel.Odac
 										{
 											if (JallaRel.Dac.Units.MemUtils.AnsiCompareText(JallaRel.Odac.Units.OraCall.OracleHomeNames[I], FHomeName) == 0)
 											{
-												TNSFileName = AddFileName(RegIniFile.ReadString(string.Concat("SOFTWARE\\ORACLE\\", JallaRel.Odac.Units.OraCall.OracleHomeKeys[I]), System.Convert.ToString("TNS_ADMIN"), System.Convert.ToString("")), System.Convert.ToString("tnsnames.ora"));
+												TNSFileName = AddFileName(RegIniFile.ReadString(string.Concat("SOFTWARE\\ORACLE\\", JallaRel.Odac.Units.OraCall.OracleHomeKeys[I]), "TNS_ADMIN", ""), "tnsnames.ora");
 												break;
 											}
 											if (I == lastHomeIndex)
@@ -357,7 +357,7 @@ namespace JallaRel.Odac
 					}
 					if (TNSFileFound == false)
 					{
-						if (Borland.Vcl.Units.SysUtils.CompareStr(FHomeName, System.Convert.ToString("")) == 0)
+						if (Borland.Vcl.Units.SysUtils.CompareStr(FHomeName, "") == 0)
 							ORACLEHomePath = JallaRel.Odac.Units.OraCall.OracleHomePath;
 						else
 						{
@@ -378,7 +378,7 @@ namespace JallaRel.Odac
 									}
 							}
 						}
-						if (Borland.Vcl.Units.SysUtils.CompareStr(ORACLEHomePath, System.Convert.ToString("")) != 0)
+						if (Borland.Vcl.Units.SysUtils.CompareStr(ORACLEHomePath, "") != 0)
 						{
 							TNSFileName = string.Concat(ORACLEHomePath, "\\network\\admin\\", "tnsnames.ora");
 							if (Borland.Vcl.Units.SysUtils.FileExists(TNSFileName))
@@ -395,7 +395,7 @@ namespace JallaRel.Odac
 				if (TNSFileFound == true)
 				{
 					SL = new TStringList();
-					Parser = new TTNSParser(System.Convert.ToString(""));
+					Parser = new TTNSParser("");
 					try
 					{
 						Parser.OmitBlank = true;
@@ -411,7 +411,7 @@ namespace JallaRel.Odac
 						{
 							while (I < SL.Count)
 							{
-								if (Borland.Delphi.Units.System.Pos(System.Convert.ToString("IFILE"), JallaRel.Dac.Units.MemUtils.AnsiUpperCase(SL.get_Strings(I))) > 0)
+								if (Borland.Delphi.Units.System.Pos("IFILE", JallaRel.Dac.Units.MemUtils.AnsiUpperCase(SL.get_Strings(I))) > 0)
 								{
 									TNSFileName = Borland.Vcl.Units.SysUtils.Trim(Borland.Delphi.Units.System.Copy(SL.get_Strings(I), Borland.Delphi.Units.System.Pos("=", SL.get_Strings(I)) + 1, int.MaxValue));
 									if (Borland.Vcl.Units.SysUtils.FileExists(TNSFileName))
@@ -443,8 +443,8 @@ namespace JallaRel.Odac
 						Temp = SL.Text;
 						Parser.SetText((string)Temp);
 						TokenType = 0;
-						Token = System.Convert.ToString("");
-						LastToken = System.Convert.ToString("");
+						Token = "";
+						LastToken = "";
 						BracketCount = 0;
 						// The list is cleared only after the file has been read. When no file is
 						// found, the entries from the base class stay.
@@ -456,26 +456,26 @@ namespace JallaRel.Odac
 							// ".WORLD" suffix is dropped when OCI is 8.1 or older, so "ORCL.WORLD"
 							// lists as "ORCL".
 							if (BracketCount == 0)
-								if ((TokenType == lcIdent) || (TokenType == lcNumber) || (Borland.Vcl.Units.SysUtils.CompareStr(Token, System.Convert.ToString("-")) == 0))
-									if (Borland.Vcl.Units.SysUtils.CompareStr(PrevtToken, System.Convert.ToString(".")) == 0)
+								if ((TokenType == lcIdent) || (TokenType == lcNumber) || (Borland.Vcl.Units.SysUtils.CompareStr(Token, "-") == 0))
+									if (Borland.Vcl.Units.SysUtils.CompareStr(PrevtToken, ".") == 0)
 									{
-										if ((Borland.Vcl.Units.SysUtils.CompareStr(JallaRel.Dac.Units.MemUtils.AnsiUpperCase(Token), System.Convert.ToString("WORLD")) != 0) || (JallaRel.Odac.Units.OraCall.OCIVersion > 8100))
-											LastToken = LastToken + System.Convert.ToString(".") + Token;
+										if ((Borland.Vcl.Units.SysUtils.CompareStr(JallaRel.Dac.Units.MemUtils.AnsiUpperCase(Token), "WORLD") != 0) || (JallaRel.Odac.Units.OraCall.OCIVersion > 8100))
+											LastToken = LastToken + "." + Token;
 									}
 									else
 										LastToken = LastToken + System.Convert.ToString(Token);
 							PrevtToken = Token;
 							TokenType = Parser.GetNext(out Token);
-							if (Borland.Vcl.Units.SysUtils.CompareStr(Token, System.Convert.ToString("(")) == 0)
+							if (Borland.Vcl.Units.SysUtils.CompareStr(Token, "(") == 0)
 								BracketCount = BracketCount + 1;
 							else
-								if (Borland.Vcl.Units.SysUtils.CompareStr(Token, System.Convert.ToString(")")) == 0)
+								if (Borland.Vcl.Units.SysUtils.CompareStr(Token, ")") == 0)
 								BracketCount = BracketCount - 1;
 							else
-									if ((Borland.Vcl.Units.SysUtils.CompareStr(Token, System.Convert.ToString("=")) == 0) && (BracketCount == 0))
+									if ((Borland.Vcl.Units.SysUtils.CompareStr(Token, "=") == 0) && (BracketCount == 0))
 							{
 								List.Add((string)LastToken);
-								LastToken = System.Convert.ToString("");
+								LastToken = "";
 							}
 							// A token type of 0 ends the text. The check runs after the last token
 							// is handled, so a final '=' still adds its name.
