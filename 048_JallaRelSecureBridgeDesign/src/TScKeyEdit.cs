@@ -23,24 +23,24 @@ namespace JallaRel.SecureBridge.Design
         [TMethodAttribute(4u)]
         internal static bool ExportKey(j Self, TScKey Key, [In] string Filter, bool PublicOnly)
         {
-            bool flag;
-            TSaveDialog Q1;
+            bool result;
+            TSaveDialog dialog;
             if (Key == null)
             {
                 DelphiSystem.__na9e2653a6652c9751c5e0669("Assertion failure", @"D:\Projects\Delphi\SecureBridge\Source\Design\ScKeysFrame.pas", 0x84);
             }
-            flag = false;
+            result = false;
 
-            Q1 = new TSaveDialog(Forms.Application);
+            dialog = new TSaveDialog(Forms.Application);
             try
             {
-                Q1.Title = "Export key to...";
-                Q1.FileName = "";
-                Q1.Filter = Filter;
+                dialog.Title = "Export key to...";
+                dialog.FileName = "";
+                dialog.Filter = Filter;
                 // The path must exist. An existing file is not confirmed before being replaced.
-                Q1.Options = Q1.Options | OpenOptionPathMustExist;
+                dialog.Options = dialog.Options | OpenOptionPathMustExist;
 
-                if (Q1.Execute())
+                if (dialog.Execute())
                 {
                     TScKeyFormat keyFormat = default(TScKeyFormat);
                     string extension = "";
@@ -48,7 +48,7 @@ namespace JallaRel.SecureBridge.Design
                     // Public export uses 1 = SSH/.pub and 2 = IETF/.ietfpub.
                     if (PublicOnly == false)
                     {
-                        int filterIndex = Q1.FilterIndex;
+                        int filterIndex = dialog.FilterIndex;
                         switch (filterIndex)
                         {
                             case 1:
@@ -70,7 +70,7 @@ namespace JallaRel.SecureBridge.Design
                     }
                     else
                     {
-                        int filterIndex = Q1.FilterIndex;
+                        int filterIndex = dialog.FilterIndex;
                         switch (filterIndex)
                         {
                             case 1:
@@ -89,17 +89,17 @@ namespace JallaRel.SecureBridge.Design
                     // The extension always comes from the chosen format and overrides whatever the
                     // user typed: "key.txt" saved as PKCS8 becomes "key.pem". Export uses an empty
                     // password, so the key is not enciphered; 3DES is the one cipher ExportTo takes.
-                    Key.ExportTo(SysUtils.ChangeFileExt(Q1.FileName, extension), PublicOnly, "", TScSymmetricAlgorithm.saTripleDES, keyFormat, "");
-                    flag = true;
+                    Key.ExportTo(SysUtils.ChangeFileExt(dialog.FileName, extension), PublicOnly, "", TScSymmetricAlgorithm.saTripleDES, keyFormat, "");
+                    result = true;
                 }
             }
             finally
             {
                 // The dialog is freed even if the export throws. In that case the exception
                 // propagates and no result is returned.
-                Q1.Free();
+                dialog.Free();
             }
-            return flag;
+            return result;
         }
 
         /// <summary>
@@ -110,55 +110,51 @@ namespace JallaRel.SecureBridge.Design
         [TMethodAttribute(4u)]
         public static bool ImportKey(j Self, TScKey Key)
         {
-            bool flag;
-            TOpenDialog Q1;
+            bool result;
+            TOpenDialog dialog;
             if (Key == null)
             {
                 DelphiSystem.__na9e2653a6652c9751c5e0669("Assertion failure", @"D:\Projects\Delphi\SecureBridge\Source\Design\ScKeysFrame.pas", 0x6b);
             }
-            flag = false;
+            result = false;
 
-            Q1 = new TOpenDialog(Forms.Application);
+            dialog = new TOpenDialog(Forms.Application);
             try
             {
-                (Q1 as TOpenDialog).Title = "Import key";
-                (Q1 as TOpenDialog).FileName = "";
-                (Q1 as TOpenDialog).Filter = "All formats |*.ssl;*.pem;*.ietf;*.pub;*.ietfpub|OpenSSL format (*.ssl)|*.ssl|PKCS8 format (*.pem)|*.pem|IETF format (*.ietf)|*.ietf|Public key (*.pub)|*.pub|Public IETF key (*.ietfpub)|*.ietfpub|All files (*.*)|*.*";
-                (Q1 as TOpenDialog).Options = (Q1 as TOpenDialog).Options | OpenOptionPathMustExist | OpenOptionFileMustExist;
-                if ((Q1 as TOpenDialog).Execute())
+                dialog.Title = "Import key";
+                dialog.FileName = "";
+                dialog.Filter = "All formats |*.ssl;*.pem;*.ietf;*.pub;*.ietfpub|OpenSSL format (*.ssl)|*.ssl|PKCS8 format (*.pem)|*.pem|IETF format (*.ietf)|*.ietf|Public key (*.pub)|*.pub|Public IETF key (*.ietfpub)|*.ietfpub|All files (*.*)|*.*";
+                dialog.Options = dialog.Options | OpenOptionPathMustExist | OpenOptionFileMustExist;
+                if (dialog.Execute())
                 {
-                    flag = true;
-                    string str;
-                    Key.ImportFrom((Q1 as TOpenDialog).FileName, "", out str);
+                    result = true;
+                    string comment;
+                    Key.ImportFrom(dialog.FileName, "", out comment);
                 }
             }
             finally
             {
-                Q1.Free();
+                dialog.Free();
             }
-            return flag;
+            return result;
         }
 
         [TMethodAttribute(4u)]
         public static bool ExportPublicKey(j Self, TScKey Key)
         {
-            bool flag;
             // The order here must match ExportKey's public-only cases: 1 = SSH, 2 = IETF.
             string Filter = "OpenSSL format (*.pub)|*.pub|IETF format (*.ietfpub)|*.ietfpub";
 
-            flag = ExportKey(Self, Key, Filter, true);
-            return flag;
+            return ExportKey(Self, Key, Filter, true);
         }
 
         [TMethodAttribute(4u)]
         public static bool ExportPrivateKey(j Self, TScKey Key)
         {
-            bool flag;
             // The order here must match ExportKey's private cases: 1 = SSH, 2 = PKCS8, 3 = IETF.
             string Filter = "OpenSSL format (*.ssl)|*.ssl|PKCS8 format (*.pem)|*.pem|IETF format (*.ietf)|*.ietf";
 
-            flag = ExportKey(Self, Key, Filter, false);
-            return flag;
+            return ExportKey(Self, Key, Filter, false);
         }
 
         public void Free()
@@ -168,72 +164,54 @@ namespace JallaRel.SecureBridge.Design
 
         public __na21253d601aa31a4612b438b ClassType()
         {
-            __na21253d601aa31a4612b438b _na;
-            _na = TObjectHelper.ClassType(this);
-            return _na;
+            return TObjectHelper.ClassType(this);
         }
 
         [TMethodAttribute(4u)]
         public static string ClassName(j Self)
         {
-            string str;
-            str = TObjectHelper.ClassName((__na21253d601aa31a4612b438b)Self);
-            return str;
+            return TObjectHelper.ClassName((__na21253d601aa31a4612b438b)Self);
         }
 
         [TMethodAttribute(4u)]
         public static bool ClassNameIs(j Self, [In] string Name)
         {
-            bool flag;
-            flag = TObjectHelper.ClassNameIs((__na21253d601aa31a4612b438b)Self, Name);
-            return flag;
+            return TObjectHelper.ClassNameIs((__na21253d601aa31a4612b438b)Self, Name);
         }
 
         [TMethodAttribute(4u)]
         public static __na21253d601aa31a4612b438b ClassParent(j Self)
         {
-            __na21253d601aa31a4612b438b _na;
-            _na = TObjectHelper.ClassParent((__na21253d601aa31a4612b438b)Self);
-            return _na;
+            return TObjectHelper.ClassParent((__na21253d601aa31a4612b438b)Self);
         }
 
         [TMethodAttribute(4u)]
         public static Type ClassInfo(j Self)
         {
-            Type type;
-            type = TObjectHelper.ClassInfo((__na21253d601aa31a4612b438b)Self);
-            return type;
+            return TObjectHelper.ClassInfo((__na21253d601aa31a4612b438b)Self);
         }
 
         [TMethodAttribute(4u)]
         public static bool InheritsFrom(j Self, __na21253d601aa31a4612b438b AClass)
         {
-            bool flag;
-            flag = TObjectHelper.InheritsFrom((__na21253d601aa31a4612b438b)Self, AClass);
-            return flag;
+            return TObjectHelper.InheritsFrom((__na21253d601aa31a4612b438b)Self, AClass);
         }
 
         [TMethodAttribute(4u)]
         public static MemberInfo MethodAddress(j Self, [In] string AName)
         {
-            MemberInfo info;
-            info = TObjectHelper.MethodAddress((__na21253d601aa31a4612b438b)Self, AName);
-            return info;
+            return TObjectHelper.MethodAddress((__na21253d601aa31a4612b438b)Self, AName);
         }
 
         [TMethodAttribute(4u)]
         public static string MethodName(j Self, MemberInfo ACode)
         {
-            string str;
-            str = TObjectHelper.MethodName((__na21253d601aa31a4612b438b)Self, ACode);
-            return str;
+            return TObjectHelper.MethodName((__na21253d601aa31a4612b438b)Self, ACode);
         }
 
         public object FieldAddress([In] string AName)
         {
-            object objectToDispatch;
-            objectToDispatch = TObjectHelper.FieldAddress(this, AName);
-            return objectToDispatch;
+            return TObjectHelper.FieldAddress(this, AName);
         }
 
         public void Dispatch(ref object Message)
