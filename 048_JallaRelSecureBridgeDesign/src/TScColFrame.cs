@@ -178,17 +178,7 @@ namespace JallaRel.SecureBridge.Design
         /// </summary>
         protected internal bool IsControlEnabled(TControl Control)
         {
-            int num;
-            if ((((base.Enabled && Control.Enabled) && Control.Parent.Enabled) && Control.Visible))
-            {
-                num = 1;
-            }
-            else
-            {
-                num = 0;
-            }
-            bool flag = num != 0;
-            return flag;
+            return base.Enabled && Control.Enabled && Control.Parent.Enabled && Control.Visible;
         }
 
         protected internal virtual void ItemToControls(TCollectionItem Item)
@@ -209,7 +199,7 @@ namespace JallaRel.SecureBridge.Design
         {
             int i;
             int Stop;
-            bool flag = this.IsControlEnabled(Control);
+            bool enabled = this.IsControlEnabled(Control);
             if (Control is TPanel)
             {
                 Stop = (Control as TPanel).ControlCount - 1;
@@ -219,7 +209,7 @@ namespace JallaRel.SecureBridge.Design
                     Stop++;
                     do
                     {
-                        (Control as TPanel).get_Controls(i).Enabled = flag;
+                        (Control as TPanel).get_Controls(i).Enabled = enabled;
                         this.UpdateControlState((Control as TPanel).get_Controls(i));
                         i++;
                     }
@@ -228,7 +218,7 @@ namespace JallaRel.SecureBridge.Design
             }
             else if (Control is TComboBox)
             {
-                if (flag)
+                if (enabled)
                 {
                     (Control as TComboBox).Color = clWindow;
                 }
@@ -241,7 +231,7 @@ namespace JallaRel.SecureBridge.Design
             }
             else if (Control is TEdit)
             {
-                if (flag)
+                if (enabled)
                 {
                     if ((Control as TEdit).ReadOnly)
                     {
@@ -262,7 +252,7 @@ namespace JallaRel.SecureBridge.Design
             }
             else if (Control is TMemo)
             {
-                if (flag)
+                if (enabled)
                 {
                     (Control as TMemo).Color = clWindow;
                     (Control as TMemo).ParentFont = true;
