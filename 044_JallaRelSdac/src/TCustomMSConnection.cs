@@ -930,9 +930,7 @@ namespace JallaRel.Sdac
         }
         public new bool stored_ConnectString()
         {
-            bool Result;
-            Result = base.stored_ConnectString();
-            return Result;
+            return base.stored_ConnectString();
         }
 
         public new TConnectionLostEvent OnConnectionLost

@@ -48,9 +48,7 @@ using System.Xml;
 			
 			
 			internal TCustomMSConnection GetConnection() {
-				TCustomMSConnection result;
-				result = (base.Connection as TCustomMSConnection);
-				return result;
+				return base.Connection as TCustomMSConnection;
 			}
 			
 			internal void SetConnection(TCustomMSConnection Value) {
@@ -86,9 +84,7 @@ using System.Xml;
 			}
 			
 			internal TMSUpdateSQL GetUpdateObject() {
-				TMSUpdateSQL result;
-				result = (base.UpdateObject as TMSUpdateSQL);
-				return result;
+				return base.UpdateObject as TMSUpdateSQL;
 			}
 			
 			internal void SetUpdateObject(TMSUpdateSQL Value) {
@@ -163,9 +159,7 @@ using System.Xml;
 			}
 			
 			protected override string QuoteName([In] string AName) {
-				string result;
-				result = this.QuoteName(AName, Borland.Delphi.Units.System.__n52585a4b315c98648166f32b(this.FLeftQuote), Borland.Delphi.Units.System.__n52585a4b315c98648166f32b(this.FRightQuote));
-				return result;
+				return this.QuoteName(AName, Borland.Delphi.Units.System.__n52585a4b315c98648166f32b(this.FLeftQuote), Borland.Delphi.Units.System.__n52585a4b315c98648166f32b(this.FRightQuote));
 			}
 			
 			/// <summary>
@@ -187,9 +181,7 @@ using System.Xml;
 			}
 			
 			protected internal TMSParams GetParams() {
-				TMSParams result;
-				result = (base.Params as TMSParams);
-				return result;
+				return base.Params as TMSParams;
 			}
 			
 			protected internal void SetParams(TMSParams Value) {
@@ -283,9 +275,7 @@ using System.Xml;
 			}
 			
 			protected override JallaRel.Dac.TDADataSetOptions CreateOptions() {
-				JallaRel.Dac.TDADataSetOptions result;
-				result = new TMSDataSetOptions(this);
-				return result;
+				return new TMSDataSetOptions(this);
 			}
 			
 			protected internal void SetOptions(TMSDataSetOptions Value) {
@@ -845,9 +835,7 @@ using System.Xml;
 			}
 			
 			protected internal override Borland.Vcl.TFieldType GetFieldType(System.UInt16 DataType) {
-				Borland.Vcl.TFieldType result;
-				result = JallaRel.Sdac.Units.MSAccess.GetFieldType(DataType);
-				return result;
+				return JallaRel.Sdac.Units.MSAccess.GetFieldType(DataType);
 			}
 			
 			protected override Borland.Vcl.TFieldType GetFieldType(JallaRel.Dac.TFieldDesc FieldDesc) {
@@ -1201,9 +1189,7 @@ using System.Xml;
 			}
 			
 			protected override bool UseParamType() {
-				bool result;
-				result = this.FUseParamType;
-				return result;
+				return this.FUseParamType;
 			}
 			
 			/// <summary>
@@ -1297,9 +1283,7 @@ using System.Xml;
 			}
 			
 			protected override bool IsRefreshQuickField(JallaRel.Dac.TFieldDesc FieldDesc) {
-				bool result;
-				result = (FieldDesc as TOLEDBFieldDesc).IsTimestamp;
-				return result;
+				return (FieldDesc as TOLEDBFieldDesc).IsTimestamp;
 			}
 			
 			/// <summary>
@@ -1345,9 +1329,7 @@ using System.Xml;
 			}
 			
 			protected override bool NeedReturnParams() {
-				bool result;
-				result = (base.NeedReturnParams() || (this.FOptions.FDMLRefresh));
-				return result;
+				return base.NeedReturnParams() || (this.FOptions.FDMLRefresh);
 			}
 			
 			protected override void AssignFieldValue(JallaRel.Dac.TDAParam Param, Borland.Vcl.TField Field, bool Old) {
@@ -1380,9 +1362,7 @@ using System.Xml;
 			}
 			
 			protected override bool AssignedBeforeUpdateExecute() {
-				bool result;
-				result = this.FBeforeUpdateExecute != null;
-				return result;
+				return this.FBeforeUpdateExecute != null;
 			}
 			
 			protected override void DoBeforeUpdateExecute(Borland.Vcl.TDataSet Sender, JallaRel.Dac.TStatementTypes StatementTypes, JallaRel.Dac.TDAParams Params) {
@@ -1392,9 +1372,7 @@ using System.Xml;
 			}
 			
 			protected override bool AssignedAfterUpdateExecute() {
-				bool result;
-				result = this.FAfterUpdateExecute != null;
-				return result;
+				return this.FAfterUpdateExecute != null;
 			}
 			
 			protected override void DoAfterUpdateExecute(Borland.Vcl.TDataSet Sender, JallaRel.Dac.TStatementTypes StatementTypes, JallaRel.Dac.TDAParams Params) {
@@ -1404,33 +1382,23 @@ using System.Xml;
 			}
 			
 			public override string SQLAddWhere(string SQLText, string Condition) {
-				string result;
-				result = JallaRel.Sdac.Units.MSAccess.AddWhere(SQLText, Condition);
-				return result;
+				return JallaRel.Sdac.Units.MSAccess.AddWhere(SQLText, Condition);
 			}
 			
 			protected override string SQLDeleteWhere(string SQLText) {
-				string result;
-				result = JallaRel.Sdac.Units.MSAccess.DeleteWhere(SQLText);
-				return result;
+				return JallaRel.Sdac.Units.MSAccess.DeleteWhere(SQLText);
 			}
 			
 			public override string SQLGetWhere(string SQLText) {
-				string result;
-				result = JallaRel.Sdac.Units.MSAccess.GetWhere(SQLText);
-				return result;
+				return JallaRel.Sdac.Units.MSAccess.GetWhere(SQLText);
 			}
 			
 			protected override string SQLSetOrderBy(string SQLText, string Fields) {
-				string result;
-				result = JallaRel.Sdac.Units.MSAccess.SetOrderBy(SQLText, Fields);
-				return result;
+				return JallaRel.Sdac.Units.MSAccess.SetOrderBy(SQLText, Fields);
 			}
 			
 			protected override string SQLGetOrderBy(string SQLText) {
-				string result;
-				result = JallaRel.Sdac.Units.MSAccess.GetOrderBy(SQLText);
-				return result;
+				return JallaRel.Sdac.Units.MSAccess.GetOrderBy(SQLText);
 			}
 			
 			protected override void SetRefreshOptions(JallaRel.Dac.TRefreshOptions Value) {
@@ -1596,15 +1564,11 @@ using System.Xml;
 			}
 			
 			public new TMSParam FindParam([In] string Value) {
-				TMSParam result;
-				result = (TMSParam)(base.FindParam(JallaRel.Sdac.Units.OLEDBAccess.GetParamNameWODog(Value)));
-				return result;
+				return (TMSParam)(base.FindParam(JallaRel.Sdac.Units.OLEDBAccess.GetParamNameWODog(Value)));
 			}
 			
 			public new TMSParam ParamByName([In] string Value) {
-				TMSParam result;
-				result = (TMSParam)(base.ParamByName(JallaRel.Sdac.Units.OLEDBAccess.GetParamNameWODog(Value)));
-				return result;
+				return (TMSParam)(base.ParamByName(JallaRel.Sdac.Units.OLEDBAccess.GetParamNameWODog(Value)));
 			}
 			
 			public void CreateProcCall(string Name) {
@@ -1631,9 +1595,7 @@ using System.Xml;
 			[Browsable(false)]
 			public new TCustomMSConnection Connection {
 				get {
-					TCustomMSConnection result;
-					result = this.GetConnection();
-					return result;
+					return this.GetConnection();
 				}
 				set {
 					this.SetConnection(value);
@@ -1642,9 +1604,7 @@ using System.Xml;
 			[Browsable(false)]
 			public new TMSDataSetOptions Options {
 				get {
-					TMSDataSetOptions result;
-					result = this.FOptions;
-					return result;
+					return this.FOptions;
 				}
 				set {
 					this.SetOptions(value);
@@ -1653,25 +1613,19 @@ using System.Xml;
 			[Browsable(false)]
 			public new TMSParams Params {
 				get {
-					TMSParams result;
-					result = this.GetParams();
-					return result;
+					return this.GetParams();
 				}
 				set {
 					this.SetParams(value);
 				}
 			}
 			public bool stored_Params() {
-				bool result;
-				result = false;
-				return result;
+				return false;
 			}
 			[Browsable(false)]
 			public TMSCursorType CursorType {
 				get {
-					TMSCursorType result;
-					result = this.FCursorType;
-					return result;
+					return this.FCursorType;
 				}
 				set {
 					this.SetCursorType(value);
@@ -1680,9 +1634,7 @@ using System.Xml;
 			[Browsable(false)]
 			public int CommandTimeout {
 				get {
-					int result;
-					result = this.FCommandTimeout;
-					return result;
+					return this.FCommandTimeout;
 				}
 				set {
 					this.SetCommandTimeout(value);
@@ -1702,9 +1654,7 @@ using System.Xml;
 			
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			public TMSUpdateExecuteEvent get_BeforeUpdateExecute() {
-				TMSUpdateExecuteEvent result;
-				result = this.FBeforeUpdateExecute;
-				return result;
+				return this.FBeforeUpdateExecute;
 			}
 			
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -1726,9 +1676,7 @@ using System.Xml;
 			
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			public TMSUpdateExecuteEvent get_AfterUpdateExecute() {
-				TMSUpdateExecuteEvent result;
-				result = this.FAfterUpdateExecute;
-				return result;
+				return this.FAfterUpdateExecute;
 			}
 			
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -1737,9 +1685,7 @@ using System.Xml;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			public new JallaRel.Dac.TBeforeFetchEvent get_BeforeFetch() {
-				JallaRel.Dac.TBeforeFetchEvent result;
-				result = base.BeforeFetch;
-				return result;
+				return base.BeforeFetch;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			public new void set_BeforeFetch(JallaRel.Dac.TBeforeFetchEvent Value) {
@@ -1747,9 +1693,7 @@ using System.Xml;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			public new JallaRel.Dac.TAfterFetchEvent get_AfterFetch() {
-				JallaRel.Dac.TAfterFetchEvent result;
-				result = base.AfterFetch;
-				return result;
+				return base.AfterFetch;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			public new void set_AfterFetch(JallaRel.Dac.TAfterFetchEvent Value) {
@@ -1758,9 +1702,7 @@ using System.Xml;
 			[Browsable(false)]
 			public new bool FetchAll {
 				get {
-					bool result;
-					result = this.FFetchAll;
-					return result;
+					return this.FFetchAll;
 				}
 				set {
 					this.SetFetchAll(value);
@@ -1769,9 +1711,7 @@ using System.Xml;
 			[Browsable(false)]
 			public new TMSUpdateSQL UpdateObject {
 				get {
-					TMSUpdateSQL result;
-					result = this.GetUpdateObject();
-					return result;
+					return this.GetUpdateObject();
 				}
 				set {
 					this.SetUpdateObject(value);
@@ -1780,9 +1720,7 @@ using System.Xml;
 			[Browsable(false)]
 			public TMSChangeNotification ChangeNotification {
 				get {
-					TMSChangeNotification result;
-					result = this.FChangeNotification;
-					return result;
+					return this.FChangeNotification;
 				}
 				set {
 					this.SetChangeNotification(value);

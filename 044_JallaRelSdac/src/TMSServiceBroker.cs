@@ -1031,11 +1031,7 @@ namespace JallaRel.Sdac
       }
       protected internal virtual Component GetChildOwner()
       {
-          Component result;
-          
-          result = TComponentHelper.GetChildOwner(this);
-          
-          return result;
+          return TComponentHelper.GetChildOwner(this);
       }
       Component IComponentIDesignerNotify.GetChildOwner()
       {
@@ -1043,11 +1039,7 @@ namespace JallaRel.Sdac
       }
       protected internal virtual Component GetChildParent()
       {
-          Component result;
-          
-          result = TComponentHelper.GetChildParent(this);
-          
-          return result;
+          return TComponentHelper.GetChildParent(this);
       }
       Component IComponentIDesignerNotify.GetChildParent()
       {
@@ -1055,11 +1047,7 @@ namespace JallaRel.Sdac
       }
       protected internal virtual MarshalByRefObject GetOwner()
       {
-          MarshalByRefObject result;
-          
-          result = TComponentHelper.GetOwner(this);
-          
-          return result;
+          return TComponentHelper.GetOwner(this);
       }
       MarshalByRefObject IPersistentDesignerNotify.GetOwner()
       {
@@ -1067,11 +1055,7 @@ namespace JallaRel.Sdac
       }
       protected internal TComponentSite GetSiteObject()
       {
-          TComponentSite result;
-          
-          result = TComponentHelper.GetSiteObject(this);
-          
-          return result;
+          return TComponentHelper.GetSiteObject(this);
       }
       protected internal void HandleDisposed(object Sender, EventArgs Args)
       {
@@ -1183,19 +1167,11 @@ namespace JallaRel.Sdac
       }
       public virtual bool ExecuteAction(TBasicAction Action)
       {
-          bool result;
-          
-          result = TComponentHelper.ExecuteAction(this, Action);
-          
-          return result;
+          return TComponentHelper.ExecuteAction(this, Action);
       }
       public Component FindComponent([In] string AName)
       {
-          Component result;
-          
-          result = TComponentHelper.FindComponent(this, AName);
-          
-          return result;
+          return TComponentHelper.FindComponent(this, AName);
       }
       public void FreeNotification(Component AComponent)
       {
@@ -1207,35 +1183,19 @@ namespace JallaRel.Sdac
       }
       public TComponentEnumerator GetEnumerator()
       {
-          TComponentEnumerator result;
-          
-          result = TComponentHelper.GetEnumerator(this);
-          
-          return result;
+          return TComponentHelper.GetEnumerator(this);
       }
       public virtual Component GetParentComponent()
       {
-          Component result;
-          
-          result = TComponentHelper.GetParentComponent(this);
-          
-          return result;
+          return TComponentHelper.GetParentComponent(this);
       }
       public virtual string GetNamePath()
       {
-          string result;
-          
-          result = TComponentHelper.GetNamePath(this);
-          
-          return result;
+          return TComponentHelper.GetNamePath(this);
       }
       public virtual bool HasParent()
       {
-          bool result;
-          
-          result = TComponentHelper.HasParent(this);
-          
-          return result;
+          return TComponentHelper.HasParent(this);
       }
       public void InsertComponent(Component AComponent)
       {
@@ -1255,27 +1215,15 @@ namespace JallaRel.Sdac
       }
       public virtual bool UpdateAction(TBasicAction Action)
       {
-          bool result;
-          
-          result = TComponentHelper.UpdateAction(this, Action);
-          
-          return result;
+          return TComponentHelper.UpdateAction(this, Action);
       }
       public bool IsImplementorOf([In] [IInterface] object I)
       {
-          bool result;
-          
-          result = TComponentHelper.IsImplementorOf(this, I);
-          
-          return result;
+          return TComponentHelper.IsImplementorOf(this, I);
       }
       public bool ReferenceInterface([In] [IInterface] object I, TOperation Operation)
       {
-          bool result;
-          
-          result = TComponentHelper.ReferenceInterface(this, I, Operation);
-          
-          return result;
+          return TComponentHelper.ReferenceInterface(this, I, Operation);
       }
       public static void ChangeComponentName(Component Instance, [In] string NewName)
       {
@@ -1291,11 +1239,7 @@ namespace JallaRel.Sdac
       }
       public virtual IDesignerNotify GetRootDesigner()
       {
-          IDesignerNotify result;
-          
-          result = TPersistentHelper.GetRootDesigner(this);
-          
-          return result;
+          return TPersistentHelper.GetRootDesigner(this);
       }
       public void Free()
       {
