@@ -140,16 +140,12 @@ namespace JallaRel.SDac.Design
 			
 			public override object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner, [TAliasTypeAttribute(typeof(JallaRel.Dac.Design.TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f))] JallaRel.Dac.Design.TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass)
 			{
-				object __result;
-				__result = new TMSNamesEditorForm(Owner, DADesignUtilsClass);
-				return __result;
+				return new TMSNamesEditorForm(Owner, DADesignUtilsClass);
 			}
 
 			public override object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner, [DefaultParameterValue(0)] int Dummy, [In][DefaultParameterValue(default(TCustomForm.__n0be0df517a220723ab663310))] TCustomForm.__n0be0df517a220723ab663310 CreateMode)
 			{
-				object __result;
-				__result = new TMSNamesEditorForm(AOwner, Dummy, CreateMode);
-				return __result;
+				return new TMSNamesEditorForm(AOwner, Dummy, CreateMode);
 			}
 
 			/// <summary>
