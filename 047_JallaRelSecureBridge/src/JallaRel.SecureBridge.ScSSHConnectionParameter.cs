@@ -18,9 +18,7 @@ namespace JallaRel.SecureBridge
 		/// </summary>
 		internal TScKey GetHostKeys(TScAsymmetricAlgorithm Index)
 		{
-			TScKey result;
-			result = _HostKeys[(byte)Index];
-			return result;
+			return _HostKeys[(byte)Index];
 		}
 
 		internal void SetHostKeys(TScAsymmetricAlgorithm Index, TScKey Value)
@@ -179,9 +177,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				SSHProtocol result;
-				result = _Protocol;
-				return result;
+				return _Protocol;
 			}
 
 			set
@@ -195,9 +191,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				string result;
-				result = _HostkeyAlgorithms;
-				return result;
+				return _HostkeyAlgorithms;
 			}
 
 			set
@@ -211,9 +205,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				AuthenticationType result;
-				result = _AuthType;
-				return result;
+				return _AuthType;
 			}
 
 			set
@@ -227,9 +219,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				TScSSHAuthentications result;
-				result = _ServerAuthType;
-				return result;
+				return _ServerAuthType;
 			}
 
 			set
@@ -243,9 +233,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				string result;
-				result = _BindHost;
-				return result;
+				return _BindHost;
 			}
 
 			set
@@ -259,9 +247,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				string result;
-				result = _UserName;
-				return result;
+				return _UserName;
 			}
 
 			set
@@ -275,9 +261,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				string result;
-				result = _Password;
-				return result;
+				return _Password;
 			}
 
 			set
@@ -291,9 +275,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				string result;
-				result = _TerminalName;
-				return result;
+				return _TerminalName;
 			}
 
 			set
@@ -307,9 +289,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				int result;
-				result = _Width;
-				return result;
+				return _Width;
 			}
 
 			set
@@ -323,9 +303,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				int result;
-				result = _Height;
-				return result;
+				return _Height;
 			}
 
 			set
@@ -339,9 +317,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				int result;
-				result = _PixelWidth;
-				return result;
+				return _PixelWidth;
 			}
 
 			set
@@ -355,9 +331,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				int result;
-				result = _PixelHeight;
-				return result;
+				return _PixelHeight;
 			}
 
 			set
@@ -371,9 +345,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				TScRandom result;
-				result = _Random;
-				return result;
+				return _Random;
 			}
 
 			set
@@ -387,9 +359,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				bool result;
-				result = _CheckMACError;
-				return result;
+				return _CheckMACError;
 			}
 
 			set
@@ -403,9 +373,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				int result;
-				result = _WindowSize;
-				return result;
+				return _WindowSize;
 			}
 
 			set
@@ -419,9 +387,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				int result;
-				result = _MaxPacketSize;
-				return result;
+				return _MaxPacketSize;
 			}
 
 			set
@@ -435,9 +401,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				string result;
-				result = _Ssh1VersionEOL;
-				return result;
+				return _Ssh1VersionEOL;
 			}
 
 			set
@@ -451,9 +415,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				long result;
-				result = _RekeyLimitSize;
-				return result;
+				return _RekeyLimitSize;
 			}
 
 			set
@@ -467,9 +429,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				int result;
-				result = _AliveCountMax;
-				return result;
+				return _AliveCountMax;
 			}
 
 			set
@@ -483,9 +443,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				int result;
-				result = _AliveInterval;
-				return result;
+				return _AliveInterval;
 			}
 
 			set
@@ -499,9 +457,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				bool result;
-				result = _TCPKeepAlive;
-				return result;
+				return _TCPKeepAlive;
 			}
 
 			set
@@ -515,9 +471,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				int result;
-				result = _TimeoutMSec;
-				return result;
+				return _TimeoutMSec;
 			}
 
 			set
@@ -531,9 +485,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				string result;
-				result = _Banner;
-				return result;
+				return _Banner;
 			}
 
 			set
@@ -545,9 +497,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TScBannerEvent get_OnBanner()
 		{
-			TScBannerEvent result;
-			result = _OnBanner;
-			return result;
+			return _OnBanner;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -581,9 +531,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TScServerKeyValidate get_OnServerKeyValidate()
 		{
-			TScServerKeyValidate result;
-			result = _OnServerKeyValidate;
-			return result;
+			return _OnServerKeyValidate;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -618,9 +566,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				TScKey result;
-				result = _ClientKey;
-				return result;
+				return _ClientKey;
 			}
 
 			set
@@ -634,9 +580,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				TScKey result;
-				result = _serverKey;
-				return result;
+				return _serverKey;
 			}
 
 			set
@@ -655,9 +599,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				TScKey result;
-				result = GetHostKeys(Index);
-				return result;
+				return GetHostKeys(Index);
 			}
 
 			set
@@ -671,9 +613,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				string result;
-				result = _ClientVersion;
-				return result;
+				return _ClientVersion;
 			}
 
 			set
@@ -687,9 +627,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				TScSSHServer result;
-				result = _SSHServer;
-				return result;
+				return _SSHServer;
 			}
 
 			set
@@ -707,9 +645,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				TScSSHCiphers result;
-				result = _ServerCiphers;
-				return result;
+				return _ServerCiphers;
 			}
 
 			set
@@ -723,9 +659,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				TScSSHClientInfo result;
-				result = _ConnectionInfo;
-				return result;
+				return _ConnectionInfo;
 			}
 
 			set
@@ -739,9 +673,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				int result;
-				result = _MsgIgnoreRate;
-				return result;
+				return _MsgIgnoreRate;
 			}
 
 			set
@@ -753,9 +685,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TNotifyEvent get_AfterDisconnect()
 		{
-			TNotifyEvent result;
-			result = _AfterDisconnect;
-			return result;
+			return _AfterDisconnect;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -787,9 +717,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TScClientEvent get_AfterClientConnect()
 		{
-			TScClientEvent result;
-			result = _AfterClientConnect;
-			return result;
+			return _AfterClientConnect;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -818,9 +746,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TScClientEvent get_AfterClientDisconnect()
 		{
-			TScClientEvent result;
-			result = _AfterClientDisconnect;
-			return result;
+			return _AfterClientDisconnect;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -849,9 +775,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TScClientError get_OnClientError()
 		{
-			TScClientError result;
-			result = _OnClientError;
-			return result;
+			return _OnClientError;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -880,9 +804,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TScBeforeChannelConnect get_BeforeChannelConnect()
 		{
-			TScBeforeChannelConnect result;
-			result = _BeforeChannelConnect;
-			return result;
+			return _BeforeChannelConnect;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -911,9 +833,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TScAfterChannelDisconnect get_AfterChannelDisconnect()
 		{
-			TScAfterChannelDisconnect result;
-			result = _AfterChannelDisconnect;
-			return result;
+			return _AfterChannelDisconnect;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -942,9 +862,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TScChannelError get_OnChannelError()
 		{
-			TScChannelError result;
-			result = _OnChannelError;
-			return result;
+			return _OnChannelError;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -973,9 +891,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TScData get_OnDataFromClient()
 		{
-			TScData result;
-			result = _OnDataFromClient;
-			return result;
+			return _OnDataFromClient;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -1004,9 +920,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TScData get_OnDataToClient()
 		{
-			TScData result;
-			result = _OnDataToClient;
-			return result;
+			return _OnDataToClient;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -1035,9 +949,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TScBeforeShellConnect get_BeforeShellConnect()
 		{
-			TScBeforeShellConnect result;
-			result = _BeforeShellConnect;
-			return result;
+			return _BeforeShellConnect;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -1066,9 +978,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TScAfterShellDisconnect get_AfterShellDisconnect()
 		{
-			TScAfterShellDisconnect result;
-			result = _AfterShellDisconnect;
-			return result;
+			return _AfterShellDisconnect;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -1132,16 +1042,12 @@ namespace JallaRel.SecureBridge
 
 		public virtual string GetNamePath()
 		{
-			string result;
-			result = Borland.Vcl.TPersistentHelper.GetNamePath(this);
-			return result;
+			return Borland.Vcl.TPersistentHelper.GetNamePath(this);
 		}
 
 		public virtual Borland.Vcl.IDesignerNotify GetRootDesigner()
 		{
-			IDesignerNotify result;
-			result = Borland.Vcl.TPersistentHelper.GetRootDesigner(this);
-			return result;
+			return Borland.Vcl.TPersistentHelper.GetRootDesigner(this);
 		}
 
 		public void Free()
@@ -1166,9 +1072,7 @@ namespace JallaRel.SecureBridge
 		[Borland.Delphi.TMethodAttribute(0x4)]
 		public static bool ClassNameIs(SshConnectionParameterClass Self, [System.Runtime.InteropServices.In] string Name)
 		{
-			bool result;
-			result = Borland.Delphi.TObjectHelper.ClassNameIs((ClassReference)(Self), Name);
-			return result;
+			return Borland.Delphi.TObjectHelper.ClassNameIs((ClassReference)(Self), Name);
 		}
 
 		[Borland.Delphi.TMethodAttribute(0x4)]
@@ -1189,9 +1093,7 @@ namespace JallaRel.SecureBridge
 		[Borland.Delphi.TMethodAttribute(0x4)]
 		public static bool InheritsFrom(SshConnectionParameterClass Self, Borland.Delphi.ClassReference AClass)
 		{
-			bool result;
-			result = Borland.Delphi.TObjectHelper.InheritsFrom((ClassReference)(Self), AClass);
-			return result;
+			return Borland.Delphi.TObjectHelper.InheritsFrom((ClassReference)(Self), AClass);
 		}
 
 		[Borland.Delphi.TMethodAttribute(0x4)]
