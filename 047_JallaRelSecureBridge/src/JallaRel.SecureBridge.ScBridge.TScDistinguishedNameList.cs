@@ -23,9 +23,7 @@ namespace JallaRel.SecureBridge
         /// </summary>
         protected internal TScDistinguishedName GetNames(int Index)
         {
-            TScDistinguishedName Result;
-            Result = (TScDistinguishedName)base.get_Items(Index);
-            return Result;
+            return (TScDistinguishedName)base.get_Items(Index);
         }
 
         /// <summary>
@@ -47,9 +45,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScDistinguishedName Result;
-                Result = GetNames(Index);
-                return Result;
+                return GetNames(Index);
             }
             set
             {

@@ -17,9 +17,7 @@ namespace JallaRel.SecureBridge
         [TMethod(4)]
         public static byte[] GetSSHKeyData(KeyUtilsFactory Self, TScKey Key)
         {
-            byte[] Result;
-            Result = Key.SSHKeyData;
-            return Result;
+            return Key.SSHKeyData;
         }
 
         /// <summary>
@@ -37,9 +35,7 @@ namespace JallaRel.SecureBridge
         [TMethod(4)]
         public static string GetType(KeyUtilsFactory Self)
         {
-            string Result;
-            Result = TScKey.GetType(TScKey.KeyMetaclass.Default2);
-            return Result;
+            return TScKey.GetType(TScKey.KeyMetaclass.Default2);
         }
 
         /// <summary>
@@ -54,9 +50,7 @@ namespace JallaRel.SecureBridge
         [TMethod(4)]
         public static byte[] SaveToBytes(KeyUtilsFactory Self, TScKey Key, TScSavingFormat Format)
         {
-            byte[] Result;
-            Result = Key.SaveToBytes(Format);
-            return Result;
+            return Key.SaveToBytes(Format);
         }
     }
 }

@@ -23,9 +23,7 @@ namespace JallaRel.SecureBridge
         /// </summary>
         protected internal TScOid GetOIds(int Index)
         {
-            TScOid Result;
-            Result = (TScOid)base.get_Items(Index);
-            return Result;
+            return (TScOid)base.get_Items(Index);
         }
 
         protected internal void SetOIds(int Index, TScOid Item)
@@ -39,9 +37,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScOid Result;
-                Result = GetOIds(Index);
-                return Result;
+                return GetOIds(Index);
             }
             set
             {

@@ -53,9 +53,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                string Result;
-                Result = GetAsString();
-                return Result;
+                return GetAsString();
             }
             set
             {
@@ -68,9 +66,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScAsymmetricAlgorithm Result;
-                Result = FAlgorithm;
-                return Result;
+                return FAlgorithm;
             }
             set
             {

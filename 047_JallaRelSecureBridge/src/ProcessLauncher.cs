@@ -363,9 +363,7 @@ namespace JallaRel.SecureBridge {
         }
 
         public object FieldAddress([In]string AName) {
-            object result;
-            result = TObjectHelper.FieldAddress(this, AName);
-            return result;
+            return TObjectHelper.FieldAddress(this, AName);
         }
 
         public void Dispatch(ref object Message) {

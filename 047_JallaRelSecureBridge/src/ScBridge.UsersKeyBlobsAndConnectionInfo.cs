@@ -78,9 +78,7 @@ namespace JallaRel.SecureBridge
         /// </summary>
         protected internal override string GetType()
         {
-            string Result;
-            Result = TScUser.GetType(TScUser.SecureUserClass.Prototype);
-            return Result;
+            return TScUser.GetType(TScUser.SecureUserClass.Prototype);
         }
         
         /// <summary>
@@ -184,9 +182,7 @@ namespace JallaRel.SecureBridge
         /// </summary>
         public int IndexOf(TScUser User)
         {
-            int Result;
-            Result = this.FList.IndexOfObject(User);
-            return Result;
+            return this.FList.IndexOfObject(User);
         }
         
         /// <summary>
@@ -213,9 +209,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScUser Result;
-                Result = this.GetUser(Index);
-                return Result;
+                return this.GetUser(Index);
             }
             set
             {
@@ -563,9 +557,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                object Result;
-                Result = this.FData;
-                return Result;
+                return this.FData;
             }
             set
             {
@@ -684,9 +676,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                string Result;
-                Result = this.FVersion;
-                return Result;
+                return this.FVersion;
             }
         }
         
@@ -701,9 +691,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                string Result;
-                Result = this.FUser;
-                return Result;
+                return this.FUser;
             }
         }
         
@@ -718,9 +706,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                System.Net.IPEndPoint Result;
-                Result = this.FSockAddr;
-                return Result;
+                return this.FSockAddr;
             }
         }
         
@@ -735,9 +721,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScAsymmetricAlgorithm Result;
-                Result = this.FHostKeyAlgorithm;
-                return Result;
+                return this.FHostKeyAlgorithm;
             }
         }
         
@@ -752,9 +736,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScSSHCiphers Result;
-                Result = this.FCiphersClient;
-                return Result;
+                return this.FCiphersClient;
             }
         }
         
@@ -769,9 +751,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScSSHCiphers Result;
-                Result = this.FCiphersServer;
-                return Result;
+                return this.FCiphersServer;
             }
         }
         
@@ -786,9 +766,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScSymmetricAlgorithm Result;
-                Result = this.FCipherClient;
-                return Result;
+                return this.FCipherClient;
             }
         }
         
@@ -803,9 +781,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScSymmetricAlgorithm Result;
-                Result = this.FCipherServer;
-                return Result;
+                return this.FCipherServer;
             }
         }
         
@@ -820,9 +796,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScHashAlgorithm Result;
-                Result = this.FMACClient;
-                return Result;
+                return this.FMACClient;
             }
         }
         
@@ -837,9 +811,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScHashAlgorithm Result;
-                Result = this.FMACServer;
-                return Result;
+                return this.FMACServer;
             }
         }
         public void Free()

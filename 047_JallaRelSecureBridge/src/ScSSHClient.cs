@@ -238,9 +238,7 @@ namespace JallaRel.SecureBridge
         /// </summary>
         public bool stored_ClientVersion()
         {
-            bool result;
-            result = NotDefaultVersion();
-            return result;
+            return NotDefaultVersion();
         }
         [DefaultValue(0)]
         [Browsable(true)]

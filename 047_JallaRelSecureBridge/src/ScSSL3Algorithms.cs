@@ -19,9 +19,7 @@ namespace JallaRel.SecureBridge{
     /// The MAC size equals the digest size of the underlying hash.
     /// </summary>
     protected internal override int GetHashSize(){
-      int result;
-      result = FHashAlgorithm.HashSize;
-      return result;
+      return FHashAlgorithm.HashSize;
     }
     
     /// <summary>
@@ -420,65 +418,47 @@ namespace JallaRel.SecureBridge{
     
     [return: TAliasType(typeof(ClassReference))]
     public ClassReference ClassType(){
-      ClassReference result;
-      result = TObjectHelper.ClassType(this);
-      return result;
+      return TObjectHelper.ClassType(this);
     }
     
     [TMethod(4u)]
     public static string ClassName(ObjectInstance Self){
-      string result;
-      result = TObjectHelper.ClassName(Self);
-      return result;
+      return TObjectHelper.ClassName(Self);
     }
     
     [TMethod(4u)]
     public static bool ClassNameIs(ObjectInstance Self, [In] string Name){
-      bool result;
-      result = TObjectHelper.ClassNameIs(Self, Name);
-      return result;
+      return TObjectHelper.ClassNameIs(Self, Name);
     }
     
     [TMethod(4u)]
     [return: TAliasType(typeof(ClassReference))]
     public static ClassReference ClassParent(ObjectInstance Self){
-      ClassReference result;
-      result = TObjectHelper.ClassParent(Self);
-      return result;
+      return TObjectHelper.ClassParent(Self);
     }
     
     [TMethod(4u)]
     public static Type ClassInfo(ObjectInstance Self){
-      Type result;
-      result = TObjectHelper.ClassInfo(Self);
-      return result;
+      return TObjectHelper.ClassInfo(Self);
     }
     
     [TMethod(4u)]
     public static bool InheritsFrom(ObjectInstance Self, ClassReference AClass){
-      bool result;
-      result = TObjectHelper.InheritsFrom(Self, AClass);
-      return result;
+      return TObjectHelper.InheritsFrom(Self, AClass);
     }
     
     [TMethod(4u)]
     public static MemberInfo MethodAddress(ObjectInstance Self, [In] string AName){
-      MemberInfo result;
-      result = TObjectHelper.MethodAddress(Self, AName);
-      return result;
+      return TObjectHelper.MethodAddress(Self, AName);
     }
     
     [TMethod(4u)]
     public static string MethodName(ObjectInstance Self, MemberInfo ACode){
-      string result;
-      result = TObjectHelper.MethodName(Self, ACode);
-      return result;
+      return TObjectHelper.MethodName(Self, ACode);
     }
     
     public object FieldAddress([In] string AName){
-      object result;
-      result = TObjectHelper.FieldAddress(this, AName);
-      return result;
+      return TObjectHelper.FieldAddress(this, AName);
     }
     
     public void Dispatch(ref object Message){

@@ -70,9 +70,7 @@ public partial class TChannelEntry {
 	[ Browsable( false ) ]
 	public int LocalID {
 		get {
-			int result;
-			result = FLocalID;
-			return result;
+			return FLocalID;
 		}
 		set {
 			FLocalID = value;
@@ -81,9 +79,7 @@ public partial class TChannelEntry {
 	[ Browsable( false ) ]
 	public TSshChannel Channel {
 		get {
-			TSshChannel result;
-			result = FChannel;
-			return result;
+			return FChannel;
 		}
 		set {
 			FChannel = value;
@@ -285,9 +281,7 @@ public partial class TSsh2DataHandler : IByteArrayHandler, IHandlerBase, IDispos
 	[ Browsable( false ) ]
 	public TSsh2PacketHandler Handler {
 		get {
-			TSsh2PacketHandler result;
-			result = FHandler;
-			return result;
+			return FHandler;
 		}
 		set {
 			SetHandler( value );

@@ -20,16 +20,12 @@ namespace JallaRel.SecureBridge
 		
 		public override ICryptoTransform CreateEncryptor()
 		{
-			ICryptoTransform result;
-			result = new TDESEncryptor(this);
-			return result;
+			return new TDESEncryptor(this);
 		}
 
 		public override ICryptoTransform CreateDecryptor()
 		{
-			ICryptoTransform result;
-			result = new TDESDecryptor(this);
-			return result;
+			return new TDESDecryptor(this);
 		}
 
 		/// <summary>

@@ -32,16 +32,12 @@ namespace JallaRel.SecureBridge
 
 		public override ICryptoTransform CreateEncryptor()
 		{
-			ICryptoTransform result;
-			result = new TRC4Encryptor(this);
-			return result;
+			return new TRC4Encryptor(this);
 		}
 
 		public override ICryptoTransform CreateDecryptor()
 		{
-			ICryptoTransform result;
-			result = new TRC4Decryptor(this);
-			return result;
+			return new TRC4Decryptor(this);
 		}
 
 		/// <summary>

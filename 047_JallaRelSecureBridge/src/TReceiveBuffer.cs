@@ -291,9 +291,7 @@ namespace JallaRel.SecureBridge
         [TMethod(4u)]
         public static MemberInfo MethodAddress(ReceiveBufferClass Self, [In] string AName)
         {
-            MemberInfo result;
-            result = TObjectHelper.MethodAddress(Self, AName);
-            return result;
+            return TObjectHelper.MethodAddress(Self, AName);
         }
 
         [TMethod(4u)]
@@ -304,9 +302,7 @@ namespace JallaRel.SecureBridge
 
         public object FieldAddress([In] string AName)
         {
-            object Result;
-            Result = TObjectHelper.FieldAddress(this, AName);
-            return Result;
+            return TObjectHelper.FieldAddress(this, AName);
         }
 
         public void Dispatch(ref object Message)

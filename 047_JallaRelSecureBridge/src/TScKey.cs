@@ -1632,9 +1632,7 @@ namespace JallaRel.SecureBridge
 		[TMethodAttribute(4u)]
 		protected internal static string GetType(TScKey.KeyMetaclass Self)
 		{
-			string result;
-			result = "key";
-			return result;
+			return "key";
 		}
 
 		#endregion
@@ -1670,9 +1668,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				byte[] result;
-				result = GetSSHKeyData();
-				return result;
+				return GetSSHKeyData();
 			}
 			set
 			{
@@ -2770,9 +2766,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				bool result;
-				result = FReady;
-				return result;
+				return FReady;
 			}
 			set
 			{
@@ -2791,9 +2785,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				TScAsymmetricAlgorithm result;
-				result = FAlgorithm;
-				return result;
+				return FAlgorithm;
 			}
 		}
 
@@ -2808,9 +2800,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				int result;
-				result = GetBitCount();
-				return result;
+				return GetBitCount();
 			}
 		}
 
@@ -2825,9 +2815,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				bool result;
-				result = GetIsPrivate();
-				return result;
+				return GetIsPrivate();
 			}
 		}
 
@@ -2842,9 +2830,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				string result;
-				result = FKeyName;
-				return result;
+				return FKeyName;
 			}
 			set
 			{
@@ -2863,9 +2849,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				TScKeyList result;
-				result = FKeyList;
-				return result;
+				return FKeyList;
 			}
 			set
 			{

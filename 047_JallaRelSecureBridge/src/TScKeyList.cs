@@ -203,9 +203,7 @@ namespace JallaRel.SecureBridge
 		/// </summary>
 		public int IndexOf(TScKey Key)
 		{
-			int ret;
-			ret = FList.IndexOfObject(Key);
-			return ret;
+			return FList.IndexOfObject(Key);
 		}
 		
 		/// <summary>

@@ -466,9 +466,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TScCheckUserPass get_OnCheckUserPass()
 		{
-			TScCheckUserPass result;
-			result = FOnCheckUserPass;
-			return result;
+			return FOnCheckUserPass;
 		}
 
 		/// <summary>
@@ -530,9 +528,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TScCheckUserKey get_OnCheckUserKey()
 		{
-			TScCheckUserKey result;
-			result = FOnCheckUserKey;
-			return result;
+			return FOnCheckUserKey;
 		}
 
 
@@ -592,9 +588,7 @@ namespace JallaRel.SecureBridge
 		[return:TComponentName()]
 		public string get_Name()
 		{
-			string result;
-			result = GetName();
-			return result;
+			return GetName();
 		}
 
 		protected internal virtual void SetName([In] [TComponentName()] string NewName)
@@ -632,9 +626,7 @@ namespace JallaRel.SecureBridge
 			[return:Variant()]
 			get
 			{
-				object result;
-				result = GetTag();
-				return result;
+				return GetTag();
 			}
 
 			[param:Variant()]

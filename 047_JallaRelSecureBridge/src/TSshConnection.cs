@@ -426,9 +426,7 @@ namespace JallaRel.SecureBridge
         [TMethod(4u)]
         public static MemberInfo MethodAddress(SshConnectionClass Self, [In] string AName)
         {
-            MemberInfo result;
-            result = TObjectHelper.MethodAddress(Self, AName);
-            return result;
+            return TObjectHelper.MethodAddress(Self, AName);
         }
 
         [TMethod(4u)]
@@ -439,9 +437,7 @@ namespace JallaRel.SecureBridge
 
         public object FieldAddress([In] string AName)
         {
-            object Result;
-            Result = TObjectHelper.FieldAddress(this, AName);
-            return Result;
+            return TObjectHelper.FieldAddress(this, AName);
         }
 
         public void Dispatch(ref object Message)
