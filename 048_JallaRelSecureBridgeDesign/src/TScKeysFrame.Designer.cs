@@ -269,18 +269,12 @@ namespace JallaRel.SecureBridge.Design
 
 		protected internal override TCollection GetItems()
 		{
-			TCollection Result;
-
-			Result = FItems;
-			return Result;
+			return FItems;
 		}
 
 		protected internal override string GetItemName(TCollectionItem Item)
 		{
-			string Result;
-
-			Result = ((TScKeyEditor)Item).FKeyName;
-			return Result;
+			return ((TScKeyEditor)Item).FKeyName;
 		}
 
 		protected internal override void ItemToControls(TCollectionItem Item)
