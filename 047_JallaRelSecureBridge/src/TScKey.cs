@@ -250,18 +250,18 @@ namespace JallaRel.SecureBridge
 
 		internal byte[] PBKDF2DeriveBytes(string Password, byte[] Salt, int Iterations, int Keylen)
 		{
-			byte[] result, pwd_bytes, Arr2, InLoop;
-			int SaltLength, i, i4, j, Count;
-			uint c;
-			HashTransform vHash;
+			byte[] result, pwd_bytes, saltAndBlockIndex, InLoop;
+			int SaltLength, offset, k, j, Count;
+			uint blockIndex;
+			HashTransform hmac;
 			pwd_bytes = System.Text.Encoding.UTF8.GetBytes(Password);
 			SaltLength = Salt != null ? Salt.Length : 0;
-			Arr2 = new byte[SaltLength + 4];
-			System.Buffer.BlockCopy(Salt, 0, Arr2, 0, SaltLength);
+			saltAndBlockIndex = new byte[SaltLength + 4];
+			System.Buffer.BlockCopy(Salt, 0, saltAndBlockIndex, 0, SaltLength);
 			result = new byte[Keylen < 0 ? 0 : Keylen];
-			i = 0;
-			vHash = MACFactory.CreateMAC(MACFactory.MacFactoryActivator.Instance, MACAlgorithm.HMACSHA1, pwd_bytes, ScBridge.Random);
-			c = 1;
+			offset = 0;
+			hmac = MACFactory.CreateMAC(MACFactory.MacFactoryActivator.Instance, MACAlgorithm.HMACSHA1, pwd_bytes, ScBridge.Random);
+			blockIndex = 1;
 			while (Keylen > 0)
 			{
 				if (Keylen > MACFactory.GetSize(MACFactory.MacFactoryActivator.Instance, MACAlgorithm.HMACSHA1))
@@ -272,23 +272,23 @@ namespace JallaRel.SecureBridge
 				{
 					Count = Keylen;
 				}
-				Arr2[SaltLength] = (byte)(c >> 24);
-				Arr2[SaltLength + 1] = (byte)(c >> 16);
-				Arr2[SaltLength + 2] = (byte)(c >> 8);
-				Arr2[SaltLength + 3] = (byte)c;
-				InLoop = vHash.Calc(Arr2);
-				System.Buffer.BlockCopy(InLoop, 0, result, i, Count);
+				saltAndBlockIndex[SaltLength] = (byte)(blockIndex >> 24);
+				saltAndBlockIndex[SaltLength + 1] = (byte)(blockIndex >> 16);
+				saltAndBlockIndex[SaltLength + 2] = (byte)(blockIndex >> 8);
+				saltAndBlockIndex[SaltLength + 3] = (byte)blockIndex;
+				InLoop = hmac.Calc(saltAndBlockIndex);
+				System.Buffer.BlockCopy(InLoop, 0, result, offset, Count);
 				for (j = 1; j < Iterations; j++)
 				{
-					InLoop = vHash.Calc(InLoop);
-					for (i4 = 0; i4 < Count; i4++)
+					InLoop = hmac.Calc(InLoop);
+					for (k = 0; k < Count; k++)
 					{
-						result[i + i4] = (byte)(result[i + i4] ^ InLoop[i4]);
+						result[offset + k] = (byte)(result[offset + k] ^ InLoop[k]);
 					}
 				}
 				Keylen = Keylen - Count;
-				i = i + Count;
-				c = c + 1;
+				offset = offset + Count;
+				blockIndex = blockIndex + 1;
 			}
 			return result;
 		}
