@@ -22,10 +22,10 @@ namespace JallaRel.SecureBridge
 			string Name;
 			// The OID is passed as an ANSI string, while SetFriendlyName passes the name as
 			// UTF-16, so the two lookups take different encodings.
-			global::System.IntPtr intPtr = global::System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(Value);
+			global::System.IntPtr nativeOId = global::System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(Value);
 			try
 			{
-				Name = global::JallaRel.SecureBridge.Units.ScBridge.BaseStorage.OIdToName(intPtr);
+				Name = global::JallaRel.SecureBridge.Units.ScBridge.BaseStorage.OIdToName(nativeOId);
 				if (!string.IsNullOrEmpty(Name))
 				{
 					this.FFriendlyName = Name;
@@ -34,7 +34,7 @@ namespace JallaRel.SecureBridge
 			finally
 			{
 				// Runs even when the lookup throws, so the unmanaged copy is always released.
-				global::System.Runtime.InteropServices.Marshal.FreeHGlobal(intPtr);
+				global::System.Runtime.InteropServices.Marshal.FreeHGlobal(nativeOId);
 			}
 		}
 
@@ -46,10 +46,10 @@ namespace JallaRel.SecureBridge
 		{
 			this.FFriendlyName = Value;
 			string OId;
-			global::System.IntPtr intPtr = global::System.Runtime.InteropServices.Marshal.StringToHGlobalUni(this.FFriendlyName);
+			global::System.IntPtr nativeName = global::System.Runtime.InteropServices.Marshal.StringToHGlobalUni(this.FFriendlyName);
 			try
 			{
-				OId = global::JallaRel.SecureBridge.Units.ScBridge.BaseStorage.NameToOId(intPtr);
+				OId = global::JallaRel.SecureBridge.Units.ScBridge.BaseStorage.NameToOId(nativeName);
 				if (!string.IsNullOrEmpty(OId))
 				{
 					this.FValue = OId;
@@ -57,7 +57,7 @@ namespace JallaRel.SecureBridge
 			}
 			finally
 			{
-				global::System.Runtime.InteropServices.Marshal.FreeHGlobal(intPtr);
+				global::System.Runtime.InteropServices.Marshal.FreeHGlobal(nativeName);
 			}
 		}
 
