@@ -7,7 +7,7 @@ namespace JallaRel.SecureBridge.Units
 	{
 		static ScCipherSuites()
 		{
-			TCipherDefinition[] array = new TCipherDefinition[8]
+			Definitions = new TCipherDefinition[8]
 			{
 				new TCipherDefinition
 				{
@@ -106,7 +106,6 @@ namespace JallaRel.SecureBridge.Units
 					Exportable = false
 				}
 			};
-			Definitions = array;
 			InitializeCipherSuites();
 		}
 
