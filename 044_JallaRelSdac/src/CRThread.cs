@@ -394,8 +394,7 @@
       {
         get
         {
-          TCRThread Result = FThread;
-          return Result;
+          return FThread;
         }
       }
 
@@ -404,8 +403,7 @@
       {
         get
         {
-          bool Result = FFreeOnTerminate;
-          return Result;
+          return FFreeOnTerminate;
         }
         set
         {
@@ -418,16 +416,14 @@
       {
         get
         {
-          TCRThreadState Result = FThreadState;
-          return Result;
+          return FThreadState;
         }
       }
 
       [MethodImpl(MethodImplOptions.Synchronized)]
       public TCRThreadEvent get_OnPostEvent()
       {
-        TCRThreadEvent Result = FOnPostEvent;
-        return Result;
+        return FOnPostEvent;
       }
 
       [MethodImpl(MethodImplOptions.Synchronized)]
@@ -448,8 +444,7 @@
       [MethodImpl(MethodImplOptions.Synchronized)]
       public TCRThreadEvent get_OnSendEvent()
       {
-        TCRThreadEvent Result = FOnSendEvent;
-        return Result;
+        return FOnSendEvent;
       }
 
       [MethodImpl(MethodImplOptions.Synchronized)]
@@ -470,8 +465,7 @@
       [MethodImpl(MethodImplOptions.Synchronized)]
       public TCRThreadExceptionEvent get_OnException()
       {
-        TCRThreadExceptionEvent Result = FOnException;
-        return Result;
+        return FOnException;
       }
 
       [MethodImpl(MethodImplOptions.Synchronized)]
@@ -492,8 +486,7 @@
       [MethodImpl(MethodImplOptions.Synchronized)]
       public TCRThreadTerminateEvent get_OnTerminate()
       {
-        TCRThreadTerminateEvent Result = FOnTerminate;
-        return Result;
+        return FOnTerminate;
       }
 
       [MethodImpl(MethodImplOptions.Synchronized)]

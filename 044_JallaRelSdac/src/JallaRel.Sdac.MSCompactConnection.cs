@@ -100,14 +100,12 @@ public partial class TMSCompactConnection : TCustomMSConnection
 
   protected override TDAConnectionOptions CreateOptions()
   {
-    TDAConnectionOptions Result = new TMSCompactConnectionOptions(this);
-    return Result;
+    return new TMSCompactConnectionOptions(this);
   }
 
   protected internal TMSCompactConnectionOptions GetOptions()
   {
-    TMSCompactConnectionOptions Result = (TMSCompactConnectionOptions)FOptions;
-    return Result;
+    return (TMSCompactConnectionOptions)FOptions;
   }
 
   protected internal void SetOptions(TMSCompactConnectionOptions Value)
@@ -286,8 +284,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   {
     get
     {
-      string Result = base.Database;
-      return Result;
+      return base.Database;
     }
     set
     {
@@ -301,8 +298,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   {
     get
     {
-      TIsolationLevel Result = base.IsolationLevel;
-      return Result;
+      return base.IsolationLevel;
     }
     [param: In]
     set
@@ -316,8 +312,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   {
     get
     {
-      TMSCompactConnectionOptions Result = GetOptions();
-      return Result;
+      return GetOptions();
     }
     set
     {
@@ -331,8 +326,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   {
     get
     {
-      TMSInitMode Result = FInitMode;
-      return Result;
+      return FInitMode;
     }
     [param: In]
     set
@@ -347,8 +341,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   {
     get
     {
-      int Result = FLockTimeout;
-      return Result;
+      return FLockTimeout;
     }
     [param: In]
     set
@@ -363,8 +356,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   {
     get
     {
-      int Result = FLockEscalation;
-      return Result;
+      return FLockEscalation;
     }
     [param: In]
     set
@@ -379,8 +371,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   {
     get
     {
-      TCompactCommitMode Result = FTransactionCommitMode;
-      return Result;
+      return FTransactionCommitMode;
     }
     [param: In]
     set
@@ -394,8 +385,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   {
     get
     {
-      TPoolingOptions Result = base.PoolingOptions;
-      return Result;
+      return base.PoolingOptions;
     }
     set
     {
@@ -409,8 +399,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   {
     get
     {
-      bool Result = base.Pooling;
-      return Result;
+      return base.Pooling;
     }
     set
     {
@@ -423,8 +412,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   {
     get
     {
-      string Result = base.Password;
-      return Result;
+      return base.Password;
     }
     [param: In]
     set
@@ -435,8 +423,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
 
   new public bool get_Connected()
   {
-    bool Result = base.Connected;
-    return Result;
+    return base.Connected;
   }
 
   new public void set_Connected(bool Value)
@@ -446,15 +433,13 @@ public partial class TMSCompactConnection : TCustomMSConnection
 
   new public bool stored_Connected()
   {
-    bool Result = IsConnectedStored();
-    return Result;
+    return IsConnectedStored();
   }
 
   [MethodImpl(MethodImplOptions.Synchronized)]
   new public TNotifyEvent get_AfterConnect()
   {
-    TNotifyEvent Result = base.get_AfterConnect();
-    return Result;
+    return base.get_AfterConnect();
   }
 
   [MethodImpl(MethodImplOptions.Synchronized)]
@@ -466,8 +451,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   [MethodImpl(MethodImplOptions.Synchronized)]
   new public TNotifyEvent get_BeforeConnect()
   {
-    TNotifyEvent Result = base.get_BeforeConnect();
-    return Result;
+    return base.get_BeforeConnect();
   }
 
   [MethodImpl(MethodImplOptions.Synchronized)]
@@ -479,8 +463,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   [MethodImpl(MethodImplOptions.Synchronized)]
   new public TNotifyEvent get_AfterDisconnect()
   {
-    TNotifyEvent Result = base.get_AfterDisconnect();
-    return Result;
+    return base.get_AfterDisconnect();
   }
 
   [MethodImpl(MethodImplOptions.Synchronized)]
@@ -492,8 +475,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   [MethodImpl(MethodImplOptions.Synchronized)]
   new public TNotifyEvent get_BeforeDisconnect()
   {
-    TNotifyEvent Result = base.get_BeforeDisconnect();
-    return Result;
+    return base.get_BeforeDisconnect();
   }
 
   [MethodImpl(MethodImplOptions.Synchronized)]
@@ -505,8 +487,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   [MethodImpl(MethodImplOptions.Synchronized)]
   new public TLoginEvent get_OnLogin()
   {
-    TLoginEvent Result = base.get_OnLogin();
-    return Result;
+    return base.get_OnLogin();
   }
 
   [MethodImpl(MethodImplOptions.Synchronized)]
@@ -518,8 +499,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   [MethodImpl(MethodImplOptions.Synchronized)]
   new public TDAConnectionErrorEvent get_OnError()
   {
-    TDAConnectionErrorEvent Result = base.get_OnError();
-    return Result;
+    return base.get_OnError();
   }
 
   [MethodImpl(MethodImplOptions.Synchronized)]
@@ -533,8 +513,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   {
     get
     {
-      TCustomConnectDialog Result = base.ConnectDialog;
-      return Result;
+      return base.ConnectDialog;
     }
     set
     {
@@ -548,8 +527,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
   {
     get
     {
-      bool Result = base.LoginPrompt;
-      return Result;
+      return base.LoginPrompt;
     }
     set
     {
@@ -559,8 +537,7 @@ public partial class TMSCompactConnection : TCustomMSConnection
 
   new public string get_ConnectString()
   {
-    string Result = base.ConnectString;
-    return Result;
+    return base.ConnectString;
   }
 
   new public void set_ConnectString(string Value)
@@ -570,15 +547,13 @@ public partial class TMSCompactConnection : TCustomMSConnection
 
   new public bool stored_ConnectString()
   {
-    bool Result = base.stored_ConnectString();
-    return Result;
+    return base.stored_ConnectString();
   }
 
   [MethodImpl(MethodImplOptions.Synchronized)]
   new public TConnectionLostEvent get_OnConnectionLost()
   {
-    TConnectionLostEvent Result = base.get_OnConnectionLost();
-    return Result;
+    return base.get_OnConnectionLost();
   }
 
   [MethodImpl(MethodImplOptions.Synchronized)]

@@ -9,12 +9,10 @@ namespace JallaRel.Sdac {
 		protected internal bool Disposed_;
 
 		protected internal int GetCount() {
-			int Result = FList.Count;
-			return Result;
+			return FList.Count;
 		}
 		protected internal EOLEDBError GetError( int Index) {
-			EOLEDBError Result = this.FList[ Index ] as EOLEDBError;
-			return Result;
+			return this.FList[ Index ] as EOLEDBError;
 		}
 		/// <summary>
 		/// Replaces this list with copies of Source's errors, freeing the current entries first so
@@ -73,8 +71,7 @@ namespace JallaRel.Sdac {
 		[System.ComponentModel.Browsable(false)]
 		public int Count {
 			get {
-				int result = GetCount();
-				return result;
+				return GetCount();
 			}
 		}
 
@@ -82,8 +79,7 @@ namespace JallaRel.Sdac {
 		[System.ComponentModel.Browsable(false)]
 		public EOLEDBError this[int Index] {
 			get {
-				EOLEDBError result = GetError( Index );
-				return result;
+				return GetError( Index );
 			}
 		}
 		public void Free() {
@@ -123,8 +119,7 @@ namespace JallaRel.Sdac {
 			return TObjectHelper.MethodName( Self, ACode );
 		}
 		public object FieldAddress( [In] string AName) {
-			object Result = TObjectHelper.FieldAddress( this, AName );
-			return Result;
+			return TObjectHelper.FieldAddress( this, AName );
 		}
 		public void Dispatch( /* var */ ref object Message) {
 			TObjectHelper.Dispatch( this, ref Message );
@@ -145,16 +140,14 @@ namespace JallaRel.Sdac {
 		protected override bool IsAlpha( char Ch) {
 			// '$' and '#' count as identifier characters in this dialect, so names such as #temp
 			// are read as a single token.
-			bool Result = base.IsAlpha( Ch ) || Ch == '$' || Ch == '#';
-			return Result;
+			return base.IsAlpha( Ch ) || Ch == '$' || Ch == '#';
 		}
 		/// <summary>
 		/// Only the single quote delimits string literals. Double quotes are handled as identifier
 		/// quotes.
 		/// </summary>
 		protected override bool IsStringQuote( char Ch) {
-			bool Result = Ch == '\'';
-			return Result;
+			return Ch == '\'';
 		}
 		protected override bool IsIdentQuote( char Ch) {
 			bool Result;
@@ -173,8 +166,7 @@ namespace JallaRel.Sdac {
 		protected override bool IsInlineComment( int Pos) {
 			// True only when at least two characters remain from Pos and both are '-'. The length
 			// test runs first, so reading Pos + 1 never goes past the end of the text.
-			bool Result = !( ( base.TextLength < Pos + 2 ) || ( base.get_Text( Pos ) != '-' ) || ( base.get_Text( Pos + 1 ) != '-' ) );
-			return Result;
+			return !( ( base.TextLength < Pos + 2 ) || ( base.get_Text( Pos ) != '-' ) || ( base.get_Text( Pos + 1 ) != '-' ) );
 		}
 		/// <summary>
 		/// A left '[' is closed by ']'. Double quotes and other quotes close on the same character.
@@ -216,8 +208,7 @@ namespace JallaRel.Sdac {
 		/// Only lexeme code 7 is treated as the statement separator.
 		/// </summary>
 		public override bool IsSemicolon( int Code) {
-			bool Result = ( Code == 7 );
-			return Result;
+			return ( Code == 7 );
 		}
 		static TMSParser(  ) {
 			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor( typeof (JallaRel.Sdac.Units.MSParser).TypeHandle );
@@ -247,15 +238,13 @@ namespace JallaRel.Sdac {
 
 
 		public ushort GetOLEDBType() {
-			ushort Result = FOLEDBType;
-			return Result;
+			return FOLEDBType;
 		}
 		public virtual void SetOLEDBType( ushort Value) {
 			FOLEDBType = Value;
 		}
 		public bool GetUseDefaultValue() {
-			bool Result = FUseDefaultValue;
-			return Result;
+			return FUseDefaultValue;
 		}
 		public void SetUseDefaultValue( bool Value) {
 			FUseDefaultValue = Value;
@@ -275,8 +264,7 @@ namespace JallaRel.Sdac {
 			return Result;
 		}
 		public JallaRel.Dac.TBlob GetAsBlobRef() {
-			JallaRel.Dac.TBlob Result = FData as JallaRel.Dac.TBlob;
-			return Result;
+			return FData as JallaRel.Dac.TBlob;
 		}
 		/// <summary>
 		/// For data types 13, 14 and 30 the held object is kept when the parameter is set to null,
@@ -316,12 +304,10 @@ namespace JallaRel.Sdac {
 		protected internal bool Disposed_;
 
 		protected internal int GetErrorCount() {
-			int Result = this.FErrors.Count;
-			return Result;
+			return this.FErrors.Count;
 		}
 		protected internal EOLEDBError GetError( int Index) {
-			EOLEDBError Result = this.FErrors[ Index ];
-			return Result;
+			return this.FErrors[ Index ];
 		}
 		/// <summary>
 		/// Copies the code, interface id, component and the nested error list. The message is not
@@ -358,8 +344,7 @@ namespace JallaRel.Sdac {
 		[System.ComponentModel.Browsable(false)]
 		public int ErrorCount {
 			get {
-				int result = GetErrorCount();
-				return result;
+				return GetErrorCount();
 			}
 		}
 
@@ -367,24 +352,21 @@ namespace JallaRel.Sdac {
 		[System.ComponentModel.Browsable(false)]
 		public EOLEDBError this[int Index] {
 			get {
-				EOLEDBError result = GetError( Index );
-				return result;
+				return GetError( Index );
 			}
 		}
 
 		[System.ComponentModel.Browsable(false)]
 		public int OLEDBErrorCode {
 			get {
-				int result = FOLEDBErrorCode;
-				return result;
+				return FOLEDBErrorCode;
 			}
 		}
 
 		[System.ComponentModel.Browsable(false)]
 		public string MessageWide {
 			get {
-				string result = FMessageWide;
-				return result;
+				return FMessageWide;
 			}
 		}
 		static EOLEDBError(  ) {

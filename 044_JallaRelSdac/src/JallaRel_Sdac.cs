@@ -188,8 +188,7 @@ public partial class TMSConnectForm : Borland.Vcl.TForm
   {
     get
     {
-      JallaRel.Dac.TCustomConnectDialog Result = FConnectDialog;
-      return Result;
+      return FConnectDialog;
     }
 
     set
@@ -203,8 +202,7 @@ public partial class TMSConnectForm : Borland.Vcl.TForm
   {
     get
     {
-      bool Result = FOldCreateOrder;
-      return Result;
+      return FOldCreateOrder;
     }
 
     set
@@ -239,13 +237,11 @@ public partial class TMSConnectDialog : JallaRel.Dac.TCustomConnectDialog, Syste
   protected internal bool Disposed_;
   internal TCustomMSConnection GetConnection()
   {
-    TCustomMSConnection Result = (TCustomMSConnection) base.Connection;
-    return Result;
+    return (TCustomMSConnection) base.Connection;
   }
   protected override Borland.Delphi.TClass DefDialogClass()
   {
-    Borland.Delphi.TClass Result = TMSConnectForm.SelfClass();
-    return Result;
+    return TMSConnectForm.SelfClass();
   }
   protected override string GetKeyPath()
   {
@@ -284,8 +280,7 @@ public partial class TMSConnectDialog : JallaRel.Dac.TCustomConnectDialog, Syste
   {
     get
     {
-      TCustomMSConnection Result = GetConnection();
-      return Result;
+      return GetConnection();
     }
 
   }
@@ -321,8 +316,7 @@ public partial class TMSConnectDialog : JallaRel.Dac.TCustomConnectDialog, Syste
   {
     get
     {
-      ushort Result = base.Retries;
-      return Result;
+      return base.Retries;
     }
 
     set
@@ -337,8 +331,7 @@ public partial class TMSConnectDialog : JallaRel.Dac.TCustomConnectDialog, Syste
   {
     get
     {
-      bool Result = base.SavePassword;
-      return Result;
+      return base.SavePassword;
     }
 
     set
@@ -473,8 +466,7 @@ public partial class TMSConnectDialog : JallaRel.Dac.TCustomConnectDialog, Syste
   {
     get
     {
-      JallaRel.Dac.TLabelSet Result = base.LabelSet;
-      return Result;
+      return base.LabelSet;
     }
 
     set
@@ -489,8 +481,7 @@ public partial class TMSConnectDialog : JallaRel.Dac.TCustomConnectDialog, Syste
   {
     get
     {
-      bool Result = base.StoreLogInfo;
-      return Result;
+      return base.StoreLogInfo;
     }
 
     set
@@ -634,8 +625,7 @@ public partial class TMSColumn : JallaRel.Dac.TDAColumn
   {
     get
     {
-      int Result = GetSize();
-      return Result;
+      return GetSize();
     }
 
     set
@@ -650,8 +640,7 @@ public partial class TMSColumn : JallaRel.Dac.TDAColumn
   {
     get
     {
-      int Result = FPrecision;
-      return Result;
+      return FPrecision;
     }
 
     set
@@ -666,8 +655,7 @@ public partial class TMSColumn : JallaRel.Dac.TDAColumn
   {
     get
     {
-      int Result = FScale;
-      return Result;
+      return FScale;
     }
 
     set

@@ -49,8 +49,7 @@ public partial class TMSAccessUtils
         /// </summary>
         public virtual object __n44d8890f883820620ec58307()
         {
-            object s = new TMSAccessUtils();
-            return s;
+            return new TMSAccessUtils();
         }
     }
 }
@@ -84,8 +83,7 @@ public partial class TMSSQLGenerator : TDASQLGenerator
         /// </summary>
         public virtual object __n44d8890f883820620ec58307(TCustomDADataSet Owner)
         {
-            object s = new TMSSQLGenerator(Owner);
-            return s;
+            return new TMSSQLGenerator(Owner);
         }
     }
 }
@@ -120,8 +118,7 @@ public partial class TCustomMSStoredProc : TCustomMSDataSet
         /// </summary>
         public override object __n44d8890f883820620ec58307(Component Owner)
         {
-            object s = new TCustomMSStoredProc(Owner);
-            return s;
+            return new TCustomMSStoredProc(Owner);
         }
     }
 }
@@ -149,8 +146,7 @@ public partial class TMSQuery : TCustomMSDataSet
 
         public override object __n44d8890f883820620ec58307(Component Owner)
         {
-            object s = new TMSQuery(Owner);
-            return s;
+            return new TMSQuery(Owner);
         }
     }
 }
@@ -178,8 +174,7 @@ public partial class TMSTable : TCustomMSTable
 
         public override object __n44d8890f883820620ec58307(Component Owner)
         {
-            object s = new TMSTable(Owner);
-            return s;
+            return new TMSTable(Owner);
         }
     }
 }
@@ -213,8 +208,7 @@ public partial class TMSStoredProc : TCustomMSStoredProc
 
         public override object __n44d8890f883820620ec58307(Component Owner)
         {
-            object s = new TMSStoredProc(Owner);
-            return s;
+            return new TMSStoredProc(Owner);
         }
     }
 }
@@ -242,8 +236,7 @@ public partial class TMSDataSource : TCRDataSource
 
         public override object __n44d8890f883820620ec58307(Component Owner)
         {
-            object s = new TMSDataSource(Owner);
-            return s;
+            return new TMSDataSource(Owner);
         }
     }
 }
@@ -271,8 +264,7 @@ public partial class TMSConnectForm : TForm
 
         public override object __n44d8890f883820620ec58307(Component AOwner)
         {
-            object s = new TMSConnectForm(AOwner);
-            return s;
+            return new TMSConnectForm(AOwner);
         }
 
         /// <summary>
@@ -282,8 +274,7 @@ public partial class TMSConnectForm : TForm
         /// </summary>
         public override object __n031d950c2947446590b0e203(Component AOwner, [DefaultParameterValue(0)] int Dummy, [In] [DefaultParameterValue(default(TCustomForm.__n42ae3995bb5a27f8201ec102))] TCustomForm.__n42ae3995bb5a27f8201ec102 CreateMode)
         {
-            object s = new TMSConnectForm(AOwner);
-            return s;
+            return new TMSConnectForm(AOwner);
         }
     }
 }
@@ -311,8 +302,7 @@ public partial class TMSConnectDialog : TCustomConnectDialog
 
         public override object __n44d8890f883820620ec58307(Component Owner)
         {
-            object s = new TMSConnectDialog(Owner);
-            return s;
+            return new TMSConnectDialog(Owner);
         }
     }
 }
@@ -344,8 +334,7 @@ public partial class TMSColumn : TDAColumn
         /// </summary>
         public override object __n44d8890f883820620ec58307(TCollection Collection)
         {
-            object s = new TMSColumn(Collection);
-            return s;
+            return new TMSColumn(Collection);
         }
     }
 }
@@ -386,8 +375,7 @@ public partial class TMSLoader : TDALoader
 
         public override object __n44d8890f883820620ec58307(Component Owner)
         {
-            object s = new TMSLoader(Owner);
-            return s;
+            return new TMSLoader(Owner);
         }
     }
 }
@@ -422,8 +410,7 @@ public partial class TDBIDAccessor
         /// </summary>
         public virtual object __n44d8890f883820620ec58307(IntPtr APDBID)
         {
-            object s = new TDBIDAccessor(APDBID);
-            return s;
+            return new TDBIDAccessor(APDBID);
         }
     }
 }
@@ -451,8 +438,7 @@ public partial class TMSScript : TDAScript
 
         public override object __n44d8890f883820620ec58307(Component Owner)
         {
-            object s = new TMSScript(Owner);
-            return s;
+            return new TMSScript(Owner);
         }
     }
 }
@@ -483,8 +469,7 @@ public partial class TMSDumpOptions : TDADumpOptions
         /// </summary>
         public virtual object __n44d8890f883820620ec58307(TMSDump Owner)
         {
-            object s = new TMSDumpOptions(Owner);
-            return s;
+            return new TMSDumpOptions(Owner);
         }
     }
 }
@@ -512,8 +497,7 @@ public partial class TMSDump : TDADump
 
         public virtual object __n44d8890f883820620ec58307(Component Owner)
         {
-            object s = new TMSDump(Owner);
-            return s;
+            return new TMSDump(Owner);
         }
     }
 }
@@ -540,8 +524,7 @@ public partial class TMSMessage : IDisposable
 
         public virtual object __n44d8890f883820620ec58307()
         {
-            object s = new TMSMessage();
-            return s;
+            return new TMSMessage();
         }
     }
 }
@@ -573,8 +556,7 @@ public partial class TMSConversation
         /// </summary>
         public virtual object __n44d8890f883820620ec58307(TMSServiceBroker ServiceBroker, [In] Guid Handle, [In] bool IsInitiator, [In] [DefaultParameterValue("")] string FarService)
         {
-            object s = new TMSConversation(ServiceBroker, Handle, IsInitiator, FarService);
-            return s;
+            return new TMSConversation(ServiceBroker, Handle, IsInitiator, FarService);
         }
     }
 }

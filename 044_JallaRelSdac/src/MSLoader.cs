@@ -68,8 +68,7 @@ namespace JallaRel.Sdac
 
 		protected internal TMSConnection GetConnection()
 		{
-			TMSConnection Result = base.Connection as TMSConnection;
-			return Result;
+			return base.Connection as TMSConnection;
 		}
 
 
@@ -364,8 +363,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				TMSConnection Result = GetConnection();
-				return Result;
+				return GetConnection();
 			}
 			set
 			{
@@ -378,8 +376,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				string Result = base.TableName;
-				return Result;
+				return base.TableName;
 			}
 			set
 			{
@@ -391,8 +388,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				TDAColumns Result = base.Columns;
-				return Result;
+				return base.Columns;
 			}
 			set
 			{
@@ -402,8 +398,7 @@ namespace JallaRel.Sdac
 
 		public new bool stored_Columns()
 		{
-			bool Result = base.stored_Columns();
-			return Result;
+			return base.stored_Columns();
 		}
 		
 		[DefaultValue((short)0)]
@@ -412,8 +407,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				bool Result = this.FKeepIdentity;
-				return Result;
+				return this.FKeepIdentity;
 			}
 			set
 			{
@@ -427,8 +421,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				bool Result = this.FKeepNulls;
-				return Result;
+				return this.FKeepNulls;
 			}
 			set
 			{
@@ -441,8 +434,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				TMSLoaderOptions Result = FOptions;
-				return Result;
+				return FOptions;
 			}
 			set
 			{
@@ -455,8 +447,7 @@ namespace JallaRel.Sdac
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			get
 			{
-				TMSPutDataEvent Result = this.FOnPutData;
-				return Result;
+				return this.FOnPutData;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
@@ -470,8 +461,7 @@ namespace JallaRel.Sdac
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			get
 			{
-				TMSGetColumnDataEvent Result = this.FOnGetColumnData;
-				return Result;
+				return this.FOnGetColumnData;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
@@ -485,8 +475,7 @@ namespace JallaRel.Sdac
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			get
 			{
-				TLoaderProgressEvent Result = base.get_OnProgress();
-				return Result;
+				return base.get_OnProgress();
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
@@ -547,8 +536,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				uint Result = GeteKind();
-				return Result;
+				return GeteKind();
 			}
 			set
 			{
@@ -561,8 +549,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				IntPtr Result = GetpwszName();
-				return Result;
+				return GetpwszName();
 			}
 			set
 			{

@@ -36,14 +36,12 @@ namespace JallaRel.Sdac
       
       public override System.Object CreateInstance([In] string Text)
       {
-        System.Object Result = new TMSParser(Text);
-        return Result;
+        return new TMSParser(Text);
       }
       
       public override System.Object CreateInstance([In] TStream Stream)
       {
-        System.Object Result = new TMSParser(Stream);
-        return Result;
+        return new TMSParser(Stream);
       }
 
       /// <summary>

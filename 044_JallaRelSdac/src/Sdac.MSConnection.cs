@@ -275,8 +275,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        int result =  GetSPID();
-        return result;
+        return GetSPID();
       }
     }
 
@@ -349,8 +348,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				string result = base.Database;
-				return result;
+				return base.Database;
 			}
 			set
 			{
@@ -364,8 +362,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				TIsolationLevel result = base.IsolationLevel;
-				return result;
+				return base.IsolationLevel;
 			}
 			set
 			{
@@ -379,8 +376,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				TMSAuthentication result = FAuthentication;
-				return result;
+				return FAuthentication;
 			}
 			set
 			{
@@ -394,8 +390,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				int result = FConnectionTimeout;
-				return result;
+				return FConnectionTimeout;
 			}
 			set
 			{
@@ -408,8 +403,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				TMSConnectionOptions result =  GetOptions();
-				return result;
+				return GetOptions();
 			}
 			set
 			{
@@ -422,8 +416,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				TPoolingOptions result = base.PoolingOptions;
-				return result;
+				return base.PoolingOptions;
 			}
 			set
 			{
@@ -437,8 +430,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				bool result = base.Pooling;
-				return result;
+				return base.Pooling;
 			}
 			set
 			{
@@ -451,8 +443,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				string result = base.Username;
-				return result;
+				return base.Username;
 			}
 			set
 			{
@@ -465,8 +456,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				string result = base.Password;
-				return result;
+				return base.Password;
 			}
 			set
 			{
@@ -479,8 +469,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				string result = base.Server;
-				return result;
+				return base.Server;
 			}
 			set
 			{
@@ -490,8 +479,7 @@ namespace JallaRel.Sdac
 		
 		public bool get_Connected()
 		{
-      bool result =  base.Connected;
-			return result;
+      return base.Connected;
 		}
 
 		public void set_Connected(bool Value)
@@ -501,8 +489,7 @@ namespace JallaRel.Sdac
 
     public bool stored_Connected()
     {
-      bool result =  IsConnectedStored();
-      return result;
+      return IsConnectedStored();
     }
 
     public event TNotifyEvent AfterConnect
@@ -527,8 +514,7 @@ namespace JallaRel.Sdac
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TNotifyEvent get_AfterConnect()
     {
-      TNotifyEvent result =  base.get_AfterConnect();
-      return result;
+      return base.get_AfterConnect();
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -559,8 +545,7 @@ namespace JallaRel.Sdac
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TNotifyEvent get_BeforeConnect()
     {
-      TNotifyEvent result =  base.get_BeforeConnect();
-      return result;
+      return base.get_BeforeConnect();
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -591,8 +576,7 @@ namespace JallaRel.Sdac
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TNotifyEvent get_AfterDisconnect()
     {
-      TNotifyEvent result =  base.get_AfterDisconnect();
-      return result;
+      return base.get_AfterDisconnect();
     }
     
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -623,8 +607,7 @@ namespace JallaRel.Sdac
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TNotifyEvent get_BeforeDisconnect()
     {
-      TNotifyEvent result =  base.get_BeforeDisconnect();
-      return result;
+      return base.get_BeforeDisconnect();
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -655,8 +638,7 @@ namespace JallaRel.Sdac
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TLoginEvent get_OnLogin()
     {
-      TLoginEvent result =  base.get_OnLogin();
-      return result;
+      return base.get_OnLogin();
     }
     
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -687,8 +669,7 @@ namespace JallaRel.Sdac
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TDAConnectionErrorEvent get_OnError()
     {
-      TDAConnectionErrorEvent result =  base.get_OnError();
-      return result;
+      return base.get_OnError();
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -702,8 +683,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        TCustomConnectDialog result = base.ConnectDialog;
-        return result;
+        return base.ConnectDialog;
       }
       set
       {
@@ -717,8 +697,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.LoginPrompt;
-        return result;
+        return base.LoginPrompt;
       }
       set
       {
@@ -728,8 +707,7 @@ namespace JallaRel.Sdac
 
     public string get_ConnectString()
     {
-      string result = base.ConnectString;
-      return result;
+      return base.ConnectString;
     }
 
     public void set_ConnectString(string Value)
@@ -739,15 +717,13 @@ namespace JallaRel.Sdac
 
     public bool stored_ConnectString()
     {
-      bool result = base.stored_ConnectString();
-      return result;
+      return base.stored_ConnectString();
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TMSConnectionInfoMessageEvent get_OnInfoMessage()
     {
-      TMSConnectionInfoMessageEvent result = FOnInfoMessage;
-      return result;
+      return FOnInfoMessage;
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -796,8 +772,7 @@ namespace JallaRel.Sdac
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TConnectionLostEvent get_OnConnectionLost()
     {
-      TConnectionLostEvent result =  base.get_OnConnectionLost();
-      return result;
+      return base.get_OnConnectionLost();
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]

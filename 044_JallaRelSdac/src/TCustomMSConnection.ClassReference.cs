@@ -26,8 +26,7 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TCustomMSConnection).TypeHandle);
   		}
   		public override object __n44d8890f883820620ec58307(Component Owner) {
-  			object result = new TCustomMSConnection(Owner);
-  			return result;
+  			return new TCustomMSConnection(Owner);
   		}
   	} /* class MetaTCustomMSConnection */
   } /* class TCustomMSConnection */

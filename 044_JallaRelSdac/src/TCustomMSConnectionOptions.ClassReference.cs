@@ -24,8 +24,7 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TCustomMSConnectionOptions).TypeHandle);
   		}
   		public virtual object __n44d8890f883820620ec58307(TCustomMSConnection Owner) {
-  			object result = new TCustomMSConnectionOptions(Owner);
-  			return result;
+  			return new TCustomMSConnectionOptions(Owner);
   		}
   	} /* class MetaTCustomMSConnectionOptions */
   } /* class TCustomMSConnectionOptions */

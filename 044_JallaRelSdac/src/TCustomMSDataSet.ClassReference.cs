@@ -25,8 +25,7 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TCustomMSDataSet).TypeHandle);
   		}
   		public override object __n44d8890f883820620ec58307(Component Owner) {
-  			object result = new TCustomMSDataSet(Owner);
-  			return result;
+  			return new TCustomMSDataSet(Owner);
   		}
   	} /* class MetaTCustomMSDataSet */
   } /* class TCustomMSDataSet */

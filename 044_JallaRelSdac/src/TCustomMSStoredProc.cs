@@ -25,8 +25,7 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TCustomMSStoredProc).TypeHandle);
   		}
   		public override object __n44d8890f883820620ec58307(Component Owner) {
-  			object result = new TCustomMSStoredProc(Owner);
-  			return result;
+  			return new TCustomMSStoredProc(Owner);
   		}
   	} /* class MetaTCustomMSStoredProc */
   } /* class TCustomMSStoredProc */

@@ -25,8 +25,7 @@ namespace JallaRel.Sdac {
     		RuntimeHelpers.RunClassConstructor(typeof(TCustomMSTable).TypeHandle);
     	}
     	public override object __n44d8890f883820620ec58307(Component Owner) {
-    		object result = new TCustomMSTable(Owner);
-    		return result;
+    		return new TCustomMSTable(Owner);
     	}
     } /* class MetaTCustomMSTable */
   } /* class TCustomMSTable */

@@ -21,8 +21,7 @@ namespace JallaRel.Sdac {
     		RuntimeHelpers.RunClassConstructor(typeof(TDBIDAccessor).TypeHandle);
     	}
     	public virtual object __n44d8890f883820620ec58307(IntPtr APDBID) {
-    		object result = new TDBIDAccessor(APDBID);
-    		return result;
+    		return new TDBIDAccessor(APDBID);
     	}
     } /* class MetaTDBIDAccessor */
   } /* class TDBIDAccessor */

@@ -20,8 +20,7 @@ namespace JallaRel.Sdac {
     		RuntimeHelpers.RunClassConstructor(typeof(TMSAccessHelper).TypeHandle);
     	}
     	public virtual object __n44d8890f883820620ec58307() {
-    		object result = new TMSAccessHelper();
-    		return result;
+    		return new TMSAccessHelper();
     	}
     } /* class MetaTMSAccessHelper */
   } /* class TMSAccessHelper */

@@ -20,8 +20,7 @@ namespace JallaRel.Sdac {
     		RuntimeHelpers.RunClassConstructor(typeof(TMSAccessUtils).TypeHandle);
     	}
     	public virtual object __n44d8890f883820620ec58307() {
-    		object result = new TMSAccessUtils();
-    		return result;
+    		return new TMSAccessUtils();
     	}
     } /* class MetaTMSAccessUtils */
   } /* class TMSAccessUtils */

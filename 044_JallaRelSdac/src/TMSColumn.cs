@@ -24,8 +24,7 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TMSColumn).TypeHandle);
   		}
   		public override object __n44d8890f883820620ec58307(TCollection Collection) {
-  			object result = new TMSColumn(Collection);
-  			return result;
+  			return new TMSColumn(Collection);
   		}
   	} /* class MetaTMSColumn */
   } /* class TMSColumn */

@@ -203,8 +203,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.QuotedIdentifier;
-        return result;
+        return base.QuotedIdentifier;
       }
       [param: In]
       set
@@ -219,8 +218,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        TDANumericType result = base.NumericType;
-        return result;
+        return base.NumericType;
       }
       set
       {
@@ -234,8 +232,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.Encrypt;
-        return result;
+        return base.Encrypt;
       }
       [param: In]
       set
@@ -250,8 +247,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        int result = FMaxDatabaseSize;
-        return result;
+        return FMaxDatabaseSize;
       }
       [param: In]
       set
@@ -266,8 +262,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        int result = FMaxBufferSize;
-        return result;
+        return FMaxBufferSize;
       }
       [param: In]
       set
@@ -281,8 +276,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        string result = FTempFileDirectory;
-        return result;
+        return FTempFileDirectory;
       }
       [param: In]
       set
@@ -297,8 +291,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        int result = FTempFileMaxSize;
-        return result;
+        return FTempFileMaxSize;
       }
       [param: In]
       set
@@ -313,8 +306,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        int result = FDefaultLockEscalation;
-        return result;
+        return FDefaultLockEscalation;
       }
       [param: In]
       set
@@ -329,8 +321,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        int result = FDefaultLockTimeout;
-        return result;
+        return FDefaultLockTimeout;
       }
       [param: In]
       set
@@ -345,8 +336,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        int result = FAutoShrinkThreshold;
-        return result;
+        return FAutoShrinkThreshold;
       }
       [param: In]
       set
@@ -361,8 +351,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        int result = FFlushInterval;
-        return result;
+        return FFlushInterval;
       }
       [param: In]
       set
@@ -377,8 +366,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.KeepDesignConnected;
-        return result;
+        return base.KeepDesignConnected;
       }
       set
       {
@@ -392,8 +380,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.DisconnectedMode;
-        return result;
+        return base.DisconnectedMode;
       }
       set
       {
@@ -407,8 +394,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.LocalFailover;
-        return result;
+        return base.LocalFailover;
       }
       set
       {

@@ -26,8 +26,7 @@ namespace JallaRel.Sdac {
     		RuntimeHelpers.RunClassConstructor(typeof(TMSConnectDialog).TypeHandle);
     	}
     	public override object __n44d8890f883820620ec58307(Component Owner) {
-    		object result = new TMSConnectDialog(Owner);
-    		return result;
+    		return new TMSConnectDialog(Owner);
     	}
     } /* class MetaTMSConnectDialog */
   } /* class TMSConnectDialog */

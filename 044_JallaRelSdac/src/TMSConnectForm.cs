@@ -25,12 +25,10 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TMSConnectForm).TypeHandle);
   		}
   		public override object __n44d8890f883820620ec58307(Component AOwner) {
-  			object result = new TMSConnectForm(AOwner);
-  			return result;
+  			return new TMSConnectForm(AOwner);
   		}
   		public override object __n031d950c2947446590b0e203(Component AOwner, [System.Runtime.InteropServices.DefaultParameterValue(0)] int Dummy, TCustomForm.__n0be0df517a220723ab663310 AFormClass = default(TCustomForm.__n0be0df517a220723ab663310)) {
-  			object result = new TMSConnectForm(AOwner);
-  			return result;
+  			return new TMSConnectForm(AOwner);
   		}
   	} /* class MetaTMSConnectForm */
   } /* class TMSConnectForm */

@@ -25,8 +25,7 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TMSConnection).TypeHandle);
   		}
   		public override object __n44d8890f883820620ec58307(Component Owner) {
-  			object result = new TMSConnection(Owner);
-  			return result;
+  			return new TMSConnection(Owner);
   		}
   	} /* class MetaTMSConnection */
   } /* class TMSConnection */

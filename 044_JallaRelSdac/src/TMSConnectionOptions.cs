@@ -24,8 +24,7 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TMSConnectionOptions).TypeHandle);
   		}
   		public virtual object __n44d8890f883820620ec58307(TMSConnection Owner) {
-  			object result = new TMSConnectionOptions(Owner);
-  			return result;
+  			return new TMSConnectionOptions(Owner);
   		}
   	} /* class MetaTMSConnectionOptions */
   } /* class TMSConnectionOptions */

@@ -24,8 +24,7 @@ namespace JallaRel.Sdac {
     		RuntimeHelpers.RunClassConstructor(typeof(TMSConversation).TypeHandle);
     	}
     	public virtual object __n44d8890f883820620ec58307(TMSServiceBroker ServiceBroker, Guid Handle, bool IsInitiator, string FarService = "") {
-    		object result = new TMSConversation(ServiceBroker, Handle, IsInitiator, FarService);
-    		return result;
+    		return new TMSConversation(ServiceBroker, Handle, IsInitiator, FarService);
     	}
     } /* class MetaTMSConversation */
   } /* class TMSConversation */

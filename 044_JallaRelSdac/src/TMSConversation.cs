@@ -18,8 +18,7 @@ namespace JallaRel.Sdac
         {
             get
             {
-                Guid result = FHandle;
-                return result;
+                return FHandle;
             }
         }
 
@@ -39,16 +38,14 @@ namespace JallaRel.Sdac
                 FServiceBroker.FQuery.Execute();
                 FFarService = FServiceBroker.FQuery.Fields.get_Fields(0).AsString;
             }
-            string result = FFarService;
-            return result;
+            return FFarService;
         }
         [Browsable(false)]
         public string FarService
         {
             get
             {
-                string result = GetFarService();
-                return result;
+                return GetFarService();
             }
         }
 
@@ -58,8 +55,7 @@ namespace JallaRel.Sdac
         {
             get
             {
-                bool result = FIsInitiator;
-                return result;
+                return FIsInitiator;
             }
         }
 
@@ -117,8 +113,7 @@ namespace JallaRel.Sdac
         {
             get
             {
-                Guid result = GetGroupId();
-                return result;
+                return GetGroupId();
             }
             [param: In]
             set
@@ -132,8 +127,7 @@ namespace JallaRel.Sdac
         {
             get
             {
-                TMSServiceBroker result = FServiceBroker;
-                return result;
+                return FServiceBroker;
             }
         }
 
@@ -142,8 +136,7 @@ namespace JallaRel.Sdac
         {
             get
             {
-                string result = GetContractName();
-                return result;
+                return GetContractName();
             }
         }
 
@@ -329,8 +322,7 @@ namespace JallaRel.Sdac
         {
             FServiceBroker.FQuery.SQL.Text = "SELECT GET_TRANSMISSION_STATUS(CONVERT(uniqueidentifier, '" + GuidToUniqueidentifier(Handle) + "'))";
             FServiceBroker.FQuery.Execute();
-            string result = FServiceBroker.FQuery.Fields.get_Fields(0).AsString;
-            return result;
+            return FServiceBroker.FQuery.Fields.get_Fields(0).AsString;
         }
 
         #region Generated wrappers

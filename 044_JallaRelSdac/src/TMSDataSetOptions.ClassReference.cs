@@ -24,8 +24,7 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TMSDataSetOptions).TypeHandle);
   		}
   		public virtual object __n44d8890f883820620ec58307(TCustomDADataSet Owner) {
-  			object result = new TMSDataSetOptions(Owner);
-  			return result;
+  			return new TMSDataSetOptions(Owner);
   		}
   	} /* class MetaTMSDataSetOptions */
   } /* class TMSDataSetOptions */

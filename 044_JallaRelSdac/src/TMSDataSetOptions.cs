@@ -69,8 +69,7 @@ namespace JallaRel.Sdac
     /// </summary>
     internal bool GetAllFieldsEditable() 
     {
-      bool result = !(base.SetFieldsReadOnly);
-      return result;
+      return !(base.SetFieldsReadOnly);
     }
 
     internal void SetAllFieldsEditable([In] bool Value) 
@@ -171,8 +170,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = GetAllFieldsEditable();
-        return result;
+        return GetAllFieldsEditable();
       }
       [param: In]
       set
@@ -186,8 +184,7 @@ namespace JallaRel.Sdac
     /// </summary>
     public bool stored_AllFieldsEditable() 
     {
-      bool result = false;
-      return result;
+      return false;
     }
 
     /// <summary>
@@ -199,8 +196,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = FEnableBCD;
-        return result;
+        return FEnableBCD;
       }
       set
       {
@@ -214,8 +210,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = FUniqueRecords;
-        return result;
+        return FUniqueRecords;
       }
       set
       {
@@ -229,8 +224,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = FCursorUpdate;
-        return result;
+        return FCursorUpdate;
       }
       set
       {
@@ -244,8 +238,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = FQueryIdentity;
-        return result;
+        return FQueryIdentity;
       }
       set
       {
@@ -260,8 +253,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = FCheckRowVersion;
-        return result;
+        return FCheckRowVersion;
       }
       set
       {
@@ -275,8 +267,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.FullRefresh;
-        return result;
+        return base.FullRefresh;
       }
       set
       {
@@ -290,8 +281,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = FDMLRefresh;
-        return result;
+        return FDMLRefresh;
       }
       set
       {
@@ -305,8 +295,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = FAutoRefresh;
-        return result;
+        return FAutoRefresh;
       }
       set
       {
@@ -320,8 +309,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        int result = FAutoRefreshInterval;
-        return result;
+        return FAutoRefreshInterval;
       }
       set
       {
@@ -335,8 +323,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = FDefaultValues;
-        return result;
+        return FDefaultValues;
       }
       set
       {
@@ -350,8 +337,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = FNonBlocking;
-        return result;
+        return FNonBlocking;
       }
       set
       {
@@ -365,8 +351,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = FReflectChangeNotify;
-        return result;
+        return FReflectChangeNotify;
       }
       [param: In]
       set
@@ -381,8 +366,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.LongStrings;
-        return result;
+        return base.LongStrings;
       }
       set
       {
@@ -396,8 +380,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.RequiredFields;
-        return result;
+        return base.RequiredFields;
       }
       set
       {
@@ -411,8 +394,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.StrictUpdate;
-        return result;
+        return base.StrictUpdate;
       }
       set
       {
@@ -426,8 +408,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.NumberRange;
-        return result;
+        return base.NumberRange;
       }
       set
       {
@@ -441,8 +422,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.ReturnParams;
-        return result;
+        return base.ReturnParams;
       }
       set
       {
@@ -456,8 +436,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.TrimFixedChar;
-        return result;
+        return base.TrimFixedChar;
       }
       set
       {
@@ -471,8 +450,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.TrimVarChar;
-        return result;
+        return base.TrimVarChar;
       }
       set
       {
@@ -486,8 +464,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.QueryRecCount;
-        return result;
+        return base.QueryRecCount;
       }
       set
       {
@@ -501,8 +478,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.AutoPrepare;
-        return result;
+        return base.AutoPrepare;
       }
       set
       {
@@ -516,8 +492,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.RemoveOnRefresh;
-        return result;
+        return base.RemoveOnRefresh;
       }
       set
       {
@@ -531,8 +506,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.FlatBuffers;
-        return result;
+        return base.FlatBuffers;
       }
       [param: In]
       set
@@ -547,8 +521,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.QuoteNames;
-        return result;
+        return base.QuoteNames;
       }
       set
       {
@@ -562,8 +535,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        int result = base.DetailDelay;
-        return result;
+        return base.DetailDelay;
       }
       set
       {
@@ -577,8 +549,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.LocalMasterDetail;
-        return result;
+        return base.LocalMasterDetail;
       }
       set
       {
@@ -592,8 +563,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.CacheCalcFields;
-        return result;
+        return base.CacheCalcFields;
       }
       set
       {
@@ -607,8 +577,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        int result = base.UpdateBatchSize;
-        return result;
+        return base.UpdateBatchSize;
       }
       set
       {
@@ -622,8 +591,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        bool result = base.UpdateAllFields;
-        return result;
+        return base.UpdateAllFields;
       }
       set
       {

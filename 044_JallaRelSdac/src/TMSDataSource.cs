@@ -25,8 +25,7 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TMSDataSource).TypeHandle);
   		}
   		public override object __n44d8890f883820620ec58307(Component Owner) {
-  			object result = new TMSDataSource(Owner);
-  			return result;
+  			return new TMSDataSource(Owner);
   		}
   	} /* class MetaTMSDataSource */
   } /* class TMSDataSource */

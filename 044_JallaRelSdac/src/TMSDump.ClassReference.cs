@@ -22,8 +22,7 @@ namespace JallaRel.Sdac {
     		RuntimeHelpers.RunClassConstructor(typeof(TMSDump).TypeHandle);
     	}
     	public virtual object __n44d8890f883820620ec58307(Component Owner) {
-    		object result = new TMSDump(Owner);
-    		return result;
+    		return new TMSDump(Owner);
     	}
     } /* class MetaTMSDump */
   } /* class TMSDump */

@@ -22,14 +22,12 @@ namespace JallaRel.Sdac
     [return: TAliasType(typeof(TCRTableInfo.TCRTableInfoClass))]
     protected override TCRTableInfo.TCRTableInfoClass GetTableInfoClass()
     {
-      TCRTableInfo.TCRTableInfoClass result = TOLEDBTableInfo.MetaClass.Instance;
-      return result;
+      return TOLEDBTableInfo.MetaClass.Instance;
     }
 
     protected internal TMSConnection GetConnection()
     {
-      TMSConnection result = base.Connection as TMSConnection;
-      return result;
+      return base.Connection as TMSConnection;
     }
 
     protected internal void SetConnection([In] TMSConnection Value)
@@ -39,8 +37,7 @@ namespace JallaRel.Sdac
 
     protected override string GetTableNames()
     {
-      string result = MSAccess.TableNamesFromList(this.FTables);
-      return result;
+      return MSAccess.TableNamesFromList(this.FTables);
     }
 
     protected override void SetTableNames([In] string Value)
@@ -50,20 +47,17 @@ namespace JallaRel.Sdac
 
     protected override TDADumpOptions CreateOptions()
     {
-      TDADumpOptions result = new TMSDumpOptions(null);
-      return result;
+      return new TMSDumpOptions(null);
     }
 
     protected override TDAScript CreateScript()
     {
-      TDAScript result = new TMSScript(null);
-      return result;
+      return new TMSScript(null);
     }
 
     protected internal TMSDumpOptions GetOptions()
     {
-      TMSDumpOptions result = base.Options as TMSDumpOptions;
-      return result;
+      return base.Options as TMSDumpOptions;
     }
 
     protected internal void SetOptions([In] TMSDumpOptions Value)
@@ -139,8 +133,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        TMSConnection result = GetConnection();
-        return result;
+        return GetConnection();
       }
       set
       {
@@ -153,8 +146,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        TMSDumpOptions result = GetOptions();
-        return result;
+        return GetOptions();
       }
       set
       {
@@ -232,8 +224,7 @@ namespace JallaRel.Sdac
     private static bool IsAutoIncrementField([In] ref DumpInfo DumpInfo, TField Field)
     {
       var lDesc = (TOLEDBFieldDesc)DumpInfo.MSQuery.GetFieldDesc(Field);
-      bool result = lDesc.IsAutoIncrement;
-      return result;
+      return lDesc.IsAutoIncrement;
     }
 
     /// <summary>

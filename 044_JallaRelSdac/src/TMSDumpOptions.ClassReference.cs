@@ -21,8 +21,7 @@ namespace JallaRel.Sdac {
     		RuntimeHelpers.RunClassConstructor(typeof(TMSDumpOptions).TypeHandle);
     	}
     	public virtual object __n44d8890f883820620ec58307(TMSDump Owner) {
-    		object result = new TMSDumpOptions(Owner);
-    		return result;
+    		return new TMSDumpOptions(Owner);
     	}
     } /* class MetaTMSDumpOptions */
   } /* class TMSDumpOptions */

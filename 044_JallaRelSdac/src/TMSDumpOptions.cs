@@ -36,8 +36,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-			 	bool Result = FIdentityInsert;
-			 	return Result;
+			 	return FIdentityInsert;
 			}
 			set
 			{

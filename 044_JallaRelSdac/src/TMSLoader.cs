@@ -30,8 +30,7 @@ namespace JallaRel.Sdac {
     		return result;
     	}
     	public override object __n44d8890f883820620ec58307(Component Owner) {
-    		object result = new TMSLoader(Owner);
-    		return result;
+    		return new TMSLoader(Owner);
     	}
     } /* class MetaTMSLoader */
   } /* class TMSLoader */

@@ -24,8 +24,7 @@ namespace JallaRel.Sdac {
     		RuntimeHelpers.RunClassConstructor(typeof(TMSMessage).TypeHandle);
     	}
     	public virtual object __n44d8890f883820620ec58307() {
-    		object result = new TMSMessage();
-    		return result;
+    		return new TMSMessage();
     	}
     } /* class MetaTMSMessage */
   } /* class TMSMessage */

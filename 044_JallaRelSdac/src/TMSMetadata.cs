@@ -25,8 +25,7 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TMSMetadata).TypeHandle);
   		}
   		public override object __n44d8890f883820620ec58307(Component Owner) {
-  			object result = new TMSMetadata(Owner);
-  			return result;
+  			return new TMSMetadata(Owner);
   		}
   	} /* class MetaTMSMetadata */
   } /* class TMSMetadata */

@@ -24,12 +24,10 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TMSParam).TypeHandle);
   		}
   		public override object __n44d8890f883820620ec58307(TCollection Collection) {
-  			object result = new TMSParam(Collection);
-  			return result;
+  			return new TMSParam(Collection);
   		}
   		public virtual object __n44d8890f883820620ec58307(TParams AParams, TParamType AParamType) {
-  			object result = new TMSParam(AParams, AParamType);
-  			return result;
+  			return new TMSParam(AParams, AParamType);
   		}
   	} /* class MetaTMSParam */
   } /* class TMSParam */

@@ -129,15 +129,13 @@ namespace JallaRel.Sdac
         
         protected internal bool IsObjectDataType()
         {
-            bool result = base.IsObjectDataType();
-            return result;
+            return base.IsObjectDataType();
         }
         protected internal JallaRel.Dac.TSharedObject ParamObject
         {
             get
             {
-                JallaRel.Dac.TSharedObject result = base.ParamObject;
-                return result;
+                return base.ParamObject;
             }
             set
             {
@@ -148,8 +146,7 @@ namespace JallaRel.Sdac
         {
             get
             {
-                ushort result = FOLEDBType;
-                return result;
+                return FOLEDBType;
             }
             set
             {
@@ -179,8 +176,7 @@ namespace JallaRel.Sdac
         {
             get
             {
-                string result = GetAsString();
-                return result;
+                return GetAsString();
             }
             set
             {
@@ -192,8 +188,7 @@ namespace JallaRel.Sdac
         {
             get
             {
-                string result = GetAsWideString();
-                return result;
+                return GetAsWideString();
             }
             set
             {

@@ -25,8 +25,7 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TMSParams).TypeHandle);
   		}
   		public virtual object __n44d8890f883820620ec58307(MarshalByRefObject Owner) {
-  			object result = new TMSParams(Owner);
-  			return result;
+  			return new TMSParams(Owner);
   		}
   	} /* class MetaTMSParams */
   } /* class TMSParams */

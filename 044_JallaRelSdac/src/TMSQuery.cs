@@ -25,8 +25,7 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TMSQuery).TypeHandle);
   		}
   		public override object __n44d8890f883820620ec58307(Component Owner) {
-  			object result = new TMSQuery(Owner);
-  			return result;
+  			return new TMSQuery(Owner);
   		}
   	} /* class MetaTMSQuery */
   } /* class TMSQuery */

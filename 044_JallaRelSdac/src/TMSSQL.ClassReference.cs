@@ -26,8 +26,7 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TMSSQL).TypeHandle);
   		}
   		public override object __n44d8890f883820620ec58307(Component Owner) {
-  			object result = new TMSSQL(Owner);
-  			return result;
+  			return new TMSSQL(Owner);
   		}
   	} /* class MetaTMSSQL */
   } /* class TMSSQL */

@@ -24,8 +24,7 @@ namespace JallaRel.Sdac {
     		RuntimeHelpers.RunClassConstructor(typeof(TMSSQLGenerator).TypeHandle);
     	}
     	public virtual object __n44d8890f883820620ec58307(TCustomDADataSet Owner) {
-    		object result = new TMSSQLGenerator(Owner);
-    		return result;
+    		return new TMSSQLGenerator(Owner);
     	}
     } /* class MetaTMSSQLGenerator */
   } /* class TMSSQLGenerator */

@@ -25,12 +25,10 @@ namespace JallaRel.Sdac {
 			}
 			protected override TCustomDASQLMonitor GetMonitor() {
 				// Hands back the shared MSMonitor object rather than creating a new monitor.
-				TCustomDASQLMonitor result = JallaRel.Sdac.Units.MSSQLMonitor.MSMonitor;
-				return result;
+				return JallaRel.Sdac.Units.MSSQLMonitor.MSMonitor;
 			}
 			public override object __n44d8890f883820620ec58307(Component AOwner) {
-				object result = new TMSSQLMonitor(AOwner);
-				return result;
+				return new TMSSQLMonitor(AOwner);
 			}
 			public override string  GetParamDataType(TDAParam Param) {
 			    string result;
@@ -46,8 +44,7 @@ namespace JallaRel.Sdac {
 			}
 
 			public override string  GetCaption() {
-			  string result = "MS SQL";
-			  return result;
+			  return "MS SQL";
 			}
 		} /* class MetaTMSSQLMonitor */
 	} /* class TMSSQLMonitor */

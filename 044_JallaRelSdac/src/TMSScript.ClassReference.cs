@@ -25,8 +25,7 @@ namespace JallaRel.Sdac {
     		RuntimeHelpers.RunClassConstructor(typeof(TMSScript).TypeHandle);
     	}
     	public override object __n44d8890f883820620ec58307(Component Owner) {
-    		object result = new TMSScript(Owner);
-    		return result;
+    		return new TMSScript(Owner);
     	}
     } /* class MetaTMSScript */
   } /* class TMSScript */

@@ -17,8 +17,7 @@ namespace JallaRel.Sdac
 
 		protected internal TMSConnection GetConnection()
 		{
-			TMSConnection Result = base.Connection as TMSConnection;
-			return Result;
+			return base.Connection as TMSConnection;
 		}
 
 
@@ -30,8 +29,7 @@ namespace JallaRel.Sdac
 
 		protected internal TCustomMSDataSet GetDataSet()
 		{
-			TCustomMSDataSet Result = base.DataSet as TCustomMSDataSet;
-			return Result;
+			return base.DataSet as TCustomMSDataSet;
 		}
 
 
@@ -44,15 +42,13 @@ namespace JallaRel.Sdac
 		[return: TAliasType(typeof(TParser.__n73a5d83052b67db37e7d5dc5))]
 		protected override TParser.__n73a5d83052b67db37e7d5dc5 GetParserClass()
 		{
-			TParser.__n73a5d83052b67db37e7d5dc5 Result = TMSParser.an.hd;
-			return Result;
+			return TMSParser.an.hd;
 		}
 
 
 		protected override TCustomDASQL CreateCommand()
 		{
-			TCustomDASQL Result = new TMSSQL(null);
-			return Result;
+			return new TMSSQL(null);
 		}
 
 
@@ -163,8 +159,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-			 	TMSConnection Result = GetConnection();
-			 	return Result;
+			 	return GetConnection();
 			}
 			set
 			{
@@ -178,8 +173,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-			 	TCustomMSDataSet Result = GetDataSet();
-			 	return Result;
+			 	return GetDataSet();
 			}
 			set
 			{
@@ -194,8 +188,7 @@ namespace JallaRel.Sdac
 		{
 			get
 			{
-				bool Result = base.UseOptimization;
-				return Result;
+				return base.UseOptimization;
 			}
 			set
 			{

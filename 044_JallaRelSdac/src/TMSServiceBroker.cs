@@ -962,8 +962,7 @@ namespace JallaRel.Sdac
           [return: TComponentName]
           get
           {
-              string result = GetName();
-              return result;
+              return GetName();
           }
           [param: In, TComponentName]
           set
@@ -995,8 +994,7 @@ namespace JallaRel.Sdac
           [return: Variant]
           get
           {
-              object result = GetTag();
-              return result;
+              return GetTag();
           }
           
           [param: Variant]

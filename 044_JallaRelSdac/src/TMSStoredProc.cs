@@ -25,8 +25,7 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TMSStoredProc).TypeHandle);
   		}
   		public override object __n44d8890f883820620ec58307(Component Owner) {
-  			object result = new TMSStoredProc(Owner);
-  			return result;
+  			return new TMSStoredProc(Owner);
   		}
   	} /* class MetaTMSStoredProc */
   } /* class TMSStoredProc */

@@ -25,8 +25,7 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TMSTable).TypeHandle);
   		}
   		public override object __n44d8890f883820620ec58307(Component Owner) {
-  			object result = new TMSTable(Owner);
-  			return result;
+  			return new TMSTable(Owner);
   		}
   	} /* class MetaTMSTable */
   } /* class TMSTable */

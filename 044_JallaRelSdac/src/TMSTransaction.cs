@@ -19,8 +19,7 @@ namespace JallaRel.Sdac
     [return: TAliasType(typeof(Borland.Delphi.TClass))]
     protected override Borland.Delphi.TClass SQLMonitorClass()
     {
-      Borland.Delphi.TClass result = TMSSQLMonitor.MetaTMSSQLMonitor.Instance;
-      return result;
+      return TMSSQLMonitor.MetaTMSSQLMonitor.Instance;
     }
 
     /// <summary>
@@ -29,8 +28,7 @@ namespace JallaRel.Sdac
     [return: TAliasType(typeof(TCRTransaction.MetaTCRTransaction))]
     protected override TCRTransaction.MetaTCRTransaction GetITransactionClass()
     {
-      TCRTransaction.MetaTCRTransaction result = TOLEDBTransaction.MetaTOLEDBTransaction.Instance;
-      return result;
+      return TOLEDBTransaction.MetaTOLEDBTransaction.Instance;
     }
 
     /// <summary>
@@ -43,8 +41,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        TCRIsolationLevel result = base.IsolationLevel;
-        return result;
+        return base.IsolationLevel;
       }
       set
       {
@@ -61,8 +58,7 @@ namespace JallaRel.Sdac
     {
       get
       {
-        TCRTransactionAction result = base.DefaultCloseAction;
-        return result;
+        return base.DefaultCloseAction;
       }
       set
       {
@@ -79,8 +75,7 @@ namespace JallaRel.Sdac
       [MethodImpl(MethodImplOptions.Synchronized)]
       get
       {
-        TDATransactionErrorEvent result = base.OnError;
-        return result;
+        return base.OnError;
       }
       [MethodImpl(MethodImplOptions.Synchronized)]
       set

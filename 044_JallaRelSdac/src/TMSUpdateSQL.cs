@@ -25,8 +25,7 @@ namespace JallaRel.Sdac {
   			RuntimeHelpers.RunClassConstructor(typeof(TMSUpdateSQL).TypeHandle);
   		}
   		public override object __n44d8890f883820620ec58307(Component Owner) {
-  			object result = new TMSUpdateSQL(Owner);
-  			return result;
+  			return new TMSUpdateSQL(Owner);
   		}
   	} /* class MetaTMSUpdateSQL */
   } /* class TMSUpdateSQL */

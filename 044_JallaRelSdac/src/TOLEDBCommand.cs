@@ -1158,8 +1158,7 @@ namespace JallaRel.Sdac
 
 		public TOLEDBParamDesc GetParam(int Index)
 		{
-			TOLEDBParamDesc Result = (FParams[Index] as TOLEDBParamDesc);
-			return Result;
+			return (FParams[Index] as TOLEDBParamDesc);
 		}
 
 		[Browsable(false)]
@@ -1178,8 +1177,7 @@ namespace JallaRel.Sdac
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TReadParamsProc get_ReadParams()
 		{
-			TReadParamsProc Result = FReadParams;
-			return Result;
+			return FReadParams;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]

@@ -28,8 +28,7 @@ namespace JallaRel.Sdac
 
       public override object CreateThread(TCRThreadWrapper Owner)
       {
-        object result = new ThreadInstance(Owner);
-        return result;
+        return new ThreadInstance(Owner);
       }
     }
   }
