@@ -17,8 +17,7 @@ namespace JallaRel.Sdac.Design
     {
         public override TPropertyAttributes GetAttributes()
         {
-            TPropertyAttributes temp = TPropertyAttributes.paValueList;
-            return temp;
+            return TPropertyAttributes.paValueList;
         }
 
         public override void GetValues(TGetStrProc Proc)
@@ -71,8 +70,7 @@ namespace JallaRel.Sdac.Design
         /// </summary>
         public override bool AutoFill()
         {
-            bool temp = false;
-            return temp;
+            return false;
         }
 
         public TMSServerNamePropertyEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount)
@@ -210,8 +208,7 @@ namespace JallaRel.Sdac.Design
     {
         public override TPropertyAttributes GetAttributes()
         {
-            TPropertyAttributes temp = TPropertyAttributes.paValueList;
-            return temp;
+            return TPropertyAttributes.paValueList;
         }
 
         public override void GetValues(TGetStrProc Proc)
@@ -278,8 +275,7 @@ namespace JallaRel.Sdac.Design
         {
             // paSortList makes the Object Inspector sort the values itself, which is why GetValues
             // does not call List.Sort.
-            TPropertyAttributes temp = TPropertyAttributes.paValueList | TPropertyAttributes.paMultiSelect | TPropertyAttributes.paSortList;
-            return temp;
+            return TPropertyAttributes.paValueList | TPropertyAttributes.paMultiSelect | TPropertyAttributes.paSortList;
         }
 
         public override void GetValues(TGetStrProc Proc)
@@ -340,8 +336,7 @@ namespace JallaRel.Sdac.Design
     {
         public override TPropertyAttributes GetAttributes()
         {
-            TPropertyAttributes temp = TPropertyAttributes.paValueList;
-            return temp;
+            return TPropertyAttributes.paValueList;
         }
 
         public override void GetValues(TGetStrProc Proc)
@@ -404,8 +399,7 @@ namespace JallaRel.Sdac.Design
     {
         public override TPropertyAttributes GetAttributes()
         {
-            TPropertyAttributes temp = TPropertyAttributes.paValueList;
-            return temp;
+            return TPropertyAttributes.paValueList;
         }
 
         public override void GetValues(TGetStrProc Proc)
@@ -462,8 +456,7 @@ namespace JallaRel.Sdac.Design
     {
         public override TPropertyAttributes GetAttributes()
         {
-            TPropertyAttributes temp = TPropertyAttributes.paDialog;
-            return temp;
+            return TPropertyAttributes.paDialog;
         }
 
         public override void Edit()

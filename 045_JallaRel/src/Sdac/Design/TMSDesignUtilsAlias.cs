@@ -29,21 +29,18 @@ namespace JallaRel.Sdac.Design
 
             public override string GetProjectName()
             {
-                string result = "SDAC";
-                return result;
+                return "SDAC";
             }
 
             public override object GetConnectionList()
             {
                 // Each call returns a fresh TMSConnectionList rather than a shared one.
-                object result = new TMSConnectionList();
-                return result;
+                return new TMSConnectionList();
             }
 
             public virtual object __n44d8890f883820620ec58307()
             {
-                object result = new TMSDesignUtilsAlias();
-                return result;
+                return new TMSDesignUtilsAlias();
             }
         }
     }

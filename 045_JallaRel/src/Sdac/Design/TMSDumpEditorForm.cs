@@ -33,8 +33,7 @@ namespace JallaRel.Sdac.Design
     {
       get
       {
-        TMSDump Result = this.GetLocalDump();
-        return Result;
+        return this.GetLocalDump();
       }
       [param: In]
       set
