@@ -65,8 +65,7 @@ namespace JallaRel.SecureBridge
             }
             TCustomStreamEventHandler h = new TStreamEventHandler();
             // Opens a server-initiated forwarded channel rather than a client direct port forward.
-            TSshChannel result = FConn.ForwardedPort(h, RemoteHost, RemotePort, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SSH_LOCAL_HOST), 4000);
-            return result;
+            return FConn.ForwardedPort(h, RemoteHost, RemotePort, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SSH_LOCAL_HOST), 4000);
         }
     }
 }

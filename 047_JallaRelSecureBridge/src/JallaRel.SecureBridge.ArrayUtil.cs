@@ -38,8 +38,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance()
 			{
-				object obj = new ArrayUtil();
-				return obj;
+				return new ArrayUtil();
 			}
 		}
 	}

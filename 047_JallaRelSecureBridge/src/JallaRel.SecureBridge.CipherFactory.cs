@@ -36,8 +36,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance()
 			{
-				object obj = new CipherFactory();
-				return obj;
+				return new CipherFactory();
 			}
 		}
 	}

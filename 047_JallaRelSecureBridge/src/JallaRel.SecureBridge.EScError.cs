@@ -38,14 +38,12 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance()
 			{
-				object obj = new EScError();
-				return obj;
+				return new EScError();
 			}
 
 			public virtual object CreateInstance(string message)
 			{
-				object obj = new EScError(message);
-				return obj;
+				return new EScError(message);
 			}
 
 			/// <summary>
@@ -53,8 +51,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance(string message, Exception innerException)
 			{
-				object obj = new EScError(message, innerException);
-				return obj;
+				return new EScError(message, innerException);
 			}
 		}
 	}

@@ -38,8 +38,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance(THashAlgorithm alg)
 			{
-				object obj = new HashTransformAdapter(alg);
-				return obj;
+				return new HashTransformAdapter(alg);
 			}
 		}
 	}

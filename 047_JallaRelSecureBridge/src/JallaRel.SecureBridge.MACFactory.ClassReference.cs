@@ -36,8 +36,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance()
 			{
-				object obj = new MACFactory();
-				return obj;
+				return new MACFactory();
 			}
 		}
 	}

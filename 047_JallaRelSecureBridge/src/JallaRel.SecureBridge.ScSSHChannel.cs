@@ -28,8 +28,7 @@ namespace JallaRel.SecureBridge
     {
       // The call hands DataLen and the timeout to the channel unchanged. The meaning of a zero or
       // negative timeout is up to the channel.
-      bool c = Obj.Readable(DataLen, MillisecondsTimeout);
-      return c;
+      return Obj.Readable(DataLen, MillisecondsTimeout);
     }
 
     public void Free()

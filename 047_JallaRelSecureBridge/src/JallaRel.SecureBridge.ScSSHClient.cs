@@ -31,8 +31,7 @@ namespace JallaRel.SecureBridge
 		[TMethod(4u)]
 		public static TSshClientForwarder GetSshClient(ClientClass Self, TScSSHClient Obj)
 		{
-			TSshClientForwarder Result = Obj.SshClient;
-			return Result;
+			return Obj.SshClient;
 		}
 		[TMethod(4u)]
 		public static void SetSshClient(ClientClass Self, TScSSHClient Obj, TSshClientForwarder SshClient)

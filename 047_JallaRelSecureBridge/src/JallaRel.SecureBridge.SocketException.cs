@@ -35,8 +35,7 @@ namespace JallaRel.SecureBridge
 
 			public virtual object CreateInstance([In] string msg)
 			{
-				object obj = new SocketException(msg);
-				return obj;
+				return new SocketException(msg);
 			}
 
 			/// <summary>
@@ -45,14 +44,12 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance([In] string msg, int ErrorCode, [DefaultParameterValue(0)] int AHelpContext)
 			{
-				object obj = new SocketException(msg, ErrorCode, AHelpContext);
-				return obj;
+				return new SocketException(msg, ErrorCode, AHelpContext);
 			}
 
 			public virtual object CreateInstance()
 			{
-				object obj = new SocketException();
-				return obj;
+				return new SocketException();
 			}
 
 			/// <summary>
@@ -60,8 +57,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance(string message, Exception innerException)
 			{
-				object obj = new SocketException(message, innerException);
-				return obj;
+				return new SocketException(message, innerException);
 			}
 		}
 	}

@@ -54,8 +54,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                object state = FStateObject;
-                return state;
+                return FStateObject;
             }
         }
 
@@ -75,8 +74,7 @@ namespace JallaRel.SecureBridge
                 {
                     FWaitHandle.Set();
                 }
-                System.Threading.WaitHandle handle = FWaitHandle;
-                return handle;
+                return FWaitHandle;
             }
         }
 
@@ -87,8 +85,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                bool synchronously = false;
-                return synchronously;
+                return false;
             }
         }
 
@@ -96,8 +93,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                bool completed = FCompleted;
-                return completed;
+                return FCompleted;
             }
         }
 
@@ -154,8 +150,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                Exception exception = FAsyncException;
-                return exception;
+                return FAsyncException;
             }
             set
             {
@@ -171,8 +166,7 @@ namespace JallaRel.SecureBridge
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
             get
             {
-                AsyncCallback callback = FCallback;
-                return callback;
+                return FCallback;
             }
         }
 

@@ -41,8 +41,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public override object CreateInstance([DefaultParameterValue(null)] TProtection AProtection)
 			{
-				object obj = new TBlowfish(AProtection);
-				return obj;
+				return new TBlowfish(AProtection);
 			}
 		}
 	}

@@ -42,8 +42,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance(TCRThreadWrapper Owner)
 			{
-				object obj = new TCRThread(Owner);
-				return obj;
+				return new TCRThread(Owner);
 			}
 		}
 	}

@@ -39,8 +39,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance(TCRThread.TCRThreadFactory ThreadClass, bool CreateSuspended)
 			{
-				object obj = new TCRThreadWrapper(ThreadClass, CreateSuspended);
-				return obj;
+				return new TCRThreadWrapper(ThreadClass, CreateSuspended);
 			}
 		}
 	}

@@ -48,8 +48,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public override object CreateInstance([DefaultParameterValue(null)] TProtection AProtection)
 			{
-				object result = null;
-				return result;
+				return null;
 			}
 		}
 	}

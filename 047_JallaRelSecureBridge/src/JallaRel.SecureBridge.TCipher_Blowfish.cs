@@ -50,8 +50,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public override object CreateInstance([DefaultParameterValue(null)] TProtection AProtection)
 			{
-				object result = null;
-				return result;
+				return null;
 			}
 		}
 	}

@@ -47,8 +47,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public override object CreateInstance([DefaultParameterValue(null)] TProtection AProtection)
 			{
-				object result = null;
-				return result;
+				return null;
 			}
 		}
 	}

@@ -41,8 +41,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance(THashAlgorithm hash, byte[] rgbKey, TScRandom rand)
 			{
-				object obj = new THMAC(hash, rgbKey, rand);
-				return obj;
+				return new THMAC(hash, rgbKey, rand);
 			}
 		}
 	}

@@ -37,8 +37,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance()
 			{
-				object result = null;
-				return result;
+				return null;
 			}
 
 			/// <summary>
@@ -46,8 +45,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual int DigestKeySize()
 			{
-				int result = 0;
-				return result;
+				return 0;
 			}
 		}
 	}

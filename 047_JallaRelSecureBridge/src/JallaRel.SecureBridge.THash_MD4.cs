@@ -37,8 +37,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public override int DigestKeySize()
 			{
-				int result = 16;
-				return result;
+				return 16;
 			}
 
 			/// <summary>
@@ -46,8 +45,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public override object CreateInstance()
 			{
-				object result = null;
-				return result;
+				return null;
 			}
 		}
 	}

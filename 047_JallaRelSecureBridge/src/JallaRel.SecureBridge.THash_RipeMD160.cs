@@ -35,8 +35,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public override int DigestKeySize()
 			{
-				int result = 20;
-				return result;
+				return 20;
 			}
 
 			/// <summary>
@@ -44,8 +43,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public override object CreateInstance()
 			{
-				object result = null;
-				return result;
+				return null;
 			}
 		}
 	}

@@ -39,8 +39,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance(int MinSize, int MaxSize, int SkipSize)
 			{
-				object obj = new TKeySizes(MinSize, MaxSize, SkipSize);
-				return obj;
+				return new TKeySizes(MinSize, MaxSize, SkipSize);
 			}
 		}
 	}

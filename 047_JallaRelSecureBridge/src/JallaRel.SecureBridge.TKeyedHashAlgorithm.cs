@@ -39,8 +39,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public override object CreateInstance()
 			{
-				object result = null;
-				return result;
+				return null;
 			}
 		}
 	}

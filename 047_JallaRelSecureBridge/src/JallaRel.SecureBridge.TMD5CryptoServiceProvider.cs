@@ -40,8 +40,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public override object CreateInstance()
 			{
-				object obj = new TMD5CryptoServiceProvider();
-				return obj;
+				return new TMD5CryptoServiceProvider();
 			}
 		}
 	}

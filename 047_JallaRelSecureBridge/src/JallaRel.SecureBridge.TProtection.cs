@@ -39,8 +39,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance(TProtection AProtection)
 			{
-				object obj = new TProtection(AProtection);
-				return obj;
+				return new TProtection(AProtection);
 			}
 		}
 	}

@@ -41,8 +41,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public override object CreateInstance([DefaultParameterValue(null)] TProtection AProtection)
 			{
-				object obj = new TRijndaelManaged(AProtection);
-				return obj;
+				return new TRijndaelManaged(AProtection);
 			}
 		}
 	}

@@ -41,8 +41,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public override object CreateInstance()
 			{
-				object obj = new TSHA1CryptoServiceProvider();
-				return obj;
+				return new TSHA1CryptoServiceProvider();
 			}
 		}
 	}

@@ -39,8 +39,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance()
 			{
-				object obj = new TScRandom();
-				return obj;
+				return new TScRandom();
 			}
 		}
 	}

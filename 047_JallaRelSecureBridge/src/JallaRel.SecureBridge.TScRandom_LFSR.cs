@@ -40,8 +40,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance()
 			{
-				object obj = new TScRandom_LFSR();
-				return obj;
+				return new TScRandom_LFSR();
 			}
 		}
 	}

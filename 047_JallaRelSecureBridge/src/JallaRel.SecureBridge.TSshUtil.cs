@@ -38,8 +38,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance()
 			{
-				object obj = new TSshUtil();
-				return obj;
+				return new TSshUtil();
 			}
 		}
 	}

@@ -39,8 +39,7 @@ namespace JallaRel.SecureBridge {
         [System.ComponentModel.Browsable(false)]
         public int MaxSize {
             get {
-                int result = FMaxSize;
-                return result;
+                return FMaxSize;
             }
             set {
                 this.FMaxSize = value;
@@ -50,8 +49,7 @@ namespace JallaRel.SecureBridge {
         [System.ComponentModel.Browsable(false)]
         public int MinSize {
             get {
-                int result = FMinSize;
-                return result;
+                return FMinSize;
             }
             set {
                 this.FMinSize = value;
@@ -61,8 +59,7 @@ namespace JallaRel.SecureBridge {
         [System.ComponentModel.Browsable(false)]
         public int SkipSize {
             get {
-                int result = FSkipSize;
-                return result;
+                return FSkipSize;
             }
             set {
                 this.FSkipSize = value;

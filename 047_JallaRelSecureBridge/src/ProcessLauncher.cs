@@ -285,8 +285,7 @@ namespace JallaRel.SecureBridge {
         [Browsable(false)]
         public string CommandLine {
             get {
-                string result = FCommandLine;
-                return result;
+                return FCommandLine;
             }
 
             set { FCommandLine = value; }
@@ -295,8 +294,7 @@ namespace JallaRel.SecureBridge {
         [Browsable(false)]
         public string UserName {
             get {
-                string result = FUserName;
-                return result;
+                return FUserName;
             }
 
             set { FUserName = value; }
@@ -305,8 +303,7 @@ namespace JallaRel.SecureBridge {
         [Browsable(false)]
         public string Password {
             get {
-                string result = FPassword;
-                return result;
+                return FPassword;
             }
 
             set { FPassword = value; }
@@ -315,8 +312,7 @@ namespace JallaRel.SecureBridge {
         [Browsable(false)]
         public string StartDir {
             get {
-                string result = FStartDir;
-                return result;
+                return FStartDir;
             }
 
             set { FStartDir = value; }

@@ -22,8 +22,7 @@ namespace JallaRel.SecureBridge
         
         protected internal int GetCount()
         {
-            int result = this.FList.Count;
-            return result;
+            return this.FList.Count;
         }
         
         protected internal void ClearList()
@@ -123,8 +122,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                int result = this.GetCount();
-                return result;
+                return this.GetCount();
             }
         }
         
@@ -133,8 +131,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScStorage result = this.FStorage;
-                return result;
+                return this.FStorage;
             }
         }
 
@@ -330,8 +327,7 @@ namespace JallaRel.SecureBridge
         
         protected internal override string GetType()
         {
-            string result = TScCertificate.GetType(TScCertificate.CertificateClass.CertificateClassRef);
-            return result;
+            return TScCertificate.GetType(TScCertificate.CertificateClass.CertificateClassRef);
         }
         
         /// <summary>
@@ -432,8 +428,7 @@ namespace JallaRel.SecureBridge
         
         public int IndexOf(TScCertificate Cert)
         {
-            int result = this.FList.IndexOfObject(Cert);
-            return result;
+            return this.FList.IndexOfObject(Cert);
         }
         
         /// <summary>
@@ -461,8 +456,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScCertificate result = this.GetCertificate(Index);
-                return result;
+                return this.GetCertificate(Index);
             }
             set
             {
@@ -524,8 +518,7 @@ namespace JallaRel.SecureBridge
         
         internal string GetNames(int Index)
         {
-            string result = ((this.FList.get_Items(Index) as NameValuePair)).ObjectID;
-            return result;
+            return ((this.FList.get_Items(Index) as NameValuePair)).ObjectID;
         }
         
         internal string GetValues([In()] string Name)
@@ -548,14 +541,12 @@ namespace JallaRel.SecureBridge
         
         internal string GetValueFromIndex(int Index)
         {
-            string result = ((this.FList.get_Items(Index) as NameValuePair)).Value;
-            return result;
+            return ((this.FList.get_Items(Index) as NameValuePair)).Value;
         }
         
         internal int GetCount()
         {
-            int result = this.FList.Count;
-            return result;
+            return this.FList.Count;
         }
         
         internal string GetName()
@@ -579,8 +570,7 @@ namespace JallaRel.SecureBridge
         protected internal int Add([In()] string ObjectID, [In()] string Value)
         {
             NameValuePair tO = new NameValuePair(ObjectID, Value);
-            int result = this.FList.Add(tO);
-            return result;
+            return this.FList.Add(tO);
         }
         
         /// <summary>
@@ -599,8 +589,7 @@ namespace JallaRel.SecureBridge
         /// </returns>
         protected internal bool Contains([In()] string ObjectID)
         {
-            bool result = (this.IndexOf(ObjectID) >= 0);
-            return result;
+            return (this.IndexOf(ObjectID) >= 0);
         }
         
         protected internal int IndexOf([In()] string ObjectID)
@@ -685,8 +674,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                string result = this.GetName();
-                return result;
+                return this.GetName();
             }
         }
         
@@ -696,21 +684,18 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                string result = this.GetNames(Index);
-                return result;
+                return this.GetNames(Index);
             }
         }
         
         public string get_Values([In()] string Name)
         {
-            string result = this.GetValues(Name);
-            return result;
+            return this.GetValues(Name);
         }
         
         public string get_ValueFromIndex(int Index)
         {
-            string result = this.GetValueFromIndex(Index);
-            return result;
+            return this.GetValueFromIndex(Index);
         }
         
         [BrowsableAttribute(false)]
@@ -718,8 +703,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                int result = this.GetCount();
-                return result;
+                return this.GetCount();
             }
         }
 
@@ -888,8 +872,7 @@ namespace JallaRel.SecureBridge
         
         protected internal TScCertExtension GetExtensions(int Index)
         {
-            TScCertExtension result = ((TScCertExtension)(base.get_Items(Index)));
-            return result;
+            return ((TScCertExtension)(base.get_Items(Index)));
         }
         
         protected internal void SetExtensions(int Index, TScCertExtension Item)
@@ -903,8 +886,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScCertExtension result = this.GetExtensions(Index);
-                return result;
+                return this.GetExtensions(Index);
             }
             set
             {
@@ -975,8 +957,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScOid result = this.FOid;
-                return result;
+                return this.FOid;
             }
         }
         
@@ -985,8 +966,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                bool result = this.FCritical;
-                return result;
+                return this.FCritical;
             }
         }
         
@@ -995,8 +975,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                byte[] result = this.FRawData;
-                return result;
+                return this.FRawData;
             }
         }
 

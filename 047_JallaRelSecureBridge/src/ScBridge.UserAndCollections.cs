@@ -33,8 +33,7 @@ public class SecureUserClass : Borland.Delphi.ClassReference
 
 	virtual new public object CreateInstance(TScUserList AUserList)
 	{
-		object value = (object)new TScUser(AUserList);
-		return value;
+		return (object)new TScUser(AUserList);
     }
 
 
@@ -588,8 +587,7 @@ public class SshCiphersClass : TScCollection.ScCollectionClass
 
 	virtual new public object CreateInstance(MarshalByRefObject AOwner, [Borland.Delphi.TAliasTypeAttribute(typeof(Borland.Vcl.TCollectionItem.CollectionItemClass))]Borland.Vcl.TCollectionItem.CollectionItemClass ItemClass)
 	{
-		object value = (object)new TScSSHCiphers(AOwner, ItemClass);
-		return value;
+		return (object)new TScSSHCiphers(AOwner, ItemClass);
     }
 
 
@@ -714,8 +712,7 @@ public class ScCollectionClass : Borland.Vcl.TOwnedCollection.OwnedCollectionCla
 
 	virtual new public object CreateInstance(MarshalByRefObject AOwner, [Borland.Delphi.TAliasTypeAttribute(typeof(Borland.Vcl.TCollectionItem.CollectionItemClass))]Borland.Vcl.TCollectionItem.CollectionItemClass ItemClass)
 	{
-		object value = (object)new TScCollection(AOwner, ItemClass);
-		return value;
+		return (object)new TScCollection(AOwner, ItemClass);
     }
 
 
@@ -832,8 +829,7 @@ public class HostKeyAlgorithmsClass : TScCollection.ScCollectionClass
 
 	virtual new public object CreateInstance(MarshalByRefObject AOwner, [Borland.Delphi.TAliasTypeAttribute(typeof(Borland.Vcl.TCollectionItem.CollectionItemClass))]Borland.Vcl.TCollectionItem.CollectionItemClass ItemClass)
 	{
-		object value = (object)new TScSSHHostKeyAlgorithms(AOwner, ItemClass);
-		return value;
+		return (object)new TScSSHHostKeyAlgorithms(AOwner, ItemClass);
     }
 
 
@@ -957,8 +953,7 @@ public class TerminalInfoClass : Borland.Delphi.ClassReference
 
 	virtual new public object CreateInstance()
 	{
-		object value = (object)new TScTerminalInfo();
-		return value;
+		return (object)new TScTerminalInfo();
     }
 
 

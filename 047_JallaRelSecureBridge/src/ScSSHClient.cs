@@ -148,8 +148,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                string result = FRekeyLimit;
-                return result;
+                return FRekeyLimit;
             }
             set
             {
@@ -163,8 +162,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                int result = FServerAliveCountMax;
-                return result;
+                return FServerAliveCountMax;
             }
             [param: In]
             set
@@ -179,8 +177,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                int result = FServerAliveInterval;
-                return result;
+                return FServerAliveInterval;
             }
             [param: In]
             set
@@ -194,8 +191,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                string result = FBindAddress;
-                return result;
+                return FBindAddress;
             }
             [param: In]
             set
@@ -210,8 +206,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                bool result = FTCPKeepAlive;
-                return result;
+                return FTCPKeepAlive;
             }
             [param: In]
             set
@@ -223,8 +218,7 @@ namespace JallaRel.SecureBridge
         [SpecialName]
         public string get_ClientVersion()
         {
-            string result = FClientVersion;
-            return result;
+            return FClientVersion;
         }
 
         [SpecialName]
@@ -247,8 +241,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                int result = FMsgIgnoreRate;
-                return result;
+                return FMsgIgnoreRate;
             }
             [param: In]
             set
@@ -268,13 +261,11 @@ namespace JallaRel.SecureBridge
 
         protected internal virtual MarshalByRefObject GetOwner()
         {
-            MarshalByRefObject result = TPersistentHelper.GetOwner((MarshalByRefObject)this);
-            return result;
+            return TPersistentHelper.GetOwner((MarshalByRefObject)this);
         }
         MarshalByRefObject IPersistent.GetOwner()
         {
-            MarshalByRefObject result = this.GetOwner();
-            return result;
+            return this.GetOwner();
         }
 
         public virtual void Assign(MarshalByRefObject @Source)
@@ -284,14 +275,12 @@ namespace JallaRel.SecureBridge
 
         public virtual string GetNamePath()
         {
-            string result = TPersistentHelper.GetNamePath((MarshalByRefObject)this);
-            return result;
+            return TPersistentHelper.GetNamePath((MarshalByRefObject)this);
         }
 
         public virtual IDesignerNotify GetRootDesigner()
         {
-            IDesignerNotify result = TPersistentHelper.GetRootDesigner((MarshalByRefObject)this);
-            return result;
+            return TPersistentHelper.GetRootDesigner((MarshalByRefObject)this);
         }
 
         public void Free()
@@ -308,57 +297,49 @@ namespace JallaRel.SecureBridge
         [TMethodAttribute(4u)]
         public static string ClassName(ClientOptionsMeta Self)
         {
-            string result = TObjectHelper.ClassName((ClassReference)Self);
-            return result;
+            return TObjectHelper.ClassName((ClassReference)Self);
         }
 
         [TMethodAttribute(4u)]
         public static bool ClassNameIs(ClientOptionsMeta Self, [In] string Name)
         {
-            bool result = TObjectHelper.ClassNameIs((ClassReference)Self, Name);
-            return result;
+            return TObjectHelper.ClassNameIs((ClassReference)Self, Name);
         }
 
         [TMethodAttribute(4u)]
         [return: TAliasTypeAttribute(typeof(ClassReference))]
         public static ClassReference ClassParent(ClientOptionsMeta Self)
         {
-            ClassReference result = TObjectHelper.ClassParent((ClassReference)Self);
-            return result;
+            return TObjectHelper.ClassParent((ClassReference)Self);
         }
 
         [TMethodAttribute(4u)]
         public static Type ClassInfo(ClientOptionsMeta Self)
         {
-            Type result = TObjectHelper.ClassInfo((ClassReference)Self);
-            return result;
+            return TObjectHelper.ClassInfo((ClassReference)Self);
         }
 
         [TMethodAttribute(4u)]
         public static bool InheritsFrom(ClientOptionsMeta Self, ClassReference AClass)
         {
-            bool result = TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
-            return result;
+            return TObjectHelper.InheritsFrom((ClassReference)Self, AClass);
         }
 
         [TMethodAttribute(4u)]
         public static MemberInfo MethodAddress(ClientOptionsMeta Self, [In] string AName)
         {
-            MemberInfo result = TObjectHelper.MethodAddress((ClassReference)Self, AName);
-            return result;
+            return TObjectHelper.MethodAddress((ClassReference)Self, AName);
         }
 
         [TMethodAttribute(4u)]
         public static string MethodName(ClientOptionsMeta Self, MemberInfo ACode)
         {
-            string result = TObjectHelper.MethodName((ClassReference)Self, ACode);
-            return result;
+            return TObjectHelper.MethodName((ClassReference)Self, ACode);
         }
 
         public object FieldAddress([In] string AName)
         {
-            object result = TObjectHelper.FieldAddress((object)this, AName);
-            return result;
+            return TObjectHelper.FieldAddress((object)this, AName);
         }
 
         public void Dispatch(ref object Message)
@@ -384,8 +365,7 @@ namespace JallaRel.SecureBridge
 
             public virtual object CreateInstance(TScSSHClient Client)
             {
-                object result = new TScSSHClientOptions(Client);
-                return result;
+                return new TScSSHClientOptions(Client);
             }
         }
     }
@@ -513,8 +493,7 @@ namespace JallaRel.SecureBridge
         protected internal override bool GetConnected()
         {
             // Connected means a stream exists and is not closed.
-            bool result = !(FStream == null || FStream.IsClosed);
-            return result;
+            return !(FStream == null || FStream.IsClosed);
         }
 
         public TScSSHShell(Component AOwner)
@@ -600,8 +579,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TStrings result = FEnvironment;
-                return result;
+                return FEnvironment;
             }
             [param: In]
             set
@@ -631,8 +609,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                int result = base.Timeout;
-                return result;
+                return base.Timeout;
             }
             [param: In]
             set
@@ -644,8 +621,7 @@ namespace JallaRel.SecureBridge
 
         public new TNotifyEvent get_OnConnect()
         {
-            TNotifyEvent result = base.get_OnConnect();
-            return result;
+            return base.get_OnConnect();
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
 
@@ -668,8 +644,7 @@ namespace JallaRel.SecureBridge
 
         public new TNotifyEvent get_OnDisconnect()
         {
-            TNotifyEvent result = base.get_OnDisconnect();
-            return result;
+            return base.get_OnDisconnect();
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
 
@@ -706,8 +681,7 @@ namespace JallaRel.SecureBridge
 
             public override object CreateInstance(Component AOwner)
             {
-                object result = new TScSSHShell(AOwner);
-                return result;
+                return new TScSSHShell(AOwner);
             }
         }
     }
@@ -755,8 +729,7 @@ namespace JallaRel.SecureBridge
 
             public virtual object CreateInstance(Socket @wrSocket)
             {
-                object result = new TTunnelStreamEventHandler(wrSocket);
-                return result;
+                return new TTunnelStreamEventHandler(wrSocket);
             }
         }
     }
@@ -772,14 +745,12 @@ namespace JallaRel.SecureBridge
         /// </summary>
         protected internal override int Get_InputBlockSize()
         {
-            int result = 1;
-            return result;
+            return 1;
         }
 
         protected internal override int Get_OutputBlockSize()
         {
-            int result = 1;
-            return result;
+            return 1;
         }
         public TRC4Encryptor(TRC4CryptoServiceProvider @Cipher)
             : base(Cipher)
@@ -805,8 +776,7 @@ namespace JallaRel.SecureBridge
 
             public virtual object CreateInstance(TRC4CryptoServiceProvider @Cipher)
             {
-                object result = new TRC4Encryptor(Cipher);
-                return result;
+                return new TRC4Encryptor(Cipher);
             }
         }
     }
@@ -819,14 +789,12 @@ namespace JallaRel.SecureBridge
     {
         protected internal override int Get_InputBlockSize()
         {
-            int result = 1;
-            return result;
+            return 1;
         }
 
         protected internal override int Get_OutputBlockSize()
         {
-            int result = 1;
-            return result;
+            return 1;
         }
         public TRC4Decryptor(TRC4CryptoServiceProvider @Cipher)
             : base(Cipher)
@@ -852,8 +820,7 @@ namespace JallaRel.SecureBridge
 
             public virtual object CreateInstance(TRC4CryptoServiceProvider @Cipher)
             {
-                object result = new TRC4Decryptor(Cipher);
-                return result;
+                return new TRC4Decryptor(Cipher);
             }
         }
     }
@@ -866,14 +833,12 @@ namespace JallaRel.SecureBridge
     {
         protected internal override int Get_InputBlockSize()
         {
-            int result = 1;
-            return result;
+            return 1;
         }
 
         protected internal override int Get_OutputBlockSize()
         {
-            int result = 1;
-            return result;
+            return 1;
         }
         public TRC4CBCEncryptor(TRC4CryptoServiceProvider @Cipher)
             : base(Cipher)
@@ -897,8 +862,7 @@ namespace JallaRel.SecureBridge
 
             public virtual object CreateInstance(TRC4CryptoServiceProvider @Cipher)
             {
-                object result = new TRC4CBCEncryptor(Cipher);
-                return result;
+                return new TRC4CBCEncryptor(Cipher);
             }
         }
     }
@@ -911,14 +875,12 @@ namespace JallaRel.SecureBridge
     {
         protected internal override int Get_InputBlockSize()
         {
-            int result = 1;
-            return result;
+            return 1;
         }
 
         protected internal override int Get_OutputBlockSize()
         {
-            int result = 1;
-            return result;
+            return 1;
         }
         public TRC4CBCDecryptor(TRC4CryptoServiceProvider @Cipher)
             : base(Cipher)
@@ -942,8 +904,7 @@ namespace JallaRel.SecureBridge
 
             public virtual object CreateInstance(TRC4CryptoServiceProvider @Cipher)
             {
-                object result = new TRC4CBCDecryptor(Cipher);
-                return result;
+                return new TRC4CBCDecryptor(Cipher);
             }
         }
     }
@@ -976,8 +937,7 @@ namespace JallaRel.SecureBridge
 
             public virtual object CreateInstance(TDESCryptoServiceProvider @Cipher)
             {
-                object result = new TDESEncryptor(Cipher);
-                return result;
+                return new TDESEncryptor(Cipher);
             }
         }
     }
@@ -1010,8 +970,7 @@ namespace JallaRel.SecureBridge
 
             public virtual object CreateInstance(TDESCryptoServiceProvider @Cipher)
             {
-                object result = new TDESDecryptor(Cipher);
-                return result;
+                return new TDESDecryptor(Cipher);
             }
         }
     }
@@ -1044,8 +1003,7 @@ namespace JallaRel.SecureBridge
 
             public virtual object CreateInstance(TDESCryptoServiceProvider @Cipher)
             {
-                object result = new TDESCBCEncryptor(Cipher);
-                return result;
+                return new TDESCBCEncryptor(Cipher);
             }
         }
     }

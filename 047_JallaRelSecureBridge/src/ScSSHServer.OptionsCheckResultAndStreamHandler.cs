@@ -81,8 +81,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				bool __result = FAllowEmptyPassword;
-				return __result;
+				return FAllowEmptyPassword;
 			}
 
 			set
@@ -96,8 +95,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				string __result = FBanner;
-				return __result;
+				return FBanner;
 			}
 
 			set
@@ -116,8 +114,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				int __result = (int)FClientAliveCountMax;
-				return __result;
+				return (int)FClientAliveCountMax;
 			}
 
 			set
@@ -132,8 +129,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				int __result = (int)FClientAliveInterval;
-				return __result;
+				return (int)FClientAliveInterval;
 			}
 
 			set
@@ -148,8 +144,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				bool __result = FTCPKeepAlive;
-				return __result;
+				return FTCPKeepAlive;
 			}
 
 			set
@@ -163,8 +158,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				string __result = FRekeyLimit;
-				return __result;
+				return FRekeyLimit;
 			}
 
 			set
@@ -179,8 +173,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				string __result = FListenAddress;
-				return __result;
+				return FListenAddress;
 			}
 
 			set
@@ -195,8 +188,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				int __result = (int)FMaxStartups;
-				return __result;
+				return (int)FMaxStartups;
 			}
 
 			set
@@ -218,14 +210,12 @@ namespace JallaRel.SecureBridge
 
 		protected internal virtual MarshalByRefObject GetOwner ()
 		{
-			MarshalByRefObject __result = TPersistentHelper.GetOwner(this);
-			return __result;
+			return TPersistentHelper.GetOwner(this);
 		}
 
 		MarshalByRefObject IPersistent.GetOwner ()
 		{
-			MarshalByRefObject __result = this.GetOwner();
-			return __result;
+			return this.GetOwner();
 		}
 
 		public virtual void Assign (MarshalByRefObject Source)
@@ -235,14 +225,12 @@ namespace JallaRel.SecureBridge
 
 		public virtual string GetNamePath ()
 		{
-			string __result = TPersistentHelper.GetNamePath(this);
-			return __result;
+			return TPersistentHelper.GetNamePath(this);
 		}
 
 		public virtual IDesignerNotify GetRootDesigner ()
 		{
-			IDesignerNotify __result = TPersistentHelper.GetRootDesigner(this);
-			return __result;
+			return TPersistentHelper.GetRootDesigner(this);
 		}
 
 		public void Free ()
@@ -253,64 +241,55 @@ namespace JallaRel.SecureBridge
 		[return: TAliasType (typeof(ClassReference))]
 		public ClassReference ClassType ()
 		{
-			ClassReference __result = TObjectHelper.ClassType(this);
-			return __result;
+			return TObjectHelper.ClassType(this);
 		}
 
 		[TMethodAttribute(4u)]
 		public static string ClassName (ServerOptionsClass Self)
 		{
-			string __result = TObjectHelper.ClassName(Self);
-			return __result;
+			return TObjectHelper.ClassName(Self);
 		}
 
 		[TMethodAttribute(4u)]
 		public static bool ClassNameIs (ServerOptionsClass Self, string Name)
 		{
-			bool __result = TObjectHelper.ClassNameIs(Self, Name);
-			return __result;
+			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 
 		[TMethodAttribute(4u)]
 		[return: TAliasType (typeof(ClassReference))]
 		public static ClassReference ClassParent (ServerOptionsClass Self)
 		{
-			ClassReference __result = TObjectHelper.ClassParent(Self);
-			return __result;
+			return TObjectHelper.ClassParent(Self);
 		}
 
 		[TMethodAttribute(4u)]
 		public static Type ClassInfo (ServerOptionsClass Self)
 		{
-			Type __result = TObjectHelper.ClassInfo(Self);
-			return __result;
+			return TObjectHelper.ClassInfo(Self);
 		}
 
 		[TMethodAttribute(4u)]
 		public static bool InheritsFrom (ServerOptionsClass Self, ClassReference AClass)
 		{
-			bool __result = TObjectHelper.InheritsFrom(Self, AClass);
-			return __result;
+			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 
 		[TMethodAttribute(4u)]
 		public static MemberInfo MethodAddress (ServerOptionsClass Self, string AName)
 		{
-			MemberInfo __result = TObjectHelper.MethodAddress(Self, AName);
-			return __result;
+			return TObjectHelper.MethodAddress(Self, AName);
 		}
 
 		[TMethodAttribute(4u)]
 		public static string MethodName (ServerOptionsClass Self, MemberInfo ACode)
 		{
-			string __result = TObjectHelper.MethodName(Self, ACode);
-			return __result;
+			return TObjectHelper.MethodName(Self, ACode);
 		}
 
 		public object FieldAddress (string AName)
 		{
-			object __result = TObjectHelper.FieldAddress(this, AName);
-			return __result;
+			return TObjectHelper.FieldAddress(this, AName);
 		}
 
 		public void Dispatch (ref object Message)
@@ -348,8 +327,7 @@ namespace JallaRel.SecureBridge
 
 			public virtual object CreateInstance ()
 			{
-				object __result = new TScSSHServerOptions();
-				return __result;
+				return new TScSSHServerOptions();
 			}
 		}
 	}
@@ -408,14 +386,12 @@ namespace JallaRel.SecureBridge
 
 		protected internal virtual MarshalByRefObject GetOwner ()
 		{
-			MarshalByRefObject __result = TPersistentHelper.GetOwner(this);
-			return __result;
+			return TPersistentHelper.GetOwner(this);
 		}
 
 		MarshalByRefObject IPersistent.GetOwner ()
 		{
-			MarshalByRefObject __result = this.GetOwner();
-			return __result;
+			return this.GetOwner();
 		}
 
 		public virtual void Assign (MarshalByRefObject Source)
@@ -425,14 +401,12 @@ namespace JallaRel.SecureBridge
 
 		public virtual string GetNamePath ()
 		{
-			string __result = TPersistentHelper.GetNamePath(this);
-			return __result;
+			return TPersistentHelper.GetNamePath(this);
 		}
 
 		public virtual IDesignerNotify GetRootDesigner ()
 		{
-			IDesignerNotify __result = TPersistentHelper.GetRootDesigner(this);
-			return __result;
+			return TPersistentHelper.GetRootDesigner(this);
 		}
 
 		public void Free ()
@@ -443,64 +417,55 @@ namespace JallaRel.SecureBridge
 		[return: TAliasType (typeof(ClassReference))]
 		public ClassReference ClassType ()
 		{
-			ClassReference __result = TObjectHelper.ClassType(this);
-			return __result;
+			return TObjectHelper.ClassType(this);
 		}
 
 		[TMethodAttribute(4u)]
 		public static string ClassName (PortForwardingCheckResultClass Self)
 		{
-			string __result = TObjectHelper.ClassName(Self);
-			return __result;
+			return TObjectHelper.ClassName(Self);
 		}
 
 		[TMethodAttribute(4u)]
 		public static bool ClassNameIs (PortForwardingCheckResultClass Self, string Name)
 		{
-			bool __result = TObjectHelper.ClassNameIs(Self, Name);
-			return __result;
+			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 
 		[TMethodAttribute(4u)]
 		[return: TAliasType (typeof(ClassReference))]
 		public static ClassReference ClassParent (PortForwardingCheckResultClass Self)
 		{
-			ClassReference __result = TObjectHelper.ClassParent(Self);
-			return __result;
+			return TObjectHelper.ClassParent(Self);
 		}
 
 		[TMethodAttribute(4u)]
 		public static Type ClassInfo (PortForwardingCheckResultClass Self)
 		{
-			Type __result = TObjectHelper.ClassInfo(Self);
-			return __result;
+			return TObjectHelper.ClassInfo(Self);
 		}
 
 		[TMethodAttribute(4u)]
 		public static bool InheritsFrom (PortForwardingCheckResultClass Self, ClassReference AClass)
 		{
-			bool __result = TObjectHelper.InheritsFrom(Self, AClass);
-			return __result;
+			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 
 		[TMethodAttribute(4u)]
 		public static MemberInfo MethodAddress (PortForwardingCheckResultClass Self, string AName)
 		{
-			MemberInfo __result = TObjectHelper.MethodAddress(Self, AName);
-			return __result;
+			return TObjectHelper.MethodAddress(Self, AName);
 		}
 
 		[TMethodAttribute(4u)]
 		public static string MethodName (PortForwardingCheckResultClass Self, MemberInfo ACode)
 		{
-			string __result = TObjectHelper.MethodName(Self, ACode);
-			return __result;
+			return TObjectHelper.MethodName(Self, ACode);
 		}
 
 		public object FieldAddress (string AName)
 		{
-			object __result = TObjectHelper.FieldAddress(this, AName);
-			return __result;
+			return TObjectHelper.FieldAddress(this, AName);
 		}
 
 		public void Dispatch (ref object Message)
@@ -541,8 +506,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance ([DefaultParameterValue (false)] bool Allowed)
 			{
-				object __result = new TPortForwardingCheckResult(Allowed);
-				return __result;
+				return new TPortForwardingCheckResult(Allowed);
 			}
 		}
 	}
@@ -658,8 +622,7 @@ namespace JallaRel.SecureBridge
 		/// </summary>
 		public bool WaitForReady (int MillisecondsTimeout)
 		{
-			bool __result = FevReady.WaitOne(MillisecondsTimeout, false);
-			return __result;
+			return FevReady.WaitOne(MillisecondsTimeout, false);
 		}
 
 		public virtual void Close ()
@@ -674,64 +637,55 @@ namespace JallaRel.SecureBridge
 		[return: TAliasType (typeof(ClassReference))]
 		public ClassReference ClassType ()
 		{
-			ClassReference __result = TObjectHelper.ClassType(this);
-			return __result;
+			return TObjectHelper.ClassType(this);
 		}
 
 		[TMethodAttribute(4u)]
 		public static string ClassName (CustomStreamEventHandlerClass Self)
 		{
-			string __result = TObjectHelper.ClassName(Self);
-			return __result;
+			return TObjectHelper.ClassName(Self);
 		}
 
 		[TMethodAttribute(4u)]
 		public static bool ClassNameIs (CustomStreamEventHandlerClass Self, string Name)
 		{
-			bool __result = TObjectHelper.ClassNameIs(Self, Name);
-			return __result;
+			return TObjectHelper.ClassNameIs(Self, Name);
 		}
 
 		[TMethodAttribute(4u)]
 		[return: TAliasType (typeof(ClassReference))]
 		public static ClassReference ClassParent (CustomStreamEventHandlerClass Self)
 		{
-			ClassReference __result = TObjectHelper.ClassParent(Self);
-			return __result;
+			return TObjectHelper.ClassParent(Self);
 		}
 
 		[TMethodAttribute(4u)]
 		public static Type ClassInfo (CustomStreamEventHandlerClass Self)
 		{
-			Type __result = TObjectHelper.ClassInfo(Self);
-			return __result;
+			return TObjectHelper.ClassInfo(Self);
 		}
 
 		[TMethodAttribute(4u)]
 		public static bool InheritsFrom (CustomStreamEventHandlerClass Self, ClassReference AClass)
 		{
-			bool __result = TObjectHelper.InheritsFrom(Self, AClass);
-			return __result;
+			return TObjectHelper.InheritsFrom(Self, AClass);
 		}
 
 		[TMethodAttribute(4u)]
 		public static MemberInfo MethodAddress (CustomStreamEventHandlerClass Self, string AName)
 		{
-			MemberInfo __result = TObjectHelper.MethodAddress(Self, AName);
-			return __result;
+			return TObjectHelper.MethodAddress(Self, AName);
 		}
 
 		[TMethodAttribute(4u)]
 		public static string MethodName (CustomStreamEventHandlerClass Self, MemberInfo ACode)
 		{
-			string __result = TObjectHelper.MethodName(Self, ACode);
-			return __result;
+			return TObjectHelper.MethodName(Self, ACode);
 		}
 
 		public object FieldAddress (string AName)
 		{
-			object __result = TObjectHelper.FieldAddress(this, AName);
-			return __result;
+			return TObjectHelper.FieldAddress(this, AName);
 		}
 
 		public void Dispatch (ref object Message)
@@ -764,8 +718,7 @@ namespace JallaRel.SecureBridge
 			/// </summary>
 			public virtual object CreateInstance ()
 			{
-				object __result = null;
-				return __result;
+				return null;
 			}
 		}
 	}

@@ -181,13 +181,11 @@ namespace JallaRel.SecureBridge
         }
         public override TPortForwardingCheckResult CheckRemotePortForwardingRequest([System.Runtime.InteropServices.In] string Host, [System.Runtime.InteropServices.In] int Port)
         {
-            TPortForwardingCheckResult result = new TPortForwardingCheckResult(true);
-            return result;
+            return new TPortForwardingCheckResult(true);
         }
         public override bool CheckCancelRemotePortForwardingRequest([System.Runtime.InteropServices.In] string Host, [System.Runtime.InteropServices.In] int Port)
         {
-            bool result = true;
-            return result;
+            return true;
         }
         public override void EstablishPortForwarding(bool Remote, int Listen_Port, ISSHChannelEventReceiver Receiver, TSshChannel Channel)
         {

@@ -60,9 +60,7 @@ namespace JallaRel.SecureBridge
             /// </summary>
             public virtual object CreateInstance(TCRThread.TCRThreadFactory ThreadClass, bool CreateSuspended)
             {
-                object result = new TSSHThreadWrapper(ThreadClass, CreateSuspended);
-
-                return result;
+                return new TSSHThreadWrapper(ThreadClass, CreateSuspended);
             }
 
             public ThreadWrapperMetaclass() : base()

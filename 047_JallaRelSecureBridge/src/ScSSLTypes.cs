@@ -18,8 +18,7 @@ namespace JallaRel.SecureBridge
 	{
 		public static Type GetImplType()
 		{
-			Type result = typeof(Int32);
-			return result;
+			return typeof(Int32);
 		}
 	}
 
@@ -32,8 +31,7 @@ namespace JallaRel.SecureBridge
 	{
 		public static Type GetImplType()
 		{
-			Type result = typeof(Byte);
-			return result;
+			return typeof(Byte);
 		}
 	}
 
@@ -45,8 +43,7 @@ namespace JallaRel.SecureBridge
 	{
 		public static Type GetImplType()
 		{
-			Type result = typeof(Byte);
-			return result;
+			return typeof(Byte);
 		}
 	}
 
@@ -58,8 +55,7 @@ namespace JallaRel.SecureBridge
 	{
 		public static Type GetImplType()
 		{
-			Type result = typeof(Byte);
-			return result;
+			return typeof(Byte);
 		}
 	}
 
@@ -71,8 +67,7 @@ namespace JallaRel.SecureBridge
 	{
 		public static Type GetImplType()
 		{
-			Type result = typeof(Byte);
-			return result;
+			return typeof(Byte);
 		}
 	}
 
@@ -101,8 +96,7 @@ namespace JallaRel.SecureBridge
 		[TMethod(4u)]
 		public static int GetVersionInt(MetaClass Self, [In] TProtocolVersion pv)
 		{
-			int result = pv.Major * 10 + pv.Minor;
-			return result;
+			return pv.Major * 10 + pv.Minor;
 		}
 
 		/// <summary>
@@ -111,8 +105,7 @@ namespace JallaRel.SecureBridge
 		[TMethod(4u)]
 		public static string ToString(MetaClass Self, [In] TProtocolVersion pv)
 		{
-			string result = SysUtils.IntToStr(pv.Major) + "." + SysUtils.IntToStr(pv.Minor);
-			return result;
+			return SysUtils.IntToStr(pv.Major) + "." + SysUtils.IntToStr(pv.Minor);
 		}
 
 		public void Free()
@@ -210,8 +203,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				bool result = FValid;
-				return result;
+				return FValid;
 			}
 			set
 			{

@@ -195,8 +195,7 @@ namespace JallaRel.SecureBridge
 		
 		public bool Terminated()
 		{
-			bool Result = base.Terminated;
-			return Result;
+			return base.Terminated;
 		}
 		
 		public void Listen(string Host, int Port)

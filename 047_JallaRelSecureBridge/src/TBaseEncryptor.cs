@@ -21,8 +21,7 @@ namespace JallaRel.SecureBridge
             CheckParams(InputBuffer, InputOffset, InputCount, outputBuffer, outputOffset);
 
             FCipher.EncryptECB(InputBuffer, InputOffset, InputCount, ref outputBuffer, outputOffset);
-            int result = InputCount;
-            return result;
+            return InputCount;
         }
 
         static TBaseEncryptor()
@@ -40,9 +39,7 @@ namespace JallaRel.SecureBridge
         {
             public override object CreateTransform(TSymmetricAlgorithm Cipher)
             {
-                object result = new TBaseEncryptor(Cipher);
-
-                return result;
+                return new TBaseEncryptor(Cipher);
             }
 
             /// <summary>

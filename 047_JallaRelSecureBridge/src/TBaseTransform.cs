@@ -130,9 +130,7 @@ namespace JallaRel.SecureBridge
         public virtual int TransformBlock([In] byte[] InputBuffer, int InputOffset, int InputCount,
             ref byte[] OutputBuffer, int outputOffset)
         {
-            int result = 0;
-
-            return result;
+            return 0;
         }
 
         /// <summary>
@@ -275,9 +273,7 @@ namespace JallaRel.SecureBridge
             /// </summary>
             public virtual object CreateTransform(TSymmetricAlgorithm Cipher)
             {
-                object result = new TBaseTransform(Cipher);
-
-                return result;
+                return new TBaseTransform(Cipher);
             }
 
             public TransformMetaclass() : base()

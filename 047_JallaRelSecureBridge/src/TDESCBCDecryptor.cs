@@ -44,8 +44,7 @@ public partial class TDESCBCDecryptor : TBaseCBCDecryptor
         {
             // Each call returns a new decryptor bound to the given provider; no instance is cached
             // or reused.
-            object c = new TDESCBCDecryptor(Cipher);
-            return c;
+            return new TDESCBCDecryptor(Cipher);
         }
     }
 }

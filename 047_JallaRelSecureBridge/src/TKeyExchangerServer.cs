@@ -132,18 +132,15 @@ namespace JallaRel.SecureBridge {
         /// requires.
         /// </summary>
         protected internal override TScAsymmetricAlgorithm DecideHostKeyAlgorithm([System.Runtime.InteropServices.InAttribute()] string MainAlg, [System.Runtime.InteropServices.InAttribute()] string SecondaryAlg) {
-            TScAsymmetricAlgorithm result = base.DecideHostKeyAlgorithm(SecondaryAlg, MainAlg);
-            return result;
+            return base.DecideHostKeyAlgorithm(SecondaryAlg, MainAlg);
         }
         
         protected internal override TScSymmetricAlgorithm DecideCipherAlgorithm([System.Runtime.InteropServices.InAttribute()] string MainAlg, [System.Runtime.InteropServices.InAttribute()] string SecondaryAlg) {
-            TScSymmetricAlgorithm result = base.DecideCipherAlgorithm(SecondaryAlg, MainAlg);
-            return result;
+            return base.DecideCipherAlgorithm(SecondaryAlg, MainAlg);
         }
         
         protected internal override TScHashAlgorithm DecideMacAlgorithm([System.Runtime.InteropServices.InAttribute()] string MainAlg, [System.Runtime.InteropServices.InAttribute()] string SecondaryAlg) {
-            TScHashAlgorithm result = base.DecideMacAlgorithm(SecondaryAlg, MainAlg);
-            return result;
+            return base.DecideMacAlgorithm(SecondaryAlg, MainAlg);
         }
         
         /// <summary>

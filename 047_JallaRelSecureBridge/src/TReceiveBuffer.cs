@@ -239,8 +239,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                int Result = GetDataLength();
-                return Result;
+                return GetDataLength();
             }
         }
 
@@ -252,15 +251,13 @@ namespace JallaRel.SecureBridge
         [return: TAliasType(typeof(ClassReference))]
         public ClassReference ClassType()
         {
-            ClassReference Result = TObjectHelper.ClassType(this);
-            return Result;
+            return TObjectHelper.ClassType(this);
         }
 
         [TMethod(4u)]
         public static string ClassName(ReceiveBufferClass Self)
         {
-            string Result = TObjectHelper.ClassName(Self);
-            return Result;
+            return TObjectHelper.ClassName(Self);
         }
 
         [TMethod(4u)]

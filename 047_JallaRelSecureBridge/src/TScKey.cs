@@ -2925,8 +2925,7 @@ namespace JallaRel.SecureBridge
 			#endregion
 			public virtual object CreateKey(TScKeyList AKeyList = null)
 			{
-				object result = new TScKey(AKeyList);
-				return result;
+				return new TScKey(AKeyList);
 			}
 		}
 

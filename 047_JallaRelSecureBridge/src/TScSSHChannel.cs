@@ -203,8 +203,7 @@ namespace JallaRel.SecureBridge
             if (!Direct)
                 throw new EScError(Borland.Delphi.Units.System.@__n1ed976cf218efd4876055e6d(typeof(JallaRel.SecureBridge.Units.ScConsts),
                     "JallaRel.SecureBridge.ScConsts:SNotDirectChannel"));
-            int Result = base.ReadAllBuffer(ref Buffer);
-            return Result;
+            return base.ReadAllBuffer(ref Buffer);
         }
 
         protected internal override int GetInCount()
@@ -212,8 +211,7 @@ namespace JallaRel.SecureBridge
             if (!Direct)
                 throw new EScError(Borland.Delphi.Units.System.@__n1ed976cf218efd4876055e6d(typeof(JallaRel.SecureBridge.Units.ScConsts),
                     "JallaRel.SecureBridge.ScConsts:SNotDirectChannel"));
-            int Result = base.GetInCount();
-            return Result;
+            return base.GetInCount();
         }
 
         protected internal override int GetOutCount()
@@ -221,8 +219,7 @@ namespace JallaRel.SecureBridge
             if (!Direct)
                 throw new EScError(Borland.Delphi.Units.System.@__n1ed976cf218efd4876055e6d(typeof(JallaRel.SecureBridge.Units.ScConsts),
                     "JallaRel.SecureBridge.ScConsts:SNotDirectChannel"));
-            int Result = base.GetOutCount();
-            return Result;
+            return base.GetOutCount();
         }
 
         protected internal void DoError(Object Sender, System.Exception E)
@@ -251,8 +248,7 @@ namespace JallaRel.SecureBridge
             if (!Direct)
                 throw new EScError(Borland.Delphi.Units.System.@__n1ed976cf218efd4876055e6d(typeof(JallaRel.SecureBridge.Units.ScConsts),
                     "JallaRel.SecureBridge.ScConsts:SNotDirectChannel"));
-            int Result = base.ReadBuffer(ref Buffer, Offset, Count);
-            return Result;
+            return base.ReadBuffer(ref Buffer, Offset, Count);
         }
 
         public override int WriteBuffer([param: In] Byte[] Buffer, [param: In] Int32 Offset, [param: In] Int32 Count)
@@ -260,8 +256,7 @@ namespace JallaRel.SecureBridge
             if (!Direct)
                 throw new EScError(Borland.Delphi.Units.System.@__n1ed976cf218efd4876055e6d(typeof(JallaRel.SecureBridge.Units.ScConsts),
                     "JallaRel.SecureBridge.ScConsts:SNotDirectChannel"));
-            int Result = base.WriteBuffer(Buffer, Offset, Count);
-            return Result;
+            return base.WriteBuffer(Buffer, Offset, Count);
         }
 
         [Browsable(false)]
@@ -269,8 +264,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScSSHStream Result = GetSSHStream();
-                return Result;
+                return GetSSHStream();
             }
         }
 
@@ -280,8 +274,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                Int32 Result = FSourcePort;
-                return Result;
+                return FSourcePort;
             }
             [param: In]
             set
@@ -295,8 +288,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                String Result = FDestHost;
-                return Result;
+                return FDestHost;
             }
             [param: In]
             set
@@ -311,8 +303,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                Int32 Result = FDestPort;
-                return Result;
+                return FDestPort;
             }
             [param: In]
             set
@@ -327,8 +318,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                Boolean Result = FGatewayPorts;
-                return Result;
+                return FGatewayPorts;
             }
             [param: In]
             set
@@ -343,8 +333,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                Boolean Result = FRemote;
-                return Result;
+                return FRemote;
             }
             [param: In]
             set
@@ -359,8 +348,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                Boolean Result = FDirect;
-                return Result;
+                return FDirect;
             }
             [param: In]
             set
@@ -375,8 +363,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                Boolean Result = base.Connected;
-                return Result;
+                return base.Connected;
             }
             set
             {
@@ -390,8 +377,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                Int32 Result = base.Timeout;
-                return Result;
+                return base.Timeout;
             }
             [param: In]
             set
@@ -405,8 +391,7 @@ namespace JallaRel.SecureBridge
         ]
         public new Borland.Vcl.TNotifyEvent get_OnConnect()
         {
-            Borland.Vcl.TNotifyEvent Result = base.get_OnConnect();
-            return Result;
+            return base.get_OnConnect();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(
@@ -441,8 +426,7 @@ namespace JallaRel.SecureBridge
         ]
         public new Borland.Vcl.TNotifyEvent get_OnDisconnect()
         {
-            Borland.Vcl.TNotifyEvent Result = base.get_OnDisconnect();
-            return Result;
+            return base.get_OnDisconnect();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(
@@ -477,8 +461,7 @@ namespace JallaRel.SecureBridge
         ]
         public TScError get_OnError()
         {
-            TScError Result = FOnError;
-            return Result;
+            return FOnError;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(
@@ -518,8 +501,7 @@ namespace JallaRel.SecureBridge
         ]
         public TScSocketEvent get_OnSocketConnect()
         {
-            TScSocketEvent Result = FOnSocketConnect;
-            return Result;
+            return FOnSocketConnect;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(
@@ -556,8 +538,7 @@ namespace JallaRel.SecureBridge
         ]
         public TScSocketEvent get_OnSocketDisconnect()
         {
-            TScSocketEvent Result = FOnSocketDisconnect;
-            return Result;
+            return FOnSocketDisconnect;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(
@@ -701,8 +682,7 @@ namespace JallaRel.SecureBridge
 
             public override Object CreateInstance(System.ComponentModel.Component AOwner)
             {
-                Object Result = new TScSSHChannel(AOwner);
-                return Result;
+                return new TScSSHChannel(AOwner);
             }
         }
     }

@@ -129,16 +129,12 @@ namespace JallaRel.SecureBridge
         /// </summary>
         internal bool NotDefaultCiphersClient()
         {
-            bool Result = FCiphersClient.Count != 4 || FCiphersClient.Items[0].Algorithm != TScSymmetricAlgorithm.saBlowfish || FCiphersClient.Items[1].Algorithm != TScSymmetricAlgorithm.saCast128 || FCiphersClient.Items[2].Algorithm != TScSymmetricAlgorithm.saAES128 || FCiphersClient.Items[3].Algorithm != TScSymmetricAlgorithm.saTripleDES;
-            
-            return Result;
+            return FCiphersClient.Count != 4 || FCiphersClient.Items[0].Algorithm != TScSymmetricAlgorithm.saBlowfish || FCiphersClient.Items[1].Algorithm != TScSymmetricAlgorithm.saCast128 || FCiphersClient.Items[2].Algorithm != TScSymmetricAlgorithm.saAES128 || FCiphersClient.Items[3].Algorithm != TScSymmetricAlgorithm.saTripleDES;
         }
 
         internal bool NotDefaultCiphersServer()
         {
-            bool Result = FCiphersServer.Count != 4 || FCiphersServer.Items[0].Algorithm != TScSymmetricAlgorithm.saBlowfish || FCiphersServer.Items[1].Algorithm != TScSymmetricAlgorithm.saCast128 || FCiphersServer.Items[2].Algorithm != TScSymmetricAlgorithm.saAES128 || FCiphersServer.Items[3].Algorithm != TScSymmetricAlgorithm.saTripleDES;
-            
-            return Result;
+            return FCiphersServer.Count != 4 || FCiphersServer.Items[0].Algorithm != TScSymmetricAlgorithm.saBlowfish || FCiphersServer.Items[1].Algorithm != TScSymmetricAlgorithm.saCast128 || FCiphersServer.Items[2].Algorithm != TScSymmetricAlgorithm.saAES128 || FCiphersServer.Items[3].Algorithm != TScSymmetricAlgorithm.saTripleDES;
         }
 
         /// <summary>
@@ -146,9 +142,7 @@ namespace JallaRel.SecureBridge
         /// </summary>
         internal bool NotDefaultHostKeyAlgorithms()
         {
-            bool Result = FHostKeyAlgorithms.Count != 1 || FHostKeyAlgorithms.Items[0].Algorithm != TScAsymmetricAlgorithm.aaRSA;
-            
-            return Result;
+            return FHostKeyAlgorithms.Count != 1 || FHostKeyAlgorithms.Items[0].Algorithm != TScAsymmetricAlgorithm.aaRSA;
         }
 
         internal void SetPrivateKeyName([In] string Value)
@@ -253,9 +247,7 @@ namespace JallaRel.SecureBridge
         {
             // Connected only while a forwarder exists, has a connection and that connection is not
             // closed; a dropped link therefore reads as disconnected without any call here.
-            bool Result = FSshClient != null && FSshClient.Connection != null && !FSshClient.Connection.IsClosed;
-            
-            return Result;
+            return FSshClient != null && FSshClient.Connection != null && !FSshClient.Connection.IsClosed;
         }
 
         protected internal virtual void SetConnected([In] bool Value)
@@ -487,8 +479,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TSshClientForwarder result = FSshClient;
-                return result;
+                return FSshClient;
             }
 
             set
@@ -564,8 +555,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScSSHClientInfo result = FClientInfo;
-                return result;
+                return FClientInfo;
             }
         }
 
@@ -575,8 +565,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                bool result = GetConnected();
-                return result;
+                return GetConnected();
             }
             set
             {
@@ -588,8 +577,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScSSHCiphers result = FCiphersClient;
-                return result;
+                return FCiphersClient;
             }
             set
             {
@@ -599,16 +587,14 @@ namespace JallaRel.SecureBridge
 
         public bool stored_CiphersClient()
         {
-            bool result = NotDefaultCiphersClient();
-            return result;
+            return NotDefaultCiphersClient();
         }
 
         public TScSSHCiphers CiphersServer
         {
             get
             {
-                TScSSHCiphers result = FCiphersServer;
-                return result;
+                return FCiphersServer;
             }
             set
             {
@@ -618,16 +604,14 @@ namespace JallaRel.SecureBridge
 
         public bool stored_CiphersServer()
         {
-            bool result = NotDefaultCiphersServer();
-            return result;
+            return NotDefaultCiphersServer();
         }
 
         public TScSSHHostKeyAlgorithms HostKeyAlgorithms
         {
             get
             {
-                TScSSHHostKeyAlgorithms result = FHostKeyAlgorithms;
-                return result;
+                return FHostKeyAlgorithms;
             }
             set
             {
@@ -637,8 +621,7 @@ namespace JallaRel.SecureBridge
 
         public bool stored_HostKeyAlgorithms()
         {
-            bool result = NotDefaultHostKeyAlgorithms();
-            return result;
+            return NotDefaultHostKeyAlgorithms();
         }
 
         [Browsable(true)]
@@ -647,8 +630,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                AuthenticationType result = FAuthentication;
-                return result;
+                return FAuthentication;
             }
             set
             {
@@ -661,8 +643,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                string result = FHostName;
-                return result;
+                return FHostName;
             }
             set
             {
@@ -676,8 +657,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                int result = FPort;
-                return result;
+                return FPort;
             }
             set
             {
@@ -690,8 +670,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                string result = FUser;
-                return result;
+                return FUser;
             }
             set
             {
@@ -704,8 +683,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                string result = FPassword;
-                return result;
+                return FPassword;
             }
             set
             {
@@ -719,8 +697,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                int result = FTimeout;
-                return result;
+                return FTimeout;
             }
             set
             {
@@ -733,8 +710,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScSSHClientOptions result = FOptions;
-                return result;
+                return FOptions;
             }
             set
             {
@@ -747,8 +723,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScStorage result = FKeyStorage;
-                return result;
+                return FKeyStorage;
             }
             set
             {
@@ -761,8 +736,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                string result = FPrivateKeyName;
-                return result;
+                return FPrivateKeyName;
             }
             set
             {
@@ -775,8 +749,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                string result = FHostKeyName;
-                return result;
+                return FHostKeyName;
             }
             set
             {
@@ -787,8 +760,7 @@ namespace JallaRel.SecureBridge
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TNotifyEvent get_AfterConnect()
         {
-            TNotifyEvent result = FAfterConnect;
-            return result;
+            return FAfterConnect;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -818,8 +790,7 @@ namespace JallaRel.SecureBridge
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TNotifyEvent get_BeforeConnect()
         {
-            TNotifyEvent result = FBeforeConnect;
-            return result;
+            return FBeforeConnect;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -845,8 +816,7 @@ namespace JallaRel.SecureBridge
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TNotifyEvent get_AfterDisconnect()
         {
-            TNotifyEvent result = FAfterDisconnect;
-            return result;
+            return FAfterDisconnect;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -872,8 +842,7 @@ namespace JallaRel.SecureBridge
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TNotifyEvent get_BeforeDisconnect()
         {
-            TNotifyEvent result = FBeforeDisconnect;
-            return result;
+            return FBeforeDisconnect;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -899,8 +868,7 @@ namespace JallaRel.SecureBridge
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TScBannerEvent get_OnBanner()
         {
-            TScBannerEvent result = FOnBanner;
-            return result;
+            return FOnBanner;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -926,8 +894,7 @@ namespace JallaRel.SecureBridge
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TScServerKeyValidate get_OnServerKeyValidate()
         {
-            TScServerKeyValidate result = FOnServerKeyValidate;
-            return result;
+            return FOnServerKeyValidate;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -961,8 +928,7 @@ namespace JallaRel.SecureBridge
             [return: TComponentName]
             get
             {
-                string result = GetName();
-                return result;
+                return GetName();
             }
             [param: TComponentName]
             set
@@ -999,8 +965,7 @@ namespace JallaRel.SecureBridge
             [return: Variant]
             get
             {
-                object result = GetTag();
-                return result;
+                return GetTag();
             }
             [param: Variant]
             set
@@ -1411,9 +1376,7 @@ namespace JallaRel.SecureBridge
                 
             public virtual object CreateClient(Component AOwner)
             {
-                object Result = new TScSSHClient(AOwner);
-                
-                return Result;
+                return new TScSSHClient(AOwner);
             }
 
             protected internal virtual void UpdateRegistry(bool Register, [In] string ClassID, [In] string ProgID)

@@ -358,8 +358,7 @@ namespace JallaRel.SecureBridge
 
 		protected internal virtual int GetOutCount()
 		{
-			int dataLength = AsyncWriteBuffer.DataLength;
-			return dataLength;
+			return AsyncWriteBuffer.DataLength;
 		}
 
 		protected internal void DoAsyncReceive(object Sender, object Event)
@@ -385,8 +384,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				TReceiveBuffer fAsyncWriteBuffer = FAsyncWriteBuffer;
-				return fAsyncWriteBuffer;
+				return FAsyncWriteBuffer;
 			}
 		}
 
@@ -577,8 +575,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				int fTimeout = FTimeout;
-				return fTimeout;
+				return FTimeout;
 			}
 			set
 			{
@@ -589,8 +586,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TNotifyEvent get_OnConnect()
 		{
-			TNotifyEvent result = FOnConnect;
-			return result;
+			return FOnConnect;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -619,8 +615,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TNotifyEvent get_OnDisconnect()
 		{
-			TNotifyEvent result = FOnDisconnect;
-			return result;
+			return FOnDisconnect;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -649,8 +644,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				TScSSHClient fClient = FClient;
-				return fClient;
+				return FClient;
 			}
 			set
 			{
@@ -675,8 +669,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TScAsyncReceive get_OnAsyncReceive()
 		{
-			TScAsyncReceive result = FOnAsyncReceive;
-			return result;
+			return FOnAsyncReceive;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -702,8 +695,7 @@ namespace JallaRel.SecureBridge
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public TScAsyncError get_OnAsyncError()
 		{
-			TScAsyncError result = FOnAsyncError;
-			return result;
+			return FOnAsyncError;
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -733,8 +725,7 @@ namespace JallaRel.SecureBridge
 
 		public string get_Name()
 		{
-			string result = GetName();
-			return result;
+			return GetName();
 		}
 
 		protected internal virtual void SetName([In] string NewName)
@@ -767,8 +758,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				object tag = GetTag();
-				return tag;
+				return GetTag();
 			}
 			set
 			{
@@ -1154,8 +1144,7 @@ namespace JallaRel.SecureBridge
 
 			public virtual object CreateInstance(Component AOwner)
 			{
-				object result = new TScSSHCustomChannel(AOwner);
-				return result;
+				return new TScSSHCustomChannel(AOwner);
 			}
 
 			protected internal virtual void UpdateRegistry(bool Register, [In] string ClassID, [In] string ProgID)

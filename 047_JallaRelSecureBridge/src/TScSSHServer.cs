@@ -29,8 +29,7 @@ namespace JallaRel.SecureBridge {
         }
 
         internal string GetServerVersion() {
-            string result = TSshUtil.ServerVersionString(TSshUtil.SshUtilFactory.SharedInstance, SSHProtocol.pSSH2);
-            return result;
+            return TSshUtil.ServerVersionString(TSshUtil.SshUtilFactory.SharedInstance, SSHProtocol.pSSH2);
         }
 
         /// <summary>
@@ -225,8 +224,7 @@ namespace JallaRel.SecureBridge {
             // The server counts as active only while a listen thread wrapper exists and has not
             // terminated.
             int Temp_ResultInt1 = (FThListen == null || FThListen.Terminated) ? 0 : 1;
-            bool result = Temp_ResultInt1 != 0;
-            return result;
+            return Temp_ResultInt1 != 0;
         }
 
         protected internal void SetActive(bool Value) {
@@ -360,8 +358,7 @@ namespace JallaRel.SecureBridge {
         [Browsable(false)]
         public string ServerVersion {
             get {
-                string result = GetServerVersion();
-                return result;
+                return GetServerVersion();
             }
         }
 
@@ -369,8 +366,7 @@ namespace JallaRel.SecureBridge {
         [Browsable(true)]
         public bool Active {
             get {
-                bool result = GetActive();
-                return result;
+                return GetActive();
             }
             set {
                 SetActive(value);
@@ -381,8 +377,7 @@ namespace JallaRel.SecureBridge {
         [DefaultValue(22)]
         public int Port {
             get {
-                int result = FPort;
-                return result;
+                return FPort;
             }
             set {
                 SetPort(value);
@@ -392,8 +387,7 @@ namespace JallaRel.SecureBridge {
         [Browsable(true)]
         public string KeyNameRSA {
             get {
-                string result = FKeyNameRSA;
-                return result;
+                return FKeyNameRSA;
             }
             set {
                 SetKeyNameRSA(value);
@@ -403,8 +397,7 @@ namespace JallaRel.SecureBridge {
         [Browsable(true)]
         public string KeyNameDSA {
             get {
-                string result = FKeyNameDSA;
-                return result;
+                return FKeyNameDSA;
             }
             set {
                 SetKeyNameDSA(value);
@@ -415,8 +408,7 @@ namespace JallaRel.SecureBridge {
         [DefaultValue((short)15)]
         public TScSymmetricAlgorithms Ciphers {
             get {
-                TScSymmetricAlgorithms result = FCiphers;
-                return result;
+                return FCiphers;
             }
             set {
                 SetCiphers(value);
@@ -427,8 +419,7 @@ namespace JallaRel.SecureBridge {
         [DefaultValue((short)2)]
         public TScAsymmetricAlgorithms HostKeyAlgorithms {
             get {
-                TScAsymmetricAlgorithms result = FHostKeyAlgorithms;
-                return result;
+                return FHostKeyAlgorithms;
             }
             set {
                 SetHostKeyAlgorithms(value);
@@ -439,8 +430,7 @@ namespace JallaRel.SecureBridge {
         [DefaultValue((short)3)]
         public TScSSHAuthentications Authentications {
             get {
-                TScSSHAuthentications result = FAuthentications;
-                return result;
+                return FAuthentications;
             }
             set {
                 SetAuthentications(value);
@@ -450,8 +440,7 @@ namespace JallaRel.SecureBridge {
         [Browsable(true)]
         public TScSSHServerOptions Options {
             get {
-                TScSSHServerOptions result = FOptions;
-                return result;
+                return FOptions;
             }
             set {
                 SetOptions(value);
@@ -461,8 +450,7 @@ namespace JallaRel.SecureBridge {
         [Browsable(true), DefaultValue(15)]
         public int Timeout {
             get {
-                int result = FTimeout;
-                return result;
+                return FTimeout;
             }
             set {
                 SetTimeout(value);
@@ -472,8 +460,7 @@ namespace JallaRel.SecureBridge {
         [Browsable(true)]
         public TScStorage Storage {
             get {
-                TScStorage result = FStorage;
-                return result;
+                return FStorage;
             }
             set {
                 SetStorage(value);
@@ -482,8 +469,7 @@ namespace JallaRel.SecureBridge {
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TScError get_OnError() {
-            TScError result = FOnError;
-            return result;
+            return FOnError;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -508,8 +494,7 @@ namespace JallaRel.SecureBridge {
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TScClientEvent get_AfterClientConnect() {
-            TScClientEvent result = FAfterClientConnect;
-            return result;
+            return FAfterClientConnect;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -530,8 +515,7 @@ namespace JallaRel.SecureBridge {
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TScClientEvent get_AfterClientDisconnect() {
-            TScClientEvent result = FAfterClientDisconnect;
-            return result;
+            return FAfterClientDisconnect;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -552,8 +536,7 @@ namespace JallaRel.SecureBridge {
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TScClientError get_OnClientError() {
-            TScClientError result = FOnClientError;
-            return result;
+            return FOnClientError;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -574,8 +557,7 @@ namespace JallaRel.SecureBridge {
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TScBeforeChannelConnect get_BeforeChannelConnect() {
-            TScBeforeChannelConnect result = FBeforeChannelConnect;
-            return result;
+            return FBeforeChannelConnect;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -596,8 +578,7 @@ namespace JallaRel.SecureBridge {
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TScAfterChannelDisconnect get_AfterChannelDisconnect() {
-            TScAfterChannelDisconnect result = FAfterChannelDisconnect;
-            return result;
+            return FAfterChannelDisconnect;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -618,8 +599,7 @@ namespace JallaRel.SecureBridge {
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TScChannelError get_OnChannelError() {
-            TScChannelError result = FOnChannelError;
-            return result;
+            return FOnChannelError;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -640,8 +620,7 @@ namespace JallaRel.SecureBridge {
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TScBeforeShellConnect get_BeforeShellConnect() {
-            TScBeforeShellConnect result = FBeforeShellConnect;
-            return result;
+            return FBeforeShellConnect;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -662,8 +641,7 @@ namespace JallaRel.SecureBridge {
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TScAfterShellDisconnect get_AfterShellDisconnect() {
-            TScAfterShellDisconnect result = FAfterShellDisconnect;
-            return result;
+            return FAfterShellDisconnect;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -684,8 +662,7 @@ namespace JallaRel.SecureBridge {
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TScData get_OnDataFromClient() {
-            TScData result = FOnDataFromClient;
-            return result;
+            return FOnDataFromClient;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -706,8 +683,7 @@ namespace JallaRel.SecureBridge {
 
         [MethodImpl(MethodImplOptions.Synchronized)]
         public TScData get_OnDataToClient() {
-            TScData result = FOnDataToClient;
-            return result;
+            return FOnDataToClient;
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -734,8 +710,7 @@ namespace JallaRel.SecureBridge {
         [SpecialName]
         [return: TComponentName]
         public string get_Name() {
-            string result = GetName();
-            return result;
+            return GetName();
         }
 
         protected internal virtual void SetName([In, TComponentName] string NewName) {
@@ -765,8 +740,7 @@ namespace JallaRel.SecureBridge {
         public object Tag {
             [return: Borland.Vcl.Variant]
             get {
-                object result = GetTag();
-                return result;
+                return GetTag();
             }
             [param: Borland.Vcl.Variant]
             set {
@@ -927,13 +901,11 @@ namespace JallaRel.SecureBridge {
         }
 
         public virtual bool ExecuteAction(TBasicAction Action) {
-            bool result = TComponentHelper.ExecuteAction(this, Action);
-            return result;
+            return TComponentHelper.ExecuteAction(this, Action);
         }
 
         public Component FindComponent([In] string AName) {
-            Component result = TComponentHelper.FindComponent(this, AName);
-            return result;
+            return TComponentHelper.FindComponent(this, AName);
         }
 
         public void FreeNotification(Component AComponent) {
@@ -945,23 +917,19 @@ namespace JallaRel.SecureBridge {
         }
 
         public TComponentEnumerator GetEnumerator() {
-            TComponentEnumerator result = TComponentHelper.GetEnumerator(this);
-            return result;
+            return TComponentHelper.GetEnumerator(this);
         }
 
         public virtual Component GetParentComponent() {
-            Component result = TComponentHelper.GetParentComponent(this);
-            return result;
+            return TComponentHelper.GetParentComponent(this);
         }
 
         public virtual string GetNamePath() {
-            string result = TComponentHelper.GetNamePath(this);
-            return result;
+            return TComponentHelper.GetNamePath(this);
         }
 
         public virtual bool HasParent() {
-            bool result = TComponentHelper.HasParent(this);
-            return result;
+            return TComponentHelper.HasParent(this);
         }
 
         public void InsertComponent(Component AComponent) {
@@ -981,18 +949,15 @@ namespace JallaRel.SecureBridge {
         }
 
         public virtual bool UpdateAction(TBasicAction Action) {
-            bool result = TComponentHelper.UpdateAction(this, Action);
-            return result;
+            return TComponentHelper.UpdateAction(this, Action);
         }
 
         public bool IsImplementorOf([In, IInterface] object I) {
-            bool result = TComponentHelper.IsImplementorOf(this, I);
-            return result;
+            return TComponentHelper.IsImplementorOf(this, I);
         }
 
         public bool ReferenceInterface([In, IInterface] object I, TOperation Operation) {
-            bool result = TComponentHelper.ReferenceInterface(this, I, Operation);
-            return result;
+            return TComponentHelper.ReferenceInterface(this, I, Operation);
         }
 
         public static void ChangeComponentName(Component Instance, [In] string NewName) {
@@ -1016,8 +981,7 @@ namespace JallaRel.SecureBridge {
         }
 
         public virtual IDesignerNotify GetRootDesigner() {
-            IDesignerNotify result = TPersistentHelper.GetRootDesigner(this);
-            return result;
+            return TPersistentHelper.GetRootDesigner(this);
         }
 
         public void Free() {
@@ -1026,56 +990,47 @@ namespace JallaRel.SecureBridge {
 
         [return: TAliasType(typeof(ClassReference))]
         public ClassReference ClassType() {
-            ClassReference result = TObjectHelper.ClassType(this);
-            return result;
+            return TObjectHelper.ClassType(this);
         }
 
         [TMethod(4u)]
         public static string ClassName(ServerMetaclass Self) {
-            string result = TObjectHelper.ClassName(Self);
-            return result;
+            return TObjectHelper.ClassName(Self);
         }
 
         [TMethod(4u)]
         public static bool ClassNameIs(ServerMetaclass Self, [In] string Name) {
-            bool result = TObjectHelper.ClassNameIs(Self, Name);
-            return result;
+            return TObjectHelper.ClassNameIs(Self, Name);
         }
 
         [TMethod(4u)]
         [return: TAliasType(typeof(ClassReference))]
         public static ClassReference ClassParent(ServerMetaclass Self) {
-            ClassReference result = TObjectHelper.ClassParent(Self);
-            return result;
+            return TObjectHelper.ClassParent(Self);
         }
 
         [TMethod(4u)]
         public static Type ClassInfo(ServerMetaclass Self) {
-            Type result = TObjectHelper.ClassInfo(Self);
-            return result;
+            return TObjectHelper.ClassInfo(Self);
         }
 
         [TMethod(4u)]
         public static bool InheritsFrom(ServerMetaclass Self, ClassReference AClass) {
-            bool result = TObjectHelper.InheritsFrom(Self, AClass);
-            return result;
+            return TObjectHelper.InheritsFrom(Self, AClass);
         }
 
         [TMethod(4u)]
         public static MemberInfo MethodAddress(ServerMetaclass Self, [In] string AName) {
-            MemberInfo result = TObjectHelper.MethodAddress(Self, AName);
-            return result;
+            return TObjectHelper.MethodAddress(Self, AName);
         }
 
         [TMethod(4u)]
         public static string MethodName(ServerMetaclass Self, MemberInfo ACode) {
-            string result = TObjectHelper.MethodName(Self, ACode);
-            return result;
+            return TObjectHelper.MethodName(Self, ACode);
         }
 
         public object FieldAddress([In] string AName) {
-            object result = TObjectHelper.FieldAddress(this, AName);
-            return result;
+            return TObjectHelper.FieldAddress(this, AName);
         }
 
         public void Dispatch(ref object Message) {

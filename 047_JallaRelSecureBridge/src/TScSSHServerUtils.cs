@@ -30,8 +30,7 @@ namespace JallaRel.SecureBridge {
         /// methods.
         /// </summary>
         public object FieldAddress([System.Runtime.InteropServices.InAttribute()] string AName) {
-            object result = Borland.Delphi.TObjectHelper.FieldAddress(this, AName);
-            return result;
+            return Borland.Delphi.TObjectHelper.FieldAddress(this, AName);
         }
         
         public void Free() {
@@ -40,51 +39,43 @@ namespace JallaRel.SecureBridge {
         
         [return: TAliasTypeAttribute(typeof(ClassReference))]
         public ClassReference ClassType() {
-            ClassReference result = TObjectHelper.ClassType(this);
-            return result;
+            return TObjectHelper.ClassType(this);
         }
         
         [TMethodAttribute(4)]
         public static string ClassName(TScSSHServerUtils.ServerUtilsContext Self) {
-            string result = TObjectHelper.ClassName(Self);
-            return result;
+            return TObjectHelper.ClassName(Self);
         }
         
         [TMethodAttribute(4)]
         public static bool ClassNameIs(TScSSHServerUtils.ServerUtilsContext Self, [System.Runtime.InteropServices.InAttribute()] string Name) {
-            bool result = TObjectHelper.ClassNameIs(Self, Name);
-            return result;
+            return TObjectHelper.ClassNameIs(Self, Name);
         }
         
         [TMethodAttribute(4)]
         [return: TAliasTypeAttribute(typeof(ClassReference))]
         public static ClassReference ClassParent(TScSSHServerUtils.ServerUtilsContext Self) {
-            ClassReference result = TObjectHelper.ClassParent(Self);
-            return result;
+            return TObjectHelper.ClassParent(Self);
         }
         
         [TMethodAttribute(4)]
         public static System.Type ClassInfo(TScSSHServerUtils.ServerUtilsContext Self) {
-            System.Type result = TObjectHelper.ClassInfo(Self);
-            return result;
+            return TObjectHelper.ClassInfo(Self);
         }
         
         [TMethodAttribute(4)]
         public static bool InheritsFrom(TScSSHServerUtils.ServerUtilsContext Self, ClassReference AClass) {
-            bool result = TObjectHelper.InheritsFrom(Self, AClass);
-            return result;
+            return TObjectHelper.InheritsFrom(Self, AClass);
         }
         
         [TMethodAttribute(4)]
         public static System.Reflection.MemberInfo MethodAddress(TScSSHServerUtils.ServerUtilsContext Self, [System.Runtime.InteropServices.InAttribute()] string AName) {
-            System.Reflection.MemberInfo result = TObjectHelper.MethodAddress(Self, AName);
-            return result;
+            return TObjectHelper.MethodAddress(Self, AName);
         }
         
         [TMethodAttribute(4)]
         public static string MethodName(TScSSHServerUtils.ServerUtilsContext Self, System.Reflection.MemberInfo ACode) {
-            string result = TObjectHelper.MethodName(Self, ACode);
-            return result;
+            return TObjectHelper.MethodName(Self, ACode);
         }
         
         public void Dispatch(ref object Message) {

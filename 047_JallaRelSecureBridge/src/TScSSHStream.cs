@@ -25,13 +25,11 @@ namespace JallaRel.SecureBridge {
         /// Returns whatever the channel's ReadBuffer reports, which may be fewer than Count bytes.
         /// </summary>
         public override int Read(ref byte[] Buffer, int Offset, int Count) {
-            int result = FChannel.ReadBuffer(ref Buffer, Offset, Count);
-            return result;
+            return FChannel.ReadBuffer(ref Buffer, Offset, Count);
         }
 
         public override int Write([In] byte[] Buffer, int Offset, int Count) {
-            int result = FChannel.WriteBuffer(Buffer, Offset, Count);
-            return result;
+            return FChannel.WriteBuffer(Buffer, Offset, Count);
         }
 
         /// <summary>

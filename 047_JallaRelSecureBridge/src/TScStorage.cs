@@ -134,8 +134,7 @@ namespace JallaRel.SecureBridge
 
 			public virtual object CreateOwnedInstance(System.ComponentModel.Component AOwner)
 			{
-				object result = default(object);
-				return result;
+				return default(object);
 			}
 
 
@@ -412,8 +411,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				TScKeyList result = GetKeys();
-				return result;
+				return GetKeys();
 			}
 		}
 
@@ -422,8 +420,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				TScUserList result = GetUsers();
-				return result;
+				return GetUsers();
 			}
 		}
 
@@ -432,8 +429,7 @@ namespace JallaRel.SecureBridge
 		{
 			get
 			{
-				TScCertificateList result = GetCertificates();
-				return result;
+				return GetCertificates();
 			}
 		}
 

@@ -113,8 +113,7 @@ namespace JallaRel.SecureBridge {
         [Browsable(false)]
         public byte[] Data {
             get {
-                byte[] result = this.FData;
-                return result;
+                return this.FData;
             }
         }
         

@@ -405,8 +405,7 @@ namespace JallaRel.SecureBridge {
             Write.Write(Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), "JallaRel.SecureBridge.ScConsts:Spassword"));
             Write.Write(false);
             Self.TransmitPacket(Write.Data, 0, Write.DataLength);
-            AuthenticationResult result = AuthenticationResult.arFailure;
-            return result;
+            return AuthenticationResult.arFailure;
         }
         
         private static AuthenticationResult SendAuthSuccess([System.Runtime.InteropServices.InAttribute()] TSsh2ServerConnection Self, TSSH2DataStream Write) {
@@ -415,8 +414,7 @@ namespace JallaRel.SecureBridge {
             Self.DataHandler.Handler = new TCallbackSsh2PacketHandler(Self);
             Write.WritePacketType(52);
             Self.TransmitPacket(Write.Data, 0, Write.DataLength);
-            AuthenticationResult result = AuthenticationResult.arSuccess;
-            return result;
+            return AuthenticationResult.arSuccess;
         }
     }
 }

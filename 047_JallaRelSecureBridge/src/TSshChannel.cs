@@ -76,8 +76,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                int Result = FLocalID;
-                return Result;
+                return FLocalID;
             }
         }
 
@@ -86,8 +85,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                int Result = FRemoteID;
-                return Result;
+                return FRemoteID;
             }
         }
 
@@ -96,8 +94,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TSshConnection Result = FConnection;
-                return Result;
+                return FConnection;
             }
         }
 
@@ -106,8 +103,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                ChannelType Result = FType;
-                return Result;
+                return FType;
             }
         }
 
@@ -116,8 +112,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                ISSHChannelEventReceiver Result = FevHandler;
-                return Result;
+                return FevHandler;
             }
         }
 
@@ -126,8 +121,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                bool Result = GetClosed();
-                return Result;
+                return GetClosed();
             }
         }
 
@@ -136,8 +130,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                int Result = FTimeout;
-                return Result;
+                return FTimeout;
             }
             set
             {
@@ -154,8 +147,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                bool Result = FBelongToConnection;
-                return Result;
+                return FBelongToConnection;
             }
             set
             {
@@ -168,8 +160,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TScSSHChannelInfo Result = FChannelInfo;
-                return Result;
+                return FChannelInfo;
             }
         }
         [Browsable(false)]
@@ -197,8 +188,7 @@ namespace JallaRel.SecureBridge
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public TScData get_OnDataFromClient()
         {
-            TScData Result = FOnDataFromClient;
-            return Result;
+            return FOnDataFromClient;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -225,8 +215,7 @@ namespace JallaRel.SecureBridge
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public TScData get_OnDataToClient()
         {
-            TScData Result = FOnDataToClient;
-            return Result;
+            return FOnDataToClient;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -255,8 +244,7 @@ namespace JallaRel.SecureBridge
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public TNotifyEvent get_OnDisconnect()
         {
-            TNotifyEvent Result = FOnDisconnect;
-            return Result;
+            return FOnDisconnect;
         }
 
         [MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -273,15 +261,13 @@ namespace JallaRel.SecureBridge
         [return: TAliasType(typeof(ClassReference))]
         public ClassReference ClassType()
         {
-            ClassReference Result = TObjectHelper.ClassType(this);
-            return Result;
+            return TObjectHelper.ClassType(this);
         }
 
         [TMethod(4u)]
         public static string ClassName(ChannelFactory Self)
         {
-            string Result = TObjectHelper.ClassName(Self);
-            return Result;
+            return TObjectHelper.ClassName(Self);
         }
 
         [TMethod(4u)]

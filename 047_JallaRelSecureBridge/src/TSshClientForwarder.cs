@@ -111,8 +111,7 @@ namespace JallaRel.SecureBridge
             TCustomStreamEventHandler h = new TStreamEventHandler();
             // The originator is reported as the local host, and 4000 is passed as the originator
             // port.
-            TSshChannel result = FConn.ForwardPort(h, RemoteHost, RemotePort, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SSH_LOCAL_HOST), 4000);
-            return result;
+            return FConn.ForwardPort(h, RemoteHost, RemotePort, Borland.Delphi.Units.System.LoadResString(typeof(ScConsts), ScConsts.SSH_LOCAL_HOST), 4000);
         }
 
         /// <summary>
@@ -190,8 +189,7 @@ namespace JallaRel.SecureBridge
                 throw new EScError(ScConsts.SErrConnection);
             }
             TCustomStreamEventHandler h = new TStreamEventHandler();
-            TSshChannel result = FConn.OpenSession(h);
-            return result;
+            return FConn.OpenSession(h);
         }
 
         /// <summary>

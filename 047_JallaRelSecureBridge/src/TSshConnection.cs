@@ -74,14 +74,12 @@ namespace JallaRel.SecureBridge
         internal int GetChannelSequence()
         {
             FChannel_Sequence = FChannel_Sequence + 1;
-            int Result = FChannel_Sequence;
-            return Result;
+            return FChannel_Sequence;
         }
 
         internal int GetChannelCount()
         {
-            int Result = FChannel_Entries.Count;
-            return Result;
+            return FChannel_Entries.Count;
         }
 
         internal bool GetClosed()
@@ -104,8 +102,7 @@ namespace JallaRel.SecureBridge
         protected internal TChannelEntry GetChannelEntry(int ID)
         {
             // Returns null for an ID that was never registered or has already been removed.
-            TChannelEntry Result = FChannel_Entries[SysUtils.IntToStr(ID)] as TChannelEntry;
-            return Result;
+            return FChannel_Entries[SysUtils.IntToStr(ID)] as TChannelEntry;
         }
 
         protected internal void UnregisterAllChannels()
@@ -187,8 +184,7 @@ namespace JallaRel.SecureBridge
             {
                 ScUtils.Unlock(FLockChannel);
             }
-            int Result = e.LocalID;
-            return Result;
+            return e.LocalID;
         }
 
         [TMethod(4u)]
@@ -280,8 +276,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TSshConnectionParameter Result = FParam;
-                return Result;
+                return FParam;
             }
         }
 
@@ -290,8 +285,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                ISSHConnectionEventReceiver Result = FEventReceiver;
-                return Result;
+                return FEventReceiver;
             }
         }
 
@@ -300,8 +294,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                bool Result = GetClosed();
-                return Result;
+                return GetClosed();
             }
         }
 
@@ -310,8 +303,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                bool Result = FAutoDisconnect;
-                return Result;
+                return FAutoDisconnect;
             }
             set
             {
@@ -324,8 +316,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TSshConnectionInfo Result = FConInfo;
-                return Result;
+                return FConInfo;
             }
         }
 
@@ -334,8 +325,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TSsh2DataHandler Result = GetDataHandler();
-                return Result;
+                return GetDataHandler();
             }
         }
 
@@ -344,8 +334,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                bool Result = GetAvailable();
-                return Result;
+                return GetAvailable();
             }
         }
 
@@ -354,8 +343,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                int Result = GetChannelCount();
-                return Result;
+                return GetChannelCount();
             }
         }
 
@@ -364,8 +352,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                int Result = GetChannelSequence();
-                return Result;
+                return GetChannelSequence();
             }
         }
 
@@ -374,8 +361,7 @@ namespace JallaRel.SecureBridge
         {
             get
             {
-                TAbstractSSHSocket Result = FStream;
-                return Result;
+                return FStream;
             }
         }
 
@@ -387,15 +373,13 @@ namespace JallaRel.SecureBridge
         [return: TAliasType(typeof(ClassReference))]
         public ClassReference ClassType()
         {
-            ClassReference Result = TObjectHelper.ClassType(this);
-            return Result;
+            return TObjectHelper.ClassType(this);
         }
 
         [TMethod(4u)]
         public static string ClassName(SshConnectionClass Self)
         {
-            string Result = TObjectHelper.ClassName(Self);
-            return Result;
+            return TObjectHelper.ClassName(Self);
         }
 
         [TMethod(4u)]

@@ -11,8 +11,7 @@ namespace JallaRel.SecureBridge {
     public class TSslAlgorithms : TUniqueTypeModifier {
         
         public static System.Type GetImplType() {
-            System.Type result = typeof(int);
-            return result;
+            return typeof(int);
         }
     }
 }
