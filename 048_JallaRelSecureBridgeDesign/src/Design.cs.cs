@@ -194,13 +194,11 @@ namespace JallaRel.SecureBridge.Design
 		//------------------------------------------------------
 		protected internal override TCollection GetItems()
 		{
-			TCollection Result = FItems;
-			return Result;
+			return FItems;
 		}
 		protected internal override string GetItemName(TCollectionItem Item)
 		{
-			string Result = ((TScUserItem) Item).FUserName;
-			return Result;
+			return ((TScUserItem) Item).FUserName;
 		}
 		protected internal override void ItemToControls(TCollectionItem Item)
 		{
@@ -413,8 +411,7 @@ namespace JallaRel.SecureBridge.Design
 		//------------------------------------------------------
 		protected internal override System.ComponentModel.Component GetComponent()
 		{
-			System.ComponentModel.Component Result = FStorage;
-			return Result;
+			return FStorage;
 		}
 		protected internal override void SetComponent(System.ComponentModel.Component Value)
 		{
@@ -475,13 +472,11 @@ namespace JallaRel.SecureBridge.Design
 		}
 		protected internal override bool DoSave()
 		{
-			bool Result = base.DoSave();
-			return Result;
+			return base.DoSave();
 		}
 		protected internal override System.ComponentModel.Component GetLocalComponent()
 		{
-			System.ComponentModel.Component Result = null;
-			return Result;
+			return null;
 		}
 		/// <summary>
 		/// The editor opens on the tab named by InitialProperty; Users gives null for a CryptoAPI
@@ -522,8 +517,7 @@ namespace JallaRel.SecureBridge.Design
 		{
 			get
 			{
-				TScKeysFrame Result = FKeysFrame;
-				return Result;
+				return FKeysFrame;
 			}
 		}
 		[Browsable(false)]
@@ -531,8 +525,7 @@ namespace JallaRel.SecureBridge.Design
 		{
 			get
 			{
-				TScUsersFrame Result = FUsersFrame;
-				return Result;
+				return FUsersFrame;
 			}
 		}
 		[Browsable(false)]
@@ -540,8 +533,7 @@ namespace JallaRel.SecureBridge.Design
 		{
 			get
 			{
-				TScCertificatesFrame Result = FCertificatesFrame;
-				return Result;
+				return FCertificatesFrame;
 			}
 		}
 		
@@ -581,13 +573,11 @@ namespace JallaRel.SecureBridge.Design
 		}
 		public override TScClientList CreateClientList()
 		{
-			TScClientList Result = new TScSSHClientList();
-			return Result;
+			return new TScSSHClientList();
 		}
 		public override string GetClientPropertyName()
 		{
-			string Result = "Client";
-			return Result;
+			return "Client";
 		}
 	}
 
@@ -674,8 +664,7 @@ namespace JallaRel.SecureBridge.Design
 		[return: Borland.Delphi.TAliasType(typeof(Borland.Delphi.TClass))]
 		protected internal override Borland.Delphi.TClass GetClientType()
 		{
-			Borland.Delphi.TClass Result = typeof(TScSSHClient);
-			return Result;
+			return typeof(TScSSHClient);
 		}
 	}
 	
@@ -706,8 +695,7 @@ namespace JallaRel.SecureBridge.Design
 		}
 		public override TScClientList CreateClientList()
 		{
-			TScClientList Result = new TScStorageList();
-			return Result;
+			return new TScStorageList();
 		}
 		public override string GetClientPropertyName()
 		{
@@ -749,8 +737,7 @@ namespace JallaRel.SecureBridge.Design
 		[return: Borland.Delphi.TAliasType(typeof(Borland.Delphi.TClass))]
 		protected internal override Borland.Delphi.TClass GetClientType()
 		{
-			Borland.Delphi.TClass Result = typeof(TScStorage);
-			return Result;
+			return typeof(TScStorage);
 		}
 	}
 }

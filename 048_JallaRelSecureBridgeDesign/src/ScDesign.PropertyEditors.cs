@@ -18,8 +18,7 @@ namespace JallaRel.SecureBridge.Design {
     /// </returns>
     public override TPropertyAttributes GetAttributes() {
       // Without paMultiSelect, the property is hidden when several components are selected.
-      TPropertyAttributes result = TPropertyAttributes.paValueList;
-      return result;
+      return TPropertyAttributes.paValueList;
     }
     /// <summary>
     /// The GetValues method. 
@@ -102,8 +101,7 @@ namespace JallaRel.SecureBridge.Design {
     /// </returns>
     public override TPropertyAttributes GetAttributes() {
       // paMultiSelect keeps the drop-down available when several components are selected.
-      TPropertyAttributes result = (TPropertyAttributes.paValueList | TPropertyAttributes.paMultiSelect);
-      return result;
+      return (TPropertyAttributes.paValueList | TPropertyAttributes.paMultiSelect);
     }
     /// <summary>
     /// The GetValues method. 
@@ -149,8 +147,7 @@ namespace JallaRel.SecureBridge.Design {
     /// The TPropertyAttributes type value. 
     /// </returns>
     public override TPropertyAttributes GetAttributes() {
-      TPropertyAttributes result = (base.GetAttributes() | TPropertyAttributes.paDialog);
-      return result;
+      return (base.GetAttributes() | TPropertyAttributes.paDialog);
     }
     /// <summary>
     /// The Edit method. 
@@ -218,8 +215,7 @@ namespace JallaRel.SecureBridge.Design {
     /// The TPropertyAttributes type value. 
     /// </returns>
     public override TPropertyAttributes GetAttributes() {
-      TPropertyAttributes result = (base.GetAttributes() | TPropertyAttributes.paValueList);
-      return result;
+      return (base.GetAttributes() | TPropertyAttributes.paValueList);
     }
     /// <summary>
     /// The GetValues method. 
@@ -245,8 +241,7 @@ namespace JallaRel.SecureBridge.Design {
     public override string GetValue() {
       // A stored value below HKEY_MIN, or past the last row, gives an index outside RootKeyNames,
       // and the lookup fails.
-      string result = Units.ScDesign.RootKeyNames[((int)(base.GetInt64Value() - HKEY_MIN)), 0];
-      return result;
+      return Units.ScDesign.RootKeyNames[((int)(base.GetInt64Value() - HKEY_MIN)), 0];
     }
     /// <summary>
     /// The SetValue method. 
@@ -303,8 +298,7 @@ namespace JallaRel.SecureBridge.Design {
     /// The TPropertyAttributes type value. 
     /// </returns>
     public override TPropertyAttributes GetAttributes() {
-      TPropertyAttributes result = (TPropertyAttributes.paValueList | TPropertyAttributes.paMultiSelect);
-      return result;
+      return (TPropertyAttributes.paValueList | TPropertyAttributes.paMultiSelect);
     }
     /// <summary>
     /// The GetValues method. 

@@ -225,9 +225,7 @@ namespace JallaRel.SecureBridge.Design
 		
 		protected internal virtual bool DoSave()
 		{
-			bool Result = true;
-			
-			return Result;
+			return true;
 		}
 
 		protected internal virtual void DoFinish()
@@ -381,9 +379,7 @@ namespace JallaRel.SecureBridge.Design
 		protected internal virtual System.ComponentModel.Component GetComponent()
 		{
 			Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669("Must be overriden", "D:\\Projects\\Delphi\\SecureBridge\\Source\\Design\\ScEditor.pas", 668);
-			System.ComponentModel.Component Result = null;
-			
-			return Result;
+			return null;
 		}
 		
 		protected internal virtual void SetComponent(System.ComponentModel.Component Value)
@@ -394,9 +390,7 @@ namespace JallaRel.SecureBridge.Design
 		protected internal virtual System.ComponentModel.Component GetLocalComponent()
 		{
 			Borland.Delphi.Units.System.__na9e2653a6652c9751c5e0669("Must be overriden", "D:\\Projects\\Delphi\\SecureBridge\\Source\\Design\\ScEditor.pas", 679);
-			System.ComponentModel.Component Result = null;
-			
-			return Result;
+			return null;
 		}
 		
 		/// <summary>
@@ -405,18 +399,14 @@ namespace JallaRel.SecureBridge.Design
 		/// </summary>
 		protected internal string KeyPath()
 		{
-			string Result = "\\SOFTWARE\\JallaRel\\" + GetAppName() + "\\Editors";
-			
-			return Result;
+			return "\\SOFTWARE\\JallaRel\\" + GetAppName() + "\\Editors";
 		}
 		
 		protected internal bool Modified
 		{
 			get
 			{
-				bool Result = GetModified();
-				
-				return Result;
+				return GetModified();
 			}
 			set
 			{
@@ -425,9 +415,7 @@ namespace JallaRel.SecureBridge.Design
 		}
 		private static string GetAppName()
 		{
-			string Result = "SecureBridge";
-			
-			return Result;
+			return "SecureBridge";
 		}
 
 		public TScEditorForm(System.ComponentModel.Component Owner) : base(Owner)
@@ -453,9 +441,7 @@ namespace JallaRel.SecureBridge.Design
 		{
 			get
 			{
-				bool Result = FConfirmCancel;
-				
-				return Result;
+				return FConfirmCancel;
 			}
 			[param: In]
 			set
@@ -469,9 +455,7 @@ namespace JallaRel.SecureBridge.Design
 		{
 			get
 			{
-				System.ComponentModel.Component Result = GetComponent();
-				
-				return Result;
+				return GetComponent();
 			}
 			set
 			{
@@ -484,9 +468,7 @@ namespace JallaRel.SecureBridge.Design
 		{
 			get
 			{
-				System.ComponentModel.Component Result = GetLocalComponent();
-				
-				return Result;
+				return GetLocalComponent();
 			}
 		}
 		
@@ -495,9 +477,7 @@ namespace JallaRel.SecureBridge.Design
 		{
 			get
 			{
-				string Result = FInitialProperty;
-				
-				return Result;
+				return FInitialProperty;
 			}
 			set
 			{
@@ -511,9 +491,7 @@ namespace JallaRel.SecureBridge.Design
 		{
 			get
 			{
-				bool Result = FOldCreateOrder;
-				
-				return Result;
+				return FOldCreateOrder;
 			}
 			set
 			{

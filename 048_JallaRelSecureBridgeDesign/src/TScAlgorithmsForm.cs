@@ -168,8 +168,7 @@ namespace JallaRel.SecureBridge.Design
         {
             get
             {
-                TScCollection Result = FCollection;
-                return Result;
+                return FCollection;
             }
             set
             {

@@ -302,8 +302,7 @@ namespace JallaRel.SecureBridge.Design
         {
             get
             {
-                TCollection collection = this.GetItems();
-                return collection;
+                return this.GetItems();
             }
         }
 

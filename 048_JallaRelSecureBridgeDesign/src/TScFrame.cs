@@ -21,9 +21,7 @@ namespace JallaRel.SecureBridge.Design
 		protected internal TTabSheet GetPage()
 		{
 			// The frame must be parented by a TTabSheet; any other parent makes this cast throw.
-			TTabSheet Result = (TTabSheet) Parent;
-			
-			return Result;
+			return (TTabSheet) Parent;
 		}
 		
 		protected internal virtual void DoActivate()
@@ -36,16 +34,12 @@ namespace JallaRel.SecureBridge.Design
 		
 		protected internal virtual bool DoSave()
 		{
-			bool Result = true;
-			
-			return Result;
+			return true;
 		}
 
 		public virtual TWinControl ActiveControl()
 		{
-			TWinControl Result = null;
-			
-			return Result;
+			return null;
 		}
 		
 		public void Activate()
@@ -70,9 +64,7 @@ namespace JallaRel.SecureBridge.Design
 		
 		public bool Save()
 		{
-			bool Result = DoSave();
-			
-			return Result;
+			return DoSave();
 		}
 		
 		[Browsable(false)]
@@ -80,9 +72,7 @@ namespace JallaRel.SecureBridge.Design
 		{
 			get
 			{
-				TTabSheet Result = GetPage();
-				
-				return Result;
+				return GetPage();
 			}
 		}
 		
@@ -91,9 +81,7 @@ namespace JallaRel.SecureBridge.Design
 		{
 			get
 			{
-				TScEditorForm Result = FEditor;
-				
-				return Result;
+				return FEditor;
 			}
 			set
 			{
@@ -106,9 +94,7 @@ namespace JallaRel.SecureBridge.Design
 		{
 			get
 			{
-				bool Result = FModified;
-				
-				return Result;
+				return FModified;
 			}
 			set
 			{
