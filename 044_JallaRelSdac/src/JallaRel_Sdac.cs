@@ -45,7 +45,7 @@ public partial class TMSConnectForm : Borland.Vcl.TForm
   }
   public void edDatabaseDropDown(object Sender)
   {
-    if (((object) FConnectDialog.Connection is TMSConnection)) 
+    if ((FConnectDialog.Connection is TMSConnection)) 
     {
       // The list is cleared and loaded again on every dropdown, because the server or credentials
       // may have changed since the last one.
@@ -64,7 +64,7 @@ public partial class TMSConnectForm : Borland.Vcl.TForm
         // The login prompt is turned off so that listing databases never opens a second login
         // dialog over this one. The finally block puts the old setting back.
         FConnectDialog.Connection.LoginPrompt = false;
-        JallaRel.Sdac.Units.MSAccess.GetDatabasesList((object) FConnectDialog.Connection as TMSConnection, edDatabase.Items);
+        JallaRel.Sdac.Units.MSAccess.GetDatabasesList(FConnectDialog.Connection as TMSConnection, edDatabase.Items);
       }
       finally
       {
@@ -114,7 +114,7 @@ public partial class TMSConnectForm : Borland.Vcl.TForm
       lbDatabase.Caption = Borland.Vcl.Units.TypInfo.GetStrProp(FConnectDialog, PropInfo);
     }
 
-    if (((object) FConnectDialog.Connection is TCustomMSConnection)) 
+    if ((FConnectDialog.Connection is TCustomMSConnection)) 
     {
       edDatabase.Text = (FConnectDialog.Connection as TCustomMSConnection).Database;
     }
@@ -137,7 +137,7 @@ public partial class TMSConnectForm : Borland.Vcl.TForm
     FConnectDialog.Connection.Password = edPassword.Text;
     FConnectDialog.Connection.Server = edServer.Text;
     FConnectDialog.Connection.Username = edUsername.Text;
-    if (((object) FConnectDialog.Connection is TCustomMSConnection)) 
+    if ((FConnectDialog.Connection is TCustomMSConnection)) 
     {
       (FConnectDialog.Connection as TCustomMSConnection).Database = edDatabase.Text;
     }

@@ -222,7 +222,7 @@ namespace JallaRel.Sdac
             FFarService = FarService;
             FIsInitiator = IsInitiator;
             // The broker's list holds this object until EndConversationWithError removes it.
-            FServiceBroker.FConversations.Add((object)this);
+            FServiceBroker.FConversations.Add(this);
             if (FServiceBroker.FOnBeginConversation != null)
             {
                 FServiceBroker.FOnBeginConversation((object)FServiceBroker, this);
@@ -258,7 +258,7 @@ namespace JallaRel.Sdac
                 // The conversation leaves the broker's list and the end event fires before END
                 // CONVERSATION runs. If the statement then fails, the object is still dropped from
                 // the list.
-                FServiceBroker.FConversations.Remove((object)this);
+                FServiceBroker.FConversations.Remove(this);
                 // Both an error message and a nonzero error code are needed for WITH ERROR. If
                 // either is missing, the conversation ends normally and the other value is
                 // ignored.

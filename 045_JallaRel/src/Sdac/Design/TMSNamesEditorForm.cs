@@ -51,8 +51,7 @@ namespace JallaRel.SDac.Design
 		
 		protected internal override string GetSrcLabelCaption()
 		{
-			object result = "Available tables";
-			return ((string) result);
+			return "Available tables";
 		}
 		
 		/// <summary>
@@ -66,8 +65,7 @@ namespace JallaRel.SDac.Design
 		
 		protected internal override string GetDestLabelCaption()
 		{
-			object result = "Selected tables";
-			return ((string) result);
+			return "Selected tables";
 		}
 
 		/// <summary>
