@@ -46,7 +46,7 @@ namespace JallaRel.SecureBridge
                 List.Clear();
                 int I;
                 int _ = 0;
-                for (I = _; (I <= (this.FList.Count - 1)); I = (I + 1))
+                for (I = 0; (I <= (this.FList.Count - 1)); I = (I + 1))
                 {
                     List.Add(this.FList.get_Strings(I));
                 }
@@ -99,7 +99,7 @@ namespace JallaRel.SecureBridge
                 this.Storage.GetNames(this.GetType(), List);
                 int I;
                 int _ = 0;
-                for (I = _; (I <= (List.Count - 1)); I = (I + 1))
+                for (I = 0; (I <= (List.Count - 1)); I = (I + 1))
                 {
                     // The objects returned by the storage are taken as they are. Nil slots are
                     // filled lazily by GetCertificate.
@@ -490,20 +490,18 @@ namespace JallaRel.SecureBridge
                 throw new EScError(Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.SecureBridge.Units.ScConsts), "JallaRel.SecureBridge.ScConsts:SNoDistinguishedName"));
             }
             uint I;
-            uint _ = 0;
             // cRDN is unsigned, so the check above that rejects zero is required: with cRDN = 0,
             // cRDN - 1 wraps to uint.MaxValue and the loop would read far past the array.
-            for (I = _; (I <= (NameInfo.cRDN - 1)); I = (I + 1))
+            for (I = 0; (I <= (NameInfo.cRDN - 1)); I = (I + 1))
             {
                 // Each RDN is read by pointer arithmetic from rgRDN at offset I *
                 // sizeof(CERT_RDN); for I = 2 and a 16-byte struct that is rgRDN + 32. The product
                 // is cast through uint before widening, so the offset stays non-negative.
                 CERT_RDN CertRDN = ((CERT_RDN)(Marshal.PtrToStructure(((IntPtr)(((long)(NameInfo.rgRDN))+((long)((uint)(((int)(I)) * sizeof(CERT_RDN)))))), typeof(CERT_RDN))));
                 uint J;
-                uint _1 = 0;
                 // cRDNAttr is also unsigned, so the bound is compared without subtracting one; an
                 // RDN with no attributes adds nothing to the list.
-                for (J = _1; (J < CertRDN.cRDNAttr); J = (J + 1))
+                for (J = 0; (J < CertRDN.cRDNAttr); J = (J + 1))
                 {
                     CERT_RDN_ATTR Attr = ((CERT_RDN_ATTR)(Marshal.PtrToStructure(((IntPtr)(((long)(CertRDN.rgRDNAttr))+((long)((uint)(((int)(J)) * sizeof(CERT_RDN_ATTR)))))), typeof(CERT_RDN_ATTR))));
                     NameValuePair N;
@@ -554,7 +552,7 @@ namespace JallaRel.SecureBridge
             int I;
             string S = "";
             int _ = 0;
-            for (I = _; (I <= (this.FList.Count - 1)); I = (I + 1))
+            for (I = 0; (I <= (this.FList.Count - 1)); I = (I + 1))
             {
                 if ((I > 0))
                 {
@@ -599,7 +597,7 @@ namespace JallaRel.SecureBridge
             // matching pair is found first. Get_Values, Contains and Remove therefore act on that
             // last occurrence. The comparison is ordinal and case-sensitive.
             int _ = (this.FList.Count - 1);
-            for (I = _; (I >= 0); I = (I - 1))
+            for (I = 0; (I >= 0); I = (I - 1))
             {
                 if ((string.CompareOrdinal(((this.FList.get_Items(I) as NameValuePair)).ObjectID, ObjectID) == 0))
                 {

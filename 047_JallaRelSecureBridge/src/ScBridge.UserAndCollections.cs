@@ -33,7 +33,7 @@ public class SecureUserClass : Borland.Delphi.ClassReference
 
 	virtual new public object CreateInstance(TScUserList AUserList)
 	{
-		return (object)new TScUser(AUserList);
+		return new TScUser(AUserList);
     }
 
 
@@ -89,7 +89,7 @@ internal void SetAuthentications([System.Runtime.InteropServices.In]TScUserAuthe
 
 internal void SetKey(TScKey Value)
 {
-	if (!object.Equals((object)FKey, (object)Value))
+	if (!object.Equals(FKey, Value))
 	{
 		if (FKey == null)
 		{
@@ -104,7 +104,7 @@ internal void SetKey(TScKey Value)
 
 internal void SetUserList(TScUserList Value)
 {
-	if (!object.Equals((object)FUserList, (object)Value))
+	if (!object.Equals(FUserList, Value))
 	{
 		if (FUserList != null)
 		{
