@@ -30,17 +30,15 @@ internal class LegacyStatement : StatementBase
         if (state != Command.StatementState.Prepared)
             throw new MySqlException(2029);
         connection.CheckState();
-        var VarDat = GetParameterData();
+        object[] parameterData = GetParameterData();
         // Binding is skipped for statements with no parameter data.
-        if (VarDat != null)
+        if (parameterData != null)
         {
-            byte VarRes = MySqlNative.EmbeddedApi.BindParameters(statementHandle, VarDat, bindings);
-            if (VarRes != 0)
+            if (MySqlNative.EmbeddedApi.BindParameters(statementHandle, parameterData, bindings) != 0)
                 MySqlConnection2.ThrowError(connectionHandle);
         }
 
-        int VarExec = MySqlNative.EmbeddedApi.ExecuteStatement(statementHandle, bindings);
-        if (VarExec != 0)
+        if (MySqlNative.EmbeddedApi.ExecuteStatement(statementHandle, bindings) != 0)
             MySqlConnection2.ThrowError(connectionHandle);
         // Buffers the full result only when requested; otherwise rows are streamed.
         if (storeResult && MySqlNative.EmbeddedApi.mysql_stmt_store_result(statementHandle) != 0)

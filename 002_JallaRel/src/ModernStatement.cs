@@ -28,13 +28,12 @@ internal class ModernStatement : StatementBase
         if (state != Command.StatementState.Prepared)
             throw new MySqlException(2029);
         connection.CheckState();
-        var VarDat = GetParameterData();
+        object[] parameterData = GetParameterData();
         // Parameters are bound only when there is parameter data; a nonzero result means binding
         // failed.
-        if (VarDat != null && MySqlNative.ClientApi.BindParameters(statementHandle, VarDat, bindings) != 0)
+        if (parameterData != null && MySqlNative.ClientApi.BindParameters(statementHandle, parameterData, bindings) != 0)
             NativeConnection.ThrowLastError(connectionHandle);
-        int VarExec = MySqlNative.ClientApi.ExecuteStatement(statementHandle, bindings);
-        if (VarExec != 0)
+        if (MySqlNative.ClientApi.ExecuteStatement(statementHandle, bindings) != 0)
             NativeConnection.ThrowLastError(connectionHandle);
         if (storeResult && MySqlNative.ClientApi.mysql_stmt_store_result(statementHandle) != 0)
             NativeConnection.ThrowLastError(connectionHandle);
