@@ -130,14 +130,13 @@ public partial class DataReaderCursor : ISQLCursor
 
 	public int GetClob(short nCol, ref char[] Buffer, ref int nIsNull, int Length)
 	{
-		int result = 0;
 		// The bytes are decoded with Encoding.Default, the machine's code page. Buffer must have
 		// room for every char that Length bytes produce.
-		byte[] array = new byte[Length];
-		result = GetBlob(nCol, ref array, ref nIsNull, Length);
+		byte[] bytes = new byte[Length];
+		int result = GetBlob(nCol, ref bytes, ref nIsNull, Length);
 		if (result == 0)
 		{
-			Encoding.Default.GetChars(array, 0, array.Length, Buffer, 0);
+			Encoding.Default.GetChars(bytes, 0, bytes.Length, Buffer, 0);
 		}
 		return result;
 	}
