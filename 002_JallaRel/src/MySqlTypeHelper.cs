@@ -304,12 +304,12 @@ internal class MySqlTypeHelper
 	/// </summary>
 	public static int ParseDigits(string s, int start, int count) 
 	{
-		int num = 0; 
+		int value = 0; 
 
 		for(int i = start; i < (start + count); ++i) 
-			num = num * 10 + (s[i] - '0');
+			value = value * 10 + (s[i] - '0');
 
-		return num; 
+		return value; 
 	}
 
 	/// <summary>
