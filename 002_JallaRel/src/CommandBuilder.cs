@@ -347,7 +347,7 @@ public abstract partial class CloseTarget : CommandBuilder
       "SELECT PARAMETER_NAME, PARAMETER_MODE, DATA_TYPE, CHARACTER_MAXIMUM_LENGTH, ORDINAL_POSITION " +
       "FROM information_schema.PARAMETERS WHERE SPECIFIC_SCHEMA = IFNULL(:db, DATABASE()) AND SPECIFIC_NAME = :name " +
       "ORDER BY ORDINAL_POSITION", (MySqlConnection)CurrentConnection);
-    query.Parameters.Add("db", (object)schema);
+    query.Parameters.Add("db", schema);
     query.Parameters.Add("name", name);
     ArrayList derived = new ArrayList();
     DataReaderBase reader = query.ExecuteReader(CommandBehavior.Default);

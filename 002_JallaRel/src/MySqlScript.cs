@@ -48,7 +48,7 @@ public class MySqlScript : DbScript
   {
     get
     {
-      return (MySqlConnection)(object)base.Connection;
+      return (MySqlConnection)base.Connection;
     }
     set
     {

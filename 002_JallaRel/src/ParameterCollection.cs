@@ -43,7 +43,7 @@ public partial class ParameterCollection : ParameterCollectionBase, IList
   /// </summary>
   public MySqlParameter Add(MySqlParameter value)
   {
-    base.Add((object)value);
+    base.Add(value);
     return value;
   }
 

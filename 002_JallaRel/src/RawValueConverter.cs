@@ -950,7 +950,7 @@ internal partial class RawValueConverter
                 if (data[h] < 48 || data[h] > 57)
                     throw new System.FormatException("IncorrectFormat");
 
-                high = high * 10 + (uint)((uint)data[h] - 48);
+                high = high * 10 + ((uint)data[h] - 48);
             }
         }
 
@@ -964,7 +964,7 @@ internal partial class RawValueConverter
                 if (data[m] < 48 || data[m] > 57)
                     throw new System.FormatException("IncorrectFormat");
 
-                mid = mid * 10 + (uint)((uint)data[m] - 48);
+                mid = mid * 10 + ((uint)data[m] - 48);
             }
         }
 
@@ -978,14 +978,14 @@ internal partial class RawValueConverter
                 if (data[l] < 48 || data[l] > 57)
                     throw new System.FormatException("IncorrectFormat");
 
-                low = low * 10 + (uint)((uint)data[l] - 48);
+                low = low * 10 + ((uint)data[l] - 48);
             }
         }
 
         // high holds the leading digits, at most ten of them, which can exceed 2^32; multiplying
         // by 10^9 in 64 bits and splitting at bit 32 keeps the low 32 bits and carries the rest
         // into the next word.
-        ulong product = (ulong)high * 1000000000;
+        ulong product = high * 1000000000;
         uint productLow = (uint)product;
         product = ((product >> 32) * 1000000000);
         uint carryLow = (uint)product;
