@@ -367,8 +367,8 @@ internal class MySqlConnection2 : DbConnectionBase
         try
         {
             // The option enum value is passed as the protocol option code.
-            int Op = (int) option;
-            if (MySqlNative.EmbeddedApi.mysql_options(connectionHandle, OptionCode.Protocol, ref Op) != 0)
+            int optionValue = (int) option;
+            if (MySqlNative.EmbeddedApi.mysql_options(connectionHandle, OptionCode.Protocol, ref optionValue) != 0)
                 throw new NotSupportedException("Unknown option.");
         }
         finally

@@ -363,10 +363,10 @@ using JallaRel.MySql;
       try
       {
         // The enum value is passed straight through as the option's integer argument.
-        int integer = (int)option;
+        int optionValue = (int)option;
 
         // mysql_options takes the value by reference, hence the local copy.
-        if (MySqlNative.Api.mysql_options(_handle, OptionCode.MYSQL_OPT_COMPRESS, ref integer) != 0)
+        if (MySqlNative.Api.mysql_options(_handle, OptionCode.MYSQL_OPT_COMPRESS, ref optionValue) != 0)
         {
           throw new NotSupportedException("Unknown option.");
         }
@@ -383,9 +383,9 @@ using JallaRel.MySql;
       VerifyHandle();
       try
       {
-        int integer = value ? 1 : 0;
+        int optionValue = value ? 1 : 0;
 
-        if (MySqlNative.Api.mysql_options(_handle, OptionCode.MYSQL_OPT_USE_REMOTE_CONNECTION, ref integer) != 0)
+        if (MySqlNative.Api.mysql_options(_handle, OptionCode.MYSQL_OPT_USE_REMOTE_CONNECTION, ref optionValue) != 0)
         {
           throw new NotSupportedException("Unknown option.");
         }
