@@ -24,20 +24,19 @@ internal class MySqlConnection2 : DbConnectionBase
                 if (serverGuard == null)
                 {
                     serverGuard = new MySqlConnection2.ServerEndGuard();
-                    int VarCount = serverArguments == null ? 0 : serverArguments.Length;
-                    int Val = VarCount;
+                    int count = serverArguments == null ? 0 : serverArguments.Length;
                     // One slot more than the caller's arguments because slot 0 plays the
                     // program-name role; with null arguments the array holds only that name.
-                    string[] VarArray = new string[Val + 1];
-                    VarArray[0] = AppDomain.CurrentDomain.FriendlyName;
-                    for (int index = 0; index < Val; index++)
+                    string[] arguments = new string[count + 1];
+                    arguments[0] = AppDomain.CurrentDomain.FriendlyName;
+                    for (int index = 0; index < count; index++)
                     {
-                        VarArray[index + 1] = serverArguments[index];
+                        arguments[index + 1] = serverArguments[index];
                     }
 
                     // Any nonzero result means the embedded server failed to start and no
                     // connection can be made.
-                    if (MySqlNative.EmbeddedApi.mysql_server_init(VarArray.Length, VarArray, new string[] {"embedded", "server", VarArray[0], null}) !=
+                    if (MySqlNative.EmbeddedApi.mysql_server_init(arguments.Length, arguments, new string[] {"embedded", "server", arguments[0], null}) !=
 
                         0)
                     {
@@ -48,8 +47,7 @@ internal class MySqlConnection2 : DbConnectionBase
         }
 
         // A zero handle here means the client could not allocate its connection structure.
-        var handle = MySqlNative.EmbeddedApi.mysql_init(IntPtr.Zero);
-        connectionHandle = handle;
+        connectionHandle = MySqlNative.EmbeddedApi.mysql_init(IntPtr.Zero);
         if (connectionHandle == IntPtr.Zero)
             throw new MySqlException(-1, "There was insufficient memory to allocate a new object.");
     }
