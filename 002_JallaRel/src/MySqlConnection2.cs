@@ -120,8 +120,8 @@ internal class MySqlConnection2 : DbConnectionBase
             SetWarningCount(MySqlNative.EmbeddedApi.mysql_warning_count(connectionHandle));
         // Store fetches the whole result to the client; use streams rows and keeps the connection
         // busy until they are read.
-        var VarStore = storeResult ? MySqlNative.EmbeddedApi.mysql_store_result(connectionHandle) : MySqlNative.EmbeddedApi.mysql_use_result(connectionHandle);
-        if (VarStore == IntPtr.Zero)
+        IntPtr result = storeResult ? MySqlNative.EmbeddedApi.mysql_store_result(connectionHandle) : MySqlNative.EmbeddedApi.mysql_use_result(connectionHandle);
+        if (result == IntPtr.Zero)
         {
             // No result and zero fields means the statement returns no rows, so null is returned
             // instead of an error.
@@ -132,7 +132,7 @@ internal class MySqlConnection2 : DbConnectionBase
 
         try
         {
-            return new MySqlClientNativeRecordSet(VarStore, this);
+            return new MySqlClientNativeRecordSet(result, this);
         }
         catch (NotSupportedException e)
         {
@@ -140,7 +140,7 @@ internal class MySqlConnection2 : DbConnectionBase
             // connection stays usable before the exception is rethrown.
             if (e.Message == ResourceText.GetString("GeometryException"))
             {
-                MySqlNative.EmbeddedApi.mysql_free_result(VarStore);
+                MySqlNative.EmbeddedApi.mysql_free_result(result);
                 FlushResults();
             }
 
@@ -156,8 +156,8 @@ internal class MySqlConnection2 : DbConnectionBase
             // and freed before the next is reached.
             while (MySqlNative.EmbeddedApi.mysql_next_result(connectionHandle) == 0)
             {
-                var Res = MySqlNative.EmbeddedApi.mysql_use_result(connectionHandle);
-                MySqlNative.EmbeddedApi.mysql_free_result(Res);
+                IntPtr result = MySqlNative.EmbeddedApi.mysql_use_result(connectionHandle);
+                MySqlNative.EmbeddedApi.mysql_free_result(result);
             }
 
             base.SetStatus(ConnectionStatus.Open);
@@ -379,8 +379,8 @@ internal class MySqlConnection2 : DbConnectionBase
     {
         try
         {
-            int Flag = enabled ? 1 : 0;
-            if (MySqlNative.EmbeddedApi.mysql_options(connectionHandle, OptionCode.Compress, ref Flag) != 0)
+            int optionValue = enabled ? 1 : 0;
+            if (MySqlNative.EmbeddedApi.mysql_options(connectionHandle, OptionCode.Compress, ref optionValue) != 0)
                 throw new NotSupportedException("Unknown option.");
         }
         finally
@@ -393,8 +393,7 @@ internal class MySqlConnection2 : DbConnectionBase
     {
         try
         {
-            int Timeout = value;
-            if (MySqlNative.EmbeddedApi.mysql_options(connectionHandle, OptionCode.ConnectTimeout, ref Timeout) != 0)
+            if (MySqlNative.EmbeddedApi.mysql_options(connectionHandle, OptionCode.ConnectTimeout, ref value) != 0)
                 throw new NotSupportedException("Unknown option.");
         }
         finally
