@@ -21,40 +21,40 @@ public class ConnectionTransaction : DbTransactionBase
         isolationLevel = level;
         // One command object is reused for the isolation setting and BEGIN, and disposed even if
         // either fails.
-        var VarCmd = new MySqlCommand("", this);
+        MySqlCommand command = new MySqlCommand("", this);
         try
         {
             // Unspecified keeps the server's current isolation level; a level with no case leaves
             // the text empty.
             if (level != IsolationLevel.Unspecified)
             {
-                string VarVal = "";
+                string levelText = "";
                 switch (level)
                 {
                     case IsolationLevel.ReadCommitted:
-                        VarVal = "READ COMMITTED";
+                        levelText = "READ COMMITTED";
                         break;
                     case IsolationLevel.ReadUncommitted:
-                        VarVal = "READ UNCOMMITTED";
+                        levelText = "READ UNCOMMITTED";
                         break;
                     case IsolationLevel.RepeatableRead:
-                        VarVal = "REPEATABLE READ";
+                        levelText = "REPEATABLE READ";
                         break;
                     case IsolationLevel.Serializable:
-                        VarVal = "SERIALIZABLE";
+                        levelText = "SERIALIZABLE";
                         break;
                 }
 
-                VarCmd.CommandText = "SET TRANSACTION ISOLATION LEVEL " + VarVal;
-                VarCmd.ExecuteNonQuery();
+                command.CommandText = "SET TRANSACTION ISOLATION LEVEL " + levelText;
+                command.ExecuteNonQuery();
             }
 
-            VarCmd.CommandText = "BEGIN";
-            VarCmd.ExecuteNonQuery();
+            command.CommandText = "BEGIN";
+            command.ExecuteNonQuery();
         }
         finally
         {
-            VarCmd.Dispose();
+            command.Dispose();
         }
 
         // Marked active and attached only after BEGIN succeeds, so a failed start leaves the
