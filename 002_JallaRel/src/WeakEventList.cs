@@ -34,8 +34,8 @@ internal partial class WeakEventList : IEnumerable
 		}
 		// Growth rule: a 5-slot array jumps to 15 and larger arrays grow by 15, so 15 becomes 30.
 		// The new entry takes the first slot past the copied ones.
-		int Count = (current.Length == 5 ? 15 : current.Length + 15);
-		WeakEntry[] newSubscribers = new WeakEntry[Count];
+		int newLength = (current.Length == 5 ? 15 : current.Length + 15);
+		WeakEntry[] newSubscribers = new WeakEntry[newLength];
 		for (int j = 0; j < current.Length; j++)
 		{
 			newSubscribers[j] = current[j];
