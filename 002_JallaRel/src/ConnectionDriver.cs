@@ -125,7 +125,7 @@ internal class ConnectionDriver
     get { return charset; }
   }
 
-  internal ConnectionHandle MySqlPerfMon()
+  internal ConnectionHandle GetSession()
   {
     return session;
   }
@@ -271,7 +271,7 @@ internal class DriverProtocol
   {
     if (seconds == timeout)
       return;
-    driver.MySqlPerfMon().Execute("SET SESSION max_statement_time = " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
+    driver.GetSession().Execute("SET SESSION max_statement_time = " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
     timeout = seconds;
   }
 }

@@ -211,7 +211,7 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
       // opening.
       if (Events[EventMessage] != null)
       {
-        GetOpenDriver().MySqlPerfMon().SetEventLogLevel2(
+        GetOpenDriver().GetSession().SetEventLogLevel2(
           new ConnectionHandle.DriverEventCallback(OnInfoMessage));
       }
     }
@@ -235,7 +235,7 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
 
     internal ConnectionHandle DriverEventSource
     {
-      get { return GetOpenDriver().MySqlPerfMon(); }
+      get { return GetOpenDriver().GetSession(); }
     }
 
     /// <summary>
@@ -516,9 +516,9 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
       get 
       {
         // Proxy drivers, and drivers without a perf monitor, report the fixed version "4.1".
-        if (!(Impl is ProxyDriver) && GetOpenDriver().MySqlPerfMon() != null)
+        if (!(Impl is ProxyDriver) && GetOpenDriver().GetSession() != null)
         {
-          return GetOpenDriver().MySqlPerfMon().DBVersion();
+          return GetOpenDriver().GetSession().DBVersion();
         }
         return "4.1";
       }
@@ -592,7 +592,7 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     // With no driver yet, only the handler is stored; Open2 registers the callback later.
     if (Impl is ConnectionDriver)
     {
-      GetOpenDriver().MySqlPerfMon().SetEventLogLevel2(
+      GetOpenDriver().GetSession().SetEventLogLevel2(
         new ConnectionHandle.DriverEventCallback(OnInfoMessage));
     }
   }
@@ -606,7 +606,7 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     // The driver callback is removed only once the last handler is gone.
     if (Events[EventMessage] == null && Impl is ConnectionDriver)
     {
-      GetOpenDriver().MySqlPerfMon().ResetEventLogLevel2(
+      GetOpenDriver().GetSession().ResetEventLogLevel2(
         new ConnectionHandle.DriverEventCallback(OnInfoMessage));
     }
   }
