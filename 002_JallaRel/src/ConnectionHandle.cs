@@ -55,13 +55,13 @@ internal class ConnectionHandle
     return Driver.DBVersion;
   }
 
-  internal void SetEventLogLevel2(DriverEventCallback callback)
+  internal void AddMessageCallback(DriverEventCallback callback)
   {
     callbacks -= callback;
     callbacks += callback;
   }
 
-  internal void ResetEventLogLevel2(DriverEventCallback callback)
+  internal void RemoveMessageCallback(DriverEventCallback callback)
   {
     callbacks -= callback;
   }

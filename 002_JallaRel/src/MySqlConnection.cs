@@ -211,7 +211,7 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
       // opening.
       if (Events[EventMessage] != null)
       {
-        GetOpenDriver().GetSession().SetEventLogLevel2(
+        GetOpenDriver().GetSession().AddMessageCallback(
           new ConnectionHandle.DriverEventCallback(OnInfoMessage));
       }
     }
@@ -592,7 +592,7 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     // With no driver yet, only the handler is stored; Open2 registers the callback later.
     if (Impl is ConnectionDriver)
     {
-      GetOpenDriver().GetSession().SetEventLogLevel2(
+      GetOpenDriver().GetSession().AddMessageCallback(
         new ConnectionHandle.DriverEventCallback(OnInfoMessage));
     }
   }
@@ -606,7 +606,7 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     // The driver callback is removed only once the last handler is gone.
     if (Events[EventMessage] == null && Impl is ConnectionDriver)
     {
-      GetOpenDriver().GetSession().ResetEventLogLevel2(
+      GetOpenDriver().GetSession().RemoveMessageCallback(
         new ConnectionHandle.DriverEventCallback(OnInfoMessage));
     }
   }
