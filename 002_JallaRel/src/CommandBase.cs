@@ -61,17 +61,17 @@ public abstract partial class CommandBase : ISQLCommand
             }
             command.Parameters.Add(dbDataParameter);
         }
-        IDbDataParameter dbDataParameter2 = (IDbDataParameter)command.Parameters[paramNumber];
-        DbType value = SqlTranslator.ToDbType(type);
+        IDbDataParameter parameter = (IDbDataParameter)command.Parameters[paramNumber];
+        DbType dbType = SqlTranslator.ToDbType(type);
         try
         {
             // For DbType.Object the type is left for the provider to infer from the value.
-            if (value != DbType.Object)
+            if (dbType != DbType.Object)
             {
-                dbDataParameter2.DbType = value;
+                parameter.DbType = dbType;
             }
-            dbDataParameter2.Value = Value;
-            dbDataParameter2.Direction = paramType;
+            parameter.Value = Value;
+            parameter.Direction = paramType;
             return 0;
         }
         catch (Exception e)
