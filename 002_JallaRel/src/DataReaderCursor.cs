@@ -86,15 +86,15 @@ public partial class DataReaderCursor : ISQLCursor
 		{
 			return 8;
 		}
-		BdpType SQLSubType2;
+		BdpType subType;
 		Type fieldType = reader.GetFieldType(nCol);
 		// BitArray columns are passed to the type mapper as string.
 		if (fieldType == typeof(System.Collections.BitArray))
 		{
 			fieldType = typeof(string);
 		}
-		SQLType = (short)TypeConvertor.GetSQLType(fieldType, out SQLSubType2);
-		SQLSubType = (short)SQLSubType2;
+		SQLType = (short)TypeConvertor.GetSQLType(fieldType, out subType);
+		SQLSubType = (short)subType;
 		return 0;
 	}
 
