@@ -99,9 +99,9 @@ namespace JallaRel.Common
 		{
 			foreach (DbDependency dependency in _dependencies)
 			{
-				foreach (IDbCommand command2 in dependency._commandList)
+				foreach (IDbCommand registered in dependency._commandList)
 				{
-					if (command2 == command)
+					if (registered == command)
 					{
 						throw new InvalidOperationException("This command object is already associated with another dependency object.");
 					}
@@ -330,11 +330,11 @@ namespace JallaRel.Common
 					}
 				}
 
-				foreach (IDbConnection connection2 in openState.Keys)
+				foreach (IDbConnection commandConnection in openState.Keys)
 				{
-					if (((ConnectionState) openState[connection2]) == ConnectionState.Closed)
+					if (((ConnectionState) openState[commandConnection]) == ConnectionState.Closed)
 					{
-						connection2.Close();
+						commandConnection.Close();
 					}
 				}
 
