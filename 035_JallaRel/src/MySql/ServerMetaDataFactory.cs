@@ -475,7 +475,7 @@ namespace JallaRel.MySql
 					if (fieldList != string.Empty)
 					{
 						int pos = 0, brk, offset;
-						string filedDefinition, argumentName;
+						string fieldDefinition, argumentName;
 
 						// Each top-level comma ends one argument. Commas inside parentheses or
 						// quotes, such as in decimal(10,2), do not split. The text after the last
@@ -483,39 +483,39 @@ namespace JallaRel.MySql
 						while ((brk = FindSeparatorComma(fieldList, pos)) != -1)
 						{
 							newRow = argumentsTable.Rows.Add(rowValues);
-							filedDefinition = fieldList.Substring(pos, brk - pos).Trim();
+							fieldDefinition = fieldList.Substring(pos, brk - pos).Trim();
 							offset = 0;
 							newRow["Direction"] = "in";
 							// The offsets skip the direction word plus one following character:
 							// "out " is 4, "inout " is 6, "in " is 3. "out" is tested before
 							// "inout", and "inout" is tested before "in", because "inout" also
 							// starts with "in".
-							if (filedDefinition.IndexOf("out ") == 0)
+							if (fieldDefinition.IndexOf("out ") == 0)
 							{
 								newRow["Direction"] = "out";
 								offset += 4;
 							}
-							else if (filedDefinition.IndexOf("inout ") == 0)
+							else if (fieldDefinition.IndexOf("inout ") == 0)
 							{
 								newRow["Direction"] = "inout";
 								offset += 6;
 							}
-							else if (filedDefinition.IndexOf("in ") == 0)
+							else if (fieldDefinition.IndexOf("in ") == 0)
 								offset += 3;
 
 							// For "in p decimal(10,2)" the offset is 3 and the next space is at
 							// index 4, so the name is "p" and the rest, "decimal(10,2)", is parsed
 							// as the type. For a back-quoted name the closing back-quote ends the
 							// name, and the opening one is skipped by the increment below.
-							int endpos = filedDefinition[offset] == '`' ? filedDefinition.IndexOf("`", offset + 1) : filedDefinition.Replace('\t', ' ').IndexOf(" ", offset + 1);
-							if (filedDefinition[offset] == '`')
+							int endpos = fieldDefinition[offset] == '`' ? fieldDefinition.IndexOf("`", offset + 1) : fieldDefinition.Replace('\t', ' ').IndexOf(" ", offset + 1);
+							if (fieldDefinition[offset] == '`')
 								offset++;
 
-							argumentName = filedDefinition.Substring(offset, endpos - offset);
+							argumentName = fieldDefinition.Substring(offset, endpos - offset);
 
-							filedDefinition = filedDefinition.Substring(endpos + 1, filedDefinition.Length - endpos - 1);
+							fieldDefinition = fieldDefinition.Substring(endpos + 1, fieldDefinition.Length - endpos - 1);
 
-							ParseColumnRow(filedDefinition, out datatype, out precision, out scale, out length, out isUnsigned, out isUnique, out isNullable);
+							ParseColumnRow(fieldDefinition, out datatype, out precision, out scale, out length, out isUnsigned, out isUnique, out isNullable);
 
 							newRow["Database"] = reader["db"];
 							newRow["Routine"] = reader["name"];
@@ -536,30 +536,30 @@ namespace JallaRel.MySql
 						newRow = argumentsTable.Rows.Add(rowValues);
 						if (fieldList[pos] == ' ')
 							pos++;
-						filedDefinition = fieldList.Substring(pos, fieldList.Length - pos).Trim();
+						fieldDefinition = fieldList.Substring(pos, fieldList.Length - pos).Trim();
 						newRow["Direction"] = "in";
-						if (filedDefinition.IndexOf("out ") == 0)
+						if (fieldDefinition.IndexOf("out ") == 0)
 						{
 							newRow["Direction"] = "out";
 							offset += 4;
 						}
-						else if (filedDefinition.IndexOf("inout ") == 0)
+						else if (fieldDefinition.IndexOf("inout ") == 0)
 						{
 							newRow["Direction"] = "inout";
 							offset += 6;
 						}
-						else if (filedDefinition.IndexOf("in ") == 0)
+						else if (fieldDefinition.IndexOf("in ") == 0)
 							offset += 3;
 
-						int endpos2 = filedDefinition[offset] == '`' ? filedDefinition.IndexOf("`", offset + 1) : filedDefinition.Replace('\t', ' ').IndexOf(" ", offset + 1);
-						if (filedDefinition[offset] == '`')
+						int endpos2 = fieldDefinition[offset] == '`' ? fieldDefinition.IndexOf("`", offset + 1) : fieldDefinition.Replace('\t', ' ').IndexOf(" ", offset + 1);
+						if (fieldDefinition[offset] == '`')
 							offset++;
 
-						argumentName = filedDefinition.Substring(offset, endpos2 - offset);
+						argumentName = fieldDefinition.Substring(offset, endpos2 - offset);
 
-						filedDefinition = filedDefinition.Substring(endpos2 + 1, filedDefinition.Length - endpos2 - 1);
+						fieldDefinition = fieldDefinition.Substring(endpos2 + 1, fieldDefinition.Length - endpos2 - 1);
 
-						ParseColumnRow(filedDefinition, out datatype, out precision, out scale, out length, out isUnsigned, out isUnique, out isNullable);
+						ParseColumnRow(fieldDefinition, out datatype, out precision, out scale, out length, out isUnsigned, out isUnique, out isNullable);
 
 						newRow["Database"] = reader["db"];
 						newRow["Routine"] = reader["name"];
