@@ -1022,16 +1022,16 @@ namespace JallaRel.MySql
 										foreignKeysTable.Rows[i]["ReferencedTable"] = newRow["ReferencedTable"];
 									}
 
-								Token t2 = lexer.PeekNextToken();
+								Token next = lexer.PeekNextToken();
 								// A dot after the name means the first word was the database: for
 								// db.t, ReferencedDatabase becomes "db" and ReferencedTable
 								// becomes "t".
-								if (t2.Id == (int) MySqlToken.DOT)
+								if (next.Id == (int) MySqlToken.DOT)
 								{
-									t2 = lexer.GetNextToken();
-									t2 = lexer.GetNextToken();
+									next = lexer.GetNextToken();
+									next = lexer.GetNextToken();
 									newRow["ReferencedDatabase"] = newRow["ReferencedTable"];
-									newRow["ReferencedTable"] = t2.Value.ToString();
+									newRow["ReferencedTable"] = next.Value.ToString();
 								}
 							}
 						}
