@@ -144,9 +144,8 @@ internal class JoinLine : IMatchSelectable
   /// </summary>
   protected bool UpdateAnchors()
   {
-    bool flag = this.anchorPoints[0] == this.leftControl.Location && this.leftWidth == this.leftControl.Width;
     bool result;
-    if (flag)
+    if (this.anchorPoints[0] == this.leftControl.Location && this.leftWidth == this.leftControl.Width)
     {
       result = false;
     }
@@ -159,15 +158,13 @@ internal class JoinLine : IMatchSelectable
       int rowTop = rectangle.Y;
       // A row scrolled above the list clamps to the top; one below the visible area clamps to just
       // above the bottom edge.
-      flag = rowTop < 0;
-      if (flag)
+      if (rowTop < 0)
       {
         rowTop = 0;
       }
       else
       {
-        flag = rowTop > this.leftControl.Height - this.headerOffset;
-        if (flag)
+        if (rowTop > this.leftControl.Height - this.headerOffset)
         {
           rowTop = this.leftControl.Height - this.headerOffset - (int)((float)rectangle.Height / 2f);
         }
@@ -175,16 +172,14 @@ internal class JoinLine : IMatchSelectable
       this.anchorPoints[0].Y += this.headerOffset + rowTop;
       // Final clamp keeps the anchor at least 7 px above the box's bottom edge.
       int maxAnchorY = this.leftControl.Height + this.leftControl.Top - 7;
-      flag = this.anchorPoints[0].Y > maxAnchorY;
-      if (flag)
+      if (this.anchorPoints[0].Y > maxAnchorY)
       {
         this.anchorPoints[0].Y = maxAnchorY;
       }
       this.anchorPoints[1] = this.anchorPoints[0];
       this.anchorPoints[0].X -= ConnectorLength;
       this.anchorPoints[1].X += this.leftWidth + ConnectorLength;
-      bool flag2 = this.anchorPoints[2] == this.rightControl.Location && this.rightWidth == this.rightControl.Width;
-      if (flag2)
+      if (this.anchorPoints[2] == this.rightControl.Location && this.rightWidth == this.rightControl.Width)
       {
         result = false;
       }
@@ -195,23 +190,20 @@ internal class JoinLine : IMatchSelectable
         this.rightWidth = this.rightControl.Width;
         rectangle = this.rightControl.GetItemRectangle(this.rightItemIndex);
         rowTop = rectangle.Y;
-        flag = rowTop < 0;
-        if (flag)
+        if (rowTop < 0)
         {
           rowTop = 0;
         }
         else
         {
-          flag = rowTop > this.rightControl.Height - this.headerOffset;
-          if (flag)
+          if (rowTop > this.rightControl.Height - this.headerOffset)
           {
             rowTop = this.rightControl.Height - this.headerOffset - (int)((float)rectangle.Height / 2f);
           }
         }
         this.anchorPoints[2].Y += this.headerOffset + rowTop;
         maxAnchorY = this.rightControl.Height + this.rightControl.Top - 7;
-        flag = this.anchorPoints[2].Y > maxAnchorY;
-        if (flag)
+        if (this.anchorPoints[2].Y > maxAnchorY)
         {
           this.anchorPoints[2].Y = maxAnchorY;
         }
@@ -239,8 +231,7 @@ internal class JoinLine : IMatchSelectable
     int pairIndex = 0;
     for (int i = 0; i < 4; i++)
     {
-      bool flag = gaps[i] < minGap;
-      if (flag)
+      if (gaps[i] < minGap)
       {
         minGap = gaps[i];
         pairIndex = i;
@@ -248,13 +239,11 @@ internal class JoinLine : IMatchSelectable
     }
     // Only cases 1 and 2 change isForward; for 0 and 3 (both ends on the same side) the previous
     // direction is kept.
-    bool flag2 = pairIndex == 1;
-    if (flag2)
+    if (pairIndex == 1)
     {
       this.isForward = false;
     }
-    bool flag3 = pairIndex == 2;
-    if (flag3)
+    if (pairIndex == 2)
     {
       this.isForward = true;
     }
@@ -262,9 +251,8 @@ internal class JoinLine : IMatchSelectable
     // anchor, box edge.
     this.connectorPoints[1] = (this.connectorPoints[0] = this.anchorPoints[pairIndex / 2]);
     this.connectorPoints[2] = (this.connectorPoints[3] = this.anchorPoints[pairIndex % 2 + 2]);
-    bool flag4 = pairIndex / 2 == 0;
     int leftDirection;
-    if (flag4)
+    if (pairIndex / 2 == 0)
     {
       leftDirection = 1;
     }
@@ -272,9 +260,8 @@ internal class JoinLine : IMatchSelectable
     {
       leftDirection = -1;
     }
-    bool flag5 = pairIndex % 2 == 0;
     int rightDirection;
-    if (flag5)
+    if (pairIndex % 2 == 0)
     {
       rightDirection = 1;
     }
@@ -301,8 +288,7 @@ internal class JoinLine : IMatchSelectable
   /// </summary>
   private void UpdateUnmatchedMarkers()
   {
-    bool flag = this.leftControl.FromItem != this.join.LeftTable;
-    if (flag)
+    if (this.leftControl.FromItem != this.join.LeftTable)
     {
       // A caller may have swapped the controls through the setters; they are put back in line with
       // the join before the flags are read.
@@ -343,9 +329,8 @@ internal class JoinLine : IMatchSelectable
       }
     }
     this.unmatchedPath.Reset();
-    bool flag2 = this.markLeftHalf && this.markRightHalf;
     System.Drawing.PointF[] array;
-    if (flag2)
+    if (this.markLeftHalf && this.markRightHalf)
     {
       array = new System.Drawing.PointF[]
       {
@@ -434,8 +419,7 @@ internal class JoinLine : IMatchSelectable
     double result = 0.0;
     // Below 0.01 px on either axis the slope is degenerate, so fixed angles are used in place of
     // acos.
-    bool flag = dx > 0.01 && dy > 0.01;
-    if (flag)
+    if (dx > 0.01 && dy > 0.01)
     {
       float slope = (float)(dx / dy);
       float unitY = 1f / (1f + slope);
@@ -448,8 +432,7 @@ internal class JoinLine : IMatchSelectable
     }
     else
     {
-      bool flag2 = dx <= 0.01;
-      if (flag2)
+      if (dx <= 0.01)
       {
         result = Math.PI / 2;
       }
@@ -465,8 +448,7 @@ internal class JoinLine : IMatchSelectable
     double dx = (double)Math.Abs(to.X - from.X);
     double dy = (double)Math.Abs(to.Y - from.Y);
     double result = 0.0;
-    bool flag = dx > 0.01 && dy > 0.01;
-    if (flag)
+    if (dx > 0.01 && dy > 0.01)
     {
       float slope = (float)(dx / dy);
       float unitY = 1f / (1f + slope);
@@ -479,31 +461,25 @@ internal class JoinLine : IMatchSelectable
     }
     else
     {
-      bool flag2 = dx <= 0.01;
-      if (flag2)
+      if (dx <= 0.01)
       {
         result = Math.PI / 2;
       }
     }
-    bool flag3 = from.X < to.X;
-    if (flag3)
+    if (from.X < to.X)
     {
-      flag3 = (from.Y < to.Y);
-      if (flag3)
+      if (from.Y < to.Y)
       {
         result = 2 * Math.PI - result;
       }
     }
-    bool flag4 = from.X >= to.X;
-    if (flag4)
+    if (from.X >= to.X)
     {
-      flag4 = (from.Y > to.Y);
-      if (flag4)
+      if (from.Y > to.Y)
       {
         result = Math.PI - result;
       }
-      flag4 = (from.Y < to.Y);
-      if (flag4)
+      if (from.Y < to.Y)
       {
         result += Math.PI;
       }
@@ -536,20 +512,16 @@ internal class JoinLine : IMatchSelectable
     float complementShear = 0.5f;   
     // Angles in the left half-plane are folded toward zero when the path is not a plain
     // left-to-right run.
-    bool flag = points[0].X >= points[1].X || points[2].X <= points[3].X;
-    if (flag)
+    if (points[0].X >= points[1].X || points[2].X <= points[3].X)
     {
-      flag = (angle >= Math.PI / 2 && angle <= 3 * Math.PI / 2);
-      if (flag)
+      if (angle >= Math.PI / 2 && angle <= 3 * Math.PI / 2)
       {
         angle = -(angle - Math.PI);
       }
     }
-    flag = (points[0].X < points[1].X && points[2].X < points[3].X && points[1].X >= points[2].X || points[0].X > points[1].X && points[2].X > points[3].X && points[1].X <= points[2].X);
-    if (flag)
+    if (points[0].X < points[1].X && points[2].X < points[3].X && points[1].X >= points[2].X || points[0].X > points[1].X && points[2].X > points[3].X && points[1].X <= points[2].X)
     {
-      flag = (points[1].X < points[2].X || points[1].X > points[2].X);
-      if (flag)
+      if (points[1].X < points[2].X || points[1].X > points[2].X)
       {
         angle = Math.PI - angle;
       }
@@ -557,8 +529,7 @@ internal class JoinLine : IMatchSelectable
     double halfAngle = angle / 2.0;
     double complementHalfAngle = (Math.PI - angle) / 2.0;
     // Near a multiple of pi the tangent is close to 0 or unbounded, so a fixed 0.5 step is used.
-    bool flag2 = Math.Abs(halfAngle) % Math.PI / 2.0 > 0.01;
-    if (flag2)
+    if (Math.Abs(halfAngle) % Math.PI / 2.0 > 0.01)
     {
       shear = (float)Math.Tan(angle / 2.0);
     }
@@ -566,8 +537,7 @@ internal class JoinLine : IMatchSelectable
     {
       shear = 0.5f;
     }
-    flag2 = (Math.Abs(complementHalfAngle) % Math.PI / 2.0 > 0.01);
-    if (flag2)
+    if (Math.Abs(complementHalfAngle) % Math.PI / 2.0 > 0.01)
     {
       complementShear = (float)Math.Tan(complementHalfAngle);
     }
@@ -579,35 +549,29 @@ internal class JoinLine : IMatchSelectable
     float absComplementShear = Math.Abs(complementShear);
     // Caps the per-pixel shear at 10 so near-vertical segments do not throw the strokes far
     // sideways.
-    bool flag3 = absShear > 10f;
-    if (flag3)
+    if (absShear > 10f)
     {
       shear = shear / absShear * 10f;
     }
-    bool flag4 = absComplementShear > 10f;
-    if (flag4)
+    if (absComplementShear > 10f)
     {
       complementShear = complementShear / absComplementShear * 10f;
     }
-    flag = (points[0].X < points[1].X && points[2].X > points[3].X);
-    if (flag)
+    if (points[0].X < points[1].X && points[2].X > points[3].X)
     {
       endSign = -1;
       endShearFactor = -complementShear / shear;
     }
-    flag = (points[0].X > points[1].X && points[2].X > points[3].X);
-    if (flag)
+    if (points[0].X > points[1].X && points[2].X > points[3].X)
     {
       endShearFactor = -1f;
       startShearFactor = -1f;
     }
     else
     {
-      flag = (points[0].X > points[1].X && points[3].X > points[2].X);
-      if (flag)
+      if (points[0].X > points[1].X && points[3].X > points[2].X)
       {
-        flag = (points[1].X > points[2].X);
-        if (flag)
+        if (points[1].X > points[2].X)
         {
           startSign = -1;
           endShearFactor = complementShear / shear;
@@ -621,8 +585,7 @@ internal class JoinLine : IMatchSelectable
       }
       else
       {
-        flag = (points[0].X < points[1].X && points[2].X > points[3].X);
-        if (flag)
+        if (points[0].X < points[1].X && points[2].X > points[3].X)
         {
           endSign = -1;
           endShearFactor = complementShear / shear;
@@ -631,14 +594,12 @@ internal class JoinLine : IMatchSelectable
     }
     // Ends shifted upward are also moved down 4 px so the offset strokes stay next to the anchor
     // row.
-    bool flag5 = startSign < 0;
-    if (flag5)
+    if (startSign < 0)
     {
       points[0].Y += 4;
       points[1].Y += 4;
     }
-    bool flag6 = endSign < 0;
-    if (flag6)
+    if (endSign < 0)
     {
       points[2].Y += 4;
       points[3].Y += 4;
@@ -709,8 +670,7 @@ internal class JoinLine : IMatchSelectable
   private void DrawJoinImage(ref System.Drawing.Graphics graphics)
   {
     System.Drawing.Image image;
-    bool flag = this.markLeftHalf && this.markRightHalf;
-    if (flag)
+    if (this.markLeftHalf && this.markRightHalf)
     {
       bool selected = this.IsSelected;
       if (selected)
@@ -772,9 +732,8 @@ internal class JoinLine : IMatchSelectable
   }
   internal bool IntersectsRect(System.Drawing.Rectangle rect)
   {
-    bool flag = rect.Contains(this.connectorPoints[0]) || rect.Contains(this.connectorPoints[1]) || rect.Contains(this.connectorPoints[2]) || rect.Contains(this.connectorPoints[3]);
     bool result;
-    if (flag)
+    if (rect.Contains(this.connectorPoints[0]) || rect.Contains(this.connectorPoints[1]) || rect.Contains(this.connectorPoints[2]) || rect.Contains(this.connectorPoints[3]))
     {
       result = true;
     }
@@ -782,8 +741,7 @@ internal class JoinLine : IMatchSelectable
     {
       // Beyond the endpoint checks, this only catches the rectangle covering a corner of the
       // middle segment; a rectangle crossing a long segment between its ends is not detected.
-      flag = (rect.Top < this.connectorPoints[1].Y && rect.Bottom > this.connectorPoints[1].Y && rect.Left < this.connectorPoints[2].X && this.connectorPoints[2].X < rect.Right || rect.Top < this.connectorPoints[2].Y && rect.Bottom > this.connectorPoints[2].Y && rect.Left < this.connectorPoints[1].X && this.connectorPoints[1].X < rect.Right);
-      if (flag)
+      if (rect.Top < this.connectorPoints[1].Y && rect.Bottom > this.connectorPoints[1].Y && rect.Left < this.connectorPoints[2].X && this.connectorPoints[2].X < rect.Right || rect.Top < this.connectorPoints[2].Y && rect.Bottom > this.connectorPoints[2].Y && rect.Left < this.connectorPoints[1].X && this.connectorPoints[1].X < rect.Right)
       {
         result = true;
       }
