@@ -329,10 +329,10 @@ internal class JoinLine : IMatchSelectable
       }
     }
     this.unmatchedPath.Reset();
-    System.Drawing.PointF[] array;
+    System.Drawing.PointF[] fullBox;
     if (this.markLeftHalf && this.markRightHalf)
     {
-      array = new System.Drawing.PointF[]
+      fullBox = new System.Drawing.PointF[]
       {
         default(System.Drawing.PointF),
         default(System.Drawing.PointF),
@@ -341,49 +341,49 @@ internal class JoinLine : IMatchSelectable
       };
       // marker holds top(0), left(1), bottom(2), right(3) of a diamond; these rectangles span its
       // full box or its left or right half.
-      array[0].X = (array[1].X = this.marker[1].X);
-      array[0].Y = (array[3].Y = this.marker[0].Y);
-      array[2].X = (array[3].X = this.marker[3].X);
-      array[1].Y = (array[2].Y = this.marker[2].Y);
-      this.unmatchedPath.AddPolygon(array);
+      fullBox[0].X = (fullBox[1].X = this.marker[1].X);
+      fullBox[0].Y = (fullBox[3].Y = this.marker[0].Y);
+      fullBox[2].X = (fullBox[3].X = this.marker[3].X);
+      fullBox[1].Y = (fullBox[2].Y = this.marker[2].Y);
+      this.unmatchedPath.AddPolygon(fullBox);
     }
     else
     {
       bool leftHalf = this.markLeftHalf;
-      System.Drawing.PointF[] array2;
+      System.Drawing.PointF[] leftHalfBox;
       if (leftHalf)
       {
-        array2 = new System.Drawing.PointF[]
+        leftHalfBox = new System.Drawing.PointF[]
         {
           default(System.Drawing.PointF),
           default(System.Drawing.PointF),
           default(System.Drawing.PointF),
           default(System.Drawing.PointF)
         };
-        array2[0].X = (array2[1].X = this.marker[1].X);
-        array2[0].Y = (array2[3].Y = this.marker[0].Y);
-        array2[2].X = (array2[3].X = this.marker[0].X);
-        array2[1].Y = (array2[2].Y = this.marker[2].Y);
-        this.unmatchedPath.AddPolygon(array2);
+        leftHalfBox[0].X = (leftHalfBox[1].X = this.marker[1].X);
+        leftHalfBox[0].Y = (leftHalfBox[3].Y = this.marker[0].Y);
+        leftHalfBox[2].X = (leftHalfBox[3].X = this.marker[0].X);
+        leftHalfBox[1].Y = (leftHalfBox[2].Y = this.marker[2].Y);
+        this.unmatchedPath.AddPolygon(leftHalfBox);
       }
       else
       {
         bool rightHalf = this.markRightHalf;
-        System.Drawing.PointF[] array3;
+        System.Drawing.PointF[] rightHalfBox;
         if (rightHalf)
         {
-          array3 = new System.Drawing.PointF[]
+          rightHalfBox = new System.Drawing.PointF[]
           {
             default(System.Drawing.PointF),
             default(System.Drawing.PointF),
             default(System.Drawing.PointF),
             default(System.Drawing.PointF)
           };
-          array3[0].X = (array3[1].X = this.marker[0].X);
-          array3[0].Y = (array3[3].Y = this.marker[0].Y);
-          array3[2].X = (array3[3].X = this.marker[3].X);
-          array3[1].Y = (array3[2].Y = this.marker[2].Y);
-          this.unmatchedPath.AddPolygon(array3);
+          rightHalfBox[0].X = (rightHalfBox[1].X = this.marker[0].X);
+          rightHalfBox[0].Y = (rightHalfBox[3].Y = this.marker[0].Y);
+          rightHalfBox[2].X = (rightHalfBox[3].X = this.marker[3].X);
+          rightHalfBox[1].Y = (rightHalfBox[2].Y = this.marker[2].Y);
+          this.unmatchedPath.AddPolygon(rightHalfBox);
         }
       }
     }
