@@ -58,8 +58,7 @@ namespace JallaRel.DbTools.QueryBuilder
       for (int i = 0; i < this.Criteria.Count; i++)
       {
         Criterion ceriteron = this.Criteria[i];
-        bool flag = (table1 == ceriteron.LeftExpr.FromListItem && ceriteron.LeftExpr.Column == column1 && table2 == ceriteron.RightExpr.FromListItem && ceriteron.RightExpr.Column == column2) || (table2 == ceriteron.LeftExpr.FromListItem && ceriteron.LeftExpr.Column == column2 && table1 == ceriteron.RightExpr.FromListItem && ceriteron.RightExpr.Column == column1);
-        if (flag)
+        if ((table1 == ceriteron.LeftExpr.FromListItem && ceriteron.LeftExpr.Column == column1 && table2 == ceriteron.RightExpr.FromListItem && ceriteron.RightExpr.Column == column2) || (table2 == ceriteron.LeftExpr.FromListItem && ceriteron.LeftExpr.Column == column2 && table1 == ceriteron.RightExpr.FromListItem && ceriteron.RightExpr.Column == column1))
         {
           this.Criteria.RemoveAt(i);
           i--;
