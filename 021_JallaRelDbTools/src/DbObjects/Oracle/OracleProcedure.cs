@@ -144,23 +144,23 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 						}
 						else if (base.IsFunction)
 						{
-							string arg = OracleNameConverter.Instance.DoubleStringQuote(this.Owner);
-							string arg2 = OracleNameConverter.Instance.DoubleStringQuote(this.package.Name);
-							string arg3 = OracleNameConverter.Instance.DoubleStringQuote(this.Name);
+							string owner = OracleNameConverter.Instance.DoubleStringQuote(this.Owner);
+							string packageName = OracleNameConverter.Instance.DoubleStringQuote(this.package.Name);
+							string procedureName = OracleNameConverter.Instance.DoubleStringQuote(this.Name);
 							// The overload number goes into the query without quoting or escaping,
 							// unlike the names.
 							string overload = this.overload;
-							string[] args = new string[4] { arg, arg2, arg3, overload };
+							string[] args = new string[4] { owner, packageName, procedureName, overload };
 							sql = string.Format(OracleMetaDataSql.GetPackageFunctionsParameters, args);
 						}
 						else
 						{
-							string arg = OracleNameConverter.Instance.DoubleStringQuote(this.Owner);
-							string arg2 = OracleNameConverter.Instance.DoubleStringQuote(this.package.Name);
-							string arg3 = OracleNameConverter.Instance.DoubleStringQuote(this.Name);
+							string owner = OracleNameConverter.Instance.DoubleStringQuote(this.Owner);
+							string packageName = OracleNameConverter.Instance.DoubleStringQuote(this.package.Name);
+							string procedureName = OracleNameConverter.Instance.DoubleStringQuote(this.Name);
 							string overload = this.overload;
-							string[] args2 = new string[4] { arg, arg2, arg3, overload };
-							sql = string.Format(OracleMetaDataSql.GetPackageProceduresParameters, args2);
+							string[] args = new string[4] { owner, packageName, procedureName, overload };
+							sql = string.Format(OracleMetaDataSql.GetPackageProceduresParameters, args);
 						}
 						break;
 					}
@@ -178,19 +178,19 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 					}
 					else if (base.IsFunction)
 					{
-						string arg4 = OracleNameConverter.Instance.DoubleStringQuote(this.package.Name);
-						string arg5 = OracleNameConverter.Instance.DoubleStringQuote(this.Name);
+						string packageName = OracleNameConverter.Instance.DoubleStringQuote(this.package.Name);
+						string procedureName = OracleNameConverter.Instance.DoubleStringQuote(this.Name);
 						string overload = this.overload;
-						string[] args3 = new string[3] { arg4, arg5, overload };
-						sql = string.Format(OracleMetaDataSql.GetPackageFunctionsParametersCurrentUser, args3);
+						string[] args = new string[3] { packageName, procedureName, overload };
+						sql = string.Format(OracleMetaDataSql.GetPackageFunctionsParametersCurrentUser, args);
 					}
 					else
 					{
-						string arg4 = OracleNameConverter.Instance.DoubleStringQuote(this.package.Name);
-						string arg5 = OracleNameConverter.Instance.DoubleStringQuote(this.Name);
+						string packageName = OracleNameConverter.Instance.DoubleStringQuote(this.package.Name);
+						string procedureName = OracleNameConverter.Instance.DoubleStringQuote(this.Name);
 						string overload = this.overload;
-						string[] args4 = new string[3] { arg4, arg5, overload };
-						sql = string.Format(OracleMetaDataSql.GetPackageProceduresParametersCurrentUser, args4);
+						string[] args = new string[3] { packageName, procedureName, overload };
+						sql = string.Format(OracleMetaDataSql.GetPackageProceduresParametersCurrentUser, args);
 					}
 					break;
 			}
@@ -293,9 +293,9 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 
 	public override string GetDropText(IOptionGroup options)
 	{
-		string arg = ((options != null && !(bool)options.GetValue("UseSchemaNamePrefix")) ? OracleNameConverter.Instance.Validate(Name, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars) : FullName);
-		string arg2 = (base.IsFunction ? "Function".ToUpper() : "Procedure".ToUpper());
-		return $"DROP {arg2} {arg};";
+		string objectName = ((options != null && !(bool)options.GetValue("UseSchemaNamePrefix")) ? OracleNameConverter.Instance.Validate(Name, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars) : FullName);
+		string objectKind = (base.IsFunction ? "Function".ToUpper() : "Procedure".ToUpper());
+		return $"DROP {objectKind} {objectName};";
 	}
 
 	/// <summary>
@@ -317,7 +317,6 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 				}
 				else
 				{
-					string arg;
 					if (base.IsFunction)
 					{
 						string pattern = OracleMetaDataSql.PackageFunctionByName;
@@ -328,21 +327,20 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 							OracleNameConverter.Instance.DoubleStringQuote(Name),
 							Overload.ToString()
 						};
-						arg = string.Format(pattern, args);
+						cmdText = string.Format(pattern, args);
 					}
 					else
 					{
-						string pattern2 = OracleMetaDataSql.PackageProcedureByName;
-						object[] args2 = new object[4]
+						string pattern = OracleMetaDataSql.PackageProcedureByName;
+						object[] args = new object[4]
 						{
 							OracleNameConverter.Instance.DoubleStringQuote(package.Owner),
 							OracleNameConverter.Instance.DoubleStringQuote(package.Name),
 							OracleNameConverter.Instance.DoubleStringQuote(Name),
 							Overload.ToString()
 						};
-						arg = string.Format(pattern2, args2);
+						cmdText = string.Format(pattern, args);
 					}
-					cmdText = arg;
 				}
 				dataReader = QueryHelper.ExecuteReader(base.ConnectionSupport, cmdText);
 				// The reader must be closed before parameters and source are loaded, because those
