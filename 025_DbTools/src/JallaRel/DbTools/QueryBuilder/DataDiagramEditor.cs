@@ -726,7 +726,7 @@ namespace JallaRel.DbTools.QueryBuilder
 		public void SelectInRectangle(Rectangle rectangle)
 		{
 			mSelectedForm = null;
-			int num = 0;
+			int selectedCount = 0;
 
 			for (int i = 0; i < controls.Count; i++)
 			{
@@ -737,7 +737,7 @@ namespace JallaRel.DbTools.QueryBuilder
 					childForm.SetIsSelected(isIntersect);
 					if (isIntersect)
 					{
-						num++;
+						selectedCount++;
 						mSelectedForm = childForm;
 					}
 				}
@@ -745,11 +745,11 @@ namespace JallaRel.DbTools.QueryBuilder
 			// The selection is kept only when exactly one table lies in the rectangle, and that
 			// table is then shown in the object browser. With several tables no single table is
 			// current.
-			if (num > 1)
+			if (selectedCount > 1)
 			{
 				mSelectedForm = null;
 			}
-			else if (num == 1)
+			else if (selectedCount == 1)
 			{
 				ShowObjectInBrowser(mSelectedForm.FromItem.Table);
 			}
