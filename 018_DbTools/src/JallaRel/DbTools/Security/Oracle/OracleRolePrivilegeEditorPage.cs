@@ -103,11 +103,11 @@ namespace JallaRel.DbTools.Security.Oracle
 			{
 				DataRow row = dtPrivileges.Rows[i];
 				Privilege privilege = (Privilege)(row[columnPrivilegeObject]);
-				Privilege privilege1 = GetPrivilegeByName(privilege.Name);
-				row[columnSelectedOption] = privilege1 != null || chkSelectAll.CheckState == CheckState.Checked;
-				row[columnAdminOption] = privilege1 != null? privilege1.AdminOption: false;
+				Privilege granted = GetPrivilegeByName(privilege.Name);
+				row[columnSelectedOption] = granted != null || chkSelectAll.CheckState == CheckState.Checked;
+				row[columnAdminOption] = granted != null? granted.AdminOption: false;
 				if (LocalObject is OracleUser)
-					row[colDefaultName] = privilege1 != null && ((OracleUserRolePrivilege)privilege1).DefaultOption;
+					row[colDefaultName] = granted != null && ((OracleUserRolePrivilege)granted).DefaultOption;
 			}
 			// AcceptChanges keeps these load-time writes from counting as pending row edits.
 			dtPrivileges.AcceptChanges();
