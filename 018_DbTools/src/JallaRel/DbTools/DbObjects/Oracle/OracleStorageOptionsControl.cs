@@ -141,26 +141,26 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			// the storage options or flag the object as changed, so loading never reads as a user
 			// edit.
 			_isLoading=true;
-			IDataReader dr2;
+			IDataReader reader;
 			if(!_newConnectionSupport)
 			{
 				this.cbTablespace.Items.Clear();
-				dr2=null;
+				reader=null;
 				try
 				{
-					dr2=QueryHelper.ExecuteReader(_storageOptions.ConnectionSupport,OracleMetaDataSql.TableSpacesUser);
-					if(dr2!=null)
+					reader=QueryHelper.ExecuteReader(_storageOptions.ConnectionSupport,OracleMetaDataSql.TableSpacesUser);
+					if(reader!=null)
 					{
-						while(dr2.Read()) 
+						while(reader.Read()) 
 						{
-							cbTablespace.Items.Add(dr2.GetString(0)); 
+							cbTablespace.Items.Add(reader.GetString(0)); 
 						}
 					}
 				} 
 				finally 
 				{
-					if(dr2 != null && !dr2.IsClosed) 
-						dr2.Close();
+					if(reader != null && !reader.IsClosed) 
+						reader.Close();
 				}
 			}
 			// Puts the object's own tablespace at the top when the query did not return it, so the
