@@ -187,11 +187,11 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				security = SqlSecurity.Definer;
 			if (ConnectionSupport.IsSupported("SupportsProcedureDefinerClause"))
 				Definer = reader.GetString(11);
-			Object obj = reader.GetValue(8);
+			Object value = reader.GetValue(8);
 			Byte[] data;
-			if (obj != DBNull.Value)
+			if (value != DBNull.Value)
 			{
-				data = (Byte[])obj;
+				data = (Byte[])value;
 				// The parameter list is decoded with Encoding.Default, while the body honours the
 				// connection's Unicode setting.
 				ParseParamList(Encoding.Default.GetString(data), Parameters, ConnectionSupport);
@@ -207,10 +207,10 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				Parameters.Add(resultParam);
 			}
 
-			obj = reader.GetValue(10);
-			if (obj != DBNull.Value)
+			value = reader.GetValue(10);
+			if (value != DBNull.Value)
 			{
-				data = (Byte[])obj;
+				data = (Byte[])value;
 				Encoding encoding = ((bool)ConnectionSupport.GetProperty(ConfigRes.Unicode) == true) ? 
 					Encoding.UTF8 : Encoding.Default;
 				body = encoding.GetString(data, 0, data.Length);
