@@ -643,9 +643,9 @@ namespace JallaRel.DbTools.DbObjects.Oracle
         /// <param name="data">Specified group name to describe</param>
         protected override void DoPartialDescribe(bool force, params string[] data)
         {
-            foreach (string data1 in data)
+            foreach (string groupName in data)
             {
-                switch (data1)
+                switch (groupName)
                 {
                     case "General":
                         DescribeGeneral(force);
@@ -666,9 +666,9 @@ namespace JallaRel.DbTools.DbObjects.Oracle
         public override void PartialCopyTo(DbObject dbobject, params string[] data)
         {
             OracleMaterializedViewLog ml = dbobject as OracleMaterializedViewLog;
-            foreach (string data1 in data)
+            foreach (string groupName in data)
             {
-                switch (data1)
+                switch (groupName)
                 {
                     case "General":
                         PartialCopyGeneral(ml);
