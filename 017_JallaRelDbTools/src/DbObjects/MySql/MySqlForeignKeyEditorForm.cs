@@ -79,21 +79,21 @@ namespace JallaRel.DbTools.DbObjects.MySql
 
 			int i, j;
 			ArrayList cols;
-			bool flag;
+			bool containsAll;
 
 			// Selects the first unique index whose columns contain every current referenced
-			// column. If there are no referenced columns, flag stays false and nothing is
+			// column. If there are no referenced columns, containsAll stays false and nothing is
 			// selected.
 			for (i = 0; i < cbConstraint.Items.Count; i++)
 			{
 				cols = (ArrayList) tabIndexes[cbConstraint.Items[i]];
-				flag = false;
+				containsAll = false;
 				for (j = 0; j < LocalConstraint.RefColumns.Count; j++)
 				{
-					flag = cols.IndexOf(LocalConstraint.RefColumns[j]) > -1;
-					if (!flag) break;
+					containsAll = cols.IndexOf(LocalConstraint.RefColumns[j]) > -1;
+					if (!containsAll) break;
 				}
-				if (flag)
+				if (containsAll)
 				{
 					cbConstraint.SelectedIndex = i;
 					break;
