@@ -163,15 +163,15 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			{
 				return;
 			}
-			// The flag is set when leaving index-organized mode, so storage defaults get
+			// leftIndexOrganized is set when leaving index-organized mode, so storage defaults get
 			// recomputed for the plain layout and reloaded into the storage page.
-			bool flag = false;
+			bool leftIndexOrganized = false;
 			switch (LocalTable.TableMode)
 			{
 				case TableMode.IndexOrganized:
 				{
 					RemoveTab(tpIotProperties);
-					flag = true;
+					leftIndexOrganized = true;
 					break;
 				}
 				case TableMode.Clustered:
@@ -202,7 +202,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			{
 				oracleTableStorageEditorPage.UpdateControls();
 			}
-			if (flag)
+			if (leftIndexOrganized)
 			{
 				LocalTable.StorageOptions.UpdateDefaults(false);
 				if (oracleTableStorageEditorPage != null)
@@ -210,7 +210,6 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 					oracleTableStorageEditorPage.LoadToControls(localObject);
 				}
 			}
-			flag = false;
 			switch (newMode)
 			{
 				case TableMode.IndexOrganized:
@@ -395,14 +394,14 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			{
 				return true;
 			}
-			bool flag = false;
+			bool selectedTabHidden = false;
 			switch (oracleTable.TableMode)
 			{
 				case TableMode.Normal:
 				{
 					if (tabControl.SelectedTab == tpCluster || tabControl.SelectedTab == tpIotProperties)
 					{
-						flag = true;
+						selectedTabHidden = true;
 					}
 					break;
 				}
@@ -410,7 +409,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				{
 					if (tabControl.SelectedTab == tpCluster)
 					{
-						flag = true;
+						selectedTabHidden = true;
 					}
 					break;
 				}
@@ -418,16 +417,16 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				{
 					if (tabControl.SelectedTab == tpPartition || tabControl.SelectedTab == tpStorage || tabControl.SelectedTab == tpIotProperties)
 					{
-						flag = true;
+						selectedTabHidden = true;
 					}
 					break;
 				}
 			}
-			if (flag)
+			if (selectedTabHidden)
 			{
 				tabControl.SelectedTab = tpGeneral;
 			}
-			return !flag;
+			return !selectedTabHidden;
 		}
 
 		protected override object[] GetColumnRow(DbColumn column)
