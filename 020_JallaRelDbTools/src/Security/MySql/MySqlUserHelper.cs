@@ -273,28 +273,28 @@ namespace JallaRel.DbTools.Security.MySql
 			StringCollection columns = null;
 			while (privilegeList.Count > 0)
 			{
-				Privilege obj = (Privilege)privilegeList[0];
+				Privilege privilege = (Privilege)privilegeList[0];
 				if (columns == null)
 					columns = new StringCollection();
 				else
 					columns.Clear();
-				if (groupByColumn && obj.Group == ColumnsGroup)
-					columns.Add(obj.Name + " (" + MySqlNameConverter.Instance.Validate(obj.Column, ValidateOptions.ToUpperCase | ValidateOptions.ValidateSpaces) +  ")");
+				if (groupByColumn && privilege.Group == ColumnsGroup)
+					columns.Add(privilege.Name + " (" + MySqlNameConverter.Instance.Validate(privilege.Column, ValidateOptions.ToUpperCase | ValidateOptions.ValidateSpaces) +  ")");
 				else
-					columns.Add(obj.Name);
+					columns.Add(privilege.Name);
 				privilegeList.RemoveAt(0);
 				for (int i = 0; i < privilegeList.Count; i++)
 				{
-					Privilege objTemp = (Privilege)privilegeList[i];
-					bool isColumnGroup = groupByColumn && obj.Group == ColumnsGroup && objTemp.Group == ColumnsGroup;
-					if (obj.ObjectName == objTemp.ObjectName && obj.ObjectOwner == objTemp.ObjectOwner)
+					Privilege other = (Privilege)privilegeList[i];
+					bool isColumnGroup = groupByColumn && privilege.Group == ColumnsGroup && other.Group == ColumnsGroup;
+					if (privilege.ObjectName == other.ObjectName && privilege.ObjectOwner == other.ObjectOwner)
 					{
-						if (columnList || isColumnGroup || obj.Column == objTemp.Column)
+						if (columnList || isColumnGroup || privilege.Column == other.Column)
 						{
 							if (isColumnGroup)
-								columns.Add(objTemp.Name + " (" + MySqlNameConverter.Instance.Validate(objTemp.Column, ValidateOptions.ToUpperCase | ValidateOptions.ValidateSpaces) +  ")");
+								columns.Add(other.Name + " (" + MySqlNameConverter.Instance.Validate(other.Column, ValidateOptions.ToUpperCase | ValidateOptions.ValidateSpaces) +  ")");
 							else
-								columns.Add(objTemp.Name);
+								columns.Add(other.Name);
 							// Decrements i so the element that slides into this slot is not
 							// skipped.
 							privilegeList.RemoveAt(i--);
@@ -311,14 +311,14 @@ namespace JallaRel.DbTools.Security.MySql
 						privString += GetPrivilege(priv);
 					}
 					if (grant)
-						GrantPrivilege(statement, user.FullName, obj, privString);
+						GrantPrivilege(statement, user.FullName, privilege, privString);
 					else
-						RevokePrivilege(statement, user.FullName, obj, privString);
+						RevokePrivilege(statement, user.FullName, privilege, privString);
 				}
 				else if (columnList)
-					INSERTColumnPrivilege(statement, user, obj, columns);
+					INSERTColumnPrivilege(statement, user, privilege, columns);
 				else
-					INSERTPrivilege(statement, user, obj, columns);
+					INSERTPrivilege(statement, user, privilege, columns);
 			}
 		}
 
