@@ -511,10 +511,10 @@ namespace JallaRel.DbTools.QueryBuilder
 					// text clears the expression.
 					for (int i = 0; i < m_items[0].Count; i++)
 					{
-						Expression e2 = (Expression)m_items[0][i];
-						if (String.Compare(m_textBox.Text, e2.ToString()) == 0 || String.Compare(m_textBox.Text, ((IDbObject)e2.Column).Name) == 0)
+						Expression candidate = (Expression)m_items[0][i];
+						if (String.Compare(m_textBox.Text, candidate.ToString()) == 0 || String.Compare(m_textBox.Text, ((IDbObject)candidate.Column).Name) == 0)
 						{
-							expr = e2;
+							expr = candidate;
 							m_popupBox.SelectedIndex = i;
 							break;
 						}
