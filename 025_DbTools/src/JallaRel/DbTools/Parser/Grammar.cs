@@ -161,12 +161,12 @@ public class Grammar {
     while (token.Type!=TokenType.Eof) {
       // One token of lookahead tells a rule head (name followed by ':') from a reference in a rule
       // body.
-      Token token1 = lexer.GetNextToken();
+      Token nextToken = lexer.GetNextToken();
       switch (token.Type) {
         case TokenType.Identifier:
           string str = token.Value as string;
           Nonterminal nt=this.nonterminalsList.Add(str, lastNT);
-          if (token1.Id == Grammar.EqualId) {
+          if (nextToken.Id == Grammar.EqualId) {
             lastNT = nt;
           }
           else {
@@ -192,7 +192,7 @@ public class Grammar {
           list.Add(CreateTerminal(symbol,isString));
           break;
       }
-      token=token1;
+      token=nextToken;
     }
     for (int i=0; i<this.nonterminalsList.Count; i++) {
       // The first nonterminal in the file becomes the root, including one first seen as a
