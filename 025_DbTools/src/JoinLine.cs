@@ -106,8 +106,7 @@ internal class JoinLine : IMatchSelectable
     this.transparentBrush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(0, 0, 0, 0));
     this.markerSize = new System.Drawing.Point(10, 10);
     this.markerInnerSize = new System.Drawing.Point(this.markerSize.X - 1, this.markerSize.Y - 1);
-    bool firstIsLeft = firstControl.FromItem == join.LeftTable;
-    if (firstIsLeft)
+    if (firstControl.FromItem == join.LeftTable)
     {
       this.leftControl = firstControl;
       this.rightControl = secondControl;
@@ -302,11 +301,9 @@ internal class JoinLine : IMatchSelectable
     }
     this.markLeftHalf = false;
     this.markRightHalf = false;
-    bool unMatchedRight = this.join.UnMatchedRight;
-    if (unMatchedRight)
+    if (this.join.UnMatchedRight)
     {
-      bool forward = this.isForward;
-      if (forward)
+      if (this.isForward)
       {
         this.markRightHalf = true;
       }
@@ -315,11 +312,9 @@ internal class JoinLine : IMatchSelectable
         this.markLeftHalf = true;
       }
     }
-    bool unMatchedLeft = this.join.UnMatchedLeft;
-    if (unMatchedLeft)
+    if (this.join.UnMatchedLeft)
     {
-      bool forward2 = this.isForward;
-      if (forward2)
+      if (this.isForward)
       {
         this.markLeftHalf = true;
       }
@@ -349,9 +344,8 @@ internal class JoinLine : IMatchSelectable
     }
     else
     {
-      bool leftHalf = this.markLeftHalf;
       System.Drawing.PointF[] leftHalfBox;
-      if (leftHalf)
+      if (this.markLeftHalf)
       {
         leftHalfBox = new System.Drawing.PointF[]
         {
@@ -368,9 +362,8 @@ internal class JoinLine : IMatchSelectable
       }
       else
       {
-        bool rightHalf = this.markRightHalf;
         System.Drawing.PointF[] rightHalfBox;
-        if (rightHalf)
+        if (this.markRightHalf)
         {
           rightHalfBox = new System.Drawing.PointF[]
           {
@@ -648,8 +641,7 @@ internal class JoinLine : IMatchSelectable
       // Recomputed on each paint so outer-join changes show without a separate refresh.
       this.UpdateUnmatchedMarkers();
       System.Drawing.Pen pen = this.lightPen;
-      bool selected = this.IsSelected;
-      if (selected)
+      if (this.IsSelected)
       {
         pen = this.darkPen;
       }
@@ -672,8 +664,7 @@ internal class JoinLine : IMatchSelectable
     System.Drawing.Image image;
     if (this.markLeftHalf && this.markRightHalf)
     {
-      bool selected = this.IsSelected;
-      if (selected)
+      if (this.IsSelected)
       {
         image = JoinLine.joinImages.Images[ImageBothUnmatchedSelected];
       }
@@ -684,11 +675,9 @@ internal class JoinLine : IMatchSelectable
     }
     else
     {
-      bool leftHalf = this.markLeftHalf;
-      if (leftHalf)
+      if (this.markLeftHalf)
       {
-        bool selected2 = this.IsSelected;
-        if (selected2)
+        if (this.IsSelected)
         {
           image = JoinLine.joinImages.Images[ImageLeftUnmatchedSelected];
         }
@@ -699,11 +688,9 @@ internal class JoinLine : IMatchSelectable
       }
       else
       {
-        bool rightHalf = this.markRightHalf;
-        if (rightHalf)
+        if (this.markRightHalf)
         {
-          bool selected3 = this.IsSelected;
-          if (selected3)
+          if (this.IsSelected)
           {
             image = JoinLine.joinImages.Images[ImageRightUnmatchedSelected];
           }
@@ -714,8 +701,7 @@ internal class JoinLine : IMatchSelectable
         }
         else
         {
-          bool selected4 = this.IsSelected;
-          if (selected4)
+          if (this.IsSelected)
           {
             image = JoinLine.joinImages.Images[ImageSelected];
           }
