@@ -147,7 +147,7 @@ namespace JallaRel.DbTools.DbObjects
 				{
 					if (MiscUtils.IsEmpty(LocalTable.Charset))
 						LocalTable.Charset = LocalObject.ConnectionSupport.GetProperty(
-							"CharsetByCollation", (object)LocalTable.Collation) as string;
+							"CharsetByCollation", LocalTable.Collation) as string;
 					cbCharset.SelectedIndex = cbCharset.Items.IndexOf( LocalTable.Charset );
 					string[] aCollations= LocalObject.ConnectionSupport.GetProperty(
 						"Collations", LocalTable.Charset ) as string[];
@@ -702,8 +702,8 @@ namespace JallaRel.DbTools.DbObjects
 				return;
 			// The charset name is passed through ResolveCharsetName before it is stored.
 			// Collations are still looked up by the displayed text.
-			LocalTable.Charset = (string)LocalObject.ConnectionSupport.GetProperty( "ResolveCharsetName", (object)cbCharset.Text);
-			string[] aCollations= (string[])LocalObject.ConnectionSupport.GetProperty( "Collations", (object)cbCharset.Text );
+			LocalTable.Charset = (string)LocalObject.ConnectionSupport.GetProperty( "ResolveCharsetName", cbCharset.Text);
+			string[] aCollations= (string[])LocalObject.ConnectionSupport.GetProperty( "Collations", cbCharset.Text );
 			cbCollation.Items.Clear();
 			cbCollation.Items.AddRange( aCollations );
 			// Setting index 0 assumes the charset has at least one collation, and it also stores
@@ -716,7 +716,7 @@ namespace JallaRel.DbTools.DbObjects
 		{
 			if (Loading)
 				return;
-			LocalTable.Collation = LocalObject.ConnectionSupport.GetProperty( "ResolveCharsetName", (object)cbCollation.Text) as string;
+			LocalTable.Collation = LocalObject.ConnectionSupport.GetProperty( "ResolveCharsetName", cbCollation.Text) as string;
 			OnDbObjectChanged();
 		}
 

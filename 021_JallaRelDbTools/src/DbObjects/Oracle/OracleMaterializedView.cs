@@ -328,7 +328,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
       OracleMaterializedView m = obj as OracleMaterializedView;
 
-      if ((object)m == null)
+      if (m == null)
         return false;
 
       // Equality also needs matching Status, CompileState and StaleSince. The hash comes from the
@@ -670,7 +670,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
       string s;
 
       // Null options mean the schema-qualified name is used.
-      if ((object)options == null || (bool)options.GetValue("UseSchemaNamePrefix"))
+      if (options == null || (bool)options.GetValue("UseSchemaNamePrefix"))
         s = FullName;
       else
         s = OracleNameConverter.Instance.Validate(Name, Utils.ValidateOptions.NameOnly);

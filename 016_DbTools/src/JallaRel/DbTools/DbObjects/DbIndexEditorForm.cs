@@ -66,7 +66,7 @@ namespace JallaRel.DbTools.DbObjects
 			// only when it is a different object from the one being edited, so renaming an index
 			// to its own name passes.
 			DbIndex index = ((DbTable)((DbObject)LocalIndex).OwnerObject).Indexes[edIndexName.Text];
-			if (index != null && (object)index != (object)DbObject)
+			if (index != null && index != DbObject)
 			{
 				ServiceManager.Messages.ShowWarning(this, ErrorsRes.IndexAlreadyExists, edIndexName.Text);
 				edIndexName.Focus();

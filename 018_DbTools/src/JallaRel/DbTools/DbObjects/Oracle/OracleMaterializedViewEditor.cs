@@ -37,7 +37,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
       if(ServiceManager.IsServiceLoaded(typeof(IWindowService)))
       {
         ITextEditor textEditor = (ITextEditor)ServiceManager.TextEditors.CreateEditor("InplaceSqlEditor");
-        MiscUtils.SubstituteControl((object)textEditor, ref edQueryText, true);
+        MiscUtils.SubstituteControl(textEditor, ref edQueryText, true);
         textEditor.TextChanged += new EventHandler(edQueryText_TextChanged);
         textEditor.HelpKeyword = HelpKeyword;
       }

@@ -511,7 +511,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			}
 			// A new index-organized table needs a primary key. Materialized view editors are
 			// exempt from this rule.
-			if (LocalTable.IsNotCreated && LocalTable.IndexOrganized && ((object)LocalTable.PrimaryKey == null && this is OracleMaterializedViewEditor == false))
+			if (LocalTable.IsNotCreated && LocalTable.IndexOrganized && (LocalTable.PrimaryKey == null && this is OracleMaterializedViewEditor == false))
 			{
 				throw new DbToolsException(OracleSR.OracleTableEditor_NoPkForIOT);
 			}
