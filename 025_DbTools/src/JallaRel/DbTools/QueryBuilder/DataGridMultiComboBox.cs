@@ -613,13 +613,13 @@ namespace JallaRel.DbTools.QueryBuilder
 				// Centres the operator in the middle third when it fits; a negative value means
 				// the text is wider, so it stays left-aligned.
 				int middle = (w/3-(int)sf.Width)/2; 
-				Rectangle r1 = new Rectangle(w/3, 2, 2*w/3 - 2, Height+2);
+				Rectangle operatorBounds = new Rectangle(w/3, 2, 2*w/3 - 2, Height+2);
 				if (middle > 0)
 				{
-					r1.X = r1.X + middle;
+					operatorBounds.X = operatorBounds.X + middle;
 				}
 				g.DrawString(m_currentNode.Criterion.Relation, Font, b, 
-							 r1);
+							 operatorBounds);
 				g.DrawLine(m_pen, 2*w/3+8, 0, 2*w/3+8, Height);
 						
 			}
