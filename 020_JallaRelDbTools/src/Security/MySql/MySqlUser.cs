@@ -726,8 +726,8 @@ namespace JallaRel.DbTools.Security.MySql
 
         private void ReadObjectPrivileges(IDataReader reader, IAsyncOperation asyncOperation, string privilegeColumn, string group)
         {
-            var ordinal = reader.GetOrdinal("user");
-            var ordinal2 = reader.GetOrdinal("host");
+            var userOrdinal = reader.GetOrdinal("user");
+            var hostOrdinal = reader.GetOrdinal("host");
             // This is a do/while because the caller has already moved the reader onto the first
             // row.
             do
@@ -740,7 +740,7 @@ namespace JallaRel.DbTools.Security.MySql
                 var unicode = (bool)ConnectionSupport.GetProperty(ConfigRes.Unicode);
                 // Rows are sorted by user and host, so the first row for a different account ends
                 // this account's rows. If the first row already differs, nothing is read.
-                if (MySqlUserHelper.GetString(reader, ordinal, unicode) != this.Name || MySqlUserHelper.GetString(reader, ordinal2, unicode) != Host)
+                if (MySqlUserHelper.GetString(reader, userOrdinal, unicode) != this.Name || MySqlUserHelper.GetString(reader, hostOrdinal, unicode) != Host)
                 {
                     break;
                 }
@@ -821,8 +821,8 @@ namespace JallaRel.DbTools.Security.MySql
 
         private void CreateDatabasePrivileges(IDataReader reader, IList list, IAsyncOperation asyncOperation)
         {
-            var ordinal = reader.GetOrdinal("user");
-            var ordinal2 = reader.GetOrdinal("host");
+            var userOrdinal = reader.GetOrdinal("user");
+            var hostOrdinal = reader.GetOrdinal("host");
             do
             {
                 if (asyncOperation != null && asyncOperation.CancelRequested)
@@ -831,7 +831,7 @@ namespace JallaRel.DbTools.Security.MySql
                 }
 
                 var unicode = (bool)ConnectionSupport.GetProperty(ConfigRes.Unicode);
-                if (MySqlUserHelper.GetString(reader, ordinal, unicode) != this.Name || MySqlUserHelper.GetString(reader, ordinal2, unicode) != Host)
+                if (MySqlUserHelper.GetString(reader, userOrdinal, unicode) != this.Name || MySqlUserHelper.GetString(reader, hostOrdinal, unicode) != Host)
                 {
                     break;
                 }
