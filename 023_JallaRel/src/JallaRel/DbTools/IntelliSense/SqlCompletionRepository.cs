@@ -98,12 +98,12 @@ namespace JallaRel.DbTools.IntelliSense {
 		/// existing entry under the new moniker is overwritten.
 		/// </summary>
 		public void UpdateLocalProvider(string oldMoniker, string newMoniker) {
-			object obj = m_localProviders[oldMoniker];
-			if (obj == null) {
+			object provider = m_localProviders[oldMoniker];
+			if (provider == null) {
 				return;
 			}
 			m_localProviders.Remove(oldMoniker);
-			m_localProviders[newMoniker] = obj;
+			m_localProviders[newMoniker] = provider;
 		}
 
 		public ICodeCompletionCollection GetCodeCompletions(string fullName, long allowedTypes, bool localOnly) {
@@ -111,7 +111,7 @@ namespace JallaRel.DbTools.IntelliSense {
 			ICodeCompletionCollection collections;
 			// The caller's localOnly is kept for GetSchemas, while the local copy is forced on
 			// when there is no connection, so ConnectedProvider is never dereferenced while null.
-			bool flag = localOnly;
+			bool callerLocalOnly = localOnly;
 			if (ConnectedProvider == null) {
 				localOnly = true;
 			}
@@ -119,13 +119,13 @@ namespace JallaRel.DbTools.IntelliSense {
 			// so the later passes do not list schemas again.
 			if (((allowedTypes & 0x4000L) == 0x4000L) && (fullName == string.Empty)) {
 				foreach (IDbCompletionProvider provider in m_localProviders.Values) {
-					collections = provider.GetSchemas(flag);
+					collections = provider.GetSchemas(callerLocalOnly);
 					if (collections != null) {
 						members.Merge(collections as DbListMemberCollection, 0x4000L);
 					}
 				}
 				if (!localOnly) {
-					collections = ConnectedProvider.GetSchemas(flag);
+					collections = ConnectedProvider.GetSchemas(callerLocalOnly);
 					if (collections != null) {
 						members.Merge(collections as DbListMemberCollection, 0x4000L);
 					}
@@ -313,8 +313,8 @@ namespace JallaRel.DbTools.IntelliSense {
 			}
 			// The node's database is pushed to every provider just for this fill; the finally
 			// block clears it again even if a provider throws.
-			bool flag = (node.NodeType != 1) && (node as SqlSyntaxNode).CurrentDatabase != null;
-			if (flag) {
+			bool setsLocalDatabase = (node.NodeType != 1) && (node as SqlSyntaxNode).CurrentDatabase != null;
+			if (setsLocalDatabase) {
 				LocalDatabase = (node as SqlSyntaxNode).CurrentDatabase;
 			}
 			ServiceManager.Wait.Start();
@@ -346,14 +346,14 @@ namespace JallaRel.DbTools.IntelliSense {
 				// adjusted name and the flags the context returned.
 				ICodeCompletionCollection completions = GetCodeCompletions(name, flags, false);
 				if ((completions != null) && (completions.Count > 0)) {
-					foreach (ICodeCompletion completion2 in completions) {
-						members.Add(completion2);
+					foreach (ICodeCompletion completion in completions) {
+						members.Add(completion);
 					}
 				}
 				completions = DoGetProcedureCompletions(node as SqlSyntaxNode, flags, name);
 				if ((completions != null) && (completions.Count > 0)) {
-					foreach (ICodeCompletion completion3 in completions) {
-						members.Add(completion3);
+					foreach (ICodeCompletion completion in completions) {
+						members.Add(completion);
 					}
 				}
 				// Sort and images are only applied to a non-empty list.
@@ -364,7 +364,7 @@ namespace JallaRel.DbTools.IntelliSense {
 				(members as ICodeCompletionProvider).Images = CompletionHelper.ImageList;
 			}
 			finally {
-				if (flag) {
+				if (setsLocalDatabase) {
 					LocalDatabase = null;
 				}
 				ServiceManager.Wait.Stop();
@@ -472,8 +472,8 @@ namespace JallaRel.DbTools.IntelliSense {
 		/// </summary>
 		private ParamInfo DoGetMethodMembers(ParamInfo[] methods, SqlSyntaxNode node) {
 			DbListMemberCollection members = new DbListMemberCollection(false, false);
-			bool flag = node.CurrentDatabase != null;
-			if (flag) {
+			bool setsLocalDatabase = node.CurrentDatabase != null;
+			if (setsLocalDatabase) {
 				LocalDatabase = node.CurrentDatabase;
 			}
 			DbListMemberCollection columns = new DbListMemberCollection(false, false);
@@ -518,7 +518,7 @@ namespace JallaRel.DbTools.IntelliSense {
 				}
 			}
 			finally {
-				if (flag) {
+				if (setsLocalDatabase) {
 					LocalDatabase = null;
 				}
 				ServiceManager.Wait.Stop();
