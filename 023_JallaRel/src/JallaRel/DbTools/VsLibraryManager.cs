@@ -65,8 +65,8 @@ namespace JallaRel.DbTools
 		{
 			if (nLibIndex == 0)
 			{
-				IntPtr ptr = Marshal.StringToBSTR(this.library.Name);
-				Marshal.WriteIntPtr(pszName, ptr);
+				IntPtr bstrName = Marshal.StringToBSTR(this.library.Name);
+				Marshal.WriteIntPtr(pszName, bstrName);
 				return VSConstants.S_OK;
 			}
 			return VSConstants.E_INVALIDARG;

@@ -108,16 +108,16 @@ namespace JallaRel.DbTools.MySql
 			{
 				stb.Append(";\nSELECT ");
 
-				int num = 0;
+				int outputCount = 0;
 				foreach (IDbDataParameter parameter in command.Parameters)
 				{
 					if (parameter.Direction != ParameterDirection.Input)
 					{
-						if (num > 0)
+						if (outputCount > 0)
 							stb.Append(", ");
 						stb.Append('@');
 						stb.Append(parameter.ParameterName);
-						num++;
+						outputCount++;
 					}
 				}
 			}

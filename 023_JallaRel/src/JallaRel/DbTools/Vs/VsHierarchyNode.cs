@@ -747,9 +747,9 @@ namespace JallaRel.DbTools.Vs
         {
             if (item != null)
             {
-                IntPtr ptr = Marshal.GetIUnknownForObject(item);
-                Marshal.Release(ptr);
-                return unchecked((uint)ptr.ToInt64());
+                IntPtr unknown = Marshal.GetIUnknownForObject(item);
+                Marshal.Release(unknown);
+                return unchecked((uint)unknown.ToInt64());
             }
 
             if (ItemId != VsConst.VSITEMID_ROOT)
