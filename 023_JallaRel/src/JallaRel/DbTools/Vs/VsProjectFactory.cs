@@ -120,7 +120,7 @@ namespace JallaRel.DbTools.Vs
 					return 0;
 				}
 				// Failure HRESULT returned when no project was built and the user did not cancel.
-				return unchecked((int)0x8004000C);
+				return Microsoft.VisualStudio.VSConstants.OLE_E_PROMPTSAVECANCELLED;
 			}
 			ppvProject = Marshal.GetIUnknownForObject(project);
 			IntPtr ppvProj;
@@ -130,7 +130,7 @@ namespace JallaRel.DbTools.Vs
 			Marshal.Release(ppvProject);
 			ppvProject = ppvProj;
 			if (ppvProject == IntPtr.Zero)
-				return unchecked((int)0x80004005);
+				return Microsoft.VisualStudio.VSConstants.E_FAIL;
 
 			return 0;
 		}
