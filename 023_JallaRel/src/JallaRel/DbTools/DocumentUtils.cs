@@ -84,13 +84,13 @@ namespace JallaRel.DbTools
 			if (project != null) {
 				INode existedNode = null;
 				do {
-					if (((object)existedNode != null)) {
+					if (existedNode != null) {
 						++i;
 						fileName = prefix + i.ToString() + extension;
 					}
 					existedNode = project.GetFileByMoniker(fileName, true);
 				}
-				while (((object)existedNode != null));
+				while (existedNode != null);
 			}
 			return fileName;
 		}

@@ -99,7 +99,7 @@ namespace JallaRel.DbTools
         return;
       IDbConnection c = null;
       Type type = connection.GetType();
-      AdoNetProviderSupport cSupport = (AdoNetProviderSupport)(object)dataConnectionSupport.Factory.CreateObject("DirectSupport");
+      AdoNetProviderSupport cSupport = (AdoNetProviderSupport)dataConnectionSupport.Factory.CreateObject("DirectSupport");
       // Connections from the provider's own namespace are matched by login equivalence, and other
       // connections by exact connection-string equality.
       bool isJallaRelProvider = type.FullName.IndexOf(cSupport.NamespascePrefix) == 0;

@@ -105,7 +105,7 @@ namespace JallaRel.DbTools.Projects
         {
             foreach (IDataConnection connection in ServiceManager.Connections)
             {
-                if ((object)connection == NodeObject)
+                if (connection == NodeObject)
                 {
                     ServiceManager.Explorer.HierarchyWindow.SelectNode((INode)connection, true);
                     ServiceManager.Explorer.Window.Activate();

@@ -226,11 +226,11 @@ namespace JallaRel.DbTools.Debugging.MySql
                      ((IDbCommand)tableWrapper.SelectCommand).CommandType = CommandType.StoredProcedure;
                   }
                   else 
-                     tableWrapper.SelectCommand = ((IDbDataTableWrapper)(object)tables.Tables[0]).SelectCommand;
+                     tableWrapper.SelectCommand = ((IDbDataTableWrapper)tables.Tables[0]).SelectCommand;
                                  
                   tableWrapper.Open(dataReader);
                   tableWrapper.Fill();
-                  tables.Tables.Add((DataTable)(object)tableWrapper);
+                  tables.Tables.Add((DataTable)tableWrapper);
                }
             }
          }

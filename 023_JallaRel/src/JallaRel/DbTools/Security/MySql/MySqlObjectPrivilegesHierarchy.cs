@@ -20,7 +20,7 @@ namespace JallaRel.DbTools.Security.MySql
 			IList result = null;
 			IContainerObject container = nodeObject as IContainerObject;
 
-			result = ((DbObjectManager)(object)connectionSupport.DbObjectManager).CreateChildren(
+			result = ((DbObjectManager)connectionSupport.DbObjectManager).CreateChildren(
 						command, container, force, SchemaType, asyncOperation);
 
 			// Remove unwanted nodes
