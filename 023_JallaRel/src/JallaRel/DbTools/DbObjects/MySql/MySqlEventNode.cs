@@ -38,33 +38,33 @@ namespace JallaRel.DbTools.DbObjects.MySql
 
     private void ModifyStateClick(object sender, EventArgs e)
     {
-      string state;
-      MySqlEvent dbJob = MySqlEvent;
-      string evName = dbJob.FullName;
+      string statement;
+      MySqlEvent dbEvent = MySqlEvent;
+      string eventName = dbEvent.FullName;
       // The state is read once; the same flag picks the statement and is then flipped.
-      if (dbJob.Enabled)
+      if (dbEvent.Enabled)
       {
-        state = "ALTER EVENT {0} DISABLE";
+        statement = "ALTER EVENT {0} DISABLE";
       }
       else
       {
-        state = "ALTER EVENT {0} ENABLE";
+        statement = "ALTER EVENT {0} ENABLE";
       }
 
       ServiceManager.Wait.Start();
       try
       {
         // The event name is inserted into the statement as is.
-        state = string.Format(state, evName);
-        MiscUtils.AddSqlToOutput(null, state, true);
-        dbJob.ConnectionSupport.ExecuteNonQuery(state);
+        statement = string.Format(statement, eventName);
+        MiscUtils.AddSqlToOutput(null, statement, true);
+        dbEvent.ConnectionSupport.ExecuteNonQuery(statement);
 
         // The local flag is flipped only after the statement succeeds, so a failure leaves node
         // and server in step.
-        dbJob.Enabled = !dbJob.Enabled;
+        dbEvent.Enabled = !dbEvent.Enabled;
         ParentHierarchy.UpdateNodeStatus(this);
         ServiceManager.Output.OutputString("General",
-          string.Format(MySqlSR.EventAltered, evName),
+          string.Format(MySqlSR.EventAltered, eventName),
           (ServiceManager.Output.ActivePane != "SQL Log"));
       }
       catch (Exception ex)
