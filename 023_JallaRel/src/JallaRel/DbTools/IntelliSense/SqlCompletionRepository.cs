@@ -117,20 +117,20 @@ namespace JallaRel.DbTools.IntelliSense {
 			}
 			// Schema lists (0x4000) are only gathered for an empty name; the bit is then cleared
 			// so the later passes do not list schemas again.
-			if (((allowedTypes & 0x4000L) == 0x4000L) && (fullName == string.Empty)) {
+			if (((allowedTypes & CompletionType.Schema) == CompletionType.Schema) && (fullName == string.Empty)) {
 				foreach (IDbCompletionProvider provider in m_localProviders.Values) {
 					collections = provider.GetSchemas(callerLocalOnly);
 					if (collections != null) {
-						members.Merge(collections as DbListMemberCollection, 0x4000L);
+						members.Merge(collections as DbListMemberCollection, CompletionType.Schema);
 					}
 				}
 				if (!localOnly) {
 					collections = ConnectedProvider.GetSchemas(callerLocalOnly);
 					if (collections != null) {
-						members.Merge(collections as DbListMemberCollection, 0x4000L);
+						members.Merge(collections as DbListMemberCollection, CompletionType.Schema);
 					}
 				}
-				allowedTypes &= ~0x4000L;
+				allowedTypes &= ~CompletionType.Schema;
 			}
 			// Order matters: built-in keywords first, then document-local items, then connection
 			// items; Sortable is taken from the first source that yields anything.
@@ -215,7 +215,7 @@ namespace JallaRel.DbTools.IntelliSense {
 			foreach (CompletionProvider provider in m_localProviders.Values) {
 				ICodeCompletionCollection coll = provider.Search(patterns, allowedTypes, fullSearch);
 				if (coll != null) {
-					ret.Merge(coll as DbListMemberCollection, 0x4000L);
+					ret.Merge(coll as DbListMemberCollection, CompletionType.Schema);
 				}
 			}
 			return ret;
@@ -335,7 +335,7 @@ namespace JallaRel.DbTools.IntelliSense {
 					names.Add("");
 					for (int i = 0; i < members.Count; ++i) {
 						CodeCompletion completion = members[i] as CodeCompletion;
-						if ((completion != null) && (completion.Type == 0x40)) {
+						if ((completion != null) && (completion.Type == CompletionType.Keyword)) {
 							names[0] = completion.Name;
 							object templ = m_templateManager.FindTemplateByShortcut(m_providerId, names, out index);
 							completion.AssignTemplate(templ);
@@ -428,14 +428,14 @@ namespace JallaRel.DbTools.IntelliSense {
 			if ((CompletionProvider.NameConverter != null) && (CompletionProvider.NameConverter.Split(name, false).Length > 1)) {
 				return null;
 			}
-			ICodeCompletionCollection completions = DoGetAdditionalCompletions(node, 0xC00L);
+			ICodeCompletionCollection completions = DoGetAdditionalCompletions(node, CompletionType.ParameterOwners);
 			if ((completions == null) || (completions.Count == 0)) {
 				return null;
 			}
 			DbListMemberCollection result = new DbListMemberCollection();
 			foreach (CodeCompletion completion in completions) {
 				if (string.Compare(completion.Name, name, true) == 0) {
-					DbListMemberCollection cols = completion.GetMembers(8L) as DbListMemberCollection;
+					DbListMemberCollection cols = completion.GetMembers(CompletionType.Parameter) as DbListMemberCollection;
 					if (cols != null) {
 						result.AddRange(cols);
 					}
@@ -477,7 +477,7 @@ namespace JallaRel.DbTools.IntelliSense {
 				LocalDatabase = node.CurrentDatabase;
 			}
 			DbListMemberCollection columns = new DbListMemberCollection(false, false);
-			node.GetCodeCompletions(columns, 0xC00L);
+			node.GetCodeCompletions(columns, CompletionType.ParameterOwners);
 			if (columns.Count == 0) {
 				columns = null;
 			}
@@ -491,7 +491,7 @@ namespace JallaRel.DbTools.IntelliSense {
 							}
 						}
 					}
-					ICodeCompletionCollection coll = DoGetProcedureCompletions(node, 8L, info.Method);
+					ICodeCompletionCollection coll = DoGetProcedureCompletions(node, CompletionType.Parameter, info.Method);
 					if (coll != null) {
 						members.AddRange(coll);
 					}
@@ -531,10 +531,10 @@ namespace JallaRel.DbTools.IntelliSense {
 			// the procedure being edited; 0xC00000 marks a procedure-like object.
 			while ((node.Parent != null) && !SqlNodeType.Equals(node.Parent.NodeType, new int[] { 1 }))
 				node = node.Parent as SqlSyntaxNode;
-			if ((node.Completion == null) || ((node.Completion.Type & 0xC00000L) == 0)) {
+			if ((node.Completion == null) || ((node.Completion.Type & CompletionType.Bodies) == 0)) {
 				return null;
 			}
-			if (flags == 8L) {
+			if (flags == CompletionType.Parameter) {
 				return DoGetColumnCompletions(node, name);
 			}
 			if (name == string.Empty) {
@@ -584,7 +584,7 @@ namespace JallaRel.DbTools.IntelliSense {
 			CodeCompletion owner = prov.CurrentOwner as CodeCompletion;
 			// An owner of type 0x8000 is an alias not yet resolved; it is resolved first, then the
 			// parameter lookup is retried.
-			if ((owner == null) || (owner.Type != 0x8000L)) {
+			if ((owner == null) || (owner.Type != CompletionType.Synonym)) {
 				return null;
 			}
 			DoGetCodeCompletions(prov, owner.FullName, 0L, this.ConnectedProvider == null);
@@ -600,7 +600,7 @@ namespace JallaRel.DbTools.IntelliSense {
 				return members;
 			}
 			CodeCompletion comp = prov.CurrentOwner as CodeCompletion;
-			if (((comp != null) && (comp.Type == 0x8000L)) && (comp.RealCompletionName != null)) {
+			if (((comp != null) && (comp.Type == CompletionType.Synonym)) && (comp.RealCompletionName != null)) {
 				// The lookup is recursive through aliases, and the counter caps it at 10
 				// resolutions per request to stop cycles between aliases. Callers reset it.
 				if (num_undefinedResolves++ < 10) {
@@ -619,7 +619,7 @@ namespace JallaRel.DbTools.IntelliSense {
 						if ((members = DoGetCodeCompletions(prov2, name, allowedTypes, localOnly)) != null) {
 							// If the resolving provider's owner is itself still an alias, the
 							// pushed owner is used instead.
-							if ((prov2.CurrentOwner != null) && (prov2.CurrentOwner.Type != 0x8000L)) {
+							if ((prov2.CurrentOwner != null) && (prov2.CurrentOwner.Type != CompletionType.Synonym)) {
 								lastOwner = prov2.CurrentOwner as CodeCompletion;
 							}
 							else {
