@@ -202,7 +202,7 @@ namespace JallaRel.DbTools.IntelliSense
 			{
 				string[] originalNameParts = nameConverter.Split(fullName, false);
 
-				ICodeCompletionCollection dbList = this.Find(originalNameParts, 8L);
+				ICodeCompletionCollection dbList = this.Find(originalNameParts, CompletionType.Parameter);
 
 				return dbList;
 			}
@@ -314,7 +314,7 @@ namespace JallaRel.DbTools.IntelliSense
 
 			lock(this.objectsSet.SyncRoot)
 			{
-				validType = 1L;
+				validType = CompletionType.Root;
 				DbListMemberCollection items = null, localItems = null;
 
 				foreach (string currentName in nameParts)
@@ -390,12 +390,12 @@ namespace JallaRel.DbTools.IntelliSense
 		private DbListMemberCollection GetSearchCollection(string pattern, CodeCompletion parent, long actualCompletionType, long allowedTypes, bool lookIn)
 		{
 			// Without a rule every type is allowed.
-			long rule = 281474976710655L;
+			long rule = CompletionType.All;
 
 			if (actualCompletionType != CompletionType.Any)
 			{
-				if (Rules.Contains((long)actualCompletionType))
-					rule = (long)Rules[(long)actualCompletionType];
+				if (Rules.Contains(actualCompletionType))
+					rule = (long)Rules[actualCompletionType];
 			}
 
 			DbListMemberCollection collection = new DbListMemberCollection();
@@ -488,14 +488,14 @@ namespace JallaRel.DbTools.IntelliSense
 				return GetRootDatabases(types, false);
 
 			int i = 0;
-			long available = 1L;
+			long available = CompletionType.Root;
 			DbListMemberCollection previous = null;
 
 			lock(objectsSet.SyncRoot)
 			{
 				foreach (string name in fullName)
 				{
-					this.currentOwner = SearchCompletion(this.currentOwner, 2097150L, name, ref previous, ref available);
+					this.currentOwner = SearchCompletion(this.currentOwner, CompletionType.Completion, name, ref previous, ref available);
 
 					// Resolution stops with null as soon as a part is not definite.
 					if (!IsDefiniteObject(fullName, ++i))
@@ -506,9 +506,9 @@ namespace JallaRel.DbTools.IntelliSense
 
 				// Parameter info (8) applies only to procedures and functions; column completion
 				// applies only to tables, views and similar.
-				if (types == 8L && (this.currentOwner.Type & 3072L) == 0)
+				if (types == CompletionType.Parameter && (this.currentOwner.Type & CompletionType.ParameterOwners) == 0)
 					return members;
-				if (types == CompletionType.Column && (this.currentOwner.Type & 896L) == 0)
+				if (types == CompletionType.Column && (this.currentOwner.Type & CompletionType.TableMembers) == 0)
 					return members;
 
 				if (previous != null && previous.GetSubItems != null)
@@ -520,7 +520,7 @@ namespace JallaRel.DbTools.IntelliSense
 				if (members == null)
 					members = new DbListMemberCollection(false, false);
 
-				if ((available & 896L) != 0)
+				if ((available & CompletionType.TableMembers) != 0)
 				{
 					DbListMemberCollection selected = new DbListMemberCollection();
 					selected.AddRange(members);
@@ -537,7 +537,7 @@ namespace JallaRel.DbTools.IntelliSense
 
 					// Parameter info is taken from the owner's own members when they differ from
 					// the typed lookup.
-					if (!Object.ReferenceEquals(this.currentOwner.Members, members) && types == 8L)
+					if (!Object.ReferenceEquals(this.currentOwner.Members, members) && types == CompletionType.Parameter)
 					{
 						DbListMemberCollection collection = this.currentOwner.Members as DbListMemberCollection;
 						if (collection != null)
@@ -627,9 +627,9 @@ namespace JallaRel.DbTools.IntelliSense
 
 		private void GetMembers(DbListMemberCollection members, CodeCompletion parent, long types)
 		{
-			foreach (long type in CompletionType.Iterator(types, 2097150L))
+			foreach (long type in CompletionType.Iterator(types, CompletionType.Completion))
 			{
-				if (type == 8L || !CompletionType.IsValidType(type))
+				if (type == CompletionType.Parameter || !CompletionType.IsValidType(type))
 					continue;
 
 				DbListMemberCollection items = objectsSet[type] as DbListMemberCollection;
