@@ -586,12 +586,12 @@ namespace JallaRel.DbTools.Wizards.ProjectWizard
 			objectType = FileUtils.ValidateDocumentName(objectType.Replace(" ", 
 				String.Empty));
 			
-            string str = userName + objectName +
+            string fileName = userName + objectName +
                 "." + objectType;
 
 			// The name is lowercased, so objects differing only in case would map to the same
 			// file; the loop below keeps them apart.
-			string filePath = Path.Combine(path, str.ToLower());			
+			string filePath = Path.Combine(path, fileName.ToLower());			
 				
 				
 			string file = filePath;
