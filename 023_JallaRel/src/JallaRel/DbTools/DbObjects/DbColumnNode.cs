@@ -111,7 +111,7 @@ namespace JallaRel.DbTools.DbObjects
             String menuText = Editable ? SR.DbColumn_EditColumn : SR.DbColumn_ViewColumn;
             ContextMenuItem editItem = new ContextMenuItem(menuText, new EventHandler(EditColumnClick));
             // Virtual columns keep the edit item visible but disabled.
-            editItem.Enabled = DbColumn.IsVirtual ? false : true;
+            editItem.Enabled = !DbColumn.IsVirtual;
             menuItems.Add(editItem);
         }
 
