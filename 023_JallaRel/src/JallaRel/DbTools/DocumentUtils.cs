@@ -161,8 +161,8 @@ namespace JallaRel.DbTools
 
 		private static ISqlDocument RetrieveData(IDbObject dbObject, INode node, string docName, string whereCondition, int pageOffset, bool forceRefresh)
 		{
-			string s = String.Empty;
-			return RetrieveData(dbObject, node, docName, whereCondition, pageOffset, forceRefresh, ref s, false);
+			string errorMessage = String.Empty;
+			return RetrieveData(dbObject, node, docName, whereCondition, pageOffset, forceRefresh, ref errorMessage, false);
 		}
 
 		public static ISqlDocument RetrieveData(IDbObject dbObject, INode node, string docName, string whereCondition,
