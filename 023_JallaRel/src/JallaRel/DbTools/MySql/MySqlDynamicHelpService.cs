@@ -505,12 +505,12 @@ namespace JallaRel.DbTools.MySql
 					ids.Append(',');
 				}
 				
-				string s = ids.ToString();
+				string idList = ids.ToString();
 				// The trailing comma is dropped. Every relation gets at least one id when it is
 				// built, so the string is never empty here.
-				string trimmedS = s.Remove(s.Length - 1, 1);
+				string trimmedIdList = idList.Remove(idList.Length - 1, 1);
 				
-				w.WriteAttributeString("Value", trimmedS);
+				w.WriteAttributeString("Value", trimmedIdList);
 				w.WriteEndElement();
 			}
 
