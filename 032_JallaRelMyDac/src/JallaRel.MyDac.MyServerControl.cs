@@ -188,47 +188,47 @@ public class TMyServerControl : TCustomMyDataSet
 
     public void CheckTable([DefaultParameterValue(TMyCheckTypes.ctMedium)] TMyCheckTypes CheckTypes)
     {
-        string text = "";
+        string options = "";
         if ((CheckTypes & TMyCheckTypes.ctQuick) != 0)
         {
-            text = "QUICK ";
+            options = "QUICK ";
         }
         if ((CheckTypes & TMyCheckTypes.ctFast) != 0)
         {
-            text += "FAST ";
+            options += "FAST ";
         }
         if ((CheckTypes & TMyCheckTypes.ctMedium) != 0)
         {
-            text += "MEDIUM ";
+            options += "MEDIUM ";
         }
         if ((CheckTypes & TMyCheckTypes.ctExtended) != 0)
         {
-            text += "EXTENDED ";
+            options += "EXTENDED ";
         }
         if ((CheckTypes & TMyCheckTypes.ctChanged) != 0)
         {
-            text += "CHANGED ";
+            options += "CHANGED ";
         }
-        base.SQL.Text = "CHECK TABLE " + GetTableNamesStr() + " " + text;
+        base.SQL.Text = "CHECK TABLE " + GetTableNamesStr() + " " + options;
         Execute();
     }
 
     public void RepairTable([DefaultParameterValue(default(TMyRepairTypes))] TMyRepairTypes RepairTypes)
     {
-        string text = "";
+        string options = "";
         if ((RepairTypes & TMyRepairTypes.rtQuick) != 0)
         {
-            text = "QUICK ";
+            options = "QUICK ";
         }
         if ((RepairTypes & TMyRepairTypes.rtExtended) != 0)
         {
-            text += "EXTENDED ";
+            options += "EXTENDED ";
         }
         if ((RepairTypes & TMyRepairTypes.rtUseFrm) != 0)
         {
-            text += "USE_FRM ";
+            options += "USE_FRM ";
         }
-        base.SQL.Text = "REPAIR TABLE " + GetTableNamesStr() + " " + text;
+        base.SQL.Text = "REPAIR TABLE " + GetTableNamesStr() + " " + options;
         Execute();
     }
 
