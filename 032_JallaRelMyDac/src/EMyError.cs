@@ -58,8 +58,7 @@ namespace JallaRel.MyDac
     {
       get
       {
-        int num = FLineNumber;
-        return num;
+        return FLineNumber;
       }
 
     }

@@ -155,22 +155,22 @@ namespace JallaRel.MyDac
         if (net.Length > net.Position)
           Session.extraInfo = net.ReadFieldLength();
 
-        TMySqlResultSet result4;
+        TMySqlResultSet fieldsResult;
 
         // Column description packets carry 7 fields under protocol 4.1 and 5 fields otherwise.
         if (Session.protocol41)
-          result4 = new TMySqlResultSet(Session, null, 7, null);
+          fieldsResult = new TMySqlResultSet(Session, null, 7, null);
         else
-          result4 = new TMySqlResultSet(Session, null, 5, null);
+          fieldsResult = new TMySqlResultSet(Session, null, 5, null);
         try
         {
-          result4.ReadRows(false);
-          ffields = result4.ReadFieldsInfo(ffieldCount);
+          fieldsResult.ReadRows(false);
+          ffields = fieldsResult.ReadFieldsInfo(ffieldCount);
           Result = new TMySqlResultSet(Session, ffields, ffieldCount, null);
         }
         finally
         {
-          result4.Free();
+          fieldsResult.Free();
         }
       }
       fstate = TPrepStmtState.psPrepare;
