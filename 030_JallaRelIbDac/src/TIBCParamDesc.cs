@@ -427,10 +427,10 @@ public partial class TIBCParamDesc : TParamDesc
 			}
 			if (FLen > 0)
 			{
-				IntPtr intPtr = Marshal.StringToHGlobalAnsi(Value.Substring(0, FLen));
-				FLen = MemUtils.StrLen(intPtr);
-				MemUtils.CopyBuffer(intPtr, FValue, (uint)FLen);
-				Marshal.FreeHGlobal(intPtr);
+				IntPtr ansiValue = Marshal.StringToHGlobalAnsi(Value.Substring(0, FLen));
+				FLen = MemUtils.StrLen(ansiValue);
+				MemUtils.CopyBuffer(ansiValue, FValue, (uint)FLen);
+				Marshal.FreeHGlobal(ansiValue);
 				// The terminator is written at offset FLen (bytes), inside the extra bytes AllocBuffer
 				// reserves for type 1.
 				Marshal.WriteByte(FValue, FLen, 0);
@@ -501,16 +501,16 @@ public partial class TIBCParamDesc : TParamDesc
 			{
 				FLen = (int)((uint)FSize >> 1);
 			}
-			nint num = Marshal.StringToHGlobalUni(Value);
+			nint wideValue = Marshal.StringToHGlobalUni(Value);
 			if (FConvertEOL)
 			{
-				MemData.RemoveCRUnicode(num, FValue, FLen, (Value?.Length).GetValueOrDefault());
+				MemData.RemoveCRUnicode(wideValue, FValue, FLen, (Value?.Length).GetValueOrDefault());
 			}
 			else
 			{
-				MemUtils.CopyBuffer(num, FValue, (uint)(FLen << 1));
+				MemUtils.CopyBuffer(wideValue, FValue, (uint)(FLen << 1));
 			}
-			Marshal.FreeHGlobal(num);
+			Marshal.FreeHGlobal(wideValue);
 			// The 2-byte terminator goes right after the copied characters, within the 4 extra
 			// bytes reserved for type 25.
 			Marshal.WriteInt16(FValue, FLen << 1, 0);
@@ -669,9 +669,9 @@ public partial class TIBCParamDesc : TParamDesc
 		TBcd result;
 		if (!GetNull() && FDataType == 28)
 		{
-			byte[] array = new byte[34];
-			Marshal.Copy(FValue, array, 0, 34);
-			result = TBcd.FromBytes(array);
+			byte[] bcdBytes = new byte[34];
+			Marshal.Copy(FValue, bcdBytes, 0, 34);
+			result = TBcd.FromBytes(bcdBytes);
 		}
 		else
 		{
@@ -683,8 +683,8 @@ public partial class TIBCParamDesc : TParamDesc
 	public void SetAsFmtBCD(TBcd Value)
 	{
 		SetDataType(28);
-		byte[] array = TBcd.ToBytes(Value);
-		Marshal.Copy(array, 0, FValue, array?.Length ?? 0);
+		byte[] bcdBytes = TBcd.ToBytes(Value);
+		Marshal.Copy(bcdBytes, 0, FValue, bcdBytes?.Length ?? 0);
 		SetNull(Value: false);
 	}
 
