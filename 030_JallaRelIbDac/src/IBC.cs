@@ -706,31 +706,31 @@ namespace JallaRel.IbDac
     {
       int i;
       int j;
-      StringBuilder localStringBuilder;
+      StringBuilder hexText;
       var Result = "";
       if (!base.IsNull) {
         // One byte more than Size is allocated for the GetData copy; the buffer is freed in the
         // finally block even if GetData throws.
-        IntPtr localIntPtr = Marshal.AllocHGlobal(base.Size + 1);
-        localStringBuilder = new StringBuilder(base.Size << 1);
+        IntPtr keyBuffer = Marshal.AllocHGlobal(base.Size + 1);
+        hexText = new StringBuilder(base.Size << 1);
         try	{
-          base.GetData(localIntPtr, true);
-          IntPtr ptr = localIntPtr;
+          base.GetData(keyBuffer, true);
+          IntPtr groupPtr = keyBuffer;
           // Integer division drops any trailing bytes when Size is not a multiple of four, so a
           // 10-byte key shows only 16 digits.
           j = base.Size / 4;
           for (i = 1; i <= j; i++) {
-            localStringBuilder.Append(
-              Borland.Vcl.Units.SysUtils.IntToHex(Marshal.ReadInt32(ptr), 8));
+            hexText.Append(
+              Borland.Vcl.Units.SysUtils.IntToHex(Marshal.ReadInt32(groupPtr), 8));
             // Advances the pointer using 64-bit arithmetic, so addresses above 32 bits are kept
             // whole.
-            ptr = new IntPtr(ptr.ToInt64() + 4);
+            groupPtr = new IntPtr(groupPtr.ToInt64() + 4);
           }
-          Result = localStringBuilder.ToString();
+          Result = hexText.ToString();
         }
         finally {
-          Marshal.FreeHGlobal(localIntPtr);
-          TObjectHelper.Free(localStringBuilder);
+          Marshal.FreeHGlobal(keyBuffer);
+          TObjectHelper.Free(hexText);
         }
       }
       return Result;
