@@ -79,9 +79,7 @@ namespace JallaRel.MyDac
 		/// </summary>
 		protected internal bool GetDebug()
 		{
-			var tmp_result__ = false;
-			tmp_result__ = this.FQuery.Debug;
-			return tmp_result__;
+			return this.FQuery.Debug;
 		}
 		
 		protected internal void SetDebug(bool Value)
@@ -95,9 +93,7 @@ namespace JallaRel.MyDac
 		/// </summary>
 		protected internal string GetTableNames()
 		{
-			var tmp_result__ = "";
-			tmp_result__ = JallaRel.MyDac.Units.MyAccess.TableNamesFromList(this.FTables);
-			return tmp_result__;
+			return JallaRel.MyDac.Units.MyAccess.TableNamesFromList(this.FTables);
 		}
 		
 		protected internal void SetTableNames(string Value)
@@ -279,9 +275,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				TCustomMyConnection tmp_result__ = null;
-				tmp_result__ = this.FConnection;
-				return tmp_result__;
+				return this.FConnection;
 			}
 			
 			set
@@ -297,9 +291,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				var tmp_result__ = false;
-				tmp_result__ = this.GetDebug();
-				return tmp_result__;
+				return this.GetDebug();
 			}
 			
 			set
@@ -314,9 +306,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				var tmp_result__ = "";
-				tmp_result__ = this.GetTableNames();
-				return tmp_result__;
+				return this.GetTableNames();
 			}
 			
 			set
@@ -332,9 +322,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				var tmp_result__ = default(JallaRel.MyDac.TMyBackupMode);
-				tmp_result__ = this.FMode;
-				return tmp_result__;
+				return this.FMode;
 			}
 			
 			set
@@ -349,9 +337,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				var tmp_result__ = "";
-				tmp_result__ = this.FFields;
-				return tmp_result__;
+				return this.FFields;
 			}
 			
 			set
@@ -366,9 +352,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				var tmp_result__ = "";
-				tmp_result__ = this.FPath;
-				return tmp_result__;
+				return this.FPath;
 			}
 			
 			set
@@ -384,9 +368,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				var tmp_result__ = default(JallaRel.MyDac.TMyBackupPriority);
-				tmp_result__ = this.FBackupPriority;
-				return tmp_result__;
+				return this.FBackupPriority;
 			}
 			
 			set
@@ -402,9 +384,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				var tmp_result__ = false;
-				tmp_result__ = this.FLocal;
-				return tmp_result__;
+				return this.FLocal;
 			}
 			
 			set
@@ -420,9 +400,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				var tmp_result__ = default(JallaRel.MyDac.TMyRestoreDuplicates);
-				tmp_result__ = this.FDuplicates;
-				return tmp_result__;
+				return this.FDuplicates;
 			}
 			
 			set
@@ -438,9 +416,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				var tmp_result__ = 0;
-				tmp_result__ = this.FIgnoreLines;
-				return tmp_result__;
+				return this.FIgnoreLines;
 			}
 			
 			set
@@ -455,9 +431,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				var tmp_result__ = "";
-				tmp_result__ = this.FFieldsTerminatedBy;
-				return tmp_result__;
+				return this.FFieldsTerminatedBy;
 			}
 			
 			set
@@ -472,9 +446,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				var tmp_result__ = "";
-				tmp_result__ = this.FEnclosedBy;
-				return tmp_result__;
+				return this.FEnclosedBy;
 			}
 			
 			set
@@ -489,9 +461,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				var tmp_result__ = "";
-				tmp_result__ = this.FEscapedBy;
-				return tmp_result__;
+				return this.FEscapedBy;
 			}
 			
 			set
@@ -506,9 +476,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				var tmp_result__ = "";
-				tmp_result__ = this.FLinesTerminatedBy;
-				return tmp_result__;
+				return this.FLinesTerminatedBy;
 			}
 			
 			set
@@ -521,9 +489,7 @@ namespace JallaRel.MyDac
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		public JallaRel.MyDac.TMyTableMsgEvent get_OnTableMsg()
 		{
-			var tmp_result__ = (JallaRel.MyDac.TMyTableMsgEvent) null;
-			tmp_result__ = this.FOnTableMsg;
-			return tmp_result__;
+			return this.FOnTableMsg;
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -562,9 +528,7 @@ namespace JallaRel.MyDac
 		[System.Runtime.CompilerServices.SpecialName]
 		public string get_Name()
 		{
-			var tmp_result__ = "";
-			tmp_result__ = this.GetName();
-			return tmp_result__;
+			return this.GetName();
 		}
 		
 		protected internal virtual void SetName([System.Runtime.InteropServices.In] [Borland.Vcl.TComponentName()] string NewName)
@@ -600,9 +564,7 @@ namespace JallaRel.MyDac
 			[return: Borland.Vcl.Variant()]
 			get
 			{
-				var tmp_result__ = (object) null;
-				tmp_result__ = this.GetTag();
-				return tmp_result__;
+				return this.GetTag();
 			}
 			
 			[param: Borland.Vcl.Variant()]
@@ -643,9 +605,7 @@ namespace JallaRel.MyDac
 		
 		protected internal virtual System.ComponentModel.Component GetChildOwner()
 		{
-			var tmp_result__ = (System.ComponentModel.Component) null;
-			tmp_result__ = Borland.Vcl.TComponentHelper.GetChildOwner((System.ComponentModel.Component) this);
-			return tmp_result__;
+			return Borland.Vcl.TComponentHelper.GetChildOwner((System.ComponentModel.Component) this);
 		}
 		System.ComponentModel.Component Borland.Vcl.__n540d45434920155a96117943.GetChildOwner()
 		{
@@ -654,9 +614,7 @@ namespace JallaRel.MyDac
 		
 		protected internal virtual System.ComponentModel.Component GetChildParent()
 		{
-			var tmp_result__ = (System.ComponentModel.Component) null;
-			tmp_result__ = Borland.Vcl.TComponentHelper.GetChildParent((System.ComponentModel.Component) this);
-			return tmp_result__;
+			return Borland.Vcl.TComponentHelper.GetChildParent((System.ComponentModel.Component) this);
 		}
 		System.ComponentModel.Component Borland.Vcl.__n540d45434920155a96117943.GetChildParent()
 		{
@@ -665,9 +623,7 @@ namespace JallaRel.MyDac
 		
 		protected internal virtual System.MarshalByRefObject GetOwner()
 		{
-			var tmp_result__ = (System.MarshalByRefObject) null;
-			tmp_result__ = Borland.Vcl.TComponentHelper.GetOwner((System.ComponentModel.Component) this);
-			return tmp_result__;
+			return Borland.Vcl.TComponentHelper.GetOwner((System.ComponentModel.Component) this);
 		}
 		System.MarshalByRefObject Borland.Vcl.__n55dcf512b8b3d981086a5e3e.GetOwner()
 		{
@@ -676,9 +632,7 @@ namespace JallaRel.MyDac
 		
 		protected internal Borland.Vcl.TComponentSite GetSiteObject()
 		{
-			var tmp_result__ = (Borland.Vcl.TComponentSite) null;
-			tmp_result__ = Borland.Vcl.TComponentHelper.GetSiteObject((System.ComponentModel.Component) this);
-			return tmp_result__;
+			return Borland.Vcl.TComponentHelper.GetSiteObject((System.ComponentModel.Component) this);
 		}
 		
 		protected internal void HandleDisposed(object Sender, System.EventArgs Args)
@@ -799,16 +753,12 @@ namespace JallaRel.MyDac
 		
 		public virtual bool ExecuteAction(Borland.Vcl.TBasicAction Action)
 		{
-			var tmp_result__ = false;
-			tmp_result__ = Borland.Vcl.TComponentHelper.ExecuteAction((System.ComponentModel.Component) this, Action);
-			return tmp_result__;
+			return Borland.Vcl.TComponentHelper.ExecuteAction((System.ComponentModel.Component) this, Action);
 		}
 		
 		public System.ComponentModel.Component FindComponent([System.Runtime.InteropServices.In] string AName)
 		{
-			var tmp_result__ = (System.ComponentModel.Component) null;
-			tmp_result__ = Borland.Vcl.TComponentHelper.FindComponent((System.ComponentModel.Component) this, AName);
-			return tmp_result__;
+			return Borland.Vcl.TComponentHelper.FindComponent((System.ComponentModel.Component) this, AName);
 		}
 		
 		public void FreeNotification(System.ComponentModel.Component AComponent)
@@ -823,30 +773,22 @@ namespace JallaRel.MyDac
 		
 		public Borland.Vcl.TComponentEnumerator GetEnumerator()
 		{
-			var tmp_result__ = (Borland.Vcl.TComponentEnumerator) null;
-			tmp_result__ = Borland.Vcl.TComponentHelper.GetEnumerator((System.ComponentModel.Component) this);
-			return tmp_result__;
+			return Borland.Vcl.TComponentHelper.GetEnumerator((System.ComponentModel.Component) this);
 		}
 		
 		public virtual System.ComponentModel.Component GetParentComponent()
 		{
-			var tmp_result__ = (System.ComponentModel.Component) null;
-			tmp_result__ = Borland.Vcl.TComponentHelper.GetParentComponent((System.ComponentModel.Component) this);
-			return tmp_result__;
+			return Borland.Vcl.TComponentHelper.GetParentComponent((System.ComponentModel.Component) this);
 		}
 		
 		public virtual string GetNamePath()
 		{
-			var tmp_result__ = "";
-			tmp_result__ = Borland.Vcl.TComponentHelper.GetNamePath((System.ComponentModel.Component) this);
-			return tmp_result__;
+			return Borland.Vcl.TComponentHelper.GetNamePath((System.ComponentModel.Component) this);
 		}
 		
 		public virtual bool HasParent()
 		{
-			var tmp_result__ = false;
-			tmp_result__ = Borland.Vcl.TComponentHelper.HasParent((System.ComponentModel.Component) this);
-			return tmp_result__;
+			return Borland.Vcl.TComponentHelper.HasParent((System.ComponentModel.Component) this);
 		}
 		
 		public void InsertComponent(System.ComponentModel.Component AComponent)
@@ -871,23 +813,17 @@ namespace JallaRel.MyDac
 		
 		public virtual bool UpdateAction(Borland.Vcl.TBasicAction Action)
 		{
-			var tmp_result__ = false;
-			tmp_result__ = Borland.Vcl.TComponentHelper.UpdateAction((System.ComponentModel.Component) this, Action);
-			return tmp_result__;
+			return Borland.Vcl.TComponentHelper.UpdateAction((System.ComponentModel.Component) this, Action);
 		}
 		
 		public bool IsImplementorOf([System.Runtime.InteropServices.In] [Borland.Delphi.IInterface()] object I)
 		{
-			var tmp_result__ = false;
-			tmp_result__ = Borland.Vcl.TComponentHelper.IsImplementorOf((System.ComponentModel.Component) this, I);
-			return tmp_result__;
+			return Borland.Vcl.TComponentHelper.IsImplementorOf((System.ComponentModel.Component) this, I);
 		}
 		
 		public bool ReferenceInterface([System.Runtime.InteropServices.In] [Borland.Delphi.IInterface()] object I, Borland.Vcl.TOperation Operation)
 		{
-			var tmp_result__ = false;
-			tmp_result__ = Borland.Vcl.TComponentHelper.ReferenceInterface((System.ComponentModel.Component) this, I, Operation);
-			return tmp_result__;
+			return Borland.Vcl.TComponentHelper.ReferenceInterface((System.ComponentModel.Component) this, I, Operation);
 		}
 		
 		public static void ChangeComponentName(System.ComponentModel.Component Instance, [System.Runtime.InteropServices.In] string NewName)
@@ -916,9 +852,7 @@ namespace JallaRel.MyDac
 		
 		public virtual Borland.Vcl.IDesignerNotify GetRootDesigner()
 		{
-			var tmp_result__ = (Borland.Vcl.IDesignerNotify) null;
-			tmp_result__ = Borland.Vcl.TPersistentHelper.GetRootDesigner((System.MarshalByRefObject) this);
-			return tmp_result__;
+			return Borland.Vcl.TPersistentHelper.GetRootDesigner((System.MarshalByRefObject) this);
 		}
 		
 		public void Free()
@@ -929,73 +863,55 @@ namespace JallaRel.MyDac
 		[return: Borland.Delphi.TAliasType(typeof(Borland.Delphi.__na21253d601aa31a4612b438b))]
 		public Borland.Delphi.__na21253d601aa31a4612b438b ClassType()
 		{
-			var tmp_result__ = (Borland.Delphi.__na21253d601aa31a4612b438b) null;
-			tmp_result__ = Borland.Delphi.TObjectHelper.ClassType((object) this);
-			return tmp_result__;
+			return Borland.Delphi.TObjectHelper.ClassType((object) this);
 		}
 		
 		[Borland.Delphi.TMethod(((uint) (4)))]
 		public static string ClassName(TMyBackup.MetaTMyBackup Self)
 		{
-			var tmp_result__ = "";
-			tmp_result__ = Borland.Delphi.TObjectHelper.ClassName((Borland.Delphi.__na21253d601aa31a4612b438b) Self);
-			return tmp_result__;
+			return Borland.Delphi.TObjectHelper.ClassName((Borland.Delphi.__na21253d601aa31a4612b438b) Self);
 		}
 		
 		[Borland.Delphi.TMethod(((uint) (4)))]
 		public static bool ClassNameIs(TMyBackup.MetaTMyBackup Self, [System.Runtime.InteropServices.In] string Name)
 		{
-			var tmp_result__ = false;
-			tmp_result__ = Borland.Delphi.TObjectHelper.ClassNameIs((Borland.Delphi.__na21253d601aa31a4612b438b) Self, Name);
-			return tmp_result__;
+			return Borland.Delphi.TObjectHelper.ClassNameIs((Borland.Delphi.__na21253d601aa31a4612b438b) Self, Name);
 		}
 		
 		[Borland.Delphi.TMethod(((uint) (4)))]
 		[return: Borland.Delphi.TAliasType(typeof(Borland.Delphi.__na21253d601aa31a4612b438b))]
 		public static Borland.Delphi.__na21253d601aa31a4612b438b ClassParent(TMyBackup.MetaTMyBackup Self)
 		{
-			var tmp_result__ = (Borland.Delphi.__na21253d601aa31a4612b438b) null;
-			tmp_result__ = Borland.Delphi.TObjectHelper.ClassParent((Borland.Delphi.__na21253d601aa31a4612b438b) Self);
-			return tmp_result__;
+			return Borland.Delphi.TObjectHelper.ClassParent((Borland.Delphi.__na21253d601aa31a4612b438b) Self);
 		}
 		
 		[Borland.Delphi.TMethod(((uint) (4)))]
 		public static System.Type ClassInfo(TMyBackup.MetaTMyBackup Self)
 		{
-			var tmp_result__ = (System.Type) null;
-			tmp_result__ = Borland.Delphi.TObjectHelper.ClassInfo((Borland.Delphi.__na21253d601aa31a4612b438b) Self);
-			return tmp_result__;
+			return Borland.Delphi.TObjectHelper.ClassInfo((Borland.Delphi.__na21253d601aa31a4612b438b) Self);
 		}
 		
 		[Borland.Delphi.TMethod(((uint) (4)))]
 		public static bool InheritsFrom(TMyBackup.MetaTMyBackup Self, Borland.Delphi.__na21253d601aa31a4612b438b AClass)
 		{
-			var tmp_result__ = false;
-			tmp_result__ = Borland.Delphi.TObjectHelper.InheritsFrom((Borland.Delphi.__na21253d601aa31a4612b438b) Self, AClass);
-			return tmp_result__;
+			return Borland.Delphi.TObjectHelper.InheritsFrom((Borland.Delphi.__na21253d601aa31a4612b438b) Self, AClass);
 		}
 		
 		[Borland.Delphi.TMethod(((uint) (4)))]
 		public static System.Reflection.MemberInfo MethodAddress(TMyBackup.MetaTMyBackup Self, [System.Runtime.InteropServices.In] string AName)
 		{
-			var tmp_result__ = (System.Reflection.MemberInfo) null;
-			tmp_result__ = Borland.Delphi.TObjectHelper.MethodAddress((Borland.Delphi.__na21253d601aa31a4612b438b) Self, AName);
-			return tmp_result__;
+			return Borland.Delphi.TObjectHelper.MethodAddress((Borland.Delphi.__na21253d601aa31a4612b438b) Self, AName);
 		}
 		
 		[Borland.Delphi.TMethod(((uint) (4)))]
 		public static string MethodName(TMyBackup.MetaTMyBackup Self, System.Reflection.MemberInfo ACode)
 		{
-			var tmp_result__ = "";
-			tmp_result__ = Borland.Delphi.TObjectHelper.MethodName((Borland.Delphi.__na21253d601aa31a4612b438b) Self, ACode);
-			return tmp_result__;
+			return Borland.Delphi.TObjectHelper.MethodName((Borland.Delphi.__na21253d601aa31a4612b438b) Self, ACode);
 		}
 		
 		public object FieldAddress([System.Runtime.InteropServices.In] string AName)
 		{
-			var tmp_result__ = (object) null;
-			tmp_result__ = Borland.Delphi.TObjectHelper.FieldAddress((object) this, AName);
-			return tmp_result__;
+			return Borland.Delphi.TObjectHelper.FieldAddress((object) this, AName);
 		}
 		
 		public void Dispatch(ref object Message)
@@ -1026,9 +942,7 @@ namespace JallaRel.MyDac
 			
 			public virtual object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner)
 			{
-				var tmp_result__ = (object) null;
-				tmp_result__ = new TMyBackup((System.ComponentModel.Component) Owner);
-				return tmp_result__;
+				return new TMyBackup((System.ComponentModel.Component) Owner);
 			}
 			
 			protected internal virtual void UpdateRegistry(bool Register, [System.Runtime.InteropServices.In] string ClassID, [System.Runtime.InteropServices.In] string ProgID)
@@ -1083,16 +997,16 @@ namespace JallaRel.MyDac
 		/// </summary>
 		private static string get_SelectCols([System.Runtime.InteropServices.In] TMyBackup Self)
 		{
-			string tmp_result__ = "";
+			string result = "";
 			if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(Borland.Vcl.Units.SysUtils.Trim(Self.Fields), "") == 0)
 			{
-				tmp_result__ = "*";
+				result = "*";
 			}
 			else
 			{
-				tmp_result__ = Self.Fields;
+				result = Self.Fields;
 			}
-			return tmp_result__;
+			return result;
 		}
 		
 		private static void BackupNative([System.Runtime.InteropServices.In] TMyBackup Self, [System.Runtime.InteropServices.In] ref TTablesFrame frame)
@@ -1194,29 +1108,29 @@ namespace JallaRel.MyDac
 		/// </summary>
 		private static string get_Priority([System.Runtime.InteropServices.In] TMyBackup Self)
 		{
-			string tmp_result__ = "";
+			string result = "";
 			switch (Self.FBackupPriority)
 			{
 				case TMyBackupPriority.bpDefault:
 				{
-					tmp_result__ = "";
+					result = "";
 					break;
 				}
 				
 				case TMyBackupPriority.bpLowPriority:
 				{
-					tmp_result__ = "LOW_PRIORITY ";
+					result = "LOW_PRIORITY ";
 					break;
 				}
 				
 				case TMyBackupPriority.bpConcurrent:
 				{
-					tmp_result__ = "CONCURRENT ";
+					result = "CONCURRENT ";
 					break;
 				}
 				
 			}
-			return tmp_result__;
+			return result;
 		}
 		
 		/// <summary>
@@ -1225,16 +1139,16 @@ namespace JallaRel.MyDac
 		/// </summary>
 		private static string get_Local([System.Runtime.InteropServices.In] TMyBackup Self)
 		{
-			string tmp_result__ = "";
+			string result = "";
 			if (Self.FLocal)
 			{
-				tmp_result__ = "LOCAL ";
+				result = "LOCAL ";
 			}
 			else
 			{
-				tmp_result__ = "";
+				result = "";
 			}
-			return tmp_result__;
+			return result;
 		}
 		
 		/// <summary>
@@ -1242,29 +1156,29 @@ namespace JallaRel.MyDac
 		/// </summary>
 		private static string get_Duplicates([System.Runtime.InteropServices.In] TMyBackup Self)
 		{
-			string tmp_result__ = "";
+			string result = "";
 			switch (Self.FDuplicates)
 			{
 				case TMyRestoreDuplicates.bdIgnore:
 				{
-					tmp_result__ = "IGNORE ";
+					result = "IGNORE ";
 					break;
 				}
 				
 				case TMyRestoreDuplicates.bdReplace:
 				{
-					tmp_result__ = "REPLACE ";
+					result = "REPLACE ";
 					break;
 				}
 				
 				case TMyRestoreDuplicates.bdError:
 				{
-					tmp_result__ = "";
+					result = "";
 					break;
 				}
 				
 			}
-			return tmp_result__;
+			return result;
 		}
 		
 		/// <summary>
@@ -1274,16 +1188,16 @@ namespace JallaRel.MyDac
 		/// </summary>
 		private static string get_Cols([System.Runtime.InteropServices.In] TMyBackup Self)
 		{
-			string tmp_result__ = "";
+			string result = "";
 			if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(Borland.Vcl.Units.SysUtils.Trim(Self.Fields), "") == 0)
 			{
-				tmp_result__ = "";
+				result = "";
 			}
 			else
 			{
-				tmp_result__ = "(" + Self.Fields + ")";
+				result = "(" + Self.Fields + ")";
 			}
-			return tmp_result__;
+			return result;
 		}
 		
 		private static void RestoreNative([System.Runtime.InteropServices.In] ref TTablesFrame frame, [System.Runtime.InteropServices.In] TMyBackup Self)
