@@ -21,7 +21,7 @@ namespace JallaRel.MyDac
 		/// </summary>
 		protected internal virtual void Notification(System.ComponentModel.Component Component, Borland.Vcl.TOperation Operation)
 		{
-			if ((object) Component == (object) this.FConnection && (Borland.Vcl.TOperation) Operation == Borland.Vcl.TOperation.opRemove)
+			if (Component == this.FConnection && Operation == Borland.Vcl.TOperation.opRemove)
 			{
 				this.Connection = null;
 			}
@@ -39,14 +39,14 @@ namespace JallaRel.MyDac
 		/// </summary>
 		protected internal void SetConnection(TCustomMyConnection Value)
 		{
-			if ((object) Value != (object) this.FConnection)
+			if (Value != this.FConnection)
 			{
-				if ((object) this.FConnection != null)
+				if (this.FConnection != null)
 				{
 					this.RemoveFreeNotification((System.ComponentModel.Component) this.FConnection);
 				}
 				this.FConnection = Value;
-				if ((object) this.FConnection != null)
+				if (this.FConnection != null)
 				{
 					this.FreeNotification((System.ComponentModel.Component) this.FConnection);
 				}
@@ -60,7 +60,7 @@ namespace JallaRel.MyDac
 		/// </summary>
 		protected internal void BeginConnection()
 		{
-			if ((object) this.FConnection == null)
+			if (this.FConnection == null)
 			{
 				Borland.Vcl.Units.Db.DatabaseError(Borland.Delphi.Units.System.__n1ed976cf218efd4876055e6d(typeof(JallaRel.Dac.Units.DAConsts), "JallaRel.Dac.DAConsts:SConnectionNotDefined"), null);
 			}
@@ -857,13 +857,13 @@ namespace JallaRel.MyDac
 		
 		public void Free()
 		{
-			Borland.Delphi.TObjectHelper.Free((object) this);
+			Borland.Delphi.TObjectHelper.Free(this);
 		}
 		
 		[return: Borland.Delphi.TAliasType(typeof(Borland.Delphi.__na21253d601aa31a4612b438b))]
 		public Borland.Delphi.__na21253d601aa31a4612b438b ClassType()
 		{
-			return Borland.Delphi.TObjectHelper.ClassType((object) this);
+			return Borland.Delphi.TObjectHelper.ClassType(this);
 		}
 		
 		[Borland.Delphi.TMethod(((uint) (4)))]
@@ -911,12 +911,12 @@ namespace JallaRel.MyDac
 		
 		public object FieldAddress([System.Runtime.InteropServices.In] string AName)
 		{
-			return Borland.Delphi.TObjectHelper.FieldAddress((object) this, AName);
+			return Borland.Delphi.TObjectHelper.FieldAddress(this, AName);
 		}
 		
 		public void Dispatch(ref object Message)
 		{
-			Borland.Delphi.TObjectHelper.Dispatch((object) this, ref Message);
+			Borland.Delphi.TObjectHelper.Dispatch(this, ref Message);
 		}
 		
 		[System.Runtime.InteropServices.ComVisible(false)]
@@ -1091,7 +1091,7 @@ namespace JallaRel.MyDac
 					// GetExecuteInfo is read right after this table's LOAD DATA, before the next
 					// statement runs, so the handler gets the information for this table. The
 					// table name passed is the bracketed form.
-					if ((object) Self.FOnTableMsg != null)
+					if (Self.FOnTableMsg != null)
 					{
 						Self.FOnTableMsg(Self, Tbl, Self.FConnection.GetExecuteInfo());
 					}
