@@ -18,7 +18,7 @@ public class TMyEmbConnectionOptions : TCustomMyConnectionOptions
 
     protected internal override void SetAPI()
     {
-        TMySQLConnection tMySQLConnection = (TMySQLConnection)(object)TDBAccessUtils.GetIConnection(TDBAccessUtils.__n3be3c5c1dc3c5f452da7413a.__nb235c1e93c71e7796b98d39c, FOwner);
+        TMySQLConnection tMySQLConnection = (TMySQLConnection)TDBAccessUtils.GetIConnection(TDBAccessUtils.__n3be3c5c1dc3c5f452da7413a.__nb235c1e93c71e7796b98d39c, FOwner);
         if (tMySQLConnection != null)
         {
             TMyAccessUtils.SetIntAPI(TMyAccessUtils.cp.lr, tMySQLConnection, MySqlApi.MyAPIEmbedded);

@@ -23,7 +23,7 @@ public class TMyServerControl : TCustomMyDataSet
     protected override void AssignTo(MarshalByRefObject Dest)
     {
         base.AssignTo(Dest);
-        if ((object)Dest is TMyServerControl)
+        if (Dest is TMyServerControl)
         {
             ((TStrings)((TMyServerControl)Dest).FTables).Text = ((TStrings)FTables).Text;
         }
@@ -113,7 +113,7 @@ public class TMyServerControl : TCustomMyDataSet
 
     protected internal string GetServerName()
     {
-        if ((object)UsedConnection() == null)
+        if (UsedConnection() == null)
         {
             Db.DatabaseError(__n1ed976cf218efd4876055e6d(typeof(DAConsts), "JallaRel.Dac.DAConsts:SConnectionNotDefined"), (Component)null);
         }
@@ -320,7 +320,7 @@ public class TMyServerControl : TCustomMyDataSet
             cRServiceStatus = serviceNames[i].Status;
             if (Pos("mysql", LowerCase(serviceName)) != 0 || Pos("mysql", LowerCase(displayName)) != 0)
             {
-                List.AddObject(serviceName, (object)(int)cRServiceStatus);
+                List.AddObject(serviceName, (int)cRServiceStatus);
             }
         }
     }

@@ -983,7 +983,7 @@ public class TCustomMyStoredProc : TCustomMyDataSet
 		
 		// Sets property 1012 to true on every record set this component creates. The Debug.Assert
 		// fires only in debug builds, so a null record set still reaches this line and throws.
-		FIRecordSet.SetProp(1012, ((object)(true)));
+		FIRecordSet.SetProp(1012, true);
 	}
 	
 	/// <summary>

@@ -313,10 +313,10 @@ namespace JallaRel.MyDac.Design
 			// leaves the previous FItem in place.
 			if (AItem != null)
 			{
-				if (((object)AItem) is TCustomMyDataSet || ((object)AItem) is TMyCommand ||
-					((object)AItem) is TMyScript || ((object)AItem) is TMyLoader ||
-					((object)AItem) is TMyDump || ((object)AItem) is TMyBackup ||
-					((object)AItem) is TMyDataSource)
+				if (AItem is TCustomMyDataSet || AItem is TMyCommand ||
+					AItem is TMyScript || AItem is TMyLoader ||
+					AItem is TMyDump || AItem is TMyBackup ||
+					AItem is TMyDataSource)
 				{
 				  FItem = AItem;
 				}
@@ -405,9 +405,8 @@ namespace JallaRel.MyDac.Design
 		{
 			// The frame's connection is cast to the MySQL connection type, so the frame is only
 			// valid when UsedConnection returns such a connection.
-			string Result = JallaRel.MyDac.Units.MyAccess.CreateProcCall((TCustomMyConnection)((object)UsedConnection()),
+			return JallaRel.MyDac.Units.MyAccess.CreateProcCall((TCustomMyConnection)UsedConnection(),
 					SPParams, SPName, false);
-			return Result;
 		}
 
 		public TMySPCallFrame(System.ComponentModel.Component AOwner): base (AOwner)
