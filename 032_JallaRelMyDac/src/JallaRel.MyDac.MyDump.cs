@@ -508,7 +508,7 @@ namespace JallaRel.MyDac
               {
                 for (;;)
                 {
-                  TablesList.set_Objects(I, (object)DoTablesAndData_IsTableView(Self, ref Tables, ref Backup, TablesList.get_Strings(I)));
+                  TablesList.set_Objects(I, DoTablesAndData_IsTableView(Self, ref Tables, ref Backup, TablesList.get_Strings(I)));
                   if (I == _Stop)
                   {
                     break;
@@ -602,7 +602,7 @@ namespace JallaRel.MyDac
           Tables.MyQueryView.Open();
         }
 
-        if (Tables.MyQueryView.LocateEx("Name", (object)TableName1, JallaRel.Dac.TLocateExOptions.lxCaseInsensitive))
+        if (Tables.MyQueryView.LocateEx("Name", TableName1, JallaRel.Dac.TLocateExOptions.lxCaseInsensitive))
         {
           Result = System.String.IsNullOrEmpty(Tables.MyQueryView.FieldByName("Engine").AsString);
         }

@@ -164,7 +164,7 @@ public partial class TMySQLGenerator : TDASQLGenerator
     TField field = Self.FDataSet.GetField(TimestampFieldDesc);
     if (field == null)
       Db.DatabaseError(Borland.Delphi.Units.System.LoadResString(typeof(MyConsts), "JallaRel.MyDac.MyConsts:STimestampFieldRequired"), (Component)null);
-    Self.FCondSB.Append(Self.GetActualFieldName((TCRFieldDesc)((TMemDataSet)Self.FDataSet).GetFieldDesc(field), true) + " >= " + MyClasses.ValueToSQL(8, (object)(((TimestampFieldDesc as TMySQLFieldDesc).TableInfo as TMyTableInfo).MaxTimestamp), false, false, FNestedR.Major));
+    Self.FCondSB.Append(Self.GetActualFieldName((TCRFieldDesc)((TMemDataSet)Self.FDataSet).GetFieldDesc(field), true) + " >= " + MyClasses.ValueToSQL(MemData.dtDateTime, ((TimestampFieldDesc as TMySQLFieldDesc).TableInfo as TMyTableInfo).MaxTimestamp, false, false, FNestedR.Major));
   }
 }
 
