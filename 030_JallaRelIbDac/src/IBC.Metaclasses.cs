@@ -41,8 +41,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public override object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner)
 			{
-				object result = new TCustomIBCDataSet(Owner);
-				return result;
+				return new TCustomIBCDataSet(Owner);
 			}
 		}
 	}
@@ -69,8 +68,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public virtual object __n44d8890f883820620ec58307()
 			{
-				object result = new TIBCConnections();
-				return result;
+				return new TIBCConnections();
 			}
 		}
 	}
@@ -102,8 +100,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public override object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner)
 			{
-				object result = new TIBCConnection(Owner);
-				return result;
+				return new TIBCConnection(Owner);
 			}
 		}
 	}
@@ -131,8 +128,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public virtual object __n44d8890f883820620ec58307(JallaRel.Dac.TCustomDAConnection Owner)
 			{
-				object result = new TIBCConnectionOptions(Owner);
-				return result;
+				return new TIBCConnectionOptions(Owner);
 			}
 		}
 	}
@@ -158,8 +154,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public virtual object __n44d8890f883820620ec58307()
 			{
-				object result = new TIBCTransactions();
-				return result;
+				return new TIBCTransactions();
 			}
 		}
 	}
@@ -186,8 +181,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public override object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner)
 			{
-				object result = new TIBCSQL(Owner);
-				return result;
+				return new TIBCSQL(Owner);
 			}
 		}
 	}
@@ -215,8 +209,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public virtual object __n44d8890f883820620ec58307(System.MarshalByRefObject Owner)
 			{
-				object result = new TIBCParams(Owner);
-				return result;
+				return new TIBCParams(Owner);
 			}
 		}
 	}
@@ -243,13 +236,11 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public override object __n44d8890f883820620ec58307(Borland.Vcl.TCollection Collection)
 			{
-				object result = new TIBCParam(Collection);
-				return result;
+				return new TIBCParam(Collection);
 			}
 			public virtual object __n44d8890f883820620ec58307(Borland.Vcl.TParams AParams, Borland.Vcl.TParamType AParamType)
 			{
-				object result = new TIBCParam(AParams, AParamType);
-				return result;
+				return new TIBCParam(AParams, AParamType);
 			}
 		}
 	}
@@ -276,8 +267,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public virtual object __n44d8890f883820620ec58307(System.IntPtr DbHandle, System.IntPtr TrHandle)
 			{
-				object result = new TIBCBlob(DbHandle, TrHandle);
-				return result;
+				return new TIBCBlob(DbHandle, TrHandle);
 			}
 		}
 	}
@@ -303,8 +293,7 @@ namespace JallaRel.IbDac
 			}
 			public virtual object __n44d8890f883820620ec58307()
 			{
-				object result = new TIBCArrayUtils();
-				return result;
+				return new TIBCArrayUtils();
 			}
 		}
 	}
@@ -331,8 +320,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public virtual object __n44d8890f883820620ec58307(JallaRel.Dac.TCustomDADataSet Owner)
 			{
-				object result = new TIBCDataSetOptions(Owner);
-				return result;
+				return new TIBCDataSetOptions(Owner);
 			}
 		}
 	}
@@ -363,8 +351,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public virtual object __n44d8890f883820620ec58307()
 			{
-				object result = new TConnectionList();
-				return result;
+				return new TConnectionList();
 			}
 		}
 	}

@@ -166,8 +166,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = FAutoClose;
-        return Result;
+        return FAutoClose;
       }
       [param: In]
       set
@@ -181,8 +180,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = FDefaultValues;
-        return Result;
+        return FDefaultValues;
       }
       set
       {
@@ -197,8 +195,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = FFieldsAsString;
-        return Result;
+        return FFieldsAsString;
       }
       [param: In]
       set
@@ -212,8 +209,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = FDeferredBlobRead;
-        return Result;
+        return FDeferredBlobRead;
       }
       set
       {
@@ -226,8 +222,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = FCacheBlobs;
-        return Result;
+        return FCacheBlobs;
       }
       set
       {
@@ -240,8 +235,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = FStreamedBlobs;
-        return Result;
+        return FStreamedBlobs;
       }
       set
       {
@@ -254,8 +248,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = FComplexArrayFields;
-        return Result;
+        return FComplexArrayFields;
       }
       set
       {
@@ -268,8 +261,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = FDeferredArrayRead;
-        return Result;
+        return FDeferredArrayRead;
       }
       set
       {
@@ -282,8 +274,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = FCacheArrays;
-        return Result;
+        return FCacheArrays;
       }
       set
       {
@@ -296,8 +287,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = FBooleanDomainFields;
-        return Result;
+        return FBooleanDomainFields;
       }
       set
       {
@@ -314,8 +304,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.SetFieldsReadOnly;
-        return Result;
+        return base.SetFieldsReadOnly;
       }
       set
       {
@@ -328,8 +317,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.RequiredFields;
-        return Result;
+        return base.RequiredFields;
       }
       set
       {
@@ -344,8 +332,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.FieldsOrigin;
-        return Result;
+        return base.FieldsOrigin;
       }
       set
       {
@@ -355,8 +342,7 @@ namespace JallaRel.IbDac
 
     public new bool stored_FieldsOrigin() 
     {
-      bool Result = FieldsOrigin;
-      return Result;
+      return FieldsOrigin;
     }
 
     [DefaultValue(true), Browsable(true)]
@@ -364,8 +350,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.StrictUpdate;
-        return Result;
+        return base.StrictUpdate;
       }
       set
       {
@@ -378,8 +363,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.NumberRange;
-        return Result;
+        return base.NumberRange;
       }
       set
       {
@@ -392,8 +376,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.QueryRecCount;
-        return Result;
+        return base.QueryRecCount;
       }
       set
       {
@@ -406,8 +389,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.AutoPrepare;
-        return Result;
+        return base.AutoPrepare;
       }
       set
       {
@@ -420,8 +402,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.TrimFixedChar;
-        return Result;
+        return base.TrimFixedChar;
       }
       set
       {
@@ -434,8 +415,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.LongStrings;
-        return Result;
+        return base.LongStrings;
       }
       set
       {
@@ -448,8 +428,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.RemoveOnRefresh;
-        return Result;
+        return base.RemoveOnRefresh;
       }
       set
       {
@@ -462,8 +441,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.FlatBuffers;
-        return Result;
+        return base.FlatBuffers;
       }
       [param: In]
       set
@@ -477,8 +455,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        int Result = base.DetailDelay;
-        return Result;
+        return base.DetailDelay;
       }
       set
       {
@@ -491,8 +468,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.LocalMasterDetail;
-        return Result;
+        return base.LocalMasterDetail;
       }
       set
       {
@@ -505,8 +481,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.CacheCalcFields;
-        return Result;
+        return base.CacheCalcFields;
       }
       set
       {
@@ -519,8 +494,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.FullRefresh;
-        return Result;
+        return base.FullRefresh;
       }
       set
       {
@@ -533,8 +507,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.QuoteNames;
-        return Result;
+        return base.QuoteNames;
       }
       set
       {
@@ -547,8 +520,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.ReturnParams;
-        return Result;
+        return base.ReturnParams;
       }
       set
       {
@@ -561,8 +533,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.UpdateAllFields;
-        return Result;
+        return base.UpdateAllFields;
       }
       set
       {

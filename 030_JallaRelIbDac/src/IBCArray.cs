@@ -36,23 +36,19 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public virtual object __n44d8890f883820620ec58307(System.IntPtr DbHandle, System.IntPtr TrHandle)
 			{
-				object result = new TIBCArray(DbHandle, TrHandle);
-				return result;
+				return new TIBCArray(DbHandle, TrHandle);
 			}
 			public virtual object __n44d8890f883820620ec58307(System.IntPtr DbHandle, System.IntPtr TrHandle, string TableName, string ColumnName)
 			{
-				object result = new TIBCArray(DbHandle, TrHandle, TableName, ColumnName);
-				return result;
+				return new TIBCArray(DbHandle, TrHandle, TableName, ColumnName);
 			}
 			public virtual object __n44d8890f883820620ec58307(System.IntPtr DbHandle, System.IntPtr TrHandle, Borland.Vcl.TField Field)
 			{
-				object result = new TIBCArray(DbHandle, TrHandle, Field);
-				return result;
+				return new TIBCArray(DbHandle, TrHandle, Field);
 			}
 			public virtual object __n44d8890f883820620ec58307()
 			{
-				object result = new TIBCArray();
-				return result;
+				return new TIBCArray();
 			}
 		}
 	}
@@ -81,8 +77,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public virtual object __n44d8890f883820620ec58307(TARRAYDESCType ArrayDescType, System.IntPtr Desc)
 			{
-				object result = new TDescAccessor(ArrayDescType, Desc);
-				return result;
+				return new TDescAccessor(ArrayDescType, Desc);
 			}
 		}
 	}

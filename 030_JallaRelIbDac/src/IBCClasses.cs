@@ -28,8 +28,7 @@ namespace JallaRel.IbDac
 			}
 			public override object __n44d8890f883820620ec58307()
 			{
-				object result = new TGDSConnection();
-				return result;
+				return new TGDSConnection();
 			}
 		}
 	}
@@ -55,8 +54,7 @@ namespace JallaRel.IbDac
 			}
 			public virtual object __n44d8890f883820620ec58307()
 			{
-				object result = new TGDSTransaction();
-				return result;
+				return new TGDSTransaction();
 			}
 		}
 	}
@@ -80,8 +78,7 @@ namespace JallaRel.IbDac
 			}
 			public virtual object __n44d8890f883820620ec58307()
 			{
-				object result = new TGDSConnections();
-				return result;
+				return new TGDSConnections();
 			}
 		}
 	}
@@ -109,13 +106,11 @@ namespace JallaRel.IbDac
 				// Reading ei runs TIBCTableInfo.Meta's static constructor first, so the value is
 				// the Meta instance that constructor assigns, and record sets use the naming rules
 				// below.
-				JallaRel.Dac.TCRTableInfo.TCRTableInfoClass result = global::JallaRel.IbDac.TIBCTableInfo.Meta.ei;
-				return result;
+				return global::JallaRel.IbDac.TIBCTableInfo.Meta.ei;
 			}
 			public override object __n44d8890f883820620ec58307()
 			{
-				object result = new TGDSRecordSet();
-				return result;
+				return new TGDSRecordSet();
 			}
 		}
 	}
@@ -213,13 +208,11 @@ namespace JallaRel.IbDac
 			}
 			public override string NormalizeName(string Value, [In] [DefaultParameterValue(false)] bool QuoteNames)
 			{
-				string result = base.NormalizeName(Value, QuoteNames);
-				return result;
+				return base.NormalizeName(Value, QuoteNames);
 			}
 			public override object __n44d8890f883820620ec58307(JallaRel.Dac.TCRTablesInfo Owner)
 			{
-				object result = new TIBCTableInfo(Owner);
-				return result;
+				return new TIBCTableInfo(Owner);
 			}
 		}
 	}
@@ -245,8 +238,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public virtual object __n44d8890f883820620ec58307(TXSQLVARType SQLVARType)
 			{
-				object result = new TSQLDA(SQLVARType);
-				return result;
+				return new TSQLDA(SQLVARType);
 			}
 		}
 	}
@@ -269,8 +261,7 @@ namespace JallaRel.IbDac
 			}
 			public virtual object __n44d8890f883820620ec58307()
 			{
-				object result = new TSQLVARAccessor();
-				return result;
+				return new TSQLVARAccessor();
 			}
 		}
 	}
@@ -294,8 +285,7 @@ namespace JallaRel.IbDac
 			}
 			public override object __n44d8890f883820620ec58307()
 			{
-				object result = new TGDSCommand();
-				return result;
+				return new TGDSCommand();
 			}
 		}
 	}
@@ -319,8 +309,7 @@ namespace JallaRel.IbDac
 			}
 			public override object __n44d8890f883820620ec58307()
 			{
-				object result = new TIBCParamDesc();
-				return result;
+				return new TIBCParamDesc();
 			}
 		}
 	}

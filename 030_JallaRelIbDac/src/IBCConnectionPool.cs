@@ -36,8 +36,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public virtual object __n44d8890f883820620ec58307()
 			{
-				object result = new TIBCConnectionPoolManager();
-				return result;
+				return new TIBCConnectionPoolManager();
 			}
 		}
 	}
@@ -65,8 +64,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public override object __n44d8890f883820620ec58307(global::JallaRel.Dac.TCRConnectionPoolManager Manager, global::JallaRel.Dac.TCRConnectionParameters ConnectionParameters)
 			{
-				object result = new TIBCLocalConnectionPool(Manager, ConnectionParameters);
-				return result;
+				return new TIBCLocalConnectionPool(Manager, ConnectionParameters);
 			}
 		}
 	}

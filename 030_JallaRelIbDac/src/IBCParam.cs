@@ -75,8 +75,7 @@ namespace JallaRel.IbDac
     }
     protected internal bool IsObjectDataType()
     {
-      bool Result = base.IsObjectDataType();
-      return Result; /* function return */
+      return base.IsObjectDataType(); /* function return */
     }
     /// <summary>
     /// Only string and byte types report a size; all others report zero.

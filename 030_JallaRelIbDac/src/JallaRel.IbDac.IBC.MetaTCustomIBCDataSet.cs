@@ -36,8 +36,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public override System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner)
             {
-                System.Object result = new TCustomIBCDataSet(Owner);
-                return result;
+                return new TCustomIBCDataSet(Owner);
             }
         }
     }

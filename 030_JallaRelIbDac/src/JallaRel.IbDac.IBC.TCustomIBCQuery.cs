@@ -32,8 +32,7 @@ namespace JallaRel.IbDac
 			/// Creates a custom query owned by the given component.
 			/// </summary>
 			public virtual object Create(System.ComponentModel.Component Owner) {
-				var result = new TCustomIBCQuery(Owner);
-				return result;
+				return new TCustomIBCQuery(Owner);
 			}
 		}
 	}

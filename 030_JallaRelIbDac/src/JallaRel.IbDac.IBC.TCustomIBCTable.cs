@@ -32,8 +32,7 @@ namespace JallaRel.IbDac
 			/// Builds a custom table with the given owner when created through the metaclass.
 			/// </summary>
 			public override object Create(System.ComponentModel.Component Owner) {
-				var result = new TCustomIBCTable(Owner);
-				return result;
+				return new TCustomIBCTable(Owner);
 			}
 		}
 	}

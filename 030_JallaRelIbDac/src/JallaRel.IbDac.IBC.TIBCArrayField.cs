@@ -36,8 +36,7 @@ namespace JallaRel.IbDac
 			/// Creates an array field owned by the given component.
 			/// </summary>
 			public override object Create(System.ComponentModel.Component Owner) {
-				var result = new TIBCArrayField(Owner);
-				return result;
+				return new TIBCArrayField(Owner);
 			}
 		}
 	}

@@ -28,8 +28,7 @@ namespace JallaRel.IbDac
 			/// Creates a data source owned by the given component.
 			/// </summary>
 			public virtual object Create(System.ComponentModel.Component Owner) {
-				var result = new TIBCDataSource(Owner);
-				return result;
+				return new TIBCDataSource(Owner);
 			}
 		}
 	}

@@ -31,8 +31,7 @@ namespace JallaRel.IbDac
 			/// Returns a new key field owned by the given component.
 			/// </summary>
 			public override object Create(System.ComponentModel.Component Owner) {
-				var result = new TIBCDbKeyField(Owner);
-				return result;
+				return new TIBCDbKeyField(Owner);
 			}
 		}
 	}

@@ -30,8 +30,7 @@ namespace JallaRel.IbDac
 			/// Creates a query owned by the given component.
 			/// </summary>
 			public override object Create(System.ComponentModel.Component Owner) {
-				var result = new TIBCQuery(Owner);
-				return result;
+				return new TIBCQuery(Owner);
 			}
 		}
 	}

@@ -30,8 +30,7 @@ namespace JallaRel.IbDac
 			/// A new signature taking the dataset owner, so it is virtual rather than an override.
 			/// </summary>
 			public virtual object Create(TCustomDADataSet Owner) {
-				var result = new TIBCSQLGenerator(Owner);
-				return result;
+				return new TIBCSQLGenerator(Owner);
 			}
 		}
 	}

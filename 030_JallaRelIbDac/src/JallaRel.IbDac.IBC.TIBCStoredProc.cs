@@ -32,8 +32,7 @@ namespace JallaRel.IbDac
 			/// Creates a stored procedure owned by the given component.
 			/// </summary>
 			public override object Create(System.ComponentModel.Component Owner) {
-				var result = new TIBCStoredProc(Owner);
-				return result;
+				return new TIBCStoredProc(Owner);
 			}
 		}
 	}

@@ -30,8 +30,7 @@ namespace JallaRel.IbDac
 			/// Creates a table owned by the given component.
 			/// </summary>
 			public override object Create(System.ComponentModel.Component Owner) {
-				var result = new TIBCTable(Owner);
-				return result;
+				return new TIBCTable(Owner);
 			}
 		}
 	}

@@ -40,8 +40,7 @@ namespace JallaRel.IbDac
 
     internal bool GetActive()
     {
-      bool Result = FITransaction.GetInTransaction();
-      return Result;
+      return FITransaction.GetInTransaction();
     }
 
     /// <summary>
@@ -73,8 +72,7 @@ namespace JallaRel.IbDac
 
     internal TStrings GetParams()
     {
-      TStrings Result = FITransaction.GetParams();
-      return Result;
+      return FITransaction.GetParams();
     }
 
     internal void SetParams(TStrings Value)
@@ -98,8 +96,7 @@ namespace JallaRel.IbDac
 
     internal TIBCTransactionAction GetDefaultCloseAction()
     {
-      TIBCTransactionAction Result = FDefaultCloseAction;
-      return Result;
+      return FDefaultCloseAction;
     }
 
     internal void SetDefaultCloseAction(TIBCTransactionAction Value)
@@ -109,14 +106,12 @@ namespace JallaRel.IbDac
 
     internal TIBCConnection GetConnection(int Index)
     {
-      TIBCConnection Result = FConnections[Index];
-      return Result;
+      return FConnections[Index];
     }
 
     internal int GetConnectionsCount()
     {
-      int Result = FConnections.Count;
-      return Result;
+      return FConnections.Count;
     }
 
     /// <summary>
@@ -321,14 +316,12 @@ namespace JallaRel.IbDac
 
     protected internal bool IsReadOnlyReadCommitted()
     {
-      bool Result = FIsolationLevel == TIBCIsolationLevel.iblReadOnlyReadCommitted;
-      return Result;
+      return FIsolationLevel == TIBCIsolationLevel.iblReadOnlyReadCommitted;
     }
 
     protected internal bool IsFatalError(EIBCError E)
     {
-      bool Result = UsedConnection().DoIsFatalError(E);
-      return Result;
+      return UsedConnection().DoIsFatalError(E);
     }
 
     /// <summary>
@@ -1003,8 +996,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        IntPtr Result = GetHandle();
-        return Result;
+        return GetHandle();
       }
     }
 
@@ -1024,8 +1016,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        int Result = GetConnectionsCount();
-        return Result;
+        return GetConnectionsCount();
       }
     }
 
@@ -1033,8 +1024,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        TIBCConnection Result = FDefaultConnection;
-        return Result;
+        return FDefaultConnection;
       }
       set
       {
@@ -1044,8 +1034,7 @@ namespace JallaRel.IbDac
 
     public bool stored_DefaultConnection()
     {
-      bool Result = IsInternalTrStored();
-      return Result;
+      return IsInternalTrStored();
     }
 
     [Browsable(true)]
@@ -1053,8 +1042,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        TStrings Result = GetParams();
-        return Result;
+        return GetParams();
       }
       set
       {
@@ -1068,8 +1056,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        TIBCTransactionAction Result = GetDefaultCloseAction();
-        return Result;
+        return GetDefaultCloseAction();
       }
       set
       {
@@ -1083,8 +1070,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        TIBCIsolationLevel Result = FIsolationLevel;
-        return Result;
+        return FIsolationLevel;
       }
       set
       {
@@ -1096,8 +1082,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = GetActive();
-        return Result;
+        return GetActive();
       }
       set
       {
@@ -1107,15 +1092,13 @@ namespace JallaRel.IbDac
 
     public bool stored_Active()
     {
-      bool Result = IsActiveStored();
-      return Result;
+      return IsActiveStored();
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TIBCTransactionErrorEvent get_OnError()
     {
-      TIBCTransactionErrorEvent Result = FOnError;
-      return Result;
+      return FOnError;
     }
 
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -1156,8 +1139,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        string Result = GetName();
-        return Result;
+        return GetName();
       }
       set
       {
@@ -1193,8 +1175,7 @@ namespace JallaRel.IbDac
       [return: Borland.Vcl.Variant]
       get
       {
-        object Result = GetTag();
-        return Result;
+        return GetTag();
       }
       [param: Borland.Vcl.Variant]
       set
@@ -1618,8 +1599,7 @@ namespace JallaRel.IbDac
 
       public virtual object __n44d8890f883820620ec58307(Component AOwner)
       {
-        object Result = new TIBCTransaction(AOwner);
-        return Result;
+        return new TIBCTransaction(AOwner);
       }
 
       protected internal virtual void UpdateRegistry(bool Register, [In] string ClassID, [In] string ProgID)

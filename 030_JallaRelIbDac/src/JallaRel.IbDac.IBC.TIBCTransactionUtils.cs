@@ -30,8 +30,7 @@ namespace JallaRel.IbDac
 			/// Parameterless virtual factory for the utilities class.
 			/// </summary>
 			public virtual object Create() {
-				var result = new TIBCTransactionUtils();
-				return result;
+				return new TIBCTransactionUtils();
 			}
 		}
 	}

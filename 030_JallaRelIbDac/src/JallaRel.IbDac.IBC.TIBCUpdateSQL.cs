@@ -35,8 +35,7 @@ namespace JallaRel.IbDac
 			/// Factory used when the component is created by metaclass with an owner.
 			/// </summary>
 			public virtual object Create(System.ComponentModel.Component Owner) {
-				var result = new TIBCUpdateSQL(Owner);
-				return result;
+				return new TIBCUpdateSQL(Owner);
 			}
 		}
 	}

@@ -29,8 +29,7 @@ namespace JallaRel.IbDac
 			/// constructor unchanged.
 			/// </summary>
 			public virtual object Create(TIBCAlerter Owner, int EventGroup) {
-				var result = new TIBCEventGroup(Owner, EventGroup);
-				return result;
+				return new TIBCEventGroup(Owner, EventGroup);
 			}
 		}
 	}

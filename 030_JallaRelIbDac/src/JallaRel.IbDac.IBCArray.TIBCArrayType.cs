@@ -31,8 +31,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public virtual object Create(IntPtr DbHandle, IntPtr TrHandle, string TableName, string ColumnName, 
 				[System.Runtime.InteropServices.DefaultParameterValue(true)]System.Boolean NeedDescribe) {
-				var result = new TIBCArrayType(DbHandle, TrHandle, TableName, ColumnName, NeedDescribe);
-				return result;
+				return new TIBCArrayType(DbHandle, TrHandle, TableName, ColumnName, NeedDescribe);
 			}
 		}
 	}

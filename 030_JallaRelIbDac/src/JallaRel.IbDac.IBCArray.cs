@@ -37,8 +37,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public virtual System.Object __n44d8890f883820620ec58307(System.IntPtr DbHandle, System.IntPtr TrHandle)
             {
-                System.Object result = new TIBCArray(DbHandle, TrHandle);
-                return result;
+                return new TIBCArray(DbHandle, TrHandle);
             }
             
             /// <summary>
@@ -46,8 +45,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public virtual System.Object __n44d8890f883820620ec58307(System.IntPtr DbHandle, System.IntPtr TrHandle, System.String TableName, System.String ColumnName)
             {
-                System.Object result = new TIBCArray(DbHandle, TrHandle, TableName, ColumnName);
-                return result;
+                return new TIBCArray(DbHandle, TrHandle, TableName, ColumnName);
             }
             
             /// <summary>
@@ -55,8 +53,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public virtual System.Object __n44d8890f883820620ec58307(System.IntPtr DbHandle, System.IntPtr TrHandle, TField Field)
             {
-                System.Object result = new TIBCArray(DbHandle, TrHandle, Field);
-                return result;
+                return new TIBCArray(DbHandle, TrHandle, Field);
             }
             
             /// <summary>
@@ -65,8 +62,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public virtual System.Object __n44d8890f883820620ec58307()
             {
-                System.Object result = new TIBCArray();
-                return result;
+                return new TIBCArray();
             }
         }
     }
@@ -102,8 +98,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public virtual System.Object __n44d8890f883820620ec58307(TARRAYDESCType ArrayDescType, System.IntPtr Desc)
             {
-                System.Object result = new TDescAccessor(ArrayDescType, Desc);
-                return result;
+                return new TDescAccessor(ArrayDescType, Desc);
             }
         }
     }
@@ -133,8 +128,7 @@ namespace JallaRel.IbDac
             
             public virtual object __n44d8890f883820620ec58307()
             {
-                object result = new TIBCArrayUtils();
-                return result;
+                return new TIBCArrayUtils();
             }
         }
     }

@@ -36,8 +36,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public virtual object __n44d8890f883820620ec58307(IntPtr DbHandle, IntPtr TrHandle)
             {
-                object result = new TIBCBlob(DbHandle, TrHandle);
-                return result;
+                return new TIBCBlob(DbHandle, TrHandle);
             }
         }
     }
@@ -69,8 +68,7 @@ namespace JallaRel.IbDac
             
             public virtual System.Object __n44d8890f883820620ec58307()
             {
-                System.Object result = new TGDSTransaction();
-                return result;
+                return new TGDSTransaction();
             }
         }
     }
@@ -104,8 +102,7 @@ namespace JallaRel.IbDac
             
             public override object __n44d8890f883820620ec58307()
             {
-                object result = new TGDSConnection();
-                return result;
+                return new TGDSConnection();
             }
         }
     }
@@ -137,8 +134,7 @@ namespace JallaRel.IbDac
             
             public virtual System.Object __n44d8890f883820620ec58307()
             {
-                System.Object result = new TGDSConnections();
-                return result;
+                return new TGDSConnections();
             }
         }
     }
@@ -171,8 +167,7 @@ namespace JallaRel.IbDac
             
             public override object __n44d8890f883820620ec58307()
             {
-                object result = new TGDSCommand();
-                return result;
+                return new TGDSCommand();
             }
         }
     }
@@ -210,14 +205,12 @@ namespace JallaRel.IbDac
             [return: TAliasType(typeof(Dac.TCRTableInfo.TCRTableInfoClass))]
             protected internal virtual Dac.TCRTableInfo.TCRTableInfoClass GetTableInfoClass()
             {
-                Dac.TCRTableInfo.TCRTableInfoClass result = TIBCTableInfo.MetaTIBCTableInfo.Instance;
-                return result;
+                return TIBCTableInfo.MetaTIBCTableInfo.Instance;
             }
             
             public override System.Object __n44d8890f883820620ec58307()
             {
-                System.Object result = new TGDSRecordSet();
-                return result;
+                return new TGDSRecordSet();
             }
         }
     }
@@ -350,8 +343,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public override System.Object __n44d8890f883820620ec58307(JallaRel.Dac.TCRTablesInfo Owner)
             {
-                System.Object result = new TIBCTableInfo(Owner);
-                return result;
+                return new TIBCTableInfo(Owner);
             }
         }
     }
@@ -386,8 +378,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public virtual System.Object __n44d8890f883820620ec58307(TXSQLVARType SQLVARType)
             {
-                System.Object result = new TSQLDA(SQLVARType);
-                return result;
+                return new TSQLDA(SQLVARType);
             }
         }
     }
@@ -419,8 +410,7 @@ namespace JallaRel.IbDac
             
             public virtual object __n44d8890f883820620ec58307()
             {
-                object result = new TSQLVARAccessor();
-                return result;
+                return new TSQLVARAccessor();
             }
         }
     }
@@ -453,8 +443,7 @@ namespace JallaRel.IbDac
             
             public override System.Object __n44d8890f883820620ec58307()
             {
-                System.Object result = new TIBCParamDesc();
-                return result;
+                return new TIBCParamDesc();
             }
         }
     }

@@ -30,8 +30,7 @@ namespace JallaRel.IbDac
 			/// Parameterless factory declared virtual, not overriding a base Create.
 			/// </summary>
 			public virtual object Create() {
-				var result = new TGDSDatabaseInfo();
-				return result;
+				return new TGDSDatabaseInfo();
 			}
 		}
 	}

@@ -29,8 +29,7 @@ namespace JallaRel.IbDac
 			/// Field descriptions are created without an owner.
 			/// </summary>
 			public override TFieldDesc Create() {
-				var result = new TIBCFieldDesc();
-				return result;
+				return new TIBCFieldDesc();
 			}
 		}
 	}

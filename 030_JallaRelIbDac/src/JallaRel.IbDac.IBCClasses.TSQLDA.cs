@@ -208,8 +208,7 @@ using JallaRel.Dac;
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         internal string GetSqldaid()
         {
-            string result = default(System.String);
-            return result;
+            return default(System.String);
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

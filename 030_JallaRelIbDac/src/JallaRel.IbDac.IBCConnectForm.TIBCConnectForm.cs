@@ -30,8 +30,7 @@ namespace JallaRel.IbDac
 			/// Owner-only form factory.
 			/// </summary>
 			public override object Create(System.ComponentModel.Component AOwner) {
-				var result = new TIBCConnectForm(AOwner);
-				return result;
+				return new TIBCConnectForm(AOwner);
 			}
 			
 			/// <summary>
@@ -41,8 +40,7 @@ namespace JallaRel.IbDac
 			public override object Create(System.ComponentModel.Component AOwner,
 				[System.Runtime.InteropServices.DefaultParameterValue(0)] int Dummy,
 				[System.Runtime.InteropServices.In] [System.Runtime.InteropServices.DefaultParameterValue((TBorderStyle)0)] TBorderStyle _BorderStyle) {
-				var result = new TIBCConnectForm(AOwner, Dummy, _BorderStyle);
-				return result;
+				return new TIBCConnectForm(AOwner, Dummy, _BorderStyle);
 			}
 		}
 	}

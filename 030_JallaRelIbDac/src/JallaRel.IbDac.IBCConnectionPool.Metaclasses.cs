@@ -34,8 +34,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public override System.Object __n44d8890f883820620ec58307()
             {
-                System.Object result = new TIBCConnectionParameters();
-                return result;
+                return new TIBCConnectionParameters();
             }
         }
     }
@@ -67,8 +66,7 @@ namespace JallaRel.IbDac
             
             public virtual System.Object __n44d8890f883820620ec58307()
             {
-                System.Object result = new TIBCConnectionPoolManager();
-                return result;
+                return new TIBCConnectionPoolManager();
             }
         }
     }
@@ -104,8 +102,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public override object __n44d8890f883820620ec58307(JallaRel.Dac.TCRConnectionPoolManager Manager, JallaRel.Dac.TCRConnectionParameters ConnectionParameters)
             {
-                object result = new TIBCLocalConnectionPool(Manager, ConnectionParameters);
-                return result;
+                return new TIBCLocalConnectionPool(Manager, ConnectionParameters);
             }
         }
     }

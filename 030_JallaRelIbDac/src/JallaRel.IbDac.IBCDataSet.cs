@@ -34,8 +34,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public virtual System.Object __n44d8890f883820620ec58307(JallaRel.Dac.TCustomDADataSet Owner)
             {
-                System.Object result = new TIBCDataSetOptions(Owner);
-                return result;
+                return new TIBCDataSetOptions(Owner);
             }
         }
     }

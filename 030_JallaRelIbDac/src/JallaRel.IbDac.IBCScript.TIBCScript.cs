@@ -30,21 +30,18 @@ namespace JallaRel.IbDac
 			/// Creates a script owned by the given component.
 			/// </summary>
 			public override object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner) {
-				var result = new TIBCScript(Owner);
-				return result;
+				return new TIBCScript(Owner);
 			}
 		}
 
 		protected override TParser.__n73a5d83052b67db37e7d5dc5 GetParserClass()
 		{
-			TParser.__n73a5d83052b67db37e7d5dc5 result = TIBCParser.MetaTIBCParser.Instance;
-			return result;
+			return TIBCParser.MetaTIBCParser.Instance;
 		}
 
 		protected override TCustomDASQL CreateCommand()
 		{
-			TCustomDASQL result = new TIBCSQL(null);
-			return result;
+			return new TIBCSQL(null);
 		}
 	}
 }

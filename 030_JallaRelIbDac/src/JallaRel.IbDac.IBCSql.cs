@@ -34,8 +34,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public override System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner)
             {
-                System.Object result = new TIBCSQL(Owner);
-                return result;
+                return new TIBCSQL(Owner);
             }
         }
     }

@@ -32,8 +32,7 @@ namespace JallaRel.IbDac
             
             public virtual System.Object __n44d8890f883820620ec58307()
             {
-                System.Object result = new TIBCConnections();
-                return result;
+                return new TIBCConnections();
             }
         }
     }
@@ -70,8 +69,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public override System.Object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner)
             {
-                System.Object result = new TIBCConnection(Owner);
-                return result;
+                return new TIBCConnection(Owner);
             }
         }
     }
@@ -107,8 +105,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public virtual System.Object __n44d8890f883820620ec58307(JallaRel.Dac.TCustomDAConnection Owner)
             {
-                System.Object result = new TIBCConnectionOptions(Owner);
-                return result;
+                return new TIBCConnectionOptions(Owner);
             }
         }
     }
@@ -141,8 +138,7 @@ namespace JallaRel.IbDac
             
             public virtual System.Object __n44d8890f883820620ec58307()
             {
-                System.Object result = new TIBCTransactions();
-                return result;
+                return new TIBCTransactions();
             }
         }
     }
@@ -174,8 +170,7 @@ namespace JallaRel.IbDac
             
             public virtual System.Object __n44d8890f883820620ec58307()
             {
-                System.Object result = new TConnectionList();
-                return result;
+                return new TConnectionList();
             }
         }
     }
@@ -211,8 +206,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public virtual System.Object __n44d8890f883820620ec58307(System.MarshalByRefObject Owner)
             {
-                System.Object result = new TIBCParams(Owner);
-                return result;
+                return new TIBCParams(Owner);
             }
         }
     }
@@ -249,8 +243,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public override System.Object  __n44d8890f883820620ec58307(Borland.Vcl.TCollection Collection)
             {
-                System.Object result = new TIBCParam(Collection);
-                return result;
+                return new TIBCParam(Collection);
             }
             
             /// <summary>
@@ -258,8 +251,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public virtual System.Object __n44d8890f883820620ec58307(Borland.Vcl.TParams AParams, Borland.Vcl.TParamType AParamType)
             {
-                System.Object result = new TIBCParam(AParams, AParamType);
-                return result;
+                return new TIBCParam(AParams, AParamType);
             }
         }
     }

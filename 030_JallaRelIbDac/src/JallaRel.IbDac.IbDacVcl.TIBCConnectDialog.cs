@@ -33,8 +33,7 @@ namespace JallaRel.IbDac
 			/// Creates a connect dialog owned by the given component.
 			/// </summary>
 			public override object Create(System.ComponentModel.Component Owner) {
-				var result = new TIBCConnectDialog(Owner);
-				return result;
+				return new TIBCConnectDialog(Owner);
 			}
 		}
 	}

@@ -61,8 +61,7 @@ namespace JallaRel.IbDac
 
 		internal int GetSQLType()
 		{
-			int Result = FICommand.GetSQLType();
-			return Result;
+			return FICommand.GetSQLType();
 		}
 
 		internal string GetCursor()
@@ -221,8 +220,7 @@ namespace JallaRel.IbDac
 
 		internal IntPtr GetHandle()
 		{
-			IntPtr Result = FICommand.GetStmtHandle();
-			return Result;
+			return FICommand.GetStmtHandle();
 		}
 
 		internal string GetPlan()
@@ -236,8 +234,7 @@ namespace JallaRel.IbDac
 
 		internal bool IsTransactionStored()
 		{
-			bool Result = FTransaction != null;
-			return Result;
+			return FTransaction != null;
 		}
 
 		internal long SelectNumberValue(string OperationName, string SQL)
@@ -541,8 +538,7 @@ namespace JallaRel.IbDac
 		{
 			// Cached updates always disable autocommit, because changes are committed only through
 			// ApplyUpdates.
-			bool Result = (base.IsAutoCommit() && !CachedUpdates) ? true : false;
-			return Result;
+			return (base.IsAutoCommit() && !CachedUpdates) ? true : false;
 		}
 
 		protected override void DetectIdentityField()
@@ -603,8 +599,7 @@ namespace JallaRel.IbDac
 
 		protected override bool OpenCursorAllowFailOver()
 		{
-			bool Result = (UsedConnection() as TIBCConnection).IsFailOverAllowed();
-			return Result;
+			return (UsedConnection() as TIBCConnection).IsFailOverAllowed();
 		}
 
 		protected override void InternalExecute()
@@ -887,20 +882,17 @@ namespace JallaRel.IbDac
 		{
 			// Immediate locking needs a live connection before edit. Cached updates do not lock,
 			// so they do not need one.
-			bool Result = (!CachedUpdates && FLockMode == TLockMode.lmLockImmediate) ? true : false;
-			return Result;
+			return (!CachedUpdates && FLockMode == TLockMode.lmLockImmediate) ? true : false;
 		}
 
 		protected override bool IsNeedInsertPreconnect()
 		{
-			bool Result = FGeneratorMode == TGeneratorMode.gmInsert;
-			return Result;
+			return FGeneratorMode == TGeneratorMode.gmInsert;
 		}
 
 		protected internal bool IsKeyFields()
 		{
-			bool Result = FKeyFieldArray != null && FKeyFieldArray.Length > 0;
-			return Result;
+			return FKeyFieldArray != null && FKeyFieldArray.Length > 0;
 		}
 
 		protected internal override TFieldType GetFieldType(ushort DataType)
@@ -950,8 +942,7 @@ namespace JallaRel.IbDac
 
 		protected override string GetFieldFullName(TField Field)
 		{
-			string Result = Field.FieldName;
-			return Result;
+			return Field.FieldName;
 		}
 
 		protected override int GetFielDefSize(TFieldType FieldType, TFieldDesc FieldDesc)
@@ -1051,8 +1042,7 @@ namespace JallaRel.IbDac
 
 		protected override TStatementTypes GetUpdateSQLStatementTypes()
 		{
-			TStatementTypes Result = TStatementTypes.stInsert | TStatementTypes.stUpdate | TStatementTypes.stDelete | TStatementTypes.stLock | TStatementTypes.stRefresh;
-			return Result;
+			return TStatementTypes.stInsert | TStatementTypes.stUpdate | TStatementTypes.stDelete | TStatementTypes.stLock | TStatementTypes.stRefresh;
 		}
 
 		protected internal void SetUpdateParsedSQLType(int SQLType)
@@ -1265,8 +1255,7 @@ namespace JallaRel.IbDac
 
 		protected override bool UseParamType()
 		{
-			bool Result = true;
-			return Result;
+			return true;
 		}
 
 		protected override TField FieldByParamName(ref string ParamName, ref bool Old, ref int AFieldNo)
@@ -1704,8 +1693,7 @@ namespace JallaRel.IbDac
 		{
 			// The savepoint name depends on the component Name. Two datasets with the same Name on
 			// one transaction would share a savepoint.
-			string Result = "LOCK_" + Name;
-			return Result;
+			return "LOCK_" + Name;
 		}
 
 		protected internal void FillKeyFieldArray([In] string Value)
@@ -1747,8 +1735,7 @@ namespace JallaRel.IbDac
 		{
 			// Return parameters are also needed on insert when DMLRefresh is set or an identity
 			// field exists, so that server-assigned values come back.
-			bool Result = (!base.NeedReturnParams() && (State != TDataSetState.dsInsert || !DMLRefresh && IdentityField is null)) ? false : true;
-			return Result;
+			return (!base.NeedReturnParams() && (State != TDataSetState.dsInsert || !DMLRefresh && IdentityField is null)) ? false : true;
 		}
 
 		protected internal void InternalCreateProcCall(string Name, bool IsQuery, bool NeedDescribe)
@@ -1844,26 +1831,22 @@ namespace JallaRel.IbDac
 
 		public override string SQLAddWhere(string SQLText, string Condition)
 		{
-			string Result = IBC.AddWhere(SQLText, Condition);
-			return Result;
+			return IBC.AddWhere(SQLText, Condition);
 		}
 
 		protected override string SQLDeleteWhere(string SQLText)
 		{
-			string Result = IBC.DeleteWhere(SQLText);
-			return Result;
+			return IBC.DeleteWhere(SQLText);
 		}
 
 		protected override string SQLSetOrderBy(string SQLText, string Fields)
 		{
-			string Result = IBC.SetOrderBy(SQLText, Fields);
-			return Result;
+			return IBC.SetOrderBy(SQLText, Fields);
 		}
 
 		protected override string SQLGetOrderBy(string SQLText)
 		{
-			string Result = IBC.GetOrderBy(SQLText);
-			return Result;
+			return IBC.GetOrderBy(SQLText);
 		}
 
 		protected internal void SetModified(bool Value)
@@ -1879,8 +1862,7 @@ namespace JallaRel.IbDac
 
 		protected internal TData GetData()
 		{
-			TData Result = Data;
-			return Result;
+			return Data;
 		}
 
 		protected internal string NormalizeStrValue(string Value)
@@ -1985,8 +1967,7 @@ namespace JallaRel.IbDac
 
 		public override bool Fetched()
 		{
-			bool Result = !(FICommand != null && FICommand.Executing) && base.Fetched();
-			return Result;
+			return !(FICommand != null && FICommand.Executing) && base.Fetched();
 		}
 
 		public override void UnPrepare()
@@ -2169,14 +2150,12 @@ namespace JallaRel.IbDac
 
 		public TIBCParam FindParam([In] string Value)
 		{
-			TIBCParam Result = Params.FindParam(Value);
-			return Result;
+			return Params.FindParam(Value);
 		}
 
 		public TIBCParam ParamByName([In] string Value)
 		{
-			TIBCParam Result = Params.ParamByName(Value);
-			return Result;
+			return Params.ParamByName(Value);
 		}
 
 		public TIBCBlob GetBlob([In] string FieldName)
@@ -2225,8 +2204,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				bool Result = base.AutoCommit;
-				return Result;
+				return base.AutoCommit;
 			}
 			set
 			{
@@ -2239,8 +2217,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				TIBCConnection Result = GetConnection();
-				return Result;
+				return GetConnection();
 			}
 			[param: In]
 			set
@@ -2253,8 +2230,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				TIBCParams Result = GetParams();
-				return Result;
+				return GetParams();
 			}
 			[param: In]
 			set
@@ -2265,8 +2241,7 @@ namespace JallaRel.IbDac
 
 		public bool stored_Params()
 		{
-			bool Result = false;
-			return Result;
+			return false;
 		}
 
 		[Browsable(false)]
@@ -2274,8 +2249,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				int Result = GetRowsFetched();
-				return Result;
+				return GetRowsFetched();
 			}
 		}
 
@@ -2284,8 +2258,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				bool Result = base.IsQuery;
-				return Result;
+				return base.IsQuery;
 			}
 		}
 
@@ -2294,8 +2267,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				int Result = GetSQLType();
-				return Result;
+				return GetSQLType();
 			}
 		}
 
@@ -2304,8 +2276,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				string Result = GetCursor();
-				return Result;
+				return GetCursor();
 			}
 		}
 
@@ -2314,8 +2285,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				TLockMode Result = FLockMode;
-				return Result;
+				return FLockMode;
 			}
 			[param: In]
 			set
@@ -2329,8 +2299,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				TIBCDataSetOptions Result = GetOptions();
-				return Result;
+				return GetOptions();
 			}
 			[param: In]
 			set
@@ -2344,8 +2313,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				string Result = FKeyFields;
-				return Result;
+				return FKeyFields;
 			}
 			set
 			{
@@ -2358,8 +2326,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				bool Result = FDMLRefresh;
-				return Result;
+				return FDMLRefresh;
 			}
 			set
 			{
@@ -2372,8 +2339,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				string Result = FKeyGenerator;
-				return Result;
+				return FKeyGenerator;
 			}
 			set
 			{
@@ -2386,8 +2352,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				TGeneratorMode Result = FGeneratorMode;
-				return Result;
+				return FGeneratorMode;
 			}
 			[param: In]
 			set
@@ -2401,8 +2366,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				int Result = FGeneratorStep;
-				return Result;
+				return FGeneratorStep;
 			}
 			set
 			{
@@ -2415,8 +2379,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				TStrings Result = GetUpdateSQLIndex(4);
-				return Result;
+				return GetUpdateSQLIndex(4);
 			}
 			set
 			{
@@ -2428,8 +2391,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				TIBCTransaction Result = GetTransaction();
-				return Result;
+				return GetTransaction();
 			}
 			[param: In]
 			set
@@ -2440,8 +2402,7 @@ namespace JallaRel.IbDac
 
 		public bool stored_Transaction()
 		{
-			bool Result = IsTransactionStored();
-			return Result;
+			return IsTransactionStored();
 		}
 
 		[Browsable(false)]
@@ -2449,8 +2410,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				TIBCTransaction Result = (TIBCTransaction)FUpdateTransaction;
-				return Result;
+				return (TIBCTransaction)FUpdateTransaction;
 			}
 			[param: In]
 			set
@@ -2464,8 +2424,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				string Result = GetPlan();
-				return Result;
+				return GetPlan();
 			}
 		}
 
@@ -2474,8 +2433,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				IntPtr Result = GetHandle();
-				return Result;
+				return GetHandle();
 			}
 		}
 
@@ -2484,8 +2442,7 @@ namespace JallaRel.IbDac
 		{
 			get
 			{
-				TIBCUpdateSQL Result = GetUpdateObject();
-				return Result;
+				return GetUpdateObject();
 			}
 			set
 			{

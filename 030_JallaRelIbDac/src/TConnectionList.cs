@@ -55,8 +55,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        int Result = GetCount();
-        return Result;
+        return GetCount();
       }
     }
     

@@ -381,8 +381,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        short Result = GetDescVersion();
-        return Result;
+        return GetDescVersion();
       }
       set
       {
@@ -395,8 +394,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        string Result = GetColumnName();
-        return Result;
+        return GetColumnName();
       }
       set
       {
@@ -409,8 +407,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        string Result = GetRelationName();
-        return Result;
+        return GetRelationName();
       }
       set
       {
@@ -423,8 +420,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        short Result = GetLength();
-        return Result;
+        return GetLength();
       }
       set
       {
@@ -437,8 +433,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        short Result = GetDimensions();
-        return Result;
+        return GetDimensions();
       }
       set
       {
@@ -466,8 +461,7 @@ namespace JallaRel.IbDac
 
     public short get_LowBound(int Dimension)
     {
-      short Result = GetLowBound(Dimension);
-      return Result;
+      return GetLowBound(Dimension);
     }
 
     public void set_LowBound(int Dimension, short Value)
@@ -480,8 +474,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        byte Result = GetDataType();
-        return Result;
+        return GetDataType();
       }
       set
       {
@@ -494,8 +487,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        SByte Result = GetScale();
-        return Result;
+        return GetScale();
       }
       set
       {
@@ -546,8 +538,7 @@ namespace JallaRel.IbDac
     [TMethod(4u)]
     public static MemberInfo MethodAddress(MetaTDescAccessor Self, [In]string AName)
     {
-      MemberInfo Result = TObjectHelper.MethodAddress(Self, AName);
-      return Result;
+      return TObjectHelper.MethodAddress(Self, AName);
     }
 
     [TMethod(4u)]

@@ -894,8 +894,7 @@ namespace JallaRel.IbDac
 
 		public TIBCParamDesc GetParam(Int32 Index)
 		{
-			TIBCParamDesc result = (Params[Index]) as TIBCParamDesc;
-			return result;
+			return (Params[Index]) as TIBCParamDesc;
 		}
 
 		protected internal void InitProcParams(bool IsQuery)
@@ -1258,8 +1257,7 @@ namespace JallaRel.IbDac
 		{
 			// This depends on the order of TCursorState: every state from csPrepared upward counts
 			// as prepared.
-			bool result = GetCursorState() >= JallaRel.Dac.TCursorState.csPrepared;
-			return result;
+			return GetCursorState() >= JallaRel.Dac.TCursorState.csPrepared;
 		}
 
 		public override void Execute(Int32 Iters = 1)
@@ -1308,8 +1306,7 @@ namespace JallaRel.IbDac
 
 		public System.Int32 GetSQLType()
 		{
-			System.Int32 result = FSQLType;
-			return result;
+			return FSQLType;
 		}
 
 		public IntPtr GetStmtHandle()
@@ -1323,8 +1320,7 @@ namespace JallaRel.IbDac
 
 		public override JallaRel.Dac.TCursorState GetCursorState()
 		{
-			JallaRel.Dac.TCursorState result = FState;
-			return result;
+			return FState;
 		}
 
 		public override void SetCursorState(JallaRel.Dac.TCursorState Value)
@@ -1334,8 +1330,7 @@ namespace JallaRel.IbDac
 
 		protected internal bool GetActive()
 		{
-			bool result = FState != 0;
-			return result;
+			return FState != 0;
 		}
 		protected internal System.Int32 GetRowsAffected()
 		{

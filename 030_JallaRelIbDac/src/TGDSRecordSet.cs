@@ -385,8 +385,7 @@ public partial class TGDSRecordSet : TCRRecordSet
   }
   protected override string GetArrayFieldName(TObjectType ObjectType, int ItemIndex) {
     // Array item names use the declared lower bound. Example: LowBound 1 with index 0 gives "[1]".
-    var Result = ("[" + SysUtils.IntToStr((ObjectType as TIBCArrayType).LowBound + ItemIndex)) + "]";
-    return Result;
+    return ("[" + SysUtils.IntToStr((ObjectType as TIBCArrayType).LowBound + ItemIndex)) + "]";
   }
   protected override int InternalAnsiCompareText([In] string Value1, [In] string Value2, [In] TLocateExOptions Options) {
     int Result;
@@ -400,8 +399,7 @@ public partial class TGDSRecordSet : TCRRecordSet
     var Len = Value1 != null ? Value1.Length : 0;
     // Value2 is cut to Value1's length so only the prefix is compared; a null Value1 counts as
     // length 0.
-    var Result = InternalWStrComp(Value1, ((Value2 != null) && (Value2.Length > Len)) ? Value2.Substring(0, Len) : Value2, Options);
-    return Result;
+    return InternalWStrComp(Value1, ((Value2 != null) && (Value2.Length > Len)) ? Value2.Substring(0, Len) : Value2, Options);
   }
   protected override int InternalWStrComp([In] string Value1, [In] string Value2, [In] TLocateExOptions Options) {
     int Result;
@@ -414,44 +412,37 @@ public partial class TGDSRecordSet : TCRRecordSet
   // properties
   protected internal IntPtr GCHandle {
     get {
-      var Result = GetGCHandle();
-      return Result;
+      return GetGCHandle();
     }
   }
   protected internal bool IsFBConnection {
     get {
-      var Result = GetIsFBConnection();
-      return Result;
+      return GetIsFBConnection();
     }
   }
   protected internal int MinorServerVersion {
     get {
-      var Result = GetMinorServerVersion();
-      return Result;
+      return GetMinorServerVersion();
     }
   }
   protected internal int MajorServerVersion {
     get {
-      var Result = GetMajorServerVersion();
-      return Result;
+      return GetMajorServerVersion();
     }
   }
   protected internal bool UseUnicode {
     get {
-      var Result = GetUseUnicode();
-      return Result;
+      return GetUseUnicode();
     }
   }
   protected internal int CharLength {
     get {
-      var Result = GetCharLength();
-      return Result;
+      return GetCharLength();
     }
   }
   protected internal int SQLDialect {
     get {
-      var Result = GetSQLDialect();
-      return Result;
+      return GetSQLDialect();
     }
   }
   //
@@ -602,8 +593,7 @@ public partial class TGDSRecordSet : TCRRecordSet
   }
   [return: TAliasType(typeof(TFieldDesc.MetaClass))]
   public override TFieldDesc.bb GetFieldDescType() {
-    var Result = TIBCFieldDesc._Class.fContainer;
-    return Result;
+    return TIBCFieldDesc._Class.fContainer;
   }
   public override void InitFields()
   {
@@ -709,8 +699,7 @@ public partial class TGDSRecordSet : TCRRecordSet
     return Result;
   }
   public bool IsFetchBlockField(ushort DataType) {
-    var Result = IsComplexFieldType(DataType) || (DataType == dtWideString);
-    return Result;
+    return IsComplexFieldType(DataType) || (DataType == dtWideString);
   }
   public override void CreateComplexFields(IntPtr RecBuf, bool WithBlob) {
     if (HasComplexFields)
@@ -1377,13 +1366,11 @@ public partial class TGDSRecordSet : TCRRecordSet
   }
   static int CompareStr([In] string S1, [In] string S2)
   {
-    var Result = string.CompareOrdinal(S1, S2);
-    return Result;
+    return string.CompareOrdinal(S1, S2);
   }
   static int WideCompareStr([In] string S1, [In] string S2)
   {
-    var Result = string.CompareOrdinal(S1, S2);
-    return Result;
+    return string.CompareOrdinal(S1, S2);
   }
   static IntPtr FieldPtrToOle([In] TGDSRecordSet Self, [In] ref e WsBuffer, [In] ref t WsInfo, [In] byte[] Source, int Idx, int Len, bool Trim) {
     // The wide buffer needs 2 bytes per character, while the UTF-8 source is read as up to 3 bytes
@@ -1412,8 +1399,7 @@ public partial class TGDSRecordSet : TCRRecordSet
     return Buffer;
   }
   static bool IsComplexFieldType([In] TGDSRecordSet Self, ushort DataType) {
-    var Result = ((DataType >= dtDate) && (DataType <= dtDateTime)) || (DataType == dtFMTBCD) || Self.IsFetchBlockField(DataType);
-    return Result;
+    return ((DataType >= dtDate) && (DataType <= dtDateTime)) || (DataType == dtFMTBCD) || Self.IsFetchBlockField(DataType);
   }
   static void LinkBlocks(PBlockHeader Block1, PBlockHeader Block2) {
     // Block1 becomes the list head and Block2 its tail, each pointing at the other.

@@ -26,8 +26,7 @@ namespace JallaRel.IbDac
     [TMethod(4)]
     public static IntPtr GetArrayIDPtr(MetaTIBCArrayUtils Self, TIBCArray Obj)
     {
-      IntPtr Result = Obj.GetArrayIDPtr();
-      return Result;
+      return Obj.GetArrayIDPtr();
     }
 
     /// <summary>

@@ -478,8 +478,7 @@ namespace JallaRel.IbDac
 
   public bool IsInit()
   {
-    bool Result = (Marshal.ReadInt64(FID) != 0);
-    return Result;
+    return (Marshal.ReadInt64(FID) != 0);
   }
 
   public Int32 LengthBlob()
@@ -666,8 +665,7 @@ namespace JallaRel.IbDac
   {
     get 
     {
-      long Result = GetID();
-      return Result;
+      return GetID();
     }
     set 
     {
@@ -680,8 +678,7 @@ namespace JallaRel.IbDac
   {
     get 
     {
-      IntPtr Result = GetHandle();
-      return Result;
+      return GetHandle();
     }
     set 
     {
@@ -694,8 +691,7 @@ namespace JallaRel.IbDac
   {
     get 
     {
-      IntPtr Result = GetDbHandle();
-      return Result;
+      return GetDbHandle();
     }
     set 
     {
@@ -708,8 +704,7 @@ namespace JallaRel.IbDac
   {
     get 
     {
-      IntPtr Result = GetTrHandle();
-      return Result;
+      return GetTrHandle();
     }
     set 
     {
@@ -722,8 +717,7 @@ namespace JallaRel.IbDac
   {
     get 
     {
-      Int32 Result = FSubType;
-      return Result;
+      return FSubType;
     }
     set 
     {
@@ -736,8 +730,7 @@ namespace JallaRel.IbDac
   {
     get
     {
-      Int32 Result = FCharsetID;
-      return Result;
+      return FCharsetID;
     }
     set
     {
@@ -750,8 +743,7 @@ namespace JallaRel.IbDac
   {
     get 
     {
-      Int32 Result = FConversionSubType;
-      return Result;
+      return FConversionSubType;
     }
     set 
     {
@@ -764,8 +756,7 @@ namespace JallaRel.IbDac
   {
     get
     {
-      Int32 Result = FConversionCharsetID;
-      return Result;
+      return FConversionCharsetID;
     }
     set
     {
@@ -778,8 +769,7 @@ namespace JallaRel.IbDac
   {
     get
     {
-      UInt32 Result = FNumSegments;
-      return Result;
+      return FNumSegments;
     }
   }
 
@@ -788,8 +778,7 @@ namespace JallaRel.IbDac
   {
     get
     {
-      UInt16 Result = FMaxSegmentSize;
-      return Result;
+      return FMaxSegmentSize;
     }
   }
 
@@ -798,8 +787,7 @@ namespace JallaRel.IbDac
   {
     get 
     {
-      bool Result = FStreamed;
-      return Result;
+      return FStreamed;
     }
     set 
     {
@@ -812,8 +800,7 @@ namespace JallaRel.IbDac
   {
     get 
     {
-      bool Result = FCached;
-      return Result;
+      return FCached;
     }
     [param: In]
     set 

@@ -259,8 +259,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        TIBCProtocol Result = this.FProtocol;
-        return Result;
+        return this.FProtocol;
       }
       
       [param: In]
@@ -275,8 +274,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        string Result = GetCharset();
-        return Result;
+        return GetCharset();
       }
       
       [param: In]
@@ -292,8 +290,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        TIBCCharLength Result = GetCharLength();
-        return Result;
+        return GetCharLength();
       }
       
       [param: In]
@@ -308,8 +305,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        string Result = GetRole();
-        return Result;
+        return GetRole();
       }
       
       [param: In]
@@ -325,8 +321,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = GetEnableBCD();
-        return Result;
+        return GetEnableBCD();
       }
       
       [param: In]
@@ -342,8 +337,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = this.FUseUnicode;
-        return Result;
+        return this.FUseUnicode;
       }
       
       [param: In]
@@ -359,8 +353,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = GetEnableFMTBCD();
-        return Result;
+        return GetEnableFMTBCD();
       }
       
       [param: In]
@@ -380,8 +373,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.KeepDesignConnected;
-        return Result;
+        return base.KeepDesignConnected;
       }
       
       set
@@ -396,8 +388,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.DisconnectedMode;
-        return Result;
+        return base.DisconnectedMode;
       }
       
       set
@@ -412,8 +403,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        bool Result = base.LocalFailover;
-        return Result;
+        return base.LocalFailover;
       }
       
       set

@@ -140,8 +140,7 @@ public partial class TIBCParamDesc : TParamDesc
 	{
 		get
 		{
-			string result = base.Name;
-			return result;
+			return base.Name;
 		}
 		set
 		{
@@ -153,8 +152,7 @@ public partial class TIBCParamDesc : TParamDesc
 	{
 		get
 		{
-			ushort result = base.DataType;
-			return result;
+			return base.DataType;
 		}
 		set
 		{
@@ -166,8 +164,7 @@ public partial class TIBCParamDesc : TParamDesc
 	{
 		get
 		{
-			TParamDirection result = base.ParamType;
-			return result;
+			return base.ParamType;
 		}
 		set
 		{
@@ -179,8 +176,7 @@ public partial class TIBCParamDesc : TParamDesc
 	{
 		get
 		{
-			int result = base.Size;
-			return result;
+			return base.Size;
 		}
 		set
 		{
@@ -246,8 +242,7 @@ public partial class TIBCParamDesc : TParamDesc
 
 	public IntPtr ValuePtr()
 	{
-		IntPtr result = FValue;
-		return result;
+		return FValue;
 	}
 
 	public void SetValuePtr(IntPtr Buf)
@@ -314,8 +309,7 @@ public partial class TIBCParamDesc : TParamDesc
 
 	public IntPtr IndicatorPtr()
 	{
-		IntPtr result = FIndicator;
-		return result;
+		return FIndicator;
 	}
 
 	public void SyncIndicator()
@@ -690,14 +684,12 @@ public partial class TIBCParamDesc : TParamDesc
 
 	public TIBCBlob GetAsIbBlob()
 	{
-		TIBCBlob result = FData as TIBCBlob;
-		return result;
+		return FData as TIBCBlob;
 	}
 
 	public TIBCArray GetAsArray()
 	{
-		TIBCArray result = FData as TIBCArray;
-		return result;
+		return FData as TIBCArray;
 	}
 
 	[return: Variant]
@@ -816,8 +808,7 @@ public partial class TIBCParamDesc : TParamDesc
 	[return: Variant]
 	public override object GetValue()
 	{
-		object result = GetAsVariant();
-		return result;
+		return GetAsVariant();
 	}
 
 	public override void SetValue([In][Variant] object Value)
@@ -911,8 +902,7 @@ public partial class TIBCParamDesc : TParamDesc
 	{
 		get
 		{
-			int result = FPrecision;
-			return result;
+			return FPrecision;
 		}
 		set
 		{
@@ -925,8 +915,7 @@ public partial class TIBCParamDesc : TParamDesc
 	{
 		get
 		{
-			int result = FScale;
-			return result;
+			return FScale;
 		}
 		set
 		{

@@ -17,13 +17,11 @@ namespace JallaRel.IbDac
     protected internal TGDSCommand FICommand;
     internal int GetSQLType()
     {
-      int Result = FICommand.GetSQLType();
-      return Result; /* function return */
+      return FICommand.GetSQLType(); /* function return */
     }
     internal string GetText()
     {
-      string Result = SQL.Text;
-      return Result; /* function return */
+      return SQL.Text; /* function return */
     }
     internal void SetText(string Value)
     {
@@ -91,13 +89,11 @@ namespace JallaRel.IbDac
     }
     internal IntPtr GetHandle()
     {
-      IntPtr Result = FICommand.GetStmtHandle();
-      return Result; /* function return */
+      return FICommand.GetStmtHandle(); /* function return */
     }
     internal bool IsTransactionStored()
     {
-      bool Result = FTransaction != null;
-      return Result; /* function return */
+      return FTransaction != null; /* function return */
     }
     protected override /* virtual */ void CreateICommand()
     {
@@ -550,8 +546,7 @@ namespace JallaRel.IbDac
     }
     public bool ExecuteNext()
     {
-      bool Result = FICommand.ExecuteNext();
-      return Result; /* function return */
+      return FICommand.ExecuteNext(); /* function return */
     }
     public void BreakExec()
     {
@@ -618,8 +613,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        int Result = GetSQLType();
-        return Result; /* property getter */
+        return GetSQLType(); /* property getter */
       }
     }
     [Browsable(false)]
@@ -640,8 +634,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        IntPtr Result = GetHandle();
-        return Result; /* property getter */
+        return GetHandle(); /* property getter */
       }
     }
     [Browsable(true)]
@@ -677,8 +670,7 @@ namespace JallaRel.IbDac
     /// </summary>
     public bool stored_Params()
     {
-      bool Result = false;
-      return Result; /* property getter */
+      return false; /* property getter */
     }
 
     [DefaultValue((short)(-1))]
@@ -727,8 +719,7 @@ namespace JallaRel.IbDac
     public /* reintroduce */
     new bool stored_Macros()
     {
-      bool Result = base.stored_Macros();
-      return Result; /* property getter */
+      return base.stored_Macros(); /* property getter */
     }
 
     [DefaultValue((short)0)]
@@ -792,8 +783,7 @@ namespace JallaRel.IbDac
     public /* reintroduce */
     new bool stored_Transaction()
     {
-      bool Result = IsTransactionStored();
-      return Result; /* property getter */
+      return IsTransactionStored(); /* property getter */
     }
 
     static TIBCSQL()

@@ -131,8 +131,7 @@ namespace JallaRel.IbDac {
         /// The "IBC$" prefix is the same one DecodeFieldIndex strips off.
         /// </summary>
         protected override string GenerateIndexName(string Name) {
-            string __result = ("IBC$" + Name);
-            return __result;
+            return ("IBC$" + Name);
         }
         
         /// <summary>

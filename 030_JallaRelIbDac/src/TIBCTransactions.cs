@@ -14,8 +14,7 @@ namespace JallaRel.IbDac
     internal TIBCTransaction GetItems(int Index)
     {
       // An entry that is not a transaction yields null rather than an exception.
-      TIBCTransaction Result = base[Index] as TIBCTransaction;
-      return Result;
+      return base[Index] as TIBCTransaction;
     }
     
     static TIBCTransactions()

@@ -164,20 +164,17 @@ namespace JallaRel.IbDac.Units
 
 		internal static string AddWhere(string SQL, string Condition)
 		{
-			string Result = DBAccess._AddWhere(SQL, Condition, TIBCParser.MetaTIBCParser.Instance, false, 49, 59);
-			return Result;
+			return DBAccess._AddWhere(SQL, Condition, TIBCParser.MetaTIBCParser.Instance, false, 49, 59);
 		}
 
 		internal static string SetWhere(string SQL, string Condition)
 		{
-			string Result = DBAccess._SetWhere(SQL, Condition, TIBCParser.MetaTIBCParser.Instance, true, 49, 59);
-			return Result;
+			return DBAccess._SetWhere(SQL, Condition, TIBCParser.MetaTIBCParser.Instance, true, 49, 59);
 		}
 
 		internal static string DeleteWhere(string SQL)
 		{
-			string Result = SetWhere(SQL, "");
-			return Result;
+			return SetWhere(SQL, "");
 		}
 
 		/// <summary>
@@ -428,8 +425,7 @@ namespace JallaRel.IbDac.Units
 
 		public static TIBCConnection DefaultConnection()
 		{
-			TIBCConnection Result = DefConnection;
-			return Result;
+			return DefConnection;
 		}
 
 		/// <summary>
