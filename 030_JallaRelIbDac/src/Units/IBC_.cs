@@ -164,12 +164,12 @@ namespace JallaRel.IbDac.Units
 
 		internal static string AddWhere(string SQL, string Condition)
 		{
-			return DBAccess._AddWhere(SQL, Condition, TIBCParser.MetaTIBCParser.Instance, false, 49, 59);
+			return DBAccess._AddWhere(SQL, Condition, TIBCParser.MetaTIBCParser.Instance, false, IBCParser.lxSELECT, IBCParser.lxWHERE);
 		}
 
 		internal static string SetWhere(string SQL, string Condition)
 		{
-			return DBAccess._SetWhere(SQL, Condition, TIBCParser.MetaTIBCParser.Instance, true, 49, 59);
+			return DBAccess._SetWhere(SQL, Condition, TIBCParser.MetaTIBCParser.Instance, true, IBCParser.lxSELECT, IBCParser.lxWHERE);
 		}
 
 		internal static string DeleteWhere(string SQL)
