@@ -36,8 +36,7 @@ public class TMyEmbConnectionOptions : TCustomMyConnectionOptions
     {
         get
         {
-            bool useUnicode = base.UseUnicode;
-            return useUnicode;
+            return base.UseUnicode;
         }
 
         [param: In]
@@ -52,8 +51,7 @@ public class TMyEmbConnectionOptions : TCustomMyConnectionOptions
     {
         get
         {
-            string charset = base.Charset;
-            return charset;
+            return base.Charset;
         }
 
         [param: In]
@@ -69,8 +67,7 @@ public class TMyEmbConnectionOptions : TCustomMyConnectionOptions
     {
         get
         {
-            bool keepDesignConnected = base.KeepDesignConnected;
-            return keepDesignConnected;
+            return base.KeepDesignConnected;
         }
 
         set
@@ -85,8 +82,7 @@ public class TMyEmbConnectionOptions : TCustomMyConnectionOptions
     {
         get
         {
-            TDANumericType numericType = base.NumericType;
-            return numericType;
+            return base.NumericType;
         }
 
         set

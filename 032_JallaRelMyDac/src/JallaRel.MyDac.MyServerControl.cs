@@ -31,8 +31,7 @@ public class TMyServerControl : TCustomMyDataSet
 
     protected internal override bool GetCanModify()
     {
-        bool a = false;
-        return a;
+        return false;
     }
 
     protected internal void SetTables(TStringList Value)
@@ -53,8 +52,7 @@ public class TMyServerControl : TCustomMyDataSet
 
     protected internal string GetTableNames()
     {
-        string a = MyAccess.TableNamesFromList(FTables);
-        return a;
+        return MyAccess.TableNamesFromList(FTables);
     }
 
     protected internal void SetTableNames(string Value)
@@ -327,8 +325,7 @@ public class TMyServerControl : TCustomMyDataSet
 
     public TCRServiceStatus ServiceStatus([In] string ServiceName)
     {
-        TCRServiceStatus result = TCRNetManager.GetServiceStatus(TCRNetManager.__n5d4e14cfe783740196c11f47.__nb235c1e93c71e7796b98d39c, GetServerName(), ServiceName);
-        return result;
+        return TCRNetManager.GetServiceStatus(TCRNetManager.__n5d4e14cfe783740196c11f47.__nb235c1e93c71e7796b98d39c, GetServerName(), ServiceName);
     }
 
     public void ServiceStart([In] string ServiceName, [DefaultParameterValue("")] string ParamStr)
@@ -346,8 +343,7 @@ public class TMyServerControl : TCustomMyDataSet
     {
         get
         {
-            TCustomMyConnection result = base.Connection;
-            return result;
+            return base.Connection;
         }
 
         set
@@ -362,8 +358,7 @@ public class TMyServerControl : TCustomMyDataSet
     {
         get
         {
-            bool result = base.Debug;
-            return result;
+            return base.Debug;
         }
 
         set
@@ -378,8 +373,7 @@ public class TMyServerControl : TCustomMyDataSet
     {
         get
         {
-            int result = base.CommandTimeout;
-            return result;
+            return base.CommandTimeout;
         }
 
         [param: In]
@@ -394,8 +388,7 @@ public class TMyServerControl : TCustomMyDataSet
     {
         get
         {
-            string tableNames = GetTableNames();
-            return tableNames;
+            return GetTableNames();
         }
 
         set

@@ -21,8 +21,7 @@ public partial class TMyServerControlUtils
     [TMethod(4u)]
     public static bool GetDesignCreate(dl Self, TMyServerControl Obj)
     {
-        bool fDesignCreate = Obj.FDesignCreate;
-        return fDesignCreate;
+        return Obj.FDesignCreate;
     }
 
     public void Free()

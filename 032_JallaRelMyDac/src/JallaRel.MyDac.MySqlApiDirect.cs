@@ -121,8 +121,7 @@ namespace JallaRel.MyDac
 /********************************** Basic *****************************************/
         public override Object mysql_init(Object pmysql)
         {
-            Object result = new TMySqlSession();
-            return result;
+            return new TMySqlSession();
         }
 
         public override int mysql_ssl_set(Object pmysql,  [In] string key,  [In] string cert,  [In] string ca,  [In] string capath,  [In] string cipher)
@@ -634,8 +633,7 @@ namespace JallaRel.MyDac
         {
             // The statement is tied to the session when it is created, and a handle of another
             // type becomes a null session.
-            Object result = new TMySqlStmt(pmysql as TMySqlSession);
-            return result;
+            return new TMySqlStmt(pmysql as TMySqlSession);
         }
 
         public override int mysql_stmt_prepare(Object pstmt, string q, uint _length)

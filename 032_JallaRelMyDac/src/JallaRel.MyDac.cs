@@ -27,8 +27,7 @@ namespace JallaRel.MyDac
     [TMethod(0x4)]
     public static bool GetDesignCreate(TMyLoaderUtils.dg Self, TMyLoader Obj)
     {
-            bool result = Obj.FDesignCreate;
-      return result;
+            return Obj.FDesignCreate;
         }
 
     public void Free()
@@ -162,8 +161,7 @@ namespace JallaRel.MyDac
     {
       get
       {
-        bool result = FAddLock;
-        return result;
+        return FAddLock;
       }
       set
       {
@@ -177,8 +175,7 @@ namespace JallaRel.MyDac
     {
       get
       {
-        bool result = FCompleteInsert;
-        return result;
+        return FCompleteInsert;
       }
       set
       {
@@ -192,8 +189,7 @@ namespace JallaRel.MyDac
     {
       get
       {
-        bool result = FDisableKeys;
-        return result;
+        return FDisableKeys;
       }
       set
       {
@@ -207,8 +203,7 @@ namespace JallaRel.MyDac
     {
       get
       {
-        bool result = FHexBlob;
-        return result;
+        return FHexBlob;
       }
       set
       {
@@ -226,8 +221,7 @@ namespace JallaRel.MyDac
     {
       get
       {
-        bool result = FUseExtSyntax;
-        return result;
+        return FUseExtSyntax;
       }
       set
       {
@@ -241,8 +235,7 @@ namespace JallaRel.MyDac
     {
       get
       {
-        bool result = FUseDelayedIns;
-        return result;
+        return FUseDelayedIns;
       }
       set
       {

@@ -101,8 +101,7 @@ namespace JallaRel.MyDac {
 		[DefaultValue((short)0)]
 		public bool Compress {
 			get {
-				bool Result = FCompress;
-				return Result;
+				return FCompress;
 			}
 			[param: In]
 			set {
@@ -114,8 +113,7 @@ namespace JallaRel.MyDac {
 		[DefaultValue((short)0)]
 		public new bool UseUnicode {
 			get {
-				bool Result = base.UseUnicode;
-				return Result;
+				return base.UseUnicode;
 			}
 			[param: In]
 			set {
@@ -126,8 +124,7 @@ namespace JallaRel.MyDac {
 		[Browsable(true)]
 		public new string Charset {
 			get {
-				string Result = base.Charset;
-				return Result;
+				return base.Charset;
 			}
 			[param: In]
 			set {
@@ -139,8 +136,7 @@ namespace JallaRel.MyDac {
 		[DefaultValue((short)0)]
 		public TMyProtocol Protocol {
 			get {
-				TMyProtocol Result = FProtocol;
-				return Result;
+				return FProtocol;
 			}
 			[param: In]
 			set {
@@ -152,8 +148,7 @@ namespace JallaRel.MyDac {
 		[DefaultValue((short)0)]
 		public bool Embedded {
 			get {
-				bool Result = FEmbedded;
-				return Result;
+				return FEmbedded;
 			}
 			[param: In]
 			set {
@@ -165,8 +160,7 @@ namespace JallaRel.MyDac {
 		[DefaultValue((short)(-1))]
 		public bool Direct {
 			get {
-				bool Result = FDirect;
-				return Result;
+				return FDirect;
 			}
 			[param: In]
 			set {
@@ -178,8 +172,7 @@ namespace JallaRel.MyDac {
 		[Browsable(true)]
 		public new bool KeepDesignConnected {
 			get {
-				bool Result = base.KeepDesignConnected;
-				return Result;
+				return base.KeepDesignConnected;
 			}
 			set {
 				base.KeepDesignConnected = value;
@@ -192,8 +185,7 @@ namespace JallaRel.MyDac {
 		{
 			get
 			{
-				TDANumericType Result = base.NumericType;
-				return Result;
+				return base.NumericType;
 			}
 			set
 			{
@@ -205,8 +197,7 @@ namespace JallaRel.MyDac {
 		[DefaultValue((short)0)]
 		public new bool DisconnectedMode {
 			get {
-				bool Result = base.DisconnectedMode;
-				return Result;
+				return base.DisconnectedMode;
 			}
 			set {
 				base.DisconnectedMode = value;
@@ -217,8 +208,7 @@ namespace JallaRel.MyDac {
 		[Browsable(true)]
 		public new bool LocalFailover {
 			get {
-				bool Result = base.LocalFailover;
-				return Result;
+				return base.LocalFailover;
 			}
 			set {
 				base.LocalFailover = value;
@@ -253,8 +243,7 @@ namespace JallaRel.MyDac {
 		}
 
 		protected internal TMyConnectionOptions GetOptions() {
-			TMyConnectionOptions Result = (TMyConnectionOptions)FOptions;
-			return Result;
+			return (TMyConnectionOptions)FOptions;
 		}
 
 		protected internal void SetOptions([In] TMyConnectionOptions Value) {
@@ -353,8 +342,7 @@ namespace JallaRel.MyDac {
 		}
 
 		protected override TDAConnectionOptions CreateOptions() {
-			TDAConnectionOptions Result = new TMyConnectionOptions(this);
-			return Result;
+			return new TMyConnectionOptions(this);
 		}
 
         protected internal override void FillConnectionParameters(ref TMyConnectionParameters ConnectionParameters)
@@ -430,8 +418,7 @@ namespace JallaRel.MyDac {
 		[Browsable(true)]
 		public new string Database {
 			get {
-				string Result = base.Database;
-				return Result;
+				return base.Database;
 			}
 			set {
 				base.Database = value;
@@ -442,8 +429,7 @@ namespace JallaRel.MyDac {
 		[Browsable(true)]
 		public new int Port {
 			get {
-				int Result = FPort;
-				return Result;
+				return FPort;
 			}
 			set {
 				SetPort(value);
@@ -454,8 +440,7 @@ namespace JallaRel.MyDac {
 		[Browsable(true)]
 		public new int ConnectionTimeout {
 			get {
-				int Result = base.ConnectionTimeout;
-				return Result;
+				return base.ConnectionTimeout;
 			}
 			[param: In]
 			set {
@@ -467,8 +452,7 @@ namespace JallaRel.MyDac {
 		[DefaultValue((short)0)]
 		public TMyIsolationLevel IsolationLevel {
 			get {
-				TMyIsolationLevel Result = base.IsolationLevel;
-				return Result;
+				return base.IsolationLevel;
 			}
 			[param: In]
 			set {
@@ -479,8 +463,7 @@ namespace JallaRel.MyDac {
 		[Browsable(true)]
 		public TMyConnectionOptions Options {
 			get {
-				TMyConnectionOptions Result = GetOptions();
-				return Result;
+				return GetOptions();
 			}
 			set {
 				SetOptions(value);
@@ -490,8 +473,7 @@ namespace JallaRel.MyDac {
 		[Browsable(true)]
 		public TMyConnectionSSLOptions SSLOptions {
 			get {
-				TMyConnectionSSLOptions Result = FSSLOptions;
-				return Result;
+				return FSSLOptions;
 			}
 			set {
 				SetSSLOptions(value);
@@ -502,8 +484,7 @@ namespace JallaRel.MyDac {
 		[DefaultValue((short)0)]
 		public bool Embedded {
 			get {
-				bool Result = GetEmbedded();
-				return Result;
+				return GetEmbedded();
 			}
 			set {
 				SetEmbedded(value);
@@ -515,8 +496,7 @@ namespace JallaRel.MyDac {
 		{
 			get
 			{
-				TPoolingOptions Result = base.PoolingOptions;
-				return Result;
+				return base.PoolingOptions;
 			}
 			set
 			{
@@ -528,8 +508,7 @@ namespace JallaRel.MyDac {
 		[Browsable(true)]
 		public new bool Pooling {
 			get {
-				bool Result = base.Pooling;
-				return Result;
+				return base.Pooling;
 			}
 			set {
 				base.Pooling = value;
@@ -539,8 +518,7 @@ namespace JallaRel.MyDac {
 		[Browsable(true)]
 		public new string Username {
 			get {
-				string Result = base.Username;
-				return Result;
+				return base.Username;
 			}
 			[param: In]
 			set {
@@ -551,8 +529,7 @@ namespace JallaRel.MyDac {
 		[Browsable(true)]
 		public new string Password {
 			get {
-				string Result = base.Password;
-				return Result;
+				return base.Password;
 			}
 			[param: In]
 			set {
@@ -563,8 +540,7 @@ namespace JallaRel.MyDac {
 		[Browsable(true)]
 		public new string Server {
 			get {
-				string Result = base.Server;
-				return Result;
+				return base.Server;
 			}
 			[param: In]
 			set {
@@ -577,8 +553,7 @@ namespace JallaRel.MyDac {
 		/// through IsConnectedStored whether the value is streamed.
 		/// </summary>
 		public new bool get_Connected() {
-			bool Result = base.Connected;
-			return Result;
+			return base.Connected;
 		}
 
 		public new void set_Connected(bool Value) {
@@ -586,8 +561,7 @@ namespace JallaRel.MyDac {
 		}
 
 		public new bool stored_Connected() {
-			bool Result = IsConnectedStored();
-			return Result;
+			return IsConnectedStored();
 		}
 
 		/// <summary>
@@ -597,8 +571,7 @@ namespace JallaRel.MyDac {
 		/// </summary>
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public new TNotifyEvent get_AfterConnect() {
-			TNotifyEvent Result = base.get_AfterConnect();
-			return Result;
+			return base.get_AfterConnect();
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -619,8 +592,7 @@ namespace JallaRel.MyDac {
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public new TNotifyEvent get_BeforeConnect() {
-			TNotifyEvent Result = base.get_BeforeConnect();
-			return Result;
+			return base.get_BeforeConnect();
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -641,8 +613,7 @@ namespace JallaRel.MyDac {
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public new TNotifyEvent get_AfterDisconnect() {
-			TNotifyEvent Result = base.get_AfterDisconnect();
-			return Result;
+			return base.get_AfterDisconnect();
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -663,8 +634,7 @@ namespace JallaRel.MyDac {
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public new TNotifyEvent get_BeforeDisconnect() {
-			TNotifyEvent Result = base.get_BeforeDisconnect();
-			return Result;
+			return base.get_BeforeDisconnect();
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -685,8 +655,7 @@ namespace JallaRel.MyDac {
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public new TLoginEvent get_OnLogin() {
-			TLoginEvent Result = base.get_OnLogin();
-			return Result;
+			return base.get_OnLogin();
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -707,8 +676,7 @@ namespace JallaRel.MyDac {
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public new TDAConnectionErrorEvent get_OnError() {
-			TDAConnectionErrorEvent Result = base.get_OnError();
-			return Result;
+			return base.get_OnError();
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -733,8 +701,7 @@ namespace JallaRel.MyDac {
 		/// </summary>
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public new TConnectionLostEvent get_OnConnectionLost() {
-			TConnectionLostEvent Result = base.get_OnConnectionLost();
-			return Result;
+			return base.get_OnConnectionLost();
 		}
 
 		[MethodImpl(MethodImplOptions.Synchronized)]
@@ -745,8 +712,7 @@ namespace JallaRel.MyDac {
 		[Browsable(true)]
 		public new TCustomConnectDialog ConnectDialog {
 			get {
-				TCustomConnectDialog Result = base.ConnectDialog;
-				return Result;
+				return base.ConnectDialog;
 			}
 			set {
 				base.ConnectDialog = value;
@@ -757,8 +723,7 @@ namespace JallaRel.MyDac {
 		[Browsable(true)]
 		public new bool LoginPrompt {
 			get {
-				bool Result = base.LoginPrompt;
-				return Result;
+				return base.LoginPrompt;
 			}
 			set {
 				base.LoginPrompt = value;
@@ -768,8 +733,7 @@ namespace JallaRel.MyDac {
 		[Browsable(true)]
 		public TMyIOHandler IOHandler {
 			get {
-				TMyIOHandler Result = FIOHandler;
-				return Result;
+				return FIOHandler;
 			}
 			set {
 				SetIOHandler(value);

@@ -19,8 +19,7 @@ public partial class TMySQLGenerator : TDASQLGenerator
 
   protected override TDAParamInfo.MetaClass GetParamInfoClass()
   {
-    TDAParamInfo.MetaClass result = TMySQLParamInfo.MetaClass.Instance;
-    return result;
+    return TMySQLParamInfo.MetaClass.Instance;
   }
 
   protected override void AddFieldToCondition(StringBuilder SB, TCRFieldDesc FieldDesc, [In] TStatementType StatementType, [In] bool ModifiedFieldsOnly, [In, DefaultParameterValue(-1)] int Index)
@@ -89,8 +88,7 @@ public partial class TMySQLGenerator : TDASQLGenerator
 
   protected override string GetActualFieldName(TCRFieldDesc FldDesc, bool IsRefresh)
   {
-    string result = (FDataSet as TCustomMyDataSet).GetActualFieldName(FldDesc, IsRefresh);
-    return result;
+    return (FDataSet as TCustomMyDataSet).GetActualFieldName(FldDesc, IsRefresh);
   }
 
   public int GetParamOffset([In] int Index)
@@ -191,8 +189,7 @@ public partial class TMyAccessUtils
   [TMethod(4u)]
   public static TMySQLRecordset FIRecordSet(TMyAccessUtilsClass Self, TCustomMyDataSet Obj)
   {
-    TMySQLRecordset result = Obj.FIRecordSet;
-    return result;
+    return Obj.FIRecordSet;
   }
 
   [TMethod(4u)]
@@ -224,64 +221,55 @@ public partial class TMyAccessUtils
   [return: TAliasType(typeof(TClass))]
   public TClass ClassType()
   {
-    TClass result = TObjectHelper.ClassType(this);
-    return result;
+    return TObjectHelper.ClassType(this);
   }
 
   [TMethod(4u)]
   public static string ClassName(TMyAccessUtilsClass Self)
   {
-    string result = TObjectHelper.ClassName(Self);
-    return result;
+    return TObjectHelper.ClassName(Self);
   }
 
   [TMethod(4u)]
   public static bool ClassNameIs(TMyAccessUtilsClass Self, [In] string Name)
   {
-    bool result = TObjectHelper.ClassNameIs(Self, Name);
-    return result;
+    return TObjectHelper.ClassNameIs(Self, Name);
   }
 
   [TMethod(4u)]
   [return: TAliasType(typeof(TClass))]
   public static TClass ClassParent(TMyAccessUtilsClass Self)
   {
-    TClass result = TObjectHelper.ClassParent(Self);
-    return result;
+    return TObjectHelper.ClassParent(Self);
   }
 
   [TMethod(4u)]
   public static Type ClassInfo(TMyAccessUtilsClass Self)
   {
-    Type result = TObjectHelper.ClassInfo(Self);
-    return result;
+    return TObjectHelper.ClassInfo(Self);
   }
 
   [TMethod(4u)]
   public static bool InheritsFrom(TMyAccessUtilsClass Self, TClass AClass)
   {
-    bool result = TObjectHelper.InheritsFrom(Self, AClass);
-    return result;
+    return TObjectHelper.InheritsFrom(Self, AClass);
   }
 
   [TMethod(4u)]
   public static MemberInfo MethodAddress(TMyAccessUtilsClass Self, [In] string AName)
   {
-    MemberInfo result = TObjectHelper.MethodAddress(Self, AName);
-    return result;
+    return TObjectHelper.MethodAddress(Self, AName);
   }
 
   [TMethod(4u)]
   public static string MethodName(TMyAccessUtilsClass Self, MemberInfo ACode)
   {
-    string result = TObjectHelper.MethodName(Self, ACode);
-    return result;
+    return TObjectHelper.MethodName(Self, ACode);
   }
 
   public object FieldAddress([In] string AName)
   {
-    object result = TObjectHelper.FieldAddress(this, AName);
-    return result;
+    return TObjectHelper.FieldAddress(this, AName);
   }
 
   public void Dispatch(ref object Message)

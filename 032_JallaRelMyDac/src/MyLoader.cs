@@ -22,8 +22,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				TDAColumnDataType result_ = base.DataType;
-				return result_;
+				return base.DataType;
 			}
 			set
 			{
@@ -32,8 +31,7 @@ namespace JallaRel.MyDac
 		}
 		public Boolean stored_DataType()
 		{
-			Boolean result_ = false;
-			return result_;
+			return false;
 		}
 
 		public TMyColumn(TCollection Collection)
@@ -84,8 +82,7 @@ namespace JallaRel.MyDac
 
 		protected internal TCustomMyConnection GetConnection()
 		{
-			TCustomMyConnection result_ = base.Connection as TCustomMyConnection;
-			return result_;
+			return base.Connection as TCustomMyConnection;
 		}
 
 		protected internal void SetConnection(TCustomMyConnection Value)
@@ -335,8 +332,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				TMyDuplicateKeys result_ = FDuplicateKeys;
-				return result_;
+				return FDuplicateKeys;
 			}
 			set
 			{
@@ -349,8 +345,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				TCustomMyConnection result_ = GetConnection();
-				return result_;
+				return GetConnection();
 			}
 			set
 			{
@@ -364,8 +359,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				TMyLoaderOptions result_ = FOptions;
-				return result_;
+				return FOptions;
 			}
 			set
 			{
@@ -379,8 +373,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				Int32 result_ = FRowsPerQuery;
-				return result_;
+				return FRowsPerQuery;
 			}
 			set
 			{
@@ -394,8 +387,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				Boolean result_ = FDebug;
-				return result_;
+				return FDebug;
 			}
 			set
 			{
@@ -408,8 +400,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				String result_ = base.TableName;
-				return result_;
+				return base.TableName;
 			}
 			set
 			{
@@ -421,8 +412,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				TDAColumns result_ = base.Columns;
-				return result_;
+				return base.Columns;
 			}
 			set
 			{
@@ -432,8 +422,7 @@ namespace JallaRel.MyDac
 
 		public bool stored_Columns()
 		{
-			bool result_ = base.stored_Columns();
-			return result_;
+			return base.stored_Columns();
 		}
 
 		public new TGetColumnDataEvent OnGetColumnData
@@ -441,8 +430,7 @@ namespace JallaRel.MyDac
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			get
 			{
-				TGetColumnDataEvent result_ = base.get_OnGetColumnData();
-				return result_;
+				return base.get_OnGetColumnData();
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
@@ -456,8 +444,7 @@ namespace JallaRel.MyDac
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			get
 			{
-				TDAPutDataEvent result_ = base.get_OnPutData();
-				return result_;
+				return base.get_OnPutData();
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
@@ -471,8 +458,7 @@ namespace JallaRel.MyDac
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			get
 			{
-				TLoaderProgressEvent result_ = base.get_OnProgress();
-				return result_;
+				return base.get_OnProgress();
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set

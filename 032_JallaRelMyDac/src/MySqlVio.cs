@@ -167,8 +167,7 @@ namespace JallaRel.MyDac
     {
       get
       {
-        bool Result = GetIsSecure();
-        return Result;
+        return GetIsSecure();
       }
 
       [param: In]

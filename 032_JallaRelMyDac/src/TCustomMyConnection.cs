@@ -262,8 +262,7 @@ namespace JallaRel.MyDac
 
 		protected override bool CommitOnDisconnect()
 		{
-			bool Result = false;
-			return Result;
+			return false;
 		}
 
 		/// <summary>
@@ -302,8 +301,7 @@ namespace JallaRel.MyDac
 
 		protected internal TMySQLConnection IConnection()
 		{
-			TMySQLConnection Result = FIConnection as TMySQLConnection;
-			return Result;
+			return FIConnection as TMySQLConnection;
 		}
 
 		protected override void AssignTo(MarshalByRefObject Dest)
@@ -331,8 +329,7 @@ namespace JallaRel.MyDac
 
 		protected override bool IsCaseSensitive()
 		{
-			bool Result = false;
-			return Result;
+			return false;
 		}
 
 		/// <summary>
@@ -377,8 +374,7 @@ namespace JallaRel.MyDac
 
 		public TMyCommand CreateCommand()
 		{
-			TMyCommand Result = (TMyCommand)CreateSQL();
-			return Result;
+			return (TMyCommand)CreateSQL();
 		}
 
 		[return: Variant]

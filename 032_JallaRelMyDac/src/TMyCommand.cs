@@ -90,8 +90,7 @@ namespace JallaRel.MyDac
 		}
 		protected override TParser CreateParser([In] string Text)
 		{
-			TParser Result = new TMyParser(Text);
-		 return Result;
+			return new TMyParser(Text);
 		}
 		protected override void AssembleSQL()
 		{

@@ -274,8 +274,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				TCustomConnectDialog result_ = FConnectDialog;
-				return result_;
+				return FConnectDialog;
 			}
 			set
 			{
@@ -288,8 +287,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				Boolean result_ = FOldCreateOrder;
-				return result_;
+				return FOldCreateOrder;
 			}
 			set
 			{

@@ -185,8 +185,7 @@ namespace JallaRel.MyDac
 
         public override object mysql_stmt_init(object pmysql)
         {
-            object stmt = Api.Client_mysql_stmt_init(Api.ObjToIntPtr(pmysql));
-            return stmt;
+            return Api.Client_mysql_stmt_init(Api.ObjToIntPtr(pmysql));
         }
 
         public override int mysql_stmt_prepare(object pmysql, string query, uint length)

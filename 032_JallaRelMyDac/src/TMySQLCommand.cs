@@ -102,8 +102,7 @@ namespace JallaRel.MyDac
     {
       get
       {
-        var Result = base.Params;
-        return Result;
+        return base.Params;
       }
 
       set
@@ -136,8 +135,7 @@ namespace JallaRel.MyDac
 
     public override TCursorState GetCursorState()
     {
-      var Result = FCursorState;
-      return Result;
+      return FCursorState;
     }
 
     public override void SetCursorState(TCursorState Value)
@@ -195,8 +193,7 @@ namespace JallaRel.MyDac
     
     public override Boolean GetPrepared()
     {
-      var Result = FPrepared;
-      return Result;
+      return FPrepared;
     }
 
     public void CreateProcCall(String Name)
@@ -374,8 +371,7 @@ namespace JallaRel.MyDac
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TReadParamsProc get_ReadParams()
     {
-      var Result = FReadParams;
-      return Result;
+      return FReadParams;
     }
     
     [MethodImpl(MethodImplOptions.Synchronized)]
@@ -402,8 +398,7 @@ namespace JallaRel.MyDac
     [MethodImpl(MethodImplOptions.Synchronized)]
     public TExecuteProc get_OnExecute()
     {
-      var Result = FOnExecute;
-      return Result;
+      return FOnExecute;
     }
     
     [MethodImpl(MethodImplOptions.Synchronized)]

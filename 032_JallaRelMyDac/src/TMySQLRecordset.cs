@@ -764,8 +764,7 @@ namespace JallaRel.MyDac
     {
       // The indicator area holds one null byte per field after DataSize. Example: field 3's flag
       // is at DataSize + 2.
-      ushort Result = (ushort)FieldCount;
-      return Result;
+      return (ushort)FieldCount;
     }
 
     protected internal ushort GetCorrectedDataType(TFieldDesc FieldDesc)
@@ -972,8 +971,7 @@ namespace JallaRel.MyDac
     [return: TAliasTypeAttribute(typeof(TFieldDesc.TclassRef))]
     public override TFieldDesc.bb GetFieldDescType()
     {
-      TFieldDesc.bb Result = TMySQLFieldDesc.bz.lc;
-      return Result;
+      return TMySQLFieldDesc.bz.lc;
     }
 
     public override void ExecCommand()
@@ -1331,8 +1329,7 @@ namespace JallaRel.MyDac
 
     private static bool IsFlagSet(uint flags, uint Flag)
     {
-      bool Result = (flags & Flag) != 0;
-      return Result;
+      return (flags & Flag) != 0;
     }
 
     private static bool DescribeFieldType(ref ThisFrame frame, TMySQLRecordset Self, TMYSQL_FIELD pField, ref ushort InternalType, ref bool Fixed, ref int FieldLengthInChars)

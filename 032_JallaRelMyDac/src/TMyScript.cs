@@ -29,8 +29,7 @@ namespace JallaRel.MyDac
 
 		protected internal TCustomMyConnection GetConnection()
 		{
-			TCustomMyConnection result_ = base.Connection as TCustomMyConnection;
-			return result_;
+			return base.Connection as TCustomMyConnection;
 		}
 
 		protected internal void SetConnection(TCustomMyConnection Value)
@@ -40,8 +39,7 @@ namespace JallaRel.MyDac
 
 		protected internal TCustomMyDataSet GetDataSet()
 		{
-			TCustomMyDataSet result_ = base.DataSet as TCustomMyDataSet;
-			return result_;
+			return base.DataSet as TCustomMyDataSet;
 		}
 
 		protected internal void SetDataSet([In] TCustomMyDataSet Value)
@@ -51,14 +49,12 @@ namespace JallaRel.MyDac
 
 		protected override TParser.__n73a5d83052b67db37e7d5dc5 GetParserClass()
 		{
-			TParser.__n73a5d83052b67db37e7d5dc5 result_ = TMyParser.MetaTMyParser.Instance;
-			return result_;
+			return TMyParser.MetaTMyParser.Instance;
 		}
 
 		protected override TCustomDASQL CreateCommand()
 		{
-			TCustomDASQL result_ = new TMyCommand(null);
-			return result_;
+			return new TMyCommand(null);
 		}
 
 		protected override void CheckLexem(Int32 Code, ref Int32 StatementType, ref Boolean Omit)
@@ -117,8 +113,7 @@ namespace JallaRel.MyDac
 
 		protected override Boolean IsBlankEndsDelimeter()
 		{
-			Boolean Result_ = true;
-			return Result_;
+			return true;
 		}
 
 		public override Boolean ExecuteNext()
@@ -166,8 +161,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				TCustomMyConnection result_ = GetConnection();
-				return result_;
+				return GetConnection();
 			}
 			set
 			{
@@ -180,8 +174,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				TCustomMyDataSet result_ = GetDataSet();
-				return result_;
+				return GetDataSet();
 			}
 			[param: In]
 			set
@@ -196,8 +189,7 @@ namespace JallaRel.MyDac
 		{
 			get
 			{
-				Boolean result_ = base.UseOptimization;
-				return result_;
+				return base.UseOptimization;
 			}
 			set
 			{

@@ -626,8 +626,7 @@ namespace JallaRel.MyDac {
 		}
 		
 		private static int AlignUpTo(int A, int L) {
-			int result = (A + L - 1) & ~(L - 1);
-			return result;
+			return (A + L - 1) & ~(L - 1);
 		}
 
 		#region Delphi Class Support

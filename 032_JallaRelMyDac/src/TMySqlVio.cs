@@ -21,8 +21,7 @@ public abstract partial class TMySqlVio
     public virtual System.Object __n44d8890f883820620ec58307()
     {
       // Always null because TMySqlVio is abstract and cannot be created.
-      System.Object result = null;
-      return result;
+      return null;
     }
   }
 }
