@@ -38,14 +38,12 @@ namespace JallaRel.MyDac.Design
 
 			public override string GetProjectName()
 			{
-				string Result = "MyDAC";
-				return Result;
+				return "MyDAC";
 			}
 
 			public override object GetConnectionList()
 			{
-				object Result = new TMyConnectionList();
-				return Result;
+				return new TMyConnectionList();
 			}
 
 			/// <summary>
@@ -241,8 +239,7 @@ namespace JallaRel.MyDac.Design
 
 			public override string GetDBToolsMenuCaption()
 			{
-				string Result = "JallaRel MySQL Developer Tools";
-				return Result;
+				return "JallaRel MySQL Developer Tools";
 			}
 
 			/// <summary>
@@ -284,8 +281,7 @@ namespace JallaRel.MyDac.Design
 			/// </summary>
 			public override bool IsStoredProc(Component Obj)
 			{
-				bool Result = (Obj is TCustomMyStoredProc);
-				return Result;
+				return (Obj is TCustomMyStoredProc);
 			}
 
 			public override void GetDBToolsConnectionList(TCustomDAConnection Connection)
@@ -414,8 +410,7 @@ namespace JallaRel.MyDac.Design
 			/// </summary>
 			public virtual object CreateInstance()
 			{
-				object Result = new TMyDesignUtilsAlias();
-				return Result;
+				return new TMyDesignUtilsAlias();
 			}
 
 			#endregion End of methods
@@ -447,8 +442,7 @@ namespace JallaRel.MyDac.Design
 
 			public override object __n44d8890f883820620ec58307(Component AOwner)
 			{
-				object Result = new TMySPCallFrame(AOwner);
-				return Result;
+				return new TMySPCallFrame(AOwner);
 			}
 			#endregion End of methods
 		}
@@ -478,8 +472,7 @@ namespace JallaRel.MyDac.Design
 
 			public override object __n44d8890f883820620ec58307(Component AOwner)
 			{
-				object Result = new TMyParamsFrame(AOwner);
-				return Result;
+				return new TMyParamsFrame(AOwner);
 			}
 			#endregion End of methods
 		}
@@ -514,8 +507,7 @@ namespace JallaRel.MyDac.Design
 			/// </summary>
 			public override object __n44d8890f883820620ec58307([In] IDesigner ADesigner, int APropCount)
 			{
-				object Result = new TMyConnectionOptionsCharsetEditor(ADesigner, APropCount);
-				return Result;
+				return new TMyConnectionOptionsCharsetEditor(ADesigner, APropCount);
 			}
 			#endregion End of methods
 		}
@@ -542,8 +534,7 @@ namespace JallaRel.MyDac.Design
 
 			public override object __n44d8890f883820620ec58307([In] IDesigner ADesigner, int APropCount)
 			{
-				object Result = new TMyServerNamePropertyEditor(ADesigner, APropCount);
-				return Result;
+				return new TMyServerNamePropertyEditor(ADesigner, APropCount);
 			}
 			#endregion End of methods
 		}
@@ -570,8 +561,7 @@ namespace JallaRel.MyDac.Design
 
 			public override object __n44d8890f883820620ec58307([In] IDesigner ADesigner, int APropCount)
 			{
-				object Result = new TPemFileNameProperty(ADesigner, APropCount);
-				return Result;
+				return new TPemFileNameProperty(ADesigner, APropCount);
 			}
 			#endregion End of methods
 		}
@@ -598,8 +588,7 @@ namespace JallaRel.MyDac.Design
 
 			public override object __n44d8890f883820620ec58307([In] IDesigner ADesigner, int APropCount)
 			{
-				object Result = new TMyLoaderTableNameEditor(ADesigner, APropCount);
-				return Result;
+				return new TMyLoaderTableNameEditor(ADesigner, APropCount);
 			}
 			#endregion End of methods
 		}
@@ -626,8 +615,7 @@ namespace JallaRel.MyDac.Design
 
 			public override object __n44d8890f883820620ec58307([In] IDesigner ADesigner, int APropCount)
 			{
-				object Result = new TMyTableNamesEditor(ADesigner, APropCount);
-				return Result;
+				return new TMyTableNamesEditor(ADesigner, APropCount);
 			}
 			#endregion End of methods
 		}
@@ -654,8 +642,7 @@ namespace JallaRel.MyDac.Design
 
 			public override object __n44d8890f883820620ec58307([In] IDesigner ADesigner, int APropCount)
 			{
-				object Result = new TMyStoredProcNamesEditor(ADesigner, APropCount);
-				return Result;
+				return new TMyStoredProcNamesEditor(ADesigner, APropCount);
 			}
 			#endregion End of methods
 		}
@@ -682,8 +669,7 @@ namespace JallaRel.MyDac.Design
 
 			public override object __n44d8890f883820620ec58307([In] IDesigner ADesigner, int APropCount)
 			{
-				object Result = new TMyTableOptionsHandlerIndexEditor(ADesigner, APropCount);
-				return Result;
+				return new TMyTableOptionsHandlerIndexEditor(ADesigner, APropCount);
 			}
 			#endregion End of methods
 		}
@@ -710,8 +696,7 @@ namespace JallaRel.MyDac.Design
 
 			public override object __n44d8890f883820620ec58307([In] IDesigner ADesigner, int APropCount)
 			{
-				object Result = new TMyConnectDialogPropertyEditor(ADesigner, APropCount);
-				return Result;
+				return new TMyConnectDialogPropertyEditor(ADesigner, APropCount);
 			}
 			#endregion End of methods
 		}
@@ -745,8 +730,7 @@ namespace JallaRel.MyDac.Design
 			/// </summary>
 			public override object __n44d8890f883820620ec58307(Component AComponent, IDesigner ADesigner)
 			{
-				object Result = new TMyConnectionEditor(AComponent, ADesigner);
-				return Result;
+				return new TMyConnectionEditor(AComponent, ADesigner);
 			}
 			#endregion End of methods
 		}

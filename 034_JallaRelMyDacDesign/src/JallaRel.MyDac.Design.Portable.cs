@@ -25,8 +25,7 @@ namespace JallaRel.MyDac.Design {
     /// Overrides TPropertyEditor.GetAttributes
     /// </summary>
     public override TPropertyAttributes GetAttributes() {
-      TPropertyAttributes result = TPropertyAttributes.paValueList;
-      return result;
+      return TPropertyAttributes.paValueList;
     }
     
     /// <summary>
@@ -66,8 +65,7 @@ namespace JallaRel.MyDac.Design {
     /// </summary>
     public override bool AutoFill() {
       // False stops the inspector from completing typed text from the value list.
-      bool result = false;
-      return result;
+      return false;
     }
   }
   
@@ -87,8 +85,7 @@ namespace JallaRel.MyDac.Design {
     /// Overrides TPropertyEditor.GetAttributes
     /// </summary>
     public override TPropertyAttributes GetAttributes() {
-      TPropertyAttributes result = TPropertyAttributes.paValueList;
-      return result;
+      return TPropertyAttributes.paValueList;
     }
     
     /// <summary>
@@ -124,8 +121,7 @@ namespace JallaRel.MyDac.Design {
     /// Overrides TPropertyEditor.AutoFill
     /// </summary>
     public override bool AutoFill() {
-      bool result = false;
-      return result;
+      return false;
     }
   }
   
@@ -193,8 +189,7 @@ namespace JallaRel.MyDac.Design {
     /// Overrides TPropertyEditor.GetAttributes
     /// </summary>
     public override TPropertyAttributes GetAttributes() {
-      TPropertyAttributes result = TPropertyAttributes.paValueList;
-      return result;
+      return TPropertyAttributes.paValueList;
     }
     
     /// <summary>
@@ -223,8 +218,7 @@ namespace JallaRel.MyDac.Design {
     /// Overrides TPropertyEditor.AutoFill
     /// </summary>
     public override bool AutoFill() {
-      bool result = false;
-      return result;
+      return false;
     }
   }
   
@@ -246,8 +240,7 @@ namespace JallaRel.MyDac.Design {
     /// </summary>
     public override TPropertyAttributes GetAttributes() {
       // paDialog alone gives an ellipsis button with no drop-down and no multi-select.
-      TPropertyAttributes result = TPropertyAttributes.paDialog;
-      return result;
+      return TPropertyAttributes.paDialog;
     }
     
     /// <summary>

@@ -40,8 +40,7 @@ else
     {
       get
       {
-        TCustomDASQL result = base.SQL;
-        return result;
+        return base.SQL;
       }
       set
       {

@@ -215,8 +215,7 @@ if (!FInDoInit && cbExisting.ItemIndex >= 0)
 }
 protected internal override TComboBox GetExistingConnectionComboBox()
 {
-TComboBox result = cbExisting;
-return result;
+return cbExisting;
 }
 protected internal override string GetConnectionCondition()
 {
@@ -231,8 +230,7 @@ return result;
 }
 protected internal TCustomMyConnection GetConnection()
 {
-TCustomMyConnection result = (TCustomMyConnection)FConnection;
-return result;
+return (TCustomMyConnection)FConnection;
 }
 protected internal void SetConnection(TCustomMyConnection Value)
 {
@@ -463,8 +461,7 @@ base.GetServerList(List);
     {
       get
       {
-        TCustomMyConnection result = GetConnection();
-        return result;
+        return GetConnection();
       }
       set
       {

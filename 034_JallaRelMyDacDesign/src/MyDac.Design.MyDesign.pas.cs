@@ -10,8 +10,7 @@ using Borland.Vcl.Design;
 public partial class TMyStoredProcNamesEditor : TStringProperty
 {
     public override TPropertyAttributes GetAttributes() {
-        TPropertyAttributes Result = TPropertyAttributes.paDialog;
-        return Result;
+        return TPropertyAttributes.paDialog;
     }
     
     public override void Edit() {
@@ -55,16 +54,14 @@ public partial class TMyStoredProcNamesEditor : TStringProperty
 public partial class TMyTableOptionsHandlerIndexEditor : TStringProperty
 {
     public override TPropertyAttributes GetAttributes() {
-        TPropertyAttributes Result = TPropertyAttributes.paValueList;
-        return Result;
+        return TPropertyAttributes.paValueList;
     }
     
     /// <summary>
     /// Returning false keeps the value list from completing text as it is typed.
     /// </summary>
     public override bool AutoFill() {
-        bool Result = false;
-        return Result;
+        return false;
     }
     public TMyTableOptionsHandlerIndexEditor(IDesigner ADesigner, int APropCount) : base(ADesigner, APropCount) {
     }

@@ -290,14 +290,12 @@ namespace JallaRel.MyDac.Design
 	{
 		public override TDAConnectionList CreateConnectionList()
 		{
-			TDAConnectionList Result = new TMyConnectionList();
-			return Result;
+			return new TMyConnectionList();
 		}
 
 		public override string GetConnectionPropertyName()
 		{
-			string Result = "Connection";
-			return Result;
+			return "Connection";
 		}
 
 		// ------ TIDesignNotification ------
@@ -332,8 +330,7 @@ namespace JallaRel.MyDac.Design
 		[return: Borland.Delphi.TAliasType(typeof(TCustomDAConnection.__nca2a4b6048112cb43c0bcb91))]
 		protected internal override TCustomDAConnection.TCustomDAConnectionClass GetConnectionType()
 		{
-			TCustomDAConnection.TCustomDAConnectionClass Result = TCustomMyConnection.cf.lh;
-			return Result;
+			return TCustomMyConnection.cf.lh;
 		}
 
 	} // TMyConnectionList

@@ -59,8 +59,7 @@ namespace JallaRel.MyDac.Design {
     }
 
     internal TMyDump GetLocalDump() {
-      TMyDump result = FLocalDump as TMyDump;
-      return result;
+      return FLocalDump as TMyDump;
     }
 
     internal void SetLocalDump([In]TMyDump Value) {

@@ -47,8 +47,7 @@ namespace JallaRel.MyDac.Design
 
         protected internal override Component GetComponent()
         {
-            Component Result = FConnection;
-            return Result;
+            return FConnection;
         }
 
         protected internal override void SetComponent(Component Value)
@@ -63,8 +62,7 @@ namespace JallaRel.MyDac.Design
         {
             get
             {
-                TMyEmbConnection Result = FConnection;
-                return Result;
+                return FConnection;
             }
 
             set

@@ -54,8 +54,7 @@ namespace JallaRel.MyDac.Design {
     /// FConnection.
     /// </summary>
     protected internal override Component GetComponent() {
-      Component result = FConnection;
-      return result;
+      return FConnection;
     }
 
     protected internal override void SetComponent(Component Value) {
