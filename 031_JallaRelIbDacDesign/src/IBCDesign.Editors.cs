@@ -161,8 +161,7 @@ namespace JallaRel.IbDac.Design {
     public override TPropertyAttributes GetAttributes() {
       // Drop-down list only; the text can still be typed freely since paValueList is not combined
       // with a read-only flag.
-      TPropertyAttributes Result = TPropertyAttributes.paValueList;
-      return Result;
+      return TPropertyAttributes.paValueList;
     }
 
     /// <summary>
@@ -170,8 +169,7 @@ namespace JallaRel.IbDac.Design {
     /// generator name.
     /// </summary>
     public override bool AutoFill() {
-      bool Result = false;
-      return Result;
+      return false;
     }
   }
 

@@ -109,8 +109,7 @@ namespace JallaRel.IbDac.Design
 		}
 		public override TPropertyAttributes GetAttributes()
 		{
-			TPropertyAttributes result = TPropertyAttributes.paDialog | TPropertyAttributes.paMultiSelect | TPropertyAttributes.paRevertable;
-			return result;
+			return TPropertyAttributes.paDialog | TPropertyAttributes.paMultiSelect | TPropertyAttributes.paRevertable;
 		}
 			static TIBFileNameProperty()
 		{
@@ -143,8 +142,7 @@ namespace JallaRel.IbDac.Design
 		}
 		public override TPropertyAttributes GetAttributes()
 		{
-			TPropertyAttributes result = TPropertyAttributes.paDialog | TPropertyAttributes.paMultiSelect | TPropertyAttributes.paRevertable;
-			return result;
+			return TPropertyAttributes.paDialog | TPropertyAttributes.paMultiSelect | TPropertyAttributes.paRevertable;
 		}
 			static TIBCClientLibraryProperty()
 		{

@@ -72,8 +72,7 @@ namespace JallaRel.IbDac.Design
 
     protected internal override System.ComponentModel.Component GetComponent()
     {
-      System.ComponentModel.Component result = FTransaction;
-      return result;
+      return FTransaction;
     }
 
     protected internal override void SetComponent(System.ComponentModel.Component Value)
@@ -171,8 +170,7 @@ namespace JallaRel.IbDac.Design
     {
       get
       {
-        TIBCTransaction result = FTransaction;
-        return result;
+        return FTransaction;
       }
       set
       {
@@ -218,14 +216,12 @@ namespace JallaRel.IbDac.Design
       {
         // Factory used by the metaclass to create the editor form from its type reference, passing
         // the design utilities class through to the constructor.
-        object result = new TIBCTransactionEditorForm(Owner, DADesignUtilsClass);
-        return result;
+        return new TIBCTransactionEditorForm(Owner, DADesignUtilsClass);
       }
 
       public override object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner, [DefaultParameterValue(0)]int Dummy, [In, DefaultParameterValue(default(TCustomForm.__n0be0df517a220723ab663310))]TCustomForm.__n0be0df517a220723ab663310 Unused)
       {
-        object result = new TIBCTransactionEditorForm(AOwner, Dummy, Unused);
-        return result;
+        return new TIBCTransactionEditorForm(AOwner, Dummy, Unused);
       }
     }
   }
@@ -265,8 +261,7 @@ namespace JallaRel.IbDac.Design
     {
       get
       {
-        TCustomDASQL result = base.SQL;
-        return result;
+        return base.SQL;
       }
       set
       {
@@ -308,14 +303,12 @@ namespace JallaRel.IbDac.Design
       
       public override object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner, [TAliasType(typeof(TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f))]TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass)
       {
-        object result = new TIBCSQLEditorForm(Owner, DADesignUtilsClass);
-        return result;
+        return new TIBCSQLEditorForm(Owner, DADesignUtilsClass);
       }
 
       public override object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner, [DefaultParameterValue(0)]int Dummy, [In, DefaultParameterValue(default(TCustomForm.__n0be0df517a220723ab663310))]TCustomForm.__n0be0df517a220723ab663310 Unused)
       {
-        object result = new TIBCSQLEditorForm(AOwner, Dummy, Unused);
-        return result;
+        return new TIBCSQLEditorForm(AOwner, Dummy, Unused);
       }
     }
   }
@@ -368,8 +361,7 @@ namespace JallaRel.IbDac.Design
     {
       get
       {
-        TCustomDADataSet result = base.Query;
-        return result;
+        return base.Query;
       }
       set
       {
@@ -411,14 +403,12 @@ namespace JallaRel.IbDac.Design
       
       public override object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner, [TAliasType(typeof(TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f))]TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass)
       {
-        object result = new TIBCQueryEditorForm(Owner, DADesignUtilsClass);
-        return result;
+        return new TIBCQueryEditorForm(Owner, DADesignUtilsClass);
       }
 
       public override object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner, [DefaultParameterValue(0)]int Dummy, [In, DefaultParameterValue(default(TCustomForm.__n0be0df517a220723ab663310))]TCustomForm.__n0be0df517a220723ab663310 Unused)
       {
-        object result = new TIBCQueryEditorForm(AOwner, Dummy, Unused);
-        return result;
+        return new TIBCQueryEditorForm(AOwner, Dummy, Unused);
       }
     }
   }
@@ -537,14 +527,12 @@ namespace JallaRel.IbDac.Design
       
       public override object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner, [TAliasType(typeof(TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f))]TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass)
       {
-        object result = new TIBCTableEditorForm(Owner, DADesignUtilsClass);
-        return result;
+        return new TIBCTableEditorForm(Owner, DADesignUtilsClass);
       }
 
       public override object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner, [DefaultParameterValue(0)]int Dummy, [In, DefaultParameterValue(default(TCustomForm.__n0be0df517a220723ab663310))]TCustomForm.__n0be0df517a220723ab663310 Unused)
       {
-        object result = new TIBCTableEditorForm(AOwner, Dummy, Unused);
-        return result;
+        return new TIBCTableEditorForm(AOwner, Dummy, Unused);
       }
     }
   }
@@ -592,8 +580,7 @@ namespace JallaRel.IbDac.Design
     {
       get
       {
-        TCustomDADataSet result = base.StoredProc;
-        return result;
+        return base.StoredProc;
       }
       set
       {
@@ -635,14 +622,12 @@ namespace JallaRel.IbDac.Design
       
       public override object __n44d8890f883820620ec58307(System.ComponentModel.Component Owner, [TAliasType(typeof(TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f))]TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f DADesignUtilsClass)
       {
-        object result = new TIBCStoredProcEditorForm(Owner, DADesignUtilsClass);
-        return result;
+        return new TIBCStoredProcEditorForm(Owner, DADesignUtilsClass);
       }
 
       public override object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner, [DefaultParameterValue(0)]int Dummy, [In, DefaultParameterValue(default(TCustomForm.__n0be0df517a220723ab663310))]TCustomForm.__n0be0df517a220723ab663310 Unused)
       {
-        object result = new TIBCStoredProcEditorForm(AOwner, Dummy, Unused);
-        return result;
+        return new TIBCStoredProcEditorForm(AOwner, Dummy, Unused);
       }
     }
   }

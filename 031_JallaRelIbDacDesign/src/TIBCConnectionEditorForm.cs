@@ -297,8 +297,7 @@ namespace JallaRel.IbDac.Design
 		/// </summary>
 		protected internal TIBCConnection GetConnection()
 		{
-			TIBCConnection Result = (TIBCConnection)FConnection;
-			return Result;
+			return (TIBCConnection)FConnection;
 		}
 		
 		/// <summary>

@@ -80,8 +80,7 @@ namespace JallaRel.IbDac.Design {
             }
             
             public override object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner, [DefaultParameterValueAttribute(0)] int Dummy, [InAttribute()] [DefaultParameterValueAttribute(((Borland.Vcl.TCustomForm.__n0be0df517a220723ab663310)(0)))] Borland.Vcl.TCustomForm.__n0be0df517a220723ab663310 @as) {
-                object by = new JallaRel.IbDac.Design.TIBCUpdateSQLEditorForm(AOwner, Dummy, @as);
-                return by;
+                return new JallaRel.IbDac.Design.TIBCUpdateSQLEditorForm(AOwner, Dummy, @as);
             }
         }
     }
