@@ -207,8 +207,7 @@ namespace JallaRel.IbDac
       }
       get
       {
-        TSharedObject Result = base.ParamObject;
-        return Result; /* property getter */
+        return base.ParamObject; /* property getter */
       }
     }
     public override void Destroy()
@@ -285,8 +284,7 @@ namespace JallaRel.IbDac
       }
       get
       {
-        TIBCBlob Result = GetAsIbBlob();
-        return Result; /* property getter */
+        return GetAsIbBlob(); /* property getter */
       }
     }
     [Browsable(false)]
@@ -298,8 +296,7 @@ namespace JallaRel.IbDac
       }
       get
       {
-        TIBCArray Result = GetAsArray();
-        return Result; /* property getter */
+        return GetAsArray(); /* property getter */
       }
     }
 

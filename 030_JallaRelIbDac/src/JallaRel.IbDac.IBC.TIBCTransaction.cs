@@ -231,8 +231,7 @@ namespace JallaRel.IbDac
       {
         n = 1;
       }
-      bool Result = n != 0;
-      return Result;
+      return n != 0;
     }
 
     /// <summary>
@@ -1006,8 +1005,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        TIBCConnection Result = GetConnection(Index);
-        return Result;
+        return GetConnection(Index);
       }
     }
 

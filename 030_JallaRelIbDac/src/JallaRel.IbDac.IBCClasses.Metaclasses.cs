@@ -334,8 +334,7 @@ namespace JallaRel.IbDac
             /// </summary>
             public override System.String NormalizeName(System.String Value, [In] [DefaultParameterValue(false)] System.Boolean QuoteNames)
             {
-                string result = base.NormalizeName(Value, QuoteNames);
-                return result;
+                return base.NormalizeName(Value, QuoteNames);
             }
             
             /// <summary>

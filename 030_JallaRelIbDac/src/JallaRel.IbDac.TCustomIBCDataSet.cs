@@ -1233,8 +1233,7 @@ namespace JallaRel.IbDac
 			// The dataset can be modified if the base class says so. Otherwise it needs to be
 			// writable and bidirectional, with either some update SQL or at least one writable
 			// field description.
-			bool Result = base.GetCanModify() || !(ReadOnly || UniDirectional || SQLInsert.Count <= 0 && SQLUpdate.Count <= 0 && SQLDelete.Count <= 0 && !FIsAnyFieldDescCanBeModified);
-			return Result;
+			return base.GetCanModify() || !(ReadOnly || UniDirectional || SQLInsert.Count <= 0 && SQLUpdate.Count <= 0 && SQLDelete.Count <= 0 && !FIsAnyFieldDescCanBeModified);
 		}
 
 		protected internal virtual void InternalLock()
@@ -1820,8 +1819,7 @@ namespace JallaRel.IbDac
 				Db.DatabaseError("SNeedArrayType", null);
 			}
 
-			TIBCArray Result = GetFieldObject(FieldDesc) as TIBCArray;
-			return Result;
+			return GetFieldObject(FieldDesc) as TIBCArray;
 		}
 
 		protected override void CopyFieldValue([In] [Variant] object Value, out IntPtr ValuePtr, out int ValueType, TFieldDesc FieldDesc, bool UseFieldType = true)
@@ -2195,8 +2193,7 @@ namespace JallaRel.IbDac
 		public TIBCArray GetArray([In] string FieldName)
 		{
 			TFieldDesc Field = Data.FieldByName(FieldName);
-			TIBCArray Result = GetArray(Field);
-			return Result;
+			return GetArray(Field);
 		}
 
 		[Browsable(false)]

@@ -65,8 +65,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        TIBCConnection Result = GetConnection(i);
-        return Result;
+        return GetConnection(i);
       }
     }
   }

@@ -57,8 +57,7 @@ namespace JallaRel.IbDac
       }
       // Reads up to the first zero byte, so the name depends on the terminator written by
       // SetColumnName or by the driver.
-      string Result = Marshal.PtrToStringAnsi((IntPtr)((int)FDesc + Offset));
-      return Result;
+      return Marshal.PtrToStringAnsi((IntPtr)((int)FDesc + Offset));
     }
 
     public void SetColumnName(string Value)
@@ -124,8 +123,7 @@ namespace JallaRel.IbDac
       {
         Offset = 76;
       }
-      string Result = Marshal.PtrToStringAnsi((IntPtr)((int)FDesc + Offset));
-      return Result;
+      return Marshal.PtrToStringAnsi((IntPtr)((int)FDesc + Offset));
     }
 
     public void SetRelationName(string value)
@@ -179,8 +177,7 @@ namespace JallaRel.IbDac
       {
         Offset = 6;
       }
-      short Result = Marshal.ReadInt16(FDesc, Offset);
-      return Result;
+      return Marshal.ReadInt16(FDesc, Offset);
     }
 
     public void SetLength(short Value)
@@ -208,8 +205,7 @@ namespace JallaRel.IbDac
       {
         Offset = 144;
       }
-      short Result = Marshal.ReadInt16(FDesc, Offset);
-      return Result;
+      return Marshal.ReadInt16(FDesc, Offset);
     }
 
     public void SetDimensions(short Value)
@@ -244,8 +240,7 @@ namespace JallaRel.IbDac
       {
         Offset = 144 + 4 + (Dimension * 4) + 2;
       }
-      short Result = Marshal.ReadInt16(FDesc, Offset);
-      return Result;
+      return Marshal.ReadInt16(FDesc, Offset);
     }
 
     public void SetHighBound(int Dimension, short Value)
@@ -273,8 +268,7 @@ namespace JallaRel.IbDac
       {
         Offset = 144 + 4 + (Dimension * 4);
       }
-      short Result = Marshal.ReadInt16(FDesc, Offset);
-      return Result;
+      return Marshal.ReadInt16(FDesc, Offset);
     }
 
     public void SetLowBound(int Dimension, short Value)
@@ -302,8 +296,7 @@ namespace JallaRel.IbDac
       {
         Offset = 2;
       }
-      byte Result = Marshal.ReadByte(FDesc, Offset);
-      return Result;
+      return Marshal.ReadByte(FDesc, Offset);
     }
 
     public void SetDataType(byte Value)
@@ -332,8 +325,7 @@ namespace JallaRel.IbDac
         Offset = 4;
       }
       // The scale byte is signed; 0xFE reads back as -2.
-      SByte Result = (SByte)Marshal.ReadByte(FDesc, Offset);
-      return Result;
+      return (SByte)Marshal.ReadByte(FDesc, Offset);
     }
 
     public void SetScale(SByte Value)
@@ -450,8 +442,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        short Result = GetHighBound(Dimension);
-        return Result;
+        return GetHighBound(Dimension);
       }
       set
       {

@@ -108,8 +108,7 @@ namespace JallaRel.IbDac
 				FGCHandle = MemUtils.AllocGCHandle(this, false);
 			}
 
-			IntPtr result = FGCHandle;
-			return result;
+			return FGCHandle;
 		}
 
 		internal void CheckSQLDA([Optional, DefaultParameterValue(0)] Int32 InVarsCount,

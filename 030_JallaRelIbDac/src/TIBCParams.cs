@@ -65,8 +65,7 @@ namespace JallaRel.IbDac
       }
       get
       {
-        TIBCParam Result = GetItem(Index);
-        return Result; /* property getter */
+        return GetItem(Index); /* property getter */
       }
     }
 

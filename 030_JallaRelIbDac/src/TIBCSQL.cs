@@ -625,8 +625,7 @@ namespace JallaRel.IbDac
       }
       get
       {
-        string Result = GetText();
-        return Result; /* property getter */
+        return GetText(); /* property getter */
       }
     }
     [Browsable(false)]
@@ -646,8 +645,7 @@ namespace JallaRel.IbDac
       }
       get
       {
-        TIBCConnection Result = GetConnection();
-        return Result; /* property getter */
+        return GetConnection(); /* property getter */
       }
     }
 
@@ -660,8 +658,7 @@ namespace JallaRel.IbDac
       }
       get
       {
-        TIBCParams Result = GetParams();
-        return Result; /* property getter */
+        return GetParams(); /* property getter */
       }
     }
 
@@ -684,8 +681,7 @@ namespace JallaRel.IbDac
       }
       get
       {
-        bool Result = base.ParamCheck;
-        return Result; /* property getter */
+        return base.ParamCheck; /* property getter */
       }
     }
     [Browsable(true)]
@@ -698,8 +694,7 @@ namespace JallaRel.IbDac
       }
       get
       {
-        Borland.Vcl.TStrings Result = base.SQL;
-        return Result; /* property getter */
+        return base.SQL; /* property getter */
       }
     }
     public /* reintroduce */
@@ -711,8 +706,7 @@ namespace JallaRel.IbDac
       }
       get
       {
-        TMacros Result = base.Macros;
-        return Result; /* property getter */
+        return base.Macros; /* property getter */
       }
     }
 
@@ -733,8 +727,7 @@ namespace JallaRel.IbDac
       }
       get
       {
-        bool Result = base.AutoCommit;
-        return Result; /* property getter */
+        return base.AutoCommit; /* property getter */
       }
     }
     [DefaultValue((short)0)]
@@ -748,8 +741,7 @@ namespace JallaRel.IbDac
       }
       get
       {
-        bool Result = base.Debug;
-        return Result; /* property getter */
+        return base.Debug; /* property getter */
       }
     }
     public /* reintroduce */
@@ -763,8 +755,7 @@ namespace JallaRel.IbDac
       [MethodImpl(MethodImplOptions.Synchronized)]
       get
       {
-        TAfterExecuteEvent Result = base.get_AfterExecute();
-        return Result; /* property getter */
+        return base.get_AfterExecute(); /* property getter */
       }
     }
     public /* reintroduce */
@@ -776,8 +767,7 @@ namespace JallaRel.IbDac
       }
       get
       {
-        TIBCTransaction Result = GetTransaction();
-        return Result; /* property getter */
+        return GetTransaction(); /* property getter */
       }
     }
     public /* reintroduce */

@@ -28,8 +28,7 @@ namespace JallaRel.IbDac
     {
       get
       {
-        TIBCTransaction Result = GetItems(Index);
-        return Result;
+        return GetItems(Index);
       }
     }
   }
