@@ -558,8 +558,7 @@ Unit: MyAccess; File: D:\Projects\Delphi\Mydac\Source\MyAccess.pas; Line: 3723")
 
 Unit: MyAccess; File: D:\Projects\Delphi\Mydac\Source\MyAccess.pas; Line: 3757");
     FIndexDefs.Update();
-    Borland.Vcl.TIndexDefs Result = FIndexDefs;
-    return Result;
+    return FIndexDefs;
   }
   protected override void UpdateIndexDefs() {
     // Does nothing without a connected connection or a non-blank table name, which leaves

@@ -115,8 +115,7 @@ public class TMyServerControl : TCustomMyDataSet
         {
             Db.DatabaseError(__n1ed976cf218efd4876055e6d(typeof(DAConsts), "JallaRel.Dac.DAConsts:SConnectionNotDefined"), (Component)null);
         }
-        string a = Connection.Server;
-        return a;
+        return Connection.Server;
     }
 
     public TMyServerControl(Component Owner)

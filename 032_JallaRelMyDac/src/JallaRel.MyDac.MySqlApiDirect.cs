@@ -49,65 +49,56 @@ namespace JallaRel.MyDac
         public override uint mysql_num_fields(Object pres)
         {
             Assert( !(pres == null), "Assertion failure", 184 );
-            uint result = (uint) ((TMySqlResultSet) pres).FieldCount;
-            return result;
+            return (uint) ((TMySqlResultSet) pres).FieldCount;
         }
 
         public override Object mysql_fetch_field_direct(Object pres, uint fieldnr)
         {
             Assert( false, "Assertion failure", 190 );
-            Object result = null;
-            return result;
+            return null;
         }
 
         public override uint mysql_field_count(Object pmysql)
         {
             Assert( !(pmysql == null), "Assertion failure", 196 );
-            uint result = (uint) ((TMySqlSession) pmysql).fieldCount;
-            return result;
+            return (uint) ((TMySqlSession) pmysql).fieldCount;
         }
 
         public override long mysql_affected_rows(Object pmysql)
         {
             Assert( !(pmysql == null), "Assertion failure", 202 );
-            long result = ((TMySqlSession) pmysql).affectedRows;
-            return result;
+            return ((TMySqlSession) pmysql).affectedRows;
         }
 
         public override long mysql_insert_id(Object pmysql)
         {
             Assert( !(pmysql == null), "Assertion failure", 208 );
-            long result = ((TMySqlSession) pmysql).insertId;
-            return result;
+            return ((TMySqlSession) pmysql).insertId;
         }
 
         public override uint mysql_errno(Object pmysql)
         {
             Assert( !(pmysql == null), "Assertion failure", 214 );
-            uint result = ((TMySqlSession) pmysql).errno;
-            return result;
+            return ((TMySqlSession) pmysql).errno;
         }
 
         public override string mysql_error(Object pmysql)
         {
             Assert( !(pmysql == null), "Assertion failure", 220 );
-            string result = ((TMySqlSession) pmysql).error;
-            return result;
+            return ((TMySqlSession) pmysql).error;
         }
 
         public override string mysql_info(Object pmysql)
         {
             Assert( !(pmysql == null), "Assertion failure", 226 );
-            string result = ((TMySqlSession) pmysql).info;
-            return result;
+            return ((TMySqlSession) pmysql).info;
         }
 
         /********************************** Thread *****************************************/
         public override uint mysql_thread_id(Object pmysql)
         {
             Assert( !(pmysql == null), "Assertion failure", 232 );
-            uint result = (uint) ((TMySqlSession) pmysql).threadId;
-            return result;
+            return (uint) ((TMySqlSession) pmysql).threadId;
         }
 
 /********************************** CharSets *****************************************/
@@ -612,16 +603,14 @@ namespace JallaRel.MyDac
         public override Object mysql_fetch_lengths(Object pres)
         {
             Assert( false, "Assertion failure", 567 );
-            Object result = null;
-            return result;
+            return null;
         }
 
         public override int mysql_server_init(int argc, IntPtr argv,
 		  IntPtr groups)
         {
             Assert( false, "Assertion failure", 573 );
-            int result = 0;
-            return result;
+            return 0;
         }
 
         public override void mysql_server_end()
@@ -684,15 +673,13 @@ namespace JallaRel.MyDac
         public override uint mysql_stmt_param_count(Object pstmt)
         {
             Assert( !(pstmt == null), "Assertion failure", 642 );
-            uint result = (uint) ((TMySqlStmt) pstmt).ParamCount;
-            return result;
+            return (uint) ((TMySqlStmt) pstmt).ParamCount;
         }
 
         public override uint mysql_stmt_field_count(Object pstmt)
         {
             Assert( !(pstmt == null), "Assertion failure", 720 );
-            uint result = (uint) ((TMySqlStmt) pstmt).fieldCount;
-            return result;
+            return (uint) ((TMySqlStmt) pstmt).fieldCount;
         }
 
         /// <summary>
@@ -701,72 +688,62 @@ namespace JallaRel.MyDac
         public override byte mysql_stmt_close(Object pstmt)
         {
             (pstmt as TMySqlStmt).Free();
-            byte result = 0;
-            return result;
+            return 0;
         }
 
         public override byte mysql_stmt_free_result(Object pstmt)
         {
             (pstmt as TMySqlStmt).FreeResult();
-            byte result = 0;
-            return result;
+            return 0;
         }
 
         public override uint mysql_stmt_errno(Object pstmt)
         {
             Assert( !(pstmt == null), "Assertion failure", 738 );
-            uint result = ( pstmt as TMySqlStmt).errno;
-            return result;
+            return ( pstmt as TMySqlStmt).errno;
         }
 
         public override string mysql_stmt_error(Object pstmt)
         {
             Assert( !(pstmt == null), "Assertion failure", 744 );
-            string result = (pstmt as TMySqlStmt).error;
-            return result;
+            return (pstmt as TMySqlStmt).error;
         }
 
         public override int mysql_stmt_fetch(Object pstmt)
         {
             Assert( false, "Assertion failure", 768 );
-            int result = 0;
-            return result;
+            return 0;
         }
 
         public override int _mysql_stmt_fetch_column(Object pstmt, ref MYSQL_BIND[] bnds,
                                           uint column, uint offset)
         {
             Assert( false, "Assertion failure", 774 );
-            int result = 0;
-            return result;
+            return 0;
         }
 
         public override byte mysql_stmt_send_long_data(Object pstmt, uint param_number, string data, uint length)
         {
             Assert( false, "Assertion failure", 780 );
-            byte result = 0;
-            return result;
+            return 0;
         }
 
         public override Object mysql_stmt_result_metadata(Object pstmt)
         {
             Assert( !(pstmt == null), "Assertion failure", 786 );
-            Object result = (pstmt as TMySqlStmt).Result;
-            return result;
+            return (pstmt as TMySqlStmt).Result;
         }
 
         public override Object mysql_stmt_param_metadata(Object pstmt)
         {
             Assert( false, "Assertion failure", 792 );
-            Object result = null;
-            return result;
+            return null;
         }
 
         public override long mysql_stmt_affected_rows(Object pstmt)
         {
             Assert( !(pstmt == null), "Assertion failure", 798 );
-            long result = (pstmt as TMySqlStmt).AffectedRows;
-            return result;
+            return (pstmt as TMySqlStmt).AffectedRows;
         }
 
         public override byte mysql_more_results(Object pmysql)

@@ -275,8 +275,7 @@ namespace JallaRel.MyDac {
 		protected internal bool GetEmbedded() {
 			if (FOptions == null)
 				DelphiSystem.__na9e2653a6652c9751c5e0669("Assertion failure", "D:\\Projects\\Delphi\\Mydac\\Source\\MyAccess.pas", 1909);
-			bool Result = Options.Embedded;
-			return Result;
+			return Options.Embedded;
 		}
 
 		protected internal void SetEmbedded([In] bool Value) {

@@ -636,8 +636,7 @@ namespace JallaRel.MyDac
 			Connect();
 			if (FIConnection == null)
 				throw new InvalidOperationException("Assertion failure");
-			string Result = IConnection().MySQLAPI.mysql_info(IConnection().MySQL);
-			return Result;
+			return IConnection().MySQLAPI.mysql_info(IConnection().MySQL);
 		}
 
 		public void Ping()

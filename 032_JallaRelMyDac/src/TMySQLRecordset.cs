@@ -151,8 +151,7 @@ namespace JallaRel.MyDac
       if ((FCommand != null) && (FCommand.FConnection != null))
         FIsClient41 = FCommand.FConnection.IsClient41;
 
-      bool Result = FIsClient41;
-      return Result;
+      return FIsClient41;
     }
 
     internal bool GetUseUnicode()
@@ -160,8 +159,7 @@ namespace JallaRel.MyDac
       if ((FCommand != null) && (FCommand.FConnection != null))
         FUseUnicode = FCommand.FConnection.FUseUnicode;
 
-      bool Result = FUseUnicode;
-      return Result;
+      return FUseUnicode;
     }
 
     internal TDANumericType GetNumericType()
@@ -169,8 +167,7 @@ namespace JallaRel.MyDac
       if ((FCommand != null) && (FCommand.FConnection != null))
         FNumericType = FCommand.FConnection.FNumericType;
 
-      TDANumericType Result = FNumericType;
-      return Result;
+      return FNumericType;
     }
 
     internal int GetServerPrimaryVer()
@@ -178,8 +175,7 @@ namespace JallaRel.MyDac
       if ((FCommand != null) && (FCommand.FConnection != null))
         FServerPrimaryVer = FCommand.FConnection.FServerPrimaryVer;
 
-      int Result = FServerPrimaryVer;
-      return Result;
+      return FServerPrimaryVer;
     }
 
     internal int GetServerMinorVer()
@@ -187,8 +183,7 @@ namespace JallaRel.MyDac
       if ((FCommand != null) && (FCommand.FConnection != null))
         FServerMinorVer = FCommand.FConnection.FServerMinorVer;
 
-      int Result = FServerMinorVer;
-      return Result;
+      return FServerMinorVer;
     }
 
     protected internal bool IsClient41
@@ -2014,8 +2009,7 @@ namespace JallaRel.MyDac
     private static TBlob CreateBlob(TMySQLRecordset Self, TFieldDesc Field)
     {
       bool IsUnicode = (Field.DataType == dtMemo || Field.DataType == dtWideMemo) && Self.UseUnicode;
-      TBlob Result = new TBlob(IsUnicode);
-      return Result;
+      return new TBlob(IsUnicode);
     }
 
     private static void UpdateMaxTimestamp(TMySQLFieldDesc FieldDesc, TDateTime Value)

@@ -571,8 +571,7 @@ namespace JallaRel.MyDac {
 
 		public String Statistics() {
 			this.SimpleCommand(TServerCommand.scStatistics, null, 0, false);
-			String result = this.net.ReadString(this.net.Length);
-			return result;
+			return this.net.ReadString(this.net.Length);
 		}
 
 		public void Ping() {
