@@ -215,8 +215,7 @@ namespace JallaRel.MyDac.Design
 						s.AddParamTypeMap(TFieldType.ftSmallint, 14);
 					}
 				}
-				object Result = MySqlService;
-				return Result;
+				return MySqlService;
 			}
 
 			public override TNeedToCheckDbTools NeedToCheckDbTools()
@@ -224,8 +223,7 @@ namespace JallaRel.MyDac.Design
 				// DBToolsAvailable runs first so that the cached check flag reflects an attempt to
 				// create the service.
 				TDADesignUtilsAlias.DBToolsAvailable(this);
-				TNeedToCheckDbTools Result = MySqlServiceNeedToCheck;
-				return Result;
+				return MySqlServiceNeedToCheck;
 			}
 
 			public override long GetDBToolsServiceVersion()
@@ -233,8 +231,7 @@ namespace JallaRel.MyDac.Design
 				// This is called for the same reason as in NeedToCheckDbTools: the version field
 				// is filled only during service creation.
 				TDADesignUtilsAlias.DBToolsAvailable(this);
-				long Result = MySqlServiceVersion;
-				return Result;
+				return MySqlServiceVersion;
 			}
 
 			public override string GetDBToolsMenuCaption()
