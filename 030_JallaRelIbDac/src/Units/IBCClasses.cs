@@ -157,15 +157,15 @@ public sealed class IBCClasses {
   /// </summary>
   public static void DateTimeToSQLTimeStamp (Borland.Delphi.TDateTime DateTime, System.IntPtr Buf) {
     // 15018 is the day offset between the two day counts, so TDateTime 1.0 becomes day 15019.
-    int time = (int) (Borland.Delphi.TDateTime.op_Trunc(DateTime) + 15018L);
+    int day = (int) (Borland.Delphi.TDateTime.op_Trunc(DateTime) + 15018L);
     int timeOfDay;
     // The fraction is taken as absolute, so a negative TDateTime still yields a non-negative time.
     // Time is counted in ten-thousandths of a second: 86,400 s times 10,000 gives 8.64e8 per day,
     // so noon is 432,000,000.
-    double x1 = System.Math.Abs(Borland.Delphi.Units.System.Frac((double) DateTime));
+    double dayFraction = System.Math.Abs(Borland.Delphi.Units.System.Frac((double) DateTime));
     // checked makes an out-of-range value throw OverflowException rather than wrap.
-    timeOfDay = (int) checked ((long) System.Math.Round(x1 * 8.64e+08));
-    System.Runtime.InteropServices.Marshal.WriteInt32(Buf, time);
+    timeOfDay = (int) checked ((long) System.Math.Round(dayFraction * 8.64e+08));
+    System.Runtime.InteropServices.Marshal.WriteInt32(Buf, day);
     System.Runtime.InteropServices.Marshal.WriteInt32(Buf, 4, timeOfDay);
   }
 
@@ -173,8 +173,8 @@ public sealed class IBCClasses {
   /// Writes only the 4-byte day number; the time of day is dropped.
   /// </summary>
   public static void DateTimeToSQLDate (Borland.Delphi.TDateTime DateTime, System.IntPtr Buf) {
-    int time = (int) (Borland.Delphi.TDateTime.op_Trunc(DateTime) + 15018L);
-    System.Runtime.InteropServices.Marshal.WriteInt32(Buf, time);
+    int day = (int) (Borland.Delphi.TDateTime.op_Trunc(DateTime) + 15018L);
+    System.Runtime.InteropServices.Marshal.WriteInt32(Buf, day);
   }
 
   /// <summary>
@@ -182,26 +182,26 @@ public sealed class IBCClasses {
   /// </summary>
   public static void DateTimeToSQLTime (Borland.Delphi.TDateTime DateTime, System.IntPtr Buf) {
     int value;
-    double x2 = System.Math.Abs(Borland.Delphi.Units.System.Frac((double) DateTime));
-    value = (int) checked ((long) System.Math.Round(x2 * 8.64e+08));
+    double dayFraction = System.Math.Abs(Borland.Delphi.Units.System.Frac((double) DateTime));
+    value = (int) checked ((long) System.Math.Round(dayFraction * 8.64e+08));
     System.Runtime.InteropServices.Marshal.WriteInt32(Buf, value);
   }
 
   public static void SQLTimeStampToDateTime (System.IntPtr ib_date, System.IntPtr Buf) {
-    Borland.Delphi.TDateTime d0 = (Borland.Delphi.TDateTime) (System.Runtime.InteropServices.Marshal.ReadInt32(ib_date) - 15018);
-    Borland.Delphi.TDateTime d1;
-    double x3 = (double) System.Runtime.InteropServices.Marshal.ReadInt32(ib_date, 4) / 8.64e+08;
-    d1 = (Borland.Delphi.TDateTime) x3;
-    Borland.Delphi.TDateTime d2;
+    Borland.Delphi.TDateTime datePart = (Borland.Delphi.TDateTime) (System.Runtime.InteropServices.Marshal.ReadInt32(ib_date) - 15018);
+    Borland.Delphi.TDateTime timePart;
+    double dayFraction = (double) System.Runtime.InteropServices.Marshal.ReadInt32(ib_date, 4) / 8.64e+08;
+    timePart = (Borland.Delphi.TDateTime) dayFraction;
+    Borland.Delphi.TDateTime dateTime;
     // A negative day number takes its time as a negative fraction, matching the absolute fraction
     // written by DateTimeToSQLTimeStamp. Day -1 with a quarter day reads back as -1.25. Day 0
     // counts as non-negative.
-    if ((Borland.Delphi.TDateTime) d0 < (Borland.Delphi.TDateTime) 0)
-      d2 = (Borland.Delphi.TDateTime) (d0 - d1);
+    if (datePart < (Borland.Delphi.TDateTime) 0)
+      dateTime = (Borland.Delphi.TDateTime) (datePart - timePart);
     else
-      d2 = (Borland.Delphi.TDateTime) (d0 + d1);
+      dateTime = (Borland.Delphi.TDateTime) (datePart + timePart);
     // The result is stored as the 8-byte bit pattern of the TDateTime double.
-    System.Runtime.InteropServices.Marshal.WriteInt64(Buf, System.BitConverter.DoubleToInt64Bits((double) d2));
+    System.Runtime.InteropServices.Marshal.WriteInt64(Buf, System.BitConverter.DoubleToInt64Bits((double) dateTime));
   }
 
   public static void SQLDateToDateTime (System.IntPtr ib_date, System.IntPtr Buf) {
@@ -211,8 +211,8 @@ public sealed class IBCClasses {
 
   public static void SQLTimeToDateTime (System.IntPtr ib_time, System.IntPtr Buf) {
     Borland.Delphi.TDateTime d;
-    double x4 = (double) System.Runtime.InteropServices.Marshal.ReadInt32(ib_time) / 8.64e+08;
-    d = (Borland.Delphi.TDateTime) x4;
+    double dayFraction = (double) System.Runtime.InteropServices.Marshal.ReadInt32(ib_time) / 8.64e+08;
+    d = (Borland.Delphi.TDateTime) dayFraction;
     System.Runtime.InteropServices.Marshal.WriteInt64(Buf, System.BitConverter.DoubleToInt64Bits((double) d));
   }
 
