@@ -493,8 +493,7 @@ public partial class TCustomMyTable : TCustomMyDataSet {
     return new TMyTableOptions(this);
   }
   protected internal TMyTableOptions GetOptions() {
-    System.MarshalByRefObject TempObject = base.Options;
-    return (TMyTableOptions) TempObject;
+    return (TMyTableOptions) base.Options;
   }
   protected internal void SetOptions(TMyTableOptions Value) {
     Options.Assign(Value);

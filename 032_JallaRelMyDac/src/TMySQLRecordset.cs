@@ -846,9 +846,9 @@ namespace JallaRel.MyDac
       }
 
       __From = false;
-      TCursorState tmp2 = FCommand.GetCursorState();
+      TCursorState cursorState = FCommand.GetCursorState();
       // An inactive or fully fetched cursor yields no rows without touching the connection.
-      if (((tmp2 == TCursorState.csInactive) || (tmp2 == TCursorState.csFetched)))
+      if (((cursorState == TCursorState.csInactive) || (cursorState == TCursorState.csFetched)))
       {
         return __From;
       }
