@@ -431,7 +431,7 @@ public partial class TCustomMyTable : TCustomMyDataSet {
     if (Params.Count != AParams.Count) {
       SQL.Text = "";
       string WhereStr = "";
-      for (int I = 0, Last = (int) (AParams.Count - 1); I <= Last; I++) {
+      for (int I = 0, Last = AParams.Count - 1; I <= Last; I++) {
         if (WhereStr != "") WhereStr += " AND ";
         WhereStr += "" + AParams[I].Name + " = :" + AParams[I].Name + "";
       }

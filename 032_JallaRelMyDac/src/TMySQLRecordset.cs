@@ -838,9 +838,7 @@ namespace JallaRel.MyDac
       }
       else
       {
-        byte[] tempAssignArray3 = FNulls;
-        int tempAssignArray3Length = ((tempAssignArray3 != null) ? tempAssignArray3.Length : 0);
-        if (tempAssignArray3Length == 0)
+        if (FNulls == null || FNulls.Length == 0)
           FNulls = new byte[FFields.Count];
 
       }
