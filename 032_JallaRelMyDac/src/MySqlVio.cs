@@ -246,28 +246,25 @@ namespace JallaRel.MyDac
     /// </summary>
     public TMySqlBinds(int Len)
     {
-      TMySqlBinds q = this;
-      TMySqlBind[] tmpBinds = q.Binds;
+      TMySqlBind[] oldBinds = Binds;
       int n = Len;
       if ((Len < 0))
         n = 0;
       TMySqlBind[] NewBinds = new TMySqlBind[n];
-      TMySqlBind[] T = NewBinds;
-      if (((Len > 0) & (tmpBinds != null)))
+      if (((Len > 0) & (oldBinds != null)))
       {
-        int Count = tmpBinds.Length;
+        int Count = oldBinds.Length;
         if (Count > Len)
           Count = Len;
         if (Count > 0)
-          Array.Copy(tmpBinds, T, Count);
+          Array.Copy(oldBinds, NewBinds, Count);
       }
-      q.Binds = NewBinds;
-      int _T1 = 0;
+      Binds = NewBinds;
       {
         // this_Last_ is bumped to the exclusive end so the do-while stops after the last index;
         // the ia <= this_Last_ guard skips the loop for an empty array.
         int this_Last_ = (Binds != null ? Binds.Length : 0) - 1;
-        int ia = _T1;
+        int ia = 0;
         if (ia <= this_Last_)
         {
           this_Last_++;
@@ -286,11 +283,10 @@ namespace JallaRel.MyDac
     /// </summary>
     public virtual void Dispose()
     {
-      int _T0 = 0;
       if (!(Disposed_))
       {
         int this_Last_ = (Binds != null ? Binds.Length : 0) - 1;
-        int ia = _T0;
+        int ia = 0;
         if (ia <= this_Last_)
         {
           this_Last_++;
