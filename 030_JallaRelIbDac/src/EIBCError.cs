@@ -40,8 +40,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public virtual object __n44d8890f883820620ec58307(int ErrorCode, int ErrorNumber, string ErrorMsg, string SQLErrorMsg)
 			{
-				EIBCError result = new EIBCError(ErrorCode, ErrorNumber, ErrorMsg, SQLErrorMsg);
-				return result;
+				return new EIBCError(ErrorCode, ErrorNumber, ErrorMsg, SQLErrorMsg);
 			}
 			
 		}

@@ -474,9 +474,7 @@ public partial class TGDSRecordSet : TCRRecordSet
   }
   public override bool IsFullReopen()
   {
-    var Result = FCommand.GetCursorState() == TCursorState.csInactive;
-    
-    return Result;
+    return FCommand.GetCursorState() == TCursorState.csInactive;
   }
   public override void Reopen() {
     // An inactive cursor needs a full close and open; otherwise cached rows are dropped and the

@@ -37,14 +37,12 @@ namespace JallaRel.IbDac
 			
 			public override object __n44d8890f883820620ec58307([In] string Text)
 			{
-				TIBCParser result = new TIBCParser(Text);
-				return result;
+				return new TIBCParser(Text);
 			}
 			
 			public override object __n44d8890f883820620ec58307([In] TStream Stream)
 			{
-				TIBCParser result = new TIBCParser(Stream);
-				return result;
+				return new TIBCParser(Stream);
 			}
 			
 			/// <summary>
@@ -53,8 +51,7 @@ namespace JallaRel.IbDac
 			/// </summary>
 			public virtual object __n44d8890f883820620ec58307()
 			{
-				TIBCParser result = new TIBCParser();
-				return result;
+				return new TIBCParser();
 			}
 			
 		}
