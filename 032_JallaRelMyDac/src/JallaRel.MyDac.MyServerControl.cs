@@ -295,8 +295,7 @@ public class TMyServerControl : TCustomMyDataSet
     {
         get
         {
-            string result = GetVariables(VarName);
-            return result;
+            return GetVariables(VarName);
         }
 
         set

@@ -22,9 +22,7 @@ public partial class TMyTableInfo : JallaRel.Dac.TCRTableInfo
 		/// </summary>
 		protected override string GetTableNameFull()
 		{
-			string result = FTableNameFull;
-
-			return result;
+			return FTableNameFull;
 		}
 
 		protected override void SetTableNameFull(string Value)
@@ -37,9 +35,7 @@ public partial class TMyTableInfo : JallaRel.Dac.TCRTableInfo
 		{
 			 get
 			{
-				Borland.Delphi.TDateTime result = FMaxTimestamp;
-
-				return result;
+				return FMaxTimestamp;
 			}
 			set
 			{
@@ -89,9 +85,7 @@ public partial class TMySQLFieldDesc : JallaRel.Dac.TCRFieldDesc
 		{
 			 get
 			{
-				TMySqlFieldType result = FMySQLType;
-
-				return result;
+				return FMySQLType;
 			}
 		}
 
@@ -100,9 +94,7 @@ public partial class TMySQLFieldDesc : JallaRel.Dac.TCRFieldDesc
 		{
 			 get
 			{
-				bool result = FIsUnsigned;
-
-				return result;
+				return FIsUnsigned;
 			}
 		}
 
@@ -111,9 +103,7 @@ public partial class TMySQLFieldDesc : JallaRel.Dac.TCRFieldDesc
 		{
 			 get
 			{
-				bool result = FIsPrimaryKey;
-
-				return result;
+				return FIsPrimaryKey;
 			}
 		}
 
@@ -122,9 +112,7 @@ public partial class TMySQLFieldDesc : JallaRel.Dac.TCRFieldDesc
 		{
 			 get
 			{
-				bool result = FIsAutoIncrement;
-
-				return result;
+				return FIsAutoIncrement;
 			}
 		}
 
@@ -133,9 +121,7 @@ public partial class TMySQLFieldDesc : JallaRel.Dac.TCRFieldDesc
 		{
 			 get
 			{
-				bool result = FIsBinary;
-
-				return result;
+				return FIsBinary;
 			}
 		}
 

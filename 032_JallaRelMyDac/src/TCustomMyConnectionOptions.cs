@@ -86,9 +86,7 @@ public abstract partial class TCustomMyConnectionOptions : JallaRel.Dac.TDAConne
 		{
 			 get
 			{
-				bool result = FUseUnicode;
-
-				return result;
+				return FUseUnicode;
 			}
 			set
 			{
@@ -101,9 +99,7 @@ public abstract partial class TCustomMyConnectionOptions : JallaRel.Dac.TDAConne
 		{
 			 get
 			{
-				string result = FCharset;
-
-				return result;
+				return FCharset;
 			}
 			set
 			{
@@ -119,9 +115,7 @@ public abstract partial class TCustomMyConnectionOptions : JallaRel.Dac.TDAConne
 		{
 			 get
 			{
-				bool result = base.KeepDesignConnected;
-
-				return result;
+				return base.KeepDesignConnected;
 			}
 			set
 			{
@@ -134,9 +128,7 @@ public abstract partial class TCustomMyConnectionOptions : JallaRel.Dac.TDAConne
 		{
 			 get
 			{
-				JallaRel.Dac.TDANumericType result = FNumericType;
-
-				return result;
+				return FNumericType;
 			}
 			set
 			{
