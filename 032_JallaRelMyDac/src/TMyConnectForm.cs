@@ -243,9 +243,8 @@ namespace JallaRel.MyDac
 				FConnectDialog.Connection.PerformConnect(FRetry);
 				ModalResult = TModalResult.mrOk;
 			}
-			catch (EDAError _exception1)
+			catch (EDAError E)
 			{
-				EDAError E = _exception1;
 				// Only EDAError counts against retries. A Retries value of zero or less never
 				// reaches 0 here, so it does not close the form through this path.
 				FRetries -= 1;
