@@ -449,9 +449,8 @@ namespace JallaRel.IbDac
                 {
                   (FConnections[n].get_DataSets(i) as TCustomIBCDataSet).FIRecordSet.Disconnect();
                 }
-                catch (Exception __exception)
+                catch (Exception e)
                 {
-                  Exception e = __exception;
                   Borland.Delphi.Units.System.__n27183e02080b4dd4d85181a9 = e;
                   Borland.Delphi.Units.System.__n27183e02080b4dd4d85181a9 = null;
                 }
@@ -467,9 +466,8 @@ namespace JallaRel.IbDac
                 {
                   TDBAccessUtils.Disconnect(TDBAccessUtils.__n3be3c5c1dc3c5f452da7413a.__nb235c1e93c71e7796b98d39c, FConnections[n].GetSQLs().get_Items(i) as TIBCSQL);
                 }
-                catch (Exception __exception)
+                catch (Exception e)
                 {
-                  Exception e = __exception;
                   Borland.Delphi.Units.System.__n27183e02080b4dd4d85181a9 = e;
                   Borland.Delphi.Units.System.__n27183e02080b4dd4d85181a9 = null;
                 }
@@ -571,9 +569,8 @@ namespace JallaRel.IbDac
           }
 
         }
-        catch (EIBCError __exception)
+        catch (EIBCError E)
         {
-          EIBCError E = __exception;
           Borland.Delphi.Units.System.__n27183e02080b4dd4d85181a9 = E;
           // While the component is being destroyed, a fatal error is swallowed even without Force
           // and the handle is left alone.
@@ -921,9 +918,8 @@ namespace JallaRel.IbDac
           {
             FITransaction.StartTransaction();
           }
-          catch (EFailOver __exception)
+          catch (EFailOver E)
           {
-            EFailOver E = __exception;
             Borland.Delphi.Units.System.__n27183e02080b4dd4d85181a9 = E;
             // A lost connection during this start restores the connection and retries. Any other
             // failover cause propagates.
