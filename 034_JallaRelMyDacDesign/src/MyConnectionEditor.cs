@@ -422,8 +422,8 @@ TStringList FoundServers;
 int j;
 int i;
 bool Dupe;
-string s1;
-string s2;
+string foundServer;
+string listedServer;
 base.GetServerList(List);
       FoundServers = new TStringList();
       try
@@ -434,12 +434,12 @@ base.GetServerList(List);
           {
             // Case-insensitive check against names already in the list, so a server found twice
             // with different case is added once.
-            s1 = SysUtils.UpperCase(FoundServers.get_Strings(i));
+            foundServer = SysUtils.UpperCase(FoundServers.get_Strings(i));
             Dupe = false;
             for (j = 0; j <= List.Count - 1; j++)
             {
-              s2 = SysUtils.UpperCase(List.get_Strings(j));
-              if (SysUtils.CompareStr(s1, s2) == 0)
+              listedServer = SysUtils.UpperCase(List.get_Strings(j));
+              if (SysUtils.CompareStr(foundServer, listedServer) == 0)
               {
                 Dupe = true;
                 break;
