@@ -128,9 +128,8 @@ namespace JallaRel.IbDac
       {
         throw new EIBCError(FLastError, ErrorCode, Message, SQLState);
       }
-      catch (EIBCError E)
+      catch (EIBCError e)
       {
-        EIBCError e = E;
         e.Component = Component;
         bool _Fail = true;
         if (UseCallback)
