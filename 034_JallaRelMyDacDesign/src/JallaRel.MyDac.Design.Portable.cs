@@ -46,9 +46,7 @@ namespace JallaRel.MyDac.Design {
           Connection.GetCharsetNames(CharsetNames);
           // Sorted so the drop-down is alphabetical whatever order GetCharsetNames returns.
           CharsetNames.Sort();
-          int for_stop_1;
-          for_stop_1 = (CharsetNames.Count - 1);
-          stop_1 = for_stop_1;
+          stop_1 = CharsetNames.Count - 1;
           for (I_1 = 0; (I_1 <= stop_1); I_1++) {
             Proc(CharsetNames[I_1]);
           }
@@ -104,9 +102,7 @@ namespace JallaRel.MyDac.Design {
         ServerList = new TStringList();
         // Unlike the charset list, servers are passed on in the order GetServerList gives them.
         JallaRel.MyDac.Units.MyAccess.GetServerList(ServerList);
-        int for_stop_1;
-        for_stop_1 = (ServerList.Count - 1);
-        stop_1 = for_stop_1;
+        stop_1 = ServerList.Count - 1;
         for (I_1 = 0; (I_1 <= stop_1); I_1++) {
           Proc(ServerList[I_1]);
         }
@@ -202,9 +198,7 @@ namespace JallaRel.MyDac.Design {
         // Component 0 must be a TDALoader whose Connection is a TCustomMyConnection, or the cast
         // throws.
         JallaRel.MyDac.Units.MyAccess.GetTablesList(((TCustomMyConnection)(((TDALoader)(this.GetComponent(0))).Connection)), Tables);
-        int for_stop;
-        for_stop = (Tables.Count - 1);
-        int stop = for_stop;
+        int stop = Tables.Count - 1;
         for (I = 0; (I <= stop); I++) {
           Proc(Tables[I]);
         }
