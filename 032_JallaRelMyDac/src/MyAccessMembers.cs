@@ -1,4 +1,4 @@
-// Gaps of MyAccess: types and members its data-set code names but no file declares.
+// Types and members of MyAccess its data-set code names but no file declares.
 using JallaRel.Dac;
 namespace JallaRel.MyDac
 {

@@ -1,4 +1,4 @@
-// Gaps of the admin components (MyLoader, MyDump, MyBackup, MyServerControl units): the sets, enums, event type,
+// Members of the admin components (MyLoader, MyDump, MyBackup, MyServerControl units): the sets, enums, event type,
 // class references, unit classes and nested-procedure frames their code names but no file declares; written from their uses.
 using Borland.Delphi;
 using Borland.Vcl;
