@@ -1,4 +1,4 @@
-// Types and members of MyAccess its data-set code names but no file declares.
+// Types and members of MyAccess that its data-set code names but no file declares.
 using JallaRel.Dac;
 namespace JallaRel.MyDac
 {

@@ -1,4 +1,4 @@
-// Members of the SQL Server components' dump, loader and script their files use but no file declares, written from their callers.
+// Members of the SQL Server components' dump, loader and script that their files use but no file declares, written from their callers.
 using System;
 using Borland.Delphi;
 using Borland.Vcl;
