@@ -7,7 +7,7 @@ namespace JallaRel.IbDac.Units {
     /// <summary>
     /// The InterBase/Firebird client library: loads it (gds32.dll; under Mono the dllmap of JallaRel.IbDac.dll.config
     /// names the library it is elsewhere, as for a DllImport) and binds the
-    /// isc_* entry points the GDS classes call to the T&lt;name&gt; delegates of CALLS.cs and IBCCall.2.cs.
+    /// isc_* entry points the GDS classes call to the T&lt;name&gt; delegates of CALLS.cs and JallaRel.IbDac.IBCCall.Delegates.cs.
     /// </summary>
     public sealed class IBCCall {
         /// <summary>BLR data type codes of array and blob descriptors.</summary>
