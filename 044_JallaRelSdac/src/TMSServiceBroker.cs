@@ -512,13 +512,14 @@ namespace JallaRel.Sdac
         if (!FAsyncNotification)
           {
             BeginConnection();
+            TOLEDBThreadWrapper Created = null;
             try
             {
             if (string.IsNullOrEmpty(FService))
               Db.DatabaseError("Service not defined", this);
             if (FListener != null)
               AssertionFailed(1203);
-            FListener = new TOLEDBThreadWrapper(ThreadInstance.ThreadFactory.iq, true);
+            FListener = Created = new TOLEDBThreadWrapper(ThreadInstance.ThreadFactory.iq, true);
             ThreadInstance Thread = FListener.Thread as ThreadInstance;
             if (Thread.FConnection == null)
               AssertionFailed(1206);
@@ -534,9 +535,9 @@ namespace JallaRel.Sdac
             }
             catch
             {
-              if (FListener != null)
+              if (Created != null)
               {
-                // Not resumed yet: a suspended listener is freed without Terminate.
+                // Only the listener made here is freed; not resumed yet, it is freed without Terminate.
                 FListener.FreeOnTerminate = true;
                 FListener.Free();
                 FListener = null;
