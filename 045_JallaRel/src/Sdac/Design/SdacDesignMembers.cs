@@ -33,7 +33,7 @@ namespace JallaRel.SDac.Design
 	{
 		public partial class ClassInfo
 		{
-			public static ClassInfo Instance;
+			public static new ClassInfo Instance;
 		}
 	}
 }
@@ -49,7 +49,7 @@ namespace JallaRel.SDac.Design
 
 		public new partial class ClassInfo
 		{
-			public static ClassInfo Instance;
+			public static new ClassInfo Instance;
 		}
 	}
 }

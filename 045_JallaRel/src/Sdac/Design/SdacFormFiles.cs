@@ -39,7 +39,7 @@ namespace JallaRel.SDac.Design
 	public partial class TMSQueryEditorForm
 	{
 		public TButton btQueryAnalyzer, btManagementStudio;
-		public partial class ClassInfo { public static ClassInfo Instance; }
+		public partial class ClassInfo { public static new ClassInfo Instance; }
 
 		protected internal override void CreateFormControls()
 		{
@@ -52,7 +52,7 @@ namespace JallaRel.SDac.Design
 	public partial class TMSSQLEditorForm
 	{
 		public TButton btQueryAnalyzer, btManagementStudio;
-		public partial class ClassInfo { public static ClassInfo Instance; }
+		public partial class ClassInfo { public static new ClassInfo Instance; }
 
 		protected internal override void CreateFormControls()
 		{
@@ -65,7 +65,7 @@ namespace JallaRel.SDac.Design
 	public partial class TMSStoredProcEditorForm
 	{
 		public TButton btnQuertAnalyzer, btManagementStudio;
-		public partial class ClassInfo { public static ClassInfo Instance; }
+		public partial class ClassInfo { public static new ClassInfo Instance; }
 
 		protected internal override void CreateFormControls()
 		{
