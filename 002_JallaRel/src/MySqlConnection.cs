@@ -515,7 +515,7 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     {
       get 
       {
-        // Proxy drivers, and drivers without a perf monitor, report the fixed version "4.1".
+        // Proxy drivers, and drivers without a session, report the fixed version "4.1".
         if (!(Impl is ProxyDriver) && GetOpenDriver().GetSession() != null)
         {
           return GetOpenDriver().GetSession().DBVersion();
