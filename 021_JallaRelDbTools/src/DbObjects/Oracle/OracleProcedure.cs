@@ -448,13 +448,13 @@ public class OracleProcedure : DbStoredProcedure, IOracleObject
 		string fullName = instance.Validate(Name, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars);
 		if (package != null)
 		{
-			string packageName = "";
+			string qualifiedPackageName = "";
 			if (useOwnerPrefix)
 			{
-				packageName = instance.Validate(package.Owner, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars) + ".";
+				qualifiedPackageName = instance.Validate(package.Owner, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars) + ".";
 			}
-			packageName += instance.Validate(package.Name, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars);
-			fullName = packageName + "." + fullName;
+			qualifiedPackageName += instance.Validate(package.Name, ValidateOptions.Keyword | ValidateOptions.CheckAllCapitals | ValidateOptions.ConvertIfContainsBadChars);
+			fullName = qualifiedPackageName + "." + fullName;
 			if (overload != null && overload != string.Empty)
 			{
 				fullName = fullName + ":" + overload;
