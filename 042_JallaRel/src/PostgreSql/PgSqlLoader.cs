@@ -417,7 +417,7 @@ namespace JallaRel.PostgreSql
 
             for (int i = 0; i < Columns.Count; i++)
             {
-                string strValue = PgSqlTypeConverter.ToText(Connection.GetInnerConnection().GetProtocol().GetFactoryLibrary(), Columns[i].PgSqlType, rowBuffer[i], false);
+                string strValue = PgSqlTypeConverter.ToText(Connection.GetInnerConnection().GetProtocol().Encoding, Columns[i].PgSqlType, rowBuffer[i], false);
                 if (strValue == null)
                     strValue = "NULL";
 

@@ -172,12 +172,6 @@ namespace JallaRel.PostgreSql
 			}
 		}
 
-		/// <summary>The encoding values are written in (the loader's text values).</summary>
-		public Encoding GetFactoryLibrary()
-		{
-			return encoding;
-		}
-
 		/// <summary>Queues bytes already framed as messages (the loader's copy data); Flush sends them.</summary>
 		public void Write(byte[] data)
 		{
