@@ -287,16 +287,16 @@ namespace JallaRel.Oracle
       {
         len = this.ReadByte();
         ChunkedBuffer bvar = new ChunkedBuffer();
-        bool flag = false;
+        bool shortChunkSeen = false;
         while (len > 0)
         {
-          if (len != 254 || !m_connection.n() || !flag)
+          if (len != 254 || !m_connection.n() || !shortChunkSeen)
           {
             bvar.AddChunkOfSize(len);
             m_stream.b(bvar.GetCurrentChunk(), 0, len);
           }
           if (len < 254)
-            flag = true;
+            shortChunkSeen = true;
           len = this.ReadByte();
         }
         data = bvar.ToBytes();
