@@ -1,4 +1,3 @@
-#nullable disable
 namespace JallaRel.Oracle
 {
   /// <summary>

@@ -83,7 +83,7 @@ namespace JallaRel.Odac
 		protected override string PrepareBatch(string SQL)
 		{
 			string Result;
-			Result = System.Convert.ToString(System.Convert.ToString("BEGIN" + "\r\n") + System.Convert.ToString(SQL) + "\r\n" + "END;");
+			Result = "BEGIN" + "\r\n" + System.Convert.ToString(SQL) + "\r\n" + "END;";
 			return Result;
 		}
 		protected override void CheckUpdateQuery([In] TStatementType StatementType)
