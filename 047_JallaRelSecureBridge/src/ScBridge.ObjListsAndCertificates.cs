@@ -45,7 +45,6 @@ namespace JallaRel.SecureBridge
             {
                 List.Clear();
                 int I;
-                int _ = 0;
                 for (I = 0; (I <= (this.FList.Count - 1)); I = (I + 1))
                 {
                     List.Add(this.FList.get_Strings(I));
@@ -98,7 +97,6 @@ namespace JallaRel.SecureBridge
             {
                 this.Storage.GetNames(this.GetType(), List);
                 int I;
-                int _ = 0;
                 for (I = 0; (I <= (List.Count - 1)); I = (I + 1))
                 {
                     // The objects returned by the storage are taken as they are. Nil slots are
@@ -551,7 +549,6 @@ namespace JallaRel.SecureBridge
         {
             int I;
             string S = "";
-            int _ = 0;
             for (I = 0; (I <= (this.FList.Count - 1)); I = (I + 1))
             {
                 if ((I > 0))
@@ -596,8 +593,7 @@ namespace JallaRel.SecureBridge
             // The search runs from the end, so when an object ID occurs more than once, the last
             // matching pair is found first. Get_Values, Contains and Remove therefore act on that
             // last occurrence. The comparison is ordinal and case-sensitive.
-            int _ = (this.FList.Count - 1);
-            for (I = 0; (I >= 0); I = (I - 1))
+            for (I = (this.FList.Count - 1); (I >= 0); I = (I - 1))
             {
                 if ((string.CompareOrdinal(((this.FList.get_Items(I) as NameValuePair)).ObjectID, ObjectID) == 0))
                 {
