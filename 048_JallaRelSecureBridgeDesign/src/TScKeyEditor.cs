@@ -45,14 +45,6 @@ namespace JallaRel.SecureBridge.Design
 			}
 		}
 
-		protected internal int IndexOf(string AName)
-		{
-			for (int i = 0; i < Collection.Count; i++)
-				if (SysUtils.AnsiCompareText(((TScKeyEditor)Collection[i]).FKeyName, AName) == 0)
-					return i;
-			return -1;
-		}
-
 		public TScKeyEditor(TCollection Collection) : base(Collection)
 		{
 		}
