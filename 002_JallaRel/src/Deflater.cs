@@ -67,12 +67,12 @@ internal partial class Deflater
 
 	internal int GetTotalIn()
 	{
-		return engine.GetAdler();
+		return engine.GetTotalIn();
 	}
 
 	internal int GetAdler()
 	{
-		return engine.GetTotalIn();
+		return engine.GetAdler();
 	}
 
 	/// <summary>
