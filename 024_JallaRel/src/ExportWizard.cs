@@ -951,10 +951,12 @@ internal class ExportWizard : JallaRel.DbTools.Wizards.IWizard
         this.errorMessage = string.Empty;
         string errorPrefix = WizardText.hg();
         string connectString = string.Empty;
+        bool configWritten = false;
         try
         {
             using (System.IO.StreamWriter streamWriter = new System.IO.StreamWriter(this.configFile, false, System.Text.Encoding.UTF8))
             {
+                configWritten = true;
                 // This produces the USERID value in the form user/password@server, with " as MODE"
                 // appended for a non-default connect mode. For example: scott/pw@orcl as SYSDBA.
                 connectString = this.userId + "/" + this.password + "@" + this.server;
@@ -1079,6 +1081,12 @@ internal class ExportWizard : JallaRel.DbTools.Wizards.IWizard
         }
         finally
         {
+            // The parameter file holds the password, so the file this run wrote is removed once
+            // the utility has ended or could not start.
+            if (configWritten)
+            {
+                System.IO.File.Delete(this.configFile);
+            }
             if (!JallaRel.Common.Utils.IsEmpty(this.errorMessage))
             {
                 this.ReportResult();

@@ -836,11 +836,13 @@ namespace JallaRel.DbTools.Wizards.Export
       // failed, e.g. writing the parameter file, altering tablespaces, deleting the log or
       // starting the utility.
       string exMessage = OracleSR.ErrorWriteConfig;
+      bool configWritten = false;
       try
       {
         using (StreamWriter config = new StreamWriter(
           this.configPath, false, System.Text.Encoding.Default))
         {
+          configWritten = true;
           string connStr = this.sUsername + "/" +
             this.sPassword + "@" + this.sConnectString;
           // Connect mode zero means a normal connection; any other mode is appended as "as
@@ -975,6 +977,10 @@ namespace JallaRel.DbTools.Wizards.Export
       }
       finally
       {
+        // The parameter file holds the password, so the file this run wrote is removed once the
+        // utility has ended or could not start.
+        if (configWritten)
+          File.Delete(this.configPath);
         // Runs only after a caught failure; a normal finish is announced by ShowOutput when the
         // stream closes.
         if (!JallaRel.Common.Utils.IsEmpty(this.innerExcMessage))

@@ -940,10 +940,12 @@ namespace JallaRel.DbTools.Wizards.Export
 			// msg names the stage in progress. It is advanced before each risky step, so the catch
 			// block reports where the run stopped.
 			string msg = WizardText.OutputErrorToWriteConfig;
+			bool configWritten = false;
 			try
 			{
 				using (StreamWriter sw = new StreamWriter(_pathImpCfg, false, Encoding.UTF8))
 				{
+					configWritten = true;
 					string[] args = new string[5]
 							  {
 								  _userId,
@@ -1080,6 +1082,10 @@ namespace JallaRel.DbTools.Wizards.Export
 			}
 			finally
 			{
+				// The parameter file holds the password, so the file this run wrote is removed
+				// once the tool has ended or could not start.
+				if (configWritten)
+					File.Delete(_pathImpCfg);
 				if (!Common.Utils.IsEmpty(_strScriptTerminatedMessage))
 					EndOperation();
 			}
