@@ -112,7 +112,7 @@ namespace JallaRel.SecureBridge {
 		
 		internal bool CheckDefaultCipherSuites(){
 			int e;
-			if ((FCipherSuites.Count == 5 && ((TScSSLCipherSuiteItem)FCipherSuites.get_Items(0)).CipherAlgorithm == TScSSLCipherAlgorithm.caRSA_AES_256_SHA && ((TScSSLCipherSuiteItem)FCipherSuites.get_Items(1)).CipherAlgorithm == TScSSLCipherAlgorithm.caRSA_AES_128_SHA && ((TScSSLCipherSuiteItem)FCipherSuites.get_Items(2)).CipherAlgorithm == TScSSLCipherAlgorithm.caRSA_RC4_128_SHA && ((TScSSLCipherSuiteItem)FCipherSuites.get_Items(3)).CipherAlgorithm == TScSSLCipherAlgorithm.caRSA_RC4_128_MD5 && ((TScSSLCipherSuiteItem)FCipherSuites.get_Items(4)).CipherAlgorithm == TScSSLCipherAlgorithm.caRSA_3DES_168_SHA))
+			if ((FCipherSuites.Count == 3 && ((TScSSLCipherSuiteItem)FCipherSuites.get_Items(0)).CipherAlgorithm == TScSSLCipherAlgorithm.caRSA_AES_256_SHA && ((TScSSLCipherSuiteItem)FCipherSuites.get_Items(1)).CipherAlgorithm == TScSSLCipherAlgorithm.caRSA_AES_128_SHA && ((TScSSLCipherSuiteItem)FCipherSuites.get_Items(2)).CipherAlgorithm == TScSSLCipherAlgorithm.caRSA_3DES_168_SHA))
 				e = 0;
 			else
 				e = 1;
@@ -408,12 +408,10 @@ namespace JallaRel.SecureBridge {
 			FCipherSuites = new TScSSLCipherSuites(this, TScSSLCipherSuiteItem.CipherSuiteItemFactory.ClassData);
 			((TScSSLCipherSuiteItem)FCipherSuites.Add()).CipherAlgorithm = TScSSLCipherAlgorithm.caRSA_AES_256_SHA;
 			((TScSSLCipherSuiteItem)FCipherSuites.Add()).CipherAlgorithm = TScSSLCipherAlgorithm.caRSA_AES_128_SHA;
-			((TScSSLCipherSuiteItem)FCipherSuites.Add()).CipherAlgorithm = TScSSLCipherAlgorithm.caRSA_RC4_128_SHA;
-			((TScSSLCipherSuiteItem)FCipherSuites.Add()).CipherAlgorithm = TScSSLCipherAlgorithm.caRSA_RC4_128_MD5;
 			((TScSSLCipherSuiteItem)FCipherSuites.Add()).CipherAlgorithm = TScSSLCipherAlgorithm.caRSA_3DES_168_SHA;
 			FCipherSuites.set_OnChanged(new TNotifyEvent(OnPropertyChanged));
 			
-			FProtocols = TScSSLProtocols.spSsl3 | TScSSLProtocols.spTls1;
+			FProtocols = TScSSLProtocols.spTls1;
 			FPort = 0;
 			FTimeout = 15;
 		}
@@ -560,7 +558,7 @@ namespace JallaRel.SecureBridge {
 		}
 		
 		[Browsable(true)]
-		[DefaultValue(TScSSLProtocols.spSsl3 | TScSSLProtocols.spTls1)]
+		[DefaultValue(TScSSLProtocols.spTls1)]
 		public TScSSLProtocols Protocols{
 			get{
 				TScSSLProtocols Result = FProtocols;
