@@ -68,13 +68,11 @@ internal partial class ResultReader2 : Command
 
         entry.Send(ServerCommand.Prepare, packet, length, true);
         PacketBuffer stmt = entry.Packet;
-        // The first byte of the reply is consumed before the error check, so the peek looks at the
-        // byte after it.
-        stmt.ReadByte();
-
-        // A 255 here is treated as a failed prepare and raised as error 2013.
+        // The first byte of the reply is its marker: a 255 there is a failed prepare, raised as
+        // error 2013; otherwise the marker is skipped.
         if (stmt.PeekByte() == 255)
             throw new MySqlException(2013);
+        stmt.ReadByte();
 
         // Reply layout read in order: a 3-byte statement id, then two 2-byte counts; reordering
         // these reads shifts every later field.
