@@ -22,12 +22,9 @@ public sealed class TokenEventArgs : EventArgs
 		return index;
 	}
 	
-	/// <summary>
-	/// Returns index, not the size field.
-	/// </summary>
 	public int Size()
 	{
-		return index;
+		return size;
 	}
 	
 	private readonly string text;
