@@ -437,10 +437,11 @@ namespace JallaRel.SecureBridge
 
 						if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(stype, "env") == 0)
 						{
-							string key = Encoding.ASCII.GetString(re.ReadString());
-							string Value = Encoding.ASCII.GetString(re.ReadString());
-							if (Borland.Vcl.Units.Windows.SetEnvironmentVariable(key, Value) != false)
-								reply_code = (byte)JallaRel.SecureBridge.SSHPacketType.SSH2_MSG_CHANNEL_SUCCESS;
+							// The name and value are read and the request refused: a peer's variable must
+							// not be set in this whole process, and the session's process takes its
+							// environment from the user's profile, not from this process.
+							re.ReadString();
+							re.ReadString();
 						}
 						else if (Borland.Delphi.Units.System.__n5c13c701d68c16d38d30a747(stype, "pty-req") == 0)
 						{

@@ -114,6 +114,22 @@ namespace DelphiParts.Tests
             Assert.Equal(70100, handler.Total);
         }
 
+        // A peer's "env" request on a session channel leaves this process's own environment as it was.
+        [Fact]
+        public void EnvRequestOnAChannelLeavesTheProcessEnvironment()
+        {
+            var con = new TSsh2Connection(null, new TSshConnectionParameter(), null, "", "");
+            var channel = new TSsh2Channel(con, null, null, ChannelType.Session, 0, 32768, 65536);
+            var request = new TSSH2DataStream();
+            request.Write("env");
+            request.Write(false);
+            request.Write("SB_CHANNEL_ENV_TEST");
+            request.Write("peer");
+            var reader = new TSSH2DataReader(request.Data.Take(request.DataLength).ToArray());
+            channel.ProcessPacket(null, (int)SSHPacketType.SSH2_MSG_CHANNEL_REQUEST, 5 + reader.Rest, reader);
+            Assert.Null(Environment.GetEnvironmentVariable("SB_CHANNEL_ENV_TEST"));
+        }
+
         // The Indy handler takes its destination as host:port, and opening it with a destination but no SSH client fails.
         [Fact]
         public void IndyHandlerSplitsDestinationAndNeedsClientToOpen()
