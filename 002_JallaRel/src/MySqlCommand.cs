@@ -641,8 +641,8 @@ public class MySqlCommand : CloseTarget, ICloneable
                                     int index = deriveParametersResult.GetOrdinal("@" + deriveParameter.ParameterName);
 
                                     // Types not listed here leave the parameter value unchanged.
-                                    // TinyInt is read as Int16 and SmallInt as Byte, so a SmallInt
-                                    // value outside 0..255 would not fit.
+                                    // TinyInt and SmallInt are both read as Int16, which holds
+                                    // every signed or unsigned TinyInt value.
                                     switch (deriveParameter.MySqlType) {
                                         case MySqlType.Char:
                                         case MySqlType.Text:
@@ -659,7 +659,7 @@ public class MySqlCommand : CloseTarget, ICloneable
                                             break;
 
                                         case MySqlType.SmallInt:
-                                            deriveParameter.Value = deriveParametersResult.GetByte(index);
+                                            deriveParameter.Value = deriveParametersResult.GetInt16(index);
                                             break;
 
                                         case MySqlType.Year:

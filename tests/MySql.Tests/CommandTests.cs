@@ -13,14 +13,18 @@ namespace MySql.Tests
             using (MySqlConnection connection = Server.Open())
             {
                 Server.Run(connection, "DROP PROCEDURE IF EXISTS cmd_double");
-                Server.Run(connection, "CREATE PROCEDURE cmd_double(IN a INT, OUT b INT)\nBEGIN\n  SET b = a * 2;\nEND");
+                Server.Run(connection, "CREATE PROCEDURE cmd_double(IN a INT, OUT b INT, OUT c SMALLINT)\nBEGIN\n  SET b = a * 2;\n  SET c = 1000;\nEND");
                 MySqlCommand call = new MySqlCommand("cmd_double", connection);
                 call.CommandType = CommandType.StoredProcedure;
                 call.Parameters.Add("a", 21);
                 MySqlParameter b = call.Parameters.Add("b", MySqlType.Int);
                 b.Direction = ParameterDirection.Output;
+                // A SmallInt beyond a byte's range.
+                MySqlParameter c = call.Parameters.Add("c", MySqlType.SmallInt);
+                c.Direction = ParameterDirection.Output;
                 call.ExecuteNonQuery();
                 Assert.Equal(42, b.Value);
+                Assert.Equal((short)1000, c.Value);
             }
         }
 
