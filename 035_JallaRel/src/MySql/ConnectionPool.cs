@@ -12,14 +12,14 @@ namespace JallaRel.MySql
         {
         }
         /// <summary>
-        /// Returns the shared connection for this host, port and user, adding one reference for the
-        /// caller. Each call should be matched by one ReleaseConnection.
+        /// Returns the shared connection for this host, port, user and password, adding one
+        /// reference for the caller. Each call should be matched by one ReleaseConnection.
         /// </summary>
         public static PooledConnection GetPooledConnection(string host, int port, string user, string password)
         {
-            // The key is built from host, port and user only, so two callers with different
-            // passwords for the same user share one entry. Example: "db1:3306@app".
-            string text = host + ":" + port + "@" + user;
+            // The key is built from host, port, user and password, so a caller with a different
+            // password for the same user does not share another caller's entry.
+            string text = host + ":" + port + "@" + user + ":" + password;
             PooledConnection obj = (PooledConnection)(ConnectionPool.pools)[text];
             // This first check runs without the lock, so the common case of reusing a live
             // connection does not block.
@@ -49,11 +49,18 @@ namespace JallaRel.MySql
             connection.ReleaseReference();
             if (connection.ReferenceCount() == 0)
             {
-                // The key is rebuilt from the connection itself and must match the format used in
-                // GetPooledConnection.
+                // The entry is found by the connection itself, as its key holds the password the
+                // connection does not give back.
                 lock (ConnectionPool.pools)
                 {
-                    (ConnectionPool.pools).Remove(connection.Host() + ":" + connection.Port() + "@" + connection.User());
+                    foreach (System.Collections.DictionaryEntry entry in ConnectionPool.pools)
+                    {
+                        if (entry.Value == connection)
+                        {
+                            (ConnectionPool.pools).Remove(entry.Key);
+                            break;
+                        }
+                    }
                 }
             }
         }
