@@ -35,7 +35,7 @@ namespace JallaRel.MySql
                     if (obj == null || obj.ReferenceCount() == 0)
                     {
                         obj = new PooledConnection(host, port, user, password);
-                        (ConnectionPool.pools).Add(text, obj);
+                        (ConnectionPool.pools)[text] = obj;
                     }
                 }
             }
