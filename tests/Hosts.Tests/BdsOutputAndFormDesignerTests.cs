@@ -77,5 +77,30 @@ namespace Hosts.Tests
                 main.Dispose();
             }
         }
+
+        // The window service finds the output service's window by the output window's id, not by the outline's.
+        [Fact]
+        public void OutputWindowIsFoundByTheOutputWindowId()
+        {
+            ServiceManager.RemoveAllServices();
+            ServiceManager.AddService(typeof(IGlobalsService), new GlobalsService());
+            ServiceManager.Globals[ConfigRes.MarshalControl] = null;
+            ServiceManager.AddService(typeof(IWindowService), new BdsWindowService(VisualStyle.Office2003, new Mock<IBdsWindowsService>().Object));
+            ServiceManager.AddService(typeof(ICommandBarService), new Mock<ICommandBarService>().Object);
+            BorlandIDE.Services.AddService(typeof(IOTAMessageService), new Mock<IOTAMessageService>().Object);
+            try
+            {
+                BdsOutputService output = new BdsOutputService();
+                output.Initialize();
+
+                Assert.Same(output.Window, ServiceManager.Windows.FindToolWindow(ConfigRes.OutputWindowId));
+                Assert.Null(ServiceManager.Windows.FindToolWindow(ConfigRes.OutlineWindowId));
+            }
+            finally
+            {
+                BorlandIDE.Services.RemoveService(typeof(IOTAMessageService));
+                ServiceManager.RemoveAllServices();
+            }
+        }
     }
 }

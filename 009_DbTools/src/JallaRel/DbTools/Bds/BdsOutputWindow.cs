@@ -90,9 +90,9 @@ namespace JallaRel.DbTools.Bds
 
 		public string Id
 		{
-			// The id is read from ConfigRes.OutlineWindowId, the same key the window service uses
+			// The id is read from ConfigRes.OutputWindowId, the same key the window service uses
 			// to register this window.
-			get { return ConfigRes.OutlineWindowId; }
+			get { return ConfigRes.OutputWindowId; }
 		}
 
 		public bool IsControlCreated
