@@ -63,7 +63,7 @@ internal class MessageToolWindow : IToolWindow
 
     public string Id
     {
-        get { return ConfigRes.OutlineWindowId; }
+        get { return ConfigRes.ErrorListWindowId; }
     }
 
     public bool IsControlCreated
