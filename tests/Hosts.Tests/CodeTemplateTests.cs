@@ -1,6 +1,8 @@
 using System.IO;
+using System.Windows.Forms;
 using JallaRel.DbTools;
 using JallaRel.DbTools.CodeTemplates;
+using JallaRel.DbTools.Utils;
 using Moq;
 using Xunit;
 
@@ -55,6 +57,29 @@ namespace Hosts.Tests
             template.Load(false);
 
             Assert.True(template.IsValid);
+            Directory.Delete(root, true);
+        }
+
+        // A folder deleted and a new folder added after it: the index saved then no longer names the deleted folder.
+        [Fact]
+        public void IndexSavedAfterANewFolderKeepsTheEarlierDeletion()
+        {
+            ServiceManager.RemoveService(typeof(IGlobalsService));
+            ServiceManager.AddService(typeof(IGlobalsService), new GlobalsService());
+            ServiceManager.Globals[ConfigRes.MarshalControl] = new Control();
+            string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(Path.Combine(root, "Old"));
+            File.WriteAllText(Path.Combine(root, "Old", "a.snippet"), "<?xml version=\"1.0\"?><CodeSnippets><CodeSnippet Format=\"1.0.0\"><Header>" +
+                "<Title>A</Title><Shortcut>a</Shortcut></Header><Snippet><Code Language=\"SQL (JallaRel)\">SELECT 1</Code></Snippet></CodeSnippet></CodeSnippets>");
+            var templates = new CodeTemplateHierarchy(null, root, null);
+            templates.NodeDeleted += delegate { };
+
+            templates.DeleteNode((INode)((System.Collections.IList)templates.RootTemplateCollection)[0]);
+            // The Code Templates window's New Folder button.
+            templates.RootTemplateCollection.GetType().GetMethod("CreateNewFolder").Invoke(templates.RootTemplateCollection, null);
+            templates.Save();
+
+            Assert.Empty(new CodeTemplateHierarchy(null, root, null).RootTemplateCollection);
             Directory.Delete(root, true);
         }
     }

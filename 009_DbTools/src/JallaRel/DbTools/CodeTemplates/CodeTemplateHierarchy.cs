@@ -495,9 +495,9 @@ namespace JallaRel.DbTools.CodeTemplates
 			if (pos != 0)
 				priorNode = (INode)parent[pos - 1];
 			OnNodeAdded(false, folder.ParentNode == this.rootCollection ? null : folder.ParentNode, priorNode, folder);
-			// isDirty is reset after OnNodeAdded has set it, so adding a folder does not by itself
-			// cause the index to be rewritten.
-			this.isDirty = false;
+			// isDirty stays set after OnNodeAdded: the new folder is on disk but not yet in the index,
+			// so Save rewrites the index.
+			this.isDirty = true;
 			return (INode)nodeObject;
 		}
 		#endregion
