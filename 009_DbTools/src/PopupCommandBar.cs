@@ -189,7 +189,7 @@ internal class PopupCommandBar : ICommandBar
 			after.BeginGroup = false;
 		}
 		
-		if (index > 0 && index < popupMenu.ItemLinks.Count)
+		if (index < popupMenu.ItemLinks.Count)
 		{
 			popupMenu.InsertItem(popupMenu.ItemLinks[index], button);
 		}
@@ -353,9 +353,9 @@ internal class PopupCommandBar : ICommandBar
 		
 		// Counts the entries whose position is less than or equal to pos, so a duplicate position
 		// is placed after the existing ones.
-		foreach (LinkPersistInfo info in popupMenu.LinksPersistInfo)
+		foreach (BarItemLink link in popupMenu.ItemLinks)
 		{
-			CommandButtonEntry data = info.Item.Tag as CommandButtonEntry;
+			CommandButtonEntry data = link.Item.Tag as CommandButtonEntry;
 			if (pos < data.Position)
 				break;
 			++index;

@@ -152,6 +152,19 @@ namespace Hosts.Tests
             ServiceManager.RemoveAllServices();
         }
 
+        // A popup's commands stand in the order of their positions, whatever the order they were added in.
+        [Fact]
+        public void PopupMenuKeepsItsCommandsInPositionOrder()
+        {
+            var popup = new PopupCommandBar(new DevExpress.XtraBars.BarManager(), "Context");
+
+            popup.AddControl(new Command("B", "G", "C", "B", "B", -1, true, true), CommandBarControlType.Button, 200);
+            popup.AddControl(new Command("A", "G", "C", "A", "A", -1, true, true), CommandBarControlType.Button, 100);
+            popup.AddControl(new Command("C", "G", "C", "C", "C", -1, true, true), CommandBarControlType.Button, 300);
+
+            Assert.Equal(new[] { "A", "B", "C" }, popup.PopupMenu.ItemLinks.Cast<DevExpress.XtraBars.BarItemLink>().Select(l => l.Item.Name));
+        }
+
         static object Field(object owner, string name)
         {
             return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
