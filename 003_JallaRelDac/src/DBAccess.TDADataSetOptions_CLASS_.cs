@@ -109,10 +109,9 @@ using Borland.Vcl;
           FOwner.FIRecordSet.FilterMDFunc = FOwner.LocalDetailFilter;
         else
           FOwner.FIRecordSet.FilterMDFunc = null;
-        // Only turning the option on rebuilds the SQL, so the text can be assembled for filtering
-        // details locally; turning it off leaves the SQL as it is.
-        if (Value)
-          FOwner.AssembleSQL();
+        // The SQL is rebuilt either way, so turning the option off brings the master-detail
+        // condition back into the query.
+        FOwner.AssembleSQL();
       }
     }
 

@@ -434,10 +434,9 @@ namespace JallaRel
 							FOwner.FIRecordSet.set_FilterMDFunc(new TFilterFunc(FOwner.LocalDetailFilter));
 						else
 							FOwner.FIRecordSet.set_FilterMDFunc(null);
-					// The SQL is rebuilt only when local master-detail is switched on, not when it
-					// is switched off.
-					if (Value)
-						FOwner.AssembleSQL();
+					// The SQL is rebuilt either way, so switching local filtering off brings the
+					// master-detail condition back into the query.
+					FOwner.AssembleSQL();
 				}
 			}
 			
