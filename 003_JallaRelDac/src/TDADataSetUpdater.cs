@@ -1500,13 +1500,14 @@ namespace JallaRel.Dac
 								ComplexRecBuf = Self.FDataSet.ActiveBuffer();
 							Self.GetIRecordSet().GetField(FieldDesc.FieldNo, ComplexRecBuf, Buffer, ref IsNull);
 							// The field holds a handle to a shared object. The old one is released
-							// and the param's object gets a reference added before it is stored,
-							// so the counts stay balanced.
+							// and the param's object gets a reference added, and its handle is put
+							// in the buffer before it is stored, so the counts stay balanced.
 							TSharedObj = MemUtils.GetGCHandleTarget(Marshal.ReadIntPtr(Buffer)) as TSharedObject;
 							if (TSharedObj != null)
 								TSharedObj.Free();
 							TSharedObj = Param.ParamObject;
 							TSharedObj.AddRef();
+							Marshal.WriteIntPtr(Buffer, TSharedObj.GCHandle);
 							if (Param.IsNull)
 							{
 								Self.GetIRecordSet().PutField(FieldDesc.FieldNo, ComplexRecBuf, Buffer);
