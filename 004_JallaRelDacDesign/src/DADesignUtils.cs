@@ -747,12 +747,12 @@ namespace JallaRel.Dac.Design
             }
             protected internal virtual string GetNamespace()
             {
-                return GetNamespace();
+                return "JallaRel.DbTools";
             }
             
             protected internal virtual bool UseNewRegPath()
             {
-                return UseNewRegPath();
+                return false;
             }
             
             /// <summary>
