@@ -216,14 +216,14 @@ namespace JallaRel
         {
           TCustomSqlSource aSource = this[Index] as TCustomSqlSource;
           // The notifier is kept in the queue so the deletion is reported later, after the source
-          // is removed from the list.
+          // is removed from the list; the source lets go of it without freeing it.
           if (WithNotification && aSource.FSqlSourceNotifier != null)
           {
             // Grows the queue by one, e.g. 2 pending notifiers become 3 with the new one last.
             int oldLength = FNotifiersToDelete != null ? FNotifiersToDelete.Length : 0;
             Array.Resize(ref FNotifiersToDelete, oldLength + 1);
             FNotifiersToDelete[oldLength] = aSource.FSqlSourceNotifier;
-            aSource.FreeSourceNotifier();
+            aSource.FSqlSourceNotifier = null;
             base.Delete(Index);
           }
           else
