@@ -25,10 +25,10 @@ namespace JallaRel.Dac.DsManager
             // With nothing counted, no notification is sent.
             if (FCount > 0)
             {
-                // Listeners are notified before the marked items are deleted, so they run while
-                // the items still exist.
-                FDataSetList.FEvents.OnComponentDelete();
+                // The marked items are deleted before listeners are notified, so a refresh no
+                // longer shows them.
                 FDataSetList.DeleteItems();
+                FDataSetList.FEvents.OnComponentDelete();
             }
         }
         finally
