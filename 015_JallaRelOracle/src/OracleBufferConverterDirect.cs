@@ -8,13 +8,6 @@ namespace JallaRel.Oracle
     /// </summary>
     internal class OracleBufferConverterDirect : OracleBufferConverter
     {
-        /// <summary>
-        /// Fixed offset applied to local-time-zone timestamps, used in both directions: reads add
-        /// it and writes subtract it.
-        /// </summary>
-        private const int LocalTimeZoneHours = -7;
-        private const int LocalTimeZoneMinutes = 0;
-
         private const int CursorTypeCode = 102;
         private const int ClobTypeCode = 112;
         private const int BlobTypeCode = 113;
@@ -30,6 +23,19 @@ namespace JallaRel.Oracle
         public OracleBufferConverterDirect(OracleSessionDirect session, int typeCode, int charsetForm)
             : base(session, typeCode, charsetForm)
         {
+        }
+
+        /// <summary>
+        /// The local time zone's UTC offset at the given time, which local-time-zone timestamps
+        /// are shifted by in both directions. A date before year 1 or past the month's end takes
+        /// the zone's standard offset.
+        /// </summary>
+        private static TimeSpan GetLocalTimeZoneOffset(int year, int month, int day, int hour, int minute, DateTimeKind kind)
+        {
+            if (year < 1 || day > DateTime.DaysInMonth(year, month))
+                return TimeZoneInfo.Local.BaseUtcOffset;
+
+            return TimeZoneInfo.Local.GetUtcOffset(new DateTime(year, month, day, hour, minute, 0, kind));
         }
 
         /// <summary>
@@ -118,13 +124,13 @@ namespace JallaRel.Oracle
                         }
 
                         // Stored values are shifted here into the zone's local time, using the
-                        // negated zone offset or the fixed local offset.
+                        // negated zone offset or the negated local time zone offset.
                         if (TypeCode == TimeStampLocalTZTypeCode || TypeCode == TimeStampTZTypeCode)
                         {
                             TimeSpan timeOffset;
                             if (TypeCode == TimeStampLocalTZTypeCode)
                             {
-                                timeOffset = new TimeSpan(LocalTimeZoneHours, LocalTimeZoneMinutes, 0);
+                                timeOffset = -GetLocalTimeZoneOffset(year, month, day, hour, minute, DateTimeKind.Utc);
                             }
                             else
                             {
@@ -340,7 +346,7 @@ namespace JallaRel.Oracle
                         {
                             if (TypeCode == TimeStampLocalTZTypeCode)
                             {
-                                tzOffset = -new TimeSpan(LocalTimeZoneHours, LocalTimeZoneMinutes, 0);
+                                tzOffset = GetLocalTimeZoneOffset(timeStamp.Year, timeStamp.Month, timeStamp.Day, timeStamp.Hour, timeStamp.Minute, DateTimeKind.Local);
                             }
                             else
                             {

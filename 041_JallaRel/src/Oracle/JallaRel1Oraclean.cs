@@ -6,15 +6,21 @@ namespace JallaRel.Oracle
 {
 	internal class JallaRel1Oraclean : JallaRel1Oraclel
 	{
-		/// <summary>
-		/// Code 232 is always shifted by this fixed -7 hour offset, in both directions.
-		/// </summary>
-		private const int c_EST_OFFSET_HOURS = -7;
-		private const int c_EST_OFFSET_MINUTES = 0;
-
 		public JallaRel1Oraclean(JallaRel1Oracleu connection, int fromCode, int convertForm)
 			: base( ( JallaRel1Oraclef )connection, fromCode, convertForm )
 		{
+		}
+
+		/// <summary>
+		/// The local time zone's UTC offset at the given time; code 232 is shifted by its negation
+		/// in both directions. A date before year 1 or past the month's end takes the zone's
+		/// standard offset.
+		/// </summary>
+		private static TimeSpan GetLocalTimeZoneOffset(int year, int month, int day, int hours, int minutes, DateTimeKind kind)
+		{
+			if ( year < 1 || day > DateTime.DaysInMonth( year, month ) ) return TimeZoneInfo.Local.BaseUtcOffset;
+
+			return TimeZoneInfo.Local.GetUtcOffset( new DateTime( year, month, day, hours, minutes, 0, kind ) );
 		}
 
 		/// <summary>
@@ -89,7 +95,7 @@ namespace JallaRel.Oracle
 							TimeSpan offset;
 
 							if ( e() == 232 )
-								offset = new TimeSpan( c_EST_OFFSET_HOURS, 0, 0 );
+								offset = -GetLocalTimeZoneOffset( year, month, day, hours, minutes, DateTimeKind.Utc );
 							else
 								offset = new TimeSpan( -offsetHours, -offsetMinutes, 0 );
 
@@ -233,7 +239,7 @@ namespace JallaRel.Oracle
 								TimeSpan offset;
 
 								if ( e() == 232 )
-									offset = new TimeSpan( c_EST_OFFSET_HOURS, 0, 0 );
+									offset = -GetLocalTimeZoneOffset( year, month, day, hours, minutes, DateTimeKind.Local );
 								else
 									offset = -newValue.TimeZoneOffset;
 
