@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
 using System.Security.Permissions;
@@ -11,8 +12,9 @@ namespace DevExpress.XtraPrinting.Native {
   public class XtraPrintDialog : CommonDialog {
     #region class PRINTDLG
     /// <summary>
-    /// Pack=1 and the field order follow the layout of the native PRINTDLG structure. Changing
-    /// either one would break the PrintDlg call.
+    /// Pack=1 and the field order follow the layout of the native PRINTDLG structure in a 32-bit
+    /// process; a 64-bit process passes the same fields in PRINTDLG64. Changing either one would
+    /// break the PrintDlg call.
     /// </summary>
     [ StructLayout(LayoutKind.Sequential, Pack=1, CharSet=CharSet.Auto)]
     private class PRINTDLG {
@@ -59,11 +61,57 @@ namespace DevExpress.XtraPrinting.Native {
         hSetupTemplate = IntPtr.Zero;
       }
     }
+
+    /// <summary>
+    /// The same fields at natural alignment: the layout of the native PRINTDLG structure in a
+    /// 64-bit process.
+    /// </summary>
+    [ StructLayout(LayoutKind.Sequential, CharSet=CharSet.Auto)]
+    private class PRINTDLG64 {
+      public int     lStructSize;
+      public IntPtr  hwndOwner;
+      public IntPtr  hDevMode;
+      public IntPtr  hDevNames;
+      public IntPtr  hDC;
+      public int     Flags;
+      public short   nFromPage;
+      public short   nToPage;
+      public short   nMinPage;
+      public short   nMaxPage;
+      public short   nCopies;
+      public IntPtr  hInstance;
+      public IntPtr  lCustData;
+      public WndProc lpfnPrintHook;
+      public WndProc lpfnSetupHook;
+      public string  lpPrintTemplateName;
+      public string  lpSetupTemplateName;
+      public IntPtr  hPrintTemplate;
+      public IntPtr  hSetupTemplate;
+    }
     #endregion
   
 
     [DllImport("comdlg32.dll", CharSet=System.Runtime.InteropServices.CharSet.Auto)]
     static extern bool PrintDlg([In, Out] PRINTDLG lppd);
+    [DllImport("comdlg32.dll", CharSet=System.Runtime.InteropServices.CharSet.Auto)]
+    static extern bool PrintDlg([In, Out] PRINTDLG64 lppd);
+    /// <summary>
+    /// A 64-bit process copies the fields into PRINTDLG64 for the call and back after it.
+    /// </summary>
+    static bool ShowPrintDlg(PRINTDLG lppd) {
+      if(IntPtr.Size == 4)
+        return PrintDlg(lppd);
+      PRINTDLG64 lppd64 = new PRINTDLG64();
+      CopyFields(lppd, lppd64);
+      lppd64.lStructSize = Marshal.SizeOf(lppd64);
+      bool result = PrintDlg(lppd64);
+      CopyFields(lppd64, lppd);
+      return result;
+    }
+    static void CopyFields(object source, object target) {
+      foreach(FieldInfo field in source.GetType().GetFields())
+        target.GetType().GetField(field.Name).SetValue(target, field.GetValue(source));
+    }
     /// <summary>
     /// Only PD_NOSELECTION and PD_NOCURRENTPAGE are passed in. PD_PRINTTOFILE is used only to read
     /// the result flags.
@@ -107,7 +155,7 @@ namespace DevExpress.XtraPrinting.Native {
       try {
         // Cancelling leaves the document unchanged. The handles are still freed in the finally
         // block.
-        if(!PrintDlg(dialog))
+        if(!ShowPrintDlg(dialog))
           return false;
 
         // The same DEVMODE is written to both the printer settings and the default page settings,
