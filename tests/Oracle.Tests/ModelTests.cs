@@ -29,6 +29,14 @@ namespace Oracle.Tests
             return support.Object;
         }
 
+        /// <summary>Gives the query that looks a materialized view up by its name.</summary>
+        private sealed class MaterializedViewLookup : OracleMaterializedView
+        {
+            public MaterializedViewLookup(string name, string owner, IDataConnectionSupport support) : base(name, owner, support) { }
+
+            public string ByName() { return GetCurrentObjectByNameSqlText(); }
+        }
+
         static string[] Lines(string ddl)
         {
             return ddl.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
@@ -169,6 +177,18 @@ namespace Oracle.Tests
 
             Assert.Equal("EMP_V", view.Name);
             Assert.Null(view.ViewType);
+        }
+
+        [Fact]
+        public void MaterializedViewAmongAllObjectsIsLookedUpByItsOwner()
+        {
+            var support = Support();
+            Mock.Get(support).SetupGet(s => s.SchemaType).Returns(SchemaType.AllObjects);
+
+            string sql = new MaterializedViewLookup("EMP_MV", "SCOTT", support).ByName();
+
+            Assert.Contains("owner = 'SCOTT'", sql);
+            Assert.Contains("object_name IN ('EMP_MV')", sql);
         }
     }
 }

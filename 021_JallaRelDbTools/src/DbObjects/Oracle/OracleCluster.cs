@@ -446,11 +446,13 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
          protected override string GetCurrentObjectByNameSqlText()
         {
-            string query = OracleMetaDataSql.GetClusters(ConnectionSupport, SchemaType);
+            // Every schema type but the current user's looks the cluster up by its owner and name.
+            string query = OracleMetaDataSql.GetClusters(ConnectionSupport,
+                SchemaType == SchemaType.CurrentUser ? SchemaType.CurrentUser : SchemaType.CustomUser);
             string qualifiedName = "'" + OracleNameConverter.Instance.DoubleStringQuote(Name) + "'";
             // Extended queries take owner, flag and name as format arguments; the others take only
             // flag and name.
-            if (SchemaType == SchemaType.CustomUser)
+            if (SchemaType != SchemaType.CurrentUser)
                 return string.Format(query, OracleNameConverter.Instance.DoubleStringQuote(Owner), "Y", qualifiedName);
             else
                 return string.Format(query, "Y", qualifiedName);

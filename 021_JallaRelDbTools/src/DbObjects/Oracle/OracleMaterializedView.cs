@@ -721,12 +721,14 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
     protected override string GetCurrentObjectByNameSqlText()
     {
-      string sqlText = OracleMetaDataSql.GetMViews(ConnectionSupport.ServerVersionNumber, SchemaType);
+      // Every schema type but the current user's looks the view up by its owner and name.
+      string sqlText = OracleMetaDataSql.GetMViews(ConnectionSupport.ServerVersionNumber,
+        SchemaType == SchemaType.CurrentUser ? SchemaType.CurrentUser : SchemaType.CustomUser);
       string objname = "'" + OracleNameConverter.Instance.DoubleStringQuote(Name) + "'";
 
       // A database-qualified query takes the owner as its first argument; otherwise "Y" comes
       // first.
-      return (SchemaType == SchemaType.CustomUser) ?
+      return (SchemaType != SchemaType.CurrentUser) ?
         string.Format(sqlText, OracleNameConverter.Instance.DoubleStringQuote(Owner), "Y", objname) :
         string.Format(sqlText, "Y", objname);
 

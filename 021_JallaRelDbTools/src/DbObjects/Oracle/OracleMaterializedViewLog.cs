@@ -699,8 +699,10 @@ namespace JallaRel.DbTools.DbObjects.Oracle
             ServiceManager.Wait.Start();
             try
             {
+                // Every schema type but the current user's looks the log up by its owner and name.
                 string strQuery = OracleMetaDataSql.GetMViewLogs(ConnectionSupport.ServerVersionNumber,
-                    SchemaType);
+                    SchemaType == global::JallaRel.DbTools.SchemaType.CurrentUser ?
+                    global::JallaRel.DbTools.SchemaType.CurrentUser : global::JallaRel.DbTools.SchemaType.CustomUser);
 
                 // The log name, single-quoted, is passed as the third format argument even though
                 // the variable is named masterName.
@@ -708,7 +710,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
                 // The Custom query takes the quoted owner first, so its placeholders are shifted
                 // by one compared with the other form.
-                if (this.SchemaType == global::JallaRel.DbTools.SchemaType.CustomUser)
+                if (this.SchemaType != global::JallaRel.DbTools.SchemaType.CurrentUser)
                 {
                     strQuery = string.Format(strQuery, OracleNameConverter.Instance.DoubleStringQuote(Owner),
                         "Y", masterName);
