@@ -190,5 +190,23 @@ namespace Oracle.Tests
             Assert.Contains("owner = 'SCOTT'", sql);
             Assert.Contains("object_name IN ('EMP_MV')", sql);
         }
+
+        [Fact]
+        public void RevokingOneColumnGrantGrantsTheOtherColumnOfTheTableAgain()
+        {
+            Func<string, JallaRel.DbTools.Security.Privilege> update = column =>
+                new JallaRel.DbTools.Security.Privilege("UPDATE", "TABLE", "SCOTT", "EMP", false) { Column = column };
+            var oldPrivileges = new JallaRel.DbTools.Security.PrivilegeCollection();
+            oldPrivileges.Add(update("SAL"));
+            oldPrivileges.Add(update("COMM"));
+            var newPrivileges = new JallaRel.DbTools.Security.PrivilegeCollection();
+            newPrivileges.Add(update("COMM"));
+            var script = new System.Text.StringBuilder();
+
+            JallaRel.DbTools.Security.Oracle.OraclePrivilegeGroup.AppendAlterObjectPrivilegesText(script, "U1", oldPrivileges, newPrivileges, null, null);
+
+            // The server revokes a privilege on the whole table, so the kept column is granted again.
+            Assert.Equal(new[] { "REVOKE UPDATE ON SCOTT.EMP FROM U1;", "GRANT UPDATE (COMM) ON SCOTT.EMP TO U1;", "" }, Lines(script.ToString()));
+        }
     }
 }

@@ -269,6 +269,7 @@ namespace JallaRel.DbTools.Security.Oracle
 		public static void AppendAlterObjectPrivilegesText(StringBuilder text, string privilegeGroupName, PrivilegeCollection oldPrivileges, PrivilegeCollection newPrivileges, SchemaObjectNameConverter nameConverter, IOptionGroup options)
 		{
 			StringBuilder textGrant = new StringBuilder();
+			List<string> revoked = new List<string>();
 			for (int i = 0; i < oldPrivileges.Count; i++)
 			{
 				Privilege privilege = oldPrivileges[i];
@@ -276,7 +277,7 @@ namespace JallaRel.DbTools.Security.Oracle
 				if (index == -1)
 				{
 					//删除
-					appendRemovePrivilegeText(text, privilegeGroupName, privilege, nameConverter);
+					appendRemovePrivilegeText(text, privilegeGroupName, privilege, nameConverter, revoked);
 				}
 			}
 			for (int i = 0; i < newPrivileges.Count; i++)
@@ -289,7 +290,13 @@ namespace JallaRel.DbTools.Security.Oracle
 					if (op.AdminOption != privilege.AdminOption)
 					{
 						//删除、添加
-						appendRemovePrivilegeText(text, privilegeGroupName, privilege, nameConverter);
+						appendRemovePrivilegeText(text, privilegeGroupName, privilege, nameConverter, revoked);
+						appendObjectPrivilegeText(textGrant, privilegeGroupName, privilege, nameConverter);
+					}
+					else if (isRevokedOnObject(privilege, oldPrivileges, newPrivileges))
+					{
+						// The revoke of another grant of this privilege on the object took this
+						// one too, so it is granted again.
 						appendObjectPrivilegeText(textGrant, privilegeGroupName, privilege, nameConverter);
 					}
 				}
@@ -595,15 +602,38 @@ namespace JallaRel.DbTools.Security.Oracle
 		
 		/// <summary>
 		/// The revoke always targets the whole object with no column list, even if the privilege
-		/// was granted on a column.
+		/// was granted on a column, so it takes every grant of the privilege on the object and is
+		/// written once per object; revoked lists the privileges and objects already revoked.
 		/// </summary>
-		private static void appendRemovePrivilegeText(StringBuilder text, string Username, Privilege privilege, SchemaObjectNameConverter nameConverter)
+		private static void appendRemovePrivilegeText(StringBuilder text, string Username, Privilege privilege, SchemaObjectNameConverter nameConverter, List<string> revoked)
 		{
+			string key = privilege.Name + " ON " + privilege.ObjectOwner + "." + privilege.ObjectName;
+			if (revoked.Contains(key))
+				return;
+			revoked.Add(key);
 			text.Append(string.Format("REVOKE {0} ON {1}.{2} FROM {3};",
 			                          privilege.Name,
 			                          nameConverter == null ? privilege.ObjectOwner : nameConverter.Validate(privilege.ObjectOwner),
 			                          nameConverter == null ? privilege.ObjectName : nameConverter.Validate(privilege.ObjectName),
 			                          Username)).Append(Environment.NewLine);
+		}
+		
+		/// <summary>
+		/// Tells whether the alter script revokes the privilege on the privilege's object: some
+		/// grant of it on the object is dropped or changes its grant option.
+		/// </summary>
+		private static bool isRevokedOnObject(Privilege privilege, PrivilegeCollection oldPrivileges, PrivilegeCollection newPrivileges)
+		{
+			for (int i = 0; i < oldPrivileges.Count; i++)
+			{
+				Privilege op = oldPrivileges[i];
+				if (op.Name != privilege.Name || op.ObjectOwner != privilege.ObjectOwner || op.ObjectName != privilege.ObjectName)
+					continue;
+				int index = newPrivileges.Find(op);
+				if (index == -1 || newPrivileges[index].AdminOption != op.AdminOption)
+					return true;
+			}
+			return false;
 		}
 	}
 }
