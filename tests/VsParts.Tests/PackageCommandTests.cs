@@ -112,6 +112,38 @@ namespace VsParts.Tests
             Assert.Equal(1, combo.SelectedIndex);
         }
 
+        /// <summary>
+        /// Next document view (id 562) and previous document view (id 563) step the active document's views in opposite
+        /// directions: from the first of three views, next shows the second and previous the third.
+        /// </summary>
+        [Fact]
+        public void NextAndPreviousDocumentViewStepOppositeWays()
+        {
+            Assert.NotNull(VsHost.Package);
+            var views = Enumerable.Range(0, 3).Select(i => Mock.Of<IDocumentView>(v => v.Visible)).ToArray();
+            var viewCollection = new Mock<IDocumentViewCollection>();
+            viewCollection.As<System.Collections.ICollection>().Setup(c => c.Count).Returns(views.Length);
+            viewCollection.Setup(c => c[It.IsAny<int>()]).Returns((int i) => views[i]);
+            var window = new Mock<IDocumentWindow>();
+            window.SetupProperty(w => w.ActiveView, views[0]);
+            window.Setup(w => w.Document).Returns(Mock.Of<IDocument>(d => d.Views == viewCollection.Object));
+            PropertyInfo activeWindow = ServiceManager.Windows.GetType().GetProperty("ActiveWindow");
+            activeWindow.SetValue(ServiceManager.Windows, window.Object);
+            try
+            {
+                Assert.Equal(VSConstants.S_OK, Exec(562));
+                Assert.Same(views[1], window.Object.ActiveView);
+
+                window.Object.ActiveView = views[0];
+                Assert.Equal(VSConstants.S_OK, Exec(563));
+                Assert.Same(views[2], window.Object.ActiveView);
+            }
+            finally
+            {
+                activeWindow.SetValue(ServiceManager.Windows, null);
+            }
+        }
+
         /// <summary>A pane whose tool window the shell's window service doesn't know.</summary>
         [System.Runtime.InteropServices.Guid("5b8e2f40-7c1d-4e8a-9f36-2d1c0a4b7e91")]
         public class StrayPane : VsToolWindowPane

@@ -264,7 +264,7 @@ namespace JallaRel.DbTools.Vs
 		///<summary>Next document view.</summary>
 		public const int	NextDocView				= 562;
 		///<summary>Previous document view.</summary>
-		public const int	PrevDocView				= 562;
+		public const int	PrevDocView				= 563;
 
 		#region Toolbars
 

@@ -156,11 +156,7 @@ namespace JallaRel.DbTools.Vs
 		public const int Refresh               = 560;
 		public const int StopRefresh           = 561;
 		public const int NextDocView           = 562;
-		/// <summary>
-		/// NextDocView and PrevDocView both equal 562, so any lookup by number cannot tell them
-		/// apart.
-		/// </summary>
-		public const int PrevDocView           = 562;
+		public const int PrevDocView           = 563;
 
 
 		/// <summary>

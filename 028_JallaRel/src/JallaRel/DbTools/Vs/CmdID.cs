@@ -136,10 +136,7 @@ namespace JallaRel.DbTools.Vs
         public const int StopRefresh = 0x231;
 
         public const int NextDocView = 0x232;
-        /// <summary>
-        /// Holds the same value as NextDocView, so a check on this constant matches both commands.
-        /// </summary>
-        public const int PrevDocView = 0x232;
+        public const int PrevDocView = 0x233;
 
         /// <summary>
         /// The toolbar and menu IDs are in a separate set of values, so they overlap command IDs

@@ -45,7 +45,7 @@ namespace JallaRel.DbTools.Vs
 			p_rgCommands.AddCommand(guidStandardCmdSet, 628, ConfigRes.CmdNextDocument, ConfigRes.GroupStandard);
 			p_rgCommands.AddCommand(guidCmdSet, 562, ConfigRes.CmdNextDocView, ConfigRes.GroupStandard);
 			p_rgCommands.AddCommand(guidStandardCmdSet, 629, ConfigRes.CmdPrevDocument, ConfigRes.GroupStandard);
-			p_rgCommands.AddCommand(guidCmdSet, 562, ConfigRes.CmdPrevDocView, ConfigRes.GroupStandard);
+			p_rgCommands.AddCommand(guidCmdSet, 563, ConfigRes.CmdPrevDocView, ConfigRes.GroupStandard);
 			p_rgCommands.AddCommand(guidCmdSet, 560, ConfigRes.CmdRefresh, ConfigRes.GroupStandard);
 			p_rgCommands.AddCommand(guidStandardCmdSet, 338, ConfigRes.CmdRename, ConfigRes.GroupStandard);
 			p_rgCommands.AddCommand(guidCmdSet, 561, ConfigRes.CmdStopRefresh, ConfigRes.GroupStandard);
