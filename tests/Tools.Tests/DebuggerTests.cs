@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Threading;
 using System.Windows.Forms;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Debugging;
@@ -175,15 +176,59 @@ namespace Tools.Tests
             var engine = new SqlDebugEngine();
             var program = new SqlDebugProgram(engine, new DebugTarget { TargetType = DebugTargetType.Document, TargetData = script.Object });
             int breaks = 0;
-            engine.ProgramBreak += (s, e) => breaks++;
+            var broke = new ManualResetEventSlim();
+            engine.ProgramBreak += (s, e) => { breaks++; broke.Set(); };
             program.InitDebugProcess();
+            // The executor announces its statements on its own thread, which the break holds.
+            var executor = new Thread(() => operation.Raise(o => o.StatementExecuting += null, operation.Object, statement.Object));
             try
             {
                 program.Continue(StepKind.StepOver);
                 program.Continue();
-                operation.Raise(o => o.StatementExecuting += null, operation.Object, statement.Object);
+                executor.Start();
+                broke.Wait(5000);
 
                 Assert.Equal(1, breaks);
+            }
+            finally
+            {
+                program.Terminate();
+                executor.Join(5000);
+            }
+        }
+
+        /// <summary>A break holds the executor's thread until Continue, called from another thread, lets it go on.</summary>
+        [Fact]
+        public void ContinueFromAnotherThreadReleasesThePausedStatement()
+        {
+            LoadModule();
+            var operation = new Mock<IAsyncSqlOperation>();
+            operation.SetupGet(o => o.Moniker).Returns("script.sql");
+            var script = new Mock<IDebugDocument>();
+            script.As<ISqlDocument>().SetupGet(d => d.AsyncSqlOperation).Returns(operation.Object);
+            script.SetupGet(d => d.Moniker).Returns("script.sql");
+            script.SetupGet(d => d.ConnectionSupport).Returns(new Mock<IDataConnectionSupport>().Object);
+            var statement = new Mock<JallaRel.Data.ISqlStatement>();
+            statement.SetupGet(s => s.Text).Returns("select 2");
+            statement.SetupGet(s => s.Length).Returns(8);
+            statement.SetupGet(s => s.LineNumber).Returns(2);
+            var engine = new SqlDebugEngine();
+            var program = new SqlDebugProgram(engine, new DebugTarget { TargetType = DebugTargetType.Document, TargetData = script.Object });
+            var broke = new ManualResetEventSlim();
+            engine.ProgramBreak += (s, e) => broke.Set();
+            program.InitDebugProcess();
+            var executor = new Thread(() => operation.Raise(o => o.StatementExecuting += null, operation.Object, statement.Object));
+            try
+            {
+                program.Continue(StepKind.StepOver);
+                program.Continue();
+                executor.Start();
+                Assert.True(broke.Wait(5000));
+                Assert.False(executor.Join(200));
+
+                program.Continue();
+
+                Assert.True(executor.Join(5000));
             }
             finally
             {

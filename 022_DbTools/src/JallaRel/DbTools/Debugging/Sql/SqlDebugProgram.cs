@@ -137,8 +137,7 @@ namespace JallaRel.DbTools.Debugging.Sql
         public void Continue() {
             stopExecution = false;
 
-            // The first continue starts the script; every later one releases the monitor held on
-            // the paused statement.
+            // The first continue starts the script; every later one releases the paused statement.
             if (!execOnce) {
                 execOnce = true;
                 ((ISqlDocument)debugDocument).StartExecution();
@@ -242,18 +241,17 @@ namespace JallaRel.DbTools.Debugging.Sql
         }
 
         private void Lock(IAsyncSqlOperation sender) {
-            if (!locked) {
-                // The lock is taken on the statement's own operation and held until Action
-                // releases it; the locked flag stops a second entry.
-                Monitor.Enter(sender);
+            lock (pause) {
+                // The statement's thread waits until Action clears the flag, which any thread
+                // may do.
                 locked = true;
             }
         }
 
         private void Action(IAsyncSqlOperation sender) {
-            if (locked) {
-                Monitor.Exit(sender);
+            lock (pause) {
                 locked = false;
+                Monitor.PulseAll(pause);
             }
         }
 
@@ -411,6 +409,10 @@ namespace JallaRel.DbTools.Debugging.Sql
 			// or Terminate releases it.
 			Lock(asyncSqlOp);
 			debugEngine.OnProgramBreak(this, reason);
+			lock (pause) {
+				while (locked)
+					Monitor.Wait(pause);
+			}
         }
 
         private void SqlTask_Failed(object sender, AsyncExceptionEventArgs e) {
@@ -459,6 +461,7 @@ namespace JallaRel.DbTools.Debugging.Sql
         private volatile bool aborted;
         private bool execOnce;
         private bool locked;
+        private readonly object pause = new object();
 
         // Eventhandlers
         private AsyncOperationEventHandler taskDoneHandler;

@@ -66,6 +66,7 @@ namespace JallaRel.DbTools.Debugging.Sql {
     private volatile bool _terminated;
     private bool _connected;
     private bool _inMonitor;
+    private readonly object _pause = new object();
     private AsyncOperationEventHandler _done;
     private AsyncExceptionEventHandler _failed;
     private StatementExecuteEventHandler _execing;
@@ -249,16 +250,16 @@ namespace JallaRel.DbTools.Debugging.Sql {
     }
 
     private void Monitor(IAsyncSqlOperation executor) {
-      if (!_inMonitor) {
-        System.Threading.Monitor.Enter(executor);
+      lock (_pause) {
+        // The statement's thread waits until Unmonitor clears the flag, which any thread may do.
         _inMonitor = true;
       }
     }
 
     private void Unmonitor(IAsyncSqlOperation executor) {
-      if (_inMonitor) {
-        System.Threading.Monitor.Exit(executor);
+      lock (_pause) {
         _inMonitor = false;
+        System.Threading.Monitor.PulseAll(_pause);
       }
     }
     /// <summary>
@@ -369,6 +370,10 @@ namespace JallaRel.DbTools.Debugging.Sql {
         Monitor(executor);
 
         _debugEngine.OnProgramBreak(this, reasonToBreak);
+        lock (_pause) {
+          while (_inMonitor)
+            System.Threading.Monitor.Wait(_pause);
+        }
       }
       else {
         Unmonitor(executor);

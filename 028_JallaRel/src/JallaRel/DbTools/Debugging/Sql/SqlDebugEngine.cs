@@ -14,7 +14,7 @@ namespace JallaRel.DbTools.Debugging.Sql
 {
 	/// <summary>
 	/// Debug session for one SQL document. Statement callbacks decide whether to pause, and a pause
-	/// is held by keeping a Monitor lock on the executor until Continue or Terminate releases it.
+	/// holds the statement's thread until Continue or Terminate, from any thread, releases it.
 	/// </summary>
 	public class SqlDebugProgram : IDebugProgram
 	{
@@ -33,6 +33,7 @@ namespace JallaRel.DbTools.Debugging.Sql
 		private volatile bool terminated;
 		private bool started;
 		private bool locked;
+		private readonly object pause = new object();
 
 		AsyncOperationEventHandler doneOperationHandler = null;
 		AsyncExceptionEventHandler doneExceptionHandler = null;
@@ -242,22 +243,21 @@ namespace JallaRel.DbTools.Debugging.Sql
 		}
 
 		/// <summary>
-		/// The locked flag keeps the Enter and Exit calls paired, so only one monitor entry is ever
-		/// outstanding.
+		/// The statement's thread waits while the locked flag is set; UnlockExecutor clears it and
+		/// wakes that thread, from whatever thread it is called.
 		/// </summary>
 		private void LockExecutor(IAsyncSqlOperation executor)
 		{
-			if (!this.locked) {
-				Monitor.Enter(executor);
+			lock (this.pause) {
 				this.locked = true;
 			}
 		}
 
 		private void UnlockExecutor(IAsyncSqlOperation executor)
 		{
-			if (this.locked) {
-				Monitor.Exit(executor);
+			lock (this.pause) {
 				this.locked = false;
+				Monitor.PulseAll(this.pause);
 			}
 		}
 
@@ -311,8 +311,8 @@ namespace JallaRel.DbTools.Debugging.Sql
 		}
 
 		/// <summary>
-		/// Runs once per statement. Returning with the lock held keeps the executor waiting on this
-		/// statement. Falling through to UnlockExecutor lets it go on.
+		/// Runs once per statement. A pause waits here, keeping the executor on this statement, until
+		/// the lock is released. Falling through to UnlockExecutor lets it go on.
 		/// </summary>
 		private void OnStatementExecute(object sender, object e)
 		{
@@ -382,12 +382,14 @@ namespace JallaRel.DbTools.Debugging.Sql
 				// offset. The height counts the line breaks before that offset.
 				Size stLength = this.GetLineOffset(ss.Text, ss.Offset + ss.Length, ss.LinePosition);
 				((SqlDocumentContext)this.sqlStackFrame.DocumentContext).StatementRange = new Rectangle(new Point(ss.LinePosition, ss.LineNumber), stLength);
-				// LockExecutor does nothing when the lock is already held, so a second pause does
-				// not enter the monitor twice. The Monitor is held by this callback's thread.
-				// UnlockExecutor's Monitor.Exit on a different thread throws
-				// SynchronizationLockException.
+				// The callback's thread waits after the break is reported, until Continue or
+				// Terminate, on any thread, releases it.
 				LockExecutor(opener);
 				this.engine.OnProgramBreak(this, breakReason);
+				lock (this.pause) {
+					while (this.locked)
+						Monitor.Wait(this.pause);
+				}
 				return;
 			}
 
