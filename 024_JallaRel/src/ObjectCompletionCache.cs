@@ -305,8 +305,9 @@ internal class ObjectCompletionCache : CompletionProvider
 	/// <returns></returns>
 	protected IDataReader ExecuteQuery(string sqlStr)
 	{
-		// A connection that is already locked belongs to the cache update and is reused. Only a
-		// lock taken here is released in finally.
+		// A connection that is already locked belongs to the cache update and is reused. A lock
+		// taken here stays with the returned reader until it is closed; a failed query releases it
+		// in finally.
 		bool needUnlock = this.lockedConnection == null;
 		bool callFatalError = false;
 		if (needUnlock)
@@ -322,6 +323,12 @@ internal class ObjectCompletionCache : CompletionProvider
 			QueryHelper.OutputTextToSqlLog(SqlType.Query, sqlStr);
 
 			IDataReader result = tempCommand.ExecuteReader();
+			if (needUnlock)
+			{
+				result = new LockedReader(result, activeConnection, lockedConnection);
+				needUnlock = false;
+				lockedConnection = null;
+			}
 
 			return result;
 		}
@@ -339,11 +346,72 @@ internal class ObjectCompletionCache : CompletionProvider
 		{
 			if (needUnlock)
 			{
-				// The lock is released before the caller reads the returned reader.
 				activeConnection.UnlockIDbConnection(this.lockedConnection, callFatalError);
 				this.lockedConnection = null;
 			}
 		}
+	}
+
+	/// <summary>
+	/// A reader on a connection that ExecuteQuery locked for it: closing or disposing the reader
+	/// unlocks the connection, so no one else runs a command on it while its rows are read.
+	/// </summary>
+	private class LockedReader : IDataReader
+	{
+		private readonly IDataReader reader;
+		private readonly IDataConnectionSupport support;
+		private IDbConnection connection;
+
+		public LockedReader(IDataReader reader, IDataConnectionSupport support, IDbConnection connection)
+		{
+			this.reader = reader;
+			this.support = support;
+			this.connection = connection;
+		}
+
+		private void Unlock()
+		{
+			if (connection != null)
+			{
+				support.UnlockIDbConnection(connection, false);
+				connection = null;
+			}
+		}
+
+		public void Close() { try { reader.Close(); } finally { Unlock(); } }
+		public void Dispose() { try { reader.Dispose(); } finally { Unlock(); } }
+
+		public int Depth { get { return reader.Depth; } }
+		public bool IsClosed { get { return reader.IsClosed; } }
+		public int RecordsAffected { get { return reader.RecordsAffected; } }
+		public DataTable GetSchemaTable() { return reader.GetSchemaTable(); }
+		public bool NextResult() { return reader.NextResult(); }
+		public bool Read() { return reader.Read(); }
+		public int FieldCount { get { return reader.FieldCount; } }
+		public object this[int i] { get { return reader[i]; } }
+		public object this[string name] { get { return reader[name]; } }
+		public bool GetBoolean(int i) { return reader.GetBoolean(i); }
+		public byte GetByte(int i) { return reader.GetByte(i); }
+		public long GetBytes(int i, long fieldOffset, byte[] buffer, int bufferoffset, int length) { return reader.GetBytes(i, fieldOffset, buffer, bufferoffset, length); }
+		public char GetChar(int i) { return reader.GetChar(i); }
+		public long GetChars(int i, long fieldoffset, char[] buffer, int bufferoffset, int length) { return reader.GetChars(i, fieldoffset, buffer, bufferoffset, length); }
+		public IDataReader GetData(int i) { return reader.GetData(i); }
+		public string GetDataTypeName(int i) { return reader.GetDataTypeName(i); }
+		public DateTime GetDateTime(int i) { return reader.GetDateTime(i); }
+		public decimal GetDecimal(int i) { return reader.GetDecimal(i); }
+		public double GetDouble(int i) { return reader.GetDouble(i); }
+		public Type GetFieldType(int i) { return reader.GetFieldType(i); }
+		public float GetFloat(int i) { return reader.GetFloat(i); }
+		public Guid GetGuid(int i) { return reader.GetGuid(i); }
+		public short GetInt16(int i) { return reader.GetInt16(i); }
+		public int GetInt32(int i) { return reader.GetInt32(i); }
+		public long GetInt64(int i) { return reader.GetInt64(i); }
+		public string GetName(int i) { return reader.GetName(i); }
+		public int GetOrdinal(string name) { return reader.GetOrdinal(name); }
+		public string GetString(int i) { return reader.GetString(i); }
+		public object GetValue(int i) { return reader.GetValue(i); }
+		public int GetValues(object[] values) { return reader.GetValues(values); }
+		public bool IsDBNull(int i) { return reader.IsDBNull(i); }
 	}
 
 	#region Async update cache methods

@@ -207,5 +207,38 @@ namespace Shell.Tests
             Assert.Equal(-1, new JallaRel.DbTools.IntelliSense.SqlListMembers().FindMember("sel", out singular));
             Assert.False(singular);
         }
+
+        /// <summary>A completion lookup's reader (a table's columns, a routine's parameters) keeps its connection locked until
+        /// it is closed: a command the next locker runs meanwhile goes to another connection, and the rows still read.</summary>
+        [Fact]
+        public void CompletionLookupKeepsItsConnectionUntilItsReaderCloses()
+        {
+            IDataConnectionSupport support = connection.ConnectionSupport;
+            var provider = new CompletionLookup();
+            provider.AddConnection(support);
+            System.Data.IDataReader reader = provider.Run("SELECT id FROM document_rows ORDER BY id");
+            System.Data.IDbConnection other = support.LockIDbConnection();
+            try
+            {
+                System.Data.IDbCommand command = support.CreateCommand("SELECT 3");
+                command.Connection = other;
+                Assert.Equal(3, Convert.ToInt32(command.ExecuteScalar()));
+                Assert.True(reader.Read());
+                Assert.Equal(1, Convert.ToInt32(reader.GetValue(0)));
+                Assert.True(reader.Read());
+                Assert.Equal(2, Convert.ToInt32(reader.GetValue(0)));
+            }
+            finally
+            {
+                support.UnlockIDbConnection(other, false);
+                reader.Close();
+                provider.RemoveConnection(support);
+            }
+        }
+
+        class CompletionLookup : JallaRel.DbTools.IntelliSense.MySql.MySqlCompletionProvider
+        {
+            public System.Data.IDataReader Run(string sql) { return ExecuteReader(sql); }
+        }
     }
 }

@@ -323,7 +323,8 @@ namespace JallaRel.DbTools.IntelliSense
 			bool		disposeConnection, fatalError = false;
 
 			// Connection is locked here only when no cache update holds one; the flag says this
-			// call owns it and must unlock it in finally.
+			// call owns it: the returned reader keeps the lock until it is closed, and a failed
+			// call unlocks it in finally.
 			if (disposeConnection = (connection == null))
 				connection = connectionSupport.LockIDbConnection();
 
@@ -334,7 +335,14 @@ namespace JallaRel.DbTools.IntelliSense
 
 				QueryHelper.OutputTextToSqlLog(SqlType.Browse, commandText);
 
-				return command.ExecuteReader();
+				IDataReader reader = command.ExecuteReader();
+				if (disposeConnection)
+				{
+					reader = new LockedReader(reader, connectionSupport, connection);
+					disposeConnection = false;
+					connection = null;
+				}
+				return reader;
 			}
 			catch (Exception e)
 			{
@@ -350,6 +358,68 @@ namespace JallaRel.DbTools.IntelliSense
 					connection = null;
 				}
 			}
+		}
+
+		/// <summary>
+		/// A reader on a connection that ExecuteReader locked for it: closing or disposing the reader
+		/// unlocks the connection, so no one else runs a command on it while its rows are read.
+		/// </summary>
+		private class LockedReader : IDataReader
+		{
+			private readonly IDataReader reader;
+			private readonly IDataConnectionSupport support;
+			private IDbConnection connection;
+
+			public LockedReader(IDataReader reader, IDataConnectionSupport support, IDbConnection connection)
+			{
+				this.reader = reader;
+				this.support = support;
+				this.connection = connection;
+			}
+
+			private void Unlock()
+			{
+				if (connection != null)
+				{
+					support.UnlockIDbConnection(connection, false);
+					connection = null;
+				}
+			}
+
+			public void Close() { try { reader.Close(); } finally { Unlock(); } }
+			public void Dispose() { try { reader.Dispose(); } finally { Unlock(); } }
+
+			public int Depth { get { return reader.Depth; } }
+			public bool IsClosed { get { return reader.IsClosed; } }
+			public int RecordsAffected { get { return reader.RecordsAffected; } }
+			public DataTable GetSchemaTable() { return reader.GetSchemaTable(); }
+			public bool NextResult() { return reader.NextResult(); }
+			public bool Read() { return reader.Read(); }
+			public int FieldCount { get { return reader.FieldCount; } }
+			public object this[int i] { get { return reader[i]; } }
+			public object this[string name] { get { return reader[name]; } }
+			public bool GetBoolean(int i) { return reader.GetBoolean(i); }
+			public byte GetByte(int i) { return reader.GetByte(i); }
+			public long GetBytes(int i, long fieldOffset, byte[] buffer, int bufferoffset, int length) { return reader.GetBytes(i, fieldOffset, buffer, bufferoffset, length); }
+			public char GetChar(int i) { return reader.GetChar(i); }
+			public long GetChars(int i, long fieldoffset, char[] buffer, int bufferoffset, int length) { return reader.GetChars(i, fieldoffset, buffer, bufferoffset, length); }
+			public IDataReader GetData(int i) { return reader.GetData(i); }
+			public string GetDataTypeName(int i) { return reader.GetDataTypeName(i); }
+			public DateTime GetDateTime(int i) { return reader.GetDateTime(i); }
+			public decimal GetDecimal(int i) { return reader.GetDecimal(i); }
+			public double GetDouble(int i) { return reader.GetDouble(i); }
+			public Type GetFieldType(int i) { return reader.GetFieldType(i); }
+			public float GetFloat(int i) { return reader.GetFloat(i); }
+			public Guid GetGuid(int i) { return reader.GetGuid(i); }
+			public short GetInt16(int i) { return reader.GetInt16(i); }
+			public int GetInt32(int i) { return reader.GetInt32(i); }
+			public long GetInt64(int i) { return reader.GetInt64(i); }
+			public string GetName(int i) { return reader.GetName(i); }
+			public int GetOrdinal(string name) { return reader.GetOrdinal(name); }
+			public string GetString(int i) { return reader.GetString(i); }
+			public object GetValue(int i) { return reader.GetValue(i); }
+			public int GetValues(object[] values) { return reader.GetValues(values); }
+			public bool IsDBNull(int i) { return reader.IsDBNull(i); }
 		}
 
 		private void UpdateCache()
