@@ -37,5 +37,25 @@ namespace OraclePackage.Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void TextOptionsPageKeepsAnOtherSeparatorItLoads()
+        {
+            using (var form = new Form())
+            {
+                var grid = new CustomGridControl { Parent = form };
+                var view = new CustomGridView();
+                grid.MainView = view;
+                view.GridControl = grid;
+                grid.DataSource = new DataTable();
+
+                var wizard = new DataExportWizard(view);
+                wizard.Options.Separator = ";";
+                using (var page = new TextOptionsPage())
+                    page.LoadState(wizard);
+
+                Assert.Equal(";", wizard.Options.Separator);
+            }
+        }
     }
 }

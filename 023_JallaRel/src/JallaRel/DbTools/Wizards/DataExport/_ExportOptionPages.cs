@@ -132,15 +132,17 @@ namespace JallaRel.DbTools.Wizards.DataExport
 			edHeader.Text   = _wizard.Options.BeginString;
 			edFooter.Text   = _wizard.Options.EndString;
 			// A tab or a single space selects its own button; any other separator, including an
-			// empty one, selects Other and goes into the text box.
-			if (_wizard.Options.Separator == "\t")
+			// empty one, selects Other and goes into the text box. Checking Other copies the old
+			// text box text into the options, so the separator is kept in locSeparator first.
+			string locSeparator = _wizard.Options.Separator;
+			if (locSeparator == "\t")
 				this.btTab.Checked = true;
-			else if (_wizard.Options.Separator == " ")
+			else if (locSeparator == " ")
 				this.btWhitespace.Checked = true;
 			else
 			{
 				this.btOther.Checked = true;
-				this.edSeparator.Text = _wizard.Options.Separator;
+				this.edSeparator.Text = locSeparator;
 			}
 			this.chkAlignColumns.Checked = _wizard.Options.AlignColumnWidth;
 			this.chkQuote.Checked = _wizard.Options.QuoteData;

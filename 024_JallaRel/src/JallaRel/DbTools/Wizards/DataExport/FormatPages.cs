@@ -235,17 +235,18 @@ namespace JallaRel.DbTools.Wizards.DataExport
 			_wizard = wizard as DataExportWizard;
 			edHeader.Text = _wizard.Options.BeginString;
 			edFooter.Text = _wizard.Options.EndString;
-			if (_wizard.Options.Separator == "\t")
+			string sep = _wizard.Options.Separator;
+			if (sep == "\t")
 				btTab.Checked = true;
-			else if (_wizard.Options.Separator == " ")
+			else if (sep == " ")
 				btWhitespace.Checked = true;
 			else
 			{
 				// Checking Other raises SeparatorChanged, which copies the still-old edSeparator
 				// text into Options. The text assignment on the next line then restores the real
-				// separator through edOtherChanged.
+				// separator, kept in sep, through edOtherChanged.
 				btOther.Checked = true;
-				edSeparator.Text = _wizard.Options.Separator;
+				edSeparator.Text = sep;
 			}
 			chkAlignColumns.Checked = _wizard.Options.AlignColumnWidth;
 			chkQuote.Checked = _wizard.Options.QuoteData;

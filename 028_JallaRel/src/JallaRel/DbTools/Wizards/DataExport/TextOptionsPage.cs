@@ -223,14 +223,16 @@ namespace JallaRel.DbTools.Wizards.DataExport
 
 			// A tab or a single space maps to its radio button; any other value, including an
 			// empty one, selects "other" and is shown in the edit box.
-			if (m_wizard.Options.Separator == "\t") m_btTab.Checked = true;
-			else if (m_wizard.Options.Separator == " ") m_btWhitespace.Checked = true;
+			string separator = m_wizard.Options.Separator;
+			if (separator == "\t") m_btTab.Checked = true;
+			else if (separator == " ") m_btWhitespace.Checked = true;
 			else
 			{
 				// Checking "other" fires the handler, which copies the still-old edit box text
-				// into Separator; the next line's TextChanged then stores the real value.
+				// into Separator; the next line's TextChanged then stores the real value, kept in
+				// separator.
 				m_btOther.Checked = true;
-				m_edSeparator.Text = m_wizard.Options.Separator;
+				m_edSeparator.Text = separator;
 			}
 
 			m_chkAlignColumns.Checked = m_wizard.Options.AlignColumnWidth;
