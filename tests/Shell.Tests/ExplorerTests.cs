@@ -97,5 +97,43 @@ namespace Shell.Tests
                 ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
             }
         }
+
+        /// <summary>A table renamed to a name that sorts after its siblings moves behind them in the Tables folder.</summary>
+        [Fact]
+        public void ARenamedTableKeepsTheTablesSorted()
+        {
+            Shell.Start();
+            object shellProviders = ServiceManager.GetService(typeof(IDatabaseProviderService));
+            ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+            ServiceManager.AddService(typeof(IDatabaseProviderService), new Providers());
+            IDataConnection connection = null;
+            try
+            {
+                IDataConnectionSupport support = (IDataConnectionSupport)MySqlProviderModule.Instance.CreateObject("DataConnectionSupport");
+                support.ConnectionString = "Host=" + Env("MYSQL_HOST", "127.0.0.1") + ";Port=" + Env("MYSQL_PORT", "3306") + ";User Id=" +
+                    Env("MYSQL_USER", "test") + ";Password=" + Env("MYSQL_PASSWORD", "test") + ";Database=" + Env("MYSQL_DATABASE", "test") + ";";
+                support.ExecuteNonQuery("DROP TABLE IF EXISTS rename_a, rename_b, rename_c, rename_d; " +
+                    "CREATE TABLE rename_a (id INT); CREATE TABLE rename_b (id INT); CREATE TABLE rename_c (id INT)");
+                connection = ServiceManager.Connections.AddConnection(support);
+
+                IHierarchy tree = ((INode)connection).GetNestedHierarchy();
+                INode tables = Children(tree, null).Single(f => f.Text == "Tables");
+                INode table = Children(tree, tables).Single(n => n.Text == "rename_a");
+                ((JallaRel.DbTools.DbObjects.DbObject)table.NodeObject).Rename("rename_d");
+
+                string[] names = Children(tree, tables).Select(n => n.Text).Where(n => n.StartsWith("rename_")).ToArray();
+                Assert.Equal(new[] { "rename_b", "rename_c", "rename_d" }, names);
+            }
+            finally
+            {
+                if (connection != null)
+                {
+                    connection.ConnectionSupport.ExecuteNonQuery("DROP TABLE IF EXISTS rename_a, rename_b, rename_c, rename_d");
+                    ServiceManager.Connections.RemoveConnection(connection);
+                }
+                ServiceManager.RemoveService(typeof(IDatabaseProviderService));
+                ServiceManager.AddService(typeof(IDatabaseProviderService), shellProviders);
+            }
+        }
     }
 }

@@ -279,8 +279,9 @@ namespace JallaRel.DbTools.DbObjects
 				// name sorts.
 				int		index	= FindInsertIndex(siblings, e.DbObject, out sameNode);
 				INode	insertAfter	= index > -1 ? (INode)siblings[index] : null;
-				if (index < 0)
-					index = 0;
+				// The index is the last node that sorts before the object, so the node goes one
+				// after it; -1 puts it first.
+				index++;
 
 				// Virtual collections hold no real object list, so only real collections are
 				// reordered to match the tree.
