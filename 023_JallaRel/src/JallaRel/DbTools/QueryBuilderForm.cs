@@ -227,9 +227,9 @@ namespace JallaRel.DbTools
         SelectStatement statement = new SelectStatement();
         try
         {
+          selectStatement.CopyTo(statement);
           selectParser.ConnectionSupport.Open();
           selectParser.SelectStatement = this.selectStatement;
-          selectStatement.CopyTo(statement);
           selectParser.Parse(sql);
         }
         catch

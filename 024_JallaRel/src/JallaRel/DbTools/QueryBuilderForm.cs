@@ -289,13 +289,13 @@ namespace JallaRel.DbTools
 
 				try 
 				{
+					// Snapshot taken before opening and parsing so a failure of either can restore
+					// the statement, leaving the diagram unchanged.
+					m_SelectStatement.CopyTo(selectCopy);
+
 					m_SelectParser.ConnectionSupport.Open();
 					
 					m_SelectParser.SelectStatement = m_SelectStatement;
-
-					// Snapshot taken before parsing so a parse failure can restore the statement,
-					// leaving the diagram unchanged.
-					m_SelectStatement.CopyTo(selectCopy);
 
 					m_SelectParser.Parse(text);
 				}
