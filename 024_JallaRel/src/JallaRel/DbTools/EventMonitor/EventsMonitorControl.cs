@@ -468,6 +468,7 @@ namespace JallaRel.DbTools.EventMonitor
                 {
                   string text = (string)message;
                   fAlerterWithoutErrors.Message = text;
+                  fAlerterWithoutErrors.Signal();
                   edEvents.Text += string.Format(OracleSR.EventMonitorSentAlert + "{3}{3}",
                     DateTime.Now.ToString(), this.AlertName, GetTextForEditor(text), Environment.NewLine);
                 }
