@@ -66,14 +66,14 @@ class ProjectNodeWrapper : Node
 	{
 		JallaRel.DbTools.Projects.ProjectNode projectNode = (sender as ContextMenuItem).Tag as JallaRel.DbTools.Projects.ProjectNode;
 		DatabaseProjectHierarchy hierarchy = projectNode.ParentHierarchy as DatabaseProjectHierarchy;
-		hierarchy.Deploy();
+		hierarchy.RefreshModified();
 	}
 
 	void Deploy_Click(object sender, EventArgs e)
 	{
 		JallaRel.DbTools.Projects.ProjectNode projectNode = (sender as ContextMenuItem).Tag as JallaRel.DbTools.Projects.ProjectNode;
 		DatabaseProjectHierarchy hierarchy = projectNode.ParentHierarchy as DatabaseProjectHierarchy;
-		hierarchy.RefreshModified();
+		hierarchy.Deploy();
 	}
 
 	void ProjectNode_StatusChanged(object sender, NodeEventArgs e)
