@@ -4,6 +4,7 @@ using System.Windows.Forms;
 
 using JallaRel.DbTools;
 using JallaRel.DbTools.DbObjects;
+using JallaRel.DbTools.Oracle;
 
 /// <summary>
 /// Options page choosing whether packages open their declaration or their body by default.
@@ -132,9 +133,9 @@ internal class OracleAdvancedOptionsControl: BaseOptionsControl
 
 	private void InitializeDynamicComponent()
 	{
-		lbDefaultAction.Text = ResourceStrings.DefaultActionGroup;
-		this.gbProcedureFunction.Text = ResourceStrings.ProcedureFunction;
-		this.rbProcedureFunctionExecute.Text = ResourceStrings.ExecuteProcedureFunction;
-		this.rbProcedureFunctionOpenObjectEditor.Text = ResourceStrings.OpenObjectEditor;
+		lbDefaultAction.Text = OracleRes.OracleDbExplorerOptions_lbDefaultActionText;
+		this.gbProcedureFunction.Text = OracleRes.OracleDbExplorerOptions_gbPackageText;
+		this.rbProcedureFunctionExecute.Text = OracleRes.OracleDbExplorerOptions_rbPackageDeclarationOpenText;
+		this.rbProcedureFunctionOpenObjectEditor.Text = OracleRes.OracleDbExplorerOptions_rbPackageBodyOpenText;
 	}
 }
