@@ -144,6 +144,23 @@ namespace VsParts.Tests
             }
         }
 
+        /// <summary>A line marker taken out of a text editor's marker list by the marker itself is reported to the editor's listeners once.</summary>
+        [Fact]
+        public void RemovedTextMarkerIsReportedOnce()
+        {
+            ITextEditor editor = new VsTextEditor(true, VsTextEditor.EditorType.Sql);
+            var markers = (VsTextMarkerCollection)editor.TextMarkers;
+            var marker = new VsTextMarker(markers);
+            markers.Add(marker);
+            int deleted = 0;
+            editor.TextMarkerDeleted += delegate { deleted++; };
+
+            markers.Remove(marker);
+
+            Assert.Empty(markers);
+            Assert.Equal(1, deleted);
+        }
+
         /// <summary>A pane whose tool window the shell's window service doesn't know.</summary>
         [System.Runtime.InteropServices.Guid("5b8e2f40-7c1d-4e8a-9f36-2d1c0a4b7e91")]
         public class StrayPane : VsToolWindowPane

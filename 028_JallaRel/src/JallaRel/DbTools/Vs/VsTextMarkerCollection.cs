@@ -43,7 +43,11 @@ namespace JallaRel.DbTools.Vs
 
         public override void Remove(object obj)
         {
-            base.Remove(obj);
+            // Taken out through the base RemoveAt, since the base Remove would go through the
+            // RemoveAt below, which tells the pane too.
+            int index = IndexOf(obj);
+            if (index >= 0)
+                base.RemoveAt(index);
             FEditor.RaiseTextMarkerDeleted(obj as VsTextMarker);
         }
 
