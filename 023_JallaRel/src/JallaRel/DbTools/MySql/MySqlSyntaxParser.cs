@@ -1396,7 +1396,8 @@ namespace JallaRel.DbTools.MySql
         /// Walks the block's children in document order, recursing into nested blocks. Before each
         /// statement it inserts a TRACE. After a statement it inserts UPDATE_WATCH calls for the
         /// variables that statement mentions. Recursion happens after the parent's inserts for that
-        /// statement, which keeps insert positions increasing.
+        /// statement; the watches at its end lie after the blocks nested in it, so their length is
+        /// added to extOffset only once those blocks are done.
         /// </summary>
         private void AddDebugInfo(SqlSyntaxNode node, bool isRoutine, StringBuilder buffer, ref int extOffset)
         {
@@ -1461,6 +1462,8 @@ namespace JallaRel.DbTools.MySql
 
                             InsertString(callTrace, buffer, childNode.Position, ref extOffset);
 
+                            int watchStart = extOffset;
+
                             // localVars is always non-null here, so this test never skips;
                             // FindVariables returns null when nothing matches.
                             if (localVars != null)
@@ -1475,6 +1478,9 @@ namespace JallaRel.DbTools.MySql
                                 }
                             }
 
+                            int watchLength = extOffset - watchStart;
+                            extOffset = watchStart;
+
                             foreach (ISyntaxNode grandChild in childNode.Childs)
                             {
                                 SqlSyntaxNode cnd = (SqlSyntaxNode)grandChild;
@@ -1482,6 +1488,8 @@ namespace JallaRel.DbTools.MySql
                                 if (SqlNodeType.Equals(cnd.NodeType, new int[] { BlockNode }))
                                     AddDebugInfo(cnd, false, buffer, ref extOffset);
                             }
+
+                            extOffset += watchLength;
                         }
                     }
                     else if (SqlNodeType.Equals(childNode.NodeType, new int[] { BlockNode }))
