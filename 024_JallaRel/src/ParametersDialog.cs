@@ -159,13 +159,13 @@ internal class ParametersDialog : SizeableDialog
 
 	private void btOK_Click(object sender, EventArgs e)
 	{
+		ActiveControl = null;
 		if (!editor.CheckParametersValid())
 		{
 			this.DialogResult = DialogResult.None;
 			return;
 		}
 
-		ActiveControl = null;
 		parameters.Clear();
 		for (int i = 0; i < clonedParameters.Count; i++)
 			parameters.Add(clonedParameters[i]);

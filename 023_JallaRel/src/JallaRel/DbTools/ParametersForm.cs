@@ -209,6 +209,10 @@ namespace JallaRel.DbTools
     /// </summary>
     private void btOK_Click(object sender, EventArgs e)
     {   
+      // Clearing the active control makes a focused editor commit its pending value before the
+      // copies are checked and copied back.
+      ActiveControl = null;
+
       if (!parametersEditor.CheckParametersValid())
       {
         // The button's DialogResult is OK, so it is reset here or the form would close despite the
@@ -216,10 +220,6 @@ namespace JallaRel.DbTools
         this.DialogResult = DialogResult.None;
         return;
       }
-
-      // Clearing the active control makes a focused editor commit its pending value before the
-      // copies are copied back.
-      ActiveControl = null;
 
       // The caller's collection is replaced wholesale by the edited clones, in their edited order.
       parameters.Clear();
