@@ -217,6 +217,29 @@ namespace Shell.Tests
             Assert.Equal(10, Convert.ToInt32(Scalar(support, "SELECT total FROM dbg_result")));
         }
 
+        /// <summary>Compile for Debug on a routine with a labelled loop: the loop's debug calls go before its label, so the
+        /// server takes the instrumented routine.</summary>
+        [Fact]
+        public void CompileForDebugPutsTheCallsOfALabelledLoopBeforeItsLabel()
+        {
+            support.ExecuteNonQuery("DROP PROCEDURE IF EXISTS dbg_label");
+            support.ExecuteNonQuery("CREATE PROCEDURE dbg_label()\r\nBEGIN\r\n  DECLARE i INT DEFAULT 0;\r\n" +
+                "  l1: WHILE i < 3 DO\r\n    SET i = i + 1;\r\n  END WHILE l1;\r\n  INSERT INTO dbg_result VALUES (i);\r\nEND");
+            try
+            {
+                MySqlProcedure routine = new MySqlProcedure("dbg_label", Env("MYSQL_DATABASE", "test"), false, support);
+                routine.Describe(true);
+                MySqlProcedureNode.Compile(routine, true, false);
+                string text = (string)Scalar(support, "SELECT ROUTINE_DEFINITION FROM information_schema.ROUTINES WHERE ROUTINE_SCHEMA = DATABASE() AND ROUTINE_NAME = 'dbg_label'");
+                Assert.Contains("cr_debug.TRACE", text);
+                Assert.Contains("l1: WHILE i < 3 DO", text);
+            }
+            finally
+            {
+                support.ExecuteNonQuery("DROP PROCEDURE IF EXISTS dbg_label");
+            }
+        }
+
         // The sessions debugged routines run in.
         const string Running = "SELECT COUNT(*) FROM information_schema.PROCESSLIST p JOIN cr_debug.debuggings d ON p.ID = d.proc_id";
 

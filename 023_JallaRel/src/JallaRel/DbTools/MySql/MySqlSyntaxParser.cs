@@ -1427,6 +1427,15 @@ namespace JallaRel.DbTools.MySql
                         }
                         else
                         {
+                            // The node starts after a label ("l1: WHILE"), so the calls go in before
+                            // the label, found between the previous node and the statement.
+                            Point start = childNode.Position;
+                            Point prev = childNode.Index > 0 ? node.ChildList[childNode.Index - 1].Range.EndPoint : node.Position;
+                            Reset(prev.Y, prev.X, 0);
+                            while (NextToken() != NoToken && TokenPosition != childNode.Position)
+                                if (Token == LabelToken)
+                                    start = TokenPosition;
+
                             DbListMemberCollection lv;
                             if (updateVars)
                             {
@@ -1449,7 +1458,7 @@ namespace JallaRel.DbTools.MySql
                                 {
                                     if (cc.Type == VarCompletion || cc.Type == ParameterCompletion)
                                         InsertString(string.Format("CALL cr_debug.UPDATE_WATCH('{0}', {0});",
-                                            cc.DisplayText), buffer, childNode.Position, ref extOffset);
+                                            cc.DisplayText), buffer, start, ref extOffset);
                                 }
 
                                 updateVars = false;
@@ -1460,7 +1469,7 @@ namespace JallaRel.DbTools.MySql
                             string callTrace = string.Format(format, childNode.Position.Y,
                                 childNode.Range.EndPoint.Y, childNode.Position.X, childNode.Range.EndPoint.X);
 
-                            InsertString(callTrace, buffer, childNode.Position, ref extOffset);
+                            InsertString(callTrace, buffer, start, ref extOffset);
 
                             int watchStart = extOffset;
 
