@@ -57,6 +57,18 @@ namespace DelphiParts.Tests
             Assert.Equal("SELECT T.*\r\nFROM EMP T\r\nORDER BY ename,job", t.SQL.Text.Trim());
         }
 
+        // With QuoteNames a table's unquoted name is folded to upper case before it is quoted, as the server folds it.
+        [Fact]
+        public void TableQuotesItsFoldedName()
+        {
+            var t = new TOraTable(null);
+            t.Options.QuoteNames = true;
+            t.TableName = "emp";
+            t.KeyFields = "EMPNO";
+            t.PrepareSQL();
+            Assert.Contains("FROM \"EMP\"", t.SQL.Text);
+        }
+
         // A script splits at ';', except in a PL/SQL unit, which runs to the '/' on its own line.
         [Fact]
         public void ScriptKeepsPlSqlBlocksWhole()

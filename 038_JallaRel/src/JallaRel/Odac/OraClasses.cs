@@ -51,10 +51,10 @@ namespace JallaRel.Odac
                     s = NormalizeName(Self, Value.Substring(0, iP), LeftQ, RightQ, QuoteNames, UnQuoteNames) + '@' + NormalizeName(Self, Value.Substring(iP + 1), LeftQ, RightQ, QuoteNames, UnQuoteNames);
                 else
                 {
-                    // Unquoted names are upper-cased to match Oracle's folding of unquoted
-                    // identifiers. This is skipped when QuoteNames is set, so the name keeps its
-                    // case inside the quotes it is about to get.
-                    if (!Self.IsQuoted(Value) && !QuoteNames)
+                    // Unquoted names are upper-cased to match the server's folding of unquoted
+                    // identifiers, also when QuoteNames is set, so the quoted name still refers
+                    // to the same object.
+                    if (!Self.IsQuoted(Value))
                         Value = MemUtils.AnsiUpperCase(Value);
                     // UnQuoteNames takes precedence over QuoteNames when both are true.
                     if (UnQuoteNames)
