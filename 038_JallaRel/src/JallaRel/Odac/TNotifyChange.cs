@@ -71,13 +71,11 @@ public partial class TNotifyChange : System.IDisposable
         break;
 
     }
-    int tableChanges = default;
     if (value == 6)
     {
-      // The table-change list is read as an int and widened to IntPtr, so the handle passed on
-      // carries only 32 bits.
-      Check(OCIAttrGet2.Invoke(ChangeDescriptor, 77u, ref tableChanges, System.IntPtr.Zero, 408u, hOCIError), System.IntPtr.Zero);
-      FTableChanges = new TNotifyTableChanges((System.IntPtr)tableChanges);
+      // The table-change list is read into a pointer-sized cell, so the handle passed on keeps its
+      // full width.
+      FTableChanges = new TNotifyTableChanges(JallaRel.Odac.ChangeDescriptor.Ptr(ChangeDescriptor, 77u, 408u));
     }
     else
     {

@@ -108,13 +108,11 @@ namespace JallaRel.Odac
             // again afterwards.
             this.FConnection = null;
             this.FSvcCtx = Value;
-            int ptr = 0;
             if (this.FSvcCtx != IntPtr.Zero)
             {
                 // Derives the environment handle from the service context. Descriptor allocation
                 // and locator queries need it.
-                OraCall.Check(OraCall.OCIAttrGet2(this.FSvcCtx, 3, ref ptr, IntPtr.Zero, 5, OraCall.hOCIError), IntPtr.Zero);
-                this.hOCIEnv = (IntPtr) ptr;
+                this.hOCIEnv = ChangeDescriptor.Ptr(this.FSvcCtx, 3, 5);
             }
         }
 

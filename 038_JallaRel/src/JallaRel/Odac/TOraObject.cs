@@ -45,22 +45,18 @@ namespace JallaRel.Odac
 
     /// <summary>
     /// The environment handle is always read from the new service context, so FOCIEnv follows
-    /// FSvcCtx. The value is read through an int, so it holds only on 32-bit address sizes.
+    /// FSvcCtx.
     /// </summary>
     internal void SetOCISvcCtx(IntPtr Value)
     {
       // Falls back to the shared error handle when none has been assigned yet.
       if (FOCIError == IntPtr.Zero)
         FOCIError = OraCall.hOCIError;
-      int Env = default;
       if (Value != FSvcCtx)
       {
         FSvcCtx = Value;
         if (FSvcCtx != IntPtr.Zero)
-        {
-          OraCall.Check(OraCall.OCIAttrGet2(FSvcCtx, OraCall.OCI_HTYPE_SVCCTX, ref Env, IntPtr.Zero, OraCall.OCI_ATTR_ENV, FOCIError), IntPtr.Zero);
-          FOCIEnv = (IntPtr)Env;
-        }
+          FOCIEnv = ChangeDescriptor.Ptr(FSvcCtx, OraCall.OCI_HTYPE_SVCCTX, OraCall.OCI_ATTR_ENV);
       }
     }
 
