@@ -1269,12 +1269,11 @@ namespace JallaRel.Odac
           FTypeAttr = T.FindAttribute(A);
           if (FTypeAttr is null)
             OraError.RaiseError("Invalid attribute name");
-          // Attribute data lies inline at Offset inside the parent's image. The int cast limits
-          // this arithmetic to 32-bit addresses.
-          Value = (IntPtr)((int)Value + FTypeAttr.Offset);
+          // Attribute data lies inline at Offset inside the parent's image.
+          Value = Value + FTypeAttr.Offset;
           if (NotNull)
           {
-            Ind = Marshal.ReadInt16((IntPtr)((int)Indicator + FTypeAttr.IndicatorOffset));
+            Ind = Marshal.ReadInt16(Indicator + FTypeAttr.IndicatorOffset);
             NotNull = Ind == OraCall.OCI_IND_NOTNULL;
           }
           else
@@ -1305,7 +1304,7 @@ namespace JallaRel.Odac
               }
             }
             else
-              Indicator = (IntPtr)((int)Indicator + FTypeAttr.IndicatorOffset);
+              Indicator = Indicator + FTypeAttr.IndicatorOffset;
             if (Value == IntPtr.Zero)
               break;
           }
@@ -1535,8 +1534,8 @@ namespace JallaRel.Odac
                   {
                     // Read before the parent is set not null, because that call changes this
                     // indicator.
-                    WasNull = !Types[P - 1].FFinal && Marshal.ReadInt16((IntPtr)((int)IndStruct + TypeAttrs[P - 1].IndicatorOffset)) == OraCall.OCI_IND_NULL;
-                    OraCall.Check(OraCall.OCIObjectSetAttr(FOCIEnv, FOCIError, Inst, IndStruct, Tdo, (IntPtr)((int)NamesPtr + Start * IntPtr.Size), (IntPtr)((int)NamesLens + Start * IntPtr.Size), (uint)(P - Start), IntPtr.Zero, 0U, 0, IntPtr.Zero, IntPtr.Zero), IntPtr.Zero);
+                    WasNull = !Types[P - 1].FFinal && Marshal.ReadInt16(IndStruct + TypeAttrs[P - 1].IndicatorOffset) == OraCall.OCI_IND_NULL;
+                    OraCall.Check(OraCall.OCIObjectSetAttr(FOCIEnv, FOCIError, Inst, IndStruct, Tdo, NamesPtr + Start * IntPtr.Size, NamesLens + Start * 4, (uint)(P - Start), IntPtr.Zero, 0U, 0, IntPtr.Zero, IntPtr.Zero), IntPtr.Zero);
                     if (!Types[P - 1].FFinal)
                     {
                       IndStructPtr = MemUtils.OrdinalToPtr(ref AttrIndStruct);
@@ -1544,7 +1543,7 @@ namespace JallaRel.Odac
                       ValuePtr = MemUtils.OrdinalToPtr(ref ElemPtr);
                       try
                       {
-                        OraCall.Check(OraCall.OCIObjectGetAttr(FOCIEnv, FOCIError, Inst, IndStruct, Tdo, (IntPtr)((int)NamesPtr + Start * IntPtr.Size), (IntPtr)((int)NamesLens + Start * IntPtr.Size), (uint)(P - Start), IntPtr.Zero, 0U, IndValuePtr, IndStructPtr, ValuePtr, IntPtr.Zero), IntPtr.Zero);
+                        OraCall.Check(OraCall.OCIObjectGetAttr(FOCIEnv, FOCIError, Inst, IndStruct, Tdo, NamesPtr + Start * IntPtr.Size, NamesLens + Start * 4, (uint)(P - Start), IntPtr.Zero, 0U, IndValuePtr, IndStructPtr, ValuePtr, IntPtr.Zero), IntPtr.Zero);
                       }
 
                       finally
@@ -1571,7 +1570,7 @@ namespace JallaRel.Odac
                     }
                   }
                 }
-                OraCall.Check(OraCall.OCIObjectSetAttr(FOCIEnv, FOCIError, Inst, IndStruct, Tdo, (IntPtr)((int)NamesPtr + Start * IntPtr.Size), (IntPtr)((int)NamesLens + Start * IntPtr.Size), (uint)(I - Start), IntPtr.Zero, 0U, Ind, IntPtr.Zero, Value), IntPtr.Zero);
+                OraCall.Check(OraCall.OCIObjectSetAttr(FOCIEnv, FOCIError, Inst, IndStruct, Tdo, NamesPtr + Start * IntPtr.Size, NamesLens + Start * 4, (uint)(I - Start), IntPtr.Zero, 0U, Ind, IntPtr.Zero, Value), IntPtr.Zero);
               }
             }
 
