@@ -967,7 +967,7 @@ namespace JallaRel.Odac
       {
         while (FObjects.Count > 0)
         {
-          (FObjects.get_Items(0) as TSharedObject).Free();
+          (FObjects.get_Items(0) as TSharedObject)?.Free();
           FObjects.Delete(0);
         }
         FObjects.Free();
