@@ -1042,7 +1042,6 @@ public partial class TOCIConnection : TCRConnection
 	public void SetSvcCtx(IntPtr Value)
 	{
 		CheckOCI80();
-		int Obj = default(int);
 		if (!(Value == hSvcCtx))
 		{
 			Disconnect();
@@ -1059,8 +1058,7 @@ public partial class TOCIConnection : TCRConnection
 			// later handle allocations use the same environment.
 			if (Value != IntPtr.Zero)
 			{
-				Check(OraCall.OCIAttrGet2(Value, 3u, ref Obj, IntPtr.Zero, 5u, hOCIError));
-				hOCIEnv = (IntPtr)Obj;
+				hOCIEnv = ChangeDescriptor.Ptr(Value, 3u, 5u);
 			}
 		}
 	}
