@@ -121,16 +121,8 @@ namespace JallaRel.SecureBridge
                         Units.ScConsts.SIPCooruptData
                         );
             }
-            // Zero bytes after the separator are skipped as well, so the result starts at its
-            // first nonzero byte. This matches the padders, which place Input by its significant
-            // length.
-            while (index < ((data == null) ? 0 : data.Length))
-            {
-                if (data[index] != 0)
-                    break;
-                index++;
-            }
-            // A missing separator, or nothing but zeros after it, leaves no data and is rejected.
+            // Zero bytes after the separator belong to the data and are kept.
+            // A missing separator, or nothing after it, leaves no data and is rejected.
             if (index == ((data == null) ? 0 : data.Length))
                 throw new EScError(
                     Units.ScConsts.SIPCooruptData

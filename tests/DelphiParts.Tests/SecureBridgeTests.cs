@@ -56,6 +56,16 @@ namespace DelphiParts.Tests
             new TScUser(null).Dispose();
         }
 
+        // A PKCS#1 block whose message starts with a zero byte keeps that byte.
+        [Fact]
+        public void Pkcs1UnpaddingKeepsLeadingZeroBytesOfTheMessage()
+        {
+            RBigInteger block = default(RBigInteger);
+            TBigInteger.Create(TBigInteger.BigIntegerFactory.ReadOnlyMode, ref block, new byte[] { 0, 2, 0x11, 0x22, 0x33, 0x44, 0x55, 0x66, 0x77, 0x88, 0, 0, 0xAB });
+            var strip = typeof(TBigInteger).Assembly.GetType("JallaRel.SecureBridge.DefaultHelper").GetMethod("StripPKCS1Pad");
+            Assert.Equal(new byte[] { 0, 0xAB }, (byte[])strip.Invoke(null, new object[] { null, block, 2 }));
+        }
+
         static string Hex(byte[] b) => BitConverter.ToString(b).Replace("-", "").ToLowerInvariant();
 
         [Fact]
