@@ -424,10 +424,13 @@ namespace JallaRel.SecureBridge
 		{
 			if (!this.FTerminated)
 			{
-				// Waits until Execute has actually started, so a thread that has not started is
-				// not waited on. It then signals FSendEventProcessed so a worker blocked in
-				// SendEvent can finish before WaitFor.
-				Windows.WaitForSingleObject(this.Thread.FStartEvent.Handle, uint.MaxValue);
+				// A resumed thread is waited on until Execute has actually started; a thread that
+				// was never resumed is not waited on. It then signals FSendEventProcessed so a
+				// worker blocked in SendEvent can finish before WaitFor.
+				if (!this.Thread.Suspended)
+				{
+					Windows.WaitForSingleObject(this.Thread.FStartEvent.Handle, uint.MaxValue);
+				}
 				this.Thread.Terminate();
 				this.FSendEventProcessed.SetEvent();
 				this.Thread.WaitFor();

@@ -66,6 +66,14 @@ namespace DelphiParts.Tests
             Assert.Equal(new byte[] { 0, 0xAB }, (byte[])strip.Invoke(null, new object[] { null, block, 2 }));
         }
 
+        // Terminating a worker created suspended and never resumed returns instead of waiting for it to start.
+        [Fact]
+        public void TerminatingANeverResumedThreadWrapperReturns()
+        {
+            var wrapper = new TCRThreadWrapper(TCRThread.TCRThreadFactory.Instance, true);
+            Assert.True(System.Threading.Tasks.Task.Run(() => wrapper.Terminate()).Wait(5000));
+        }
+
         static string Hex(byte[] b) => BitConverter.ToString(b).Replace("-", "").ToLowerInvariant();
 
         [Fact]
