@@ -222,13 +222,14 @@ namespace JallaRel.SecureBridge
         public ManualResetEvent WaitDataHandle(int DataLen)
         {
             ManualResetEvent Result;
-            // Returns null when DataLen bytes are already buffered. Otherwise the event is reset
-            // and returned, and the next Write or CloseBuffer sets it.
+            // The event is reset before the length is read, so a Write or CloseBuffer that comes
+            // after the check sets it again. Returns null when DataLen bytes are already
+            // buffered; otherwise the event is returned.
+            FevDataAvailable.Reset();
             if (DataLength >= DataLen)
                 Result = null;
             else
             {
-                FevDataAvailable.Reset();
                 Result = FevDataAvailable;
             }
             return Result;
