@@ -95,8 +95,7 @@ namespace JallaRel.SecureBridge
 					break;
 				case (int)JallaRel.SecureBridge.SSHPacketType.SSH2_MSG_CHANNEL_OPEN_FAILURE:
 					{
-						Reader.ReadInt32();
-						Reader.ReadInt32();
+						Reader.ReadInt32();    // reason code
 						string data = Encoding.ASCII.GetString(Reader.ReadString());
 						Receiver.OnChannelError(null, data);
 						Close();

@@ -130,6 +130,29 @@ namespace DelphiParts.Tests
             Assert.Null(Environment.GetEnvironmentVariable("SB_CHANNEL_ENV_TEST"));
         }
 
+        sealed class ErrorReceiver : TStreamEventHandler, ISSHChannelEventReceiver
+        {
+            public string Message;
+            void ISSHChannelEventReceiver.OnChannelError(Exception Error, string msg) { Message = msg; }
+        }
+
+        // A server that refuses to open a session channel has its description handed to the channel's receiver.
+        [Fact]
+        public void SessionChannelOpenFailureReportsTheServersDescription()
+        {
+            var con = new TSsh2Connection(null, new TSshConnectionParameter(), null, "", "");
+            var receiver = new ErrorReceiver();
+            var channel = new TSsh2Channel(con, receiver, "", 0, ChannelType.Session);
+            var failure = new TSSH2DataStream();
+            failure.Write(2);
+            failure.Write("open failed");
+            failure.Write("");
+            var reader = new TSSH2DataReader(failure.Data.Take(failure.DataLength).ToArray());
+            try { channel.ProcessPacket(receiver, (int)SSHPacketType.SSH2_MSG_CHANNEL_OPEN_FAILURE, 5 + reader.Rest, reader); }
+            catch (EScError) { }
+            Assert.Equal("open failed", receiver.Message);
+        }
+
         // The Indy handler takes its destination as host:port, and opening it with a destination but no SSH client fails.
         [Fact]
         public void IndyHandlerSplitsDestinationAndNeedsClientToOpen()
