@@ -26,5 +26,22 @@ namespace PostgreSql.Tests
                     "select string_agg(id || ':' || coalesce(note, '-'), '|' order by id) from ld_items", connection).ExecuteScalar());
             }
         }
+
+        [Fact]
+        public void LoaderCloseReportsTheServersRefusalOfTheRows()
+        {
+            using (PgSqlConnection connection = Server.Open())
+            {
+                Server.Run(connection, "drop table if exists ld_keys");
+                Server.Run(connection, "create table ld_keys (id int primary key)");
+                PgSqlLoader loader = new PgSqlLoader("ld_keys", connection);
+                loader.Open();
+                loader.SetValue(0, 1);
+                loader.NextRow();
+                loader.SetValue(0, 1);
+                loader.NextRow();
+                Assert.Throws<PgSqlException>(() => loader.Close());
+            }
+        }
     }
 }

@@ -257,6 +257,7 @@ namespace JallaRel.PostgreSql
         /// <override/>
         public override void Close()
         {
+            bool wasOpened = isOpened;
             try
             { 
                 CheckOpen();
@@ -314,9 +315,9 @@ namespace JallaRel.PostgreSql
                     r.Close();
                 }
             }
-            catch 
+            catch (InvalidOperationException) when (!wasOpened)
             { 
-                
+                // Closing a loader that is not open does nothing; errors of ending the copy reach the caller.
             }
         }
 
