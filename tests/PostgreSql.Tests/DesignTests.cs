@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Linq;
 using JallaRel.PostgreSql;
 using JallaRel.PostgreSql.Design;
 using Xunit;
@@ -42,6 +43,21 @@ namespace PostgreSql.Tests
             text.SetValue(command, "select 1");
             text.SetValue(command, null);
             Assert.Equal("", command.CommandText);
+        }
+
+        [Fact]
+        public void ConnectionPickerListsTheConnectionsBesideTheComponent()
+        {
+            DesignSurface surface = new DesignSurface();
+            surface.BeginLoad(typeof(System.Windows.Forms.Form));
+            IDesignerHost host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+            host.CreateComponent(typeof(PgSqlConnection), "conn1");
+            PgSqlCommand command = (PgSqlCommand)host.CreateComponent(typeof(PgSqlCommand));
+            using (JallaRel.Common.Design.ConnectionPickerForm picker = new JallaRel.Common.Design.ConnectionPickerForm())
+            {
+                picker.Component = command;
+                Assert.Equal(new object[] { "conn1" }, picker.lbxConnectionList.Items.Cast<object>().ToArray());
+            }
         }
     }
 }

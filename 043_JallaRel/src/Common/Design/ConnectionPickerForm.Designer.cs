@@ -61,12 +61,12 @@ namespace JallaRel.Common.Design
             }
             set
             {
+                base.Component = value;
                 if (value != null)
                 {
                     form = value.Container;
                     InitConnectionList();
                 }
-                base.Component = value;
             }
         }
 
