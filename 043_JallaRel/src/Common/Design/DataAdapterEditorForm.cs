@@ -784,9 +784,14 @@ namespace JallaRel.Common.Design
 				if (schemaTable == null && localDataAdapter.SelectCommand.Connection != null)
 				{
 					IDataReader dataReader = null;
+					bool opened = false;
 					try
 					{
-						localDataAdapter.SelectCommand.Connection.Open();
+						if (localDataAdapter.SelectCommand.Connection.State == ConnectionState.Closed)
+						{
+							localDataAdapter.SelectCommand.Connection.Open();
+							opened = true;
+						}
 						dataReader = localDataAdapter.SelectCommand.ExecuteReader(CommandBehavior.KeyInfo | CommandBehavior.SchemaOnly);
 						schemaTable = dataReader.GetSchemaTable();
 					}
@@ -796,6 +801,8 @@ namespace JallaRel.Common.Design
 					{
 						if (dataReader != null)
 							dataReader.Close();
+						if (opened)
+							localDataAdapter.SelectCommand.Connection.Close();
 					}
 				}
 				return schemaTable; 
@@ -981,9 +988,21 @@ namespace JallaRel.Common.Design
 			selectTableCommand.Connection = localDataAdapter.SelectCommand.Connection;
 			selectTableCommand.CommandType = CommandType.TableDirect;
 			selectTableCommand.CommandText = cbTableName.Text;
-			IDataReader dataReader = selectTableCommand.ExecuteReader(CommandBehavior.KeyInfo | CommandBehavior.SchemaOnly);
-			DataTable schema = dataReader.GetSchemaTable();
-			dataReader.Close();
+			bool opened = selectTableCommand.Connection.State == ConnectionState.Closed;
+			if (opened)
+				selectTableCommand.Connection.Open();
+			DataTable schema;
+			try
+			{
+				IDataReader dataReader = selectTableCommand.ExecuteReader(CommandBehavior.KeyInfo | CommandBehavior.SchemaOnly);
+				schema = dataReader.GetSchemaTable();
+				dataReader.Close();
+			}
+			finally
+			{
+				if (opened)
+					selectTableCommand.Connection.Close();
+			}
 			string tableName = "";
 			for (int i = 0; i < schema.Rows.Count; i++)
 			{
