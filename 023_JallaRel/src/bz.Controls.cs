@@ -1019,7 +1019,7 @@ internal partial class MySqlVariablesControl : DbBaseControl, JallaRel.DbTools.I
 		ConnectionDataTable dataAccess = (ConnectionDataTable)((System.Data.Common.RowUpdatedEventArgs)e).Row.Table;
 		if (!dataAccess.CachedUpdates && ((System.Data.DataTable)dataAccess).ExtendedProperties["ConnectionSupport"] is JallaRel.DbTools.IDataConnectionSupport dataConnectionSupport)
 		{
-			dataConnectionSupport.UnlockIDbConnection(dataAccess.SelectCommand.Connection, false);
+			dataConnectionSupport.UnlockIDbConnection(dataAccess.j().Connection, false);
 			dataAccess.j().Connection = null;
 		}
 	}
