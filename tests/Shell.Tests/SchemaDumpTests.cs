@@ -79,5 +79,24 @@ namespace Shell.Tests
             });
             File.Delete(file);
         }
+
+        [Fact]
+        public void ARestoreIntoADatabaseItCannotSwitchToReportsTheServersRefusal()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "DO 1;\r\n");
+            WizardJobsTests.WithConnection("DO 1", "DO 1", connection =>
+            {
+                List<Exception> errors = new List<Exception>();
+                MySqlDump dump = new MySqlDump();
+                dump.ConnectionSupport = connection.ConnectionSupport;
+                dump.Database = "mdump_missing_db";
+                dump.Error += (sender, e) => errors.Add(e.Exception);
+                dump.Restore(file);
+                // The switch's own error, not a statement run on the connection it left behind.
+                Assert.IsType<JallaRel.MySql.MySqlException>(Assert.Single(errors));
+            });
+            File.Delete(file);
+        }
     }
 }

@@ -230,9 +230,9 @@ namespace JallaRel.DbTools.Data.MySql
 			}
 			catch (Exception e)
 			{
-				// When raiseException is false, or the error is fatal, the failure propagates;
+				// When raiseException is true, or the error is fatal, the failure propagates;
 				// otherwise it is only traced and the connection stays on its old database.
-				if (!raiseException || ConnectionSupport.IsFatalError(e)) throw;
+				if (raiseException || ConnectionSupport.IsFatalError(e)) throw;
 				Tracer.WriteException(e);
 			}
 		}
