@@ -270,13 +270,13 @@ namespace JallaRel.MyDac
 				}
 				if (FRowsPerQuery > 0)
 				{
-					CalculateRowBuffer();
-					AppendRowBufferToBuffer();
 					if (FLastRow != -1)
 					{
+						CalculateRowBuffer();
+						AppendRowBufferToBuffer();
 						// Row numbers here are one past the row just appended. Example: with
 						// RowsPerQuery 3, appending row 2 happens at Row 3, and 3 % 3 is 0, so no
-						// flush yet; at Row 4 (4 % 3 = 1) the three rows 0 to 2 are flushed. A
+						// flush yet; at Row 4 (4 % 3 = 1) the three rows 1 to 3 are flushed. A
 						// value of 1 flushes after every row.
 						if (Row % FRowsPerQuery == 1 || FRowsPerQuery == 1)
 						{

@@ -41,6 +41,30 @@ namespace DelphiParts.Tests
             Assert.Equal("MyDAC trial version requires Delphi IDE", Assert.Throws<Exception>(() => loader.CreateColumns()).Message);
         }
 
+        // With RowsPerQuery set, the batch of rows for one INSERT starts with the first row put, not an all-NULL row
+        // before it (the loader is prepared here without connecting, which the trial check would stop).
+        [Fact]
+        public void LoaderBatchStartsWithFirstRow()
+        {
+            var loader = new BatchLoader { Connection = Connection(), RowsPerQuery = 5 };
+            ((JallaRel.Dac.TDAColumn)loader.Columns.Add()).FieldType = Borland.Vcl.TFieldType.ftInteger;
+            loader.PutColumnData(0, 1, 1);
+            loader.PutColumnData(0, 2, 2);
+            Assert.Equal("INSERT INTO t (a) VALUES (1)", loader.Buffer);
+        }
+
+        class BatchLoader : TMyLoader
+        {
+            public BatchLoader() : base(null) { }
+            protected override void Prepare()
+            {
+                FInsHeader = "INSERT INTO t (a) VALUES ";
+                Clear();
+                FValues = new object[Columns.Count];
+            }
+            public string Buffer => FBuffer.ToString();
+        }
+
         // The server control writes its maintenance statements over the tables it is given ("a;b" becomes "a, b")
         // with the options asked for; running them stops at the trial check, after the statement is written.
         [Fact]
