@@ -195,8 +195,8 @@ internal class LabelEditTreeView : TreeView
 					JallaRel.DbTools.NodeLabelEditEventArgs args = new JallaRel.DbTools.NodeLabelEditEventArgs(m_iTextLabelEditNode, edtTextLabel.Text);
 					m_iAfterTextLabelEdit(this, args);
 				}
-				HideTextLabelEdit();
 			}
+			HideTextLabelEdit();
 		}
 	}
 	

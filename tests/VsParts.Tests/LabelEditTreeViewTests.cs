@@ -1,0 +1,36 @@
+using System;
+using System.Windows.Forms;
+using Xunit;
+
+namespace VsParts.Tests
+{
+    public class LabelEditTreeViewTests
+    {
+        class EditTree : LabelEditTreeView
+        {
+            public void Escape()
+            {
+                Message m = Message.Create(Handle, 0x100, (IntPtr)0x1B, IntPtr.Zero);
+                ProcessKeyPreview(ref m);
+            }
+        }
+
+        // A tree with a LabelEditing listener but no LabelEdited one hides its edit box on Escape.
+        [Fact]
+        public void EditBoxHidesOnEscapeWithoutLabelEditedHandler()
+        {
+            using (var form = new Form())
+            {
+                var tree = new EditTree { Dock = DockStyle.Fill, LabelEdit = true };
+                form.Controls.Add(tree);
+                TreeNode node = tree.Nodes.Add("node");
+                tree.LabelEditing += delegate { };
+                form.Show();
+                node.BeginEdit();
+                Assert.True(tree.Controls[0].Visible);
+                tree.Escape();
+                Assert.False(tree.Controls[0].Visible);
+            }
+        }
+    }
+}
