@@ -171,11 +171,11 @@ namespace JallaRel.DbTools
 
     private void HandleLastEditedLabel(bool aCancel)
     {
-      // When no AfterNodeLabelEdit handler is attached the box is never hidden here, so Enter,
-      // Escape and focus loss all leave it showing.
-      if (edTextLabel.Visible && (AfterNodeLabelEdit != null))
+      // Every end of an edit hides the box, whether or not an AfterNodeLabelEdit handler is
+      // attached; only a commit raises that handler.
+      if (edTextLabel.Visible)
       {
-        if (!aCancel)
+        if (!aCancel && (AfterNodeLabelEdit != null))
         {
           NodeLabelEditEventArgs EventArgs = new NodeLabelEditEventArgs(fCurrentNode, edTextLabel.Text);
           AfterNodeLabelEdit(this, EventArgs);

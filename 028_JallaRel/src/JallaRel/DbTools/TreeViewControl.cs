@@ -190,8 +190,8 @@ namespace JallaRel.DbTools
                         NodeLabelEditEventArgs e = new NodeLabelEditEventArgs(editedNode, edText.Text);
                         AfterNodeLabelEdit(this, e);
                     }
-                    StopNodeEditing();
                 }
+                StopNodeEditing();
             }
         }
 
