@@ -258,23 +258,16 @@ public partial class MySqlConnection : MySqlConnectionBase, IDbConnection, IClon
     }
 
     /// <summary>
-    /// Takes over the session of another connection and closes that connection.
+    /// Takes over the session of another connection and closes that connection. When either
+    /// connection is not open the hand-off throws and the source is left as it was.
     /// </summary>
     /// <param name="source">MySqlConnection source.</param>
     public void TakeSessionFrom(MySqlConnection source)
     {
-        try
-        {
-            // Any failure in the session hand-off is swallowed, so the source connection is still
-            // closed below.
-            ConnectionDriver c = source.GetOpenDriver();
-            GetOpenDriver().Clone(c);
-            c.CloneSent();
-            c.CloneAck();
-        }
-        catch
-        {
-        }
+        ConnectionDriver c = source.GetOpenDriver();
+        GetOpenDriver().Clone(c);
+        c.CloneSent();
+        c.CloneAck();
         source.Close();
     }
 

@@ -97,6 +97,17 @@ namespace MySql.Tests
         }
 
         [Fact]
+        public void TakingTheSessionIntoAClosedConnectionFailsAndKeepsTheSource()
+        {
+            using (MySqlConnection source = Server.Open("Pooling=false"))
+            {
+                MySqlConnection target = new MySqlConnection(Server.ConnectionString("Pooling=false"));
+                Assert.Throws<InvalidOperationException>(() => target.TakeSessionFrom(source));
+                Assert.Equal(ConnectionState.Open, source.State);
+            }
+        }
+
+        [Fact]
         public void HidesThePasswordOnceOpenUnlessPersisted()
         {
             using (MySqlConnection connection = Server.Open("Pooling=false"))
