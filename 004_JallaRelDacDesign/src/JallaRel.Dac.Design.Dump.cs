@@ -79,7 +79,10 @@ namespace JallaRel.Dac.Design
     public void btImportClick(object Sender)
     {
       if (OpenDialog.Execute())
+      {
         JallaRel.Dac.Design.Units.CREditor.LoadFromFile(meSQL, OpenDialog.FileName);
+        meSQLExit(null);
+      }
     }
 
     public void btExportClick(object Sender)
