@@ -10,8 +10,8 @@ namespace MySqlEditors.Tests
 {
     public class EventEditorTests
     {
-        [Fact]
-        public void EventEditorBuildsTheRecurrenceFromItsDailyPattern()
+        // An event editor on a new recurrent event, shown at its schedule tab.
+        static DbObjectEditor EditRecurrentEvent(string interval, MySqlDateTimeFormats quantity, System.Action<MySqlEvent> set)
         {
             Server.Services();
             // The host's SQL text editor, which the event editor edits the body in.
@@ -26,19 +26,37 @@ namespace MySqlEditors.Tests
             var recurring = new MySqlEvent("me_tick", "test", connection.Object);
             recurring.IsNotCreated = true;
             recurring.Recurrent = true;
-            recurring.Interval = "1";
-            recurring.IntervalQuantity = MySqlDateTimeFormats.DAY;
+            recurring.Interval = interval;
+            recurring.IntervalQuantity = quantity;
+            set(recurring);
             var editor = (DbObjectEditor)MySqlObjectEditorFactory.Instance.CreateEditor("Event");
             editor.CreateControl();
             editor.Initialize(recurring, new Mock<IDbObjectDocument>().Object);
+            ((Crownwood.DotNetMagic.Controls.TabPage)editor.Controls.Find("tpEvent", true).Single()).Selected = true;
+            return editor;
+        }
+
+        [Fact]
+        public void EventEditorBuildsTheRecurrenceFromItsDailyPattern()
+        {
+            var editor = EditRecurrentEvent("1", MySqlDateTimeFormats.DAY, e => { });
 
             // The schedule tab shows the event as a daily one; every third day is typed into the daily pattern.
-            ((Crownwood.DotNetMagic.Controls.TabPage)editor.Controls.Find("tpEvent", true).Single()).Selected = true;
             Control daily = editor.Controls.Find("mySqlRecurrenceDaily", true).Single();
             Assert.True(((RadioButton)editor.Controls.Find("rbDaily", true).Single()).Checked);
             daily.Controls.Find("edEvery", true).Single().Text = "3";
 
             Assert.Contains("ON SCHEDULE EVERY 3 DAY", ((MySqlEvent)editor.LocalObject).GetDdlText(null));
+        }
+
+        [Fact]
+        public void EventEditorSavesAnEventThatRepeatsEveryTwoYears()
+        {
+            var editor = EditRecurrentEvent("2", MySqlDateTimeFormats.YEAR, e => { e.StartsImmediately = false; e.Starts = new System.DateTime(2030, 3, 15); });
+
+            editor.Controls.Find("tpEvent", true).Single().Controls.OfType<EditorPage>().Single().BeforeApplyChanges();
+
+            Assert.Contains("ON SCHEDULE EVERY 24 MONTH", ((MySqlEvent)editor.LocalObject).GetDdlText(null));
         }
     }
 }

@@ -167,14 +167,13 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				{
 					recurrenceControl.rbDaily.Checked = true;
 				}
-				else if (myEvent.IntervalQuantity == MySqlDateTimeFormats.YEAR ||
+				else if ((myEvent.IntervalQuantity == MySqlDateTimeFormats.YEAR && myEvent.Interval == "1") ||
 					CheckDelay_Monthly(myEvent.IntervalQuantity, intValue) ||
 					CheckDelay_Yearly(myEvent.IntervalQuantity, intValue)
 					)
 				{
-					// This check runs before the monthly check, so YEAR always goes to the yearly
-					// pattern. Because of that, CheckDelay_QuarterlyAsYear in the monthly branch
-					// never matches here.
+					// The yearly editor holds no count, so only 1 YEAR goes to the yearly pattern.
+					// Any other number of years is shown by the monthly check below as months.
 					recurrenceControl.rbYearly.Checked = true;
 				}
 				else if (myEvent.IntervalQuantity == MySqlDateTimeFormats.MONTH ||
