@@ -169,7 +169,7 @@ internal class OraclePackageBody: DbSchemaObject
 
 	private void DescribeBase()
 	{
-		sql = schema.GetSourceText(GetSchemaOrNull(), Name);
+		sql = schema.GetSourceText(GetSchemaOrNull(), Name, Owner);
 		// Owner handling in the catalog text is adjusted around the PACKAGE BODY keywords so the
 		// script matches this object's owner.
 		sql = DbScriptHelper.ReplaceOwner(sql, Owner, keywords);

@@ -156,7 +156,7 @@ internal class OracleTypeBody: DbSchemaObject
 
 	private void DescribeBase()
 	{
-		sql = schema.GetSourceText(GetSchemaOrNull(), Name);
+		sql = schema.GetSourceText(GetSchemaOrNull(), Name, Owner);
 		sql = DbScriptHelper.ReplaceOwner(sql, Owner, keywords);
 	}
 

@@ -192,7 +192,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
         private void RefreshDefinition()
         {
-            queryText = schema.GetSourceText(GetObjectTypeName(), Name);
+            queryText = schema.GetSourceText(GetObjectTypeName(), Name, Owner);
             // Rewrites the schema reference in the source to match Owner according to the script
             // options.
             queryText = DbScriptHelper.SetCurrentSchema(queryText, Owner, scriptOptions);

@@ -335,7 +335,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 		private void LoadSourceCode()
 		{
-			sourceCode = dbSchema.GetSourceText(GetFullType(), Name);
+			sourceCode = dbSchema.GetSourceText(GetFullType(), Name, Owner);
 			sourceCode = DbScriptHelper.DequoteSource(sourceCode, Owner, sourceOwnerType);
 		}
 

@@ -321,7 +321,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 			Wait.Start();
             try
             {
-                m_sourceText = m_schema.GetSourceText(this.GetObjectNameKeyword(), Name);
+                m_sourceText = m_schema.GetSourceText(this.GetObjectNameKeyword(), Name, Owner);
                 m_sourceText = DbScriptHelper.a(m_sourceText, Owner, ConnectionSupport);
             }
             finally

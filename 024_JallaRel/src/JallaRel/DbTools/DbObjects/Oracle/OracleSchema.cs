@@ -581,9 +581,10 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 		/// <summary>
 		/// Joins the source lines in line order into one string, with non-printable characters
-		/// removed. Returns an empty string when no rows match.
+		/// removed. Returns an empty string when no rows match. In the all-objects view the owner
+		/// picks the object among those of the same name in other schemas.
 		/// </summary>
-		public string GetSourceText(string type, string name)
+		public string GetSourceText(string type, string name, string owner)
 		{
 			IDataReader dataReader = null;
 			switch (this.SchemaType)
@@ -592,7 +593,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				dataReader = this.ConnectionSupport.ExecuteReader(string.Format("SELECT owner, name, type, line, text FROM sys.all_source WHERE type LIKE '{0}' AND owner = '{1}' AND name = '{2}' ORDER BY line", EscapeLiteral(type), EscapeLiteral(this.Name), EscapeLiteral(name)));
 				break;
 			case SchemaType.AllObjects:
-				dataReader = this.ConnectionSupport.ExecuteReader(string.Format("SELECT owner, name, type, line, text FROM sys.all_source WHERE type = '{0}' AND name = '{1}' ORDER BY line", EscapeLiteral(type), EscapeLiteral(name)));
+				dataReader = this.ConnectionSupport.ExecuteReader(string.Format("SELECT owner, name, type, line, text FROM sys.all_source WHERE type = '{0}' AND owner = '{1}' AND name = '{2}' ORDER BY line", EscapeLiteral(type), EscapeLiteral(owner), EscapeLiteral(name)));
 				break;
 			case SchemaType.CurrentUser:
 				dataReader = this.ConnectionSupport.ExecuteReader(string.Format("SELECT user, name, type, line, text FROM sys.user_source WHERE type = '{0}' AND name = '{1}' ORDER BY line", EscapeLiteral(type), EscapeLiteral(name)));
