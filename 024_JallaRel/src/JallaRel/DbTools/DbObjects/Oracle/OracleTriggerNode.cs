@@ -43,7 +43,7 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 				// from the wrapped trigger.
 				DbObject dbObject = oracleDependency == null ? OracleTrigger as DbObject : oracleDependency as DbObject;
 				
-				// The owner prefix is shown in one-schema mode, or when a dependency points into
+				// The owner prefix is shown in the all-objects view, or when a dependency points into
 				// another schema.
 				if(SchemaType == SchemaType.AllObjects || oracleDependency != null && oracleDependency.SameSchema == false)
 					return dbObject.Owner + "." + dbObject.Name;
