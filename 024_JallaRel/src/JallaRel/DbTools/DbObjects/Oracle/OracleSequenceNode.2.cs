@@ -69,8 +69,8 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 		
 		public override void Refresh()
 		{
-			// Refresh drops the sequence first and then refreshes the tree, so every call is
-			// destructive.
+			// Refresh is these nodes' delete handler: the base one removes the node and closes its
+			// documents (DbObjectNode.Refresh), so the sequence is dropped first and reported as dropped.
 			DropObject();
 			
 			base.Refresh();
