@@ -68,8 +68,8 @@ namespace JallaRel.DbTools.DbObjects.Oracle
 
 		public override void Refresh()
 		{
-			// Refresh here drops the object before the base refresh, then reports it as dropped.
-			// Calling Refresh therefore removes the synonym.
+			// Refresh is these nodes' delete handler: the base one removes the node and closes its
+			// documents (DbObjectNode.Refresh), so the synonym is dropped first and reported as dropped.
 			DropObject();
 			
 			base.Refresh();
