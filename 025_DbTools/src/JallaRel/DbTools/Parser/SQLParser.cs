@@ -460,7 +460,7 @@ namespace JallaRel.DbTools.Parser
                             // is rewritten to that item's alias or its position.
                             if (select.SelectList[colnum].Expression.IsSimple == false)
                             {
-                                select.OrderByList[i].Expression.Text = GetTextForOrderExpression(select.SelectList[colnum]);
+                                select.OrderByList[i].Expression.Text = GetTextForOrderExpression(select, select.SelectList[colnum]);
                             }
                         }
                     }
@@ -475,7 +475,7 @@ namespace JallaRel.DbTools.Parser
                             select.OrderByList[i].SelectListItem = item;
                             if (item.Expression.IsSimple == false)
                             {
-                                select.OrderByList[i].Expression.Text = GetTextForOrderExpression(item);
+                                select.OrderByList[i].Expression.Text = GetTextForOrderExpression(select, item);
                             }
                         }
                     }
@@ -514,7 +514,7 @@ namespace JallaRel.DbTools.Parser
                             select.SelectList[colnum].GroupByItem = select.GroupByList[i];
                             if (select.SelectList[colnum].Expression.IsSimple == false)
                             {
-                                select.GroupByList[i].Expression.Text = GetTextForOrderExpression(select.SelectList[colnum]);
+                                select.GroupByList[i].Expression.Text = GetTextForOrderExpression(select, select.SelectList[colnum]);
                             }
                         }
                     }
@@ -527,7 +527,7 @@ namespace JallaRel.DbTools.Parser
                             select.GroupByList[i].SelectListItem = item;
                             if (item.Expression.IsSimple == false)
                             {
-                                select.GroupByList[i].Expression.Text = GetTextForOrderExpression(item);
+                                select.GroupByList[i].Expression.Text = GetTextForOrderExpression(select, item);
                             }
                         }
                     }
@@ -1400,19 +1400,18 @@ namespace JallaRel.DbTools.Parser
         }
 
         /// <summary>
-        /// This reads the SelectStatement property, which returns null once errorInfo holds an
-        /// error. It always reads the main statement, never the statement being analysed.
+        /// The item is looked up in the select list of the given statement, the one being analysed.
         /// </summary>
-        private string GetTextForOrderExpression(SelectListItem listItem)
+        private string GetTextForOrderExpression(SelectStatement select, SelectListItem listItem)
         {
             {
                 string result = "";
                 // The result is the item's alias, or otherwise its 1-based position in the select
                 // list. For example, an unaliased third item gives "3". An item not in the list
                 // gives an empty string.
-                for (int i = 0; i < SelectStatement.SelectList.Count; i++)
+                for (int i = 0; i < select.SelectList.Count; i++)
                 {
-                    SelectListItem item = SelectStatement.SelectList[i];                    
+                    SelectListItem item = select.SelectList[i];                    
                     if (item == listItem)
                     {
                         if (!MiscUtils.IsEmpty(listItem.Alias))
