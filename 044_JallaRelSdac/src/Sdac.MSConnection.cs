@@ -265,10 +265,16 @@ namespace JallaRel.Sdac
     protected internal int GetSPID()
     {
       // A value of -1 means the session id has not been fetched yet. The first read runs one query
-      // and caches the result, and later reads do not touch the server.
+      // and caches the result, and later reads do not touch the server until the session ends.
       if (FSPID == -1)
         FSPID = System.Convert.ToInt32(ExecSQL("SET :Result = @@SPID", new object[0]));
       return FSPID;
+    }
+
+    protected override void DoDisconnect()
+    {
+      base.DoDisconnect();
+      FSPID = -1;
     }
 		
     protected internal int SPID
