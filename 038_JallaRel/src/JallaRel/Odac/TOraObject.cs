@@ -1928,7 +1928,8 @@ namespace JallaRel.Odac
     {
       IntPtr Result = IntPtr.Zero;
       CheckAlloc();
-      // Result is passed by value as IntPtr.Zero, so the call cannot return a ref into it.
+      // OCI fills a ref that must already exist, so a session-duration ref is allocated first.
+      OraCall.Check(OraCall.OCIObjectNew(FOCIEnv, FOCIError, FSvcCtx, OraCall.OCI_TYPECODE_REF, IntPtr.Zero, IntPtr.Zero, OraCall.OCI_DURATION_SESSION, 1, ref Result), IntPtr.Zero);
       OraCall.Check(OraCall.OCIObjectGetObjectRef(FOCIEnv, FOCIError, FInstance, Result), IntPtr.Zero);
       return Result;
     }
