@@ -128,14 +128,14 @@ class CommandBarImpl : ICommandBar
 
         IVsUIShell shell = m_package.GetVsService(
 			typeof(SVsUIShell), typeof(IVsUIShell)) as IVsUIShell;
+        // Popup is raised before the modal ShowContextMenu, so handlers prepare the shown menu.
+        if (this.Popup != null)
+            this.Popup(this, EventArgs.Empty);
+
         // Commands from the menu go through the bridge to priorCommandTarget; the m_guid menu
         // group with id 1 selects the menu.
         shell.ShowContextMenu(0, ref m_guid, 1, pPonts, 
             new CommandTargetBridge(priorCommandTarget));
-
-        // Popup is raised after ShowContextMenu has returned.
-        if (this.Popup != null)
-            this.Popup(this, EventArgs.Empty);
     }
     //**********************************************************************
     public void UpdateControlState(object control, ICommand command) { }

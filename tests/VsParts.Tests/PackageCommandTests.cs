@@ -144,6 +144,22 @@ namespace VsParts.Tests
             }
         }
 
+        /// <summary>A context menu's Popup handlers run before the shell shows the menu, which returns only once it has closed.</summary>
+        [Fact]
+        public void ContextMenuPopupRunsBeforeTheMenuShows()
+        {
+            var uiShell = Mock.Get((IVsUIShell)VsHost.Site.Services[typeof(SVsUIShell).GUID]);
+            var bar = new VsCommandBar(CommandBarType.PopupMenu, "Popup", "Popup", VsHost.Package);
+            bool prepared = false, preparedWhenShown = false;
+            bar.Popup += delegate { prepared = true; };
+            uiShell.Setup(u => u.ShowContextMenu(0, ref It.Ref<Guid>.IsAny, 1, It.IsAny<POINTS[]>(), It.IsAny<IOleCommandTarget>()))
+                .Callback(() => preparedWhenShown = prepared).Returns(VSConstants.S_OK);
+
+            bar.ShowPopup(new System.Drawing.Point(10, 10), null);
+
+            Assert.True(preparedWhenShown);
+        }
+
         /// <summary>A line marker taken out of a text editor's marker list by the marker itself is reported to the editor's listeners once.</summary>
         [Fact]
         public void RemovedTextMarkerIsReportedOnce()

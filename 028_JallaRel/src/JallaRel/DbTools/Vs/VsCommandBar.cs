@@ -119,10 +119,10 @@ namespace JallaRel.DbTools.Vs
 			p[0].y = (short)position.Y;
 			IVsUIShell shell = _Package.GetVsService(typeof(SVsUIShell), typeof(IVsUIShell)) as IVsUIShell;
 
-			shell.ShowContextMenu(0, ref _CommandBarId, 1, p, new CommandTargetBridge(priorCommandTarget));
-			// Popup is raised after ShowContextMenu returns.
+			// Popup is raised before the modal ShowContextMenu, so handlers prepare the shown menu.
 			if (Popup != null)
 				Popup(this, EventArgs.Empty);
+			shell.ShowContextMenu(0, ref _CommandBarId, 1, p, new CommandTargetBridge(priorCommandTarget));
 		}
 
 		public void UpdateControlState(object control, ICommand command)
