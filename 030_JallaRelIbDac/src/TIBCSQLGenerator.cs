@@ -79,8 +79,7 @@ namespace JallaRel.IbDac {
                         }
                     }
                 }
-                // If no field was added, an INSERT with empty column and value lists is built
-                // instead.
+                // If no field was added, the row takes the table's default values.
                 if ((this.FFldSB.Length > 0)) {
                     this.FHeaderSB.Append("INSERT INTO ");
                     this.FHeaderSB.Append((Borland.Delphi.Units.System.GetMetaFromObject(this.FTableInfo) as JallaRel.Dac.TCRTableInfo.MetaTCRTableInfo).NormalizeName(this.FTableInfo.TableNameFull, this.FDataSet.Options.QuoteNames));
@@ -89,7 +88,7 @@ namespace JallaRel.IbDac {
                     this.FFooterSB.Append(')');
                 }
                 else {
-                    this.FHeaderSB.Append(Borland.Vcl.Units.SysUtils.Format("INSERT INTO %s () VALUES ()", new object[] {
+                    this.FHeaderSB.Append(Borland.Vcl.Units.SysUtils.Format("INSERT INTO %s DEFAULT VALUES", new object[] {
                                 (Borland.Delphi.Units.System.GetMetaFromObject(this.FTableInfo) as JallaRel.Dac.TCRTableInfo.MetaTCRTableInfo).NormalizeName(this.FTableInfo.TableNameFull, this.FDataSet.Options.QuoteNames)}));
                 }
                 System.Text.StringBuilder ReturnSB = new System.Text.StringBuilder(100);
@@ -124,6 +123,13 @@ namespace JallaRel.IbDac {
             }
             else {
                 base.GenerateInsertSQL(KeyAndDataFields, ModifiedFieldsOnly, Index);
+                // Firebird 2 and later reject empty column and value lists; the row takes the
+                // table's default values instead.
+                if ((this.FFldSB.Length == 0) && (conn != null) && conn.IsFirebirdConnection() && (conn.GetMajorServerVersion() >= 2)) {
+                    this.Clear();
+                    this.FHeaderSB.Append(Borland.Vcl.Units.SysUtils.Format("INSERT INTO %s DEFAULT VALUES", new object[] {
+                                (Borland.Delphi.Units.System.GetMetaFromObject(this.FTableInfo) as JallaRel.Dac.TCRTableInfo.MetaTCRTableInfo).NormalizeName(this.FTableInfo.TableNameFull, this.FDataSet.Options.QuoteNames)}));
+                }
             }
         }
         

@@ -251,18 +251,25 @@ namespace DelphiParts.Tests
             });
         }
 
+        // A component connection logged in beneath its trial check, through its native connection.
+        static TIBCConnection LoggedIn(out JallaRel.IbDac.TGDSConnection native)
+        {
+            var ibc = new TIBCConnection(null);
+            ibc.Database = Env("FB_HOST", "127.0.0.1") + "/" + Env("FB_PORT", "3050") + ":" + Env("FB_DATABASE", "test");
+            Assert.NotNull(ibc.DatabaseInfo);
+            native = TIBCUtils.GetIConnection(TIBCUtils.MetaTIBCUtils.Instance, ibc);
+            native.SetUsername(Env("FB_USER", "test"));
+            native.SetPassword(Env("FB_PASSWORD", "test"));
+            native.Connect("");
+            return ibc;
+        }
+
         // An event posted on the server reaches TIBCAlerter's event calls (isc_event_block, isc_que_events, the callback
         // and isc_event_counts) with its count; the component's connection is logged in beneath its trial check.
         [Fact]
         public void PostedEventReachesAlerter()
         {
-            var ibc = new TIBCConnection(null);
-            ibc.Database = Env("FB_HOST", "127.0.0.1") + "/" + Env("FB_PORT", "3050") + ":" + Env("FB_DATABASE", "test");
-            Assert.NotNull(ibc.DatabaseInfo);
-            var native = TIBCUtils.GetIConnection(TIBCUtils.MetaTIBCUtils.Instance, ibc);
-            native.SetUsername(Env("FB_USER", "test"));
-            native.SetPassword(Env("FB_PASSWORD", "test"));
-            native.Connect("");
+            var ibc = LoggedIn(out var native);
             var alerter = new TIBCAlerter(null) { Connection = ibc };
             alerter.Events.Add("IBC_EVT");
             var fired = new System.Threading.ManualResetEventSlim();
@@ -304,6 +311,38 @@ namespace DelphiParts.Tests
             Assert.Same(first, second);
             Assert.True(second.CheckIsValid());
             second.Disconnect();
+        }
+
+        // An insert of only the set fields, none being set (a closed query's fields all read null), takes the table's
+        // default values, with DML refresh and without; the server runs the statement.
+        [Fact]
+        public void InsertWithNoSetFieldTakesDefaultValues()
+        {
+            var ibc = LoggedIn(out var native);
+            try
+            {
+                Session((conn, tr) =>
+                {
+                    Exec(conn, tr, "recreate table ibc_def (n integer default 5)");
+                    tr.Commit();
+                    tr.StartTransaction();
+                    foreach (bool refresh in new[] { true, false })
+                    {
+                        var query = new TIBCQuery(null) { Connection = ibc, DMLRefresh = refresh };
+                        JallaRel.Dac.TCRTablesInfo tables = query.TablesInfo;
+                        tables.BeginUpdate();
+                        JallaRel.Dac.TCRTableInfo table = tables.Add();
+                        table.TableName = "IBC_DEF";
+                        tables.EndUpdate();
+                        var n = new JallaRel.Dac.TCRFieldDesc { Name = "N", ActualName = "N", TableInfo = table, DataType = MemData.dtInteger };
+                        string sql = new TIBCSQLGenerator(query).GenerateSQLforUpdTable(table, new JallaRel.Dac.TKeyAndDataFields { DataFieldDescs = new[] { n } },
+                            JallaRel.Dac.TStatementType.stInsert, true, null);
+                        Exec(conn, tr, sql);
+                    }
+                    Assert.Equal(new object[] { 5, 5 }, Select(conn, tr, "select n from ibc_def").Select(r => (object)Convert.ToInt32(r[0])));
+                });
+            }
+            finally { native.Disconnect(); }
         }
 
         // A TGDSTransaction's rollback undoes the row it wrote; a commit keeps it.
