@@ -81,6 +81,26 @@ namespace Shell.Tests
         }
 
         [Fact]
+        public void ADataOnlyDumpWithDataNextToTheTablesWritesTheRows()
+        {
+            string file = Path.GetTempFileName();
+            WizardJobsTests.WithConnection("DROP TABLE IF EXISTS mdump_d; CREATE TABLE mdump_d (id INT); INSERT INTO mdump_d VALUES (7)",
+                "DROP TABLE IF EXISTS mdump_d", connection =>
+            {
+                MySqlDump dump = new MySqlDump();
+                dump.ConnectionSupport = connection.ConnectionSupport;
+                dump.Mode = DumpMode.Data;
+                dump.DataNextToDDL = true;
+                ObjectFilterCollection objects = new ObjectFilterCollection();
+                objects.Add(Filter("Table", "mdump_d"));
+                objects.Add(Filter("Table Data", "mdump_d"));
+                dump.Backup(file, objects);
+                Assert.Contains("(7)", File.ReadAllText(file));
+            });
+            File.Delete(file);
+        }
+
+        [Fact]
         public void ARestoreIntoADatabaseItCannotSwitchToReportsTheServersRefusal()
         {
             string file = Path.GetTempFileName();

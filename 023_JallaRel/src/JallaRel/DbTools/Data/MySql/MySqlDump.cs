@@ -607,11 +607,12 @@ namespace JallaRel.DbTools.Data.MySql
 
 								// Tables whose data was already written next to their CREATE TABLE
 								// are skipped here; only data-only names not in the "Table" filter
-								// are dumped.
+								// are dumped. In data-only mode no CREATE TABLE is written, so none
+								// is skipped.
 								if (DataNextToDDL)
 								{		
 									ObjectFilter tables = objectsCollection["Table"];
-									bool includeTablesData = tables != null && tables.ObjectNames.Length > 0;
+									bool includeTablesData = Mode != DumpMode.Data && tables != null && tables.ObjectNames.Length > 0;
 
 									foreach(string tableName in objFilter.ObjectNames)
 									{
