@@ -70,6 +70,26 @@ namespace Shell.Tests
             Assert.Equal(true, row["Editable"]);
         }
 
+        /// <summary>
+        /// The server health window opened on the current connection, closed, shows the variables once the
+        /// connection is opened again with another login.
+        /// </summary>
+        [Fact]
+        public void ServerHealthOnTheCurrentConnectionReloadsAtALogin()
+        {
+            support.Close();
+            IDataConnection connection = ServiceManager.Connections.AddConnection(support);
+            try
+            {
+                ServiceManager.Connections.GetType().GetMethod("SetCurrentConnection").Invoke(ServiceManager.Connections, new object[] { connection });
+                window = (Control)MySqlProviderModule.Instance.CreateToolWindowControl("{C80845AF-380C-490c-B53A-ADEDE5A6CEBD}");
+                support.ConnectionString = support.ConnectionString.Replace("Database=" + ExplorerTests.Env("MYSQL_DATABASE", "test"), "Database=information_schema");
+                support.Open();
+                Assert.NotEqual(0, (All(window).OfType<CustomGridControl>().Single().DataSource as DataTable)?.Rows.Count ?? 0);
+            }
+            finally { ServiceManager.Connections.RemoveConnection(connection); }
+        }
+
         /// <summary>The session manager lists the server's sessions with their statements: its own runs the list.</summary>
         [Fact]
         public void SessionManagerListsTheSessions()

@@ -44,14 +44,12 @@ namespace JallaRel.DbTools.MySql
             // Contexto de ayuda
             HelpKeyword = control.HelpKeyword;
 			ServiceManager.Windows.WindowActivated += OnWindowActivated;
+			// The handler exists before ConnectionSupport subscribes it to the current connection below.
+			eventHandler = new EventHandler(OnLogin);
 			IDataConnection conn = ServiceManager.Connections.CurrentConnection;
 			// The current connection is taken only when it belongs to the MySQL provider.
 			if (conn != null && conn.Provider == Provider)
 				ConnectionSupport = conn.ConnectionSupport;
-			// The handler is created only after ConnectionSupport may already have been set above,
-			// so that first subscription adds a null handler and later unsubscribes remove
-			// nothing.
-			eventHandler = new EventHandler(OnLogin);
 			barManager.Images = ServiceManager.ImageRepository.Images;
 			btRefresh.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(207);
 			btExport.ImageIndex = ServiceManager.ImageRepository.GetImageIndex(1004);
