@@ -153,6 +153,39 @@ namespace Shell.Tests
         }
 
         /// <summary>
+        /// Removing an open, edited script from its project (as Move to Project does) keeps it on disk with its edits.
+        /// </summary>
+        [Fact]
+        public void RemovingAnEditedOpenScriptSavesItsEdits()
+        {
+            Guid provider = MySqlProviderModule.Instance.Guid;
+            ServiceManager.Projects.RegisterProjectFactory(new MySqlProjectFactory(provider));
+            Type factory = Type.GetType("JallaRel.DbTools.MySql.MySqlDocumentFactory, JallaRel.DbTools.MySql");
+            ServiceManager.Documents.RegisterDocumentFactory((IDocumentFactory)Activator.CreateInstance(factory, provider, "sql"));
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string script = Path.Combine(folder, "tables.sql");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(script, "create table t (id int)");
+            IProject project = ServiceManager.Projects.CreateProject(provider);
+            ServiceManager.Projects.OpenProject(project);
+            try
+            {
+                project.AddFileItem(project.GetChild(null, 0), script, false, false);
+                ProjectFile file = (ProjectFile)project.GetItemByMoniker(script, false);
+                file.OnDoubleClick();
+                ((ISqlDocument)ServiceManager.Documents.FindDocument(script)).Sql = "create table u (id int)";
+                ((IHierarchy)project).DeleteNode(file);
+                Assert.Equal("create table u (id int)", File.ReadAllText(script));
+            }
+            finally
+            {
+                ServiceManager.Documents.CloseDocuments(ServiceManager.Documents.Cast<IDocument>().ToList(), SaveChanges.No);
+                ServiceManager.Projects.RemoveProject(project);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
         /// With two projects open there is no current project: the configuration combo is off.
         /// </summary>
         [Fact]

@@ -213,13 +213,13 @@ namespace JallaRel.DbTools.Projects
         IDocument document = ServiceManager.Documents.FindDocument(Path);
         if (document != null)
         {
-          // Removing keeps the file on disk, so changes are discarded; deleting saves first, and a
-          // refused close aborts before anything is removed.
+          // Removing keeps the file on disk, so changes are saved first; deleting discards them, and
+          // a refused close aborts before anything is removed.
           if (!ServiceManager.Documents.CloseDocument(
             document,
             deleteOption == 0 ?
-              SaveChanges.No :
-              SaveChanges.Yes))
+              SaveChanges.Yes :
+              SaveChanges.No))
           {
             // Thrown before the file is deleted or the node detached, so the tree and disk stay
             // unchanged.
