@@ -668,7 +668,7 @@ internal partial class MySqlVariablesControl : DbBaseControl, JallaRel.DbTools.I
 			string category = string.Empty;
 			string description = string.Empty;
 			bool editable = false;
-			if (scope == VariablesScope.b)
+			if (scope != VariablesScope.b)
 			{
 				category = GetStatusCategory(text);
 				description = VariableDescriptions.ey().GetString(text, VariableDescriptions.ex());
