@@ -71,27 +71,6 @@ namespace Dac.Tests
             Assert.Equal("drop table t;", script.SQL.Text.Trim());
         }
 
-        class DumpEditor : JallaRel.Dac.Design.TDADumpEditorForm
-        {
-            public DumpEditor() : base(null, (JallaRel.Dac.Design.TCRDesignUtilsAlias.h)null) { FLocalDump = new JallaRel.MyDac.TMyDump(null); SetButtons(); }
-            public JallaRel.Dac.TDADump Local => FLocalDump;
-        }
-        class ChosenFile : Borland.Vcl.TOpenDialog { public ChosenFile() : base(null) { } public override bool Execute() => true; }
-
-        // A script imported into the dump editor is the dump's SQL at once, and Restore is enabled for it.
-        [Fact]
-        public void An_imported_script_becomes_the_dump_sql_and_enables_restore()
-        {
-            var file = System.IO.Path.GetTempFileName();
-            System.IO.File.WriteAllText(file, "insert into t values (1);");
-            var editor = new DumpEditor();
-            editor.OpenDialog = new ChosenFile { FileName = file };
-            editor.btImportClick(null);
-            System.IO.File.Delete(file);
-            Assert.Equal("insert into t values (1);", editor.Local.SQL.Text.Trim());
-            Assert.True(editor.btRestore.Enabled);
-        }
-
         // An editor hooks the application's messages while it is shown; once it is closed and freed the hook is gone.
         [Fact]
         public void A_closed_editor_leaves_no_message_hook_behind()

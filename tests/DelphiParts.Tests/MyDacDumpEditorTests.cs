@@ -50,5 +50,43 @@ namespace DelphiParts.Tests
             Assert.False(usersShown);
             Assert.Equal(TMyDumpObjects.doUsers | TMyDumpObjects.doData, dump.Objects);
         }
+
+        class ChosenFile : Borland.Vcl.TOpenDialog { public ChosenFile() : base(null) { } public override bool Execute() => true; }
+
+        // A script imported into the dump editor is the dump's SQL at once, and Restore is enabled for it.
+        [Fact]
+        public void ImportedScriptBecomesTheDumpSqlAndEnablesRestore()
+        {
+            var file = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(file, "insert into t values (1);");
+            var dump = new TMyDump(null);
+            bool restoreEnabled = false;
+            Exception failure = null;
+            var timer = new WF.Timer { Interval = 200 };
+            var editor = new TMyDumpEditorForm(null, TDADesignUtilsAlias.__n4de4d4d89b3c32c55de11d1f.__nb235c1e93c71e7796b98d39c);
+            timer.Tick += (s, e) =>
+            {
+                timer.Stop();
+                var form = WF.Application.OpenForms.Cast<WF.Form>().Last();
+                try
+                {
+                    editor.OpenDialog = new ChosenFile { FileName = file };
+                    ((WF.Button)Find(form, "btImport")).PerformClick();
+                    restoreEnabled = editor.btRestore.Enabled;
+                    ((WF.Button)Find(form, "btOK")).PerformClick();
+                }
+                catch (Exception ex) { failure = ex; form.Dispose(); }
+            };
+            try
+            {
+                editor.Dump = dump;
+                timer.Start();
+                editor.ShowModal();
+            }
+            finally { timer.Dispose(); editor.Free(); System.IO.File.Delete(file); }
+            Assert.Null(failure);
+            Assert.True(restoreEnabled);
+            Assert.Equal("insert into t values (1);", dump.SQL.Text.Trim());
+        }
     }
 }
